@@ -1,0 +1,7 @@
+namespace BelneNor {
+  /// <summary>
+  /// Empty holder type; it declares no members and keeps no state.
+  /// </summary>
+  public class ActionPhantom {
+  }
+  }

@@ -1,0 +1,68 @@
+using System;
+
+namespace BelneNor
+{
+	/// <summary>
+	/// Исходные массивы для построения тела по плоским сечениям.
+	/// </summary>
+	public sealed class LoftedValues : SweptValues
+	{
+		/// <summary>
+		/// Cast down from the base pointer; valid only when the native object is a LoftedValues.
+		/// </summary>
+		unsafe internal global::LoftedValues* NPtr
+		{
+			get
+			{
+				return (global::LoftedValues*)RootNPtr;
+			}
+		}
+
+		unsafe internal global::LoftedValues* NRef
+		{
+			get
+			{
+				return (global::LoftedValues*)RootNPtr;
+			}
+		}
+		public unsafe IntPtr MPtr
+		{
+			get
+			{var retval =  new IntPtr(RootNPtr);
+				return retval;
+			}
+			set
+			{ReplaceNPtr((global::SweptValues*)value.ToPointer(), false, false);
+			}
+		}
+
+		/// <summary>
+		/// Unlike SweptValuesAndSides, these transforms take no registrator argument.
+		/// </summary>
+		public unsafe void Transform(MbMatrix3D matr)
+		{
+			global::MbMatrix3D* _arg0 = matr.NPtr;
+			Module1.mpt(
+			(global::LoftedValues*)RootNPtr, _arg0);
+			GC.KeepAlive(this);
+			
+		}
+		public unsafe void Move(MbVector3D to)
+		{
+			global::MbVector3D* _arg0 = to.NPtr;
+			Module1.mps(
+			(global::LoftedValues*)RootNPtr, _arg0);
+			GC.KeepAlive(this);
+			
+		}
+		public unsafe void Rotate(MbAxis3D axis, double ang)
+		{
+			global::MbAxis3D* _arg0 = axis.NPtr;
+			Module1.mpr(
+			(global::LoftedValues*)RootNPtr, _arg0, ang);
+			GC.KeepAlive(this);
+			
+		}
+	}
+
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace BelneNor
+{
+    public abstract partial class MapSettingsBase : IDisposable
+    {
+        /// <summary>
+        /// Holds the raw native settings pointer; m_pointerOwner says whether this wrapper frees
+        /// it.
+        /// </summary>
+        private unsafe global::MbMapSettings* m_ptr;
+        private bool m_pointerOwner;
+
+        protected unsafe global::MbMapSettings* RootNPtr
+        {
+            get
+            {
+                return m_ptr;
+            }
+        }
+
+        protected unsafe global::MbMapSettings* RootNRef
+        {
+            get
+            {
+                return m_ptr;
+            }
+        }
+
+        internal bool IsPointerOwner
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get
+            {
+                return m_pointerOwner;
+            }
+        }
+
+        protected unsafe MapSettingsBase(global::MbMapSettings* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner)
+        {
+            m_ptr = ptr;
+            m_pointerOwner = pointerOwner;
+        }
+
+        public bool IsEmptyWrapper
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get;
+        }
+
+        /// <summary>
+        /// Deletion runs before the swap, so it acts on the old pointer.
+        /// </summary>
+        internal unsafe void ReplaceNPtr(global::MbMapSettings* newPtr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
+        {
+            if (needDeleteExistingObj)
+            {
+                TryDeleteNObj();
+            }
+            m_ptr = newPtr;
+            m_pointerOwner = isPointerOwner;
+        }
+
+        /// <summary>
+        /// Frees the native object whatever the disposing flag says.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            TryDeleteNObj();
+        }
+
+        /// <summary>
+        /// Releases the native object first, then suppresses finalization.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

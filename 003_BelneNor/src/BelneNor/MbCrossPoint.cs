@@ -1,0 +1,94 @@
+using System;
+using TelvoVel;
+
+namespace BelneNor
+{
+	/// <summary>
+	/// Wraps a native intersection point held as an IntPtr in WrappedObject.
+	/// </summary>
+	public class MbCrossPoint : WrappedObject
+	{
+		/// <summary>
+		/// This constructor is deprecated.
+		/// You must manually destroy the derived object in the Dispose() method, if you set the <code>autodelete</code> flag.
+		/// </summary>
+		/// <param name="ptr"></param>
+		/// <param name="autodelete"></param>
+		public MbCrossPoint(IntPtr ptr, bool autodelete) : base(ptr, autodelete)
+		{}
+
+		public MbCrossPoint(IntPtr ptr) : base(ptr)
+		{ }
+
+		/// <summary>
+		/// Converts the point and both curve points to native form, then initializes the native
+		/// object in place.
+		/// </summary>
+		public unsafe void Init(MbCartPoint pnt, MbPointOnCurve_MbCurve pOn1, MbPointOnCurve_MbCurve pOn2)
+		{
+			PointHandle* val2;
+			PointHandle* val3;
+			IntPtr val1 = this.MPtr;
+			void* val0 = val1.ToPointer();
+			global::MbCartPoint* val4 = Module1.GetCartPointPointer(pnt);
+			val3 = Module1.ToNativePointOnCurve(pOn1);
+			val2 = Module1.ToNativePointOnCurve(pOn2);
+			
+			Module1.puw((global::MbCrossPoint*)val0, val4, val3, val2);
+			GC.KeepAlive(this);
+		}
+
+		/// <summary>
+		/// Builds a point wrapper on this object's own pointer, so the result aliases this native
+		/// memory and is not a copy.
+		/// </summary>
+		public unsafe MbCartPoint Point { get { IntPtr val0 = this.MPtr; return new MbCartPoint((global::MbCartPoint*)(val0.ToPointer()));	} }
+
+		protected override unsafe void DestroyNativeObject()
+		{
+			IntPtr val1 = MPtr;
+			global::MbCrossPoint* val0 = (global::MbCrossPoint*)val1.ToPointer();
+
+			// A null pointer is skipped; otherwise the native cleanup runs before the delete call,
+			// which takes a size of 56.
+			if (val0 != null)
+			{
+				Module1.mcd(val0);
+				Module1.delete(val0, 56);
+			}
+
+			GC.KeepAlive(this);
+		}
+
+		/////////////////////////////////////////////////////////////////////////////////////
+		///  Non-public API
+		/////////////////////////////////////////////////////////////////////////////////////
+		internal unsafe global::MbCrossPoint* NPtr => (global::MbCrossPoint*)MPtr.ToPointer();
+		internal unsafe global::MbCrossPoint* NRef => (global::MbCrossPoint*)MPtr.ToPointer();
+
+		internal override IntPtr SysIntPtr
+		{
+			get { return this.MPtr; }
+		}
+
+		internal unsafe void ReplaceNPtr(global::MbCrossPoint* ptr, bool isPointerOwner, bool needDeleteExistingObj)
+		{
+			IntPtr pointer = (IntPtr)ptr;
+			base.ReplaceNPtr(pointer, isPointerOwner, needDeleteExistingObj);
+		}
+
+		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+		protected override void Dispose(bool disposing)
+		{
+			// Both branches pass the flag through unchanged.
+			if (disposing)
+			{
+				base.Dispose(true);
+			}
+			else
+			{
+				base.Dispose(false);
+			}
+		}
+	}
+}

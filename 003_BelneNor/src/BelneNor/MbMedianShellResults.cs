@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+
+#pragma warning disable 1591
+
+namespace BelneNor
+{
+	public abstract partial class MedianShellResultsBase : System.IDisposable
+	{
+		/// <summary>
+		/// Raw native pointer; deletion follows the ownership flag.
+		/// </summary>
+		private unsafe global::MbMedianShellResults* m_ptr;
+		private bool m_pointerOwner;
+
+		protected unsafe global::MbMedianShellResults* RootNPtr { get { return m_ptr; } }
+		protected unsafe global::MbMedianShellResults* RootNRef { get { return m_ptr; } }
+
+		internal bool IsPointerOwner { [return: MarshalAs(UnmanagedType.U1)] get { return m_pointerOwner; } }
+
+		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+		/// <summary>
+		/// The old object is freed only when needDeleteExistingObj is set.
+		/// </summary>
+		internal unsafe void ReplaceNPtr(global::MbMedianShellResults* newPtr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
+		{
+			if (needDeleteExistingObj)
+				TryDeleteNObj();
+			m_ptr = newPtr;
+			m_pointerOwner = isPointerOwner;
+		}
+
+		/// <summary>
+		/// Both dispose paths release the native object identically.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				TryDeleteNObj();
+			}
+			else
+			{
+				TryDeleteNObj();
+			}
+		}
+		public void Dispose()
+		{
+			Dispose(true);
+			System.GC.SuppressFinalize(this);
+		}
+
+		protected unsafe MedianShellResultsBase(global::MbMedianShellResults* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner)
+		{
+			m_ptr = ptr;
+			m_pointerOwner = pointerOwner;
+		}
+	}
+	/// <summary>
+	/// Thin handle over native median shell results; it exposes only the pointer.
+	/// </summary>
+	public sealed class MbMedianShellResults : MedianShellResultsBase
+	{
+		internal unsafe global::MbMedianShellResults* NPtr
+		{
+			get { return this.RootNPtr; }
+		}
+		internal unsafe global::MbMedianShellResults* NRef
+		{
+			get { return this.RootNPtr; }
+		}
+
+		public unsafe System.IntPtr MPtr
+		{
+			get
+			{
+				System.IntPtr ptr = new System.IntPtr(this.RootNPtr);
+				return ptr;
+			}
+			// Setting MPtr adopts the pointer without ownership, so the caller must keep the
+			// native object alive and free it.
+			set
+			{
+				this.ReplaceNPtr((global::MbMedianShellResults*)value.ToPointer(), false, false);
+			}
+		}
+	}
+}

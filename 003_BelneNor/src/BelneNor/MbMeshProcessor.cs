@@ -1,0 +1,10 @@
+namespace BelneNor
+{
+    public class MbMeshProcessor : MbRefItem
+    {
+        /// <summary>
+        /// Holds the native vector of curvature values, owned together with this processor.
+        /// </summary>
+        private MbCurvature_StdVector m_cirvatures;
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.ExceptionServices;
+using System.Security;
+using BelneNor;
+
+namespace BelneNor
+{
+	/// <summary>
+	/// Has no members beyond a default constructor.
+	/// </summary>
+	public class MbNurbsFunctionFunctions
+	{
+		public MbNurbsFunctionFunctions()
+		{
+		}
+		
+
+		
+	}
+}

@@ -1,0 +1,3 @@
+namespace BelneNor {
+    public partial class MbOperationResults { }
+}

@@ -1,0 +1,43 @@
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+
+namespace BelneNor
+{
+    /// <summary>
+    /// The class M3d_patch Bezier curve finite object
+    /// </summary>
+    public class MbPatchCurve : MbRefItem
+    {
+        /// <summary>
+        /// Both constructors pass the native reference to MbRefItem, which manages its lifetime.
+        /// </summary>
+        public unsafe MbPatchCurve(MbRefItemPtr A_0) : 
+                base( A_0 )
+        { 
+        }
+        public unsafe MbPatchCurve(global::MbRefItem* A_0) : 
+                base( A_0 )
+        { 
+        }
+        /// <summary>
+        /// The base disposal runs in finally so an abort cannot interrupt it; the finalizer path
+        /// does the base disposal only.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        {
+            if (A_0)
+            {
+                try { }
+                finally
+                {
+                    base.Dispose(true); 
+                }
+            }
+            else
+            {
+                base.Dispose(false); 
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Runtime.InteropServices;
+namespace BelneNor {
+	public sealed partial class MbPolygon : MbRefItem {
+		/// <summary>
+		/// Both constructors hand the native pointer straight to the MbRefItem base.
+		/// </summary>
+		public unsafe MbPolygon(MbRefItemPtr A_0) : base((global::MbRefItem*)A_0)
+		{
+		}
+
+		public unsafe MbPolygon( global::MbRefItem* A_0) : base(A_0)
+		{
+		}
+
+		/// <summary>
+		/// Forwards the disposing flag unchanged to the base class.
+		/// </summary>
+		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+		protected sealed override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				base.Dispose(true);
+			}
+			else
+			{
+				base.Dispose(false);
+			}
+		}
+		
+	}
+}

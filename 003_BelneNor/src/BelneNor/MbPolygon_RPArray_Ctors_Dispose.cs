@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.InteropServices;
+namespace BelneNor
+{
+
+	         public sealed partial class MbPolygon_RPArray
+	{
+	         /// <summary>
+	         /// Both branches run the same native destruction for disposal and finalization.
+	         /// </summary>
+	         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+	         protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	         {
+	             if (A_0)
+	             {
+	                 MbPolygon_RPArrayNDestruct();
+	             }
+	             else
+	             {
+                     MbPolygon_RPArrayNDestruct();
+				}
+			}
+	
+	
+	         /// <summary>
+	         /// Suppresses finalization so the native destruction runs only once after an explicit
+	         /// Dispose.
+	         /// </summary>
+	         public void Dispose()
+	         {                 
+	             Dispose(true);
+	             GC.SuppressFinalize(this); 
+	         }
+}
+}

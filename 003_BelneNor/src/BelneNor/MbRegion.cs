@@ -1,0 +1,36 @@
+using System.Runtime.InteropServices;
+namespace BelneNor {
+	public partial class MbRegion	: MbPlaneItem	{
+		/// <summary>
+		/// Both constructors pass the native pointer unchanged to MbPlaneItem.
+		/// </summary>
+		public MbRegion( MbRefItemPtr A_0)
+			:
+			base(A_0)
+		{
+		}
+		 public unsafe MbRegion( global::MbRefItem* A_0)
+			:
+			base(A_0)
+		{
+		}
+		
+		
+     /// <summary>
+     /// Forwards the disposing flag unchanged to the base class.
+     /// </summary>
+     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+		 protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		 {
+            if (A_0)
+			{
+            	base.Dispose(true);
+			}
+			else
+			{
+				base.Dispose(false);
+			}
+		}
+		
+}
+}

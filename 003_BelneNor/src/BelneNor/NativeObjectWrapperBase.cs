@@ -1,0 +1,68 @@
+using System;
+using TelvoVel;
+
+namespace BelneNor
+{
+	public abstract unsafe partial class NativeObjectWrapperBase : IDisposable
+	{
+		/// <summary>
+		/// m_pointerOwner decides whether this wrapper owns the native calculator.
+		/// </summary>
+		private unsafe global::MbDisplacementCalculator* m_ptr;
+		private bool m_pointerOwner;
+
+		protected unsafe global::MbDisplacementCalculator* RootNPtr
+		{
+			get { return m_ptr; }
+		}
+
+		protected unsafe global::MbDisplacementCalculator* RootNRef
+		{
+			get { return m_ptr; }
+		}
+
+		internal bool IsPointerOwner
+		{
+			get { return m_pointerOwner; }
+		}
+
+		protected unsafe NativeObjectWrapperBase(global::MbDisplacementCalculator* ptr, bool pointerOwner)
+		{
+			m_ptr = ptr;
+			m_pointerOwner = pointerOwner;
+		}
+
+		/// <summary>
+		/// Only a getter and no setter is shown, so the value stays at its default of false.
+		/// </summary>
+		public bool IsEmptyWrapper { get; }
+
+		/// <summary>
+		/// When needDeleteExistingObj is set, the current object is deleted before the pointer is
+		/// replaced; otherwise the old object is left alone.
+		/// </summary>
+		internal unsafe void ReplaceNPtr(global::MbDisplacementCalculator* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
+		{
+			if (needDeleteExistingObj)
+			{
+				TryDeleteNObj();
+			}
+
+			m_ptr = newPtr;
+			m_pointerOwner = isPointerOwner;
+		}
+
+		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+		protected virtual void Dispose(bool disposing)
+		{
+			// TryDeleteNObj is called from both disposal paths.
+			TryDeleteNObj();
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}

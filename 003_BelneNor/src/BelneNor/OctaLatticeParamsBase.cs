@@ -1,0 +1,70 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace BelneNor
+{
+	public abstract partial class OctaLatticeParamsBase : System.IDisposable
+	{
+		/// <summary>
+		/// Native object this wrapper points at; it may be shared with other wrappers or owned by
+		/// this one.
+		/// </summary>
+		unsafe private global::MbOctaLatticeParams* m_ptr;
+		/// <summary>
+		/// When true, this wrapper is responsible for deleting the native object.
+		/// </summary>
+		private bool m_pointerOwner;
+
+		protected unsafe global::MbOctaLatticeParams* RootNPtr
+		{
+			get { return this.m_ptr; }
+		}
+		protected unsafe global::MbOctaLatticeParams* RootNRef
+		{
+			get { return this.m_ptr; }
+		}
+		internal bool IsPointerOwner
+		{
+			get { return this.m_pointerOwner; }
+		}
+		protected unsafe OctaLatticeParamsBase(global::MbOctaLatticeParams* ptr, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool pointerOwner)
+		{
+			this.m_ptr = ptr;
+			this.m_pointerOwner = pointerOwner;
+		}
+		/// <summary>
+		/// Finalizer path: runs only if Dispose was never called, because Dispose suppresses
+		/// finalization.
+		/// </summary>
+		~OctaLatticeParamsBase()
+		{
+			this.Dispose(false);
+		}
+		public bool IsEmptyWrapper { get; }
+		/// <summary>
+		/// Swaps the native object; pass needDeleteExistingObj only when the old object is owned
+		/// here, or it is leaked or freed twice.
+		/// </summary>
+		internal unsafe void ReplaceNPtr(global::MbOctaLatticeParams* newPtr, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool needDeleteExistingObj)
+		{
+			if (needDeleteExistingObj)
+			{
+				this.TryDeleteNObj();
+			}
+			this.m_ptr = newPtr;
+			this.m_pointerOwner = isPointerOwner;
+		}
+		protected virtual void Dispose([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+		{
+			// Deletion runs on both the dispose and the finalizer paths, so the disposing flag
+			// does not change what is released.
+			this.TryDeleteNObj();
+		}
+		public void Dispose()
+		{
+			this.Dispose(true);
+			// Stops the finalizer from deleting the native object a second time.
+			System.GC.SuppressFinalize(this);
+		}
+	}; // OctaLatticeParamsBase
+} // namespace NetC3D

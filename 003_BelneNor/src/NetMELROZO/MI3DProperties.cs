@@ -1,0 +1,89 @@
+using NetMELROZO;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace NetMELROZO
+{
+    /// <summary>
+    /// Managed handle for a native MI3DProperties block of 168 bytes.
+    /// </summary>
+    public class MI3DProperties : WrappedObject
+    {
+        public MI3DProperties(IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete)
+        {
+        }
+
+        public MI3DProperties(IntPtr ptr) : base(ptr)
+        {
+        }
+
+        /// <summary>
+        /// The size passed to delete has to match the native object's size, here 168 bytes.
+        /// </summary>
+        protected unsafe override void DestroyNativeObject()
+        {
+            IntPtr ptr = MPtr;
+            Module1.delete((void*)ptr.ToPointer(), 168uL);
+            // Keeps this wrapper reachable until delete has returned, so it cannot be collected
+            // while the native call is still using its pointer.
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Reinterprets MPtr as the native type. The result is null whenever MPtr is zero.
+        /// </summary>
+        internal unsafe global::MI3DProperties* NPtr
+        {
+            get
+            {
+                IntPtr ptr = MPtr;
+                return (global::MI3DProperties*)ptr.ToPointer();
+            }
+        }
+
+        internal unsafe global::MI3DProperties* NRef
+        {
+            get
+            {
+                IntPtr ptr = MPtr;
+                return (global::MI3DProperties*)ptr.ToPointer();
+            }
+        }
+
+        internal override IntPtr SysIntPtr => MPtr;
+
+        /// <summary>
+        /// Converts the typed pointer and passes both ownership flags through unchanged.
+        /// </summary>
+        internal unsafe void ReplaceNPtr(global::MI3DProperties* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
+        {
+            IntPtr ptr2 = new IntPtr((void*)ptr);
+            ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+        }
+
+        /// <summary>
+        /// Both branches call base.Dispose. The finally makes sure the base still runs if the try
+        /// block throws.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                try
+                {
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}

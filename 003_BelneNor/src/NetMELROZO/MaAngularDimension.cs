@@ -1,0 +1,34 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Messys;
+
+namespace NetMELROZO
+{
+	/// <summary>
+	/// Only forwards construction and disposal to MaDimension.
+	/// </summary>
+	public class MaAngularDimension : MaDimension
+	{
+		public MaAngularDimension(MbRefItemPtr ptr)
+			: base(ptr)
+		{
+		}
+
+		public unsafe MaAngularDimension(global::MbRefItem* ptr)
+			: base(ptr)
+		{
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				base.Dispose(true);
+				return;
+			}
+			base.Dispose(false);
+		}
+	}
+}

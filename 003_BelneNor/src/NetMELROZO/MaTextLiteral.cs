@@ -1,0 +1,34 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Messys;
+
+namespace NetMELROZO
+{
+	/// <summary>
+	/// Adds no state; disposal is forwarded to MaTextItem.
+	/// </summary>
+	public class MaTextLiteral : MaTextItem
+	{
+		public MaTextLiteral(MbRefItemPtr ptr)
+			: base(ptr)
+		{
+		}
+
+		public unsafe MaTextLiteral(global::MbRefItem* ptr)
+			: base(ptr)
+		{
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				base.Dispose(true);
+				return;
+			}
+			base.Dispose(false);
+		}
+	}
+}

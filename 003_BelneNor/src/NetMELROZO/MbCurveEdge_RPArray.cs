@@ -1,0 +1,242 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace NetMELROZO {
+	public sealed partial class MbCurveEdge_RPArray : System.Collections.Generic.IEnumerable<MbCurveEdge>, System.IDisposable 
+	{
+		/// <summary>
+		/// Native array this wrapper reads and mutates; every member passes it to Module1 calls, so
+		/// it must stay valid while this object is used.
+		/// </summary>
+		private unsafe Block40Record16 * m_na;
+		private bool m_pointerOwner;
+		/// <summary>
+		/// Caches one managed wrapper per native element, keyed by the element's native address, so
+		/// repeated indexing returns the same MbCurveEdge object.
+		/// </summary>
+		private readonly TelvoVel.CurveEdgeWrapperMap m_holdWrappers;
+
+		unsafe private void DeleteItems()
+		{
+			// The count is re-read on every pass, so it reflects the array as it stands before the
+			// clear in DetachAll.
+			for (ulong index = 0; index < global::Module1.nbi(m_na); index++)
+			{
+				global::Module1.nfv(global::Module1.mew(m_na, index));
+			}
+			// Keeps this object reachable until the native calls above finish, so a finalizer
+			// cannot run while m_na is still in use.
+			System.GC.KeepAlive(this);
+		}
+
+		unsafe internal MbCurveEdge_RPArray([In] Block40Record16 * src, [In, MarshalAs(UnmanagedType.U1)] bool pointerOwner)
+
+		{
+			this.m_na = src;
+			this.m_pointerOwner = pointerOwner;
+			this.m_holdWrappers = new TelvoVel.CurveEdgeWrapperMap();
+		}
+		unsafe internal Block40Record16 * MbCurveEdge_RPArrayNPtr() 
+		{ 
+			return this.m_na; 
+		}
+		unsafe internal Block40Record16 * MbCurveEdge_RPArrayNRef()
+		{
+			return this.m_na;
+		}
+		/// <summary>
+		/// Rebuilds the cache from the native array; needWrapElems is not read here, elements are
+		/// wrapped whenever the check below returns zero.
+		/// </summary>
+		unsafe internal void Update([In, MarshalAs(UnmanagedType.U1)] bool needWrapElems)
+		{
+			// The stale cache is adjusted before new wrappers are added, so the loop only fills
+			// entries for current elements.
+			this.AdjustHoldWrappers();
+			for (ulong index =0;index < global::Module1.nbi(this.m_na);index++)
+			{
+				if (global::Module1.myb(*(long*)global::Module1.mew(this.m_na, index))==0)
+				{
+					MbCurveEdge em1 = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, index));
+					global::MbCurveEdge** ptr1 = global::Module1.mew(this.m_na, index);
+					IntPtr ptr2 = new IntPtr((void *) *ptr1);
+					// Add ignores keys already present, so an element that already has a wrapper
+					// keeps the first one.
+					this.m_holdWrappers.Add(ptr2, em1);
+				}
+			}
+			System.GC.KeepAlive(this);
+		}
+		public System.Collections.Generic.IEnumerator<MbCurveEdge> GetEnumerator() { return new MbCurveEdge_RPArray.Enumerator(this); }
+		internal System.Collections.IEnumerator __GetEnumerator() { return this.GetEnumerator(); }
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return this.__GetEnumerator(); }
+	public unsafe ushort Delta   { get   {
+			ushort num1 = global::Module1.nbj(this.m_na);
+			System.GC.KeepAlive(this);
+			return num1;
+			} set {
+			global::Module1.nbj(this.m_na, value);
+			System.GC.KeepAlive(this);
+			return;
+			}}
+	public unsafe NetMELROZO.SizeT Upper   { get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nbk(this.m_na);
+			System.GC.KeepAlive(this);
+			return st1;
+			}}
+	public unsafe bool Empty   {
+			[return: MarshalAs(UnmanagedType.U1)]
+			get   {
+			bool flag1 = global::Module1.nbh(this.m_na);
+			System.GC.KeepAlive(this);
+			return flag1;
+			}}
+	public unsafe NetMELROZO.SizeT Size   { get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.met(this.m_na);
+			System.GC.KeepAlive(this);
+			return st1;
+			}}
+	public unsafe NetMELROZO.SizeT Reserve   { set   {
+			NetMELROZO.SizeT st1;
+			st1 = value;
+			global::Module1.nbg(this.m_na, st1.Value);
+			System.GC.KeepAlive(this);
+			return;
+			}}
+	public unsafe NetMELROZO.SizeT Capacity   { get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nbf(this.m_na);
+			System.GC.KeepAlive(this);
+			return st1;
+			}}	public unsafe MbCurveEdge this[NetMELROZO.SizeT i] {get   {
+			MbCurveEdge em1;
+			IntPtr ptr2;
+			ulong num1;
+			global::MbCurveEdge** ptr3;
+			NetMELROZO.SizeT st1;
+			NetMELROZO.SizeT st2;
+			st2 = i;
+			ptr3 = global::Module1.mew(this.m_na, (ulong) st2.Value);
+			ptr2 = new IntPtr((void *) *ptr3);
+			if (this.m_holdWrappers.ContainsKey(ptr2))
+			{
+				em1 = this.m_holdWrappers[ptr2];
+			}
+			else
+			{
+				st1 = i;
+				num1 = (ulong) st1.Value;
+				em1 = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, num1));
+				// A new wrapper is created only on a cache miss and then stored, so later reads of
+				// this element reuse it.
+				this.m_holdWrappers.Add(ptr2, em1);
+			}
+			System.GC.KeepAlive(this);
+			return em1;
+			}}
+		public void PushBack([In] MbCurveEdge obj) { this.Add(obj); }
+	public unsafe void DetachAll()
+	{
+		// Items are handled before the native clear, because afterwards the count is zero and the
+		// loop would visit nothing.
+		this.DeleteItems();
+		global::Module1.nia(this.m_na);
+		// The cache is emptied last so no wrapper stays keyed to an element the array no longer
+		// holds.
+		this.m_holdWrappers.DetachAll();
+		System.GC.KeepAlive(this);
+		return;
+	}
+	public unsafe void RemoveInd([In] NetMELROZO.SizeT index)
+	{
+		IntPtr ptr1;
+		NetMELROZO.SizeT st1;
+		st1 = index;
+		// The address returned by the native remove is used as the key, so only that element's
+		// wrapper leaves the cache.
+		ptr1 = new IntPtr((void *) global::Module1.nhz(this.m_na, (ulong) st1.Value));
+		this.m_holdWrappers.Detach(ptr1);
+		System.GC.KeepAlive(this);
+		return;
+	}
+	public unsafe void Adjust()
+	{
+		// The cache is reconciled after the native adjust, which may change which elements the
+		// array holds.
+		global::Module1.ncq(this.m_na);
+		this.AdjustHoldWrappers();
+		System.GC.KeepAlive(this);
+		return;
+	}
+	public sealed class Enumerator : System.Collections.Generic.IEnumerator<MbCurveEdge>
+	{
+		private MbCurveEdge_RPArray m_col;
+		private bool m_resetState;
+		private ulong m_index;
+
+		internal Enumerator([In] MbCurveEdge_RPArray col)
+		{
+			this.m_col = col;
+			this.Reset();
+		}
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool MoveNext()
+		{
+			NetMELROZO.SizeT st1;
+			NetMELROZO.SizeT st2;
+			ulong num1;
+			int num2;
+			st1 = this.m_col.Size;
+			num1 = this.m_index;
+			// Stops once the index reaches Size; an empty array returns false on the first call.
+			num2 = num1 < st1.Value ? 0 : 1;
+			if ((byte) num2 != 0)
+				return false;
+			// The first MoveNext after Reset keeps index 0 so Current starts at element 0; each
+			// later call advances by one. With Size 3 the calls give 0, 1, 2, then false.
+			if (this.m_resetState)
+				this.m_resetState = false;
+			else
+				this.m_index=num1 + 1;
+			// Size is read again, so the bound follows the array if it changed during enumeration.
+			st2 = this.m_col.Size;
+			return (byte) (this.m_index  < st2.Value ? 1 : 0) != 0;
+		}
+		public void Reset()
+		{
+			this.m_resetState = true;
+			this.m_index = 0;
+		}
+		public MbCurveEdge Current {get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) this.m_index;
+			// Goes through the indexer, so enumeration hands out the same cached wrappers as
+			// indexed access.
+			return this.m_col[st1];
+			}}
+		object System.Collections.IEnumerator.Current { get { return this.Current; } }
+		[HandleProcessCorruptedStateExceptions]
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+		}
+		public void Dispose() 
+		{ 
+			this.Dispose(true); 
+		System.GC.SuppressFinalize(this);
+		}
+		}
+		#region Lifetime control
+		[HandleProcessCorruptedStateExceptions]
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+ 			// Dispose only calls xhg; this class defines no finalizer of its own here.
+ 			xhg();
+			return;
+		}
+		public void Dispose() 
+		{ 
+			this.Dispose(true); 
+		System.GC.SuppressFinalize(this);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace NetMELROZO {
+	public sealed partial class MbFace_RPArray : System.Collections.Generic.IEnumerable<MbFace>, System.IDisposable 
+	{
+		/// <summary>
+		/// Native face array; all members depend on it staying valid while this wrapper is alive.
+		/// </summary>
+		private unsafe Block40Record21 * m_na;
+		private bool m_pointerOwner;
+		/// <summary>
+		/// One MbFace wrapper per native element, keyed by native address, so indexing the same
+		/// element twice yields the same object.
+		/// </summary>
+		private readonly TelvoVel.FaceWrapperCache m_holdWrappers;
+
+		unsafe private void DeleteItems()
+		{
+			for (ulong index = 0; index < global::Module1.nhy(m_na); index++)
+			{
+				global::Module1.nfw(global::Module1.nhx(m_na, index));
+			}
+			// Keeps this object alive until the native loop ends so m_na is not released under it.
+			System.GC.KeepAlive(this);
+		}
+
+		unsafe internal MbFace_RPArray([In] Block40Record21 * src, [In, MarshalAs(UnmanagedType.U1)] bool pointerOwner)
+
+		{
+			this.m_na = src;
+			this.m_pointerOwner = pointerOwner;
+			this.m_holdWrappers = new TelvoVel.FaceWrapperCache();
+		}
+		unsafe internal Block40Record21 * MbFace_RPArrayNPtr() 
+		{ 
+			return this.m_na; 
+		}
+		unsafe internal Block40Record21 * MbFace_RPArrayNRef()
+		{
+			return this.m_na;
+		}
+		unsafe internal void Update([In, MarshalAs(UnmanagedType.U1)] bool needWrapElems)
+		{
+			// The cache is adjusted first; the loop then only wraps elements for which the check
+			// returns zero, and needWrapElems is not read.
+			this.AdjustHoldWrappers();
+			for (ulong index =0;index < global::Module1.nhy(this.m_na);index++)
+			{
+				if (global::Module1.myb(*(long*)global::Module1.nhx(this.m_na, index))==0)
+				{
+					MbFace em1 = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, index));
+					global::MbFace** ptr1 = global::Module1.nhx(this.m_na, index);
+					IntPtr ptr2 = new IntPtr((void *) *ptr1);
+					// Existing keys are left alone, so an element already wrapped keeps its
+					// wrapper.
+					this.m_holdWrappers.Add(ptr2, em1);
+				}
+			}
+			System.GC.KeepAlive(this);
+		}
+		public System.Collections.Generic.IEnumerator<MbFace> GetEnumerator() { return new MbFace_RPArray.Enumerator(this); }
+		internal System.Collections.IEnumerator __GetEnumerator() { return this.GetEnumerator(); }
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return this.__GetEnumerator(); }
+	public unsafe ushort Delta   { get   {
+			ushort num1 = global::Module1.nbx(this.m_na);
+			System.GC.KeepAlive(this);
+			return num1;
+			} set {
+			global::Module1.nbx(this.m_na, value);
+			System.GC.KeepAlive(this);
+			return;
+			}}
+	public unsafe NetMELROZO.SizeT Upper   { get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nby(this.m_na);
+			System.GC.KeepAlive(this);
+			return st1;
+			}}
+	public unsafe bool Empty   {
+			[return: MarshalAs(UnmanagedType.U1)]
+			get   {
+			bool flag1 = global::Module1.nbw(this.m_na);
+			System.GC.KeepAlive(this);
+			return flag1;
+			}}
+	public unsafe NetMELROZO.SizeT Size   { get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nhs(this.m_na);
+			System.GC.KeepAlive(this);
+			return st1;
+			}}
+	public unsafe NetMELROZO.SizeT Reserve   { set   {
+			NetMELROZO.SizeT st1;
+			st1 = value;
+			global::Module1.nbv(this.m_na, st1.Value);
+			System.GC.KeepAlive(this);
+			return;
+			}}
+	public unsafe NetMELROZO.SizeT Capacity   { get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nbu(this.m_na);
+			System.GC.KeepAlive(this);
+			return st1;
+			}}	public unsafe MbFace this[NetMELROZO.SizeT i] {get   {
+			MbFace em1;
+			IntPtr ptr2;
+			ulong num1;
+			global::MbFace** ptr3;
+			NetMELROZO.SizeT st1;
+			NetMELROZO.SizeT st2;
+			st2 = i;
+			ptr3 = global::Module1.nhx(this.m_na, (ulong) st2.Value);
+			ptr2 = new IntPtr((void *) *ptr3);
+			if (this.m_holdWrappers.ContainsKey(ptr2))
+			{
+				em1 = this.m_holdWrappers[ptr2];
+			}
+			else
+			{
+				st1 = i;
+				num1 = (ulong) st1.Value;
+				em1 = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, num1));
+				this.m_holdWrappers.Add(ptr2, em1);
+			}
+			System.GC.KeepAlive(this);
+			return em1;
+			}}
+		public void PushBack([In] MbFace obj) { this.Add(obj); }
+	public unsafe void DetachAll()
+	{
+		// Must run before the native clear; once cleared, the count is zero and nothing would be
+		// visited.
+		this.DeleteItems();
+		global::Module1.nhw(this.m_na);
+		// The cache is cleared after the native array so no wrapper stays keyed to a dropped
+		// element.
+		this.m_holdWrappers.DetachAll();
+		System.GC.KeepAlive(this);
+		return;
+	}
+	public unsafe void RemoveInd([In] NetMELROZO.SizeT index)
+	{
+		IntPtr ptr1;
+		NetMELROZO.SizeT st1;
+		st1 = index;
+		// The native remove returns the removed element's address, which is the key to drop from
+		// the cache.
+		ptr1 = new IntPtr((void *) global::Module1.nhv(this.m_na, (ulong) st1.Value));
+		this.m_holdWrappers.Detach(ptr1);
+		System.GC.KeepAlive(this);
+		return;
+	}
+	public unsafe void Adjust()
+	{
+		// The cache is reconciled after the native adjust since the set of elements may change.
+		global::Module1.ndh(this.m_na);
+		this.AdjustHoldWrappers();
+		System.GC.KeepAlive(this);
+		return;
+	}
+	public sealed class Enumerator : System.Collections.Generic.IEnumerator<MbFace>
+	{
+		private MbFace_RPArray m_col;
+		private bool m_resetState;
+		private ulong m_index;
+
+		internal Enumerator([In] MbFace_RPArray col)
+		{
+			this.m_col = col;
+			this.Reset();
+		}
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool MoveNext()
+		{
+			NetMELROZO.SizeT st1;
+			NetMELROZO.SizeT st2;
+			ulong num1;
+			int num2;
+			st1 = this.m_col.Size;
+			num1 = this.m_index;
+			num2 = num1 < st1.Value ? 0 : 1;
+			if ((byte) num2 != 0)
+				return false;
+			// Reset leaves the index at 0 with the flag set, so the first MoveNext yields element
+			// 0 instead of skipping it.
+			if (this.m_resetState)
+				this.m_resetState = false;
+			else
+				this.m_index=num1 + 1;
+			// Size is re-read after the step, so the result tracks the array's current length.
+			st2 = this.m_col.Size;
+			return (byte) (this.m_index  < st2.Value ? 1 : 0) != 0;
+		}
+		public void Reset()
+		{
+			this.m_resetState = true;
+			this.m_index = 0;
+		}
+		public MbFace Current {get   {
+			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) this.m_index;
+			return this.m_col[st1];
+			}}
+		object System.Collections.IEnumerator.Current { get { return this.Current; } }
+		[HandleProcessCorruptedStateExceptions]
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+		}
+		public void Dispose() 
+		{ 
+			this.Dispose(true); 
+		System.GC.SuppressFinalize(this);
+		}
+		}
+		#region Lifetime control
+		[HandleProcessCorruptedStateExceptions]
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+ 			// Dispose only calls xhk and suppresses finalization.
+ 			xhk();
+			return;
+		}
+		public void Dispose() 
+		{ 
+			this.Dispose(true); 
+		System.GC.SuppressFinalize(this);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,31 @@
+using TelvoVel;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace NetMELROZO
+{
+	/// <summary>
+	/// Has no members besides Dispose, which hands either flag to MbCommonAttribute.
+	/// </summary>
+	public class MbSheetFlangingAttribute : MbCommonAttribute
+	{
+		[HandleProcessCorruptedStateExceptions]
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				try
+				{
+					return;
+				}
+				finally
+				{
+					base.Dispose(true);
+				}
+			}
+			base.Dispose(false);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using NetMELROZO;
+using System.Runtime.CompilerServices;
+
+namespace NetMELROZO
+{
+    public class MipSolidAreaVolumeFunctions
+    {
+        /// <summary>
+        /// Converts the mesh with joh and returns the volume the kernel computes.
+        /// </summary>
+        public static unsafe double CalculateVolume(MbMesh mesh)
+        {
+            return Module1.CalculateVolume(Module1.joh(mesh));
+        }
+
+        public MipSolidAreaVolumeFunctions()
+        {
+        }
+    }
+}

@@ -1,0 +1,81 @@
+namespace NetMELROZO;
+
+/// <summary>
+/// Groups begin at 21, 51, 91, 121 and 151, and within a group members count up by one.
+/// </summary>
+public enum PrePropType
+{
+  UndefinedProp,
+  BoolProp,
+  IntProp,
+  UIntProp,
+  DoubleProp,
+  /// <summary>
+  /// StringProp = 6 leaves 5 unused, and CharProp and VersionProp follow as 7 and 8.
+  /// </summary>
+  StringProp = 6,
+  CharProp,
+  VersionProp,
+  CartPointProp = 21,
+  VectorProp,
+  DirectionProp,
+  PlacementProp,
+  MatrixProp,
+  CurveProp,
+  MultilineProp,
+  RegionProp,
+  PntMatingProp,
+  CartPoint3DProp = 51,
+  Vector3DProp,
+  Placement3DProp,
+  Matrix3DProp,
+  FloatPointProp,
+  FloatPoint3DProp,
+  FloatVector3DProp,
+  TriangleProp,
+  QuadrangleProp,
+  ElementProp,
+  Apex3DProp,
+  Polygon3DProp,
+  GridProp,
+  FunctionProp = 91,
+  Curve3DProp,
+  SurfaceProp,
+  Point3DProp,
+  MarkerProp,
+  SymbolProp,
+  ThreadProp,
+  Pnt3DMatingProp,
+  CreatorProp = 121,
+  VertexProp,
+  EdgeProp,
+  CurveEdgeProp,
+  OrientedEdgeProp,
+  LoopProp,
+  FaceProp,
+  FaceShellProp,
+  NameProp,
+  AssistingItemProp = 151,
+  CollectionProp,
+  PointFrameProp,
+  WireFrameProp,
+  SolidProp,
+  InstanceProp,
+  AssemblyProp,
+  ConstraintSystem,
+  MeshProp,
+  SpaceInstanceProp,
+  PlaneInstanceProp,
+  ConstraintModelProp,
+  ItemProp,
+  ModelProp,
+  TransactionsProp,
+  AttributeContainerProp,
+  AttributeProp,
+  NamedAttributeContainerProp,
+  AttributeActionProp,
+  /// <summary>
+  /// LastPropType = 1000 lies above every other code.
+  /// </summary>
+  LastPropType = 1000
+}

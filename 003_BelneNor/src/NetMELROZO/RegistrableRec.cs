@@ -1,0 +1,10 @@
+namespace NetMELROZO;
+
+/// <summary>
+/// noRegistrable is 0, so a default value is not registrable.
+/// </summary>
+public enum RegistrableRec
+{
+  noRegistrable,
+  registrable
+}

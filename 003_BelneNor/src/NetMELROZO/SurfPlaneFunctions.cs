@@ -1,0 +1,12 @@
+namespace NetMELROZO
+{
+	/// <summary>
+	/// Has no members. Constructing it has no effect.
+	/// </summary>
+	public class SurfPlaneFunctions
+	{
+		public SurfPlaneFunctions()
+		{
+		}
+	}
+}

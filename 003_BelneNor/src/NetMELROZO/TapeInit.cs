@@ -1,0 +1,9 @@
+namespace NetMELROZO;
+
+/// <summary>
+/// The only member is tapeInit = 0, which equals the type's default.
+/// </summary>
+public enum TapeInit
+{
+  tapeInit
+}

@@ -1,0 +1,106 @@
+using TelvoVel;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace NetMELROZO
+{
+	/// <summary>
+	/// Holds a raw native vertex pointer and an ownership flag. Dispose with either flag only
+	/// clears the pointer.
+	/// </summary>
+	public abstract class VertexWrapperBase : IDisposable
+	{
+		protected unsafe global::MpVertex* RootNPtr
+		{
+			get
+			{
+				return this.m_ptr;
+			}
+		}
+
+		protected unsafe global::MpVertex* RootNRef
+		{
+			get
+			{
+				return this.m_ptr;
+			}
+		}
+
+		public bool IsEmptyWrapper
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get;
+		}
+
+		internal bool IsPointerOwner
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return this.m_pointerOwner;
+			}
+		}
+
+		/// <summary>
+		/// Only nulls the pointer; no native call is made.
+		/// </summary>
+		private unsafe void TryDeleteNObj()
+		{
+			this.m_ptr = null;
+			GC.KeepAlive(this);
+		}
+
+		/// <summary>
+		/// When asked, the old pointer is cleared before the new one and its ownership flag are
+		/// stored.
+		/// </summary>
+		internal unsafe void ReplaceNPtr(global::MpVertex* newPtr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
+		{
+			if (needDeleteExistingObj)
+			{
+				this.TryDeleteNObj();
+			}
+			this.m_ptr = newPtr;
+			this.m_pointerOwner = isPointerOwner;
+		}
+
+		/// <summary>
+		/// Drops both the pointer and ownership without calling into native code.
+		/// </summary>
+		internal unsafe void ForcedMarkAsEmpty()
+		{
+			this.m_ptr = null;
+			this.m_pointerOwner = false;
+		}
+
+		protected unsafe VertexWrapperBase(global::MpVertex* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner)
+		{
+			this.m_ptr = ptr;
+			this.m_pointerOwner = pointerOwner;
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				this.TryDeleteNObj();
+				return;
+			}
+			this.TryDeleteNObj();
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		private unsafe global::MpVertex* m_ptr;
+
+		private bool m_pointerOwner;
+	}
+}

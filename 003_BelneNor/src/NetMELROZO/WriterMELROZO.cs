@@ -1,0 +1,23 @@
+using NetMELROZO;
+using System.Runtime.CompilerServices;
+
+namespace NetMELROZO
+{
+    public sealed class WriterMELROZO
+    {
+        /// <summary>
+        /// Nothing shown here assigns this field, so it stays 0.
+        /// </summary>
+        private static uint lastOperationState;
+
+        public static uint LastOperationState => lastOperationState;
+
+        public WriterMELROZO()
+        {
+        }
+
+        static WriterMELROZO()
+        {
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+namespace TelvoVel
+{
+    using IntPtr = System.IntPtr;
+	using BelneNor;
+	/// <summary>
+	/// Maps a native pointer to its single managed wrapper.
+	/// </summary>
+	class PolygonWrapperMap {
+		public PolygonWrapperMap(PolygonWrapperMap other){
+			// Copies the entries into a new dictionary, so later changes to either map do not
+			// affect the other.
+			Entries = new Dictionary<IntPtr, MbPolygon>(other.Entries);
+	    } 
+	    public PolygonWrapperMap(int size){ 
+			Entries = new Dictionary<IntPtr, MbPolygon>(size);
+	    }
+        public readonly System.Collections.Generic.Dictionary<IntPtr, MbPolygon> Entries = new System.Collections.Generic.Dictionary<IntPtr, MbPolygon>();
+
+        public PolygonWrapperMap() { }
+        /// <summary>
+        /// First insert wins; a duplicate key is ignored instead of throwing.
+        /// </summary>
+        public void Add(IntPtr key, MbPolygon mObj)
+        {
+            if (Entries.ContainsKey(key))
+                return;
+            Entries.Add(key, mObj);
+        }
+        public Dictionary<IntPtr, MbPolygon>.KeyCollection GetKeys()
+        {
+            return Entries.Keys;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool ContainsKey(IntPtr key)
+        {
+            return Entries.ContainsKey(key);
+        }
+        public MbPolygon this[IntPtr key] {
+			// Throws KeyNotFoundException for an absent key; check with ContainsKey first.
+			get{ return Entries[key]; }
+		}
+        public void Detach(IntPtr key)
+        {
+            // Removing a key that is not present does nothing.
+            Entries.Remove(key);
+        }
+        public void DetachAll() 
+        {
+            Entries.Clear();
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+
+namespace TelvoVel
+{
+    /// <summary>
+    /// Keys native bend-name sets by address, keeping one wrapper per element; Add ignores keys
+    /// already present.
+    /// </summary>
+    class SMBendNamesWrapperMap
+    {
+        public NetMELROZO.MbSMBendNames this[IntPtr key]
+        {
+            get
+            {
+                return wrappersByKey[key];
+            }
+        }
+
+        public SMBendNamesWrapperMap(SMBendNamesWrapperMap other)
+        {
+            // Copies the entries; both maps share the same wrapper objects.
+            wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSMBendNames>(other.wrappersByKey);
+        }
+
+        public SMBendNamesWrapperMap(int size)
+        {
+            wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSMBendNames>(size);
+        }
+
+        public readonly Dictionary<IntPtr, NetMELROZO.MbSMBendNames> wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSMBendNames>();
+
+        public SMBendNamesWrapperMap()
+        {
+        }
+
+        public void Add(IntPtr key, NetMELROZO.MbSMBendNames mObj)
+        {
+            // A second Add with the same key keeps the first wrapper.
+            if(!wrappersByKey.ContainsKey(key))
+            {
+                wrappersByKey.Add(key, mObj);
+            }
+        }
+
+        public Dictionary<IntPtr, NetMELROZO.MbSMBendNames>.KeyCollection GetKeys()
+        {
+            return wrappersByKey.Keys;
+        }
+
+        public bool ContainsKey(IntPtr key)
+        {
+            return wrappersByKey.ContainsKey(key);
+        }
+
+        public void Detach(IntPtr key)
+        {
+            // Removing an absent key does nothing.
+            wrappersByKey.Remove(key);
+        }
+
+        public void DetachAll()
+        {
+            wrappersByKey.Clear();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace vc.cppcli.attributes.q
+{
+    /// <summary>
+    /// AllowMultiple lets the assembly carry one instance per namespace name.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    internal class CppInlineNamespaceAttribute : Attribute
+    {
+        public CppInlineNamespaceAttribute(string A_0)
+        {
+        }
+    }
+}

@@ -1,0 +1,186 @@
+using Pelvira;
+using System.Windows;
+using System.Windows.Input;
+
+namespace Pelvira.Wpf.AttachedProperties
+{
+    /// <summary>
+    /// Attached properties that run an ICommand with an optional parameter when an element is
+    /// left-clicked or left-double-clicked.
+    /// </summary>
+    public class MouseService
+    {
+        /// <summary>
+        /// This is one static flag shared by all elements, not tracked per element. Any element
+        /// that attaches a handler sets it, and any element that detaches one clears it.
+        /// </summary>
+        private static bool m_bEventWasSetted=false;
+
+        public static DependencyProperty CommandProperty =
+            DependencyProperty.RegisterAttached("Command",
+                typeof(ICommand), typeof(MouseService), new UIPropertyMetadata(CommandChanged));
+
+        public static DependencyProperty CommandParameterProperty =
+            DependencyProperty.RegisterAttached("CommandParameter",
+                typeof(object), typeof(MouseService), new UIPropertyMetadata(null));
+
+        /// <summary>
+        /// Defaults to LeftDoubleClick, so setting only Command is enough to get double-click
+        /// handling.
+        /// </summary>
+        public static DependencyProperty BehaviorEventProperty =
+            DependencyProperty.RegisterAttached("BehaviorEvent",
+                typeof(McMouseEvent), typeof(MouseService),
+                   new UIPropertyMetadata(McMouseEvent.LeftDoubleClick, BehaviorEventChanged));
+
+        public static void SetBehaviorEvent(DependencyObject target, McMouseEvent value)
+        {
+            target.SetValue(BehaviorEventProperty, value);
+        }
+
+        public static McMouseEvent GetBehaviorEvent(DependencyObject target)
+        {
+            return (McMouseEvent)target.GetValue(BehaviorEventProperty);
+        }
+
+        /// <summary>
+        /// Detaches the handler for the old event type only while the shared flag is set, then
+        /// attaches the handler for the new type.
+        /// </summary>
+        private static void BehaviorEventChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            var element = target as FrameworkElement;
+            if (element != null && m_bEventWasSetted)
+            {
+                if (e.OldValue != null)
+                {
+                    if ((McMouseEvent)e.OldValue == McMouseEvent.LeftDoubleClick)
+                    {
+                        element.MouseDown -= OnMouseLeftDoubleClick;                        
+                    }
+                    else if ((McMouseEvent)e.OldValue == McMouseEvent.LeftClick)
+                    {
+                        element.MouseLeftButtonUp -= OnMouseLeftClick;
+                    }
+                    m_bEventWasSetted = false;
+                }
+            }
+
+            element = target as FrameworkElement;
+            if (element != null)
+            {
+                if (e.NewValue != null)
+                {
+                    // MouseLeftButtonUp is used so the command runs on release, not on press.
+                    if ((McMouseEvent)e.NewValue == McMouseEvent.LeftClick)
+                    {
+                        element.MouseLeftButtonUp += OnMouseLeftClick;
+                        m_bEventWasSetted = true;
+                    }
+                    else if ((McMouseEvent)e.NewValue == McMouseEvent.LeftDoubleClick)
+                    {
+                        // The double-click handler hangs off MouseDown and filters for the left
+                        // button and a click count of two itself.
+                        element.MouseDown += OnMouseLeftDoubleClick;
+                        m_bEventWasSetted = true;
+                    }
+                }
+            }
+        }
+
+        public static void SetCommand(DependencyObject target, ICommand value)
+        {
+            target.SetValue(CommandProperty, value);
+        }
+
+        public static void SetCommandParameter(DependencyObject target, object value)
+        {
+            target.SetValue(CommandParameterProperty, value);
+        }
+
+        public static object GetCommandParameter(DependencyObject target)
+        {
+            return target.GetValue(CommandParameterProperty);
+        }
+
+        /// <summary>
+        /// Handlers are attached only on a null-to-command change and removed only on a
+        /// command-to-null change. Swapping one command for another keeps the existing handler,
+        /// which reads Command again on every click.
+        /// </summary>
+        private static void CommandChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            var element = target as FrameworkElement;
+            if (element != null)
+            {
+                McMouseEvent me = (McMouseEvent)element.GetValue(BehaviorEventProperty);
+                if (me == McMouseEvent.LeftDoubleClick)
+                {
+                    if (e.NewValue != null && e.OldValue == null)
+                    {
+                        element.MouseDown += OnMouseLeftDoubleClick;
+                        m_bEventWasSetted = true;
+                    }
+                    else if (e.NewValue == null && e.OldValue != null)
+                    {
+                        element.MouseDown -= OnMouseLeftDoubleClick;
+                        m_bEventWasSetted = false;
+                    }
+                }
+                else
+                if (me == McMouseEvent.LeftClick)
+                {
+                    if (e.NewValue != null && e.OldValue == null)
+                    {
+                        element.MouseLeftButtonUp += OnMouseLeftClick;
+                        m_bEventWasSetted = true;
+                    }
+                    else if(e.NewValue == null && e.OldValue != null)
+                    {
+                        element.MouseLeftButtonUp -= OnMouseLeftClick;
+                        m_bEventWasSetted = false;
+                    }
+                }
+            }
+        }
+
+        private static void OnMouseLeftDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // A click count of 2 means the second press of a double click. The first press, with a
+            // count of 1, is ignored.
+            if (e.LeftButton == MouseButtonState.Pressed && e.ClickCount == 2)
+            {
+                var element = sender as FrameworkElement;
+                if (element != null)
+                {
+                    var command = (ICommand)element.GetValue(CommandProperty);
+                    if (command != null)
+                    {
+                        var commandParameter = element.GetValue(CommandParameterProperty);
+                        command.Execute(commandParameter);
+                    }
+                }
+            } 
+        }
+
+        private static void OnMouseLeftClick(object sender, MouseButtonEventArgs e)
+        {
+            // On button up, LeftButton reports Released. A click count of 1 means the release
+            // after a single press, so the second release of a double click does not run the
+            // command again.
+            if (e.LeftButton == MouseButtonState.Released && e.ClickCount == 1)
+            {
+                var element = sender as FrameworkElement;
+                if (element != null)
+                {
+                    var command = (ICommand)element.GetValue(CommandProperty);
+                    if (command != null)
+                    {
+                        var commandParameter = element.GetValue(CommandParameterProperty);
+                        command.Execute(commandParameter);
+                    }
+                }
+            }            
+        }
+    }
+}

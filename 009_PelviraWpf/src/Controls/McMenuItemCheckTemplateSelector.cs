@@ -1,0 +1,45 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Pelvira.Wpf.Controls
+{
+    /// <summary>
+    /// Selects the template used to display a menu's check.
+    /// </summary>
+    public class McMenuItemCheckTemplateSelector : DataTemplateSelector
+    {
+        #region DataTemplateSelector Overrides
+
+        /// <summary>
+        /// When overridden in a derived class, returns a <see cref="T:System.Windows.DataTemplate"/>
+        /// based on custom logic.
+        /// </summary>
+        /// <param name="item">The data object for which to select the template.</param>
+        /// <param name="container">The data-bound object.</param>
+        /// <returns>
+        /// Returns a <see cref="T:System.Windows.DataTemplate"/> or null.
+        /// The default value is null.
+        /// </returns>
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            var containerAsFrameworkElement = container as FrameworkElement;
+
+            // Only a null item with a FrameworkElement container gets the theme check template,
+            // found by searching resources upward from the container. Anything else, or a missing
+            // resource, falls to the base, which returns null.
+            if (containerAsFrameworkElement != null && item == null)
+            {
+                var template = containerAsFrameworkElement.TryFindResource(McMenuItem.CheckTemplateKey) as DataTemplate;
+
+                if (template != null)
+                {
+                    return template;
+                }
+            }
+
+            return base.SelectTemplate(item, container);
+        }
+
+        #endregion
+    }
+}

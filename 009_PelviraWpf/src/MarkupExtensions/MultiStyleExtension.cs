@@ -1,0 +1,37 @@
+using System;
+using System.Windows;
+using System.Windows.Markup;
+
+namespace Pelvira.Wpf.MarkupExtensions
+{
+    /// <summary>
+    /// Extends functionality of <see cref="StaticResourceExtension"/>. Allows load multiple styles into single style.
+    /// </summary>
+    [MarkupExtensionReturnType(typeof(Style))]
+    public class MultiStyleExtension : MarkupExtension
+    {
+        #region MultiStyleExtension Members
+        /// <summary>
+        /// Allows load multiple styles into single style.
+        /// </summary>
+        /// <param name="inputResourceKeys">A string object containing the resource keys of the resources to get. The keys are separated by spaces.</param>
+        public MultiStyleExtension(string inputResourceKeys)
+        {
+            // The keys are split on spaces only, and empty entries are dropped. Example: "A  B"
+            // gives the keys "A" and "B".
+            if (inputResourceKeys == null)
+            {
+                throw new ArgumentNullException(nameof(inputResourceKeys));
+            }
+            resourceKeys = inputResourceKeys.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            // A string made only of spaces leaves no keys and is rejected here.
+            if (resourceKeys.Length == 0)
+            {
+                throw new ArgumentException("No input resource keys specified.");
+            }
+        }
+
+        private string[] resourceKeys = null;
+        #endregion
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+
+namespace SysVarMonitor
+{
+    /// <summary>
+    /// Provides extra cursors beyond what's available in System.Windows.Forms.Cursors
+    /// </summary>
+    public static class Cursors
+    {
+        public static Cursor VSplitDouble
+        {
+            // Each read creates a new Cursor from the resource's handle, so callers get a separate
+            // instance every time.
+            get { return new Cursor(Resource1.VSplitCursorDouble.Handle); }
+        }
+
+        public static Cursor HSplitDouble
+        {
+            get { return new Cursor(Resource1.HSplitCursorDouble.Handle); }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using BelneNor;
+
+namespace VelleVel.Extensions
+{
+    static class MbCurve3DExtension
+    {
+        public static IEnumerable<MbCartPoint3D> GetLimitingPoints(this MbCurve3D curve)
+        {
+            // Because this is an iterator, the null check runs only when enumeration starts, not
+            // at the call.
+            if (curve == null)
+            {
+                throw new ArgumentNullException(Pelvira.Util.GetNameOf(() => curve));
+            }
+
+            // Parameters 1 and 2 select the curve's two limit points, in that order.
+            yield return curve.GetLimitPoint(1);
+            yield return curve.GetLimitPoint(2);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VelleVel
+{
+    /// <summary>
+    /// An element that can refresh its own state.
+    /// </summary>
+    internal interface IUpdatedState
+    {
+        void UpdateState();
+    }
+}

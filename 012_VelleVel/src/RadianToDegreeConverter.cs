@@ -1,0 +1,42 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Pelvira;
+
+namespace VelleVel
+{
+	/// <summary>
+	/// Shows an angle stored in radians as degrees and converts typed degrees back to radians.
+	/// </summary>
+	class RadianToDegreeConverter : IValueConverter
+	{
+		IValueConverter m_doubleConverter = null;
+
+		public RadianToDegreeConverter()
+		{
+			m_doubleConverter = new ObjectToDoubleConverter();
+		}
+
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			// Relies on the inner converter passing the value through unchanged, so the bound
+			// value must already be a boxed double.
+			double num = Util.R2A((double)m_doubleConverter.Convert(value, targetType, parameter, culture));
+			if (parameter is int)
+				num = Math.Round(num, (int)parameter);
+			return num;
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			// Typed text is parsed first and then converted, so "90" becomes about 1.5708.
+			double num = Util.A2R((double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture));
+			if (parameter is int)
+			{
+				// Rounding applies to the radian result, so few digits here lose angle precision.
+				num = Math.Round(num, (int)parameter);
+			}
+			return num;
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace VelleVel
+{
+	/// <summary>
+	/// Shows a stored ratio as a percentage: 0.25 displays as 25 and typed 12.5 stores 0.125.
+	/// </summary>
+	class RatioToPercentConverter : IValueConverter
+	{
+		IValueConverter m_doubleConverter = null;
+
+		public RatioToPercentConverter()
+		{
+			m_doubleConverter = new ObjectToDoubleConverter();
+		}
+
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			// The bound value must already be a boxed double; the inner Convert does no parsing.
+			double num = (double)m_doubleConverter.Convert(value, targetType, parameter, culture);
+			num *= 100.0;
+			if (parameter is int)
+				num = Math.Round(num, (int)parameter);
+			return num;
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
+			num /= 100.0;
+			// Rounding after dividing by 100 works on the ratio, so 2 digits turns typed 12.345
+			// into 0.12.
+			if (parameter is int)
+				num = Math.Round(num, (int)parameter);
+			return num;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using VelleVel;
+using BelneNor;
+
+namespace VelleVel
+{
+    /// <summary>
+    /// Carries a built solid together with its build result code and the offset distance used.
+    /// </summary>
+    internal class ResultBuildingBendEdge
+    {
+        public ResultBuildingBendEdge(MbSolid solid, MbResultType resultType, double distanceOffcet)
+        {
+            Solid = solid;
+            ResultType = resultType;
+            DistanceOffset = distanceOffcet;
+        }
+        public MbSolid Solid { get; private set; }
+        public MbResultType ResultType { get; private set; }
+        public double DistanceOffset { get; private set; }
+    }
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using Pelvira;
+using Pelvira.DatabaseServices;
+using Pelvira.Mc3D;
+using VelleVel.Selectors;
+using VelleVel.UserInterface;
+using VelleVel.Resources;
+
+namespace VelleVel;
+
+/// <summary>
+/// Builds the fields for the edge-bend dialog; visibility rules depend on the location type, curves
+/// in the edges and middle corner closing.
+/// </summary>
+internal class SmBendByEdgesEditor : IEditor
+{
+	private readonly SmBendByEdges m_feature;
+
+	private readonly CLIDispatcher m_cLIDispatcher;
+
+	private ISelector m_foldSelector;
+
+	public SmBendByEdgesEditor(SmBendByEdges feature, CLIDispatcher cLIDispatcher, IColorGraphics colorGraphics, VelleVel.Selectors.SelectorFactory selectorFactory)
+	{
+		m_feature = feature;
+		m_cLIDispatcher = cLIDispatcher;
+		// After new edges are set, the dispatcher refreshes the variables, because fields such as
+		// distances depend on the edge set.
+		m_foldSelector = selectorFactory.CreateForBendByEdges(m_feature, m_feature.EdgesId, colorGraphics, delegate(IEnumerable<McObjectId> e)
+		{
+			m_feature.SetEdges(e);
+			m_cLIDispatcher.doUpdateVariableFromEditor?.Invoke();
+		});
+	}
+
+	public IEnumerable<IUiElementInfo> CreateUIElements()
+	{
+		List<IUiElementInfo> list = new List<IUiElementInfo>();
+		// True when there are no curved edges and middle closing is either off or has at most one
+		// edge to join; location, width and extension fields are shown only then.
+		Func<bool> withoutCurvesAndClosures = () => (!m_feature.ClosingCornersMiddle.Allow || m_feature.EdgesId.Count()<=1) && !m_feature.CurveContaints;
+		list.Add(SelectorElement.Create(m_foldSelector, m_cLIDispatcher).SetLocalName(VelleVel.Resources.Strings.selector_edge)
+			.SetIdCommand(10001)
+			.Build());
+		list.Add(EnumElement.Create(m_feature, () => m_feature.BendLocationType).SetLocalName(VelleVel.Resources.Strings.param_typeBendLocation).SetIdCommand(1089)
+			.SetVisibility(() => withoutCurvesAndClosures())
+			.Build());
+		VariableElement item = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarDistanceLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Distance), 1031, VelleVel.Resources.Strings.param_distanceSideL);
+		// The negative limit lets the side distance go the other way from the edge.
+		item.MinValue = -50000000.0;
+		// The left distance is shown for LeftInside and RightInside locations only.
+		item.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.LeftInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside);
+		list.Add(item);
+		VariableElement item2 = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarDistanceRight, Util.GetNameOf<double>(() => m_feature.RightSide.Distance), 1032, VelleVel.Resources.Strings.param_distanceSideR);
+		item2.MinValue = -50000000.0;
+		// This rule does not use withoutCurvesAndClosures and covers LeftInside and RightOutside;
+		// change it together with the left distance rule.
+		item2.DoCheckVisibility = () => m_feature.BendLocationType == SheetSolidBendLocationType.LeftInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside;
+		list.Add(item2);
+		VariableElement item3 = new VariableElement(m_feature, () => m_feature.m_idVarBendWidth, Util.GetNameOf<double>(() => m_feature.BendWidth), 1095, VelleVel.Resources.Strings.param_bendWidth);
+		// Width is shown for Middle, RightInside and RightOutside locations.
+		item3.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.Middle || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside);
+		list.Add(item3);
+		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(VelleVel.Resources.Strings.param_invertDirection).SetIdCommand(1025)
+			.Build());
+		// The prefix picks the localized item names for the length type values.
+		list.Add(EnumElement.Create(m_feature, () => m_feature.LengthType).SetLocalName(VelleVel.Resources.Strings.param_lengthType).SetPrefix("enum_lengthType_")
+			.SetIdCommand(1060)
+			.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend)
+			.Build());
+		VariableElement item4 = new VariableElement(m_feature, () => m_feature.m_idVarLength, Util.GetNameOf<double>(() => m_feature.Length), 1057, VelleVel.Resources.Strings.param_Length);
+		item4.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend);
+		list.Add(item4);
+		list.Add(EnumElement.Create(m_feature.Radius, () => m_feature.Radius.RadiusType).SetLocalName(VelleVel.Resources.Strings.param_radiusType).SetIdCommand(1072)
+			.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius)
+			.Build());
+		VariableElement item5 = new VariableElement(m_feature, m_feature.Radius, () => m_feature.m_idVarRadius, Util.GetNameOf<double>(() => m_feature.Radius.Length), 1068, VelleVel.Resources.Strings.param_Radius);
+		// The lowest allowed radius is read from the current metal thickness each time, so a
+		// thickness change moves the limit.
+		item5.DoGetDynamicMinimalValue = () => m_feature.Radius.GetRagiusMin(m_feature.ThicknessMetal);
+		item5.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
+		list.Add(item5);
+		list.Add(EnumElement.Create(m_feature.Angle, () => m_feature.Angle.AngleType).SetLocalName(VelleVel.Resources.Strings.param_angleType).SetIdCommand(1008)
+			.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius)
+			.Build());
+		VariableElement item6 = new VariableElement(m_feature, m_feature.Angle, () => m_feature.m_idVarAngle, Util.GetNameOf<double>(() => m_feature.Angle.Degree), 1004, VelleVel.Resources.Strings.param_Angle);
+		item6.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
+		// Bend angle goes up to 360 degrees; the tolerance equals 1e-6 radians in degrees.
+		item6.MaxValue = 360.0;
+		item6.Tolerance = 5.729577951308232E-05;
+		list.Add(item6);
+		list.Add(EnumElement.Create(m_feature, () => m_feature.DisplacementType).SetLocalName(VelleVel.Resources.Strings.param_displacementType).SetIdCommand(1028)
+			.SetCategory(VelleVel.Resources.Strings.category_locationBend)
+			.SetVisibility(() => !m_feature.CurveContaints)
+			.Build());
+		VariableElement item7 = new VariableElement(m_feature, () => m_feature.m_idVarDisplacement, Util.GetNameOf<double>(() => m_feature.Displacement), 1027, VelleVel.Resources.Strings.param_Displacement);
+		item7.SetCategory(VelleVel.Resources.Strings.category_locationBend);
+		// Displacement is entered only for Outside or Inside types and only for straight edges.
+		item7.DoCheckVisibility = () => !m_feature.CurveContaints && (m_feature.DisplacementType == SheetSolidDisplacementEdgeType.Outside || m_feature.DisplacementType == SheetSolidDisplacementEdgeType.Inside);
+		list.Add(item7);
+		list.Add(NumberElement.Create(m_feature, () => m_feature.Coefficient).SetLocalName(VelleVel.Resources.Strings.param_Coefficient).SetTolerance(0.0001)
+			.SetMaxValue(1.0)
+			.SetIdCommand(1020)
+			.Build());
+		// Corner closing fields for begin, middle and end are added in that order and hidden when
+		// the edges include curves.
+		ClosingCornerElenementFactory closingCornerElenementFactory = new ClosingCornerElenementFactory(m_feature);
+		foreach (IUiElementInfo item8 in closingCornerElenementFactory.CreateBegin(() => !m_feature.CurveContaints))
+		{
+			list.Add(item8);
+		}
+		foreach (IUiElementInfo item9 in closingCornerElenementFactory.CreateMiddle(() => !m_feature.CurveContaints))
+		{
+			list.Add(item9);
+		}
+		foreach (IUiElementInfo item10 in closingCornerElenementFactory.CreateEnd(() => !m_feature.CurveContaints))
+		{
+			list.Add(item10);
+		}
+		list.Add(BoolElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionLeft).SetIdCommand(1036)
+			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
+			.SetVisibility(() => withoutCurvesAndClosures())
+			.Build());
+		VariableElement item11 = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarBendSlopeLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.BendSlope), 1082, VelleVel.Resources.Strings.param_bendSlopeLeft);
+		// The side slopes are kept within ±90 degrees and are used only when the bend extension is
+		// off.
+		item11.MinValue = -90.0;
+		item11.MaxValue = 90.0;
+		item11.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		item11.DoCheckVisibility = () => !m_feature.LeftSide.BendExtension;
+		list.Add(item11);
+		VariableElement item12 = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarSlopeLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Slope), 1084, VelleVel.Resources.Strings.param_slopeLeft);
+		item12.MinValue = -90.0;
+		item12.MaxValue = 90.0;
+		item12.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		item12.DoCheckVisibility = () => !m_feature.LeftSide.BendExtension;
+		list.Add(item12);
+		// Widening replaces the slopes when the extension is on, so the two groups are never
+		// visible together.
+		list.Add(NumberElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.Widening).SetLocalName(VelleVel.Resources.Strings.param_wideningLeft).SetTolerance(Service.dTol3d)
+			.SetMinValue(-50000000.0, null)
+			.SetIdCommand(1092)
+			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
+			.SetVisibility(() => withoutCurvesAndClosures() && m_feature.LeftSide.BendExtension)
+			.Build());
+		list.Add(BoolElement.Create(m_feature.RightSide, () => m_feature.RightSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionRight).SetIdCommand(1037)
+			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
+			.SetVisibility(() => withoutCurvesAndClosures())
+			.Build());
+		VariableElement item13 = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarBendSlopeRight, Util.GetNameOf<double>(() => m_feature.RightSide.BendSlope), 1083, VelleVel.Resources.Strings.param_bendSlopeRight);
+		item13.MinValue = -90.0;
+		item13.MaxValue = 90.0;
+		item13.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		item13.DoCheckVisibility = () => !m_feature.RightSide.BendExtension;
+		list.Add(item13);
+		VariableElement item14 = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarSlopeRight, Util.GetNameOf<double>(() => m_feature.RightSide.Slope), 1085, VelleVel.Resources.Strings.param_slopeRight);
+		item14.MinValue = -90.0;
+		item14.MaxValue = 90.0;
+		item14.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		item14.DoCheckVisibility = () => !m_feature.RightSide.BendExtension;
+		list.Add(item14);
+		list.Add(NumberElement.Create(m_feature.RightSide, () => m_feature.RightSide.Widening).SetLocalName(VelleVel.Resources.Strings.param_wideningRight).SetTolerance(Service.dTol3d)
+			.SetMinValue(-50000000.0, null)
+			.SetIdCommand(1093)
+			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
+			.SetVisibility(() => withoutCurvesAndClosures() && m_feature.RightSide.BendExtension)
+			.Build());
+		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.Allow).SetLocalName(VelleVel.Resources.Strings.param_bendRelease).SetIdCommand(1074)
+			.SetCategory(VelleVel.Resources.Strings.category_freeing)
+			.SetVisibility(() => withoutCurvesAndClosures())
+			.Build());
+		// The release detail fields appear only when bend release is allowed.
+		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.RoundedFoldRelease).SetLocalName(VelleVel.Resources.Strings.param_roundedFoldRelease).SetIdCommand(1078)
+			.SetCategory(VelleVel.Resources.Strings.category_freeing)
+			.SetVisibility(() => m_feature.BendRelease.Allow)
+			.Build());
+		list.Add(NumberElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.WidthSlot).SetLocalName(VelleVel.Resources.Strings.param_widthSlot).SetTolerance(Service.dTol3d)
+			.SetIdCommand(1096)
+			.SetCategory(VelleVel.Resources.Strings.category_freeing)
+			.SetVisibility(() => m_feature.BendRelease.Allow)
+			.Build());
+		list.Add(NumberElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.DepthSlot).SetLocalName(VelleVel.Resources.Strings.param_depthSlot).SetTolerance(Service.dTol3d)
+			.SetIdCommand(1024)
+			.SetCategory(VelleVel.Resources.Strings.category_freeing)
+			.SetVisibility(() => m_feature.BendRelease.Allow)
+			.Build());
+		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.IncludeBendWidth).SetLocalName(VelleVel.Resources.Strings.param_includeBendWidth).SetIdCommand(1052)
+			.SetCategory(VelleVel.Resources.Strings.category_freeing)
+			.SetVisibility(() => m_feature.BendRelease.Allow)
+			.Build());
+		list.Add(EnumElement.Create(m_feature, () => m_feature.ReleaseType).SetLocalName(VelleVel.Resources.Strings.param_ReleaseType).SetCategory(VelleVel.Resources.Strings.category_freeing).SetIdCommand(1075)
+			.SetVisibility(() => withoutCurvesAndClosures())
+			.Build());
+		return list;
+	}
+
+	public VelleVel.UserInterface.SolidFeatureWindowViewModel GetViewModel(IElementsBuilder elementsBuilder)
+	{
+		// The dialog is taller, 320 by 800, and reuses the flanging layout key and help topic.
+		return new VelleVel.UserInterface.SolidFeatureWindowViewModel(elementsBuilder, 320.0, 800.0, VelleVel.Resources.DialogStrings.title_bendbyedges, "SmFlangingDialog", "SM_FLANGING_HELP", string.Empty, true);
+	}
+}

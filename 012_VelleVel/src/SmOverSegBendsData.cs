@@ -1,0 +1,16 @@
+using BelneNor;
+using System.Collections.Generic;
+
+namespace VelleVel
+{
+    /// <summary>
+    /// Bend data that also carries the edges over which a line bend passes; the closing-corner
+    /// build never fills it and always hands back null bend data.
+    /// </summary>
+    public class SmOverSegBendsData : VelleVel.SmC3dBendsData
+    {
+        public IEnumerable<BelneNor.MbCurveEdge> m_overEdgesWithLineBend;
+
+        public SmOverSegBendsData() { }
+    }
+}

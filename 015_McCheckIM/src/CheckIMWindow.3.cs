@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+using Pelvira;
+using DalmeDex;
+using Pelvira.DatabaseServices;
+using Pelvira.ApplicationServices;
+using System.Windows.Interop;
+using System.Windows.Input;
+using McCheckIM.RuleClasses;
+using System.Collections.ObjectModel;
+using Newtonsoft.Json;
+using McCheckIM.ReportClasses;
+using McCheckIM;
+
+namespace McCheckIM
+{
+    // Компонент создания отчёта и CheckIM
+    /// <summary>
+    /// Interaction logic for CheckIMWindow.xaml
+    /// </summary>
+    public partial class CheckIMWindow : UserControl, System.Windows.Markup.IComponentConnector 
+    {
+        /// <summary>
+        /// Bit values of the Win32 WM_GETDLGCODE reply. Flags allows combining them, e.g. arrows
+        /// plus tab gives 0x0003.
+        /// </summary>
+        [Flags]
+        private enum DLGCODE : uint {
+            None = 0,
+            DLGC_WANTARROWS = 0x0001,
+            DLGC_WANTTAB = 0x0002,
+            DLGC_WANTALLKEYS = 0x0004,
+            DLGC_HASSETSEL = 0x0008,
+            DLGC_WANTCHARS = 0x0080,
+        }
+
+        private void RestoreKeyboardFocus() {
+            Keyboard.Focus(LastKeyboardFocusedControl);
+        }
+
+        #region Auto initialization
+        /// <summary>
+        /// Отсечение ненужных объектов
+        /// </summary>
+        private void FilterGraphicObjects() {
+            try {
+                ObjectFilter objectFilter = new ObjectFilter(true) { AllObjects = true };
+                List<McObjectId> objects = objectFilter.GetObjects();
+
+                #region not-ifc objects filtering
+                RegisterNotIfcObjects(objects);
+                #endregion
+
+                // This is set only after registration returns. If collecting or registering
+                // throws, the flag keeps its previous value.
+                ActiveDocRep.IsActivated = true;// метки о начале обработки окна
+            } catch (Exception x) {
+                McContext.DebugOutputMessage(x);
+            }
+        }
+        #endregion
+
+        #region CommandExtensions
+
+        /// <summary>
+        /// Обновливить все проекты и получить результат отчёта
+        /// </summary>
+        private void Check() {
+            try {
+
+                // The cast requires ItemsSource to be an ObservableCollection of JsRuleQuery. Any
+                // other source throws, and the catch only logs it.
+                var rules = Initializer.CheckIMSharedPanelsData.GetAllRules((ObservableCollection<JsRuleQuery>)treeView.ItemsSource);
+
+                foreach (JsRuleQuery rule in rules) {
+                    UpdateNotAvailableToCheckIfcFilePaths(rule);
+                }
+
+                // Availability is evaluated once, after every rule's unavailable file paths have
+                // been refreshed.
+                IsChecksAvailable(rules);
+
+            } catch (Exception x) {
+                McContext.DebugOutputMessage(x);
+            }
+        }
+        #endregion
+    }
+}

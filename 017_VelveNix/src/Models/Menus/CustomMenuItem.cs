@@ -1,0 +1,39 @@
+using VelveNix.Cfg;
+using System.Collections.Generic;
+
+namespace VelveNix.Models.Menus
+{
+    /// <summary>
+    /// Menu entry whose sections carry a "CustomId" property.
+    /// </summary>
+    internal class CustomMenuItem : MenuItemBase
+    {
+        private const string CustomIdKey = "CustomId";
+        private const string IconKey = "Icon";
+        private const string DisplayNameKey = "Name";
+
+        public CustomMenuItem(List<CfgSection> sections) : base(sections)
+        {
+        }
+
+        /// <summary>
+        /// Plain field; not read from the "CustomId" property in the sections.
+        /// </summary>
+        public int CustomId { get; set; }
+
+        public string? Icon
+        {
+            get => Container.GetString(IconKey);
+            set => Container.SetString(IconKey, value);
+        }
+
+        /// <summary>
+        /// Stored under the "Name" key.
+        /// </summary>
+        public string? DisplayName
+        {
+            get => Container.GetString(DisplayNameKey);
+            set => Container.SetString(DisplayNameKey, value);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace VelveNix.Views.Properties;
+
+public partial class StatusbarPropertyProperties : UserControl
+{
+    /// <summary>
+    /// Constructor only loads the XAML pane; its behavior comes from bindings.
+    /// </summary>
+    public StatusbarPropertyProperties()
+    {
+        InitializeComponent();
+    }
+}

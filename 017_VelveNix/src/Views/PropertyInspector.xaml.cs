@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using VelveNix.Attributes;
+
+namespace VelveNix.Views
+{
+    /// <summary>
+    /// Логика взаимодействия для PropertyInspector.xaml
+    /// </summary>
+    public partial class PropertyInspector : UserControl
+    {
+        /// <summary>
+        /// Holds no logic of its own; layout and bindings come entirely from the XAML.
+        /// </summary>
+        public PropertyInspector()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Pelvira;
+using Pelvira.Geometry;
+using Pelvira.AddInAplication;
+
+namespace NetGeomExt
+{
+    public class NetGeomExtMain
+    {
+        public static TrimOfsAlgoExt s_TrimOfsAlgoExtObj = new TrimOfsAlgoExt();
+
+        public static TrimOfsTestExt s_TrimOstTests = new TrimOfsTestExt();
+
+        /// <summary>
+        /// Registers both static instances with the host; the algorithm extension is added before
+        /// the test extension.
+        /// </summary>
+        public static void Initialize()
+        {
+            GeomExtension.AddExtension(s_TrimOfsAlgoExtObj);
+
+            GeomExtension.AddExtension(s_TrimOstTests);
+        }
+    }
+}

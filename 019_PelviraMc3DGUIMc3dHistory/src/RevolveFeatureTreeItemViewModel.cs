@@ -1,0 +1,61 @@
+using Pelvira;
+using Pelvira.ApplicationServices;
+
+using Pelvira.DatabaseServices;
+
+using Pelvira.Wpf.ViewModels;
+
+
+namespace Pelvira.Mc3D.GUI.Mc3dHistory
+{
+    /// <summary>
+    /// Revolution node with at most one child: the planar sketch that owns the profile.
+    /// </summary>
+    public class RevolveFeatureTreeItemViewModel : FeatureTreeItemViewModel
+    {
+        public RevolveFeatureTreeItemViewModel(McObjectId objectId)
+            : base(objectId)
+        {
+            // icon
+            ImageIndex = Mc3dHistory.ImageIndex.TI_Revolution;
+        } // ctor
+
+
+        protected override void UpdateChildrenOverride()
+        {
+            RevolveFeature revFeature = GetObjectOfType<RevolveFeature>();
+
+            if (revFeature == null)
+                return;
+
+            // there can be only one child!
+            PlanarSketchTreeItemViewModel oldSketchItem = null;
+
+            // The first child must be a PlanarSketchTreeItemViewModel, or this cast throws.
+            if (Items.Count > 0)
+                oldSketchItem = (PlanarSketchTreeItemViewModel) Items[0];
+
+            RemoveAllChildren();
+
+            SketchProfile profile = revFeature.Profile;
+
+            // The old item is reused only when the profile still comes from the same sketch;
+            // otherwise a new item replaces it. With no profile the node has no children.
+            if (profile != null)
+            {
+                // re-use old item
+                if (oldSketchItem != null && oldSketchItem.ObjectId == profile.ParentSketchID)
+                {
+                    if (Add(oldSketchItem))
+                        oldSketchItem.UpdateState();
+                }
+                else
+                {
+                    oldSketchItem = new PlanarSketchTreeItemViewModel(profile.ParentSketchID);
+                    if (Add(oldSketchItem))
+                        oldSketchItem.UpdateState();
+                }
+            }
+        } // UpdateChildrenOverride
+    } // class RevolveFeatureTreeItemViewModel : FeatureTreeItemViewModel
+}

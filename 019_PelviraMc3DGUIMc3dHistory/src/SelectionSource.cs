@@ -1,0 +1,12 @@
+namespace Pelvira.Mc3D.GUI.Mc3dHistory
+{
+	/// <summary>
+	/// Where a selection change came from; None when unknown.
+	/// </summary>
+	enum SelectionSource
+	{
+		None,
+		Tree,
+		Document,
+	}
+}

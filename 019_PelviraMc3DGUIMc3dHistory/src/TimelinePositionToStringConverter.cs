@@ -1,0 +1,43 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Pelvira.Animation3D;
+
+namespace Pelvira.Mc3D.GUI.Mc3dHistory
+{
+    public class TimelinePositionToStringConverter : IValueConverter
+    {
+        /// <summary>
+        /// Formats a position in seconds as timeline text; non-double input or a failed conversion
+        /// returns Binding.DoNothing, so the target keeps its old text.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is double position)
+            {
+                string str = null;
+                if (HResult.Succeeded(PeldeNorManager.ConvertSecondsToString(position, ref str)))
+                {
+                    return str;
+                }
+            }
+
+            return Binding.DoNothing;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Unparsable text likewise leaves the bound source value untouched.
+            if (value is string position)
+            {
+                double sec = 0;
+                if (HResult.Succeeded(PeldeNorManager.ConvertStringToSeconds(position, ref sec)))
+                {
+                    return sec;
+                }
+            }
+
+            return Binding.DoNothing;
+        }
+    }
+}

@@ -1,0 +1,231 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
+{
+    internal partial class DataGridViewMultilineComboBoxEditingControl
+    {
+        /// <summary>
+        /// Расширенный лист-бокс.
+        /// </summary>
+        private class ListBoxEx : ListBox
+        {
+            // Token: 0x04000234 RID: 564
+            private const int ListBoxItemPadding = 3;
+
+            // Token: 0x04000237 RID: 567
+            private Brush _evenItemBackgroundBrush;
+
+            // Token: 0x04000238 RID: 568
+            private int _hotTrackedIndex = -1;
+
+            /// <summary>
+            /// Конструктор расширенного редактора.
+            /// </summary>
+            public ListBoxEx()
+            {
+                // The shade is computed once, so later system colour changes do not reach it.
+                _evenItemBackgroundBrush = GetListBoxEvenItemBackgroundBrush();
+                DrawMode = DrawMode.OwnerDrawVariable;
+                DoubleBuffered = true;
+                CreateControl();
+            }
+
+            // Token: 0x0600019E RID: 414 RVA: 0x0000F092 File Offset: 0x0000D292
+            private int HotTrackedIndex
+            {
+                get { return _hotTrackedIndex; }
+                set
+                {
+                    if (_hotTrackedIndex != value)
+                    {
+                        // Both the old and the new hot row are repainted. Any index outside the
+                        // items, such as -1 from empty space, is stored as -1.
+                        if (_hotTrackedIndex >= 0 && _hotTrackedIndex < Items.Count)
+                        {
+                            Invalidate(GetItemRectangle(_hotTrackedIndex));
+                        }
+
+                        _hotTrackedIndex = value;
+                        if (_hotTrackedIndex >= 0 && _hotTrackedIndex < Items.Count)
+                        {
+                            Invalidate(GetItemRectangle(_hotTrackedIndex));
+                            return;
+                        }
+
+                        _hotTrackedIndex = -1;
+                    }
+                }
+            }
+
+            // Token: 0x060001A0 RID: 416 RVA: 0x0000F158 File Offset: 0x0000D358
+            private static Brush GetListBoxEvenItemBackgroundBrush()
+            {
+                int num = Convert.ToInt32(SystemColors.Window.R);
+                int num2 = Convert.ToInt32(SystemColors.Window.G);
+                int num3 = Convert.ToInt32(SystemColors.Window.B);
+                int num4 = Math.Max(Math.Max(num, num2), num3);
+                int num5 = 24;
+                // Alternate rows are shifted by up to 24 per channel: lighter on a dark window
+                // colour where all channels are under 32, darker otherwise. Channels further below
+                // the brightest one shift less. Example: a white window gives 231, 231, 231, and
+                // black gives 24, 24, 24.
+                int num6 = (num < 32 && num2 < 32 && num3 < 32) ? 1 : -1;
+                num += (int) Math.Round((1.0 - ((double) (num4 - num) / 255.0))
+                                        * (double) num5) * num6;
+                num2 += (int) Math.Round((1.0 - ((double) (num4 - num2) / 255.0))
+                                         * (double) num5) * num6;
+                num3 += (int) Math.Round((1.0 - ((double) (num4 - num3) / 255.0))
+                                         * (double) num5) * num6;
+                return new SolidBrush(Color.FromArgb(num, num2, num3));
+            }
+
+            // Token: 0x060001A1 RID: 417
+            protected override void OnMouseMove(MouseEventArgs e)
+            {
+                HotTrackedIndex = IndexFromPoint(e.Location);
+                base.OnMouseMove(e);
+            }
+
+            // Token: 0x060001A2 RID: 418
+            protected override void OnMouseLeave(EventArgs e)
+            {
+                HotTrackedIndex = -1;
+                base.OnMouseLeave(e);
+            }
+
+            // Token: 0x0600004A RID: 74 RVA: 0x00002DB0 File Offset: 0x00000FB0
+            protected override void OnGotFocus(EventArgs e)
+            {
+                // The selected row is drawn in Highlight when focused and in ControlDark
+                // otherwise, so it is repainted when focus changes.
+                if (SelectedIndex >= 0)
+                {
+                    RefreshItem(SelectedIndex);
+                }
+
+                base.OnGotFocus(e);
+            }
+
+            // Token: 0x0600004B RID: 75 RVA: 0x00002DC8 File Offset: 0x00000FC8
+            protected override void OnLostFocus(EventArgs e)
+            {
+                // The selected row changes colour with focus, as in OnGotFocus.
+                if (SelectedIndex >= 0)
+                {
+                    RefreshItem(SelectedIndex);
+                }
+
+                base.OnLostFocus(e);
+            }
+
+            // Token: 0x060001A3 RID: 419 RVA: 0x0000F230 File Offset: 0x0000D430
+            protected override void OnDrawItem(DrawItemEventArgs e)
+            {
+                if (e.Index >= 0 && e.Index < Items.Count)
+                {
+                    // Rows 0, 2, 4 and so on get the shaded background.
+                    bool flag = e.Index % 2 == 0;
+                    Brush brush = SystemBrushes.WindowText;
+                    if ((e.State & DrawItemState.Selected) != DrawItemState.None)
+                    {
+                        if (Focused)
+                        {
+                            e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
+                        }
+                        else
+                        {
+                            e.Graphics.FillRectangle(SystemBrushes.ControlDark, e.Bounds);
+                        }
+
+                        brush = SystemBrushes.HighlightText;
+                    }
+                    else if (flag)
+                    {
+                        e.Graphics.FillRectangle(_evenItemBackgroundBrush, e.Bounds);
+                    }
+                    else
+                    {
+                        e.Graphics.FillRectangle(SystemBrushes.Window, e.Bounds);
+                    }
+
+                    if (e.Index == HotTrackedIndex)
+                    {
+                        // The hot row gets a translucent highlight over whatever background was
+                        // drawn.
+                        SolidBrush brush2 = new SolidBrush(Color.FromArgb(48, SystemColors.Highlight));
+                        e.Graphics.FillRectangle(brush2, e.Bounds);
+                    }
+
+                    Rectangle paintTextRect = e.Bounds;
+                    // The 3-pixel inset at top and bottom matches the 6 added in OnMeasureItem.
+                    paintTextRect.Y += 3;
+                    paintTextRect.Height -= 6;
+                    e.Graphics.DrawString(GetItemText(Items[e.Index]), Font, brush, paintTextRect, StringFormat.GenericDefault);
+                }
+            }
+
+            // Token: 0x060001A4 RID: 420 RVA: 0x0000F3D0 File Offset: 0x0000D5D0
+            protected override void OnMeasureItem(MeasureItemEventArgs e)
+            {
+                if (e.Index >= 0 && e.Index < Items.Count)
+                {
+                    int num = e.ItemWidth;
+                    // With no width given, text wraps at the client width when the scroll bar is
+                    // always shown, and at the outer width otherwise.
+                    if (num <= 0)
+                    {
+                        if (ScrollAlwaysVisible)
+                        {
+                            num = ClientRectangle.Width;
+                        }
+                        else
+                        {
+                            num = Bounds.Width;
+                        }
+                    }
+
+                    string itemText = GetItemText(Items[e.Index]);
+                    Size size = Size.Ceiling(e.Graphics.MeasureString(itemText, Font, num, StringFormat.GenericDefault));
+                    e.ItemWidth = size.Width;
+                    e.ItemHeight = size.Height + 6;
+                    // A list box item cannot be taller than 255 pixels, so longer text is clipped.
+                    if (e.ItemHeight > 255)
+                    {
+                        e.ItemHeight = 255;
+                    }
+                }
+            }
+
+            // Token: 0x060001A5 RID: 421 RVA: 0x0000F484 File Offset: 0x0000D684
+            public int CalculateHeightForWidth(int width, int maxHeight, out bool notEnoughRoomForItems)
+            {
+                int num = 0;
+                int count = Items.Count;
+                if (count > 0)
+                {
+                    Graphics graphics = CreateGraphics();
+                    for (int i = 0; i < count; i++)
+                    {
+                        MeasureItemEventArgs meae = new MeasureItemEventArgs(graphics, i);
+                        meae.ItemWidth = width;
+                        OnMeasureItem(meae);
+                        num += meae.ItemHeight;
+                        // Measuring stops once the sum reaches maxHeight, and reaching it exactly
+                        // also counts as not fitting. Example: five 20-pixel items with maxHeight
+                        // 100 return 100 with the flag set. No items give 0.
+                        if (num >= maxHeight)
+                        {
+                            notEnoughRoomForItems = true;
+                            return maxHeight;
+                        }
+                    }
+                }
+
+                notEnoughRoomForItems = false;
+                return num;
+            }
+        }
+    }
+}

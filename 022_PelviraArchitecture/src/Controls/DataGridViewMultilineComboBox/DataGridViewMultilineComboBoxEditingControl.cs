@@ -1,0 +1,1072 @@
+using System;
+using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
+using System.ComponentModel;
+using System.Drawing;
+using System.Collections;
+
+namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
+{
+    /// <summary>
+    /// Редактор ячеек для элемента управления McDataGridView, представляющий комбинацию окон списка и текста. 
+    /// </summary>
+    // Token: 0x0200000B RID: 11
+    internal partial class DataGridViewMultilineComboBoxEditingControl : Control, IDataGridViewEditingControl
+    {
+        // Token: 0x040000EA RID: 234
+        public const int ButtonWidth = 16;
+
+        // Token: 0x040000ED RID: 237
+        public const int TextAreaPadding = 3;
+
+        // Token: 0x040000EE RID: 238
+        private DataGridView _dataGridView;
+
+        // Token: 0x040000EF RID: 239
+        private ComboBoxStyle _style = ComboBoxStyle.DropDown;
+
+        // Token: 0x040000F0 RID: 240
+        private int _rowIndex;
+
+        // Token: 0x040000F1 RID: 241
+        private object _value;
+
+        // Token: 0x040000F2 RID: 242
+        private int _iGarniture;
+
+        // Token: 0x040000F3 RID: 243
+        private bool _buttonPressed;
+
+        // Token: 0x040000F4 RID: 244
+        private bool _mouseOverButton;
+
+        // Token: 0x040000F5 RID: 245
+        private bool _preventFromChangeValueNotification;
+
+        // Token: 0x040000F6 RID: 246
+        private bool _preventPopupStripFromShow;
+
+        // Token: 0x040000F7 RID: 247
+        private bool _preventTextBoxFromRedraw;
+
+        // Token: 0x040000F8 RID: 248
+        private Rectangle _previousButtonBounds;
+
+        // Token: 0x040000F9 RID: 249
+        private bool _valueChanged;
+
+        // Token: 0x040000FA RID: 250
+        private ToolStripDropDown _popupStrip;
+
+        // Token: 0x040000FB RID: 251
+        private ToolStripControlHost _listControlHost;
+
+        // Token: 0x040000EB RID: 235
+        private IContainer components;
+
+        // Token: 0x040000EC RID: 236
+        private TextBox _textBox;
+
+        // Token: 0x040000FC RID: 252
+        private ListBoxEx _listBox;
+
+        // Token: 0x17000020 RID: 32
+        // (get) Token: 0x0600005E RID: 94 RVA: 0x00003F11 File Offset: 0x00002111
+        // (set) Token: 0x0600005F RID: 95 RVA: 0x00003F19 File Offset: 0x00002119
+        public bool DropDownListVisible
+        {
+            get
+            {
+                return _buttonPressed;
+            }
+
+            set
+            {
+                // Setting this does not open or close the popup. PrepareEditingControlForEdit
+                // reads it to open the list at the start of an edit.
+                _buttonPressed = value;
+            }
+        }
+
+        // Token: 0x17000021 RID: 33
+        // (get) Token: 0x06000060 RID: 96 RVA: 0x00003F22 File Offset: 0x00002122
+        // (set) Token: 0x06000061 RID: 97 RVA: 0x00003F2A File Offset: 0x0000212A
+        public object ListDataSource
+        {
+            get { return _listBox.DataSource; }
+            set
+            {
+                _listBox.DataSource = value;
+                // The list box has no parent, so it is given the editor's binding context for the
+                // data source to bind.
+                _listBox.BindingContext = BindingContext;
+            }
+        }
+
+        // Token: 0x17000022 RID: 34
+        // (get) Token: 0x06000062 RID: 98 RVA: 0x00003F3E File Offset: 0x0000213E
+        // (set) Token: 0x06000063 RID: 99 RVA: 0x00003F46 File Offset: 0x00002146
+        public string ListItemDisplayMember
+        {
+            get { return _listBox.DisplayMember; }
+            set
+            {
+                _listBox.DisplayMember = value;
+                // Changing the display or value member changes how Value formats, so the text is
+                // rebuilt.
+                InitializeTextBox();
+            }
+        }
+
+        // Token: 0x17000023 RID: 35
+        // (get) Token: 0x06000064 RID: 100 RVA: 0x00003F5A File Offset: 0x0000215A
+        // (set) Token: 0x06000065 RID: 101 RVA: 0x00003F62 File Offset: 0x00002162
+        public string ListItemValueMember
+        {
+            get { return _listBox.ValueMember; }
+            set
+            {
+                _listBox.ValueMember = value;
+                InitializeTextBox();
+            }
+        }
+
+        // Token: 0x17000024 RID: 36
+        // (get) Token: 0x06000066 RID: 102 RVA: 0x00003F76 File Offset: 0x00002176
+        // (set) Token: 0x06000067 RID: 103 RVA: 0x00003F7E File Offset: 0x0000217E
+        public ComboBoxStyle Style
+        {
+            get
+            {
+                return _style;
+            }
+
+            set
+            {
+                if (_style != value)
+                {
+                    _style = value;
+                    // Only DropDownList makes the text read-only.
+                    _textBox.ReadOnly = (_style == ComboBoxStyle.DropDownList);
+                }
+            }
+        }
+
+        // Token: 0x17000025 RID: 37
+        // (get) Token: 0x06000068 RID: 104 RVA: 0x00003FA3 File Offset: 0x000021A3
+        // (set) Token: 0x06000069 RID: 105 RVA: 0x00003FAB File Offset: 0x000021AB
+        public object Value
+        {
+            get
+            {
+                return _value;
+            }
+
+            set
+            {
+                _value = value;
+                // The text box follows Value without marking the cell dirty.
+                InitializeTextBox();
+            }
+        }
+
+        // Token: 0x06000035 RID: 53 RVA: 0x00002411 File Offset: 0x00000611
+        public DataGridViewMultilineComboBoxEditingControl()
+        {
+            DoubleBuffered = true;
+            InitializeComponent();
+        }
+
+        // Token: 0x06000036 RID: 54 RVA: 0x00002420 File Offset: 0x00000620
+        public static void DrawComboButton(Graphics graphics, Rectangle bounds, ComboButtonState state)
+        {
+            // Themed drawing is used when visual styles are available, and the classic 3D look
+            // otherwise.
+            if (ComboBoxRenderer.IsSupported)
+            {
+                DrawStyledComboButton(graphics, bounds, state);
+                return;
+            }
+
+            DrawUnstyledComboButton(graphics, bounds, state);
+        }
+
+        // Token: 0x06000037 RID: 55 RVA: 0x00002438 File Offset: 0x00000638
+        public static string FormatValue(object value, object dataSource, string displayMemberName,
+                                         string valueMemberName)
+        {
+            // Turns a cell value into display text. Null gives an empty string.
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            // Without a value member the value is its own text, with no lookup.
+            if (string.IsNullOrEmpty(valueMemberName))
+            {
+                return Pelvira.Util.ObjectToString(value);
+            }
+
+            IList? list = null;
+            if (dataSource is IList)
+            {
+                list = (IList)dataSource;
+            }
+            else
+            {
+                if (dataSource is IListSource)
+                {
+                    list = ((IListSource)dataSource).GetList();
+                }
+                else
+                {
+                    return Pelvira.Util.ObjectToString(value);
+                }
+            }
+
+            // Items are matched by reflection on the value member. Example: with value member Id,
+            // display member Name and an item Id=2, Name="Steel", the value 2 formats as "Steel".
+            // Any exception, such as a missing property or a null member value, ends the whole
+            // search and falls back to the value's own text.
+            try
+            {
+                foreach (object obj in list)
+                {
+                    Type type = obj.GetType();
+                    object obj2 = type.GetProperty(valueMemberName).GetValue(obj, null);
+                    if (obj2.Equals(value))
+                    {
+                        if (!string.IsNullOrEmpty(displayMemberName))
+                        {
+                            return type.GetProperty(displayMemberName).GetValue(obj, null).ToString();
+                        }
+
+                        // Without a display member the matched value member is shown.
+                        return Pelvira.Util.ObjectToString(obj2);
+                    }
+                }
+            }
+            catch
+            {
+            }
+
+            return Pelvira.Util.ObjectToString(value);
+        }
+
+        // Token: 0x06000038 RID: 56 RVA: 0x000024B0 File Offset: 0x000006B0
+        public static object ParseFormattedValue(string formattedValue, object dataSource, string displayMemberName,
+                                                 string valueMemberName)
+        {
+            // This is the reverse of FormatValue: it turns text into a cell value. Null stays
+            // null.
+            if (formattedValue == null)
+            {
+                return null;
+            }
+
+            // Without a display member the text is the value.
+            if (string.IsNullOrEmpty(displayMemberName))
+            {
+                return formattedValue;
+            }
+
+            IList? list = null;
+            if (dataSource is IList)
+            {
+                list = (IList)dataSource;
+            }
+            else
+            {
+                if (dataSource is IListSource)
+                {
+                    list = ((IListSource)dataSource).GetList();
+                }
+                else
+                {
+                    return formattedValue;
+                }
+            }
+
+            // The first item whose display member is a string equal to the text, compared
+            // case-sensitively, supplies its value member, or the item itself when no value member
+            // is set. Text that matches nothing, or any exception, returns the text unchanged.
+            try
+            {
+                foreach (object item in list)
+                {
+                    Type type = item.GetType();
+                    if (type.GetProperty(displayMemberName).GetValue(item, null) is string text && text.Equals(formattedValue))
+                    {
+                        if (!string.IsNullOrEmpty(valueMemberName))
+                        {
+                            return type.GetProperty(valueMemberName).GetValue(item, null);
+                        }
+
+                        return item;
+                    }
+                }
+            }
+            catch
+            {
+            }
+
+            return formattedValue;
+        }
+
+        // Token: 0x06000039 RID: 57 RVA: 0x000025AC File Offset: 0x000007AC
+        public static void DrawUnstyledComboButton(Graphics graphics, Rectangle bounds, ComboButtonState state)
+        {
+            // The Normal state draws no face or border, only the triangle.
+            if (state != ComboButtonState.Normal)
+            {
+                graphics.FillRectangle(SystemBrushes.ButtonFace, bounds);
+                // The -1 keeps the edge lines on the last pixel row and column inside bounds.
+                Point[] points =
+                {
+                    new Point(bounds.X, bounds.Y + bounds.Height - 1), new Point(bounds.X, bounds.Y),
+                    new Point(bounds.X + bounds.Width - 1, bounds.Y)
+                };
+                Point[] points2 =
+                {
+                    new Point(bounds.X + bounds.Width - 1, bounds.Y),
+                    new Point(bounds.X + bounds.Width - 1, bounds.Y + bounds.Height - 1),
+                    new Point(bounds.X, bounds.Y + bounds.Height - 1)
+                };
+                // Pressed draws the shadow on the top and left edges to look sunken. Hot swaps the
+                // pens to look raised.
+                if (state == ComboButtonState.Pressed)
+                {
+                    graphics.DrawLines(SystemPens.ButtonShadow, points);
+                    graphics.DrawLines(SystemPens.ButtonHighlight, points2);
+                }
+                else if (state == ComboButtonState.Hot)
+                {
+                    graphics.DrawLines(SystemPens.ButtonHighlight, points);
+                    graphics.DrawLines(SystemPens.ButtonShadow, points2);
+                }
+            }
+
+            DrawComboButtonTriangle(graphics, bounds, state);
+        }
+
+        // Token: 0x0600003A RID: 58 RVA: 0x000026B4 File Offset: 0x000008B4
+        public static void DrawStyledComboButton(Graphics graphics, Rectangle bounds, ComboButtonState state)
+        {
+            // Without visual styles this draws nothing. In the Normal state only the triangle is
+            // drawn, so the button looks flat until hovered or pressed.
+            if (ComboBoxRenderer.IsSupported)
+            {
+                if (state == ComboButtonState.Pressed)
+                {
+                    ComboBoxRenderer.DrawDropDownButton(graphics, bounds, ComboBoxState.Pressed);
+                    return;
+                }
+
+                if (state == ComboButtonState.Hot)
+                {
+                    ComboBoxRenderer.DrawDropDownButton(graphics, bounds, ComboBoxState.Hot);
+                    return;
+                }
+
+                DrawComboButtonTriangle(graphics, bounds, state);
+            }
+        }
+
+        // Token: 0x0600003B RID: 59 RVA: 0x000026EC File Offset: 0x000008EC
+        public static void DrawComboButtonTriangle(Graphics graphics, Rectangle bounds, ComboButtonState state)
+        {
+            // The centre is rounded up for odd sizes. Example: bounds 16x21 at (0, 0) give a
+            // centre of (8, 11) and a triangle at (5, 9), (12, 9), (8, 13).
+            Point point = new Point(
+                bounds.Left + bounds.Width / 2 + bounds.Width % 2,
+                bounds.Top + bounds.Height / 2 + bounds.Height % 2
+            );
+            Point[] points =
+            {
+                new Point(point.X - 3, point.Y - 2), new Point(point.X + 4, point.Y - 2),
+                new Point(point.X, point.Y + 2)
+            };
+            graphics.FillPolygon(SystemBrushes.ControlText, points);
+        }
+
+        // Token: 0x0600003C RID: 60 RVA: 0x00002794 File Offset: 0x00000994
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            // Focus is passed on to the text box, and to the list when the popup is open.
+            _textBox.Focus();
+            if (_listControlHost != null)
+            {
+                _listControlHost.Focus();
+            }
+        }
+
+        // Token: 0x0600003D RID: 61 RVA: 0x000027B8 File Offset: 0x000009B8
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            // A press on the button toggles the list. It opens when closed, closes when open, and
+            // is skipped once after the list was just closed by the same click.
+            if (_mouseOverButton)
+            {
+                if (!_buttonPressed && !_preventPopupStripFromShow)
+                {
+                    _buttonPressed = true;
+                    // Only the button needs repainting. This flag stops OnPaint from refreshing
+                    // the text box for this invalidation.
+                    _preventTextBoxFromRedraw = true;
+                    Invalidate(GetButtonRect());
+                    ShowDropDownList();
+                }
+                else if (_buttonPressed)
+                {
+                    _popupStrip.Close();
+                }
+
+                // The skip flag covers only one press and is always reset here.
+                _preventPopupStripFromShow = false;
+            }
+
+            base.OnMouseDown(e);
+        }
+
+        // Token: 0x0600003E RID: 62 RVA: 0x0000281C File Offset: 0x00000A1C
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            if (_mouseOverButton)
+            {
+                _mouseOverButton = false;
+                _preventTextBoxFromRedraw = true;
+                Invalidate(GetButtonRect());
+            }
+
+            base.OnMouseLeave(e);
+        }
+
+        // Token: 0x0600003F RID: 63 RVA: 0x00002844 File Offset: 0x00000A44
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            Rectangle buttonRect = GetButtonRect();
+            if (buttonRect.Contains(e.Location))
+            {
+                if (!_mouseOverButton)
+                {
+                    _mouseOverButton = true;
+                    _preventTextBoxFromRedraw = true;
+                    Invalidate(buttonRect);
+                }
+            }
+            else
+            {
+                if (_mouseOverButton)
+                {
+                    _mouseOverButton = false;
+                    _preventTextBoxFromRedraw = true;
+                    Invalidate(buttonRect);
+                }
+            }
+
+            base.OnMouseMove(e);
+        }
+
+        // Token: 0x06000040 RID: 64 RVA: 0x000028A4 File Offset: 0x00000AA4
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            ComboButtonState state = ComboButtonState.Normal;
+            if (_buttonPressed)
+            {
+                state = ComboButtonState.Pressed;
+            }
+            else if (_mouseOverButton)
+            {
+                state = ComboButtonState.Hot;
+            }
+
+            DrawComboButton(e.Graphics, GetButtonRect(), state);
+            // The flag is consumed by one paint, so the next full paint refreshes the text box
+            // again.
+            if (!_preventTextBoxFromRedraw)
+            {
+                _textBox.Refresh();
+                return;
+            }
+
+            _preventTextBoxFromRedraw = false;
+        }
+
+        // Token: 0x06000041 RID: 65 RVA: 0x00002970 File Offset: 0x00000B70
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            // _previousButtonBounds holds the editor's previous bounds. When the editor widens,
+            // the old button area is repainted; when it narrows, the new one is. Either way no
+            // stale button is left behind.
+            if (Bounds.Width > _previousButtonBounds.Width)
+            {
+                Invalidate(GetButtonRectInBounds(_previousButtonBounds));
+            }
+
+            if (Bounds.Width < _previousButtonBounds.Width)
+            {
+                Invalidate(GetButtonRect());
+            }
+
+            _previousButtonBounds = Bounds;
+            // The text box is inset 3 pixels from the left and 2 from the top, and leaves room for
+            // the 16-pixel button plus padding. Example: a 200x40 editor gives a 178x36 text box
+            // at (3, 2).
+            int num = 3;
+            Size size = new Size(16 + 2 * num, 2 * (num - 1));
+            _textBox.Location = new Point(num, num - 1);
+            _textBox.Size = Size.Subtract(Size, size);
+            base.OnSizeChanged(e);
+        }
+
+        // Token: 0x06000042 RID: 66 RVA: 0x00002821 File Offset: 0x00000A21
+        private Rectangle GetButtonRect()
+        {
+            return GetButtonRectInBounds(Bounds);
+        }
+
+        // Token: 0x06000043 RID: 67 RVA: 0x00002A35 File Offset: 0x00000C35
+        private Rectangle GetButtonRectInBounds(Rectangle bounds)
+        {
+            // The width comes from the passed bounds and the position from the current Bounds.
+            // This lets OnSizeChanged address the button area of the previous size.
+            return new Rectangle(Bounds.X + bounds.Width - 16, Bounds.Y, 16, bounds.Height);
+        }
+
+        // Token: 0x06000044 RID: 68 RVA: 0x00002A5D File Offset: 0x00000C5D
+        private void InitializeTextBox()
+        {
+            // Text set from code must not mark the cell dirty, so the flag mutes
+            // OnTextBox_TextChanged for this one assignment.
+            _preventFromChangeValueNotification = true;
+            _textBox.Text = FormatValue(Value, ListDataSource, ListItemDisplayMember, ListItemValueMember);
+            _preventFromChangeValueNotification = false;
+        }
+
+        // Token: 0x06000045 RID: 69 RVA: 0x00002A88 File Offset: 0x00000C88
+        private void ShowDropDownList()
+        {
+            // Only one popup exists at a time. OnPopupStrip_Closed clears this reference, so a
+            // call while the list is open does nothing.
+            if (_popupStrip != null) return;
+            if (_listBox.Items.Count > 0)
+            {
+                int num = 0;
+                // Empty text selects the first item. Otherwise FindString picks the first item
+                // whose text starts with the cell text, ignoring case, and a miss also falls back
+                // to the first item.
+                if (_textBox.Text != string.Empty)
+                {
+                    num = _listBox.FindString(_textBox.Text);
+                }
+                if (num != -1)
+                {
+                    _listBox.SelectedIndex = num;
+                }
+                else
+                {
+                    _listBox.SelectedIndex = 0;
+                }
+            }
+
+            // The current cell must belong to a DataGridViewMultilineComboBoxColumn, whose
+            // settings size the list.
+            DataGridViewMultilineComboBoxColumn multilineComboBoxColumn = EditingControlDataGridView.CurrentCell.OwningColumn as DataGridViewMultilineComboBoxColumn;
+            // The strip adds 1 pixel of padding on each side, so the hosted list is 2 narrower
+            // than the strip. Example: minimum width 150 and editor width 200 give a 198-pixel
+            // list in a 200-pixel strip.
+            int width = Math.Max(multilineComboBoxColumn.DropDownListMinimumWidth, Bounds.Width) - 2;
+            // A negative DropDownListHeight means no fixed height, and the list then grows up to
+            // DropDownListMaximumHeight.
+            int maxHeight = multilineComboBoxColumn.DropDownListHeight < 0
+                ? multilineComboBoxColumn.DropDownListMaximumHeight
+                : multilineComboBoxColumn.DropDownListHeight;
+            ListBoxEx listBox = _listBox;
+            bool flag = false;
+            // The height is capped at maxHeight. When the items do not fit, the scroll bar is
+            // forced on.
+            int num2 = listBox.CalculateHeightForWidth(width, maxHeight, out flag);
+            listBox.ScrollAlwaysVisible = flag;
+            // Deleting saved entries through the context menu is offered only in the column with
+            // index 1.
+            if (EditingControlDataGridView.CurrentCell.ColumnIndex == 1)
+            {
+                var contextMenu = new ContextMenuStrip();
+                contextMenu.Opening += this.ContextMenu_Opening;
+                ToolStripItem deleteItem = new ToolStripMenuItem(Properties.Resources.Delete);
+                deleteItem.Click += this.DeleteItem_Click;
+                contextMenu.Items.Add(deleteItem);
+                _listBox.ContextMenuStrip = contextMenu;
+            }
+            _listBox.LostFocus += this.ListBox_LostFocus;
+            _listBox.MouseWheel += this.ListBox_MouseWheel;
+            // AutoClose is off, so the strip closes only through Close calls in this control's
+            // handlers.
+            _popupStrip = new ToolStripDropDown
+            {
+                AutoClose = false,
+                AutoSize = false,
+                MinimumSize = new Size(multilineComboBoxColumn.DropDownListMinimumWidth, 0),
+                MaximumSize = new Size(0, int.MaxValue),
+                Padding = new Padding(1, 0, 1, 0),
+                Size = new Size(width + 2, num2 + 2)
+            };
+            _popupStrip.Opened += OnPopupStrip_Opened;
+            _popupStrip.Closing += OnPopupStrip_Closing;
+            _popupStrip.Closed += OnPopupStrip_Closed;
+            _listControlHost = new ToolStripControlHost(_listBox)
+            {
+                AutoSize = false,
+                Padding = Padding.Empty,
+                Size = new Size(width, num2)
+            };
+            _popupStrip.Items.Add(_listControlHost);
+            // The strip opens just below the editor, aligned with its left edge.
+            _popupStrip.Show(this, 0, Bounds.Height);
+        }
+        
+        // Token: 0x06000046 RID: 70 RVA: 0x00002C50 File Offset: 0x00000E50
+        private void OnPopupStrip_Closing(object sender, ToolStripDropDownClosingEventArgs e)
+        {
+            bool flag = e.CloseReason == ToolStripDropDownCloseReason.AppClicked;
+            // When a click elsewhere closes the list while the pointer is over the button,
+            // OnMouseDown sees this flag and does not reopen the list for that same click.
+            _preventPopupStripFromShow = (_mouseOverButton && flag);
+            _buttonPressed = false;
+            _preventTextBoxFromRedraw = true;
+            Invalidate(GetButtonRect());
+        }
+
+        // Token: 0x06000047 RID: 71 RVA: 0x00002C86 File Offset: 0x00000E86
+         private void OnPopupStrip_Closed(object sender, ToolStripDropDownClosedEventArgs e)
+         {
+             // Clearing both lets ShowDropDownList build a new strip next time.
+             _listControlHost = null;
+             _popupStrip = null;
+         }
+ 
+         // Token: 0x06000048 RID: 72 RVA: 0x00002C96 File Offset: 0x00000E96
+         private void OnPopupStrip_Opened(object sender, EventArgs e)
+         {
+             // Focus moves into the list so that Enter, Space and Escape reach OnListBox_KeyDown.
+             if (_listControlHost != null)
+             {
+                 _listControlHost.Focus();
+             }
+         }
+ 
+         // Token: 0x06000049 RID: 73 RVA: 0x00002CB0 File Offset: 0x00000EB0
+         private void OnListBox_KeyDown(object sender, KeyEventArgs e)
+         {
+             ListBox listBox = sender as ListBox;
+             bool flag = false;
+             if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Space)
+             {
+                 // With a value member the cell value is the member's value, otherwise the whole
+                 // item.
+                 if (!string.IsNullOrEmpty(ListItemValueMember))
+                 {
+                     _value = listBox.SelectedValue;
+                 }
+                 else
+                 {
+                     _value = listBox.SelectedItem;
+                 }
+ 
+                 // This assignment is not muted, so it marks the cell dirty.
+                 _textBox.Text = Text = listBox.GetItemText(listBox.SelectedItem);
+                 flag = true;
+             }
+             else if (e.KeyCode == Keys.Escape)
+             {
+                 // Escape keeps the previous value but still closes the list and ends the edit.
+                 flag = true;
+             }
+ 
+             // Either key closes the popup first and then commits the edit through the grid.
+             if (flag)
+             {
+                 if (_popupStrip != null)
+                 {
+                     _popupStrip.Close();
+                 }
+ 
+                 EditingControlDataGridView.EndEdit();
+             }
+ 
+             e.SuppressKeyPress = false;
+         }
+ 
+         // Token: 0x0600004A RID: 74 RVA: 0x00002D70 File Offset: 0x00000F70
+         private void OnListBox_MouseClick(object sender, MouseEventArgs e)
+         {
+             ListBox listBox = sender as ListBox;
+             // Only a single left click on an item commits. Double clicks and clicks below the
+             // last item are ignored.
+             if (e.Button == MouseButtons.Left && e.Clicks == 1)
+             {
+                 int index = listBox.IndexFromPoint(e.Location);
+                 if (index >= 0 && index < listBox.Items.Count)
+                 {
+                     object obj = listBox.Items[index];
+                     if (!string.IsNullOrEmpty(ListItemValueMember))
+                     {
+                         // SelectedValue is read here because the click has already selected the
+                         // item under the pointer.
+                         _value = listBox.SelectedValue;
+                     }
+                     else
+                     {
+                         _value = obj;
+                     }
+ 
+                     _textBox.Text = Text = listBox.GetItemText(obj);
+                     if (_popupStrip != null)
+                     {
+                         _popupStrip.Close();
+                     }
+ 
+                     EditingControlDataGridView.EndEdit();
+                 }
+             }
+         }
+ 
+         // Token: 0x0600004B RID: 75 RVA: 0x00002E2C File Offset: 0x0000102C
+         private void ListBox_MouseWheel(object sender, MouseEventArgs e)
+         {
+             // An open context menu would stay over a list that scrolled under it, so wheel
+             // scrolling closes it.
+             if (_listBox.ContextMenuStrip != null && _listBox.ContextMenuStrip.Visible)
+             {
+                 _listBox.ContextMenuStrip.Close();
+             }
+         }
+ 
+         // Token: 0x0600004C RID: 76 RVA: 0x00002E4C File Offset: 0x0000104C
+         private void ListBox_LostFocus(object sender, EventArgs e)
+         {
+             // When focus leaves while the pointer is over the button, OnMouseDown handles the
+             // toggle. Otherwise losing focus closes the list and commits the edit.
+             if (!_mouseOverButton)
+             {
+                 if (_popupStrip != null)
+                 {
+                     _popupStrip.Close();
+                 }
+ 
+                 EditingControlDataGridView.EndEdit();
+             }
+         }
+ 
+         // Token: 0x0600004D RID: 77 RVA: 0x00002E70 File Offset: 0x00001070
+         private void OnTextBox_TextChanged(object sender, EventArgs e)
+         {
+             // Only text typed by the user marks the cell dirty.
+             if (!_preventFromChangeValueNotification)
+             {
+                 _valueChanged = true;
+                 EditingControlDataGridView.NotifyCurrentCellDirty(true);
+             }
+         }
+         
+         private void ContextMenu_Opening(object sender, CancelEventArgs e)
+         {
+             if (_listBox is null)
+             {
+                 e.Cancel = true;
+                 return;
+             }
+             var menu = (ContextMenuStrip) sender;
+             // The menu's Location is in screen coordinates, so it is mapped into the list to find
+             // the item under it.
+             var localPoint = _listBox.PointToClient(menu.Location);
+             _iGarniture = _listBox.IndexFromPoint(localPoint);
+             // The index is kept in _iGarniture for DeleteItem_Click, and the item is selected to
+             // show which entry the menu applies to. Over empty space the menu does not open.
+             if (_iGarniture >= 0)
+             {
+                 _listBox.SelectedIndex = _iGarniture;
+                 return;
+             }
+             e.Cancel = true;
+         }
+         
+         private void DeleteItem_Click(object? sender, EventArgs e)
+         {
+             if (_listBox is null)
+                 return;
+             // Deleting needs the row's bound item to be a GarnitureInfo and the entry to be a
+             // non-empty string; otherwise nothing happens.
+             if (EditingControlDataGridView.CurrentCell.ColumnIndex == 1)
+             {
+                 var garnitureInfo =
+                     EditingControlDataGridView.Rows[EditingControlRowIndex].DataBoundItem as GarnitureInfo;
+                 if (garnitureInfo is null)
+                     return;
+                 string localizedName = _listBox.Items[_iGarniture] as string;
+                 // The entry leaves the list only when the shared store reports a successful
+                 // delete.
+                 if (!string.IsNullOrEmpty(localizedName) && ObjectInfo.CommonGarnitureSource.Delete(
+                         garnitureInfo.ElementType, localizedName, garnitureInfo.TypeCalculateBy))
+                 {
+                     var sourceList = ListDataSource as IList;
+                     sourceList?.RemoveAt(_iGarniture);
+                     // Resetting DataSource to null and back makes the list box reread the list
+                     // after the removal.
+                     _listBox.DataSource = null;
+                     _listBox.DataSource = sourceList;
+                     // The selection stays on the same position, moves to the new last item when
+                     // the deleted one was last, or is cleared when the list is empty. Example:
+                     // deleting index 2 of 3 items leaves 2 and selects index 1.
+                     if (_listBox.Items.Count == 0)
+                         _iGarniture = -1;
+                     else if (_iGarniture >= _listBox.Items.Count)
+                         _iGarniture = _listBox.Items.Count - 1;
+                     _listBox.SelectedIndex = _iGarniture;
+                 }
+             }
+         }
+ 
+         // Token: 0x17000026 RID: 38
+         // (get) Token: 0x0600004E RID: 78 RVA: 0x00002E93 File Offset: 0x00001093
+         // (set) Token: 0x0600004F RID: 79 RVA: 0x00002E9B File Offset: 0x0000109B
+         public DataGridView EditingControlDataGridView
+         {
+             get { return _dataGridView; }
+             set { _dataGridView = value; }
+         }
+ 
+         // Token: 0x17000027 RID: 39
+         // (get) Token: 0x06000050 RID: 80 RVA: 0x00002EA4 File Offset: 0x000010A4
+         // (set) Token: 0x06000051 RID: 81 RVA: 0x00002EB4 File Offset: 0x000010B4
+         public object EditingControlFormattedValue
+         {
+             get { return _textBox.Text; }
+             set
+             {
+                 // Non-string values are ignored and leave both value and text unchanged.
+                 if (value == null || !(value is string))
+                 {
+                     return;
+                 }
+
+                 _value = ParseFormattedValue(value as string,
+                     ListDataSource, ListItemDisplayMember, ListItemValueMember);
+                 // A null result, which occurs only when the matching item's value member is null,
+                 // keeps the raw text as value, except in DropDownList style.
+                 if (_value == null && Style != ComboBoxStyle.DropDownList)
+                 {
+                     _value = value;
+                 }
+
+                 // This text assignment is not muted, so it marks the cell dirty.
+                 _textBox.Text = Pelvira.Util.ObjectToString(value);
+             }
+         }
+ 
+         // Token: 0x17000028 RID: 40
+         // (get) Token: 0x06000052 RID: 82 RVA: 0x00002F29 File Offset: 0x00001129
+         // (set) Token: 0x06000053 RID: 83 RVA: 0x00002F31 File Offset: 0x00001131
+         public int EditingControlRowIndex
+         {
+             get { return _rowIndex; }
+             set { _rowIndex = value; }
+         }
+ 
+         // Token: 0x17000029 RID: 41
+         // (get) Token: 0x06000054 RID: 84 RVA: 0x00002F3C File Offset: 0x0000113C
+         // (set) Token: 0x06000055 RID: 85 RVA: 0x00002F44 File Offset: 0x00001144
+         public bool EditingControlValueChanged
+         {
+             get { return _valueChanged; }
+             set { _valueChanged = value; }
+         }
+ 
+         // Token: 0x1700002A RID: 42
+         // (get) Token: 0x06000056 RID: 86 RVA: 0x00002F4D File Offset: 0x0000114D
+         public Cursor EditingPanelCursor
+         {
+             get { return Cursor; }
+         }
+ 
+         // Token: 0x1700002B RID: 43
+         // (get) Token: 0x06000057 RID: 87 RVA: 0x0000020B File Offset: 0x0000040B
+         public bool RepositionEditingControlOnValueChange
+         {
+             get { return false; }
+         }
+ 
+         // Token: 0x06000058 RID: 88 RVA: 0x00002F58 File Offset: 0x00001158
+         public void ApplyCellStyleToEditingControl(DataGridViewCellStyle dataGridViewCellStyle)
+         {
+             BackColor = dataGridViewCellStyle.BackColor;
+             Font = dataGridViewCellStyle.Font;
+             ForeColor = dataGridViewCellStyle.ForeColor;
+             _listBox.Font = Font;
+             _textBox.BackColor = BackColor;
+             _textBox.Font = Font;
+             _textBox.ForeColor = ForeColor;
+             // Only WrapMode True wraps; NotSet and False do not.
+             _textBox.WordWrap = (dataGridViewCellStyle.WrapMode == DataGridViewTriState.True);
+         }
+ 
+         // Token: 0x06000059 RID: 89 RVA: 0x00002FC0 File Offset: 0x000011C0
+          public bool EditingControlWantsInputKey(Keys keyData, bool dataGridViewWantsInputKey)
+          {
+              // Decides which keys the editor keeps for caret movement instead of letting the grid
+              // move between cells.
+              switch (keyData & Keys.KeyCode)
+              {
+                  // Home and End go to the grid only when the whole text is selected.
+                  case Keys.End:
+                  case Keys.Home:
+                      return _textBox.SelectionLength != _textBox.Text.Length;
+                  // Left is kept while the caret can still move that way or text is selected. With
+                  // RightToLeft set to Inherit, only the selection is checked.
+                  case Keys.Left:
+                      {
+                          bool flag = false;
+                          if (_textBox.RightToLeft == RightToLeft.Yes)
+                          {
+                              flag = (_textBox.SelectionStart < _textBox.TextLength);
+                          }
+                          else if (_textBox.RightToLeft == RightToLeft.No)
+                          {
+                              flag = (_textBox.SelectionStart > 0);
+                          }
+                          return flag || _textBox.SelectionLength > 0;
+                      }
+                  case Keys.Right:
+                      {
+                          bool flag2 = false;
+                          if (_textBox.RightToLeft == RightToLeft.Yes)
+                          {
+                              flag2 = (_textBox.SelectionStart > 0);
+                          }
+                          else if (_textBox.RightToLeft == RightToLeft.No)
+                          {
+                              flag2 = (_textBox.SelectionStart < _textBox.TextLength);
+                          }
+                          return flag2 || _textBox.SelectionLength > 0;
+                      }
+                  // Up stays in the editor when the caret or selection end is at or past the first
+                  // line break, that is, off the first line. Example: in "ab", CRLF, "cd", a caret
+                  // at 1 lets the grid move up, while a caret at 4 stays in the text.
+                  case Keys.Up:
+                      return _textBox.Text.IndexOf("\r\n") >= 0
+                             && _textBox.SelectionStart + _textBox.SelectionLength >= _textBox.Text.IndexOf("\r\n");
+                  case Keys.Down:
+                      // Ctrl+Down is always kept. Plain Down is kept while a line break follows
+                      // the selection end.
+                      if ((keyData & Keys.Control) != Keys.None)
+                      {
+                          return true;
+                      }
+                      return _textBox.Text.IndexOf("\r\n", _textBox.SelectionStart + _textBox.SelectionLength) != -1;
+                  case Keys.Delete:
+                      return _textBox.SelectionLength > 0 || _textBox.SelectionStart < _textBox.Text.Length;
+                  // Return is always kept, so the grid never handles it while this editor is
+                  // active.
+                  case Keys.Return:
+                      return true;
+                  default:
+                      return false;
+              }
+          }
+ 
+         // Token: 0x0600005A RID: 90 RVA: 0x00003278 File Offset: 0x00001478
+         public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts context)
+         {
+             return EditingControlFormattedValue;
+         }
+ 
+         // Token: 0x0600005B RID: 91 RVA: 0x00003288 File Offset: 0x00001488
+         public void PrepareEditingControlForEdit(bool selectAll)
+         {
+             // Clearing undo stops Ctrl+Z from restoring text from before this edit.
+             _valueChanged = false;
+             _textBox.ClearUndo();
+             if (selectAll)
+             {
+                 _textBox.SelectAll();
+             }
+
+             // When DropDownListVisible was set before editing starts, the list opens at once.
+             if (_buttonPressed)
+             {
+                 ShowDropDownList();
+             }
+         }
+
+         /// <summary>
+         /// Освободить все используемые ресурсы.
+         /// </summary>
+         /// <param name="disposing">Значение true, если управляемый ресурс должен быть освобожден; в противном случае — значение false.</param>
+         protected override void Dispose(bool disposing)
+         {
+             if (disposing && components != null)
+             {
+                 components.Dispose();
+             }
+             base.Dispose(disposing);
+         }
+         
+         /// <summary>
+         /// The list box is created hidden and never added to Controls. ShowDropDownList hosts it
+         /// in the popup strip.
+         /// </summary>
+         private void InitializeComponent()
+         {
+             this._textBox = new TextBox();
+             this._listBox = new ListBoxEx();
+             base.SuspendLayout();
+
+             this._textBox.Anchor = AnchorStyles.None;
+             this._textBox.BackColor = SystemColors.Window;
+             this._textBox.BorderStyle = BorderStyle.None;
+             this._textBox.Location = new Point(0, 0);
+             this._textBox.Margin = new Padding(0);
+             this._textBox.Multiline = true;
+             this._textBox.Name = "_textBox";
+             this._textBox.Size = new Size(100, 20);
+             this._textBox.TabIndex = 0;
+             this._textBox.TextChanged += this.OnTextBox_TextChanged;
+
+             this._listBox.BorderStyle = BorderStyle.None;
+             this._listBox.DrawMode = DrawMode.OwnerDrawVariable;
+             this._listBox.FormattingEnabled = true;
+             this._listBox.IntegralHeight = false;
+             this._listBox.Location = new Point(0, 0);
+             this._listBox.Name = "_listBox";
+             this._listBox.ScrollAlwaysVisible = true;
+             this._listBox.Size = new Size(120, 96);
+             this._listBox.TabIndex = 0;
+             this._listBox.Visible = false;
+             this._listBox.MouseClick += this.OnListBox_MouseClick;
+             this._listBox.KeyDown += this.OnListBox_KeyDown;
+
+             base.Controls.Add(this._textBox);
+             base.Name = "McEditingControl";
+             base.Size = new Size(196, 182);
+             base.ResumeLayout(false);
+             base.PerformLayout();
+         }
+
+         // Token: 0x02000030 RID: 48
+         public enum ComboButtonState
+         {
+             // Token: 0x0400022F RID: 559
+             Normal,
+
+             // Token: 0x04000230 RID: 560
+             Hot,
+
+             // Token: 0x04000231 RID: 561
+             Pressed
+         }
+         
+    }
+ 
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace Pelvira;
+
+/// <summary>
+///   Additional properties of McProperties
+/// </summary>
+[Flags]
+public enum ExAttributesProperties
+{
+	/// <summary>
+	/// Values are spaced bits, so they can be combined with other property flags.
+	/// </summary>
+	None = 0,
+
+	/// <summary>
+	///   Update commands of entity after property changed
+	/// </summary>
+	RefreshListAfterChange = 1 << 4,
+
+	/// <summary>
+	///   Value of this property is updated in real time.
+	/// </summary>
+	CommandTimeProperty = 1 << 20
+}

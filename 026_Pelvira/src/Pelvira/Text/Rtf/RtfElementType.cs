@@ -1,0 +1,10 @@
+namespace Pelvira.Text.Rtf;
+
+/// <summary>
+/// Kind of RTF element.
+/// </summary>
+public enum RtfElementType
+{
+	Embedding,
+	Paragraph
+}

@@ -1,0 +1,17 @@
+namespace Pelvira.Text.Rtf;
+
+/// <summary>
+///   Serialized RTF formats.
+/// </summary>
+public enum RtfFormat
+{
+	/// <summary>
+	///   CxEdit serialized format. Means that serialized content of card has additional information for embeddings.
+	/// </summary>
+	CxEdit,
+
+	/// <summary>
+	///   \b TT serialized format. Means that serialized content of card contains only card text
+	/// </summary>
+	TT
+}

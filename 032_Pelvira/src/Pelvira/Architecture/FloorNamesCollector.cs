@@ -1,0 +1,12 @@
+namespace Pelvira.Architecture
+{
+    /// <summary>
+    /// Has no fields, and the constructor does nothing.
+    /// </summary>
+    public sealed class FloorNamesCollector
+    {
+        public FloorNamesCollector()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelvira.Ifc.IfcViewer
+{
+    public interface IVisible
+    {
+        bool IsVisible { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+namespace Pelvira.Mc3D
+{
+}

@@ -1,0 +1,11 @@
+namespace Pelvira.Mc3D
+{
+	/// <summary>
+	/// Implicit values: betClosed is 0 and betChopped is 1.
+	/// </summary>
+	public enum SheetSolidBeadEndType
+	{
+		betClosed,    // Закрытый конец
+		betChopped    // Обрезанный конец
+	}
+}

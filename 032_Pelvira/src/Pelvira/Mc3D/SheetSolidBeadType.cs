@@ -1,0 +1,12 @@
+namespace Pelvira.Mc3D
+{
+	/// <summary>
+	/// Implicit values 0 to 2, in the order shown.
+	/// </summary>
+	public enum SheetSolidBeadType
+	{
+		btRound,        // Круглый
+		btVType,        // V-Образный
+		btUType         // U-Образный
+	}
+}

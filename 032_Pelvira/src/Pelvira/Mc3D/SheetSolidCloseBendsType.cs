@@ -1,0 +1,13 @@
+namespace Pelvira.Mc3D
+{
+	/// <summary>
+	/// cbNone is 0, so a zeroed value means bends are left open.
+	/// </summary>
+	public enum SheetSolidCloseBendsType
+	{
+		cbNone,
+		cbChord,
+		cbEdge,
+		cbCircle
+	}
+}

@@ -1,0 +1,13 @@
+namespace Pelvira.Mc3D
+{
+	/// <summary>
+	/// The first three members share names and values with SheetSolidDisplacementEdgeType.
+	/// </summary>
+	public enum SheetSolidDisplacementType
+	{
+		BendLineInside,
+		BendLineOutside,
+		ByProjection,
+		AlongFoldLine
+	}
+}

@@ -1,0 +1,14 @@
+namespace Pelvira.Mc3D
+{
+	/// <summary>
+	/// Final is 0 and means up to the final edge; the Full variants cover whole edges.
+	/// </summary>
+	public enum SheetSolidJumpingType
+	{
+		Final, //до конечного ребра
+		Symmetric,
+		FullInitialEdge,
+		FullFinalEdge,
+		FullBothEdges
+	}
+}

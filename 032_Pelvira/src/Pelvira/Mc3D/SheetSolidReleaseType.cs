@@ -1,0 +1,13 @@
+namespace Pelvira.Mc3D
+{
+	/// <summary>
+	/// No is 0, so a zeroed value means no relief.
+	/// </summary>
+	public enum SheetSolidReleaseType
+	{
+		No,     // Отсутствует
+		Only,   // Только
+		Bend,   // В гибке
+		All     // Везде
+	}
+}

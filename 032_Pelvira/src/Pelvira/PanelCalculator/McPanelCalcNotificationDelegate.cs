@@ -1,0 +1,7 @@
+namespace Pelvira.PanelCalculator
+{
+    /// <summary>
+    /// McPanelCalcNotificationDelegate
+    /// </summary>
+    public delegate void McPanelCalcNotificationDelegate(McPanelCalcNotification calcNotification);
+}

@@ -1,0 +1,67 @@
+namespace Pelvira.Runtime
+{
+    using System;
+
+    /// <summary>
+    /// Specifies flags for configuring command registration.
+    /// </summary>
+    [Flags]
+    public enum CommandFlags : uint
+    {
+#pragma warning disable CS1591
+        /// <summary>
+        /// Modal is zero and sets no bit, so HasFlag(Modal) is true for every value.
+        /// </summary>
+        Modal = 0x0,
+        /// <summary>
+        /// This command does not change objects in the model space, and so can be called while other commands are in progress.
+        /// </summary>
+        Transparent = 0x0001,
+        /// <summary>
+        /// Accept a pick set (selection) in place of the first "Select objects" prompt.
+        /// </summary>
+        UsePickSet = 0x0002,
+        /// <summary>
+        /// Redraw view before prompting for any input.
+        /// </summary>
+        Redraw = 0x0004,
+        /// <summary>
+        /// This command will not be available when Tile Mode is 0 (off).
+        /// </summary>
+        NoTileMode = 0x0020,
+        /// <summary>
+        /// This command will not be available when Paperspace is active.
+        /// </summary>
+        NoPaperSpace = 0x0040,
+        /// <summary>
+        /// Command Unknown
+        /// </summary>
+        Undefined = 0x0200,
+        /// <summary>
+        /// Command In Progress
+        /// </summary>
+        InProgress = 0x0400,
+        /// <summary>
+        /// The uint base lets Platform use the top bit 0x80000000, which int could not hold as a
+        /// positive value.
+        /// </summary>
+        Session = 0x200000,
+        Properties = 0x400000,
+        Interruptible = 0x400000,
+        /// <summary>
+        /// Command has no undo information. Cannot be undone.
+        /// </summary>
+        NoHistory = 0x800000,
+        /// <summary>
+        /// Declared out of bit order: 0x100000 sits below Session's 0x200000.
+        /// </summary>
+        NoPrefix = 0x100000,
+        Debug = 0x1000000,
+        NoCheck = 0x2000000,
+        /// <summary>
+        /// This command has registered platform specific behavior.
+        /// </summary>
+        Platform = 0x80000000
+#pragma warning restore CS1591
+    }
+}

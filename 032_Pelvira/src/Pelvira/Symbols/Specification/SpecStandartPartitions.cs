@@ -1,0 +1,23 @@
+namespace Pelvira.Symbols.Specification
+{
+    /// <summary>
+    /// spec standard partitions
+    /// </summary>
+    public enum SpecStandartPartitions
+    {
+#pragma warning disable CS1591
+        ptnDocumentation = 0,
+        /// <summary>
+        /// Implicit values run 1 to 7; user partitions start at 100.
+        /// </summary>
+        ptnComplexes,
+        ptnUnits,
+        ptnDetails,
+        ptnStandart,
+        ptnOther,
+        ptnMaterials,
+        ptnPackages,
+        ptnUserPartition = 100
+#pragma warning restore CS1591
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+
+namespace Pelvira.Geometry
+{
+	/// <summary>
+	/// Типы геометрии объектов.
+	/// </summary>
+	[Flags]
+	public enum EntityGeomType
+	{
+		kNull = 0,
+		kPoint = 1,
+		kVertex = 2,
+		kLine = 256,
+		kXLine = 8192,
+		kRay = 16384,
+		kCircArc = 512,
+		kEllipticArc = 1024,
+		kSpline = 2048,
+		kPolyline = 4096,
+		kPlaneSegment = 65536,
+		kCylinderSegment = 131072,
+		kConeSegment = 262144,
+		kTorusSegment = 524288,
+		kSphereSegment = 1048576,
+		kTriangleSegment = 2097152,
+		kBSplineSegment = 4194304,
+		kComponent = 16777216,
+		kText = 33554432,
+		kHatch = 67108864,
+		kArrow = 134217728,
+		kDimArrow = 16,
+		kRepeatedShape = 32,
+		kMcsObjGeomRef = 64,
+		kMesh = 128,
+		Image3dRef = 268435456,
+		/// <summary>
+		/// 0xFF00: kLine through kRay; bit 32768 has no member.
+		/// </summary>
+		kCurveEntities = 65280,
+		kSurfaceEntities = 8323072,
+		/// <summary>
+		/// 0x7FFF03 = kPoint | kVertex | curves | surfaces; text, hatch, arrows excluded.
+		/// </summary>
+		kAllEntities = 8388355,
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Runtime.InteropServices;
+
+using Teigha.Core;
+using Teigha.Geometry;
+using Teigha.DatabaseServices;
+
+namespace Teigha.GraphicsInterface
+{
+  [Teigha.Runtime.Wrapper("OdGiViewportDraw")]
+  public abstract class ViewportDraw : CommonDraw
+  {
+    unsafe internal OdGiViewportDraw* GetImpObj() { return (OdGiViewportDraw*)UnmanagedObject; }
+
+    internal ViewportDraw(IntPtr unmanagedPointer, [System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)] bool autoDelete) : base(unmanagedPointer, autoDelete) { }
+
+    /// <summary>
+    /// This calls itself with the same argument and never returns normally; overrides must not call
+    /// the base.
+    /// </summary>
+    [return:System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
+    public virtual bool IsValidId(IntPtr id)
+    {
+      return IsValidId(id);
+    }
+
+    public abstract Viewport Viewport { get; }
+    public abstract ViewportGeometry Geometry { get; }
+    public abstract int SequenceNumber { get; }
+    public abstract ObjectId ViewportObjectId { get; }
+  }
+   
+  /// <summary>
+  /// Concrete sealed wrapper used when a native viewport draw object is handed out.
+  /// </summary>
+  internal sealed class ImpViewportDraw : ViewportDraw
+  {
+    public ImpViewportDraw(IntPtr unmanagedPointer, [System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)] bool autoDelete) : base(unmanagedPointer, autoDelete) { }
+   }
+}

@@ -1,0 +1,131 @@
+namespace HostMgd.PlottingServices
+{
+    using HostMgd.Internal.API;
+    using System;
+    using System.Reflection;
+    using System.Runtime.InteropServices;
+    using Teigha.Geometry;
+
+    /// <summary>
+    /// Only the constructor stores values; the setters discard theirs, so an instance keeps its
+    /// constructor points for life.
+    /// </summary>
+    public class MediaBounds
+    {
+        private Point2d m_LowerLeftPrintableArea;
+        private Point2d m_PageSize;
+        private Point2d m_UpperRightPrintableArea;
+
+        public MediaBounds(Point2d pageSize, Point2d lowerLeftPrintableArea, Point2d upperRightPrintableArea)
+        {
+            this.m_LowerLeftPrintableArea = lowerLeftPrintableArea;
+            this.m_PageSize = pageSize;
+            this.m_UpperRightPrintableArea = upperRightPrintableArea;
+        }
+
+        /// <summary>
+        /// Both IsEqualTo overloads and Equals return false even for the same instance, so an
+        /// object is never equal to itself through these members.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool IsEqualTo(MediaBounds a)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool IsEqualTo(MediaBounds a, Tolerance tolerance)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool Equals(object obj)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        /// <summary>
+        /// Constant 0 keeps the hash contract with Equals, but every instance lands in the same
+        /// hash bucket.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return 0;
+        }
+
+        public string ToString(IFormatProvider provider)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return "";
+        }
+
+        public override string ToString()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return "";
+        }
+
+        /// <summary>
+        /// Both == and != return false for any pair, including two nulls, so a != b is not the
+        /// negation of a == b; use ReferenceEquals for null checks.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static bool operator ==(MediaBounds a, MediaBounds b)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static bool operator !=(MediaBounds a, MediaBounds b)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        public Point2d LowerLeftPrintableArea
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return this.m_LowerLeftPrintableArea;
+            }
+            // The value is dropped; the getter keeps returning the point given to the constructor.
+            set
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public Point2d PageSize
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return this.m_PageSize;
+            }
+            set
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public Point2d UpperRightPrintableArea
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return this.m_UpperRightPrintableArea;
+            }
+            set
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+    }
+}

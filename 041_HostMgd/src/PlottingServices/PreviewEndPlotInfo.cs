@@ -1,0 +1,72 @@
+using Teigha.Runtime;
+using HostMgd.Internal.API;
+using System.Reflection;
+
+namespace HostMgd.PlottingServices
+{
+    /// <summary>
+    /// Status is fixed at construction and has no setter; there is no unmanaged object behind it to
+    /// release.
+    /// </summary>
+    [Wrapper("ACPL_PREVIEWENDPLOT")]
+    public sealed class PreviewEndPlotInfo : DisposableWrapper
+    {
+        private PreviewEndPlotStatus m_Status;
+
+        public PreviewEndPlotInfo()
+        {
+            // The flag is set only after every assignment succeeds, so the finally block disposes
+            // only when construction throws.
+            bool flag = false;
+            try
+            {
+                this.m_Status = PreviewEndPlotStatus.Normal;
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    this.Dispose(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lets the library build an instance with a status other than Normal; public callers
+        /// always get Normal.
+        /// </summary>
+        internal PreviewEndPlotInfo(PreviewEndPlotStatus status)
+        {
+            bool flag = false;
+            try
+            {
+                this.m_Status = status;
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    this.Dispose(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Releasing only writes a log entry, since nothing unmanaged is held.
+        /// </summary>
+        public override sealed void DeleteUnmanagedObject()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        }
+
+        public PreviewEndPlotStatus Status
+        {
+            get
+            {
+                return this.m_Status;
+            }
+        }
+    }
+}

@@ -1,0 +1,168 @@
+namespace HostMgd.Publishing
+{
+    using HostMgd;
+    using HostMgd.Internal.API;
+    using HostMgd.PlottingServices;
+    using System;
+    using System.Reflection;
+    using System.Runtime.InteropServices;
+    using Teigha.DatabaseServices;
+
+    /// <summary>
+    /// Every method reports its name and returns a default: false for the Add and Set calls, 0 or
+    /// null for the lookups, so publishing callers see each request as not done.
+    /// </summary>
+    public class PublishEntityEventArgs : EventArgs
+    {
+        public PublishEntityEventArgs()
+        {
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Add3DDwfProperty(string category, string name, string value)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool AddNodeToMap(ObjectId entityId, ObjectIdCollection objIds, int nodeId)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool AddPropertiesIds(EPlotPropertyBag properties, DwfNode node)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool AddPropertyBag(EPlotPropertyBag properties)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        /// <summary>
+        /// Does not set IsCancelled, which stays false after this call.
+        /// </summary>
+        public void Cancel()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        }
+
+        /// <summary>
+        /// Returns the default ObjectId, which callers should treat as no layer.
+        /// </summary>
+        public ObjectId EffectiveBlockLayerId
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                ObjectId id = default(ObjectId);
+                return id;
+            }
+        }
+
+        public Entity Entity
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+        }
+
+        public void Flush()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        }
+
+        public DwfNode GetCurrentEntityNode(ObjectIdCollection objIds)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return null;
+        }
+
+        public ObjectIdCollection getEntityBlockRefPath()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return null;
+        }
+
+        public int GetEntityNode(ObjectId entityId, ObjectIdCollection objIds)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return 0;
+        }
+
+        /// <summary>
+        /// Null instead of an empty array; check before reading Length.
+        /// </summary>
+        public int[] GetGraphicIDs()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return null;
+        }
+
+        /// <summary>
+        /// Always 0, so repeated calls hand out the same node number.
+        /// </summary>
+        public int GetNextAvailableNode()
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return 0;
+        }
+
+        public DwfNode GetNode(int nodeId)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return null;
+        }
+
+        public bool IsCancelled
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return false;
+            }
+        }
+
+        public PlotLogger PlotLogger
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool SetCurrentNode(int nodeId, ObjectIdCollection objIds)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool SetNodeName(int nodeId, string nodeName)
+        {
+            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            return false;
+        }
+
+        public string UniqueEntityId
+        {
+            get
+            {
+                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,290 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Reflection;
+using Teigha;
+using Teigha.Runtime;
+using Teigha.DatabaseServices;
+using HostMgd.Internal.API;
+
+
+namespace HostMgd.Windows
+{
+    public sealed class TrayItemBubbleWindow : DisposableWrapper
+    {
+        /// <summary>
+        /// Wraps no native object (a zero pointer), so every member below only logs.
+        /// </summary>
+        unsafe public TrayItemBubbleWindow():base(IntPtr.Zero,true)
+        {
+        }
+
+        public string HyperLink
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public string HyperText
+        {
+
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+
+        }
+
+        public IconType IconType
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return IconType.None;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public string Text
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public string Text2
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public string Title
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public event TrayItemBubbleWindowClosedEventHandler Closed
+        {
+            add
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+            remove
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        /// <summary>
+        /// Frees nothing, because no native object was ever created.
+        /// </summary>
+        protected sealed override void DeleteUnmanagedObject()
+        {
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+        }
+     }
+
+    public class StatusBarItem : DisposableWrapper
+    {
+        /// <summary>
+        /// The flag becomes true as soon as logging succeeds. The finally block disposes the base
+        /// wrapper only if the try exits by an exception.
+        /// </summary>
+        internal StatusBarItem() : base(System.IntPtr.Zero, true)
+        {
+            bool bCreatedUnmanaged = false;
+            try
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                bCreatedUnmanaged = true;
+            }
+            finally
+            {
+                if (!bCreatedUnmanaged)
+                {
+                    base.Dispose(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The menu is always disposed before returning, so callers must not reuse it. If logging
+        /// throws, it is disposed in finally and the exception goes on.
+        /// </summary>
+        public void DisplayContextMenu(ContextMenuStrip menu, Point p)
+        {
+            bool flag2 = false;
+            try
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                flag2 = true;
+            }
+            finally
+            {
+                if (!flag2)
+                {
+                    if(menu != null)
+                        menu.Dispose();
+                }
+            }
+            if(menu != null)
+                menu.Dispose();
+        }
+            
+        public bool Enabled
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return false;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public Icon Icon
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public Point PointToClient(Point p)
+        {
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            // Returns the point unchanged because no screen mapping is available.
+            return p;
+        }
+
+        public Point PointToScreen(Point p)
+        {
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            // Returns the point unchanged because no screen mapping is available.
+            return p;
+        }
+
+        public string ToolTipText
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return null;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public bool Visible
+        {
+            get
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                return false;
+            }
+            set
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        /// <summary>
+        /// Frees nothing, because the wrapper holds a zero pointer.
+        /// </summary>
+        protected override void DeleteUnmanagedObject()
+        {
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+        }
+
+        public event System.EventHandler Deleted
+        {
+            add
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+            remove
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+
+        public event StatusBarMouseDownEventHandler MouseDown
+        {
+            add
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+            remove
+            {
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            }
+        }
+    }
+
+    public sealed class TrayItem : StatusBarItem
+    {
+        /// <summary>
+        /// Runs the base constructor, which only logs; no tray entry is created.
+        /// </summary>
+        public TrayItem()
+        {
+        }
+
+        public void CloseBubbleWindows()
+        {
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+        }
+        /// <summary>
+        /// The bubble is not shown or stored, and it stays owned by the caller.
+        /// </summary>
+        public void ShowBubbleWindow(TrayItemBubbleWindow bubble)
+        {
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+        }
+    }
+}

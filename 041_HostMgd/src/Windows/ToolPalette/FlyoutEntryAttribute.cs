@@ -1,0 +1,31 @@
+using System;
+using System.Reflection;
+
+namespace HostMgd.Windows.ToolPalette
+{
+    using API = HostMgd.Internal.API;
+
+	/// <summary>
+	/// Both constructors ignore their arguments, so DispId always reads 0.
+	/// </summary>
+	public sealed class FlyoutEntryAttribute : Attribute
+	{
+        public FlyoutEntryAttribute(int dispatchId)
+        {            
+        }
+
+		public FlyoutEntryAttribute()
+        {            
+        }
+
+		public int DispId
+		{
+			get 
+			{
+                // Each read of the property writes a log entry.
+                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                return 0;
+			}
+		}
+	}
+}

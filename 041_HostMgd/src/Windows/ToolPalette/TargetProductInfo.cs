@@ -1,0 +1,12 @@
+namespace HostMgd.Windows.ToolPalette
+{
+    /// <summary>
+    /// Empty type with only a default constructor; it holds no state.
+    /// </summary>
+    public sealed class TargetProductInfo
+    {
+        public TargetProductInfo()
+        {
+        }
+    }
+}

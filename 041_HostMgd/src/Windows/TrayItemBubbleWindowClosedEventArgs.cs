@@ -1,0 +1,23 @@
+using System;
+using System.Reflection;
+using HostMgd.Internal.API;
+
+namespace HostMgd.Windows;
+
+public sealed class TrayItemBubbleWindowClosedEventArgs : EventArgs
+{
+	public TrayItemBubbleWindowClosedEventArgs()
+	{
+	}
+
+	public TrayItemBubbleWindowCloseReason CloseReason
+	{
+		get
+		{
+			// Records the use and always reports NoIcons as the reason, whatever closed the
+			// window.
+			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			return TrayItemBubbleWindowCloseReason.NoIcons;
+		}
+	}
+}
