@@ -1,0 +1,9 @@
+using Xunit;
+namespace PelviraUnits.Tests
+{
+    public class UnitUtilsTests
+    {
+        [Fact]
+        public void Placeholder() { Assert.True(true); }
+    }
+}
