@@ -362,8 +362,8 @@ namespace Pelvira.Units
                     double dPartialDeg = val - dVal;
                     dMin = Math.Floor(dPartialDeg * 60.0);
                     dSec = (dPartialDeg * 60.0 - dMin) * 60.0;
-                    // OmitSpaces only changes the padding around the N/S and E/W letters.
-                    string sSpace = (displayFormat == DisplayFormat.OmitSpaces) ? "" : " ";
+                    // WithoutSpaces only changes the padding around the N/S and E/W letters.
+                    string sSpace = (displayFormat == DisplayFormat.WithoutSpaces) ? "" : " ";
                     switch (precision)
                     {
                         case 0:
