@@ -521,7 +521,7 @@ namespace Teigha.BoundaryRepresentation
   /// Represents a managed wrapper over objects of native OdBrHit class.
   /// </summary>
   [Wrapper("OdBrHit")]
-  public sealed class Hit : DisposableWrapper
+  public sealed partial class Hit : DisposableWrapper
   {
     #region Excluded from documentation
     internal unsafe OdBrHit* GetImpObj() { return (OdBrHit*)UnmanagedObject.ToPointer(); }
@@ -772,7 +772,7 @@ namespace Teigha.BoundaryRepresentation
   /// Represents a managed wrapper over objects of native OdBrNode class.
   /// </summary>
   [Wrapper("AcBrNode")]
-  public sealed class Node : MeshEntity
+  public sealed partial class Node : MeshEntity
   {
     #region Excluded from documentation
     internal unsafe OdBrNode* GetImpObj() { return (OdBrNode*)UnmanagedObject.ToPointer(); }
@@ -815,7 +815,7 @@ namespace Teigha.BoundaryRepresentation
   /// Represents a managed wrapper over objects of native OdBrElement2d class.
   /// </summary>
   [Wrapper("AcBrElement2d")]
-  public sealed class Element2d : Element
+  public sealed partial class Element2d : Element
   {
     #region Excluded from documentation
     internal unsafe OdBrElement2d* GetImpObj() { return (OdBrElement2d*)UnmanagedObject.ToPointer(); }
@@ -1019,7 +1019,7 @@ namespace Teigha.BoundaryRepresentation
   /// Represents a managed wrapper over objects of native OdBrMesh2dControl class.
   /// </summary>
   [Wrapper("AcBrMesh2dControl")]
-  public sealed class Mesh2dControl : MeshControl
+  public sealed partial class Mesh2dControl : MeshControl
   {
     #region Excluded from documentation
     internal unsafe OdBrMesh2dControl* GetImpObj() { return (OdBrMesh2dControl*)UnmanagedObject.ToPointer(); }
@@ -1038,7 +1038,7 @@ namespace Teigha.BoundaryRepresentation
   /// Represents a managed wrapper over objects of native OdBrMesh2dFilter class.
   /// </summary>
   [Wrapper("AcBrMesh2dFilter")]
-  public sealed class Mesh2dFilter : DisposableWrapper
+  public sealed partial class Mesh2dFilter : DisposableWrapper
   {
     /// <summary>
     /// This field is declared, but nothing shown here reads or assigns it.
@@ -1062,7 +1062,7 @@ namespace Teigha.BoundaryRepresentation
   /// Represents a managed wrapper over objects of native OdBrMesh2d class.
   /// </summary>
   [Wrapper("AcBrMesh2d")]
-  public sealed class Mesh2d : Mesh
+  public sealed partial class Mesh2d : Mesh
   {
     #region Excluded from documentation
     internal unsafe OdBrMesh2d* GetImpObj() { return (OdBrMesh2d*)UnmanagedObject.ToPointer(); }
@@ -1155,7 +1155,7 @@ namespace Teigha.DatabaseServices
   /// </summary>
   [Wrapper("OdDbAssoc2dConstraintCallback")]
   [TypeDescriptionProvider(typeof(TypeDescriptionProvider<Assoc2dConstraintCallback>))]
-  public class Assoc2dConstraintCallback : DisposableWrapper
+  public partial class Assoc2dConstraintCallback : DisposableWrapper
   {
     #region Excluded from documentation
     internal unsafe OdDbAssoc2dConstraintCallback* GetImpObj() { return (OdDbAssoc2dConstraintCallback*)UnmanagedObject.ToPointer(); }

@@ -7,7 +7,7 @@ using Teigha.Runtime;
 namespace Teigha.DatabaseServices
 {
   [Wrapper("hstDimData")]
-  public sealed class DynamicDimensionData : DisposableWrapper 
+  public sealed partial class DynamicDimensionData : DisposableWrapper 
   {
     /// <summary>
     /// Internal use.

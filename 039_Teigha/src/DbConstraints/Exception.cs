@@ -1,4 +1,5 @@
 using System;
+using Teigha.Runtime;
 
 namespace Teigha.DbConstraints
 {

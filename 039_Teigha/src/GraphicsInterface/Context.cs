@@ -88,7 +88,7 @@ namespace Teigha.GraphicsInterface
   /// Supplies only the PostScript and boundary-clipping answers, both false; Database and
   /// IsPlotGeneration stay abstract.
   /// </summary>
-  internal class ImpContext : Teigha.GraphicsInterface.Context
+  internal partial class ImpContext : Teigha.GraphicsInterface.Context
   {
     public ImpContext( System.IntPtr unmanagedPointer, bool autoDelete )
       : base(unmanagedPointer, autoDelete)

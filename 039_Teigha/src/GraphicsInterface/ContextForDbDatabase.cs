@@ -10,7 +10,7 @@ namespace Teigha.GraphicsInterface
   /// <summary>
   /// Context for a database; never reports PostScript output or boundary clipping.
   /// </summary>
-  public class ContextForDbDatabase : Context
+  public partial class ContextForDbDatabase : Context
   {
     unsafe internal new OdGiContextForDbDatabase* GetImpObj() { return (OdGiContextForDbDatabase*)UnmanagedObject; }
 

@@ -12,7 +12,7 @@ namespace Teigha.GraphicsInterface
   /// Wraps a native raster image; each Convert overload fills defaults and forwards to the next.
   /// </summary>
   [Teigha.Runtime.Wrapper("OdGiRasterImage")]
-  public class GIRasterImage : RXObject
+  public partial class GIRasterImage : RXObject
   {
     unsafe internal OdGiRasterImage* GetImpObj()
     { return (OdGiRasterImage*)UnmanagedObject.ToPointer(); }

@@ -9,7 +9,7 @@ namespace Teigha.GraphicsInterface
   /// <summary>
   /// Concrete wrapper for native world-draw objects.
   /// </summary>
-  internal class ImpWorldDraw : WorldDraw
+  internal partial class ImpWorldDraw : WorldDraw
   {
     public ImpWorldDraw(IntPtr unmanagedPointer, [System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)] bool autoDelete) : base(unmanagedPointer, autoDelete) { }
   }

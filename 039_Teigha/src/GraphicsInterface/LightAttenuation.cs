@@ -4,7 +4,7 @@ namespace Teigha.GraphicsInterface
   using System;
   using System.Runtime.InteropServices;
   using Runtime;
-  using Geometry;
+  using Teigha.Geometry;
   using Core;
 #pragma warning disable 1591
   /// <summary>

@@ -3,7 +3,7 @@ namespace Teigha.GraphicsInterface
   using System;
 
   using Runtime;
-  using Geometry;
+  using Teigha.Geometry;
 #pragma warning disable 1591
 
 #region OdGiPolyline

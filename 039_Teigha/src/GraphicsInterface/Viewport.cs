@@ -110,7 +110,7 @@ namespace Teigha.GraphicsInterface
   /// <summary>
   /// Adds no overrides to the abstract members.
   /// </summary>
-  internal class ImpViewport : Teigha.GraphicsInterface.Viewport
+  internal partial class ImpViewport : Teigha.GraphicsInterface.Viewport
   {
     public ImpViewport( System.IntPtr unmanagedPointer, bool autoDelete )
       : base(unmanagedPointer, autoDelete)

@@ -33,7 +33,7 @@ namespace Teigha.GraphicsInterface
   /// <summary>
   /// Concrete sealed wrapper used when a native viewport draw object is handed out.
   /// </summary>
-  internal sealed class ImpViewportDraw : ViewportDraw
+  internal sealed partial class ImpViewportDraw : ViewportDraw
   {
     public ImpViewportDraw(IntPtr unmanagedPointer, [System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)] bool autoDelete) : base(unmanagedPointer, autoDelete) { }
    }

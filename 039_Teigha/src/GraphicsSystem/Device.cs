@@ -94,10 +94,10 @@ namespace Teigha.GraphicsSystem
   }
 
   /// <summary>
-  /// Overrides only the LogicalPalette setter, which routes through SetLogicalPalette, so the two
-  /// ways of setting the palette share one path.
+  /// The LogicalPalette setter routes through SetLogicalPalette, so the two ways of setting the
+  /// palette share one path; the getter returns the palette last set.
   /// </summary>
-  public class ImpDevice : Teigha.GraphicsSystem.Device
+  public partial class ImpDevice : Teigha.GraphicsSystem.Device
   {
     protected internal ImpDevice( IntPtr unmanagedPointer, bool autoDelete )
       : base(unmanagedPointer, autoDelete)
@@ -107,6 +107,7 @@ namespace Teigha.GraphicsSystem
     #region Exposed interfaces
     override public System.Drawing.Color[] LogicalPalette
     {
+      get { return m_logicalPalette; }
       set
       {
         this.SetLogicalPalette( value );

@@ -56,7 +56,7 @@ namespace Teigha.GraphicsSystem
   /// <summary>
   /// Wrapper for the OdGsModuleReactor class.
   /// </summary>
-  public class GsModule : ImpModule
+  public partial class GsModule : ImpModule
   {
     #region Event handlers
     private ViewWasCreatedEventHandler m_pViewWasCreated;

@@ -9,7 +9,7 @@ namespace Teigha.GraphicsSystem
   /// <summary>
   /// Disposable wrapper; the native reactor is released on dispose only when autoDelete was true.
   /// </summary>
-  public class SelectionReactor : DisposableWrapper
+  public partial class SelectionReactor : DisposableWrapper
   {
     unsafe internal OdGsSelectionReactor* GetImpObj()
     { return (OdGsSelectionReactor*)UnmanagedObject.ToPointer(); }

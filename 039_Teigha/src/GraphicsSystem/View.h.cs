@@ -8,7 +8,7 @@ using Teigha.Runtime;
 namespace Teigha.GraphicsSystem
 {
   [Wrapper("OdGsView")]
-  public class View : RXObject
+  public partial class View : RXObject
   {
     unsafe internal OdGsView* GetImpObj()
     { return (OdGsView*)UnmanagedObject.ToPointer(); }

@@ -7,7 +7,7 @@ namespace Teigha.Runtime
   /// DynamicLinker
   /// </summary>
   [Wrapper("AcRxDynamicLinker")]
-  public sealed class DynamicLinker : Teigha.Runtime.RXObject
+  public sealed partial class DynamicLinker : Teigha.Runtime.RXObject
   {
     #region Event handlers
     /// <summary>
