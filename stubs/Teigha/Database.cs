@@ -170,7 +170,7 @@ namespace Teigha.DatabaseServices
     internal readonly List<DBObject> m_new = new List<DBObject>();
     bool m_done;
     internal Transaction(TransactionManager tm) { m_tm = tm; }
-    public TransactionManager TransactionManager => m_tm;
+    public virtual TransactionManager TransactionManager => m_tm;
 
     public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false, false);
     public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => GetObject(id, mode, openErased, false);
@@ -195,7 +195,7 @@ namespace Teigha.DatabaseServices
 
     internal void NoteNew(DBObject obj) { if (!m_new.Contains(obj)) m_new.Add(obj); }
 
-    public void Commit()
+    public virtual void Commit()
     {
       if (m_done) throw new Runtime.Exception(ErrorStatus.InvalidInput, "Transaction already ended");
       End();
