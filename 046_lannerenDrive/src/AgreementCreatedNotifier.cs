@@ -87,7 +87,7 @@ namespace lanneren.Drive
 			if (DefaultSettings.IsDebugEnabled)
 				Debug($"{nameof(Popup)}: notification={notification}");
 
-			_ = _notificationsService.Put(Model.NotificationType.Informational, Model.NotificationLogLevel.Info, server,
+			_ = _notificationsService.Put(NotificationType.Informational, NotificationLogLevel.Info, server,
 				$"{notification.User}: назначено согласование", notification.Title, projectGuid, notification);
 
 			new ToastContentBuilder()

@@ -3,6 +3,7 @@ using Microsoft.Extensions.Logging;
 using lanneren.Drive.CustomHttp;
 using lanneren.Drive.DataTransferObjects;
 using lanneren.Drive.Logging;
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -40,7 +41,7 @@ namespace lanneren.Drive
           objectDto = await httpClient
             .GetAsync<ObjectDto>(
               $"{command.Server}/api/nanodisk/data/v1/objects/dto?guid={command.Request.FileGuid}&fromlink=false&computer={MachineHelper.FQDN.Escape()}",
-              logRequestCall: false, ct: ct).ConfigureAwait(false);
+              ct: ct).ConfigureAwait(false);
         }
         catch (System.Exception e)
         {

@@ -38,7 +38,7 @@ namespace lanneren.Drive
 					_cts = new CancellationTokenSource();
 					_textBuffer = new BufferBlock<string>();
 
-					Task _ = Task.Run(async () =>
+					_ = Task.Run(async () =>
 							{
 								while (!_cts.IsCancellationRequested)
 								{

@@ -81,8 +81,8 @@ namespace lanneren.Drive
 
         public string Placeholder
         {
-            get { return textBox.PlaceholderText; }
-            set { textBox.PlaceholderText = value; }
+            get { return textBox.GetPlaceholderText(); }
+            set { textBox.SetPlaceholderText(value); }
         }
 
         public new string Text

@@ -25,8 +25,8 @@ namespace lanneren.Drive
 
         public string Placeholder
         {
-            get => textBox.PlaceholderText;
-            set => textBox.PlaceholderText = value;
+            get => textBox.GetPlaceholderText();
+            set => textBox.SetPlaceholderText(value);
         }
         /// <summary>
         /// This hides UserControl.Text. Code holding the control as Control or UserControl reads

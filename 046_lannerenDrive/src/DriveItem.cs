@@ -27,7 +27,7 @@ namespace lanneren.Drive
         private readonly RecentAuthenticationService _recentAuthenticationService;
         private readonly HttpConnectionService _httpConnectionService;
         private readonly UserDtoManager _userDtoManager;
-        private readonly LoggerFactory _loggerFactory;
+        private readonly Logging.LoggerFactory _loggerFactory;
         private readonly NotificationService _notificationService;
         private readonly RootManager _rootManager;
         private readonly ReconnectService _reconnectService;
@@ -188,7 +188,7 @@ namespace lanneren.Drive
                          UploadProgressMiddleware uploadProgressMiddleware,
                          ConflictsManager conflictsManager,
                          IMediator mediator,
-                         LoggerFactory loggerFactory
+                         Logging.LoggerFactory loggerFactory
                          ) : base(loggerFactory.Create("lanneren.Drive.DriveItem"))
         {
             // The constructor only stores state; no folder, cache or drive is created until Mount.

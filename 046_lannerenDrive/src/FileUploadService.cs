@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 using lanneren.Drive.Logging;
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;

@@ -113,7 +113,7 @@ namespace lanneren.Drive
                         // is cleared first so the next toggle does not force another refresh, and
                         // the synthetic exception sends control into the same refresh-token path
                         // as a real failure.
-                        throw new HttpRequestException(null, null, System.Net.HttpStatusCode.Unauthorized);
+                        throw new HttpRequestException(System.Net.HttpStatusCode.Unauthorized.ToString());
                     }
                 }
                 catch (Exception ex)

@@ -26,6 +26,7 @@ using lanneren.Drive.VirtualFileSystem.Helpers;
 using lanneren.Drive.VirtualFileSystem.HttpClient;
 using lanneren.Drive.VirtualFileSystem.Move;
 using lanneren.Drive.VirtualFileSystem.SignalR;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Buffers;

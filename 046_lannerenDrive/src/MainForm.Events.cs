@@ -9,13 +9,13 @@ using System.Windows.Forms;
 using DokanNet;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Microsoft.Toolkit.Uwp.Notifications;
 using lanneren.Drive.Core;
 using lanneren.Drive.DataTransferObjects;
 using lanneren.Drive.Drive;
 using lanneren.Drive.Explorer;
 using lanneren.Drive.Properties;
-using lanneren.Drive.Resources;
 
 namespace lanneren.Drive
 {
@@ -462,7 +462,7 @@ namespace lanneren.Drive
             var maxValue = 0L;
             try
             {
-                maxValue = await httpClient.GetAsync<long>(DefaultSettings.ServerUrl + "/api/nanodisk/data/v1/app/length", cancellationToken: _cts.Token)
+                maxValue = await httpClient.GetAsync<long>(DefaultSettings.ServerUrl + "/api/nanodisk/data/v1/app/length", ct: _cts.Token)
                     .ConfigureAwait(false);
             }
             catch (Exception ex)
@@ -505,7 +505,7 @@ namespace lanneren.Drive
             string filePath = null;
             try
             {
-                filePath = await _updateCheckerService.GetUpdate(progress, cancellationToken: _cts.Token)
+                filePath = await _updateCheckerService.GetUpdate(progress, ct: _cts.Token)
                     .ConfigureAwait(false);
             }
             catch (Exception ex)

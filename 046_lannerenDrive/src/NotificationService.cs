@@ -35,7 +35,7 @@ namespace lanneren.Drive
 			_notifications = new List<Notification>();
 		}
 
-		public int Put(NotificationType type, NotificationLogLevel logLevel, string server, string header, string message, string projectGuid, object internalObject = null, bool showNotification = true)
+		public int Put(NotificationType type, NotificationLogLevel logLevel, string server, string header, string message, string projectGuid = null, object internalObject = null, bool isNeedToNotification = true)
 		{
 			// For this header, a notification with the same server and message is not duplicated;
 			// its existing id is returned and no event is raised.
@@ -60,7 +60,7 @@ namespace lanneren.Drive
 			// The created event fires only for the configured server, and for Informational
 			// notifications only when ShowNotificationForDebug is set.
 			if ((type != NotificationType.Informational || DefaultSettings.ShowNotificationForDebug) && DefaultSettings.ServerUrl == server)
-				NotificationCreated?.Invoke(notification, showNotification);
+				NotificationCreated?.Invoke(notification, isNeedToNotification);
 
 			if (DefaultSettings.IsDebugEnabled)
 				Debug($"{nameof(Put)}: type={type}, logLevel={logLevel}, server={server}, header={header}, message={message}" +

@@ -18,9 +18,9 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Configuration;
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Microsoft.Extensions.Primitives;
 using Microsoft.Toolkit.Uwp.Notifications;
 using Microsoft.Win32;
@@ -188,7 +188,6 @@ namespace lanneren.Drive
         [STAThread]
 		static int Main(string[] args)
 		{
-			Application.SetHighDpiMode(HighDpiMode.SystemAware);
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			Application.ThreadException += (s, e) => InteractionHelper.ShowError("Необработанное исключение: " + e.Exception?.Message, "Ошибка");

@@ -154,7 +154,7 @@ namespace lanneren.Drive
                             if (_serverInfoManager.GetIsNewAccessTokenRequired(server))
                             {
                                 _serverInfoManager.SetIsNewAccessTokenRequired(server, false);
-                                throw new HttpRequestException(null, null, HttpStatusCode.Unauthorized);
+                                throw new HttpRequestException(HttpStatusCode.Unauthorized.ToString());
                             }
                         }
                         catch (Exception e)
@@ -167,7 +167,7 @@ namespace lanneren.Drive
                             {
                                 Warn($"SetOffline: server={server}, reconnect={reconnect} - invalid access token, trying authorize with refresh token");
                                 var refreshTokenAuthResult = await _mediator.Send(new AuthWithRefreshTokenCommand(server, login), _cts.Token).ConfigureAwait(false);
-                                if (refreshTokenAuthResult != AuthorizationResult.Ok)
+                                if (refreshTokenAuthResult != AuthorizationResult.Success)
                                 {
                                     if (ServerConnectionRestoredUnsuccessfully != null)
                                         await ServerConnectionRestoredUnsuccessfully.Invoke(server, refreshTokenAuthResult).ConfigureAwait(false);

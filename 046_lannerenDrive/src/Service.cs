@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Microsoft.Win32;
 using lanneren.Drive.Logging;
 using System;
@@ -222,7 +223,7 @@ namespace lanneren.Drive
 
         private void SaveUserFriendlyInfo(List<string> data, string parameterName)
         {
-            Debug($"SaveUserFriendlyInfo: data={string.Join(';', data)}, parameterName={parameterName}");
+            Debug($"SaveUserFriendlyInfo: data={string.Join(";", data)}, parameterName={parameterName}");
             try
             {
                 // The folder is created on first save. The value is overwritten as a whole each
@@ -237,7 +238,7 @@ namespace lanneren.Drive
             }
             catch (Exception exc)
             {
-                Error(exc, $"SaveUserFriendlyInfo: data={string.Join(';', data)}, parameterName={parameterName} - не удалось сохранить данные пользователя в реестр");
+                Error(exc, $"SaveUserFriendlyInfo: data={string.Join(";", data)}, parameterName={parameterName} - не удалось сохранить данные пользователя в реестр");
             }
         }
 
@@ -350,13 +351,13 @@ namespace lanneren.Drive
                 {
                     Error(e, $"{nameof(GetAssemblyVersionAndLastWriteTime)}: не удалось узнать версию сборки");
                     string[] strings1 = { "0.0.0.0", DateTime.MinValue.ToShortDateString() };
-                    Debug($"{nameof(GetAssemblyVersionAndLastWriteTime)}: returns {string.Join(';', strings1)}");
+                    Debug($"{nameof(GetAssemblyVersionAndLastWriteTime)}: returns {string.Join(";", strings1)}");
                     return strings1;
                 }
             }
 
             string[] strings = { _assemblyVersion, _assemblyLastWriteTime };
-            Debug($"{nameof(GetAssemblyVersionAndLastWriteTime)}: returns {string.Join(';', strings)}");
+            Debug($"{nameof(GetAssemblyVersionAndLastWriteTime)}: returns {string.Join(";", strings)}");
             return strings;
         }
 
@@ -412,7 +413,7 @@ namespace lanneren.Drive
             if (waitForClose)
             {
                 Process[] lannerenes = Process.GetProcessesByName(TitleWithoutVersion);
-                int current = Environment.ProcessId;
+                int current = Process.GetCurrentProcess().Id;
                 Process lannerenDrive = Array.Find(lannerenes, e => e.Id != current);
                 lannerenDrive?.WaitForExit();
             }

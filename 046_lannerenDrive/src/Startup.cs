@@ -3,7 +3,6 @@ using lanneren.Drive.CacheProvider;
 using lanneren.Drive.CustomHttp;
 using lanneren.Drive.DataTransferObjects;
 using lanneren.Drive.Models;
-using lanneren.Drive.Notification;
 using lanneren.Drive.NamedPipeServices.Users.ViewModels;
 using lanneren.Drive.Utility;
 using Microsoft.AspNetCore.Builder;
@@ -31,10 +30,9 @@ namespace lanneren.Drive
 
         public void ConfigureServices(IServiceCollection services)
         {
-            services.AddMvc().SetCompatibilityVersion(Microsoft.AspNetCore.Mvc.CompatibilityVersion.Version_2_2);
+            services.AddMvc().SetCompatibilityVersion(Microsoft.AspNetCore.Mvc.CompatibilityVersion.Version_2_1);
             services.AddMvc(mvcOtions =>
             {
-                mvcOtions.EnableEndpointRouting = false;
             });
 
             services.AddSingleton<AccessTokenExpirationObservingService>();
@@ -53,7 +51,7 @@ namespace lanneren.Drive
             services.AddSingleton<IconOverlayNamedPipeService>();
             services.AddSingleton<LinkCreatedNotifier>();
             services.AddSingleton<AgreementCreatedNotifier>();
-            services.AddSingleton<LogCleaner>();
+            services.AddSingleton<Logging.LogCleaner>();
             services.AddSingleton<NotificationService>();
             services.AddSingleton<RecentAuthenticationService>();
             services.AddSingleton<RefreshTokenManager>();

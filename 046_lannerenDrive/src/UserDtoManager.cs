@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 
 namespace lanneren.Drive
 {
-    public delegate void GotUserDtoEventHandler(string server, DataTransferObjects.UserDto userDto);
 
     public class UserDtoManager : Logging.Loggable
     {

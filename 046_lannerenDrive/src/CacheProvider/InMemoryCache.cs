@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Timers;
 
 using DokanNet;
+using FileAccess = System.IO.FileAccess;
 
 using lanneren.Drive.Core.Helpers;
 using lanneren.Drive.CustomHttp;
@@ -698,7 +699,7 @@ namespace lanneren.Drive.CacheProvider
                     {
                         var children1 = _sqliteCache.GetChildrenNotSynced(virtualPath);
                         if (children1 != null)
-                            notSyncedElements = new Dictionary<string, FileSystemElement>(children1);
+                            notSyncedElements = children1.ToDictionary(e => e.Key, e => e.Value);
                     }
 
                     Dictionary<string, FileSystemElement> dictionary = null;
@@ -1055,7 +1056,7 @@ namespace lanneren.Drive.CacheProvider
                     {
                         var children1 = _sqliteCache.GetChildrenNotSynced(virtualPath);
                         if (children1 != null)
-                            notSyncedElements = new Dictionary<string, FileSystemElement>(children1);
+                            notSyncedElements = children1.ToDictionary(e => e.Key, e => e.Value);
                     }
 
                     Dictionary<string, FileSystemElement> dictionary = null;

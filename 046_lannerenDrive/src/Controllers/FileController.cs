@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
 using lanneren.Drive.Logging;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using System.Threading.Tasks;
 
 namespace lanneren.Drive.Controllers

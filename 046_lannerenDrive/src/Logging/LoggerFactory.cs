@@ -14,7 +14,7 @@ namespace lanneren.Drive.Logging
             _serviceProvider = serviceProvider;
             // Resolves a single ILoggerProvider; LogPaths and CreateWithSuffix need it to be
             // LoggerProvider.
-            _loggerProvider = _serviceProvider.GetService<ILoggerProvider>();
+            _loggerProvider = ServiceProviderServiceExtensions.GetService<ILoggerProvider>(_serviceProvider);
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace lanneren.Drive.VirtualFileSystem
         {
             (info.Context as FileStream)?.Dispose();
             info.Context = null;
-            if (info.DeleteOnClose)
+            if (info.DeletePending)
             {
                 // The read-only and archived state is checked again because it may have changed
                 // since the delete was approved. If so, the delete is skipped without any status,
