@@ -4,7 +4,7 @@
 
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.0.3")]
-public class WelterenDataCollectorClient : System.ServiceModel.ClientBase<IWelterenDataCollector>, IWelterenDataCollector {
+public class WelterenDataCollectorClient : System.ServiceModel.ClientBase<INanoDataCollector>, INanoDataCollector {
     
     public WelterenDataCollectorClient() : 
             base(WelterenDataCollectorClient.GetDefaultBinding(), WelterenDataCollectorClient.GetDefaultEndpointAddress()) {

@@ -446,7 +446,7 @@ namespace NCStartScreen
 
                             // Check file size
                             string sizeStr = parseHashDataForSizeString(hashString);
-                            FileInfo fileInfo = new FileInfo(filePath);
+                            System.IO.FileInfo fileInfo = new System.IO.FileInfo(filePath);
                             if (sizeStr != fileInfo.Length.ToString())
                             {
                                 res = false;
@@ -586,7 +586,7 @@ namespace NCStartScreen
                 }
             }
 
-            Utilities.RemoveDir(tempExtractDir);
+            Utilities.RemoveDir(tempExtractDir, true);
 
             return res;
         }

@@ -358,18 +358,18 @@ namespace NCStartScreen
             }
         }
 
-        NanoDataCollectorClient createNanoDataCollectorClient()
+        WelterenDataCollectorClient createNanoDataCollectorClient()
         {
             BasicHttpBinding basicHttpBinding = new BasicHttpBinding();
             basicHttpBinding.Security.Mode = BasicHttpSecurityMode.Transport;
             basicHttpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
 
             EndpointAddress endpointAddress = new EndpointAddress("https://data.example/CalroTro/NanoDataCollector.svc");
-            return new NanoDataCollectorClient(basicHttpBinding, endpointAddress);
+            return new WelterenDataCollectorClient(basicHttpBinding, endpointAddress);
         }
         void getMyUploads()
         {
-            NanoDataCollectorClient client = createNanoDataCollectorClient();
+            WelterenDataCollectorClient client = createNanoDataCollectorClient();
             try
             {
                 client.Open();
@@ -398,7 +398,7 @@ namespace NCStartScreen
         bool uploadLogFiles(List<System.IO.FileInfo> files, DirectoryInfo logDir)
         {
             bool res = false;
-            NanoDataCollectorClient client = createNanoDataCollectorClient();
+            WelterenDataCollectorClient client = createNanoDataCollectorClient();
             try
             {
                 client.Open();

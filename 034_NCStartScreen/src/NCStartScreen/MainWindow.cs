@@ -3109,7 +3109,9 @@ namespace NCStartScreen
             try
             {
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                HttpResponseMessage response = await client.GetAsync(NCStartScreen.Properties.Resources.URL_NewVersionCheck);
+                // The address of the version service is a setting of ini.xml; the resource is its default.
+                string url = XmlIni.getStringFromNode("//doc/AppParams/NewVersionCheckUrl", NCStartScreen.Properties.Resources.URL_NewVersionCheck);
+                HttpResponseMessage response = await client.GetAsync(url);
                 if (response.IsSuccessStatusCode)
                 {
                     byte[] result = await response.Content.ReadAsByteArrayAsync();

@@ -8,6 +8,6 @@ namespace NCStartScreen
         /// <summary>
         /// Starts empty, never null.
         /// </summary>
-        public List<FileInfo> fileInfoList = new List<FileInfo>();
+        public List<System.IO.FileInfo> fileInfoList = new List<System.IO.FileInfo>();
     }
 }

@@ -93,17 +93,19 @@ namespace NCStartScreen
 
         public static string CombinePaths(string dir, string file)
         {
-            dir = dir.Replace("/", "\\");
-            file = file.Replace("/", "\\");
+            // Both separators become the system's one (a backslash on Windows).
+            char sep = System.IO.Path.DirectorySeparatorChar;
+            dir = dir.Replace('/', sep).Replace('\\', sep);
+            file = file.Replace('/', sep).Replace('\\', sep);
 
-            if (dir.Length > 0 && dir[dir.Length-1] != '\\')
+            if (dir.Length > 0 && dir[dir.Length-1] != sep)
             {
-                dir += "\\";
+                dir += sep;
             }
 
             // Path.Combine returns the second part alone when it is rooted, so one leading
-            // backslash is dropped. For example, "C:/a" and "/b/c.txt" give "C:\a\b\c.txt".
-            if (file.Length > 0 && file[0] == '\\')
+            // separator is dropped. For example, "C:/a" and "/b/c.txt" give "C:\a\b\c.txt".
+            if (file.Length > 0 && file[0] == sep)
             {
                 file = file.Substring(1);
             }

@@ -15,6 +15,12 @@ namespace NCStartScreen
     /// </summary>
     public class XmlParser
     {
+        // Values of MainAppParams/Status/Value, in the order the application passes through them.
+        public const int MainAppStatusValueNotLoaded = 0;
+        public const int MainAppStatusValueLoadStarted = 1;
+        public const int MainAppStatusValueLoaded = 2;
+        public const int MainAppStatusValueLoadEnded = 3;
+
         private static string nameSsIni = "ssini.xml";
         private static string nameSsCfg = "ssvar.xml";
         private string pathSsIni = "";

@@ -1471,5 +1471,52 @@ namespace NCStartScreen.Properties {
                 return ResourceManager.GetString("XML_MainApp_Version", resourceCulture);
             }
         }
+            internal static string HTML_Item_Text_Empty {
+            get {
+                return ResourceManager.GetString("HTML_Item_Text_Empty", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_FileView_FileDir {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_FileView_FileDir", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_FileView_Mode {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_FileView_Mode", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_FileView_ShowSeparators {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_FileView_ShowSeparators", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_General_Override {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_General_Override", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_ShowPeriod_Option_FuncName {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_ShowPeriod_Option_FuncName", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_Sort_Option_FuncName {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_Sort_Option_FuncName", resourceCulture);
+            }
+        }
+        
+        internal static string HTML_Item_Value_Tab_Override {
+            get {
+                return ResourceManager.GetString("HTML_Item_Value_Tab_Override", resourceCulture);
+            }
+        }
     }
 }
