@@ -77,6 +77,7 @@ namespace VelveNix
                     // The chosen file is loaded only to be added to the Includes of the user
                     // configuration, which is then saved in place.
                     config.Includes.Add(include);
+                    config.AddInclude(ofd.FileName);
                     config.Save(null, false);
                     System.Windows.MessageBox.Show(Resources.Message_SaveChanges,
                         Resources.MessageBox_Warning);

@@ -11,7 +11,6 @@ using Teigha.Colors;
 using Teigha.GraphicsInterface;
 using Teigha.GraphicsSystem;
 
-using HostMgd.Colors;
 using HostMgd.EditorInput;
 using HostMgd.Internal.API;
 

@@ -55,7 +55,7 @@ internal struct t_vs_enum
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct hostVisualSelection
+internal partial struct hostVisualSelection
 {
 	private long reserved;
 }

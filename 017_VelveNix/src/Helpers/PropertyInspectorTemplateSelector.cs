@@ -10,7 +10,6 @@ using VelveNix.ViewModels.Toolbars;
 using VelveNix.ViewModels.Statusbar;
 using VelveNix.ViewModels.ObjectActions;
 using VelveNix.ViewModels.Accelerators;
-using VelveNix.ViewModels.ContextMenus;
 using VelveNix.ViewModels.Ribbon;
 using VelveNix.Properties;
 

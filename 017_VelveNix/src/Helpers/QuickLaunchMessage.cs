@@ -14,6 +14,20 @@ namespace VelveNix.Helpers
             _uid = uid;
         }
 
+        /// <summary>
+        /// Tabs that a command's quick links open, by their tab index.
+        /// </summary>
+        public enum Module
+        {
+            Accelerator = 5,
+            Alias = 8
+        }
+
+        public QuickLaunchMessage(Module module, string uid)
+            : this((int)module, uid)
+        {
+        }
+
         public int TabIndex { get { return _tabIndex; } }
 
         public string Uid { get { return _uid; } }

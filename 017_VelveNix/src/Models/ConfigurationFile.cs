@@ -197,7 +197,7 @@ namespace VelveNix.Models
 					if (type.Last() == 'i')
 					{
 						var value = matchProp.Groups["value"].Value;
-						if (value.StartsWith('-')) // Если первый символ отрицательно число, то его убираем, что бы дальше проверка нашла корректное число
+						if (value.StartsWith("-")) // Если первый символ отрицательно число, то его убираем, что бы дальше проверка нашла корректное число
 						{
 							value = value.Substring(1);
 						}

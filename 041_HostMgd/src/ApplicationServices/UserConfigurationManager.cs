@@ -11,7 +11,7 @@ namespace HostMgd.ApplicationServices
   /// Holds only a section name and a read-only flag. Close does nothing, so disposing or finalizing
   /// an instance never writes anything.
   /// </summary>
-  internal sealed class ConfigurationSectionOnRegistry : IConfigurationSection
+  internal sealed partial class ConfigurationSectionOnRegistry : IConfigurationSection
   {
     private string m_sectName;
     private bool m_readOnly;

@@ -248,6 +248,7 @@ public delegate void SelectionTextInputEventHandler(object sender, SelectionText
 /// </summary>
 public enum UserInputControls
 {
+    None = 0,
     Accept3dCoordinates = 128,
     AcceptMouseUpAsPoint = 256,
     AcceptOtherInputString = 2048,

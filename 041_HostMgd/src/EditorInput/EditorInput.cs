@@ -730,6 +730,12 @@ namespace HostMgd.EditorInput
       m_initGetFlags = initGetFlags;
     }
 
+    internal unsafe PromptEditorOptions(char* promptString, int initGetFlags)
+      : base(promptString, (char*)null)
+    {
+      m_initGetFlags = initGetFlags;
+    }
+
     /// <summary>
     /// Constructs a PromptEditorOptions.
     /// </summary>

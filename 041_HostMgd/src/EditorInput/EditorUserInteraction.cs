@@ -24,6 +24,16 @@ namespace HostMgd.EditorInput
     private int m_mainWndEnabled;      // Used to cache the enabled state of the main window
 
     /// <summary>
+    /// The console host has no main window to disable and hides no forms, so End finds nothing to
+    /// show again.
+    /// </summary>
+    internal unsafe EditorUserInteraction(Editor editor, System.Windows.Forms.Control? modalForm)
+    {
+      m_mdForms = new ArrayList();
+      m_mainWndEnabled = 1;
+    }
+
+    /// <summary>
     /// Ends editor user interaction.
     /// </summary>
 

@@ -19,6 +19,12 @@ namespace HostMgd.EditorInput
 
     #region Constructors
 
+    internal PromptDoubleResult(PromptStatus status, string stringResult, double value)
+      : base(status, stringResult)
+    {
+      m_Value = value;
+    }
+
     internal unsafe PromptDoubleResult(HostEd.PromptStatus retcode, double value, char** stringResult)
       : base(retcode, stringResult)
     {

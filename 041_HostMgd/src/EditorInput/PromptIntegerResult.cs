@@ -19,6 +19,12 @@ namespace HostMgd.EditorInput
 
     #region Constructors
 
+    internal PromptIntegerResult(PromptStatus status, string stringResult, int value)
+      : base(status, stringResult)
+    {
+      m_Value = value;
+    }
+
     internal unsafe PromptIntegerResult(HostEd.PromptStatus returnStatus, int retValue, char** pKeyword)
       : base(returnStatus, pKeyword)
     {

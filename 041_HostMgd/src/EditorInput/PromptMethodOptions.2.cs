@@ -152,6 +152,12 @@ namespace HostMgd.EditorInput
 		private Point3d m_basePoint;
 		private bool m_UseBasePoint;
 
+		protected internal JigPromptGeometryOptions() { }
+
+		protected internal JigPromptGeometryOptions(String message) : base(message) { }
+
+		protected internal JigPromptGeometryOptions(String messageAndKeywords, String globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
 		// Properties
 
 		public Point3d BasePoint
@@ -182,6 +188,10 @@ namespace HostMgd.EditorInput
 		{
             CommonInit();
 		}
+
+        public JigPromptAngleOptions(String message) : base(message) { }
+
+        public JigPromptAngleOptions(String messageAndKeywords, String globalKeywords) : base(messageAndKeywords, globalKeywords) { }
 
 		// Properties
 
@@ -221,6 +231,10 @@ namespace HostMgd.EditorInput
             CommonInit();
 		}
 
+        public JigPromptDistanceOptions(String message) : base(message) { }
+
+        public JigPromptDistanceOptions(String messageAndKeywords, String globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
 		// Methods
 
         internal sealed override string GetDefaultValueString()
@@ -255,6 +269,10 @@ namespace HostMgd.EditorInput
             CommonInit();
 		}
 
+        public JigPromptPointOptions(String message) : base(message) { }
+
+        public JigPromptPointOptions(String messageAndKeywords, String globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
         // Properties
 
         public Point3d DefaultValue
@@ -271,6 +289,12 @@ namespace HostMgd.EditorInput
 	/// </summary>
 	public sealed class JigPromptStringOptions : JigPromptOptions
 	{
+        public JigPromptStringOptions() { }
+
+        public JigPromptStringOptions(String message) : base(message) { }
+
+        public JigPromptStringOptions(String messageAndKeywords, String globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
 		// Properties
 
 		public String DefaultValue
@@ -284,7 +308,7 @@ namespace HostMgd.EditorInput
 	/// Provides methods for all the entity specified prompting helper methods 
 	/// that are used with the JigPromptXX classes.
 	/// </summary>
-	public sealed class JigPrompts
+	public sealed partial class JigPrompts
 	{
 		// Fields
 

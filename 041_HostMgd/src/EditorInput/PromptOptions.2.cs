@@ -209,6 +209,10 @@ public class PromptNumericalOptions : PromptEditorOptions
 /// </summary>
 public sealed class PromptDistanceOptions : PromptNumericalOptions
 {
+    public PromptDistanceOptions(string message) : base(message) { }
+
+    public PromptDistanceOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
     // Fields
 
     private Point3d m_basePoint;
@@ -280,6 +284,10 @@ public sealed class PromptDistanceOptions : PromptNumericalOptions
 /// </summary>
 public sealed class PromptDoubleOptions : PromptNumericalOptions
 {
+    public PromptDoubleOptions(string message) : base(message) { }
+
+    public PromptDoubleOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
     // Properties
 
     /// <see cref="PromptDouble.DefaultValue"/>
@@ -307,6 +315,10 @@ public sealed class PromptDoubleOptions : PromptNumericalOptions
 
 public sealed class PromptIntegerOptions : PromptNumericalOptions
 {
+    public PromptIntegerOptions(string message) : base(message) { }
+
+    public PromptIntegerOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+
     // Fields
 
     private int m_LowerLimit;
@@ -450,6 +462,19 @@ public abstract class PromptFileOptions
         // this clear has no effect on a fresh object, but it keeps the URL default explicit.
         m_Flags &= -1025;
         m_Message = message;
+    }
+
+    /// <summary>
+    /// The console host has no file dialog: the name is one line of the host's input, written
+    /// after Message. End of input or ESC cancels; an empty line gives None.
+    /// </summary>
+    internal PromptFileNameResult DoIt()
+    {
+        string? answer = Editor.ReadLine(m_Message);
+        PromptFileNameResult result = new PromptFileNameResult();
+        result.setStatus(answer == null ? PromptStatus.Cancel : answer.Length == 0 ? PromptStatus.None : PromptStatus.OK);
+        result.setStringResult(answer ?? "");
+        return result;
     }
 
     // Properties

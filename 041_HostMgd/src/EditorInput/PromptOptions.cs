@@ -121,6 +121,10 @@ namespace HostMgd.EditorInput
   {
     private bool m_UseBasePoint;
 
+    public PromptPointOptions(string message) : base(message, new Point3d()) { }
+
+    public PromptPointOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords, new Point3d()) { }
+
     /// <summary>
     /// Gets and sets the bool value that controls whether the base point is used.
     /// </summary>

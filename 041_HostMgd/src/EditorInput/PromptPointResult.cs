@@ -26,6 +26,12 @@ namespace HostMgd.EditorInput
 
     #region Constructors
 
+    internal PromptPointResult(PromptStatus status, string stringResult, Point3d value)
+      : base(status, stringResult)
+    {
+      m_point = value;
+    }
+
     internal unsafe PromptPointResult(HostEd.PromptStatus retcode, OdGePoint3d* pt, char** stringResult)
       : base(retcode, stringResult)
     {

@@ -246,6 +246,18 @@ namespace HostMgd.EditorInput
             this.m_listObject = new ArrayList();
         }
 
+        /// <summary>
+        /// Over a native selection set: the console host's selections are made in managed code, so
+        /// a native set holds nothing.
+        /// </summary>
+        internal unsafe SelectionSet(OpaqueBlock29* setOd, SelectionMethod method) : this()
+        {
+        }
+
+        internal unsafe SelectionSet(OpaqueBlock04* ss) : this()
+        {
+        }
+
         public virtual void CopyTo(SelectedObject[] array, int index)
         {
             // No bounds check is made first: the target needs at least index + Count slots, or the

@@ -1,5 +1,5 @@
 namespace HostMgd.EditorInput {
-    public abstract class Jig {
+    public abstract partial class Jig {
         #region 类成员变量
 
         private unsafe HostEdJig* m_pImp;
@@ -745,24 +745,24 @@ namespace HostMgd.EditorInput {
 
         #region 保护成员
 
-        protected internal override int SubSetAttributes(Teigha.GraphicsInterface.DrawableTraits traits)
+        protected override int SubSetAttributes(Teigha.GraphicsInterface.DrawableTraits traits)
         {
             HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
             return default(int);
         }
 
-        protected internal override void SubViewportDraw(Teigha.GraphicsInterface.ViewportDraw vd)
+        protected override void SubViewportDraw(Teigha.GraphicsInterface.ViewportDraw vd)
         {
             HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
         }
 
-        protected internal override int SubViewportDrawLogicalFlags(Teigha.GraphicsInterface.ViewportDraw vd)
+        protected override int SubViewportDrawLogicalFlags(Teigha.GraphicsInterface.ViewportDraw vd)
         {
             HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
             return default(int);
         }
 
-        protected internal override bool SubWorldDraw(Teigha.GraphicsInterface.WorldDraw wd)
+        protected override bool SubWorldDraw(Teigha.GraphicsInterface.WorldDraw wd)
         {
             HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
             return default(bool);

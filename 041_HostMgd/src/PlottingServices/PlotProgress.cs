@@ -152,7 +152,7 @@ namespace HostMgd.PlottingServices
     /// <summary>
     /// Nothing unmanaged is held here, so there is nothing to free.
     /// </summary>
-    public override void DeleteUnmanagedObject()
+    protected override void DeleteUnmanagedObject()
     {
     }
   }

@@ -115,7 +115,7 @@ namespace HostMgd.PlottingServices
       }
     }
 
-    public override void DeleteUnmanagedObject()
+    protected override void DeleteUnmanagedObject()
     {
     }
 

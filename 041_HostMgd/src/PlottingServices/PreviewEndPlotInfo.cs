@@ -56,7 +56,7 @@ namespace HostMgd.PlottingServices
         /// <summary>
         /// Releasing only writes a log entry, since nothing unmanaged is held.
         /// </summary>
-        public override sealed void DeleteUnmanagedObject()
+        protected override sealed void DeleteUnmanagedObject()
         {
             Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
         }

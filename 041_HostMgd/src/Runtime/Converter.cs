@@ -10,7 +10,7 @@ using HostMgd.Internal.API;
 namespace HostMgd.Runtime;
 
 /// <summary>Utility class to convert point and angle values into strings or vice versa.</summary>
-public sealed class Converter
+public sealed partial class Converter
 {
 	/// <summary>
 	/// Private constructor, because the class holds only static members.

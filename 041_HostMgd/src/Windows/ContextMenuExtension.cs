@@ -77,6 +77,23 @@ public class ContextMenuExtension : Menu, IDisposable
 	static uint m_menuID = 1000;
 
 	/// <summary>
+	/// The console host shows no context menus: registering only takes a native context, which
+	/// marks the extension as registered until Unregister frees it.
+	/// </summary>
+	internal unsafe void Register()
+	{
+		CheckUnregistered();
+		m_imp = (HostMgdUIContext*)Module1.aui(8);
+	}
+
+	internal unsafe void Unregister()
+	{
+		if (m_imp != null)
+			Module1.FreeBuffer(m_imp);
+		m_imp = null;
+	}
+
+	/// <summary>
 	/// Throws while still registered; the finalizer path, with disposing false, never throws.
 	/// </summary>
 	protected virtual unsafe void Dispose(bool disposing)

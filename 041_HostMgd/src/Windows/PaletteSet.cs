@@ -17,7 +17,7 @@ namespace HostMgd.Windows
     /// underlying native palette set.
     /// </summary>
 
-    public class PaletteSet : Window, ICollection 
+    public partial class PaletteSet : Window, ICollection 
     {
         #region PRIVATE MEMBER VARIABLES
         /// <summary>

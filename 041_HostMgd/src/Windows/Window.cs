@@ -60,6 +60,8 @@ public partial class Window : DisposableWrapper, IWin32Window
 
 	public virtual unsafe State WindowState
 	{
+		// The console host never shows its windows, so they read as normal.
+		get { return State.Normal; }
 		set
 		{
 			CWnd* WindowHandle = GetWnd();

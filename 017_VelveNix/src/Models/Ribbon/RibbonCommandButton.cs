@@ -1,4 +1,3 @@
-using VelveNix.Controls.Ribbon;
 using System.Xml.Linq;
 
 namespace VelveNix.Models.Ribbon
@@ -193,7 +192,7 @@ namespace VelveNix.Models.Ribbon
             {
                 // Only the three Large styles count. Every other style, including the
                 // SmallWithText fallback, is small.
-                return ButtonStyle == RibbonButtonStyle.LargeWithBelowText ||
+                return ButtonStyle == RibbonButtonStyle.LargeWithText ||
                        ButtonStyle == RibbonButtonStyle.LargeWithHorizontalText ||
                        ButtonStyle == RibbonButtonStyle.LargeWithoutText;
             }

@@ -206,7 +206,7 @@ namespace VelveNix.Models.Ribbon
             get
             {
                 return this.ButtonStyle == RibbonButtonStyle.LargeWithoutText ||
-                       this.ButtonStyle == RibbonButtonStyle.LargeWithVerticalText ||
+                       this.ButtonStyle == RibbonButtonStyle.LargeWithText ||
                        this.ButtonStyle == RibbonButtonStyle.LargeWithHorizontalText;
             }
         }

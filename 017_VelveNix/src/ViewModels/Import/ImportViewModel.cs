@@ -34,7 +34,7 @@ namespace VelveNix.ViewModels.Import
             // A target accelerator can hold several shortcuts joined by commas, so it matches if
             // any part equals the shortcut, ignoring case. "Ctrl+S,F2" matches "f2".
             var currentAcceleratorProvider = new Func<string, Accelerator?>(shortcut => _targetFile.AcceleratorCollection.Accelerators.FirstOrDefault(
-                x => x.Shortcut.Split(',', StringSplitOptions.RemoveEmptyEntries).Contains(shortcut, StringComparer.OrdinalIgnoreCase)));
+                x => x.Shortcut.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Contains(shortcut, StringComparer.OrdinalIgnoreCase)));
             var factory = new ImportSchemeFactory(currentAcceleratorProvider);
             var importScheme = factory.MakeImportSheme(sourceFileName);
 
@@ -125,7 +125,7 @@ namespace VelveNix.ViewModels.Import
             {
                 var current = _targetFile.AcceleratorCollection.Accelerators.FirstOrDefault(x =>
                     x.Shortcut
-                        .Split(',', StringSplitOptions.RemoveEmptyEntries)
+                        .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                         .Contains(accelerator.Shortcut, StringComparer.OrdinalIgnoreCase));
                 
                 // The owner may already be gone, for example deleted by an earlier row in this
@@ -134,7 +134,7 @@ namespace VelveNix.ViewModels.Import
                     continue;
 
                 // удалим шорткат у текущего
-                var shortcuts = current.Shortcut.Split(',', StringSplitOptions.RemoveEmptyEntries)
+                var shortcuts = current.Shortcut.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                     .ToList();
 
                 // An owner with several shortcuts only loses this one; an owner whose only
@@ -192,7 +192,7 @@ namespace VelveNix.ViewModels.Import
             }
             else
             {
-                var currentList = existing.Shortcut.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+                var currentList = existing.Shortcut.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                 currentList.Add(accelerator.Shortcut);
                 existing.Shortcut = string.Join(",", currentList);
 

@@ -1,5 +1,4 @@
 using System.Collections.Specialized;
-using VelveNix.Interfaces;
 using VelveNix.Models.QuickObjects;
 using VelveNix.ViewModels.General;
 

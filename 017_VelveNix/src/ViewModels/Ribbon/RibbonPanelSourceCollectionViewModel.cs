@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Command;
-using VelveNix.Commands;
 using VelveNix.Models;
 using VelveNix.Models.Ribbon;
 using VelveNix.Properties;

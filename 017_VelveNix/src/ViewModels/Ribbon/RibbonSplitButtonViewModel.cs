@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using VelveNix.Models;
 using VelveNix.Models.Ribbon;
 using VelveNix.Properties;
-using VelveNix.Utilities.General;
 using VelveNix.ViewModels.General;
 using VelveNix.Views.Ribbon;
 using System;

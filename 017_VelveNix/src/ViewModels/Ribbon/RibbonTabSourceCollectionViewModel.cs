@@ -49,7 +49,7 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
         bool? result = new CreateRibbonTabSourceDialog() { DataContext = tabSourceViewModel }.ShowDialog();
         if (result.HasValue && result.Value)
         {
-            _ = _ribbon.AddTabSource(tabSource);
+            _ribbon.AddTabSource(tabSource);
         }
     }
 
@@ -77,7 +77,7 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
         MessageBoxResult result = MessageBox.Show(Resources.Message_Delete, Resources.MessageBox_Confirm, MessageBoxButton.YesNo, MessageBoxImage.Question);
         if (result == MessageBoxResult.Yes)
         {
-            _ = _ribbon.RemoveTabSource(SelectedChildIndex);
+            _ribbon.RemoveTabSource(SelectedChildIndex);
         }
     }
 

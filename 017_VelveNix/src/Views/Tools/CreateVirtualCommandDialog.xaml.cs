@@ -109,7 +109,7 @@ namespace VelveNix.Views.Tools
           }
           
           // else show dll name is colliding with other one
-          MessageBox.Show(Properties.Resources.Message_DllNameCollision, Properties.Resources.MessageBox_Warning);
+          MessageBox.Show(VelveNix.Properties.Resources.Message_DllNameCollision, VelveNix.Properties.Resources.MessageBox_Warning);
         }
       }
     }
@@ -132,7 +132,7 @@ namespace VelveNix.Views.Tools
       // if dll not exists
       if (!File.Exists(dllPath))
       {
-        MessageBox.Show(Properties.Resources.Message_IconDllNotExists);
+        MessageBox.Show(VelveNix.Properties.Resources.Message_IconDllNotExists);
         Vm.Icon = string.Empty;
         Vm.BitmapDll = string.Empty;
         return;

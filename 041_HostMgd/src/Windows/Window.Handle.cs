@@ -1,0 +1,18 @@
+using System;
+
+namespace HostMgd.Windows;
+
+public partial class Window
+{
+	protected internal unsafe Window(HWND__* hWnd, bool autoDelete) : base((IntPtr)hWnd, autoDelete)
+	{
+	}
+
+	/// <summary>The wrapped native window.</summary>
+	public IntPtr Handle => UnmanagedObject;
+
+	/// <summary>Closes the native window: the console host shows none, so there is nothing to close.</summary>
+	public virtual void Close()
+	{
+	}
+}
