@@ -141,6 +141,13 @@ namespace CefSharp.WinForms
         }
         readonly Timer refresh = new Timer { Interval = 1000 };
 
+        // Mono gives the docked multiline view its one-line height again when its window is made.
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            PerformLayout();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing) refresh.Dispose();

@@ -33,8 +33,7 @@ namespace NCStartScreen.Tests
 
         static string ShowAndWait(MainWindow window, Func<string, bool> until)
         {
-            // Windows message registration (user32) has no Mono counterpart: Shown reports it.
-            try { window.Show(); } catch (EntryPointNotFoundException) { }
+            window.Show();
             ChromiumWebBrowser browser = window.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<ChromiumWebBrowser>().Single();
             DateTime end = DateTime.Now.AddSeconds(15);
             while (!until(browser.PageText) && DateTime.Now < end)

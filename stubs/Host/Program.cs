@@ -1,0 +1,75 @@
+// Stand-in for the CAD application itself: the program that hosts the managed layer and its
+// plug-ins. It starts the host layer (HostMgd Application with one document over the in-memory
+// Teigha database), loads the plug-ins named in plugins.txt (or on the command line) through the
+// project's own loaders, and runs the commands typed at its prompt. Prompts of a command read the
+// next input lines; messages go to standard output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using HostMgd.ApplicationServices;
+using HostMgd.Native;
+using Teigha.Runtime;
+
+namespace Host
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            TextWriter output = HostConsole.Out;
+            Application.DocumentManager.Add("");
+
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            IEnumerable<string> plugins = args.Length > 0 ? args
+                : File.ReadAllLines(Path.Combine(dir, "plugins.txt"))
+                    .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"));
+            foreach (string plugin in plugins)
+                Load(Path.Combine(dir, plugin), output);
+
+            while (true)
+            {
+                output.Write("Command: ");
+                output.Flush();
+                string line = HostConsole.In.ReadLine();
+                if (line == null)
+                    break;
+                string name = line.Trim();
+                if (name.Length == 0)
+                    continue;
+                if (string.Equals(name, "QUIT", StringComparison.OrdinalIgnoreCase))
+                    break;
+                Run(name, output);
+            }
+            output.WriteLine();
+            return 0;
+        }
+
+        /// <summary>NETLOAD: the Teigha loader glue initializes the plug-in and registers its commands.</summary>
+        private static void Load(string path, TextWriter output)
+        {
+            try
+            {
+                CommandTable.Load(path);
+            }
+            catch (System.Exception e)
+            {
+                output.WriteLine("Cannot load \"{0}\": {1}", path, e);
+            }
+        }
+
+        private static void Run(string name, TextWriter output)
+        {
+            try
+            {
+                if (CommandTable.Run(name))
+                    return;
+                output.WriteLine("Unknown command \"{0}\".", name.ToUpperInvariant());
+            }
+            catch (System.Exception e)
+            {
+                output.WriteLine("; error: {0}", e.Message);
+            }
+        }
+    }
+}
