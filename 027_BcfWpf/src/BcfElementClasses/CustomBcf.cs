@@ -10,7 +10,7 @@ namespace BcfElementClasses
    /// pointing at this project.
    /// </summary>
    [Serializable]
-   public class CustomBcf : LorraLix.BcfWpf.BcfElementClasses.TreeElement
+   public class CustomBcf : TreeElement
    {
       private BcfWpf.BcfDocRep m_parentDocRep = null; // Документ описывающий BCF проект
       private string m_caption = null; // Название проекта из файла .bcfp.

@@ -11,7 +11,7 @@ namespace BcfElementClasses
    /// stored copy used to undo edits.
    /// </summary>
    [Serializable]
-   public class CustomComment : LorraLix.BcfWpf.BcfElementClasses.TreeElement
+   public class CustomComment : TreeElement
    {
       private CustomTopic m_parentTopic = null;
       [JsonIgnore]

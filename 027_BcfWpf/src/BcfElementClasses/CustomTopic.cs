@@ -11,7 +11,7 @@ namespace BcfElementClasses
    /// feed shared lists of allowed values.
    /// </summary>
    [Serializable]
-   public class CustomTopic : LorraLix.BcfWpf.BcfElementClasses.TreeElement
+   public class CustomTopic : TreeElement
    {
       private CustomBcf m_parentBcf = null;
       [JsonIgnore]

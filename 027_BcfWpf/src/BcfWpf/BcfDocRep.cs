@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LorraLix.BcfWpf;
-using LorraLix.BcfWpf.BcfElementClasses;
+using BcfElementClasses;
 
 namespace BcfWpf
 {

@@ -44,10 +44,11 @@ namespace LorraLix.BcfWpf
                // A new item goes to the end, so its position equals the current count. With three
                // items the new one gets position 3.
                int index = this.Count;
-               // TryAdd rejects a duplicate key without throwing, so a duplicate returns false and
+               // A duplicate key is rejected without throwing, so a duplicate returns false and
                // leaves everything unchanged.
-               if (m_keysIndices.TryAdd(key, index))
+               if (!m_keysIndices.ContainsKey(key))
                {
+                  m_keysIndices.Add(key, index);
                   m_indicesKeys.Add(index, key);
                   // The item is added after both maps are updated, so CollectionChanged handlers
                   // already find the key registered.

@@ -1,8 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
+using LorraLix;
 
-namespace LorraLix.BcfWpf.BcfElementClasses
+namespace BcfElementClasses
 {
    /// <summary>
    /// Base for tree nodes. It raises a notification only when selection or expansion actually
