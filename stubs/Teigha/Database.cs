@@ -147,7 +147,7 @@ namespace Teigha.DatabaseServices
   {
     readonly Database m_db;
     internal readonly List<Transaction> m_stack = new List<Transaction>();
-    internal TransactionManager(Database db) { m_db = db; }
+    internal TransactionManager(Database db) { m_db = db; Register(); }
     public Database Database => m_db;
     public Transaction TopTransaction => m_stack.Count == 0 ? null : m_stack[m_stack.Count - 1];
     public int NumberOfActiveTransactions => m_stack.Count;

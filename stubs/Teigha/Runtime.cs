@@ -62,7 +62,12 @@ namespace Teigha.Runtime
       }
     }
     public string Name => "AcDb" + m_type.Name;
-    public string DxfName => m_type.Name.ToUpperInvariant();
+    public string DxfName => m_type.Name switch
+    {
+      "DBText" => "TEXT", "DBPoint" => "POINT", "Polyline" => "LWPOLYLINE", "Polyline2d" => "POLYLINE", "Polyline3d" => "POLYLINE",
+      "BlockReference" => "INSERT", "AttributeReference" => "ATTRIB", "AttributeDefinition" => "ATTDEF",
+      _ => m_type.Name.ToUpperInvariant(),
+    };
     public RXClass MyParent => m_type.BaseType != null && typeof(RXObject).IsAssignableFrom(m_type.BaseType) ? GetClass(m_type.BaseType) : null;
     public Type GetRuntimeType() => m_type;
     public bool IsDerivedFrom(RXClass other) => other != null && other.m_type.IsAssignableFrom(m_type);

@@ -182,23 +182,23 @@ namespace HostMgd.EditorInput
 
 		public PromptDoubleResult GetDouble(PromptDoubleOptions options)
 		{
-			return GetReal(options, options.UseDefaultValue, options.DefaultValue, options.AllowArbitraryInput,
+			return GetReal(options, options.UseDefaultValue, options.AllowArbitraryInput,
 				s => double.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture));
 		}
 
 		public PromptDoubleResult GetDistance(PromptDistanceOptions options)
 		{
-			return GetReal(options, options.UseDefaultValue, options.DefaultValue, options.AllowArbitraryInput,
+			return GetReal(options, options.UseDefaultValue, options.AllowArbitraryInput,
 				s => Converter.StringToDistance(s, DistanceUnitFormat.Current));
 		}
 
 		public PromptDoubleResult GetAngle(PromptAngleOptions options)
 		{
-			return GetReal(options, options.UseDefaultValue, options.DefaultValue, options.AllowArbitraryInput,
+			return GetReal(options, options.UseDefaultValue, options.AllowArbitraryInput,
 				s => Converter.StringToAngle(s, AngularUnitFormat.Current));
 		}
 
-		private PromptDoubleResult GetReal(PromptOptions options, bool useDefault, double defaultValue, bool arbitrary, Func<string, double> parse)
+		private PromptDoubleResult GetReal(PromptOptions options, bool useDefault, bool arbitrary, Func<string, double> parse)
 		{
 			for (;;)
 			{
@@ -207,7 +207,7 @@ namespace HostMgd.EditorInput
 				if (status != PromptStatus.OK)
 					return new PromptDoubleResult(status, keyword ?? "", 0.0);
 				if (answer.Length == 0 && useDefault)
-					return new PromptDoubleResult(PromptStatus.OK, "", defaultValue);
+					return new PromptDoubleResult(PromptStatus.OK, "", (double)options.DefaultValueWorker);
 				bool none = answer.Length == 0;
 				double value = 0.0;
 				try

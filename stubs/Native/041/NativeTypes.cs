@@ -1,6 +1,7 @@
 // Stand-ins for the opaque native structs of the CAD engine that HostMgd points at (documents,
 // editor, reactors, windows, jigs, selection sets, result buffers) and the engine's status codes.
-// They hold nothing: the managed side only passes their pointers on.
+// They hold nothing: the managed side only passes their pointers on. HostApDocument, IParam,
+// OdDbObjectId, OdGePoint3d and WCharToChar are the Teigha stand-in's (stubs/Native/039).
 #pragma warning disable CS0169
 public struct OpaqueBlock04 { }
 public struct OpaqueBlock29 { }
@@ -11,20 +12,11 @@ public struct HWND__ { }
 public struct CWnd { }
 public struct CApplicationReactorImpl { }
 public struct CEditorReactorImpl { }
-public struct IParam { }
 public struct CPrintInfo { }
-public struct HostApDocument { }
 public struct HostApDocumentIterator { }
 public struct HostEditor { }
 public struct hostMgUiPaletteSet { }
 public struct HostMgJig { }
-public struct OdDbObjectId { long id; }
-public struct WCharToChar { }
-public struct OdGePoint3d
-{
-  public double x, y, z;
-  public static explicit operator Teigha.Geometry.Point3d(OdGePoint3d p) => new Teigha.Geometry.Point3d(p.x, p.y, p.z);
-}
 
 /// <summary>The native visual selection modes that the editor's window, crossing and fence selections pass.</summary>
 internal partial struct hostVisualSelection

@@ -1,3 +1,6 @@
+// The AEC wrappers (035) report through this layer's Logger.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("hostAecBaseMgd")]
+
 namespace HostMgd
 {
     /// <summary>
