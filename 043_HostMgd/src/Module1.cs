@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 #pragma warning disable 1591
 
-internal unsafe class Module1
+internal unsafe partial class Module1
 {
     /// <summary>
     /// Binds the native export by exact name; CharSet.Unicode marshals any string data as UTF-16.

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Colors;
-
-using AcExtensionsNet;
+using Teigha.Runtime;
+using Teigha.DatabaseServices;
+using Teigha.Colors;
 
 namespace SysVarMngr
 {
@@ -29,10 +27,9 @@ namespace SysVarMngr
         }
 
         /// <summary>
-        /// Cache keyed by variable name, filled by GetSysVarData. It is never assigned in this
-        /// file.
+        /// Cache keyed by variable name, filled by GetSysVarData.
         /// </summary>
-        static SortedDictionary< string, SysVarData > listSysVarData;
+        static SortedDictionary< string, SysVarData > listSysVarData = new SortedDictionary<string, SysVarData>();
 
         public static Int32 GetVariablesCount()
         {

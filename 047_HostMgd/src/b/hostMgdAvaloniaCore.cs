@@ -171,7 +171,7 @@ struct hostUiPalette
 [StructLayout(LayoutKind.Sequential, Size = 1368)]
 [NativeCppClass]
 [UnsafeValueType]
-struct hostUiPaletteSet
+partial struct hostUiPaletteSet
 {
     private long data;
 }

@@ -40,6 +40,9 @@ namespace HostMgd.Windows
         /// <summary>
         /// Returns the PaletteSet that owns this Palette
         /// </summary>
+        /// <summary>The palette's tab name.</summary>
+        public string Name { get; set; }
+
         public PaletteSetAvalonia PaletteSet
         {
             get

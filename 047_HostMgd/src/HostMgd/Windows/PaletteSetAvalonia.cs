@@ -10,7 +10,7 @@ namespace HostMgd.Windows
     /// <summary>
     /// PaletteSet
     /// </summary>
-    public class PaletteSetAvalonia : WindowAvalonia, ICollection
+    public partial class PaletteSetAvalonia : WindowAvalonia, ICollection
     {
         /// <summary>
         /// Backing delegates for the custom event accessors below. Each raise_ method reads exactly
