@@ -71,7 +71,8 @@ namespace lanneren.Drive
         Arguments = "/c netstat -ao -p \"TCP\"",
         CreateNoWindow = true,
         WindowStyle = ProcessWindowStyle.Hidden,
-        RedirectStandardOutput = true
+        RedirectStandardOutput = true,
+        UseShellExecute = false
       };
 
       var result = -1;
@@ -130,7 +131,8 @@ namespace lanneren.Drive
           WindowStyle = ProcessWindowStyle.Hidden,
           CreateNoWindow = true,
           RedirectStandardOutput = true,
-          RedirectStandardError = true
+          RedirectStandardError = true,
+          UseShellExecute = false
         };
 
         string result;

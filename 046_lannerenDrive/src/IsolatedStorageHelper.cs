@@ -13,7 +13,7 @@ namespace lanneren.Drive
 
     public static void WriteToIsolatedStorage(string s, string fileName = _isolatedStorageFile)
     {
-      var isoStore = IsolatedStorageFile.GetUserStoreForApplication();
+      var isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
       // FileMode.Create replaces any earlier content.
       using (var isoStream = isoStore.OpenFile(fileName, FileMode.Create, FileAccess.Write, FileShare.Read))
       {
@@ -26,7 +26,7 @@ namespace lanneren.Drive
 
     public static string ReadFromIsolatedStorage(string fileName = _isolatedStorageFile)
     {
-      var isoStore = IsolatedStorageFile.GetUserStoreForApplication();
+      var isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
       // A missing file gives null, not an empty string.
       if (!isoStore.FileExists(fileName))
         return null;
@@ -43,7 +43,7 @@ namespace lanneren.Drive
 
     public static void DeleteData(string fileName = _isolatedStorageFile)
     {
-      var isoStore = IsolatedStorageFile.GetUserStoreForApplication();
+      var isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
       if (isoStore.FileExists(fileName))
       {
         isoStore.DeleteFile(fileName);
@@ -52,7 +52,7 @@ namespace lanneren.Drive
 
     public static bool IsIsolatedStorageFileExists(string fileName = _isolatedStorageFile)
     {
-      var isoStore = IsolatedStorageFile.GetUserStoreForApplication();
+      var isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
       return isoStore.FileExists(fileName);
     }
   }

@@ -978,6 +978,9 @@ namespace lanneren.Drive
             return WebHost.CreateDefaultBuilder(args)
                 .UseKestrel()
                 .UseContentRoot(Directory.GetCurrentDirectory())
+                // ASP.NET Core 2.3 builds its own logger from these services, before Startup's (on .NET 5
+                // after), so the logger provider finds its LogRepository here as well.
+                .ConfigureServices(services => Microsoft.Extensions.DependencyInjection.ServiceCollectionServiceExtensions.AddSingleton<LogRepository>(services))
                 .UseStartup<Startup>()
                 .UseUrls("http://localhost:" + DefaultSettings.Port + "/")
                 .ConfigureLogging((context, logging) =>

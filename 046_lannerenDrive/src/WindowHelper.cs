@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -36,10 +38,33 @@ namespace lanneren.Drive
         public IntPtr Handle { get; }
     }
 
+    /// <summary>
+    /// The region of a rectangle with rounded corners (as gdi32 CreateRoundRectRgn), built with GDI+ so it
+    /// works wherever System.Drawing does. The caller hands the handle to Region.FromHrgn.
+    /// </summary>
     public static class FormHelper
     {
-        [DllImport("gdi32.dll")]
-        public static extern IntPtr CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse);
+        public static IntPtr CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse)
+        {
+            int w = Math.Min(nWidthEllipse, nRightRect - nLeftRect), h = Math.Min(nHeightEllipse, nBottomRect - nTopRect);
+            using (var path = new GraphicsPath())
+            using (var bitmap = new Bitmap(1, 1))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                if (w < 1 || h < 1)
+                    path.AddRectangle(Rectangle.FromLTRB(nLeftRect, nTopRect, nRightRect, nBottomRect));
+                else
+                {
+                    path.AddArc(nLeftRect, nTopRect, w, h, 180, 90);
+                    path.AddArc(nRightRect - w, nTopRect, w, h, 270, 90);
+                    path.AddArc(nRightRect - w, nBottomRect - h, w, h, 0, 90);
+                    path.AddArc(nLeftRect, nBottomRect - h, w, h, 90, 90);
+                    path.CloseFigure();
+                }
+                using (var region = new Region(path))
+                    return region.GetHrgn(graphics);
+            }
+        }
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ namespace lanneren.CloudServer
         {
             public string Guid, ParentGuid, Name, LockUser, LockComputer;
             public bool IsDirectory;
+            public int Active;
             public List<(string Guid, DateTime Time, byte[] Data)> Versions = new List<(string, DateTime, byte[])>();
         }
 
@@ -49,6 +50,18 @@ namespace lanneren.CloudServer
             if (data != null) o.Versions.Add((Guid.NewGuid().ToString(), DateTime.Now, data));
             Objects[o.Guid] = o;
             return o;
+        }
+
+        /// <summary>An object as the program reads it (ObjectDto): the active version gives length and body id.</summary>
+        private static object Dto(StoredObject o, string user)
+        {
+            var version = o.Versions.Count == 0 ? default : o.Versions[o.Active];
+            return new
+            {
+                o.Guid, Type = o.IsDirectory ? 0 : 1, Description = o.Name, CreatedTime = DateTime.Today, ModifiedTime = version.Time,
+                Length = version.Data?.LongLength ?? 0, BodyId = version.Guid, Locked = o.LockUser != null, LockOwner = o.LockUser == user,
+                o.LockUser, o.LockComputer
+            };
         }
 
         private async Task LoopAsync()
@@ -101,42 +114,47 @@ namespace lanneren.CloudServer
                     Reply(context, 200, new { Key = "U1", Login = user, Organization = new { Id = 1, Description = "Org", Handle = "O1" } }); return;
                 case "/api/lanneren/data/v1/restrictions/users/current":
                     Reply(context, 200, new { IsUserInOrganization = true }); return;
+                case "/api/nanodisk/data/v1/projects":
+                    Reply(context, 200, Objects.Values.Where(p => p.ParentGuid == null).Select(p => Dto(p, user)).ToList()); return;
+                case "/api/nanodisk/data/v1/objects":
+                    Reply(context, 200, Objects.Values.Where(c => c.ParentGuid == guid).Select(c => Dto(c, user)).ToList()); return;
+            }
+            if (!Objects.TryGetValue(guid ?? "", out var o)) { Reply(context, 404, "not found"); return; }
+            switch (path)
+            {
+                case "/api/nanodisk/data/v1/objects/dto":
+                    Reply(context, 200, Dto(o, user)); return;
                 case "/api/nanodisk/data/v1/objects/lock":
                 case "/api/nanodisk/data/v1/objects/unlock":
                 {
-                    if (!Objects.TryGetValue(guid ?? "", out var o)) { Reply(context, 404, "not found"); return; }
                     bool locking = path.EndsWith("/lock");
-                    if (locking && o.LockUser != null && o.LockUser != user) { Reply(context, 409, "locked by " + o.LockUser); return; }
+                    if (o.LockUser != null && o.LockUser != user) { Reply(context, 409, "locked by " + o.LockUser); return; }
                     o.LockUser = locking ? user : null;
                     o.LockComputer = locking ? request.QueryString["computer"] : null;
-                    Reply(context, 200, "true"); return;
+                    Reply(context, 200, Dto(o, user)); return;
                 }
                 case "/api/nanodisk/data/v1/files/upload":
                 {
-                    if (!Objects.TryGetValue(guid ?? "", out var o)) { Reply(context, 404, "not found"); return; }
                     if (o.LockUser != user) { Reply(context, 423, "not locked by " + user); return; }
                     var ms = new MemoryStream();
                     request.InputStream.CopyTo(ms);
                     o.Versions.Add((Guid.NewGuid().ToString(), DateTime.Now, ms.ToArray()));
-                    Reply(context, 200, o.Guid); return;
+                    o.Active = o.Versions.Count - 1;
+                    Reply(context, 200, Dto(o, user)); return;
                 }
                 case "/api/nanodisk/data/v1/objects/versions":
-                {
-                    if (!Objects.TryGetValue(guid ?? "", out var o)) { Reply(context, 404, "not found"); return; }
-                    Reply(context, 200, o.Versions.Select((v, i) => new { Guid = v.Guid, ParentGuid = o.Guid, Number = i + 1, CreateTime = v.Time, Size = v.Data.LongLength, User = user }).ToList()); return;
-                }
+                    Reply(context, 200, o.Versions.Select((v, i) => new { VersionGuid = v.Guid, Date = v.Time, Length = v.Data.LongLength, User = user, Comment = "", IsActive = i == o.Active }).ToList()); return;
                 case "/api/nanodisk/data/v1/objects/versions/restore":
                 {
-                    if (!Objects.TryGetValue(guid ?? "", out var o)) { Reply(context, 404, "not found"); return; }
-                    var version = o.Versions.FirstOrDefault(v => v.Guid == request.QueryString["versionguid"]);
-                    if (version.Data == null) { Reply(context, 404, "no version"); return; }
-                    o.Versions.Add((Guid.NewGuid().ToString(), DateTime.Now, version.Data));
-                    Reply(context, 200, "0"); return;
+                    int index = o.Versions.FindIndex(v => v.Guid == request.QueryString["versionguid"]);
+                    if (index < 0) { Reply(context, 200, new { Item1 = 1, Item2 = (object)null }); return; }
+                    o.Active = index;
+                    Reply(context, 200, new { Item1 = 0, Item2 = Dto(o, user) }); return;
                 }
                 case "/api/nanodisk/data/v1/files/download":
                 {
-                    if (!Objects.TryGetValue(guid ?? "", out var o) || o.Versions.Count == 0) { Reply(context, 404, "not found"); return; }
-                    var data = o.Versions.Last().Data;
+                    if (o.Versions.Count == 0) { Reply(context, 404, "not found"); return; }
+                    var data = o.Versions[o.Active].Data;
                     context.Response.ContentType = "application/binary";
                     context.Response.OutputStream.Write(data, 0, data.Length);
                     context.Response.Close(); return;

@@ -1,6 +1,6 @@
 // Stand-in for the CAD application itself: the program that hosts the managed layer and its
 // plug-ins. It starts the host layer (HostMgd Application with one document over the in-memory
-// Teigha database), loads the plug-ins named in plugins.txt (or on the command line) through the
+// Teigha database, 045's system variables), loads the plug-ins named in plugins.txt (or on the command line) through the
 // project's own loaders, and runs the commands typed at its prompt. Prompts of a command read the
 // next input lines; messages go to standard output.
 using System;
@@ -19,6 +19,8 @@ namespace Host
         {
             TextWriter output = HostConsole.Out;
             Application.DocumentManager.Add("");
+            // 045's collection of the application's system variables is built once, at the start.
+            SysVarMngr.Variables variables = SysVarMngr.SysVarObjects.Variables;
 
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             IEnumerable<string> plugins = args.Length > 0 ? args

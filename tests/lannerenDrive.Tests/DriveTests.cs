@@ -2,9 +2,12 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.IO.Pipes;
+using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using lanneren.Drive;
+using lanneren.Drive.CacheProvider;
 using lanneren.Drive.Logging;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -33,6 +36,81 @@ namespace lannerenDrive.Tests
             program.GetField("_configuration", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, configuration);
             program.GetProperty("ServiceProvider").SetValue(null, provider);
             return provider;
+        }
+
+        /// <summary>A project's cache as DriveItem.Mount builds it (without the Dokan drive), signed in and online.</summary>
+        private static async Task<InMemoryCache> SignedInCache(lanneren.CloudServer.CloudServer server, string projectGuid)
+        {
+            server.ExtensionVersion = typeof(Startup).Assembly.GetName().Version.ToString();
+            var services = Services();
+            var auth = services.GetRequiredService<AuthorizationService>();
+            Assert.Equal(AuthorizationResult.Success, await auth.AuthorizeAsync(server.Url, "user", "secret", false));
+            var reconnect = services.GetRequiredService<ReconnectService>();
+            await reconnect.SetOnline(server.Url);
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var loggerFactory = services.GetRequiredService<lanneren.Drive.Logging.LoggerFactory>();
+            return new InMemoryCache(server.Url, Directory.CreateDirectory(Path.Combine(folder, "work")).FullName, Directory.CreateDirectory(Path.Combine(folder, "cache")).FullName,
+                projectGuid, services.GetRequiredService<HttpConnectionService>().GetHttpClient(server.Url), services.GetRequiredService<ConflictsManager>(), auth,
+                services.GetRequiredService<NotificationService>(), reconnect, CancellationToken.None, loggerFactory.Create("InMemoryCache"), loggerFactory);
+        }
+
+        private static readonly string Root = Path.DirectorySeparatorChar.ToString();
+        private const string Documents = "Документы проекта";
+
+        /// <summary>A project on the server with the folders every project has.</summary>
+        private static lanneren.CloudServer.CloudServer.StoredObject Project(lanneren.CloudServer.CloudServer server, out lanneren.CloudServer.CloudServer.StoredObject documents)
+        {
+            var project = server.AddObject(null, "Project", true);
+            documents = server.AddObject(project.Guid, Documents, true);
+            server.AddObject(project.Guid, "Ссылки", true);
+            return project;
+        }
+
+        [Fact]
+        public async Task ListsProjectFiles()
+        {
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                var project = Project(server, out var documents);
+                server.AddObject(documents.Guid, "Docs", true);
+                server.AddObject(documents.Guid, "a.txt", false, Encoding.UTF8.GetBytes("v1"));
+                using (var cache = await SignedInCache(server, project.Guid))
+                {
+                    // The root shows the project's folders and the drive's own Корзина and Согласования.
+                    Assert.Equal(new[] { "Документы проекта", "Корзина", "Согласования", "Ссылки" }, cache.FindFiles(Root).Select(f => f.FileName).OrderBy(n => n, StringComparer.Ordinal));
+                    var files = cache.FindFiles(Root + Documents);
+                    Assert.Contains(files, f => f.FileName == "a.txt" && f.Length == 2);
+                    Assert.Contains(files, f => f.FileName == "Docs" && f.Attributes.HasFlag(FileAttributes.Directory));
+                }
+            }
+        }
+
+        [Fact]
+        public async Task LockUploadAndRestoreVersion()
+        {
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                var project = Project(server, out var documents);
+                var file = server.AddObject(documents.Guid, "a.txt", false, Encoding.UTF8.GetBytes("v1"));
+                using (var cache = await SignedInCache(server, project.Guid))
+                {
+                    cache.FindFiles(Root);
+                    cache.FindFiles(Root + Documents);
+                    string path = Path.Combine(Root, Documents, "a.txt"), local = Path.GetTempFileName();
+                    Assert.True(await cache.LockObjectAsync(path));
+                    Assert.Equal("<data><lockeduser>user</lockeduser></data>", cache.GetLockedUserOrIsDirectory(path));
+                    File.WriteAllText(local, "v2");
+                    await cache.UploadFileAsync(path, new FileSystemElement { ExplorerPath = local }, new FileSystemElement { Guid = file.Guid, Description = "a.txt" });
+                    Assert.Equal(2, file.Versions.Count);
+                    var versions = await cache.GetVersions(path);
+                    Assert.Contains("<guid>" + file.Versions[0].Guid + "</guid>", versions);
+                    Assert.Contains("<allowrestoring>True</allowrestoring>", versions);
+                    Assert.Equal(0, await cache.RestoreVersion(path, file.Versions[0].Guid));
+                    Assert.Equal(0, file.Active);
+                }
+            }
         }
 
         [Fact]

@@ -3212,6 +3212,8 @@ namespace lanneren.Drive.CacheProvider
                 existingElement.Hash = element.Hash;
                 existingElement.IsDeleted = element.IsDeleted;
                 existingElement.IsLocked = element.IsLocked;
+                existingElement.IsBeingEdited = element.IsBeingEdited;
+                existingElement.LockUser = element.LockUser;
                 existingElement.IsReadOnly = element.IsReadOnly;
                 existingElement.Length = element.Length;
                 existingElement.ModifiedTime = element.ModifiedTime;
