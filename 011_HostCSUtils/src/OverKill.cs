@@ -41,46 +41,50 @@ namespace HostCSUtils
         public void CmdIgnoreParamsKeyWordSelection(PromptResult pStringRes,
                                                      PromptStringOptions pStringOpts)
         {
+            // The keyword is the first word of the answer ("TL Tolerance:0" gives TL): a whole-word
+            // match, so TL does not toggle T and L too.
+            string key = pStringRes.StringResult.Trim().Split(' ')[0];
+
             // TL opens a nested tolerance prompt rather than toggling a flag.
-            if (pStringRes.StringResult.Contains("TL"))
+            if (key == "TL")
                 CmdTolerance();
 
-            if (pStringRes.StringResult.Contains("C"))
+            if (key == "C")
             {
                 OverKillParam["color"] = !(bool)(OverKillParam["color"]);
             }
 
-            if (pStringRes.StringResult.Contains("L"))
+            if (key == "L")
             {
                 OverKillParam["layer"] = !(bool)(OverKillParam["layer"]);
             }
 
-            if (pStringRes.StringResult.Contains("LT"))
+            if (key == "LT")
             {
                 OverKillParam["linetype"] = !(bool)(OverKillParam["linetype"]);
             }
 
-            if (pStringRes.StringResult.Contains("LS"))
+            if (key == "LS")
             {
                 OverKillParam["linetypescale"] = !(bool)(OverKillParam["linetypescale"]);
             }
 
-            if (pStringRes.StringResult.Contains("LW"))
+            if (key == "LW")
             {
                 OverKillParam["lineweight"] = !(bool)(OverKillParam["lineweight"]);
             }
 
-            if (pStringRes.StringResult.Contains("H"))
+            if (key == "H")
             {
                 OverKillParam["heigth"] = !(bool)(OverKillParam["heigth"]);
             }
 
-            if (pStringRes.StringResult.Contains("T"))
+            if (key == "T")
             {
                 OverKillParam["transparency"] = !(bool)(OverKillParam["transparency"]);
             }
 
-            if (pStringRes.StringResult.Contains("P"))
+            if (key == "P")
             {
                 OverKillParam["printstyle"] = !(bool)(OverKillParam["printstyle"]);
             }

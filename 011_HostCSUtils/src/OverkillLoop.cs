@@ -12,6 +12,7 @@ using Teigha.Runtime;
 using HostMgd.EditorInput;
 
 using HostCsUtils;
+using TransactionManager = Teigha.DatabaseServices.TransactionManager;
 
 namespace HostCSUtils
 {

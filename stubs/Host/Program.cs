@@ -65,7 +65,10 @@ namespace Host
             try
             {
                 if (CommandTable.Run(name))
+                {
+                    output.WriteLine();
                     return;
+                }
                 output.WriteLine("Unknown command \"{0}\".", name.ToUpperInvariant());
             }
             catch (System.Exception e)

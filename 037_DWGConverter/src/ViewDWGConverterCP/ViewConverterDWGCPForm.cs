@@ -10,6 +10,7 @@ using DWGConverter;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using DWGConverterCP.Properties;
+using Exception = System.Exception;
 
 namespace ViewDWGConverterCP
 {

@@ -19,5 +19,10 @@ namespace HostMgd.ApplicationServices
 				return m_mainWindow;
 			}
 		}
+
+		/// <summary>Opens a help topic: the console host has no help viewer.</summary>
+		public static void InvokeHelp(string helpFile, string topic)
+		{
+		}
 	}
 }

@@ -133,18 +133,22 @@ namespace HostMgd.ApplicationServices
       {
         text = ((ConfigurationSectionNameAttribute)customAttributes[0]).Name;
       }
-      else if (dialog is Window)
-      {
-        Window window = (Window)dialog;
-        text = text + '.' + window.Title;
-      }
       else if (dialog is Form)
       {
         Form form = (Form)dialog;
         text = text + '.' + form.Text;
       }
+      else
+        text = WindowTitle(dialog, text);
       // Every dialog section sits under the "Dialogs\" prefix and is opened writable.
       return new ConfigurationSectionOnRegistry("Dialogs\\" + text, false);
+    }
+
+    /// <summary>A WPF window's section name; apart, so that a WinForms dialog never loads WPF (Mono has none).</summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static string WindowTitle(object dialog, string text)
+    {
+      return dialog is Window window ? text + '.' + window.Title : text;
     }
 
     [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]

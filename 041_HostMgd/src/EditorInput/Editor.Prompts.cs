@@ -13,6 +13,14 @@ namespace HostMgd.EditorInput
 	/// </summary>
 	public sealed partial class Editor
 	{
+		/// <summary>The current UCS: the console host draws in the world coordinate system.</summary>
+		public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
+
+		/// <summary>Sets the current view: the console host shows no view.</summary>
+		public void SetCurrentView(Teigha.DatabaseServices.ViewTableRecord value)
+		{
+		}
+
 		private enum TypePrompt { promptPoint, promptCorner, promptAngle, promptDistance, promptDouble }
 
 		public void WriteMessage(string message)
@@ -130,6 +138,9 @@ namespace HostMgd.EditorInput
 			string answer = ReadAnswer(options);
 			if (answer == null)
 				return new PromptResult(PromptStatus.Cancel, "");
+			string keyword = MatchKeyword(options.Keywords, answer);
+			if (keyword != null)
+				return new PromptResult(PromptStatus.Keyword, keyword);
 			if (answer.Length == 0 && options.UseDefaultValue)
 				answer = options.DefaultValue;
 			else if (!options.AllowSpaces && answer.IndexOf(' ') >= 0)

@@ -315,9 +315,10 @@ public sealed class PromptDoubleOptions : PromptNumericalOptions
 
 public sealed class PromptIntegerOptions : PromptNumericalOptions
 {
-    public PromptIntegerOptions(string message) : base(message) { }
+    // A prompt built from its message takes any integer until the caller sets limits.
+    public PromptIntegerOptions(string message) : base(message) { m_LowerLimit = int.MinValue; m_UpperLimit = int.MaxValue; }
 
-    public PromptIntegerOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
+    public PromptIntegerOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { m_LowerLimit = int.MinValue; m_UpperLimit = int.MaxValue; }
 
     // Fields
 
