@@ -6,8 +6,11 @@ using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Input;
 using Avalonia.Platform;
+using Avalonia.Styling;
 using Avalonia.Threading;
+using HostMgdAvalonia.Styles;
 using HostMgdAvalonia.Windows;
+using Window = Avalonia.Controls.Window;
 using System.Runtime.InteropServices;
 
 namespace HostMgdAvalonia.ApplicationServices
@@ -284,6 +287,7 @@ namespace HostMgdAvalonia.ApplicationServices
 
             // Avalonia окно не должно попадать в taskbar как отдельное приложение
             window.ShowInTaskbar = false;
+            StyleManager.ApplyStylesFromAssembly(window, StyleManager.GetCallingAssembly());
 
             // result is never assigned, so every ShowModalWindow overload returns null as soon as
             // the window is shown.
@@ -388,6 +392,8 @@ namespace HostMgdAvalonia.ApplicationServices
         {
             if (window == null)
                 throw new ArgumentNullException(nameof(window));
+
+            StyleManager.ApplyStylesFromAssembly(window, StyleManager.GetCallingAssembly());
 
             window.Show();
 
@@ -579,6 +585,7 @@ namespace HostMgdAvalonia.ApplicationServices
         {
             // Perform basic argument checking.
             EnsureWindowCanBeShown(formToShow, true);
+            formToShow.RequestedThemeVariant = isDark ? ThemeVariant.Dark : ThemeVariant.Light;
 
             // Persist window state: position, size, state
             if (persistSizeAndPosition)

@@ -2,6 +2,7 @@ using System.IO;
 using System.Reflection;
 using Teigha.Runtime;
 using Avalonia;
+using Avalonia.Headless;
 
 namespace HostMgdAvalonia.Platform
 {
@@ -14,8 +15,13 @@ namespace HostMgdAvalonia.Platform
         }
 
         public static AppBuilder BuildAvaloniaApp()
-            => AppBuilder.Configure<App>()
-                .UsePlatformDetect();
+            => HasDisplay
+                ? AppBuilder.Configure<App>().UsePlatformDetect()
+                // Headless where there is no display (the console host, a test run).
+                : AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = true });
+
+        internal static bool HasDisplay => System.Environment.OSVersion.Platform == System.PlatformID.Win32NT
+            || !string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("DISPLAY"));
 
         public void Initialize()
         {

@@ -181,6 +181,13 @@ namespace HostMgdAvalonia.Windows
 
                 return _isVisible;
             }
+            set
+            {
+                if (IsClosed())
+                    return;
+
+                _window.IsVisible = _isVisible = value;
+            }
         }
 
         public WindowIcon Icon

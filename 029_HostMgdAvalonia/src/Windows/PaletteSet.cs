@@ -46,6 +46,12 @@ namespace HostMgdAvalonia.Windows
             return paletteSetNative;
         }
 
+        public PaletteSet(string name, string cmd, Guid toolID) : this(CreatePaletteSetNative(name, cmd, toolID, out _)) { }
+
+        public PaletteSet(string name, Guid toolID) : this(CreatePaletteSetNative(name, toolID, out _)) { }
+
+        public PaletteSet(string name) : this(CreatePaletteSetNative(name, out _)) { }
+
         internal PaletteSet(HostMgd.Windows.PaletteSetAvalonia paletteSetNative)
             : base(paletteSetNative)
         {

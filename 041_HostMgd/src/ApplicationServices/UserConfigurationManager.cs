@@ -139,7 +139,11 @@ namespace HostMgd.ApplicationServices
         text = text + '.' + form.Text;
       }
       else
-        text = WindowTitle(dialog, text);
+      {
+        // Mono has no WPF: there a dialog that isn't a Form keeps the type's name.
+        try { text = WindowTitle(dialog, text); }
+        catch (System.IO.FileNotFoundException) { }
+      }
       // Every dialog section sits under the "Dialogs\" prefix and is opened writable.
       return new ConfigurationSectionOnRegistry("Dialogs\\" + text, false);
     }

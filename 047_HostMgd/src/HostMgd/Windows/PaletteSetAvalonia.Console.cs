@@ -46,5 +46,14 @@ namespace HostMgd.Windows
         public virtual void Close()
         {
         }
+
+        /// <summary>Focuses the native window: the console host shows none.</summary>
+        public virtual void Focus()
+        {
+        }
+
+        public System.Drawing.Point Location { get; set; }
+
+        public string Text { get; set; }
     }
 }

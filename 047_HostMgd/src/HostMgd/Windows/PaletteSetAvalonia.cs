@@ -41,6 +41,7 @@ namespace HostMgd.Windows
         }
 
         public DockSidesAvalonia Dock {
+            get { return DockSidesAvalonia.None; }
             set
             {
                 unsafe {
@@ -63,6 +64,7 @@ namespace HostMgd.Windows
 
         public PaletteSetStylesAvalonia Style
         {
+            get { return 0; }
             set
             {
                 unsafe {
@@ -82,6 +84,7 @@ namespace HostMgd.Windows
         /// </summary>
         public override bool Visible
         {
+            get { return base.Visible; }
             set
             {
                 unsafe {

@@ -25,6 +25,7 @@ namespace HostMgd.Windows
 
         public virtual unsafe System.Drawing.Size Size
         {
+            get { return new System.Drawing.Size(); }
             set
             {
                 // The flags keep the current position and z-order, so only width and height
@@ -34,6 +35,7 @@ namespace HostMgd.Windows
         }
         public virtual bool Visible
         {
+            get { return false; }
             set
             {
                 unsafe
@@ -56,6 +58,7 @@ namespace HostMgd.Windows
         /// </summary>
         public virtual WindowAvalonia.State WindowState
         {
+            get { return WindowAvalonia.State.Normal; }
             set
             {
                 unsafe
