@@ -152,6 +152,8 @@ namespace Teigha.Runtime
     {
       Command c = Find(name);
       if (c == null) return false;
+      // The application asks its licence service before it runs a command that carries a key.
+      HostMgd.Native.Licensing.ProtectedMethods.Demand(c.Method);
       object target = null;
       if (!c.Method.IsStatic)
         lock (s_instances)

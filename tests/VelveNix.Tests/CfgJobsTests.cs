@@ -1,4 +1,3 @@
-extern alias velvenix;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +8,7 @@ using VelveNix.Models;
 using VelveNix.Models.Tools;
 using VelveNix.ViewModels.Import;
 using Xunit;
-using Utils = velvenix::HostMgd.Native.Utils;
+using Utils = HostMgd.Native.Utils;
 
 namespace VelveNix.Tests
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
+using DbDictionaryEnumerator = System.Collections.Generic.IEnumerator<Teigha.DatabaseServices.DBDictionaryEntry>;
 
 namespace lanrovo {
     class StyleMLine
@@ -50,7 +51,7 @@ namespace lanrovo {
             try
             {
                 var mlStyleDict = (Teigha.DatabaseServices.DBDictionary)tr.GetObject(curDb.MLStyleDictionaryId, Teigha.DatabaseServices.OpenMode.ForRead);
-                Teigha.DatabaseServices.DbDictionaryEnumerator loopTo = default;
+                DbDictionaryEnumerator loopTo = default;
                 try
                 {
                     loopTo = mlStyleDict.GetEnumerator();
@@ -745,7 +746,7 @@ namespace lanrovo {
         /// </summary>
         internal bool IsDbDictionaryExist(Teigha.DatabaseServices.DBDictionary parent, string dictname)
         {
-            Teigha.DatabaseServices.DbDictionaryEnumerator dictEnum = default;
+            DbDictionaryEnumerator dictEnum = default;
             bool IsDbDictionaryExistRet = false;
             try
             {

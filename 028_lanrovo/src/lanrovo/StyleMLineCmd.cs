@@ -15,6 +15,7 @@ namespace lanrovo
 public class StyleMLineCmd
 {
   //Запуск программы
+  [CommandMethod("MLSTYLE")]
   public void StartStyleMLine()
   {
     // The dialog is shown modally through the host rather than Form.ShowDialog, so the command

@@ -6,10 +6,10 @@ using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Teigha.DatabaseServices;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
 
 namespace lanrovo
 {
-	[DesignerGenerated]
 	internal partial class StyleMLineNewUI : Form
     {
 		private void StyleMLineNewUI_Load(object sender, EventArgs e)

@@ -1,15 +1,9 @@
 using System;
+using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Teigha.DatabaseServices;
-using Pelvira;
-using Pelvira.Runtime;
-using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.Geometry;
-using static lanrovo.StyleMLineNew;
 using static lanrovo.StyleMLine;
-using static lanrovo.StyleMLineInitializing;
-using static lanrovo.HelperForTasks;
 
 namespace lanrovo;
 

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
 // End of using statements
 
 namespace lanrovo

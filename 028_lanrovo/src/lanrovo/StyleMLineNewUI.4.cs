@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
 using Color = System.Drawing.Color;
 using ColorDialog = HostMgd.Windows.ColorDialog;
 using Resources = lanrovo.My.StyleMLine.Resources.StyleMLine_Resources;

@@ -447,7 +447,8 @@ internal partial class StyleMLineNewUI : Form
 			this.ToolTip1.SetToolTip(this.labInnerAtcs, resources.GetString("labInnerAtcs.ToolTip"));
 			this.ImageList1.ImageStream = (ImageListStreamer)resources.GetObject("ImageList1.ImageStream");
 			this.ImageList1.TransparentColor = Color.Transparent;
-			this.ImageList1.Images.SetKeyName(0, "Выбор цвета-2.ico");
+			// The image stream is not in the part (the .resx is missing and cannot be rebuilt here): the list may be empty.
+			if (this.ImageList1.Images.Count > 0) this.ImageList1.Images.SetKeyName(0, "Выбор цвета-2.ico");
 			this.TimerRenewal.Interval = 50;
 			this.AccessibleDescription = null;
 			this.AccessibleName = null;

@@ -10,7 +10,6 @@ using HostMgd.EditorInput;
 
 namespace lanrovo
 {
-	[DesignerGenerated()]
 	internal partial class StyleMLineNewUI : System.Windows.Forms.Form
 	{
 		private System.ComponentModel.IContainer components;
@@ -35,49 +34,7 @@ namespace lanrovo
 		}
 
 		#endregion
-		private DataGridView _DataGridView1;
-		private ToolTip _ToolTip1;
-		private Label _labButt;
-		private PictureBox _PicColorLine;
-		private PictureBox _PicColorFill;
-		private Button _btTypeLine;
-		private CheckBox _cbDisplayButt;
-		private Button _btRepealNew;
-		private Label _labTypeLine;
-		private ComboBox _cbColorLine;
-		private Label _labColorFill;
-		private Label _labColor;
-		private Label _labCount;
-		private TextBox _tbRemoval;
-		private Button _btOKNew;
-		private Label _labRemoval2;
-		private Button _btMove;
-		private Button _btAdd;
-		private Label _labPiece;
-		private Button _btReferenceNew;
-		private CheckBox _cbEndingOutwardArc;
-		private Label _labOutwardArc;
-		private GroupBox _gbElements;
-		private Label _labSelectLine;
-		private CheckBox _cbEndingPiece;
-		private GroupBox _gbButt;
-		private CheckBox _cbEndingInnerAtcs;
-		private CheckBox _cbBeginInnerAtcs;
-		private Label _labDescr;
-		private GroupBox _gbFilling;
-		private ComboBox _cbColorFill;
-		private TextBox _tbDescr;
-		private CheckBox _cbBeginOutwardArc;
-		private CheckBox _cbBeginPiece;
-		private TextBox _tbBeginAngle;
-		private TextBox _tbEndingAngle;
-		private Label _labEnding;
-		private Label _labBegin;
-		private GroupBox _gbButtEnd;
-		private Label _labAngle;
-		private Label _labInnerAtcs;
-		private ImageList _ImageList1;
-		private System.Windows.Forms.Timer _TimerRenewal;
+		// The control fields are declared with their properties in StyleMLineNewUI.2.cs.
 
 		public StyleMLineNewUI()
 		{

@@ -13,6 +13,8 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
+using DbDictionaryEnumerator = System.Collections.Generic.IEnumerator<Teigha.DatabaseServices.DBDictionaryEntry>;
 using Teigha.Runtime;
 using Application = HostMgd.ApplicationServices.Application;
 using Exception = System.Exception;

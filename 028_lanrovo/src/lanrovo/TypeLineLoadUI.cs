@@ -15,6 +15,7 @@ using HostMgd.ApplicationServices;
 using HostMgd.EditorInput;
 using Teigha.Runtime;
 using Teigha.DatabaseServices;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
 
 namespace lanrovo
 {

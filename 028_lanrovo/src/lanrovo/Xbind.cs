@@ -5,6 +5,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using lanrovo.My.XBind.Resources;
 using Teigha.DatabaseServices;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
 using Teigha.GraphicsSystem;
 using Teigha.Runtime;
 

@@ -54,7 +54,9 @@ public enum ThemeElem
     hostInactiveTabTextColor = 34,
     hostRibbonButtonTextColor = 35,
     hostRibbonButtonHiColor = 36,
-    hostRibbonButtonHiBorder = 37
+    hostRibbonButtonHiBorder = 37,
+    esLCD_FldButtonSelectedBackgroundTop = 38,
+    esLCD_FldButtonSelectedBorder = 39
 }
 
 public delegate void ThemeChangedEventHandler();
@@ -67,5 +69,7 @@ public enum ThemeElemState
     StateDontCare = 0,
     StateDisabled = 1,
     StateEnabled = 2,
-    StateHighlighted = 4
+    StateHighlighted = 4,
+    esLCD_FldButtonSelectedFocused = 8,
+    esLCD_FldButtonSelectedBackgroundPressedShare = 16
 }

@@ -8,10 +8,11 @@ using PlotStyleInterfaceOverrides = Teigha.DatabaseServices.PlotStyleInterfaceOv
 namespace HostMgd.Native
 {
 	/// <summary>
-	/// An empty class; it only reserves the name under the HostMgd-specific attribute.
+	/// The application's native services (standard directories, configuration files, help);
+	/// their members are in the native half.
 	/// </summary>
 	[HostMgdSpecific()]
-	public class Utils
+	public partial class Utils
 	{
 		
 	}

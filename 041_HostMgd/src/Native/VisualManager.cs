@@ -81,5 +81,16 @@ namespace HostMgd.Native
 				}
 			}
 		}
+
+		/// <summary>The console host has the light theme of the system colours.</summary>
+		public static bool isThemeDark => false;
+
+		public static System.Drawing.Color ThemeBkColor => System.Drawing.SystemColors.Control;
+
+		public static System.Drawing.Color ThemeTextColor(bool disabled) => disabled ? System.Drawing.SystemColors.GrayText : System.Drawing.SystemColors.ControlText;
+
+		/// <summary>Borders take the highlight colour, backgrounds its light shade.</summary>
+		public static System.Drawing.Color getColor(ThemeElem elem, ThemeElemState state) =>
+			elem == ThemeElem.esLCD_FldButtonSelectedBorder ? System.Drawing.SystemColors.Highlight : System.Drawing.SystemColors.GradientInactiveCaption;
 	}
 }

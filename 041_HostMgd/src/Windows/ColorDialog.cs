@@ -84,5 +84,10 @@ namespace HostMgd.Windows
             Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
             return false;
         }
+
+        public System.Windows.Forms.DialogResult ShowDialog()
+        {
+            return ShowModal() == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+        }
     }
 }

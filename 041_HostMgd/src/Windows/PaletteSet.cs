@@ -121,8 +121,13 @@ namespace HostMgd.Windows
         /// </summary>
         unsafe override public bool Visible
         {
+            get
+            {
+                return m_visible;
+            }
             set
             {
+                m_visible = value;
                 if (this.GetImpObj() != null)
                 {
                     // Visibility is passed to native code as 1 for true and 0 for false.

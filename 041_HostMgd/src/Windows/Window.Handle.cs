@@ -4,6 +4,9 @@ namespace HostMgd.Windows;
 
 public partial class Window
 {
+	/// <summary>Whether the window was last shown or hidden.</summary>
+	internal bool m_visible;
+
 	protected internal unsafe Window(HWND__* hWnd, bool autoDelete) : base((IntPtr)hWnd, autoDelete)
 	{
 	}

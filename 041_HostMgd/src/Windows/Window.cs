@@ -41,10 +41,11 @@ public partial class Window : DisposableWrapper, IWin32Window
 
 	public virtual unsafe bool Visible
 	{
+		get { return m_visible; }
 		set
 		{
-			// Either value is sent as a show command to the native window; it is not stored, which
-			// is why the property has no getter.
+			// Either value is sent as a show command to the native window and kept for the getter.
+			m_visible = value;
 			CWnd* WindowHandle = GetWnd();
 			if (value)
 			{
