@@ -768,7 +768,7 @@ partial class Module1
         return (global::MbStampPartsParams*)wrappedObj.NPtr;
     }
     
-    internal unsafe static global::MbStampPartsResult* GetStampPartsResultPointer(global::BelneNor.MbStampPartsResult wrappedObj)
+    internal unsafe static _C3D.MbStampPartsResult* GetStampPartsResultPointer(global::BelneNor.MbStampPartsResult wrappedObj)
     {
         if (System.Object.ReferenceEquals(wrappedObj, null))
             throw new System.ArgumentNullException();
@@ -777,7 +777,7 @@ partial class Module1
         return wrappedObj.NPtr;
     }
     
-    internal unsafe static global::MbStampParams* GetStampParamsPointer(global::BelneNor.MbStampParams wrappedObj)
+    internal unsafe static _C3D.MbStampParams* GetStampParamsPointer(global::BelneNor.MbStampParams wrappedObj)
     {
         if (System.Object.ReferenceEquals(wrappedObj, null))
             throw new System.ArgumentNullException();
@@ -786,7 +786,7 @@ partial class Module1
         return wrappedObj.NPtr;
     }
     
-    internal unsafe static global::MbSphericalStampPartsResult* GetSphericalStampPartsResultPointer(global::BelneNor.MbSphericalStampPartsResult wrappedObj)
+    internal unsafe static _C3D.MbSphericalStampPartsResult* GetSphericalStampPartsResultPointer(global::BelneNor.MbSphericalStampPartsResult wrappedObj)
     {
         if (System.Object.ReferenceEquals(wrappedObj, null))
             throw new System.ArgumentNullException();
@@ -795,7 +795,7 @@ partial class Module1
         return wrappedObj.NPtr;
     }
     
-    internal unsafe static global::MbSphericalStampParams* GetSphericalStampParamsPointer(global::BelneNor.MbSphericalStampParams wrappedObj)
+    internal unsafe static _C3D.MbSphericalStampParams* GetSphericalStampParamsPointer(global::BelneNor.MbSphericalStampParams wrappedObj)
     {
         if (System.Object.ReferenceEquals(wrappedObj, null))
             throw new System.ArgumentNullException();

@@ -140,7 +140,7 @@ internal partial class Module1
     /// <summary>
     /// Uses the same checks: a null wrapper and an empty wrapper are both rejected.
     /// </summary>
-    internal static unsafe MbSolidToSheetMetalValues* UnwrapSolidToSheetMetalValues(BelneNor.MbSolidToSheetMetalValues wrappedObj) {
+    internal static unsafe _C3D.MbSolidToSheetMetalValues* UnwrapSolidToSheetMetalValues(BelneNor.MbSolidToSheetMetalValues wrappedObj) {
         if (object.ReferenceEquals(wrappedObj, null)) {
             throw new System.ArgumentNullException();
         }

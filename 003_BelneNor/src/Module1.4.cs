@@ -656,7 +656,7 @@ internal partial class Module1
     var result = ( nativeObj != null ) ? ((BelneNor.MbItem) BelneNor.ActualTypeObjFactory . wke (nativeObj)) : (BelneNor.MbItem) null ;
     return result ;
   }
-  internal static unsafe @C3DExchangeBuffer * UnwrapExchangeBuffer ( BelneNor.C3DExchangeBuffer wrappedObj )
+  internal static unsafe Native3D.C3DExchangeBuffer * UnwrapExchangeBuffer ( BelneNor.C3DExchangeBuffer wrappedObj )
   {
     if ( Object.ReferenceEquals ( wrappedObj, null ) )
       throw new ArgumentNullException ( );

@@ -1,19 +1,10 @@
 internal partial class Module1
 {
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-    [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void delete(void* p0, ulong p1);
+    // delete(void*, ulong): native operator delete without a library name (an extern that stops Module1 from loading); its stand-in is in stubs/Native/004.
 
-    [System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void mcReleaseGCVictims();
+    // mcReleaseGCVictims: native entry point without a library name; its stand-in is in stubs/Native/004.
 
-    [System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    [System.Security.SuppressUnmanagedCodeSecurity]
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool mcHasGCVictims();
+    // mcHasGCVictims: native entry point without a library name; its stand-in is in stubs/Native/004.
 
     internal static unsafe void eik(std.km* a, std.km* _Right)
     {
@@ -141,9 +132,7 @@ internal partial class Module1
         return ejo(a, wstrMessage, FileName, Line, format, color);
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, ad.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, ad.__clr_placement_new_t __unnamed002)
     {
@@ -162,9 +151,7 @@ internal partial class Module1
         bdn = ((((uint)(_eds_GetArrOptions())) >> 2) & 1) != 0;
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, ay.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, ay.__clr_placement_new_t __unnamed002)
     {
@@ -211,9 +198,7 @@ internal partial class Module1
         return ekb(a, ((long)(nIndex)));
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, aa.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, aa.__clr_placement_new_t __unnamed002)
     {
@@ -587,9 +572,7 @@ internal partial class Module1
         bwm = ((((uint)(_eds_GetArrOptions())) >> 2) & 1) != 0;
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, ai.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, ai.__clr_placement_new_t __unnamed002)
     {
@@ -677,9 +660,7 @@ internal partial class Module1
         eqg(a);
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, bg.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, bg.__clr_placement_new_t __unnamed002)
     {
@@ -739,9 +720,7 @@ internal partial class Module1
         bzk = ((((uint)(_eds_GetArrOptions())) >> 2) & 1) != 0;
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, bd.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, bd.__clr_placement_new_t __unnamed002)
     {
@@ -825,9 +804,7 @@ internal partial class Module1
         return (*((IMcHash**)(a)));
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, az.__clr_placement_new_t A_2)
-    {
-    }
+    // delete: built from 032's Module1 (same helper).
 
     internal static unsafe void* @new(ulong __unnamed000, void* _Where, az.__clr_placement_new_t __unnamed002)
     {
@@ -1047,44 +1024,9 @@ internal partial class Module1
         }
     }
 
-    internal static void OnAssemblyLoad(object sender, System.AssemblyLoadEventArgs e)
-    {
-        System.Reflection.Assembly loadedAssembly = e.LoadedAssembly;
-        // Only assemblies recognised by the loader are processed. All others are ignored.
-        if (Pelvira.AssemblyManaging.gpNetLoader.isOurAssembly(loadedAssembly))
-        {
-            Pelvira.AssemblyManaging.gpNetLoader.ProcessAssembly(loadedAssembly);
-        }
-    }
+    // OnAssemblyLoad: built from 032's Module1 (same helper).
 
-    /// <summary>
-    /// Repeats release-and-collect passes until native code reports no pending victims or 10 passes
-    /// have run. A final release always follows the loop, so objects freed by the last collection
-    /// are released even when the limit is hit.
-    /// </summary>
-    internal static void FreeGCMem()
-    {
-        int nAttempts = 0;
-        do
-        {
-            mcReleaseGCVictims();
-            // The first collection queues finalizers and the wait lets them run. Finalizers can
-            // drop the last references to other objects, so a second collection is needed to
-            // reclaim those.
-            System.GC.Collect();
-            System.GC.WaitForPendingFinalizers();
-            System.GC.Collect();
-            // Stops as soon as the native side holds nothing more to release. Otherwise the loop
-            // runs again, up to ten passes in all.
-            if ((!mcHasGCVictims()))
-            {
-                break;
-            }
-
-            nAttempts = (nAttempts + 1);
-        } while ((nAttempts < 10));
-        mcReleaseGCVictims();
-    }
+    // FreeGCMem: built from 032's Module1 (same helper).
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool etk(mt* a)

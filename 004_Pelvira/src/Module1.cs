@@ -851,10 +851,7 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static uint GetPrivateProfileInt(char* lpAppName, char* lpKeyName,  int nDefault, char* lpFileName)
-    {
-        return GetPrivateProfileIntW(lpAppName, lpKeyName, nDefault, lpFileName);
-    }
+    // GetPrivateProfileInt: built from 032's Module1 (same helper).
 
 
     /// <summary>
@@ -866,10 +863,7 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static char* wcsrchr(char* _String,  [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U2)] char _C)
-    {
-        return hqb(_String, _C);
-    }
+    // wcsrchr: built from 032's Module1 (same helper).
 
 
     internal static hx* dza(hx* a)
@@ -879,10 +873,7 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static long SendMessage(HWND__* hWnd,  uint Msg,  ulong wParam,  long lParam)
-    {
-        return SendMessageW(hWnd, Msg, wParam, lParam);
-    }
+    // SendMessage: built from 032's Module1 (same helper).
 
 
     internal static bool dzd(hx* a, sbyte* strMessage, sbyte* FileName,  int Line,  uint format,  uint color)

@@ -3,7 +3,7 @@ using Pelvira.CustomObjectBase;
 using Pelvira.Geometry;
 using Pelvira.Painter;
 
-class McExtGripWrapper : McSmartGrip<McObject>
+partial class McExtGripWrapper : McSmartGrip<McObject>
 {
   protected unsafe McGripData* m_pExtGripData = null;
   /// <summary>

@@ -366,7 +366,7 @@ internal partial class Module1
     /// <summary>
     /// The stored value is one-based, so 3 maps to 2. Both 0 and 1 map to 0.
     /// </summary>
-    internal static unsafe mcsHatch.PatternType GetHatchPatternType(PT_HatchParams* a) { int type = *(int*)a; return (mcsHatch.PatternType)(type != 0 ? type - 1 : 0); }
+    internal static unsafe Pelvira.Geometry.PatternType GetHatchPatternType(PT_HatchParams* a) { int type = *(int*)a; return (Pelvira.Geometry.PatternType)(type != 0 ? type - 1 : 0); }
 }
 
 internal partial class Module1

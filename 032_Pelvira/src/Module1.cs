@@ -317,9 +317,9 @@ internal unsafe partial class Module1
     {
         return v != null ? new Pelvira.ReinforcementsObsolete.McOrfDistribution(v) : null;
     }
-    internal static unsafe Pelvira.AplicationServices.NativeView WrapNativeView(IMcsNativeView *v)
+    internal static unsafe Pelvira.ApplicationServices.NativeView WrapNativeView(IMcsNativeView *v)
     {
-        return v != null ? new Pelvira.AplicationServices.NativeView(v) : null;
+        return v != null ? new Pelvira.ApplicationServices.NativeView(v) : null;
     }
     internal static unsafe Pelvira.Projects.McInsertionNode WrapInsertionNode(IMcInsertionNode *v)
     {
@@ -708,13 +708,6 @@ internal unsafe partial class Module1
         GCHandle handle = (GCHandle)address;
         return (Pelvira.DataServices.INetDbCtl)handle.Target;
     }
-    [SecuritySafeCritical]
-    internal static unsafe global::Pelvira.CustomObjectBase.McCustomBase GetCustomBase(CustomBaseHandle *a)
-    {
-        IntPtr address = new IntPtr(*(long *)a);
-        GCHandle handle = (GCHandle)address;
-        return (global::Pelvira.CustomObjectBase.McCustomBase)handle.Target;
-    }
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static unsafe BaseGripHandle *SetBaseGrip(BaseGripHandle *a, global::Pelvira.CustomObjectBase.McBaseGrip t)
@@ -751,13 +744,6 @@ internal unsafe partial class Module1
     internal static unsafe Pelvira.BimAccess.McBimAccess WrapBimAccess(IMcBimAccess *v)
     {
         return v != null ? new Pelvira.BimAccess.McBimAccess(v) : null;
-    }
-    internal static unsafe void WriteLongArray(NativeBlock91 *arr, System.Collections.Generic.ICollection<long> pValues)
-    {
-        if (pValues == null) { ackw(arr, 0, -1); return; }
-        int count = 0;
-        ackw(arr, pValues.Count, -1);
-        foreach(long a in pValues) *akez(arr, count++) = a;
     }
     /// <summary>
     /// Values are copied out, so the list does not change when the native array changes later.

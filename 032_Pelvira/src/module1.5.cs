@@ -10,7 +10,7 @@ using Pelvira;
 using Pelvira.Geometry;
 using Pelvira.Animation3D;
 using Pelvira.NativeLineTypes;
-using Pelvira.AssemblyManaging;
+using static Pelvira.AssemblyManaging;
 using Pelvira.Units;
 using Pelvira.PanelCalculator;
 using Pelvira.Mc3D;
@@ -302,7 +302,7 @@ internal partial class Module1
     return null;
   }
 
-  internal static unsafe Int32 IntToWideString(Int32 value, l.ann* buffer, Int32 radix)
+  internal static unsafe Int32 IntToWideString(Int32 value, char* buffer, Int32 radix)
   {
     // The buffer size passed is 10 characters, which includes the terminating null.
     return _itow_s(value, (char*)buffer, 10ul, radix);
@@ -694,19 +694,6 @@ internal partial class Module1
     }
   }
 
-  internal static unsafe void FillIntArray(NativeBlock1022* arr, ICollection<Int32> pValues)
-  {
-    if (pValues == null)
-    { acdc(arr, (Int64)0, -1); return; }
-    acdc(arr, pValues.Count, -1);
-    Int32 I = -1;
-    IEnumerator<Int32> E = pValues.GetEnumerator();
-    for (I = 0; E.MoveNext(); I++)
-    {
-      unchecked
-      { *(abvt(arr, (Int64)I)) = E.Current; }
-    }
-  }
 
   internal static unsafe void FillBoolArray(NativeBlock1022* arr, ICollection<Boolean> pValues)
   {

@@ -1248,7 +1248,7 @@ namespace BelneNor
 
 namespace BelneNor
 {
-  public class MbPrimitive : MbRefItem, IMbAttributeContainer {
+  public partial class MbPrimitive : MbRefItem, IMbAttributeContainer {
     /// <summary>
     /// The managed pointer is converted implicitly to the raw native item before the base
     /// constructor is called.

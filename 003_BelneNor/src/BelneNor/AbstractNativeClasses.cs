@@ -6,6 +6,7 @@ namespace BelneNor
 	{
 		private unsafe global::MbSweptData* _ptr;
 		bool _isPointerOwner;
+		private unsafe void TryDeleteNObj() { if (_isPointerOwner && _ptr != null) Module1.DeleteMbSweptData(_ptr); _ptr = null; }
 
 		protected unsafe global::MbSweptData* RootNPtr
 		{
@@ -98,6 +99,7 @@ namespace BelneNor
 	{
 		private unsafe global::MbSweptSide* _ptr;
 		bool _isPointerOwner;
+		private unsafe void TryDeleteNObj() { if (_isPointerOwner && _ptr != null) Module1.DeleteMbSweptSide(_ptr); _ptr = null; }
 
 		protected unsafe global::MbSweptSide* RootNPtr
 		{
@@ -179,6 +181,7 @@ namespace BelneNor
 	{
 		private unsafe global::SweptValues* _ptr;
 		bool _isPointerOwner;
+		private unsafe void TryDeleteNObj() { if (_isPointerOwner && _ptr != null) Module1.DeleteSweptValues(_ptr); _ptr = null; }
 
 		protected unsafe global::SweptValues* RootNPtr
 		{

@@ -21,12 +21,12 @@ namespace BelneNor
              {
                  // The native result is written through this pointer, so the caller's existing
                  // result object supplies the storage the kernel fills.
-                 global::MbSphericalStampPartsResult* resultSolidsPtr = Module1.GetSphericalStampPartsResultPointer(resultSolids);
+                 _C3D.MbSphericalStampPartsResult* resultSolidsPtr = Module1.GetSphericalStampPartsResultPointer(resultSolids);
                  global::MbResultType __result_ = Module1.CreateSphericalStampParts(@params.NPtr, resultSolidsPtr );
                 
                  // The wrapper is rebuilt as owner of the pointer, so disposing the new result
                  // frees the native object that the old wrapper only referenced.
-                 resultSolids = new MbSphericalStampPartsResult(resultSolidsPtr, owner: true );
+                 resultSolids = new MbSphericalStampPartsResult(resultSolidsPtr, pointerOwner: true );
                  // The native result code is cast straight to the managed enum, so the two enums
                  // must keep identical member order and values.
                  return (MbResultType)__result_;
@@ -183,7 +183,7 @@ namespace BelneNor
                 bool __result_ = Module1.BuildBends3DCenterlines(
                    @params.NPtr,
                    resultPtr);
-                result = new MbBends3DLinesResult(resultPtr, owner: true );
+                result = new MbBends3DLinesResult(resultPtr, pointerOwner: true );
                 return __result_;
             }
         }

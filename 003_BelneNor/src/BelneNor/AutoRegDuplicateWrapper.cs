@@ -8,6 +8,7 @@ namespace BelneNor
     {
         unsafe private global::MbAutoRegDuplicate* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeAutoRegDuplicate(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::MbAutoRegDuplicate* RootNPtr { get { return m_ptr; } }
 

@@ -10,6 +10,7 @@ namespace BelneNor
     {
         unsafe private global::MbAutoRegTransform* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeAutoRegTransform(null, m_ptr); m_ptr = null; }
 
         /// <summary>
         /// Finalization releases the native object the same way Dispose does.

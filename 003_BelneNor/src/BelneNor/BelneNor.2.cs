@@ -271,6 +271,7 @@ namespace BelneNor
 
 	public class MbSMBendNames : MbBendValues
 	{
+	    internal unsafe MbSMBendNames(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MbSMBendNames* NPtr
 		{
 			get { return (global::MbSMBendNames*)this.RootNPtr; }
@@ -669,7 +670,7 @@ namespace BelneNor
 			{
 				get
 				{
-					m_item.ReplaceNPtr( *Module1.nlw( m_a.MbShellsIntersectionData_RPArrayNRef( ), m_index ), false, false );
+					m_item.ReplaceNPtr( (global::MbShellsIntersectionData*)*Module1.nlw( m_a.MbShellsIntersectionData_RPArrayNRef( ), m_index ), false, false );
 					GC.KeepAlive( this );
 					return m_item;
 				}
@@ -695,6 +696,7 @@ namespace BelneNor
 
 	public class MbSheetMetalBend : MbBendValues
 	{
+	    internal unsafe MbSheetMetalBend(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal MbFace_RPArray m_innerFaces;
 		internal MbFace_RPArray m_outerFaces;
 

@@ -63,6 +63,7 @@ namespace BelneNor {
 public partial class MbSolidToSheetMetalParams
         : BelneNor.MbPrecision
     {
+    internal unsafe MbSolidToSheetMetalParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbSolidToSheetMetalParams>
 
@@ -101,6 +102,7 @@ namespace BelneNor {
 public partial class MbCloseCornerParams
         : BelneNor.MbPrecision
     {
+    internal unsafe MbCloseCornerParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbCloseCornerParams>
 
@@ -144,6 +146,7 @@ public abstract partial class CloseCornerWrapper
 
         private unsafe global::MbCloseCornerResults* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeCloseCornerResults(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbCloseCornerResults* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbCloseCornerResults* RootNRef { get { return (this.m_ptr); } }
@@ -298,6 +301,7 @@ public abstract partial class ConvexHullParamsWrapper
 
         private unsafe global::MbConvexHullParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeConvexHullParams(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbConvexHullParams* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbConvexHullParams* RootNRef { get { return (this.m_ptr); } }
@@ -389,6 +393,7 @@ namespace BelneNor {
 public sealed partial class MbConvexHullParams
         : BelneNor.ConvexHullParamsWrapper
     {
+    internal unsafe MbConvexHullParams(global::MbConvexHullParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbConvexHullParams>
 
@@ -432,6 +437,7 @@ public abstract partial class ConvexHullParams3DWrapper
 
         private unsafe global::MbConvexHullParams3D* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeConvexHullParams3D(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbConvexHullParams3D* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbConvexHullParams3D* RootNRef { get { return (this.m_ptr); } }
@@ -523,6 +529,7 @@ namespace BelneNor {
 public sealed partial class MbConvexHullParams3D
         : BelneNor.ConvexHullParams3DWrapper
     {
+    internal unsafe MbConvexHullParams3D(global::MbConvexHullParams3D* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbConvexHullParams3D>
 
@@ -566,6 +573,7 @@ public abstract partial class ConvexHullResultsWrapper
 
         private unsafe global::MbConvexHullResults* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeConvexHullResults(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbConvexHullResults* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbConvexHullResults* RootNRef { get { return (this.m_ptr); } }
@@ -657,6 +665,7 @@ namespace BelneNor {
 public sealed partial class MbConvexHullResults
         : BelneNor.ConvexHullResultsWrapper
     {
+    internal unsafe MbConvexHullResults(global::MbConvexHullResults* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbConvexHullResults>
 
@@ -700,6 +709,7 @@ public abstract partial class MeshSimplificationParamsWrapper
 
         private unsafe global::MbMeshSimplificationParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeMeshSimplificationParams(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbMeshSimplificationParams* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbMeshSimplificationParams* RootNRef { get { return (this.m_ptr); } }
@@ -791,6 +801,7 @@ namespace BelneNor {
 public sealed partial class MbMeshSimplificationParams
         : BelneNor.MeshSimplificationParamsWrapper
     {
+    internal unsafe MbMeshSimplificationParams(global::MbMeshSimplificationParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbMeshSimplificationParams>
 
@@ -829,6 +840,7 @@ namespace BelneNor {
 public partial class MbMeshToInstanceParams
         : BelneNor.MbPrecision
     {
+    internal unsafe MbMeshToInstanceParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbMeshToInstanceParams>
 
@@ -872,6 +884,7 @@ public abstract partial class MeshToInstanceResultsWrapper
 
         private unsafe global::MbMeshToInstanceResults* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeMeshToInstanceResults(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbMeshToInstanceResults* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbMeshToInstanceResults* RootNRef { get { return (this.m_ptr); } }
@@ -963,6 +976,7 @@ namespace BelneNor {
 public partial class MbMeshToInstanceResults
         : BelneNor.MeshToInstanceResultsWrapper
     {
+    internal unsafe MbMeshToInstanceResults(global::MbMeshToInstanceResults* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbMeshToInstanceResults>
 
@@ -1006,6 +1020,7 @@ public abstract partial class RepairInconsistentMeshParamsWrapper
 
         private unsafe global::MbRepairInconsistentMeshParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeRepairInconsistentMeshParams(null, m_ptr); m_ptr = null; }
 
         protected unsafe global::MbRepairInconsistentMeshParams* RootNPtr { get { return (this.m_ptr); } }
         protected unsafe global::MbRepairInconsistentMeshParams* RootNRef { get { return (this.m_ptr); } }
@@ -1097,6 +1112,7 @@ namespace BelneNor {
 public partial class MbRepairInconsistentMeshParams
         : BelneNor.RepairInconsistentMeshParamsWrapper
     {
+    internal unsafe MbRepairInconsistentMeshParams(global::MbRepairInconsistentMeshParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     
         #region Псевдонимы NativeMap<MbRepairInconsistentMeshParams>
 

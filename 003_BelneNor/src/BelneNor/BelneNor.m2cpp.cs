@@ -12,6 +12,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbPatchShellParams : BelneNor.PatchShellParamsBase
     {
+        internal unsafe MbPatchShellParams(global::MbPatchShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbPatchShellParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbPatchShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -41,6 +42,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbPatchShellParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbPatchShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbPatchShellParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbPatchShellParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -115,6 +117,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbLoftedCurvesShellParams : BelneNor.LoftedCurvesShellParamsBase
     {
+        internal unsafe MbLoftedCurvesShellParams(global::MbLoftedCurvesShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbLoftedCurvesShellParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbLoftedCurvesShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -136,6 +139,7 @@ namespace BelneNor
     {
         private unsafe global::MbLoftedCurvesShellParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbLoftedCurvesShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbLoftedCurvesShellParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbLoftedCurvesShellParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -190,6 +194,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbLoftedPointsShellParams : BelneNor.LoftedPointsShellParamsBase
     {
+        internal unsafe MbLoftedPointsShellParams(global::MbLoftedPointsShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbLoftedPointsShellParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbLoftedPointsShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -211,6 +216,7 @@ namespace BelneNor
     {
         private unsafe global::MbLoftedPointsShellParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbLoftedPointsShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbLoftedPointsShellParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbLoftedPointsShellParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -266,6 +272,7 @@ namespace BelneNor
     /// </summary>
     public class MbEvolutionShellParams : BelneNor.EvolutionShellParamsBase
     {
+        internal unsafe MbEvolutionShellParams(global::MbEvolutionShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbEvolutionShellParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbEvolutionShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -287,6 +294,7 @@ namespace BelneNor
     {
         private unsafe global::MbEvolutionShellParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbEvolutionShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbEvolutionShellParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbEvolutionShellParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -341,6 +349,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbGridShellParams : BelneNor.GridShellParamsBase
     {
+        internal unsafe MbGridShellParams(global::MbGridShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbGridShellParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbGridShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -362,6 +371,7 @@ namespace BelneNor
     {
         private unsafe global::MbGridShellParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbGridShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbGridShellParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbGridShellParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -416,6 +426,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbElementarySolidParams : BelneNor.ElementarySolidParamsBase
     {
+        internal unsafe MbElementarySolidParams(global::MbElementarySolidParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbElementarySolidParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbElementarySolidParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -437,6 +448,7 @@ namespace BelneNor
     {
         private unsafe global::MbElementarySolidParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbElementarySolidParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbElementarySolidParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbElementarySolidParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -492,6 +504,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbElementarySolidResults : BelneNor.MbOperationResults
     {
+        internal unsafe MbElementarySolidResults(global::MbOperationResults* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// This downcast is valid only while the stored pointer really addresses an
         /// MbElementarySolidResults. MPtr accepts any address and performs no type check.
@@ -522,6 +535,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbDraftSolidResults : BelneNor.MbOperationResults
     {
+        internal unsafe MbDraftSolidResults(global::MbOperationResults* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// This downcast is valid only while the stored pointer really addresses an
         /// MbDraftSolidResults. Nothing in the setter verifies the type.
@@ -550,6 +564,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbBooleanOperationParams : BelneNor.BooleanOperationParamsBase
     {
+        internal unsafe MbBooleanOperationParams(global::MbBooleanOperationParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbBooleanOperationParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbBooleanOperationParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -577,6 +592,7 @@ namespace BelneNor
     {
         private unsafe global::MbBooleanOperationParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbBooleanOperationParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbBooleanOperationParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbBooleanOperationParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -632,6 +648,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbShellFilletValues : BelneNor.ShellFilletValuesBase
     {
+        internal unsafe MbShellFilletValues(global::MbShellFilletValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbShellFilletValues* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbShellFilletValues* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -700,6 +717,7 @@ namespace BelneNor
     {
         private unsafe global::MbShellFilletValues *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbShellFilletValues(m_ptr); m_ptr = null; }
         protected unsafe global::MbShellFilletValues *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbShellFilletValues *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -754,6 +772,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbSymmetrySolidParams : BelneNor.SymmetrySolidParamsBase
     {
+        internal unsafe MbSymmetrySolidParams(global::MbSymmetrySolidParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbSymmetrySolidParams* NPtr {get {return RootNPtr;}}
         unsafe internal global::MbSymmetrySolidParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
@@ -775,6 +794,7 @@ namespace BelneNor
     {
         private unsafe global::MbSymmetrySolidParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSymmetrySolidParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbSymmetrySolidParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbSymmetrySolidParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}
@@ -831,6 +851,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbShellFullFilletParams *m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbShellFullFilletParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbShellFullFilletParams *RootNPtr {get{return m_ptr;}}
         protected unsafe global::MbShellFullFilletParams *RootNRef {get{return m_ptr;}}
         internal bool IsPointerOwner {[return: MarshalAs(UnmanagedType.U1)]get{return m_pointerOwner;}}

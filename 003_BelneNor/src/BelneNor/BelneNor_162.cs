@@ -19,6 +19,7 @@ namespace BelneNor
         /// This flag controls whether TryDeleteNObj frees the native parameters.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSpatialOffsetCurveParams(m_ptr); m_ptr = null; }
 
         protected unsafe global::MbSpatialOffsetCurveParams* RootNPtr
         {
@@ -100,6 +101,7 @@ namespace BelneNor
     /// </summary>
     public class MbSpatialOffsetCurveParams : NativeObjectBase
     {
+        internal unsafe MbSpatialOffsetCurveParams(global::MbSpatialOffsetCurveParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbSpatialOffsetCurveParams* NPtr
         {
             get

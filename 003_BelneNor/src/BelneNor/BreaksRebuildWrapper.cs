@@ -16,6 +16,7 @@ namespace BelneNor
         /// When true, this wrapper is treated as responsible for freeing the native object.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeBreaksRebuild(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::MbBreaksRebuild* RootNPtr { get { return m_ptr; }}
 

@@ -31,9 +31,13 @@ namespace BelneNor
         {
             return m_ptr;
         }
+        // The callers hand a raw item pointer (or its address) where the holder is taken, and cast the holder back.
+        public static unsafe implicit operator MbRefItemPtr(global::MbRefItem* ptr) => new MbRefItemPtr(ptr);
+        public static unsafe implicit operator MbRefItemPtr(System.IntPtr ptr) => new MbRefItemPtr((global::MbRefItem*)ptr);
+        public static unsafe explicit operator global::MbRefItem*(MbRefItemPtr ptr) => ptr.m_ptr;
     }
 
-    internal sealed class ActualTypeObjFactory
+    internal sealed partial class ActualTypeObjFactory
     {
         private static readonly string m_assemblyName;
 

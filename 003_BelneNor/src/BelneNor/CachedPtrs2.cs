@@ -42,5 +42,15 @@ namespace BelneNor
         public PropertyCreator()
         {
         }
+
+        // Wraps a native property in the wrapper class the kernel names for it (constructor cached by name).
+        public static unsafe MbProperty CreateObj(long ptr)
+        {
+            if (ptr == 0) return null;
+            string name = new string(Module1.PropertyClassName((global::MbProperty*)ptr));
+            ConstructorInfo ctor = m_constructors.GetOrAdd(name, n => System.Type.GetType("BelneNor." + n + ", " + m_assemblyName, true)
+                .GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(global::MbProperty*), typeof(bool) }, null));
+            return (MbProperty)ctor.Invoke(new object[] { Pointer.Box((void*)ptr, typeof(global::MbProperty*)), false });
+        }
     }
 }

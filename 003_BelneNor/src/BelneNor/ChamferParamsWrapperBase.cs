@@ -14,6 +14,7 @@ namespace BelneNor
         /// True only when this wrapper must delete the native object itself.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbShellChamferParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbShellChamferParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbShellChamferParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

@@ -9,8 +9,9 @@ namespace BelneNor
   /// Wraps the native converter settings and also implements ConvertorProperty3DBase, so it can be
   /// used wherever a provider is expected.
   /// </summary>
-  public class ConvConvertorProperty3D : WrappedObject, ConvertorProperty3DBase
+  public partial class ConvConvertorProperty3D : WrappedObject, ConvertorProperty3DBase
   {
+      public ConvConvertorProperty3D(IntPtr nativeObject, bool autodelete) : base(nativeObject, autodelete) { }
     //
     // Summary:
     //     Используется в методах, где не принимается полю в качестве указателя MbRefItem * &

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using MbCurvature_wrapper = global::MbCurvature; // the native curvature record, named so in these files only
 
 namespace BelneNor
 {
@@ -11,6 +12,7 @@ namespace BelneNor
 		/// </summary>
 		private MbCurvature_wrapper* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbCurvature_wrapper(m_ptr); m_ptr = null; }
 
 		protected MbCurvature_wrapper* RootNPtr
 		{

@@ -13,6 +13,7 @@ namespace BelneNor
         /// </summary>
         unsafe private global::MbDirection* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeDirection(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::MbDirection* RootNPtr { get { return m_ptr; }}
 

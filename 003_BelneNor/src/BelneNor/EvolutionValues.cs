@@ -7,6 +7,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class EvolutionValues : SweptValues
 	{
+	    internal unsafe EvolutionValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		/// <summary>
 		/// Cast down from the stored base pointer; correctness depends on the native object being
 		/// an EvolutionValues.

@@ -15,6 +15,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::ExtensionValues* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteExtensionValues(m_ptr); m_ptr = null; }
 
 		protected unsafe global::ExtensionValues* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::ExtensionValues* RootNRef { get { return m_ptr; } }

@@ -13,6 +13,7 @@ namespace BelneNor
 		private unsafe global::MbFunctionFactory* m_ptr;
 
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbFunctionFactory(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbFunctionFactory* RootNPtr => m_ptr;
 

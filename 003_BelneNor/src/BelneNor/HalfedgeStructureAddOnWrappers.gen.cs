@@ -449,6 +449,7 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool fDisposing) {
 
 public partial class EdgeFacetConstIterator : EdgeConstIterator
 {
+    public EdgeFacetConstIterator(IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
  unsafe  void initECDelegates()
  {
 }
@@ -545,6 +546,7 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool fDisposing) {
 
 public partial class VertexFacetConstIterator : EdgeFacetConstIterator
 {
+    public VertexFacetConstIterator(IntPtr ptr, bool autodelete) : base(ptr, autodelete) { }
  unsafe  void initECDelegates()
  {
 }
@@ -637,6 +639,7 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool fDisposing) {
 
 public partial class OutgoingEdgeConstIterator : EdgeConstIterator
 {
+    public OutgoingEdgeConstIterator(IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
  unsafe  void initECDelegates()
  {
 }
@@ -679,6 +682,7 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool fDisposing) {
 
 public partial class FacetVertexConstIterator : OutgoingEdgeConstIterator
 {
+    public FacetVertexConstIterator(IntPtr ptr, bool autodelete) : base(ptr, autodelete) { }
  unsafe  void initECDelegates()
  {
 }
@@ -770,6 +774,7 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool fDisposing) {
 
 public partial class EdgeVertexConstIterator : EdgeConstIterator
 {
+    public EdgeVertexConstIterator(IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
  unsafe  void initECDelegates()
  {
 }

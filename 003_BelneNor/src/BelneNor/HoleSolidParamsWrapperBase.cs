@@ -11,6 +11,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbHoleSolidParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbHoleSolidParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbHoleSolidParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbHoleSolidParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

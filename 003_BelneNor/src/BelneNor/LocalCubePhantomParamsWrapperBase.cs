@@ -11,6 +11,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbLocalCubePhantomParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbLocalCubePhantomParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbLocalCubePhantomParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbLocalCubePhantomParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

@@ -7,6 +7,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class LoftedValues : SweptValues
 	{
+	    internal unsafe LoftedValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		/// <summary>
 		/// Cast down from the base pointer; valid only when the native object is a LoftedValues.
 		/// </summary>

@@ -5,6 +5,7 @@ namespace BelneNor {
         /// </summary>
         private unsafe global::MbPrecision* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreePrecision(null, m_ptr); m_ptr = null; }
         protected unsafe global::MbPrecision* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbPrecision* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

@@ -4,6 +4,7 @@ namespace BelneNor
 {
     sealed public partial class MbAutoRegDuplicate : AutoRegDuplicateWrapper
     {
+        internal unsafe MbAutoRegDuplicate(global::MbAutoRegDuplicate* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbAutoRegDuplicate* NPtr { get { return RootNPtr; } }
 
         unsafe internal global::MbAutoRegDuplicate* NRef { get { return RootNPtr; } }

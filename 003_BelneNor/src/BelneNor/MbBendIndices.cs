@@ -9,6 +9,7 @@ namespace BelneNor
 	/// </summary>
 	public class MbBendIndices : MbBendValues
 	{
+	    internal unsafe MbBendIndices(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe new global::MbBendIndices* NPtr => (global::MbBendIndices*)RootNPtr;
 
 		internal unsafe new global::MbBendIndices* NRef => (global::MbBendIndices*)RootNPtr;

@@ -5,6 +5,7 @@ namespace BelneNor
     /// <summary> Parameters of borygo bend creation. </summary>
     public class MbBendOverSegValues : MbBendValues
     {
+        internal unsafe MbBendOverSegValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbBendOverSegValues* NPtr
         {
             get

@@ -49,6 +49,7 @@ namespace BelneNor {
         /// </summary>
         private unsafe global::MbBendValues* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbBendValues(m_ptr); m_ptr = null; }
         protected unsafe global::MbBendValues* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbBendValues* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

@@ -7,6 +7,7 @@ namespace BelneNor
     /// </summary>
     public class MbBinaryAttribute : MbCommonAttribute
     {
+        public MbBinaryAttribute(MbRefItemPtr ptr) : base(ptr) { }
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
 		protected override void Dispose(bool disposing)
 		{

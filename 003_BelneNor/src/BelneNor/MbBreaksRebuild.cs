@@ -7,6 +7,7 @@ namespace BelneNor
 {
     sealed public partial class MbBreaksRebuild : BreaksRebuildWrapper
     {
+        internal unsafe MbBreaksRebuild(global::MbBreaksRebuild* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbBreaksRebuild* NPtr { get { return RootNPtr; } }
 
         unsafe internal global::MbBreaksRebuild* NRef { get { return RootNPtr; } }

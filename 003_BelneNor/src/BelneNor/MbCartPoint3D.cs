@@ -2,6 +2,8 @@ namespace BelneNor {
     public class MbCartPoint3D : WrappedObject {
         public MbCartPoint3D(System.IntPtr ptr, bool autodelete) : base(ptr, autodelete) { }
         public MbCartPoint3D(System.IntPtr ptr) : base(ptr) { }
+        internal unsafe MbCartPoint3D(global::MbCartPoint3D* ptr, bool autodelete) : base(new System.IntPtr(ptr), autodelete) { }
+        internal MbCartPoint3D(long ptr, bool autodelete) : base(new System.IntPtr(ptr), autodelete) { }
         /// <summary>
         /// Destroys through lpl, which is specific to this type. Do not share it with other point
         /// types.

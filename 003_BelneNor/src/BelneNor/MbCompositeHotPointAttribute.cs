@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbCompositeHotPointAttribute : MbBaseHotPointAttribute
     {
+        public MbCompositeHotPointAttribute(MbRefItemPtr ptr) : base(ptr) { }
         private void ReleaseManagedResources()
         {
         }

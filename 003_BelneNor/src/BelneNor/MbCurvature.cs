@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using MbCurvature_wrapper = global::MbCurvature; // the native curvature record, named so in these files only
 
 namespace BelneNor
 {
@@ -24,6 +25,7 @@ namespace BelneNor
 			set { ReplaceNPtr( (MbCurvature_wrapper*)value.ToPointer(), false, false ); }  
 		}
 		internal unsafe MbCurvature( MbCurvature_wrapper* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner ) : base( ptr, pointerOwner ) { }
+		internal unsafe MbCurvature(IntPtr ptr, bool pointerOwner) : this((MbCurvature_wrapper*)ptr.ToPointer(), pointerOwner) { }
 		public unsafe double Curvature
 		{
 			get

@@ -17,6 +17,7 @@ namespace BelneNor
                 base(ptr)
         {
         }
+        public unsafe MbCurveEdge(MbSurfaceIntersectionCurve curve, bool sense) : this((global::MbRefItem*)Module1.CreateCurveEdge(curve == null ? null : curve.RootNPtr, sense)) { }
         public unsafe MbCurveEdge(global::MbRefItem* ptr) : 
                 base(ptr)
         {

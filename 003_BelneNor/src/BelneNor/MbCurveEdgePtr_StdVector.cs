@@ -119,7 +119,7 @@ namespace BelneNor
                     global::MbCurveEdge**     nativeRval    = Module1.CurveEdgeVectorAt(m_v.MbCurveEdgePtr_StdVectorNRef(), m_index);
                     // The same item object comes back each time, so a caller who keeps it sees it
                     // change to the next element on the following step.
-                    m_item.ReplaceNPtr(*nativeRval,false,false);
+                    m_item.ReplaceNPtr((global::MbRefItem*)*nativeRval,false,false);
                     GC.KeepAlive(this);
                     return m_item;
                 }

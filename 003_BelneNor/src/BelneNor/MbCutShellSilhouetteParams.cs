@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbCutShellSilhouetteParams : MbPrecision
     {
+        internal unsafe MbCutShellSilhouetteParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbCutShellSilhouetteParams* NPtr { get { return (global::MbCutShellSilhouetteParams*)RootNPtr; } }
         internal unsafe global::MbCutShellSilhouetteParams* NRef { get { return (global::MbCutShellSilhouetteParams*)RootNPtr; } }
         /// <summary>

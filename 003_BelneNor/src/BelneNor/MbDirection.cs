@@ -10,6 +10,7 @@ namespace BelneNor
     /// Направление с кэшированием абсолютного угла
     public class MbDirection : DirectionWrapper
     {
+        internal unsafe MbDirection(global::MbDirection* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbDirection* NPtr { get { return RootNPtr; } }
 
         unsafe internal global::MbDirection* NRef { get { return RootNPtr; } }

@@ -9,6 +9,7 @@ namespace BelneNor
 	/// </summary>
 	public unsafe class MbDisplacementCalculator : NativeObjectWrapperBase
 	{
+	    internal unsafe MbDisplacementCalculator(global::MbDisplacementCalculator* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		/// <summary>
 		/// The values are cast directly to the native enum, so their order must stay the same as
 		/// the native declaration.

@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbFilletData : MbPrecision
     {
+        internal unsafe MbFilletData(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbFilletData* NPtr { get { return (global::MbFilletData*)RootNPtr; } }
         internal unsafe global::MbFilletData* NRef { get { return (global::MbFilletData*)RootNPtr; } }
         /// <summary>

@@ -50,15 +50,9 @@ namespace BelneNor
     }
 }
 
-/// <summary>
-/// Size = 8 pins the managed layout to the single 64-bit field, so a pointer to this struct matches
-/// the native handle.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-[NativeCppClass]
-internal struct NativeHandle
+// The other half of NativeHandle (layout, field) is in NativeHandle.cs.
+internal partial struct NativeHandle
 {
-    private long m_handle;
     [SpecialName]
     public unsafe static void DisposeNative(NativeHandle* handle)
     {

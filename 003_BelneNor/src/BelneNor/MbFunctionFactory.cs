@@ -14,6 +14,7 @@ namespace BelneNor
         /// Is this wrapper owned native pointer
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbFunctionFactory(m_ptr); m_ptr = null; }
 
         /// <summary>
         /// Protected access for a native pointer.
@@ -105,6 +106,7 @@ namespace BelneNor
 	/// </summary>
 	public class MbFunctionFactory : MbFunctionFactoryBase
     {
+	    internal unsafe MbFunctionFactory(global::MbFunctionFactory* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// Native pointer
         /// </summary>
@@ -201,9 +203,9 @@ namespace BelneNor
             global::MbFunctionFactory* nPtr = RootNPtr;
             // All three arrays go to native code by reference. A null array throws
             // NullReferenceException here, before the native call.
-            global::NativeBlock40Part77* nPtr2 = values.Double_SArrayNRef();
-            global::NativeBlock40Part77* nPtr3 = firsts.Double_SArrayNRef();
-            global::NativeBlock40Part77* nPtr4 = @params.Double_SArrayNRef();
+            var nPtr2 = values.Double_SArrayNRef();
+            var nPtr3 = firsts.Double_SArrayNRef();
+            var nPtr4 = @params.Double_SArrayNRef();
             MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, nPtr2, nPtr3, nPtr4, closed));
             GC.KeepAlive((object)this);
             return result;
@@ -214,8 +216,8 @@ namespace BelneNor
         public unsafe MbFunction CreateCubicFunction(Double_SArray values, Double_SArray @params, [MarshalAs(UnmanagedType.U1)] bool closed)
         {
             global::MbFunctionFactory* nPtr = RootNPtr;
-            global::NativeBlock40Part77* nPtr2 = values.Double_SArrayNRef();
-            global::NativeBlock40Part77* nPtr3 = @params.Double_SArrayNRef();
+            var nPtr2 = values.Double_SArrayNRef();
+            var nPtr3 = @params.Double_SArrayNRef();
             MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, nPtr2, nPtr3, closed));
             GC.KeepAlive((object)this);
             return result;
@@ -226,7 +228,7 @@ namespace BelneNor
         public unsafe MbFunction CreateCubicFunction(Double_SArray values, [MarshalAs(UnmanagedType.U1)] bool closed)
         {
             global::MbFunctionFactory* nPtr = RootNPtr;
-            global::NativeBlock40Part77* nPtr2 = values.Double_SArrayNRef();
+            var nPtr2 = values.Double_SArrayNRef();
             MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, nPtr2, closed));
             GC.KeepAlive((object)this);
             return result;

@@ -7,6 +7,7 @@ namespace BelneNor {
         /// </summary>
         private unsafe global::MeshInfo* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeMeshInfo(null, m_ptr); m_ptr = null; }
         protected unsafe global::MeshInfo* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MeshInfo* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -44,6 +45,7 @@ namespace BelneNor {
     }
 
     public sealed partial class MeshInfo : MeshInfoBase { //структура - инкапсуляция на плюху
+        internal unsafe MeshInfo(global::MeshInfo* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MeshInfo* NPtr { get { return RootNPtr; } }
         internal unsafe global::MeshInfo* NRef { get { return RootNPtr; } }
         public unsafe System.IntPtr MPtr {

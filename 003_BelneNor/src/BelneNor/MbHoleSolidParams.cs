@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public sealed partial class MbHoleSolidParams : HoleSolidParamsWrapperBase
     {
+        internal unsafe MbHoleSolidParams(global::MbHoleSolidParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbHoleSolidParams* NPtr { get { return RootNPtr; } }
         internal unsafe global::MbHoleSolidParams* NRef { get { return RootNPtr; } }
         /// <summary>

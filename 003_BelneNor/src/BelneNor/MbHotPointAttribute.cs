@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbHotPointAttribute : MbBaseHotPointAttribute
     {
+        public MbHotPointAttribute(MbRefItemPtr ptr) : base(ptr) { }
         private void ReleaseManagedResources()
         {
         }

@@ -10,7 +10,7 @@ namespace BelneNor
 	/// Adds the transaction and attribute-container interfaces on top of MbSpaceItem. Disposal just
 	/// forwards to the base.
 	/// </summary>
-	public class MbItem : MbSpaceItem, IMbTransactions, IMbAttributeContainer
+	public partial class MbItem : MbSpaceItem, IMbTransactions, IMbAttributeContainer
 	{
 		public MbItem(MbRefItemPtr ptr) : base(ptr) {}
 		public unsafe MbItem(MbRefItem_wrapper* ptr) : base(ptr) {}

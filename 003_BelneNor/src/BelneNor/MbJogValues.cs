@@ -5,6 +5,7 @@ namespace BelneNor
     /// <summary> Parameters for jog creation. </summary>
     public class MbJogValues : MbBendOverSegValues
     {
+        internal unsafe MbJogValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbJogValues* NPtr
         {
             get

@@ -5,6 +5,7 @@ namespace BelneNor
     /// <summary> Parameters of curvilinear bend creation. </summary>
     public class MbJointBendValues : MbBendValues
     {
+        internal unsafe MbJointBendValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbJointBendValues* NPtr
         {
             get

@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public partial class MbLocalCubePhantomParams : LocalCubePhantomParamsWrapperBase
     {
+        internal unsafe MbLocalCubePhantomParams(global::MbLocalCubePhantomParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbLocalCubePhantomParams* NPtr { get { return RootNPtr; } }
         internal unsafe global::MbLocalCubePhantomParams* NRef { get { return RootNPtr; } }
         /// <summary>

@@ -16,7 +16,7 @@ namespace BelneNor
 			{
 				// Marks the wrapper as owner of the pointer without deleting any existing object,
 				// after the base constructor has stored it.
-				base.ReplaceNPtr(ptr, true, false);
+				base.ReplaceNPtr(ptr.ToPointer(), true, false);
 			}
 
 			Reserved();

@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MbMedianShellParams* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbMedianShellParams(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbMedianShellParams* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::MbMedianShellParams* RootNRef { get { return m_ptr; } }
@@ -64,6 +65,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class MbMedianShellParams : MedianShellParamsBase
 	{
+	    internal unsafe MbMedianShellParams(global::MbMedianShellParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MbMedianShellParams* NPtr
 		{
 			get { return this.RootNPtr; }

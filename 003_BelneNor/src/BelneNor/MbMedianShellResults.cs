@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MbMedianShellResults* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbMedianShellResults(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbMedianShellResults* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::MbMedianShellResults* RootNRef { get { return m_ptr; } }
@@ -64,6 +65,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class MbMedianShellResults : MedianShellResultsBase
 	{
+	    internal unsafe MbMedianShellResults(global::MbMedianShellResults* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MbMedianShellResults* NPtr
 		{
 			get { return this.RootNPtr; }

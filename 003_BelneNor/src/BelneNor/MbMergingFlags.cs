@@ -14,6 +14,7 @@ namespace BelneNor
         /// Is this wrapper owned native pointer
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbMergingFlags(m_ptr); m_ptr = null; }
 
         /// <summary>
         /// Protected access for a native pointer.

@@ -2,6 +2,7 @@ namespace BelneNor
 {
     public class MbMeshProcessor : MbRefItem
     {
+        internal unsafe MbMeshProcessor(global::MbRefItem* ptr) : base(ptr) { }
         /// <summary>
         /// Holds the native vector of curvature values, owned together with this processor.
         /// </summary>

@@ -43,11 +43,13 @@ namespace BelneNor {
     public abstract partial class ProcessorValuesBase { 
         private unsafe global::MbMeshProcessorValues* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeMeshProcessorValues(null, m_ptr); m_ptr = null; }
         protected unsafe global::MbMeshProcessorValues* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbMeshProcessorValues* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
     }
     public partial class MbMeshProcessorValues : ProcessorValuesBase { 
+        internal unsafe MbMeshProcessorValues(global::MbMeshProcessorValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbMeshProcessorValues* NPtr { get { return RootNPtr; } }
         internal unsafe global::MbMeshProcessorValues* NRef { get { return RootNPtr; } }
         public unsafe System.IntPtr MPtr {

@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbMeshShellParameters : MbPrecision
     {
+        internal unsafe MbMeshShellParameters(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbMeshShellParameters* NPtr { get { return (global::MbMeshShellParameters*)RootNPtr; } }
         internal unsafe global::MbMeshShellParameters* NRef { get { return (global::MbMeshShellParameters*)RootNPtr; } }
         /// <summary>

@@ -8,7 +8,7 @@ namespace BelneNor
   /// Model wrapper over MbRefItem; it declares IMbTransactions and IMbAttributeContainer but adds
   /// no members of its own.
   /// </summary>
-  public class MbModel : MbRefItem, IMbTransactions, IMbAttributeContainer
+  public partial class MbModel : MbRefItem, IMbTransactions, IMbAttributeContainer
   {
     //
     // Summary:

@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using TelvoVel;
+using MbName_wrapper = global::MbName; // the native name record, named so in this file only
+using MbProperties_wrapper = global::MbProperties;
 
 namespace BelneNor
 {

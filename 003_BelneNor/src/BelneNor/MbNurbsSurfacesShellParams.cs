@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbNurbsSurfacesShellParams : MbPrecision
     {
+        internal unsafe MbNurbsSurfacesShellParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbNurbsSurfacesShellParams* NPtr { get { return (global::MbNurbsSurfacesShellParams*)RootNPtr; } }
         internal unsafe global::MbNurbsSurfacesShellParams* NRef { get { return (global::MbNurbsSurfacesShellParams*)RootNPtr; } }
         /// <summary>

@@ -34,11 +34,13 @@ namespace BelneNor {
         /// </summary>
         private unsafe global::MbOperationResults* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbOperationResults(m_ptr); m_ptr = null; }
         protected unsafe global::MbOperationResults* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbOperationResults* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
     }
     public partial class MbOperationResults : OperationResultsBase {
+        internal unsafe MbOperationResults(global::MbOperationResults* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbOperationResults* NPtr { get { return RootNPtr; } }
         internal unsafe global::MbOperationResults* NRef { get { return RootNPtr; } }
         public unsafe System.IntPtr MPtr {

@@ -15,6 +15,8 @@ namespace BelneNor
         {
         }
             
+        internal MbPlacement3D(long ptr, bool autodelete) : this(new IntPtr(ptr), autodelete) { }
+        internal unsafe MbPlacement3D(global::MbPlacement3D* ptr, bool owner) : this(new IntPtr(ptr), owner) { }
         public MbPlacement3D(IntPtr ptr) : base(ptr)
         {
 

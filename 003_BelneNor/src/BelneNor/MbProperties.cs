@@ -10,6 +10,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbProperties* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbProperties(m_ptr); m_ptr = null; }
 
         protected unsafe global::MbProperties* RootNPtr
         {

@@ -14,6 +14,7 @@ namespace BelneNor
         /// finalization.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbProperty(m_ptr); m_ptr = null; }
 
         protected unsafe global::MbProperty* RootNPtr
         {
@@ -163,6 +164,7 @@ namespace BelneNor
 
     public partial class BoolProperty : MbProperty
     {
+        internal unsafe BoolProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// The derived pointer views reinterpret the same base pointer; they are valid only if the
         /// native object really is of this type.
@@ -198,6 +200,7 @@ namespace BelneNor
 
     public partial class IntProperty : MbProperty
     {
+        internal unsafe IntProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal new unsafe global::IntProperty* NPtr
         {
             get
@@ -229,6 +232,7 @@ namespace BelneNor
 
     public partial class UIntProperty : MbProperty
     {
+        internal unsafe UIntProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal new unsafe global::UIntProperty* NPtr
         {
             get
@@ -260,6 +264,7 @@ namespace BelneNor
 
     public partial class DoubleProperty : MbProperty
     {
+        internal unsafe DoubleProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal new unsafe global::DoubleProperty* NPtr
         {
             get
@@ -291,6 +296,7 @@ namespace BelneNor
 
     public partial class NDoubleProperty : MbProperty
     {
+        internal unsafe NDoubleProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal new unsafe global::NDoubleProperty* NPtr
         {
             get
@@ -322,6 +328,7 @@ namespace BelneNor
 
     public partial class StringProperty : MbProperty
     {
+        internal unsafe StringProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal new unsafe global::StringProperty* NPtr
         {
             get
@@ -367,6 +374,7 @@ namespace BelneNor
 
     public partial class VersionProperty : MbProperty
     {
+        internal unsafe VersionProperty(global::MbProperty* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal new unsafe global::VersionProperty* NPtr
         {
             get

@@ -10,12 +10,26 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbRefItem* m_ptr;
 
-        internal abstract IntPtr SysIntPtr
+        // The wrapper holds one reference to the native item from construction until it is disposed.
+        protected unsafe MbRefItem(global::MbRefItem* ptr) { m_ptr = ptr; if (ptr != null) NativeMethods.RefItemAddRef(ptr); }
+        protected unsafe MbRefItem(MbRefItemPtr ptr) : this(ptr.ToPointer()) { }
+        protected unsafe MbRefItem(MbRefItem_wrapper* ptr) : this((global::MbRefItem*)ptr) { }
+        protected unsafe MbRefItem(long ptr) : this((global::MbRefItem*)ptr) { }
+
+        private unsafe void TryReleaseNObj()
         {
-            get;
+            if (m_ptr != null) NativeMethods.RefItemRelease(m_ptr);
+            m_ptr = null;
+            GC.KeepAlive(this);
         }
 
-        protected abstract void DestroyNativeObject();
+        internal virtual unsafe IntPtr SysIntPtr
+        {
+            get { return (IntPtr)m_ptr; }
+        }
+
+        // No item of this reference-counted family overrides it: destroying means releasing its reference.
+        protected virtual void DestroyNativeObject() { TryReleaseNObj(); }
 
         /// <summary>
         /// Each of these counting calls returns the count reported by the native side, and the

@@ -9,6 +9,7 @@ namespace BelneNor
 
     public class MbRuledShellGapCalc : RuledShellGapCalcBase
     {
+        internal unsafe MbRuledShellGapCalc(global::MbRuledShellGapCalc* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbRuledShellGapCalc* NPtr
         {
             get

@@ -5,6 +5,7 @@ namespace BelneNor
     /// <summary> Ruled solid parameters. </summary>
     public sealed partial class MbRuledSolidValues : RuledSolidValuesWrapper
     {
+        internal unsafe MbRuledSolidValues(global::MbRuledSolidValues* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// Equipped with how clearance change occurs in swelled gap shift function of angle bended <see cref="MbRuledSolidValues"/> - linear over angle <see cref="MbeGapShiftType.gsAngle"/>, linear over length of bend <see cref="MbeGapShiftType.gsLength"/>, ratio of rib length <see cref="MbeGapShiftType.gsRatio"/>, ration of rib segment length <see cref="MbeGapShiftType.gsSegmentRatio"/>.
         /// </summary>

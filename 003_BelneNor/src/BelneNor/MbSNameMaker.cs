@@ -6,6 +6,7 @@ namespace BelneNor
 {
 	public class MbSNameMaker : MbNameMaker
 	{
+		internal unsafe MbSNameMaker(MbNameMaker_wrapper* ptr) : base(ptr) { }
 		#region IDisposable Members
 
 		/// <summary>

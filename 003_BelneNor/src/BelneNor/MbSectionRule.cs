@@ -9,6 +9,7 @@ namespace BelneNor
     {
         unsafe private global::MbSectionRule* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSectionRule(m_ptr); m_ptr = null; }
         /// <summary>
         /// RootNPtr and RootNRef return the same field; derived wrappers read the pointer only
         /// through these.
@@ -108,6 +109,7 @@ namespace BelneNor
     // wrapper to MbSectionData
     public class MbSectionData : MbPrecision
     {
+        internal unsafe MbSectionData(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         // native MbSectionData pointer
         internal unsafe global::MbSectionData* NPtr { get { return (global::MbSectionData*)RootNPtr; } }
 
@@ -126,6 +128,7 @@ namespace BelneNor
     {
         unsafe private global::MbCutShellSilhouetteResult* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbCutShellSilhouetteResult(m_ptr); m_ptr = null; }
         protected unsafe global::MbCutShellSilhouetteResult* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbCutShellSilhouetteResult* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -195,6 +198,7 @@ namespace BelneNor
     {
         unsafe private global::MbExtensionShellParams* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbExtensionShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbExtensionShellParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbExtensionShellParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -264,6 +268,7 @@ namespace BelneNor
     {
         unsafe private global::MbRuledShellParams* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbRuledShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbRuledShellParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbRuledShellParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -326,6 +331,7 @@ namespace BelneNor
     {
         unsafe private global::MbRuledShellResult* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbRuledShellResult(m_ptr); m_ptr = null; }
         protected unsafe global::MbRuledShellResult* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbRuledShellResult* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -387,6 +393,7 @@ namespace BelneNor
     {
         unsafe private global::MbJoinShellParams* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbJoinShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbJoinShellParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbJoinShellParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -448,6 +455,7 @@ namespace BelneNor
     {
         unsafe private global::MbJoinShellResults* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbJoinShellResults(m_ptr); m_ptr = null; }
         protected unsafe global::MbJoinShellResults* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbJoinShellResults* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -509,6 +517,7 @@ namespace BelneNor
     {
         unsafe private global::MbDivideShellParams* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbDivideShellParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbDivideShellParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbDivideShellParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -568,6 +577,7 @@ namespace BelneNor
     // wrapper to MbLatheCurvesParams
     public class MbLatheCurvesParams : MbPrecision
     {
+        internal unsafe MbLatheCurvesParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         // native MbLatheCurvesParams pointer
         internal unsafe global::MbLatheCurvesParams* NPtr { get { return (global::MbLatheCurvesParams*)RootNPtr; } }
 
@@ -586,6 +596,7 @@ namespace BelneNor
     {
         unsafe private global::MbLatheCurvesResult* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbLatheCurvesResult(m_ptr); m_ptr = null; }
         protected unsafe global::MbLatheCurvesResult* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbLatheCurvesResult* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }
@@ -645,6 +656,7 @@ namespace BelneNor
     // wrapper to MbDraftSolidParams
     public class MbDraftSolidParams : MbPrecision
     {
+        internal unsafe MbDraftSolidParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         // native MbDraftSolidParams pointer
         internal unsafe global::MbDraftSolidParams* NPtr { get { return (global::MbDraftSolidParams*)RootNPtr; } }
 
@@ -660,6 +672,7 @@ namespace BelneNor
     // wrapper to MbIngotSolidParams
     public class MbIngotSolidParams : MbPrecision
     {
+        internal unsafe MbIngotSolidParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         // native MbIngotSolidParams pointer
         internal unsafe global::MbIngotSolidParams* NPtr { get { return (global::MbIngotSolidParams*)RootNPtr; } }
 
@@ -677,6 +690,7 @@ namespace BelneNor
     {
         unsafe private global::MbLoftedSolidParams* m_ptr;
         bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbLoftedSolidParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbLoftedSolidParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbLoftedSolidParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

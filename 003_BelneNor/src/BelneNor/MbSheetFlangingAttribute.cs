@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbSheetFlangingAttribute : MbCommonAttribute
     {
+        public MbSheetFlangingAttribute(MbRefItemPtr ptr) : base(ptr) { }
         private void ReleaseManagedResources()
         {
         }

@@ -358,10 +358,10 @@ namespace TelvoVel
     {
         public SheetMetalBendArrayMap(int size)
         {
-            entries = new Dictionary<IntPtr, NetC3D.MbSheetMetalBend_RPArray>(size);
+            entries = new Dictionary<IntPtr, BelneNor.MbSheetMetalBend_RPArray>(size);
         }
 
-        public void Add(IntPtr key, NetC3D.MbSheetMetalBend_RPArray mObj)
+        public void Add(IntPtr key, BelneNor.MbSheetMetalBend_RPArray mObj)
         {
             if (!entries.ContainsKey(key))
             {
@@ -369,13 +369,13 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<IntPtr, NetC3D.MbSheetMetalBend_RPArray>. KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbSheetMetalBend_RPArray>. KeyCollection GetKeys()
         {
             return entries.Keys;
         }
 
-        public readonly Dictionary<IntPtr, NetC3D.MbSheetMetalBend_RPArray> entries;
-        public NetC3D.MbSheetMetalBend_RPArray this[IntPtr key]
+        public readonly Dictionary<IntPtr, BelneNor.MbSheetMetalBend_RPArray> entries;
+        public BelneNor.MbSheetMetalBend_RPArray this[IntPtr key]
         {
             get
             {

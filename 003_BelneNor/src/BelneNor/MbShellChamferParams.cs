@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public sealed partial class MbShellChamferParams : ChamferParamsWrapperBase
     {
+        internal unsafe MbShellChamferParams(global::MbShellChamferParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// Wraps native shell chamfer parameters and lists the edges they act on.
         /// </summary>

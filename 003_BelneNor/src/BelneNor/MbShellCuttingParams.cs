@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MbShellCuttingParams* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbShellCuttingParams(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbShellCuttingParams* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::MbShellCuttingParams* RootNRef { get { return m_ptr; } }
@@ -62,6 +63,7 @@ namespace BelneNor
 	}
 	public sealed class MbShellCuttingParams : ShellCuttingParamsBase
 	{
+	    internal unsafe MbShellCuttingParams(global::MbShellCuttingParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MbShellCuttingParams* NPtr
 		{
 			get { return this.RootNPtr; }

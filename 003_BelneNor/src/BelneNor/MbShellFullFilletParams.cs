@@ -8,6 +8,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbShellFullFilletParams : ShellFullFilletParamsBase
     {
+        internal unsafe MbShellFullFilletParams(global::MbShellFullFilletParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbShellFullFilletParams* NPtr { get { return RootNPtr; } }
         internal unsafe global::MbShellFullFilletParams* NRef { get { return RootNPtr; } }
         /// <summary>

@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MbShellStitchParams* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbShellStitchParams(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbShellStitchParams* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::MbShellStitchParams* RootNRef { get { return m_ptr; } }
@@ -64,6 +65,7 @@ namespace BelneNor
 	/// </summary>
 	public class MbShellStitchParams : ShellStitchParamsBase
 	{
+	    internal unsafe MbShellStitchParams(global::MbShellStitchParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MbShellStitchParams* NPtr
 		{
 			get { return this.RootNPtr; }

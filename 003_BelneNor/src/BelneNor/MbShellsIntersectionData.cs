@@ -15,6 +15,7 @@ namespace BelneNor
         {
         }
 
+        internal MbShellsIntersectionData(long ptr, bool autodelete) : this(new IntPtr(ptr), autodelete) { }
         public MbShellsIntersectionData(IntPtr ptr)
             : base(ptr)
         {

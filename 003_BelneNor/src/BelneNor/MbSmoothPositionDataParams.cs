@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public partial class MbSmoothPositionDataParams : MbSmoothPhantomParams
     {
+        internal unsafe MbSmoothPositionDataParams(global::MbSmoothPhantomParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// The downcast relies on the stored pointer really being a position-data parameter object.
         /// </summary>

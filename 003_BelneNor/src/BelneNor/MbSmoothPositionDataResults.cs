@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public partial class MbSmoothPositionDataResults : SmoothPositionDataResultsWrapperBase
     {
+        internal unsafe MbSmoothPositionDataResults(global::MbSmoothPositionDataResults* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbSmoothPositionDataResults* NPtr { get { return RootNPtr; } }
         internal unsafe global::MbSmoothPositionDataResults* NRef { get { return RootNPtr; } }
         /// <summary>

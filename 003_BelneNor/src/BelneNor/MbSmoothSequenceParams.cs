@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public partial class MbSmoothSequenceParams : MbSmoothPhantomParams
     {
+        internal unsafe MbSmoothSequenceParams(global::MbSmoothPhantomParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// The downcast assumes the stored base pointer really refers to a sequence-parameter
         /// object.

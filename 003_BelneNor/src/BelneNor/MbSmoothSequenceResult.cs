@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public partial class MbSmoothSequenceResult : MbSmoothPhantomResult
     {
+        internal unsafe MbSmoothSequenceResult(global::MbSmoothPhantomResult* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// The cast is valid only if the stored result is a sequence result.
         /// </summary>

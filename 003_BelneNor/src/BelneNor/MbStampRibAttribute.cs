@@ -4,6 +4,7 @@ namespace BelneNor
 {
     public class MbStampRibAttribute : MbGeomAttribute
     {
+        public MbStampRibAttribute(MbRefItemPtr ptr) : base(ptr) { }
         private void ReleaseManagedResources()
         {
         }

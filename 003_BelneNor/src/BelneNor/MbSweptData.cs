@@ -8,6 +8,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class MbSweptData : SweptDataBase
 	{
+	    internal unsafe MbSweptData(global::MbSweptData* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		unsafe internal global::MbSweptData* NPtr
 		{
 			get

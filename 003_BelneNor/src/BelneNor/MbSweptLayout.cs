@@ -97,6 +97,7 @@ namespace BelneNor
 	/// </summary>
 	public class MbExtrusionLayout : MbSweptLayout
 	{
+	    internal unsafe MbExtrusionLayout(global::MbSweptLayout* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		unsafe internal global::MbExtrusionLayout* NPtr
 		{
 			get
@@ -104,6 +105,8 @@ namespace BelneNor
 				return (global::MbExtrusionLayout*)RootNPtr;
 			}
 		}
+
+		protected override unsafe void DeleteNObj() { Module1.ExtrusionLayoutDestructor(NPtr); }
 
 		unsafe internal global::MbExtrusionLayout* NRef
 		{
@@ -134,6 +137,7 @@ namespace BelneNor
 	/// </summary>
 	public class MbRevolutionLayout : MbSweptLayout
 	{
+	    internal unsafe MbRevolutionLayout(global::MbSweptLayout* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		/// <summary>
 		/// Cast down from the base layout pointer; valid only if the native object is a
 		/// MbRevolutionLayout.
@@ -153,6 +157,8 @@ namespace BelneNor
 				return (global::MbRevolutionLayout*)RootNPtr;
 			}
 		}
+
+		protected override unsafe void DeleteNObj() { Module1.RevolutionLayoutDestructor(NPtr); }
 		public unsafe new IntPtr MPtr
 		{
 			get

@@ -10,6 +10,7 @@ namespace BelneNor
     /// </summary>
     public abstract class MbSymbol : MbLegend
     {
+        public MbSymbol(MbRefItemPtr ptr) : base(ptr) { }
         public abstract void IncludeGab(MbCube gab);
 
         [return: MarshalAs(UnmanagedType.U1)]

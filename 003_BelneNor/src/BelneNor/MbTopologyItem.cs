@@ -11,7 +11,7 @@ namespace BelneNor
     /// Topology item over a native reference-counted item. Disposal and lifetime are left entirely
     /// to MbTopItem.
     /// </summary>
-    public class MbTopologyItem : MbTopItem, IMbAttributeContainer
+    public partial class MbTopologyItem : MbTopItem, IMbAttributeContainer
     {
         public MbTopologyItem(MbRefItemPtr ptr)
             : base(ptr)

@@ -14,6 +14,7 @@ namespace BelneNor
         /// Is this wrapper owned native pointer
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbTwoTraverses(m_ptr); m_ptr = null; }
 
         /// <summary>
         /// Protected access for a native pointer.
@@ -102,6 +103,7 @@ namespace BelneNor
     /// </summary>
     public sealed class MbTwoTraverses : MbTwoTraversesBase
     {
+        internal unsafe MbTwoTraverses(global::MbTwoTraverses* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 
         /// <summary>
         /// Filled on the first GetLeft call. Because it is public, outside assignment changes what

@@ -10,6 +10,7 @@ namespace BelneNor
     public class MbVector : WrappedObject
     {
         public MbVector(IntPtr ptr, [MarshalAs(UnmanagedType.U1)]bool autodelete) : base(ptr, autodelete) {}
+        internal MbVector(long ptr, bool autodelete) : base(new IntPtr(ptr), autodelete) {}
 
         public MbVector(IntPtr ptr)
             : base(ptr) { }

@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MedianShellValues* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMedianShellValues(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MedianShellValues* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::MedianShellValues* RootNRef { get { return m_ptr; } }
@@ -61,6 +62,7 @@ namespace BelneNor
 	}
 	public sealed class MedianShellValues : MedianShellValuesBase
 	{
+	    internal unsafe MedianShellValues(global::MedianShellValues* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MedianShellValues* NPtr
 		{
 			get { return this.RootNPtr; }

@@ -9,6 +9,7 @@ namespace BelneNor
 
     public partial class MbBendByEdgeValues : BelneNor.MbBendValues
     {
+        internal unsafe MbBendByEdgeValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         /// <summary>
         /// Reinterprets the base pointer as the derived native type; valid only while the wrapped
         /// object really is of that type.
@@ -42,7 +43,7 @@ namespace BelneNor
             // the previously held object is not deleted here (needDeleteExistingObj false).
             set
             {
-                this.ReplaceNPtr(((_C3D.MbBendValues*)(value.ToPointer())), false, false);
+                this.ReplaceNPtr(((global::MbBendValues*)(value.ToPointer())), false, false);
             }
         }
 
@@ -140,6 +141,7 @@ namespace BelneNor
         /// with m_ptr at every replacement.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSolidToSheetMetalValues(m_ptr); m_ptr = null; }
 
         protected unsafe _C3D.MbSolidToSheetMetalValues* RootNPtr
         {
@@ -306,7 +308,7 @@ namespace BelneNor
         /// </summary>
         public unsafe void Transform(BelneNor.MbMatrix3D matr)
         {
-            _C3D.MbMatrix3D* native_matr = matr.NPtr;
+            global::MbMatrix3D* native_matr = matr.NPtr;
             BelneNor.MbSolidToSheetMetalValues.NativeTransform(this.RootNPtr, native_matr);
             System.GC.KeepAlive(this);
         }
@@ -316,7 +318,7 @@ namespace BelneNor
         /// </summary>
         public unsafe void Move(BelneNor.MbVector3D to)
         {
-            _C3D.MbVector3D* native_to = to.NPtr;
+            global::MbVector3D* native_to = to.NPtr;
             BelneNor.MbSolidToSheetMetalValues.NativeMove(this.RootNPtr, native_to);
             System.GC.KeepAlive(this);
         }
@@ -326,13 +328,14 @@ namespace BelneNor
         /// </summary>
         public unsafe void Rotate(BelneNor.MbAxis3D axis, double ang)
         {
-            _C3D.MbAxis3D* native_axis = axis.NPtr;
+            global::MbAxis3D* native_axis = axis.NPtr;
             BelneNor.MbSolidToSheetMetalValues.NativeRotate(this.RootNPtr, native_axis, ang);
             System.GC.KeepAlive(this);
         }
 
         public partial class MbBendEdgeValues : BelneNor.MbBendValues
         {
+            internal unsafe MbBendEdgeValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
             internal unsafe _C3D.MbSolidToSheetMetalValues.MbBendEdgeValues* NPtr
             {
                 get
@@ -370,21 +373,21 @@ namespace BelneNor
 
             public unsafe void Transform(BelneNor.MbMatrix3D matr)
             {
-                _C3D.MbMatrix3D* native_matr = matr.NPtr;
+                global::MbMatrix3D* native_matr = matr.NPtr;
                 BelneNor.MbSolidToSheetMetalValues.MbBendEdgeValues.NativeTransform(((_C3D.MbSolidToSheetMetalValues.MbBendEdgeValues*)(this.RootNPtr)), native_matr);
                 System.GC.KeepAlive(this);
             }
 
             public unsafe void Move(BelneNor.MbVector3D to)
             {
-                _C3D.MbVector3D* native_to = to.NPtr;
+                global::MbVector3D* native_to = to.NPtr;
                 BelneNor.MbSolidToSheetMetalValues.MbBendEdgeValues.NativeMove(((_C3D.MbSolidToSheetMetalValues.MbBendEdgeValues*)(this.RootNPtr)), native_to);
                 System.GC.KeepAlive(this);
             }
 
             public unsafe void Rotate(BelneNor.MbAxis3D axis, double ang)
             {
-                _C3D.MbAxis3D* native_axis = axis.NPtr;
+                global::MbAxis3D* native_axis = axis.NPtr;
                 BelneNor.MbSolidToSheetMetalValues.MbBendEdgeValues.NativeRotate(((_C3D.MbSolidToSheetMetalValues.MbBendEdgeValues*)(this.RootNPtr)), native_axis, ang);
                 System.GC.KeepAlive(this);
             }
@@ -395,6 +398,7 @@ namespace BelneNor
     {
         private unsafe _C3D.MbCutSolidArrayByBordersParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbCutSolidArrayByBordersParams(m_ptr); m_ptr = null; }
 
         protected unsafe _C3D.MbCutSolidArrayByBordersParams* RootNPtr
         {
@@ -511,6 +515,7 @@ namespace BelneNor
     {
         private unsafe _C3D.MbRemoveOperationResultParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbRemoveOperationResultParams(m_ptr); m_ptr = null; }
 
         protected unsafe _C3D.MbRemoveOperationResultParams* RootNPtr
         {
@@ -699,7 +704,7 @@ namespace BelneNor
                     {
                         // As above, a throw here leaves __isAlloc false so the raw buffer is
                         // deleted in the finally block.
-                        __ret = BelneNor.MbRemoveOperationResultParams.NativeConstruct(__ptr, removeName, ((_C3D.MbeSheetOperationName)(opType)), native_nameMaker);
+                        __ret = BelneNor.MbRemoveOperationResultParams.NativeConstruct(__ptr, removeName, ((global::MbeSheetOperationName)(opType)), native_nameMaker);
                         __isAlloc = true;
                     }
                     else
@@ -741,6 +746,7 @@ namespace BelneNor
     /// </summary>
     public class MbSheetRibSolidParams : BelneNor.MbPrecision
     {
+        internal unsafe MbSheetRibSolidParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbSheetRibSolidParams* NPtr
         {
             get
@@ -768,7 +774,7 @@ namespace BelneNor
             {
                 // The setter takes the base native type, so any object derived from it can be
                 // assigned; the typed accessors above then reinterpret it.
-                this.ReplaceNPtr(((_C3D.MbPrecision*)(value.ToPointer())), false, false);
+                this.ReplaceNPtr(((global::MbPrecision*)(value.ToPointer())), false, false);
             }
         }
     }
@@ -778,6 +784,7 @@ namespace BelneNor
     /// </summary>
     public class MbStampParams : BelneNor.MbPrecision
     {
+        internal unsafe MbStampParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbStampParams* NPtr
         {
             get
@@ -803,7 +810,7 @@ namespace BelneNor
 
             set
             {
-                this.ReplaceNPtr(((_C3D.MbPrecision*)(value.ToPointer())), false, false);
+                this.ReplaceNPtr(((global::MbPrecision*)(value.ToPointer())), false, false);
             }
         }
     }
@@ -812,6 +819,7 @@ namespace BelneNor
     {
         private unsafe _C3D.MbStampPartsResult* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbStampPartsResult(m_ptr); m_ptr = null; }
 
         protected unsafe _C3D.MbStampPartsResult* RootNPtr
         {
@@ -923,6 +931,7 @@ namespace BelneNor
 
     public class MbSphericalStampParams : BelneNor.MbPrecision
     {
+        internal unsafe MbSphericalStampParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbSphericalStampParams* NPtr
         {
             get
@@ -948,7 +957,7 @@ namespace BelneNor
 
             set
             {
-                this.ReplaceNPtr(((_C3D.MbPrecision*)(value.ToPointer())), false, false);
+                this.ReplaceNPtr(((global::MbPrecision*)(value.ToPointer())), false, false);
             }
         }
     }
@@ -959,6 +968,7 @@ namespace BelneNor
     /// </summary>
     public class MbSphericalStampPartsParams : BelneNor.MbSphericalStampParams
     {
+        internal unsafe MbSphericalStampPartsParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbSphericalStampPartsParams* NPtr
         {
             get
@@ -986,7 +996,7 @@ namespace BelneNor
             {
                 // Assigning here replaces the pointer for all views in the hierarchy, since they
                 // all read the one base pointer.
-                this.ReplaceNPtr(((_C3D.MbPrecision*)(value.ToPointer())), false, false);
+                this.ReplaceNPtr(((global::MbPrecision*)(value.ToPointer())), false, false);
             }
         }
     }
@@ -995,6 +1005,7 @@ namespace BelneNor
     {
         private unsafe _C3D.MbSphericalStampPartsResult* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSphericalStampPartsResult(m_ptr); m_ptr = null; }
 
         protected unsafe _C3D.MbSphericalStampPartsResult* RootNPtr
         {
@@ -1108,6 +1119,7 @@ namespace BelneNor
     {
         private unsafe _C3D.MbBends3DLinesParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbBends3DLinesParams(m_ptr); m_ptr = null; }
 
         protected unsafe _C3D.MbBends3DLinesParams* RootNPtr
         {
@@ -1188,6 +1200,7 @@ namespace BelneNor
 
     public class MbBends3DLinesParams : BelneNor.Bends3DLinesParamsBase
     {
+        internal unsafe MbBends3DLinesParams(_C3D.MbBends3DLinesParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbBends3DLinesParams* NPtr
         {
             get
@@ -1221,10 +1234,11 @@ namespace BelneNor
 
     public abstract partial class Bends3DLinesResultBase : System.IDisposable
     {
-        private unsafe _C3D.MbBends3DLinesResult* m_ptr;
+        private unsafe global::MbBends3DLinesResult* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbBends3DLinesResult(m_ptr); m_ptr = null; }
 
-        protected unsafe _C3D.MbBends3DLinesResult* RootNPtr
+        protected unsafe global::MbBends3DLinesResult* RootNPtr
         {
             get
             {
@@ -1232,7 +1246,7 @@ namespace BelneNor
             }
         }
 
-        protected unsafe _C3D.MbBends3DLinesResult* RootNRef
+        protected unsafe global::MbBends3DLinesResult* RootNRef
         {
             get
             {
@@ -1248,7 +1262,7 @@ namespace BelneNor
             }
         }
 
-        protected unsafe Bends3DLinesResultBase(_C3D.MbBends3DLinesResult* ptr, bool pointerOwner)
+        protected unsafe Bends3DLinesResultBase(global::MbBends3DLinesResult* ptr, bool pointerOwner)
         {
             this.m_ptr = ptr;
             this.m_pointerOwner = pointerOwner;
@@ -1265,7 +1279,7 @@ namespace BelneNor
         /// Same replacement rule; passing needDeleteExistingObj false leaves the old object
         /// untouched.
         /// </summary>
-        internal unsafe void ReplaceNPtr(_C3D.MbBends3DLinesResult* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
+        internal unsafe void ReplaceNPtr(global::MbBends3DLinesResult* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
             {

@@ -5,6 +5,7 @@ namespace BelneNor {
   public abstract partial class NativeObjectBase4 : IDisposable {
     unsafe private PointHandle* m_ptr;
     private bool m_pointerOwner;
+    private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeletePointHandle(m_ptr); m_ptr = null; }
     protected unsafe PointHandle* RootNPtr {
       get { return (PointHandle*)m_ptr; }
     }
@@ -45,6 +46,7 @@ namespace BelneNor {
     }//public void Dispose()
   }//public abstract partial class NativeObjectBase4 : IDisposable
   public partial class MbPointOnCurve_MbCurve : NativeObjectBase4 {
+      internal unsafe MbPointOnCurve_MbCurve(PointHandle* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
     internal unsafe PointHandle* NPtr {
       get { return RootNPtr; }
     }

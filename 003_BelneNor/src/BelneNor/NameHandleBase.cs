@@ -9,6 +9,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbName* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbName(m_ptr); m_ptr = null; }
 
         protected unsafe global::MbName* RootNPtr
         {

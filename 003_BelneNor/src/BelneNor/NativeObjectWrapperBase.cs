@@ -10,6 +10,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MbDisplacementCalculator* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbDisplacementCalculator(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbDisplacementCalculator* RootNPtr
 		{

@@ -11,6 +11,7 @@ namespace BelneNor
 		/// </summary>
 		private MbPath_wrapper* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbPath_wrapper(m_ptr); m_ptr = null; }
 
 		protected MbPath_wrapper* RootNPtr
 		{

@@ -12,6 +12,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbProjectionsObjects* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbProjectionsObjects(m_ptr); m_ptr = null; }
 
         protected unsafe global::MbProjectionsObjects* RootNPtr
         {

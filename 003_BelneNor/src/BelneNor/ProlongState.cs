@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::MbShellCuttingParams.ProlongState* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteProlongState(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbShellCuttingParams.ProlongState* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::MbShellCuttingParams.ProlongState* RootNRef { get { return m_ptr; } }

@@ -14,6 +14,7 @@ namespace BelneNor
 		/// </summary>
 		private unsafe global::RectifyValues* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteRectifyValues(m_ptr); m_ptr = null; }
 
 		protected unsafe global::RectifyValues* RootNPtr { get { return m_ptr; } }
 		protected unsafe global::RectifyValues* RootNRef { get { return m_ptr; } }
@@ -61,6 +62,7 @@ namespace BelneNor
 	}
 	public sealed class RectifyValues : RectifyValuesBase
 	{
+	    internal unsafe RectifyValues(global::RectifyValues* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::RectifyValues* NPtr
 		{
 			get { return this.RootNPtr; }

@@ -7,6 +7,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class RevolutionValues : SweptValuesAndSides
 	{
+		internal unsafe RevolutionValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		/// <summary>
 		/// Cast down from the base SweptValues pointer; valid only if the native object is a
 		/// RevolutionValues.

@@ -14,6 +14,7 @@ namespace BelneNor
 		/// When true, this wrapper is responsible for deleting the native object.
 		/// </summary>
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbRibSolidParameters(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbRibSolidParameters* RootNPtr
 		{

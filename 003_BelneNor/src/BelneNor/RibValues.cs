@@ -7,6 +7,7 @@ namespace BelneNor
 	/// </summary>
 	public class RibValues : SweptValues
 	{
+	    internal unsafe RibValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 
 		/// <summary>
 		/// The members' order gives Left 0, Right 1, Up 2, Down 3, so inserting a member renumbers
@@ -68,6 +69,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class SheetRibValues : RibValues
 	{
+		internal unsafe SheetRibValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		unsafe internal global::SheetRibValues* NPtr
 		{
 			get

@@ -18,6 +18,7 @@ namespace BelneNor
         /// This flag decides whether TryDeleteNObj actually frees the native object.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbRuledShellGapCalc(m_ptr); m_ptr = null; }
 
         protected unsafe global::MbRuledShellGapCalc* RootNPtr
         {

@@ -12,6 +12,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbRuledSolidValues* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbRuledSolidValues(m_ptr); m_ptr = null; }
 
         protected unsafe RuledSolidValuesWrapper(global::MbRuledSolidValues* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner)
         {

@@ -12,6 +12,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbSmoothPhantomParams* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSmoothPhantomParams(m_ptr); m_ptr = null; }
         protected unsafe global::MbSmoothPhantomParams* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbSmoothPhantomParams* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

@@ -11,6 +11,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::MbSmoothPhantomResult* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbSmoothPhantomResult(m_ptr); m_ptr = null; }
         protected unsafe global::MbSmoothPhantomResult* RootNPtr { get { return m_ptr; } }
         protected unsafe global::MbSmoothPhantomResult* RootNRef { get { return m_ptr; } }
         internal bool IsPointerOwner { get { return m_pointerOwner; } }

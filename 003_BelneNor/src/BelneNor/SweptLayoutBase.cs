@@ -6,6 +6,7 @@ namespace BelneNor
 	{
 		private unsafe global::MbSweptLayout* _ptr;
 		bool _isPointerOwner;
+		private unsafe void TryDeleteNObj() { if (_isPointerOwner && _ptr != null) DeleteNObj(); _ptr = null; }
 
 		/// <summary>
 		/// Derived classes supply the actual native deletion for their concrete layout type.

@@ -159,6 +159,7 @@ namespace BelneNor
 	/// </summary>
 	public class SweptValuesAndSides : SweptValues
 	{
+	    internal unsafe SweptValuesAndSides(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		unsafe internal global::SweptValuesAndSides* NPtr
 		{
 			get
@@ -280,6 +281,7 @@ namespace BelneNor
 	/// </summary>
 	public sealed class ExtrusionValues : SweptValuesAndSides
 	{
+		internal unsafe ExtrusionValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		unsafe internal global::ExtrusionValues* NPtr
 		{
 			get

@@ -12,6 +12,7 @@ namespace BelneNor
 		private unsafe global::MbTraverse* m_ptr;
 
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbTraverse(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbTraverse* RootNPtr => m_ptr;
 

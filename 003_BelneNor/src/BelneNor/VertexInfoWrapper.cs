@@ -17,6 +17,7 @@ namespace BelneNor
         /// When true, the native object is treated as this wrapper's to free in TryDeleteNObj.
         /// </summary>
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeVertexOfMultilineInfo(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::StVertexOfMultilineInfo* RootNPtr { get { return m_ptr; }}
 

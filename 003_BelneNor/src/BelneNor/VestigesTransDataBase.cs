@@ -11,6 +11,7 @@ namespace BelneNor
         /// </summary>
         private unsafe global::GetVestigesTransData* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteGetVestigesTransData(m_ptr); m_ptr = null; }
 
         protected unsafe global::GetVestigesTransData* RootNPtr
         {

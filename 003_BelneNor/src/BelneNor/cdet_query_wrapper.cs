@@ -13,6 +13,7 @@ namespace BelneNor
     public class cdet_query_wrapper : cdet_query
     {
         
+        internal unsafe cdet_query_wrapper(IntPtr callback) : this(new IntPtr(Module1.NewQueryWrapper(callback.ToPointer())), true) { } // a new owned native query around the dispatch callback
         protected cdet_query_wrapper(IntPtr ptr, bool autodelete) : base(ptr, autodelete)
         {
         }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     public sealed unsafe partial class ConstMbSurfacePtr_StdVector : IEnumerable<MbSurface>, global::System.IDisposable
     {

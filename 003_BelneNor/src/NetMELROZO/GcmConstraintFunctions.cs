@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Holds no native pointer and needs no disposal.

@@ -5,7 +5,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Holds a raw native loop pointer and an ownership flag. Dispose with either flag only clears

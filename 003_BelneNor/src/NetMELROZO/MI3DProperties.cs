@@ -1,10 +1,10 @@
-using NetMELROZO;
+using BelneNor;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     /// <summary>
     /// Managed handle for a native MI3DProperties block of 168 bytes.

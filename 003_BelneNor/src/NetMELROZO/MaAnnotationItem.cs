@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Pointer ownership and freeing are handled by MbRefItem; this layer only forwards disposal.

@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Only forwards construction and disposal to MaDimension.

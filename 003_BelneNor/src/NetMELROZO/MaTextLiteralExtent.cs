@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Extends MaTextLiteral without extra state; disposal passes up two levels to MaTextItem.

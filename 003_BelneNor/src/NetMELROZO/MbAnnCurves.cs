@@ -5,7 +5,7 @@ using System.Security;
 using System.Security.Permissions;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Wraps a reference-counted item through MbRefItem; disposal is forwarded unchanged.

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Permissions;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	public class MbBaseVestige : WrappedObject
 	{

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.InteropServices;
@@ -20,6 +20,7 @@ namespace NetMELROZO
     /// native object as its own or only borrows it.
     /// </summary>
     private bool m_pointerOwner;
+    private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbBooleanFlags(m_ptr); m_ptr = null; }
     
     // protected
     protected unsafe global::MbBooleanFlags* RootNPtr

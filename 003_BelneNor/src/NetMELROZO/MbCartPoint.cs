@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
 	using System;
 	using System.Runtime.CompilerServices;
@@ -14,6 +14,7 @@ namespace NetMELROZO
 
         /// <exclude/>
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeCartPoint(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::MbCartPoint* RootNPtr {
             get { return m_ptr; }
@@ -82,6 +83,8 @@ namespace NetMELROZO
       }
     }
 
+    unsafe internal MbCartPoint(global::MbCartPoint* ptr) : this(ptr, true) { }
+    unsafe internal MbCartPoint(IntPtr ptr, bool pointerOwner) : this((global::MbCartPoint*)ptr.ToPointer(), pointerOwner) { }
     unsafe internal MbCartPoint(global::MbCartPoint* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) {
     }
 
@@ -89,7 +92,7 @@ namespace NetMELROZO
     /// Changes the point in place rather than returning a new one.
     /// </summary>
     unsafe public void SetZero() {
-      NetMELROZO.RawWrappers.SetZero(RootNPtr);
+      BelneNor.RawWrappers.SetZero(RootNPtr);
       GC.KeepAlive(this);
     }
 
@@ -103,14 +106,14 @@ namespace NetMELROZO
 
     unsafe public MbCartPoint Move(double dx, double dy) {
       // The result is a separate wrapper object; dx and dy are added to the coordinates natively.
-      MbCartPoint retValue = new MbCartPoint(NetMELROZO.RawWrappers.Move(RootNPtr, dx, dy));
+      MbCartPoint retValue = new MbCartPoint(BelneNor.RawWrappers.Move(RootNPtr, dx, dy));
       GC.KeepAlive(this);
       return retValue;
     }
 
     unsafe public MbCartPoint Move(MbVector to) {
       global::MbVector* toPtr = to.NPtr;
-      MbCartPoint retValue = new MbCartPoint(NetMELROZO.RawWrappers.Move(RootNPtr, toPtr));
+      MbCartPoint retValue = new MbCartPoint(BelneNor.RawWrappers.Move(RootNPtr, toPtr));
       GC.KeepAlive(this);
       return retValue;
     }
@@ -121,13 +124,13 @@ namespace NetMELROZO
     unsafe public void Mirror(MbCartPoint p1, MbDirection dir) {
       global::MbDirection* dirPtr = dir.NPtr;
       global::MbCartPoint* p1Ptr = p1.RootNPtr;
-      NetMELROZO.RawWrappers.Mirror(RootNPtr, p1Ptr, dirPtr);
+      BelneNor.RawWrappers.Mirror(RootNPtr, p1Ptr, dirPtr);
       GC.KeepAlive(this);
     }
 
     unsafe public SizeT GetDimension() {
       // The result does not depend on this instance.
-      SizeT retValue = new SizeT(NetMELROZO.RawWrappers.GetDimension());
+      SizeT retValue = new SizeT(BelneNor.RawWrappers.GetDimension());
       SizeT cvr = retValue;
       GC.KeepAlive(this);
       return cvr;
@@ -139,7 +142,7 @@ namespace NetMELROZO
       // Compares through the native call; a null with would fault here, before any native call is
       // made.
       global::MbCartPoint* withPtr = with.RootNPtr;
-      retValue = NetMELROZO.RawWrappers.Equal(RootNPtr, withPtr);
+      retValue = BelneNor.RawWrappers.Equal(RootNPtr, withPtr);
       GC.KeepAlive(this);
       return retValue;
     }

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using global::System;
   using global::System.Diagnostics;

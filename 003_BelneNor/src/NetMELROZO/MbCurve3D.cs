@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using global::System;
   using global::System.Diagnostics;
@@ -14,6 +14,7 @@ namespace NetMELROZO
   /// Space-curve wrapper; all lifetime handling comes from MbSpaceItem.
   /// </summary>
   public class MbCurve3D:MbSpaceItem {
+    internal unsafe MbCurve3D(long ptr) : this((global::MbRefItem*)ptr) { }
     public MbCurve3D(MbRefItemPtr ptr) : base(ptr) {
     }
 

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO {
+namespace BelneNor {
 	public sealed partial class MbCurveEdge_RPArray : System.Collections.Generic.IEnumerable<MbCurveEdge>, System.IDisposable 
 	{
 		/// <summary>
@@ -80,8 +80,8 @@ namespace NetMELROZO {
 			System.GC.KeepAlive(this);
 			return;
 			}}
-	public unsafe NetMELROZO.SizeT Upper   { get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nbk(this.m_na);
+	public unsafe BelneNor.SizeT Upper   { get   {
+			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nbk(this.m_na);
 			System.GC.KeepAlive(this);
 			return st1;
 			}}
@@ -92,29 +92,29 @@ namespace NetMELROZO {
 			System.GC.KeepAlive(this);
 			return flag1;
 			}}
-	public unsafe NetMELROZO.SizeT Size   { get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.met(this.m_na);
+	public unsafe BelneNor.SizeT Size   { get   {
+			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.met(this.m_na);
 			System.GC.KeepAlive(this);
 			return st1;
 			}}
-	public unsafe NetMELROZO.SizeT Reserve   { set   {
-			NetMELROZO.SizeT st1;
+	public unsafe BelneNor.SizeT Reserve   { set   {
+			BelneNor.SizeT st1;
 			st1 = value;
 			global::Module1.nbg(this.m_na, st1.Value);
 			System.GC.KeepAlive(this);
 			return;
 			}}
-	public unsafe NetMELROZO.SizeT Capacity   { get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nbf(this.m_na);
+	public unsafe BelneNor.SizeT Capacity   { get   {
+			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nbf(this.m_na);
 			System.GC.KeepAlive(this);
 			return st1;
-			}}	public unsafe MbCurveEdge this[NetMELROZO.SizeT i] {get   {
+			}}	public unsafe MbCurveEdge this[BelneNor.SizeT i] {get   {
 			MbCurveEdge em1;
 			IntPtr ptr2;
 			ulong num1;
 			global::MbCurveEdge** ptr3;
-			NetMELROZO.SizeT st1;
-			NetMELROZO.SizeT st2;
+			BelneNor.SizeT st1;
+			BelneNor.SizeT st2;
 			st2 = i;
 			ptr3 = global::Module1.mew(this.m_na, (ulong) st2.Value);
 			ptr2 = new IntPtr((void *) *ptr3);
@@ -147,10 +147,10 @@ namespace NetMELROZO {
 		System.GC.KeepAlive(this);
 		return;
 	}
-	public unsafe void RemoveInd([In] NetMELROZO.SizeT index)
+	public unsafe void RemoveInd([In] BelneNor.SizeT index)
 	{
 		IntPtr ptr1;
-		NetMELROZO.SizeT st1;
+		BelneNor.SizeT st1;
 		st1 = index;
 		// The address returned by the native remove is used as the key, so only that element's
 		// wrapper leaves the cache.
@@ -182,8 +182,8 @@ namespace NetMELROZO {
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool MoveNext()
 		{
-			NetMELROZO.SizeT st1;
-			NetMELROZO.SizeT st2;
+			BelneNor.SizeT st1;
+			BelneNor.SizeT st2;
 			ulong num1;
 			int num2;
 			st1 = this.m_col.Size;
@@ -208,7 +208,7 @@ namespace NetMELROZO {
 			this.m_index = 0;
 		}
 		public MbCurveEdge Current {get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) this.m_index;
+			BelneNor.SizeT st1 = (BelneNor.SizeT) this.m_index;
 			// Goes through the indexer, so enumeration hands out the same cached wrappers as
 			// indexed access.
 			return this.m_col[st1];

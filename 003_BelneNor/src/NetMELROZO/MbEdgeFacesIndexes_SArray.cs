@@ -1,5 +1,5 @@
 #pragma warning disable 1591
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Collections.Generic;

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.InteropServices;
@@ -6,6 +6,7 @@ namespace NetMELROZO
   // Main wrapper class for MbEdgeFunction type
   public partial class MbEdgeFunction : WrappedObject
   {
+    internal MbEdgeFunction(long ptr, bool autodelete) : base(new System.IntPtr(ptr), autodelete) { }
     public unsafe MbEdgeFunction(
       global::System.IntPtr ptr,
       [MarshalAs(UnmanagedType.U1)] bool autodelete)

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO {
+namespace BelneNor {
 	public sealed partial class MbFace_RPArray : System.Collections.Generic.IEnumerable<MbFace>, System.IDisposable 
 	{
 		/// <summary>
@@ -72,8 +72,8 @@ namespace NetMELROZO {
 			System.GC.KeepAlive(this);
 			return;
 			}}
-	public unsafe NetMELROZO.SizeT Upper   { get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nby(this.m_na);
+	public unsafe BelneNor.SizeT Upper   { get   {
+			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nby(this.m_na);
 			System.GC.KeepAlive(this);
 			return st1;
 			}}
@@ -84,29 +84,29 @@ namespace NetMELROZO {
 			System.GC.KeepAlive(this);
 			return flag1;
 			}}
-	public unsafe NetMELROZO.SizeT Size   { get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nhs(this.m_na);
+	public unsafe BelneNor.SizeT Size   { get   {
+			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nhs(this.m_na);
 			System.GC.KeepAlive(this);
 			return st1;
 			}}
-	public unsafe NetMELROZO.SizeT Reserve   { set   {
-			NetMELROZO.SizeT st1;
+	public unsafe BelneNor.SizeT Reserve   { set   {
+			BelneNor.SizeT st1;
 			st1 = value;
 			global::Module1.nbv(this.m_na, st1.Value);
 			System.GC.KeepAlive(this);
 			return;
 			}}
-	public unsafe NetMELROZO.SizeT Capacity   { get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) global::Module1.nbu(this.m_na);
+	public unsafe BelneNor.SizeT Capacity   { get   {
+			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nbu(this.m_na);
 			System.GC.KeepAlive(this);
 			return st1;
-			}}	public unsafe MbFace this[NetMELROZO.SizeT i] {get   {
+			}}	public unsafe MbFace this[BelneNor.SizeT i] {get   {
 			MbFace em1;
 			IntPtr ptr2;
 			ulong num1;
 			global::MbFace** ptr3;
-			NetMELROZO.SizeT st1;
-			NetMELROZO.SizeT st2;
+			BelneNor.SizeT st1;
+			BelneNor.SizeT st2;
 			st2 = i;
 			ptr3 = global::Module1.nhx(this.m_na, (ulong) st2.Value);
 			ptr2 = new IntPtr((void *) *ptr3);
@@ -137,10 +137,10 @@ namespace NetMELROZO {
 		System.GC.KeepAlive(this);
 		return;
 	}
-	public unsafe void RemoveInd([In] NetMELROZO.SizeT index)
+	public unsafe void RemoveInd([In] BelneNor.SizeT index)
 	{
 		IntPtr ptr1;
-		NetMELROZO.SizeT st1;
+		BelneNor.SizeT st1;
 		st1 = index;
 		// The native remove returns the removed element's address, which is the key to drop from
 		// the cache.
@@ -171,8 +171,8 @@ namespace NetMELROZO {
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool MoveNext()
 		{
-			NetMELROZO.SizeT st1;
-			NetMELROZO.SizeT st2;
+			BelneNor.SizeT st1;
+			BelneNor.SizeT st2;
 			ulong num1;
 			int num2;
 			st1 = this.m_col.Size;
@@ -196,7 +196,7 @@ namespace NetMELROZO {
 			this.m_index = 0;
 		}
 		public MbFace Current {get   {
-			NetMELROZO.SizeT st1 = (NetMELROZO.SizeT) this.m_index;
+			BelneNor.SizeT st1 = (BelneNor.SizeT) this.m_index;
 			return this.m_col[st1];
 			}}
 		object System.Collections.IEnumerator.Current { get { return this.Current; } }

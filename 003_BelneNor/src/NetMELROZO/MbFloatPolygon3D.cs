@@ -5,13 +5,14 @@ using System.Security;
 using System.Security.Permissions;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// No constructors are declared here; only disposal is overridden, forwarding to MbPolygon3D.
 	/// </summary>
 	public class MbFloatPolygon3D : MbPolygon3D
 	{
+	    public MbFloatPolygon3D(MbRefItemPtr ptr) : base(ptr) { }
 		[HandleProcessCorruptedStateExceptions]
 		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{

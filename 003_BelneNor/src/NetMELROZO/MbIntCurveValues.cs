@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
 	using System;
 	using System.Runtime.CompilerServices;
@@ -14,6 +14,7 @@ namespace NetMELROZO
 
         /// <exclude/>
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbIntCurveValues(m_ptr); m_ptr = null; }
 
         unsafe protected global::MbIntCurveValues* RootNPtr {
             get { return m_ptr; }
@@ -105,6 +106,7 @@ namespace NetMELROZO
   /// type.
   /// </summary>
   public class MbIntCurveOnePointValues:MbIntCurveValues {
+      internal unsafe MbIntCurveOnePointValues(global::MbIntCurveValues* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     unsafe internal global::MbIntCurveOnePointValues* NPtr {
       get { return (global::MbIntCurveOnePointValues*)RootNPtr; }
     }
@@ -130,6 +132,7 @@ namespace NetMELROZO
   /// type.
   /// </summary>
   public class MbIntCurveLimitPointsValues:MbIntCurveValues {
+      internal unsafe MbIntCurveLimitPointsValues(global::MbIntCurveValues* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     unsafe internal global::MbIntCurveLimitPointsValues* NPtr {
       get { return (global::MbIntCurveLimitPointsValues*)RootNPtr; }
     }
@@ -156,6 +159,7 @@ namespace NetMELROZO
 
         /// <exclude/>
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeIntCurveParams(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::MbIntCurveParams* RootNPtr {
             get { return m_ptr; }
@@ -211,6 +215,7 @@ namespace NetMELROZO
         }
     }
   public class MbIntCurveParams:IntCurveParamsHandle {
+      internal unsafe MbIntCurveParams(global::MbIntCurveParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     unsafe internal global::MbIntCurveParams* NPtr {
       get { return RootNPtr; }
     }
@@ -238,6 +243,7 @@ namespace NetMELROZO
 
         /// <exclude/>
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeIntCurveResults(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::MbIntCurveResults* RootNPtr {
             get { return m_ptr; }

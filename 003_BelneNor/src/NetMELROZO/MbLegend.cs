@@ -5,7 +5,7 @@ using System.Security;
 using System.Security.Permissions;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Abstract, so it can be reached only through subclasses such as MbMarker.

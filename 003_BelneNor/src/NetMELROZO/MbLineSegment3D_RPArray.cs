@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using TelvoVel;
 using System.Runtime.ExceptionServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 
 	public sealed partial class MbLineSegment3D_RPArray : IEnumerable<MbLineSegment3D>, IDisposable

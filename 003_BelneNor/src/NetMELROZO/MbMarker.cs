@@ -5,7 +5,7 @@ using System.Security;
 using System.Security.Permissions;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Declares no constructors here, so instances need a constructor defined elsewhere in the
@@ -13,6 +13,7 @@ namespace NetMELROZO
 	/// </summary>
 	public class MbMarker : MbLegend
 	{
+	    public MbMarker(MbRefItemPtr ptr) : base(ptr) { }
 		[HandleProcessCorruptedStateExceptions]
 		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{

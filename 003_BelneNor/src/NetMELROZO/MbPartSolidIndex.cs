@@ -5,7 +5,7 @@ using System.Security;
 using System.Security.Permissions;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Index wrapper over a reference item; native release is left to MbRefItem.

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 
 	public sealed partial class MbPlacement3D_SArray : IEnumerable<MbPlacement3D>, IDisposable

@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Space-item wrapper; adds no state, and disposal goes to MbSpaceItem.

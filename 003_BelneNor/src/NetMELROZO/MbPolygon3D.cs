@@ -5,7 +5,7 @@ using System.Security;
 using System.Security.Permissions;
 using Messys;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Polygon primitive; construction and disposal are forwarded to MbPrimitive.

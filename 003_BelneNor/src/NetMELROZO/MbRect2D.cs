@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.CompilerServices;
@@ -22,7 +22,7 @@ namespace NetMELROZO
     unsafe protected override void DestroyNativeObject() {
       unsafe {
         IntPtr ptr = MPtr;
-        NetMELROZO.RawWrappers.delete(ptr.ToPointer(), 32UL);
+        BelneNor.RawWrappers.delete(ptr.ToPointer(), 32UL);
       }
       // Keeps the wrapper alive until the native free has finished.
       GC.KeepAlive(this);

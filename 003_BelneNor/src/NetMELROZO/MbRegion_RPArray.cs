@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using TelvoVel;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     public sealed unsafe partial class MbRegion_RPArray : IEnumerable<MbRegion>, global::System.IDisposable
     {

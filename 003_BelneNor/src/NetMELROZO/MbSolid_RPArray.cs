@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using TelvoVel;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     public sealed unsafe partial class MbSolid_RPArray : IEnumerable<MbSolid>, global::System.IDisposable
     {

@@ -1,11 +1,11 @@
-using NetMELROZO;
+using BelneNor;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     /// <summary>
     /// Managed handle for a native MbSymbolVestige. It has no DestroyNativeObject override of its

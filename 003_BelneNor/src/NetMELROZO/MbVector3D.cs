@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.CompilerServices;
@@ -24,7 +24,7 @@ namespace NetMELROZO
         IntPtr ptr = MPtr;
         // The pointer is not null-checked here, so the native delete is passed whatever MPtr
         // holds.
-        NetMELROZO.RawWrappers.DeleteMbVector3D(ptr.ToPointer());
+        BelneNor.RawWrappers.DeleteMbVector3D(ptr.ToPointer());
       }
       // Prevents finalization from running while the native delete is still in progress.
       GC.KeepAlive(this);

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
     public enum MbeProgBarId_PointsSurface
     {

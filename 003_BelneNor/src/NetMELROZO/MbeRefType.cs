@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// RefItem is 0, and the members number 0 to 6 in declaration order.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Values are implicit, No = 0 through All = 3, so reordering changes the codes.

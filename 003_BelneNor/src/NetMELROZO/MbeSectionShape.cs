@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Codes run 0 to 6 by position; cs_Round is the default value.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// sm_Quantity is 0, so an unassigned field of this type means quantity.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// side_Non is 0, the value that an unassigned field of this type holds.

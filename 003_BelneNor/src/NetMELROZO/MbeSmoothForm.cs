@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// The negative members come before st_Fillet = 0, so the default is st_Fillet, not st_Unknown.

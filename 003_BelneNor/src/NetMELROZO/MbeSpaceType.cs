@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Codes are banded by hundreds: points 101–200, curves 201–300, surfaces 301–400, legends 401–500,

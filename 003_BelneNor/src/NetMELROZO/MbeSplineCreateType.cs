@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Version0 is 0, and the members number 0 to 2 by position.

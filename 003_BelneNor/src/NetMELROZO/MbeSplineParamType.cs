@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// spt_Unstated is 0, so an unset field reads as unstated parametrization.

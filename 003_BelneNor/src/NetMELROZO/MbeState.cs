@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// dp_NoChanged = 0 is the default, and the values follow declaration order.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Each value is a distinct power of two, so steps combine with bitwise OR.

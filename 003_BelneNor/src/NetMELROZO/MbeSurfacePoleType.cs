@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// spt_Undefined is 0, the value that an unassigned field holds.

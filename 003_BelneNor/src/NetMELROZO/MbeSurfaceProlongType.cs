@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// These are bit flags: Revolution 6 = 2|4 and Extrusion 24 = 8|16.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// sst_OrdinarySurface is 0 and the default, and sst_SpecificSurface is 1.

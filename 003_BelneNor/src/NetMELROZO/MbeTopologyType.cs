@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Undefined and FreeItem match the MbeSpaceType values 0 and 600.

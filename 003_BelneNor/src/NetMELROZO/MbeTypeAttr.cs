@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Codes form two numbered blocks, 1–35 and 1000–1021.

@@ -1,7 +1,7 @@
-using NetMELROZO;
+using BelneNor;
 using System.Runtime.CompilerServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     public class MipSolidAreaVolumeFunctions
     {

@@ -1,4 +1,4 @@
-using NetMELROZO;
+using BelneNor;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
@@ -34,7 +34,7 @@ internal struct MtGeomVariant
 	}
 }
 
-namespace NetMELROZO
+namespace BelneNor
 {
     /// <summary>
     /// Managed handle that owns one native MtGeomVariant.

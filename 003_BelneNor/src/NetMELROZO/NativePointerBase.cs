@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	public abstract partial class NativePointerBase : IDisposable
 	{
@@ -14,6 +14,7 @@ namespace NetMELROZO
 		private unsafe global::MbMapVisibilityMode* m_ptr;
 
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbMapVisibilityMode(m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbMapVisibilityMode* RootNPtr => m_ptr;
 

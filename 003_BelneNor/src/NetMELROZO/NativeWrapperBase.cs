@@ -3,13 +3,14 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
 	public abstract partial class NativeWrapperBase : global::System.IDisposable
 	{
 		private unsafe global::MbMeshProcessorValues* m_ptr;
 
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeMeshProcessorValues(null, m_ptr); m_ptr = null; }
 
 		protected unsafe global::MbMeshProcessorValues* RootNPtr => m_ptr;
 

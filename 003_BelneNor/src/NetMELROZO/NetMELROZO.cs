@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using NetMELROZODetail;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     /// <summary>
     /// Result of base action enumerator

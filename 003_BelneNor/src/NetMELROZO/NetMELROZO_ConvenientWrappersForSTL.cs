@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelvoVel;
-namespace NetMELROZO {
+namespace BelneNor {
 	public sealed partial class MbSolidSPtr_StdVector :  global::System.Collections.Generic.IEnumerable<MbSolid>, IDisposable {
 		/// <summary>
 		/// Native vector this wrapper points to. It is null if the native allocation in the

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using TelvoVel;
 
-namespace NetMELROZO {
+namespace BelneNor {
 	public sealed partial class PtrDiffT_SArray : System.Collections.Generic.IEnumerable<TelvoVel.PtrDiffT>, IDisposable {
 		/// <summary>
 		/// Native array. Whether disposal frees it is decided by the pointerOwner flag given at

@@ -1,6 +1,6 @@
 using System;
 using TelvoVel;
-namespace NetMELROZO {
+namespace BelneNor {
 	public abstract partial class NativeObjectBase2 :  System.IDisposable {
 		/// <summary>
 		/// Root native pointer shared by every derived wrapper. Derived types reach it only through
@@ -8,6 +8,7 @@ namespace NetMELROZO {
 		/// </summary>
 		private unsafe global::Native.axr* m_ptr;
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.Deleteaxr(m_ptr); m_ptr = null; }
 		protected unsafe global::Native.axr* RootNPtr { get { return m_ptr; }}
 		protected unsafe global::Native.axr* RootNRef { get { return m_ptr; }}
 
@@ -60,6 +61,7 @@ namespace NetMELROZO {
 		public Iterator GetIterator() { return new Iterator(this); }
 		public sealed partial class Iterator :  IDisposable {
 			private unsafe global::Native.axr* m_v;
+			internal unsafe Iterator(ConstMbItem_StdList list) { m_v = list.NPtr; m_current = Module1.ConstMbItem_StdListBegin(m_v); } // at the list's first element
 			/// <summary>
 			/// Native position inside the list, held in an 8-byte block.
 			/// </summary>

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Values run from -4 to 3, and bo_Unknown is 0, the default.

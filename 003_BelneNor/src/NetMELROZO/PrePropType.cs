@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Groups begin at 21, 51, 91, 121 and 151, and within a group members count up by one.

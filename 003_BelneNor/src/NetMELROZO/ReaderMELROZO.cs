@@ -1,9 +1,9 @@
-using NetMELROZO;
+using BelneNor;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     public sealed class ReaderMELROZO
     {

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Intersect, Difference, Unknown and Union share the codes -2 to 1 with OperationType.

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     public sealed partial class SimpleName_SArray : IEnumerable<uint>, IDisposable
     {

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
 	using System;
 	using System.Collections;

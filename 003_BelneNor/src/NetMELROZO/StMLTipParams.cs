@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
 	using System;
 	using System.Runtime.CompilerServices;
@@ -14,6 +14,7 @@ namespace NetMELROZO
 
         /// <exclude/>
 		private bool m_pointerOwner;
+		private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.FreeMLTipParams(null, m_ptr); m_ptr = null; }
 
         unsafe protected global::StMLTipParams* RootNPtr {
             get { return m_ptr; }

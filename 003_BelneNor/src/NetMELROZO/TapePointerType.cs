@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Codes aren't ordered by index width: Indexed16 is 1 and Indexed8 is 3.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// neutral is 0 and the default; negative and positive are -1 and 1.

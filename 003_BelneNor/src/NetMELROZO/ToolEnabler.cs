@@ -1,10 +1,10 @@
-using NetMELROZO;
+using BelneNor;
 using System;
 using System.Security;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO
+namespace BelneNor
 {
     /// <summary>
     /// Turns on the kernel's licensed modules and reports which of them are enabled.

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
 	/// <summary>
 	/// Has no members. Constructing it has no effect.

@@ -1,4 +1,4 @@
-namespace NetMELROZO {
+namespace BelneNor {
 	using System.Runtime.InteropServices;
 	using System;
 
@@ -69,6 +69,7 @@ namespace NetMELROZO {
 	/// </summary>
 	public class VertexVertexConstIterator : EdgeVertexConstIterator
 	{
+		public VertexVertexConstIterator(IntPtr ptr, bool autodelete) : base(ptr, autodelete) { }
 		
 		unsafe private void __dummy__ () {  }
 
@@ -535,6 +536,7 @@ namespace NetMELROZO {
 
 		unsafe private void __dummy__ () {  }
 
+		protected MbHalfedgeAttrEdgeDependentVertexBase (IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
 		internal unsafe global::MbHalfedgeAttrEdgeDependentVertexBase* NPtr {
 			get { return (global::MbHalfedgeAttrEdgeDependentVertexBase*)this.MPtr.ToPointer(); }
 		}
@@ -567,6 +569,7 @@ namespace NetMELROZO {
 	{
 		unsafe private void __dummy__ () {  }
 
+		public MbHalfedgeAttrPoint3D (IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
 		internal unsafe global::MbHalfedgeAttrPoint3D* NPtr {
 			get { return (global::MbHalfedgeAttrPoint3D*)this.MPtr.ToPointer(); }
 		}
@@ -595,6 +598,8 @@ namespace NetMELROZO {
 	{
 		unsafe private void __dummy__ () {  }
 
+		public MbHalfedgeAttrNormalsVertex (IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
+		public unsafe override SizeT ValuesCount () { SizeT n = new SizeT((ulong)Module1.HalfedgeAttrValuesCount((global::MbHalfedgeAttrEdgeDependentVertexBase*)NPtr)); GC.KeepAlive(this); return n; }
 		internal unsafe global::MbHalfedgeAttrNormalsVertex* NPtr {
 			get { return (global::MbHalfedgeAttrNormalsVertex*)this.MPtr.ToPointer(); }
 		}
@@ -642,6 +647,8 @@ namespace NetMELROZO {
 		}
 		unsafe private void __dummy__ () {  }
 
+		public MbHalfedgeAttrCurvaturesVertex (IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
+		public unsafe override SizeT ValuesCount () { SizeT n = new SizeT((ulong)Module1.HalfedgeAttrValuesCount((global::MbHalfedgeAttrEdgeDependentVertexBase*)NPtr)); GC.KeepAlive(this); return n; }
 		internal unsafe global::MbHalfedgeAttrCurvaturesVertex* NPtr {
 			get { return (global::MbHalfedgeAttrCurvaturesVertex*)this.MPtr.ToPointer(); }
 		}
@@ -674,6 +681,8 @@ namespace NetMELROZO {
 	{
 		unsafe private void __dummy__ () {  }
 
+		public MbHalfedgeAttrParamByEdge (IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) { }
+		public unsafe override SizeT ValuesCount () { SizeT n = new SizeT((ulong)Module1.HalfedgeAttrValuesCount((global::MbHalfedgeAttrEdgeDependentVertexBase*)NPtr)); GC.KeepAlive(this); return n; }
 		internal unsafe global::MbHalfedgeAttrParamByEdge* NPtr {
 			get { return (global::MbHalfedgeAttrParamByEdge*)this.MPtr.ToPointer(); }
 		}

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// CDM_RESULT_None is 0, so a default result is None, not Error.

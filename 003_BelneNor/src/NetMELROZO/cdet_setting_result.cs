@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Values start at 1, so the default value 0 matches no member.

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Native code calls this with Cdecl, so keep the delegate referenced while native code holds the

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// msg is a raw native pointer, and the delegate must stay referenced while native code can call

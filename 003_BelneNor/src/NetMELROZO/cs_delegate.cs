@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Returns the same result type as cli_delegate, but takes a managed object where cli_delegate

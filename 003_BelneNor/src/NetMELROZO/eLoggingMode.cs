@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// elm_LoggingOff is 0, so logging is off for a default value.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// No member has an explicit value, so each code is its position, and inserting or reordering

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// emt_ErrorNoId is 0, so a default-initialized value reads as emt_ErrorNoId.

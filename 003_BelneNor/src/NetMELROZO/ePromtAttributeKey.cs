@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Codes are implicit, 0 to 6, and the STEP keys take 3 to 6.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// exf_TextOnly is 0 and the default, and exf_GeometryOnly is 1.

@@ -1,4 +1,4 @@
-namespace NetMELROZO;
+namespace BelneNor;
 
 /// <summary>
 /// Left = 0 is the default, and the order fixes Right as 1, Up as 2 and Down as 3.

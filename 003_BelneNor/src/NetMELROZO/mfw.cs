@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.InteropServices;
@@ -16,6 +16,7 @@ namespace NetMELROZO
     private unsafe global::DuplicationMatrixValues* m_ptr;
     
     private bool m_pointerOwner;
+    private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteDuplicationMatrixValues(m_ptr); m_ptr = null; }
     
     // protected
     protected unsafe global::DuplicationMatrixValues* RootNPtr
@@ -105,7 +106,7 @@ namespace NetMELROZO
     }
   }
   
-  public sealed class DuplicationMatrixValues : DuplicationMatrixValuesHandleBase, IDuplicationValues
+  public sealed partial class DuplicationMatrixValues : DuplicationMatrixValuesHandleBase, IDuplicationValues
   {
     /// <summary>
     /// Matrices returns this same instance with no copy, so changes made through either reach one

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.InteropServices;
@@ -16,6 +16,7 @@ namespace NetMELROZO
     private unsafe global::DuplicationMeshValues* m_ptr;
     
     private bool m_pointerOwner;
+    private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteDuplicationMeshValues(m_ptr); m_ptr = null; }
     
     // protected
     protected unsafe global::DuplicationMeshValues* RootNPtr
@@ -105,7 +106,7 @@ namespace NetMELROZO
     }
   }
   
-  public sealed class DuplicationMeshValues : DuplicationMeshValuesHandleBase, IDuplicationValues
+  public sealed partial class DuplicationMeshValues : DuplicationMeshValuesHandleBase, IDuplicationValues
   {
     // Parameterless Properties
     // internal

@@ -1,4 +1,4 @@
-namespace NetMELROZO
+namespace BelneNor
 {
   using System;
   using System.Runtime.InteropServices;
@@ -15,6 +15,7 @@ namespace NetMELROZO
     private unsafe global::MbDuplicationSolidParams* m_ptr;
     
     private bool m_pointerOwner;
+    private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteMbDuplicationSolidParams(m_ptr); m_ptr = null; }
     
     // protected
     protected unsafe global::MbDuplicationSolidParams* RootNPtr
@@ -110,6 +111,7 @@ namespace NetMELROZO
   /// </summary>
   public sealed class MbDuplicationSolidParams : DuplicationSolidParamsHandleBase
   {
+      internal unsafe MbDuplicationSolidParams(global::MbDuplicationSolidParams* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
     // Parameterless Properties
     // internal
     internal unsafe global::MbDuplicationSolidParams* NPtr

@@ -10,17 +10,17 @@ namespace TelvoVel
     /// </summary>
     internal class Contour3DWrapperMap
     {
-        public readonly Dictionary<IntPtr, NetMELROZO.MbContour3D> entries = new Dictionary<IntPtr, NetMELROZO.MbContour3D>();
+        public readonly Dictionary<IntPtr, BelneNor.MbContour3D> entries = new Dictionary<IntPtr, BelneNor.MbContour3D>();
 
         /// <summary>
         /// Only the dictionary is new; both maps hold the same wrapper objects.
         /// </summary>
         public Contour3DWrapperMap(Contour3DWrapperMap other)
         {
-            entries = new Dictionary<IntPtr, NetMELROZO.MbContour3D>(other.entries);
+            entries = new Dictionary<IntPtr, BelneNor.MbContour3D>(other.entries);
         }
 
-        public NetMELROZO.MbContour3D this[IntPtr key]
+        public BelneNor.MbContour3D this[IntPtr key]
         {
             get
             {
@@ -28,13 +28,13 @@ namespace TelvoVel
             }
         }
 
-        public void Add(IntPtr key, NetMELROZO.MbContour3D mObj)
+        public void Add(IntPtr key, BelneNor.MbContour3D mObj)
         {
             if(!entries.ContainsKey(key))
                 entries.Add(key, mObj);
         }
 
-        public Dictionary<IntPtr, NetMELROZO.MbContour3D>.KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbContour3D>.KeyCollection GetKeys()
         {
             return entries.Keys;
         }
@@ -63,7 +63,7 @@ namespace TelvoVel
         /// </summary>
         public Contour3DWrapperMap(int size)
         {
-            entries = new Dictionary<IntPtr, NetMELROZO.MbContour3D>(size);
+            entries = new Dictionary<IntPtr, BelneNor.MbContour3D>(size);
         }
 
         public Contour3DWrapperMap()

@@ -10,7 +10,7 @@ namespace TelvoVel
     /// </summary>
     internal class ContourWrapperMap
     {
-        public readonly Dictionary<IntPtr, NetMELROZO.MbContour> entries = new Dictionary<IntPtr, NetMELROZO.MbContour>();
+        public readonly Dictionary<IntPtr, BelneNor.MbContour> entries = new Dictionary<IntPtr, BelneNor.MbContour>();
 
         /// <summary>
         /// Copies the entries into a new dictionary; the wrapper objects themselves are shared with
@@ -18,10 +18,10 @@ namespace TelvoVel
         /// </summary>
         public ContourWrapperMap(ContourWrapperMap other)
         {
-            entries = new Dictionary<IntPtr, NetMELROZO.MbContour>(other.entries);
+            entries = new Dictionary<IntPtr, BelneNor.MbContour>(other.entries);
         }
 
-        public NetMELROZO.MbContour this[IntPtr key]
+        public BelneNor.MbContour this[IntPtr key]
         {
             get
             {
@@ -29,7 +29,7 @@ namespace TelvoVel
             }
         }
 
-        public void Add(IntPtr key, NetMELROZO.MbContour mObj)
+        public void Add(IntPtr key, BelneNor.MbContour mObj)
         {
             if(!entries.ContainsKey(key))
                 entries.Add(key, mObj);
@@ -39,7 +39,7 @@ namespace TelvoVel
         /// This is a live view. Changing the map while enumerating it throws
         /// InvalidOperationException.
         /// </summary>
-        public Dictionary<IntPtr, NetMELROZO.MbContour>.KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbContour>.KeyCollection GetKeys()
         {
             return entries.Keys;
         }
@@ -62,7 +62,7 @@ namespace TelvoVel
 
         public ContourWrapperMap(int size)
         {
-            entries = new Dictionary<IntPtr, NetMELROZO.MbContour>(size);
+            entries = new Dictionary<IntPtr, BelneNor.MbContour>(size);
         }
 
         public ContourWrapperMap()

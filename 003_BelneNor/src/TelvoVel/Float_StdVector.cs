@@ -1,4 +1,4 @@
-using NetMELROZO;
+using BelneNor;
 using Native;
 using System;
 using System.Collections;

@@ -13,17 +13,17 @@ namespace TelvoVel
 		public MbLineSegment3DWrapperMap(MbLineSegment3DWrapperMap other)
 		{
 			// Copies the entries only; both maps then share the same wrapper objects.
-			entries = new Dictionary<IntPtr, NetMELROZO.MbLineSegment3D>(other.entries);
+			entries = new Dictionary<IntPtr, BelneNor.MbLineSegment3D>(other.entries);
 		}
 
 		public MbLineSegment3DWrapperMap(int size)
 		{
-			entries = new Dictionary<IntPtr, NetMELROZO.MbLineSegment3D>(size);
+			entries = new Dictionary<IntPtr, BelneNor.MbLineSegment3D>(size);
 		}
 
-		public readonly Dictionary<IntPtr, NetMELROZO.MbLineSegment3D> entries = new Dictionary<IntPtr, NetMELROZO.MbLineSegment3D>();
+		public readonly Dictionary<IntPtr, BelneNor.MbLineSegment3D> entries = new Dictionary<IntPtr, BelneNor.MbLineSegment3D>();
 
-		public NetMELROZO.MbLineSegment3D this[IntPtr key]
+		public BelneNor.MbLineSegment3D this[IntPtr key]
 		{
 			get
 			{
@@ -36,7 +36,7 @@ namespace TelvoVel
 		{
 		}
 
-		public void Add(IntPtr key, NetMELROZO.MbLineSegment3D mObj)
+		public void Add(IntPtr key, BelneNor.MbLineSegment3D mObj)
 		{
 			if (!entries.ContainsKey(key))
 			{
@@ -44,7 +44,7 @@ namespace TelvoVel
 			}
 		}
 
-		public Dictionary<IntPtr, NetMELROZO.MbLineSegment3D>.KeyCollection GetKeys()
+		public Dictionary<IntPtr, BelneNor.MbLineSegment3D>.KeyCollection GetKeys()
 		{
 			return entries.Keys;
 		}

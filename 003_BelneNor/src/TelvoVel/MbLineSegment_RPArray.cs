@@ -8,29 +8,29 @@ namespace TelvoVel {
 	/// ignored, and removing an absent key does nothing.
 	/// </summary>
 	internal class LineSegmentWrapperMap {
-	public NetMELROZO.MbLineSegment this[IntPtr key] {get   {
+	public BelneNor.MbLineSegment this[IntPtr key] {get   {
 			return this.entries[key];
 			}}
 		/// <summary>
 		/// The copy holds the same wrapper objects as the source but has its own dictionary, so
 		/// later adds or detaches do not affect the source.
 		/// </summary>
-		public LineSegmentWrapperMap([In, Out] LineSegmentWrapperMap other) { this.entries = new System.Collections.Generic.Dictionary<IntPtr, NetMELROZO.MbLineSegment>(other.entries); }
+		public LineSegmentWrapperMap([In, Out] LineSegmentWrapperMap other) { this.entries = new System.Collections.Generic.Dictionary<IntPtr, BelneNor.MbLineSegment>(other.entries); }
 		/// <summary>
 		/// size is only an initial capacity; the map starts empty.
 		/// </summary>
-		public LineSegmentWrapperMap([In] int size) { this.entries = new System.Collections.Generic.Dictionary<IntPtr, NetMELROZO.MbLineSegment>(size); }
+		public LineSegmentWrapperMap([In] int size) { this.entries = new System.Collections.Generic.Dictionary<IntPtr, BelneNor.MbLineSegment>(size); }
 		/// <summary>
 		/// The initializer runs first in every constructor, and the copy and sized constructors
 		/// then replace it.
 		/// </summary>
-		public readonly System.Collections.Generic.Dictionary<IntPtr, NetMELROZO.MbLineSegment> entries = new System.Collections.Generic.Dictionary<IntPtr, NetMELROZO.MbLineSegment>();
+		public readonly System.Collections.Generic.Dictionary<IntPtr, BelneNor.MbLineSegment> entries = new System.Collections.Generic.Dictionary<IntPtr, BelneNor.MbLineSegment>();
 		public LineSegmentWrapperMap() { }
 		/// <summary>
 		/// First wrapper wins: a second Add for the same address keeps the original object.
 		/// </summary>
-		public void Add([In] IntPtr key, [In] NetMELROZO.MbLineSegment mObj) { if (!this.entries.ContainsKey(key)) this.entries.Add(key, mObj); }
-		public System.Collections.Generic.Dictionary<IntPtr, NetMELROZO.MbLineSegment>.KeyCollection GetKeys() { return this.entries.Keys; }
+		public void Add([In] IntPtr key, [In] BelneNor.MbLineSegment mObj) { if (!this.entries.ContainsKey(key)) this.entries.Add(key, mObj); }
+		public System.Collections.Generic.Dictionary<IntPtr, BelneNor.MbLineSegment>.KeyCollection GetKeys() { return this.entries.Keys; }
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ContainsKey([In] IntPtr key) { return this.entries.ContainsKey(key); }
 		/// <summary>
@@ -41,7 +41,7 @@ namespace TelvoVel {
 		public void DetachAll() { this.entries.Clear(); }
 	}
 }
-namespace NetMELROZO {
+namespace BelneNor {
 using TelvoVel;
 	public sealed partial class MbLineSegment_RPArray : System.Collections.Generic.IEnumerable<MbLineSegment>, System.IDisposable 
 	{

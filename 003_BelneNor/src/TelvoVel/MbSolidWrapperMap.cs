@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using NetMELROZO;
+using BelneNor;
 
 namespace TelvoVel
 {
@@ -11,19 +11,19 @@ namespace TelvoVel
     /// </summary>
     internal class MbSolidWrapperMap
     {
-        public readonly Dictionary<IntPtr, MbSolid> entries = new Dictionary<IntPtr, MbSolid>();
+        public readonly Dictionary<IntPtr, BelneNor.MbSolid> entries = new Dictionary<IntPtr, BelneNor.MbSolid>();
 
         /// <summary>
         /// Copies the other map's entries; the wrapper objects themselves are shared, not cloned.
         /// </summary>
         public MbSolidWrapperMap(MbSolidWrapperMap other)
         {
-            entries = new Dictionary<IntPtr, MbSolid>(other.entries);
+            entries = new Dictionary<IntPtr, BelneNor.MbSolid>(other.entries);
         }
 
         public MbSolidWrapperMap(int size)
         {
-            entries = new Dictionary<IntPtr, MbSolid>(size);
+            entries = new Dictionary<IntPtr, BelneNor.MbSolid>(size);
         }
 
         public MbSolidWrapperMap()
@@ -34,7 +34,7 @@ namespace TelvoVel
         /// A duplicate key is ignored rather than thrown, so the first wrapper stored for an
         /// address wins.
         /// </summary>
-        public void Add(IntPtr key, MbSolid mObj)
+        public void Add(IntPtr key, BelneNor.MbSolid mObj)
         {
             if (!entries.ContainsKey(key))
             {
@@ -42,7 +42,7 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<IntPtr, MbSolid>.KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbSolid>.KeyCollection GetKeys()
         {
             return entries.Keys;
         }
@@ -53,7 +53,7 @@ namespace TelvoVel
             return entries.ContainsKey(key);
         }
 
-        public MbSolid this[IntPtr key] => entries[key];
+        public BelneNor.MbSolid this[IntPtr key] => entries[key];
 
         /// <summary>
         /// Removing a missing key does nothing.

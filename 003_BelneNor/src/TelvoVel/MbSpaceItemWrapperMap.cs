@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using NetMELROZO;
+using BelneNor;
 
 namespace TelvoVel
 {
@@ -11,19 +11,19 @@ namespace TelvoVel
     /// </summary>
     internal class MbSpaceItemWrapperMap
     {
-        public readonly Dictionary<IntPtr, MbSpaceItem> entries = new Dictionary<IntPtr, MbSpaceItem>();
+        public readonly Dictionary<IntPtr, BelneNor.MbSpaceItem> entries = new Dictionary<IntPtr, BelneNor.MbSpaceItem>();
 
         /// <summary>
         /// Copies the other map's entries; both maps then hold the same wrapper objects.
         /// </summary>
         public MbSpaceItemWrapperMap(MbSpaceItemWrapperMap other)
         {
-            entries = new Dictionary<IntPtr, MbSpaceItem>(other.entries);
+            entries = new Dictionary<IntPtr, BelneNor.MbSpaceItem>(other.entries);
         }
 
         public MbSpaceItemWrapperMap(int size)
         {
-            entries = new Dictionary<IntPtr, MbSpaceItem>(size);
+            entries = new Dictionary<IntPtr, BelneNor.MbSpaceItem>(size);
         }
 
         public MbSpaceItemWrapperMap()
@@ -34,7 +34,7 @@ namespace TelvoVel
         /// Duplicates are ignored, so an existing wrapper is never replaced and Add never throws on
         /// a repeated key.
         /// </summary>
-        public void Add(IntPtr key, MbSpaceItem mObj)
+        public void Add(IntPtr key, BelneNor.MbSpaceItem mObj)
         {
             if (!entries.ContainsKey(key))
             {
@@ -42,7 +42,7 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<IntPtr, MbSpaceItem>.KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbSpaceItem>.KeyCollection GetKeys()
         {
             return entries.Keys;
         }
@@ -53,7 +53,7 @@ namespace TelvoVel
             return entries.ContainsKey(key);
         }
 
-        public MbSpaceItem this[IntPtr key] => entries[key];
+        public BelneNor.MbSpaceItem this[IntPtr key] => entries[key];
 
         /// <summary>
         /// Removing an absent key is a no-op.

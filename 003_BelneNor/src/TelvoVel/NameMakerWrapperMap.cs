@@ -4,6 +4,7 @@ using BelneNor;
 
 namespace TelvoVel
 {
+    using BelneNor; // the wrappers, not the native structs of the same name
     /// <summary>
     /// Maps native name maker pointers to their managed wrappers so that repeated access returns
     /// the same wrapper.

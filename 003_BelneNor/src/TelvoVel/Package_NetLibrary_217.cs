@@ -12,7 +12,7 @@ namespace TelvoVel
     /// </summary>
     internal class MbSMBendNamesWrapperMap
     {
-        public void Add(System.IntPtr key, NetC3D.MbSMBendNames mObj)
+        public void Add(System.IntPtr key, BelneNor.MbSMBendNames mObj)
         {
             if (!entries.ContainsKey(key))
             {
@@ -20,16 +20,16 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<System.IntPtr, NetC3D.MbSMBendNames>.KeyCollection GetKeys()
+        public Dictionary<System.IntPtr, BelneNor.MbSMBendNames>.KeyCollection GetKeys()
         {
             return entries.Keys;
         }
         /// <summary>
         /// The copy and size constructors assign a new dictionary after this initializer has run.
         /// </summary>
-        public readonly Dictionary<System.IntPtr, NetC3D.MbSMBendNames> entries = new Dictionary<System.IntPtr, NetC3D.MbSMBendNames>();
+        public readonly Dictionary<System.IntPtr, BelneNor.MbSMBendNames> entries = new Dictionary<System.IntPtr, BelneNor.MbSMBendNames>();
 
-        public NetC3D.MbSMBendNames this[IntPtr key]
+        public BelneNor.MbSMBendNames this[IntPtr key]
         {
             get
             {
@@ -64,7 +64,7 @@ namespace TelvoVel
         /// </summary>
         public MbSMBendNamesWrapperMap(MbSMBendNamesWrapperMap other)
         {
-            entries = new Dictionary<System.IntPtr, NetC3D.MbSMBendNames>(other.entries);
+            entries = new Dictionary<System.IntPtr, BelneNor.MbSMBendNames>(other.entries);
 
         }
 
@@ -73,7 +73,7 @@ namespace TelvoVel
         /// </summary>
         public MbSMBendNamesWrapperMap(int size)
         {
-            entries = new Dictionary<System.IntPtr, NetC3D.MbSMBendNames>(size);
+            entries = new Dictionary<System.IntPtr, BelneNor.MbSMBendNames>(size);
         }
     }
 }
@@ -127,8 +127,8 @@ namespace BelneNor
                 {
                     if (!m_holdWrappers.ContainsKey((System.IntPtr)(*Module1.oqo(m_na, i))))
                     {
-                        NetC3D.MbSMBendNames mbSMBendNames = new 
-                        NetC3D.MbSMBendNames(*
+                        BelneNor.MbSMBendNames mbSMBendNames = new 
+                        BelneNor.MbSMBendNames(*
                         Module1.oqo(m_na, i), true);
                         m_holdWrappers.Add((System.IntPtr)(*Module1.oqo(m_na, i)), mbSMBendNames);
                     }
@@ -137,7 +137,7 @@ namespace BelneNor
             System.GC.KeepAlive(this);
         }
 
-        public IEnumerator<NetC3D.MbSMBendNames> GetEnumerator()
+        public IEnumerator<BelneNor.MbSMBendNames> GetEnumerator()
         {
             return new Enumerator(this);
         }
@@ -225,11 +225,11 @@ namespace BelneNor
         /// Returns the cached wrapper if present. Otherwise it wraps the element without ownership
         /// and caches it, so repeated reads of one index give one object.
         /// </summary>
-        public unsafe NetC3D.MbSMBendNames this[SizeT i]
+        public unsafe BelneNor.MbSMBendNames this[SizeT i]
         {
             get
             {
-                NetC3D.MbSMBendNames retValue = null;
+                BelneNor.MbSMBendNames retValue = null;
                 {
                     if (m_holdWrappers.ContainsKey((System.IntPtr)(*Module1.oqo(m_na, i.Value))))
                     {
@@ -383,7 +383,7 @@ namespace BelneNor
                 m_index = 0;
             }
 
-            public unsafe  NetC3D.MbSMBendNames Current
+            public unsafe  BelneNor.MbSMBendNames Current
             {
                 get
                 {
@@ -427,10 +427,10 @@ namespace TelvoVel
     {
         public MbSMBendNamesArrayMap(int size)
         {
-            entries = new Dictionary<System.IntPtr, NetC3D.MbSMBendNames_RPArray>(size);
+            entries = new Dictionary<System.IntPtr, BelneNor.MbSMBendNames_RPArray>(size);
         }
         
-        public void Add(System.IntPtr key, NetC3D.MbSMBendNames_RPArray mObj)
+        public void Add(System.IntPtr key, BelneNor.MbSMBendNames_RPArray mObj)
         {
             if (!entries.ContainsKey(key))
             {
@@ -438,13 +438,13 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<System.IntPtr, NetC3D.MbSMBendNames_RPArray>.KeyCollection GetKeys()
+        public Dictionary<System.IntPtr, BelneNor.MbSMBendNames_RPArray>.KeyCollection GetKeys()
         {
             return entries.Keys;
         }
-        public readonly Dictionary<System.IntPtr, NetC3D.MbSMBendNames_RPArray> entries;
+        public readonly Dictionary<System.IntPtr, BelneNor.MbSMBendNames_RPArray> entries;
 
-        public NetC3D.MbSMBendNames_RPArray this[IntPtr key]
+        public BelneNor.MbSMBendNames_RPArray this[IntPtr key]
         {
             get
             {
@@ -567,11 +567,11 @@ namespace BelneNor
             }
         }
 
-        public unsafe NetC3D.MbSMBendNames_RPArray this[SizeT i]
+        public unsafe BelneNor.MbSMBendNames_RPArray this[SizeT i]
         {
             get
             {
-                NetC3D.MbSMBendNames_RPArray retValue = null;
+                BelneNor.MbSMBendNames_RPArray retValue = null;
                 // Only sub-arrays stored through Add are returned from the cache. Others get a new
                 // non-owning wrapper on every read, and that wrapper is not stored.
                 if (m_subArrays.ContainsKey(
@@ -583,7 +583,7 @@ namespace BelneNor
                 }
                 else
                 {
-                    retValue = new NetC3D.MbSMBendNames_RPArray(
+                    retValue = new BelneNor.MbSMBendNames_RPArray(
                       *Module1.ors(m_naa, i.Value), false);
                 }
                 System.GC.KeepAlive(this);
@@ -611,9 +611,9 @@ namespace TelvoVel
     /// </summary>
     internal class MbSNameMakerMap
     {
-        public readonly Dictionary<System.IntPtr, NetC3D.MbSNameMaker> entries = new Dictionary<System.IntPtr, NetC3D.MbSNameMaker>();
+        public readonly Dictionary<System.IntPtr, BelneNor.MbSNameMaker> entries = new Dictionary<System.IntPtr, BelneNor.MbSNameMaker>();
 
-        public NetC3D.MbSNameMaker this[IntPtr key]
+        public BelneNor.MbSNameMaker this[IntPtr key]
         {
             get
             {
@@ -632,10 +632,10 @@ namespace TelvoVel
         public MbSNameMakerMap(MbSNameMakerMap other)
         {
             entries = new Dictionary<System.IntPtr, 
-              NetC3D.MbSNameMaker>(other.entries);
+              BelneNor.MbSNameMaker>(other.entries);
         }
 
-        public void Add(System.IntPtr key, NetC3D.MbSNameMaker mObj)
+        public void Add(System.IntPtr key, BelneNor.MbSNameMaker mObj)
         {
             if (!entries.ContainsKey(key))
             {
@@ -643,7 +643,7 @@ namespace TelvoVel
             }
         }
        
-        public Dictionary<System.IntPtr, NetC3D.MbSNameMaker>.KeyCollection 
+        public Dictionary<System.IntPtr, BelneNor.MbSNameMaker>.KeyCollection 
           GetKeys()
         {
             return entries.Keys;
@@ -651,7 +651,7 @@ namespace TelvoVel
 
         public MbSNameMakerMap(int size)
         {
-            entries = new Dictionary<System.IntPtr, NetC3D.
+            entries = new Dictionary<System.IntPtr, BelneNor.
               MbSNameMaker>(size);
         }
 

@@ -9,9 +9,9 @@ namespace TelvoVel
     /// </summary>
     class RPArrayWrapperMap
     {
-        public readonly Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend_RPArray> wrappersByKey;
+        public readonly Dictionary<IntPtr, BelneNor.MbSheetMetalBend_RPArray> wrappersByKey;
 
-        public NetMELROZO.MbSheetMetalBend_RPArray this[IntPtr key]
+        public BelneNor.MbSheetMetalBend_RPArray this[IntPtr key]
         {
             get
             {
@@ -21,10 +21,10 @@ namespace TelvoVel
 
         public RPArrayWrapperMap(int size)
         {
-            wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend_RPArray>(size);
+            wrappersByKey = new Dictionary<IntPtr, BelneNor.MbSheetMetalBend_RPArray>(size);
         }
 
-        public void Add(IntPtr key, NetMELROZO.MbSheetMetalBend_RPArray mObj)
+        public void Add(IntPtr key, BelneNor.MbSheetMetalBend_RPArray mObj)
         {
             // An existing key keeps its first wrapper and the new one is ignored.
             if(!wrappersByKey.ContainsKey(key))
@@ -33,7 +33,7 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend_RPArray>.KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbSheetMetalBend_RPArray>.KeyCollection GetKeys()
         {
             return wrappersByKey.Keys;
         }

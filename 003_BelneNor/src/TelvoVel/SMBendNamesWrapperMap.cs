@@ -9,7 +9,7 @@ namespace TelvoVel
     /// </summary>
     class SMBendNamesWrapperMap
     {
-        public NetMELROZO.MbSMBendNames this[IntPtr key]
+        public BelneNor.MbSMBendNames this[IntPtr key]
         {
             get
             {
@@ -20,21 +20,21 @@ namespace TelvoVel
         public SMBendNamesWrapperMap(SMBendNamesWrapperMap other)
         {
             // Copies the entries; both maps share the same wrapper objects.
-            wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSMBendNames>(other.wrappersByKey);
+            wrappersByKey = new Dictionary<IntPtr, BelneNor.MbSMBendNames>(other.wrappersByKey);
         }
 
         public SMBendNamesWrapperMap(int size)
         {
-            wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSMBendNames>(size);
+            wrappersByKey = new Dictionary<IntPtr, BelneNor.MbSMBendNames>(size);
         }
 
-        public readonly Dictionary<IntPtr, NetMELROZO.MbSMBendNames> wrappersByKey = new Dictionary<IntPtr, NetMELROZO.MbSMBendNames>();
+        public readonly Dictionary<IntPtr, BelneNor.MbSMBendNames> wrappersByKey = new Dictionary<IntPtr, BelneNor.MbSMBendNames>();
 
         public SMBendNamesWrapperMap()
         {
         }
 
-        public void Add(IntPtr key, NetMELROZO.MbSMBendNames mObj)
+        public void Add(IntPtr key, BelneNor.MbSMBendNames mObj)
         {
             // A second Add with the same key keeps the first wrapper.
             if(!wrappersByKey.ContainsKey(key))
@@ -43,7 +43,7 @@ namespace TelvoVel
             }
         }
 
-        public Dictionary<IntPtr, NetMELROZO.MbSMBendNames>.KeyCollection GetKeys()
+        public Dictionary<IntPtr, BelneNor.MbSMBendNames>.KeyCollection GetKeys()
         {
             return wrappersByKey.Keys;
         }

@@ -14,17 +14,17 @@ namespace TelvoVel
 	{
 		public SheetMetalBendWrapperMap(SheetMetalBendWrapperMap other)
 		{
-			entries = new Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend>(other.entries);
+			entries = new Dictionary<IntPtr, BelneNor.MbSheetMetalBend>(other.entries);
 		}
 
 		public SheetMetalBendWrapperMap(int size)
 		{
-			entries = new Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend>(size);
+			entries = new Dictionary<IntPtr, BelneNor.MbSheetMetalBend>(size);
 		}
 
-		public readonly Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend> entries = new Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend>();
+		public readonly Dictionary<IntPtr, BelneNor.MbSheetMetalBend> entries = new Dictionary<IntPtr, BelneNor.MbSheetMetalBend>();
 
-		public NetMELROZO.MbSheetMetalBend this[IntPtr key]
+		public BelneNor.MbSheetMetalBend this[IntPtr key]
 		{
 			get
 			{
@@ -36,7 +36,7 @@ namespace TelvoVel
 		{
 		}
 
-		public void Add(IntPtr key, NetMELROZO.MbSheetMetalBend mObj)
+		public void Add(IntPtr key, BelneNor.MbSheetMetalBend mObj)
 		{
 			if (!entries.ContainsKey(key))
 			{
@@ -47,7 +47,7 @@ namespace TelvoVel
 		/// <summary>
 		/// A live view: changing the map while enumerating it throws InvalidOperationException.
 		/// </summary>
-		public Dictionary<IntPtr, NetMELROZO.MbSheetMetalBend>.KeyCollection GetKeys()
+		public Dictionary<IntPtr, BelneNor.MbSheetMetalBend>.KeyCollection GetKeys()
 		{
 			return entries.Keys;
 		}

@@ -9,7 +9,7 @@ using System.Security;
 
 namespace TelvoVel
 {
-    using S_SIZE_T = NetC3D.SizeT;
+    using S_SIZE_T = BelneNor.SizeT;
 
     public sealed partial class SizeTSizeT_StdPair_StdVector : IEnumerable<SizeTSizeT_StdPair>, IDisposable
     {
@@ -94,7 +94,7 @@ namespace TelvoVel
                         Native.SizeTPairRecord*     nativeBegin    = *(Native.SizeTPairRecord**) m_v.SizeTSizeT_StdPair_StdVectorNRef();
                         // The item is pointed into the vector's own storage, so it stops being
                         // valid once the vector reallocates or is destroyed.
-                        m_item.ReplaceNPtr(nativeBegin + m_index,false,false);
+                        m_item.ReplaceNPtr((NativePairSizeT*)(nativeBegin + m_index),false,false);
                         GC.KeepAlive(this);
                         return m_item;
                     }

@@ -11,6 +11,7 @@ namespace TelvoVel
         /// </summary>
         private unsafe NativePairSizeT* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteNativePairSizeT(m_ptr); m_ptr = null; }
 
         protected unsafe SizeTPairHandleBase(NativePairSizeT* ptr, bool pointerOwner)
         {
@@ -115,6 +116,7 @@ namespace TelvoVel
         /// </summary>
         private unsafe NativePairDouble* m_ptr;
         private bool m_pointerOwner;
+        private unsafe void TryDeleteNObj() { if (m_pointerOwner && m_ptr != null) Module1.DeleteNativePairDouble(m_ptr); m_ptr = null; }
 
         protected unsafe DoublePairHandleBase(NativePairDouble* ptr, bool pointerOwner)
         {

@@ -3,7 +3,7 @@ namespace TelvoVel
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
 
-	using NetMELROZO; 
+	using BelneNor; 
 
 
 

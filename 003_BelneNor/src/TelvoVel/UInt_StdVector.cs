@@ -157,7 +157,7 @@ namespace TelvoVel
 		/// <summary>
 		/// i must be below Size. It is not checked before the returned pointer is dereferenced.
 		/// </summary>
-		public unsafe uint this[NetMELROZO.SizeT i]
+		public unsafe uint this[BelneNor.SizeT i]
 		{
 			get
 			{
@@ -214,27 +214,27 @@ namespace TelvoVel
 			}
 		}
 
-		public unsafe NetMELROZO.SizeT Size
+		public unsafe BelneNor.SizeT Size
 		{
 			get
 			{
-				NetMELROZO.SizeT result = (NetMELROZO.SizeT)Module1.mgv(m_nv);
+				BelneNor.SizeT result = (BelneNor.SizeT)Module1.mgv(m_nv);
 				GC.KeepAlive(this);
 				return result;
 			}
 		}
 
-		public unsafe NetMELROZO.SizeT MaxSize
+		public unsafe BelneNor.SizeT MaxSize
 		{
 			get
 			{
-				NetMELROZO.SizeT result = (NetMELROZO.SizeT)Module1.xeu(m_nv);
+				BelneNor.SizeT result = (BelneNor.SizeT)Module1.xeu(m_nv);
 				GC.KeepAlive(this);
 				return result;
 			}
 		}
 
-		public unsafe NetMELROZO.SizeT Reserve
+		public unsafe BelneNor.SizeT Reserve
 		{
 			set
 			{
@@ -243,11 +243,11 @@ namespace TelvoVel
 			}
 		}
 
-		public unsafe NetMELROZO.SizeT Capacity
+		public unsafe BelneNor.SizeT Capacity
 		{
 			get
 			{
-				NetMELROZO.SizeT result = (NetMELROZO.SizeT)Module1.xes(m_nv);
+				BelneNor.SizeT result = (BelneNor.SizeT)Module1.xes(m_nv);
 				GC.KeepAlive(this);
 				return result;
 			}
@@ -276,7 +276,7 @@ namespace TelvoVel
 			GC.KeepAlive(this);
 		}
 
-		public unsafe void Resize(NetMELROZO.SizeT newSize)
+		public unsafe void Resize(BelneNor.SizeT newSize)
 		{
 			Module1.xdk(m_nv, newSize.Value);
 			GC.KeepAlive(this);

@@ -1,4 +1,4 @@
-using NetMELROZO;
+using BelneNor;
 using TelvoVel;
 using System;
 using System.Collections;

@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace TelvoVel
 {
+	using BelneNor; // the wrappers, not the native structs of the same name
 	/// <summary>
 	/// Maps a native curve pointer to its managed wrapper, so one native element always resolves to
 	/// the same wrapper object.

@@ -1696,14 +1696,14 @@ namespace Pelvira.Geometry
 			// should check it rather than assume success.
 			bool result = Module1.fok((mcsMesh*)m_pUmObj, stream.m_pS);
 			GC.KeepAlive(this);
-			return result;
+			return (hresult)(result ? 1 : 0);
 		}
 
 		public virtual unsafe hresult read(McStream stream)
 		{
 			bool result = Module1.foj((mcsMesh*)m_pUmObj, stream.m_pS);
 			GC.KeepAlive(this);
-			return result;
+			return (hresult)(result ? 1 : 0);
 		}
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1712,6 +1712,14 @@ namespace Pelvira.Geometry
 			// Init reshapes the existing native mesh. Vertex, Edge and Face handles made before
 			// the call keep their old indices.
 			bool result = Module1.foi((mcsMesh*)m_pUmObj, nRows, nCols);
+			GC.KeepAlive(this);
+			return result;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool InitAsShell(ICollection<Point3d> vertices, ICollection<Vector3d> normals, ICollection<int> indices)
+		{
+			bool result = NativeMethods.mcsMesh_InitAsShell((mcsMesh*)m_pUmObj, vertices, normals, indices);
 			GC.KeepAlive(this);
 			return result;
 		}

@@ -325,7 +325,7 @@ namespace Pelvira.Geometry
         /// Creates a BoundBlock when the caller passes null, so the native Prepare always has
         /// somewhere to write its bounds.
         /// </summary>
-        public unsafe void Prepare([Out] ref BoundBlock boundBlock)
+        public unsafe void Prepare([In, Out] ref BoundBlock boundBlock)
         {
             if (boundBlock == null)
             {

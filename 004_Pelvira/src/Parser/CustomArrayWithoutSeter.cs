@@ -9,6 +9,9 @@ namespace Pelvira.Parser
     { 
         private partial class _Enumerator : IEnumerator, IEnumerator<T>
         {
+            private CustomArrayWithoutSeter<T> parent;
+            private int index;
+
             
             object IEnumerator.Current
             {

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using Pelvira.Geometry;
 using Pelvira.Parser;
 using Pelvira.Bim;
+using ParserProvider = Pelvira.Objects.ParserProvider;
 
 namespace Pelvira.Parser
 {

@@ -13,18 +13,18 @@ namespace Pelvira {
             // The category is switched on as an int so the numeric cases can group categories;
             // categories outside the listed ones keep the unit name unchanged.
             switch ((int)UnitCategory) {
-                case (int)MeasureCategory.None:
-                    UnitName = Name.NoUnits;
+                case (int)MeasureCategory.Undefined:
+                    UnitName = Name.Undefined;
                     break;
                 case 0:
                 case 1:
                 case 2:
                     // For categories 0 to 2 a unit is kept only if it is To_display or numbered 20
                     // or lower; anything else resets both unit and category to none.
-                    if ((UnitName != Name.NoUnits) && ((UnitName == Name.To_display) || ((int)UnitName <= 20)))
+                    if ((UnitName != Name.Undefined) && ((UnitName == Name.Default) || ((int)UnitName <= 20)))
                         break;
-                    UnitName = Name.NoUnits;
-                    UnitCategory = MeasureCategory.None;
+                    UnitName = Name.Undefined;
+                    UnitCategory = MeasureCategory.Undefined;
                     break;
                 case 3:
                 case 5:
@@ -32,8 +32,8 @@ namespace Pelvira {
                     // otherwise unit and category both reset to none.
                     if ((int)UnitName >= 30)
                         break;
-                    UnitName = Name.NoUnits;
-                    UnitCategory = MeasureCategory.None;
+                    UnitName = Name.Undefined;
+                    UnitCategory = MeasureCategory.Undefined;
                     break;
                 default:
                     break;
@@ -50,17 +50,17 @@ namespace Pelvira {
         #region Constructors
         public ExtendedPropertyAttribute(ExAttributesProperties flags) {
             m_flags = flags;
-            UnitCategory = MeasureCategory.None;
-            UnitName = Name.NoUnits;
+            UnitCategory = MeasureCategory.Undefined;
+            UnitName = Name.Undefined;
         }
         public ExtendedPropertyAttribute(MeasureCategory unitCategory) {
             UnitCategory = unitCategory;
-            UnitName = Name.To_display;
+            UnitName = Name.Default;
         }
         public ExtendedPropertyAttribute(ExAttributesProperties flags, MeasureCategory unitCategory) {
             m_flags = flags;
             UnitCategory = unitCategory;
-            UnitName = Name.To_display;
+            UnitName = Name.Default;
         }
         public ExtendedPropertyAttribute(ExAttributesProperties flags, MeasureCategory unitCategory, Name unitName) {
             m_flags = flags;
@@ -80,7 +80,7 @@ namespace Pelvira {
         /// </summary>
         public bool IsUnitsDefined {
             get {
-                return ((UnitName == Name.NoUnits) || (UnitCategory == MeasureCategory.None)) ? false : true;
+                return ((UnitName == Name.Undefined) || (UnitCategory == MeasureCategory.Undefined)) ? false : true;
             }
         }
     }

@@ -15,7 +15,7 @@ using Brilelio.Interfaces;
 namespace Pelvira
 {
     // Описатель свойства
-    public class McProperty : System.ComponentModel.PropertyDescriptor, IMcProperty
+    public partial class McProperty : System.ComponentModel.PropertyDescriptor, IMcProperty
     {
         /// <summary>
         /// Shared empty attribute array for the base constructor; it hides the inherited member of
@@ -174,7 +174,7 @@ namespace Pelvira
                 if (Attributes[typeof(ExtendedPropertyAttribute)] is ExtendedPropertyAttribute extAttr)
                     return extAttr.UnitCategory;
 
-                return MeasureCategory.MeasureNone;
+                return MeasureCategory.Undefined;
             }
         }
 
@@ -185,7 +185,7 @@ namespace Pelvira
                 if (Attributes[typeof(ExtendedPropertyAttribute)] is ExtendedPropertyAttribute extAttr)
                     return extAttr.UnitName;
 
-                return Pelvira.Units.Name.mcsNone;
+                return Pelvira.Units.Name.Undefined;
             }
         }
 
@@ -357,14 +357,14 @@ namespace Pelvira
         {
             get
             {
-                return MeasureCategory.MeasureNone;
+                return MeasureCategory.Undefined;
             }
         }
         public virtual Pelvira.Units.Name UnitName
         {
             get
             {
-                return Pelvira.Units.Name.mcsNone;
+                return Pelvira.Units.Name.Undefined;
             }
         }
         
@@ -438,7 +438,7 @@ namespace Pelvira
     /// Adapts an ordinary .NET PropertyDescriptor into a dynamic property; reads and writes go to
     /// m_context as the component.
     /// </summary>
-    public class McPDProperty : McDynamicProperty
+    public partial class McPDProperty : McDynamicProperty
     {
         private System.ComponentModel.PropertyDescriptor m_pd;
         
@@ -522,7 +522,7 @@ namespace Pelvira
                 if(m_pd.Attributes[typeof(ExtendedPropertyAttribute)] is ExtendedPropertyAttribute extAttr)
                     return extAttr.UnitCategory;
 
-                return MeasureCategory.MeasureNone;
+                return MeasureCategory.Undefined;
             }
         }
 
@@ -821,7 +821,7 @@ namespace Pelvira
     /// Wraps a native property source and keeps one cached property set for each of the object,
     /// custom and system kinds.
     /// </summary>
-    public class McPropertySource : McObject
+    public partial class McPropertySource : McObject
     {
         #region Методы
 
@@ -851,7 +851,7 @@ namespace Pelvira
 
             if (m_pClass == null)
             {
-                using (var holder = new ComPointerHolder2((IUnknown*)GetIntPtr().ToPointer()))
+                using (var holder = new ComPointerHolder2((IUnknown*)GetIntPtr()))
                     m_pClass = holder.Pointer;
             }
 

@@ -37,7 +37,7 @@ namespace Renlelia
       // Ids are read back only for DWG serialization with an McSerializationContext; otherwise id
       // keeps its current value.
       if (McSerializationContext.IsDwgSerialize(context) && mcContext != null)
-        mcContext.OnReadID(out id);
+        mcContext.OnReadID(ref id);
     }
 
     public override Guid QueryObjectTypeID(McObjectId id)

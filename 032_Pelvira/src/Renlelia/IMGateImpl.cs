@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Pelvira.Geometry;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Pelvira.ApplicationServices.UI;
 
 namespace Renlelia
@@ -76,12 +77,12 @@ namespace Renlelia
         public override void CallService(ContextServiceType service, string id, IntPtr parent)
         {
             // Any other service type is ignored.
-            if (service == ContextServiceType.InnerHelp)
+            if (service == ContextServiceType.Help)
             {
                 McContext.CallHelp(id, parent);
                 return;
             }
-            if (service == ContextServiceType.InnerOptions)
+            if (service == ContextServiceType.Options)
             {
                 McParamManager.CallOptions(id, parent);
                 return;

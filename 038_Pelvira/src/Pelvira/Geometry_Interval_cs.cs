@@ -628,7 +628,7 @@ namespace Pelvira
 		{
 			internal unsafe void* m_pUmObj;
 			internal GeEntityDelFlag m_bAutoDelete;
-			protected Object m_pExtGeomCnt;
+			protected internal Object m_pExtGeomCnt;
 			#region constructors
 			/// <summary>
 			/// The deserialization constructor leaves no native object but marks ownership as

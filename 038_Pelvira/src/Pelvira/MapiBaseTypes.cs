@@ -189,7 +189,7 @@ namespace Pelvira
       }
       public void Dispose() {Dispose(true); System.GC.SuppressFinalize(this);}
     }
-    public unsafe class McObjectComplexId : IDisposable {
+    public unsafe partial class McObjectComplexId : IDisposable {
       mcsComplexWorkID* m_pComplexId;
       public McObjectComplexId(McObjectComplexId complexId) {
         if(complexId!=null) {

@@ -33,7 +33,8 @@ namespace Pelvira
 		{
 			NoAddref_NoRelease = 0,
 			AddRef_n_Release = 1,
-			DontSetObj_Addref_n_Release = 2
+			DontSetObj_Addref_n_Release = 2,
+			Build = 3
 		}
 		[NonSerialized] internal RefCountMode m_eAddRefMode;
 		[NonSerialized] internal uint m_dwOwnerThreadId;
@@ -118,7 +119,7 @@ namespace Pelvira
 		internal virtual unsafe IMcObject* GetIntPtr() { return m_pPtr; }
 
 		// something that should be done before certaintly releasing the object instance - (immediate release | rollback maybe accomplished later)
-		internal virtual void mcs_reset([MarshalAs(UnmanagedType.U1)] bool bFromDispose)
+		public virtual void mcs_reset([MarshalAs(UnmanagedType.U1)] bool bFromDispose)
 		{
 		}
 

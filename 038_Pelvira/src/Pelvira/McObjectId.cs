@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
-using Renlelia.BTGate;
+using static Renlelia.BTGate;
 using System.Reflection;
 
 namespace Pelvira

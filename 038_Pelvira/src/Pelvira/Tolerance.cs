@@ -24,6 +24,8 @@ namespace Pelvira
 				m_equalPoint  = equalPoint;
 				m_equalVector = equalVector;
 			}
+			/// <summary>One value for both the point and the vector tolerance.</summary>
+			public Tolerance(double equal) : this(equal, equal) { }
 			/// <summary>
 			/// The native getters are read in a different order from the IntPtr constructor; the
 			/// order has no effect, since each only fills its own field.
@@ -55,6 +57,8 @@ namespace Pelvira
 				Module1.iky(a, tolManaged.m_equalPoint, tolManaged.m_equalVector);
 				return a;
 			}
+			/// <summary>A native copy for an engine call, in a scratch slot.</summary>
+			internal unsafe McGeTol* op_Implicit() => CreateNativeCopy((McGeTol*)NativeScratch.Matrix(), this);
 			#region implementation_IMcSerializable
 			public hresult OnMcSerialization( McSerializationInfo info )
 			{
@@ -92,6 +96,8 @@ namespace Pelvira
 			#region managed_properties
 			public double EqualPoint { get { return m_equalPoint; } }
 			public double EqualVector { get { return m_equalVector; } }
+			/// <summary>Tolerance the geometry uses when a caller gives none.</summary>
+			public static Tolerance Global { get; set; } = new Tolerance(1e-10, 1e-10);
 			
 			/// <summary>
 			/// GetEffectiveTolerance - Возвращает tolerance с эффективной точностью по точкам

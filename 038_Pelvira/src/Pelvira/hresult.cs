@@ -33,6 +33,14 @@ e_Pending = -2147483638,
 e_Abort = -2147467260,
 e_AccessDenied = -2147024891,
 e_MakeMeProxy = -2147173872,
-s_Success = 2
+s_Success = 2,
+s_Cancel = 309774,
+s_Error = 309775,
+/// <summary>
+/// Other spellings of s_Ok, e_Fail and e_NotImplemented that callers use.
+/// </summary>
+S_OK = s_Ok,
+E_FAIL = e_Fail,
+eNotImpl = e_NotImplemented
 }
 }

@@ -20,6 +20,12 @@ namespace Pelvira.ComponentModel
 			get;
 		}
 
+		/// <summary>Host control ids of the native editors that converters name.</summary>
+		public enum McBaseControlType
+		{
+			ColorControl = 5
+		}
+
 		/// <summary>
 		/// Every conversion is disabled, so the grid cannot edit the value as text and has to rely
 		/// on the native control.

@@ -1,6 +1,7 @@
 using System;
+using Acme = Pelvira; // the class was declared under a placeholder name; callers name Pelvira.AplicationServices.McContext
 
-namespace Acme.AplicationServices
+namespace Pelvira.AplicationServices
 {
     public static partial class McContext
     {
@@ -19,9 +20,9 @@ namespace Acme.AplicationServices
         /// <summary>
         /// May be null. uninitMcContext checks it before calling Uninit.
         /// </summary>
-        internal static Acme.AplicationServices.McTabManager m_TabManager;
+        internal static Pelvira.ApplicationServices.McTabManager m_TabManager;
         
-        internal static Acme.AplicationServices.McTheme m_Theme;
+        internal static Pelvira.ApplicationServices.McTheme m_Theme;
         
         /// <summary>
         /// Native stack of saved testing flags, one byte per entry. It is null until the first
@@ -252,6 +253,10 @@ namespace Acme.AplicationServices
             Mod = 2,
             
             Short = 3,
+
+            Verbose = 4,
+
+            ProductName = 5,
         }
         
         /// <summary>

@@ -54,13 +54,13 @@ namespace Pelvira.Animation3D
 			{
 				s_IsAttachedToEvents = true;
 
-				ApplicationServices.GlobalEvents.CloseDocument += new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnCloseDocument);
-				ApplicationServices.GlobalEvents.ActivateDocument += new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnActivateDocument);
-				ApplicationServices.GlobalEvents.ActivateSheet += new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnActivateSheet);
-				ApplicationServices.GlobalEvents.DeactivateDocument += new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnDeactivateDocument);
-				ApplicationServices.GlobalEvents.Undo += new System.EventHandler(OnUndo);
-				ApplicationServices.GlobalEvents.Redo += new System.EventHandler(OnRedo);
-                ApplicationServices.GlobalEvents.CommandEnded += new System.EventHandler<Pelvira.ApplicationServices.StringEventArgs>(OnCommandEnded);
+				AplicationServices.GlobalEvents.CloseDocument += new System.EventHandler<AplicationServices.DocumentEventArgs>(OnCloseDocument);
+				AplicationServices.GlobalEvents.ActivateDocument += new System.EventHandler<AplicationServices.DocumentEventArgs>(OnActivateDocument);
+				AplicationServices.GlobalEvents.ActivateSheet += new System.EventHandler<AplicationServices.DocumentEventArgs>(OnActivateSheet);
+				AplicationServices.GlobalEvents.DeactivateDocument += new System.EventHandler<AplicationServices.DocumentEventArgs>(OnDeactivateDocument);
+				AplicationServices.GlobalEvents.Undo += new System.EventHandler(OnUndo);
+				AplicationServices.GlobalEvents.Redo += new System.EventHandler(OnRedo);
+                AplicationServices.GlobalEvents.CommandEnded += new System.EventHandler<Pelvira.AplicationServices.StringEventArgs>(OnCommandEnded);
             }
         }
 
@@ -76,18 +76,18 @@ namespace Pelvira.Animation3D
 
 				// Removal with a fresh delegate works because delegates for the same static method
 				// compare equal.
-				ApplicationServices.GlobalEvents.CloseDocument -= new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnCloseDocument);
-				ApplicationServices.GlobalEvents.ActivateDocument -= new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnActivateDocument);
-				ApplicationServices.GlobalEvents.ActivateSheet -= new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnActivateSheet);
-				ApplicationServices.GlobalEvents.DeactivateDocument -= new System.EventHandler<ApplicationServices.DocumentEventArgs>(OnDeactivateDocument);
-				ApplicationServices.GlobalEvents.Undo -= new System.EventHandler(OnUndo);
-				ApplicationServices.GlobalEvents.Redo -= new System.EventHandler(OnRedo);
-                ApplicationServices.GlobalEvents.CommandEnded -= new System.EventHandler<Pelvira.ApplicationServices.StringEventArgs>(OnCommandEnded);
+				AplicationServices.GlobalEvents.CloseDocument -= new System.EventHandler<AplicationServices.DocumentEventArgs>(OnCloseDocument);
+				AplicationServices.GlobalEvents.ActivateDocument -= new System.EventHandler<AplicationServices.DocumentEventArgs>(OnActivateDocument);
+				AplicationServices.GlobalEvents.ActivateSheet -= new System.EventHandler<AplicationServices.DocumentEventArgs>(OnActivateSheet);
+				AplicationServices.GlobalEvents.DeactivateDocument -= new System.EventHandler<AplicationServices.DocumentEventArgs>(OnDeactivateDocument);
+				AplicationServices.GlobalEvents.Undo -= new System.EventHandler(OnUndo);
+				AplicationServices.GlobalEvents.Redo -= new System.EventHandler(OnRedo);
+                AplicationServices.GlobalEvents.CommandEnded -= new System.EventHandler<Pelvira.AplicationServices.StringEventArgs>(OnCommandEnded);
             }
         }
 		
 		// Закрытие документа
-		private static void OnCloseDocument(object sender, ApplicationServices.DocumentEventArgs docEventArgs)
+		private static void OnCloseDocument(object sender, AplicationServices.DocumentEventArgs docEventArgs)
 		{
 			DatabaseServices.McDocument pDoc = docEventArgs.Document;		// Документ закрытия
 			if (pDoc != null)
@@ -166,7 +166,7 @@ namespace Pelvira.Animation3D
 			}
 		}
 		// Глобальное событие, которое возникает при завершении любой команды
-		private static void OnCommandEnded(object sender, Pelvira.ApplicationServices.StringEventArgs commandEndedEventArgs)
+		private static void OnCommandEnded(object sender, Pelvira.AplicationServices.StringEventArgs commandEndedEventArgs)
 		{
 			// Получаем текущий рабочий документ
 			Pelvira.DatabaseServices.McDocument pCurrDoc = Pelvira.DatabaseServices.McDocumentsManager.GetActiveDoc();
@@ -182,13 +182,13 @@ namespace Pelvira.Animation3D
 			}
 		}
 		// Глобальное событие на активизацию листа в виде (для блоков и вида в компоновке)
-		private static void OnActivateSheet(object sender, ApplicationServices.DocumentEventArgs docEventArgs)
+		private static void OnActivateSheet(object sender, AplicationServices.DocumentEventArgs docEventArgs)
 		{
 			// Перерисовываем временную графику
 			ActiveSheet_UpdateTemporaryGraphics();
 		}
 		// Глобальное событие на активизацию документа
-		private static void OnActivateDocument(object sender, ApplicationServices.DocumentEventArgs docEventArgs)
+		private static void OnActivateDocument(object sender, AplicationServices.DocumentEventArgs docEventArgs)
 		{
 			DatabaseServices.McDocument pDoc = docEventArgs.Document;		// Документ, получающий статус активного
 			if (pDoc != null)
@@ -204,7 +204,7 @@ namespace Pelvira.Animation3D
 			}
 		}
 		// Глобальное событие на деактивизацию документа
-		private static void OnDeactivateDocument(object sender, ApplicationServices.DocumentEventArgs docEventArgs)
+		private static void OnDeactivateDocument(object sender, AplicationServices.DocumentEventArgs docEventArgs)
 		{
 			DatabaseServices.McDocument pDoc = docEventArgs.Document;		// Документ, теряющий статус активного
 			if (pDoc != null)

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Drawing;
 using Pelvira.Runtime;
+using Pelvira.ApplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
 using Pelvira.Projects;

@@ -35,7 +35,7 @@ namespace Pelvira.ApplicationServices
     /// <para>Класс <c>NativeView</c> используется для описания точки зрения активного вида
     /// в графическом документе.</para> 
     /// </remarks>
-    public class NativeView : McObject
+    public partial class NativeView : McObject
     {
         #region Native operations
 

@@ -12,6 +12,22 @@ namespace Pelvira.Architecture
         private Color m_Color;
         private int m_Priority;
 
+        public MaterialLayer()
+        {
+        }
+
+        /// <summary>
+        /// Копия слоя: материал, ширина, цвет, приоритет и копия штриховки.
+        /// </summary>
+        public MaterialLayer(MaterialLayer layer)
+        {
+            m_Material = layer.m_Material;
+            m_Width = layer.m_Width;
+            m_Color = layer.m_Color;
+            m_Priority = layer.m_Priority;
+            hatch = layer.hatch is null ? null : (EntityGeometry)layer.hatch.Clone();
+        }
+
         /// <summary>
         /// Материал
         /// </summary>

@@ -12,7 +12,7 @@ namespace Pelvira.Architecture
     /// <summary>
     /// Keeps its own wall pointer alongside the one cached by McPtObject.
     /// </summary>
-    public class McPTBaseWall : McPtObject
+    public partial class McPTBaseWall : McPtObject
     {
         // Fields
         [NonSerialized]
@@ -45,7 +45,7 @@ namespace Pelvira.Architecture
             if (this.m_pClass == null)
             {
                 // base.GetIntPtr is called explicitly, but it is the same inherited method.
-                ptr = base.GetIntPtr();
+                ptr = (IntPtr)base.GetIntPtr();
                 handle = new PtBaseWallHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try
@@ -76,7 +76,7 @@ namespace Pelvira.Architecture
         }
 
         // Types
-        public class WallSubObjectsCollection : CustomICollection<McObjectId>
+        public partial class WallSubObjectsCollection : CustomICollection<McObjectId>
         {
             // Fields
             internal McPTBaseWall m_owner;

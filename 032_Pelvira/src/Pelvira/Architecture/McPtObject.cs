@@ -25,7 +25,7 @@ namespace Pelvira.Architecture
             PtObjectHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new PtObjectHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

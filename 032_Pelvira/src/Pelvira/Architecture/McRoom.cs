@@ -53,7 +53,7 @@ namespace Pelvira.Architecture
         {
             if (this.m_pClass == null)
             {
-                IntPtr intPtr = base.GetIntPtr();
+                IntPtr intPtr = (IntPtr)base.GetIntPtr();
                 RoomHandle handle = new RoomHandle((IUnknown*)((void*)intPtr));
                 bool flag = false;
                 try

@@ -275,7 +275,7 @@ namespace Pelvira.BimAccess
         }
     }
 
-	public class McBimAccess : McObject
+	public partial class McBimAccess : McObject
 	{
 		[NonSerialized()]
         unsafe internal IMcBimAccess* m_pClass;

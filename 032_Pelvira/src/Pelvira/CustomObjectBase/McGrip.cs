@@ -722,6 +722,19 @@ namespace Pelvira.CustomObjectBase
         }
 
         /// <summary>
+        /// Конструктор захвата вершины
+        /// </summary>
+        public McContourSmartGrip(int idxContour, int idxVertex, int id, Point3d position, MoveGripDelegate move)
+            : base(id, position, move)
+        {
+            m_idxContour = idxContour;
+            m_idxVertex = idxVertex;
+            m_idxSegment = -1;
+            m_bMiddleGrip = false;
+            onCreate();
+        }
+
+        /// <summary>
         /// Возвращает захваты контура
         /// </summary>
         /// <param name="contour">Контур</param>
@@ -753,7 +766,7 @@ namespace Pelvira.CustomObjectBase
             // The tolerance of 0.0001 is used only to find the start and end parameters on arcs.
             Tolerance tol = new Tolerance(0.0001);
             List<Point3d> points = new List<Point3d>(0);
-            contour.Points.GetGripPoints(ref points);
+            contour.Points.GetGripPoints(out points);
 
             int cntVertexes = contour.Points.Count;
             // Vertex grips come first in the list, one per point, so the index k matches
@@ -770,7 +783,7 @@ namespace Pelvira.CustomObjectBase
                 SegPlType tseg = contour.Segments.SegType((uint)i);
                 // Only line and arc segments get middle grips; any other segment type is skipped
                 // without using up an id.
-                if (tseg == SegPlType.kLineSeg)
+                if (tseg == SegPlType.sgLine)
                 {
                     LineSeg3d line = contour.Segments[i] as LineSeg3d;
                     if (!(null == line))
@@ -781,7 +794,7 @@ namespace Pelvira.CustomObjectBase
                         // (2,1,0).
                         Point3d middle = start + (end - start) * 0.5;
 
-                        McContourSmartGrip<T> middleGrip = new McContourSmartGrip<T>(idxContour, i, SegPlType.kLineSeg, gripId++, middle, GripAppearance.Rectangle, move);
+                        McContourSmartGrip<T> middleGrip = new McContourSmartGrip<T>(idxContour, i, SegPlType.sgLine, gripId++, middle, GripAppearance.Rectangle, move);
                         Vector3d direction = end - start;
                         // The grip direction is the unit tangent along the segment; a zero-length
                         // segment gives a zero vector here.
@@ -790,7 +803,7 @@ namespace Pelvira.CustomObjectBase
                         grips.Add(middleGrip);
                     }
                 }
-                else if (tseg == SegPlType.kCircArc)
+                else if (tseg == SegPlType.sgArc)
                 {
                     CircArc3d arc = contour.Segments[i] as CircArc3d;
                     if (!(null == arc))
@@ -806,7 +819,7 @@ namespace Pelvira.CustomObjectBase
                         // this arc and no id is spent.
                         if (null != derivatives && derivatives.Count != 0)
                         {
-                            McContourSmartGrip<T> middleGrip = new McContourSmartGrip<T>(idxContour, i, SegPlType.kCircArc, gripId++, middle, GripAppearance.Rectangle, move);
+                            McContourSmartGrip<T> middleGrip = new McContourSmartGrip<T>(idxContour, i, SegPlType.sgArc, gripId++, middle, GripAppearance.Rectangle, move);
                             Vector3d direction = derivatives[0];
                             middleGrip.Direction = direction.GetNormal();
                             middleGrip.m_bEnableRemoveMode = bEnableRemove;
@@ -998,7 +1011,7 @@ namespace Pelvira.CustomObjectBase
             {
                 return ((McImplementationAttribute)userDefineMaster[0]).ClassID;
             }
-            return McObjectId.Null;
+            return (Guid)McObjectId.Null;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Pelvira.CustomObjectBase
     [StructLayout(LayoutKind.Sequential, Size = 624)]
     [UnsafeValueType]
     [NativeCppClass]
-    internal struct McNetGripData
+    internal partial struct McNetGripData
     {
         private long nativeData;
     }

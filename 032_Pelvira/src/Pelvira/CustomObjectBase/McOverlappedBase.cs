@@ -12,7 +12,7 @@ namespace Pelvira.CustomObjectBase {
     /// Расширение класса McCustomBase для объектов пересекающихся с другими объектами
     /// </summary>
     [Serializable()]
-    public class McOverlappedBase : McCustomBase, IMcOverlay{
+    public partial class McOverlappedBase : McCustomBase, IMcOverlay{
         /// <summary>
         /// This field hides the base m_pClass and caches a separate interface pointer of the
         /// overlap type; both are cleared on reset.

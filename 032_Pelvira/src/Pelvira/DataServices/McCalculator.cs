@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace Pelvira.DataServices
 {
-    public class McCalculator : McObject
+    public partial class McCalculator : McObject
     {
         [NonSerialized()]
         internal unsafe IMcCalculator* m_pClass;

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace Pelvira.DataServices
 {
-    public class McNetCalculator : McCalculator
+    public partial class McNetCalculator : McCalculator
     {
         [NonSerialized()]
         internal unsafe IMcNetCalculator* m_pClass;

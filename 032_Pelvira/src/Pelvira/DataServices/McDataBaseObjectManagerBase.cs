@@ -70,6 +70,21 @@ namespace Pelvira.DataServices
             return (hresult)(-2147467259); //E_FAIL
         }
 
+        /// <summary>By default an element cannot be placed: E_FAIL. Derived managers override this.</summary>
+        public virtual hresult Place(Element element)
+        {
+            return hresult.e_Fail;
+        }
+
+        /// <summary>
+        /// By default a template cannot be edited: E_FAIL. Derived managers fill changedDocuments
+        /// with the documents of allDocuments they change.
+        /// </summary>
+        public virtual hresult EditTemplate(Element element, System.Collections.Generic.List<Document> allDocuments, System.Collections.Generic.List<Document> changedDocuments, IWin32Window parentForm)
+        {
+            return hresult.e_Fail;
+        }
+
         /// <summary>
         /// Passes the element's raw pointer on to the native container; KeepAlive holds this
         /// manager until the call returns.

@@ -102,7 +102,7 @@ namespace Pelvira.DatabaseServices
 			// mcs_reset.
 			if (this.m_pClass == null)
 			{
-				using (DbObjectPointer impObj = new DbObjectPointer((IUnknown*)this.GetIntPtr().ToPointer()))
+				using (DbObjectPointer impObj = new DbObjectPointer((IUnknown*)this.GetIntPtr()))
 				{
 					this.m_pClass = impObj.Pointer;
 				}

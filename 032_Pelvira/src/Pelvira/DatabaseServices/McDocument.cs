@@ -102,7 +102,7 @@ namespace Pelvira.DatabaseServices
 			{
 				// The helper is disposed right away, after its Pointer has been copied into
 				// m_pClass.
-				using (DocumentPointer impObj = new DocumentPointer((IUnknown*)this.GetIntPtr().ToPointer()))
+				using (DocumentPointer impObj = new DocumentPointer((IUnknown*)this.GetIntPtr()))
 				{
 					this.m_pClass = impObj.Pointer;
 				}

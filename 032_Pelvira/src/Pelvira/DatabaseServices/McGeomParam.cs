@@ -101,7 +101,7 @@ namespace Pelvira.DatabaseServices
     }
     public bool IsNull
     {
-      get { return _id.IsNull; }
+      get { return _id == McObjectId.Null; }
     }
     public virtual hresult OnMcSerialization(McSerializationInfo info){
       if(null == info){
@@ -116,14 +116,14 @@ namespace Pelvira.DatabaseServices
 
       info.Add("Param", _Param);
       info.Add("Data", _Data);
-      return hresult.S_OK;
+      return hresult.s_Ok;
     }
     public virtual hresult OnMcDeserialization(McSerializationInfo info){
       // Both start at -1, so data with no "Major" entry falls through to E_FAIL.
       int iMajor = -1, iMinor = -1;
 
-      info.GetValue("Major", ref iMajor);
-      info.GetValue("Minor", ref iMinor);
+      info.GetValue("Major", out iMajor);
+      info.GetValue("Minor", out iMinor);
 
       // A stored major of 2 against a current major of 1 is refused rather than read partly.
       if(iMajor > _MajorVersion){
@@ -132,13 +132,13 @@ namespace Pelvira.DatabaseServices
       // Only major version 1 is readable; the minor number is read but does not change how fields
       // are read.
       if(1 == iMajor){
-        info.GetValue("id", ref _id);
-        info.GetValue("GsMarker", ref _GsMarker);
+        info.GetValue("id", out _id);
+        info.GetValue("GsMarker", out _GsMarker);
 
-        info.GetValue("Param", ref _Param);
-        info.GetValue("Data", ref _Data);
+        info.GetValue("Param", out _Param);
+        info.GetValue("Data", out _Data);
 
-        return hresult.S_OK;
+        return hresult.s_Ok;
       }
       return mcadErrorCodes.E_FAIL;
     }

@@ -4,7 +4,7 @@ using Pelvira.Runtime;
 
 namespace Pelvira.DatabaseServices
 {
-    public class McLayer : McObject
+    public partial class McLayer : McObject
     {
         [System.NonSerialized]
         internal unsafe IMcLayer* m_pClass;

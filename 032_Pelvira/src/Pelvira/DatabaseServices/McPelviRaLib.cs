@@ -130,7 +130,7 @@ namespace Pelvira.Dimensions
                 // The handle is disposed as soon as the pointer is copied out, while the cached
                 // pointer is kept; the pointer stays usable only as long as the wrapped object
                 // lives.
-                using (DimStyleHandle handle = new DimStyleHandle((IUnknown*)this.GetIntPtr().ToPointer()))
+                using (DimStyleHandle handle = new DimStyleHandle((IUnknown*)this.GetIntPtr()))
                     this.m_pClass = (IMcDimStyle*)handle;
             }
 
@@ -181,7 +181,7 @@ internal unsafe partial class DimStyleHandle : IDisposable
 
 namespace Pelvira.Dimensions
 {
-    public class McDimension : McEntity
+    public partial class McDimension : McEntity
     {
         [NonSerialized]
         internal unsafe IMcDimension* m_pClass;
@@ -207,7 +207,7 @@ namespace Pelvira.Dimensions
         {
             if (this.m_pClass == null)
             {
-                using (DimensionHandle handle = new DimensionHandle((IUnknown*)this.GetIntPtr().ToPointer()))
+                using (DimensionHandle handle = new DimensionHandle((IUnknown*)this.GetIntPtr()))
                     this.m_pClass = (IMcDimension*)handle;
             }
 
@@ -288,7 +288,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (LinearDimensionHandle handle = new LinearDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (LinearDimensionHandle handle = new LinearDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcLinearDimension*) handle;
       }
       return this.m_pClass;
@@ -342,7 +342,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (RadialDimensionHandle handle = new RadialDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (RadialDimensionHandle handle = new RadialDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcRadialDimension*) handle;
       }
       return this.m_pClass;
@@ -397,7 +397,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (HugeRadialDimensionHandle handle = new HugeRadialDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (HugeRadialDimensionHandle handle = new HugeRadialDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcHugeRadialDimension*) handle;
       }
       return this.m_pClass;
@@ -452,7 +452,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (DiametralDimensionHandle handle = new DiametralDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (DiametralDimensionHandle handle = new DiametralDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcDiametralDimension*) handle;
       }
       return this.m_pClass;
@@ -507,7 +507,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (AngularDimensionHandle handle = new AngularDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (AngularDimensionHandle handle = new AngularDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcAngularDimension*) handle;
       }
       return this.m_pClass;
@@ -562,7 +562,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (ArcDimensionHandle handle = new ArcDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (ArcDimensionHandle handle = new ArcDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcArcDimension*) handle;
       }
       return this.m_pClass;
@@ -617,7 +617,7 @@ namespace Pelvira.Dimensions
     {
       if (this.m_pClass == null)
       {
-        using (OrdinateDimensionHandle handle = new OrdinateDimensionHandle((IUnknown*) this.GetIntPtr().ToPointer()))
+        using (OrdinateDimensionHandle handle = new OrdinateDimensionHandle((IUnknown*) this.GetIntPtr()))
           this.m_pClass = (IMcOrdinateDimension*) handle;
       }
       return this.m_pClass;

@@ -18,7 +18,7 @@ namespace Pelvira.DatabaseServices
         // pointer stays cached.
         if (m_pClass == null)
         {
-        IntPtr pCom = GetIntPtr();
+        IntPtr pCom = (IntPtr)GetIntPtr();
         using(ReferenceItemPtr ptrU = new ReferenceItemPtr((IUnknown*)pCom)){
           m_pClass = ptrU.Pointer;
         }

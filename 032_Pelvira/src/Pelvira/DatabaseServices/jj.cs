@@ -18,7 +18,7 @@ namespace Pelvira.DatabaseServices
     {
       if (m_pClass == null)
       {
-      IntPtr pCom = GetIntPtr();
+      IntPtr pCom = (IntPtr)GetIntPtr();
       using(DbEntityPtr ptrU = new DbEntityPtr((IUnknown*)pCom)){
         m_pClass = ptrU.Pointer;
       }

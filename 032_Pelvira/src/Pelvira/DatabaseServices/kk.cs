@@ -20,7 +20,7 @@ namespace Pelvira.DatabaseServices
       // The pointer is fetched only once; after mcs_reset the next call fetches it again.
       if (m_pClass == null)
       {
-      IntPtr pCom = GetIntPtr();
+      IntPtr pCom = (IntPtr)GetIntPtr();
       using(DynamicDimensionContainerPtr ptrU = new DynamicDimensionContainerPtr((IUnknown*)pCom)){
         m_pClass = ptrU.Pointer;
       }

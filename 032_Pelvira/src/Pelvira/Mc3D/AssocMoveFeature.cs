@@ -7,7 +7,7 @@ namespace Pelvira.Mc3D
 	/// <summary>
 	/// Associative move wrapper whose native side is reached through the cached pointer below.
 	/// </summary>
-	public class AssocMoveFeature : FeatureEntity
+	public partial class AssocMoveFeature : FeatureEntity
 	{
 		[NonSerialized]
 		internal unsafe IMc3dAssocMoveFeature* m_pClass;

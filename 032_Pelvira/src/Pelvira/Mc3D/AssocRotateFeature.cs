@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class AssocRotateFeature : FeatureEntity
+	public partial class AssocRotateFeature : FeatureEntity
 	{
 		[NonSerialized]
 		internal unsafe IMc3dAssocRotateFeature* m_pClass;

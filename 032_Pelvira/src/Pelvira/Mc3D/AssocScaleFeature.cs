@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class AssocScaleFeature : FeatureEntity
+	public partial class AssocScaleFeature : FeatureEntity
 	{
 		[NonSerialized]
 		internal unsafe IMc3dAssocScaleFeature* m_pClass;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class ChamferFeature : EdgeFeature
+	public partial class ChamferFeature : EdgeFeature
 	{
 		/// <summary>
 		/// Hides EdgeFeature.m_pClass. Both caches exist side by side, each holding its own

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class CircularPatternFeature : ArrayFeature
+	public partial class CircularPatternFeature : ArrayFeature
 	{
 		/// <summary>
 		/// NonSerialized because a raw native pointer has no meaning outside the current process.

@@ -15,6 +15,9 @@ namespace Pelvira.Mc3D
         Angle = 3,
         Fixation = 4,
         Tangent = 5,
-        Symmetry = 6
+        Symmetry = 6,
+        LinearPattern = 7,
+        CircPattern = 8,
+        MirrorPattern = 9
     }
 }

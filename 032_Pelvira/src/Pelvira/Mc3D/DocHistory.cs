@@ -21,7 +21,7 @@ namespace Pelvira.Mc3D
       // The document history interface pointer is resolved once and cached until mcs_reset.
       if (m_pClass == null)
       {
-        using (NativeDocHistoryPtr ptr = new NativeDocHistoryPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeDocHistoryPtr ptr = new NativeDocHistoryPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 

@@ -23,7 +23,7 @@ namespace Pelvira.Mc3D
       // The drawing view interface pointer is resolved once and cached until mcs_reset.
       if (m_pClass == null)
       {
-        using (NativeDrawingViewPtr ptr = new NativeDrawingViewPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeDrawingViewPtr ptr = new NativeDrawingViewPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class FilletFeature : EdgeFeature
+	public partial class FilletFeature : EdgeFeature
 	{
 		/// <summary>
 		/// Hides the inherited EdgeFeature pointer, so this object can hold two cached interface

@@ -7,7 +7,7 @@ namespace Pelvira.Mc3D
 	/// <summary>
 	/// Hole feature wrapper; beyond caching its native pointer it adds no members here.
 	/// </summary>
-	public class HoleFeature : FeatureEntity
+	public partial class HoleFeature : FeatureEntity
 	{
 		[NonSerialized]
 		internal unsafe IMc3dHole* m_pClass;

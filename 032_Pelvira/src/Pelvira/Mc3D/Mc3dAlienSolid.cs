@@ -21,7 +21,7 @@ namespace Pelvira.Mc3D
       // resolved on its own.
       if (m_pClass == null)
       {
-        using (NativeAlienSolidPtr ptr = new NativeAlienSolidPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeAlienSolidPtr ptr = new NativeAlienSolidPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 

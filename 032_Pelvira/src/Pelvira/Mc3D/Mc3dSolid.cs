@@ -26,7 +26,7 @@ namespace Pelvira.Mc3D
       {
         // The wrapper is disposed right after its Handle is copied, so the cached pointer outlives
         // the wrapper that produced it.
-        using (NativeSolidPtr ptr = new NativeSolidPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeSolidPtr ptr = new NativeSolidPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 

@@ -8,7 +8,7 @@ namespace Pelvira.Mc3D
 	/// Mirror pattern wrapper that reaches its native feature through the same lazy pointer cache
 	/// as the other pattern features.
 	/// </summary>
-	public class MirrorFeature : ArrayFeature
+	public partial class MirrorFeature : ArrayFeature
 	{
 		[NonSerialized]
 		internal unsafe IMc3dMirrorFeature* m_pClass;

@@ -76,7 +76,7 @@ namespace Pelvira.Mc3D
       if (m_pClass == null)
       {
         // The IPP definition pointer is resolved once and cached until mcs_reset.
-        using (NativeIppDefPtr ptr = new NativeIppDefPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeIppDefPtr ptr = new NativeIppDefPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 
@@ -165,7 +165,7 @@ namespace Pelvira.Mc3D
       // own.
       if (m_pClass == null)
       {
-        using (NativeCircArrIppPtr ptr = new NativeCircArrIppPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeCircArrIppPtr ptr = new NativeCircArrIppPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 
@@ -211,7 +211,7 @@ namespace Pelvira.Mc3D
       // its own.
       if (m_pClass == null)
       {
-        using (NativeRectArrIppPtr ptr = new NativeRectArrIppPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeRectArrIppPtr ptr = new NativeRectArrIppPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 

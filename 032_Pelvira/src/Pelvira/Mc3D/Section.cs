@@ -20,7 +20,7 @@ namespace Pelvira.Mc3D
       // The section interface pointer is resolved once and cached until mcs_reset.
       if (m_pClass == null)
       {
-        using (NativeSectionPtr ptr = new NativeSectionPtr((IUnknown*)GetIntPtr().ToPointer()))
+        using (NativeSectionPtr ptr = new NativeSectionPtr((IUnknown*)GetIntPtr()))
           m_pClass = ptr.Handle;
       }
 

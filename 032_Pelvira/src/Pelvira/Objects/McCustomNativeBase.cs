@@ -107,7 +107,7 @@ namespace Pelvira.Objects
             m_NativeExtEnt.write(stream);
             stream.WriteVersionBlockEnd();
 
-            return HRESULT.S_OK;
+            return hresult.s_Ok;
         }
 
         public override hresult read(McStream stream)
@@ -119,7 +119,7 @@ namespace Pelvira.Objects
             short nMinor = 0;
 
             // Stops before anything is read if the version header cannot be read.
-            if (!stream.GetVersion(ref nMajor, ref nMinor))
+            if (!stream.GetVersion(out nMajor, out nMinor))
                 return (hresult)(-2147173872);
 
 
@@ -130,11 +130,11 @@ namespace Pelvira.Objects
                 m_NativeExtEnt = new McEntityExtension(this, m_ExtClassTypeID);
 
             // On failure the version block end is not consumed, and E_FAIL is returned.
-            if (HRESULT.Failed(m_NativeExtEnt.read(stream)))
+            if (!m_NativeExtEnt.read(stream).IsSuccess())
                 return (hresult)(-2147467259); //E_FAIL
 
             stream.ReadVersionBlockEnd();
-            return HRESULT.S_OK;
+            return hresult.s_Ok;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Pelvira.Projects
     /// Узел, объединяющий множество конкретных объектов с объектами базового класса McObjNode
     /// Может также содержать встроенные узлы как наследуемые атрибуты (любые иные данные).
     /// </summary>
-    public class McInsertionNode : McBasePrjNode
+    public partial class McInsertionNode : McBasePrjNode
     {
         [NonSerialized()]
         internal unsafe global::IMcInsertionNode* m_pClass;

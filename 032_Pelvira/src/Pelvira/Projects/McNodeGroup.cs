@@ -9,7 +9,7 @@ namespace Pelvira.Projects
     /// <summary>
     /// Группа узлов, используется как вершина ветви в проекте.
     /// </summary>
-    public class McNodeGroup : McBasePrjNode
+    public partial class McNodeGroup : McBasePrjNode
     {
         [NonSerialized()]
         internal unsafe global::IMcNodeGroup* m_pClass;
@@ -19,7 +19,7 @@ namespace Pelvira.Projects
         /// <summary>
         /// Keeps a reference to the owning group, set once at construction.
         /// </summary>
-        protected class NodeGroupIdCollection : CustomICollection<McBasePrjNode>
+        protected partial class NodeGroupIdCollection : CustomICollection<McBasePrjNode>
         {
             internal McNodeGroup m_owner;
             internal NodeGroupIdCollection(McNodeGroup obj)

@@ -6,7 +6,7 @@ namespace Pelvira.Projects
     /// <summary>
     /// Класс узла, связанного с объектом (может включать множество объектов).
     /// </summary>
-    public class McObjNode : McBasePrjNode
+    public partial class McObjNode : McBasePrjNode
     {
         [NonSerialized()]
         internal unsafe global::IMcObjNode* m_pClass;

@@ -9,7 +9,7 @@ namespace Pelvira.Projects
     /// Represents the standard project A project can be associated with a drawing (Object can be in .dwg).
     /// Every project contains or can contain objects of both types, and also can include project branches.
     /// </summary>
-    public class McProject : McPrjNode
+    public partial class McProject : McPrjNode
     {
         [NonSerialized()]
         internal unsafe global::IMcProject* m_pClass;

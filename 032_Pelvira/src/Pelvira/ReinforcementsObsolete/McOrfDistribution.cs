@@ -10,7 +10,7 @@ namespace Pelvira.ReinforcementsObsolete {
 /// <summary>
 /// Distribution entity wrapper that caches its native interface pointer.
 /// </summary>
-public class McOrfDistribution : Pelvira.DatabaseServices.McCdEntity {
+public partial class McOrfDistribution : Pelvira.DatabaseServices.McCdEntity {
   [System.NonSerialized] internal unsafe ISpdsDistribution* m_pClass;
   /// <summary>
   /// Lazy lookup; the pointer stays cached until mcs_reset.

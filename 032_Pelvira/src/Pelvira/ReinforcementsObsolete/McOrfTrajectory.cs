@@ -10,7 +10,7 @@ namespace Pelvira.ReinforcementsObsolete {
 /// <summary>
 /// Wraps a native trajectory and caches its interface pointer on first use.
 /// </summary>
-public class McOrfTrajectory : Pelvira.DatabaseServices.McObject {
+public partial class McOrfTrajectory : Pelvira.McObject {
   [System.NonSerialized] internal unsafe IMcTrajectory* m_pClass;
   /// <summary>
   /// Lazily queries the interface once; the temporary holder releases its own reference when the

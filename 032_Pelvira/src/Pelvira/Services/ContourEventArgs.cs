@@ -8,14 +8,14 @@ namespace Pelvira.Services
     /// <summary>
     /// pt has a setter, so a handler can replace the point the event carries.
     /// </summary>
-    public sealed class FirstContourPointSelectingEventArgs : System.EventArgs
+    public sealed partial class FirstContourPointSelectingEventArgs : System.EventArgs
     {
         private Point3d m_point;
 
         public Point3d pt { get { return m_point; } set { m_point = value; } }
     }
 
-    public sealed class FirstContourPointSelectedEventArgs : System.EventArgs
+    public sealed partial class FirstContourPointSelectedEventArgs : System.EventArgs
     {
         private Point3d m_point;
 
@@ -25,7 +25,7 @@ namespace Pelvira.Services
     /// <summary>
     /// Point and Loops have no setters, so handlers only read them.
     /// </summary>
-    public sealed class ContourBuildEventArgs : System.EventArgs
+    public sealed partial class ContourBuildEventArgs : System.EventArgs
     {
         private Point3d m_point;
         private List<LocationLoops> m_loops;

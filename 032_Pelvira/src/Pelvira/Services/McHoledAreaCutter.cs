@@ -7,7 +7,7 @@ namespace Pelvira.Services
    /// <summary>
    /// Вырезатель областей;
    /// </summary>
-   public class McHoledAreaCutter : McObject
+   public partial class McHoledAreaCutter : McObject
    {
       [NonSerialized]
       internal unsafe IHoledAreaCutter* m_pClass;

@@ -49,7 +49,7 @@ namespace Pelvira.Symbols
             GradientHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new GradientHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

@@ -9,7 +9,7 @@ namespace Pelvira.Symbols
   /// <summary>
   /// The McEntityVS class defines objects that function as containers for other objects.
   /// </summary>
-  public class McEntityVS : McEntity
+  public partial class McEntityVS : McEntity
   {
     /// <summary>
     /// The m_pClass field provides access to unmanaged client-side objects. Because it is intended for internal needs only you should not use it.

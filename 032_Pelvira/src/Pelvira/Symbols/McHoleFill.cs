@@ -36,7 +36,7 @@ namespace Pelvira.Symbols
             HoleFillHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new HoleFillHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

@@ -112,7 +112,7 @@ namespace Pelvira.Symbols
             /// </summary>
             public void Add(string test)
             {
-                this.Add(new McNoteUnit(test, HorizTextAlign.HTA_Left));
+                this.Add(new McNoteUnit(test, HorizTextAlign.Left));
             }
 
             public void Add(string test, HorizTextAlign Align)
@@ -198,6 +198,12 @@ namespace Pelvira.Symbols
 
             // Делегат для события изменений коллекции
             internal EventHandler<McNoteUnitChangedEventArgs> m_Changed;
+
+            // Tells the handler (the owning note) that the lines changed.
+            internal void FireEventChanged()
+            {
+                m_Changed?.Invoke(this, new McNoteUnitChangedEventArgs(this));
+            }
         }
     }
 

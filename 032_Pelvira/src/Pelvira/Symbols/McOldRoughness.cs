@@ -43,7 +43,7 @@ namespace Pelvira.Symbols
             EntitySurfHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new EntitySurfHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

@@ -31,7 +31,7 @@ namespace Pelvira.Symbols
             EntityRoughnessHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new EntityRoughnessHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

@@ -14,7 +14,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Marker entity; the native interface pointer is obtained lazily and cached until reset.
     /// </summary>
-    public class McUMarker : McEntity
+    public partial class McUMarker : McEntity
     {
         [NonSerialized]
         unsafe internal IMcUMarker* m_pClass;

@@ -66,7 +66,7 @@ namespace Pelvira.Symbols
             WeldJointHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new WeldJointHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

@@ -29,7 +29,7 @@ namespace Pelvira.Symbols
 		{
 		// The native pointer is fetched only once and cached in m_pClass. mcs_reset sets it back
 		// to null, so the next call fetches again.
-		IntPtr tmpObj=GetIntPtr();
+		IntPtr tmpObj=(IntPtr)GetIntPtr();
 		AnnotationComPtr tmpPtr = new AnnotationComPtr((IUnknown*)tmpObj.ToPointer());
 	    bool tmpIsIgnools=false;
 		try
@@ -104,7 +104,7 @@ namespace Pelvira.Symbols
 	{
 	    if (m_pClass==null)
 		{
-		IntPtr tmpObj=GetIntPtr();
+		IntPtr tmpObj=(IntPtr)GetIntPtr();
 		ArrowsExtensionComPtr tmpPtr = new ArrowsExtensionComPtr((IUnknown*)tmpObj.ToPointer());
 	    bool tmpIsIgnools=false;
 		try
@@ -174,7 +174,7 @@ namespace Pelvira.Symbols
 	{
 	    if (m_pClass==null)
 		{
-		IntPtr tmpObj=GetIntPtr();
+		IntPtr tmpObj=(IntPtr)GetIntPtr();
 		BaseLeaderComPtr tmpPtr = new BaseLeaderComPtr((IUnknown*)tmpObj.ToPointer());
 	    bool tmpIsIgnools=false;
 		try

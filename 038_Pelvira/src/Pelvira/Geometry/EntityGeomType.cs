@@ -43,5 +43,14 @@ namespace Pelvira.Geometry
 		/// 0x7FFF03 = kPoint | kVertex | curves | surfaces; text, hatch, arrows excluded.
 		/// </summary>
 		kAllEntities = 8388355,
+		/// <summary>Masks of solid subentities: faces are the surface kinds, edges the curve kinds.</summary>
+		Face = kSurfaceEntities,
+		Edge = kCurveEntities,
+		Vertex = kVertex,
+		/// <summary>Faces, edges and vertices of a solid.</summary>
+		solidEntities = Face | Edge | Vertex,
+		/// <summary>What a sketch holds: points and curves.</summary>
+		sketchEntities = kPoint | kCurveEntities,
+		visibleEntities = kAllEntities,
 	}
 }

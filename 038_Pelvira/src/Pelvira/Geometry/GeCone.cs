@@ -8,7 +8,7 @@ namespace Pelvira.Geometry
 	/// <summary>
 	/// Боковая поверхность замкнутого конуса с вершиной.
 	/// </summary>
-	public class GeCone : SurfaceEnt3d, ICloneable, IMcStreamSerializable
+	public partial class GeCone : SurfaceEnt3d, ICloneable, IMcStreamSerializable
 	{
 		internal unsafe GeCone(McGeCone* pCone, GeEntityDelFlag atDel)
 			: base(atDel)

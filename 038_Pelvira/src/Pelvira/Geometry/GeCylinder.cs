@@ -8,7 +8,7 @@ namespace Pelvira.Geometry
 	/// <summary>
 	/// Замкнутый цилиндр.
 	/// </summary>
-	public class GeCylinder : SurfaceEnt3d, ICloneable, IMcStreamSerializable
+	public partial class GeCylinder : SurfaceEnt3d, ICloneable, IMcStreamSerializable
 	{
 		internal unsafe GeCylinder(McGeCylinder* pCyl, GeEntityDelFlag atDel)
 			: base(atDel)

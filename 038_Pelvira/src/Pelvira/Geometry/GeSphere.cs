@@ -8,7 +8,7 @@ namespace Pelvira.Geometry
 	/// <summary>
 	/// Замкнутая сфера.
 	/// </summary>
-	public class GeSphere : SurfaceEnt3d, ICloneable, IMcStreamSerializable
+	public partial class GeSphere : SurfaceEnt3d, ICloneable, IMcStreamSerializable
 	{
 		internal unsafe GeSphere(McGeSphere* pSph, GeEntityDelFlag atDel)
 			: base(atDel)

@@ -8,7 +8,7 @@ namespace Pelvira.Geometry
 	/// <summary>
 	/// Замкнутый тор.
 	/// </summary>
-	public class GeTorus : SurfaceEnt3d, ICloneable, IMcStreamSerializable
+	public partial class GeTorus : SurfaceEnt3d, ICloneable, IMcStreamSerializable
 	{
 		internal unsafe GeTorus(McGeTorus* pSph, GeEntityDelFlag atDel)
 			: base(atDel)

@@ -130,14 +130,14 @@ namespace Pelvira.Geometry
 		{
 			bool ret = NativeMethods.mcObjGeomRef_write((mcsObjGeomRef*)m_pUmObj, stream.m_pS);
 			GC.KeepAlive(this);
-			return ret;
+			return (hresult)(ret ? 1 : 0);
 		}
 
 		public virtual unsafe hresult read(McStream stream)
 		{
 			bool ret = NativeMethods.mcObjGeomRef_read((mcsObjGeomRef*)m_pUmObj, stream.m_pS);
 			GC.KeepAlive(this);
-			return ret;
+			return (hresult)(ret ? 1 : 0);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]

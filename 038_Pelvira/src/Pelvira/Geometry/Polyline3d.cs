@@ -341,7 +341,7 @@ namespace Pelvira.Geometry
 			}
 			set
 			{
-				Module1.iee((mcsPline3d*)this.m_pUmObj, value.ToPointer());
+				Module1.iee((mcsPline3d*)this.m_pUmObj, (void*)value);
 				GC.KeepAlive(this);
 			}
 		}
@@ -517,6 +517,12 @@ namespace Pelvira.Geometry
 			}
 			public unsafe virtual Pline3dVertex this[int idx]
 			{
+				get
+				{
+					Pline3dVertex v = new Pline3dVertex { m_pUmObj = NativeMethods.mcsPline3d_vertexAt((mcsPline3d*)this.owner.m_pUmObj, (uint)idx) };
+					GC.KeepAlive(this);
+					return v;
+				}
 				// A null value is silently ignored. A negative idx becomes a large unsigned index
 				// after the cast.
 				set
@@ -558,14 +564,14 @@ namespace Pelvira.Geometry
 			public unsafe bool SetVertexData(uint index, nuint dwpData)
 			{
 				// ulong.MaxValue sets every mask bit, so the whole data value is written.
-				bool result = Module1.ige((mcsPline3d*)this.owner.m_pUmObj, index, dwpData.ToPointer(), ulong.MaxValue);
+				bool result = Module1.ige((mcsPline3d*)this.owner.m_pUmObj, index, (void*)dwpData, ulong.MaxValue);
 				GC.KeepAlive(this);
 				return result;
 			}
 			[return: MarshalAs(UnmanagedType.U1)]
 			public unsafe bool SetVertexData(uint index, nuint dwpData, nuint dwMask)
 			{
-				bool result = Module1.ige((mcsPline3d*)this.owner.m_pUmObj, index, dwpData.ToPointer(), dwMask.ToPointer());
+				bool result = Module1.ige((mcsPline3d*)this.owner.m_pUmObj, index, (void*)dwpData, (void*)dwMask);
 				GC.KeepAlive(this);
 				return result;
 			}
@@ -578,7 +584,7 @@ namespace Pelvira.Geometry
 			}
 			public unsafe void ResetVertexData(nuint dwMask)
 			{
-				Module1.igc((mcsPline3d*)this.owner.m_pUmObj, dwMask.ToPointer());
+				Module1.igc((mcsPline3d*)this.owner.m_pUmObj, (void*)dwMask);
 				GC.KeepAlive(this);
 			}
 			[return: MarshalAs(UnmanagedType.U1)]
@@ -731,7 +737,7 @@ namespace Pelvira.Geometry
 		/// <summary>
 		/// Live view over the owner's segments.
 		/// </summary>
-		public class SegmentDataOfPolyline : IDisposable, IEnumerable<Curve3d>
+		public partial class SegmentDataOfPolyline : IDisposable, IEnumerable<Curve3d>
 		{
 			internal Polyline3d owner;
 			internal SegmentDataOfPolyline(Polyline3d own)

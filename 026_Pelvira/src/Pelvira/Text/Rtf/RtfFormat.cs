@@ -13,5 +13,10 @@ public enum RtfFormat
 	/// <summary>
 	///   \b TT serialized format. Means that serialized content of card contains only card text
 	/// </summary>
-	TT
+	TT,
+
+	/// <summary>
+	///   Word-compatible format: sub- and superscript written as Word writes them.
+	/// </summary>
+	Winword
 }

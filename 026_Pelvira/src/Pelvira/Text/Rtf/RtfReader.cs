@@ -554,7 +554,10 @@ namespace Pelvira.Text.Rtf
 			}
 
 			// Every group exit pops the state pushed on entry, so formatting changed inside a
-			// group reverts when the group ends.
+			// group reverts when the group ends; text read in the group is flushed first, in the
+			// group's format.
+			if ((_previousStates.Count > 0) && !_previousStates.Peek().TextFormat.Equals(_state.TextFormat))
+				this.ProcessFragment(null);
 			this.RestorePreviousState();
 		}
 

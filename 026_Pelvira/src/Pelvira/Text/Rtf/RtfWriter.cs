@@ -211,7 +211,7 @@ namespace Pelvira.Text.Rtf
       StringBuilder prefix = new StringBuilder();
       prefix.Append(@"{\rtf1\ansi\deff0{\fonttbl{\f0\fnil\fcharset0 CS Standard;}}");
 
-      if (FractionTextSize != RtfFractionTextSize.None)
+      if (FractionTextSize != RtfFractionTextSize.Default)
         prefix.Append(@"\mcfts" + ((int)FractionTextSize).ToString());
 
       prefix.Append("\r\n");
@@ -577,7 +577,7 @@ namespace Pelvira.Text.Rtf
       if ((_embedding != null) || (embedding == null))
         return false;
 
-      if (Format == RtfFormat.Std)
+      if (Format == RtfFormat.CxEdit)
       {
         // In Std format a service space separates the embedding from preceding output, and the
         // flag forces a space before any following plain character.
@@ -621,7 +621,7 @@ namespace Pelvira.Text.Rtf
       RtfEmbedding embedding = _embedding;
       RtfEmbeddingType embeddingType = _embedding.Type;
 
-      if (Format == RtfFormat.Std)
+      if (Format == RtfFormat.CxEdit)
       {
         // Cleared first so the attribute writes below go to the main buffer rather than the
         // embedding buffer.

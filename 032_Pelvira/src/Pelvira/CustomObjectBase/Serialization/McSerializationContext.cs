@@ -59,7 +59,7 @@ namespace Pelvira.CustomObjectBase.Serialization
     /// Replaces id with the recorded one for its GUID. When the GUID is unknown, TryGetValue writes
     /// default(McObjectId) into id, so the caller gets an empty id rather than its input.
     /// </summary>
-    internal void OnReadID([System.Runtime.InteropServices.Out] ref McObjectId id)
+    internal void OnReadID([System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] ref McObjectId id)
     {
       m_ids.TryGetValue(id.m_id, out id);
     }

@@ -22,7 +22,7 @@ namespace Pelvira.CustomObjectBase.Serialization
     }
   }
 
-  internal class McRealObjectBinder : System.Runtime.Serialization.SerializationBinder
+  internal partial class McRealObjectBinder : System.Runtime.Serialization.SerializationBinder
   {
     private string assemVer;
     private string typeVer;

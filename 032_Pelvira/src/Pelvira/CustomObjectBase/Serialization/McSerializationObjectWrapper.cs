@@ -81,8 +81,8 @@ namespace Pelvira.CustomObjectBase.Serialization
       int major = 0;
       int minor = 0;
       bool b;
-      info.GetValue("Major", ref major);
-      info.GetValue("Minor", ref minor);
+      info.GetValue("Major", out major);
+      info.GetValue("Minor", out minor);
       // A stream with any other major version is rejected with a failure hresult, leaving
       // WrappedObject null.
       if (major != 1)
@@ -90,10 +90,10 @@ namespace Pelvira.CustomObjectBase.Serialization
         return unchecked((Pelvira.hresult) (-2147173872));
       }
       b = false;
-      info.GetValue("isObjNull", ref b);
+      info.GetValue("isObjNull", out b);
       if (!b)
       {
-        info.GetValue("WrappedObject", ref m_WrappedObject);
+        info.GetValue("WrappedObject", out m_WrappedObject);
       }
       return (Pelvira.hresult) 0;
     }

@@ -10,7 +10,7 @@ namespace Pelvira.Ifc.IfcViewer
   /// <summary>
   /// BIM-package entity user interface
   /// </summary>
-  public class McIfcEntity : McEntity, IMcIfcEntity
+  public partial class McIfcEntity : McEntity, IMcIfcEntity
   {
 
     /// <summary>

@@ -26,7 +26,7 @@ namespace Pelvira.Symbols.Specification
             SpecLeaderHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new SpecLeaderHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

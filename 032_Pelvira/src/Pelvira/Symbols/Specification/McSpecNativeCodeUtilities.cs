@@ -24,7 +24,7 @@ namespace Pelvira.Symbols.Specification
             SpecNativeHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new SpecNativeHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

@@ -29,7 +29,7 @@ namespace Pelvira.Symbols.Specification
             SpecObjectHandle handle;
             if (m_pClass == null)
             {
-                ptr = GetIntPtr();
+                ptr = (IntPtr)GetIntPtr();
                 handle = new SpecObjectHandle((IUnknown*)(void*)ptr);
                 bool flag = false;
                 try

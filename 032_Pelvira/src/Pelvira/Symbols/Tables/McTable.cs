@@ -27,7 +27,7 @@ namespace Pelvira.Symbols.Tables
 			// already been copied into the field by then. Later calls reuse the cached value until
 			// mcs_reset clears it.
 			if (m_pClass == null)
-				using (var holder = new ComPointerHolder((IUnknown*)GetIntPtr().ToPointer()))
+				using (var holder = new ComPointerHolder((IUnknown*)GetIntPtr()))
 					m_pClass = holder.NativePointer;
 			return m_pClass;
 		}

@@ -123,7 +123,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
         public override string GetValueAsString()
         {           
             IMcProperty mcProp = _property as IMcProperty;
-            if (mcProp != null && mcProp.UnitCategory != UnitCategories.CATEGORY_UNDEFINED)
+            if (mcProp != null && mcProp.UnitCategory != MeasureCategory.Undefined)
             {
                 try
                 {

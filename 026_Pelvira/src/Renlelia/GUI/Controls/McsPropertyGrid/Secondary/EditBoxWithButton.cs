@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Renlelia.GUI.Controls.McsPropertyGrid.Base;
-using Renlelia.Gate.IMGate;
+using static Renlelia.Gate.IMGate;
 
 namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
 {
@@ -83,7 +83,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
             this.btn.Size = new System.Drawing.Size(22, 20);
             this.btn.TabIndex = 1;
             this.btn.UseVisualStyleBackColor = true;
-            this.btn.Image = Gate.GetCommonImage(99);
+            this.btn.Image = Renlelia.Gate.IMGate.Gate.GetCommonImage(99);
             this.btn.Click += new EventHandler(btn_Click);
             // 
             // _tb

@@ -116,7 +116,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
                         break;
                     default:
                         // TypeCode.Empty and DBNull end here; the value stays as it was.
-                        Console.Write("MCSPropertyGrid: Invalid TargetProperty type");
+                        System.Console.Write("MCSPropertyGrid: Invalid TargetProperty type");
                         break;
                 }
             }

@@ -4,7 +4,8 @@ using System.Windows.Forms;
 using System.Drawing;
 using Pelvira.Geometry;
 using Pelvira;
-using Renlelia.Gate.IMGate;
+using static Renlelia.Gate.IMGate;
+using Renlelia.Gate;
 
 namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
 {
