@@ -1,7 +1,8 @@
 // Stand-in for the CAD application itself: the program that hosts the managed layer and its
 // plug-ins. It starts the host layer (HostMgd Application with one document over the in-memory
-// Teigha database, 045's system variables), loads the plug-ins named in plugins.txt (or on the command line) through the
-// project's own loaders, and runs the commands typed at its prompt. Prompts of a command read the
+// Teigha database, 045's system variables, the Pelvira document), loads the plug-ins named in
+// plugins.txt (or on the command line) through the project's own loaders (039's for Teigha.Runtime
+// plug-ins, 032's CNetLoader for Pelvira.Runtime ones), and runs the commands typed at its prompt. Prompts of a command read the
 // next input lines; messages go to standard output.
 using System;
 using System.Collections.Generic;
@@ -21,6 +22,7 @@ namespace Host
             Application.DocumentManager.Add("");
             // 045's collection of the application's system variables is built once, at the start.
             SysVarMngr.Variables variables = SysVarMngr.SysVarObjects.Variables;
+            Pelvira.DatabaseServices.McDocumentsManager.GetActiveDoc();
 
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             IEnumerable<string> plugins = args.Length > 0 ? args
@@ -47,12 +49,16 @@ namespace Host
             return 0;
         }
 
-        /// <summary>NETLOAD: the Teigha loader glue initializes the plug-in and registers its commands.</summary>
+        /// <summary>
+        /// NETLOAD: the Teigha loader glue and CNetLoader each initialize the plug-in's extension
+        /// applications of their API and register its commands.
+        /// </summary>
         private static void Load(string path, TextWriter output)
         {
             try
             {
                 CommandTable.Load(path);
+                Pelvira.AssemblyManaging.gpNetLoader.LoadDLL(path, out System.Reflection.Assembly assembly);
             }
             catch (System.Exception e)
             {
@@ -64,12 +70,10 @@ namespace Host
         {
             try
             {
-                if (CommandTable.Run(name))
-                {
-                    output.WriteLine();
-                    return;
-                }
-                output.WriteLine("Unknown command \"{0}\".", name.ToUpperInvariant());
+                if (!CommandTable.Run(name))
+                    // McContext's command table answers an unknown name itself.
+                    Pelvira.AplicationServices.McContext.ExecuteCommand(name.ToUpperInvariant(), false);
+                output.WriteLine();
             }
             catch (System.Exception e)
             {
