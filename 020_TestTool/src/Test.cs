@@ -12,6 +12,7 @@ using System.Threading;
 using System.Drawing.Imaging;
 using Pelvira;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.Runtime;
 using Pelvira.Geometry;
 using Pelvira.DatabaseServices;
@@ -262,7 +263,7 @@ namespace TestTool
             }
 
             // Keys are stripped of their "#value" part so getParams looks up plain column names.
-            // For example, "A;B#5" becomes "A;B;".
+            // For example, "A;B#5" becomes "A;B".
             string keyFull = "";
             for(int i=0; i<keyList.Count; i++)
             {
@@ -279,7 +280,7 @@ namespace TestTool
 
             // getParams asks for a row number and sets TESTINDEX. With a value other than 0, only
             // that one existing row is checked for duplicates.
-            List<Param> listParams = getParams(keyFull);
+            List<Param> listParams = getParams(keyFull.TrimEnd(';'));
 
             // The first CSV line is the header, separated by ';'. colIndex maps each CSV column to
             // its key position, or to -1 when no key has that name.
@@ -464,7 +465,7 @@ namespace TestTool
             if(dbObj != null) 
             { 
                 McObjectId id = dbObj.ID;
-                id.ToHandle(out hveh, out unuse);
+                id.ToHandle(ref hveh, ref unuse);
 
                 if(IsDebug())
                 {

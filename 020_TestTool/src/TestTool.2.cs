@@ -282,7 +282,7 @@ namespace TestTool
                 // Rows are walked from the last index down so that deleting row i never shifts the
                 // indices of rows still to be checked. The loop stops before index 0, so row 0 is
                 // never examined or deleted.
-                for (int i = t.Rows.Count; i > 0; i--)
+                for (int i = t.Rows.Count - 1; i > 0; i--)
                 {
                     bool delFlag = false;
                     for (int j = 0; j < t.Columns.Count; j++)
@@ -312,7 +312,7 @@ namespace TestTool
                 McTable t = id.GetObjectOfType<McTable>();
                 // Rows are walked from the last index down so that deleting a row never shifts the
                 // rows still to be visited. Row 0 is never examined, so it always survives.
-                for (int i = t.Rows.Count; i > 0; i--)
+                for (int i = t.Rows.Count - 1; i > 0; i--)
                 {
                     bool delFlag = false;
                     for (int j = 0; j < t.Columns.Count; j++)

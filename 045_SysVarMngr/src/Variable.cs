@@ -182,6 +182,12 @@ public class Variable
     kDxfXdScale = 1042,
     kDxfXdInteger16 = 1070,
     kDxfXdInteger32 = 1071
+    ,
+    // The names 010_SystemVariable gives these codes.
+    None = kRtNone, Real = kRtDouble, Point2d = kRtPoint2d, Integer16 = kRtInt16, Angle_rad = kRtAngle,
+    String = kRtString, Angle_rad_360 = kRtOrient, Point3d = kRtPoint3d, Integer32 = kRtInt32,
+    Point3d_Paper = kRtColor, Switch = kRtBool, Integer8U = kRtInt8, Integer = kDxfInt16, Long = kDxfInt32,
+    Integer64 = kDxfInt64
   }
 
   public enum SecondaryTypeInfo
@@ -222,6 +228,20 @@ public class Variable
     FileName = 282,
     FilePath = 283,
     UInt = 284
+    ,
+    // The names 010_SystemVariable gives these codes.
+    FanAngle = Angle, LineType_ByAC = LineType, Layer_ByAC = Layer, DimStyle_ByAC = DimStyle,
+    TextStyle_ByAC = TextStyle, MLineStyle_ByAC = MLineStyle, TableStyle_ByAC = TableStyle,
+    MLeaderStyle_ByAC = MLeaderStyle, DetailViewStyle_ByAC = DetailViewStyle, PlotStyle_ByAC = PlotStyle,
+    SectionViewStyle_ByAC = SectionViewStyle, Material_ByAC = Material, Layout_ByAC = Layout,
+    VisualStyle_ByAC = VisualStyle, Block_ByAC = Block, UCS_ByAC = UCS, Viewport_ByAC = Viewport,
+    DateTime_AsInt64 = DateTime, Ticks_AsInt64 = Ticks, Color_ByAC = Color, kColor = Color,
+    ColorAutoCADEntity = Color, EmptyString = String, ZeroSuppressionMask = ZeroSuppression,
+    ExistingFilePath = FileName, ExistingOrNewFilePath = FilePath, AdditionalLUnits = UInt,
+    // Value-list kinds 010's editor names by the codes 257-271 they share with the symbol kinds.
+    VersionNumber = 257, LayoutTabMode, ArchitectureLayersMode, AttributeVisibility, AttributeDuplication,
+    AttributeMode, GraphicsOcclusionCulling, GraphicsDisplayResolution, GraphicsDevice, GraphicsLegacy,
+    FeatureExclusion, ShxTextPlaceholder, SaveFormatSetting, FrameShowHideControl, DigitalSignatureMode
   }
 
   /// <summary>
@@ -246,6 +266,10 @@ public class Variable
     ColorRGBOnly = 65536,
     ColorBGR = 131072,
     ColorEntity257 = 262144
+    ,
+    // The names 010_SystemVariable gives these flags; NoneColor ("." for no colour) has no flag of its own here.
+    ByEntity2 = ColorEntity257, NoneColor2 = ColorNone257, IndexOnly = ColorRGBOnly, RGBReversed = ColorBGR,
+    NoneColor = 524288
   }
 
   public enum StorageType
@@ -255,6 +279,10 @@ public class Variable
     PerProfile,
     PerDatabase,
     PerViewport
+    ,
+    // The names 010_SystemVariable gives these kinds of storage.
+    Session = PerSession, ForSession = PerSession, Registry = PerUser, Database = PerProfile,
+    ForSessionInRegistry = PerProfile, Drawing = PerDatabase, Config = PerViewport, PseudoInDrawing = PerViewport
   }
 
   /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using static SystemVariable.EventHandlers;
+using SystemVariable.EventHandlers;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using Rectangle = System.Drawing.Rectangle;

@@ -182,7 +182,7 @@ namespace SystemVariable
                     // Cursor.Position is in screen coordinates. It is converted to the combo box's
                     // client coordinates so the tooltip appears beside the pointer, and it stays
                     // for 3000 ms.
-                    Rectangle rect = comboBox.RectangleToClient( new Rectangle( Cursor.Position, Cursors.Default.Size));
+                    Rectangle rect = comboBox.RectangleToClient( new Rectangle( Cursor.Position, System.Windows.Forms.Cursors.Default.Size));
                     tltpTip.Show( SystemVariableLocalization.Default_value, comboBox, rect.X, rect.Y + rect.Height / 2, 3000);
                 }
                 else

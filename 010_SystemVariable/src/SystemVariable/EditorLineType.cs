@@ -2,7 +2,8 @@ using SystemVariable.EventArgs;
 using SystemVariable.EventHandlers;
 using SysVarMonitor;
 using SysVarMngr;
-using SysVarMngr.Runtime;
+using System.Drawing;
+using System.Windows.Forms;
 
 namespace SystemVariable
 {
@@ -137,7 +138,7 @@ namespace SystemVariable
             {
                 if (e.State.HasFlag(DrawItemState.Default))
                 {
-                    Rectangle rect = comboBox.RectangleToClient(new Rectangle(Cursor.Position, Cursors.Default.Size));
+                    Rectangle rect = comboBox.RectangleToClient(new Rectangle(Cursor.Position, System.Windows.Forms.Cursors.Default.Size));
                     tltpTip.Show(SysVarMonitor.SystemVariableLocalization.Default_value, comboBox, rect.X, rect.Y + rect.Height / 2, 3000);
                 }
                 else

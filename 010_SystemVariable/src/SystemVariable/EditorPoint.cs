@@ -2,7 +2,8 @@ using SystemVariable.EventArgs;
 using SystemVariable.EventHandlers;
 using SysVarMonitor;
 using SysVarMngr;
-using SysVarMngr.Runtime;
+using System.Drawing;
+using System.Windows.Forms;
 using Teigha.Geometry;
 
 namespace SystemVariable
@@ -262,7 +263,7 @@ namespace SystemVariable
                         _tbY.Text = Utility.DoubleToString(point2d.Y);
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     _tbX.Text = "0";
                     _tbY.Text = "0";

@@ -61,9 +61,8 @@ namespace SystemVariable
             set
             {
                 colorFore = value;
-                // _sysvar is read without a null check, so setting ForeColor before loadData or
-                // with a null sysvar throws.
-                if (_sysvar.IsReadOnly || Utility.CheckValueIsDefaultByDescription(_sysvar, Text))
+                // Before loadData (the base constructor may set ForeColor) the colour is kept as it is.
+                if (_sysvar == null || _sysvar.IsReadOnly || Utility.CheckValueIsDefaultByDescription(_sysvar, Text))
                     base.ForeColor = colorFore;
                 else // imitate ComboBox behavior
                     base.ForeColor = VisualStyleManager.NotDefaultTextColor;

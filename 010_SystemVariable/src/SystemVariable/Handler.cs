@@ -41,12 +41,12 @@ namespace SystemVariable
         {
             // The cast throws if the sender is not a Variable; the handler does nothing else with
             // it.
-            Variable variable = (Variable)sender;
+            SysVarMngr.Variable variable = (SysVarMngr.Variable)sender;
             _ = variable.Name;
         }
         private void Variables_Changing(object sender, SysVarMngr.VariableChangingEventArgs e)
         {
-            Variable variable = (Variable)sender;
+            SysVarMngr.Variable variable = (SysVarMngr.Variable)sender;
             _ = variable.Name;
         }
         /// <summary>

@@ -1370,7 +1370,7 @@ namespace SystemVariable
         string tooltip_text = item.Text;
         // For described or bit-code values, line breaks are added after each separator so long
         // tooltips wrap.
-        if (arrData[indx].CheckTypeFlag(Data.TypeFlagsInfo.TypeDescriptionFlag) || arrData[indx].SecondaryType == Data.TypesSecondary.BitCodeData)
+        if (arrData[indx].CheckTypeFlag(SysVarMngr.Variable.TypeFlagsInfo.BitMask) || arrData[indx].SecondaryType == SysVarMngr.Variable.SecondaryTypeInfo.ZeroSuppression)
         {
           tooltip_text = tooltip_text.Replace(" | ", " | \n");
           tooltip_text = tooltip_text.Replace(": ", ": \n");

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using SysVarMonitor;
+using Button = SysVarMonitor.Button;
 
 namespace SystemVariable
 {

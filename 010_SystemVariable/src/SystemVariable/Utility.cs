@@ -3213,7 +3213,8 @@ namespace SystemVariable
             FromWordBegin = 4,
             SortByPosition = 8,
             SearchInName = 32,
-            SearchInDescr = 64
+            SearchInDescr = 64,
+            SearchTextBoth = SearchInName | SearchInDescr
         };
 
         /// <summary>

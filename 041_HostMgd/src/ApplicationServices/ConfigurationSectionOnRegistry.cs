@@ -19,7 +19,7 @@ namespace HostMgd.ApplicationServices
     public bool ContainsSubsection(string name)
     {
       using (RegistryKey key = OpenKey(false))
-        return key != null && System.Array.IndexOf(key.GetSubKeyNames(), name) >= 0;
+        return key != null && System.Array.Exists(key.GetSubKeyNames(), n => string.Equals(n, name, System.StringComparison.OrdinalIgnoreCase));
     }
 
     public IConfigurationSection CreateSubsection(string name)

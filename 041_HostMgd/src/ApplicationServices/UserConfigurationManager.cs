@@ -158,7 +158,10 @@ namespace HostMgd.ApplicationServices
     [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]
     public IConfigurationSection OpenCurrentProfile()
     {
-      return new ConfigurationSectionOnRegistry("", false);
+      // The application's profile always holds its Startup section (the commands run at its start).
+      IConfigurationSection profile = new ConfigurationSectionOnRegistry("", false);
+      profile.CreateSubsection("Startup").Dispose();
+      return profile;
     }
 
     public event ProfileEventHandler CurrentProfileChanged

@@ -478,12 +478,6 @@ namespace Pelvira.Services
 }
 namespace Pelvira.Services
 {
-    public unsafe partial class McContourBuilder
-    {
-    }
-}
-namespace Pelvira.Services
-{
     public unsafe partial class McHoledAreaCutter
     {
         internal global::System.Collections.Generic.ICollection<global::Pelvira.McObjectId> GetInsideEntities(global::Pelvira.Symbols.LocationLoops a0, global::Pelvira.DatabaseServices.ObjectFilter a1, global::Pelvira.Services.CutterParameters a2, bool a3) { return default; }

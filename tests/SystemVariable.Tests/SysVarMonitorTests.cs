@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using HostMgd.Native;
+using SysVarMonitor;
+using Button = System.Windows.Forms.Button;
+using ToolStrip = SystemVariable.ToolStrip;
+using Teigha.Runtime;
+using Xunit;
+using Application = HostMgd.ApplicationServices.Application;
+
+// The host's console, document, variables and the monitor palette are process-wide.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SystemVariable.Tests
+{
+    public class SysVarMonitorTests
+    {
+        static Form s_form;
+        static ControlPanel s_panel;
+
+        /// <summary>The plug-in loaded as the host loads it, SysVarMonitor run once, its panel shown.</summary>
+        static ControlPanel Monitor(out StringWriter output)
+        {
+            HostConsole.Out = output = new StringWriter();
+            if (s_panel != null)
+                return s_panel;
+            Application.DocumentManager.Add("");
+            CommandTable.Load(typeof(SysVarMonitorCommand).Assembly.Location);
+            CommandTable.Run("SysVarMonitor");
+            var palette = (SysVarMonitorPaletteSet)typeof(SysVarMonitorCommand).GetField("monitorPalette", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.True(palette.Visible);
+            s_panel = palette.ControlPanel;
+            s_panel.Dock = DockStyle.Fill;
+            s_form = new Form { Width = 500, Height = 700 };
+            s_form.Controls.Add(s_panel);
+            s_form.Show();
+            Pump();
+            return s_panel;
+        }
+
+        static void Pump() => System.Windows.Forms.Application.DoEvents();
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        /// <summary>The cells of a variable's line, left to right: storage, name, value, pinned, tracked.</summary>
+        static Control[] Line(ControlPanel panel, string name)
+        {
+            Control nameView = All(panel).OfType<NameView>().Single(n => n.Text == name);
+            return All(panel).Where(c => c.Top == nameView.Top && c.Parent != null && c.Parent.Parent == nameView.Parent.Parent)
+                .OrderBy(c => c.Parent.Left).ToArray();
+        }
+
+        static void Raise(Control c, string method, System.EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+            Pump();
+        }
+
+        /// <summary>Clicks the value of a variable, types the text into the editor that opens and presses Enter.</summary>
+        static void Edit(ControlPanel panel, string name, string text)
+        {
+            Raise(Line(panel, name)[2], "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            EditorString editor = All(panel).OfType<EditorString>().Single();
+            editor.Text = text;
+            Raise(editor, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+        }
+
+        /// <summary>
+        /// Clicks a tool-strip button (0 save, 1 load) and answers the dialogs it opens: OK to the
+        /// save options, the file name to the file dialog.
+        /// </summary>
+        static void SaveOrLoad(ControlPanel panel, int button, string path)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (form is SaveFileChecksDialog checks)
+                    {
+                        checks.IsCheckBoxAllChecked = true;
+                        checks.DialogResult = DialogResult.OK;
+                    }
+                    else if (form != s_form)
+                    {
+                        ComboBox fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox));
+                        if (fileName == null) continue;
+                        fileName.Text = path;
+                        All(form).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            All(panel).OfType<ToolStrip>().Single().Controls.OfType<Button>().ElementAt(button).PerformClick();
+            timer.Dispose();
+            Pump();
+        }
+
+
+        [Fact]
+        public void PaletteListsEveryVariableWithItsValue()
+        {
+            ControlPanel panel = Monitor(out _);
+
+            Assert.Equal(HostConsole.SystemVariables.Keys, All(panel).OfType<NameView>().Select(n => n.Text).OrderBy(n => n));
+            Assert.Equal("2", Line(panel, "LUNITS")[2].Text);
+            Assert.Equal("Standard", Line(panel, "CMLSTYLE")[2].Text);
+        }
+
+        [Fact]
+        public void EditingAValueSetsTheVariable()
+        {
+            ControlPanel panel = Monitor(out _);
+
+            Edit(panel, "LUPREC", "6");
+
+            Assert.Equal((short)6, Application.GetSystemVariable("LUPREC"));
+            Assert.Equal("6", Line(panel, "LUPREC")[2].Text);
+        }
+
+        [Fact]
+        public void BadValueForATypedVariableIsRefused()
+        {
+            ControlPanel panel = Monitor(out StringWriter output);
+            Application.SetSystemVariable("AUPREC", (short)3);
+
+            Edit(panel, "AUPREC", "three");
+
+            Assert.Equal((short)3, Application.GetSystemVariable("AUPREC"));
+            Assert.Contains(SystemVariableLocalization.ErrorMsg_WrongTypeOfSetValue + "AUPREC", output.ToString());
+        }
+
+        [Fact]
+        public void TrackedVariableShowsAChangeMadeElsewhere()
+        {
+            ControlPanel panel = Monitor(out _);
+            Raise(Line(panel, "TEXTSIZE")[4], "OnClick", System.EventArgs.Empty);
+            Data data = Handler.GetData("TEXTSIZE", new Handler().GetDataArray);
+            Assert.True(data.IsTracked);
+
+            Application.SetSystemVariable("TEXTSIZE", 5.0);
+            Pump();
+
+            Assert.Equal(ViewModeTrack.Modes.TrackedActive, data.TrackStatus);
+            Assert.Equal("5.0", Line(panel, "TEXTSIZE")[2].Text);
+        }
+    }
+}

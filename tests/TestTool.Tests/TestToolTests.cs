@@ -1,0 +1,160 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace TestTool.Tests
+{
+    // The host with TestTool.dll loaded, TestSend and TestLog, started as a user starts them, their
+    // input scripted; each test has its own home, so its own registry. Skipped (never run yet): TestTool.dll
+    // builds without its commands and Test class until the Pelvira API has the members TestTool.csproj names.
+    public class TestToolTests : IDisposable
+    {
+        private const string Blocked = "needs the Pelvira API members named in 020_TestTool/TestTool.csproj";
+
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
+        private readonly string m_home = Path.Combine(Path.GetTempPath(), "TestTool.Tests." + Guid.NewGuid().ToString("N"));
+
+        public TestToolTests()
+        {
+            Directory.CreateDirectory(m_home);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_home, true);
+        }
+
+        private Process Start(string exe, string args)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, exe) + "\" " + args)
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                UseShellExecute = false, WorkingDirectory = m_home,
+            };
+            info.EnvironmentVariables["HOME"] = m_home;
+            return Process.Start(info);
+        }
+
+        private string Run(string exe, string args, string input = "")
+        {
+            using (Process p = Start(exe, args))
+            {
+                p.StandardInput.Write(input);
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                return output;
+            }
+        }
+
+        private string Host(string input)
+        {
+            return Run("stubs/Host/bin/Debug/Host.exe", "\"" + Path.Combine(Root, "020_TestTool/bin/Debug/TestTool.dll") + "\"", input + "QUIT\n");
+        }
+
+        /// <summary>A value the tools left in the registry (Mono keeps it under HOME).</summary>
+        private string Registry(string name)
+        {
+            string values = File.ReadAllText(Path.Combine(m_home, ".mono/registry/CurrentUser/software/testtool/values.xml"));
+            return Regex.Match(values, "name=\"" + name + "\"\\s+type=\"string\">([^<]*)<").Groups[1].Value;
+        }
+
+        /// <summary>T_LOADTESTTABLE of a two-row file with columns Name;Value, every row asked for.</summary>
+        private string LoadTable()
+        {
+            string csv = Path.Combine(m_home, "rows.csv");
+            File.WriteAllText(csv, "Name;Value\na;1\nb;2\n");
+            return "T_LOADTESTTABLE\n" + csv + "\nName;Value\n0\n";
+        }
+
+        [Fact(Skip = Blocked)]
+        public void TestListsTheCommands()
+        {
+            string output = Host("TEST\n");
+            Assert.Contains("T_LOADTESTTABLE - загрузка тестовой таблицы", output);
+            Assert.Contains("T_DELETE_TEMP_FILE - удалить файл", output);
+        }
+
+        [Fact(Skip = Blocked)]
+        public void LoadTestTableAddsTheRowsThatGetTestRowsCounts()
+        {
+            string output = Host(LoadTable() + "T_GETTESTROWS\n");
+            Assert.Contains("Используемые колонки:", output);
+            Assert.Equal("2", Registry("TESTROWS"));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void LoadingRowsTheTableHoldsAddsNone()
+        {
+            Host(LoadTable() + LoadTable() + "T_GETTESTROWS\n");
+            Assert.Equal("2", Registry("TESTROWS"));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void DelRowsTableDeletesTheRowsOfItsColour()
+        {
+            // Rows without the fail colour count as passed: T_DEL_TRUE_ROWSTABLE deletes them all.
+            Host(LoadTable() + "T_DEL_FALSE_ROWSTABLE\nT_GETTESTROWS\n");
+            Assert.Equal("2", Registry("TESTROWS"));
+            Host(LoadTable() + "T_DEL_TRUE_ROWSTABLE\nT_GETTESTROWS\n");
+            Assert.Equal("0", Registry("TESTROWS"));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void SetTestResReportsPassOrFail()
+        {
+            Assert.Contains("TESTSUCCES", Host("T_SET_TEST_RES\n1\n"));
+            Assert.Equal("1", Registry("resultType"));
+            Assert.Contains("TESTERROR", Host("T_SET_TEST_RES\nyes\n"));
+            Assert.Equal("0", Registry("resultType"));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void CompareWantsTwoObjects()
+        {
+            Assert.Contains("Не 2 объекта", Host("T_COMPARE\n"));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void TestLogWritesStyledEntries()
+        {
+            Run("014_TestLog/bin/Debug/TestLog.exe", "newlog=run.htm bold text=Passed tag=h1 color=red text=Title");
+            Assert.Equal("<p style=\"color:#000;font-weight:bold\">Passed</p>\n<h1 style=\"color:red;font-weight:normal\">Title</h1>\n",
+                File.ReadAllText(Path.Combine(m_home, "run.htm")).Replace("\r", ""));
+            // The log's name is kept for the next run.
+            Run("014_TestLog/bin/Debug/TestLog.exe", "text=Next");
+            Assert.EndsWith("Next</p>\n", File.ReadAllText(Path.Combine(m_home, "run.htm")).Replace("\r", ""));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void TestLogReportsALogItCannotWrite()
+        {
+            string output = Run("014_TestLog/bin/Debug/TestLog.exe", "newlog=no/such/dir/run.htm");
+            Assert.Contains("no/such/dir", output);
+            Assert.Equal("no/such/dir/run.htm", Registry("logName"));
+        }
+
+        [Fact(Skip = Blocked)]
+        public void TestSendTypesItsArgumentsIntoTheRunningApplication()
+        {
+            using (Process host = Start("stubs/Host/bin/Debug/Host.exe", "\"" + Path.Combine(Root, "020_TestTool/bin/Debug/TestTool.dll") + "\""))
+            {
+                Thread.Sleep(5000);
+                Assert.Equal("", Run("013_TestSend/bin/Debug/TestSend.exe", "T_SET_TEST_RES 1"));
+                host.StandardInput.Write("QUIT\n");
+                host.StandardInput.Close();
+                Assert.Contains("TESTSUCCES", host.StandardOutput.ReadToEnd());
+                Assert.True(host.WaitForExit(60000));
+            }
+        }
+
+        [Fact(Skip = Blocked)]
+        public void TestSendWithoutTheApplicationFails()
+        {
+            Assert.Contains("is not running", Run("013_TestSend/bin/Debug/TestSend.exe", "TEST"));
+        }
+    }
+}
