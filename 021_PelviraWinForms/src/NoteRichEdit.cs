@@ -1357,6 +1357,9 @@ namespace Pelvira.WinForms
             }
         }
 
+        /// <summary>List numbers reach Word as text: FillWordDocument takes the paragraph elements with their numbers.</summary>
+        void SetListFormatToWordDocument(Microsoft.Office.Interop.Word.Document doc) { }
+
         public void FillWordDocument(Microsoft.Office.Interop.Word.Document doc)
         {
             try

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 
 using Pelvira.AplicationServices;
-using Pelvira.WinForms.Controls.RichEdit;
+using static Pelvira.WinForms.Controls.RichEdit;
 using Pelvira.Text;
 using Pelvira.Text.Rtf;
 

@@ -15,15 +15,17 @@ using Pelvira.DatabaseServices;
 using Pelvira.Dimensions;
 using Pelvira.DataServices;
 using Pelvira.Geometry;
-using Pelvira.UserServices;
 using Pelvira.Symbols;
+using Element = Pelvira.WinForms.Controls.RichEdit.Element;
+using RTF = Pelvira.Text.RTF;
 using Pelvira.Text.RTF;
-using Pelvira.WinForms.Controls.RichEdit;
+using static Pelvira.WinForms.Controls.RichEdit;
 using Pelvira.WinForms.Controls;
 using Pelvira.WinForms.Forms;
 
 namespace Pelvira.WinForms
 {
+  using TreeNode = System.Windows.Forms.TreeNode; // brilelio also holds a global native TreeNode
   /// <summary>
   /// Docking notebook panel: a tree of sections, note pages and tables on the left, and either the
   /// rich-text editor or the table grid on the right. The tree and the page list are saved to one

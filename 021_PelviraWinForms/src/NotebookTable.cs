@@ -1,7 +1,7 @@
 using Pelvira.AplicationServices;
 using Pelvira.DataServices;
 using Pelvira.Text;
-using Pelvira.WinForms.Controls.RichEdit;
+using static Pelvira.WinForms.Controls.RichEdit;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

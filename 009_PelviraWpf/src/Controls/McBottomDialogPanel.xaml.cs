@@ -1,4 +1,4 @@
-using Renlelia.Gate.IMGate;
+using static Renlelia.Gate.IMGate;
 using Pelvira.Wpf.Extensions;
 using Pelvira.Wpf.AttachedProperties;
 using Pelvira.Wpf.ViewModels.Commands;
@@ -68,7 +68,7 @@ namespace Pelvira.Wpf.Controls
             {
                 // The native handle lets the help service parent its window to this dialog.
                 WindowInteropHelper windowInteropHelper = new(window);
-                Gate.CallService(ContextServiceType.HelpService, this.HelpID, windowInteropHelper.Handle);
+                Gate.CallService(ContextServiceType.Help, this.HelpID, windowInteropHelper.Handle);
             }
         }
         private void btnDialogOk_Click(object sender, RoutedEventArgs e)
@@ -117,7 +117,7 @@ namespace Pelvira.Wpf.Controls
             if (window is not null)
             {
                 WindowInteropHelper windowInteropHelper = new(window);
-                Gate.CallService(ContextServiceType.OptionsService, this.OptionsID, windowInteropHelper.Handle);
+                Gate.CallService(ContextServiceType.Options, this.OptionsID, windowInteropHelper.Handle);
             }
         }
         /// <summary>

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using Renlelia.Gate.IMGate;
+using static Renlelia.Gate.IMGate;
 using Pelvira.Wpf.Extensions;
 using Pelvira.Wpf.Media;
 

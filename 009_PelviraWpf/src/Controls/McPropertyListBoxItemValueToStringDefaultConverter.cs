@@ -14,6 +14,17 @@ namespace Pelvira.Wpf.Controls
 		{
 			get => _instance ?? (_instance = new McPropertyListBoxItemValueToStringDefaultConverter());
 		}
+		/// <summary>The value as the text shown: reals in the item's units, points and vectors as "(x; y; z)".</summary>
+		object IValueConverter.Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			var propertyItem = parameter as ViewModels.IPropertyItemViewModel;
+			if (value is double || value is float)
+				return ConvertRealToString(System.Convert.ToDouble(value), propertyItem, culture);
+			if (IsGeometry(value))
+				return ConvertGeometryToString(value, propertyItem, culture);
+			return value != null ? System.Convert.ToString(value, culture) : string.Empty;
+		}
+
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// Binding.DoNothing keeps the source value when there is no target type to convert to.

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using McUnits;
+using Pelvira.Units;
 
 namespace Pelvira.Wpf.Controls
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Pelvira;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.Objects;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Markup;
+using Pelvira.Wpf.Extensions;
 
 namespace Pelvira.Wpf.MarkupExtensions
 {
@@ -32,6 +33,20 @@ namespace Pelvira.Wpf.MarkupExtensions
         }
 
         private string[] resourceKeys = null;
+
+        /// <summary>One style made of the styles found under the keys, later keys winning.</summary>
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            Style resultStyle = new Style();
+            foreach (string currentResourceKey in resourceKeys)
+            {
+                Style currentStyle = new StaticResourceExtension(currentResourceKey).ProvideValue(serviceProvider) as Style;
+                if (currentStyle == null)
+                    throw new InvalidOperationException("Could not find style with resource key " + currentResourceKey + ".");
+                resultStyle.Merge(currentStyle);
+            }
+            return resultStyle;
+        }
         #endregion
     }
 }

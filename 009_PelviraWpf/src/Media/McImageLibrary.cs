@@ -1,3 +1,4 @@
+using Pelvira.AplicationServices;
 using System;
 using System.Windows;
 using System.Windows.Media;

@@ -1,3 +1,4 @@
+using Pelvira.AplicationServices;
 using Pelvira.ApplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;

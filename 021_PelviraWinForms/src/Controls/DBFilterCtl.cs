@@ -8,14 +8,11 @@ using System.Diagnostics;
 using Pelvira.WinForms.Forms;
 
 using Pelvira;
-using Pelvira.CustomEntities;
 using Pelvira.Runtime;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Test;
-using Pelvira.Forms;
-using Pelvira.ObjectGeometry;
 
 using Pelvira.ComponentModel;
 using Pelvira.AplicationServices;

@@ -12,7 +12,7 @@ namespace Pelvira.WinForms.Controls
             static int _currentNumDescrID = -1;
             private FractionTextSize _fractionTextSize = FractionTextSize.FRACTION_TEXT_SIZE_FORMATTING;
 
-                    private WordWrapMode wordWrap = WordWrapMode.Off;
+                    private WordWrapMode wordWrap = WordWrapMode.None;
 
                     public List<RichEdit.Element> Elements { get; private set; }
 

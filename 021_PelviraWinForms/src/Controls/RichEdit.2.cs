@@ -13,7 +13,6 @@ using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
 using Pelvira.Symbols;
 using Pelvira.Text.RTF;
-using Pelvira.Text.RTF.StandardTags;
 using Pelvira;
 
 using Renlelia;

@@ -14,19 +14,8 @@ using Pelvira.WinForms;
 using Pelvira.DatabaseServices;
 using Pelvira.Text;
 using Pelvira.Text.RTF;
-using Pelvira.Text.Contents;
-using Pelvira.Text.RTF.Nodes;
-using Pelvira.Text.RTF.Tables;
-using Pelvira.Text.RTF.Groups;
-using Pelvira.Text.RTF.Groups.Header;
-using Pelvira.Text.RTF.Commands;
-using Pelvira.Text.RTF.Commands.Destination;
-using Pelvira.Text.RTF.Commands.Character;
-using Pelvira.Text.RTF.Commands.Special;
 using Pelvira.Geometry;
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.DatabaseServices.Arrangement;
-using Renlelia.Styles;
 
 namespace Pelvira.WinForms.Controls
 {

@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows.Forms;
 using Pelvira;
 using Pelvira.AplicationServices;
-using Pelvira.Designer;
 using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
 using Pelvira.Symbols;
@@ -15,7 +14,6 @@ using Pelvira.Text;
 using Pelvira.Text.RTF;
 using Renlelia;
 using Pelvira.WinForms.Forms;
-using MapiFormsInterop;
 using System.Linq;
 
 namespace Pelvira.WinForms.Controls
@@ -1055,7 +1053,7 @@ namespace Pelvira.WinForms.Controls
                 embdBlock.UseOwnStyle = soOld;
             }, () => {
                 // Passing true stores Inherit and passing false stores None.
-                embdBlock.UseOwnStyle = bUseOwnStyle ? StyleOverriding.Inherit : StyleOverriding.None;
+                embdBlock.UseOwnStyle = bUseOwnStyle ? StyleOverriding.StyleOverride : StyleOverriding.None;
             });
 
 

@@ -6,13 +6,10 @@ namespace Pelvira.WinForms.Controls
     using System.Drawing.Imaging;
     using System.Linq;
     using System.Windows.Forms;
-    using Interfaces;
     using Renlelia.GUI;
     using Pelvira.Runtime;
-    using Pelvira.WinForms.Dialogs;
-    using Pelvira.WinForms.Helpers;
+    using static Pelvira.WinForms.Helpers;
     using Pelvira.Text.RTF;
-    using ColorTable = Pelvira.Text.RTF.ColorTable;
 
     public partial class RichEdit : UserControl
     {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Pelvira.Text;
 using Pelvira.Text.RTF;
-using Pelvira.Output;
 using System.Reflection.Emit;
 #pragma warning disable CS3001, CS3003
 namespace Pelvira.WinForms.Controls

@@ -25,7 +25,7 @@ namespace Pelvira.WinForms.Controls
             // The prior state is captured so undo restores it exactly, rather than flipping back
             // to Normal.
             var zsOld = embdBlock.Zoomed;
-            history.ExecuteAndStore(() => { embdBlock.Zoomed = zsOld; }, () => { embdBlock.Zoomed = bZoomed ? ZoomState.Scaled : ZoomState.Normal; });
+            history.ExecuteAndStore(() => { embdBlock.Zoomed = zsOld; }, () => { embdBlock.Zoomed = bZoomed ? ZoomState.Zoomed : ZoomState.None; });
         }
 
         /// <summary>
@@ -344,7 +344,7 @@ namespace Pelvira.WinForms.Controls
                 if (IsDisposed)
                     tempControl = new System.Windows.Forms.Control();
 
-                Graphics graphics = tempControl != null ? tempControl.CreateGraphics() : CreateGraphics();
+                System.Drawing.Graphics graphics = tempControl != null ? tempControl.CreateGraphics() : CreateGraphics();
                 graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
                 graphics.CompositingQuality = CompositingQuality.Default;
                 graphics.SmoothingMode = SmoothingMode.AntiAlias;

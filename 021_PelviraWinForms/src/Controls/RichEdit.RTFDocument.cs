@@ -752,8 +752,8 @@ namespace Pelvira.WinForms.Controls {
 				});
 				// горизонтальное приравнивание текста - по ширине
 				processors.Add("qj", delegate (Node node, Tag tag, RtfDocumentState state, RTFDocument document) {
-					state.LastParagraphDelemitter.Properties.HorizontalAlignment = Pelvira.Text.HorizontalAlignment.Width;
-					state.HorizontalAlignment = Pelvira.Text.HorizontalAlignment.Width;
+					state.LastParagraphDelemitter.Properties.HorizontalAlignment = Pelvira.Text.HorizontalAlignment.Justify;
+					state.HorizontalAlignment = Pelvira.Text.HorizontalAlignment.Justify;
 					return true;
 				});
 				// тип параграф MText - numeration

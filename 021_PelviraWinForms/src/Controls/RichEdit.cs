@@ -8,8 +8,6 @@ using Pelvira.Text.RTF;
 using System.Drawing.Text;
 using Pelvira;
 using Pelvira.DatabaseServices;
-using Pelvira.DynamicBlocks;
-using Pelvira.Text.OLE;
 using Renlelia;
 using Renlelia.GUI;
 using System.Diagnostics;
@@ -340,7 +338,7 @@ namespace Pelvira.WinForms.Controls {
                     Control ctrl = null;
                     if (IsDisposed)
                         ctrl = new Control() { };
-                    Graphics graph = ctrl != null ? ctrl.CreateGraphics() : CreateGraphics();
+                    System.Drawing.Graphics graph = ctrl != null ? ctrl.CreateGraphics() : CreateGraphics();
                     graph.TextRenderingHint = TextRenderingHint.AntiAlias;
                     graph.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.Default;
                     graph.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -714,7 +712,7 @@ namespace Pelvira.WinForms.Controls {
             return null;
         }
 
-        private void drawText(Graphics graphics, PrintText pt, int printedLength, int selStart, int selLength, Brush selectionBrush, float rYUpperLeft, float rLineSpacingCoef) {
+        private void drawText(System.Drawing.Graphics graphics, PrintText pt, int printedLength, int selStart, int selLength, Brush selectionBrush, float rYUpperLeft, float rLineSpacingCoef) {
             try {
                 float x = pt.Location.X - this.hScrollBar.Value;
                 float y = pt.Location.Y - this.vScrollBar.Value;
@@ -800,7 +798,7 @@ namespace Pelvira.WinForms.Controls {
             }
         }
 
-        private void draw(Graphics graphics) {
+        private void draw(System.Drawing.Graphics graphics) {
             if(Document == null)
                 return;
             if(graphics != null)
@@ -886,68 +884,9 @@ namespace Pelvira.WinForms.Controls {
         /// Clean up any resources being used.
         /// </summary>
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing) {
-            if(disposing && (components != null)) {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
+        // Dispose(bool) stands in RichEdit.Caret.cs, which also disposes the caret.
 
-        #region Component Designer generated code
-
-        /// <summary> 
-        /// Required method for Designer support - do not modify 
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent() {
-            this.hScrollBar = new System.Windows.Forms.HScrollBar();
-            this.vScrollBar = new System.Windows.Forms.VScrollBar();
-            this.SuspendLayout();
-            // 
-            // hScrollBar
-            // 
-            this.hScrollBar.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
-            this.hScrollBar.Location = new System.Drawing.Point(0, 304);
-            this.hScrollBar.Name = "hScrollBar";
-            this.hScrollBar.Size = new System.Drawing.Size(386, 17);
-            this.hScrollBar.TabIndex = 0;
-            this.hScrollBar.Visible = false;
-            this.hScrollBar.ValueChanged += new System.EventHandler(this.ScrollBars_ValueChanged);
-            this.hScrollBar.GotFocus += new System.EventHandler(this.GotFocus);
-            // 
-            // vScrollBar
-            // 
-            this.vScrollBar.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-            | System.Windows.Forms.AnchorStyles.Right)));
-            this.vScrollBar.Location = new System.Drawing.Point(370, 0);
-            this.vScrollBar.Name = "vScrollBar";
-            this.vScrollBar.Size = new System.Drawing.Size(17, 321);
-            this.vScrollBar.TabIndex = 1;
-            this.vScrollBar.Visible = false;
-            this.vScrollBar.ValueChanged += new System.EventHandler(this.ScrollBars_ValueChanged);
-            this.vScrollBar.GotFocus += new System.EventHandler(this.GotFocus);
-            // 
-            // RichEdit
-            // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.vScrollBar);
-            this.Controls.Add(this.hScrollBar);
-            this.Name = "RichEdit";
-            this.Size = new System.Drawing.Size(387, 321);
-            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.OnKeyUp);
-            this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.OnKeyPress);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnMouseDown);
-            this.GotFocus += new System.EventHandler(this.GotFocus);
-            this.LostFocus += new System.EventHandler(this.LostFocus);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnMouseMove);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnMouseUp);
-            this.ResumeLayout(false);
-
-        }
-
-        #endregion
+        // InitializeComponent stands in RichEdit.Caret.cs (the version whose handlers the class holds).
 
         private System.Windows.Forms.HScrollBar hScrollBar;
         private System.Windows.Forms.VScrollBar vScrollBar;

@@ -477,7 +477,7 @@ namespace Pelvira.WinForms.Controls {
         /// Draws the border of the ruler on the specified graphics.
         /// </summary>
         /// <param name="graphics">The graphics on which to draw the border.</param>
-        private void DrawBorder(Graphics graphics) {
+        private void DrawBorder(System.Drawing.Graphics graphics) {
             var pen = new Pen(new SolidBrush(Color.LightGray), (float)0.2);
             graphics.DrawLine(pen, new PointF(rect.X, rect.Y), new PointF(rect.Right, rect.Y));
             graphics.DrawLine(pen, new PointF(rect.X, rect.Bottom), new PointF(rect.Right, rect.Bottom));
@@ -493,7 +493,7 @@ namespace Pelvira.WinForms.Controls {
         protected override void OnPaint(PaintEventArgs e) {
             // This code creates graphics, sets brushes properties, draws thumbs
 
-            Graphics graphics = e.Graphics;
+            System.Drawing.Graphics graphics = e.Graphics;
 
             // Normalize DpiY
             PixelsInCent = (float)(graphics.DpiY / 2.54);

@@ -183,9 +183,9 @@ namespace Pelvira.Wpf.Controls.McGanttChart
 			string symbol;
 			// Values within 0.1 of 1 take the singular word, so 1.05 is written as singular.
 			if (Math.Abs(duration- 1) < 0.1)
-				symbol = GetSingleOutputDurationUnitString(McContext.LanguageID, durationType);
+				symbol = GetSingleOutputDurationUnitString(GetLanguageIdFromString(McContext.GetCulture().Name), durationType);
 			else
-				symbol = GetMultiOutputDurationUnitString(McContext.LanguageID, durationType);
+				symbol = GetMultiOutputDurationUnitString(GetLanguageIdFromString(McContext.GetCulture().Name), durationType);
 
 			if(_loadResult)
 				return dur + " " + symbol;

@@ -2,7 +2,7 @@ using System.Windows;
 using Pelvira.Wpf.Controls.PropertyGrid.Editors;
 using Pelvira.Runtime;
 using System.Windows.Controls;
-using McUnits;
+using Pelvira.Units;
 using Pelvira.Wpf.Controls.Common;
 using Pelvira.Wpf.Controls.PropertyGrid.PropertyGridUtilities;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,4 @@
-using Renlelia.Gate.IMGate;
+using Renlelia.Gate;
 using System;
 using System.Windows;
 using System.Windows.Interop;
@@ -65,7 +65,7 @@ namespace Pelvira.Wpf.ViewModels.Commands
 
             // The gate is reached through its static Gate member; OptionsID may be empty when the
             // parameterless constructor was used.
-            IMGate.Gate.CallService(ContextServiceType.CtxOptions, OptionsID, hwnd);
+            IMGate.Gate.CallService(IMGate.ContextServiceType.Options, OptionsID, hwnd);
         }
     }
 }
