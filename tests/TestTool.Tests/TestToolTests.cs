@@ -8,12 +8,9 @@ using Xunit;
 namespace TestTool.Tests
 {
     // The host with TestTool.dll loaded, TestSend and TestLog, started as a user starts them, their
-    // input scripted; each test has its own home, so its own registry. Skipped (never run yet): TestTool.dll
-    // builds without its commands and Test class until the Pelvira API has the members TestTool.csproj names.
+    // input scripted; each test has its own home, so its own registry.
     public class TestToolTests : IDisposable
     {
-        private const string Blocked = "needs the Pelvira API members named in 020_TestTool/TestTool.csproj";
-
         private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
         private readonly string m_home = Path.Combine(Path.GetTempPath(), "TestTool.Tests." + Guid.NewGuid().ToString("N"));
 
@@ -70,7 +67,7 @@ namespace TestTool.Tests
             return "T_LOADTESTTABLE\n" + csv + "\nName;Value\n0\n";
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void TestListsTheCommands()
         {
             string output = Host("TEST\n");
@@ -78,7 +75,7 @@ namespace TestTool.Tests
             Assert.Contains("T_DELETE_TEMP_FILE - удалить файл", output);
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void LoadTestTableAddsTheRowsThatGetTestRowsCounts()
         {
             string output = Host(LoadTable() + "T_GETTESTROWS\n");
@@ -86,14 +83,14 @@ namespace TestTool.Tests
             Assert.Equal("2", Registry("TESTROWS"));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void LoadingRowsTheTableHoldsAddsNone()
         {
             Host(LoadTable() + LoadTable() + "T_GETTESTROWS\n");
             Assert.Equal("2", Registry("TESTROWS"));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void DelRowsTableDeletesTheRowsOfItsColour()
         {
             // Rows without the fail colour count as passed: T_DEL_TRUE_ROWSTABLE deletes them all.
@@ -103,7 +100,7 @@ namespace TestTool.Tests
             Assert.Equal("0", Registry("TESTROWS"));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void SetTestResReportsPassOrFail()
         {
             Assert.Contains("TESTSUCCES", Host("T_SET_TEST_RES\n1\n"));
@@ -112,13 +109,29 @@ namespace TestTool.Tests
             Assert.Equal("0", Registry("resultType"));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
+        public void SelectByHandleThenGetHandleAndTypeOfTheTable()
+        {
+            string output = Host(LoadTable() + "T_SELECT\n0x1\nT_GET_HANDLE\nT_GET_TYPE\n");
+            Assert.Contains("0x1\n", output.Replace("\r", ""));
+            Assert.Contains("Pelvira.Symbols.Tables.McTable", output);
+        }
+
+        [Fact]
+        public void OpenReportsWhetherTheDrawingOpened()
+        {
+            string dwg = Path.Combine(m_home, "a.dwg");
+            Assert.Contains("TESTSUCCES", Host("T_SAVE\n" + dwg + "\nT_OPEN\n" + dwg + "\n"));
+            Assert.Contains("TESTERROR", Host("T_OPEN\n" + Path.Combine(m_home, "none.dwg") + "\n"));
+        }
+
+        [Fact]
         public void CompareWantsTwoObjects()
         {
             Assert.Contains("Не 2 объекта", Host("T_COMPARE\n"));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void TestLogWritesStyledEntries()
         {
             Run("014_TestLog/bin/Debug/TestLog.exe", "newlog=run.htm bold text=Passed tag=h1 color=red text=Title");
@@ -129,7 +142,7 @@ namespace TestTool.Tests
             Assert.EndsWith("Next</p>\n", File.ReadAllText(Path.Combine(m_home, "run.htm")).Replace("\r", ""));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void TestLogReportsALogItCannotWrite()
         {
             string output = Run("014_TestLog/bin/Debug/TestLog.exe", "newlog=no/such/dir/run.htm");
@@ -137,7 +150,7 @@ namespace TestTool.Tests
             Assert.Equal("no/such/dir/run.htm", Registry("logName"));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void TestSendTypesItsArgumentsIntoTheRunningApplication()
         {
             using (Process host = Start("stubs/Host/bin/Debug/Host.exe", "\"" + Path.Combine(Root, "020_TestTool/bin/Debug/TestTool.dll") + "\""))
@@ -151,7 +164,7 @@ namespace TestTool.Tests
             }
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void TestSendWithoutTheApplicationFails()
         {
             Assert.Contains("is not running", Run("013_TestSend/bin/Debug/TestSend.exe", "TEST"));

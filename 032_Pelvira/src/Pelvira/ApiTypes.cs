@@ -167,7 +167,7 @@ namespace Pelvira.ApplicationServices
 namespace Pelvira.Symbols.Tables
 {
     /// <summary>A cell of a table: its column and row in the table.</summary>
-    public class Cell
+    public partial class Cell
     {
         public Cell(int column, int row, McTable table)
         {

@@ -22,6 +22,8 @@ namespace Pelvira
         /// </summary>
         static AssemblyManaging()
         {
+            // The object gate of alternateGates (which also installs IMGate, whose WPF colour dialog Mono can't load).
+            Renlelia.BTGate.Gate = new Renlelia.BTGateImpl();
             _gpNetLoader = new CNetLoader();
             _gpNetLoader.Attach();
         }

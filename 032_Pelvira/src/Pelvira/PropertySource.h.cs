@@ -633,7 +633,7 @@ namespace Pelvira
         System.ComponentModel.ICustomTypeDescriptor, IDisposable, IEnumerable
     {
         /// <summary>
-        /// Bit flags that are cast directly to mcsPropertyType in GetProperties; bit 17 is unused.
+        /// Bit flags that are cast directly to mcsPropertyType in GetProperties; bit 17 is the key-value set.
         /// </summary>
         public enum PropertyType
         {
@@ -642,7 +642,8 @@ namespace Pelvira
             Custom = (int)(1U << 14),
             User = (int)(1U << 18),
             Field = (int)(1U << 16),
-            Project = (int)(1U << 19)
+            Project = (int)(1U << 19),
+            KEYVALUE = (int)(1U << 17)
         }
 
         internal hresult m_hr;

@@ -15,7 +15,9 @@ namespace Renlelia
   {
     public override McObject GetObject(McObjectId id)
     {
-      return McObjectManager.GetObject(id);
+      // An id names the object; a primitive is reached from it (McEntity.Cast).
+      McObject obj = McObjectManager.GetObject(id);
+      return (obj as McDbEntity)?.Entity ?? obj;
     }
 
     public override McObject Create(Guid clid)

@@ -437,10 +437,7 @@ namespace Pelvira.Symbols.Tables
         public unsafe bool AddSection(int a0, global::Pelvira.Symbols.Tables.SectionTypeEnum a1, int a2) { return default; }
         public unsafe bool CopyCol(int a0, int a1, int a2, bool a3) { return default; }
         public unsafe bool CopyRow(int a0, int a1, int a2, bool a3) { return default; }
-        public unsafe bool DeleteCol(int a0, int a1) { return default; }
-        public unsafe bool DeleteRow(int a0, int a1) { return default; }
         public unsafe bool DelPageBreak(int a0) { return default; }
-        public unsafe int GetColCount() { return default; }
         public unsafe bool GetColHidden(int a0) { return default; }
         public unsafe double GetColumnWidth(int a0) { return default; }
         public unsafe global::Pelvira.Geometry.HorizTextAlign GetHorizAlign() { return default; }
@@ -453,7 +450,6 @@ namespace Pelvira.Symbols.Tables
         public unsafe global::Pelvira.Symbols.Tables.PageModeEnum GetPageMode() { return default; }
         public unsafe int GetPageOfRow(int a0) { return default; }
         public unsafe global::Pelvira.Geometry.Point3d GetPageOrigin(int a0) { return default; }
-        public unsafe int GetRowCountAbs() { return default; }
         public unsafe double GetRowHeight(int a0) { return default; }
         public unsafe bool GetRowHiddenAbs(int a0) { return default; }
         public unsafe global::Pelvira.McObjectId GetRowObject(int a0) { return default; }
@@ -468,8 +464,6 @@ namespace Pelvira.Symbols.Tables
         public unsafe int GetTextWeight() { return default; }
         public unsafe global::Pelvira.Geometry.VertTextAlign GetVertAlign() { return default; }
         public unsafe global::Pelvira.Symbols.Tables.VerticalFitsEnum GetVertFit() { return default; }
-        public unsafe bool InsertCol(int a0, int a1) { return default; }
-        public unsafe bool InsertRow(int a0, int a1) { return default; }
         public unsafe bool MakeReportSectionStatic(int a0) { return default; }
         public unsafe bool MoveCol(int a0, int a1, int a2) { return default; }
         public unsafe bool MoveRow(int a0, int a1, int a2) { return default; }

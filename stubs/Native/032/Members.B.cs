@@ -265,7 +265,6 @@ namespace Pelvira.DatabaseServices
         public global::Pelvira.DatabaseServices.InputResult GetDistance(string a0) { return default; }
         public bool GetIntNumber(string a0, out int a1, int a2) { a1 = default; return default; }
         public bool GetRealNumber(string a0, out double a1, double a2) { a1 = default; return default; }
-        public string GetText(string a0, bool a1) { return default; }
     }
 }
 namespace Pelvira.DatabaseServices
@@ -531,7 +530,12 @@ namespace Pelvira.ApplicationServices
 {
     public static unsafe partial class McNativeGate
     {
-        public static bool QuickKindOf(global::Pelvira.McObjectId a0, global::System.Guid a1) { return default; }
+        // The managed document knows its objects: an id is of a kind when its object or the object its primitive draws is.
+        public static bool QuickKindOf(global::Pelvira.McObjectId a0, global::System.Guid a1)
+        {
+            global::Pelvira.McObject obj = global::Pelvira.DatabaseServices.McObjectManager.GetObject(a0);
+            return obj != null && (obj.IsKindOf(a1) || ((obj as global::Pelvira.DatabaseServices.McDbEntity)?.Entity?.IsKindOf(a1) ?? false));
+        }
     }
 }
 namespace Pelvira.Services
@@ -547,7 +551,7 @@ namespace Pelvira
 {
     public unsafe partial class McProperties
     {
-        internal global::System.Collections.Generic.List<global::Pelvira.McProperty> GetProps() { return new global::System.Collections.Generic.List<global::Pelvira.McProperty>(); }
+        public global::System.Collections.Generic.List<global::Pelvira.McProperty> GetProps() { return new global::System.Collections.Generic.List<global::Pelvira.McProperty>(); }
         public object this[string name] { get { return null; } set { } }
     }
 }

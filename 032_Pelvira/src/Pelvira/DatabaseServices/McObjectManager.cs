@@ -71,6 +71,7 @@ namespace Pelvira.DatabaseServices
                 obj.m_id = new McObjectId(Guid.NewGuid());
             obj.m_ownerDoc = doc;
             doc.m_objects[obj.m_id] = obj;
+            doc.m_handles.Add(obj.m_id);
             GlobalEvents.FireObjectAppended(obj.m_id);
             return true;
         }
@@ -135,11 +136,11 @@ namespace Pelvira.DatabaseServices
         /// Asks the user to select objects. The command line of the stand-in application has no
         /// picking, so the current (pick-first) selection is the answer.
         /// </summary>
-        public static List<McObjectId> SelectObjects(string prompt)
+        public static McObjectId[] SelectObjects(string prompt)
         {
             if (!string.IsNullOrEmpty(prompt))
                 McContext.ShowNotification(prompt);
-            return SelectionSet.CurrentSelection.ToList();
+            return SelectionSet.CurrentSelection.ToArray();
         }
 
         /// <summary>Guids of the object types met so far.</summary>
@@ -197,9 +198,9 @@ namespace Pelvira.DatabaseServices
     {
         private readonly List<McObjectId> m_ids = new List<McObjectId>();
 
-        public McObjectId[] CurrentSelection
+        public List<McObjectId> CurrentSelection
         {
-            get { return m_ids.ToArray(); }
+            get { return m_ids.ToList(); }
         }
 
         public void ClearSelection()
@@ -224,6 +225,15 @@ namespace Pelvira.DatabaseServices
             AddToSelection(id);
         }
 
+        /// <summary>Selects the objects of ids that a document holds; returns how many are selected.</summary>
+        public int SetSelection(List<McObjectId> ids)
+        {
+            m_ids.Clear();
+            foreach (McObjectId id in ids)
+                AddToSelection(id);
+            return m_ids.Count;
+        }
+
         internal void Remove(McObjectId id)
         {
             if (m_ids.Remove(id))
@@ -232,7 +242,7 @@ namespace Pelvira.DatabaseServices
     }
 
     /// <summary>The open documents and the active one.</summary>
-    public static class McDocumentsManager
+    public static partial class McDocumentsManager
     {
         internal static readonly List<McDocument> s_docs = new List<McDocument>();
         private static McDocument s_active;
@@ -296,6 +306,8 @@ namespace Pelvira.DatabaseServices
             if (doc == null || !s_docs.Remove(doc))
                 return;
             GlobalEvents.FireCloseDocument(doc);
+            foreach (McObjectId id in doc.m_objects.Keys)
+                McObjectManager.SelectionSet.Remove(id);
             doc.m_objects.Clear();
             if (s_active == doc)
             {
@@ -363,10 +375,11 @@ namespace Pelvira.DatabaseServices
     /// Picks objects of the open documents: by document, by type (class id or .NET type) and by
     /// bounds. With no document named the active one is searched.
     /// </summary>
-    public class ObjectFilter
+    public partial class ObjectFilter
     {
         private readonly List<McObjectId> m_docs = new List<McObjectId>();
         private readonly List<Guid> m_types = new List<Guid>();
+        private readonly List<string> m_layers = new List<string>();
 
         public bool IncludeChildren { get; set; }
         public bool IncludeInvisible { get; set; }
@@ -414,6 +427,8 @@ namespace Pelvira.DatabaseServices
         /// <summary>True when obj is of a type of the filter (its class id or a base class's).</summary>
         internal bool Accepts(McObject obj)
         {
+            if (m_layers.Count > 0 && !m_layers.Contains((obj as McDbEntity)?.Layer))
+                return false;
             if (m_types.Count == 0)
                 return true;
             // A primitive counts as the object it draws.

@@ -58,6 +58,7 @@ namespace Pelvira.Runtime
         NoPrefix = 0x100000,
         Debug = 0x1000000,
         NoCheck = 0x2000000,
+        IsolateAll = 0x4000000,
         /// <summary>
         /// This command has registered platform specific behavior.
         /// </summary>

@@ -12,7 +12,7 @@ namespace Pelvira.Symbols
 	/// <summary>
 	/// Group entity with its own cached native interface pointer, separate from the marker's.
 	/// </summary>
-	public class McGroup : McUMarker
+	public partial class McGroup : McUMarker
 	{
 		[NonSerialized]
 		unsafe internal IMcGroup* m_pClass;

@@ -52,5 +52,8 @@ namespace Pelvira.Geometry
 		/// <summary>What a sketch holds: points and curves.</summary>
 		sketchEntities = kPoint | kCurveEntities,
 		visibleEntities = kAllEntities,
+		/// <summary>Names of the kinds as the test tool compares them.</summary>
+		LOCAL = kVertex, CIRCARC = kCircArc, LINE = kLine, ELLIPARC = kEllipticArc, POLYLINE = kPolyline,
+		TEXT = kText, POINT = kPoint, NURBSPLINE = kSpline, HATCH = kHatch,
 	}
 }

@@ -64,6 +64,11 @@ namespace Pelvira.Geometry
 		/// </summary>
 		public unsafe TextGeom Text
 		{
+			get
+			{
+				void* p = Module1.imr(m_pUmObj);
+				return p == null ? null : new TextGeom((mcsText*)p, GeEntityDelFlag.kReference);
+			}
 			set
 			{
 				if (value != null)
@@ -80,6 +85,11 @@ namespace Pelvira.Geometry
 		/// </summary>
 		public unsafe Hatch HatchGeom
 		{
+			get
+			{
+				void* p = Module1.imq(m_pUmObj);
+				return p == null ? null : new Hatch((mcsHatch*)p, GeEntityDelFlag.kReference);
+			}
 			set
 			{
 				if (value != null)

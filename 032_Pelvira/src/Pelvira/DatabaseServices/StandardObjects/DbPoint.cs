@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace Pelvira.DatabaseServices.StandardObjects;
 
-public class DbPoint : DbGeometry
+public partial class DbPoint : DbGeometry
 {
 	[NonSerialized]
 	internal unsafe IMcPoint* m_pClass;
