@@ -98,6 +98,9 @@ namespace lannerenDrive.Tests
                 {
                     cache.FindFiles(Root);
                     cache.FindFiles(Root + Documents);
+                    // The cache lists the top folders in the background when it starts; a listing
+                    // still under way when the file is locked would bring back its unlocked state.
+                    await Task.Delay(1000);
                     string path = Path.Combine(Root, Documents, "a.txt"), local = Path.GetTempFileName();
                     Assert.True(await cache.LockObjectAsync(path));
                     Assert.Equal("<data><lockeduser>user</lockeduser></data>", cache.GetLockedUserOrIsDirectory(path));
