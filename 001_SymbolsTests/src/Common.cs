@@ -47,6 +47,8 @@ namespace SymbolsTests
         /// Номер строки для выполнения теста
         /// </summary>
         int rowNumber;
+        /// <summary>Колонки таблицы: созданные объекты и образец</summary>
+        public const string OBJOUT = "Объекты", OBJSAMPLE = "Образец";
 		#endregion
 	
         #region Свойства

@@ -15,6 +15,8 @@ namespace SPDSTests
     /// </summary>
     public class Area
     {
+        // The application's flag, which the Pelvira API's CommandFlags lacks (value as 041 HostMgd declares it).
+        private const CommandFlags NoBlockEditor = (CommandFlags)33554432;
 
         /// <summary>
         /// Maps the table's "Тип построения" code to the option keyword the command accepts. When
@@ -85,7 +87,7 @@ namespace SPDSTests
         /// string ("opt=... pt=x,y,z ...") to "sparea". It does not script clicks for the points.
         /// It also does no zoom to the "Стек" position.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA()
         {
             // These headers must match the table columns, because every item.Value lookup below
@@ -228,7 +230,7 @@ namespace SPDSTests
         /// position, then feeds clicks and typed options to "sparea1". The "Тип построения" value
         /// is read but not used here.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA1, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA1, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA1()
         {
             string[] htmlHeaders = {
@@ -332,7 +334,7 @@ namespace SPDSTests
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea2" with
         /// its own table.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA2, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA2, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA2()
         {
             string[] htmlHeaders = {
@@ -425,7 +427,7 @@ namespace SPDSTests
         /// <summary>
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea3".
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA3, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA3, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA3()
         {
             string[] htmlHeaders = {
@@ -518,7 +520,7 @@ namespace SPDSTests
         /// <summary>
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea4".
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA4, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA4, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA4()
         {
             string[] htmlHeaders = {
@@ -611,7 +613,7 @@ namespace SPDSTests
         /// <summary>
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea5".
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA5, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA5, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA5()
         {
             string[] htmlHeaders = {
@@ -707,7 +709,7 @@ namespace SPDSTests
         /// Room-label test for "spquarters". Unlike the area tests, the room dialog entries are
         /// queued before the construction clicks, and the created objects are checked afterwards.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_quarters, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_quarters, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
         public void test_T_AREAS_CREATE_quarters()
         {
             string[] htmlHeaders = {

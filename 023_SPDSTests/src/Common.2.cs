@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using Pelvira;
 using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
-using Pelvira.LtsServices;
-using Pelvira.Ltsx3dServices;
+// using Pelvira.LtsServices; (not in the API; nothing here uses it)
+// using Pelvira.Ltsx3dServices; (not in the API; nothing here uses it)
 using Pelvira.Runtime;
 using Pelvira.Symbols;
-using Pelvira.Symbols.Settings;
+// using Pelvira.Symbols.Settings; (not in the API; nothing here uses it)
 using Pelvira.Symbols.Tables;
 using Pelvira.AplicationServices;
 using TestTool;

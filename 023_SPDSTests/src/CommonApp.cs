@@ -1,5 +1,6 @@
 using Pelvira;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Pelvira.Runtime;
 
 namespace SPDSTests

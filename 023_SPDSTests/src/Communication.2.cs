@@ -5,16 +5,16 @@ using Pelvira;
 using Pelvira.AplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.DatabaseServices.TypedValues;
+// using Pelvira.DatabaseServices.TypedValues; (not in the API; nothing here uses it)
 using Pelvira.Geometry;
-using Pelvira.LtsxServices;
-using Pelvira.Ltsx3dServices;
+// using Pelvira.LtsxServices; (not in the API; nothing here uses it)
+// using Pelvira.Ltsx3dServices; (not in the API; nothing here uses it)
 using Pelvira.Runtime;
 using Pelvira.Symbols;
-using Pelvira.Symbols.Paths.SpecSignals;
-using Pelvira.Symbols.StandardSymbols;
+// using Pelvira.Symbols.Paths.SpecSignals; (not in the API; nothing here uses it)
+// using Pelvira.Symbols.StandardSymbols; (not in the API; nothing here uses it)
 using Pelvira.Symbols.Tables;
-using Pelvira.Symbols.Trace.Channels;
+// using Pelvira.Symbols.Trace.Channels; (not in the API; nothing here uses it)
 using TestTool;
 #endregion
 

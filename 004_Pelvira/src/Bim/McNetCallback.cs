@@ -5,7 +5,7 @@ namespace Pelvira.Bim
    /// <summary>
    /// Holds a native callback pointer. The default constructor leaves the pointer null.
    /// </summary>
-   public class McNetCallBack : IDisposable
+   public partial class McNetCallBack : IDisposable
    {
       internal unsafe McCallback* m_pCallback;
 

@@ -6,7 +6,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 
 namespace Pelvira {
-    public static class Util {
+    public static partial class Util {
         public const double DEF_TOL = 0.0001;
         private static NumberFormatInfo CultInfo = InitializeInVInfo();
 

@@ -712,7 +712,7 @@ namespace Pelvira.DatabaseServices
 {
     public partial class McUndoPoint
     {
-        protected internal McUndoPoint() { }
+        public McUndoPoint() { }
         internal unsafe McUndoPoint(global::IMcUndoPoint* a0) { m_pPtr = (global::IMcObject*)a0; m_pClass = (global::IMcUndoPoint*)a0; }
         internal unsafe void Stop() { }
     }
@@ -792,7 +792,7 @@ namespace Pelvira.Graphics
 {
     public partial class McTransientGraphics
     {
-        internal unsafe void HideAll() { }
+        public unsafe void HideAll() { }
     }
 }
 namespace Pelvira.Mc3D

@@ -4,7 +4,7 @@ namespace Pelvira.ApplicationServices
     /// <summary>
     /// Тема отображения.
     /// </summary>
-    public class McTheme : System.IDisposable
+    public partial class McTheme : System.IDisposable
     {
         #region Перечисления
         /// <summary>

@@ -194,7 +194,7 @@ namespace Pelvira.DatabaseServices
     }
 
     /// <summary>Objects selected in the active document.</summary>
-    public sealed class McSelectionSet
+    public sealed partial class McSelectionSet
     {
         private readonly List<McObjectId> m_ids = new List<McObjectId>();
 

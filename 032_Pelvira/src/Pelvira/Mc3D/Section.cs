@@ -8,7 +8,7 @@ namespace Pelvira.Mc3D
   /// <summary>
   /// 3D solid cross-section
   /// </summary>
-  public class Section : HistoryItem
+  public partial class Section : HistoryItem
   {
     #region Collect pointer to IMc3dSection
 

@@ -6,7 +6,7 @@ namespace Pelvira.Geometry
     /// 3D point: the managed value type that the geometry API hands out and takes.
     /// </summary>
     [Serializable]
-    public struct Point3d : IEquatable<Point3d>
+    public partial struct Point3d : IEquatable<Point3d>
     {
         public double X { get; set; }
         public double Y { get; set; }

@@ -10,7 +10,7 @@ namespace Pelvira.Symbols.Specification
     /// <summary>
     /// Wrapper for a specification object backed by the native specification entity.
     /// </summary>
-    public class McSpecificationObject : McEntity
+    public partial class McSpecificationObject : McEntity
     {
         // Fields
         [NonSerialized]

@@ -1,0 +1,72 @@
+// API members called by 031_Action3D (3D-modelling test commands).
+
+using System;
+
+namespace Pelvira.TransientServices
+{
+    /// <summary>Manager of transient (display-only) graphics; 031 names it in a using alias only.</summary>
+    public static class McTransientManager
+    {
+    }
+}
+
+namespace Pelvira.ApplicationServices.Services
+{
+    /// <summary>Transaction manager of the document; 031 names it in a using alias only.</summary>
+    public static class McTransactionManager
+    {
+    }
+
+    /// <summary>A transaction scope of the document; 031 names it in a using alias only.</summary>
+    public class McTransactionScope
+    {
+    }
+}
+
+namespace Pelvira.Geometry
+{
+    public sealed partial class BoundBlock
+    {
+        /// <summary>The diagonal from the minimum to the maximum corner: the block's extents.</summary>
+        public Vector3d Diagonal => MaxPoint - MinPoint;
+    }
+}
+
+namespace Pelvira.Geometry
+{
+    public partial class EntityGeometry
+    {
+        /// <summary>Another wrapper of the geometry other holds, as Clone makes.</summary>
+        public unsafe EntityGeometry(EntityGeometry other) : this(other.m_pUmObj) { }
+
+        /// <summary>The geometry kinds under the names the 3D tests compare.</summary>
+        public static class GeometryTypes
+        {
+            public const EntityGeomType Dot3d = EntityGeomType.kPoint;
+            public const EntityGeomType Polyline3d = EntityGeomType.kPolyline;
+        }
+    }
+}
+
+namespace Pelvira.Mc3D
+{
+    public partial class PlanarSketch
+    {
+        public static Guid TypeID => typeof(PlanarSketch).GUID;
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class ObjectFilter
+    {
+        /// <summary>
+        /// Keeps objects inside bound. The bounds of objects are the engine's (McDbEntity.BoundingBox),
+        /// which the in-memory document does not hold, so no object is left out here.
+        /// </summary>
+        public ObjectFilter SetBound(Pelvira.Geometry.BoundBlock bound)
+        {
+            return this;
+        }
+    }
+}

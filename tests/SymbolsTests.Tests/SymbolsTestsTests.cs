@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace SymbolsTests.Tests
+{
+    // The host with TestTool.dll and SymbolsTests.dll loaded, its input scripted; each test has its
+    // own home, so its own registry.
+    public class SymbolsTestsTests : IDisposable
+    {
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
+        private static readonly string Cfg = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name;
+        private readonly string m_home = Path.Combine(Path.GetTempPath(), "SymbolsTests.Tests." + Guid.NewGuid().ToString("N"));
+
+        public SymbolsTestsTests()
+        {
+            Directory.CreateDirectory(m_home);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_home, true);
+        }
+
+        private string Host(string input)
+        {
+            string bin = Path.Combine(Root, "001_SymbolsTests/bin", Cfg);
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/Host/bin", Cfg, "Host.exe") + "\" \""
+                + Path.Combine(bin, "TestTool.dll") + "\" \"" + Path.Combine(bin, "SymbolsTests.dll") + "\"")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                UseShellExecute = false, WorkingDirectory = m_home,
+            };
+            info.EnvironmentVariables["HOME"] = m_home;
+            using (Process p = Process.Start(info))
+            {
+                p.StandardInput.Write(input + "QUIT\n");
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                return output.Replace("\r", "");
+            }
+        }
+
+        [Fact]
+        public void InfoCommandsListTheirTests()
+        {
+            string output = Host("T_DIM_CREATE\nT_HATCH_CREATE\nTEST_TABLE_CREATE\n");
+            Assert.Contains("014 T_DIM_CREATE_DIMLINEAR - Линейный", output);
+            Assert.Contains("005 T_HATCH_CREATE_GBORDER - Граница грунта", output);
+            Assert.Contains("T_TABLE_CREATE_TABLEBYPARAMS", output);
+        }
+
+        /// <summary>The anchor create test on a TEST table row: the symbol command makes no object here, so it fails.</summary>
+        [Fact]
+        public void CreateTestRunsTheRowAndFailsWhenNoSymbolIsMade()
+        {
+            const string columns = "Стек;Построение;Маркер1;Маркер2;Стрелка1;Стрелка2;А1;А2;Б1;Б2;Объекты;Образец";
+            string csv = Path.Combine(m_home, "anchor.csv");
+            File.WriteAllText(csv, columns + "\n0x1;0x1;;;;;;;;;0x5;\n");
+            string output = Host("T_LOADTESTTABLE\n" + csv + "\n" + columns + "\n0\nT_UTILITS_CREATE_ANCHOR\n1\n");
+            Assert.Contains("Строка 1\nspanchor  WM=DLG,WM_COMMAND,IDOK OBJ=0x1\n", output);
+            Assert.Contains("TESTERROR - Создано объектов: 0", output);
+            string values = File.ReadAllText(Path.Combine(m_home, ".mono/registry/CurrentUser/software/testtool/values.xml"));
+            Assert.Matches("name=\"resultType\"\\s+type=\"string\">0<", values);
+        }
+    }
+}
