@@ -67,7 +67,7 @@ namespace Pelvira.WinForms
                                                                                     {
                                                                                         Helpers.HideForm(DataGridView.TopLevelControl as ContainerControl);
                                                                                     }
-                                                                                    (DataGridView.EditingControl as TableRichEdit).EmbedPropertyFromDraw();
+                                                                                    (DataGridView.EditingControl as TableRichEdit).EmbedGeometryFromDraw();
                                                                                     if ((DataGridView.TopLevelControl != null) &&
                                                                                         (DataGridView.TopLevelControl is ContainerControl))
                                                                                     {

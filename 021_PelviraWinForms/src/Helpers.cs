@@ -52,7 +52,7 @@ namespace Pelvira.WinForms
 
             // Passes false when hiding and true when showing, which pairs the two calls around the
             // dialog's lifetime.
-            Pelvira.AplicationServices.McNativeGate.LockMainWindow(form.Handle, false);
+            Pelvira.ApplicationServices.McNativeGate.LockMainWindow(form.Handle, false);
             // сброс mouse capture при скрытие диалога
             var parent = Pelvira.AplicationServices.McContext.MainWindow();
             if (parent is not null)
@@ -77,7 +77,7 @@ namespace Pelvira.WinForms
                 return;
             }
 
-            Pelvira.AplicationServices.McNativeGate.LockMainWindow(form.Handle, true);
+            Pelvira.ApplicationServices.McNativeGate.LockMainWindow(form.Handle, true);
             // Re-enables the main window after the lock call, so the dialog can stay open without
             // blocking it.
             if (keepMainWindowEnabled)

@@ -308,7 +308,7 @@ namespace Pelvira.WinForms
                 // With numbering, the shift applies to every paragraph at the caret level or
                 // deeper, across the whole document. All of them are checked before any is
                 // changed, so the change is all-or-nothing.
-                if (Numeration != NoteRichEditNumerationMode.None)
+                if (Numeration != NumerationMode.None)
                 {
                     int iCurLevel = this.Caret.CurrentParagraph.Properties.NumerationLevel;
                     Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd = this.Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
@@ -344,7 +344,7 @@ namespace Pelvira.WinForms
                         pd = pd.NextParagraph;
                     }
                 }
-                else if (Numeration == NoteRichEditNumerationMode.None)
+                else if (Numeration == NumerationMode.None)
                 {
                     Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd = this.Caret.CurrentParagraph;
                     bool b1 = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value > 0;

@@ -565,8 +565,8 @@ namespace Pelvira.WinForms
         /// </summary>
         public string MakeNTBRecordContentForOld(List<Element> parElems)
         {
-            RtfWriter bufWriter = new RtfWriter(RtfFormat.Builtin);
-            bufWriter.AddContent(RtfWriterContent.RichText);
+            RtfWriter bufWriter = new RtfWriter(RtfFormat.TT);
+            bufWriter.AddContent(RtfWriterContent.Text);
             bufWriter.OpenDocument();
             foreach (Element el in parElems)
             {
@@ -575,15 +575,15 @@ namespace Pelvira.WinForms
                     PrintText text = el as PrintText;
                     if ((text.TextProperties.FontEffects & Effects.Superscript) != 0)
                     {
-                        bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Up;
+                        bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Superscript;
                     }
                     else if ((text.TextProperties.FontEffects & Effects.Subscript) != 0)
                     {
-                        bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Down;
+                        bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Subscript;
                     }
                     else
                     {
-                        bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Default;
+                        bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Baseline;
                     }
                     bufWriter.Write(text.Text);
                 }

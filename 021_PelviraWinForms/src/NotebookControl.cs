@@ -22,6 +22,7 @@ using Pelvira.Text.RTF;
 using static Pelvira.WinForms.Controls.RichEdit;
 using Pelvira.WinForms.Controls;
 using Pelvira.WinForms.Forms;
+using LocalConfigurationID = Pelvira.ConfigurationID;
 
 namespace Pelvira.WinForms
 {
@@ -1307,7 +1308,7 @@ namespace Pelvira.WinForms
               // The panel is hidden while a property is picked in the drawing, and shown again
               // afterwards.
               Helpers.HideForm(this);
-              richEditArea.EmbedPropertyFromDraw();
+              richEditArea.EmbedGeometryFromDraw();
               Helpers.ShowForm(this);
             }, null);
         commList.Add(getProp);
@@ -2749,11 +2750,11 @@ namespace Pelvira.WinForms
           (wConfigurationID & (Int32)LocalConfigurationID.Win32DMC) != (Int32)LocalConfigurationID.Win32DMC
           && McContext.LanguageID == LanguageID.Russian)
         {
-          McContext.GetDataPath(McContext.DataPathType.kRuntime);
+          McContext.GetDataPath(McContext.DataPathType.DATA_RO_LOC);
         }
         else
         {
-          McContext.GetDataPath(McContext.DataPathType.kRuntimeEn);
+          McContext.GetDataPath(McContext.DataPathType.DATA_RO);
         }
 
         _bGetDataPathCalled = true;

@@ -28,7 +28,7 @@ namespace Pelvira.WinForms.Controls
                     string rtfsValue = sNewValue;
                     // Embedded blocks are stripped before loading, and nested PrintBlock elements
                     // are skipped below, so this block never holds a block inside itself.
-                    rtfsValue = RichEdit.RichEditContentConverter.RemoveEmbds(rtfsValue);
+                    rtfsValue = RichEditContentConverter.RemoveEmbds(rtfsValue);
                     var embdValue = new RichEdit();
                     embdValue.Rtf = rtfsValue;
                     foreach (Element element in embdValue.Document.Elements)

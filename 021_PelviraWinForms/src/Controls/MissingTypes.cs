@@ -10,6 +10,16 @@ namespace Pelvira.WinForms
 
     public enum PasteParagraphElemsMode { Include, Exclude }
 
+    /// <summary>Application kinds that ApplicationID takes.</summary>
+    public enum ApplicationTypes { kMcadRunTime = 1 }
+
+    /// <summary>A tree node record of the notebook file: name, page, state and images.</summary>
+    public class NotebookNode
+    {
+        public int nodeNameSize, nodePageRef, nodeState, nodeImage, nodeSelectedImage, nodeAdditionalInfo;
+        public string nodeName;
+    }
+
     public enum NoteRichEditNumerationMode { None, Decimal, DecimalWithDot, DecimalWithBracket, Bullet, HyphenBullet }
 
     /// <summary>Indexes of McContext.CommonImageList that the notebook toolbar shows.</summary>
@@ -79,6 +89,15 @@ namespace Pelvira.WinForms.Controls
     {
         public static void MeasureText(System.Drawing.Graphics g, System.Drawing.Font font, string text, ref System.Drawing.Size size) =>
             size = TextRenderer.MeasureText(g, text, font, size, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
+
+        public static void DrawText(System.Drawing.Graphics g, System.Drawing.Font font, System.Drawing.Color color, string text, int x, int y) =>
+            TextRenderer.DrawText(g, text, font, new System.Drawing.Point(x, y), color, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
+    }
+
+    public partial class RichEdit
+    {
+        /// <summary>Pending handler that restores deleted elements; cleared once they are restored.</summary>
+        internal EventHandler UndelEventHandle;
     }
 }
 
@@ -87,5 +106,17 @@ namespace Pelvira.WinForms
     internal static class StringExtensions
     {
         public static bool IsNullOrWhiteSpace(this string s) => string.IsNullOrWhiteSpace(s);
+    }
+}
+
+namespace Mapiforms
+{
+    /// <summary>The culture of the library's resources: set on each resource class of the part.</summary>
+    internal static class Resources
+    {
+        public static System.Globalization.CultureInfo Culture
+        {
+            set { Pelvira.WinForms.Properties.NetNotebookResources.Culture = value; Pelvira.WinForms.Controls.RichEditResources.Culture = value; }
+        }
     }
 }

@@ -811,7 +811,7 @@ namespace Pelvira.WinForms.Controls
 		{
 			base.OnPaint(e);
 
-			Graphics dc = e.Graphics;
+			System.Drawing.Graphics dc = e.Graphics;
 			dc.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 			dc.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.Default;
 			dc.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;

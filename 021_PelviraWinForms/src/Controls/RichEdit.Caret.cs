@@ -80,7 +80,7 @@ namespace Pelvira.WinForms.Controls
             Helpers.HideForm(this);
 
             hresult res = NativeMethods.McCreateMaterial(ref srcEntity, this.Handle);
-            if (res == hresult.Success)
+            if (res == hresult.S_OK)
             {
                 if (GeometrySerializator.SerializeObject( srcEntity , null, out sNewStream, out clsidNew, out sNewName))
                 {
@@ -153,7 +153,7 @@ namespace Pelvira.WinForms.Controls
             McObjectManager.Add2Container(draftObject);
 
             hresult res = draftObject.OnEdit();
-            if (res == hresult.Success)
+            if (res == hresult.S_OK)
             {
                 if (GeometrySerializator.SerializeObject(draftObject, null, out sNewStream, out clsidNew, out sNewName) ) 
                 {
@@ -190,7 +190,7 @@ namespace Pelvira.WinForms.Controls
 
                 // A clone is edited, so the original database object is left untouched. Only the
                 // serialized stream in the field changes.
-                using (var clonedObj = obj.Cast<Pelvira.DatabaseServices.McDbObject>().Clone() as Pelvira.DatabaseServices.McDbObject)
+                using (var clonedObj = obj.Cast<Pelvira.DatabaseServices.McDbEntity>().Clone() as Pelvira.DatabaseServices.McDbEntity)
                 {
                     if (clonedObj == null)
                         return;
@@ -199,7 +199,7 @@ namespace Pelvira.WinForms.Controls
                     Helpers.HideForm(this);
 
                     hresult res = clonedObj.Entity.OnEdit();
-                    if (res == hresult.Success)
+                    if (res == hresult.S_OK)
                     {
                         // Достаем исходную запись в поле
                         string sOldStream = Pelvira.Text.McEmbedHelper.GetEmbedFieldInfo(nodeEmbeddedBlock, "mcstream");

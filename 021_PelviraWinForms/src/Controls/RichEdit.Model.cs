@@ -107,6 +107,12 @@ namespace Pelvira.WinForms.Controls
             }
         }
 
+        /// <summary>Text inserted as one run (InsertTextBlock).</summary>
+        public class TextBlock : PrintText
+        {
+            public TextBlock(RTFDocument parent) : base(parent) { }
+        }
+
         /// <summary>Blank that never breaks a line.</summary>
         public class NonBreakingSpaceElement : PrintText
         {
@@ -359,12 +365,12 @@ namespace Pelvira.WinForms.Controls
                 sb.Append(f.Underline || (e & Effects.Underline) != 0 ? @"\ul" : @"\ulnone");
                 sb.Append(f.Strikeout || (e & Effects.Strikeout) != 0 ? @"\mcol" : @"\mcol0");
                 sb.Append((e & Effects.Superscript) != 0 ? @"\super" : (e & Effects.Subscript) != 0 ? @"\sub" : @"\nosupersub");
-                sb.Append(@"\cf").Append(ci).Append(tp.IsVisible ? "" : @"\v0");
+                sb.Append(@"\cf").Append(ci).Append(tp.IsVisible ? "" : @"\v");
                 string s = sb.Append(' ').ToString();
                 if (s == _format) return "";
                 _format = s;
                 FontEffects = e;
-                return (tp.IsVisible ? @"\v" : "") + s;
+                return (tp.IsVisible ? @"\v0" : "") + s;
             }
 
             public string Header()
@@ -409,8 +415,13 @@ namespace Pelvira.WinForms.Controls
             void walk(Node node, RtfDocumentState state)
             {
                 RtfDocumentState saved = state.Clone();
+                Fragment prev = null;
                 foreach (Fragment f in node.Fragments.ToList())
                 {
+                    // The parser keeps the blank that ends a control word as its own " "; it is no text.
+                    bool delimiter = prev is Tag && f is Plain dp && dp.Text == " ";
+                    prev = f;
+                    if (delimiter) continue;
                     if (f is Node n)
                         walk(n, state);
                     else if (f is MaskedPlain mp && mp.Original is Tag mt)

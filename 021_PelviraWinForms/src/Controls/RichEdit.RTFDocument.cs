@@ -102,8 +102,7 @@ namespace Pelvira.WinForms.Controls {
 				});
 				// Видимый текст.
 				processors.Add("v", delegate (Node node, Tag tag, RtfDocumentState state, RTFDocument p) {
-					// Any non-empty string parameter hides the following text, so a bare v shows
-					// it and v0 hides it.
+					// A bare v hides the following text and any parameter (v0) shows it again.
 					state.Visible = !string.IsNullOrEmpty(tag.StringParameter);
 					return true;
 				});

@@ -319,7 +319,7 @@ namespace Pelvira.WinForms.Controls {
         /// Get RulerIndent, calculated using text's size on the ruler
         /// </summary>
         public float GetRulerIndent() {
-            using (Graphics gfx = this.CreateGraphics()) {
+            using (System.Drawing.Graphics gfx = this.CreateGraphics()) {
                 // A third of the width of the whole-mark glyph in the ruler font.
                 float rIndent = gfx.MeasureString(bigTick, font).Width / 3;
                 return rIndent;
@@ -337,7 +337,7 @@ namespace Pelvira.WinForms.Controls {
         /// <param name="rVal">The value in millimeters to be converted.</param>
         /// <returns>The converted value in pixels.</returns>
         public double ConvertMilliMetersToPixels(double rVal) {
-            using (Graphics gfx = this.CreateGraphics()) {
+            using (System.Drawing.Graphics gfx = this.CreateGraphics()) {
                 // Pixels per centimetre is DpiY / 2.54. At 96 dpi that is about 37.8, so 10 mm
                 // gives about 37.8 px. This call also overwrites PixelsInCent on this instance.
                 this.PixelsInCent = (float)(gfx.DpiY / 2.54);
@@ -375,7 +375,7 @@ namespace Pelvira.WinForms.Controls {
             _bmThumbBoth.MakeTransparent(Color.Black);
             _bmThumbTab.MakeTransparent(Color.White);
 
-            using (Graphics gfx = this.CreateGraphics()) {
+            using (System.Drawing.Graphics gfx = this.CreateGraphics()) {
                 // Half the width of the whole-mark glyph. Strings are drawn from their left edge,
                 // so labels and markers are shifted by this amount to line up with the drawn
                 // marks.

@@ -8,7 +8,7 @@ namespace Pelvira
    /// <summary>
    /// Owns a native 88-byte value; it is deleted on release only when autoDel is set.
    /// </summary>
-   public unsafe class ExValue : IDisposable
+   public unsafe partial class ExValue : IDisposable
    {
       internal bool autoDel;
       internal exValue* pExValue;

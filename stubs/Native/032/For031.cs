@@ -85,11 +85,6 @@ namespace Pelvira.Mc3D
 
 namespace Pelvira.DatabaseServices
 {
-    partial class DbGeometry
-    {
-        public EntityGeometry Geometry { get { return default; } set { } }
-    }
-
     static partial class McObjectManager
     {
         /// <summary>Has the engine send the current session's pending notifications.</summary>
@@ -103,5 +98,13 @@ namespace Pelvira.Geometry
     {
         public bool IsEqualTo(EntityGeometry a0, Tolerance a1, bool a2) { return default; }
         public void TransformBy(Matrix3d a0) { }
+    }
+}
+
+namespace Pelvira.DatabaseServices.StandardObjects
+{
+    partial class DbGeometry
+    {
+        public EntityGeometry Geometry { get { return default; } set { } }
     }
 }

@@ -263,7 +263,6 @@ namespace Pelvira.DatabaseServices
         public global::Pelvira.DatabaseServices.InputResult GetPoint(string a0) { return default; }
         public global::Pelvira.DatabaseServices.InputResult GetAngle(string a0) { return default; }
         public global::Pelvira.DatabaseServices.InputResult GetDistance(string a0) { return default; }
-        public bool GetIntNumber(string a0, out int a1, int a2) { a1 = default; return default; }
         public bool GetRealNumber(string a0, out double a1, double a2) { a1 = default; return default; }
     }
 }

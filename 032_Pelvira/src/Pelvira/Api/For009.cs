@@ -94,3 +94,18 @@ namespace Renlelia.Native.Windows
         public const int GETDLGCODE = 0x0087;
     }
 }
+
+namespace Pelvira
+{
+    public partial class ExValue
+    {
+        /// <summary>Name of the engine value: the stand-in engine keeps none.</summary>
+        public string Name => string.Empty;
+
+        /// <summary>The engine value as an object: the stand-in engine keeps none.</summary>
+        public object Value => null;
+
+        /// <summary>Kind of the engine value: the stand-in engine keeps none.</summary>
+        public Pelvira.Parser.ExValueType ValueType => 0;
+    }
+}

@@ -100,6 +100,13 @@ namespace Pelvira.DatabaseServices
         public OsnapModeMask SnapMode { get; set; }
         public Osnap3dOverrideMode Snap3dOverrideMode { get; set; }
         public int SnapMode3D { get; set; }
+        /// <summary>Asks on the application's command line for a whole number: false for an empty or non-numeric answer.</summary>
+        public bool GetIntNumber(string prompt, out int value, int defaultValue)
+        {
+            System.Console.Write(prompt + " ");
+            value = defaultValue;
+            return int.TryParse(System.Console.In.ReadLine(), out value);
+        }
         /// <summary>Ends a prompt the jig waits in.</summary>
         public void Terminate() { }
     }
