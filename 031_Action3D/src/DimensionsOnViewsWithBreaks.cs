@@ -10,7 +10,7 @@ using Pelvira.Dimensions;
 using Pelvira.Symbols;
 using Pelvira.Geometry;
 using Pelvira.Mc3D;
-using Pelvira.ApplicationServices.OperationalData;
+using Pelvira.AplicationServices;
 using Pelvira.ApplicationServices;
 
 namespace Action3D
@@ -102,7 +102,7 @@ namespace Action3D
             InputJig jig = new InputJig();
             int phase = 0;
             // Phase 0 or an unknown number runs no phase and reports a pass.
-            jig.GetIntNumber("Enter phase number", ref phase);
+            jig.GetIntNumber("Enter phase number", out phase);
 
             try
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Pelvira;
 using Pelvira.Runtime;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Pelvira.Geometry;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
@@ -35,7 +36,7 @@ namespace Action3D
             int intNum = 0;
             // Each run executes one phase. A number outside the handled phases runs nothing and
             // reports a pass.
-            ij.GetIntNumber("Enter phase number", ref intNum);
+            ij.GetIntNumber("Enter phase number", out intNum);
 
             try
             {
@@ -46,7 +47,7 @@ namespace Action3D
                     // The local cut is applied to the view by handle at a fixed pick point, so the
                     // drawing's layout must match these coordinates.
                     var param = " obj=" + view + " pt=400,870,0 num=10 opt=";
-                    var resF1 = McContext.TestExecuteCommand("MCVIEWLOCALCUT", param);
+                    McContext.TestExecuteCommand("MCVIEWLOCALCUT", param);
 
                     lstCurrDV = GetGeometryFromDrView(view);
 
@@ -74,7 +75,7 @@ namespace Action3D
                     // Moves the view object itself between two fixed points.
                     var param1 = " objset=" + view + " pt=440,912,0 pt=408,1056,0 opt=";
      
-                    var resF2 = McContext.TestExecuteCommand("3dmove", param1);
+                    McContext.TestExecuteCommand("3dmove", param1);
                     // The update and session raise must happen before the view geometry and the
                     // arc centre are read back.
                     McObjectManager.UpdateAll();
@@ -129,7 +130,7 @@ namespace Action3D
 
                     // This time only the sketch moves, to a spot outside the local cut.
                     var param2 = " objset=" + sketchID + " pt=540,990,0 pt=608,1100,0 opt=";
-                    var resF3 = McContext.TestExecuteCommand("3dmove", param2);
+                    McContext.TestExecuteCommand("3dmove", param2);
                     McObjectManager.UpdateAll();
                     McObjectManager.RaiseCurrentSession();
 
@@ -186,7 +187,7 @@ namespace Action3D
 
             InputJig ij = new InputJig();
             int intNum = 0;
-            ij.GetIntNumber("Enter phase number", ref intNum);
+            ij.GetIntNumber("Enter phase number", out intNum);
 
             try
             {
@@ -195,7 +196,7 @@ namespace Action3D
                     lstTmpDV = GetGeometryFromDrView(view);
 
                     var param = " obj=" + view + " pt=400,870,0 num=10 opt=";
-                    var resF1 = McContext.TestExecuteCommand("MCVIEWLOCALCUT", param);
+                    McContext.TestExecuteCommand("MCVIEWLOCALCUT", param);
 
                     lstCurrDV = GetGeometryFromDrView(view);
 
@@ -221,7 +222,7 @@ namespace Action3D
                     // layout.
                     var param1 = " objset=" + view + " pt=440,912,0 pt=408,1056,0 opt=";
 
-                    var resF21 = McContext.TestExecuteCommand("3dmove", param1);
+                    McContext.TestExecuteCommand("3dmove", param1);
                     McObjectManager.UpdateAll();
                     McObjectManager.RaiseCurrentSession();
 
@@ -268,7 +269,7 @@ namespace Action3D
 
                     var param2 = " objset=" + sketchID + " pt=540,990,0 pt=608,1100,0 opt=";
 
-                    var resF31 = McContext.TestExecuteCommand("3dmove", param2);
+                    McContext.TestExecuteCommand("3dmove", param2);
                     McObjectManager.UpdateAll();
                     McObjectManager.RaiseCurrentSession();
 

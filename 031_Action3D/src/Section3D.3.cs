@@ -178,7 +178,7 @@ namespace Action3D
             drMainView.DbEntity.AddToCurrentDocument();
             drMainView.SectionID = sectionID;
             drMainView.SetIsSection(true);
-            drMainView.DirectionType = DrawingView.ViewDirectionType.DirectFront;
+            drMainView.DirectionType = DrawingView.ViewDirectionType.kViewFront;
             drMainView.ViewPlane = new Plane3d(pt, Vector3d.XAxis, Vector3d.YAxis);
             drMainView.Name = "Front";
 

@@ -8,24 +8,15 @@ using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
 using Pelvira.AplicationServices;
 using Pelvira.Symbols;
-using Pelvira.Constraints;
 
-using Pelvira.Mc3D.Depr;
 
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.Util;
-using Pelvira.Swap;
-using Pelvira.Symbols.Params;
-using Pelvira.Symbols.Details;
-using Pelvira.DatabaseServices.Symbols;
-using Pelvira.FastaenerLibraryApi;
+using Util = Pelvira.Bim.Util;
 using System.Reflection.Emit;
-using Pelvira.Datalinks;
 using Pelvira.Mc3D;
 
 using MCad = Pelvira;
 using MDb = Pelvira.DatabaseServices;
-using Pelvira.Attributes;
 using System.Drawing;
 
 namespace Action3D

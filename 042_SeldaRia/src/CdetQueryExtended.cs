@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using BelneNor;
 
 namespace SeldaRia
 {
+    using BelneNor;
 
     /// <summary>
     /// Расширенный класс запроса пересечений для попарной проверки объектов.

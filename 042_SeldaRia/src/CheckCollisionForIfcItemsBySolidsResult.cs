@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using BelneNor;
 
 namespace SeldaRia
 {
+    using BelneNor;
     /// <summary>
     /// Collision result for one ordered item pair. Left and Right keep the order used as the outer
     /// and inner dictionary keys in CdetQueryExtended.Result.

@@ -4,7 +4,6 @@ using SeldaRia.FilterClasses;
 using SeldaRia.ReportClasses;
 using SeldaRia.RuleClasses;
 using Newtonsoft.Json;
-using BelneNor;
 using System;
 using System.Linq;
 using System.Text;
@@ -12,6 +11,7 @@ using System.Xml.Linq;
 
 namespace SeldaRia
 {
+    using BelneNor;
     public class CheckTool : INetModelCheckTool, IDisposable
     {
         #region Properties
@@ -54,7 +54,7 @@ namespace SeldaRia
             points.Add(new MbCartPoint3D(-xLen * 0.5, yLen * 0.5, -zLen * 0.5));
             points.Add(new MbCartPoint3D(-xLen * 0.5, -yLen * 0.5, zLen * 0.5));
 
-            MbSNameMaker names = new MbSNameMaker(0, MbSNameMaker.ESides.i_SideNone, 0);
+            MbSNameMaker names = new MbSNameMaker(0, MbSNameMaker.ESides.SideNone, 0);
 
             ElementaryShellType type = ElementaryShellType.et_Block;
             MbSolid result = null;
@@ -446,7 +446,7 @@ namespace SeldaRia
 
             // Each branch accepts the rule only with an exact parameter count. Parameter indices
             // are positional, and some indices are not read at all, such as [1] here.
-            if (checkType == Globals.CheckType.MindDistance && jsRuleQuery.Parameters.Count == 4)
+            if (checkType == Globals.CheckType.MinDistance && jsRuleQuery.Parameters.Count == 4)
             {
                 double minDistance;
 

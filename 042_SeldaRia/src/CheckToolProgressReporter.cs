@@ -1,8 +1,8 @@
 using System;
-using McBimManaged.Checking;
 
 namespace SeldaRia
 {
+    using Math = System.Math;
     /// <summary>
     /// Maps a fixed number of steps onto a percent sub-range and reports whether a step crosses a
     /// display threshold.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using McBimManaged.Checking;
 using SeldaRia;
 using System.Globalization;
 
@@ -150,7 +149,8 @@ namespace SeldaRia
             InRangeLeftNotStrictlyRightStrictly,
             InList,
             NotInList,
-            Formula
+            Formula,
+            NotSet
         }
         public enum StringCompareMode
         {
@@ -171,6 +171,8 @@ namespace SeldaRia
             Regex,
             Formula
         }
+
+        public enum CheckTypeMode { Intersection = 1, Touch = 2 }
 
         public enum SetOperation
         {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvira.Bim;
-using BelneNor;
 using SeldaRia.ReportClasses;
 
 namespace SeldaRia
 {
+    using BelneNor;
     public static partial class Methods
     {
         /// <summary>Фильтрация IFC-классов моделей по найденным идентификаторам.
@@ -115,7 +115,7 @@ namespace SeldaRia
                     int count = ids.Count;
                     // Only the left limit is passed, wrapped in a one-element list; the right
                     // limit covers the range modes 6 to 9.
-                    bool? isBoolValueMatch = IsNumericValueMatch((double)count, (GlobalsAddIn.NumericCompareMode)compareMode, formula, null, new List<double> { leftLimit }, rightLimit,
+                    bool? isBoolValueMatch = IsNumericValueMatch((double)count, (Globals.NumericCompareMode)compareMode, formula, null, new List<double> { leftLimit }, rightLimit,
                         null, null, 0d, out double formulaResult);
                     // A null match result adds no entry for this set.
                     if (isBoolValueMatch != null)
@@ -312,9 +312,9 @@ namespace SeldaRia
             // operation.
             MbSolid ownSection = null;
             MbResultType resultType = ActionSolid.BooleanResult(
-                decreasingSolid, MbeCopyMode.Copy,
-                subtractedSolid, MbeCopyMode.Copy,
-                new MbBooleanOperationParams(OperationType.OpSubtraction, true, new MbSNameMaker(null, null, null)),
+                decreasingSolid, MbeCopyMode.cm_Copy,
+                subtractedSolid, MbeCopyMode.cm_Copy,
+                new MbBooleanOperationParams(OperationType.bo_Difference, true, new MbSNameMaker(null, null, null)),
                 ref ownSection);
             return resultType;
         }

@@ -4,20 +4,15 @@ using System.Linq;
 using Pelvira;
 using Pelvira.Bim;
 using SeldaRia.ReportClasses;
-using BelneNor;
 using Newtonsoft.Json;
 using Pelvira.DatabaseServices;
-using SeldaRia.XData;
-using NetMemberClasses.Commands;
 using Pelvira.Symbols;
-using Pelvira.CustomObjects;
 using Pelvira.Geometry;
-using Pelvira.Constructions.Mass;
 using Pelvira.Runtime;
-using NetMemberClasses;
 
 namespace SeldaRia
 {
+    using BelneNor;
     public static partial class Methods
     {
         /// <summary>
@@ -82,7 +77,7 @@ namespace SeldaRia
                             MbeItemLocation location = containerSolid.PointClassification(vertex.cartPoint, 0);
                             // Undefined counts as inside, so vertices lying on the container
                             // boundary do not fail the check.
-                            if (location != MbeItemLocation.ILObjectIn && location != MbeItemLocation.ILObjectUndefined)
+                            if (location != MbeItemLocation.iloc_InItem && location != MbeItemLocation.iloc_Undefined)
                             {
                                 res = false;
                                 break;
@@ -105,7 +100,7 @@ namespace SeldaRia
                                 if (pline2.IsClosed())
                                 {
                                     List<Point3d> points = new List<Point3d>();
-                                    if (pline.IntersectWith(pline2, out points, new Tolerance(tolerance)))
+                                    if (pline.IntersectWith(pline2, ref points, new Tolerance(tolerance)))
                                     {
                                         var vertexPoints = pline.Vertices.Select(x => x.Point).ToList();
                                         // Intersections are allowed only at the item's own
@@ -231,7 +226,7 @@ namespace SeldaRia
                                 MbeItemLocation location = container.Solid.PointClassification(vertex);
                                 // Here only a point strictly inside counts, unlike the vertex test
                                 // for solids.
-                                res = location == MbeItemLocation.ILObjectIn;
+                                res = location == MbeItemLocation.iloc_InItem;
                             }
                         }
                     }

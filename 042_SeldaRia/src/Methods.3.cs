@@ -3,20 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvira;
 using Pelvira.Bim;
-using BelneNor;
 using Newtonsoft.Json;
 using SeldaRia.ReportClasses;
-using Pelvira.Constructions.Segment;
 using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
 using Pelvira.Runtime;
-using SeldaRia.XData;
-using NetMemberClasses.Commands;
-using Pelvira.CustomObjects;
 using Pelvira.Symbols;
 
 namespace SeldaRia
 {
+    using BelneNor;
     public static partial class Methods
     {
         /// <summary>

@@ -1,17 +1,17 @@
 using Pelvira.Geometry;
 using Pelvira.Bim;
-using BelneNor;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvira.Cutter;
 using static Pelvira.Bim.Util;
-using static SeldaRia.ReportClasses;
-using static SeldaRia.ErrorHandlingCommon;
+using SeldaRia.ReportClasses;
 
 namespace SeldaRia
 {
+    using BelneNor;
+    using Pelvira.Symbols;
     public static partial class Methods
     {
         /// <summary>
@@ -384,7 +384,7 @@ namespace SeldaRia
                             }
                             else
                             {
-                                leftLoopContours = locationLoopLeft.GetAllContours();
+                                leftLoopContours = locationLoopLeft.GetAllContours().ToList();
                                 foreach (var leftContour in leftLoopContours)
                                 {
                                     foreach (var rightContour in locationLoopRight.GetAllContours())
@@ -408,7 +408,7 @@ namespace SeldaRia
                         {
                             if (leftLoopContours == null)
                             {
-                                leftLoopContours = locationLoopLeft.GetAllContours();
+                                leftLoopContours = locationLoopLeft.GetAllContours().ToList();
                             }
                             foreach (var leftContour in leftLoopContours) //вначале контура левого итем
                             {

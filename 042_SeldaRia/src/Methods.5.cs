@@ -3,7 +3,10 @@ namespace SeldaRia
     using Pelvira;
     using BelneNor;
     using Pelvira.Bim;
+    using Util = Pelvira.Bim.Util;
+    using Math = System.Math;
     using Pelvira.Geometry;
+    using Pelvira.Symbols;
     using Pelvira.Cutter;
     using SeldaRia.ReportClasses;
     using System;
@@ -684,7 +687,7 @@ namespace SeldaRia
                                     // and 0 and 3 those for the right item.
                                     MbCartPoint3D[] distance = GetPointsOfDistense(itemLeft, notIfcObjectsCenterLinesPoints, itemRight);
 
-                                    var distanceResult = distance[4];
+                                    var distanceResult = distance[4].x;
                                     var isMatch = IsNumericValueMatch(
                                         distanceResult,
                                         (Globals.NumericCompareMode)compareMode,

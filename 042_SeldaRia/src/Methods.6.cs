@@ -1,29 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelneNor;
 using Pelvira.Geometry;
 using Pelvira;
 using Pelvira.DatabaseServices;
 using Pelvira.AplicationServices;
 using Pelvira.Runtime;
 using Pelvira.Bim;
-using PelviRa.BusFilter;
-using ModelRulesComponents;
-using IfcDetails;
-using Style;
 using System.Threading.Tasks;
-using ltl;
-using PropApp;
-using Encoding.ClassMap;
-using Encoding.OptionsWindow.Loading;
-using Encoding.Ids.Attributes;
-using BoundingCube;
 using SeldaRia.ReportClasses;
 using System.Text.RegularExpressions;
 
 namespace SeldaRia
 {
+    using BelneNor;
+    using Action = System.Action;
     public static partial class Methods
     {
         /// <summary>
@@ -53,7 +44,7 @@ namespace SeldaRia
             JsReportCheck check = new JsReportCheck(sysName, name, type);
             report.Checks.Add(check);
             CheckToolProgressReporter ctpr = new CheckToolProgressReporter();
-            ctpr.SetRange(min: 5, max: 100, valueMax: items.Count);
+            ctpr.SetRange(5, 100, items.Count);
             List<int> objectNumbers = new List<int>();
             List<string> objectIds = new List<string>();
             string attributeNameNoCat = GetAttributeNameNoCat(attributeName);
@@ -204,7 +195,7 @@ namespace SeldaRia
             CheckToolProgressReporter ctpr = new CheckToolProgressReporter();
             // Progress is stepped once for every checkable and bounding combination, including
             // pairs skipped below, so the total matches the two nested loops.
-            ctpr.SetRange(min: 5, max: 100, valueMax: checkableItems.Count * boundingItems.Count);
+            ctpr.SetRange(5, 100, checkableItems.Count * boundingItems.Count);
             Dictionary<string, Dictionary<bool, List<string>>> resultSorted = new();
             foreach (ModelItem checkableItem in checkableItems)
             {
@@ -248,9 +239,9 @@ namespace SeldaRia
                                 // added to the caller's report.
                                 JsReport report0 = new();
                                 CheckIntersections(report: report0, sysName: "", name: "", type: "",
-                                    checkableItems: new() { checkableItem }, boundingItems: new() { boundingItem },
+                                    itemsLeft: new() { checkableItem }, itemsRight: new() { boundingItem },
                                     validPairIds: new() { checkableItem.ObjectId + boundingItem.ObjectId },
-                                    isEquals: true,
+                                    isStopOnFirstHit: true,
                                     faceMPtrsWithModelItems: faceMPtrsWithModelItems,
                                     tolerance: tolerance, isInvert: true,
                                     outputResult: true, callback: new McNetCallBack());
@@ -462,7 +453,7 @@ namespace SeldaRia
             List<Action> actions = new List<Action>();
             Regex regex = null;
             HashSet<string> values = null;
-            if (compareMode == (int)Globals.StringCompareMode.Regexp)
+            if (compareMode == (int)Globals.StringCompareMode.Regex)
             {
                 // The regex is built once and shared by all parallel actions; an invalid pattern
                 // throws here, before the check has been added to the report.
@@ -664,12 +655,12 @@ namespace SeldaRia
             // results become the negative entries.
             IEnumerable<ModelItem> resultItems = new List<ModelItem>();
             IEnumerable<ModelItem> resultDiscardedItems = new List<ModelItem>();
-            if (setOperation == (int)Globals.SetOperation.First)
+            if (setOperation == (int)Globals.SetOperation.OnlyLeft)
             {
                 resultItems = new List<ModelItem>(primaryItems);
                 resultDiscardedItems = new List<ModelItem>(primaryDiscardedItems);
             }
-            else if (setOperation == (int)Globals.SetOperation.Second)
+            else if (setOperation == (int)Globals.SetOperation.OnlyRight)
             {
                 resultItems = new List<ModelItem>(sideItems);
                 resultDiscardedItems = new List<ModelItem>(sideDiscardedItems);
@@ -681,17 +672,17 @@ namespace SeldaRia
                 resultItems = primaryItems.Union(sideItems);
                 resultDiscardedItems = primaryDiscardedItems.Union(sideDiscardedItems);
             }
-            else if (setOperation == (int)Globals.SetOperation.Intersect)
+            else if (setOperation == (int)Globals.SetOperation.Intersection)
             {
                 resultItems = primaryItems.Intersect(sideItems);
                 resultDiscardedItems = primaryDiscardedItems.Intersect(sideDiscardedItems);
             }
-            else if (setOperation == (int)Globals.SetOperation.Except)
+            else if (setOperation == (int)Globals.SetOperation.Difference)
             {
                 resultItems = primaryItems.Except(sideItems);
                 resultDiscardedItems = primaryDiscardedItems.Except(sideDiscardedItems);
             }
-            else if (setOperation == (int)Globals.SetOperation.SymmetricExcept)
+            else if (setOperation == (int)Globals.SetOperation.SymmetricDifference)
             {
                 HashSet<ModelItem> temp = new HashSet<ModelItem>(primaryItems);
                 temp.SymmetricExceptWith(sideItems);
@@ -701,7 +692,7 @@ namespace SeldaRia
                 tempDiscarded.SymmetricExceptWith(sideDiscardedItems);
                 resultDiscardedItems = tempDiscarded;
             }
-            else if (setOperation == (int)Globals.SetOperation.SecondExceptFirst)
+            else if (setOperation == (int)Globals.SetOperation.Complement)
             {
                 resultItems = sideItems.Except(primaryItems);
                 resultDiscardedItems = sideDiscardedItems.Except(primaryDiscardedItems);
@@ -727,7 +718,7 @@ namespace SeldaRia
             {
                 outputsCount += countPositive + countNegative;
             }
-            ctpr.SetRange(min: 5, max: 100, valueMax: outputsCount);
+            ctpr.SetRange(5, 100, outputsCount);
             // Positive entries are always written before negative ones; a non-null outputResult
             // skips the other pass.
             for (int outputsType = 0; outputsType < 2; outputsType++)

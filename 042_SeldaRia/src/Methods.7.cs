@@ -2,7 +2,6 @@ using Pelvira;
 using Pelvira.Bim;
 using Pelvira.Geometry;
 using Pelvira.Parser;
-using BelneNor;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +12,7 @@ using RC = SeldaRia.ReportClasses;
 
 namespace SeldaRia
 {
+    using BelneNor;
     public static partial class Methods
     {
         #region Вспомогательные методы
@@ -617,7 +617,7 @@ namespace SeldaRia
                 mbCollisionDetectionUtility.AddSolid(modelItemPair.Item1.Solid, new MbPlacement3D(), (IntPtr)1);
                 mbCollisionDetectionUtility.AddSolid(modelItemPair.Item2.Solid, new MbPlacement3D(), (IntPtr)2);
                 var cdetQuery = new CdetQueryExtended(csDlg, true, false, isStopOnFirstHit, modelItemPair);
-                mbCollisionDetectionUtility.CheckCollisions(cdetQuery.query);
+                mbCollisionDetectionUtility.CheckCollisions(cdetQuery.get_query());
 
                 //По заполненному из функции обратного вызова словарю строим данные в проверку
                 foreach (var keyValuePairMiLeft in cdetQuery.Result)
@@ -767,7 +767,7 @@ namespace SeldaRia
                         for (uint pointCount = controlData.Count(), point = 0; point < pointCount; point++)
                         {
                             var cartPoint = new MbCartPoint();
-                            if (controlData.GetPoint(point, cartPoint) && secondContour.PointLocation(cartPoint, tolerance) == MbeLocation.iloc_OnItem)
+                            if (controlData.GetPoint(point, cartPoint) && secondContour.PointLocation(cartPoint, tolerance) == MbeLocation.loc_OnCurve)
                             {
                                 isOutside = false;
                                 break;

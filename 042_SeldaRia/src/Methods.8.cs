@@ -7,37 +7,26 @@ using System.Xml.Linq;
 using System.Runtime.Serialization.Json;
 
 using Pelvira;
-using Pelvira.CastTo;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Symbols;
 using Pelvira.Runtime;
 
-using McBim.MEP.Parameters;
-using McBim.MEP.Common;
-using McLinks;
 
-using BelneNor;
-using NetLINQ;
 using Newtonsoft.Json;
-using Pelvira.McBim;
 using Pelvira.Bim;
+using Util = Pelvira.Bim.Util;
 
-using Pelvira.Man;
-using Pelvira.Da;
 
-using Pelvira.Ssx;
-using Pelvira.Modeler;
 using System.Globalization;
 
-using McLinks.BaseData;
 
 using Pelvira.Geometry;
-using Pelvira.GeometryContainer;
 
 namespace SeldaRia
 {
+    using BelneNor;
     /// <summary>
     /// Методы в качестве функции-приложения для Pelvira и прочие.
     /// </summary>

@@ -1,15 +1,13 @@
 using Pelvira;
 using Pelvira.Bim;
+using Util = Pelvira.Bim.Util;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.ExtendedData;
 using Pelvira.Geometry;
 using Pelvira.Parser;
 using Pelvira.Runtime;
-using BelneNor;
 using Newtonsoft.Json;
 using SeldaRia.ReportClasses;
-using SeldaRia.ReportClasses.Properties;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +18,8 @@ using System.Text.RegularExpressions;
 
 namespace SeldaRia
 {
+    using BelneNor;
+    using Math = System.Math;
     /// <summary>
     /// Main functional class of plugin
     /// </summary>
@@ -994,7 +994,7 @@ namespace SeldaRia
                 {
                     // On the text path only Equals is supported, as an exact, case-sensitive
                     // match. Every other comparator gives false.
-                    if (comparator == Globals.Comparator.Equals)
+                    if (comparator == Globals.Comparator.Equality)
                     {
                         return objectValue.Equals(filterConditionValue);
                     }

@@ -266,7 +266,7 @@ namespace SeldaRia
                     {
                         var pc = itemRight.Solid.PointClassification(cp);
                         // A point on the boundary of the solid counts as inside.
-                        if (pc == BelneNor.MbeItemLocation.Boundary || pc == BelneNor.MbeItemLocation.Inside)
+                        if (pc == BelneNor.MbeItemLocation.iloc_OnItem || pc == BelneNor.MbeItemLocation.iloc_InItem)
                         {
                             idsIsInside.Add(itemRight.ObjectId);
                         }
@@ -295,7 +295,7 @@ namespace SeldaRia
                                     {
                                         var pt = new BelneNor.MbCartPoint(cp.x, cp.y);
                                         var pc2d = proj.PointLocation(pt, tolerance);
-                                        if (pc2d == BelneNor.MbeLocation.Boundary || pc2d == BelneNor.MbeLocation.Inside)
+                                        if (pc2d == BelneNor.MbeLocation.loc_OnCurve || pc2d == BelneNor.MbeLocation.loc_Inside)
                                         {
                                             idsIsInside.Add(itemRight.ObjectId);
                                             foundInside = true;

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvira.Bim;
-using BelneNor;
 using Pelvira.Geometry;
 
 namespace SeldaRia
 {
+    using BelneNor;
     /// <summary>Класс элемента модели.</summary>
     public class ModelItem
     {

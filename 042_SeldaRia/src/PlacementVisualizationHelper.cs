@@ -1,18 +1,13 @@
 using Pelvira.Bim;
-using Pelvira.Bim.Options;
 using Pelvira.Geometry;
-using Pelvira.Geometry.Curves;
-using Pelvira.Geometry.Primitives;
-using Pelvira.Geometry.Solids;
-using Pelvira.Intersection;
 using Pelvira.Runtime;
-using BelneNor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace SeldaRia
 {
+    using BelneNor;
   /// <summary>
   /// Класс для визуализации осей расположения
   /// </summary>

@@ -1271,7 +1271,7 @@ namespace BelneNor
 
 namespace BelneNor
 {
-  public class MbGrid : MbPrimitive {
+  public partial class MbGrid : MbPrimitive {
     public MbGrid(MbRefItemPtr ptr) : base(ptr) {}
     public unsafe MbGrid(/* const MbRefItem * const & */ global::MbRefItem* ptr) : base(ptr) {}
 
@@ -1289,7 +1289,7 @@ namespace BelneNor
 
 namespace BelneNor
 {
-  public class MbCube : WrappedObject {
+  public partial class MbCube : WrappedObject {
 
     /// <summary>
     /// Both point views start empty and are created only when pmin or pmax is first read.

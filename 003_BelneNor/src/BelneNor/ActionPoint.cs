@@ -2,6 +2,6 @@ namespace BelneNor {
   /// <summary>
   /// Empty holder type; it declares no members and keeps no state.
   /// </summary>
-  public class ActionPoint {
+  public partial class ActionPoint {
 }
   }

@@ -347,7 +347,7 @@ namespace BelneNor
     /// <summary>
     /// Grid shell parameters. Pointer ownership is handled in GridShellParamsBase.
     /// </summary>
-    public sealed class MbGridShellParams : BelneNor.GridShellParamsBase
+    public sealed partial class MbGridShellParams : BelneNor.GridShellParamsBase
     {
         internal unsafe MbGridShellParams(global::MbGridShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbGridShellParams* NPtr {get {return RootNPtr;}}
@@ -424,7 +424,7 @@ namespace BelneNor
     /// <summary>
     /// Elementary solid parameters. Pointer ownership is handled in ElementarySolidParamsBase.
     /// </summary>
-    public sealed class MbElementarySolidParams : BelneNor.ElementarySolidParamsBase
+    public sealed partial class MbElementarySolidParams : BelneNor.ElementarySolidParamsBase
     {
         internal unsafe MbElementarySolidParams(global::MbElementarySolidParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbElementarySolidParams* NPtr {get {return RootNPtr;}}
@@ -562,7 +562,7 @@ namespace BelneNor
     /// Boolean operation parameters. The operation kind can be read, but not set, through this
     /// wrapper.
     /// </summary>
-    public sealed class MbBooleanOperationParams : BelneNor.BooleanOperationParamsBase
+    public sealed partial class MbBooleanOperationParams : BelneNor.BooleanOperationParamsBase
     {
         internal unsafe MbBooleanOperationParams(global::MbBooleanOperationParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbBooleanOperationParams* NPtr {get {return RootNPtr;}}

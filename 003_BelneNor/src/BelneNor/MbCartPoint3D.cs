@@ -1,5 +1,5 @@
 namespace BelneNor {
-    public class MbCartPoint3D : WrappedObject {
+    public partial class MbCartPoint3D : WrappedObject {
         public MbCartPoint3D(System.IntPtr ptr, bool autodelete) : base(ptr, autodelete) { }
         public MbCartPoint3D(System.IntPtr ptr) : base(ptr) { }
         internal unsafe MbCartPoint3D(global::MbCartPoint3D* ptr, bool autodelete) : base(new System.IntPtr(ptr), autodelete) { }

@@ -13,7 +13,7 @@ namespace BelneNor
     /// Owns a native collision-detection object, which is destructed and frees 8 bytes when
     /// disposed.
     /// </summary>
-    public class MbCollisionDetectionUtility : WrappedObject
+    public partial class MbCollisionDetectionUtility : WrappedObject
     {
         public MbCollisionDetectionUtility(IntPtr ptr, bool autodelete) : base(ptr, autodelete)
         {

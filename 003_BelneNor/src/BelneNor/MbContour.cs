@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 namespace BelneNor
 {
     /// Контур
-    public class MbContour : MbCurve
+    public partial class MbContour : MbCurve
     {
         public MbContour(MbRefItemPtr ptr)
             : base(ptr) { }

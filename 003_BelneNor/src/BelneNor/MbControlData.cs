@@ -10,7 +10,7 @@ namespace BelneNor
     /// <summary>
     /// Wraps native control data that is destroyed and then freed as a 96-byte block.
     /// </summary>
-    public class MbControlData : WrappedObject
+    public partial class MbControlData : WrappedObject
     {
         public MbControlData(nint ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete)
             : base(ptr, autodelete)

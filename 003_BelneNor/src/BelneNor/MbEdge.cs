@@ -7,7 +7,7 @@ namespace BelneNor
     /// <summary>
     /// Abstract 3D-mesh topologic item.
     /// </summary>
-    public class MbEdge : MbTopologyItem
+    public partial class MbEdge : MbTopologyItem
     {
         /// <summary>
         /// Wraps a reference-counted native topology item; its release belongs to MbTopologyItem.

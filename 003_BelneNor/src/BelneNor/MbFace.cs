@@ -10,7 +10,7 @@ namespace BelneNor
     /// <summary>
     /// A face is a topology item. It adds nothing beyond the base class lifetime handling.
     /// </summary>
-    public class MbFace : MbTopologyItem
+    public partial class MbFace : MbTopologyItem
     {
         public MbFace(MbRefItemPtr ptr)
             : base(ptr)

@@ -1,5 +1,5 @@
 namespace BelneNor {
-    public class MbFloatPoint3D : WrappedObject {
+    public partial class MbFloatPoint3D : WrappedObject {
         public MbFloatPoint3D(System.IntPtr ptr, bool autodelete) : base(ptr, autodelete) { }
         public MbFloatPoint3D(System.IntPtr ptr) : base(ptr) { }
         /// <summary>

@@ -10,7 +10,7 @@ namespace BelneNor
 	/// <summary>
 	/// Wraps a native float vector released by the kernel's own delete routine.
 	/// </summary>
-	public class MbFloatVector3D : WrappedObject
+	public partial class MbFloatVector3D : WrappedObject
 	{
 		public MbFloatVector3D(IntPtr ptr, bool autodelete)
 			: base(ptr, autodelete)

@@ -6,7 +6,7 @@ namespace BelneNor
     /// <summary>
     /// Wrapper for a native line segment; all lifetime handling is inherited from MbCurve3D.
     /// </summary>
-    public class MbLineSegment3D : MbCurve3D
+    public partial class MbLineSegment3D : MbCurve3D
     {
         public MbLineSegment3D(MbRefItemPtr A_0) : 
                 base( A_0 )

@@ -9,7 +9,7 @@ namespace BelneNor
     /// <summary>
     /// Wraps a native placement and hands it back to the native side for deletion.
     /// </summary>
-    public class MbPlacement3D : WrappedObject
+    public partial class MbPlacement3D : WrappedObject
     {
         public MbPlacement3D(IntPtr ptr, bool autodelete) : base(ptr, autodelete)
         {

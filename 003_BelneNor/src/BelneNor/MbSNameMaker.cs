@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace BelneNor
 {
-	public class MbSNameMaker : MbNameMaker
+	public partial class MbSNameMaker : MbNameMaker
 	{
 		internal unsafe MbSNameMaker(MbNameMaker_wrapper* ptr) : base(ptr) { }
 		#region IDisposable Members

@@ -7,7 +7,7 @@ namespace BelneNor
     /// <summary>
     /// Step data
     /// </summary>
-    public class MbStepData : WrappedObject
+    public partial class MbStepData : WrappedObject
     {
         /// <summary>
         /// Does not call DestroyNativeObject itself; whether the native object is freed later

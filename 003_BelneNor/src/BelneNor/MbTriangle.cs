@@ -10,7 +10,7 @@ namespace BelneNor
 	/// <summary>
 	/// Wraps a native triangle held by pointer.
 	/// </summary>
-	public class MbTriangle : WrappedObject
+	public partial class MbTriangle : WrappedObject
 	{
 		public MbTriangle(IntPtr ptr, bool autodelete)
 			: base(ptr, autodelete)

@@ -9,7 +9,7 @@ namespace BelneNor
   /// <summary>
   /// Vertex wrapper over MbTopologyItem; its lifetime is handled entirely by the base class.
   /// </summary>
-  public class MbVertex : MbTopologyItem
+  public partial class MbVertex : MbTopologyItem
   {
     //
     // Summary:

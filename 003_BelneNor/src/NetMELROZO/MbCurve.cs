@@ -13,7 +13,7 @@ namespace BelneNor
   /// <summary>
   /// Plane-curve wrapper; disposal and pointer handling come entirely from MbPlaneItem.
   /// </summary>
-  public class MbCurve:MbPlaneItem {
+  public partial class MbCurve:MbPlaneItem {
     public MbCurve(MbRefItemPtr ptr) : base(ptr) {
     }
 

@@ -13,7 +13,7 @@ namespace BelneNor
   /// <summary>
   /// Space-curve wrapper; all lifetime handling comes from MbSpaceItem.
   /// </summary>
-  public class MbCurve3D:MbSpaceItem {
+  public partial class MbCurve3D:MbSpaceItem {
     internal unsafe MbCurve3D(long ptr) : this((global::MbRefItem*)ptr) { }
     public MbCurve3D(MbRefItemPtr ptr) : base(ptr) {
     }

@@ -10,7 +10,7 @@ namespace BelneNor
   /// <summary>
   /// 3D vector wrapper whose native memory is released through a dedicated delete call.
   /// </summary>
-  public class MbVector3D: WrappedObject  {
+  public partial class MbVector3D: WrappedObject  {
     public MbVector3D(IntPtr ptr, bool autodelete) : base(ptr, autodelete) {
     }
 

@@ -13,7 +13,7 @@ namespace BelneNor
   /// <summary>
   /// Wireframe wrapper over the shared MbItem pointer; it adds no state of its own.
   /// </summary>
-  public class MbWireFrame:MbItem {
+  public partial class MbWireFrame:MbItem {
     public MbWireFrame(MbRefItemPtr ptr) : base(ptr) {
     }
 

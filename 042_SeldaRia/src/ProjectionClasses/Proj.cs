@@ -1,4 +1,3 @@
-using Pelvira.Geometry.Primitives;
 
 namespace SeldaRia.ProjectionClasses
 {

@@ -1,9 +1,8 @@
-using Pelvira.Geometry.Primitives;
 using Pelvira.Runtime;
-using BelneNor;
 
 namespace SeldaRia.ProjectionClasses
 {
+    using BelneNor;
   /// <summary>
   /// Derives from ProjPoint to reuse A as the segment's first end.
   /// </summary>

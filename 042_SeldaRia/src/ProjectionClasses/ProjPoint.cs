@@ -1,8 +1,8 @@
 using Pelvira.Runtime;
-using BelneNor;
 
 namespace SeldaRia.ProjectionClasses
 {
+    using BelneNor;
   /// <summary>
   /// A single point; a test point matches when it equals A within the tolerance.
   /// </summary>

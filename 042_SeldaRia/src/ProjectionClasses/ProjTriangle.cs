@@ -1,9 +1,9 @@
 using Pelvira.Bim;
 using Pelvira.Runtime;
-using BelneNor;
 
 namespace SeldaRia.ProjectionClasses
 {
+    using BelneNor;
   internal class ProjTriangle : ProjLine
   {
     MbCartPoint m_c;

@@ -108,3 +108,20 @@ namespace Pelvira.DatabaseServices.StandardObjects
         public EntityGeometry Geometry { get { return default; } set { } }
     }
 }
+
+namespace Pelvira.Dimensions
+{
+    partial class McDimension
+    {
+        /// <summary>The measured value of the dimension.</summary>
+        public double ActualValue { get { return default; } }
+    }
+}
+
+namespace Pelvira.Mc3D
+{
+    partial class DrawingView
+    {
+        public List<McObjectId> Attached2dBreaks { get { return default; } }
+    }
+}

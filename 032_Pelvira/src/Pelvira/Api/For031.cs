@@ -70,3 +70,20 @@ namespace Pelvira.DatabaseServices
         }
     }
 }
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class McDbObject
+    {
+        /// <summary>Takes the object out of its document.</summary>
+        public bool Erase() => McObjectManager.RemoveFromDocument(this);
+    }
+}
+
+namespace Pelvira.Dimensions
+{
+    public partial class McDimension
+    {
+        public static Guid TypeID => typeof(McDimension).GUID;
+    }
+}

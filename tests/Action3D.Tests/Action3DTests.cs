@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Action3D.Tests
+{
+    // The host with Action3D.dll loaded, its input scripted; each test has its own home, so its own
+    // registry, where the test manager's key Software\testManager is made unless a test says not.
+    public class Action3DTests : IDisposable
+    {
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
+        private static readonly string Cfg = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name;
+        private readonly string m_home = Path.Combine(Path.GetTempPath(), "Action3D.Tests." + Guid.NewGuid().ToString("N"));
+        private string Key => Path.Combine(m_home, ".mono/registry/CurrentUser/software/testmanager");
+
+        public Action3DTests()
+        {
+            Directory.CreateDirectory(Key);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_home, true);
+        }
+
+        private string Host(string input)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/Host/bin", Cfg, "Host.exe") + "\" \"" +
+                Path.Combine(Root, "031_Action3D/bin", Cfg, "Action3D.dll") + "\"")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                UseShellExecute = false, WorkingDirectory = m_home,
+            };
+            info.EnvironmentVariables["HOME"] = m_home;
+            using (Process p = Process.Start(info))
+            {
+                p.StandardInput.Write(input + "QUIT\n");
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                return output;
+            }
+        }
+
+        /// <summary>The result the last test command left for the test manager.</summary>
+        private string Result()
+        {
+            string values = File.ReadAllText(Path.Combine(Key, "values.xml"));
+            return Regex.Match(values, "name=\"resultType\"\\s+type=\"string\">([^<]*)<").Groups[1].Value;
+        }
+
+        [Fact]
+        public void InfoCommandsListTheChecks()
+        {
+            string output = Host("3DCOMPARE_INFO\n3DACTION_INFO\n");
+            Assert.Contains("3D FUNCTIONS INITIALIZE", output);
+            Assert.Contains("003 3DCOMPARE_STATUS_OK", output);
+            Assert.Contains("002 3DTRANSFORM_DEPENDENT", output);
+        }
+
+        [Theory]
+        [InlineData("3DCOMPARE_VOLUME")]
+        [InlineData("3DCOMPARE_BOUND")]
+        [InlineData("3DCOMPARE_STATUS")]
+        [InlineData("3DTRANSFORM")]
+        [InlineData("3DTRANSFORM_DEPENDENT")]
+        public void ChecksOfASelectionWithoutFailingPartsPass(string command)
+        {
+            // A thread test on a drawing without its solid fails first, so the pass is this command's.
+            Host("test_Thread_3Dhole\n" + command + "\n");
+            Assert.Equal("1", Result());
+        }
+
+        [Fact]
+        public void ThreadTestFailsWithoutThePreparedSolid()
+        {
+            Host("3DCOMPARE_VOLUME\ntest_Thread_3Dhole\n");
+            Assert.Equal("0", Result());
+        }
+
+        [Fact]
+        public void NoResultIsWrittenWithoutTheTestManagersKey()
+        {
+            Directory.Delete(Key);
+            Host("3DCOMPARE_VOLUME\n");
+            Assert.False(Directory.Exists(Key));
+        }
+    }
+}
