@@ -8,18 +8,23 @@ using System.Windows;
 
 using Pelvira;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Runtime;
 using Pelvira.Symbol3D;
 using Pelvira.Animation3D;
+#if TALVERIA // needs 009 (talveria), not built yet
 using Pelvira.Wpf.AttachedProperties;
+#endif
 
 using PeldeNor.Properties;
 using PeldeNor.AnimationApp;
+#if TALVERIA
 using PeldeNor.wpfUI.ViewModels;
 using PeldeNor.wpfUI.Views;
+#endif
 using System.Globalization;
 using PeldeNor.Resources;
 
@@ -67,10 +72,10 @@ namespace PeldeNor
             McContext.RegisterCommand("3dAnimation", Run3dAnimation, 0);
 
             McContext.RegisterCommand("Test3dAnimationAPI", Test3dAnimationAPI,
-                CommandFlags.DocExclusiveLock | CommandFlags.NoUndoMarker);
+                (CommandFlags)0x1100000); // exclusive document lock, no undo marker (the raw bits: CommandFlags names neither)
 
             McContext.RegisterCommand("Test3dAssemblySchemeAPI", Test3dAssemblySchemeAPI,
-                CommandFlags.DocExclusiveLock | CommandFlags.NoUndoMarker);
+                (CommandFlags)0x1100000); // exclusive document lock, no undo marker (the raw bits: CommandFlags names neither)
         }
 
         // This method is called immediately before the application is unloaded.
@@ -143,7 +148,7 @@ namespace PeldeNor
                     }
 
                     List<long> lstAnimHandle = null;
-                    hRes = peldeNorManager.GetAnimationDataHandles(ref lstAnimHandle);
+                    hRes = peldeNorManager.GetAnimationDataHandles(out lstAnimHandle);
                     strRes.Append("\nAnimations data handles count: ");
                     // A failed call, a null list and an empty list all print a count of 0.
                     if (hresult.s_Ok == hRes && null != lstAnimHandle)
@@ -156,33 +161,33 @@ namespace PeldeNor
 
 
                             AnimationDataType animationType = default(AnimationDataType);
-                            hRes = peldeNorManager.GetAnimationType(hAnimation, ref animationType);
+                            hRes = peldeNorManager.GetAnimationType(hAnimation, out animationType);
                             AddParameterInfoString(ref strRes, "\nAnimation data type: ", hRes, animationType);
 
 
                             string sName = null;
-                            hRes = peldeNorManager.GetName(hAnimation, ref sName);
+                            hRes = peldeNorManager.GetName(hAnimation, out sName);
                             AddParameterInfoString(ref strRes, "\nName: ", hRes, sName);
 
 
                             bool bIsProxy = false;
-                            hRes = peldeNorManager.IsProxy(hAnimation, ref bIsProxy);
+                            hRes = peldeNorManager.IsProxy(hAnimation, out bIsProxy);
                             AddParameterInfoString(ref strRes, "\nIsProxy: ", hRes, bIsProxy);
 
 
                             double dblCurPos = 0.0, dblDuration = 0.0;
-                            hRes = peldeNorManager.GetTimelineInfo(hAnimation, ref dblCurPos, ref dblDuration);
+                            hRes = peldeNorManager.GetTimelineInfo(hAnimation, out dblCurPos, out dblDuration);
                             AddParameterInfoString(ref strRes, "\nCurrent player position, seconds: ", hRes, dblCurPos);
                             AddParameterInfoString(ref strRes, "\nDuration, seconds: ", hRes, dblDuration);
 
 
                             bool bEnable = false;
-                            hRes = peldeNorManager.GetIsTrajectoryEnabled(hAnimation, ref bEnable);
+                            hRes = peldeNorManager.GetIsTrajectoryEnabled(hAnimation, out bEnable);
                             AddParameterInfoString(ref strRes, "\nIs objects trajectory enabled: ", hRes, bEnable);
 
 
                             HashSet<McObjectId> includedObjects = null;
-                            hRes = peldeNorManager.GetIncludedObjects(hAnimation, ref includedObjects);
+                            hRes = peldeNorManager.GetIncludedObjects(hAnimation, out includedObjects);
                             strRes.Append("\n    Included objects count: ");
                             if (hresult.s_Ok == hRes && null != includedObjects)
                             {
@@ -195,7 +200,7 @@ namespace PeldeNor
 
                                     strRes.Append("  DisplayName: ");
                                     string sObjectDisplayName = null;
-                                    hRes = peldeNorManager.GetObjectDisplayName(hAnimation, idObject, ref sObjectDisplayName);
+                                    hRes = peldeNorManager.GetObjectDisplayName(hAnimation, idObject, out sObjectDisplayName);
                                     if (hresult.s_Ok == hRes && null != sObjectDisplayName)
                                     {
                                         strRes.Append(sObjectDisplayName);
@@ -207,7 +212,7 @@ namespace PeldeNor
 
 
                                     int nExecutable = 0, nIgnored = 0;
-                                    hRes = peldeNorManager.GetIsObjectIgnored(hAnimation, idObject, ref nExecutable, ref nIgnored);
+                                    hRes = peldeNorManager.GetIsObjectIgnored(hAnimation, idObject, out nExecutable, out nIgnored);
                                     if (hresult.s_Ok == hRes)
                                     {
                                         strRes.Append("\n      Executable: ");
@@ -223,7 +228,7 @@ namespace PeldeNor
 
 
                                     bool bVis = false;
-                                    hRes = peldeNorManager.IsObjectVisible(hAnimation, idObject, 6, ref bVis);
+                                    hRes = peldeNorManager.IsObjectVisible(hAnimation, idObject, 6, out bVis);
                                     if (hresult.s_Ok == hRes)
                                     {
                                         strRes.Append("\n      IsObjectVisible at 5sec: ");
@@ -242,7 +247,7 @@ namespace PeldeNor
                                     // still 0.0, so the time and the path range are both 0.
                                     double dblTime = dblDuration / 2.0;  // sec
                                     Matrix3d tfm = default(Matrix3d);
-                                    hRes = peldeNorManager.GetObjectTfm(hAnimation, idObject, dblTime, ref tfm);
+                                    hRes = peldeNorManager.GetObjectTfm(hAnimation, idObject, dblTime, out tfm);
                                     if (hresult.s_Ok == hRes)
                                     {
                                         strRes.Append("\n      TFM at ");
@@ -258,7 +263,7 @@ namespace PeldeNor
 
 
                                     Polyline3d polyline = null;
-                                    hRes = peldeNorManager.GetObjectPath(hAnimation, idObject, true, 0, dblDuration, ref polyline);
+                                    hRes = peldeNorManager.GetObjectPath(hAnimation, idObject, true, 0, dblDuration, out polyline);
                                     if (hresult.s_Ok == hRes)
                                     {
                                         strRes.Append("\n      Path polyline: ");
@@ -285,7 +290,7 @@ namespace PeldeNor
 
                     // The active scheme is queried even when listing the handles failed.
                     long hAssemblyScheme = 0;
-                    hRes = peldeNorManager.GetActiveAssemblyScheme(ref hAssemblyScheme);
+                    hRes = peldeNorManager.GetActiveAssemblyScheme(out hAssemblyScheme);
                     AddParameterInfoString(ref strRes, "\n\nActive assembly scheme handle: ", hRes, hAssemblyScheme);
 
 
@@ -364,7 +369,7 @@ namespace PeldeNor
 
                     sbCmds.Append("\n\nHandles: ");
                     {
-                        hresult hRes = peldeNorManager.GetAnimationDataHandles(ref lstAnimHandle);
+                        hresult hRes = peldeNorManager.GetAnimationDataHandles(out lstAnimHandle);
                         if (hresult.s_Ok == hRes)
                         {
                             if (null != lstAnimHandle)
@@ -386,7 +391,7 @@ namespace PeldeNor
                     sbCmds.Append("\nActive assembly scheme: ");
                     bool bSchemeActive = false;
                     {
-                        hresult hRes = peldeNorManager.GetActiveAssemblyScheme(ref hActiveAssembly);
+                        hresult hRes = peldeNorManager.GetActiveAssemblyScheme(out hActiveAssembly);
                         if (hresult.s_Ok == hRes)
                         {
                             // The active handle counts only if it is in the current handle list.
@@ -464,7 +469,7 @@ namespace PeldeNor
                     int nCmd = 0;
                     // A false return from the prompt, such as cancelled input, ends the whole
                     // command.
-                    if (false == jig.GetIntNumber("Input command number: ", ref nCmd))
+                    if (false == jig.GetIntNumber("Input command number: ", out nCmd))
                     {
                         Debug.Assert(false);
                         return;
@@ -477,7 +482,7 @@ namespace PeldeNor
                     if (m_Test3dAssemblySchemeAPI_SetActiveAssemblyScheme == nCmd)
                     {
                         int nHandle = 0;
-                        if (true == jig.GetIntNumber("Enter new active assembly scheme handle: ", ref nHandle))
+                        if (true == jig.GetIntNumber("Enter new active assembly scheme handle: ", out nHandle))
                         {
                             hresult hRes = peldeNorManager.SetActiveAssemblyScheme(nHandle, true);
                             McContext.ShowNotification("SetActiveAssemblyScheme: " + hRes.ToString());
@@ -488,13 +493,13 @@ namespace PeldeNor
                         long hAssembly = 0;
                         // The new handle is not used here; it appears in the list on the next
                         // pass.
-                        hresult hRes = peldeNorManager.CreateAssemblyScheme(true, ref hAssembly);
+                        hresult hRes = peldeNorManager.CreateAssemblyScheme(true, out hAssembly);
                         McContext.ShowNotification("CreateAssemblyScheme: " + hRes.ToString());
                     }
                     else if (m_Test3dAssemblySchemeAPI_Edit == nCmd)
                     {
                         int nHandle = 0;
-                        if (true == jig.GetIntNumber("Enter animation data handle: ", ref nHandle))
+                        if (true == jig.GetIntNumber("Enter animation data handle: ", out nHandle))
                         {
                             hresult hRes = peldeNorManager.Edit(nHandle);
                             McContext.ShowNotification("Edit: " + hRes.ToString());
@@ -503,7 +508,7 @@ namespace PeldeNor
                     else if (m_Test3dAssemblySchemeAPI_Delete == nCmd)
                     {
                         int nHandle = 0;
-                        if (true == jig.GetIntNumber("Enter animation data handle: ", ref nHandle))
+                        if (true == jig.GetIntNumber("Enter animation data handle: ", out nHandle))
                         {
                             hresult hRes = peldeNorManager.Delete(nHandle);
                             McContext.ShowNotification("Delete: " + hRes.ToString());
@@ -523,7 +528,7 @@ namespace PeldeNor
                         else if (m_Test3dAssemblySchemeAPI_GetName == nCmd)
                         {
                             string sName = null;
-                            hresult hRes = peldeNorManager.GetName(hActiveAssembly, ref sName);
+                            hresult hRes = peldeNorManager.GetName(hActiveAssembly, out sName);
                             if (hresult.s_Ok == hRes)
                             {
                                 McContext.ShowNotification("GetName: " + sName);
@@ -548,7 +553,7 @@ namespace PeldeNor
                             {
                                 bool bEnable = false;
                                 hresult hRes = peldeNorManager.GetIsTrajectoryEnabled(hActiveAssembly,
-                                                                                           ref bEnable);
+                                                                                           out bEnable);
                                 if (hresult.s_Ok == hRes)
                                 {
                                     McContext.ShowNotification("Display objects trajectory: " + bEnable.ToString());
@@ -584,7 +589,7 @@ namespace PeldeNor
                             {
                                 double dblCurrPosSec = 0.0, dblDurationSec = 0.0;
                                 hresult hRes = peldeNorManager.GetTimelineInfo(hActiveAssembly,
-                                                                                    ref dblCurrPosSec, ref dblDurationSec);
+                                                                                    out dblCurrPosSec, out dblDurationSec);
                                 if (hresult.s_Ok == hRes)
                                 {
                                     McContext.ShowNotification("GetTimelineInfo: current position " + dblCurrPosSec +
@@ -758,6 +763,7 @@ namespace PeldeNor
                         }
                     }
 
+#if TALVERIA // the dialog needs 009 (talveria), not built yet
                     AnimationDialog_ViewModel viewModel = new AnimationDialog_ViewModel(animManager);
                     {
                         try
@@ -927,6 +933,7 @@ namespace PeldeNor
                             AnimationUtils.ClearHighlightObjects();
                         }
                     }
+#endif
                 }
             }
             catch
@@ -986,6 +993,7 @@ namespace PeldeNor
 
             try
             {
+#if TALVERIA // the dialog needs 009 (talveria), not built yet
                 using (DiversitySchemeSettingsDialog_ViewModel viewModel = new DiversitySchemeSettingsDialog_ViewModel(jig))
                 {
                     DiversitySchemeSettingsDialog dialog = new DiversitySchemeSettingsDialog(
@@ -1071,6 +1079,7 @@ namespace PeldeNor
                         return true;
                     }
                 }
+#endif
             }
             catch (Exception error)
             {

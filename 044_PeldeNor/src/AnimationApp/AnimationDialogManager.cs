@@ -920,7 +920,7 @@ namespace PeldeNor.AnimationApp
             if (null == animationData)
             {
                 //Сообщений об ошибке нет => отработка завершена
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
 
             //Считываем анимацию из документа,//инициализируем значения для камеры и объектов (если не установлено) и добавляем данные в коллекцию
@@ -1057,7 +1057,7 @@ namespace PeldeNor.AnimationApp
                 // display on; in every other case the old graphics are cleared.
                 if ((!animationData.IsItProxy) && animationData.IsItAssemblyScheme && animationData.DisplayObjectsTrajectory)
                 {
-                    List<List<Point3d>> tfmTrajectoryPointsColl = animationData.GetObjectsTrajectory();
+                    var tfmTrajectoryPointsColl = animationData.GetObjectsTrajectory();
                     m_GraphicsManager.Display(tfmTrajectoryPointsColl);
                     return;
                 }

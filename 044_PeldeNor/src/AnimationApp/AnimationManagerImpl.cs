@@ -86,7 +86,7 @@ namespace PeldeNor.AnimationApp
             if (stream == null)
             {
                 m_bReadingAnimationDataError = false;
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
             hresult hr = m_DocumentAnimationData.read(m_DocID, stream);
             if (hr != hresult.S_OK)
@@ -162,11 +162,11 @@ namespace PeldeNor.AnimationApp
         {
             if (m_bReadAnimationDataRequired == true)
             {
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
             if (m_bWasAnimationDataChanged == false)
             {
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
             if (m_bReadingAnimationDataError)
             {
@@ -539,10 +539,10 @@ namespace PeldeNor.AnimationApp
                     animationDataType = AnimationDataType.eUnknown;
                     break;
                 case AnimationCore.AnimationData.eAnimationDataType.eAnimation:
-                    animationDataType = AnimationDataType.eAnimation;
+                    animationDataType = (AnimationDataType)AnimationCore.AnimationData.eAnimationDataType.eAnimation;
                     break;
                 case AnimationCore.AnimationData.eAnimationDataType.eAssemblyScheme:
-                    animationDataType = AnimationDataType.eAssemblyScheme;
+                    animationDataType = (AnimationDataType)AnimationCore.AnimationData.eAnimationDataType.eAssemblyScheme;
                     break;
                 // Any data type that this interface enum does not cover is reported as a failure
                 // rather than mapped to eUnknown.
@@ -1100,7 +1100,7 @@ namespace PeldeNor.AnimationApp
                 return hresult.S_OK;
             }
 
-            return hresult.S_FALSE;
+            return hresult.s_False;
         }
 
         /// <summary>
@@ -1312,7 +1312,7 @@ namespace PeldeNor.AnimationApp
             // An unsupported object returns S_FALSE, and tfm stays the identity matrix.
             if (objWrap.IsSupported == false)
             {
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
             McEntityWrap? entityWrap = objWrap as McEntityWrap;
             if (entityWrap == null)

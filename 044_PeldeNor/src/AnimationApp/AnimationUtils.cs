@@ -12,7 +12,7 @@ using Pelvira.DatabaseServices.DocumentVariables;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Mc3D;
-using Tol3d = Pelvira.Mc3D.Service.Tol3d;
+using static Pelvira.Mc3D.Service;
 using Pelvira.Units;
 
 namespace PeldeNor.AnimationApp
@@ -158,10 +158,10 @@ namespace PeldeNor.AnimationApp
             {
                 return;
             }
-            jig.SnapOverrideMode = InputJig.OsnapOverrideMode.eOverrideByCursor;
-            jig.AutoSnap = AutoSnapMode.eNoSnap;
-            jig.SnapMode = OsnapModeMask.eOsmNoSnap;
-            jig.Snap3dOverrideMode = InputJig.Osnap3dOverrideMode.eNoSnap;
+            jig.SnapOverrideMode = InputJig.OsnapOverrideMode.Override;
+            jig.AutoSnap = AutoSnapMode.None;
+            jig.SnapMode = OsnapModeMask.None;
+            jig.Snap3dOverrideMode = InputJig.Osnap3dOverrideMode.Override;
             jig.SnapMode3D = 0;
         }
         
@@ -172,13 +172,13 @@ namespace PeldeNor.AnimationApp
         public static string PointToString(Point3d pnt)
         {
             string xString = string.Empty;
-            UnitUtils.Lin2Str(pnt.X, out xString);
+            UnitUtils.Lin2Str(pnt.X, out xString, Name.Default, Name.Default, LinearMode.Default, -1, LinearSuppressZero.Default, DisplayFormat.Default);
 
             string yString = string.Empty;
-            UnitUtils.Lin2Str(pnt.Y, out yString);
+            UnitUtils.Lin2Str(pnt.Y, out yString, Name.Default, Name.Default, LinearMode.Default, -1, LinearSuppressZero.Default, DisplayFormat.Default);
 
             string zString = string.Empty;
-            UnitUtils.Lin2Str(pnt.Z, out zString);
+            UnitUtils.Lin2Str(pnt.Z, out zString, Name.Default, Name.Default, LinearMode.Default, -1, LinearSuppressZero.Default, DisplayFormat.Default);
 
             return string.Format("({0}; {1}; {2})", xString, yString, zString);
         }
@@ -310,7 +310,7 @@ namespace PeldeNor.AnimationApp
 
         public static string RegGetModulePath()
         {
-            return McContext.GetDataPath(McContext.DataPathType.eMCD_User) + "\\PeldeNor";
+            return McContext.GetDataPath(McContext.DataPathType.DATA_USER) + "\\PeldeNor";
         }
 
         /// <summary>
@@ -470,7 +470,8 @@ namespace PeldeNor.AnimationApp
                                     oIndex += AnimationUtils.SecondsValue_DigitsAfterPoint + 1;
                                 }
                             }
-                            strPart = strPart.Remove(oIndex);
+                            if (oIndex < strPart.Length)
+                                strPart = strPart.Remove(oIndex);
                         }
                         double value = 0;
                         if (!AnimationUtils.ConvertToDouble(strPart, out value))
@@ -516,17 +517,17 @@ namespace PeldeNor.AnimationApp
         {
             if (stream == null)
             {
-                return hresult.e_McFail;
+                return hresult.e_Fail;
             }
             if (!stream.PutI64(objectID.Handle))
             {
-                return hresult.e_McFail;
+                return hresult.e_Fail;
             }
             if (objectID.Handle == 0)
             {
                 if (!stream.PutId(objectID))
                 {
-                    return hresult.e_McFail;
+                    return hresult.e_Fail;
                 }
             }
             return hresult.s_Ok;
@@ -540,12 +541,12 @@ namespace PeldeNor.AnimationApp
             objectID = McObjectId.Null;
             if (stream == null)
             {
-                return hresult.e_McFail;
+                return hresult.e_Fail;
             }
             long longHandle = 0;
             if (!stream.GetI64(out longHandle))
             {
-                return hresult.e_McFail;
+                return hresult.e_Fail;
             }
             // A non-zero handle is resolved back to an ID. A zero handle means that a full ID
             // follows in the stream.
@@ -557,7 +558,7 @@ namespace PeldeNor.AnimationApp
             {
                 if (!stream.GetId(ref objectID))
                 {
-                    return hresult.e_McFail;
+                    return hresult.e_Fail;
                 }
             }
             return hresult.s_Ok;
@@ -577,7 +578,7 @@ namespace PeldeNor.AnimationApp
             {
                 return null;
             }
-            return doc.GetDocumentVariablesManager(Pelvira.DatabaseServices.Constraints.Constraint2dNetType.eFirstVariant);
+            return doc.GetDocumentVariablesManager();
         }
 
         /// <summary>
@@ -596,7 +597,7 @@ namespace PeldeNor.AnimationApp
             {
                 return false;
             }
-            if (objPropID.PropertyOwnerType == PropertyID.ePropertyOwnerType.Undefined)
+            if (objPropID.PropertyOwnerType == PropertyID.ePropertyOwnerType.Undef)
             {
                 return false;
             }
@@ -853,7 +854,7 @@ namespace PeldeNor.AnimationApp
             {
                 return false;
             }
-            if (objPropID.PropertyOwnerType == PropertyID.ePropertyOwnerType.Undefined)
+            if (objPropID.PropertyOwnerType == PropertyID.ePropertyOwnerType.Undef)
             {
                 return false;
             }
@@ -1126,7 +1127,7 @@ namespace PeldeNor.AnimationApp
             {
                 return null;
             }
-            DocumentVariablesManager docVarMng = doc.GetDocumentVariablesManager(Pelvira.DatabaseServices.Constraints.Constraint2dNetType.eFirstVariant);
+            DocumentVariablesManager docVarMng = doc.GetDocumentVariablesManager();
             if (docVarMng == null)
             {
                 return null;

@@ -225,7 +225,7 @@ namespace PeldeNor.AnimationApp
 			// passed, the existing trajectories are simply emptied.
 			m_DrawSceneAPI_DisplayedTrajectoryDict.Clear();
 			if (objectsTrajectoryDict != null)
-				m_DrawSceneAPI_DisplayedTrajectoryDict = new Dictionary<long, Polyline3d>(objectsTrajectoryDict);
+				m_DrawSceneAPI_DisplayedTrajectoryDict = objectsTrajectoryDict.ToDictionary(p => p.Key, p => p.Value);
 		}
 
 		//восстановить положение и свойства объектов, измененные при последнем
@@ -647,15 +647,15 @@ namespace PeldeNor.AnimationApp
 		{
 			//версия 1
 			if (!stream.PutVersion((short)1, (short)0))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//данные об объектах AnimationData
 			if (!stream.PutI64(m_AnimationDataUniqueHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//сохранить handle выбранной в диалоге анимации
 			if (!stream.PutI64(m_DlgSelectedAnimationDataHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//
 			//сохранить AnimationData-объекты
@@ -676,16 +676,16 @@ namespace PeldeNor.AnimationApp
 			//количество IAnimationData-объекты, которые нужно записать в файл
 			int elemCount = listAnimDataWrappers.Count;
 			if (!stream.PutInt(elemCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//перебор IAnimationData-объектов
 			foreach (IAnimationDataWrapper elem in listAnimDataWrappers)
 			{
 				if (!stream.PutI64(elem.Handle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				if (!stream.PutString(elem.Name))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				//если для записи был выбран прокси-объект, записать соответствующую информацию без
 				//отдельного блока версии
@@ -707,15 +707,15 @@ namespace PeldeNor.AnimationApp
 					return hrWrite2;
 
 				if (!stream.PutStream(objStream))
-					return hresult.Failed;
+					return hresult.e_Fail;
 			}
 			//
 
 			//конец информации о версии
 			if (!stream.WriteVersionBlockEnd())
-				return hresult.Failed;
+				return hresult.e_Fail;
 
-			return hresult.OK;
+			return hresult.s_Ok;
 		}
 
 		//запись данных в поток (мажорная версия 2)
@@ -723,27 +723,27 @@ namespace PeldeNor.AnimationApp
 		{
 			//версия 2
 			if (!stream.PutVersion((short)2, (short)0))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//данные об объектах AnimationData
 			if (!stream.PutI64(m_AnimationDataUniqueHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//сохранить handle выбранной в диалоге анимации
 			if (!stream.PutI64(m_DlgSelectedAnimationDataHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//segmentID активной 3d-схемы сборки
 			if (!stream.PutI64(m_ActiveAssemblySchemeHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//segmentID анимации, передающейся для отрисовки в 3d-сцену (в последний раз)
 			if (!stream.PutI64(m_DrawSceneAPI_AnimationHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//позиция по таймлайну, переданная для отрисовки в 3d-сцену (в последний раз)
 			if (!stream.PutTimeSpan(m_DrawSceneAPI_TimelinePosition))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//информация о положении объектов до растановки по 3d-сцене (сохраняется всегда)
 			Dictionary<long, Matrix3d> objectHandleToAbsTfmMatrixDictTmp = new Dictionary<long, Matrix3d>();
@@ -756,17 +756,17 @@ namespace PeldeNor.AnimationApp
 			if (objectHandleToAbsTfmMatrixDictTmp != null)
 				infoCount = objectHandleToAbsTfmMatrixDictTmp.Keys.Count;
 			if (!stream.PutInt(infoCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			if (objectHandleToAbsTfmMatrixDictTmp != null)
 			{
 				foreach (var handle in objectHandleToAbsTfmMatrixDictTmp.Keys)
 				{
 					if (!stream.PutI64(handle))
-						return hresult.Failed;
+						return hresult.e_Fail;
 
 					if (!stream.PutMatrix(objectHandleToAbsTfmMatrixDictTmp[handle]))
-						return hresult.Failed;
+						return hresult.e_Fail;
 				}
 			}
 
@@ -793,12 +793,12 @@ namespace PeldeNor.AnimationApp
 			//количество свойство объектов, по которым определяется начальное состояние позиции объектов 
 			infoCount = objPropIds_written.Count;
 			if (!stream.PutInt(infoCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			foreach (ObjectPropertyID objPropId in objPropIds_written)
 			{
 				hresult writeCode = objPropId.write(stream);
-				if (writeCode != hresult.OK)
+				if (writeCode != hresult.s_Ok)
 					return writeCode;
 
 				// A flag that is true means the value is null and no payload follows. When the
@@ -807,19 +807,19 @@ namespace PeldeNor.AnimationApp
 				object propDefVal = propsDefValuesDictTmp[objPropId];
 				bool bValIsNull = (null == propDefVal);
 				if (!stream.PutBool(bValIsNull))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				if (!bValIsNull)
 				{
 					PropertyTrackValue propVal = PropertyTrackValue.CreateInstance(propDefVal);
 					if (null == propVal)
-						return hresult.Failed;
+						return hresult.e_Fail;
 
 					if (!stream.PutEnumerable(propVal.ValueType))
-						return hresult.Failed;
+						return hresult.e_Fail;
 
 					hresult wrPropValCode = propVal.write(stream);
-					if (wrPropValCode != hresult.OK)
+					if (wrPropValCode != hresult.s_Ok)
 						return wrPropValCode;
 				}
 			}
@@ -828,14 +828,14 @@ namespace PeldeNor.AnimationApp
 			//информация о текущих траекториях
 			infoCount = m_DrawSceneAPI_DisplayedTrajectoryDict.Count;
 			if (!stream.PutInt(infoCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			// Each entry is written as its handle followed by the polyline, and read_major_2 reads
 			// them back in that same order.
 			foreach (long objHandle in m_DrawSceneAPI_DisplayedTrajectoryDict.Keys)
 			{
 				if (!stream.PutI64(objHandle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 				m_DrawSceneAPI_DisplayedTrajectoryDict[objHandle].write(stream);
 			}
 
@@ -858,16 +858,16 @@ namespace PeldeNor.AnimationApp
 			//количество IAnimationData-объекты, которые нужно записать в файл
 			int elemCount = listAnimDataWrappers.Count;
 			if (!stream.PutInt(elemCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//перебор IAnimationData-объектов
 			foreach (IAnimationDataWrapper elem in listAnimDataWrappers)
 			{
 				if (!stream.PutI64(elem.Handle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				if (!stream.PutString(elem.Name))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				//если для записи был выбран прокси-объект, записать соответствующую информацию без
 				//отдельного блока версии
@@ -886,15 +886,15 @@ namespace PeldeNor.AnimationApp
 					return hrWrite2;
 
 				if (!stream.PutStream(objStream))
-					return hresult.Failed;
+					return hresult.e_Fail;
 			}
 			//
 
 			//конец информации о версии
 			if (!stream.WriteVersionBlockEnd())
-				return hresult.Failed;
+				return hresult.e_Fail;
 
-			return hresult.OK;
+			return hresult.s_Ok;
 		}
 
 		//
@@ -912,15 +912,15 @@ namespace PeldeNor.AnimationApp
 
 			//проверить входные данные
 			if (null == stream)
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//версия
 			short majorVer = 0, minorVer = 0;
-			if (!stream.ReadVersionBlockStart(ref majorVer, ref minorVer))
-				return hresult.Failed;
+			if (!stream.ReadVersionBlockStart(out majorVer, out minorVer))
+				return hresult.e_Fail;
 
 			//чтение данных
-			hresult hr = hresult.Failed;
+			hresult hr = hresult.e_Fail;
 			if (1 == majorVer)
 			{
 				hr = read_major_1(stream, majorVer, minorVer);
@@ -933,10 +933,10 @@ namespace PeldeNor.AnimationApp
 			{
 				// An unknown major version is refused as a whole, unlike unknown entries inside a
 				// known version, which are kept as proxies.
-				return hresult.UnexpectedData;
+				return hresult.e_Unexpected;
 			}
 
-			if (hr != hresult.OK)
+			if (hr != hresult.s_Ok)
 				return hr;
 
 			//
@@ -946,7 +946,7 @@ namespace PeldeNor.AnimationApp
 			CheckCorrectnessOfData();
 			//
 
-			return hresult.OK;
+			return hresult.s_Ok;
 		}
 
 		//чтение данных из потока (мажорная версия 1)
@@ -954,38 +954,38 @@ namespace PeldeNor.AnimationApp
 		{
 			//проверить входные данные
 			if (null == stream)
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			if (1 != iMajor)
-				return hresult.UnexpectedData;
+				return hresult.e_Unexpected;
 
 			if (!stream.GetI64(out m_AnimationDataUniqueHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			if (!stream.GetI64(out m_DlgSelectedAnimationDataHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 			
 			int elemCount = 0;
 			if (!stream.GetInt(out elemCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//данные, которые нужно написать в поток, вставим в SortedDictionary
 			for (int i = 0; i < elemCount; i++)
 			{
 				long handle;
 				if (!stream.GetI64(out handle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				string name = null;
 				if (!stream.GetString(ref name))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				McStream objStream = null;
-				if (!stream.GetStream(ref objStream))
-					return hresult.Failed;
+				if (!stream.GetStream(out objStream))
+					return hresult.e_Fail;
 
 				if (null == objStream)
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				//пробуем создать объект AnimationData
 				AnimationData obj = null;
@@ -997,7 +997,7 @@ namespace PeldeNor.AnimationApp
 
 				//если создать не получилось из-за ошибочных данных, гарантируем, что не выйдем из чтения данных на этом
 				//объекте
-				if (hresult.UnexpectedData == hrAnimDataCreate)
+				if (hresult.e_Unexpected == hrAnimDataCreate)
 				{
 					//создать прокси-объект
 					ProxyAnimationData proxyAnimData = new ProxyAnimationData(handle, name, objStream);
@@ -1029,9 +1029,9 @@ namespace PeldeNor.AnimationApp
 
 			//проверить окончание информации о версии
 			if (!stream.ReadVersionBlockEnd())
-				return hresult.Failed;
+				return hresult.e_Fail;
 			
-			return hresult.OK;
+			return hresult.s_Ok;
 		}
 
 		//чтение данных из потока (мажорная версия 2)
@@ -1039,44 +1039,44 @@ namespace PeldeNor.AnimationApp
 		{
 			//проверить входные данные
 			if (null == stream)
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			if (2 != iMajor)
-				return hresult.UnexpectedData;
+				return hresult.e_Unexpected;
 
 			if (!stream.GetI64(out m_AnimationDataUniqueHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			if (!stream.GetI64(out m_DlgSelectedAnimationDataHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//segmentID активной 3d-схемы сборки
 			if (!stream.GetI64(out m_ActiveAssemblySchemeHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//segmentID анимации, переданной для отрисовки в 3d-сцену (в последний раз)
 			if (!stream.GetI64(out m_DrawSceneAPI_AnimationHandle))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//позиция по таймлайну, переданная для отрисовки в 3d-сцену (в последний раз)
 			if (!stream.GetTimeSpan(out m_DrawSceneAPI_TimelinePosition))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//информация о положении объектов до растановки по 3d-сцене (сохраняется всегда)
 			int infoCount = 0;
 			if (!stream.GetInt(out infoCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			Dictionary<long, Matrix3d> objectHandleToAbsTfmMatrixDictTmp = new Dictionary<long, Matrix3d>();
 			for (int i = 0; i < infoCount; i++)
 			{
 				long handle;
 				if (!stream.GetI64(out handle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				Matrix3d mt = new Matrix3d();
-				if (!stream.GetMatrix(ref mt))
-					return hresult.Failed;
+				if (!stream.GetMatrix(out mt))
+					return hresult.e_Fail;
 
 				objectHandleToAbsTfmMatrixDictTmp[handle] = mt;
 			}
@@ -1084,32 +1084,32 @@ namespace PeldeNor.AnimationApp
 			//информацию об объект-свойство пар до растановки по 3d-сцене
 			Dictionary<ObjectPropertyID, object> propsDefValuesDictTmp = new Dictionary<ObjectPropertyID, object>();
 			if (!stream.GetInt(out infoCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			for (int i = 0; i < infoCount; i++)
 			{
 				//чтение mc-объекта
 				ObjectPropertyID objPropId = null;
 				hresult readCode = ObjectPropertyID.CreateInstance(stream, out objPropId);
-				if (readCode != hresult.OK)
+				if (readCode != hresult.s_Ok)
 					return readCode;
 
 				//прочитать флаг NULL
 				bool bValIsNull = false;
 				if (!stream.GetBool(out bValIsNull))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				//само значение
 				object propDefVal = null;
 				if (!bValIsNull)
 				{
-					PropertyTrackValue.eValuetype valType = PropertyTrackValue.eValuetype.PropertyTrackValue;
-					if (!stream.GetEnumerable(ref valType))
-						return hresult.Failed;
+					PropertyTrackValue.eValuetype valType = PropertyTrackValue.eValuetype.Undef;
+					if (!stream.GetEnumerable(out valType))
+						return hresult.e_Fail;
 
 					PropertyTrackValue propVal;
 					hresult rdCode = PropertyTrackValue.CreateInstance(valType, stream, out propVal);
-					if (rdCode != hresult.OK)
+					if (rdCode != hresult.s_Ok)
 						return rdCode;
 
 					if (propVal != null)
@@ -1139,13 +1139,13 @@ namespace PeldeNor.AnimationApp
 
 			//информация о текущих траекториях
 			if (!stream.GetInt(out infoCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			for (int i = 0; i < infoCount; i++)
 			{
 				long handle;
 				if (!stream.GetI64(out handle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				Pelvira.Geometry.Polyline3d pl = new Pelvira.Geometry.Polyline3d();
 				// The trajectory is read after the default property values and before the
@@ -1160,25 +1160,25 @@ namespace PeldeNor.AnimationApp
 			//
 			int elemCount = 0;
 			if (!stream.GetInt(out elemCount))
-				return hresult.Failed;
+				return hresult.e_Fail;
 
 			//данные, которые нужно написать в поток, вставим в SortedDictionary
 			for (int i = 0; i < elemCount; i++)
 			{
 				long handle;
 				if (!stream.GetI64(out handle))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				string name = null;
 				if (!stream.GetString(ref name))
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				McStream objStream = null;
-				if (!stream.GetStream(ref objStream))
-					return hresult.Failed;
+				if (!stream.GetStream(out objStream))
+					return hresult.e_Fail;
 
 				if (null == objStream)
-					return hresult.Failed;
+					return hresult.e_Fail;
 
 				//пробуем создать объект AnimationData
 				AnimationData obj = null;
@@ -1186,7 +1186,7 @@ namespace PeldeNor.AnimationApp
 
 				//если создать не получилось из-за ошибочных данных, гарантируем, что не выйдем из чтения данных на этом
 				//объекте
-				if (hresult.UnexpectedData == hrAnimDataCreate)
+				if (hresult.e_Unexpected == hrAnimDataCreate)
 				{
 					//создать прокси-объект
 					ProxyAnimationData proxyAnimData = new ProxyAnimationData(handle, name, objStream);
@@ -1219,9 +1219,9 @@ namespace PeldeNor.AnimationApp
 
 			//проверить окончание информации о версии
 			if (!stream.ReadVersionBlockEnd())
-				return hresult.Failed;
+				return hresult.e_Fail;
 
-			return hresult.OK;
+			return hresult.s_Ok;
 		}
 		//
 	}

@@ -1496,7 +1496,7 @@ namespace PeldeNor.AnimationCore
             foreach (PropertyTrack propTrack in tracksList)
             {
                 hresult hr = propTrack.write(stream);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
             }
 
@@ -1516,7 +1516,7 @@ namespace PeldeNor.AnimationCore
             if (!bIsNull)
             {
                 hresult hr = m_InclInAnim_SelectedProperty.write(stream);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
             }
 
@@ -1527,7 +1527,7 @@ namespace PeldeNor.AnimationCore
             if (!bIsNull)
             {
                 hresult hr = m_NotInclInAnim_SelectedProperty.write(stream);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
             }
 
@@ -1679,7 +1679,7 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVer = 0;
             short wMinorVer = 0;
-            if (!stream.ReadVersionBlockStart(ref wMajorVer, ref wMinorVer))
+            if (!stream.ReadVersionBlockStart(out wMajorVer, out wMinorVer))
                 return Defs.E_FAILED;
 
             // Any other major version is a layout that cannot be read, while newer minors still
@@ -1693,10 +1693,10 @@ namespace PeldeNor.AnimationCore
             if (!stream.GetString(ref m_strName))
                 return Defs.E_FAILED;
 
-            if (!stream.GetEnumerable(ref m_AnimationDataType))
+            if (!stream.GetEnumerable(out m_AnimationDataType))
                 return Defs.E_FAILED;
 
-            if (!stream.GetDouble(ref m_rPropertyTrackScale))
+            if (!stream.GetDouble(out m_rPropertyTrackScale))
                 return Defs.E_FAILED;
 
 
@@ -1730,7 +1730,7 @@ namespace PeldeNor.AnimationCore
             for (int iItem = 0; iItem < iCount; iItem++)
             {
                 hresult hr = PropertyTrack.CreateInstance(stream, out PropertyTrack? propTrack);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
 
                 if (null == propTrack.ObjectPropertyID)
@@ -1760,7 +1760,7 @@ namespace PeldeNor.AnimationCore
             if (!bIsNull)
             {
                 hresult hr = ObjectPropertyID.CreateInstance(stream, out this.m_InclInAnim_SelectedProperty);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
             }
 
@@ -1770,7 +1770,7 @@ namespace PeldeNor.AnimationCore
             if (!bIsNull)
             {
                 hresult hr = ObjectPropertyID.CreateInstance(stream, out this.m_NotInclInAnim_SelectedProperty);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
             }
 
@@ -1853,7 +1853,7 @@ namespace PeldeNor.AnimationCore
                             return Defs.E_FAILED;
 
                         Point3d pnt = new Point3d();
-                        if (!stream.GetPoint(ref pnt))
+                        if (!stream.GetPoint(out pnt))
                             return Defs.E_FAILED;
 
                         trackPntsDict[time] = pnt;
@@ -1887,7 +1887,7 @@ namespace PeldeNor.AnimationCore
             // together with the failure code.
             animationData = new AnimationData(eAnimationDataType.eUnknown, AnimationUtils.NonInitializedHandle, string.Empty);
             hresult hr = animationData.read(stream);
-            if (hr.IsFailure)
+            if (hr.IsFailure())
                 return hr;
 
 
@@ -2567,7 +2567,7 @@ namespace PeldeNor.AnimationCore
                     return Defs.E_FAILED;
 
                 hresult hr = m_ObjPropID.write(stream);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
 
                 if (!stream.PutString(m_strDisplayName))
@@ -2591,7 +2591,7 @@ namespace PeldeNor.AnimationCore
                     PropertyTrackValue? propValue = this.m_KeyframesDict[spanKey];
                     if (null != propValue)
                     {
-                        if (propValue.ValueType != PropertyTrackValue.eValuetype.Null)
+                        if (propValue.ValueType != PropertyTrackValue.eValuetype.Undef)
                             bNull = false;
                     }
 
@@ -2606,7 +2606,7 @@ namespace PeldeNor.AnimationCore
                             return Defs.E_FAILED;
 
                         hr = propValue.write(stream);
-                        if (hr.IsFailure)
+                        if (hr.IsFailure())
                             return hr;
                     }
                 }
@@ -2629,14 +2629,14 @@ namespace PeldeNor.AnimationCore
 
                 short wMajorVer = 0;
                 short wMinorVer = 0;
-                if (!stream.ReadVersionBlockStart(ref wMajorVer, ref wMinorVer))
+                if (!stream.ReadVersionBlockStart(out wMajorVer, out wMinorVer))
                     return Defs.E_FAILED;
 
                 if (wMajorVer != 1)
                     return Defs.E_NOTIMPL;
 
                 hresult hr = AnimationCore.ObjectPropertyID.CreateInstance(stream, out this.m_ObjPropID);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
 
                 if (!stream.GetString(ref this.m_strDisplayName))
@@ -2661,8 +2661,8 @@ namespace PeldeNor.AnimationCore
 
                     if (!bNull)
                     {
-                        PropertyTrackValue.eValuetype valueType = PropertyTrackValue.eValuetype.Null;
-                        if (!stream.GetEnumerable(ref valueType))
+                        PropertyTrackValue.eValuetype valueType = PropertyTrackValue.eValuetype.Undef;
+                        if (!stream.GetEnumerable(out valueType))
                             return Defs.E_FAILED;
 
                         // An unknown or failing value type aborts the whole load. Any result other
@@ -2718,7 +2718,7 @@ namespace PeldeNor.AnimationCore
                 // the dictionary.
                 propTrack = new PropertyTrack(null, string.Empty, TimeSpan.FromSeconds(1.0d), null, null);
                 hresult hr = propTrack.read(stream);
-                if (hr.IsFailure)
+                if (hr.IsFailure())
                     return hr;
 
                 return Defs.Mc_OK;

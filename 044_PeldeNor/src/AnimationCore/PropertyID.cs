@@ -58,5 +58,26 @@ namespace PeldeNor.AnimationCore
             // lookup speed.
             return m_PropertyOwnerType.GetHashCode() + m_PropertySystemName.GetHashCode();
         }
+
+        // Stream layout 1.0: version header, owner type enum, system name string, block end.
+        public hresult write(McStream stream)
+        {
+            if (stream == null || !stream.PutVersion((short)1, (short)0) ||
+                !stream.PutEnumerable(m_PropertyOwnerType) || !stream.PutString(m_PropertySystemName) ||
+                !stream.WriteVersionBlockEnd())
+                return hresult.e_InvalidArg;
+            return hresult.s_Ok;
+        }
+        public static hresult CreateInstance(McStream stream, out PropertyID propID)
+        {
+            propID = null;
+            string strName = string.Empty;
+            if (stream == null || !stream.ReadVersionBlockStart(out short wMajorVersion, out short wMinorVersion) || wMajorVersion != 1 ||
+                !stream.GetEnumerable(out ePropertyOwnerType ownerType) || !stream.GetString(ref strName) ||
+                !stream.ReadVersionBlockEnd())
+                return hresult.e_Fail;
+            propID = new PropertyID(ownerType, strName);
+            return hresult.s_Ok;
+        }
     }
 }

@@ -789,7 +789,7 @@ namespace PeldeNor.AnimationCore
                 // First tck has unknown property value:
                 if (propValue != null)
                 {
-                    if (propValue.ValueType != PropertyTrackValue.eValuetype.Unknown)
+                    if (propValue.ValueType != PropertyTrackValue.eValuetype.Undef)
                     {
                         bIsFirstTck = false;
                     }
@@ -836,7 +836,7 @@ namespace PeldeNor.AnimationCore
 
             short nVersionMajor = 0;
             short nVersionMinor = 0;
-            if (!stream.ReadVersionBlockStart(ref nVersionMajor, ref nVersionMinor))
+            if (!stream.ReadVersionBlockStart(out nVersionMajor, out nVersionMinor))
             {
                 return HResult.E_FAIL;
             }
@@ -861,7 +861,7 @@ namespace PeldeNor.AnimationCore
                 return HResult.E_FAIL;
             }
             // Ignore flag:
-            if (!stream.GetBool(ref m_bIgnore))
+            if (!stream.GetBool(out m_bIgnore))
             {
                 return HResult.E_FAIL;
             }
@@ -879,19 +879,19 @@ namespace PeldeNor.AnimationCore
                     return HResult.E_FAIL;
                 }
                 bool bIsFirstTck = false;
-                if (!stream.GetBool(ref bIsFirstTck))
+                if (!stream.GetBool(out bIsFirstTck))
                 {
                     return HResult.E_FAIL;
                 }
 
                 if (!bIsFirstTck)
                 {
-                    PropertyTrackValue.eValuetype keyframeValueType = PropertyTrackValue.eValuetype.Unknown;
-                    if (!stream.GetEnumerable(ref keyframeValueType))
+                    PropertyTrackValue.eValuetype keyframeValueType = PropertyTrackValue.eValuetype.Undef;
+                    if (!stream.GetEnumerable(out keyframeValueType))
                     {
                         return HResult.E_FAIL;
                     }
-                    if (keyframeValueType == PropertyTrackValue.eValuetype.Unknown)
+                    if (keyframeValueType == PropertyTrackValue.eValuetype.Undef)
                     {
                         return HResult.E_FAIL;
                     }

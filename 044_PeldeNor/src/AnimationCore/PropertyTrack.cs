@@ -128,20 +128,20 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-      if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+      if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
        return hresult.e_InvalidArg;
 
             // Only major version 1 is accepted. Any minor version is read with the version 1
             // layout, which lets a newer minor version add data that ReadVersionBlockEnd is
             // expected to pass over.
             if (wMajorVersion != 1)
-       return hresult.e_UnsupportedVersion;
+       return hresult.e_MakeMeProxy;
 
       if(!stream.GetI64(out m_OwnerObjIDHandle))
        return hresult.e_InvalidArg;
 
       PropertyID.ePropertyOwnerType eOwnerType = PropertyID.ePropertyOwnerType.Undef;
-      if(!stream.GetEnumerable<PropertyID.ePropertyOwnerType>(ref eOwnerType))
+      if(!stream.GetEnumerable<PropertyID.ePropertyOwnerType>(out eOwnerType))
        return hresult.e_InvalidArg;
 
       string strSysName = string.Empty;
@@ -331,15 +331,15 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-     if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+     if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_UnsupportedVersion;
+      return hresult.e_MakeMeProxy;
 
      // The stored type is taken from the stream as written, not checked against the subclass being
      // read. A mismatched tag makes Equals false against a correctly typed value.
-     if(!stream.GetEnumerable<PropertyTrackValue.eValuetype>(ref m_ValueType))
+     if(!stream.GetEnumerable<PropertyTrackValue.eValuetype>(out m_ValueType))
       return hresult.e_InvalidArg;
 
      if(!stream.ReadVersionBlockEnd())
@@ -575,11 +575,11 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-     if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+     if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_UnsupportedVersion;
+      return hresult.e_MakeMeProxy;
 
      if(!stream.GetBool(out m_bValue))
       return hresult.e_InvalidArg;
@@ -719,13 +719,13 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-     if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+     if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_UnsupportedVersion;
+      return hresult.e_MakeMeProxy;
 
-     if(!stream.GetDouble(ref m_rValue))
+     if(!stream.GetDouble(out m_rValue))
       return hresult.e_InvalidArg;
 
      if(!stream.ReadVersionBlockEnd())
@@ -863,11 +863,11 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-     if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+     if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_UnsupportedVersion;
+      return hresult.e_MakeMeProxy;
 
      int nColorARGB = new int();
      if(!stream.GetInt(out nColorARGB))
@@ -1031,25 +1031,25 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-     if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+     if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_UnsupportedVersion;
+      return hresult.e_MakeMeProxy;
 
-     if(!stream.GetPoint(ref eyePoint))
+     if(!stream.GetPoint(out eyePoint))
       return hresult.e_InvalidArg;
 
-     if(!stream.GetPoint(ref targetPoint))
+     if(!stream.GetPoint(out targetPoint))
       return hresult.e_InvalidArg;
 
-     if(!stream.GetVector(ref upDirection))
+     if(!stream.GetVector(out upDirection))
       return hresult.e_InvalidArg;
 
      if(!stream.GetBool(out bPerspective))
       return hresult.e_InvalidArg;
 
-     if(!stream.GetDouble(ref rScaleOrAngle))
+     if(!stream.GetDouble(out rScaleOrAngle))
       return hresult.e_InvalidArg;
 
             // A new CameraPositionValue is created, so a clone never shares its camera object with
@@ -1186,11 +1186,11 @@ namespace PeldeNor.AnimationCore
 
             short wMajorVersion = 0, wMinorVersion = 0;
 
-     if(!stream.ReadVersionBlockStart(ref wMajorVersion, ref wMinorVersion))
+     if(!stream.ReadVersionBlockStart(out wMajorVersion, out wMinorVersion))
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_UnsupportedVersion;
+      return hresult.e_MakeMeProxy;
 
      if(!stream.GetTimeSpan(out m_TimeSpan))
       return hresult.e_InvalidArg;

@@ -142,7 +142,7 @@ namespace PeldeNor.AnimationCore
             // read version and size
             short ver = 0;
             short sizeofEntity = 0;
-            if (!stream.ReadVersionBlockStart(ref ver, ref sizeofEntity)) return MC.E_FAIL;
+            if (!stream.ReadVersionBlockStart(out ver, out sizeofEntity)) return MC.E_FAIL;
 
             // Any other version is refused with E_RCNOTMATCH instead of reading a layout that may
             // differ.

@@ -145,7 +145,7 @@ namespace PeldeNor.AnimationCore
             short sizeofEntity = 0;
             // The block size is read but not checked; only the version number decides whether the
             // data is accepted.
-            if (!stream.ReadVersionBlockStart(ref ver, ref sizeofEntity)) return MC.E_FAIL;
+            if (!stream.ReadVersionBlockStart(out ver, out sizeofEntity)) return MC.E_FAIL;
 
             // Any version other than 1 is rejected, so a newer writer needs a matching branch here
             // before its data can load.
@@ -158,7 +158,7 @@ namespace PeldeNor.AnimationCore
             //--------------------
 
             // матрица
-            if (!stream.GetMatrix(ref m_Matrix)) return MC.E_FAIL;
+            if (!stream.GetMatrix(out m_Matrix)) return MC.E_FAIL;
 
             //--------------------
 

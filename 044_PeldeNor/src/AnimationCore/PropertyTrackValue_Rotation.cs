@@ -139,7 +139,7 @@ namespace PeldeNor.AnimationCore
             // read version and size
             short ver = 0;
             short sizeofEntity = 0;
-            if (!stream.ReadVersionBlockStart(ref ver, ref sizeofEntity)) return MC.E_FAIL;
+            if (!stream.ReadVersionBlockStart(out ver, out sizeofEntity)) return MC.E_FAIL;
 
             // Only version 1 is accepted; the size from the block header is not used.
             if (ver != 1) return MC.E_RCNOTMATCH;

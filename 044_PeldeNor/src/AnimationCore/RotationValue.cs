@@ -126,7 +126,7 @@ namespace PeldeNor.AnimationCore
 
 			// считать версию и размер
 			short ver = 0, sizeOfData = 0;
-			if (!stream.ReadVersionBlockStart(ref ver, ref sizeOfData))
+			if (!stream.ReadVersionBlockStart(out ver, out sizeOfData))
 				return MC.E_FAIL;
 
 			// Only version 1 is read; the size value is ignored.
@@ -139,10 +139,10 @@ namespace PeldeNor.AnimationCore
 				return hRes;
 
 			// считать угол
-			if (!stream.GetDouble(ref this.m_rAngle))
+			if (!stream.GetDouble(out this.m_rAngle))
 				return MC.E_FAIL;
 
-			if (!stream.GetMatrix(ref this.m_ObjTfmMatrix_WithoutRotate))
+			if (!stream.GetMatrix(out this.m_ObjTfmMatrix_WithoutRotate))
 				return MC.E_FAIL;
 
 			if (!stream.ReadVersionBlockEnd())

@@ -2,6 +2,7 @@
 // with `using` but that hold nothing this repo builds: declared empty so the imports resolve.
 
 namespace ConnectXInfo { }
+namespace MapiBaseTypes { }
 namespace MapiExtComponents { }
 namespace MapiForms { }
 namespace McChangeJournal { }
@@ -12,6 +13,8 @@ namespace Pelvira.CadObjects.Engineering { }
 namespace Pelvira.CommonDialogs { }
 namespace Pelvira.Conversions { }
 namespace Pelvira.CustomSerialization { }
+namespace Pelvira.Customization { }
+namespace Pelvira.DynamicProperties { }
 namespace Pelvira.DataBaseServicesNet { }
 namespace Pelvira.DataServices.Connection { }
 namespace Pelvira.DatabaseServices.PropertyData { }

@@ -107,5 +107,17 @@ namespace Pelvira
 
         /// <summary>Kind of the engine value: the stand-in engine keeps none.</summary>
         public Pelvira.Parser.ExValueType ValueType => 0;
+
+        /// <summary>The engine value as a number: the stand-in engine keeps none.</summary>
+        public double AsNumber => 0.0;
+    }
+}
+
+namespace Pelvira.Objects
+{
+    public partial class ExValueCollection
+    {
+        /// <summary>The value named name, or a new (undefined) value when the collection has none.</summary>
+        public ExValue GetOrDefault(string name) => this[name] ?? new ExValue();
     }
 }

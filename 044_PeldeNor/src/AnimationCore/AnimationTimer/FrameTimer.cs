@@ -303,7 +303,7 @@ namespace PeldeNor.AnimationCore.AnimationTimer
                     }
                     break;
 
-                case ePauseBetweenFramesAlgo.FixedRate:
+                case ePauseBetweenFramesAlgo.Fixed:
                 default:
                     {
                         if (this.Reverse)

@@ -1,0 +1,7 @@
+// The sub-namespaces the files name in their usings that hold no type of their own in this build.
+namespace PeldeNor.CommandFunctions { }
+namespace PeldeNor.AnimationCore.AnimationUI { }
+namespace Pelvira.Serializers { }
+namespace Pelvira.Symbols.Hole { }
+namespace Pelvira.Symbols.HoleSystem { }
+namespace Pelvira.Symbol3D { }
