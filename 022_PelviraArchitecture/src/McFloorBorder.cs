@@ -41,7 +41,7 @@ namespace Pelvira.Architecture
         public McFloorBorder()
             : base()
         {
-            onCreate(CreateObjectFlags.None);
+            onCreate(CreateObjectFlags.Default);
         }
 
         public McFloorBorder(CreateObjectFlags flags)
@@ -215,11 +215,11 @@ namespace Pelvira.Architecture
             // they keep their size on paper at any measure scale.
             var dScale = this.DbEntity.DScale;
             dc.DrawLine(_pntStart, _pntStart + Vector3d.XAxis * 1000 * dScale);
-            dc.DrawArrow(_pntStart + Vector3d.XAxis * 1000 * dScale, -Vector3d.XAxis, Arrows.Solid, 100 * dScale);
+            dc.DrawArrow(_pntStart + Vector3d.XAxis * 1000 * dScale, -Vector3d.XAxis, Arrows.ClosedFilled, 100 * dScale);
 
             dc.Color = System.Drawing.Color.Red;
             dc.DrawLine(_pntStart, _pntStart + Vector3d.YAxis * 1000 * this.DbEntity.DScale);
-            dc.DrawArrow(_pntStart + Vector3d.YAxis * 1000 * dScale, -Vector3d.YAxis, Arrows.Solid, 100 * dScale);
+            dc.DrawArrow(_pntStart + Vector3d.YAxis * 1000 * dScale, -Vector3d.YAxis, Arrows.ClosedFilled, 100 * dScale);
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace Pelvira.Architecture
             };
             // Cancelling either prompt erases the entity that was already added for the preview,
             // so no half-placed zone is left behind.
-            if (jig.GetPoint(Properties.Resources.SelectFirstPoint).Result != InputResult.ResultCode.Ok)
+            if (jig.GetPoint(Properties.Resources.SelectFirstPoint).Result != InputResult.ResultCode.Normal)
             {
                 this.DbEntity.Erase();
                 return hresult.E_FAIL;
@@ -325,7 +325,7 @@ namespace Pelvira.Architecture
             };
 
             var res = jig.GetPoint(Properties.Resources.SelectSecondPoint);
-            if (res.Result != InputResult.ResultCode.Ok)
+            if (res.Result != InputResult.ResultCode.Normal)
             {
                 this.DbEntity.Erase();
                 return hresult.E_FAIL;

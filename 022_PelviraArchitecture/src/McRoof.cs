@@ -77,7 +77,7 @@ namespace Pelvira.Architecture
         /// <summary>
         /// Конструктор объекта
         /// </summary>
-        public McRoof() : this(CreateObjectFlags.None)
+        public McRoof() : this(CreateObjectFlags.Default)
         {
         }
 
@@ -122,6 +122,7 @@ namespace Pelvira.Architecture
         #endregion
 
         #region Edit and Serialization
+#if TALVERIA // the edit dialog view models need 009 talveria, not built yet
         /// <summary>
         /// Редактировать объект
         /// </summary>
@@ -132,6 +133,7 @@ namespace Pelvira.Architecture
             var editDialogViewModel = new RoofEditDialogViewModel(this);
             return OnEditCore(editDialogViewModel, pnt, editFlags);
         }
+#endif
 
         /// <summary>
         /// Сериализация объекта Крыша

@@ -104,6 +104,7 @@ namespace Pelvira.Architecture
                 dbEntity.LineTypeName = strParam;            
         }
 
+#if TALVERIA // the edit dialog view models need 009 talveria, not built yet
         // Метод редактирования параметров
         public override hresult OnEdit(
             Point3d pnt,
@@ -112,6 +113,7 @@ namespace Pelvira.Architecture
             SlabEditDialogViewModel vm = new SlabEditDialogViewModel(this);
             return OnEditCore(vm, pnt, editFlags);
         }
+#endif
 
         // Сериализация и десериализация
         public override hresult OnMcDeserialization(McSerializationInfo info)

@@ -19,10 +19,11 @@ using Pelvira.Geometry;
 using Pelvira.Symbols;
 using Pelvira.Services;
 using static Pelvira.CustomObjectBase.McBaseGrip;
-using McUnits = Pelvira.Units;
 
 namespace Pelvira.Architecture
 {
+    // Inside the namespace: a global native struct McUnits would clash with the alias at file level.
+    using McUnits = Pelvira.Units;
     public abstract partial class McSlabBase : McOverlappedBase, IAreaObject, IMcDynamicProperties, IMaterialLayersObject
     {
         #region Constants
@@ -1217,6 +1218,7 @@ namespace Pelvira.Architecture
             return hresult.S_OK;
         }
 
+#if TALVERIA // the edit dialog and its view models need 009 talveria, not built yet
         internal hresult OnEditCore(SlabBaseEditDialogViewModel viewModel, Point3d pnt, EditFlags editFlags)
         {
             hresult hRes = hresult.S_OK;
@@ -1248,6 +1250,7 @@ namespace Pelvira.Architecture
 
             return hRes;
         }
+#endif
         #endregion
 
         #region Методы сериализации / десериализации объекта
@@ -1590,7 +1593,7 @@ namespace Pelvira.Architecture
         /// <returns>Возвращает <span class="keyword">S_OK</span>, если объект успешно введён.</returns>
         public override hresult PlaceObject()
         {
-            return PlaceObject(PlaceFlags.PlaceNone);
+            return PlaceObject(PlaceFlags.eNone);
         }
 
         /// <summary> Вводит объект в базу данных. </summary>
@@ -1607,10 +1610,10 @@ namespace Pelvira.Architecture
             DatabaseServices.InputJig.PropertyInpector.UpdateProperties();
             switch (lInsertType)
             {
-                case PlaceFlags.PlaceNone:
+                case PlaceFlags.eNone:
                     ConstructBodyContour();
                     break;
-                case PlaceFlags.Manual:
+                case (PlaceFlags)128: // Manual: the API's PlaceFlags has no such member
                 {
                     // Manual placement starts from a square of PivotAxisMinLength per side (100 x
                     // 100) at the origin.
@@ -1892,12 +1895,12 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Angle; }
+                get { return McUnits.MeasureCategory.Angular; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.DegreeM; }
+                get { return McUnits.Name.Degrees; }
             }
 
             protected override double GetValueBase()
@@ -1968,7 +1971,7 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Length; }
+                get { return McUnits.MeasureCategory.Linear; }
             }
 
             protected override double GetValueBase()
@@ -2000,19 +2003,19 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Area; }
+                get { return McUnits.MeasureCategory.Areal; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.MeterSq; }
+                get { return McUnits.Name.Meters; }
             }
 
             protected override double GetValueBase()
             {
                 // Internal area values are converted to square meters for display by the unit
                 // factor.
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Area, McUnits.Name.DefaultType, McUnits.Name.MeterSq) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Areal, McUnits.Name.Default, McUnits.Name.Meters) *
                        Owner.GrossArea;
             }
         }
@@ -2034,17 +2037,17 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Volume; }
+                get { return McUnits.MeasureCategory.Volumetric; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.MeterSq; }
+                get { return McUnits.Name.Meters; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volume, McUnits.Name.DefaultType, McUnits.Name.MeterSq) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volumetric, McUnits.Name.Default, McUnits.Name.Meters) *
                        Owner.GrossVolume;
             }
         }
@@ -2095,17 +2098,17 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Area; }
+                get { return McUnits.MeasureCategory.Areal; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.MeterSq; }
+                get { return McUnits.Name.Meters; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Area, McUnits.Name.DefaultType, McUnits.Name.MeterSq) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Areal, McUnits.Name.Default, McUnits.Name.Meters) *
                        Owner.NetArea;
             }
         }
@@ -2127,17 +2130,17 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Volume; }
+                get { return McUnits.MeasureCategory.Volumetric; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.MeterSq; }
+                get { return McUnits.Name.Meters; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volume, McUnits.Name.DefaultType, McUnits.Name.MeterSq) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volumetric, McUnits.Name.Default, McUnits.Name.Meters) *
                        Owner.NetVolume;
             }
         }
@@ -2161,7 +2164,7 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Length; }
+                get { return McUnits.MeasureCategory.Linear; }
             }
 
             protected override double GetValueBase()
@@ -2193,17 +2196,17 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Length; }
+                get { return McUnits.MeasureCategory.Linear; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.MeterSq; }
+                get { return McUnits.Name.Meters; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Length, McUnits.Name.DefaultType, McUnits.Name.MeterSq) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Linear, McUnits.Name.Default, McUnits.Name.Meters) *
                        Owner.Perimeter;
             }
         }
@@ -2226,7 +2229,7 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.DefaultType; }
+                get { return McUnits.MeasureCategory.Undefined; }
             }
 
             protected override bool GetValueBase()
@@ -2258,12 +2261,12 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Angle; }
+                get { return McUnits.MeasureCategory.Angular; }
             }
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.DegreeM; }
+                get { return McUnits.Name.Degrees; }
             }
 
             protected override double GetValueBase()
@@ -2306,7 +2309,7 @@ namespace Pelvira.Architecture
 
             public override McUnits.MeasureCategory UnitCategory
             {
-                get { return McUnits.MeasureCategory.Length; }
+                get { return McUnits.MeasureCategory.Linear; }
             }
 
             protected override double GetValueBase()

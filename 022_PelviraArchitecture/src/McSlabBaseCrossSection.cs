@@ -404,7 +404,7 @@ namespace Pelvira.Architecture
                 InputJig.PropertyInpector.SetSource(this);
 
                 InputResult result = jig.GetPoint("Select first point:");
-                if (result.Result != InputResult.ResultCode.Ok)
+                if (result.Result != InputResult.ResultCode.Normal)
                     return hresult.e_Fail;
 
                 StartPoint = result.Point;
@@ -423,7 +423,7 @@ namespace Pelvira.Architecture
                 };
 
                 result = jig.GetPoint("Select second point:");
-                if (result.Result != InputResult.ResultCode.Ok)
+                if (result.Result != InputResult.ResultCode.Normal)
                 {
                     // A cancelled second point erases the object that was already added, so no
                     // half-placed section is left behind.

@@ -7,6 +7,7 @@ using System.Collections;
 
 namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 {
+    using Graphics = System.Drawing.Graphics; // not the Pelvira.Graphics namespace
     /// <summary>
     /// Редактор ячеек для элемента управления McDataGridView, представляющий комбинацию окон списка и текста. 
     /// </summary>
