@@ -201,5 +201,29 @@ namespace BelneNor
                 return Module1.GetParamsForCloseCorner(@params.NPtr, resultPtr);
             }
         }
+        /// <summary>
+        /// Builds a sheet solid from the contours on the placement; the kernel's new solid is handed
+        /// back in <paramref name="result"/>.
+        /// </summary>
+        public static MbResultType CreateSheetSolid(
+            MbPlacement3D placement,
+            MbContour_RPArray contours,
+            [MarshalAs(UnmanagedType.U1)] bool unbended,
+            MbSheetMetalValues @params,
+            MbSNameMaker_RPArray operNames,
+            MbSMBendNames_RPArray resultBends,
+            ref MbSolid result)
+        {
+            unsafe
+            {
+                global::MbSolid* resultPtr = null;
+                global::MbResultType __result_ = Module1.CreateSheetSolid(
+                   (global::MbPlacement3D*)placement.Ptr(), contours.MbContour_RPArrayNPtr(), unbended,
+                   (global::MbSheetMetalValues*)@params.Ptr(), operNames.MbSNameMaker_RPArrayNPtr(),
+                   resultBends.MbSMBendNames_RPArrayNPtr(), &resultPtr);
+                result = resultPtr == null ? null : ActualTypeObjFactory.wjy(resultPtr);
+                return (MbResultType)__result_;
+            }
+        }
     }
 }

@@ -505,6 +505,16 @@ namespace BelneNor
     public sealed class MbElementarySolidResults : BelneNor.MbOperationResults
     {
         internal unsafe MbElementarySolidResults(global::MbOperationResults* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
+        public unsafe MbElementarySolidResults() : this((global::MbOperationResults*)Module1.CreateElementarySolidResults(), true) { }
+        /// <summary>
+        /// The solid the operation made, or null when it made none.
+        /// </summary>
+        public unsafe MbSolid GetResultSolid()
+        {
+            MbSolid solid = ActualTypeObjFactory.wjy(Module1.ElementarySolidResultsGetSolid(NPtr));
+            global::System.GC.KeepAlive(this);
+            return solid;
+        }
         /// <summary>
         /// This downcast is valid only while the stored pointer really addresses an
         /// MbElementarySolidResults. MPtr accepts any address and performs no type check.

@@ -60,22 +60,15 @@ internal partial class Module1
     internal static unsafe void BendEdgeValuesDestructor(global::MbSolidToSheetMetalValues.MbBendEdgeValues* a0) { }
     internal static unsafe void Bends3DLinesParamsDestructor(global::MbBends3DLinesParams* a0) { }
     internal static unsafe void Bends3DLinesResultDestructor(global::MbBends3DLinesResult* a0) { }
-    internal static unsafe bool* BoolSArrayAt(global::NativeBool* a0, ulong a1) { return default; }
     internal static unsafe ulong BoolSArrayCapacity(global::NativeBool* a0) { return default; }
-    internal static unsafe void BoolSArrayClear(global::NativeBool* a0) { }
     internal static unsafe ushort BoolSArrayDelta(global::NativeBool* a0) { return default; }
     internal static unsafe void BoolSArrayDelta(global::NativeBool* a0, ushort a1) { }
-    internal static unsafe void BoolSArrayDestroy(global::NativeBool* a0) { }
-    internal static unsafe bool BoolSArrayEmpty(global::NativeBool* a0) { return default; }
     internal static unsafe bool BoolSArrayFillZero(global::NativeBool* a0, ulong a1, ulong a2) { return default; }
     internal static unsafe void BoolSArrayPopBack(global::NativeBool* a0) { }
-    internal static unsafe void BoolSArrayPushBack(global::NativeBool* a0, bool a1) { }
-    internal static unsafe void BoolSArrayRemoveInd(global::NativeBool* a0, ulong a1) { }
     internal static unsafe void BoolSArrayRemoveInd(global::NativeBool* a0, ulong a1, ulong a2) { }
     internal static unsafe void BoolSArrayReserve(global::NativeBool* a0, ulong a1) { }
     internal static unsafe void BoolSArrayResize(global::NativeBool* a0, ulong a1, bool a2) { }
     internal static unsafe void BoolSArrayShrinkToFit(global::NativeBool* a0) { }
-    internal static unsafe ulong BoolSArraySize(global::NativeBool* a0) { return default; }
     internal static unsafe ulong BoolSArrayUpper(global::NativeBool* a0) { return default; }
     internal static unsafe void BooleanOperationParamsDestructor(global::MbBooleanOperationParams* a0) { }
     internal static unsafe void BreaksRebuildDestructor(global::MbBreaksRebuild* a0) { }
@@ -151,7 +144,8 @@ internal partial class Module1
     internal static unsafe ulong* CopyRangeCore(ulong* a0, ulong* a1, ulong* a2, global::Native.Allocator* a3) { return default; }
     internal static unsafe ulong Count(global::Block40Record25* a0) { return default; }
     internal static unsafe ulong Count(global::Block40Record30* a0) { return default; }
-    internal static unsafe global::MbRefItem* CreateCurveEdge(global::MbRefItem* a0, bool a1) { return default; }
+    internal static unsafe global::MbElementarySolidResults* CreateElementarySolidResults() { return default; }
+    internal static unsafe global::MbResultType CreateSheetSolid(global::MbPlacement3D* a0, global::Block40Record08* a1, bool a2, global::MbSheetMetalValues* a3, global::Block40Record50* a4, global::NativeBlock40Part12* a5, global::MbSolid** a6) { return default; }
     internal static unsafe global::MbResultType CreateSphericalStampParts(global::_C3D.MbSphericalStampPartsParams* a0, global::_C3D.MbSphericalStampPartsResult* a1) { return default; }
     internal static unsafe void* CurveEdgeArrayAt(global::Native.LayoutRecord91* a0, ulong a1) { return default; }
     internal static unsafe ulong CurveEdgeArraySize(global::Native.LayoutRecord91* a0) { return default; }
@@ -319,8 +313,6 @@ internal partial class Module1
     internal static unsafe void DoubleVectorResize(global::Native.LayoutRecord111* a0, ulong a1) { }
     internal static unsafe void DoubleVectorShrinkToFit(global::Native.LayoutRecord111* a0) { }
     internal static unsafe global::BelneNor.SizeT DoubleVectorSize(global::Native.LayoutRecord111* a0) { return default; }
-    internal static unsafe void Double_SArrayDestroy(global::Block40Record110* a0) { }
-    internal static unsafe void Double_SArrayPushBack(global::Block40Record110* a0, double a1) { }
     internal static unsafe void Double_StdVectorPushBack(global::Native.LayoutRecord111* a0, double a1) { }
     internal static unsafe ulong DuplicationValuesCount(global::DuplicationValues* a0) { return default; }
     internal static unsafe global::DuplicationValues* DuplicationValuesDuplicate(global::DuplicationValues* a0, global::MbRegDuplicate* a1) { return default; }
@@ -333,7 +325,9 @@ internal partial class Module1
     internal static unsafe void DuplicationValuesTransform(global::DuplicationValues* a0, global::MbMatrix3D* a1, global::MbRegTransform* a2) { }
     internal static unsafe global::BelneNor.MbeDuplicatesType DuplicationValuesType(global::DuplicationValues* a0) { return default; }
     internal static unsafe void EdgeFunctionDestructor(global::MbEdgeFunction* a0) { }
+    internal static unsafe global::MbResultType ElementarySolid(global::MbElementarySolidParams* a0, global::MbElementarySolidResults* a1) { return default; }
     internal static unsafe void ElementarySolidParamsDestructor(global::MbElementarySolidParams* a0) { }
+    internal static unsafe global::MbSolid* ElementarySolidResultsGetSolid(global::MbElementarySolidResults* a0) { return default; }
     internal static unsafe ulong* EmplaceAkwCore(global::Block40Record114* a0, ulong a1) { return default; }
     internal static unsafe long* EmplaceApzCore(global::Block40Record108* a0, ulong a1) { return default; }
     internal static unsafe void EmplaceVectorCore(global::Native.LayoutRecord133* a0, global::Native.VectorIterator* a1, global::Native.Block8_126 a2, ulong* a3) { }
@@ -498,8 +492,6 @@ internal partial class Module1
     internal static unsafe void MbCurve3D_RPArrayDestroy(global::ZoneIndex* a0) { }
     internal static unsafe void MbCurve3D_RPArrayPushBack(global::ZoneIndex* a0, global::MbRefItem* a1) { }
     internal static unsafe void MbCurveEdgePtr_StdVectorPushBack(global::Native.LayoutRecord37* a0, global::MbRefItem* a1) { }
-    internal static unsafe void MbCurveEdge_RPArrayDestroy(global::Block40Record16* a0) { }
-    internal static unsafe void MbCurveEdge_RPArrayPushBack(global::Block40Record16* a0, global::MbRefItem* a1) { }
     internal static unsafe void MbCurve_RPArrayDestroy(global::Block40Record14* a0) { }
     internal static unsafe void MbCurve_RPArrayPushBack(global::Block40Record14* a0, global::MbRefItem* a1) { }
     internal static unsafe void MbEdgeFacesIndexes_Delete(void* a0) { }
@@ -773,8 +765,6 @@ internal partial class Module1
     internal static unsafe double mbi(global::Math.GroupVariable* a0) { return default; }
     internal static unsafe void mbr(global::MbTempCircle* a0) { }
     internal static unsafe void mcd(global::MbCrossPoint* a0) { }
-    internal static unsafe global::BelneNor.SizeT met(global::Block40Record16* a0) { return default; }
-    internal static unsafe global::MbCurveEdge** mew(global::Block40Record16* a0, ulong a1) { return default; }
     internal static unsafe void mfa(global::MbShellsIntersectionData* a0, bool a1, global::Native.LayoutRecord133* a2) { }
     internal static unsafe void mfb(global::NativeBlock8Bytes05* a0) { }
     internal static unsafe void mfm(global::MbShellsIntersectionData* a0) { }
@@ -937,8 +927,6 @@ internal partial class Module1
     internal static unsafe global::BelneNor.SizeT nbe(global::Block40Record54* a0) { return default; }
     internal static unsafe global::BelneNor.SizeT nbf(global::Block40Record16* a0) { return default; }
     internal static unsafe void nbg(global::Block40Record16* a0, ulong a1) { }
-    internal static unsafe bool nbh(global::Block40Record16* a0) { return default; }
-    internal static unsafe ulong nbi(global::Block40Record16* a0) { return default; }
     internal static unsafe ushort nbj(global::Block40Record16* a0) { return default; }
     internal static unsafe void nbj(global::Block40Record16* a0, ushort a1) { }
     internal static unsafe global::BelneNor.SizeT nbk(global::Block40Record16* a0) { return default; }
@@ -1012,8 +1000,6 @@ internal partial class Module1
     internal static unsafe void nhw(global::Block40Record21* a0) { }
     internal static unsafe global::MbFace** nhx(global::Block40Record21* a0, ulong a1) { return default; }
     internal static unsafe ulong nhy(global::Block40Record21* a0) { return default; }
-    internal static unsafe void* nhz(global::Block40Record16* a0, ulong a1) { return default; }
-    internal static unsafe void nia(global::Block40Record16* a0) { }
     internal static unsafe ulong nid(global::Block40Record13* a0) { return default; }
     internal static unsafe global::MbCurve3D** nii(global::Block40Record13* a0, ulong a1) { return default; }
     internal static unsafe void nik(global::Block40Record14* a0) { }
@@ -1227,8 +1213,6 @@ internal partial class Module1
     internal static unsafe void nzd(global::MbPositionData* a0) { }
     internal static unsafe void nze(global::MbEdgeSequence* a0) { }
     internal static unsafe void nzf(void* a0) { }
-    internal static unsafe double* nzh(global::Block40Record110* a0, ulong a1) { return default; }
-    internal static unsafe global::BelneNor.SizeT nzi(global::Block40Record110* a0) { return default; }
     internal static unsafe void nzk(global::RuledSurfaceValues* a0) { }
     internal static unsafe void nzl(global::PatchValues* a0) { }
     internal static unsafe void nzm(global::MedianShellFaces* a0) { }
@@ -1467,7 +1451,6 @@ internal partial class Module1
     internal static unsafe bool tnw(global::MbSMBendNames* a0, global::MbSMBendNames* a1, double a2) { return default; }
     internal static unsafe void uol(global::MtGeomVariant* a0) { }
     internal static unsafe void vtp(global::Block40Record110* a0) { }
-    internal static unsafe void vtq(global::Block40Record110* a0) { }
     internal static unsafe void vtr(global::Block40Record110* a0) { }
     internal static unsafe global::BelneNor.SizeT vts(global::Block40Record110* a0) { return default; }
     internal static unsafe void vtt(global::Block40Record110* a0, ulong a1) { }
@@ -1484,7 +1467,6 @@ internal partial class Module1
     internal static unsafe global::BelneNor.SizeT vud(global::Block40Record116* a0) { return default; }
     internal static unsafe bool vuf(global::Block40Record116* a0, ulong a1, ulong a2) { return default; }
     internal static unsafe void vui(global::Block40Record116* a0, ulong a1, uint a2) { }
-    internal static unsafe void vuk(global::Block40Record110* a0, ulong a1) { }
     internal static unsafe void vuk(global::Block40Record110* a0, ulong a1, ulong a2) { }
     internal static unsafe bool vum(global::Block40Record110* a0, ulong a1, ulong a2) { return default; }
     internal static unsafe void vuq(global::Block40Record110* a0, ulong a1, double a2) { }
@@ -1493,7 +1475,6 @@ internal partial class Module1
     internal static unsafe void vvd(global::Block40Record116* a0) { }
     internal static unsafe global::BelneNor.SizeT vve(global::Block40Record116* a0) { return default; }
     internal static unsafe int* vvf(global::Block40Record116* a0, ulong a1) { return default; }
-    internal static unsafe bool vvg(global::Block40Record110* a0) { return default; }
     internal static unsafe float* vxt(global::LayoutRecord114* a0) { return default; }
     internal static unsafe float* vxu(global::LayoutRecord114* a0) { return default; }
     internal static unsafe float* vxv(global::LayoutRecord114* a0, ulong a1) { return default; }

@@ -666,10 +666,6 @@ public unsafe partial struct NativeMethods
     public static unsafe void RectifyValues_Move(global::RectifyValues* a0, global::MbVector3D* a1) { }
     public static unsafe void RectifyValues_Rotate(global::RectifyValues* a0, global::MbAxis3D* a1, double a2) { }
     public static unsafe void RectifyValues_Transform(global::RectifyValues* a0, global::MbMatrix3D* a1) { }
-    public static unsafe long RefItemAddRef(global::MbRefItem* a0) { return default; }
-    public static unsafe long RefItemDecRef(global::MbRefItem* a0) { return default; }
-    public static unsafe long RefItemRelease(global::MbRefItem* a0) { return default; }
-    public static unsafe long RefItemUseCount(global::MbRefItem* a0) { return default; }
     public static unsafe char* StringPropertyValue(global::StringProperty* a0) { return default; }
     public static unsafe global::MbRefItem* VertexAsRefItem(void* a0) { return default; }
     public static unsafe void* VertexVectorAt(global::Native.LayoutRecord104* a0, ulong a1) { return default; }
