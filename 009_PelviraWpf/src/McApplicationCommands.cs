@@ -56,7 +56,8 @@ namespace Pelvira.Wpf
             RegisterCommand(typeof(TextBoxBase), NormaCSSearchInText, NormaCSSearchInTextExecuted, CanExecuteNormaCSSearch);
             RegisterCommand(typeof(TextBoxBase), Symbols, null, CanExecuteInsertSymbol);
             RegisterCommand(typeof(TextBoxBase), InsertSymbol, InsertSymbolExecuted, CanExecuteInsertSymbol);
-            RegisterCommand(typeof(TextBoxBase), GetFromDrawing, GetFromDrawingExecuted, CanExecuteGetFromDrawing);
+            // The pick from the drawing for plain text boxes (GetFromDrawingExecuted) is defined nowhere; McRichTextBox handles it.
+            RegisterCommand(typeof(TextBoxBase), GetFromDrawing, null, CanExecuteGetFromDrawing);
 
             CommandsRegistered = true;
         }

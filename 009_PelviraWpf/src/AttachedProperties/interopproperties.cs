@@ -94,7 +94,7 @@ namespace Pelvira.Wpf.AttachedProperties
         public static DependencyProperty WinDlgCodesProperty =
             DependencyProperty.RegisterAttached(
               "WinDlgCodes", typeof(DLGCODE), typeof(InteropProperties),
-              new UIPropertyMetadata(DLGCODE.NONE, WinDlgCodesChanged));
+              new UIPropertyMetadata(DLGCODE.None, WinDlgCodesChanged));
 
         public static void SetWinDlgCodes(DependencyObject target, DLGCODE value)
         {
@@ -115,10 +115,10 @@ namespace Pelvira.Wpf.AttachedProperties
             var uie = target as FrameworkElement;
             if (uie != null)
             {
-                DLGCODE oldValue = e.OldValue is DLGCODE ? (DLGCODE)e.OldValue : DLGCODE.NONE;
-                DLGCODE newValue = e.NewValue is DLGCODE ? (DLGCODE)e.NewValue : DLGCODE.NONE;
+                DLGCODE oldValue = e.OldValue is DLGCODE ? (DLGCODE)e.OldValue : DLGCODE.None;
+                DLGCODE newValue = e.NewValue is DLGCODE ? (DLGCODE)e.NewValue : DLGCODE.None;
 
-                if (oldValue == DLGCODE.NONE && newValue != oldValue)
+                if (oldValue == DLGCODE.None && newValue != oldValue)
                     new GetDlgCodeHook() { DlgCodes = newValue }.SetupFor(uie);
             }
         }

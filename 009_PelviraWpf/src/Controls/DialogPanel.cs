@@ -1,3 +1,4 @@
+using ToolStrip = System.Windows.Controls.ToolBar;
 using Pelvira.Wpf.Extensions;
 using System;
 using System.Windows;

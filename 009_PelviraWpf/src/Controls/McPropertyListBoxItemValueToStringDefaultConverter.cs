@@ -85,23 +85,22 @@ namespace Pelvira.Wpf.Controls
 			int precision = propertyItem?.Precision ?? (-1);
 			switch (category)
 			{
-				case Units.MeasureCategory.Length:
-				case Units.MeasureCategory.Perimeter:
+				case Units.MeasureCategory.Linear:
 					{
 						bConv = Units.UnitUtils.Lin2Str(rValue, out text, units, units, (Units.LinearMode)(-1), precision, (Units.LinearSuppressZero)(-1), (Units.DisplayFormat)(-1));
 						break;
 					}
-				case Units.MeasureCategory.Area:
+				case Units.MeasureCategory.Areal:
 					bConv = Units.UnitUtils.Area2Str(rValue, out text, units, units, (Units.LinearMode)(-1), precision, (Units.LinearSuppressZero)(-1), (Units.DisplayFormat)(-1));
 					break;
-				case Units.MeasureCategory.Volume:
+				case Units.MeasureCategory.Volumetric:
 					bConv = Units.UnitUtils.Volume2Str(rValue, out text, units, units, (Units.LinearMode)(-1), precision, (Units.LinearSuppressZero)(-1), (Units.DisplayFormat)(-1));
 					break;
-				case Units.MeasureCategory.Angle:
+				case Units.MeasureCategory.Angular:
 					bConv = Units.UnitUtils.Ang2Str(rValue, out text, Units.DocumentDefaults.DEF_BASE_ANGLE, (-1), (Units.AngularMode)(-1), units, precision, (Units.AngularSuppressZero)(-1), (Units.DisplayFormat)(-1));
 					break;
-				case Units.MeasureCategory.AngularAcceleration:
-					// Unlike Angle, this passes 0 for base angle and direction rather than the
+				case Units.MeasureCategory.AngularDif:
+					// Unlike Angular, this passes 0 for base angle and direction rather than the
 					// document default.
 					bConv = Units.UnitUtils.Ang2Str(rValue, out text, 0, 0, (Units.AngularMode)(-1), units, precision, (Units.AngularSuppressZero)(-1), (Units.DisplayFormat)(-1));
 					break;
@@ -118,20 +117,19 @@ namespace Pelvira.Wpf.Controls
 			int precision = propertyItem?.Precision ?? (-1);
 			switch (category)
 			{
-				case Units.MeasureCategory.Length:
-				case Units.MeasureCategory.Perimeter:
+				case Units.MeasureCategory.Linear:
 					converted = Units.UnitUtils.Str2Lin(text, out rVal, units, units);
 					break;
-				case Units.MeasureCategory.Area:
+				case Units.MeasureCategory.Areal:
 					converted = Units.UnitUtils.Str2Area(text, out rVal, units, units);
 					break;
-				case Units.MeasureCategory.Volume:
+				case Units.MeasureCategory.Volumetric:
 					converted = Units.UnitUtils.Str2Volume(text, out rVal, units, units);
 					break;
-				case Units.MeasureCategory.Angle:
+				case Units.MeasureCategory.Angular:
 					converted = Units.UnitUtils.Str2Ang(text, out rVal, Units.DocumentDefaults.DEF_BASE_ANGLE, (-1), units, units);
 					break;
-				case Units.MeasureCategory.AngularAcceleration:
+				case Units.MeasureCategory.AngularDif:
 					converted = Units.UnitUtils.Str2Ang(text, out rVal, 0, 0, units, units);
 					break;
 			}

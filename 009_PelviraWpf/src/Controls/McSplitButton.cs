@@ -1,3 +1,4 @@
+using ToolStrip = System.Windows.Controls.ToolBar;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

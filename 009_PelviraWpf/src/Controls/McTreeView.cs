@@ -1196,7 +1196,7 @@ namespace Pelvira.Wpf.Controls
 			McTreeViewItem targetItemContainer = this.FindFocusableContainerOnAnotherPage(itemContainer, false);
 			if (targetItemContainer != null)
 			{
-				Vector locationInViewport = targetItemContainer.GetLocationInVisual(viewportElement);
+				Vector locationInViewport = (Vector)targetItemContainer.GetLocationInVisual(viewportElement);
 
 				//Calculate the lower edge of the item container.
 				double locationFromLowerEdge = locationInViewport.Y;
@@ -1247,7 +1247,7 @@ namespace Pelvira.Wpf.Controls
 			McTreeViewItem targetItemContainer = this.FindFocusableContainerOnAnotherPage(itemContainer, true);
 			if (targetItemContainer != null)
 			{
-				Vector locationInViewport = targetItemContainer.GetLocationInVisual(viewportElement);
+				Vector locationInViewport = (Vector)targetItemContainer.GetLocationInVisual(viewportElement);
 
 				// A negative Y means the target's top edge is above the viewport. Scrolling by
 				// that amount places the row flush with the top.

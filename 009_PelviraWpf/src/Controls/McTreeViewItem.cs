@@ -588,7 +588,7 @@ namespace Pelvira.Wpf.Controls
          /// above the level where the search started. Ungenerated containers are skipped. A null
          /// finish returns null.
          /// </summary>
-         public McTreeViewItem GetNextSibling(Predicate<McTreeViewItem> finish, Predicate<ItemsControl> mustLevelDown, Predicate<ItemsControl> mustLevelUp)
+         public McTreeViewItem GetNextSibling(Predicate<McTreeViewItem> finish, Predicate<ItemsControl> mustLevelDown = null, Predicate<ItemsControl> mustLevelUp = null)
          {
              if (finish == null)
                  return null;
@@ -685,7 +685,7 @@ namespace Pelvira.Wpf.Controls
          /// entered at its last child, so the deepest last descendant is tested before its
          /// ancestors, and each parent container is tested after its children.
          /// </summary>
-         public McTreeViewItem GetPreviousSibling(Predicate<McTreeViewItem> finish, Predicate<ItemsControl> mustLevelDown, Predicate<ItemsControl> mustLevelUp)
+         public McTreeViewItem GetPreviousSibling(Predicate<McTreeViewItem> finish, Predicate<ItemsControl> mustLevelDown = null, Predicate<ItemsControl> mustLevelUp = null)
          {
              if (finish == null)
                  return null;

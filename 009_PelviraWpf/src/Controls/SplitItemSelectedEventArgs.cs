@@ -12,3 +12,9 @@ namespace Pelvira.Wpf.Controls
         public bool NeedExecute { get; set; }
     }
 }
+
+namespace Pelvira.Wpf.Controls
+{
+    /// <summary>Handler of the SplitItemSelected routed event.</summary>
+    public delegate void SplitItemSelectedEventHandler(object sender, SplitItemSelectedEventArgs e);
+}

@@ -340,6 +340,19 @@ namespace Pelvira.Wpf.Dialogs
 				CalculateExpression();
 			}
 
+			/// <summary>Computes the expression, its variables resolved from the object tree, and shows the result.</summary>
+			internal void CalculateExpression()
+			{
+				using (McParserCalculator calculator = new McParserCalculator())
+				{
+					calculator.SyntaxError += Calculator_SyntaxError;
+					calculator.VariableNotFound += Calculator_VariableNotFound;
+					ExpressionResultText = calculator.Calculate(Expression, out double result)
+						? result.ToString(System.Globalization.CultureInfo.CurrentCulture)
+						: McExpressionEditorResources.Error;
+				}
+			}
+
 			private void Calculator_SyntaxError(object sender, ParserSyntaxErrorEventArgs e)
 			{
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 
 namespace Pelvira.Wpf.Extensions
 {

@@ -233,7 +233,7 @@ namespace Pelvira.Wpf.McOneUI
         {
             // The host main window handle becomes the owner, so the modal dialog stays above the
             // host window.
-            IntPtr parent = Pelvira.ApplicationServices.McContext.MainWindowHandle;
+            IntPtr parent = Pelvira.AplicationServices.McContext.MainWindowHandle;
             var wnd = new McOneUI_ExampleDialog(parent);
             wnd.ShowDialog();
         }

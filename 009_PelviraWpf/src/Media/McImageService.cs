@@ -7,6 +7,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Drawing;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 
 namespace Pelvira.Wpf.Media {
     /// <summary>

@@ -104,7 +104,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color ControlActiveTextColor
         {
-            get { return GetColor(ThemeObjectID.ControlActiveTextColor, McTheme.ThemeElement.Mc_Teh_ActiveForm_Text, SystemColors.ControlTextColor); }
+            get { return GetColor(ThemeObjectID.ControlActiveTextColor, McTheme.ThemeElement.ControlActiveText, SystemColors.ControlTextColor); }
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color ControlBackgroundColor
         {
-            get { return GetColor(ThemeObjectID.ControlBackgroundColor, McTheme.ThemeElement.Mc_Teh_ActiveForm_Background, SystemColors.ControlColor); }
+            get { return GetColor(ThemeObjectID.ControlBackgroundColor, McTheme.ThemeElement.ControlBackground, SystemColors.ControlColor); }
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color ControlInactiveTextColor
         {
-            get { return GetColor(ThemeObjectID.ControlInactiveTextColor, McTheme.ThemeElement.Mc_Teh_InactiveForm_Text, SystemColors.GrayTextColor); }
+            get { return GetColor(ThemeObjectID.ControlInactiveTextColor, McTheme.ThemeElement.ControlInactiveText, SystemColors.GrayTextColor); }
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color ControlTextColor
         {
-            get { return GetColor(ThemeObjectID.ControlTextColor, McTheme.ThemeElement.Mc_Teh_Static_Text, SystemColors.ControlTextColor); }
+            get { return GetColor(ThemeObjectID.ControlTextColor, McTheme.ThemeElement.ControlText, SystemColors.ControlTextColor); }
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color EditActiveBackgroundColor
         {
-            get { return GetColor(ThemeObjectID.EditActiveBackgroundColor, McTheme.ThemeElement.Mc_Teh_ActiveEdit_Background, SystemColors.WindowColor); }
+            get { return GetColor(ThemeObjectID.EditActiveBackgroundColor, McTheme.ThemeElement.EditActiveBackground, SystemColors.WindowColor); }
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color EditActiveTextColor
         {
-            get { return GetColor(ThemeObjectID.EditActiveTextColor, McTheme.ThemeElement.Mc_Teh_ActiveEdit_Text, SystemColors.WindowTextColor); }
+            get { return GetColor(ThemeObjectID.EditActiveTextColor, McTheme.ThemeElement.EditActiveText, SystemColors.WindowTextColor); }
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color EditInactiveBackgroundColor
         {
-            get { return GetColor(ThemeObjectID.EditInactiveBackgroundColor, McTheme.ThemeElement.Mc_Teh_InactiveEdit_Background, SystemColors.WindowColor); }
+            get { return GetColor(ThemeObjectID.EditInactiveBackgroundColor, McTheme.ThemeElement.EditInactiveBackground, SystemColors.WindowColor); }
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color EditInactiveTextColor
         {
-            get { return GetColor(ThemeObjectID.EditInactiveTextColor, McTheme.ThemeElement.Mc_Teh_InactiveEdit_Text, SystemColors.GrayTextColor); }
+            get { return GetColor(ThemeObjectID.EditInactiveTextColor, McTheme.ThemeElement.EditInactiveText, SystemColors.GrayTextColor); }
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Pelvira.Wpf.Media
         /// </summary>
         public System.Windows.Media.Color ActiveCellFrameColor
         {
-            get { return GetColor(ThemeObjectID.ActiveCellFrameColor, McTheme.ThemeElement.Mc_Teh_ActiveFocusCell_Frame, SystemColors.WindowFrameColor); }
+            get { return GetColor(ThemeObjectID.ActiveCellFrameColor, McTheme.ThemeElement.ActiveCellFrame, SystemColors.WindowFrameColor); }
         }
 
 
@@ -536,7 +536,7 @@ namespace Pelvira.Wpf.Media
         private System.Windows.Media.Color GetColor(ThemeObjectID objectId, McTheme.ThemeElement element, System.Windows.Media.Color defaultColor)
         {
             // None has no cache slot, so it always returns the default uncached.
-            if (objectId == ThemeObjectID.None)
+            if (objectId == ThemeObjectID.Undefined)
                 return defaultColor;
 
             int index = (int)objectId;
@@ -598,7 +598,7 @@ namespace Pelvira.Wpf.Media
 
             // Notifies every property whose name matches a ThemeObjectID member, starting after
             // None. Enum names must equal the property names exactly for bindings to refresh.
-            for (int i = (int)ThemeObjectID.None + 1; i < 37; i++)
+            for (int i = (int)ThemeObjectID.Undefined + 1; i < 37; i++)
                 this.NotifyPropertyChanged(GetPropertyName((ThemeObjectID)i));
         }
 
@@ -608,7 +608,7 @@ namespace Pelvira.Wpf.Media
 
         private void GlobalEvents_CustomEvent(object sender, CustomEventEventArgs e)
         {
-            if (e.Event == CustomEventEventArgs.CustomEventEnum.mcev_ThemeChanged)
+            if (e.Event == CustomEventEventArgs.CustomEventEnum.ThemeChanged)
                 this.OnThemeChanged();
         }
         #endregion

@@ -126,7 +126,7 @@ namespace Pelvira.Wpf.Menus {
 		}
 
 		static string SettingsXmlPath {
-			get { return McContext.GetDataPath(McContext.DataPathType.SearchSymbols); }
+			get { return McContext.GetDataPath(McContext.DataPathType.DATA_FILE_Settings_xml); }
 		}
 
 		static string StandardName {
@@ -138,6 +138,31 @@ namespace Pelvira.Wpf.Menus {
 			get { return ""; }
 		} 
 		#endregion
+
+		/// <summary>
+		/// The symbols submenu from the first "panel" of the standard's node in the settings file; null when
+		/// the file or the panel is missing or unreadable.
+		/// </summary>
+		static MenuItemViewModel LoadSymbolsMenuItem() {
+			try {
+				XmlDocument settings = new XmlDocument();
+				settings.Load(SettingsXmlPath);
+				XmlNode panelNode = settings.SelectSingleNode("//" + StandardName + "//panel") ?? settings.SelectSingleNode("//panel");
+				if (panelNode == null)
+					return null;
+				int columns = int.Parse(((XmlAttribute)panelNode.Attributes.GetNamedItem("theNumberOfColumns")).Value);
+				MenuItemCollection items = LoadSymbols(panelNode, 16, 16);
+				if (items == null)
+					return null;
+				items.Seal();
+				SymbolsSubmenuItemViewModel item = new SymbolsSubmenuItemViewModel { ColumnsCount = columns, ImageWidth = 16, ImageHeight = 16, Items = items };
+				item.Seal();
+				return item;
+			}
+			catch {
+				return null;
+			}
+		}
 
 		/// <summary>
 		/// Builds items from "symbol" children: a symbolValue makes an insert item, otherwise a

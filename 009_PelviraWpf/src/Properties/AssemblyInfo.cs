@@ -12,6 +12,7 @@ namespace Pelvira.Wpf.Controls.Common { }
 namespace Pelvira.Wpf.Controls.General { }
 namespace Pelvira.Wpf.Controls.DocumentManager { }
 namespace Pelvira.Wpf.Controls.PropertyGrid.PropertyGridUtilities { }
+namespace Pelvira.Wpf.Controls.PropertyGrid.Editors { }
 namespace Pelvira.Wpf.Extensions.Collections { }
 namespace Pelvira.Wpf.UiCore { }
 namespace Pelvira.Wpf.Documents { }

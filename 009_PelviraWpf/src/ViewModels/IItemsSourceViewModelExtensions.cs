@@ -13,9 +13,9 @@ namespace Pelvira.Wpf.ViewModels {
 			int startItemIndex,
 			Predicate<IItemViewModel> stopEnumeration,
 			Predicate<IItemsSourceViewModel> mustLevelDown,
-			Predicate<IItemsSourceViewModel> mustLevelUp,
-			bool ignoreStartItem,
-			bool reverse)
+			Predicate<IItemsSourceViewModel> mustLevelUp = null,
+			bool ignoreStartItem = false,
+			bool reverse = false)
 		{
 			// Returns true only if stopEnumeration returned true for some item.
 			if (reverse) {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Reflection;
+using Pelvira.Parser;
 using Pelvira.Units;
 
 namespace Pelvira.Wpf.ViewModels {
@@ -23,7 +24,7 @@ namespace Pelvira.Wpf.ViewModels {
         private IEnumerable _standardValuesAuto;
         private Name _units;
         private int _precision = -1;
-        private MeasureCategory _unitsCategory = MeasureCategory.None;
+        private MeasureCategory _unitsCategory = MeasureCategory.Undefined;
 
         private bool _preventParentNotify;
         #endregion
@@ -337,15 +338,13 @@ namespace Pelvira.Wpf.ViewModels {
                 // Bool and unlisted kinds leave ValueType untouched. With no explicit type, it
                 // then follows the stored value.
                 switch(prop.ValueType) {
-                    case ExValueType.Bool:
-                        break;
                     case ExValueType.Point:
                         ValueType = typeof(Pelvira.Geometry.Point3d);
                         break;
                     case ExValueType.Vector:
                         ValueType = typeof(Pelvira.Geometry.Vector3d);
                         break;
-                    case ExValueType.Double:
+                    case ExValueType.Number:
                         ValueType = typeof(double);
                         break;
                     case ExValueType.String:

@@ -26,7 +26,7 @@ namespace Pelvira.Wpf.ViewModels
         
         #region protected methods
 
-        protected virtual void NotifyPropertyChanged(string propertyName)
+        protected virtual void NotifyPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			PropertyChangedEventHandler changed = PropertyChanged;
 			if (changed != null)

@@ -384,7 +384,7 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
 			// Name and density are reset to empty and 0 before reading. A material that has no
 			// object, or no "ro" value, therefore clears the previous material instead of keeping
 			// it.
-			if (NativeMethods.McCreateMaterial(ref m_materialEnt, m_WindowHandle) == hresult.e_OK)
+			if (NativeMethods.McCreateMaterial(ref m_materialEnt, m_WindowHandle) == hresult.S_OK)
 			{
 				string name = string.Empty;
 				double ro = 0.0;
@@ -518,19 +518,19 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
 				GCS_MetrParametrViewModel metrItem = item as GCS_MetrParametrViewModel;
 				if (metrItem != null)
 				{
-					Pelvira.Units.Name uName = Pelvira.Units.Name.Millimeter;
+					Pelvira.Units.Name uName = Pelvira.Units.Name.Millimeters;
 					if (GCS_Units.eCentimeters == metrItem.Units)
-						uName = Pelvira.Units.Name.Centimeter;
+						uName = Pelvira.Units.Name.Centimeters;
 					else if (GCS_Units.eDecimeters == metrItem.Units)
-						uName = Pelvira.Units.Name.Decimeter;
+						uName = Pelvira.Units.Name.Decimeters;
 					else if (GCS_Units.eMeters == metrItem.Units)
-						uName = Pelvira.Units.Name.Meter;
+						uName = Pelvira.Units.Name.Meters;
 
 					// The unit symbol for length is built as RTF and then given a superscript
 					// power that matches the parameter's dimension: 2 for area, 3 for section
 					// moduli, and 4 for moments of inertia. This list must stay in step with the
 					// GCS_UnitsDegree passed to each parameter in the constructor.
-					Pelvira.Text.RTF.Node res = Pelvira.Text.RTF.Node.ForceParse(Pelvira.Units.UnitUtils.GetUnitString(Pelvira.Units.MeasureCategory.Length, uName));
+					Pelvira.Text.RTF.Node res = Pelvira.Text.RTF.Node.ForceParse(Pelvira.Units.UnitUtils.GetUnitString(Pelvira.Units.MeasureCategory.Linear, uName));
 					if (PARAMETER_F_VALUE == metrItem.SystemName)
 						res.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 2}"));
 					else if (PARAMETER_Wv_VALUE == metrItem.SystemName || PARAMETER_Wh_VALUE == metrItem.SystemName || PARAMETER_Wp_VALUE == metrItem.SystemName)

@@ -31,7 +31,7 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
         }
 
         public string SystemName { get; private set; }
-        public string LocalName { get; private set; }
+        public string LocalName { get; internal set; }
 
         public double Value
         {

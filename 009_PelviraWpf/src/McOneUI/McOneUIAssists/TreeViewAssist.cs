@@ -27,7 +27,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
         /// again.
         /// </summary>
         public static readonly DependencyProperty ItemHeaderMinHeightProperty
-            = DependencyProperty.RegisterAttached(nameof(ItemHeaderMinHeight),
+            = DependencyProperty.RegisterAttached("ItemHeaderMinHeight",
                                                 typeof(Double),
                                                 typeof(TreeViewAssist),
                                                 new FrameworkPropertyMetadata(24d, FrameworkPropertyMetadataOptions.AffectsRender));

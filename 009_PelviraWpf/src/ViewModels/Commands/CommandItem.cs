@@ -30,6 +30,12 @@ namespace Pelvira.Wpf.ViewModels.Commands
             DisabledImage = McImageService.GetCommonGrayedOutImage(imgIndex);
         }
 
+        public CommandItem(string name, ExecuteDelegate execute)
+        {
+            Name = name;
+            ExecuteEvent = execute;
+        }
+
         public CommandItem(string name, ExecuteDelegate execute, int imgIndex)
         {
             Name = name;

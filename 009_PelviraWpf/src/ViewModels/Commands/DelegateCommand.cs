@@ -28,6 +28,8 @@ namespace Pelvira.Wpf.ViewModels.Commands
         {
         }
 
+        public DelegateCommand(ExecuteCallback executeCallback) : this(executeCallback, null) { }
+
         public DelegateCommand(ExecuteCallback executeCallback, CanExecuteCallback canExecuteCallback)
         {
             this._executeCallback = executeCallback;

@@ -36,6 +36,8 @@ namespace Pelvira.Wpf.ViewModels.Commands {
         /// </summary>
         public UICommand() { }
 
+        public UICommand(ExecuteCallback executeCallback) : base(executeCallback) { }
+
         public UICommand(ExecuteCallback executeCallback, CanExecuteCallback canExecuteCallback) : base(executeCallback, canExecuteCallback) { }
 
         public UICommand(ExecuteCallback executeCallback, CanExecuteCallback canExecuteCallback, InputGesture gesture) : base(executeCallback, canExecuteCallback, gesture) { }

@@ -5,7 +5,7 @@ using Pelvira.Geometry;
 
 namespace Pelvira.Geometry
 {
-	public class CurveCurveInt3d : GeEntity3d
+	public partial class CurveCurveInt3d : GeEntity3d
 	{
 		internal unsafe McGeCurveCurveInt3d* op_Implicit()
 		{

@@ -5,7 +5,7 @@ namespace Pelvira.Geometry
 	/// <summary>
 	/// API функциональных расширений платформы для сложной геометрии.
 	/// </summary>
-	public class GeomExtension
+	public partial class GeomExtension
 	{
 			public static void Initialize()
 			{

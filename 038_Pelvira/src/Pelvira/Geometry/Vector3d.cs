@@ -6,7 +6,7 @@ namespace Pelvira.Geometry
     /// 3D vector: the managed value type that the geometry API hands out and takes.
     /// </summary>
     [Serializable]
-    public struct Vector3d : IEquatable<Vector3d>
+    public partial struct Vector3d : IEquatable<Vector3d>
     {
         public double X { get; set; }
         public double Y { get; set; }

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using Pelvira.Wpf.Controls.McGanttChart;
+using Xunit;
+
+namespace PelviraWpf.Tests
+{
+    public class GanttScheduleTests
+    {
+        // Working time Monday to Friday 9:00-13:00 and 14:00-18:00; Saturday and Sunday off.
+        static McGanttScheduleHelper CreateHelper(IDictionary<uint, Task> tasks)
+        {
+            var days = new List<Day>();
+            foreach (DayOfWeek d in Enum.GetValues(typeof(DayOfWeek)))
+            {
+                bool working = d != DayOfWeek.Saturday && d != DayOfWeek.Sunday;
+                days.Add(new Day(d, working
+                    ? new[] { new TimePeriod(TimeSpan.FromHours(9), TimeSpan.FromHours(13)), new TimePeriod(TimeSpan.FromHours(14), TimeSpan.FromHours(18)) }
+                    : new TimePeriod[0]));
+            }
+            var week = new Week("Default", true, DateTime.MinValue, DateTime.MinValue, days);
+            var calendar = new Calendar("Standard", new[] { week }, new Day[0]) { HoursInDay = 8 };
+            var helper = new McGanttScheduleHelper();
+            helper.SetProjectData(tasks, new McCalendarDictionary(calendar), new DateTime(2026, 12, 14));
+            return helper;
+        }
+
+        [Fact]
+        public void WorkingHoursSkipTheBreakAndTheNightButAstronomicTimeDoesNot()
+        {
+            var helper = CreateHelper(new Dictionary<uint, Task>());
+            var monday = new DateTime(2026, 12, 14);
+
+            Assert.Equal(monday.AddHours(16), helper.CalculationEndDateTime(monday.AddHours(11), 4, TaskDurationType.NormaHour));
+            Assert.Equal(monday.AddDays(1).AddHours(11), helper.CalculationEndDateTime(monday.AddHours(16), 4, TaskDurationType.NormaHour));
+            Assert.Equal(monday.AddHours(16).AddDays(1.5), helper.CalculationEndDateTime(monday.AddHours(16), 1.5, TaskDurationType.AstroDay));
+            Assert.Equal(4, helper.CalcTaskDuration(monday.AddHours(11), monday.AddHours(16), TaskDurationType.NormaHour), 6);
+        }
+
+        [Fact]
+        public void NoDurationOrAReversedRangeGivesNoTime()
+        {
+            var helper = CreateHelper(new Dictionary<uint, Task>());
+            var monday = new DateTime(2026, 12, 14, 11, 0, 0);
+
+            Assert.Equal(monday, helper.CalculationEndDateTime(monday, 0, TaskDurationType.NormaHour));
+            Assert.Equal(0, helper.CalcTaskDuration(monday.AddHours(5), monday, TaskDurationType.NormaHour));
+        }
+    }
+}
