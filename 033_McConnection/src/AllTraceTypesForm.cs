@@ -15,6 +15,8 @@ using Pelvira.WinForms;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// List item carrying the source net id and the target net and custom ids.
     /// </summary>

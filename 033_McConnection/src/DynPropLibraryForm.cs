@@ -8,7 +8,6 @@ using Pelvira;
 using Pelvira.DatabaseServices;
 using Pelvira.AplicationServices;
 using Pelvira.Geometry;
-using rxError = Teigha.Runtime.ErrorStatusException;
 using Pelvira.Netservices;
 using Pelvira.Customization;
 using Pelvira.GraphicsInterface;
@@ -20,7 +19,6 @@ using Renlelia.GUI.Controls;
 using PelviRa.GUIWinforms;
 using PelviRa.GUIWinforms.Forms;
 using Renlelia.GUI.Controls.McsPropertyGrid.Base;
-using Teigha.Runtime;
 using System.Linq;
 
 using Pelvira.Units;
@@ -29,6 +27,8 @@ using McConnection.Properties;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
 	/// <summary>
 	/// Dialog that edits the shared attribute template library: a tree of groups, tables and
 	/// properties on the left, a property grid for the selected items on the right. Changes are

@@ -265,6 +265,20 @@ namespace McConnection
             Parallel_Backward = 2,
             Perpendicular_Forward = 3,
             Perpendicular_Backward = 4,
+            // the names the placers store in McGeomParam.Data
+            ATTACH_TANGENT = Parallel_Forward, ATTACH_TANGENT_INV = Parallel_Backward,
+            ATTACH_NORMAL = Perpendicular_Forward, ATTACH_NORMAL_INV = Perpendicular_Backward,
+            // direction taken from the host equipment's frame turned by the free angles
+            Assoc = 5,
+        };
+
+        /// <summary>Bits of a network object's state (ObjNetState) that say what is to be written to its project node.</summary>
+        [Flags]
+        public enum NetState : uint
+        {
+            GeomModified = NetStates.ChangedGeometry,
+            DataModified = NetStates.ChangedData,
+            NetTestWarning = NetStates.ErrorGeometry | NetStates.ErrorData | NetStates.ErrorLogic,
         };
 
         #endregion structures & classes
@@ -277,14 +291,14 @@ namespace McConnection
         /// </summary>
         public void Initialize()
         {
-            Properties.Resources.Culture = Pelvira.ApplicationServices.McContext.GetCulture();
-            Pelvira.ApplicationServices.GlobalEvents.EditObject += new EventHandler<Pelvira.ApplicationServices.EditObjectArgs>(NetObjectEdit);
-            Pelvira.ApplicationServices.GlobalEvents.EditObjects += new EventHandler<Pelvira.ApplicationServices.EditObjectsArgs>(NetObjectsEdit);
-            Pelvira.ApplicationServices.GlobalEvents.ChangesCompleted += new EventHandler<Pelvira.ApplicationServices.ChangesEventsArgs>(NetChangesCompleted);
-            Pelvira.ApplicationServices.GlobalEvents.CustomEvent += new EventHandler<Pelvira.ApplicationServices.CustomEventEventArgs>(CustomEventHandler);
-            Pelvira.ApplicationServices.GlobalEvents.ParamChanged += new EventHandler<Pelvira.ApplicationServices.ParamEventArgs>(ParamChangedHandler);
-            Pelvira.ApplicationServices.GlobalEvents.ObjectAppended += new EventHandler<Pelvira.ApplicationServices.ObjectEventArgs>(ObjectAppendedHandler);
-            Pelvira.ApplicationServices.GlobalEvents.CommandEnded += new EventHandler<Pelvira.ApplicationServices.StringEventArgs>(CommandEndedHandler);
+            Properties.Resources.Culture = Pelvira.AplicationServices.McContext.GetCulture();
+            Pelvira.AplicationServices.GlobalEvents.EditObject += new EventHandler<Pelvira.AplicationServices.EditObjectArgs>(NetObjectEdit);
+            Pelvira.AplicationServices.GlobalEvents.EditObjects += new EventHandler<Pelvira.AplicationServices.EditObjectsArgs>(NetObjectsEdit);
+            Pelvira.AplicationServices.GlobalEvents.ChangesCompleted += new EventHandler<Pelvira.AplicationServices.ChangesEventsArgs>(NetChangesCompleted);
+            Pelvira.AplicationServices.GlobalEvents.CustomEvent += new EventHandler<Pelvira.AplicationServices.CustomEventEventArgs>(CustomEventHandler);
+            Pelvira.AplicationServices.GlobalEvents.ParamChanged += new EventHandler<Pelvira.AplicationServices.ParamEventArgs>(ParamChangedHandler);
+            Pelvira.AplicationServices.GlobalEvents.ObjectAppended += new EventHandler<Pelvira.AplicationServices.ObjectEventArgs>(ObjectAppendedHandler);
+            Pelvira.AplicationServices.GlobalEvents.CommandEnded += new EventHandler<Pelvira.AplicationServices.StringEventArgs>(CommandEndedHandler);
         }
 
         public void Terminate()
@@ -295,10 +309,10 @@ namespace McConnection
         }
 
         // create sidebar tab on sidebar creation
-        private void CustomEventHandler(object sender, Pelvira.ApplicationServices.CustomEventEventArgs arg)
+        private void CustomEventHandler(object sender, Pelvira.AplicationServices.CustomEventEventArgs arg)
         {
             // The tab is created once, when the sidebar is created and no tab exists yet.
-            if (Pelvira.ApplicationServices.CustomEventEventArgs.CustomEventEnum.SidebarCreated == arg.Event && (object)NetTab == null)
+            if (Pelvira.AplicationServices.CustomEventEventArgs.CustomEventEnum.SidebarCreated == arg.Event && (object)NetTab == null)
             {
                 McProjectCtrl pSideBar = McProjectManager.GetSideBar();
                 if ((object)pSideBar != null)
@@ -313,7 +327,7 @@ namespace McConnection
         /// Acts only before an edit and only for the four net classes, refreshing templates,
         /// networks and library state first.
         /// </summary>
-        private void NetObjectEdit(object sender, Pelvira.ApplicationServices.EditObjectArgs arg)
+        private void NetObjectEdit(object sender, Pelvira.AplicationServices.EditObjectArgs arg)
         {
             if (arg.EditComplete)
                 return;
@@ -329,7 +343,7 @@ namespace McConnection
         /// dialog. EditComplete is set only after the dialog was shown; when InitTask fails it
         /// stays false.
         /// </summary>
-        private void NetObjectsEdit(object sender, Pelvira.ApplicationServices.EditObjectsArgs arg)
+        private void NetObjectsEdit(object sender, Pelvira.AplicationServices.EditObjectsArgs arg)
         {
             if (arg.EditComplete)
                 return;
@@ -347,13 +361,13 @@ namespace McConnection
                 {
                     if (!dlg.InitTask(UniversalObjectTemplateForm.TaskModes.EditObjects, ids))
                         return;
-                    dlg.ShowDialog(Pelvira.ApplicationServices.McContext.MainWindow());
+                    dlg.ShowDialog(Pelvira.AplicationServices.McContext.MainWindow());
                     arg.EditComplete = true;
                 }
             }
         }
 
-        private void NetChangesCompleted(object sender, Pelvira.ApplicationServices.ChangesEventsArgs arg)
+        private void NetChangesCompleted(object sender, Pelvira.AplicationServices.ChangesEventsArgs arg)
         {
         }
 
@@ -362,7 +376,7 @@ namespace McConnection
         /// objects, erasing queued objects, then marker rebuild. Each queue is cleared after its
         /// pass, so work queued during one command is done only once.
         /// </summary>
-        private void CommandEndedHandler(object sender, Pelvira.ApplicationServices.StringEventArgs e)
+        private void CommandEndedHandler(object sender, Pelvira.AplicationServices.StringEventArgs e)
         {
             // update links of removed net objects
             if (RemovedNetObjects.Count > 0)
@@ -457,7 +471,7 @@ namespace McConnection
         /// are read again from the database. The library and records are reset only when a library
         /// was loaded.
         /// </summary>
-        private void ParamChangedHandler(object sender, Pelvira.ApplicationServices.ParamEventArgs arg)
+        private void ParamChangedHandler(object sender, Pelvira.AplicationServices.ParamEventArgs arg)
         {
             // library path changed
             if (arg.idParam == 9)
@@ -474,7 +488,7 @@ namespace McConnection
             }
         }
 
-        private void ObjectAppendedHandler(object sender, Pelvira.ApplicationServices.ObjectEventArgs e)
+        private void ObjectAppendedHandler(object sender, Pelvira.AplicationServices.ObjectEventArgs e)
         {
         }
 
@@ -564,7 +578,7 @@ namespace McConnection
             // warning.
             if (!pObj.ParamEnd.IsNull)
             {
-                Pelvira.ApplicationServices.McContext.PopupWarning(Properties.Resources.IDS_UNABLE_TO_EXTEND_FIXED_TRACE);
+                Pelvira.AplicationServices.McContext.PopupWarning(Properties.Resources.IDS_UNABLE_TO_EXTEND_FIXED_TRACE);
                 return;
             }
             pObj.ExtendObject();
@@ -803,7 +817,7 @@ namespace McConnection
             //
             ConnectorsTableForm dlgConnects = new ConnectorsTableForm();
             IsConnectorsTableFormVisible = true;
-            dlgConnects.Show(Pelvira.ApplicationServices.McContext.MainWindow());
+            dlgConnects.Show(Pelvira.AplicationServices.McContext.MainWindow());
 
             return;
         }
@@ -816,7 +830,7 @@ namespace McConnection
             UniversalObjectTemplateForm dlg = new UniversalObjectTemplateForm();
             if (!dlg.InitTask(UniversalObjectTemplateForm.TaskModes.EditTemplates))
                 return;
-            dlg.ShowDialog(Pelvira.ApplicationServices.McContext.MainWindow());
+            dlg.ShowDialog(Pelvira.AplicationServices.McContext.MainWindow());
             return;
         }
 
@@ -917,7 +931,7 @@ namespace McConnection
         {
             // 
             // update some constants
-            ColorHL = Pelvira.ApplicationServices.McParamManager.GetColorParam(4);
+            ColorHL = Pelvira.AplicationServices.McParamManager.GetColorParam(4);
             //
             NetSwitcher.ReadActiveProjectNetworks(McNetSwitcher.ReadNetworkModes.Command);
 
@@ -940,7 +954,7 @@ namespace McConnection
                 if (XTool.DatabaseGetLibrarySource(out pConn, out pElemLib, out pDocLib))
                 {
                     // Same parameter id as the one watched in ParamChangedHandler.
-                    string sPathName = Pelvira.ApplicationServices.McParamManager.GetStringParam(9);
+                    string sPathName = Pelvira.AplicationServices.McParamManager.GetStringParam(9);
                     if (pElemLib.ModifiedTime.CompareTo(m_LibData.Time) == 0 &&
                         sPathName.CompareTo(m_LibData.PathDb) == 0)
                         bClean = false;
@@ -973,7 +987,7 @@ namespace McConnection
                 dlg.UnInitTask();
                 return false;
             }
-            dlg.ShowDialog(Pelvira.ApplicationServices.McContext.MainWindow());
+            dlg.ShowDialog(Pelvira.AplicationServices.McContext.MainWindow());
 
             return true;
         }
@@ -1191,7 +1205,7 @@ namespace McConnection
         public static string RegGetModulePath()
         {
             // Data root path followed by "\McConnection"; used as a subkey of HKEY_CURRENT_USER.
-            string sModulePath = Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.FSRootPath);
+            string sModulePath = Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.FSRootPath);
             sModulePath += @"\" + "McConnection";
             return sModulePath;
         }
@@ -1211,7 +1225,7 @@ namespace McConnection
                 try { pRegKey = Registry.CurrentUser.CreateSubKey(sPath); }
                 catch (Exception e)
                 {
-                    Pelvira.ApplicationServices.McContext.DebugOutputMessage(e);
+                    Pelvira.AplicationServices.McContext.DebugOutputMessage(e);
                 }
             }
             return pRegKey;
@@ -1236,7 +1250,7 @@ namespace McConnection
                 try { pRegKey = keyTop.CreateSubKey(sSubKey); }
                 catch (Exception e)
                 {
-                    Pelvira.ApplicationServices.McContext.DebugOutputMessage(e);
+                    Pelvira.AplicationServices.McContext.DebugOutputMessage(e);
                 }
             }
             return pRegKey;
@@ -1254,7 +1268,7 @@ namespace McConnection
             }
             catch (Exception e)
             {
-                Pelvira.ApplicationServices.McContext.DebugOutputMessage(e);
+                Pelvira.AplicationServices.McContext.DebugOutputMessage(e);
                 return false;
             }
             return true;
@@ -1269,7 +1283,7 @@ namespace McConnection
             }
             catch (Exception e)
             {
-                Pelvira.ApplicationServices.McContext.DebugOutputMessage(e);
+                Pelvira.AplicationServices.McContext.DebugOutputMessage(e);
             }
             return null;
         }
@@ -1285,7 +1299,7 @@ namespace McConnection
             }
             catch (Exception e)
             {
-                Pelvira.ApplicationServices.McContext.DebugOutputMessage(e);
+                Pelvira.AplicationServices.McContext.DebugOutputMessage(e);
             }
             return false;
         }
@@ -1304,7 +1318,7 @@ namespace McConnection
         }
         public static void ErrorDebugMessage(string sMessage)
         {
-            Pelvira.ApplicationServices.McContext.DebugOutputMessage(sMessage, Pelvira.ApplicationServices.McContext.DebugMessageTypeEnum.Error);
+            Pelvira.AplicationServices.McContext.DebugOutputMessage(sMessage, Pelvira.AplicationServices.McContext.DebugMessageTypeEnum.Error);
         }
 
         public static bool IsNumeric(TypeCode code)
@@ -1600,11 +1614,11 @@ namespace McConnection
                 DynPropTypes.DYNPROP_EQUIPMENT != DbType)
                 return String.Empty;
             //
-            string sPathToSave = Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.NETPath3);
+            string sPathToSave = Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.NETPath3);
 
             // "db" plus the type number, so 821 gives "db821.dat". The data path is joined without
             // a separator and must already end with one.
-            string sFileName = String.Format(Pelvira.ApplicationServices.McContext.GetCulture(), "db{0}.dat", DbType);
+            string sFileName = String.Format(Pelvira.AplicationServices.McContext.GetCulture(), "db{0}.dat", DbType);
             //
             return sPathToSave + sFileName;
         }
@@ -1640,7 +1654,7 @@ namespace McConnection
             }
             catch (Exception E)
             {
-                Pelvira.ApplicationServices.McContext.DebugOutputMessage(E);
+                Pelvira.AplicationServices.McContext.DebugOutputMessage(E);
             }
 
             return false;
@@ -1672,7 +1686,7 @@ namespace McConnection
             }
             catch (Exception E)
             {
-                Pelvira.ApplicationServices.McContext.DebugOutputMessage(E);
+                Pelvira.AplicationServices.McContext.DebugOutputMessage(E);
             }
             return null;
         }

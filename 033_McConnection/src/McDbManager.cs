@@ -18,6 +18,8 @@ using McUnits;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// Менеджер работы с шаблонами/маркерами (базовый класс).
     /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Pelvira;
 using Pelvira.Geometry;
 using Pelvira.AplicationServices;
 using Pelvira.Symbols;

@@ -204,7 +204,7 @@ namespace McConnection
         public bool OnEvent(NetEvents netEvent)
         {
             // Вставка нового элемента
-            if (netEvent == NetEvents.ObjectInserted)
+            if (netEvent == NetEvents.ObjectAdded)
             {
                 // Every insert advances the next free id.
                 ++m_FreeId;

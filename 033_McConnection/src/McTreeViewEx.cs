@@ -10,6 +10,8 @@ using System.Windows.Forms;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// /<see cref="TreeView"/>/ c новым методом перерисовки узлов, чтобы можно было поддержать маркеры софии выделений в дереве.
     /// </summary>

@@ -12,6 +12,8 @@ using McConnection.Properties;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// ProjectSubWindow for list
     /// </summary>

@@ -21,6 +21,8 @@ using System.Windows.Forms;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     public partial class UniversalObjectTemplateForm : System.Windows.Forms.Form
     {
         // логически панели выбора графики задача разделяется на три обязательные панели,

@@ -13,6 +13,8 @@ using System.Collections.Generic;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
 	/// <summary>
 	/// Summary description for UniversalObjectTemplateForm.
 	/// </summary>

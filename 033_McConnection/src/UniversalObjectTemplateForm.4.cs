@@ -16,6 +16,8 @@ using Pelvira.Painter;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// Форма «Настраиваемые объекты»
     /// </summary>

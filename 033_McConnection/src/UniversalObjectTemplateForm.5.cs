@@ -14,6 +14,8 @@ using System.Linq;
 using System.Windows.Forms;
 
 namespace McConnection {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
 	public partial class UniversalObjectTemplateForm : Form {
 
 		private bool TreeViewTemplate_LoadState() {

@@ -101,21 +101,5 @@ namespace McConnection
                 }
             }
         }
-
-
-        /// <summary>
-        /// Режим задачи формы.
-        /// </summary>
-        public enum TaskModes
-        {
-            /// <summary>
-            /// Numeric values are explicit, so they stay stable if they are stored or compared as
-            /// integers.
-            /// </summary>
-            Unknown = 0,
-            CreateTemplate = 1,
-            EditObjects = 2,
-            EditTemplates = 3
-        }
     }
 }

@@ -1,5 +1,7 @@
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     partial class UniversalObjectTemplateForm 
     {
         #region Windows Form Designer generated code

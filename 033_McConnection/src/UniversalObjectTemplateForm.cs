@@ -14,6 +14,8 @@ using Renlelia.GUI.Controls.McsPropertyGrid.Base;
 
 namespace McConnection
 {
+    // the global-namespace TreeNode of the engine stand-ins would hide the WinForms one
+    using TreeNode = System.Windows.Forms.TreeNode;
     public partial class UniversalObjectTemplateForm : Form
     {
         // Типы данных объектов сети

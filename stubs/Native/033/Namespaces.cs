@@ -7,6 +7,7 @@ namespace MapiExtComponents { }
 namespace MapiForms { }
 namespace McChangeJournal { }
 namespace McDynPropHelp { }
+namespace McUnits { }
 namespace Pelvira.AplicationServices.Undo { }
 namespace Pelvira.AppInterfaces { }
 namespace Pelvira.CadObjects.Engineering { }
