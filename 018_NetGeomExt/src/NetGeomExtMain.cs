@@ -1,10 +1,12 @@
 using Pelvira;
 using Pelvira.Geometry;
 using Pelvira.AddInAplication;
+using Pelvira.Runtime;
 
 namespace NetGeomExt
 {
-    public class NetGeomExtMain
+    // The host's loader (CNetLoader) starts the extension through IExtensionApplication when it loads NetGeomExt.dll.
+    public class NetGeomExtMain : IExtensionApplication
     {
         public static TrimOfsAlgoExt s_TrimOfsAlgoExtObj = new TrimOfsAlgoExt();
 
@@ -20,5 +22,9 @@ namespace NetGeomExt
 
             GeomExtension.AddExtension(s_TrimOstTests);
         }
+
+        void IExtensionApplication.Initialize() => Initialize();
+
+        void IExtensionApplication.Terminate() { }
     }
 }

@@ -26,9 +26,9 @@ namespace NetGeomExt
 			// Для малонумерованных полилиний частичный офсет 
 			// (попытка обработать запутанные случаи) - пока  отказ 
 			if (polyline.Segments.HasEllipses() || polyline.Segments.HasSplines()
-				|| offsetData.ExtensionType != GeOffsetCrvExtType.kExtend)
+				|| offsetData.ExtensionType != GeOffsetCrvExtType.Extend)
 			{
-				// Ellipses, splines and extension types other than kExtend are declined.
+				// Ellipses, splines and extension types other than Extend are declined.
 				return hresult.e_NotImplemented;
 			}
 
@@ -592,7 +592,7 @@ namespace NetGeomExt
             foreach (var curve in curves)
 			{
                 var is_degenerated = curve.IsDegenerate(ref degenerateType, tol);
-                if (!is_degenerated || degenerateType != GeEntityId.kPosition3d)
+                if (!is_degenerated || degenerateType != GeEntityId.gePosition3d)
 				{
 					res.Add(curve);
 				}

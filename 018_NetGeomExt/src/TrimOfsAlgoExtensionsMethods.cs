@@ -140,9 +140,9 @@ namespace NetGeomExt
         /// <returns></returns>
         public static Curve3d GetUntrimmedOffset(this Curve3d curve, double distance, Vector3d planeNormal, Tolerance tol)
         {
-            // INF_LINE_EXT extends the offset pieces with straight lines, so the first piece is
+            // Extend (INF_LINE_EXT) extends the offset pieces with straight lines, so the first piece is
             // the offset without trimming.
-            var projections = curve.GetTrimmedOffset(distance, planeNormal, GeOffsetCrvExtType.INF_LINE_EXT, tol);
+            var projections = curve.GetTrimmedOffset(distance, planeNormal, GeOffsetCrvExtType.Extend, tol);
             // Returns null when the offset yields nothing, so callers must check for null.
             if (projections != null && projections.Count > 0)
                 return projections[0];

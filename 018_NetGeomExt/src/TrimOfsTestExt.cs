@@ -376,8 +376,8 @@ namespace NetGeomExt
                 GeOffsetCrvExtType extType;
                 if (attr != null && TryParse<GeOffsetCrvExtType>(attr.Value, out extType))
                     return extType;
-                // Unknown or missing extension types fall back to INF_LINE_EXT.
-                return GeOffsetCrvExtType.INF_LINE_EXT;
+                // Unknown or missing extension types fall back to Extend (INF_LINE_EXT).
+                return GeOffsetCrvExtType.Extend;
             }
         }
 
@@ -445,9 +445,9 @@ namespace NetGeomExt
         /// <returns></returns>
         public override hresult GetTrimOfs_Test_DoTestSample(Int32 idxSample)
         {
-            // E_NOTIMPL means the samples were never loaded. An index out of range throws.
+            // e_NotImplemented means the samples were never loaded. An index out of range throws.
             if (m_lastLoadedSamples == null)
-                return hresult.E_NOTIMPL;
+                return hresult.e_NotImplemented;
             if (m_lastLoadedSamples[idxSample].IsTestSuccess())
                 return hresult.S_OK;
             return hresult.E_FAIL;

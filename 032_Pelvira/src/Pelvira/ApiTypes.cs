@@ -111,6 +111,8 @@ namespace Pelvira.Animation3D
     public enum AnimationDataType
     {
         eUnknown = 0,
+        eAnimation = 1,
+        eAssemblyScheme = 2,
     }
 
     /// <summary>The animation manager behind PeldeNorManager, written by the animation plug-in.</summary>

@@ -44,6 +44,19 @@ namespace Pelvira
 
 namespace Pelvira.Mc3D
 {
+    public abstract partial class McCustom3dFeature
+    {
+        /// <summary>Set by a feature when its geometry (or only its position) changed since the last build.</summary>
+        public virtual bool GeomChanged { get; set; }
+        public virtual bool PosChanged { get; set; }
+
+        /// <summary>Grips of the feature: none unless the feature adds them.</summary>
+        public virtual bool GetGripPoints(Pelvira.CustomObjectBase.GripPointsInfo info) => false;
+
+        /// <summary>Called before the feature is erased from the document.</summary>
+        public virtual void OnErase() { }
+    }
+
     public interface ISmBend : ISmBendCommon { }
     public interface ISmUnbend : ISmFeature { }
     public interface ISmFlanging : ISmEdgeCommon { }

@@ -62,7 +62,29 @@ namespace Pelvira.Runtime
         /// <summary>
         /// This command has registered platform specific behavior.
         /// </summary>
-        Platform = 0x80000000
+        Platform = 0x80000000,
+        // Names the plug-ins write. Spellings of a flag above take its value; the uint holds too few
+        // free bits for one each, so names that go together share one. 041's value where its bit is free.
+        None = 0x0,
+        UsePickset = UsePickSet, PickFirstModal = UsePickSet, RedrawView = Redraw,
+        TransparentCmd = Transparent, TransparentCommand = Transparent, NoPrintSpace = NoPaperSpace,
+        NoPerspective = 0x0008,
+        NoMultiple = 0x0010,
+        Test = 0x0080, TestCommand = 0x0080,
+        NoUndoMarker = 0x0100,
+        NoBlockEditor = 0x0800,
+        NoActionRecording = 0x1000, NoActions = 0x1000,
+        Undoable = 0x2000, UndoAuto = 0x2000,
+        DocExclusiveLock = 0x4000, LockDocument = 0x4000,
+        Multiple = 0x8000,
+        InPaperSpace = 0x10000,
+        NoInternalLock = 0x20000,
+        Model = 0x40000,
+        RegeneratePipeline = 0x80000,
+        InModal = 0x8000000, InProcess = 0x8000000, InCopy = 0x8000000, InternalNonPosted = 0x8000000,
+        MapCommand = 0x10000000, Embed = 0x10000000, AddSubregions = 0x10000000,
+        NoCopy = 0x20000000, NoMultiDoc = 0x20000000, NoRedirect = 0x20000000,
+        InteractionUnallowed = 0x40000000, NoCheckout = 0x40000000, NoTablet = 0x40000000
 #pragma warning restore CS1591
     }
 }
