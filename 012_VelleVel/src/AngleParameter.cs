@@ -8,6 +8,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel
 {
+    using Math = System.Math; // here, so it comes before the native stand-in of the same name in the global namespace
     /// <summary>
     /// Bend angle setting of a sheet feature; every change goes through the owning feature so the
     /// geometry can react to it.
@@ -37,7 +38,7 @@ namespace VelleVel
 
         #region Свойства
 
-        [System.ComponentModel.DefaultValue(SheetSolidAngleType.Bend)]
+        [System.ComponentModel.DefaultValue(SheetSolidAngleType.AngleBend)]
         public SheetSolidAngleType AngleType
         {
             get { return m_angleType; }
@@ -58,7 +59,7 @@ namespace VelleVel
         public double CalculatedAngleInRadians
         {
             get {
-                double angDegrees = m_angleType == SheetSolidAngleType.Bend ?
+                double angDegrees = m_angleType == SheetSolidAngleType.AngleBend ?
                     Math.Round(180.0 - m_angle, 4) : m_angle;
                 return Util.A2R(angDegrees); 
             }

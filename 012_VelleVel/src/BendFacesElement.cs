@@ -21,6 +21,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
 	/// <summary>
 	/// Properties-panel element showing the fixed face name and the list of bend face pairs. All
 	/// data access and removal go through the callbacks passed in.

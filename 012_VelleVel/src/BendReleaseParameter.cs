@@ -5,6 +5,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Bend-relief slot settings. Slot sizes only take effect while Allow is on.
     /// </summary>

@@ -5,7 +5,6 @@ using Pelvira.DatabaseServices.StandardObjects;
 
 using VelleVel.Extensions;
 
-using IEnumerableExtensions = NetC3D.IEnumerableExtensions;
 
 namespace VelleVel
 {

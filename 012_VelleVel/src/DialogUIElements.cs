@@ -145,7 +145,7 @@ namespace VelleVel
             }
         }
 
-        public void UpdateUI()
+        public virtual void UpdateUI()
         {
             NotifyPropertyChanged("Value");
         }

@@ -10,6 +10,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Set of part references that are updated and saved together.
     /// </summary>

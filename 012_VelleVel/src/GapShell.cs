@@ -7,6 +7,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Gap settings of a shell feature; the offset is always stored as a length along the contour
     /// and converted on access.

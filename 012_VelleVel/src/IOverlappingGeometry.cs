@@ -6,6 +6,7 @@ using Pelvira.Geometry;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Геометрия кривых и граней удаленного тела, пересекающихся с геометрией другого тела
     /// </summary>

@@ -1,4 +1,3 @@
-using VelleVel.Commands;
 using VelleVel.DependencyInjection;
 using VelleVel.Dialogs.DialogConfiguration;
 
@@ -13,10 +12,10 @@ using System.Threading;
 
 
 
-using EntryPointAttribute = Pelvira.Runtime.EntryPointAttribute;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Класс - инициализатор сборки.
     /// </summary>

@@ -7,6 +7,7 @@ using System.Windows.Data;
 
 namespace VelleVel
 {
+    using Math = System.Math; // here, so it comes before the native stand-in of the same name in the global namespace
     /// <summary>
     /// Числовое вещественное значение
     /// </summary>

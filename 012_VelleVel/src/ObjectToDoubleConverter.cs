@@ -4,6 +4,7 @@ using System.Windows.Data;
 
 namespace VelleVel
 {
+    using Math = System.Math; // here, so it comes before the native stand-in of the same name in the global namespace
 	/// <summary>
 	/// Pass-through on display; only ConvertBack parses typed text into a double, rounded to the
 	/// int ConverterParameter digits when one is given.

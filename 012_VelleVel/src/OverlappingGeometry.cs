@@ -11,6 +11,7 @@ using Service = Pelvira.Mc3D.Service;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
   /// <summary>
   /// Класс обработки перекрывающихся элементов геометрии.
   /// </summary>

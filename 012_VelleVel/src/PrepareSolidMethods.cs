@@ -13,6 +13,7 @@ using Math = System.Math;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     public class PrepareSolidMethods
     {
         /// <summary>

@@ -5,6 +5,7 @@ using Pelvira;
 
 namespace VelleVel
 {
+    using Math = System.Math; // here, so it comes before the native stand-in of the same name in the global namespace
 	/// <summary>
 	/// Shows an angle stored in radians as degrees and converts typed degrees back to radians.
 	/// </summary>

@@ -5,6 +5,7 @@ using System;
 
 namespace VelleVel
 {
+    using Math = System.Math; // here, so it comes before the native stand-in of the same name in the global namespace
     /// <summary>
     /// Bend radius setting. Length is the inner or the outer radius depending on RadiusType.
     /// </summary>

@@ -4,6 +4,7 @@ using System.Windows.Data;
 
 namespace VelleVel
 {
+    using Math = System.Math; // here, so it comes before the native stand-in of the same name in the global namespace
 	/// <summary>
 	/// Shows a stored ratio as a percentage: 0.25 displays as 25 and typed 12.5 stores 0.125.
 	/// </summary>

@@ -3,6 +3,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Carries a built solid together with its build result code and the offset distance used.
     /// </summary>

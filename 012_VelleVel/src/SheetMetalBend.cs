@@ -8,6 +8,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// One bend of a sheet solid: its parameters plus ids of the inner and outer faces, resolved
     /// against the parent solid.

@@ -8,6 +8,7 @@ using Pelvira.Symbols;
 using BelneNor;
 
 namespace VelleVel;
+using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
 
 /// <summary>
 /// Holds a built solid together with its result code and offset distance; nothing can change them

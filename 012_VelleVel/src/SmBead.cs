@@ -12,6 +12,7 @@ using Mc3D = Pelvira.Mc3D;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Тип объекта SheetSolidBead
     /// </summary>
@@ -578,7 +579,7 @@ namespace VelleVel
         /// <summary>
         /// Выполняется при создании объекта в памяти
         /// </summary>
-        private void OnCreate(CreateObjectFlags createObjectFlags = CreateObjectFlags.None)
+        private void OnCreate(CreateObjectFlags createObjectFlags = CreateObjectFlags.Default)
         {
             Name = Resources.Strings.SmBead;
             // Circular overrides the enum default, so a new bead starts circular.

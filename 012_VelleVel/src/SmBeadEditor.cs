@@ -16,7 +16,7 @@ internal class SmBeadEditor(SmBead feature, CLIDispatcher cLIDispatcher, IColorG
 
 	private readonly CLIDispatcher m_cLIDispatcher = cLIDispatcher;
 
-	private readonly VelleVel.Selectors.ISelector m_selector = selectorFactory.CreateForBead(feature.SketchID, feature, colorGraphics, delegate(McObjectId sketchID)
+	private readonly ISelector m_selector = selectorFactory.CreateForBead(feature.SketchID, feature, colorGraphics, delegate(McObjectId sketchID)
 	{
 		feature.SketchID = sketchID;
 	});

@@ -14,6 +14,7 @@ using Strings = VelleVel.Resources.Strings;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     [CustomEntity(
              "EEDF7452-1458-492F-AEFD-FCCCFBFBDB2B",
              "SmBend",
@@ -27,7 +28,7 @@ namespace VelleVel
 
         #region  Constructor
 
-        public SmBend() : this(CreateObjectFlags.None) { }
+        public SmBend() : this(CreateObjectFlags.Default) { }
         public SmBend(CreateObjectFlags flags) : base(4)
         {
             Name = Strings.SmBend;

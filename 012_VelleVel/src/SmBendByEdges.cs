@@ -18,6 +18,7 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
 	/// <summary>
 	/// Гиб по кромках.
 	/// </summary>
@@ -311,7 +312,7 @@ namespace VelleVel
 		/// конструктор.
 		/// </summary>
 		public SmBendByEdges()
-			: this(CreateObjectFlags.None)
+			: this(CreateObjectFlags.Default)
 		{
 		}
 

@@ -8,7 +8,7 @@ using Pelvira.DatabaseServices.DocumentVariables;
 using Pelvira.Geometry;
 using Pelvira.Mc3D;
 using Pelvira.Runtime;
-using Pelvira.Util;
+using static Pelvira.Util;
 using BelneNor;
 using TelvoVel;
 using System;
@@ -18,12 +18,13 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Sheet-metal feature that bends a part along a sketched line segment, optionally to both
     /// sides. The GUID and system name identify stored entities, so changing them orphans saved
     /// data.
     /// </summary>
-    [CustomEntity("AA490B14-2759-41BE-966C-2D6EE43D5257", SystemName: "SmBendOverSegment", CommandName: "VelleVel.Resources.Strings.resources/SmBendOverSegment")]
+    [CustomEntity("AA490B14-2759-41BE-966C-2D6EE43D5257", "SmBendOverSegment", "VelleVel.Resources.Strings.resources/SmBendOverSegment")]
     public class SmBendOverSegment : SmSheetMetalFeature, IBends, ISmBendOverSeg
     {
         private BendCollection m_bends;
@@ -50,7 +51,7 @@ namespace VelleVel
         private double m_thicknessMetal;
         private double m_dDisplacement;
 
-        public SmBendOverSegment() : this(CreateObjectFlags.None)
+        public SmBendOverSegment() : this(CreateObjectFlags.Default)
         {
         }
 

@@ -18,6 +18,7 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>Замыкание угла листового тела</summary>
     [CustomEntity("4333DD31-7FAE-4545-8243-F63F1A215C27", "SmCorner", "VelleVel.Resources.Strings.resources/SmCorner")]
     public class SmCorner : SmSheetMetalFeature, ISmCorner
@@ -72,7 +73,7 @@ namespace VelleVel
         /// Конструктор по умолчанию.
         /// </summary>
         public SmCorner()
-            : this(CreateObjectFlags.None)
+            : this(CreateObjectFlags.Default)
         {
         }
 

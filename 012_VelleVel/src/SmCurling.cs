@@ -17,6 +17,7 @@ using static Pelvira.Mc3D.Service;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
 
     /// <summary>
     /// Объект сгиб на ребро 
@@ -24,7 +25,7 @@ namespace VelleVel
     [
     CustomEntity("8BBF4254-6197-4CF8-82B8-D76492394A39", 
     nameof(VelleVel.Resources.Strings.SmCurling), 
-    Resources.Strings.resources + "/" + nameof(VelleVel.Resources.Strings.SmCurling))
+    "VelleVel.Resources.Strings.resources/" + nameof(VelleVel.Resources.Strings.SmCurling))
     ]
     public class SmCurling: SmSheetMetalFeature, IBends, ISmCurling
     {
@@ -300,7 +301,7 @@ namespace VelleVel
         }
 
         /// <inheritdoc cref="SmCurling(CreateObjectFlags)"/>
-        public SmCurling() : this(CreateObjectFlags.None) { }
+        public SmCurling() : this(CreateObjectFlags.Default) { }
 
         /// <summary>
         /// Конструктор

@@ -18,6 +18,7 @@ using Res = VelleVel.Resources.Strings;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Элемент листового тела, формирующий изгибы по выбранным ребрам
     /// </summary>
@@ -321,7 +322,7 @@ namespace VelleVel
         }
 
         public SmEdge()
-            : this(CreateObjectFlags.None)
+            : this(CreateObjectFlags.Default)
         {
         }
 

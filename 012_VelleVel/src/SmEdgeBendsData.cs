@@ -3,6 +3,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Edge-bend data: each edge maps to its related edges, plus the edges of offset bends.
     /// </summary>

@@ -16,6 +16,7 @@ using VelleVel.Resources;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// The GUID identifies this entity type in saved drawings, so changing it would stop existing
     /// holes from loading.

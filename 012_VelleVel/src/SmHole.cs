@@ -13,6 +13,7 @@ using Pelvira.Symbols;
 using BelneNor;
 
 namespace VelleVel;
+using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
 
 [CustomEntity("15DF541D-C38B-44A9-8781-6E0879AEF503", "SmHole",
   "VelleVel.Resources.Strings.resources/SmHole")]

@@ -15,6 +15,7 @@ using VelleVel;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Додати жолюзі.
     /// </summary>

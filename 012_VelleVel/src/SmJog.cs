@@ -16,6 +16,7 @@ using VelleVel.Resources;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Ребро жесткости (выступ).
     /// </summary>    
@@ -107,7 +108,7 @@ namespace VelleVel
         /// <summary>
         /// Конструктор.
         /// </summary>
-        public SmJog() : this(CreateObjectFlags.None)
+        public SmJog() : this(CreateObjectFlags.Default)
         {
         }
 

@@ -3,7 +3,7 @@ using VelleVel.Selectors;
 using VelleVel.UserInterface;
 using Pelvira;
 using Pelvira.Mc3D;
-using Pelvira.Mc3D.Service;
+using static Pelvira.Mc3D.Service;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VelleVel.Commands;
 using VelleVel.Extensions;
 using VelleVel.RefKeyAlgorithm;
 using VelleVel.Resources;
@@ -22,7 +21,7 @@ namespace VelleVel
   [CustomEntity("43B8C985-DD0F-4B0D-8768-3C11BCA8CA0A", "SmJointBend", "VelleVel.Resources.Strings.resources/SmJointBend")]
   public class SmJointBend : SmSheetMetalFeature, IBends, IClosingCorners, ISmJointBend
   {
-    public SmJointBend() : this(MD.CreateObjectFlags.None) { }
+    public SmJointBend() : this(MD.CreateObjectFlags.Default) { }
 
     /// <summary>
     /// Создать фичу листового тела

@@ -16,6 +16,7 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     [CustomEntity("3B7EFBE2-8041-4007-A0C0-C357EB07DFB1", "SmJumper", "VelleVel.Resources.Strings.resources/SmJumper")]
     public class SmJumper : SmSheetMetalFeature, IBends, ISmJumping
     {

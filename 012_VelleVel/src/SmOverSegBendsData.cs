@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Bend data that also carries the edges over which a line bend passes; the closing-corner
     /// build never fills it and always hands back null bend data.

@@ -18,6 +18,7 @@ using Pelvira.TransactionManager;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     [CustomEntity("074E06C1-0285-4B72-8C26-9680D380089A", "SmPlate", "VelleVel.Resources.Strings.resources/SmPlate")]
     public class SmPlate : SmSheetMetalFeature, ISmPlate
     {

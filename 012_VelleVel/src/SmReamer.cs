@@ -84,7 +84,7 @@ namespace VelleVel
         /// <summary>
         /// Конструктор
         /// </summary>
-        public SmReamer() : this(Pelvira.DatabaseServices.CreateObjectFlags.None) { }
+        public SmReamer() : this(Pelvira.DatabaseServices.CreateObjectFlags.Default) { }
         /// <summary>
         /// Конструктор
         /// </summary>
@@ -338,7 +338,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="SUppressDependent">Флаг "сворачивать ли зависимые объекты"</param>
         /// <returns>Успешность выполнения операции</returns>
-        public override bool Suppress(bool SUppressDependent)
+        public new bool Suppress(bool SUppressDependent)
         {
             // If the base suppression fails, nothing happens to the separate body.
             if (!base.Suppress(SUppressDependent))
@@ -377,7 +377,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="UsuppressDependent">Флаг "разворачивать ли зависимые объекты"</param>
         /// <returns>Успешность выполнения операции</returns>
-        public override bool Unsuppress(bool UsuppressDependent)
+        public new bool Unsuppress(bool UsuppressDependent)
         {
             if (!base.Unsuppress(UsuppressDependent))
                 return false;

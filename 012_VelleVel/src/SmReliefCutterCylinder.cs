@@ -6,11 +6,12 @@ using Pelvira.DatabaseServices;
 using VelleVel.Resources;
 using System.Data.OleDb;
 using System.Runtime.CompilerServices;
-using Pelvira.Util;
+using static Pelvira.Util;
 using Pelvira.Mc3D;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// ЭК вырез на ребре или торце
     /// </summary>
@@ -62,7 +63,7 @@ namespace VelleVel
         /// <summary>
         /// Конструктор по умолчанию
         /// </summary>
-        public SmReliefCutterCylinder() : this(CreateObjectFlags.None) { }
+        public SmReliefCutterCylinder() : this(CreateObjectFlags.Default) { }
 
         /// <summary>
         /// Конструктор с флагами создания

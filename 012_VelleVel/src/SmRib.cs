@@ -10,7 +10,7 @@ using Pelvira.DatabaseServices.DocumentVariables;
 using Pelvira.Mc3D;
 using Pelvira.Runtime;
 using Pelvira.UI.Controls;
-using static Pelvira.Constants;
+using Pelvira.Constants;
 using static Pelvira.Mc3D.McCustom3dFeature;
 using McSelectionSet = Pelvira.DatabaseServices.McSelectionSet;
 using Pelvira.Geometry;
@@ -23,6 +23,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Объект "ребро жесткости для листового тела"
     /// </summary>
@@ -86,7 +87,7 @@ namespace VelleVel
         /// Создает объект "Ребро жесткости"
         /// </summary>
         public SmRib()
-            : this(CreateObjectFlags.None)
+            : this(CreateObjectFlags.Default)
         {
         }
 

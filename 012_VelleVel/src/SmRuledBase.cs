@@ -14,11 +14,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ModelItem = VelleVel.ModelItem;
 
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Представляет деталь с участием линейчатой поверхности
     /// </summary>

@@ -2,6 +2,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     public class SmRuledBendsData : SmC3dBendsData
     {
         /// <summary>

@@ -15,6 +15,7 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Ruled shell built between two profiles. Rebuild needs both profiles; the gap interval can be
     /// bound to a document variable.
@@ -27,7 +28,7 @@ namespace VelleVel
     {
         private ProfileContainer m_secondProfileContainer;
         public McObjectId m_idVarGap;
-        public SmRuledLine() : this(CreateObjectFlags.None) { }
+        public SmRuledLine() : this(CreateObjectFlags.Default) { }
         /// <summary>
         /// The base is passed 3, the same value the single-profile feature passes.
         /// </summary>

@@ -15,6 +15,7 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Ruled shell from one profile, with an optional base surface. Height and cone angle can be
     /// bound to document variables.
@@ -26,7 +27,7 @@ namespace VelleVel
     public class SmRuledSolid : SmRuledBase, IBends, ISmRuledSolid
     {
         public McObjectId m_idVarHeight, m_idVarAngle;
-        public SmRuledSolid() : this(CreateObjectFlags.None) { }
+        public SmRuledSolid() : this(CreateObjectFlags.Default) { }
         public SmRuledSolid(CreateObjectFlags flags) : base(3)
         {
             OnCreate(flags);

@@ -21,12 +21,13 @@ using Pelvira.Mc3D;
 using BelneNor;
 using Colors = System.Drawing.Color;
 using static Pelvira.ApplicationServices.McNativeGate;
-using static Pelvira.ApplicationServices.McNotificator;
+using static Pelvira.AplicationServices.McNotificator;
 using static Pelvira.McObjectId;
 using static Pelvira.Mc3D.Service;
 using static Pelvira.Util;
 
 namespace VelleVel {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Base for sheet-metal features. A subclass supplies BuildSolid, and this class handles
     /// ref-key assignment, the optional union with the part body, bend creation, the suppressed
@@ -304,7 +305,7 @@ namespace VelleVel {
             }
         }
 
-        public override List<McObjectId> GetDependsOn(bool AutoReplaceSubentIdByParentId, bool RigidGeomDependsOnly) {
+        public new virtual List<McObjectId> GetDependsOn(bool AutoReplaceSubentIdByParentId, bool RigidGeomDependsOnly) {
             var ids = new List<McObjectId>();
             foreach (IGeometryContainer value in m_geometryContainers) {
                 // With the flag set, containers report parent ids instead of sub-entity ids.

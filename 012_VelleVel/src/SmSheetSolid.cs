@@ -11,7 +11,7 @@ using Pelvira.ApplicationServices;
 using Pelvira.Mc3D;
 using VelleVel.RefKeyAlgorithm;
 using BelneNor;
-using Pelvira.Util;
+using static Pelvira.Util;
 using VelleVel;
 using VelleVel.Resources;
 using Pelvira.DatabaseServices.DocumentVariables;
@@ -19,6 +19,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// ЭК формообразующий по заготовке
     /// </summary>
@@ -77,7 +78,7 @@ namespace VelleVel
         /// <summary>
         /// Конструктор по умолчанию
         /// </summary>
-        public SmSheetSolid() : this(CreateObjectFlags.None) { }
+        public SmSheetSolid() : this(CreateObjectFlags.Default) { }
 
         /// <summary>
         /// Конструктор с флагами создания

@@ -14,7 +14,8 @@ using NetC3D.IOperations;
 
 namespace VelleVel
 {
-    [CustomEntity(id: "4284EB88-2F1E-429C-A37C-BD7A4CDCF644", systemName: "SmStamp", localizationResource: "VelleVel.Resources.Strings.resources/SmStamp")]
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
+    [CustomEntity("4284EB88-2F1E-429C-A37C-BD7A4CDCF644", "SmStamp", "VelleVel.Resources.Strings.resources/SmStamp")]
     /// <summary>
     /// Штамп в пластине
     /// </summary>

@@ -14,6 +14,7 @@ using System.Linq;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     class SmTests
     {
         /// <summary>

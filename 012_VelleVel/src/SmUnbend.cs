@@ -13,13 +13,14 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
 	/// <summary>
 	/// Feature that unbends the chosen bends of a sheet solid while one face stays in place. The
 	/// fixed face and the bend faces are kept as geometry containers registered with the base
 	/// class.
 	/// </summary>
-	[CustomEntity(id: "E9477B11-D0FB-4F43-9BD5-8D7CDC510ED9", name: "SmUnbend",
-			resourceMgr: "VelleVel.Resources.Strings.resources/SmUnbend")]
+	[CustomEntity("E9477B11-D0FB-4F43-9BD5-8D7CDC510ED9", "SmUnbend",
+			"VelleVel.Resources.Strings.resources/SmUnbend")]
 	public class SmUnbend : SmSheetMetalFeature, ISmUnbend
 	{
 		private FEVContainer m_fixedFace = null;         // неподвижная грань
@@ -30,7 +31,7 @@ namespace VelleVel
 		/// <summary>
 		/// Конструктор, используемый при инициализации детали из интерфейса пользователя.
 		/// </summary>
-		public SmUnbend() : this(CreateObjectFlags.None)
+		public SmUnbend() : this(CreateObjectFlags.Default)
 		{
 		}
 

@@ -23,6 +23,7 @@ using System.Windows.Forms;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Методы, общие для листовой штамповки и гибки
     /// </summary>

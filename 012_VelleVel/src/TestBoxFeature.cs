@@ -11,6 +11,7 @@ using BelneNor;
 
 namespace VelleVel
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// A box feature chained to a previous box on the same host solid; each box sits along X right
     /// after the one it follows.
@@ -33,7 +34,7 @@ namespace VelleVel
         {
             onCreate(flags);
         }
-        private void onCreate(CreateObjectFlags flags = CreateObjectFlags.None)
+        private void onCreate(CreateObjectFlags flags = CreateObjectFlags.Default)
         {
         }
         #endregion
@@ -82,7 +83,7 @@ namespace VelleVel
         /// <summary>
         /// Returns null rather than an empty list when there is no previous box.
         /// </summary>
-        public override List<McObjectId> GetDependsOn(bool AutoReplaceSubentIdByParentId, bool RigidGeomDependsOnly)
+        public new List<McObjectId> GetDependsOn(bool AutoReplaceSubentIdByParentId, bool RigidGeomDependsOnly)
         {
             if (m_idPrevBox.IsNull)
                 return null;

@@ -4,6 +4,7 @@ using BelneNor;
 
 namespace VelleVel.Extensions
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     static class MbCurve3DExtension
     {
         public static IEnumerable<MbCartPoint3D> GetLimitingPoints(this MbCurve3D curve)

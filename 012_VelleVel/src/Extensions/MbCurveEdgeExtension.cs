@@ -8,6 +8,7 @@ using BelneNor;
 
 namespace VelleVel.Extensions
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Расширения для <see cref="MbCurveEdge" />
     /// </summary>

@@ -9,6 +9,7 @@ using static Pelvira.Util;
 
 namespace VelleVel.Extensions
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
 	internal static class MbTopologyItemExtension
 	{
 		#region Public Methods

@@ -6,6 +6,7 @@ using BelneNor;
 
 namespace VelleVel.Extensions
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
 	internal static class MbVertexExtension
 	{
 		/// <summary>

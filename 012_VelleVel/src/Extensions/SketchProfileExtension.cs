@@ -14,6 +14,7 @@ using System.Linq;
 
 namespace VelleVel.Extensions
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Extension methods that turn a sketch profile into modeling-kernel curves, contours, points
     /// and faces, and toggle its visibility.

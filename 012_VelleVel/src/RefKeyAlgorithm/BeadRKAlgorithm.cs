@@ -12,6 +12,7 @@ using System.Windows;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
 	class BeadRKAlgorithm : RKAlgorithmBase
 	{
 		int m_edgeElemenIndex;

@@ -13,6 +13,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     class BendByEdgesRKAlgorithm : RKAlgorithmBase
     {
         private double offset;

@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Базовый класс для алгоритмов расстановки рефкеев по линии сгиба
     /// </summary>

@@ -6,6 +6,7 @@ using VelleVel.Extensions;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Расставление ключей родительского элемента, полученного операцией 
     /// <see cref="MbCurveEdgeExtension.ClosedCorner(MbCurveEdge, double)"/>

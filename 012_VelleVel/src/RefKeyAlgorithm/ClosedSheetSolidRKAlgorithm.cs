@@ -11,6 +11,7 @@ using static Pelvira.RefKeyFEV;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     class ClosedSheetSolidRKAlgorithm : RKAlgorithmBase
     {
         #region fields

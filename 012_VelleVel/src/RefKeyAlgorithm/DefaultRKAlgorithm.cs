@@ -6,6 +6,7 @@ using BelneNor;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     internal class DefaultRKAlgorithm : RKAlgorithmBase
     {
         private readonly IEnumerable<MbTopologyItem> m_notOverlappingTopItem;

@@ -5,6 +5,7 @@ using BelneNor;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     public class Helper_RefKeyFEV
     {
         /// <summary>

@@ -12,6 +12,7 @@ using static VelleVel.SmUtils;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
 	/// <summary>
 	/// Keys faces, edges and vertices created by a sketch-profile hole, using contour point indices
 	/// as the stable base.

@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     internal class JalousieRKAlgorithm : RKAlgorithmBase
     {
         private class CurveData

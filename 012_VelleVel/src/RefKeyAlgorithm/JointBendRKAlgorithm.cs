@@ -11,6 +11,7 @@ using NetC3D.CssgCommand;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Расстановка RefKey для состоюния гиба детала - "Гиб соединения"
     /// </summary>

@@ -11,6 +11,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Gives keys to the edges, vertices and faces that still lack keys after a bend along a
     /// segment. Keyless edges are grouped into four-edge frames (base, opposite and two side

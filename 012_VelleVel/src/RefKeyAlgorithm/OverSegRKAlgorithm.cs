@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Алгоритм расстановки рефкеев для геометрии, образованной от перегиба листовой детали на внутренней стороне вокруг линии сгиба <see cref="BendLineRKAlgorithmBase.BendEdges"/>
     /// </summary>

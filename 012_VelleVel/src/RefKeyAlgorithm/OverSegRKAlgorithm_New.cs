@@ -11,6 +11,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Класс вычисляющий ключи при переобозначении сегментов линии изгиба.
     /// Базируется на фрейме

@@ -9,6 +9,7 @@ using BelneNor;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Gives the new plate's faces, edges and vertices reference keys derived from the source edge,
     /// so a rebuild can match them again. Sheet-face keys come first; side faces and remaining

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Базовый класс для алгоритмов работы с ключами топологических элементов тела.
     /// </summary>

@@ -11,6 +11,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; using Math = System.Math; // here, so the wrappers (and System.Math) come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Алгоритм для создания ключей линейчатой поверхности на основе скетч-контуров.
     /// </summary>

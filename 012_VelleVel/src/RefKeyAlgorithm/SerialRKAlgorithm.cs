@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     internal class SerialRKAlgorithm : RKAlgorithmBase
     {
         private const RefKeyFEV.FeatureMode EdgeFeatureMode = (RefKeyFEV.FeatureMode)160;

@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace VelleVel.RefKeyAlgorithm
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     public static class TopologyElementFinder
     {
         /// <summary>

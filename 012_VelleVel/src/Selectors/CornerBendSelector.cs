@@ -9,6 +9,7 @@ using Pelvira.Mc3D;
 
 namespace VelleVel.Selectors
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Picks bend corners. m_commonEdgeIds holds the reported result (one edge shared by two bend
     /// side faces per corner); m_partIDs holds every face and edge of those corners for

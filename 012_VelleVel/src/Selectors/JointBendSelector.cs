@@ -15,6 +15,7 @@ using VelleVel.Resources;
 
 namespace VelleVel.Selectors
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Interactive picker for a joint bend. It collects a profile, optionally its supporting face,
     /// then a connected chain of sheet side edges, and raises Select with the sketch id and the

@@ -10,6 +10,7 @@ using System.Linq;
 
 namespace VelleVel.Selectors
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Picks a pair of jumper edges, each on its own parent cell, that share one metal thickness,
     /// lie parallel and overlap along their length; the list always holds at most two ids, the

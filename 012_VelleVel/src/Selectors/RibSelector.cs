@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace VelleVel.Selectors
 {
+    using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
     /// <summary>
     /// Picks a single edge that lies on an inner bend face.
     /// </summary>
