@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using lanneren.Drive;
 using lanneren.Drive.CacheProvider;
 using lanneren.Drive.Logging;
@@ -143,18 +144,93 @@ namespace lannerenDrive.Tests
             }
         }
     
-        [Fact]
-        public void PropertyPageAsksAboutFileOfNoMountedDrive()
+        private class OpenedPage : lanneren.AttributesPropertySheet.AttributesPropertyPage
         {
-            Services().GetRequiredService<IconOverlayNamedPipeService>();
+            public OpenedPage() : base(_ => { }) { }
+            public void Open(SharpShell.SharpPropertySheet.SharpPropertySheet sheet) => OnPropertyPageInitialised(sheet);
+        }
+
+        /// <summary>One request over the program's pipe, as the Explorer property page sends it; the unescaped answer.</summary>
+        private static string Ask(string request)
+        {
             using (var pipe = new NamedPipeClientStream(".", "lannerenPipe", PipeDirection.InOut))
             {
                 pipe.Connect(5000);
                 var writer = new StreamWriter(pipe, Encoding.UTF8, 256, true) { AutoFlush = true };
                 var reader = new StreamReader(pipe, Encoding.UTF8, false, 256, true);
-                // The request the Explorer property page sends first.
-                writer.WriteLine("<data><command>lockeduser</command><path>Q:\\a.txt</path></data>");
-                Assert.Equal(string.Empty, Uri.UnescapeDataString(reader.ReadLine()));
+                writer.WriteLine(request);
+                return Uri.UnescapeDataString(reader.ReadLine());
+            }
+        }
+
+        [Fact]
+        public void PropertyPageAsksAboutFileOfNoMountedDrive()
+        {
+            var pipeService = Services().GetRequiredService<IconOverlayNamedPipeService>();
+            // The request the Explorer property page sends first.
+            Assert.Equal(string.Empty, Ask("<data><command>lockeduser</command><path>Q:\\a.txt</path></data>"));
+            pipeService.Stop();
+        }
+
+        [Fact]
+        public async Task PropertyPageShowsLockHolderAndVersionsOfMountedFile()
+        {
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                server.ExtensionVersion = typeof(Startup).Assembly.GetName().Version.ToString();
+                var project = Project(server, out var documents);
+                var file = server.AddObject(documents.Guid, "a.txt", false, Encoding.UTF8.GetBytes("v1"));
+                file.Versions.Add((Guid.NewGuid().ToString(), DateTime.Now, Encoding.UTF8.GetBytes("v2")));
+                file.Active = 1;
+                file.LockUser = "other";
+                var services = Services();
+                var pipeService = services.GetRequiredService<IconOverlayNamedPipeService>();
+                // Signed in and online, then the project mounted as Program.AuthorizeWithRefreshToken does it.
+                Assert.Equal(AuthorizationResult.Success, await services.GetRequiredService<AuthorizationService>().AuthorizeAsync(server.Url, "user", "secret", false));
+                await services.GetRequiredService<ReconnectService>().SetOnline(server.Url);
+                var drives = services.GetRequiredService<DriveItemsManager>();
+                drives.Add("db", "user", server.Url, "user", "N", project.Guid, "Project", false);
+                var mounted = new TaskCompletionSource();
+                drives.Mount(project.Guid, "", 1000, 1000, false, Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, mounted);
+                // The stand-in Dokan library lets the mount start; without it this never completes.
+                Assert.Same(mounted.Task, await Task.WhenAny(mounted.Task, Task.Delay(10000)));
+                Assert.True(drives.IsMounted(project.Guid));
+                try
+                {
+                    string path = "N:" + Path.Combine(Root, Documents, "a.txt");
+                    var lockedUser = "";
+                    for (int i = 0; i < 50 && lockedUser == ""; i++, await Task.Delay(100))
+                        lockedUser = Ask("<data><command>lockeduser</command><path>" + path + "</path></data>");
+                    Assert.Equal("<data><lockeduser>other</lockeduser></data>", lockedUser);
+                    var versions = Ask("<data><command>getversions</command><path>" + path + "</path></data>");
+                    Assert.Contains("<guid>" + file.Versions[0].Guid + "</guid>", versions);
+                    Assert.Contains("<guid>" + file.Versions[1].Guid + "</guid>", versions);
+                    // Explorer's page for that file, shown in a form. CanShowSheet is not asked: Mono's Path
+                    // on Linux does not take "N:" for a root, so the page is initialised as the shell does next.
+                    using (var form = new Form())
+                    using (var page = new OpenedPage())
+                    {
+                        form.Controls.Add(page);
+                        form.Show();
+                        page.Open(new lanneren.AttributesPropertySheet.AttributesPropertySheet { SelectedItemPaths = new[] { path } });
+                        Assert.Contains(page.Controls.OfType<GroupBox>(), g => g.Text == "Заблокировано" && g.Controls[0].Text == "other");
+                        var tabs = page.Controls.OfType<TabControl>().Single();
+                        tabs.SelectedIndex = 1;
+                        DataGridView grid = null;
+                        for (int i = 0; i < 100 && grid == null; i++, Thread.Sleep(50))
+                        {
+                            Application.DoEvents();
+                            grid = tabs.TabPages[1].Controls.OfType<DataGridView>().FirstOrDefault();
+                        }
+                        Assert.Equal(file.Versions.Select(v => v.Guid).OrderBy(g => g), grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Guid"].Value).OrderBy(g => g));
+                    }
+                }
+                finally
+                {
+                    drives.GetDriveItem(project.Guid).Unmount();
+                    pipeService.Stop();
+                }
             }
         }
     }
