@@ -11,6 +11,8 @@ namespace DalmeDex {
     /// <summary>Класс ImageStore является хранилищем изображений.</summary>
     public static partial class ImageStore {
 
+        private static ImageSource ConvertBitmapToImageSource(System.Drawing.Bitmap bitmap) => McImageService.ConvertGDIPlusBitmapToImageSource(bitmap);
+
         #region Private constant members
 
         /// <summary>Идентификатор изображений "Справка".</summary>

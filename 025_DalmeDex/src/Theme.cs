@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Media;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 
 namespace DalmeDex
 {

@@ -14,3 +14,5 @@ global using Pelvira.Symbols.Tables;
 global using Pelvira.Objects;
 // WeldProperty.cs names the unit enums as Units.X.
 global using Units = Pelvira.Units;
+global using ObjectOverlays = Pelvira.Constants.ObjectOverlays;
+global using Mc3D = Pelvira.Mc3D;

@@ -236,9 +236,9 @@ public class Weld : IMcStreamSerializable {
 		double p2 = mWeldGeom.ParamAtLength(mTempInterval.Upper, 2* mWidth, false);
 		// Clamps the start between the curve start and that latest point; the order of tests makes
 		// the minimum length win.
-		if (p1 >= p2) mTempInterval.Lower = p2;
-		else if (p1 <= iv.Lower) mTempInterval.Lower = iv.Lower; 
-		else mTempInterval.Lower = p1;
+		if (p1 >= p2) mTempInterval.Set(p2, mTempInterval.Upper);
+		else if (p1 <= iv.Lower) mTempInterval.Set(iv.Lower, mTempInterval.Upper); 
+		else mTempInterval.Set(p1, mTempInterval.Upper);
 	}
 
 	/// <summary>
@@ -252,9 +252,9 @@ public class Weld : IMcStreamSerializable {
 		double p1 = WeldGeom.ParamOf(pnt);
 		// Earliest end allowed: 2 × width after the current start, mirroring SetStartPoint.
 		double p2 = mWeldGeom.ParamAtLength(mTempInterval.Lower, 2* mWidth);
-		if (p1 <= p2) mTempInterval.Upper = p2;
-		else if (p1 >= iv.Upper) mTempInterval.Upper = iv.Upper;
-		else mTempInterval.Upper = p1;
+		if (p1 <= p2) mTempInterval.Set(mTempInterval.Lower, p2);
+		else if (p1 >= iv.Upper) mTempInterval.Set(mTempInterval.Lower, iv.Upper);
+		else mTempInterval.Set(mTempInterval.Lower, p1);
 	}
 
 	/// <summary>

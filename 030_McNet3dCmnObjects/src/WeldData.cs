@@ -3,8 +3,7 @@ using Pelvira.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Pelvira.Globals;
-using static Pelvira.Mc3D;
+using Pelvira.Mc3D;
 
 namespace McNet3dCmnObjects
 {

@@ -81,7 +81,7 @@ namespace DalmeDex.CheckIM
       hashCode = hashCode * -1521134295 + m_objectClass.GetHashCode();
       // The default comparer hashes a null text without throwing, matching Equals, which treats
       // two null texts as equal.
-      hashCode = hashCode * -1521134295 + EqualityComparer<String>.Default.GetHashCode(m_text);
+      hashCode = hashCode * -1521134295 + System.Collections.Generic.EqualityComparer<String>.Default.GetHashCode(m_text);
       return hashCode;
     }
   }

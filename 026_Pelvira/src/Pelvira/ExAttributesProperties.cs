@@ -21,5 +21,10 @@ public enum ExAttributesProperties
 	/// <summary>
 	///   Value of this property is updated in real time.
 	/// </summary>
-	CommandTimeProperty = 1 << 20
+	CommandTimeProperty = 1 << 20,
+
+	Readonly = 1 << 0,
+	System = 1 << 1,
+	EA_CUSTOM_FORMAT = 1 << 2,
+	EA_ACCEPTS_STD_DESIGNATION = 1 << 3
 }

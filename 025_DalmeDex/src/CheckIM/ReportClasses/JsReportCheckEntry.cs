@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace DalmeDex.CheckIM.ReportClasses
 {
-    using Utils = DalmeDex.Helpers.Utils;
+    using Utils = DalmeDex.Utils;
 
     /// <summary>
     /// One report row: raw result plus the objects involved, resolution state, and geometry for

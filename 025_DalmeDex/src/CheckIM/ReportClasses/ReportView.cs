@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace DalmeDex.CheckIM.ReportClasses
 {
-    using Utils = DalmeDex.Helpers.Utils;
+    using Utils = DalmeDex.Utils;
 
     /// <summary>
     /// Per-rule scroll position and column widths of the report grid.

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace DalmeDex.CheckIM.RuleClasses
 {
-    using Utils = DalmeDex.Helpers.Utils;
+    using Utils = DalmeDex.Utils;
 
     /// <summary>
     /// Rule parameter bound to an editable cell; validation runs through IDataErrorInfo, and most

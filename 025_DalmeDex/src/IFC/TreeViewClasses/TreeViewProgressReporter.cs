@@ -11,7 +11,7 @@ namespace DalmeDex.IFC.TreeViewClasses
     /// </summary>
     public static class TreeViewProgressReporter
     {
-        private static Pelvira.AplicationServices.McsProgress m_mcsProgress;
+        private static Pelvira.ApplicationServices.McsProgress m_mcsProgress;
 
         private const double m_ZERO_VALUE = 0;
         private const double m_RANGE_MAX_VALUE = 100;

@@ -171,6 +171,7 @@ namespace Pelvira.CustomObjectBase
             /// Для захвата вызывается геометрия внутри захвата
             /// </summary>
             UserGraphics = 0x80,
+            Command = 0x100,
         };
 
         /// <summary>

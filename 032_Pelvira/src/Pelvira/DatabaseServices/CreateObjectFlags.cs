@@ -35,6 +35,8 @@ namespace Pelvira.DatabaseServices
     public enum CreateObjectFlags
     {
         Default = 0,
-        WithoutDbProperties = 1
+        WithoutDbProperties = 1,
+        NoDefaultParams = 2,
+        NoDefaultParameters = NoDefaultParams
     }
 }

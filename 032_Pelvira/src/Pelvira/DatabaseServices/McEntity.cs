@@ -42,6 +42,7 @@ namespace Pelvira.DatabaseServices
             OnDuplicate = 4,
             DependentUpdateRequest = 5,
             EVENT_SETORDEROBJBEFORE = 6,
+            SET_DEFAULT_SETTINGS = 7,
         }
 
         public enum EventsEx

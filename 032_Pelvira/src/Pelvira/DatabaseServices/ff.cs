@@ -469,7 +469,9 @@ namespace Pelvira.DatabaseServices
       NotZero             =0x0002,
       Noneg               =0x0004,
       Other               =0x0080,
-      AllowSpaces         =0x1000
+      AllowSpaces         =0x1000,
+      ReturnEachPoint     =0x2000,
+      DynDimInput         =0x4000
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class ElementaryParamBody : FeatureEntity
+	public partial class ElementaryParamBody : FeatureEntity
 	{
 		/// <summary>
 		/// Interface pointer cached per instance. It is never serialized, since its value is

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Pelvira.Mc3D
 {
-	public class ThicknessFeature : FeatureEntity
+	public partial class ThicknessFeature : FeatureEntity
 	{
 		[NonSerialized]
 		internal unsafe IMc3dThicknessFeature* m_pClass;

@@ -494,7 +494,7 @@ internal partial class PlanarSketchHandle : IDisposable
 
 namespace Pelvira.Mc3D
 {
-  public class ProjectionSketchEnt : HistoryItem
+  public partial class ProjectionSketchEnt : HistoryItem
   {
     [NonSerialized()]
     internal unsafe IMcProjSketchEnt* m_pClass;
