@@ -60,7 +60,7 @@ public class SpecObjectTreeNode
         }
         catch (Exception ex)
         {
-            _ = McContext.DebugOutputMessage(ex);
+            McContext.DebugOutputMessage(ex);
         }
         return childNodes;
     }
@@ -94,7 +94,7 @@ public class SpecObjectTreeNode
         }
         catch (Exception ex)
         {
-            _ = McContext.DebugOutputMessage(ex);
+            McContext.DebugOutputMessage(ex);
         }
         return false;
     }
@@ -134,7 +134,7 @@ public class SpecObjectTreeNode
         }
         catch (Exception ex)
         {
-            _ = McContext.DebugOutputMessage(ex);
+            McContext.DebugOutputMessage(ex);
         }
         return null;
     }
@@ -222,7 +222,7 @@ public class SpecObjectTreeNode
         }
         catch (Exception ex)
         {
-            _ = McContext.DebugOutputMessage(ex);
+            McContext.DebugOutputMessage(ex);
         }
         return new List<SpecObjectTreeNode>();
     }

@@ -6,6 +6,23 @@ namespace Pelvira.Mc3D
     {
         /// <summary>The solid the item belongs to (null for a free item).</summary>
         public global::Pelvira.McObjectId HostSolidID { get; set; }
+        public bool CanBeSafelyUnsuppressed { get { return default; } }
+        public void SetAsLastPartItem(bool a0) { }
+    }
+
+    partial class ArrayFeature
+    {
+        public int Size1 { get { return default; } }
+        public int Size2 { get { return default; } }
+        public bool HasBlockReferenceItems { get { return default; } }
+        public bool IsElementSuppressed(ElementIndex a0) { return default; }
+        public void HighlightElement(ElementIndex a0) { }
+    }
+
+    partial class Section
+    {
+        public bool LiveSectionEnabled { get; set; }
+        public global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetViews() { return new global::System.Collections.Generic.List<global::Pelvira.McObjectId>(); }
     }
 
     partial class CoordSysObject
@@ -22,11 +39,22 @@ namespace Pelvira.Mc3D
     {
         public global::Pelvira.McObjectId ThirdObjectId { get; set; }
         public bool Suppressed { get; set; }
+        public bool CanBeUnsuppressed { get { return default; } }
+        public string Expression { get; set; }
     }
 
     partial class Mc3dSolid
     {
         public global::Pelvira.McObjectId HostBooleanFeatureID { get; set; }
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    partial class McDbEntity
+    {
+        /// <summary>The entity that owns this one (null for a top-level entity).</summary>
+        public global::Pelvira.McObjectId ParentId { get; set; }
     }
 }
 
