@@ -15,8 +15,6 @@ namespace SPDSTests
     /// </summary>
     public class Area
     {
-        // The application's flag, which the Pelvira API's CommandFlags lacks (value as 041 HostMgd declares it).
-        private const CommandFlags NoBlockEditor = (CommandFlags)33554432;
 
         /// <summary>
         /// Maps the table's "Тип построения" code to the option keyword the command accepts. When
@@ -87,7 +85,7 @@ namespace SPDSTests
         /// string ("opt=... pt=x,y,z ...") to "sparea". It does not script clicks for the points.
         /// It also does no zoom to the "Стек" position.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA()
         {
             // These headers must match the table columns, because every item.Value lookup below
@@ -230,7 +228,7 @@ namespace SPDSTests
         /// position, then feeds clicks and typed options to "sparea1". The "Тип построения" value
         /// is read but not used here.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA1, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA1, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA1()
         {
             string[] htmlHeaders = {
@@ -334,7 +332,7 @@ namespace SPDSTests
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea2" with
         /// its own table.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA2, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA2, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA2()
         {
             string[] htmlHeaders = {
@@ -427,7 +425,7 @@ namespace SPDSTests
         /// <summary>
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea3".
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA3, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA3, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA3()
         {
             string[] htmlHeaders = {
@@ -520,7 +518,7 @@ namespace SPDSTests
         /// <summary>
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea4".
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA4, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA4, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA4()
         {
             string[] htmlHeaders = {
@@ -613,7 +611,7 @@ namespace SPDSTests
         /// <summary>
         /// This test is the same scripted sequence as the AREA1 test, run against "sparea5".
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_AREA5, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_AREA5, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_AREA5()
         {
             string[] htmlHeaders = {
@@ -709,7 +707,7 @@ namespace SPDSTests
         /// Room-label test for "spquarters". Unlike the area tests, the room dialog entries are
         /// queued before the construction clicks, and the created objects are checked afterwards.
         /// </summary>
-        [CommandMethod(T_AREAS_CREATE_quarters, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | NoBlockEditor)]
+        [CommandMethod(T_AREAS_CREATE_quarters, CommandFlags.UsePickSet | CommandFlags.Redraw | CommandFlags.Modal | CommandFlags.NoBlockEditor)]
         public void test_T_AREAS_CREATE_quarters()
         {
             string[] htmlHeaders = {

@@ -12,8 +12,6 @@ namespace SPDSTests
 {
     class PPR
     {
-        // The application's flag, which the Pelvira API's CommandFlags lacks (value as 041 HostMgd declares it).
-        private const CommandFlags NoMultiple = (CommandFlags)16;
         private const string T_PPR = "T_PPR";
         private const string T_PPR_CREATE_AREAS = "T_PPR_CREATE_AREAS";
         private const string T_PPR_CREATE_ROADS = "T_PPR_CREATE_ROADS";
@@ -40,7 +38,7 @@ namespace SPDSTests
         private Common testSet;
 
 
-        [CommandMethod(T_PPR, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
+        [CommandMethod(T_PPR, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
         public void test()
         {
             McContext.ShowNotification("001 T_PPR_CREATE_AREAS - Создание объектов ППР");
@@ -59,7 +57,7 @@ namespace SPDSTests
         }
 
 
-        [CommandMethod(T_PPR_CREATE_AREAS, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_AREAS, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
         public void test_T_PPR_CREATE_AREAS()
         {
             string[] titles = { "Стек", "Команда", "Построения", "Объекты", "Образец" };
@@ -168,15 +166,15 @@ namespace SPDSTests
         /// the command and checks the result. Every one of them reads the T_PPR_CREATE_ROADS table,
         /// not a table named after the command that was invoked.
         /// </summary>
-        [CommandMethod(T_PPR_CREATE_ROADS, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_ZONES, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_CROSSROAD, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_NORTHDIR, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_ROADMAKELAYOUT, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_ROADSECTION, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_WINDROSE, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_SLOPES, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_GNBGRID, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_ROADS, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_ZONES, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_CROSSROAD, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_NORTHDIR, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_ROADMAKELAYOUT, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_ROADSECTION, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_WINDROSE, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_SLOPES, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_GNBGRID, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
         public void test_T_PPR_CREATE_ROADS()
         {
             string[] titles = { "Стек", "Команда", "Построения", "Объекты", "Образец" };
@@ -242,9 +240,9 @@ namespace SPDSTests
         /// All three GNB commands read the T_PPR_CREATE_GNBPROFILE table, whose layout has an extra
         /// "Родительские объекты" column.
         /// </summary>
-        [CommandMethod(T_PPR_CREATE_GNBPROFILE, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_GNBTRACE, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
-        [CommandMethod(T_PPR_CREATE_GNBBUL, CommandFlags.Redraw | CommandFlags.NoPaperSpace | NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_GNBPROFILE, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_GNBTRACE, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
+        [CommandMethod(T_PPR_CREATE_GNBBUL, CommandFlags.Redraw | CommandFlags.NoPaperSpace | CommandFlags.NoMultiple)]
         public void test_T_PPR_CREATE_GNB()
         {
             string[] titles = { "Стек", "Команда", "Построения", "Родительские объекты", "Объекты", "Образец" };

@@ -18,7 +18,7 @@ namespace Pelvira.Wpf.Controls
 			Property = "ItemContainerStyle",
 			StyleTargetType = typeof(McTreeViewItem))
 	]
-	public class McTreeView : TreeView
+	public partial class McTreeView : TreeView
 	{
 		/// <summary>
 		/// The name of the ScrollHost template part.

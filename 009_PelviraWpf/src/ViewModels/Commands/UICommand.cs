@@ -16,7 +16,7 @@ namespace Pelvira.Wpf.ViewModels.Commands {
     /// </summary>
     //----------------------------------------------------------------------------------
 
-    public class UICommand : DelegateCommand {
+    public partial class UICommand : DelegateCommand {
         #region Fields
         /// <summary>
         /// -1 means no common image; any negative identifier clears both images.

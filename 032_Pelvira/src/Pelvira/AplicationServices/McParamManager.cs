@@ -122,7 +122,7 @@ namespace Pelvira.AplicationServices
 
   // Event Arguments
 
-  public sealed class DocumentEventArgs : EventArgs, IDisposable
+  public sealed partial class DocumentEventArgs : EventArgs, IDisposable
   {
     internal unsafe DocumentEventArgs(IMcDocument* doc, char* szPath)
     {

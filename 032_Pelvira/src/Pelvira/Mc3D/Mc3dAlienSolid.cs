@@ -8,7 +8,7 @@ namespace Pelvira.Mc3D
   /// <summary>
   /// Represents an alien 3D solid class
   /// </summary>
-  public class Mc3dAlienSolid : Mc3dSolid
+  public partial class Mc3dAlienSolid : Mc3dSolid
   {
     #region Collect pointer to IMc3dAlienSolid
 
