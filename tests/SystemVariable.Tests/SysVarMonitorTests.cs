@@ -6,8 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using HostMgd.Native;
 using SysVarMonitor;
-using Button = System.Windows.Forms.Button;
-using ToolStrip = SystemVariable.ToolStrip;
 using Teigha.Runtime;
 using Xunit;
 using Application = HostMgd.ApplicationServices.Application;
@@ -69,38 +67,6 @@ namespace SystemVariable.Tests
             Raise(editor, "OnKeyUp", new KeyEventArgs(Keys.Enter));
         }
 
-        /// <summary>
-        /// Clicks a tool-strip button (0 save, 1 load) and answers the dialogs it opens: OK to the
-        /// save options, the file name to the file dialog.
-        /// </summary>
-        static void SaveOrLoad(ControlPanel panel, int button, string path)
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
-                {
-                    if (form is SaveFileChecksDialog checks)
-                    {
-                        checks.IsCheckBoxAllChecked = true;
-                        checks.DialogResult = DialogResult.OK;
-                    }
-                    else if (form != s_form)
-                    {
-                        ComboBox fileName = All(form).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox));
-                        if (fileName == null) continue;
-                        fileName.Text = path;
-                        All(form).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-                    }
-                }
-            };
-            timer.Start();
-            All(panel).OfType<ToolStrip>().Single().Controls.OfType<Button>().ElementAt(button).PerformClick();
-            timer.Dispose();
-            Pump();
-        }
-
-
         [Fact]
         public void PaletteListsEveryVariableWithItsValue()
         {
@@ -147,6 +113,25 @@ namespace SystemVariable.Tests
 
             Assert.Equal(ViewModeTrack.Modes.TrackedActive, data.TrackStatus);
             Assert.Equal("5.0", Line(panel, "TEXTSIZE")[2].Text);
+        }
+
+        [Fact]
+        public void SavedFileReadsBackTheValuesAndSkipsAMalformedLine()
+        {
+            Monitor(out _);
+            Data[] data = new Handler().GetDataArray;
+            Application.SetSystemVariable("LUPREC", (short)5);
+            string path = Path.GetTempFileName();
+            Assert.Equal("", SysVarFileManager.SetSysVarsToFile(path, data));
+            File.AppendAllText(path, "\t\t\n");
+            Application.SetSystemVariable("LUPREC", (short)2);
+
+            Dictionary<string, string> read = SysVarFileManager.GetSysVarsFromFile(path);
+            File.Delete(path);
+
+            Assert.Equal(data.Select(d => d.Name), read.Keys);
+            Assert.Equal("", Handler.GetData("LUPREC", data).SetValue(read["LUPREC"]));
+            Assert.Equal((short)5, Application.GetSystemVariable("LUPREC"));
         }
     }
 }
