@@ -18,7 +18,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
         public AssemblySchemeTreeItemViewModel(long handle)
         {
-            ImageIndex = (int)ImageID.Animation;
+            ImageIndex = ImageIndex.TI_AsmScheme;
             _assemblySchemeHandle = handle;
 
             // The two display variants for the check boxes, index 0 for false and 1 for true.
@@ -78,12 +78,12 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             long hAssemblyScheme = AssemblySchemeHandle;
 
             string name = null;
-            if (animManager.GetName(AssemblySchemeHandle, ref name) == hresult.Successful)
+            if (animManager.GetName(AssemblySchemeHandle, out name) == hresult.S_OK)
                 Name = name;
 
             bool isProxy = false;
             // Proxy schemes are read-only and get no editable property rows.
-            if(animManager.IsProxy(hAssemblyScheme, ref isProxy) == hresult.Successful)
+            if(animManager.IsProxy(hAssemblyScheme, out isProxy) == hresult.S_OK)
                 IsReadOnly = isProxy;
 
             CanHaveItems = !IsReadOnly;
@@ -103,7 +103,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 bool isActive = false;
                 long activeAssemblyScheme = 0;
                 // If the active-scheme query fails, the scheme is treated as inactive.
-                if (animManager.GetActiveAssemblyScheme(ref activeAssemblyScheme) == hresult.Successful)
+                if (animManager.GetActiveAssemblyScheme(out activeAssemblyScheme) == hresult.S_OK)
                     isActive = (hAssemblyScheme == activeAssemblyScheme);
 
                 _activityPropertyItem.PropertyValue = isActive;
@@ -112,13 +112,13 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 double timelineLen = 0;
                 // Results are ignored on failure, so position and length stay 0 and the slider
                 // range collapses to 0..0.
-                animManager.GetTimelineInfo(hAssemblyScheme, ref position, ref timelineLen);
+                animManager.GetTimelineInfo(hAssemblyScheme, out position, out timelineLen);
                 _positionPropertyItem.PropertyValue = position;
                 _positionPropertyItem.PropertyMinValue = 0.0;
                 _positionPropertyItem.PropertyMaxValue = timelineLen;
 
                 bool trajectory = false;
-                animManager.GetIsTrajectoryEnabled(hAssemblyScheme, ref trajectory);
+                animManager.GetIsTrajectoryEnabled(hAssemblyScheme, out trajectory);
                 _trajectoriesVisibilityPropertyItem.PropertyValue = trajectory;
                 // Trajectory display can only be toggled on the active scheme.
                 _trajectoriesVisibilityPropertyItem.IsReadOnly = !isActive;

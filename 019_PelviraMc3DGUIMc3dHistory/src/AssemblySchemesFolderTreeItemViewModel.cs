@@ -47,7 +47,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             }
 
             List<long> handles = null;
-            if (animationManager.GetAnimationDataHandles(ref handles) != hresult.S_OK)
+            if (animationManager.GetAnimationDataHandles(out handles) != hresult.S_OK)
             {
                 return;
             }
@@ -57,7 +57,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 AnimationDataType animationType = 0;
                 // A handle whose type cannot be read is skipped. Only AssemblyAnimation entries
                 // are listed here.
-                if (animationManager.GetAnimationType(hAnimation, ref animationType) == hresult.S_OK)
+                if (animationManager.GetAnimationType(hAnimation, out animationType) == hresult.S_OK)
                 {
                     if (animationType != AnimationDataType.AssemblyAnimation)
                         continue;

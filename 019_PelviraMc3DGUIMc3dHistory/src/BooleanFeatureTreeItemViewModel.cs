@@ -64,15 +64,15 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             // An operation not listed here leaves the previous icon in place.
             switch (feature.Operation)
             {
-                case BoolOperType.Difference:
+                case BoolOperType.Cut:
                     ImageIndex = Mc3dHistory.ImageIndex.TI_Subtraction;
                     break;
 
-                case BoolOperType.Intersection:
+                case BoolOperType.Intersect:
                     ImageIndex = Mc3dHistory.ImageIndex.TI_Intersection;
                     break;
 
-                case BoolOperType.Unite:
+                case BoolOperType.Join:
                     ImageIndex = Mc3dHistory.ImageIndex.TI_Union;
                     break;
 

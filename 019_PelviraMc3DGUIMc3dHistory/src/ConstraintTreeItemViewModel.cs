@@ -2,7 +2,6 @@ using System;
 using Pelvira;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.Drawing.Geometry;
 using Pelvira.Geometry;
 using Pelvira.Objects;
 using Pelvira.Wpf.ViewModels;
@@ -228,15 +227,15 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
             // A warning still counts as a working state; every other non-operational status marks
             // the item as failed.
-            StatusIsNotOk = constraint.Status != HistoryItemStatus.MC_HI_OPERATIONAL &&
-                constraint.Status != HistoryItemStatus.MC_HI_WARNING;
+            StatusIsNotOk = constraint.Status != HistoryItemStatus.Ok &&
+                constraint.Status != HistoryItemStatus.Warn;
             switch (constraint.Status)
             {
-                case HistoryItemStatus.MC_HI_UNKNOWN: StatusImageIndex = ImageIndex.TIS_Unknown; break;
-                case HistoryItemStatus.MC_HI_ERROR: StatusImageIndex = ImageIndex.TIS_Error; break;
-                case HistoryItemStatus.MC_HI_NOTUPDATE: StatusImageIndex = ImageIndex.TIS_NeedUpdate; break;
-                case HistoryItemStatus.MC_HI_ERASED: StatusImageIndex = ImageIndex.TIS_Erased; break;
-                case HistoryItemStatus.MC_HI_WARNING: StatusImageIndex = ImageIndex.TIS_Warning; break;
+                case HistoryItemStatus.Unknown: StatusImageIndex = ImageIndex.TIS_Unknown; break;
+                case HistoryItemStatus.Error: StatusImageIndex = ImageIndex.TIS_Error; break;
+                case HistoryItemStatus.NeedUpdate: StatusImageIndex = ImageIndex.TIS_NeedUpdate; break;
+                case HistoryItemStatus.Erased: StatusImageIndex = ImageIndex.TIS_Erased; break;
+                case HistoryItemStatus.Warn: StatusImageIndex = ImageIndex.TIS_Warning; break;
                 default: StatusImageIndex = ImageIndex.None; break;
             }
 
@@ -291,7 +290,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                     else
                         ImageIndex = ImageIndex.TI_Mate3dConstraint; break;
                 case Constraint3dType.Angle: ImageIndex = ImageIndex.TI_Angle3dConstraint; break;
-                case Constraint3dType.Tangency: ImageIndex = ImageIndex.TI_Tangent3dConstraint; break;
+                case Constraint3dType.Tangent: ImageIndex = ImageIndex.TI_Tangent3dConstraint; break;
                 case Constraint3dType.Symmetry: ImageIndex = ImageIndex.TI_Symmetry3dConstraint; break;
             }                      
 

@@ -14,21 +14,21 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
     public class CoordSysObjectTreeItemViewModel : HistoryItemTreeItemViewModel
     {
         #region Private fields
-        private GCSElementType _gcsElementType = GCSElementType.MC_GCS_NotSpecial;
+        private GCSElementType _gcsElementType = GCSElementType.Unknown;
         /// <summary>
         /// Display names per GCS element type. The GCS constructor indexes this table, so a type
         /// missing here throws KeyNotFoundException.
         /// </summary>
         private static Dictionary<GCSElementType, string> GcsElementNames = new Dictionary<GCSElementType, string>()
         {
-            { GCSElementType.MC_GCS_NotSpecial, String.Empty },
-            { GCSElementType.MC_GCS_Origin, Resources.OriginTreeItemName },
-            { GCSElementType.MC_GCS_XAxis, "oX" },
-            { GCSElementType.MC_GCS_YAxis, "oY" },
-            { GCSElementType.MC_GCS_ZAxis, "oZ" },
-            { GCSElementType.MC_GCS_XYPlane, "XY" },
-            { GCSElementType.MC_GCS_YZPlane, "YZ" },
-            { GCSElementType.MC_GCS_ZXPlane, "ZX" }
+            { GCSElementType.Unknown, String.Empty },
+            { GCSElementType.WPT_Origin, Resources.OriginTreeItemName },
+            { GCSElementType.WA_OX, "oX" },
+            { GCSElementType.WA_OY, "oY" },
+            { GCSElementType.WA_OZ, "oZ" },
+            { GCSElementType.WPL_XY, "XY" },
+            { GCSElementType.WPL_YZ, "YZ" },
+            { GCSElementType.WPL_ZX, "ZX" }
         };
         #endregion
         #region Constructors
@@ -78,13 +78,13 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             Name = GcsElementNames[gcsElementType];
             switch(gcsElementType)
             {
-                case GCSElementType.MC_GCS_XYPlane: 
-                case GCSElementType.MC_GCS_ZXPlane:
-                case GCSElementType.MC_GCS_YZPlane: ImageIndex = ImageIndex.TI_WorkPlane; break;
-                case GCSElementType.MC_GCS_XAxis: 
-                case GCSElementType.MC_GCS_YAxis:
-                case GCSElementType.MC_GCS_ZAxis: ImageIndex = ImageIndex.TI_WorkAxis; break;
-                case GCSElementType.MC_GCS_Origin: ImageIndex = ImageIndex.TI_WorkPoint; break;
+                case GCSElementType.WPL_XY: 
+                case GCSElementType.WPL_ZX:
+                case GCSElementType.WPL_YZ: ImageIndex = ImageIndex.TI_WorkPlane; break;
+                case GCSElementType.WA_OX: 
+                case GCSElementType.WA_OY:
+                case GCSElementType.WA_OZ: ImageIndex = ImageIndex.TI_WorkAxis; break;
+                case GCSElementType.WPT_Origin: ImageIndex = ImageIndex.TI_WorkPoint; break;
             }
             ObjectCanBeUnfixed = false;
             ObjectIsFixed = true;
@@ -102,7 +102,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
             get 
             {
-                return GcsElementType != GCSElementType.MC_GCS_NotSpecial ;
+                return GcsElementType != GCSElementType.Unknown ;
             }
         }
         /// <summary>

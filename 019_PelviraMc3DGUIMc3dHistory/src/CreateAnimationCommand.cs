@@ -59,9 +59,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       var isExplosionSchema = (_animationType == AnimationType.ExplosionScheme);
       var animationId = 0L;
       // A failed creation stops here, before the editor opens.
-      if (animMgr.CreateAssemblyScheme(isExplosionSchema, ref animationId).IsFailure())
+      if (animMgr.CreateAssemblyScheme(isExplosionSchema, out animationId).IsFailure())
       {
-        ApplicationServices.McContext.DebugOutputMessage("Unable to create animation.");
+        AplicationServices.McContext.DebugOutputMessage("Unable to create animation.");
         return;
       }
 
@@ -69,7 +69,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       if (animMgr.Edit(animationId).IsFailure())
       {
         // The created animation remains even if the editor fails to open.
-        ApplicationServices.McContext.DebugOutputMessage("Unable to edit created animation.");
+        AplicationServices.McContext.DebugOutputMessage("Unable to edit created animation.");
         return;
       }
     }

@@ -10,7 +10,6 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
   using Pelvira.Objects;
   using Pelvira.Geometry;
   using System.Collections.Generic;
-  using Pelvira.Objects.Catalog;
 
   /// <summary>
   /// Moves the selected objects into a block document typed as a part, assembly or detail. The
@@ -102,13 +101,13 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       McObjectManager._LockUndoPoints();
       try
       {
-        var doc3dType = McDocument.Doc3dType.UNKNOWN;
+        var doc3dType = McDocument.Doc3dType.Unk;
         // The type comes from the concrete subclass. UNKNOWN is resolved below by counting solids
         // and block references.
         if (this is CreatePartCommand)
-          doc3dType = McDocument.Doc3dType.PART;
+          doc3dType = McDocument.Doc3dType.Part;
         else if (this is CreateAssemblyCommand)
-          doc3dType = McDocument.Doc3dType.ASSEMBLY;
+          doc3dType = McDocument.Doc3dType.Asm;
 
         string name = null;
         var nameWasDublicated = false;
@@ -195,18 +194,18 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         }
 
         // Определяем тип документа если он не задан:
-        if (doc3dType == McDocument.Doc3dType.UNKNOWN)
+        if (doc3dType == McDocument.Doc3dType.Unk)
         {
           // More than one solid or block reference makes an assembly. Otherwise it is a part.
           if (solidCount + blkCount > 1)
-            doc3dType = McDocument.Doc3dType.ASSEMBLY;
+            doc3dType = McDocument.Doc3dType.Asm;
           else
-            doc3dType = McDocument.Doc3dType.PART;
+            doc3dType = McDocument.Doc3dType.Part;
         }
 
         if (String.IsNullOrEmpty(name))
         {
-          if (doc3dType == McDocument.Doc3dType.ASSEMBLY)
+          if (doc3dType == McDocument.Doc3dType.Asm)
             name = Resources.Assembly;
           else
             name = Resources.Part;
@@ -223,7 +222,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
           // A single object that can reside in the catalog always yields a DETAIL document,
           // overriding the choice above.
-          doc3dType = McDocument.Doc3dType.DETAIL;
+          doc3dType = McDocument.Doc3dType.Std;
           
           // Делаем исправление для каталожных объектов:
           Matrix3d ecs = Matrix3d.Identity;

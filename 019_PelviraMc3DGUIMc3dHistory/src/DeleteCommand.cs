@@ -118,7 +118,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 			{
 				LoftFeature loftFeature = ((LoftPathTreeItemViewModel)item).GetLoftFeature();
 				if (loftFeature != null)
-					loftFeature.LoftType = LoftType.Simple;
+					loftFeature.LoftType = LoftType.Regular;
 			}
 			else if (item is LoftSectionTreeItemViewModel)
 			{

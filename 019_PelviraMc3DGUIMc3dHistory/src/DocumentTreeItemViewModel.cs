@@ -7,16 +7,13 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
   using Pelvira.Animation3D;
   using Pelvira.ApplicationServices;
-  using Pelvira.CommandSystem;
   using Pelvira.DatabaseServices;
   using Pelvira.DatabaseServices.StandardObjects;
   using Pelvira.Geometry;
-  using Pelvira.Selection;
   using Pelvira.Symbols;
-  using Pelvira.UnitsConverter;
   using Pelvira.Wpf.ViewModels;
 
-  using HistoryItem = DatabaseServices.McDocument.HistoryItem;
+  using HistoryItem = Pelvira.Mc3D.HistoryItem;
 
   public class DocumentTreeItemViewModel : ObjectTreeItemViewModel
   {
@@ -799,7 +796,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       // A missing document or manager is logged as a warning and null is returned.
       if (animationManager == null)
       {
-        McContext.DebugOutputMessage("Unable to get animation manager.", McContext.DebugMessageTypeEnum.WARNING);
+        McContext.DebugOutputMessage("Unable to get animation manager.", McContext.DebugMessageTypeEnum.Warning);
       }
       return animationManager;
     }
@@ -1556,9 +1553,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       // A null document falls into the default case. Content filters apply only to nested items
       // (Parent != null), so the root item is never hidden by them. Simple content is always
       // visible, whatever the filters say.
-      switch (document != null ? document.Type3dOfDoc : McDocument.Doc3dType._3D_UNDEFINED)
+      switch (document != null ? document.Type3dOfDoc : McDocument.Doc3dType.Unk)
       {
-        case McDocument.Doc3dType._3D_STD:
+        case McDocument.Doc3dType.Std:
           ContentType = DocumentContentType.Standard;
           if (this.ImageIndex < 0)
           {
@@ -1569,7 +1566,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             this.IsVisible = this.StandardProductsAreVisible;
           }
           break;
-        case McDocument.Doc3dType._3D_PART:
+        case McDocument.Doc3dType.Part:
           ContentType = DocumentContentType.Part;
           if (this.ImageIndex < 0)
           {
@@ -1580,7 +1577,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             this.IsVisible = this.PartsAreVisible;
           }
           break;
-        case McDocument.Doc3dType._3D_KIT:
+        case McDocument.Doc3dType.Asm:
           ContentType = DocumentContentType.Assembly;
           if (this.ImageIndex < 0)
           {

@@ -232,8 +232,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         private static List<GCSElementType> GcsElementsOrder =
             new List<GCSElementType>()
         {
-                GCSElementType.XY, GCSElementType.XZ, GCSElementType.YZ,
-                GCSElementType.X, GCSElementType.Y, GCSElementType.Z, GCSElementType.Origin
+                GCSElementType.WPL_XY, GCSElementType.WPL_ZX, GCSElementType.WPL_YZ,
+                GCSElementType.WA_OX, GCSElementType.WA_OY, GCSElementType.WA_OZ, GCSElementType.WPT_Origin
         };
 
         /// <summary>

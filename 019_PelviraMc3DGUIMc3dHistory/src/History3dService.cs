@@ -160,7 +160,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 				long hActiveAsmScheme = 0L;
 
 				// Redraw only when the moved timeline belongs to the active scheme.
-				if ((animationManager.GetActiveAssemblyScheme(ref hActiveAsmScheme)).IsSuccess() &&
+				if ((animationManager.GetActiveAssemblyScheme(out hActiveAsmScheme)).IsSuccess() &&
 					hAsmScheme == hActiveAsmScheme)
 				{
 					animationManager.DrawScene(hAsmScheme);

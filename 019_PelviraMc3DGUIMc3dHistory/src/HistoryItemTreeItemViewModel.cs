@@ -70,8 +70,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 HasStatusInfo = item.StatusInfo.NumRecords > 0;
 
                 var status = item.Status;
-                StatusIsNotOk = status != HistoryItemStatus.MC_HI_OPERATIONAL &&
-                    status != HistoryItemStatus.MC_HI_WARNING;
+                StatusIsNotOk = status != HistoryItemStatus.Ok &&
+                    status != HistoryItemStatus.Warn;
                 // This is reset on every update, so an item stops looking suppressed once the
                 // error clears or the host solid stops ignoring build errors.
                 DisplayAsSuppressed = false;
@@ -79,22 +79,22 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 // is displayed as suppressed. MC_HI_SUPPRESSED falls to the default case, so no
                 // status icon is shown. StatusIsNotOk was computed before this step and stays
                 // true.
-                if (status == HistoryItemStatus.MC_HI_ERROR)
+                if (status == HistoryItemStatus.Error)
                 {
                     Mc3dSolid solid = item.HostSolid;
                     if (solid != null && solid != item && solid.IsIgnoreBuildErrors)
                     {
                         DisplayAsSuppressed = true;
-                        status = HistoryItemStatus.MC_HI_SUPPRESSED;
+                        status = HistoryItemStatus.Suppressed;
                     }
                 }
                 switch (status)
                 {
-                    case HistoryItemStatus.MC_HI_UNKNOWN: StatusImageIndex = ImageIndex.TIS_Unknown; break;
-                    case HistoryItemStatus.MC_HI_ERROR: StatusImageIndex = ImageIndex.TIS_Error; break;
-                    case HistoryItemStatus.MC_HI_NOTUPDATE: StatusImageIndex = ImageIndex.TIS_NeedUpdate; break;
-                    case HistoryItemStatus.MC_HI_ERASED: StatusImageIndex = ImageIndex.TIS_Erased; break;
-                    case HistoryItemStatus.MC_HI_WARNING: StatusImageIndex = ImageIndex.TIS_Warning; break;
+                    case HistoryItemStatus.Unknown: StatusImageIndex = ImageIndex.TIS_Unknown; break;
+                    case HistoryItemStatus.Error: StatusImageIndex = ImageIndex.TIS_Error; break;
+                    case HistoryItemStatus.NeedUpdate: StatusImageIndex = ImageIndex.TIS_NeedUpdate; break;
+                    case HistoryItemStatus.Erased: StatusImageIndex = ImageIndex.TIS_Erased; break;
+                    case HistoryItemStatus.Warn: StatusImageIndex = ImageIndex.TIS_Warning; break;
                     default: StatusImageIndex = ImageIndex.None; break;
                 }
                 IdObjBefore = item.OrderObjBefore;

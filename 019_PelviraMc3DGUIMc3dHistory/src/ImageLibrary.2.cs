@@ -8,7 +8,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       /// <summary>
       /// Библиотека изображений.
       /// </summary>
-      class ImageLibrary
+      partial class ImageLibrary
     {
       /// <summary>
       /// Коллекция кэша изображений.
@@ -23,7 +23,6 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       /// <summary>
       /// Путь до ресурсов с изображениями.
       /// </summary>
-      public const string ResourceFolderPath = "pack://application:,,,/Mc3dGUI;component/Mc3dHistory/Resources/";
 
       /// <summary>
       /// Конструктор.

@@ -2,7 +2,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 {
 	using Pelvira.Wpf.Media;
 
-	public class ImageLibrary : McImageLibrary
+	public partial class ImageLibrary : McImageLibrary
 	{
 		/// <summary>
 		/// Pack URI of the Resources folder in the Mc3dGUI assembly.

@@ -48,7 +48,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
 
             // -- path and rails ---------------------------------------------
-            if (feature.LoftType == LoftType.PathLoft)
+            if (feature.LoftType == LoftType.WithCenterLine)
             {
                 // path
                 LoftPathTreeItemViewModel pathItem = new LoftPathTreeItemViewModel();
@@ -58,7 +58,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
             // Guide rails are listed only for rails lofts, numbered 0 to GuideRailsCount - 1. A
             // path loft gets a single path item instead.
-            if (feature.LoftType == LoftType.RailsLoft)
+            if (feature.LoftType == LoftType.WithRails)
             {
                 // guide rails
                 for (int railsCount = feature.GuideRailsCount, i = 0; i < railsCount; i++)

@@ -11,7 +11,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         public LoftGuideRailTreeItemViewModel(int guideRailIndex)
         {
             CanHaveItems = false;
-            ImageIndex = (int)ImageID.LoftGuideRail;
+            ImageIndex = ImageIndex.TI_LoftGuideRail;
             Name = Resources.LoftGuideRailTreeItemName;
             GuideRailIndex = guideRailIndex;
         }

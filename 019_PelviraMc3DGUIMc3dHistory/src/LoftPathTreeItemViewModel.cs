@@ -10,7 +10,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         public LoftPathTreeItemViewModel()
         {
             CanHaveItems = false;
-            ImageIndex = (int)ImageID.LoftPath;
+            ImageIndex = ImageIndex.TI_ExtrudePath;
             Name = Resources.LoftPathTreeItemName;
         }
 

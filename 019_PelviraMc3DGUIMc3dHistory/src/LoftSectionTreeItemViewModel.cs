@@ -11,7 +11,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         public LoftSectionTreeItemViewModel(int sectionIndex)
         {
             CanHaveItems = false;
-            ImageIndex = (int)ImageID.LoftSection;
+            ImageIndex = ImageIndex.TI_LoftSection;
             Name = Resources.LoftSectionTreeItemName;
             SectionIndex = sectionIndex;
         }

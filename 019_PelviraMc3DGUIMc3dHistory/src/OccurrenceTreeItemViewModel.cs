@@ -11,7 +11,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         private OccurrenceTreeItemViewModel()
         {
             CanHaveItems = false;
-            ImageIndex = (int)ImageID.ArrayFeatureElement;
+            ImageIndex = ImageIndex.TI_Occurrence;
             Name = Resources.OccurrenceTreeItemName;
         }
 

@@ -63,11 +63,11 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 				if (filediaOn)
 					McNativeGate.SetSystemVariable(SystemVariable.FILEDIA, false);
 				// The trailing ^M acts as Enter and submits the path to OPEN.
-				McContext.ExecuteCommand("OPEN " + extRefDoc.Path + "^M", false, "");
+				McContext.ExecuteCommand("OPEN " + extRefDoc.Path + "^M", false);
 				// FILEDIA is switched back on only when it was on before, so a user setting of off
 				// is left as found.
 				if (filediaOn)
-					McContext.ExecuteCommand("FILEDIA 1", false, "");
+					McContext.ExecuteCommand("FILEDIA 1", false);
 			}
 		}
 		#endregion

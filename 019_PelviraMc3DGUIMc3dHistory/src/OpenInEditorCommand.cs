@@ -77,7 +77,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
 			// The block is identified to the native -3DBEDIT command by the tree item's Name, and
 			// ^M submits it.
-			McContext.ExecuteCommand("$nativecmd:-3DBEDIT " + item.Name + "^M", false, "");
+			McContext.ExecuteCommand("$nativecmd:-3DBEDIT " + item.Name + "^M", false);
 		}
 		#endregion
 

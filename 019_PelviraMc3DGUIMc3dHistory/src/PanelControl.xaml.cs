@@ -4,10 +4,6 @@ using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Graphics;
-using Pelvira.Mc3D.GUI.Mc3dCommands.InitialCommands;
-using Pelvira.Mc3D.GUI.Mc3dHistory.MadCAD;
-using Pelvira.Mc3D.GUI.Properties;
-using Pelvira.PlatformServices;
 using Pelvira.Wpf.Controls;
 using Pelvira.Wpf.Extensions;
 using Pelvira.Wpf.ViewModels;
@@ -849,7 +845,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 double value = 0.0;
                 // Enter commits only text that converts to seconds. Focus returns to the tree item
                 // either way.
-                if (PeldeNorManager.ConvertStringToSeconds(textBox.Text, ref value).IsSuccess())
+                if (PeldeNorManager.ConvertStringToSeconds(textBox.Text, out value).IsSuccess())
                 {
                     PropertyTreeItemViewModel viewModel = textBox.DataContext as PropertyTreeItemViewModel;
                     if (viewModel != null)

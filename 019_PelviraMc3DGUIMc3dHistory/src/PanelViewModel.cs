@@ -3,15 +3,13 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
     using System;
     using System.Collections.Generic;
     using System.Windows.Threading;
-    using Pelvira.Media;
     using Pelvira.Wpf.ViewModels;
     using Pelvira.Wpf.ViewModels.Commands;
     using Pelvira.Wpf.Media;
     using Pelvira.ApplicationServices;
     using Pelvira.DatabaseServices;
-    using Pelvira.Mc2DSheet;
     using Pelvira.DatabaseServices.StandardObjects;
-    using Pelvira.Mc3DGcs;
+    using Pelvira.Runtime;
 
     /// <summary>
     /// Keeps one history tree per drawing sheet, keyed by sheet document ID, and shows the active

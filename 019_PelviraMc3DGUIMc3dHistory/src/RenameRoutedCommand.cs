@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Pelvira;
 using Pelvira.ApplicationServices;
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.Wpf.Commands;
 using System.Windows.Input;
 
 namespace Pelvira.Mc3D.GUI.Mc3dHistory

@@ -80,7 +80,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 				{
 					cmd += "FILEDIA 1 ";
 				}
-				McContext.ExecuteCommand(cmd, false, "");
+				McContext.ExecuteCommand(cmd, false);
 
 			}
 

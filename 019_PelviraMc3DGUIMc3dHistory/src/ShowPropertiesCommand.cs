@@ -105,15 +105,15 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
         switch (doc.Type3dOfDoc)
         {
-          case McDocument.Doc3dType.DETAIL:
+          case McDocument.Doc3dType.Std:
             checkResult = -1;
             return true;
 
-          case McDocument.Doc3dType.PART:
+          case McDocument.Doc3dType.Part:
             checkResult = -2;
             return true;
 
-          case McDocument.Doc3dType.ASSEMBLY:
+          case McDocument.Doc3dType.Asm:
             checkResult = -3;
             return true;
         }

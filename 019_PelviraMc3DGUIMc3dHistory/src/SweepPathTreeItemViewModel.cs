@@ -4,7 +4,7 @@ using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 
-using Resources = Pelvira.Mc3D.GUI.Properties.Resources;
+using Resources = Pelvira.Mc3D.GUI.Mc3dHistory.Resources;
 
 namespace Pelvira.Mc3D.GUI.Mc3dHistory
 {
@@ -28,7 +28,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             // SweepFeatureTreeItemViewModel: ObjectId = id темы бобышки, Child = SweepPathTreeItemViewModel
             CanHaveItems = false;
             // Both constructors use the same path icon.
-            ImageIndex = 34;
+            ImageIndex = ImageIndex.TI_ExtrudePath;
             // A single path keeps its own id as the only geometry id, so state updates follow the
             // single-object branch.
             GeometryIds = new McObjectId[] { objectId };
@@ -42,7 +42,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
             // SweepFeatureTreeItemViewModel: ObjectId = id темы бобышки, Child = SweepPathTreeItemViewModel
             CanHaveItems = false;
-            ImageIndex = 34;
+            ImageIndex = ImageIndex.TI_ExtrudePath;
             // The array is copied so later changes to the caller's array do not alter this item's
             // segments.
             GeometryIds = (McObjectId[])objectIds.Clone();

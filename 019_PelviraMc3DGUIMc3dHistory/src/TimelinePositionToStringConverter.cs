@@ -16,7 +16,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (value is double position)
             {
                 string str = null;
-                if (HResult.Succeeded(PeldeNorManager.ConvertSecondsToString(position, ref str)))
+                if (PeldeNorManager.ConvertSecondsToString(position, ref str).IsSuccess())
                 {
                     return str;
                 }
@@ -31,7 +31,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (value is string position)
             {
                 double sec = 0;
-                if (HResult.Succeeded(PeldeNorManager.ConvertStringToSeconds(position, ref sec)))
+                if (PeldeNorManager.ConvertStringToSeconds(position, out sec).IsSuccess())
                 {
                     return sec;
                 }

@@ -284,7 +284,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (!ObjectIsVisible || DisplayAsSuppressed)
                 library = Images.TreeItemGo;
 
-            Image = library[ImageIndex];
+            Image = library[(int)ImageIndex];
         }
 
         protected override void UpdateStateOverride()
@@ -306,9 +306,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (bPlaneSketch || this is DocumentTreeItemViewModel || this is PartTreeItemViewModel || this is CoordSysObjectTreeItemViewModel)
             {
                 if (ObjectIsFixed)
-                    OverlayImageIndex = ObjectCanBeUnfixed ? (int)ImageID.LockSymbolUnlocked : (int)ImageID.LockSymbolLocked;
+                    OverlayImageIndex = ObjectCanBeUnfixed ? ImageIndex.TI_AnchorUnlocked : ImageIndex.TI_AnchorLocked;
                 else
-                    OverlayImageIndex = -1;
+                    OverlayImageIndex = ImageIndex.None;
             }
         }
     }

@@ -19,7 +19,7 @@ namespace Mc3dGUI
 			// CUSTOMIZE UI
 			// Specify language
 			System.Globalization.CultureInfo culture = McContext.GetCulture();			
-			Resources.Culture = culture;
+			Pelvira.Mc3D.GUI.Mc3dHistory.Resources.Culture = culture;
 
 			System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
 

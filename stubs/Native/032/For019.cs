@@ -19,6 +19,54 @@ namespace Pelvira.Mc3D
         public void HighlightElement(ElementIndex a0) { }
     }
 
+    partial class Mc3dAlienSolid
+    {
+        public global::Pelvira.McObjectId HostSmFlattenFeature { get; set; }
+    }
+
+    partial class DocHistory
+    {
+        public CoordSysObject GetGCSElement(GCSElementType a0) { return default; }
+    }
+
+    partial class SketchProfile
+    {
+        public global::Pelvira.McObjectId Dependent3dFeatureID { get { return default; } }
+        public PlanarSketch ParentSketch { get { return default; } }
+    }
+
+    partial class ProjectionSketchEnt
+    {
+        public PlanarSketch HostSketch { get { return default; } }
+    }
+
+    partial class BooleanFeature
+    {
+        public global::Pelvira.McObjectId FirstItem { get { return default; } }
+    }
+
+    partial class ExtrudeAlongPathFeature
+    {
+        public global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetPath() { return new global::System.Collections.Generic.List<global::Pelvira.McObjectId>(); }
+    }
+
+    partial class PlanarSketch
+    {
+        public bool IsInEditMode { get; set; }
+        public bool CanBeUnfixed { get { return default; } }
+    }
+
+    partial class ThicknessFeature
+    {
+        public global::Pelvira.McObjectId HostFeatureID { get; set; }
+    }
+
+    partial class ThreadFeature
+    {
+        public bool RelatesToStdPart { get; set; }
+        public string Designation { get; set; }
+    }
+
     partial class Section
     {
         public bool LiveSectionEnabled { get; set; }
@@ -28,6 +76,7 @@ namespace Pelvira.Mc3D
     partial class CoordSysObject
     {
         public bool IsGCSObject { get; set; }
+        public GCSElementType GCSItemType { get; set; }
     }
 
     partial class SketchProfile
@@ -39,6 +88,7 @@ namespace Pelvira.Mc3D
     {
         public global::Pelvira.McObjectId ThirdObjectId { get; set; }
         public bool Suppressed { get; set; }
+        public bool IsParametric { get { return default; } }
         public bool CanBeUnsuppressed { get { return default; } }
         public string Expression { get; set; }
     }
@@ -46,15 +96,36 @@ namespace Pelvira.Mc3D
     partial class Mc3dSolid
     {
         public global::Pelvira.McObjectId HostBooleanFeatureID { get; set; }
+        public bool IsSheetMetal { get { return default; } }
+        public bool IsIgnoreBuildErrors { get { return default; } }
+        public bool IsAssemblyObject { get { return default; } }
+    }
+
+    partial class McCustom3dFeature
+    {
+        public bool IsSheetMetal { get { return default; } }
+    }
+
+    partial class Service
+    {
+        public static bool Is3dBomEnabled { get { return default; } }
+        public static void Clear3dConstraintsData() { }
     }
 }
 
 namespace Pelvira.DatabaseServices
 {
+    partial class McEntity
+    {
+        /// <summary>The objects that depend on this one.</summary>
+        public global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetDependent() { return new global::System.Collections.Generic.List<global::Pelvira.McObjectId>(); }
+    }
+
     partial class McDbEntity
     {
         /// <summary>The entity that owns this one (null for a top-level entity).</summary>
         public global::Pelvira.McObjectId ParentId { get; set; }
+        public bool IsInEdit { get { return default; } }
     }
 }
 
@@ -66,6 +137,8 @@ namespace Pelvira.DatabaseServices.StandardObjects
         public bool IsXRef { get; set; }
         public global::Pelvira.McObjectId Host3dPatternID { get; set; }
         public global::Pelvira.McObjectId HostBooleanFeatureID { get; set; }
+        public bool IsStdXrefOutOfCatalog() { return default; }
+        public bool IsStdXrefFromCatalog() { return default; }
     }
 }
 
@@ -75,5 +148,17 @@ namespace Pelvira.Objects
     {
         public bool IsStdPart { get; set; }
         public bool IsReflection { get; set; }
+        public bool IsM3dhObject { get { return default; } }
+        public bool IsJointOwner { get { return default; } }
+        public bool CanResideInCatalog { get { return default; } }
+    }
+}
+
+namespace Pelvira.AplicationServices
+{
+    partial class DocumentEventArgs
+    {
+        /// <summary>True when the document event comes from an autosave.</summary>
+        public bool IsAutosave { get; set; }
     }
 }

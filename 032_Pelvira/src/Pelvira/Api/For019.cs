@@ -53,6 +53,9 @@ namespace Pelvira.DatabaseServices
         public Doc3dType Type3dOfDoc { get; set; }
 
         public bool IsLayout => !IsModel;
+
+        /// <summary>An external reference document: none is loaded here.</summary>
+        public bool IsXRef => false;
     }
 }
 
@@ -69,5 +72,14 @@ namespace Pelvira
         public string ShortString => ToString();
 
         public string DebugString => ToString();
+    }
+}
+
+namespace Pelvira.AplicationServices
+{
+    /// <summary>Queries a plug-in sends to the application through McContext.SendObject.</summary>
+    public enum MsgType
+    {
+        Get_Is3DEnabled
     }
 }

@@ -83,10 +83,10 @@ namespace Pelvira.Mc3D.GUI
             HistoryItem.HealingActionType repairAction = RepairAction;
 
             // Guards against the command being started without a pending request.
-            if (objectId.IsNull || repairAction == HistoryItem.HealingActionType.None)
+            if (objectId.IsNull || repairAction == HistoryItem.HealingActionType.Nothing)
                 return;
                 
-            if (repairAction == HistoryItem.HealingActionType.Erase)
+            if (repairAction == HistoryItem.HealingActionType.Delete)
             {
                 if (objectId.IdentifiesObjectOfTypeID(Mc3dSolid.TypeID))
                 {
@@ -107,7 +107,7 @@ namespace Pelvira.Mc3D.GUI
                 }
                 McObjectManager.Erase(objectId);
             }
-            else if (repairAction == HistoryItem.HealingActionType.Modify)
+            else if (repairAction == HistoryItem.HealingActionType.Edit)
             {
                 McEntity hItem = objectId.GetObjectOfType<McEntity>();
                 if (hItem != null)
@@ -188,7 +188,7 @@ namespace Pelvira.Mc3D.GUI
         /// </summary>
         public static bool CanRepair (McObjectId objectId, HistoryItem.HealingActionType repairAction)
         {
-            if (objectId.IsNull || repairAction == HistoryItem.HealingActionType.None)
+            if (objectId.IsNull || repairAction == HistoryItem.HealingActionType.Nothing)
                 return false;
 
             // No repair while another command is running.
@@ -197,7 +197,7 @@ namespace Pelvira.Mc3D.GUI
 
             // Erase skips the suppression check and is refused only when the object is edited or
             // depends on an edited object.
-            if (repairAction == HistoryItem.HealingActionType.Erase)
+            if (repairAction == HistoryItem.HealingActionType.Delete)
                 return !InternalTools.IsObjectInEditStateOrDependsOnEditedObject(objectId);
 
             // Redefine is offered only for sketches and for coordinate systems that open and are

@@ -90,10 +90,10 @@ namespace Pelvira.Mc3D.GUI.StatusInfo
                     foreach(var repairAction in repairActions)
                     {
                         List<HistoryItem.HealingActionType> repairTypes = new List<HistoryItem.HealingActionType>();
-                        if ((repairAction.ApplicableActions & HistoryItem.HealingActionType.Erase) != 0)
-                            repairTypes.Add(HistoryItem.HealingActionType.Erase);
-                        if ((repairAction.ApplicableActions & HistoryItem.HealingActionType.Modify) != 0)
-                            repairTypes.Add(HistoryItem.HealingActionType.Modify);
+                        if ((repairAction.ApplicableActions & HistoryItem.HealingActionType.Delete) != 0)
+                            repairTypes.Add(HistoryItem.HealingActionType.Delete);
+                        if ((repairAction.ApplicableActions & HistoryItem.HealingActionType.Edit) != 0)
+                            repairTypes.Add(HistoryItem.HealingActionType.Edit);
                         if ((repairAction.ApplicableActions & HistoryItem.HealingActionType.Redefine) != 0)
                             repairTypes.Add(HistoryItem.HealingActionType.Redefine);
                         if (repairTypes.Count > 0)
@@ -130,12 +130,12 @@ namespace Pelvira.Mc3D.GUI.StatusInfo
 
                                 switch (repairType)
                                 {
-                                    case HistoryItem.HealingActionType.Erase:
+                                    case HistoryItem.HealingActionType.Delete:
                                         repairMenuItem.Header = $"{Resources.CmdName_Delete}: {objName}";
                                         repairMenuItem.NormalImage = new BitmapImage(new Uri("pack://application:,,,/Mc3dGUI;component/StatusInfo/Resources/Utilize.png"));
                                         repairMenuItem.GrayedImage = new BitmapImage(new Uri("pack://application:,,,/Mc3dGUI;component/StatusInfo/Resources/UtilizeGo.png"));
                                         break;
-                                    case HistoryItem.HealingActionType.Modify:
+                                    case HistoryItem.HealingActionType.Edit:
                                         repairMenuItem.Header = $"{Resources.CmdName_Edit}: {objName}";
                                         repairMenuItem.NormalImage = new BitmapImage(new Uri("pack://application:,,,/Mc3dGUI;component/StatusInfo/Resources/Edit.png"));
                                         repairMenuItem.GrayedImage = new BitmapImage(new Uri("pack://application:,,,/Mc3dGUI;component/StatusInfo/Resources/EditGo.png"));

@@ -6,6 +6,7 @@ using Pelvira.Wpf;
 using Pelvira.Wpf.Extensions;
 using Renlelia.Settings;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 
 namespace Pelvira.Mc3D.GUI.StatusInfo
 {
