@@ -19,6 +19,8 @@ namespace PeldeNor
     /// </summary>
     public static class ImageCache
     {
+        // The bitmaps: inside namespace PeldeNor the bare name Resources means the namespace PeldeNor.Resources.
+        private class Resources : Properties.Resources { }
         // Please follow the steps below (exactly) when you add a new icon:
         //
         //  1. Add the icon's Bitmap resource

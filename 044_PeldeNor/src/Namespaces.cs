@@ -5,3 +5,10 @@ namespace Pelvira.Serializers { }
 namespace Pelvira.Symbols.Hole { }
 namespace Pelvira.Symbols.HoleSystem { }
 namespace Pelvira.Symbol3D { }
+namespace PeldeNor.wpfUI.AttachedProperties { }
+namespace PeldeNor.wpfUI.CmdLogic { }
+namespace PeldeNor.wpfUI.Models { }
+namespace PeldeNor.wpfUI.Windows { }
+namespace Pelvira.Core { }
+namespace Pelvira.Mc3D.Enums { }
+namespace Renlelia.DocData { }

@@ -9,7 +9,7 @@ using Pelvira.Wpf;
 using Pelvira.Wpf.Media;
 using Pelvira.AplicationServices;
 using PeldeNor.Resources;
-using Renlelia.Gate.IMGate;
+using static Renlelia.Gate.IMGate;
 using Pelvira.Wpf.Extensions;
 using System.Windows.Interop;
 using System.Windows.Controls;

@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 using PeldeNor.wpfUI.Interfaces;
-using PeldeNor.wpfUI.Resources;
+using PeldeNor.Resources;
 using PeldeNor.wpfUI.ViewModels;
 using Pelvira;
 
