@@ -112,6 +112,14 @@ namespace Pelvira.Units
             /// <param name="dimzin">Zero suppression</param>
             /// <param name="displayFormat">Spacing used in surveyor's units</param>
             /// <returns>true for success, false otherwise.</returns>
+        /// <summary>
+        /// Convert angle value to string with the global (document) settings
+        /// </summary>
+        public static bool Ang2Str(double srcValue, out string outValue)
+        {
+            return Ang2Str(srcValue, out outValue, DocumentDefaults.DEF_BASE_ANGLE, -1, AngularMode.Default, Name.Default, -1, AngularSuppressZero.Default, DisplayFormat.Default);
+        }
+
         public static bool Ang2Str(double srcValue, out string outValue, double baseAngle, int direction, AngularMode angularMode, Name inputUnit, int precision, AngularSuppressZero dimzin, DisplayFormat displayFormat)
         {
             // This placeholder text remains in outValue whenever the method returns false before
@@ -404,6 +412,14 @@ namespace Pelvira.Units
                     outValue = "*ERROR*NOT_IMPLEMENTED*";
                     return false;           // Custom without base angle (or Gon-125, or...)
             }   // switch AngularMode
+        }
+
+        /// <summary>
+        /// Convert length value to string with the global (document) settings
+        /// </summary>
+        public static bool Lin2Str(double srcValue, out string outValue)
+        {
+            return Lin2Str(srcValue, out outValue, Name.Default, Name.Default, LinearMode.Default, -1, LinearSuppressZero.Default, DisplayFormat.Default);
         }
 
         public static bool Lin2Str(double srcValue, out string outValue, Name inputUnit, 
@@ -897,6 +913,14 @@ namespace Pelvira.Units
         //+ Conversions from text
 
         /// <summary>
+        /// Convert angle from string to double value in document units with the global settings
+        /// </summary>
+        public static bool Str2Ang(string srcValue, out double outValue)
+        {
+            return Str2Ang(srcValue, out outValue, DocumentDefaults.DEF_BASE_ANGLE, -1, Name.Default, Name.Default);
+        }
+
+        /// <summary>
         /// Convert angle from string to actual double value in document units 
         /// </summary>
         /// <param name="srcValue">Text to convert from</param>
@@ -939,6 +963,14 @@ namespace Pelvira.Units
             outValue = outValue * ((direction == 1) ? -1 : 1);
             outValue = baseAngle + outValue;
             return res;
+        }
+
+        /// <summary>
+        /// Convert length from string to double value in document units with the global settings
+        /// </summary>
+        public static bool Str2Lin(string srcValue, out double outValue)
+        {
+            return Str2Lin(srcValue, out outValue, Name.Default, Name.Default);
         }
 
         /// <summary>

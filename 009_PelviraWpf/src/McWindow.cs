@@ -120,7 +120,11 @@ namespace Pelvira.Wpf {
 			GiveFocusToPlatform,
 
 			/// <summary>Платформа не должна брать фокус на себя.</summary>
-			KeepFocus
+			KeepFocus,
+
+			MouseWheel,
+
+			WsrpBklHsFd
 		}
 
 

@@ -15,16 +15,12 @@ using Pelvira.Geometry;
 using Pelvira.Runtime;
 using Pelvira.Symbol3D;
 using Pelvira.Animation3D;
-#if TALVERIA // needs 009 (talveria), not built yet
 using Pelvira.Wpf.AttachedProperties;
-#endif
 
 using PeldeNor.Properties;
 using PeldeNor.AnimationApp;
-#if TALVERIA
 using PeldeNor.wpfUI.ViewModels;
 using PeldeNor.wpfUI.Views;
-#endif
 using System.Globalization;
 using PeldeNor.Resources;
 
@@ -763,7 +759,6 @@ namespace PeldeNor
                         }
                     }
 
-#if TALVERIA // the dialog needs 009 (talveria), not built yet
                     AnimationDialog_ViewModel viewModel = new AnimationDialog_ViewModel(animManager);
                     {
                         try
@@ -933,7 +928,6 @@ namespace PeldeNor
                             AnimationUtils.ClearHighlightObjects();
                         }
                     }
-#endif
                 }
             }
             catch
@@ -993,7 +987,6 @@ namespace PeldeNor
 
             try
             {
-#if TALVERIA // the dialog needs 009 (talveria), not built yet
                 using (DiversitySchemeSettingsDialog_ViewModel viewModel = new DiversitySchemeSettingsDialog_ViewModel(jig))
                 {
                     DiversitySchemeSettingsDialog dialog = new DiversitySchemeSettingsDialog(
@@ -1079,7 +1072,6 @@ namespace PeldeNor
                         return true;
                     }
                 }
-#endif
             }
             catch (Exception error)
             {

@@ -5,7 +5,6 @@ namespace Pelvira.Serializers { }
 namespace Pelvira.Symbols.Hole { }
 namespace Pelvira.Symbols.HoleSystem { }
 namespace Pelvira.Symbol3D { }
-namespace PeldeNor.wpfUI.AttachedProperties { }
 namespace PeldeNor.wpfUI.CmdLogic { }
 namespace PeldeNor.wpfUI.Models { }
 namespace PeldeNor.wpfUI.Windows { }

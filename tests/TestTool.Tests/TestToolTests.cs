@@ -12,6 +12,8 @@ namespace TestTool.Tests
     public class TestToolTests : IDisposable
     {
         private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
+        // The host and the part are those of the tests' own build (bin/<folder>).
+        private static readonly string Bin = "/bin/" + new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name + "/";
         private readonly string m_home = Path.Combine(Path.GetTempPath(), "TestTool.Tests." + Guid.NewGuid().ToString("N"));
 
         public TestToolTests()
@@ -49,7 +51,7 @@ namespace TestTool.Tests
 
         private string Host(string input)
         {
-            return Run("stubs/Host/bin/Debug/Host.exe", "\"" + Path.Combine(Root, "020_TestTool/bin/Debug/TestTool.dll") + "\"", input + "QUIT\n");
+            return Run("stubs/Host" + Bin + "Host.exe", "\"" + Path.Combine(Root, "020_TestTool" + Bin + "TestTool.dll") + "\"", input + "QUIT\n");
         }
 
         /// <summary>A value the tools left in the registry (Mono keeps it under HOME).</summary>
@@ -59,12 +61,23 @@ namespace TestTool.Tests
             return Regex.Match(values, "name=\"" + name + "\"\\s+type=\"string\">([^<]*)<").Groups[1].Value;
         }
 
-        /// <summary>T_LOADTESTTABLE of a two-row file with columns Name;Value, every row asked for.</summary>
-        private string LoadTable()
+        /// <summary>T_LOADTESTTABLE of a file with the columns and rows given (two rows Name;Value by default), every row asked for.</summary>
+        private string LoadTable(string columns = "Name;Value", string rows = "a;1\nb;2\n")
         {
             string csv = Path.Combine(m_home, "rows.csv");
-            File.WriteAllText(csv, "Name;Value\na;1\nb;2\n");
-            return "T_LOADTESTTABLE\n" + csv + "\nName;Value\n0\n";
+            File.WriteAllText(csv, columns + "\n" + rows);
+            return "T_LOADTESTTABLE\n" + csv + "\n" + columns + "\n0\n";
+        }
+
+        /// <summary>
+        /// A TEST table whose T_COMMON_TEST row runs T_LOADTESTTABLE: the table it makes (handle 0x2) is
+        /// coloured as passed.
+        /// </summary>
+        private string PassedObject()
+        {
+            string rows = Path.Combine(m_home, "rows2.csv");
+            File.WriteAllText(rows, "Name;Value\na;1\n");
+            return LoadTable("Команда;Параметры;Объекты", "T_LOADTESTTABLE;;\n") + "T_COMMON_TEST\n0\n" + rows + "\nName;Value\n0\n";
         }
 
         [Fact]
@@ -126,6 +139,40 @@ namespace TestTool.Tests
         }
 
         [Fact]
+        public void DelObjectsErasesTheObjectsOfItsColourAndClearColorStyleUncolours()
+        {
+            string colour = "T_SELECT\n0x2\nT_GET_COLOR\n";
+            Assert.Contains("intARGB:-5374161", Host(PassedObject() + "T_DEL_FALSE_OBJECTS\n" + colour));
+            string output = Host(PassedObject() + "T_DEL_TRUE_OBJECTS\n" + colour + "T_SELECT\n0x1\nT_GET_COLOR\n");
+            Assert.DoesNotContain("intARGB:-5374161", output);
+            Assert.Contains("intARGB:-33554432", output);
+            Assert.Contains("intARGB:-33554432", Host(PassedObject() + "T_CLEAR_COLOR_STYLE\nT_DEL_TRUE_OBJECTS\n" + colour));
+        }
+
+        [Fact]
+        public void CompareCountFailsAndMarksTheRowsWithAnotherCount()
+        {
+            // "0x1" names one handle with no trailing ';': a count of 0 matches, 1 does not.
+            string compare = LoadTable("Объекты;N", "0x1;0\n0x1;1\n") + "T_COMMON_COMPARE_COUNT_F\nОбъекты\nN\n0\n";
+            Assert.Contains("TESTERROR", Host(compare + "T_DEL_FALSE_ROWSTABLE\nT_GETTESTROWS\n"));
+            Assert.Equal("1", Registry("TESTROWS"));
+            // T_CLEAR_COLOR_STYLE clears the mark.
+            Host(compare + "T_CLEAR_COLOR_STYLE\nT_DEL_FALSE_ROWSTABLE\nT_GETTESTROWS\n");
+            Assert.Equal("2", Registry("TESTROWS"));
+        }
+
+        [Fact]
+        public void CloseActiveLeavesTheOtherDocumentAndCloseAllLeavesANewOne()
+        {
+            string dwg = Path.Combine(m_home, "a.dwg");
+            File.WriteAllText(dwg, "");
+            Host(LoadTable() + "T_OPEN\n" + dwg + "\nT_CLOSEACTIVE\nT_GETTESTROWS\n");
+            Assert.Equal("2", Registry("TESTROWS"));
+            Host(LoadTable() + "T_OPEN\n" + dwg + "\nT_CLOSEALL\nT_GETTESTROWS\n");
+            Assert.Equal("0", Registry("TESTROWS"));
+        }
+
+        [Fact]
         public void CompareWantsTwoObjects()
         {
             Assert.Contains("Не 2 объекта", Host("T_COMPARE\n"));
@@ -134,18 +181,18 @@ namespace TestTool.Tests
         [Fact]
         public void TestLogWritesStyledEntries()
         {
-            Run("014_TestLog/bin/Debug/TestLog.exe", "newlog=run.htm bold text=Passed tag=h1 color=red text=Title");
+            Run("014_TestLog" + Bin + "TestLog.exe", "newlog=run.htm bold text=Passed tag=h1 color=red text=Title");
             Assert.Equal("<p style=\"color:#000;font-weight:bold\">Passed</p>\n<h1 style=\"color:red;font-weight:normal\">Title</h1>\n",
                 File.ReadAllText(Path.Combine(m_home, "run.htm")).Replace("\r", ""));
             // The log's name is kept for the next run.
-            Run("014_TestLog/bin/Debug/TestLog.exe", "text=Next");
+            Run("014_TestLog" + Bin + "TestLog.exe", "text=Next");
             Assert.EndsWith("Next</p>\n", File.ReadAllText(Path.Combine(m_home, "run.htm")).Replace("\r", ""));
         }
 
         [Fact]
         public void TestLogReportsALogItCannotWrite()
         {
-            string output = Run("014_TestLog/bin/Debug/TestLog.exe", "newlog=no/such/dir/run.htm");
+            string output = Run("014_TestLog" + Bin + "TestLog.exe", "newlog=no/such/dir/run.htm");
             Assert.Contains("no/such/dir", output);
             Assert.Equal("no/such/dir/run.htm", Registry("logName"));
         }
@@ -153,10 +200,10 @@ namespace TestTool.Tests
         [Fact]
         public void TestSendTypesItsArgumentsIntoTheRunningApplication()
         {
-            using (Process host = Start("stubs/Host/bin/Debug/Host.exe", "\"" + Path.Combine(Root, "020_TestTool/bin/Debug/TestTool.dll") + "\""))
+            using (Process host = Start("stubs/Host" + Bin + "Host.exe", "\"" + Path.Combine(Root, "020_TestTool" + Bin + "TestTool.dll") + "\""))
             {
                 Thread.Sleep(5000);
-                Assert.Equal("", Run("013_TestSend/bin/Debug/TestSend.exe", "T_SET_TEST_RES 1"));
+                Assert.Equal("", Run("013_TestSend" + Bin + "TestSend.exe", "T_SET_TEST_RES 1"));
                 host.StandardInput.Write("QUIT\n");
                 host.StandardInput.Close();
                 Assert.Contains("TESTSUCCES", host.StandardOutput.ReadToEnd());
@@ -167,7 +214,7 @@ namespace TestTool.Tests
         [Fact]
         public void TestSendWithoutTheApplicationFails()
         {
-            Assert.Contains("is not running", Run("013_TestSend/bin/Debug/TestSend.exe", "TEST"));
+            Assert.Contains("is not running", Run("013_TestSend" + Bin + "TestSend.exe", "TEST"));
         }
     }
 }

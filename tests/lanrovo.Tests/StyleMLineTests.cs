@@ -104,6 +104,27 @@ namespace lanrovo.Tests
         }
 
         [Fact]
+        public void StyleIsLoadedFromFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "lanrovo-mln") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            // The layout DbExportStyleMLineFile writes: bare group codes, values after a space; a bare "0" ends the entry.
+            File.WriteAllLines(Path.Combine(dir, "nCAD.mln"), new[] { "MLSTYLE", "2", " DUCTS", "70", " 0", "3", " Air ducts", "62", " 256",
+                "51", " 45,00000000000000", "52", " 90,00000000000000", "71", " 2", "49", " 0,50000000000000", "62", " 1", "6", " BYLAYER",
+                "49", " -0,50000000000000", "62", " 3", "6", " BYLAYER", "0" });
+            Utils.StdDirs["SHX"] = dir;
+            Dialogs.Play(() => CommandTable.Run("MLSTYLE"),
+                (Main, f => f.Press("btLoad")),
+                ("StyleMLineLoadUI", f => { var list = f.Get<ListBox>("lbNameMLineStyle"); list.SelectedIndex = 0; Dialogs.Raise(list, "OnClick", EventArgs.Empty); f.Press("btContinue"); }),
+                (Main, f => f.Press("btOK")));
+            MlineStyle style = Style("DUCTS");
+            Assert.Equal("Air ducts", style.Description);
+            Assert.Equal(new[] { 0.5, -0.5 }, Enumerable.Range(0, 2).Select(i => style.Elements[i].Offset));
+            Assert.Equal(Math.PI / 4, style.StartAngle, 6);
+            Assert.Equal(Math.PI / 2, style.EndAngle, 6);
+        }
+
+        [Fact]
         public void XbindIsRefusedWithoutLicence()
         {
             System.Exception refused = null;

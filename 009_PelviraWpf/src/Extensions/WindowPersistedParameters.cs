@@ -12,6 +12,7 @@ namespace Pelvira.Wpf.Extensions {
         Width = 1 << 2,
         Height = 1 << 3,
         Location = X | Y,
+        Position = Location,
         Size = Width | Height,
         SizeAndLocation = Location | Size,
         /// <summary>

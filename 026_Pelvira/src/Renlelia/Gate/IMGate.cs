@@ -18,7 +18,8 @@ namespace Renlelia.Gate
         public enum ContextServiceType
         {
             Help,
-            Options
+            Options,
+            mcserv_Option
         }
 
         private static IMGate g_gate = new IMGate();

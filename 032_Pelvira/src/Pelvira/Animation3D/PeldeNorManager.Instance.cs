@@ -60,7 +60,7 @@ namespace Pelvira.Animation3D
 			Type implType = AppDomain.CurrentDomain.GetAssemblies()
 				.Where(a => !a.IsDynamic)
 				.SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-				.FirstOrDefault(t => typeof(IPeldeNorManager_NET).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(new[] { typeof(McObjectId) }) != null);
+				.FirstOrDefault(t => { try { return typeof(IPeldeNorManager_NET).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(new[] { typeof(McObjectId) }) != null; } catch (TypeLoadException) { return false; } }); // a type whose fields' assemblies (e.g. WPF's) are missing is skipped, as unloadable types above
 			return implType == null ? null : (IPeldeNorManager_NET)Activator.CreateInstance(implType, docID);
 		}
 

@@ -199,8 +199,10 @@ namespace Pelvira.DatabaseServices
     }
 
     /// <summary>Layers of the active document.</summary>
-    public class McLayerStyle
+    public class McLayerStyle : McStyle
     {
+        internal unsafe McLayerStyle() : base(null) { }
+
         public McLayer GetLayer(string name) => McDocumentsManager.GetActiveDoc().m_layers.TryGetValue(name, out McLayer layer) ? layer : null;
 
         public McLayer CreateLayer(string name)

@@ -425,7 +425,8 @@ namespace Pelvira.AplicationServices
       /// <summary>
       /// Событие будет вызвано при изменении области видимости видовой.
       /// </summary>
-      OnIsolation = 31
+      OnIsolation = 31,
+      PaletteStyleChange = 32
     }
 
     public CustomEventEventArgs(CustomEventEnum Event, Object param)

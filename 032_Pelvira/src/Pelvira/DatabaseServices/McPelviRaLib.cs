@@ -55,6 +55,9 @@ namespace Pelvira.DatabaseServices
         /// </summary>
         internal unsafe McStyle(IMcStyleManager* p) => this.m_pStyle = p;
 
+        /// <summary>The engine's colour dialog of the style; it is not shown here, so the colour stays as given.</summary>
+        public System.Drawing.Color ShowNativeColorDialog(System.Drawing.Color color, IntPtr hWndOwner) => color;
+
         internal unsafe IMcStyleManager* GetImpObj() => this.m_pStyle;
 
         public unsafe bool IsMeasurementScalingMode

@@ -205,7 +205,12 @@ namespace Pelvira.DatabaseServices
       Normal = 1,
       Cancel = 2,
       Enter = 3,
-      Command = 4
+      Command = 4,
+      None = 0,
+      Ok = 5,
+      OnSubmit = 6,
+      OnRightButton = 7,
+      Keyword = 8
     }
     protected ResultCode m_result;
 

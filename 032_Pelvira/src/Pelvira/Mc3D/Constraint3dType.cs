@@ -18,6 +18,7 @@ namespace Pelvira.Mc3D
         Symmetry = 6,
         LinearPattern = 7,
         CircPattern = 8,
-        MirrorPattern = 9
+        MirrorPattern = 9,
+        cnsAngle = Angle
     }
 }
