@@ -25,11 +25,12 @@ namespace Host
             Pelvira.DatabaseServices.McDocumentsManager.GetActiveDoc();
 
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            IEnumerable<string> plugins = args.Length > 0 ? args
+            IEnumerable<string> plugins = args.Length > 0 ? args.Select(Path.GetFullPath)
                 : File.ReadAllLines(Path.Combine(dir, "plugins.txt"))
-                    .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"));
+                    .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
+                    .Select(l => Path.Combine(dir, l));
             foreach (string plugin in plugins)
-                Load(Path.Combine(dir, plugin), output);
+                Load(plugin, output);
 
             while (true)
             {
