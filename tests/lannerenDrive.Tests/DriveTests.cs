@@ -144,6 +144,35 @@ namespace lannerenDrive.Tests
             }
         }
     
+        [Fact]
+        public async Task LocalApiAnswersOnItsPort()
+        {
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                server.ExtensionVersion = typeof(Startup).Assembly.GetName().Version.ToString();
+                Services();
+                var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                DefaultSettings.Port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                listener.Stop();
+                // The local server as Main builds it; its Startup.Configure hands its services to Program.
+                var program = typeof(Startup).Assembly.GetType("lanneren.Drive.Program");
+                var builder = (Microsoft.AspNetCore.Hosting.IWebHostBuilder)program.GetMethod("CreateWebHostBuilder").Invoke(null, new object[] { new string[0] });
+                var configuration = (IConfiguration)program.GetField("_configuration", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                using (var host = Microsoft.AspNetCore.Hosting.HostingAbstractionsWebHostBuilderExtensions.UseConfiguration(builder, configuration).Build())
+                using (var client = new System.Net.Http.HttpClient { BaseAddress = new Uri("http://localhost:" + DefaultSettings.Port + "/") })
+                {
+                    await host.StartAsync();
+                    var answer = await client.PostAsync("api/drive/login", new System.Net.Http.StringContent("{\"server\":\"not a url\"}", Encoding.UTF8, "application/json"));
+                    Assert.Equal(422, (int)answer.StatusCode);
+                    var services = (IServiceProvider)program.GetProperty("ServiceProvider").GetValue(null);
+                    Assert.Equal(AuthorizationResult.Success, await services.GetRequiredService<AuthorizationService>().AuthorizeAsync(server.Url, "user", "secret", false));
+                    Assert.Contains("\"serverVersion\":\"" + server.ExtensionVersion + "\"", await client.GetStringAsync("api/test?server=" + Uri.EscapeDataString(server.Url)));
+                }
+            }
+        }
+
         private class OpenedPage : lanneren.AttributesPropertySheet.AttributesPropertyPage
         {
             public OpenedPage() : base(_ => { }) { }
