@@ -1113,11 +1113,11 @@ namespace SymbolsTests
                                 // The alignment is set on the item just added. "1" means middle,
                                 // "2" means right, and anything else means left.
                                 if (p.Value["Выравнивание"] == "1")
-                                    note.Items[note.Items.Count - 1].HorizontalAligment = HorizTextAlign.TA_H_MIDLE;
+                                    note.Items[note.Items.Count - 1].HorizontalAligment = HorizTextAlign.Center;
                                 else if (p.Value["Выравнивание"] == "2")
-                                    note.Items[note.Items.Count - 1].HorizontalAligment = HorizTextAlign.TA_H_RIGHT;
+                                    note.Items[note.Items.Count - 1].HorizontalAligment = HorizTextAlign.Right;
                                 else
-                                    note.Items[note.Items.Count - 1].HorizontalAligment = HorizTextAlign.TA_H_LEFT;
+                                    note.Items[note.Items.Count - 1].HorizontalAligment = HorizTextAlign.Left;
                             }
                         }
                         // The object is added only after all properties are set. The check then
@@ -1381,7 +1381,7 @@ namespace SymbolsTests
                         lead.IsVerticalLine = Int32.Parse(p.Value["Рамка"]) == 1;
                         // A blank alignment cell means left. Every unit below gets the same
                         // alignment.
-                        HorizTextAlign align = HorizTextAlign.TA_H_LEFT;
+                        HorizTextAlign align = HorizTextAlign.Left;
                         if (p.Value["Выравнивание"].Trim() != "")
                             align = (HorizTextAlign)Int32.Parse(p.Value["Выравнивание"]);
                         McNoteUnit.McNoteUnitCollection units = lead.Units;

@@ -241,7 +241,7 @@ namespace SymbolsTests
                         }
                         // The old-style symbol always gets GeomArrow of size 5, whatever the sheet
                         // says.
-                        leader.SetArrows(Arrows.GeomArrow, 5);
+                        leader.SetArrows(Arrows.Arrow, 5);
 
                         // The object is added to the drawing only after all properties and leader
                         // segments are set.
@@ -308,7 +308,7 @@ namespace SymbolsTests
                             // the default Arrows value, both with size 5.
                             if (int.Parse(p.Value["Стрелка"]) == 1)
                             {
-                                leader.SetArrows(Arrows.GeomArrow, 5);
+                                leader.SetArrows(Arrows.Arrow, 5);
                             }
                             else
                             {

@@ -849,15 +849,15 @@ namespace SymbolsTests
                         // list.
                         if (hasMarkTable)
                         {
-                            coordSys.CreateTable(McCoordSystem.TableTypes.MarkTable);
+                            coordSys.CreateTable(McCoordSystem.TableTypes.kttDesignationTable);
                         }
                         if (hasHoleTable)
                         {
-                            coordSys.CreateTable(McCoordSystem.TableTypes.HoleTable);
+                            coordSys.CreateTable(McCoordSystem.TableTypes.kttHoleTable);
                         }
                         if (setCoord)
                         {
-                            coordSys.CreateTable(McCoordSystem.TableTypes.CoordSet);
+                            coordSys.CreateTable(McCoordSystem.TableTypes.kttListOfCoordinates);
                         }
 
                         Common.addObject(coordSys.DbEntity);
@@ -924,7 +924,7 @@ namespace SymbolsTests
                             coneType = (McConeAngle.ConeType)Int32.Parse(p.Value["Обозначение уклона"]);
                         }
 
-                        McConeAngle.ConeView coneView = McConeAngle.ConeView.Single;
+                        McConeAngle.ConeView coneView = McConeAngle.ConeView.Simple;
                         if (p.Value["Представление"].Length != 0)
                         {
                             coneView = (McConeAngle.ConeView)Int32.Parse(p.Value["Представление"]);

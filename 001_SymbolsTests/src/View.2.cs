@@ -464,13 +464,15 @@ namespace SymbolsTests
                         // Trajectory points are added in table order, separated by ';'. At least
                         // one is expected, because the last one is read below.
                         McSectionVS section = new McSectionVS();
+                        McPointCollection points = new McPointCollection();
                         string[] polls = par.Value["Траектории"].Split(';');
                         for (int i = 0; i < polls.Length; i++)
                         {
                             Point3d point = Test.getPositionFromPoint(polls[i]);
-                            section.Points.Add(point);
+                            points.Add(point);
                         }
 
+                        section.Points = points;
                         // The last trajectory point serves as the start of the direction vector.
                         Point3d firstPoint = Test.getPositionFromPoint(polls[polls.Length - 1]);
                         Point3d dir = Test.getPositionFromPoint(par.Value["Направление"]);
@@ -520,7 +522,7 @@ namespace SymbolsTests
                         // section must therefore be filled first, or the symbol gets the section's
                         // defaults.
                         McSymbolVS symbol = new McSymbolVS();
-                        symbol.Type = McEntityVS.VSTypesType.SYMBOL_SHEET_LINK;
+                        symbol.Type = McEntityVS.VSTypesType.Legend;
                         symbol.Index = section.Index;
                         symbol.Word = section.Word;
                         symbol.Zone = section.Zone;
@@ -531,7 +533,7 @@ namespace SymbolsTests
                         symbol.IsTurned = tur;
 
                         McContext.ShowNotification("SECTION");
-                        McContext.ShowNotification("Pointscont " + section.Points.Count.ToString());
+                        McContext.ShowNotification("Pointscont " + points.Count.ToString());
                         McContext.ShowNotification("Zone " + section.Zone.ToString());
                         McContext.ShowNotification("Word " + section.Word.ToString());
                         McContext.ShowNotification("Index " + section.Index.ToString());
@@ -622,7 +624,7 @@ namespace SymbolsTests
                         {
                             Point3d sym = Test.getPositionFromPoint(par.Value["Точка вставки обозначения"]);
                             McSymbolVS symView = new McSymbolVS();
-                            symView.Type = McEntityVS.VSTypesType.SYMBOL_SHEET_LINK;
+                            symView.Type = McEntityVS.VSTypesType.Legend;
 
                             symView.Origin = sym;
 
@@ -706,7 +708,7 @@ namespace SymbolsTests
                         note.Rack = p;
                         note.XRadius = x;
                         note.YRadius = y;
-                        note.Type = McNoteVS.TypesViews.VIEW_W_FRAME;
+                        note.Type = McNoteVS.TypesViews.Rectangle;
                         note.Index = index;
                         if (sheet.Length != 0)
                             note.Sheet = int.Parse(sheet);
@@ -720,7 +722,7 @@ namespace SymbolsTests
                         mPar.Origin = pp;
                         mPar.Direction = new Vector3d(100, 50, 0);
                         mPar.Name = "parametric";
-                        mPar.ViewInXY = McParametricObject.ViewType.VIEW_SCALABLE_BLOCK;
+                        mPar.ViewInXY = McParametricObject.ViewType.Front;
 
                         // The note is added before the parametric object, and any symbol is added
                         // last.
@@ -731,7 +733,7 @@ namespace SymbolsTests
                         {
                             Point3d ppp = Test.getPositionFromPoint(par.Value["Точка вставки обозначения"]);
                             McSymbolVS sym = new McSymbolVS();
-                            sym.Type = McEntityVS.VSTypesType.SYMBOL_SHEET_LINK;
+                            sym.Type = McEntityVS.VSTypesType.Legend;
                             sym.Word = note.Word;
                             sym.Zone = note.Zone;
                             sym.LScale = scale;

@@ -607,28 +607,28 @@ namespace SymbolsTests
 							switch (dataRow.Value["Тип"])
 							{
 								case "0":
-									cf.FixType = McConnectionFix.FixTypes.TYPE2;
+									cf.FixType = McConnectionFix.FixTypes.Markseam;
 									break;
 								case "1":
-									cf.FixType = McConnectionFix.FixTypes.TYPE3;
+									cf.FixType = McConnectionFix.FixTypes.Soldered;
 									break;
 								case "2":
-									cf.FixType = McConnectionFix.FixTypes.TYPE4;
+									cf.FixType = McConnectionFix.FixTypes.Glued;
 									break;
 								case "3":
-									cf.FixType = McConnectionFix.FixTypes.TYPE5;
+									cf.FixType = McConnectionFix.FixTypes.Clamp_angular_Fix;
 									break;
 								case "4":
-									cf.FixType = McConnectionFix.FixTypes.TYPE6;
+									cf.FixType = McConnectionFix.FixTypes.Clamp_overlapping;
 									break;
 								case "5":
-									cf.FixType = McConnectionFix.FixTypes.TYPE7;
+									cf.FixType = McConnectionFix.FixTypes.Cross_linked;
 									break;
 								case "6":
-									cf.FixType = McConnectionFix.FixTypes.TYPE0;
+									cf.FixType = McConnectionFix.FixTypes.Weldedleg;
 									break;
 								case "7":
-									cf.FixType = McConnectionFix.FixTypes.TYPE1;
+									cf.FixType = McConnectionFix.FixTypes.Weldedpoint;
 									break;
 							}
 							McContext.ShowNotification("------------------------\nBasePoint: " + cf.BasePoint.ToString());
@@ -744,7 +744,7 @@ namespace SymbolsTests
 
 						McConnectionFix cf = new McConnectionFix();
 						cf.Boundary = false;
-						cf.FixType = McConnectionFix.FixTypes.TYPE0;
+						cf.FixType = McConnectionFix.FixTypes.Weldedleg;
 						Point3d start1 = new Point3d();
 						Point3d end1 = new Point3d();
 						Point3d start2 = new Point3d();
@@ -829,8 +829,8 @@ namespace SymbolsTests
 						kk.BeforeCutGeometry.Add(new EntityGeometry(new Polyline3d()));
 						McContext.ShowNotification("wj count " + kk.BeforeCutGeometry.Count.ToString() + " " + kk.BeforeCutGeometry.Capacity.ToString());
 						kk.JointType = (McWeldJoint.WeldJointTypes)Int32.Parse(dataRow.Value["Тип"]);
-						kk.PreparationType = McWeldJoint.WeldPartPreparationTypes.TYPE1;
-						kk.SeamType = McWeldJoint.WeldSeamTypes.TYPE3;
+						kk.PreparationType = McWeldJoint.WeldPartPreparationTypes.pptHoleCountersinkInPlate;
+						kk.SeamType = McWeldJoint.WeldSeamTypes.BeadJoint;
 
 						long id1, id2, id3;
 						id1 = TestTool.Test.strHandleToLong(dataRow.Value["Элемент1"]);
@@ -1168,14 +1168,13 @@ namespace SymbolsTests
 						// Element 1 must be an arc or circle exposing Center X/Y/Z and Radius,
 						// otherwise GetProperty fails for that row.
 						McDbEntity me1 = McObjectId.FromHandle(id1).GetObject().Cast<McDbEntity>();
-						CircArc3d arc1 = new CircArc3d();
+						CircArc3d arc1;
 						double radius;
 						for (int i = 0; i < me1.ObjectProperties.GetNames().Count; i++)
 						{
 							McContext.ShowNotification(me1.ObjectProperties.GetNames()[i].ToString());
 						}
-						arc1.Center = new Point3d(double.Parse(me1.ObjectProperties.GetProperty("Center X").GetValue().ToString()), double.Parse(me1.ObjectProperties.GetProperty("Center Y").GetValue().ToString()), double.Parse(me1.ObjectProperties.GetProperty("Center Z").GetValue().ToString()));
-						arc1.Radius = double.Parse(me1.ObjectProperties.GetProperty("Radius").GetValue().ToString());
+						arc1 = new CircArc3d(new Point3d(double.Parse(me1.ObjectProperties.GetProperty("Center X").GetValue().ToString()), double.Parse(me1.ObjectProperties.GetProperty("Center Y").GetValue().ToString()), double.Parse(me1.ObjectProperties.GetProperty("Center Z").GetValue().ToString())), Vector3d.ZAxis, double.Parse(me1.ObjectProperties.GetProperty("Radius").GetValue().ToString()));
 						// This is not a radius but the X coordinate of the rightmost point on the
 						// circle. For center (10, 5) and radius 3 it gives 13, so the point picked
 						// is (13, 5, 0).

@@ -29,7 +29,11 @@ namespace Pelvira.Units
         /// Относительные углы
         /// </summary>
 		AngularDif = 5,
-    };
+General = 10,
+Unitless = 11,
+NofM = 12,
+Currency = 13
+};
 
     /// <summary>
     /// Unit ids in the file are cast straight to this enum, so the numeric values are part of the
@@ -170,7 +174,9 @@ namespace Pelvira.Units
         /// Для длин - большие
         /// </summary>
         LinearLarge = 252,
-    };
+RussianRuble = 240,
+RussianCopeck = 241
+};
 
     public enum LinearSuppressZero
     {

@@ -74,7 +74,7 @@ namespace McSpec
         {
             if (m_WinFormCtrl != null)
                 return m_WinFormCtrl.Handle;
-            return nint.Zero;
+            return IntPtr.Zero;
         }
 
         public void CreateControl()

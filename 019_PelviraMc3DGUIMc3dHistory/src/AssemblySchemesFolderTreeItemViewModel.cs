@@ -59,7 +59,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 // are listed here.
                 if (animationManager.GetAnimationType(hAnimation, out animationType) == hresult.S_OK)
                 {
-                    if (animationType != AnimationDataType.AssemblyAnimation)
+                    if (animationType != AnimationDataType.eAssemblyScheme)
                         continue;
                     // Old items are matched by animation handle, so a scheme keeps its view model
                     // across refreshes.

@@ -207,13 +207,11 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             }
 
             if (ConstraintType == Constraint3dType.Angle)
-                return UnitUtils.Ang2Str(constraintValue, out text,
-                    dim: Mc.MC_KOMPAS_DIM);
+                return UnitUtils.Ang2Str(constraintValue, out text);
             else
             {
-                Pelvira.Units.Name name = ConstraintIsStandard ? Pelvira.Units.Name.MC_STANDARD : Pelvira.Units.Name.MC_LAST;
-                return UnitUtils.Lin2Str(constraintValue, out text,
-                    dim: name);
+                // 002's units have no standard/last-used names: the default unit formats both.
+                return UnitUtils.Lin2Str(constraintValue, out text);
             }
         }
         #endregion
@@ -283,8 +281,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             // A type not listed here keeps the image index it already had.
             switch (constraint.ConstraintType)
             {
-                case Constraint3dType.MoveInsert: ImageIndex = ImageIndex.TI_Insert3dConstraint; break;
-                case Constraint3dType.Align:
+                case Constraint3dType.Insert: ImageIndex = ImageIndex.TI_Insert3dConstraint; break;
+                case Constraint3dType.Mate:
                     if (constraint.Codirect)
                         ImageIndex = ImageIndex.TI_CodirectionalMate3dConstraint;
                     else

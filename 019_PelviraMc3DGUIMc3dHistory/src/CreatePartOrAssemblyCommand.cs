@@ -143,8 +143,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 name = ((PartTreeItemViewModel)itemVm).Name;
 
               // Проверяем допустимость имени:
-              var res = doc.RepairBlockName(
-                name, '_', objItemVm.ObjectId.Handle, McDocument.BlockNameRepairMode.rm_CORRECT_ERASED_COPY, ref repairedName);
+              var res = (hresult)doc.RepairBlockName(
+                name, '_', objItemVm.ObjectId.Handle, McDocument.BlockNameRepairMode.rm_CORRECT_ERASED_COPY, out repairedName);
 
               // This result code ends the whole command before anything is moved.
               if ((int)res == unchecked((int)0x80004004))
@@ -252,7 +252,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         // Constraint data is reset and the restore mode is set before any object is moved into a
         // block.
         Service.Clear3dConstraintsData();
-        Service.Set3dConstraintsRestoringMode(Restore3dCtrsMode.rcrmPARTS_ASSEMBLIES);
+        Service.Set3dConstraintsRestoringMode(Restore3dCtrsMode.BlockCreation);
 
         McBlockRef blkRef = null;
 

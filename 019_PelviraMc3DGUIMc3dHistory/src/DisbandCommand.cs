@@ -62,7 +62,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             // Stored 3D constraint data is cleared and the restoring mode set to HardToRestore
             // before explode is started.
             Service.Clear3dConstraintsData();
-            Service.Set3dConstraintsRestoringMode(Restore3dCtrsMode.HardToRestore);
+            Service.Set3dConstraintsRestoringMode(Restore3dCtrsMode.BlockExplosion);
 
             // Replaces the current selection, which is what explode acts on.
             McObjectManager.SelectionSet.SetSelection(ids);

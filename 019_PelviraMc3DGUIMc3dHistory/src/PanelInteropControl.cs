@@ -557,7 +557,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                             return true;
                         }
                         return false;
-                    });
+                    }, _ => true);
                     if(itemToUpdate != null)
                     {
                         itemToUpdate.UpdateChildren();

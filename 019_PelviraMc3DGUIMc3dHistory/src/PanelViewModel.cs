@@ -430,7 +430,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 var text = item.Name;
                 // Matches a case-insensitive ordinal substring. An item with an empty name never
                 // matches.
-                if (!string.IsNullOrEmpty(text) && text.Contains(textToFind, StringComparison.OrdinalIgnoreCase))
+                if (!string.IsNullOrEmpty(text) && text.IndexOf(textToFind, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     item.IsSelected = true;
                     bShouldExpandParent = true;
@@ -547,7 +547,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
             if (document == null || document.ID.IsNull) { return; }
             // A missing or null sheet leaves the current active tree as it is.
-            McDocument sheetDoc = document.IsLayout ? document : document.GetActiveSheet();
+            McDocument sheetDoc = document.IsLayout ? document : document.ActiveDocSheet;
             if (sheetDoc == null) { return; }
             McObjectId sheetId = sheetDoc.ID;
             if (sheetId.IsNull) { return; }
@@ -601,7 +601,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 var panelDoc = ActiveHistoryTree.GetDocument();
                 if (panelDoc != null)
                 {
-                    McDocument topDoc = panelDoc.GetTopDoc();
+                    McDocument topDoc = panelDoc.TopDoc;
                     if (topDoc != null && topDoc.ID == document.ID)
                     {
                         ActiveHistoryTree = null;

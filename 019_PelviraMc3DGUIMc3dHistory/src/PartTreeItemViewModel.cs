@@ -25,7 +25,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       ImageIndex = ImageIndex.TI_Part;
       // Created once and kept for the node's lifetime. Each rebuild in UpdateChildrenOverride
       // re-adds this same instance instead of making a new one.
-      _constraintsFolderInAssembly = new ConstraintsFolderTreeItemViewModel(isContainerInAssembly: false);
+      _constraintsFolderInAssembly = new ConstraintsFolderTreeItemViewModel(false);
     }
 
     /// <summary>

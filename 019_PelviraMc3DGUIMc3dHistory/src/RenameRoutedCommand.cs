@@ -78,13 +78,13 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             {
                 Mc3dSolid part = partItem.GetObjectOfType<Mc3dSolid>();
                 if (part is not null)
-                    part.PartName = NewName;
+                    part.SetPartName(NewName);
             }
             else if (ItemToRename is ConstraintTreeItemViewModel constrItem)
             {
                 Mc3dConstraint ctr = constrItem.GetObjectOfType<Mc3dConstraint>();
                 if (ctr is not null)
-                    ctr.Name = NewName;
+                    ctr.SetName(NewName);
             }
             else if (ItemToRename is DocumentTreeItemViewModel docItem)
             {

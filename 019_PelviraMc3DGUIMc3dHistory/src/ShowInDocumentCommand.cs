@@ -54,10 +54,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       if (item is SweepPathTreeItemViewModel)
         objectIds = ((SweepPathTreeItemViewModel)item).GeometryIds.ToList();
       else if (item is ObjectTreeItemViewModel)
-        objectIds = ((ObjectTreeItemViewModel)item).ObjectIds.ToList();
+        objectIds = new List<Pelvira.McObjectId> { ((ObjectTreeItemViewModel)item).ObjectId };
 
       if (objectIds != null)
-        Pelvira.DatabaseServices.McDocument.ActiveSheet.ActiveView.MakeObjectsVisible(objectIds);
+        Pelvira.DatabaseServices.McDocumentsManager.ActiveSheet.ActiveView.MakeObjectsVisible(objectIds);
     }
   }
 }

@@ -41,7 +41,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 if (_hiddenLinesAreVisible != value)
                 {
                     _hiddenLinesAreVisible = value;
-                    NotifyPropertyChanged();
+                    NotifyPropertyChanged(nameof(HiddenLinesAreVisible));
                 }
             }
         }
@@ -129,7 +129,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 else
                 {
                     // CreateItem may return null, and such ids get no child.
-                    TreeItemViewModel newItem = DocumentTreeItemViewModel.CreateItem(sketchId);
+                    TreeItemViewModel newItem = DocumentTreeItemViewModel.CreateItem(sketchId, false);
                     if (newItem != null && Add(newItem))
                         newItem.UpdateState();
                 }

@@ -278,13 +278,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
         protected override void UpdateImageOverride()
         {
-            ImageLibrary library = Images.TreeItem;
-
-            // Hidden or suppressed items draw from the alternate image library at the same index.
-            if (!ObjectIsVisible || DisplayAsSuppressed)
-                library = Images.TreeItemGo;
-
-            Image = library[(int)ImageIndex];
+            // Hidden or suppressed items draw the grayed-out image at the same index.
+            Image = Images.GetImage(ImageIndex, !ObjectIsVisible || DisplayAsSuppressed);
         }
 
         protected override void UpdateStateOverride()

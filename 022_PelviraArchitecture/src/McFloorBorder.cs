@@ -195,7 +195,7 @@ namespace Pelvira.Architecture
         {
             // The result of the base TryModify(0) is ignored and this always returns true, so the
             // early returns in the setters never run.
-            this.TryModify(0);
+            this.TryModify(0u);
             return true;
         }
 

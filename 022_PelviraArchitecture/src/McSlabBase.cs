@@ -849,7 +849,7 @@ namespace Pelvira.Architecture
         {
             const string settingsName = "ContourBuildMethod";
 
-            McRegStorage settings = new McRegStorage(Resources.SlabClassName);
+            McRegStorage settings = new McRegStorage(true, Resources.SlabClassName);
             settings.TryGetValue(settingsName, out object method);
 
             var bMethodIsValid = false;
@@ -1090,7 +1090,7 @@ namespace Pelvira.Architecture
             {
                 if (index >= 0 && index < externalContour.Points.Count) // грани биты внешнего контура
                 {
-                    externalContour.Points[index] += offset;
+                    externalContour.Points.MoveGripPointsAt(new[] { index }, offset);
                 }
                 else
                 {
@@ -1110,7 +1110,7 @@ namespace Pelvira.Architecture
 
                         if (index >= lastIndex && index < tint) // Грани биты внутреннего контура
                         {
-                            c.Points[index - lastIndex] += offset;
+                            c.Points.MoveGripPointsAt(new[] { index - lastIndex }, offset);
                             break;
                         }
 
@@ -1168,7 +1168,7 @@ namespace Pelvira.Architecture
                     // The stored hatch is cloned so that scaling its spacing and pattern by the
                     // entity scale does not change the saved hatch.
                     Hatch hatch = (Hatch)_hatchGeomEntity.HatchGeom.Clone();
-                    hatch.Contours = HatchContour;
+                    hatch.Contours.AddRange(HatchContour);
                     hatch.Spacing *= DbEntity.Scale;
                     hatch.PatternScale *= DbEntity.Scale;
 

@@ -240,7 +240,7 @@ namespace Pelvira.Architecture
                         // The hatch is cloned so that the contour and scaling changes below do not
                         // alter the layer's or slab's stored hatch.
                         Hatch h = (Hatch)hatch.HatchGeom.Clone();
-                        h.Contours = new List<Polyline3d>() { layer };
+                        h.Contours.AddRange(new List<Polyline3d>() { layer });
                         // Spacing and pattern are multiplied by the entity scale, so at scale 2 a
                         // spacing of 5 is drawn as 10.
                         h.Spacing *= this.DbEntity.Scale;
@@ -248,7 +248,7 @@ namespace Pelvira.Architecture
 
                         dc.Color = hatch.Color;
                         dc.LineWidth = hatch.Weight;
-                        dc.LineType = hatch.LineType;
+                        dc.LineType = hatch.GetLineType();
                         dc.DrawGeometry(new EntityGeometry(h), nDrawArg++);
                     }
                     // Layers are stacked along TopDirection; with widths 100 and 50, the second

@@ -28,7 +28,7 @@ public class CmdGetMaterial : CommandItem
         McEntity? material = null;
 
         // Any result other than eOk leaves Denomination untouched.
-        if (NativeMethods.McCreateMaterial(ref material, viewModel.WindowHandle) != hresult.eOk) return;
+        if (NativeMethods.McCreateMaterial(ref material, viewModel.WindowHandle) != hresult.S_OK) return;
 
         string newMaterial = string.Empty;
 

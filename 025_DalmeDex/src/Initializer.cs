@@ -10,6 +10,7 @@ using Microsoft.Win32;
 
 using Pelvira;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.BimAccess;
 using Pelvira.DatabaseServices;
 using Pelvira.DataServices;
@@ -1690,7 +1691,7 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
         return false;
       if (!s.WriteVersionBlockEnd())
         return false;
-      if (!s.GetRawData(ref byteArray))
+      if (!s.GetRawData(out byteArray))
         return false;
     }
     if (!doc.WriteBynaryData(dataIdentifier.ToString(), byteArray))
@@ -1725,7 +1726,7 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
         return false;
 
       short valMajor = 0, valMinor = 0;
-      if (!s.ReadVersionBlockStart(ref valMajor, ref valMinor))
+      if (!s.ReadVersionBlockStart(out valMajor, out valMinor))
         return false;
 
       // The reader does not check the version it reads. Any block that holds a string array

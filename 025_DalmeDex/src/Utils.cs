@@ -116,7 +116,7 @@ namespace DalmeDex
         /// <summary>
         /// Определить отображается ли вкладка.
         /// </summary>
-        public static bool GetTabVisibility(System.Windows.Forms.UserControl panelWrapper)
+        public static bool GetTabVisibility(this System.Windows.Forms.UserControl panelWrapper)
         {
             bool retValue = false;
             // Reading Handle would create the window, so the check runs only once a handle exists.

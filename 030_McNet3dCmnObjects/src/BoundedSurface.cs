@@ -63,7 +63,7 @@ public class BoundedSurface{
 	public BoundedSurface(EntityGeometry surface, List<EntityGeometry> curves) {
 		surfaseEnt = surface;
 		curveEnts = curves;
-		var img = Pelvira.AplicationServices.McNativeGate.GetImageForObject(surface.SubentId);
+		var img = Pelvira.ApplicationServices.McNativeGate.GetImageForObject(surface.SubentId);
 		if(img != null)
 			images = new(img.Get3dImages());;
 		
@@ -78,7 +78,7 @@ public class BoundedSurface{
 		// such an object.
 		if(id.IsNull) return;
 		List<EntityGeometry> linkedEnts = new();
-		foreach (var item in Mc3D.Service.GetLinkedFEVsToObject(id, EntityGeomType.geEntityFEV_Curve)) {
+		foreach (var item in Mc3D.Service.GetLinkedFEVsToObject(id, EntityGeomType.Edge)) {
 			// The subent id is set afterwards so Contains(McObjectId) can match curves by id.
 			linkedEnts.Add(new EntityGeometry(Service.GetFEVGeometry(item)));
 			linkedEnts.Last().SubentId = item;
@@ -87,7 +87,7 @@ public class BoundedSurface{
 		var surfEnt = Mc3D.Service.GetFEVGeometry(id);
 		surfaseEnt = new EntityGeometry(surfEnt.Clone() as EntityGeometry);
 		curveEnts = linkedEnts;
-		var img = Pelvira.AplicationServices.McNativeGate.GetImageForObject(id);
+		var img = Pelvira.ApplicationServices.McNativeGate.GetImageForObject(id);
 		if(img != null)
 			images = new(img.Get3dImages());;
 		
@@ -99,8 +99,8 @@ public class BoundedSurface{
 	/// <returns></returns>
 	public SurfaceEnt3d GetSurface() {
 		// Revolved solids are handled as a cylinder built from CylinderSurf instead of AsSurface.
-		if(surfaseEnt.GeometryType == EntityGeomType.geEntitySpecialFEV_RevSolid) {
-			return new GeCylinder(surfaseEnt.CylinderSurf);
+		if(surfaseEnt.GeometryType == EntityGeomType.kCylinderSegment) {
+			return new GeCylinder(surfaseEnt.GetCylinderSurf());
 		}
 		return surfaseEnt.AsSurface();
 	}

@@ -16,3 +16,6 @@ global using Pelvira.Objects;
 global using Units = Pelvira.Units;
 global using ObjectOverlays = Pelvira.Constants.ObjectOverlays;
 global using Mc3D = Pelvira.Mc3D;
+// KmWeldInst.cs names the constant classes as Constants.X.
+global using Constants = Pelvira.Constants;
+global using StandardObjects = Pelvira.DatabaseServices.StandardObjects;

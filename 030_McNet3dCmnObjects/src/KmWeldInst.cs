@@ -125,12 +125,12 @@ namespace McNet3dCmnObjects
       private HashSet<PairId> m_pairIds;
       private McTransientGraphics m_tg;
 
-      public KmWeldInst() : this(CreateObjectFlags.None, ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut)
+      public KmWeldInst() : this(CreateObjectFlags.Default, (ObjectOverlays.OverlayModeEnum)7)
       {
-         onCreate(CreateObjectFlags.None);
+         onCreate(CreateObjectFlags.Default);
       }
 
-      public KmWeldInst(CreateObjectFlags flags) : this(flags, ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut)
+      public KmWeldInst(CreateObjectFlags flags) : this(flags, (ObjectOverlays.OverlayModeEnum)7)
       {
          onCreate(flags);
       }
@@ -675,7 +675,7 @@ namespace McNet3dCmnObjects
             double sparLength = m_InterWeldLength;
             double lateralPartLength = m_WeldPitch - m_InterWeldLength;
 
-            Curve3d latCur, sparCur, tempCur;
+            Curve3d latCur = null, sparCur = null, tempCur;
             bool parallel = false;
 
             for (int idCur = 0; idCur < curves.Count; idCur++)
@@ -699,7 +699,7 @@ namespace McNet3dCmnObjects
                         if (!tempCur.IsOn(startPointParam))
                            break;
 
-                        tempCur.GetSplitCurves(startPointParam, out sparCur, out latCur);
+                        tempCur.GetSplitCurves(startPointParam, ref sparCur, ref latCur);
 
                         splitCurves.Add(sparCur);
                         tempCur = latCur;
@@ -746,7 +746,7 @@ namespace McNet3dCmnObjects
                         if (!tempCur.IsOn(startPointParam))
                            break;
 
-                        tempCur.GetSplitCurves(startPointParam, out latCur, out sparCur);
+                        tempCur.GetSplitCurves(startPointParam, ref latCur, ref sparCur);
                         tempCur = sparCur;
                         sparLength = m_InterWeldLength;
                         lateralPartLength = m_WeldPitch - m_InterWeldLength;
@@ -950,9 +950,9 @@ namespace McNet3dCmnObjects
             mode = false;
          }
 
-         if (weld.WeldGeom.Type == GeEntityId.kLineSeg3d)
+         if (weld.WeldGeom.Type == GeEntityId.geLineSeg3d)
             temp.TransformBy(displacement);
-         else if (weld.WeldGeom.Type == GeEntityId.kCircArc3d)
+         else if (weld.WeldGeom.Type == GeEntityId.geCircArc3d)
          {
             var polyline = new Polyline3d(weld.WeldGeom);
             Vector3d firstNormal = new Vector3d(), secNormal = new Vector3d();
@@ -1372,12 +1372,12 @@ namespace McNet3dCmnObjects
 
                   List<EntityGeometry> temp = new List<EntityGeometry>() { new EntityGeometry(contGeom) };
 
-                  tempBody.ExtrudeAlongPath(temp, spar, BoolOperType.boBoolUnion);
+                  tempBody.ExtrudeAlongPath(temp, spar, BoolOperType.Join);
 
                   McCxImage gfx = new McCxImage();
 
                   if (!tempBody.IsEmpty)
-                     gfx = tempBody.GetModelPreview(SolidBody.PreviewType.vpmShaded, -1);
+                     gfx = tempBody.GetModelPreview(SolidBody.PreviewType.Faces, -1);
 
                   gfx.ToGeomEntArray(out contGeoms);
 
@@ -1388,9 +1388,9 @@ namespace McNet3dCmnObjects
             else
             {
                var temp = new Polyline3d(weld.WeldGeom);
-               var listOfPolylines = temp.GetTrimmedOffset(m_WeldLeg, GeOffsetCrvExtType.kChamfer,
+               var listOfPolylines = temp.GetTrimmedOffset(m_WeldLeg, GeOffsetCrvExtType.Chamfer,
                                                            Vector3d.ZAxis, WeldUtil.Tol);
-               listOfPolylines.AddRange(temp.GetTrimmedOffset(-m_WeldLeg, GeOffsetCrvExtType.kChamfer,
+               listOfPolylines.AddRange(temp.GetTrimmedOffset(-m_WeldLeg, GeOffsetCrvExtType.Chamfer,
                                                               Vector3d.ZAxis, WeldUtil.Tol));
 
                // The two offsets are joined at their nearer ends to close the outline.
@@ -1469,20 +1469,20 @@ namespace McNet3dCmnObjects
 
             var start = cont.StartPoint;
             var end = cont.EndPoint;
-            McSmartGrip<KmWeldInst> grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение контура", Color.IndianRed);
+            McSmartGrip<KmWeldInst> grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.Square, 0, "Изменение контура", Color.IndianRed);
 
             grip.MouseMove += new McSmartGrip<KmWeldInst>.MouseMoveDelegate(ChangeContourGripHandler);
             grip.Id = gripId + 1;
             grip.AlignCamera = true;
-            grip.Type = McBaseGrip.GripType.Square;
+            grip.Type = McBaseGrip.GripType.Simple;
             info.AppendGrip(grip);
 
-            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение контура", Color.IndianRed);
+            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.Square, 0, "Изменение контура", Color.IndianRed);
 
             grip.MouseMove += new McSmartGrip<KmWeldInst>.MouseMoveDelegate(ChangeContourGripHandler);
             grip.Id = gripId + 2;
             grip.AlignCamera = true;
-            grip.Type = McBaseGrip.GripType.Square;
+            grip.Type = McBaseGrip.GripType.Simple;
             info.AppendGrip(grip);
 
             gripId = gripId + 10;
@@ -1526,8 +1526,8 @@ namespace McNet3dCmnObjects
          weld.ClosestPointTo(cont, ref pnt, WeldUtil.Tol);
          var ortho = weld.EndPoint - weld.StartPoint;
 
-         if (changedWeld.SurfEnt1.GeometryType == EntityGeomType.kCurve3d ||
-             changedWeld.SurfEnt2.GeometryType == EntityGeomType.kCurve3d)
+         if (changedWeld.SurfEnt1.GeometryType == EntityGeomType.kCurveEntities ||
+             changedWeld.SurfEnt2.GeometryType == EntityGeomType.kCurveEntities)
          {
             Polyline3d templine = new Polyline3d(weld);
             templine.GetFirstDeriv(weld.StartPoint, ref ortho, WeldUtil.Tol);
@@ -1641,13 +1641,13 @@ namespace McNet3dCmnObjects
                }
             }
 
-            var grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение длины", Color.Cyan);
+            var grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.Square, 0, "Изменение длины", Color.Cyan);
             grip.MoveGrip += new McSmartGrip<KmWeldInst>.MoveGripDelegate(ChangeLengthGripHandler);
             grip.Id = gripId + 1;
             grip.AlignCamera = true;
             info.AppendGrip(grip);
 
-            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение длины", Color.Cyan);
+            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.Square, 0, "Изменение длины", Color.Cyan);
             grip.MoveGrip += new McSmartGrip<KmWeldInst>.MoveGripDelegate(ChangeLengthGripHandler);
             grip.Id = gripId + 2;
             grip.AlignCamera = true;
@@ -1720,9 +1720,9 @@ namespace McNet3dCmnObjects
             else
             {
                double param = weldGeom.ParamOf(ansPnt, WeldUtil.Tol);
-               Curve3d tempCur1;
-               Curve3d tempCur2;
-               weldGeom.GetSplitCurves(param, out tempCur1, out tempCur2);
+               Curve3d tempCur1 = null;
+               Curve3d tempCur2 = null;
+               weldGeom.GetSplitCurves(param, ref tempCur1, ref tempCur2);
                if (endInd == 1)
                   newWeld = (Curve3d)tempCur2.Clone();
                else if (endInd == 2)
@@ -1739,13 +1739,13 @@ namespace McNet3dCmnObjects
                   // start.
                   newWeldCont = (CircArc3d)changedWeld.Contour.Clone();
                   var vec = newWeld.StartPoint - newWeldCont.Center;
-                  if (newWeld.Type == GeEntityId.kLineSeg3d)
+                  if (newWeld.Type == GeEntityId.geLineSeg3d)
                   {
                      Matrix3d displacement = Matrix3d.Displacement(newWeld.StartPoint -
                                                                          weldGeom.StartPoint);
                      newWeldCont.TransformBy(displacement);
                   }
-                  else if (newWeld.Type == GeEntityId.kCircArc3d)
+                  else if (newWeld.Type == GeEntityId.geCircArc3d)
                   {
                      //Полилиния(сплайн), неподвижной точкой которой является точка, которую перемещают при помощи грипов
                      var polyline = new Polyline3d(weldGeom);
@@ -1804,7 +1804,7 @@ namespace McNet3dCmnObjects
                                                                                perVector *
                                                                                10 /
                                                                                DbEntity.DScale,
-                                                                               McBaseGrip.GripAppearance.WarmGoldGrip,
+                                                                               McBaseGrip.GripAppearance.Rhombus,
                                                                                 0,
                                                                                "Изменить направление",
                                                                                Color.Blue);
@@ -1818,7 +1818,7 @@ namespace McNet3dCmnObjects
          };
 
          grip.Direction = perVector;
-         grip.Type = McBaseGrip.GripType.Diamond;
+         grip.Type = McBaseGrip.GripType.Simple;
 
          return grip;
       }
@@ -1896,7 +1896,7 @@ namespace McNet3dCmnObjects
             }
 
             if (res != null)
-               if (res.Result == InputResult.ResultCode.OK)
+               if (res.Result == InputResult.ResultCode.Ok)
                {
                   var newEv = jig.GetCommand().CommandID;
                   if ((int)selectType != newEv)
@@ -2016,7 +2016,7 @@ namespace McNet3dCmnObjects
          if (bGeomChanged)
             base.TryModify((uint)(ChangeMask.Geometry));
          else
-            base.TryModify(0);
+            base.TryModify((uint)0);
 
          return true;
       }
@@ -2077,7 +2077,7 @@ namespace McNet3dCmnObjects
                tempImg = BuildSolidWelds();
 
             if (!tempImg.IsEmpty)
-               m_3dImage = tempImg.GetModelPreview(SolidBody.PreviewType.vpmWithEdges, -1);
+               m_3dImage = tempImg.GetModelPreview(SolidBody.PreviewType.FE, -1);
          }
 
          return hresult.s_Ok;
@@ -2290,9 +2290,9 @@ namespace McNet3dCmnObjects
       {
          TryModify(true);
          m_Is3d = false;
-         SysFlags |= SysFlag.HasDifferentRepresentation;
+         SysFlags |= (SysFlag)1;
          if (this is McOverlappedBase)
-            ((KmWeldInst)this).OverlayMode = Pelvira.Constants.ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut;
+            ((KmWeldInst)this).OverlayMode = (Pelvira.Constants.ObjectOverlays.OverlayModeEnum)7;
       }
 
       /// <summary>
@@ -2385,7 +2385,7 @@ namespace McNet3dCmnObjects
          SolidBody tempbod = new SolidBody();
 
          List<EntityGeometry> pols = new List<EntityGeometry>() { sphPoly };
-         tempbod.Revolve(pols, new Line3d(center, Vector3d.XAxis), Math.PI * 2, BoolOperType.boBoolUnion);
+         tempbod.Revolve(pols, new Line3d(center, Vector3d.XAxis), Math.PI * 2, BoolOperType.Join);
 
          var tempMatrix = Matrix3d.Displacement(pnt.GetAsVector());
 
@@ -2432,14 +2432,14 @@ namespace McNet3dCmnObjects
                   CircArc3d tempContour = weldsConts[i].Clone() as CircArc3d;
                   var angle = splitCurves[j].StartPoint - tempContour.Center;
 
-                  if (weldsCurves[i].Type == GeEntityId.kLineSeg3d)
+                  if (weldsCurves[i].Type == GeEntityId.geLineSeg3d)
                   {
                      Matrix3d tempMatrix = Matrix3d.Displacement(splitCurves[j].StartPoint -
                                                                          weldsCurves[i].StartPoint);
 
                      tempContour.TransformBy(tempMatrix);
                   }
-                  else if (weldsCurves[i].Type == GeEntityId.kCircArc3d)
+                  else if (weldsCurves[i].Type == GeEntityId.geCircArc3d)
                   {
                      //Полилиния(сплайн), 
                      //неподвижной точкой которой является точка, 
@@ -2498,7 +2498,7 @@ namespace McNet3dCmnObjects
 
          var retPoint = ext.Center;
 
-         if (surfEnt.GeometryType == EntityGeomType.kCurve3d)
+         if (surfEnt.GeometryType == EntityGeomType.kCurveEntities)
             retPoint = surfEnt.GetClosestPointTo(retPoint);
 
          return retPoint;
@@ -2577,7 +2577,7 @@ namespace McNet3dCmnObjects
 
          List<Point3d> pnts;
          List<Vector3d> dirs;
-         List<Pelvira.DatabaseServices.McObjectId> objIds;
+         List<McObjectId> objIds;
          var surfCenter = GetSurfaceCenter(surfEnt);
          // Casts a ray from the face centre into the solid, opposite to the face normal. The
          // nearest other face hit gives the thickness of that part.
@@ -2723,8 +2723,8 @@ namespace McNet3dCmnObjects
       {
          var dir = cur.EndPoint - cur.StartPoint;
          var tempVec = Vector3d.Identity;
-         if (surfEntFirst.GeometryType == EntityGeomType.kCurve3d ||
-             surfEntSecond.GeometryType == EntityGeomType.kCurve3d)
+         if (surfEntFirst.GeometryType == EntityGeomType.kCurveEntities ||
+             surfEntSecond.GeometryType == EntityGeomType.kCurveEntities)
          {
             Polyline3d templine = new Polyline3d(cur);
             templine.GetFirstDeriv(cur.StartPoint, ref tempVec, WeldUtil.Tol);
@@ -2798,7 +2798,7 @@ namespace McNet3dCmnObjects
 
          var bufCur = weld.WeldGeom;
 
-         if (bufCur.Type == GeEntityId.kLineSeg3d)
+         if (bufCur.Type == GeEntityId.geLineSeg3d)
          {
             pnts.Add(bufCur.StartPoint);
             pnts.Add(bufCur.StartPoint + scalelineNormal * newVectorMult);
@@ -2806,7 +2806,7 @@ namespace McNet3dCmnObjects
             pnts.Add(bufCur.EndPoint);
             returnContour = new Polyline3d(pnts);
          }
-         else if (bufCur.Type == GeEntityId.kCircArc3d)
+         else if (bufCur.Type == GeEntityId.geCircArc3d)
          {
             Point3d pnt = bufCur.StartPoint + scalelineNormal * newVectorMult;
             Vector3d norm1 = weld.Surf1Normal;
@@ -2851,7 +2851,7 @@ namespace McNet3dCmnObjects
          List<EntityGeometry> temp = new List<EntityGeometry>() { new EntityGeometry(contourGeom) };
 
          body.ExtrudeAlongPath(temp,
-                   weldGeom, BoolOperType.boBoolUnion);
+                   weldGeom, BoolOperType.Join);
 
          return body;
       }
@@ -2860,7 +2860,7 @@ namespace McNet3dCmnObjects
 
       private void onCreate(CreateObjectFlags flags)
       {
-         OverlayMode = ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut;
+         OverlayMode = (ObjectOverlays.OverlayModeEnum)7;
          m_bMirrorCondWeld = false;
 
          m_3dImage = null;
@@ -2895,7 +2895,7 @@ namespace McNet3dCmnObjects
          m_WeldMass = 0;
          m__strID = null;
 
-         if (!flags.HasFlag(CreateObjectFlags.NoDBObject))
+         if (!flags.HasFlag((CreateObjectFlags)4))
             InitializeDbEntityProperties();
       }
 
@@ -3406,7 +3406,7 @@ namespace McNet3dCmnObjects
          if (res.Result == InputResult.ResultCode.Keyword)
             AddSelectionWeld();
 
-         if (res.Result == InputResult.ResultCode.Return)
+         if (res.Result == InputResult.ResultCode.Enter)
          {
             TryModify();
             if (selectType == SelectionType.Deletion)
@@ -3506,12 +3506,12 @@ namespace McNet3dCmnObjects
             foreach (var id in ids)
             {
                Mc3D.Service.GetLinkedFEVsToObject(id,
-                        (EntityGeomType)(EntityGeomType.kCurve3d | EntityGeomType.kPolyline3d |
-                        EntityGeomType.kSpline3d), true);
+                        (EntityGeomType)(EntityGeomType.kCurveEntities | EntityGeomType.kPolyline |
+                        EntityGeomType.kSpline), true);
 
                var subentityGeom = Mc3D.Service.GetFEVGeometry(id);
                if ((subentityGeom == null) ||
-                   ((subentityGeom.GeometryType & EntityGeomType.kCurve3d) == 0))
+                   ((subentityGeom.GeometryType & EntityGeomType.kCurveEntities) == 0))
                {
                   return false;
                }
@@ -3538,7 +3538,7 @@ namespace McNet3dCmnObjects
                var arc =
                   new CircArc3d(curve.EvalPoint(int1.Lower, 1, ref tempList), tempList[0], 3);
                var profile = new List<EntityGeometry>() { new EntityGeometry(arc) };
-               if (!solidBody.ExtrudeAlongPath(profile, curve, BoolOperType.boBoolUnion))
+               if (!solidBody.ExtrudeAlongPath(profile, curve, BoolOperType.Join))
                {
                   return false;
                }
@@ -3577,7 +3577,7 @@ namespace McNet3dCmnObjects
             }
 
             Curve3d intResult;
-            if (curve1.Type == GeEntityId.kPolyline3d)
+            if (curve1.Type == GeEntityId.gePolyline3d)
             {
                var polyline = (Polyline3d)curve1;
                var segments = polyline.Segments;
@@ -3602,13 +3602,13 @@ namespace McNet3dCmnObjects
                   if (i == firstIndex)
                   {
                      int_seg = segCur.GetInterval();
-                     int_seg.Lower = index1 - firstIndex;
+                     int_seg.Set(index1 - firstIndex, int_seg.Upper);
                   }
                   if (i == lastIndex)
                   {
                      if (int_seg == null)
                         int_seg = segCur.GetInterval();
-                     int_seg.Upper = index2 - lastIndex;
+                     int_seg.Set(int_seg.Lower, index2 - lastIndex);
                   }
 
                   if (int_seg == null || segCur.SetInterval(int_seg))
@@ -3802,7 +3802,7 @@ namespace McNet3dCmnObjects
          else
             oldNote.Leader.AddSegment(orthoPoint, noteLoc);
          
-         oldNote.Arrow = Arrows.WithoutArrows;
+         oldNote.Arrow = Arrows.None;
          MarkNoteID = oldNote.ID;
          // Two-way reactors between weld and note let erasing either one be noticed.
          DbEntity.AddReactor(MarkNoteID, true);
@@ -3819,7 +3819,7 @@ namespace McNet3dCmnObjects
          StandardObjects.DbGeometry text = new StandardObjects.DbGeometry();
          TextGeom tGeom = null;
          tGeom = new TextGeom();
-         tGeom.Text = ((int)m_WeldLeg).ToString();
+         tGeom.SetText(((int)m_WeldLeg).ToString());
          tGeom.Origin = startPnt;
          tGeom.Height = 1;
          text.Geometry = tGeom;
@@ -4099,7 +4099,7 @@ namespace McNet3dCmnObjects
                if (m_Is3d)
                {
                   standartProp.SetReadOnly(-1);
-                  standartProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+                  standartProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                }
                else
                   standartProp.SetReadOnly(1);
@@ -4126,7 +4126,7 @@ namespace McNet3dCmnObjects
                }
                else
                   methodProp.SetReadOnly(1);
-               methodProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               methodProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return methodProp;
 
             case "TypeOfManufacture":
@@ -4171,7 +4171,7 @@ namespace McNet3dCmnObjects
                }
                else
                   jointProp.SetReadOnly(1);
-               jointProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               jointProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return jointProp;
 
             case "Symbol":
@@ -4187,7 +4187,7 @@ namespace McNet3dCmnObjects
                }
                else
                   symbolsProp.SetReadOnly(1);
-               symbolsProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               symbolsProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return symbolsProp;
 
             case "LengthType":
@@ -4208,7 +4208,7 @@ namespace McNet3dCmnObjects
                }
                else
                   lengthProp.SetReadOnly(1);
-               lengthProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               lengthProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return lengthProp;
 
             case "WeldLeg":
@@ -4225,7 +4225,7 @@ namespace McNet3dCmnObjects
                legProp.SetValues(legs);
                legProp.SetBrowsable(1);
                legProp.SetReadOnly(-1);
-               legProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               legProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return legProp;
 
 
@@ -4274,7 +4274,7 @@ namespace McNet3dCmnObjects
                noteVisibilityProp.SetValues(noteVisibilityValues);
                noteVisibilityProp.SetBrowsable(1);
                noteVisibilityProp.SetReadOnly(-1);
-               noteVisibilityProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               noteVisibilityProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return noteVisibilityProp;
 
             case "WeldNoteType":
@@ -4299,7 +4299,7 @@ namespace McNet3dCmnObjects
                else
                   noteTypeProp.SetBrowsable(-1);
                noteTypeProp.SetReadOnly(-1);
-               noteTypeProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               noteTypeProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return noteTypeProp;
 
             case "WeldDisplayType":
@@ -4330,7 +4330,7 @@ namespace McNet3dCmnObjects
                displayTypeProp.SetValues(displayTypes);
                displayTypeProp.SetBrowsable(1);
                displayTypeProp.SetReadOnly(-1);
-               displayTypeProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               displayTypeProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return displayTypeProp;
 
             case "ShowGrips":
@@ -4346,7 +4346,7 @@ namespace McNet3dCmnObjects
                seeGripsProp.SetValues(seeGripsValues);
                seeGripsProp.SetBrowsable(1);
                seeGripsProp.SetReadOnly(-1);
-               seeGripsProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               seeGripsProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return seeGripsProp;
 
             case "ShowRoundedEnds":
@@ -4368,7 +4368,7 @@ namespace McNet3dCmnObjects
                else
                   roundEndsProp.SetBrowsable(-1);
                roundEndsProp.SetReadOnly(-1);
-               roundEndsProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               roundEndsProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return roundEndsProp;
 
             case "IncludeInSpecification":
@@ -4389,7 +4389,7 @@ namespace McNet3dCmnObjects
                }
                else
                   specificationProp.SetReadOnly(1);
-               specificationProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+               specificationProp.SetExAttributes((ExAttributesProperties)(1 << 5));
                return specificationProp;
 
             case "WeldMass":
@@ -4414,7 +4414,7 @@ namespace McNet3dCmnObjects
          weld.DbEntity.Update();
          List<string> types = weld.getAllWeldTypes();
 
-         var props = weld.DbEntity.GetProperties(Pelvira.McProperties.PropertyType.OnlyForGeom).GetProps();
+         var props = weld.DbEntity.GetProperties((Pelvira.McProperties.PropertyType)0x200).GetProps();
          // The first 8 McWeld properties are not offered. Length is skipped as well, because it
          // follows the weld.
          props.RemoveRange(0, 8);
@@ -4425,7 +4425,7 @@ namespace McNet3dCmnObjects
          weldProp.SetValues(types);
          weldProp.SetBrowsable(1);
          weldProp.SetReadOnly(-1);
-         weldProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
+         weldProp.SetExAttributes((ExAttributesProperties)(1 << 5));
          retProps.Add(weldProp);
 
          foreach (var prop in props)
@@ -4831,10 +4831,10 @@ namespace McNet3dCmnObjects
       public override hresult read(McStream stream)
       {
          short v = 0, s = 0;
-         if (!stream.ReadVersionBlockStart(ref v, ref s))
+         if (!stream.ReadVersionBlockStart(out v, out s))
             return hresult.e_Fail;
          if (v > 1) // > m_version
-            return hresult.e_McNoLoadOldVersionObjects;
+            return hresult.SMCERR_FailedToLoadDataVersionNotSupported;
 
 
          bool m_3dImageSet;
@@ -4867,13 +4867,13 @@ namespace McNet3dCmnObjects
          if (!stream.GetDouble(out m_WeldPitch))
             return hresult.e_Fail;
 
-         if (!stream.GetEnumerable<TypeOfManufacture>(ref m_manufType))
+         if (!stream.GetEnumerable<TypeOfManufacture>(out m_manufType))
             return hresult.e_Fail;
 
-         if (!stream.GetEnumerable<JointType>(ref m_joinType))
+         if (!stream.GetEnumerable<JointType>(out m_joinType))
             return hresult.e_Fail;
 
-         if (!stream.GetEnumerable<LengthType>(ref m_lengthType))
+         if (!stream.GetEnumerable<LengthType>(out m_lengthType))
             return hresult.e_Fail;
 
          if (!stream.GetString(ref m_currentSymbol))
@@ -4896,10 +4896,10 @@ namespace McNet3dCmnObjects
          //закладка записи 2 версии
          if (s > 2)
          {
-            if (!stream.GetEnumerable<WeldingMethods>(ref m_WeldingMethod))
+            if (!stream.GetEnumerable<WeldingMethods>(out m_WeldingMethod))
                return hresult.e_Fail;
 
-            if (!stream.GetEnumerable<WeldStandarts>(ref m_WeldStandart))
+            if (!stream.GetEnumerable<WeldStandarts>(out m_WeldStandart))
                return hresult.e_Fail;
          }
 
@@ -4912,7 +4912,7 @@ namespace McNet3dCmnObjects
             if (!stream.GetBool(out m_bShowNote))
                return hresult.e_Fail;
 
-            if (!stream.GetEnumerable<WeldNoteTypes>(ref m_WeldNoteType))
+            if (!stream.GetEnumerable<WeldNoteTypes>(out m_WeldNoteType))
                return hresult.e_Fail;
 
             if (!stream.GetId(ref m_NoteID))
@@ -4931,7 +4931,7 @@ namespace McNet3dCmnObjects
          //закладка записи 4 версии
          if (s > 4)
          {
-            if (!stream.GetEnumerable<DisplayType2D>(ref m_DisplayType2D))
+            if (!stream.GetEnumerable<DisplayType2D>(out m_DisplayType2D))
                return hresult.e_Fail;
 
             if (!stream.GetInt(out m_CondWeldType))
@@ -5006,7 +5006,7 @@ namespace McNet3dCmnObjects
          m_DisplayType3D = DisplayType3D.Cylinder;
          if (s > 9)
          {
-            if (!stream.GetEnumerable<DisplayType3D>(ref m_DisplayType3D))
+            if (!stream.GetEnumerable<DisplayType3D>(out m_DisplayType3D))
                return hresult.e_Fail;
          }
 

@@ -59,7 +59,7 @@ namespace McNet3dCmnObjects
             m_TableExt.weldIds = new List<McObjectId>(m_weldsIds);
             
             // On a template load failure the entity is never added to the document.
-            if (CreateTable() == hresult.e_fail)
+            if (CreateTable() == hresult.e_Fail)
             {
                 return;
             }
@@ -267,7 +267,7 @@ namespace McNet3dCmnObjects
             McTable table = new McTable();
             if (!table.LoadFromBase(TEMPLATE_DB_ID))
             {
-                return hresult.e_fail;
+                return hresult.e_Fail;
             }
             FillTable(table);
 
@@ -320,8 +320,8 @@ namespace McNet3dCmnObjects
             {
                 foreach(var cell in row.Cells)
                 {
-                    cell.VerticalTextAlign = Pelvira.Geometry.VertTextAlign.MIDDLE;
-                    cell.HorizontalTextAlign = Pelvira.Geometry.HorizTextAlign.MIDDLE;
+                    cell.VerticalTextAlign = Pelvira.Geometry.VertTextAlign.Center;
+                    cell.HorizontalTextAlign = Pelvira.Geometry.HorizTextAlign.Center;
                 }
             }
         }
@@ -393,7 +393,7 @@ namespace McNet3dCmnObjects
             // Deletes only the run of consecutive data rows starting at iRowFrom, stopping at the
             // first row of another section such as the totals.
             while (iRowFrom < table.Rows.Count && (int)table.Rows[iRowFrom].SectionType ==
-                (int)Pelvira.Symbols.Tables.SectionTypeEnum.Data)
+                (int)Pelvira.Symbols.Tables.SectionTypeEnum.ReportData)
             {
                 table.Rows.Delete(iRowFrom);
             }
@@ -416,11 +416,11 @@ namespace McNet3dCmnObjects
                 return table.Rows.Copy(table.Rows.Count - 1);
             }
 
-            if ((int)table.Rows[iRow].SectionType == (int)Pelvira.Symbols.Tables.SectionTypeEnum.Data)
+            if ((int)table.Rows[iRow].SectionType == (int)Pelvira.Symbols.Tables.SectionTypeEnum.ReportData)
             {
                 return true;
             }
-            return table.Rows.CopyRange(iRow - 1, iRow, 1);
+            return table.Rows.CopyRange(iRow - 1, iRow, 1, true);
         }
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace McNet3dCmnObjects
             {
                 Pelvira.Symbols.Tables.SectionTypeEnum sectionType = table.Rows[i].SectionType;
                 if (sectionType != Pelvira.Symbols.Tables.SectionTypeEnum.Header &&
-                    sectionType != Pelvira.Symbols.Tables.SectionTypeEnum.Continuation)
+                    sectionType != Pelvira.Symbols.Tables.SectionTypeEnum.HeaderMiddle)
                 {
                     break;
                 }

@@ -142,7 +142,7 @@ namespace McNet3dCmnObjects
 					if (!surfs[i].GetBound(false).IsDisjoint(surfs[j].GetBound(false)))
 					{
 						if (surfs[i].curveEnts[0].AsCurve().MidPoint.IsEqualTo(surfs[j].curveEnts[0].AsCurve().MidPoint)
-							&& surfs[i].surfaseEnt.GeometryType != EntityGeomType.Cylinder && surfs[j].surfaseEnt.GeometryType != EntityGeomType.Cylinder)  //curves intersect at one point when cylinders intersected
+							&& surfs[i].surfaseEnt.GeometryType != EntityGeomType.kCylinderSegment && surfs[j].surfaseEnt.GeometryType != EntityGeomType.kCylinderSegment)  //curves intersect at one point when cylinders intersected
 						{
 							Point3d mid = surfs[i].curveEnts[0].AsCurve().MidPoint;
 							Point2d param = surfs[i].surfaseEnt.AsSurface().ParamOf(mid);
@@ -203,7 +203,7 @@ namespace McNet3dCmnObjects
 			for (int i = 0; i < loopCount; i++)
 			{
 				// Polylines are skipped and are never copied into the result.
-				if (curves[i].Type == GeEntityId.Polyline)
+				if (curves[i].Type == GeEntityId.gePolyline3d)
 				{
 					continue;
 				}
@@ -544,9 +544,9 @@ namespace McNet3dCmnObjects
 		}
 		private SurfaceEnt3d GetSurface(EntityGeometry geometry)
 		{
-			if (geometry.GeometryType == EntityGeomType.Cylinder)
+			if (geometry.GeometryType == EntityGeomType.kCylinderSegment)
 			{
-				return new GeCylinder(geometry.CylinderSurf);
+				return new GeCylinder(geometry.GetCylinderSurf());
 			}
 			return geometry.AsSurface();
 		}
@@ -566,7 +566,7 @@ namespace McNet3dCmnObjects
 					// A weld joins the first group whose leading weld it overlaps with status
 					// Part2. Otherwise it starts a new group.
 					var overlapping = newGeom.CurvesOverlappingStatus(existingGeom, mTol);
-					if (overlapping == EntityGeometry.GeomOverlappingStatus.Part2)
+					if (overlapping == EntityGeometry.GeomOverlappingStatus.Overlapped)
 					{
 						group.Add(newWeld);
 						foundGroup = true;
@@ -709,7 +709,7 @@ namespace McNet3dCmnObjects
 			{
 				return;
 			}
-			else if (drawgeom.Type == GeEntityId.NurbCurve3dEnt)
+			else if (drawgeom.Type == GeEntityId.geNurbCurve3d)
 			{
 				(drawgeom as NurbCurve3d).HardTrimByParams(weld.mTempInterval.Lower, weld.mTempInterval.Upper);
 			}
@@ -872,8 +872,8 @@ namespace McNet3dCmnObjects
 				{
 					if (isFacting && i > 0)//if we come from Weldable to non-Weldable
 					{
-						currIntrvl.Upper = GetParamPointOnDist(curv2, curv1,
-							new Interval(prms[i - 1], prms[i]), weldTol);
+						currIntrvl.Set(currIntrvl.Lower, GetParamPointOnDist(curv2, curv1,
+							new Interval(prms[i - 1], prms[i]), weldTol));
 						if (curv1.Length(currIntrvl.Lower, currIntrvl.Upper) > (weldTol / 2 + mTol.EqualPoint))
 						{
 							intervalList.Add(new Interval(currIntrvl));
@@ -885,8 +885,8 @@ namespace McNet3dCmnObjects
 				{
 					if (i > 0 && !isFacting)
 					{
-						currIntrvl.Lower = GetParamPointOnDist(curv2, curv1,
-							new Interval(prms[i - 1], prms[i]), weldTol);
+						currIntrvl.Set(GetParamPointOnDist(curv2, curv1,
+							new Interval(prms[i - 1], prms[i]), weldTol), currIntrvl.Upper);
 					}
 					isFacting = true;
 				}
@@ -894,7 +894,7 @@ namespace McNet3dCmnObjects
 			// A stretch still open at the last sample is closed at the final parameter.
 			if (isFacting)
 			{
-				currIntrvl.Upper = prms[prms.Count - 1];
+				currIntrvl.Set(currIntrvl.Lower, prms[prms.Count - 1]);
 				intervalList.Add(new Interval(currIntrvl));
 			}
 			result = new List<NurbCurve3d>();
@@ -1024,11 +1024,11 @@ namespace McNet3dCmnObjects
 			Interval intrvl = crv.GetInterval();
 			switch (crv.Type)
 			{
-				case GeEntityId.LineSeg:
+				case GeEntityId.geLineSeg3d:
 					pnts.AddRange(pntDiv(intrvl.Lower, intrvl.Upper, additionalDivision));
 					prms.AddRange(parmDiv(intrvl.Lower, intrvl.Upper, additionalDivision));
 					break;
-				case GeEntityId.CircArc:
+				case GeEntityId.geCircArc3d:
 					// Arcs get one extra division and ellipses two. NURBS are divided per knot
 					// span, so shared span ends appear twice. A division below 2 yields no points.
 					// For example, 10 gives 11 points on a segment.
@@ -1036,12 +1036,12 @@ namespace McNet3dCmnObjects
 					pnts.AddRange(pntDiv(intrvl.Lower, intrvl.Upper, additionalDivision));
 					prms.AddRange(parmDiv(intrvl.Lower, intrvl.Upper, additionalDivision));
 					break;
-				case GeEntityId.EllipArc:
+				case GeEntityId.geEllipArc3d:
 					additionalDivision += 2;
 					pnts.AddRange(pntDiv(intrvl.Lower, intrvl.Upper, additionalDivision));
 					prms.AddRange(parmDiv(intrvl.Lower, intrvl.Upper, additionalDivision));
 					break;
-				case GeEntityId.NurbCurve3dEnt:
+				case GeEntityId.geNurbCurve3d:
 					var knots = (crv as NurbCurve3d).Knots;
 					for (int i = 0; i < (knots as IEnumerable<double>).Count() - 1; i++)
 					{
@@ -1062,19 +1062,19 @@ namespace McNet3dCmnObjects
 			List<Point3d> pnts = new List<Point3d>();
 			switch (crv.Type)
 			{
-				case GeEntityId.LineSeg:
+				case GeEntityId.geLineSeg3d:
 					var ls = crv as LineSeg3d;
 					pnts.Add(ls.EvalPoint(ivl.Lower));
 					pnts.Add(ls.EvalPoint(ivl.Upper));
 					break;
-				case GeEntityId.CircArc:
+				case GeEntityId.geCircArc3d:
 					var ca = crv as CircArc3d;
 					ivl = ca.GetInterval();
 					pnts.Add(ca.EvalPoint(ivl.Lower));
 					pnts.Add(ca.EvalPoint((ivl.Lower + ivl.Upper) / 2));
 					pnts.Add(ca.EvalPoint(ivl.Upper));
 					break;
-				case GeEntityId.EllipArc:
+				case GeEntityId.geEllipArc3d:
 					var ea = crv as EllipArc3d;
 					ivl = ea.GetInterval();
 					pnts.Add(ea.EvalPoint(ivl.Lower));
@@ -1082,7 +1082,7 @@ namespace McNet3dCmnObjects
 					pnts.Add(ea.EvalPoint((ivl.Lower + ivl.Upper * 2) / 3));
 					pnts.Add(ea.EvalPoint(ivl.Upper));
 					break;
-				case GeEntityId.NurbCurve3dEnt:
+				case GeEntityId.geNurbCurve3d:
 					var nc = crv as NurbCurve3d;
 					Point3d p = new Point3d();
 					for (int i = 0, num = nc.NumFitPoints; i < num; i++)
@@ -1131,7 +1131,7 @@ namespace McNet3dCmnObjects
 			Point3d start = new Point3d();
 			// For planes with no boundary edge near the curve, the start point's distance,
 			// including edges, decides fulloverlap.
-			if (bndSurf.surfaseEnt.GeometryType == EntityGeomType.Plane)
+			if (bndSurf.surfaseEnt.GeometryType == EntityGeomType.kPlaneSegment)
 			{
 				bool overlapped = false;
 				foreach (var item in bndSurf.curveEnts)
@@ -1194,8 +1194,8 @@ namespace McNet3dCmnObjects
 					{
 						if (isFacting && i > 0)//if we come from Weldable to non-Weldable
 						{
-							currIntrvl.Upper = GetParamPointOnDist(surf.images, crv,
-								new Interval(prms[i - 1], prms[i]), weldWidth);
+							currIntrvl.Set(currIntrvl.Lower, GetParamPointOnDist(surf.images, crv,
+								new Interval(prms[i - 1], prms[i]), weldWidth));
 							if (crv.Length(currIntrvl.Lower, currIntrvl.Upper) > (weldWidth / 2 + mTol.EqualPoint))
 							{
 								intervalList.Add(new Interval(currIntrvl));
@@ -1207,15 +1207,15 @@ namespace McNet3dCmnObjects
 					{
 						if (i > 0 && !isFacting)
 						{
-							currIntrvl.Lower = GetParamPointOnDist(surf.images, crv,
-								new Interval(prms[i - 1], prms[i]), weldWidth);
+							currIntrvl.Set(GetParamPointOnDist(surf.images, crv,
+								new Interval(prms[i - 1], prms[i]), weldWidth), currIntrvl.Upper);
 						}
 						isFacting = true;
 					}
 				}
 				if (isFacting)
 				{
-					currIntrvl.Upper = prms[prms.Count - 1];
+					currIntrvl.Set(currIntrvl.Lower, prms[prms.Count - 1]);
 					intervalList.Add(new Interval(currIntrvl));
 				}
 			}
@@ -1296,7 +1296,7 @@ namespace McNet3dCmnObjects
 					foreach (var item2 in surf2.curveEnts)
 					{
 						var ov = item1.CurvesOverlappingStatus(item2, mTol, ref tt);
-						if (ov == EntityGeometry.GeomOverlappingStatus.Part2)
+						if (ov == EntityGeometry.GeomOverlappingStatus.Overlapped)
 						{
 							Curve3d overlap = tt.AsCurve();
 							if (overlap != null && !overlaps.Contains(overlap))
@@ -1304,7 +1304,7 @@ namespace McNet3dCmnObjects
 								overlaps.Add(overlap);
 							}
 						}
-						else if (ov == EntityGeometry.GeomOverlappingStatus.Part1)
+						else if (ov == EntityGeometry.GeomOverlappingStatus.BaseOverlapped)
 						{
 							Curve3d overlap = tt.AsCurve();
 							if (overlap != null && !overlaps.Contains(overlap) && Util.FGT(tt.AsCurve().LengthOfCurve, 1.0, WeldUtil.dTol))
@@ -1374,7 +1374,7 @@ namespace McNet3dCmnObjects
 						
 						// Linear results are rebuilt as segments so they get finite ends. Other
 						// curves are clipped by interval.
-						if(crv.IsKindOf(GeEntityId.LinearEnt))
+						if(crv.IsKindOf(GeEntityId.geLinearEnt3d))
 						{
 							crvtoadd = new LineSeg3d(crv.EvalPoint(distincParams[i]), crv.EvalPoint(distincParams[i + 1]));
 						}
@@ -1908,9 +1908,9 @@ namespace McNet3dCmnObjects
 			}
 			BoundBlock bb = ent.BoundingBox;
 			var curvs = Mc3D.Service.GetLinkedFEVsToObject(id,
-					EntityGeomType.Curves, true);
+					EntityGeomType.Edge, true);
 			var surfs = Mc3D.Service.GetLinkedFEVsToObject(id,
-				EntityGeomType.Surfaces, true);
+				EntityGeomType.Face, true);
 			foreach (var index in curvs)
 			{
 				EntityGeometry temp = Mc3D.Service.GetFEVGeometry(index);

@@ -209,12 +209,12 @@ namespace McNet3dCmnObjects
 
             if (!S.GetVersion(out maj, out min))
             {
-                return hresult.e_InvalidVersion;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             if (maj != 1)
             {
-                return hresult.e_InvalidVersion;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             int count;

@@ -7,8 +7,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using static Pelvira.Geometry.Unit;
-using static Pelvira.Mc3D;
+using Pelvira.Mc3D;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.DatabaseServices.StandardObjects.Linear;
 using System.Text;
@@ -122,7 +123,7 @@ namespace McNet3dCmnObjects
                     var size = McDocumentsManager.GetActiveSheet().ActiveView.GetPixelSize(mousePos);
                     // The aperture system variable sets the pick range, and double that is passed
                     // as the second range.
-                    double mAperSize = (int)McNativeGate.GetSystemVariable(SystemVariable.MC3D_APERTURESIZE);
+                    double mAperSize = (int)McNativeGate.GetSystemVariable((SystemVariable)1);
                     mWb.BuildWeldByLine(mousePointLine, mAperSize, mAperSize * 2);
                     // Keeps a weld just removed from being offered again right away under the
                     // cursor. Once the hover moves to another weld, the memory is cleared.
@@ -158,11 +159,11 @@ namespace McNet3dCmnObjects
                 {
                     if (mState.fromStart)
                     {
-                        mState.ChooseWeld.mTempInterval.Lower = mState.fixParam;
+                        mState.ChooseWeld.mTempInterval.Set(mState.fixParam, mState.ChooseWeld.mTempInterval.Upper);
                     }
                     else
                     {
-                        mState.ChooseWeld.mTempInterval.Upper = mState.fixParam;
+                        mState.ChooseWeld.mTempInterval.Set(mState.ChooseWeld.mTempInterval.Lower, mState.fixParam);
                     }
                     mState.chosing = true;
                     return true;

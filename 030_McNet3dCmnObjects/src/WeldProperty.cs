@@ -108,7 +108,7 @@ namespace McNet3dCmnObjects
         /// An explicit type set through SetStdValType wins. Otherwise a list of allowed values
         /// alone makes the property a closed (Exclusive) choice.
         /// </summary>
-        StandardValueTypeEnum m_ValType = StandardValueTypeEnum.NotStdValue;
+        StandardValueTypeEnum m_ValType = StandardValueTypeEnum.None;
         ExAttributesProperties m_exAttr;
         int m_iBrowsable = 0;
         int m_iRO = 0;
@@ -173,13 +173,13 @@ namespace McNet3dCmnObjects
 
         public override StandardValueTypeEnum GetStandardValueType()
         {
-            if (m_ValType != StandardValueTypeEnum.NotStdValue)
+            if (m_ValType != StandardValueTypeEnum.None)
                 return m_ValType;
 
             if (m_SValuesList != null)
                 return StandardValueTypeEnum.Exclusive;
 
-            return StandardValueTypeEnum.NotStdValue;
+            return StandardValueTypeEnum.None;
         }
 
         public override bool IsBrowsable
@@ -241,7 +241,7 @@ namespace McNet3dCmnObjects
                 // Visible properties also get the DisplayInData flag, so turning the browsable
                 // setting off removes them from that view.
                 if (this.IsBrowsable)
-                    return m_exAttr | ExAttributesProperties.DisplayInData;
+                    return m_exAttr | (ExAttributesProperties)(1 << 6);
                 return m_exAttr;
             }
         }
@@ -258,7 +258,7 @@ namespace McNet3dCmnObjects
         {
             get
             {
-                return Units.MeasureCategory.Unknown;
+                return Units.MeasureCategory.Undefined;
             }
         }
 

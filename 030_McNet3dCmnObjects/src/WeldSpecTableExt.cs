@@ -70,7 +70,7 @@ namespace McNet3dCmnObjects
         public override hresult write(Pelvira.McStream stream)
         {
             if (stream == null)
-                return hresult.e_invalidarg;
+                return hresult.e_InvalidArg;
 
             // Version 1.1: minor 1 added the weld id array. Any change to the field order needs a
             // version bump and a matching read branch.
@@ -96,7 +96,7 @@ namespace McNet3dCmnObjects
         public override hresult read(Pelvira.McStream stream)
         {
             if (stream == null)
-                return hresult.e_invalidarg;
+                return hresult.e_InvalidArg;
 
             short mainVer;
             short minorVer;
@@ -146,10 +146,10 @@ namespace McNet3dCmnObjects
             // position is wrong for following data.
             if (!stream.ReadVersionBlockEnd())
             {
-                return hresult.e_fail;
+                return hresult.e_Fail;
             }
 
-            return hresult.s_ok;
+            return hresult.s_Ok;
         }
         #endregion
 
@@ -168,7 +168,7 @@ namespace McNet3dCmnObjects
         }
         private Pelvira.hresult ReadTableFromStream(Pelvira.McStream s)
         {
-            Pelvira.hresult res = hresult.e_fail;
+            Pelvira.hresult res = hresult.e_Fail;
             // The onRead lock is taken around the native read and released even when read throws.
             if (m_NativeExtEnt.LockMethodInExtention("onRead"))
             {
@@ -178,7 +178,7 @@ namespace McNet3dCmnObjects
                 }
                 catch
                 {
-                    res = hresult.e_fail;
+                    res = hresult.e_Fail;
                 }
                 m_NativeExtEnt.UnlockMethodInExtention("onRead");
             }
@@ -194,7 +194,7 @@ namespace McNet3dCmnObjects
             // Returns s_false for an entity already in a document; otherwise placement goes ahead.
             if (!DbEntity.DocumentID.IsNull)
             {
-                return hresult.s_false;
+                return hresult.s_False;
             }
             return 0;
         }
@@ -225,7 +225,7 @@ namespace McNet3dCmnObjects
                 sample.OnCommand = (obj, id, grip) =>
                 {
                     Pelvira.Geometry.Matrix3d mcs = new Matrix3d();
-                    m_NativeExtEnt.GetECS(ref mcs);
+                    m_NativeExtEnt.GetECS(out mcs);
 
                     new KmWeldSpecification(weldIds, this);
                     Pelvira.Geometry.Point3d zero = Pelvira.Geometry.Point3d.Origin.TransformBy(mcs);
@@ -251,7 +251,7 @@ namespace McNet3dCmnObjects
             {
                 bnd.MergeWith(geom.BndBlock);
             }
-            m_NativeExtEnt.GetECS(ref ecs);
+            m_NativeExtEnt.GetECS(out ecs);
 
             Pelvira.Geometry.Point3d gripPoint = bnd.MinPoint.TransformBy(ecs);
 

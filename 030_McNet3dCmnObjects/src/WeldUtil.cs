@@ -88,7 +88,7 @@ namespace McNet3dCmnObjects
             Pelvira.DatabaseServices.McDbEntity refObj)
         {
             // When camera target and eye differ, the camera's look direction is used as is.
-            Pelvira.AplicationServices.CameraData CameraData = new Pelvira.AplicationServices.CameraData();
+            Pelvira.ApplicationServices.CameraData CameraData = new Pelvira.ApplicationServices.CameraData();
             // Если команда запущена через командную строку.
             // Устанавливаем взгляд по направлению векртора камеры.
             if (!CameraData.Target.Equals(CameraData.Eye))
@@ -109,7 +109,7 @@ namespace McNet3dCmnObjects
             if (doc != null)
             {
                 // Определить, активно ли ПВ.
-                Pelvira.AplicationServices.NativeView nv = doc.ActiveView;
+                Pelvira.ApplicationServices.NativeView nv = doc.ActiveView;
                 if (nv == null)
                 {
                     // Если команда запущена через кнопки в меню или ...,
@@ -141,9 +141,9 @@ namespace McNet3dCmnObjects
             // Получить поверхность.
             Pelvira.Geometry.SurfaceEnt3d surf = null;
             // Cylinder surfaces are built directly; other types go through AsSurface.
-            if (surfEnt.GeometryType == Pelvira.Geometry.EntityGeometry.Type.CylinderSurf)
+            if (surfEnt.GeometryType == Pelvira.Geometry.EntityGeomType.kCylinderSegment)
             {
-                surf = new Pelvira.Geometry.GeCylinder(surfEnt.CylinderSurf);
+                surf = new Pelvira.Geometry.GeCylinder(surfEnt.GetCylinderSurf());
             }
             if (surf == null)
             {
@@ -232,9 +232,7 @@ namespace McNet3dCmnObjects
 
             // Directions are assigned together at the end so each check above reads the original
             // axes.
-            bounds_lcs.Direction1 = Direction1;
-            bounds_lcs.Direction2 = Direction2;
-            bounds_lcs.Direction3 = Direction3;
+            bounds_lcs.SetDirections(Direction1, Direction2, Direction3);
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using Pelvira;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.Constants;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
@@ -76,7 +77,7 @@ namespace Action3D
                     new TestItem_EAP(2399, 2400, -2,  6227)
                     };
                 }
-            else if (Service.ModelingCoreType == Modeler3dType.Acis)
+            else if (Service.ModelingCoreType == Modeler3dType.ACIS)
                 {
 // Эталоны сделанные в ACIS
                 ti = new TestItem_EAP[] 
@@ -207,7 +208,7 @@ namespace Action3D
                     new TestItem_EAP(1691, 1698, 2527, 1810, 1790),
                     };
                 }
-            else if (Service.ModelingCoreType == Modeler3dType.Acis)
+            else if (Service.ModelingCoreType == Modeler3dType.ACIS)
                 {
 // Эталоны сделанные в ACIS
                 ti = new TestItem_EAP[] 
@@ -352,7 +353,7 @@ namespace Action3D
 				    new TestItem_Sweep(8956, 8968, false, 13256)
 				    };			
                 }
-            else if (Service.ModelingCoreType == Modeler3dType.Acis)
+            else if (Service.ModelingCoreType == Modeler3dType.ACIS)
                 {
 // Эталоны сделанные в ACIS
                 ti = new TestItem_Sweep[] 

@@ -8,6 +8,7 @@ using Pelvira;
 using Pelvira.Geometry;
 using Pelvira.DatabaseServices;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.Runtime;
 using Pelvira.ObjectInteraction;
 using Pelvira.Mc3D;
@@ -187,7 +188,7 @@ namespace Action3D
                             DbGeometry dbLine = lineId.GetObjectOfType<DbGeometry>();
                             linePlaneItem = dbLine.DbEntity;
 
-                            if (dbLine.Geometry.GeometryType == GeometryType.LineSeg)
+                            if (dbLine.Geometry.GeometryType == EntityGeomType.kLine)
                             {
                                 Point3d sp = dbLine.Geometry.LineSeg.StartPoint;
                                 Point3d ep = dbLine.Geometry.LineSeg.EndPoint;
@@ -540,7 +541,7 @@ namespace Action3D
                             McObjectId lineId = McObjectId.FromHandle(td.mhLine, McDocumentsManager.GetActiveDoc().ID);
                             DbGeometry dbLine = lineId.GetObjectOfType<DbGeometry>();
 
-                            if (dbLine.Geometry.GeometryType == GeometryType.LineSeg)
+                            if (dbLine.Geometry.GeometryType == EntityGeomType.kLine)
                             {
                                 Point3d sp = dbLine.Geometry.LineSeg.StartPoint;
                                 Point3d ep = dbLine.Geometry.LineSeg.EndPoint;

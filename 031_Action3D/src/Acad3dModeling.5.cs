@@ -6,6 +6,7 @@ using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Mc3D;
+using Mc3D = Pelvira.Mc3D;
 using Pelvira.Runtime;
 using Pelvira_DevelopTest;
 using mctest;

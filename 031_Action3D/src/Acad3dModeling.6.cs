@@ -6,6 +6,7 @@ using Pelvira.Geometry;
 using Pelvira.AplicationServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Teigha.DatabaseServices;
+using Region = Teigha.DatabaseServices.Region;
 using System.Collections.Generic;
 using System.Drawing;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvira;
 using Pelvira.AplicationServices;
+using Pelvira.ApplicationServices;
 using Pelvira.Geometry;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
@@ -579,7 +580,7 @@ namespace Action3D
                     // With approximation on, a straight edge adds only its two end points. Any
                     // other edge adds 10 sample points, so the box can fall slightly short of the
                     // true curve extremes.
-                    if (edge.Type == GeEntityId.LineSeg3d)
+                    if (edge.Type == GeEntityId.geLineSeg3d)
                     {
                         LineSeg3d line = (edge as LineSeg3d);
                         pVertices.Add(line.StartPoint);

@@ -4,6 +4,7 @@ using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.Constraints;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
+using Mc3D = Pelvira.Mc3D;
 using Pelvira.McAD.MCADServices;
 using Pelvira.Runtime;
 using Pelvira.Symbology;
@@ -149,7 +150,7 @@ namespace Action3D
 				pt = GetRelPointOnCurve(_crv, idxPoint);
 				return true;
 			}
-			else if (_geom.GeometryType == EntityGeomType.ePoint3d)
+			else if (_geom.GeometryType == EntityGeomType.kPoint)
 			{
 				pt = _geom.Point;
 				return true;
@@ -2030,7 +2031,7 @@ namespace Action3D
 								double len1 = 0.0, len2 = 0.0;
 
 								McObjectId m_Range = cons[0];
-								ConstInfos info = geomConMgr.GetConstraintInfo(m_Range);
+								ConstraintInfo info = geomConMgr.GetConstraintInfo(m_Range);
 								double value = geomConMgr.GetConstraintParamValue(m_Range);
 								DbPoint _point = McObjectId.FromHandle(2816/*pt1*/, McDocumentsManager.GetActiveDoc().ID).GetObjectOfType<DbPoint>();
 								// This reference distance is the one the move must preserve.

@@ -7,6 +7,7 @@ using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Runtime;
 using Pelvira.Mc3D;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Action3D;
 using Mc3dService = Pelvira.Mc3D.Service;
 
@@ -592,7 +593,7 @@ namespace Action3D {
 				Point3d point = Point3d.Origin;
 				string blockName = "block" + iCycleNumber.ToString() + iCommandIndex.ToString();
 
-				McBlockTableRecord blkRecord = doc.CreateBlock(lIds,
+				var blkRecord = doc.CreateBlock(lIds,
 															   blockName,
 															   true, // blockExplodable
 															   point,
@@ -703,7 +704,7 @@ namespace Action3D {
 			// phase 3 checks the constraints. Any other number does nothing and returns true.
 			InputJig iJig = new InputJig();
 			int iPhase = 0;
-			iJig.GetIntNumber("Enter phase number", ref iPhase);
+			iJig.GetIntNumber("Enter phase number", out iPhase);
 
 			// Create Block Constraints
 			if ( iPhase == 1) {

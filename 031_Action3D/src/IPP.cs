@@ -13,6 +13,7 @@ using Pelvira.Geometry;
 using Pelvira.Mc3D;
 
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 
 using Pelvira.Objects;
 
@@ -85,7 +86,7 @@ namespace Action3D
                     {
                         return false;
                     }
-                    if (curve.Type == GeEntityId.CircArc3d)
+                    if (curve.Type == GeEntityId.geCircArc3d)
                     {
                         center = (curve as CircArc3d).Center;
                         for (int k = 0; k < dbPoints.Count; k++)
@@ -133,7 +134,7 @@ namespace Action3D
                     {
                         return false;
                     }
-                    if (curve.Type == GeEntityId.CircArc3d)
+                    if (curve.Type == GeEntityId.geCircArc3d)
                     {
                         
                         center = (curve as CircArc3d).Center;
@@ -148,7 +149,7 @@ namespace Action3D
 
                     }
                     else
-                        if(curve.Type != GeEntityId.CircArc3d)
+                        if(curve.Type != GeEntityId.geCircArc3d)
                     {
                         i++;
                         if (i== aEdges.Length)

@@ -48,7 +48,7 @@ namespace Action3D
                     // rounding.
                     double angle = extrudeFeature.Angle * 180.0 / Math.PI;
 
-                    if (extrudeFeature.Direction == FeatureExtentDirection.Both && extrudeFeature.Distance == 50.0 && Util.FEQ(angle, 9.0, Acad3dModeling.dTol))
+                    if (extrudeFeature.Direction == FeatureExtentDirection.Symmetric && extrudeFeature.Distance == 50.0 && Util.FEQ(angle, 9.0, Acad3dModeling.dTol))
                     {
                         result = true;
                     }
@@ -95,9 +95,9 @@ namespace Action3D
 
                     double angle = extrudeFeature.Angle * 180.0 / Math.PI;
 
-                    if (extrudeFeature.Direction == FeatureExtentDirection.Both &&
+                    if (extrudeFeature.Direction == FeatureExtentDirection.Symmetric &&
                         extrudeFeature.Extent == ExtrudeParamExtType.TillNextSurface &&
-                        extrudeFeature.PartOperation == PartFeatureOperation.Difference &&
+                        extrudeFeature.PartOperation == PartFeatureOperation.Cut &&
                         angle == 0.0)
                     {
                         result = true;
@@ -152,9 +152,9 @@ namespace Action3D
 
                     double angle = extrudeFeature.Angle * 180.0 / Math.PI;
 
-                    if (extrudeFeature.Direction == FeatureExtentDirection.First &&
-                        extrudeFeature.Extent == ExtrudeParamExtType.ByDistance &&
-                        extrudeFeature.PartOperation == PartFeatureOperation.Union &&
+                    if (extrudeFeature.Direction == FeatureExtentDirection.Positive &&
+                        extrudeFeature.Extent == ExtrudeParamExtType.Dist &&
+                        extrudeFeature.PartOperation == PartFeatureOperation.Join &&
                         angle == 0.0 &&
                         extrudeFeature.Distance == 50.0 &&
                         extrudeFeature.TargetSolidID == firstSolidId &&

@@ -2,6 +2,7 @@ using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Geometry;
 using Pelvira.Mc3D;
+using Mc3D = Pelvira.Mc3D;
 using Pelvira.Mc3D.FuncTree;
 using Pelvira.Runtime;
 using System;

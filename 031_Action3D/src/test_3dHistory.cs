@@ -15,7 +15,7 @@ using Pelvira.Constraints;
 using Pelvira.Mc3D.Depr;
 
 using Pelvira.DatabaseServices.StandardObjects;
-using Pelvira.Util;
+using static Pelvira.Util;
 using Pelvira.Swap;
 using Pelvira.Symbols.Params;
 using Pelvira.Symbols.Details;

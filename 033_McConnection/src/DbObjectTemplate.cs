@@ -48,12 +48,12 @@ namespace McConnection
             }
 
             // Success starts the loop so at least one placement is tried.
-            Pelvira.hresult häres = Pelvira.hresult.e_Ok;
+            Pelvira.hresult häres = Pelvira.hresult.s_Ok;
             long nTemplateID = element.ID;
             // False only for the first call, telling the placer this is the first object.
             bool bFirstCreated = false;
             // цикл создаёт по одному объекту, пока размещение завершается успешно
-            while (Pelvira.hresult.e_Ok <= häres)
+            while (Pelvira.hresult.s_Ok <= häres)
             {
                 // The template id is passed by ref, so the call may change it for the next round.
                 häres = Main.AddEngineerObject(element.DataType, ref nTemplateID, bFirstCreated);

@@ -34,7 +34,7 @@ namespace McConnection
     /// PelviRa component main class.
     /// </summary>
     /// 
-    public class Main : IExtensionApplication
+    public partial class Main : IExtensionApplication
     {
         #region Private section
         //--------------------------------------------------------------------------

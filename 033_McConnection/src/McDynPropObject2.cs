@@ -25,7 +25,7 @@ using Pelvira.NativeLineTypes;
 using Pelvira.DrawingObjects;
 using Pelvira.CustomObjectBase;
 using Pelvira.AplicationServices.Undo;
-using Pelvira.WinForms.Controls.RichEdit;
+using static Pelvira.WinForms.Controls.RichEdit;
 using Element = Pelvira.DataServices.Element;
 using Document = Pelvira.DataServices.Document;
 
@@ -745,9 +745,9 @@ namespace McConnection
                 Properties.Resources.IDS_UNITSLESS_VALUE);
             m_mapKeySys2User.Add(Pelvira.Units.MeasureCategory.Linear.ToString(),
                 Properties.Resources.IDS_LINEAR_VALUE);
-            m_mapKeySys2User.Add(Pelvira.Units.MeasureCategory.Area.ToString(),
+            m_mapKeySys2User.Add(Pelvira.Units.MeasureCategory.Areal.ToString(),
                 Properties.Resources.IDS_AREA_VALUE);
-            m_mapKeySys2User.Add(Pelvira.Units.MeasureCategory.Volume.ToString(),
+            m_mapKeySys2User.Add(Pelvira.Units.MeasureCategory.Volumetric.ToString(),
                 Properties.Resources.IDS_VOLUME_VALUE);
             m_mapKeySys2User.Add(Pelvira.Units.MeasureCategory.Angular.ToString(),
                 Properties.Resources.IDS_ANGULAR_VALUE);
@@ -3447,7 +3447,7 @@ namespace McConnection
         /// <param name="uidDb">UID.</param>
         /// <param name="idObj"> ID maker (base point-object) object.</param>
         /// <returns>Маркер добавлен.</returns>
-        public bool AddMarker(Int64 uidDb, McObjectId idObj)
+        public bool AddMarker(Int64 uidDb, McObjectId idObj = default)
         {
             if (m_mapMarkers.ContainsKey(uidDb)) return false;
             if (!TryModify()) return false;
@@ -3659,7 +3659,7 @@ namespace McConnection
             if (null == nMgr) return false;
             if (!nMgr.MgrScheme.adIsValidLinksData) return false;
             
-            RTFDocument MyRTFDocument = new RTFDocument();
+            RTFDocument MyRTFDocument = new RTFDocument(null);
             Font f = null;
             Form thisForm = System.Windows.Forms.Control.FromHandle(m_Handle) as Form;
             if (null != thisForm)
@@ -3870,7 +3870,7 @@ namespace McConnection
         }
         public override hresult OnGetPointAtParam(ref Point3d pnt, McGeomParam param, ref EntityGeometry geom)
         {
-            if (null == param) return hresult.e_InvalidArgs;
+            if (null == param) return hresult.e_InvalidArg;
             if (29999 == param.GSMarker)
             {
                 if (this is McConnectorObj2)

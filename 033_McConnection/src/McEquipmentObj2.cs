@@ -82,7 +82,7 @@ namespace McConnection
 			for ( int i = 0; i < m_arrGraphics.Count; i++ )
 				info.Add( "geom" + i.ToString(), m_arrGraphics[ i ] );
 
-			return hresult.Ok;
+			return hresult.s_Ok;
 		}
 
 		/// <summary>
@@ -99,17 +99,17 @@ namespace McConnection
 
 			int major = -1, minor = -1;
 			if ( !info.GetValue( "Major", out major ) )
-				return hresult.BadObject;
+				return hresult.e_Fail;
 			if ( !info.GetValue( "Minor", out minor ) )
-				return hresult.BadObject;
+				return hresult.e_Fail;
 			// Files from a newer major version are refused rather than read with an unknown
 			// layout.
 			if ( major > _MajorVer )
-				return hresult.NewerTFVersion;
+				return hresult.SMCERR_FailedToLoadDataVersionNotSupported;
 
 			// Prevent from reading versions older than 2.1 where roots are introduced
 			if ( major < 2 || ( major == 2 && minor < 1 ) )
-				return hresult.NewTypeFace;
+				return hresult.E_SER_DESERIALIZE_VERSION;
 
 
 			// Reads keys in the same set written by OnMcSerialization; any missing key marks the
@@ -118,39 +118,39 @@ namespace McConnection
 			{
 				//  ucs
 				if ( !info.GetValue( "ucsO", ref m_ucsOrigin ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 				if ( !info.GetValue( "ucsX", ref m_ucsX ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 				if ( !info.GetValue( "ucsY", ref m_ucsY ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 
 				// Read geometry insert point.
 				if ( !info.GetValue( "Insert", ref m_ptInsert ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 				// Read insertion geom param
 				if ( !info.GetObject( "param", m_geomParam ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 				if ( !info.GetValue( "uidTT", ref m_uidTraceTemplate ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 				if ( !info.GetValue( "sTTName", ref m_sTraceTemplateName ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 
 				//  Draw graphics from custom object
 				m_arrGraphics.Clear();
 				int GCount = 0;
 				if ( !info.GetValue( "GCount", out GCount ) )
-					return hresult.BadObject;
+					return hresult.e_Fail;
 				// GCount must match the number of "geomN" entries written; N runs 0..GCount-1.
 				for ( int i = 0; i < GCount; i++ )
 				{
 					EntityGeometry geom = new EntityGeometry();
 					if ( !info.GetObject( "geom" + i.ToString(), geom ) )
-						return hresult.BadObject;
+						return hresult.e_Fail;
 					m_arrGraphics.Add( geom );
 				}
-				return hresult.Ok;
+				return hresult.s_Ok;
 			}
-			return hresult.BadObject;
+			return hresult.e_Fail;
 		}
 		//---------------------------------------------------------------------
 		// Set new value in property
@@ -216,7 +216,7 @@ namespace McConnection
 		// Reaction on events of environment
 		public override hresult OnEvent( McEntity.Events ev, object param )
 		{
-			return hresult.Ok;
+			return hresult.s_Ok;
 		}
 		//-------------------------------------------------------------------------
 		public override void OnDraw( GeometryBuilder Builder )
@@ -500,7 +500,7 @@ namespace McConnection
 			McEquipmentPlacer objPlacerEquipment = new McEquipmentPlacer( this );
 			hresult result = objPlacerEquipment.PlaceObject( lInsertType );
 			// A cancelled or failed placement erases the object so no half-placed entity remains.
-			if ( result < hresult.Ok )
+			if ( result < hresult.s_Ok )
 			{
 				DbEntity.Erase();
 				return result;
@@ -511,7 +511,7 @@ namespace McConnection
 			// rebuild markers of connected objects in your OnTick()
 			Main.Objects4RebuildMarkers.Add( this.ID );
 
-			return hresult.Ok;
+			return hresult.s_Ok;
 		}
 
 		//  ------------------------------------------------------------------------
@@ -520,14 +520,14 @@ namespace McConnection
 			// Edit user availables properties via OPM
 			UniversalObjectTemplateForm objForm = new UniversalObjectTemplateForm();
 			if ( !objForm.InitTask( UniversalObjectTemplateForm.TaskModes.EditObjects, new McObjectId[] { ID } ) )
-				return hresult.OperationCancelled;
+				return hresult.e_Abort;
 		
 			// show window
 			System.Windows.Forms.DialogResult dResult = objForm.ShowDialog( McContext.MainWindow() );
 			if ( System.Windows.Forms.DialogResult.OK != dResult )
-				return hresult.OperationCancelled;
+				return hresult.e_Abort;
 
-			return hresult.Ok;
+			return hresult.s_Ok;
 		}
 		//---------------------------------------------------------------------
 		public override HashSet<string> GetUntemplatedProperties()

@@ -343,7 +343,7 @@ namespace McConnection
                 }
             }
 
-            McObjectId[] idSub = m_object.DbEntity.ChildrenIds;
+            McObjectId[] idSub = m_object.DbEntity.ChildrenIds.ToArray();
             foreach (McObjectId id in idSub)
             {
                 var pNet = id.GetObject() as McDynPropObject2;

@@ -6,6 +6,7 @@ using Pelvira.Services;
 using Pelvira.DatabaseServices;
 using Pelvira.Geometry;
 using Pelvira.Projects;
+using Pelvira.CustomObjectBase;
 
 namespace McConnection
 {

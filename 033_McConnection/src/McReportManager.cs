@@ -96,7 +96,7 @@ namespace McConnection
                         // The debug line gives the 1-based path number, the first and last scheme
                         // point IDs, and then every point on the route.
                         string sMessage = $"{arrSchemeIds.Count} : " +
-                                          $"{arrSchemePointIds[0]}-{arrSchemePointIds[^1]} : ";
+                                          $"{arrSchemePointIds[0]}-{arrSchemePointIds[arrSchemePointIds.Count - 1]} : ";
                         foreach (var id in arrSchemePointIds)
                         {
                             sMessage += $"{id}, ";

@@ -4,6 +4,7 @@ using Pelvira;
 using Pelvira.Geometry;
 using Pelvira.CustomObjectBase;
 using Pelvira.DatabaseServices;
+using Pelvira.AplicationServices;
 using Pelvira.Constants;
 
 namespace McConnection
@@ -106,7 +107,7 @@ namespace McConnection
                 info.Add("pT" + sIndex, enumerator.Current.Value.posTo);
                 ++i;
             }
-            return hresult.s_ok;
+            return hresult.s_Ok;
         }
 
         public override hresult OnMcDeserialization(McSerializationInfo info)
@@ -116,35 +117,35 @@ namespace McConnection
             int nMajorVer = -1;
             int nMinorVer = -1;
 
-            if (!info.GetValue("Major", out nMajorVer)) return hresult.e_illegal_data;
+            if (!info.GetValue("Major", out nMajorVer)) return hresult.e_Fail;
 
-            if (!info.GetValue("Minor", out nMinorVer)) return hresult.e_illegal_data;
+            if (!info.GetValue("Minor", out nMinorVer)) return hresult.e_Fail;
 
             // A newer minor version is refused so data this build cannot read is not dropped on a
             // later save.
-            if (nMinorVer > _MinorVer) return hresult.e_new_minor_version;
+            if (nMinorVer > _MinorVer) return hresult.SMCERR_FailedToLoadDataVersionNotSupported;
 
             if (nMajorVer == 2)
             {
-                if (!info.GetValue("NetId", ref m_NetNetId)) return hresult.e_illegal_data;
+                if (!info.GetValue("NetId", ref m_NetNetId)) return hresult.e_Fail;
 
                 // Cleared only after NetId is read; a failure further on returns with the map
                 // partly filled.
                 m_mapLinks.Clear();
 
                 int nCount = 0;
-                if (!info.GetValue("LCount", out nCount)) return hresult.e_illegal_data;
+                if (!info.GetValue("LCount", out nCount)) return hresult.e_Fail;
                 for (int i = 0; i < nCount; ++i)
                 {
                     string sIndex = i.ToString();
                     UInt64 dwKey = 0;
-                    if (!info.GetValue("K" + sIndex, ref dwKey)) return hresult.e_illegal_data;
+                    if (!info.GetValue("K" + sIndex, ref dwKey)) return hresult.e_Fail;
 
                     Point3d posFrom;
-                    if (!info.GetValue("pF" + sIndex, out posFrom)) return hresult.e_illegal_data;
+                    if (!info.GetValue("pF" + sIndex, out posFrom)) return hresult.e_Fail;
 
                     Point3d posTo;
-                    if (!info.GetValue("pT" + sIndex, out posTo)) return hresult.e_illegal_data;
+                    if (!info.GetValue("pT" + sIndex, out posTo)) return hresult.e_Fail;
 
                     var link = new McLinkGeomInfo2();
                     link.posFrom = posFrom;
@@ -153,10 +154,10 @@ namespace McConnection
                     // throwing.
                     m_mapLinks[dwKey] = link;
                 }
-                return hresult.s_ok;
+                return hresult.s_Ok;
             }
             //Нет устаревшего формата
-            return hresult.e_illegal_data;
+            return hresult.e_Fail;
         }
 
         /// <summary>
@@ -354,12 +355,12 @@ namespace McConnection
             // Only one connections table may be open; the flag is set below after the form is
             // shown.
             if (Main.IsConnectorsTableFormVisible)
-                return hresult.e_cancel; //Уже показана таблица соединения
+                return hresult.e_Abort; //Уже показана таблица соединения
 
             //Если проект в другой таблице 
             var idnet = McProjectLevelManager.GetNetworkProperty(DbEntity, "NetNetId");
             if (!(idnet is Int32))
-                return hresult.e_cancel;
+                return hresult.e_Abort;
 
             // The network property is stored as Int32 and reinterpreted as uint to compare with
             // NetId.
@@ -369,7 +370,7 @@ namespace McConnection
             {
                 var prj = McProjectLevelManager.GetEntityProject(DbEntity);
                 if (prj == null)
-                    return hresult.e_cancel;
+                    return hresult.e_Abort;
 
                 // Before the table opens, the object's own network is made active, so the table
                 // shows this object's connections.
@@ -380,7 +381,7 @@ namespace McConnection
             var form = new ConnectorsTableForm();
             form.Show(McContext.MainWindow());
             Main.IsConnectorsTableFormVisible = true;
-            return hresult.s_ok;
+            return hresult.s_Ok;
         }
     }
 }

@@ -1290,7 +1290,7 @@ namespace McConnection
                         if (bToDirect)
                             listGeomPath.Add(curve3D);
                         else
-                            listGeomPath.Add(curve3D.ReverseParam());
+                            curve3D.ReverseParam(); listGeomPath.Add(curve3D);
                     }
                     else
                     {

@@ -3,6 +3,7 @@ using Pelvira.ApplicationServices;
 using Pelvira.Geometry;
 using Pelvira;
 using Pelvira.Projects;
+using Pelvira.AplicationServices;
 
 namespace McConnection
 {

@@ -373,7 +373,7 @@ namespace McConnection
             }
         }
 
-        public hresult FinalizePlaceObject(bool bEnableAttachStart, bool bEnableAttachEnd)
+        public hresult FinalizePlaceObject(bool bEnableAttachStart, bool bEnableAttachEnd = true)
         {
             // Сброс подсвечивания
             if (!m_paramEnd.ID.IsNull)
@@ -456,7 +456,7 @@ namespace McConnection
                 }
             }
             McObjectManager.UpdateAll();
-            return hresult.e_OK;
+            return hresult.s_Ok;
         }
 
         /// <summary>

@@ -306,7 +306,7 @@ namespace McConnection
             ZOrder = 5001;//похер на то что Pelvira display ordering а не zorder
 
             m_assist = new McLongObjectAssistant();
-            Assist.SetLongObject(this.Cast<McCdEntity>());
+            Assist.SetLongObject(this);
             Assist.Linetype = LineTypes.McLinetypeByLayer;
 
             var mkr = Assist.Maker;
@@ -366,7 +366,7 @@ namespace McConnection
             if (!info.GetValue("Minor", out minor)) return hresult.e_Fail;
             // A file from a newer major version cannot be read, so it is refused before any field
             // is touched.
-            if (major > _MajorVer) return hresult.e_Error;
+            if (major > _MajorVer) return hresult.e_Fail;
 
             if (major == 2)
             {
@@ -410,7 +410,7 @@ namespace McConnection
             if (Assist == null)
                 m_assist = new McLongObjectAssistant();
             if (Assist.GetLongObject() == null)
-                Assist.SetLongObject(this.Cast<McCdEntity>());
+                Assist.SetLongObject(this);
 
             var mkr = Assist.Maker;
             if (null != mkr)
@@ -428,7 +428,7 @@ namespace McConnection
 
             string name = propSeted.Name;
 
-            if (name == nameof(CustomLT))
+            if (name == NetKeys.CustomLinetype)
             {
                 if (propSeted.Value is int)
                     Assist.Linetype = (LineTypes)((int)(propSeted.Value));
@@ -564,7 +564,7 @@ namespace McConnection
             if (poly.Segments.Count < 1)
                 return false;
             Plane3d plane = null;
-            bool bIs3d = !poly.IsPlanar(ref plane, Main.tol);
+            bool bIs3d = !poly.IsPlanar(out plane, Main.tol);
             if (!bIs3d && null != plane)
                 if (Util.FNE(0, plane.Origin.Z) || !plane.Normal.IsCodirectionalTo(Vector3d.ZAxis, Main.tol))
                     bIs3d = true;
@@ -705,7 +705,7 @@ namespace McConnection
             Plane3d plane = null;
             // Same 3D test as IsPolyline3d. Offset grips are only offered for flat traces in the
             // XY plane.
-            bool bIs3d = !polyOrigin.IsPlanar(ref plane, Main.tol);
+            bool bIs3d = !polyOrigin.IsPlanar(out plane, Main.tol);
             if (!bIs3d && null != plane)
                 if (Util.FNE(0, plane.Origin.Z) || !plane.Normal.IsCodirectionalTo(Vector3d.ZAxis, Main.tol))
                     bIs3d = true;
@@ -1590,7 +1590,7 @@ namespace McConnection
         protected bool Correct2LastPoints(Polyline3d polyTrace, Point3d ptNew, Vector3d vNew, double rMinOffset, bool bCorrectStart)
         {
             List<Point3d> pts = null;
-            polyTrace.Points.GetGripPoints(ref pts);
+            polyTrace.Points.GetGripPoints(out pts);
             if (pts == null)
                 return false;
             uint nIdx0 = 0;

@@ -57,7 +57,8 @@ namespace McConnection
 
             bool bSucceded = false;
             List<McObjectId> listIds = new List<McObjectId>();
-            bSelectSucceded = McObjectManager.SelectObjects(Properties.Resources.IDS_SELECT_GRAPHICS_FOR_OBJECT, listIds);
+            McObjectManager.SelectObjects(Properties.Resources.IDS_SELECT_GRAPHICS_FOR_OBJECT, listIds);
+            bSelectSucceded = listIds.Count > 0;
             if (bSelectSucceded && listIds.Count > 0)
             {
 

@@ -4,7 +4,7 @@ using Pelvira;
 using Pelvira.AplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.DataServices;
-using Pelvira.DataServices.Connection;
+using static Pelvira.DataServices.Connection;
 using static Pelvira.Util;
 using System;
 using System.Collections.Generic;

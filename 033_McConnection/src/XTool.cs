@@ -1181,9 +1181,9 @@ namespace McConnection
         public static MeasureCategory [] GetSupportedMeasureCategories()
         { 
             return new MeasureCategory[]{ 
-                            MeasureCategory.None,
+                            MeasureCategory.Undefined,
                             MeasureCategory.NofM,
-                            MeasureCategory.Length,
+                            MeasureCategory.Linear,
                             MeasureCategory.Currency
                        };
         }
@@ -1198,12 +1198,12 @@ namespace McConnection
             foreach (MeasureCategory category in categories)
             {
                 // Matching is exact and case-sensitive against the enum names of the supported
-                // categories only. Any other text gives MeasureCategory.None.
+                // categories only. Any other text gives MeasureCategory.Undefined.
                 if (category.ToString() == sCategory)
                     return category;
             }
 
-            return MeasureCategory.None;
+            return MeasureCategory.Undefined;
         }
         /// <summary>
         /// Возвращает список единиц измерения в категории
@@ -1216,26 +1216,26 @@ namespace McConnection
             // Categories without a case here, if any are passed in, yield an empty list.
             switch (category)
             {
-                case MeasureCategory.None:
-                    ret.Add(Name.None);
+                case MeasureCategory.Undefined:
+                    ret.Add(Name.Undefined);
                     break;
                 case MeasureCategory.NofM:
-                case MeasureCategory.Length:
+                case MeasureCategory.Linear:
                     // The length unit list depends on the interface language, so a measureUnit
                     // saved under one language may not match under the other and is then not
                     // applied.
                     if (McContext.LanguageID == LanguageID.Russian)
                     {
-                        ret.Add(Name.Meter);
-                        ret.Add(Name.RussianCentimeter);
-                        ret.Add(Name.Millimeter);
-                        ret.Add(Name.RussianKilometer);
-                        ret.Add(Name.RussianMicrometer);
+                        ret.Add(Name.Meters);
+                        ret.Add(Name.Centimeters);
+                        ret.Add(Name.Millimeters);
+                        ret.Add(Name.Kilometers);
+                        ret.Add(Name.Microns);
                     }
                     else
                     {
-                        ret.Add(Name.Foot);
-                        ret.Add(Name.Inch);
+                        ret.Add(Name.Feet);
+                        ret.Add(Name.Inches);
                     }
                     break;
                 case MeasureCategory.Currency:

@@ -66,7 +66,9 @@ namespace Action3D.Tests
         [InlineData("3DCOMPARE_STATUS")]
         [InlineData("3DTRANSFORM")]
         [InlineData("3DTRANSFORM_DEPENDENT")]
-        public void ChecksOfASelectionWithoutFailingPartsPass(string command)
+        [InlineData("test_ippm3d_PtOnPlane")] // the in-part standard is off: nothing to place
+        [InlineData("test_Coincident")] // none of its curves: no pair to constrain
+        public void ChecksWithoutFailingPartsPass(string command)
         {
             // A thread test on a drawing without its solid fails first, so the pass is this command's.
             Host("test_Thread_3Dhole\n" + command + "\n");
@@ -77,6 +79,38 @@ namespace Action3D.Tests
         public void ThreadTestFailsWithoutThePreparedSolid()
         {
             Host("3DCOMPARE_VOLUME\ntest_Thread_3Dhole\n");
+            Assert.Equal("0", Result());
+        }
+
+        [Theory]
+        [InlineData("test_3dAngle")]
+        [InlineData("test_3dMate")]
+        [InlineData("test_3dInsert")]
+        [InlineData("test_fix")]
+        [InlineData("test_3dExtrude_1")]
+        [InlineData("test_DEPENDENCIES_WPL")]
+        public void TestsFailWithoutTheirParts(string command)
+        {
+            Host("3DCOMPARE_VOLUME\n" + command + "\n");
+            Assert.Equal("0", Result());
+        }
+
+        [Theory]
+        [InlineData("test_union_solid", "union")]
+        [InlineData("test_slice_surf", "slice")]
+        public void ModellingTestsDriveTheirCommand(string command, string driven)
+        {
+            string output = Host("3DCOMPARE_VOLUME\n" + command + "\n");
+            Assert.Contains("Unknown command \"" + driven + "\"", output);
+            Assert.Equal("0", Result());
+        }
+
+        [Fact]
+        public void BlockConstraintPhaseTwoStartsPhaseThree()
+        {
+            // Phase 2 finds no block made by phase 1, then runs the command again for phase 3.
+            string output = Host("3DCOMPARE_VOLUME\ntest_3dBlockMate\n2\n3\n");
+            Assert.Equal(2, Regex.Matches(output, "Enter phase number").Count);
             Assert.Equal("0", Result());
         }
 

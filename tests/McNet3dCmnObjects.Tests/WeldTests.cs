@@ -5,8 +5,7 @@ using Xunit;
 
 namespace McNet3dCmnObjects.Tests
 {
-    // The weld entity (KmWeldInst) is not in the build yet, so no host command reaches a seam:
-    // these go through the seam class the entity edits and stores.
+    // The seam class the weld entity (KmWeldInst) edits and stores.
     public class WeldTests
     {
         [Fact]

@@ -5,7 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Pelvira;
+using Pelvira.AplicationServices;
 using Pelvira.DatabaseServices;
+using Pelvira.Runtime;
 using Pelvira.Symbols.Specification;
 using Xunit;
 
@@ -24,21 +26,60 @@ namespace McSpec.Tests
             return obj.DbObject.ID;
         }
 
+        /// <summary>
+        /// A new document, with the plug-in's command SpecProjectAction registered as the host's loader
+        /// registers it. (Loading the whole assembly in the test process would make Mono look up its WPF
+        /// types, which it cannot load; HostLoadsThePlugIn loads it in the host.)
+        /// </summary>
+        private static void Start()
+        {
+            // Installs the object gate, as the host's start does.
+            typeof(McObject).Assembly.GetType("Pelvira.AssemblyManaging").GetProperty("gpNetLoader").GetValue(null);
+            McContext.RegisterCommand("SpecProjectAction", SpecRoot.SpecCommand, null, null, CommandFlags.Session);
+            McDocumentsManager.CreateDocument();
+        }
+
+        [Fact]
+        public void EmptyHeadAssemblyUnitIsCreated()
+        {
+            Start();
+            // What the panel's CmdCreateEmptyHeadAU asks for (its CommandItem base holds WPF types Mono cannot load).
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmd_Create_EmptyHeadAU);
+
+            Assert.IsType<McSpecificationObject>(Tree().Single().SpecObjID.GetObject());
+        }
+
+        [Fact]
+        public void RecordDataIsSetOnlyOnARecordThatStands()
+        {
+            Start();
+            McObjectId head = Add(McObjectId.Null);
+            McSpecification spec = ((McSpecificationObject)head.GetObject()).getSpecification();
+            int rec = spec.CreateRecord(-1);
+
+            SpecRoot.ExecuteCommand_SetSpecData(head, rec, SpecStandartFields.eDesignation, "A-1");
+            SpecRoot.ExecuteCommand_SetSpecData(head, rec + 1, SpecStandartFields.eDesignation, "A-2");
+
+            Assert.Equal("A-1", spec.GetRecordData(rec, (int)SpecStandartFields.eDesignation));
+            Assert.Single(spec.GetAllRecords());
+        }
+
+        /// <summary>The document's tree of specification objects (internal: the panel's view models call it).</summary>
+        private static List<SpecObjectTreeNode> Tree() => (List<SpecObjectTreeNode>)typeof(SpecObjectTreeNode).GetMethod("GetSpecObjectsTree", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+        private static List<McObjectId> SpecObjectTreeNode_Roots() => Tree().Select(n => n.SpecObjID).ToList();
+
         [Fact]
         public void TreeOfTheDocumentsAssemblyUnitsFollowsTheParentLinks()
         {
-            // The plug-in loaded as the host loads it (CNetLoader, which also installs the object gate).
-            object loader = typeof(McObject).Assembly.GetType("Pelvira.AssemblyManaging").GetProperty("gpNetLoader").GetValue(null);
-            loader.GetType().GetMethod("LoadDLL", new[] { typeof(string) }).Invoke(loader, new object[] { typeof(SpecObjectTreeNode).Assembly.Location });
-            McDocumentsManager.CreateDocument();
+            Start();
             McObjectId head = Add(McObjectId.Null);
             McObjectId unit = Add(head);
             McObjectId part = Add(unit);
             // A parent that is not in the document: the object stands at the top.
             McObjectId orphan = Add(new McObjectId(Guid.NewGuid()));
 
-            // Internal: the panel's view models call it.
-            var roots = (List<SpecObjectTreeNode>)typeof(SpecObjectTreeNode).GetMethod("GetSpecObjectsTree", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            var roots = Tree();
 
             Assert.Equal(new[] { head, orphan }.OrderBy(i => i.ToString()), roots.Select(n => n.SpecObjID).OrderBy(i => i.ToString()));
             SpecObjectTreeNode top = roots.Single(n => n.SpecObjID == head);
@@ -57,7 +98,7 @@ namespace McSpec.Tests
         }
 
         [Fact]
-        public void HostLoadsThePlugIn()
+        public void HostLoadsThePlugInAndRegistersItsCommand()
         {
             string cfg = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name;
             string dll = Path.Combine(Root, "008_McSpec/bin/" + cfg + "/McSpec.dll");
@@ -67,12 +108,15 @@ namespace McSpec.Tests
             };
             using (Process p = Process.Start(info))
             {
-                p.StandardInput.Write("QUIT\n");
+                // The panel's actions all run through this command; with none asked for it does nothing.
+                p.StandardInput.Write("SpecProjectAction\nQUIT\n");
                 p.StandardInput.Close();
                 string output = p.StandardOutput.ReadToEnd();
                 Assert.True(p.WaitForExit(60000));
                 Assert.DoesNotContain("Cannot load", output);
                 Assert.StartsWith("Command: ", output);
+                Assert.DoesNotContain("Unknown command", output);
+                Assert.DoesNotContain("error", output);
             }
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Pelvira;
 using Pelvira.Geometry;
 using Xunit;
@@ -72,8 +74,109 @@ namespace NetGeomExt.Tests
             var data = new Polyline3d.PolylineOffsetData { Distance = 1, Normal = new Vector3d(0, 0, 1), Tolerance = Tol, ExtensionType = GeOffsetCrvExtType.Fillet };
 
             Assert.Equal(hresult.e_NotImplemented, new TrimOfsAlgoExt().GetPolylineTrimmedOffset(new Polyline3d(), data));
-            Assert.Null(data.Result);
+            Assert.Empty(data.Result);
             Assert.Equal(hresult.e_NotImplemented, new TrimOfsTestExt().GetTrimOfs_Test_DoTestSample(0));
+        }
+
+        private static Polyline3d Closed(params Curve3d[] segs)
+        {
+            var pl = new Polyline3d();
+            foreach (Curve3d c in segs)
+                Assert.True(pl.AddGeometry(c));
+            return pl;
+        }
+
+        private static Polyline3d Square() => Closed(new LineSeg3d(new Point3d(0, 0, 0), new Point3d(10, 0, 0)),
+            new LineSeg3d(new Point3d(10, 0, 0), new Point3d(10, 10, 0)), new LineSeg3d(new Point3d(10, 10, 0), new Point3d(0, 10, 0)),
+            new LineSeg3d(new Point3d(0, 10, 0), new Point3d(0, 0, 0)));
+
+        private static Polyline3d.PolylineOffsetData Data(double distance) =>
+            new Polyline3d.PolylineOffsetData { Distance = distance, Normal = new Vector3d(0, 0, 1), Tolerance = Tol, ExtensionType = GeOffsetCrvExtType.Extend };
+
+        private static void AssertPoints(Polyline3d pl, params double[] xy)
+        {
+            Assert.True(pl.IsClosed());
+            Assert.Equal(xy.Length / 2, pl.Points.Count);
+            for (int i = 0; i < xy.Length; i += 2)
+                Assert.Contains(pl.Points, p => p.IsEqualTo(new Point3d(xy[i], xy[i + 1], 0), Tol));
+        }
+
+        [Fact]
+        public void ASquareOffsetsInwardToASmallerSquareAndOutwardToALargerOne()
+        {
+            Polyline3d square = Square();
+            Assert.True(square.IsClosed());
+
+            List<Polyline3d> inward = TrimOfsAlgoExt.GetTrimmedOffset(square, Data(1));
+            var outward = Data(-2);
+            Assert.Equal(hresult.s_Ok, new TrimOfsAlgoExt().GetPolylineTrimmedOffset(square, outward));
+
+            AssertPoints(Assert.Single(inward), 1, 1, 9, 1, 9, 9, 1, 9);
+            AssertPoints(Assert.Single(outward.Result), -2, -2, 12, -2, 12, 12, -2, 12);
+            Assert.Equal(4, outward.ResultAssoc.Count);
+        }
+
+        [Fact]
+        public void AnLShapeWithAnArcEndOffsetsInwardWithTheArcShrunkAndTheInnerCornerExtended()
+        {
+            Polyline3d l = Closed(new LineSeg3d(new Point3d(0, 0, 0), new Point3d(20, 0, 0)), new LineSeg3d(new Point3d(20, 0, 0), new Point3d(20, 10, 0)),
+                new LineSeg3d(new Point3d(20, 10, 0), new Point3d(10, 10, 0)), new LineSeg3d(new Point3d(10, 10, 0), new Point3d(10, 20, 0)),
+                new CircArc3d(new Point3d(5, 20, 0), new Vector3d(0, 0, 1), new Vector3d(1, 0, 0), 5, 0, Math.PI),
+                new LineSeg3d(new Point3d(0, 20, 0), new Point3d(0, 0, 0)));
+
+            Polyline3d ofs = Assert.Single(TrimOfsAlgoExt.GetTrimmedOffset(l, Data(1)));
+
+            AssertPoints(ofs, 1, 1, 19, 1, 19, 9, 9, 9, 9, 20, 1, 20);
+            CircArc3d arc = Assert.Single(ofs.Segments.OfType<CircArc3d>());
+            Assert.Equal(4, arc.Radius, 6);
+            Assert.True(arc.MidPoint.IsEqualTo(new Point3d(5, 24, 0), Tol));
+        }
+
+        [Fact]
+        public void AZeroDistanceGivesACopyWithEachSegmentMappedOntoItself()
+        {
+            Polyline3d square = Square();
+            var data = Data(0);
+
+            Polyline3d copy = Assert.Single(TrimOfsAlgoExt.GetTrimmedOffset(square, data));
+
+            Assert.NotSame(square, copy);
+            Assert.True(copy.IsEqualTo(square, Tol));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, data.ResultAssoc.Select(a => Assert.Single(a.Value).IdxSubCurve));
+        }
+
+        [Fact]
+        public void AStoredSampleGoesToPlinesOffsetSamplesXmlWithItsResultAndReplaysToItUntilTheDataChange()
+        {
+            string cwd = Directory.GetCurrentDirectory(), dir = Path.Combine(Path.GetTempPath(), "NetGeomExt-" + Guid.NewGuid());
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
+            try
+            {
+                Polyline3d square = Square();
+                var data = Data(1);
+                var harness = new TrimOfsTestExt();
+                Assert.False(harness.GetTrimOfs_Test_StoreSample(square, data));
+                Assert.Equal(hresult.s_Ok, new TrimOfsAlgoExt().GetPolylineTrimmedOffset(square, data));
+
+                Assert.True(harness.GetTrimOfs_Test_StoreSample(square, data));
+
+                XElement pl = XDocument.Load(Path.Combine(dir, "PlinesOffsetSamples.xml")).Root.Element("Polyline");
+                Assert.Equal(square.SerializeToString(), pl.Attribute("data").Value);
+                XElement od = pl.Element("OffsetData");
+                Assert.Equal("1", od.Attribute("ditance").Value);
+                Assert.Equal(data.Result[0].SerializeToString(), Assert.Single(od.Elements("Polyline")).Attribute("data").Value);
+
+                // The replay recomputes the sample and compares it with the stored result.
+                Assert.True(new TrimOfsTestExt.TestSample(square, data).IsTestSuccess());
+                data.Distance = 2;
+                Assert.False(new TrimOfsTestExt.TestSample(square, data).IsTestSuccess());
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+                Directory.Delete(dir, true);
+            }
         }
 
         private class DoubleEq : IEqualityComparer<double>

@@ -53,7 +53,7 @@ namespace PeldeNor.Tests
         public void AssemblySchemeMenuRefusesAnUnknownHandle()
         {
             string output = Host("Test3dAssemblySchemeAPI\n4\n77\n12\n");
-            Assert.Contains("Delete: e_Fail", output);
+            Assert.Matches("Delete: (e_Fail|E_FAIL)", output);   // one value, two names in the API's enum
         }
 
         [Fact]

@@ -101,7 +101,7 @@ namespace PelviraApi.Tests
                 Assert.True(McObjectManager.Add2Document(line.DbEntity));
                 McObjectId id = line.DbEntity.ID;
                 Assert.Equal(new[] { id }, appended);
-                Assert.Same(line.DbEntity, McObjectManager.GetObject(id));
+                Assert.Same(line, McObjectManager.GetObject(id));
                 Assert.Contains(id, ObjectFilter.Create().SetCurrentDocument().AddType(typeof(DbLine).GUID).GetObjects());
                 Assert.DoesNotContain(id, ObjectFilter.Create().AddType(typeof(OtherEntity).GUID).GetObjects());
                 Assert.False(McObjectManager.Add2Document(line.DbEntity));

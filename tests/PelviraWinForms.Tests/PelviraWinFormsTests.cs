@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Pelvira.WinForms;
 using Pelvira.WinForms.Controls;
@@ -86,6 +87,160 @@ namespace PelviraWinForms.Tests
             finally
             {
                 Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        const string DbFull = "<root><technics index=\"1\" name=\"Cranes\" image=\"0\"><sub_filter_props><prop name=\"load\" alias=\"Load\"/></sub_filter_props></technics></root>";
+        const string DbCache = "<root><technics index=\"1\"><group index=\"0\" exquery=\"\">"
+            + "<folder Name=\"Tower\"><element chk=\"1\" Name=\"KB-100\"><prop name=\"load\">5</prop></element><element chk=\"1\" Name=\"KB-200\"><prop name=\"load\">8</prop></element></folder>"
+            + "<folder Name=\"Mobile\"><element chk=\"1\" Name=\"M-1\"><prop name=\"load\">5</prop></element><element chk=\"0\" Name=\"Off\"/></folder>"
+            + "</group></technics></root>";
+
+        // The engine's side of the control, which the engine makes around its native object.
+        static readonly Pelvira.DataServices.McNetDBElementFilterCtrl s_engine = (Pelvira.DataServices.McNetDBElementFilterCtrl)
+            System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Pelvira.DataServices.McNetDBElementFilterCtrl));
+
+        static DBFilterCtl NewDbFilter(string cache)
+        {
+            var ctl = new DBFilterCtl();
+            ctl.CreateControl();
+            ctl.Init(s_engine);
+            ctl.InitXML(DbFull);
+            ctl.SetFilterProperties(new Pelvira.DataServices.McXmlPropertySrc());
+            if (cache != null)
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml(cache);
+                ctl.SetContentXML(doc);
+            }
+            // A preset node makes the control search the element database (the cache).
+            ctl.InitControl(Pelvira.Projects.McProjectManager.GetTempNode("temp").Create("preset"), true, 1, false);
+            ctl.UpdateAllData();
+            return ctl;
+        }
+
+        static string[] Names(Control ctl, string list) =>
+            ((ListView)ctl.Controls.Find(list, true)[0]).Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(t => t).ToArray();
+
+        [Fact]
+        public void DbFilterListsCheckedElementsAndFiltersByValue()
+        {
+            using (DBFilterCtl ctl = NewDbFilter(DbCache))
+            {
+                Assert.Equal(new[] { "KB-100", "KB-200", "M-1" }, Names(ctl, "listView1"));
+                Assert.Equal(new[] { "5", "8" }, Names(ctl, "listView2"));
+                var values = (ListView)ctl.Controls.Find("listView2", true)[0];
+                values.Items.Cast<ListViewItem>().First(i => i.Text == "5").Checked = true;
+                Assert.Equal(new[] { "KB-100", "M-1" }, Names(ctl, "listView1"));
+                Assert.Single(ctl.GetSelectedAsPNodes());
+            }
+        }
+
+        [Fact]
+        public void DbFilterWithoutDatabaseListsNothing()
+        {
+            using (DBFilterCtl ctl = NewDbFilter(null))
+            {
+                Assert.Empty(Names(ctl, "listView1"));
+                Assert.Null(ctl.GetSelectedAsPNodes());
+            }
+        }
+
+        /// <summary>Runs show, which opens a modal dialog of type T, and answers the dialog as the user does.</summary>
+        static void Answer<T>(Action<T> answer, Action show) where T : Form
+        {
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    answer(dialog);
+                };
+                timer.Start();
+                show();
+            }
+        }
+
+        [Fact]
+        public void RichEditEmbedsTheHyperlinkOfItsDialog()
+        {
+            new Mapiforms.Initializer().Initialize();
+            Assert.Equal(typeof(Pelvira.WinForms.Forms.HyperlinkForm), Pelvira.Text.Rtf.RtfEmbeddedHyperlinkExtensions.HyperlinkEditDialogType);
+            using (var edit = new RichEdit())
+            {
+                edit.CreateControl();
+                edit.Caret.Insert("see ");
+                // The user gives the address, leaves the text empty and presses OK.
+                Answer<Pelvira.WinForms.Forms.HyperlinkForm>(dialog =>
+                {
+                    dialog.LinkAddress = "https://example.org/a";
+                    dialog.LinkValue = "";
+                    dialog.DialogResult = DialogResult.OK;
+                }, edit.EmbedHyperlink);
+                // The link's text falls back to its address.
+                Assert.Contains(@"{\*\mchlink https://example.org/a}{\mcval https://example.org/a", edit.Rtf);
+            }
+        }
+
+        [Fact]
+        public void RulerSnapsDraggedIndentAndRejectsPositionsOutsideTheText()
+        {
+            using (var ruler = new Ruler { Width = 600, Height = 30 })
+            {
+                ruler.CreateControl();
+                ruler.InitGraphicElements(ruler.Width);
+                ruler.InitThumbPositions(10, 20, 400, 0);
+                Assert.Equal(new[] { 30f, 20f, 400f }, new[] { ruler.FirstLineIndentPosition, ruler.LineIndentPosition, ruler.TextWidthPosition });
+
+                int moved = 0;
+                ruler.FirstLineIndentPosChanged += (s, e) => moved++;
+                int top = (int)ruler.rect.Y;
+                ruler.Ruler_MouseDown(ruler, new MouseEventArgs(MouseButtons.Left, 1, 30, top, 0));
+                ruler.Ruler_MouseMove(ruler, new MouseEventArgs(MouseButtons.Left, 1, 100, top, 0));
+                ruler.Ruler_MouseUp(ruler, new MouseEventArgs(MouseButtons.Left, 1, 100, top, 0));
+                Assert.Equal(1, moved);
+                Assert.Equal(100 - 100 % ruler.MinRulerStepInInches + ruler.SemiOffset, ruler.FirstLineIndentPosition, 3);
+
+                // A first line left of the ruler's start puts every marker back to its default place.
+                ruler.InitThumbPositions(-25, 20, 400, 0);
+                Assert.Equal(ruler.SemiOffset, ruler.LineIndentPosition);
+                Assert.Equal(ruler.SemiOffset, ruler.FirstLineIndentPosition);
+            }
+        }
+
+        [Fact]
+        public void NotebookAddsSectionsPagesAndTablesAndPassesTheRecord()
+        {
+            using (var form = new Form())
+            {
+                var notebook = new NotebookControl { Dock = DockStyle.Fill };
+                form.Controls.Add(notebook);
+                form.Show();
+                notebook.NoteBookToolBar.AddSectionButton.PerformClick();
+                notebook.NoteBookToolBar.AddPageButton.PerformClick();
+                System.Windows.Forms.TreeNode section = notebook.NotebookTree.Nodes[0].Nodes[0];
+                Assert.Single(section.Nodes);
+                Assert.Single(notebook.Pages);
+
+                notebook.NoteBookToolBar.EditPageButton.PerformClick();
+                notebook.richEditArea.Text = "Bolt M12";
+                notebook.richEditArea.Caret.Position = 8;
+                notebook.richEditArea.Caret.SelectionStart = 0;
+                notebook.richEditArea.Caret.SelectionLength = 8;
+                Assert.Equal("Bolt M12", notebook.GetRecordToPass(Pelvira.DataServices.NotebookReturnType.TextWithoutNumbers));
+
+                // A table of 2 rows and 3 columns named in its dialog.
+                Answer<CreateNewTableForm>(dialog =>
+                {
+                    dialog.Controls.Find("NewTableNameTextBox", true)[0].Text = "Sizes";
+                    dialog.Controls.Find("RowCountTextBox", true)[0].Text = "2";
+                    dialog.Controls.Find("ColumnCountTextBox", true)[0].Text = "3";
+                    dialog.OkButton.PerformClick();
+                }, notebook.NoteBookToolBar.InsertTableButton.PerformClick);
+                Assert.Equal("Sizes", notebook.GetNotebookTables().Single().TableName);
+                Assert.Equal(2, section.Nodes.Count);
             }
         }
 

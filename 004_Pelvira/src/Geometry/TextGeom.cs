@@ -12,7 +12,7 @@ namespace Pelvira.Geometry
     /// object for the wrapper's whole lifetime.
     /// </summary>
     [Serializable]
-    public class TextGeom : GeEntity3d, ICloneable, IMcStreamSerializable
+    public partial class TextGeom : GeEntity3d, ICloneable, IMcStreamSerializable
     {
         /// <summary>
         /// Allocates 200 bytes of unmanaged memory and constructs a native text object in it; the

@@ -153,6 +153,7 @@ namespace McSpec.ViewModels
         public IntPtr WindowHandle
         {
             get { return this.m_WindowHandle; }
+            set { this.m_WindowHandle = value; }
         }
 
         /// <summary>

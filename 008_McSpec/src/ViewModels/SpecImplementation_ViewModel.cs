@@ -68,7 +68,7 @@ namespace McSpec.ViewModels
 			get { return SpecRoot.IsExpanded(m_ParentSpecObjectID, m_filter); }
 			set
 			{
-				this.SpecRoot.Set_IsExpanded(m_ParentSpecObjectID, m_filter, value);
+				SpecRoot.Set_IsExpanded(m_ParentSpecObjectID, m_filter, value);
 
 				if (value)
 				{
@@ -114,7 +114,7 @@ namespace McSpec.ViewModels
 
 			if (bSynchronizeChildren)
 			{
-				if (this.m_ProjectTreeRevision != this.SpecRoot.ProjectTreeRevision)
+				if (this.m_ProjectTreeRevision != SpecRoot.ProjectTreeRevision)
 				{
 					List<ITreeViewModelEx> oldChildren = new List<ITreeViewModelEx>();
 					oldChildren.AddRange(this.m_children);
@@ -158,7 +158,7 @@ namespace McSpec.ViewModels
 
 					// Stores the revision even when content was null, so a later call in the same
 					// revision skips the rebuild.
-					this.m_ProjectTreeRevision = this.SpecRoot.ProjectTreeRevision;
+					this.m_ProjectTreeRevision = SpecRoot.ProjectTreeRevision;
 				}
 			}
 			else

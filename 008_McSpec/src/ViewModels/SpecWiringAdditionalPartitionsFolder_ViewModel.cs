@@ -79,7 +79,7 @@ namespace McSpec.ViewModels
 			get { return SpecRoot.IsExpanded(m_ParentSpecObjectID, m_filter); }
 			set
 			{
-				this.SpecRoot.Set_IsExpanded(m_ParentSpecObjectID, m_filter, value);
+				SpecRoot.Set_IsExpanded(m_ParentSpecObjectID, m_filter, value);
 
 				// Children are built lazily: only expanding fills the real child list, and
 				// properties are not refreshed here.
@@ -141,7 +141,7 @@ namespace McSpec.ViewModels
 			{
 				// Rebuilds children only once per project tree revision; repeated calls within one
 				// revision do nothing.
-				if (this.m_ProjectTreeRevision != this.SpecRoot.ProjectTreeRevision)
+				if (this.m_ProjectTreeRevision != SpecRoot.ProjectTreeRevision)
 				{
 					List<ITreeViewModelEx> oldChildren = new List<ITreeViewModelEx>();
 					oldChildren.AddRange(this.m_children);
@@ -180,7 +180,7 @@ namespace McSpec.ViewModels
 					foreach (SpecBaseNodeViewModel nodeVM in oldChildren)
 						this.m_children.Remove(nodeVM);
 
-					this.m_ProjectTreeRevision = this.SpecRoot.ProjectTreeRevision;
+					this.m_ProjectTreeRevision = SpecRoot.ProjectTreeRevision;
 				}
 			}
 			else

@@ -111,12 +111,25 @@ namespace Pelvira.WinForms
 
 namespace Mapiforms
 {
-    /// <summary>The culture of the library's resources: set on each resource class of the part.</summary>
+    /// <summary>The library's strings (Resources.resx); the culture is set on each resource class of the part.</summary>
     internal static class Resources
     {
+        static readonly System.Resources.ResourceManager s_manager = new System.Resources.ResourceManager("Mapiforms.Resources", typeof(Resources).Assembly);
+        static System.Globalization.CultureInfo s_culture;
+
         public static System.Globalization.CultureInfo Culture
         {
-            set { Pelvira.WinForms.Properties.NetNotebookResources.Culture = value; Pelvira.WinForms.Controls.RichEditResources.Culture = value; }
+            set { s_culture = value; Pelvira.WinForms.Properties.NetNotebookResources.Culture = value; Pelvira.WinForms.Controls.RichEditResources.Culture = value; }
         }
+
+        static string Get(string name) => s_manager.GetString(name, s_culture);
+        public static string DbFilter_ListView_NameColumnTitle => Get(nameof(DbFilter_ListView_NameColumnTitle));
+        public static string DbFilter_ListView_BoardNumberColumnTitle => Get(nameof(DbFilter_ListView_BoardNumberColumnTitle));
+        public static string DbFilter_FromDataBaseButtonToolTip => Get(nameof(DbFilter_FromDataBaseButtonToolTip));
+        public static string DbFilter_FromProjectButtonToolTip => Get(nameof(DbFilter_FromProjectButtonToolTip));
+        public static string DbFilter_AddToProjectButtonToolTip => Get(nameof(DbFilter_AddToProjectButtonToolTip));
+        public static string DbFilter_FilteredGroupName => Get(nameof(DbFilter_FilteredGroupName));
+        public static string DbFilter_K_SelectedFrom_N_Format => Get(nameof(DbFilter_K_SelectedFrom_N_Format));
+        public static string DbFilter_Selected_N_Elements_Format => Get(nameof(DbFilter_Selected_N_Elements_Format));
     }
 }

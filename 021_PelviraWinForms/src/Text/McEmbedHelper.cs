@@ -69,7 +69,7 @@ namespace Pelvira.Text
 namespace Pelvira.Text.RTF
 {
     /// <summary>Kinds of notebook pages (also the image index of the page).</summary>
-    public enum EmbedTypes { Empty, FreeContent, Table, HistoryFindResult, SearchResult }
+    public enum EmbedTypes { Empty, FreeContent, Table = 3, HistoryFindResult, SearchResult }
 }
 
 namespace Pelvira.Text.Rtf

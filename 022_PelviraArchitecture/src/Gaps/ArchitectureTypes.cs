@@ -125,11 +125,105 @@ namespace Pelvira.Architecture.DynamicProperties
     }
 }
 
+namespace Pelvira.Architecture.DynamicProperties
+{
+    using Pelvira.Architecture.Properties;
+
+    /// <summary>A text property of a slab that the property itself keeps (designation, note, position, part number, storey).</summary>
+    internal abstract class TextDynamicProperty : TypedDynamicProperty<McSlabBase, string>
+    {
+        private string m_value;
+
+        protected TextDynamicProperty(McSlabBase owner, string name, string displayName, string value)
+            : base(owner, name, displayName, null, Resources.PropertyCategory_Main)
+        {
+            m_value = value;
+        }
+
+        protected override string GetValueBase() => m_value;
+
+        protected override bool SetValueBase(string value) => SetValue(value, true);
+
+        /// <summary>Sets the value; with modify the owner is opened for the change first.</summary>
+        public bool SetValue(string value, bool modify)
+        {
+            if (modify && !Owner.TryModify())
+                return false;
+            m_value = value;
+            return true;
+        }
+    }
+
+    internal class DesignationDynamicProperty : TextDynamicProperty
+    {
+        public DesignationDynamicProperty(McSlabBase owner, string value)
+            : base(owner, McSlabBase.DynamicPropertyNames.Designation, Resources.ArchDesignationProperty_DisplayName, value) { }
+    }
+
+    internal class NoteDynamicProperty : TextDynamicProperty
+    {
+        public NoteDynamicProperty(McSlabBase owner, string value)
+            : base(owner, McSlabBase.DynamicPropertyNames.Note, Resources.NoteProperty_DisplayName, value) { }
+    }
+
+    internal class RefNoDynamicProperty : TextDynamicProperty
+    {
+        public RefNoDynamicProperty(McSlabBase owner, string value)
+            : base(owner, McSlabBase.DynamicPropertyNames.RefNo, Resources.RefNoProperty_DisplayName, value) { }
+    }
+
+    internal class PartNumberDynamicProperty : TextDynamicProperty
+    {
+        public PartNumberDynamicProperty(McSlabBase owner, string value)
+            : base(owner, McSlabBase.DynamicPropertyNames.PartNumber, Resources.PartNumberProperty_DisplayName, value) { }
+    }
+
+    internal class StoreyDynamicProperty : TextDynamicProperty
+    {
+        public StoreyDynamicProperty(McSlabBase owner)
+            : base(owner, McSlabBase.DynamicPropertyNames.Floor, Resources.Storey, string.Empty) { }
+    }
+
+    /// <summary>The mark template (under the marks database path) and the mark entity placed for the slab.</summary>
+    internal class MarkDynamicProperty : TextDynamicProperty
+    {
+        public const string NoMarkTemplateName = "";
+
+        public MarkDynamicProperty(McSlabBase owner, string marksDbPath, string templateName, McObjectId markId)
+            : base(owner, McSlabBase.DynamicPropertyNames.Mark, Resources.MarkProperty_DisplayName, templateName)
+        {
+            MarksDbPath = marksDbPath;
+            MarkId = markId;
+        }
+
+        public string MarksDbPath { get; }
+        public McObjectId MarkId { get; set; }
+
+        /// <summary>Keeps a set template; else takes "no mark", the first value that is always valid.</summary>
+        public void SetFirstValidValue()
+        {
+            if (GetValue() == null)
+                SetValue(NoMarkTemplateName, false);
+        }
+    }
+}
+
 namespace Pelvira.Architecture
 {
-    /// <summary>The drawing's material library as a collection of materials.</summary>
-    public interface IMaterialCollection : ICollection<Material> { }
+    public abstract partial class McSlabBase
+    {
+        /// <summary>Tells the embedded elements that the slab's outline changed; the net values are computed anew.</summary>
+        internal void UpdateEmbeddedElements()
+        {
+            foreach (SlabEmbeddedElement element in EmbeddedElements)
+                element.OnPropertyChanged(nameof(SlabEmbeddedElement.Contours));
+            InvalidateGeometricValues(GeometricValues.NetArea | GeometricValues.NetVolume);
+        }
+    }
 }
 
 // The view models (src/ViewModels) wait for 009 talveria; their namespace stays importable.
 namespace Pelvira.Architecture.ViewModels { }
+
+// The room dialog's controls (src/Controls) are out of the build; their namespace stays importable.
+namespace Pelvira.Architecture.Controls { }

@@ -31,6 +31,8 @@ using PlaneEnt3d = Pelvira.Geometry.PlaneEnt3d;
 
 namespace DalmeDex.CheckIM
 {
+    using MbCartPoint3D = BelneNor.MbCartPoint3D; using MbVector3D = BelneNor.MbVector3D; using MbLineSegment3D = BelneNor.MbLineSegment3D; using Action = System.Action;
+    using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
 	/// <summary>
 	/// Логика взаимодействия для CheckIMReportWindow.xaml
 	/// </summary>

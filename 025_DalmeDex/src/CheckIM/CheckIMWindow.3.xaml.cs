@@ -49,6 +49,7 @@ using Applications = System.Windows.Application;
 
 namespace DalmeDex.CheckIM
 {
+    using Math = System.Math;
     public partial class CheckIMWindow : UserControl
     {
         #region Обработчики

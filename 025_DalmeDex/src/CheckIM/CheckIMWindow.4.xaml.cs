@@ -1,9 +1,11 @@
 namespace DalmeDex.CheckIM
 {
+    using MbCartPoint3D = BelneNor.MbCartPoint3D; using MbSolid = BelneNor.MbSolid; using MbWireFrame = BelneNor.MbWireFrame; using MbCurve3D = BelneNor.MbCurve3D; using MbRefItem = BelneNor.MbRefItem; using MbSNameMaker = BelneNor.MbSNameMaker; using MbLoftedCurvesShellParams = BelneNor.MbLoftedCurvesShellParams;
+    using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
     using IFC;
 
     using Pelvira;
-    using Pelvira.AplicationServices;
+    using Pelvira.AplicationServices; using Pelvira.ApplicationServices;
     using Pelvira.CustomObjectBase;
     using Pelvira.DatabaseServices;
     using Pelvira.DatabaseServices.StandardObjects;

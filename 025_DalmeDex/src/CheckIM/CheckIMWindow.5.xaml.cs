@@ -32,6 +32,7 @@ using HorizontalAlignment = System.Windows.Forms.HorizontalAlignment;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace DalmeDex.CheckIM;
+    using MbSolid = BelneNor.MbSolid; using MbWireFrame = BelneNor.MbWireFrame; using MbCurve3D = BelneNor.MbCurve3D; using MbRefItem = BelneNor.MbRefItem; using MbSNameMaker = BelneNor.MbSNameMaker; using Action = System.Action;
 
 public partial class CheckIMWindow : UserControl
 {

@@ -182,7 +182,7 @@ namespace DalmeDex.CheckIM
                     // The stream is built with version 1.0. Data is written only if every step
                     // succeeds, so a partial stream is never stored.
                     if (stream.PutVersion(1, 0) && stream.PutString(jsonString) 
-                        && stream.WriteVersionBlockEnd() && stream.GetRawData(ref rawData))
+                        && stream.WriteVersionBlockEnd() && stream.GetRawData(out rawData))
                     {
                         doc.WriteBynaryData("IfcCheckModelRulesScriptStorage", rawData);
                     }
@@ -212,7 +212,7 @@ namespace DalmeDex.CheckIM
                             && stream.WriteVersionBlockEnd())
                         {
                             byte[] rData = null;
-                            if (stream._GetRawData(ref rData, true))
+                            if (stream._GetRawData(out rData, true))
                                 doc.WriteBynaryData(string.Format("{0}_{1}", "IfcCheckModelReportsStorage", i), rData);
                         }
                     }

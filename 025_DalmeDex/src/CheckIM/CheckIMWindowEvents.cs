@@ -24,6 +24,8 @@ using System.Windows.Threading;
 
 namespace DalmeDex.CheckIM
 {
+    using Math = System.Math;
+    using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
     public partial class CheckIMWindow
     {
         #region Общие кнопки CheckIM

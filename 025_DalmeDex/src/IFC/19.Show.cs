@@ -544,7 +544,7 @@ namespace DalmeDex.IFC
                 // Layout: version block start, entry count, then per entry a full file path and
                 // its string array of virtual paths, then block end. Any failed read returns
                 // false.
-                if (!mcStream.ReadVersionBlockStart(ref blockTableVersion, ref blockTableRecVersion))
+                if (!mcStream.ReadVersionBlockStart(out blockTableVersion, out blockTableRecVersion))
                 {
                     return false;
                 }
@@ -640,7 +640,7 @@ namespace DalmeDex.IFC
                 short blockTableVersion = 0;
                 short blockTableRecVersion = 0;
 
-                if (!mcStream.ReadVersionBlockStart(ref blockTableVersion, ref blockTableRecVersion))
+                if (!mcStream.ReadVersionBlockStart(out blockTableVersion, out blockTableRecVersion))
                 {
                     return false;
                 }

@@ -10,7 +10,7 @@ using System.ComponentModel;
 using System.Linq;
 using Pelvira;
 using Pelvira.Runtime;
-using Pelvira.AplicationServices;
+using Pelvira.AplicationServices; using Pelvira.ApplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.DataServices;
@@ -25,6 +25,7 @@ using DalmeDex.UI.Converters;
 
 namespace DalmeDex.IFC
 {
+    using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
     /// <summary>
     /// Interaction logic for IfcWindow.xaml
     /// </summary>

@@ -16,7 +16,7 @@ namespace DalmeDex.IFC
     using DalmeDex.IFC.TreeViewClasses;
 
     using Pelvira;
-    using Pelvira.AplicationServices;
+    using Pelvira.AplicationServices; using Pelvira.ApplicationServices;
     using Pelvira.BimAccess;
     using Pelvira.BimControls;
     using Pelvira.DatabaseServices;

@@ -819,7 +819,7 @@ namespace DalmeDex.IFC
                     if (!stream.WriteVersionBlockEnd())
                         return false;
 
-                    if (!stream.GetRawData(ref rawData))
+                    if (!stream.GetRawData(out rawData))
                         return false;
                 }
 
@@ -872,7 +872,7 @@ namespace DalmeDex.IFC
                     if (!stream.WriteVersionBlockEnd())
                         return false;
 
-                    if (!stream.GetRawData(ref rawData))
+                    if (!stream.GetRawData(out rawData))
                         return false;
                 }
 

@@ -27,4 +27,7 @@ public enum ExAttributesProperties
 	System = 1 << 1,
 	EA_CUSTOM_FORMAT = 1 << 2,
 	EA_ACCEPTS_STD_DESIGNATION = 1 << 3
+,
+ReadOnly = Readonly,
+CanSort = 1 << 5
 }

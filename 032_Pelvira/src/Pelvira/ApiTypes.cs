@@ -55,7 +55,7 @@ namespace Pelvira.DatabaseServices
 namespace Pelvira.NativeLineTypes
 {
     /// <summary>A jig of a custom entity, kept by the native engine through a GC handle.</summary>
-    public class CustomJig
+    public partial class CustomJig
     {
     }
 }

@@ -322,7 +322,12 @@ namespace Pelvira
     [Serializable]
     public abstract class McDynamicProperty
     {
-        public enum StandardValueTypeEnum { None=1, Exclusive, NonExclusive };
+        public enum StandardValueTypeEnum { None=1, Exclusive, NonExclusive
+,
+StandardValuesExclusive = Exclusive,
+StandardValuesSupported = NonExclusive,
+List = Exclusive
+};
         public abstract object GetValue();
         [return:MarshalAs(UnmanagedType.U1)]
         public virtual bool SetValue(object val) { return false; }

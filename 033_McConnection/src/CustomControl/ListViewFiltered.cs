@@ -94,6 +94,9 @@ namespace McConnection.CustomControl
             EndUpdate();
         }
 
+        /// <summary>Forgets the items the filter hid, before the list is filled anew.</summary>
+        public void FilterClear() => m_hidden.Clear();
+
         /// <summary>Paints a cell of an owner-drawn list; shaded lists first fill every other row with ShadeColor.</summary>
         public event DrawListViewSubItemEventHandler SampleDrawSubItem;
 

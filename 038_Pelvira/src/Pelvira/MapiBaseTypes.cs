@@ -348,7 +348,7 @@ namespace Pelvira
       }
       public void Dispose() {Dispose(true); System.GC.SuppressFinalize(this);}
     }
-    public static class HResultExtensions {
+    public static partial class HResultExtensions {
         public static bool IsSuccess(this hresult hr) {
           bool success;
           // A negative code counts as failure; zero and all positive codes count as success.

@@ -353,6 +353,7 @@ namespace Pelvira
         {
             Normal = 0,
             SkipSmBends = 1,
+            RFSM_BEFORE_FEATURE_CREATION = 9001 // names 012 uses
         }
 
         public enum TypeModifier
@@ -365,6 +366,7 @@ namespace Pelvira
             HardRef = 20,
             KeepRefOnCopy = 128,
             InexactFEV = 512,
+            SoftPointerId = 9001 // names 012 uses
         }
     }
 }

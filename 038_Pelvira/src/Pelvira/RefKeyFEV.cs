@@ -11,8 +11,8 @@ namespace Pelvira
 		/// <summary>
 		/// Тип топологии.
 		/// </summary>
-		public enum Topology { Null, Face, Edge, Vertex };
-		public enum FeatureMode { New = 0, Modify = 0xA0 };
+		public enum Topology { Null, Face, Edge, Vertex, RKV_LOOP, TPLG_LINK /* names 012 uses */ };
+		public enum FeatureMode { New = 0, Modify = 0xA0, DoubleRef = 9001, FEATURE_PROLONG, FEATURE_UNION, NoAction, none /* names 012 uses */ };
 
 		/// Указатель на структуру McFEVRefKeyData.
 		internal unsafe McFEVRefKeyData* m_pRKD;

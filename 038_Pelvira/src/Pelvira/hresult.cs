@@ -44,5 +44,6 @@ s_Error = 309775,
 S_OK = s_Ok,
 E_FAIL = e_Fail,
 eNotImpl = e_NotImplemented
+    , E_ALREADY_INITIALIZED = 9001, e_WrongMajor, e_undefinedvalue // names 012 uses
 }
 }

@@ -7,7 +7,7 @@ namespace Pelvira.Mc3D
         /// <summary>The solid the item belongs to (null for a free item).</summary>
         public global::Pelvira.McObjectId HostSolidID { get; set; }
         public bool CanBeSafelyUnsuppressed { get { return default; } }
-        public void SetAsLastPartItem(bool a0) { }
+        public bool SetAsLastPartItem(bool a0) { return default; }
     }
 
     partial class ArrayFeature
@@ -47,7 +47,7 @@ namespace Pelvira.Mc3D
 
     partial class ExtrudeAlongPathFeature
     {
-        public global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetPath() { return new global::System.Collections.Generic.List<global::Pelvira.McObjectId>(); }
+        public global::System.Collections.Generic.List<global::Pelvira.DatabaseServices.McGeomParam> GetPath() { return new global::System.Collections.Generic.List<global::Pelvira.DatabaseServices.McGeomParam>(); }
     }
 
     partial class PlanarSketch
@@ -160,5 +160,163 @@ namespace Pelvira.AplicationServices
     {
         /// <summary>True when the document event comes from an autosave.</summary>
         public bool IsAutosave { get; set; }
+    }
+}
+
+namespace Pelvira.Mc3D
+{
+    using System.Collections.Generic;
+    using Pelvira.DatabaseServices;
+    using Pelvira.Geometry;
+
+    partial class HistoryItem
+    {
+        public bool IsBeyondEndOfPart { get { return default; } }
+        public bool IsShownInTree { get { return true; } }
+        public bool CanBeUnfixed { get { return default; } }
+        public StatusInfoData StatusInfo { get { return new StatusInfoData(); } }
+        public string PartName { get { return string.Empty; } }
+        public System.DateTime CreationTime { get { return default; } }
+        public List<McObjectId> GetAllDependsOn(bool a0) { return new List<McObjectId>(); }
+        public List<McObjectId> GetDependsOn(bool a0) { return GetDependsOn(a0, false); }
+        public List<EntityGeometry> GetPreviewGraphics() { return new List<EntityGeometry>(); }
+    }
+
+    public static class HistoryItemOrderExtensions
+    {
+        /// <summary>Moves the item before objectId in the history (or only checks that it can); the engine's order.</summary>
+        public static bool SetOrderObjBefore(this HistoryItem item, McObjectId objectId, bool justCheckPossibility) { return default; }
+        public static bool SetOrderAsmObjBefore(this HistoryItem item, McObjectId objectId, bool justCheckPossibility) { return default; }
+        public static bool SetOrderAsmObjBefore(this global::Pelvira.DatabaseServices.StandardObjects.McBlockRef blockRef, McObjectId objectId, bool justCheckPossibility) { if (!justCheckPossibility) blockRef.SetOrderAsmObjBefore(objectId, false); return default; }
+        // The engine's members behind these are internal: plug-ins reach them here.
+        public static McObjectId GetLastPartItem(this Mc3dSolid solid) { return solid.GetLastPartItem(); }
+        public static List<McObjectId> GetSections(this DocHistory history) { return history.GetSections() ?? new List<McObjectId>(); }
+        public static void Stop(this McUndoPoint undoPoint) { undoPoint.Stop(); }
+    }
+
+    partial class Mc3dConstraint
+    {
+        public string SolvingStatusDescription { get { return string.Empty; } }
+        public bool Codirect { get { return default; } }
+        public HistoryItemStatus Status { get { return default; } }
+        public global::Pelvira.DatabaseServices.McDbObject DbObject { get { return default; } }
+        public void SetName(string name) { }
+        public hresult OnEvent(global::Pelvira.DatabaseServices.McEntity.Events a0, object a1) { return default; }
+        public List<EntityGeometry> GetPreviewGraphics() { return new List<EntityGeometry>(); }
+    }
+
+    partial class Mc3dSolid
+    {
+        public void HighlightPart(bool a0) { }
+        public void RebuildPart() { }
+        public void SetPartName(string name) { }
+        public List<EntityGeometry> GetPartPreviewGraphics() { return new List<EntityGeometry>(); }
+    }
+
+    partial class ArrayFeature
+    {
+        public int SourceItemsCount { get { return default; } }
+        public McObjectId GetSourceItem(int a0) { return default; }
+        public List<ElementIndex> GetHighlightedElementsIndices() { return new List<ElementIndex>(); }
+        public void UnhighlightAllElements() { }
+        public void SuppressElement(ElementIndex a0) { }
+        public void UnsuppressElement(ElementIndex a0) { }
+        public List<McObjectId> GetObjectList(ArrayFeatureGetObjectListMode a0) { return new List<McObjectId>(); }
+    }
+
+    partial class BooleanFeature
+    {
+        public BoolOperType Operation { get { return default; } }
+    }
+
+    partial class LoftFeature
+    {
+        public LoftType LoftType { get; set; }
+        public int SectionsCount { get { return default; } }
+        public int GuideRailsCount { get { return default; } }
+        public McGeomParam Path { get { return default; } }
+        public void RemoveSection(int a0) { }
+        public SketchProfile GetSection(int a0) { return default; }
+        public List<McGeomParam> GetGuideRailsParams(int a0) { return new List<McGeomParam>(); }
+        public void HighlightSection(int a0) { }
+        public void UnhighlightSections() { }
+        public List<int> GetHighlightedSectionIndices() { return new List<int>(); }
+        public void HighlightGuideRail(int a0) { }
+        public void UnhighlightGuideRails() { }
+        public List<int> GetHighlightedGuideRailIndices() { return new List<int>(); }
+        public void HighlightPath() { }
+        public void UnhighlightPath() { }
+    }
+
+    partial class HoleFeature
+    {
+        public ThreadFeature GetThread() { return default; }
+        public McObject GetStdHolePart() { return default; }
+    }
+
+    partial class SketchProfile
+    {
+        public GeomType ProfileGeomType { get { return default; } }
+        public List<global::Pelvira.Symbols.LocationLoops> GetContours(bool a0) { return new List<global::Pelvira.Symbols.LocationLoops>(); }
+    }
+
+    partial class ExtrudeFeature { public SketchProfile Profile { get { return default; } } }
+    partial class RevolveFeature { public SketchProfile Profile { get { return default; } } }
+
+    partial class ExtrudeAlongPathFeature
+    {
+        public SketchProfile Profile { get { return default; } }
+        public void HighlightPath() { }
+        public void UnhighlightPath() { }
+    }
+
+    partial class DrawingView
+    {
+        public McObjectId[] AttachedLocalCuts { get { return new McObjectId[0]; } }
+        public McObjectId OuterCutSketch { get { return default; } }
+    }
+
+    partial class DocHistory
+    {
+        public List<McObjectId> GetExistingGCSElementsIDs() { return new List<McObjectId>(); }
+        public bool DoesGCSElementExist(GCSElementType a0) { return default; }
+    }
+
+    partial class Service
+    {
+        public static void Set3dConstraintsRestoringMode(Restore3dCtrsMode a0) { }
+        public static void SetNewObjFor3dConstraintsRestoring(McObjectId a0) { }
+        public static void SelectLinkedObjectToKeep(List<McObjectId> a0) { }
+        public static bool Edit3dBomItemProperties(McObjectId a0) { return default; }
+        public static void InplaceEdit(McObjectComplexId a0) { }
+        /// <summary>The ids in the order their dependencies allow; the engine keeps the links, so the order stays.</summary>
+        public static List<McObjectId> ReorderObjectsDueToTheirDepends(List<McObjectId> ids, bool a1, bool a2) { return new List<McObjectId>(ids); }
+    }
+}
+
+namespace Pelvira.DatabaseServices.StandardObjects
+{
+    partial class McBlockRef
+    {
+        public bool Has3d(bool a0) { return default; }
+        public global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetStdPartReflections(bool a0) { return new global::System.Collections.Generic.List<global::Pelvira.McObjectId>(); }
+        public global::System.DateTime CreationTime { get { return default; } }
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    partial class McDocument
+    {
+        public McObjectId GetBlock(string a0) { return default; }
+        public McDocument CreateBlock(global::System.Collections.Generic.List<McObjectId> a0, string a1, bool a2, global::Pelvira.Geometry.Point3d a3, bool a4) { return default; }
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    partial class McGeomParam
+    {
+        public global::Pelvira.Geometry.EntityGeometry GetGeometry() { return default; }
     }
 }

@@ -138,8 +138,8 @@ namespace Pelvira.Mc3D
     {
         public unsafe bool CanAcceptTransform(bool a0) { return default; }
         public unsafe global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetDependsOn(bool a0, bool a1) { return default; }
-        public unsafe void SetOrderAsmObjBefore(global::Pelvira.McObjectId a0, bool a1) { }
-        public unsafe void SetOrderObjBefore(global::Pelvira.McObjectId a0, bool a1) { }
+        public unsafe bool SetOrderAsmObjBefore(global::Pelvira.McObjectId a0, bool a1) { return false; }
+        public unsafe bool SetOrderObjBefore(global::Pelvira.McObjectId a0, bool a1) { return false; }
         public unsafe bool Suppress(bool a0) { return default; }
         public unsafe bool Unsuppress(bool a0) { return default; }
     }
@@ -522,7 +522,7 @@ namespace Pelvira.Symbols
     }
     partial class McUMarker
     {
-        protected internal McUMarker() { }
+        public McUMarker() { }
     }
 }
 namespace Pelvira.Mc3D

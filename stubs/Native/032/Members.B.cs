@@ -260,7 +260,7 @@ namespace Pelvira.DatabaseServices
     public unsafe partial class InputJig
     {
         public static bool CustomInput(global::Pelvira.McObjectId a0, global::Pelvira.McObjectComplexId a1, bool a2, bool a3) { return default; }
-        public global::Pelvira.DatabaseServices.InputResult GetPoint(string a0) { return default; }
+        public global::Pelvira.DatabaseServices.InputResult GetPoint(string a0) => ReadPoint(a0);
         public global::Pelvira.DatabaseServices.InputResult GetAngle(string a0) { return default; }
         public global::Pelvira.DatabaseServices.InputResult GetDistance(string a0) { return default; }
         public bool GetRealNumber(string a0, out double a1, double a2) { a1 = default; return default; }
@@ -338,14 +338,14 @@ namespace Pelvira.DatabaseServices.StandardObjects
 {
     public unsafe partial class DbPolyline
     {
-        internal global::Pelvira.Geometry.Polyline3d Polyline { get; set; }
+        public global::Pelvira.Geometry.Polyline3d Polyline { get; set; }
     }
 }
 namespace Pelvira.DatabaseServices.StandardObjects
 {
     public unsafe partial class DbSpline
     {
-        internal global::Pelvira.Geometry.NurbCurve3d Spline { get; set; }
+        public global::Pelvira.Geometry.NurbCurve3d Spline { get; set; }
     }
 }
 namespace Pelvira.DatabaseServices.StandardObjects
@@ -377,14 +377,14 @@ namespace Pelvira.DataServices
 {
     public unsafe partial class Element
     {
-        internal string Name { get; set; }
+        public string Name { get; set; }
     }
 }
 namespace Pelvira.DataServices
 {
     public unsafe partial class Folder
     {
-        internal string Name { get; set; }
+        public string Name { get; set; }
     }
 }
 namespace Pelvira.Projects
@@ -532,7 +532,7 @@ namespace Pelvira.ApplicationServices
         // The managed document knows its objects: an id is of a kind when its object or the object its primitive draws is.
         public static bool QuickKindOf(global::Pelvira.McObjectId a0, global::System.Guid a1)
         {
-            global::Pelvira.McObject obj = global::Pelvira.DatabaseServices.McObjectManager.GetObject(a0);
+            global::Pelvira.McObject obj = global::Pelvira.DatabaseServices.McObjectManager.FindObject(a0);
             return obj != null && (obj.IsKindOf(a1) || ((obj as global::Pelvira.DatabaseServices.McDbEntity)?.Entity?.IsKindOf(a1) ?? false));
         }
     }

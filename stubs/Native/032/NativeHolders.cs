@@ -714,7 +714,7 @@ namespace Pelvira.DatabaseServices
     {
         public McUndoPoint() { }
         internal unsafe McUndoPoint(global::IMcUndoPoint* a0) { m_pPtr = (global::IMcObject*)a0; m_pClass = (global::IMcUndoPoint*)a0; }
-        internal unsafe void Stop() { }
+        public unsafe void Stop() { }
     }
 }
 namespace Pelvira.DatabaseServices.StandardObjects
@@ -835,8 +835,8 @@ namespace Pelvira.Mc3D
 {
     public partial class HistoryItem
     {
-        internal unsafe global::Pelvira.McObjectId GetOrderObjBefore() { return default; }
-        internal unsafe global::Pelvira.McObjectId GetOrderAsmObjBefore() { return default; }
+        public unsafe global::Pelvira.McObjectId GetOrderObjBefore() { return default; }
+        public unsafe global::Pelvira.McObjectId GetOrderAsmObjBefore() { return default; }
     }
 }
 namespace Pelvira.Mc3D

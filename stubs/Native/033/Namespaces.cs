@@ -17,7 +17,6 @@ namespace Pelvira.CustomSerialization { }
 namespace Pelvira.Customization { }
 namespace Pelvira.DynamicProperties { }
 namespace Pelvira.DataBaseServicesNet { }
-namespace Pelvira.DataServices.Connection { }
 namespace Pelvira.DatabaseServices.PropertyData { }
 namespace Pelvira.Design { }
 namespace Pelvira.DrawingObjects { }
@@ -33,7 +32,6 @@ namespace Pelvira.PropertyDatabase { }
 namespace Pelvira.Publish { }
 namespace Pelvira.Symbology { }
 namespace Pelvira.Symbols64 { }
-namespace Pelvira.WinForms.Controls.RichEdit { }
 namespace Pelvira.Wrappers { }
 namespace Pelvira.XmlExchange { }
 namespace PelviRa.GUIWinforms.Forms { }

@@ -61,7 +61,6 @@ namespace Pelvira.Geometry
 
         public partial class PointDataOfPolyline
         {
-            public Point3d this[int index] => throw new System.ArgumentOutOfRangeException(nameof(index));
             public bool GetGripPoints(out List<Point3d> gripPoints, GripPointsMode mode) { gripPoints = new List<Point3d>(); return false; }
             public bool MoveGripPointsAt(int[] gripIndices, Vector3d offset, GripPointsMode mode) => false;
             public bool MoveGripPointsAt(int[] gripIndices, Vector3d offset, bool fStretchMode, GripPointsMode mode) => false;
@@ -97,7 +96,6 @@ namespace Native
 
 internal static partial class NativeMethods
 {
-    internal static unsafe Pelvira.Geometry.GeEntityId McGeEntity3d_type(McGeEntity3d* e) => default;
     internal static unsafe McGePointOnCurve3d* McGePointOnCurve3d_new(McGeCurve3d* c) => NativeHeap.New<McGePointOnCurve3d>();
     internal static unsafe bool mcsMesh_InitAsShell(mcsMesh* m, ICollection<Pelvira.Geometry.Point3d> v, ICollection<Pelvira.Geometry.Vector3d> n, ICollection<int> i) => false;
     internal static unsafe mcsPline3dVertex* mcsPline3d_vertexAt(mcsPline3d* p, uint index) => null;

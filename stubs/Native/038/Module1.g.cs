@@ -233,8 +233,6 @@ internal partial class Module1
     internal static unsafe void iae(global::McsEntityGeometry* a0, global::McGeCurve3d* a1) { }
     internal static unsafe void iaf(global::McsEntityGeometry* a0) { }
     internal static unsafe void iah(global::McsEntityGeometry* a0, global::Mc3dImage* a1) { }
-    internal static unsafe global::mcsPline3d* iao(global::mcsPline3d* a0, uint a1) { return default; }
-    internal static unsafe global::mcsPline3d* iao(global::mcsPline3d* a0) { return default; }
     internal static unsafe global::Pelvira.hresult iau(global::McsEntityGeometry* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe global::Pelvira.hresult iav(global::McsEntityGeometry* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe double ibe(global::mcsTorus* a0) { return default; }
@@ -261,25 +259,20 @@ internal partial class Module1
     internal static unsafe global::Pelvira.hresult idf(global::mcsSphere* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe global::Pelvira.hresult idg(global::mcsSphere* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe void idi(void* a0, global::mcsSphere* a1) { }
-    internal static unsafe double ido(global::mcsPline3d* a0) { return default; }
     internal static unsafe bool idq(global::mcsPline3d* a0) { return default; }
     internal static unsafe double ieb(global::mcsPline3d* a0) { return default; }
     internal static unsafe void iee(global::mcsPline3d* a0, void* a1) { }
     internal static unsafe uint ief(global::mcsPline3d* a0) { return default; }
     internal static unsafe void ieh(global::mcsPline3d* a0, double a1) { }
-    internal static unsafe void iei(global::mcsPline3d* a0, bool a1, bool a2) { }
     internal static unsafe bool iey(global::mcsPline3d* a0, uint a1, double a2) { return default; }
     internal static unsafe bool iez(global::mcsPline3d* a0) { return default; }
-    internal static unsafe int ifd(global::mcsPline3d* a0) { return default; }
     internal static unsafe bool ife(global::mcsPline3d* a0) { return default; }
     internal static unsafe bool iff(global::mcsPline3d* a0) { return default; }
     internal static unsafe bool ifg(global::mcsPline3d* a0) { return default; }
     internal static unsafe bool ifh(global::mcsPline3d* a0) { return default; }
-    internal static unsafe global::McGeCurve3d* ifm(global::mcsPline3d* a0, uint a1, bool a2) { return default; }
     internal static unsafe bool ifq(global::mcsPline3d* a0, uint a1) { return default; }
     internal static unsafe bool ifs(global::mcsPline3d* a0, uint a1, double a2, double a3) { return default; }
     internal static unsafe void ift(global::mcsPline3d* a0, double a1) { }
-    internal static unsafe int ifv(global::mcsPline3d* a0) { return default; }
     internal static unsafe bool ifw(global::mcsPline3d* a0, int a1, double a2, double a3) { return default; }
     internal static unsafe bool ifx(global::mcsPline3d* a0, int a1, double a2) { return default; }
     internal static unsafe long ify(global::mcsPline3d* a0, uint a1) { return default; }
@@ -299,22 +292,15 @@ internal partial class Module1
     internal static unsafe bool ihi(global::mcsBoundBlock* a0, global::mcsBoundBlock* a1) { return default; }
     internal static unsafe void ihj(global::mcsBoundBlock* a0, double a1) { }
     internal static unsafe void ihk(global::mcsBoundBlock* a0, double a1) { }
-    internal static unsafe double ihn(global::mcsBoundBlock* a0) { return default; }
-    internal static unsafe double iho(global::mcsBoundBlock* a0) { return default; }
-    internal static unsafe double ihp(global::mcsBoundBlock* a0) { return default; }
-    internal static unsafe global::McGeVector3d* ihr(global::mcsBoundBlock* a0, int a1) { return default; }
     internal static unsafe bool iib(global::mcsBoundBlock* a0) { return default; }
     internal static unsafe void iih(global::mcsBoundBlock* a0, double a1) { }
     internal static unsafe void iik(global::mcsBoundBlock* a0) { }
-    internal static unsafe global::McGePoint3d* iim(global::mcsBoundBlock* a0) { return default; }
     internal static unsafe void iin(global::mcsBoundBlock* a0) { }
     internal static unsafe bool iio(global::mcsBoundBlock* a0) { return default; }
     internal static unsafe int iiu(global::mcsBoundBlock* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe int iiv(global::mcsBoundBlock* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe void iix(global::McGePosition3d* a0, double a1, double a2, double a3) { }
     internal static unsafe double ijc(global::McGeTol* a0) { return default; }
-    internal static unsafe void ijn(global::mcsPline3d* a0, global::mcsPline3d* a1) { }
-    internal static unsafe global::mcsPline3d* ijq(ulong a0) { return default; }
     internal static unsafe void iju(global::McGeKnotVector* a0, int a1) { }
     internal static unsafe int ijv(global::McGeKnotVector* a0) { return default; }
     internal static unsafe void ijw(global::McGeKnotVector* a0, int a1) { }

@@ -202,7 +202,6 @@ public struct m
 public struct ma { }
 public struct mapidx { }
 public struct mcsArrow { }
-public struct mcsBoundBlock { }
 public struct mcsComplexWorkID { }
 public struct mcsCone { }
 public struct mcsCylinder { }

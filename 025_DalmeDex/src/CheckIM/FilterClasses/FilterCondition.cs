@@ -39,7 +39,7 @@ namespace DalmeDex.CheckIM.FilterClasses
                     Utils.PropertyChangedNotify(this, () => this.Property, PropertyChanged);
                     // Every real edit of a condition marks the document as changed by the CheckIM
                     // panels.
-                    CheckIM.Initializer.SetDocumentChangedByCheckIMPanels();
+                    Initializer.SetDocumentChangedByCheckIMPanels();
 
                     // Setting a property defaults the comparator to "=" only when none is set yet,
                     // so a comparator chosen earlier is kept.
@@ -58,7 +58,7 @@ namespace DalmeDex.CheckIM.FilterClasses
                 {
                     m_comparator = value;
                     Utils.PropertyChangedNotify(this, () => this.Comparator, PropertyChanged);
-                    CheckIM.Initializer.SetDocumentChangedByCheckIMPanels();
+                    Initializer.SetDocumentChangedByCheckIMPanels();
                 }
             }
         }
@@ -72,7 +72,7 @@ namespace DalmeDex.CheckIM.FilterClasses
                 {
                     m_value = value;
                     Utils.PropertyChangedNotify(this, () => this.Value, PropertyChanged);
-                    CheckIM.Initializer.SetDocumentChangedByCheckIMPanels();
+                    Initializer.SetDocumentChangedByCheckIMPanels();
 
                     // Same default as for Property, so a condition given only a value still has a
                     // comparator.

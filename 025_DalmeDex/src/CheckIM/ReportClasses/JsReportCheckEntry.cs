@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace DalmeDex.CheckIM.ReportClasses
 {
+    using Math = System.Math;
     using Utils = DalmeDex.Utils;
 
     /// <summary>

@@ -13,6 +13,7 @@ using DalmeDex.Properties;
 
 namespace DalmeDex.IFC.IfcStructureClasses
 {
+    using Math = System.Math;
     /// <summary>
     /// Класс представления IFC-файла
     /// </summary>

@@ -20,6 +20,7 @@ namespace Renlelia.Gate
             Help,
             Options,
             mcserv_Option
+            , GcContextOptions // names 012 uses
         }
 
         private static IMGate g_gate = new IMGate();

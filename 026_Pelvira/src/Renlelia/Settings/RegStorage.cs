@@ -32,8 +32,8 @@ namespace Renlelia.Settings
 		{
 			try
 			{
-				// An empty machine name opens the local registry.
-				RegistryKey r = RegistryKey.OpenRemoteBaseKey(section, "");
+				// The local registry's hive (Mono has no remote registry, not even for an empty machine name).
+				RegistryKey r = RegistryKey.OpenBaseKey(section, RegistryView.Default);
 				root = r.CreateSubKey(keysRoot);
 				// The full key name, such as "HKEY_CURRENT_USER\\...", is what
 				// Registry.GetValue/SetValue need.

@@ -490,7 +490,11 @@ namespace Pelvira.AplicationServices
             DATA_FILE_SpecRecsGroupingNameReplace_txt = 126,
             
             DATA_FILE_BcfExtensions_xsd = 134,
-        }
+UserAppData = DATA_USER,
+FSRootPath = 1000,
+NETPath3 = 1001
+    , Addins = 9001, User // names 012 uses
+}
         
         /// <summary>
         /// Simple is 0, so default(DebugMessageTypeEnum) is Simple, the same type the shorter
@@ -503,7 +507,10 @@ namespace Pelvira.AplicationServices
             Error = 1,
             
             Warning = 2,
-        }
+message_Warning = Warning,
+ClearPanel = 3
+    , Information = 9001 // names 012 uses
+}
         
         /// <summary>
         /// Values run from 0 to 728 with no gaps and no repeats. Only the number counts, not the

@@ -55,7 +55,27 @@ namespace Pelvira.Mc3D
 
         /// <summary>Called before the feature is erased from the document.</summary>
         public virtual void OnErase() { }
+
+        // The host's steps around a profile-based feature's update, edit and read (the engine's: plain).
+        protected bool _UpdateProlog(out bool recovered, out hresult retCode, out hresult retCodeIfDefault, object context = null) { recovered = false; retCode = retCodeIfDefault = hresult.s_Ok; return true; }
+        protected hresult _UpdateEpilog(object context = null) => hresult.s_Ok;
+        /// <summary>What changed in the feature's model at the last change (geometry, position).</summary>
+        public McItemModelChangeCause ObjectModelChangeCause { get; set; }
+        protected void _Update_ProcessPosChanged_ForProfileBaseedFeature() { }
+        protected void _EditProlog_ForProfileBaseedFeature() { }
+        protected void _EditEpilog_ForProfileBaseedFeature() { }
+        protected hresult _EndRead() => hresult.s_Ok;
+        protected void _SetInternalFeratureTfm(Pelvira.Geometry.Matrix3d tfm) { }
+        public hresult _SetBaseProfileID_ForProfileBaseedFeature(McObjectId profileId, SketchProfile profile, ref McObjectId id, ref bool isLost)
+        {
+            id = profileId;
+            isLost = profileId.IsNull;
+            return hresult.s_Ok;
+        }
     }
+
+    [Flags]
+    public enum McItemModelChangeCause { Mc3dItemModelChangeCauseGeometry = 1, Mc3dItemModelChangeCausePosition = 2 }
 
     public interface ISmBend : ISmBendCommon { }
     public interface ISmUnbend : ISmFeature { }
@@ -69,5 +89,132 @@ namespace Pelvira.Runtime
     public sealed class Custom3dFeatureAttribute : Attribute
     {
         public int Version { get; set; }
+    }
+}
+
+namespace Pelvira.Mc3D
+{
+    using System.Collections.Generic;
+    using Pelvira.DatabaseServices;
+    using Pelvira.Geometry;
+
+    public partial class PlanarSketch
+    {
+        /// <summary>The plane or face the sketch lies on (the engine's: none here).</summary>
+        public McObjectId PlanarEntityID { get; set; }
+        public Plane3d Plane => new Plane3d();
+        public SketchProfile CreateProfile() => null;
+        public List<EntityGeometry> GetGeometry() => new List<EntityGeometry>();
+        public Dictionary<McObjectId, EntityGeometry> GetAllItemsGeometry(bool sketchCS) => new Dictionary<McObjectId, EntityGeometry>();
+    }
+
+    public partial class SketchProfile
+    {
+        public bool IsEmpty => true;
+        public Plane3d Plane => new Plane3d();
+        /// <summary>Counts the changes of the profile's geometry (the engine's: none here).</summary>
+        public uint GeomChangesLevel => 0;
+        public EntityGeometry GetCurve() => null;
+        public Polyline3d GetCurve(bool sketchCS) => null;
+        public void InitAsSingleOpenCurveProfile() { }
+        public bool AddOrRemoveRegionByGsMarkers(IEnumerable<int> markers) => false;
+    }
+
+    public partial class SketchProfileSelector
+    {
+        /// <summary>The profile picked by Select and the id of the menu item that ended it.</summary>
+        public SketchProfile Profile { get; private set; }
+        public int CommandID { get; private set; }
+        public bool Init(bool allowChangeSketch, SketchProfile.GeomType types, ModelingMode mode, SketchProfile profile) { Profile = profile; return true; }
+        public void Terminate() { }
+    }
+
+    public partial class HistoryItem
+    {
+        /// <summary>Whether this item is built on the item id (the engine's dependency graph: none here).</summary>
+        public bool DoesDependOn(McObjectId id) => false;
+    }
+
+    public partial class Mc3dSolid
+    {
+        /// <summary>The solid's model in the 3D modeller (the kernel's: none here).</summary>
+        public System.IntPtr _Get3dModelFromModeler() => System.IntPtr.Zero;
+        public void _Set3dModelFromModeler(System.IntPtr model) { }
+    }
+
+    public partial class Service
+    {
+        // The engine's links between the modeller's faces, edges and vertices and the document: plain.
+        public static void AssignRefKeysToNative3dModel(System.IntPtr model) { }
+        public static void SetNativeFEVColor(System.IntPtr item, System.Drawing.Color color) { }
+        public static EntityGeometry GetGeometryForNativeFEV(System.IntPtr item) => null;
+        public static System.IntPtr GetFEVNativePtr(McObjectId idFEV) => System.IntPtr.Zero;
+        public static McObjectId GetFeatureObjectIdForFEV(McObjectId idFEV) => McObjectId.Null;
+        public static bool Set3dModelForSolid(McObjectId idSolid, System.IntPtr model, bool keepIds) => false;
+        public static McObjectId CreateAndAddAlienSolidToDoc(McDocument doc) => McObjectId.Null;
+        public static System.IntPtr BooleanOpenNative(System.IntPtr target, System.IntPtr tool, BoolOperType op) => System.IntPtr.Zero;
+        public static bool CheckShellSelfInt_c3d(System.IntPtr shell, int mode) => false;
+        public static void BeginEdit3dItem(McObjectId id) { }
+        public static void EndEdit3dItem(McObjectId id) { }
+        public static void ExitSketchEditMode() { }
+        public static void accErrorStatus(McObjectId id, string message, HistoryItem.ErrorSeverity severity, HistoryItem.HealingActionType action) { }
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class McDocument
+    {
+        /// <summary>An id relative to this document as an id in the whole session: ids here are absolute.</summary>
+        public McObjectId GetAbsoluteId(McObjectId id) => id;
+    }
+
+    public partial class InputJig
+    {
+        public Pelvira.Mc3D.ModelingMode Modeling3dMode { get; set; }
+        /// <summary>Asks for an object (its handle, "0x1F") on the command line.</summary>
+        public InputResult SelectObject(string prompt) => ReadPoint(prompt);
+    }
+}
+
+namespace Pelvira.DatabaseServices.StandardObjects
+{
+    public partial class DbCurve
+    {
+        /// <summary>The curve's geometry (the engine's: none here).</summary>
+        public Pelvira.Geometry.Curve3d Curve => null;
+    }
+}
+
+namespace Pelvira.DatabaseServices.DocumentVariables
+{
+    /// <summary>Where FindNumericVariable looks for a variable and how it treats what it finds.</summary>
+    public enum ChangePathType { CURENT_PATH }
+    public enum ChangeMethodType { DONT_CHANGE, CHANGE_GET }
+
+    public sealed partial class DocumentVariablesManager
+    {
+        // The variables' links to their owners (the engine's: plain, as GetVariableHostObjectId).
+        public McObjectId IdHostDoc => McObjectId.Null;
+        public McObjectId FindNumericVariable(McObjectId owner, ChangePathType path, ChangeMethodType method) => McObjectId.Null;
+        public void SetDefaultVariableParent(McObjectId variableId) { }
+        public bool SetVariableParent(McObjectId variableId, McObjectId parentId) => false;
+        public bool SetVariableName(McObjectId variableId, string name, bool makeUnique = false) => false;
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class McStyle
+    {
+        /// <summary>The layer new objects go on: the default layer "0".</summary>
+        public string CurrentLayerName() => "0";
+        /// <summary>A layer of the active document by name.</summary>
+        public McLayer GetLayer(string name) => McDocumentsManager.GetActiveDoc()?.m_layers.TryGetValue(name, out McLayer layer) == true ? layer : null;
+    }
+
+    public partial class McLayer
+    {
+        public bool IsLocked { get; set; }
     }
 }

@@ -72,6 +72,12 @@ namespace Pelvira
         public string ShortString => ToString();
 
         public string DebugString => ToString();
+
+        /// <summary>An id of a subentity (face, edge) of an object: ids here name whole objects.</summary>
+        public bool IsSubEntity => false;
+
+        /// <summary>The engine's number of the 3D feature the id names.</summary>
+        public int DwordOf3dFeature => 0;
     }
 }
 
@@ -81,5 +87,113 @@ namespace Pelvira.AplicationServices
     public enum MsgType
     {
         Get_Is3DEnabled
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    using System.Linq;
+
+    public sealed partial class McSelectionSet
+    {
+        public int SetSelection(IEnumerable<McObjectId> ids) => SetSelection(ids.ToList());
+        public void RemoveFromSelection(McObjectId id) => Remove(id);
+    }
+
+    public static partial class McObjectManager
+    {
+        private static int s_undoLocks;
+        /// <summary>While locked, operations put no undo points of their own.</summary>
+        public static void _LockUndoPoints() => s_undoLocks++;
+        public static void _UnlockUndoPoints() => s_undoLocks--;
+        /// <summary>The objects open for editing: none are, as no editor runs here.</summary>
+        public static List<McObjectId> GetEditingObjects() => new List<McObjectId>();
+
+        /// <summary>Tells the document that each object that it holds changed; returns how many.</summary>
+        public static int UpdateObjects(List<McObjectId> ids)
+        {
+            int n = 0;
+            foreach (McObjectId id in ids)
+                if (GetObject(id) is McObject obj && obj.m_ownerDoc != null) { AplicationServices.GlobalEvents.FireObjectChanged(id); n++; }
+            return n;
+        }
+    }
+
+    public partial class McEntity
+    {
+        /// <summary>Announces a change (changesMask: numbers of the changes) before it is made.</summary>
+        public bool TryModify(uint changesMask) => TryModify();
+    }
+
+    public partial class McDbObject
+    {
+        public McObjectId DocumentID => m_ownerDoc == null ? default(McObjectId) : m_ownerDoc.ID;
+    }
+
+    public partial class McDocument
+    {
+        public string Name => System.IO.Path.GetFileName(Path ?? string.Empty);
+        /// <summary>A document never saved to a file.</summary>
+        public bool IsNew => string.IsNullOrEmpty(Path);
+    }
+}
+
+namespace Pelvira.AplicationServices
+{
+    public sealed partial class ChangesEventsArgs
+    {
+        // The engine's lists of the objects a change session touched: none are recorded here.
+        public McObjectId[] getErased() => new McObjectId[0];
+        public McObjectId[] getAppended() => new McObjectId[0];
+        public McObjectId[] getChanged() => new McObjectId[0];
+    }
+
+    public static partial class McContext
+    {
+        private static ApplicationServices.McTabManager s_tabManager;
+        /// <summary>The application's tab bar (palette tabs).</summary>
+        public static ApplicationServices.McTabManager GetTabManager() => s_tabManager ?? (s_tabManager = new ApplicationServices.McTabManager());
+        /// <summary>An integer option of the application's settings (section, name); none are stored, so the default.</summary>
+        public static int GetIntOption(string name, int defaultValue, string section) => defaultValue;
+    }
+}
+
+namespace Pelvira.ApplicationServices
+{
+    public partial class McTabManager
+    {
+        private readonly List<object> m_tabs = new List<object>();
+        public McTabManager() { }
+        /// <summary>Adds a control as a tab (name, system name, icon, transparent colour).</summary>
+        public bool Add(object control, string name, string sysName, System.Drawing.Bitmap icon, System.Drawing.Color transparent)
+        {
+            if (control == null || m_tabs.Contains(control)) return false;
+            m_tabs.Add(control);
+            return true;
+        }
+        public bool Remove(object control) => m_tabs.Remove(control);
+        public bool Activate(object control) => m_tabs.Contains(control);
+    }
+
+    public static partial class McNativeGate
+    {
+        /// <summary>The stand-in keeps no system variables (SetSystemVariable stores none): each reads as off.</summary>
+        public static object GetSystemVariable(SystemVariable variable) => false;
+        public static void SetSystemVariable(SystemVariable variable, object value) { }
+    }
+}
+
+namespace Pelvira.Graphics
+{
+    public partial class McTransientGraphics
+    {
+        /// <summary>Shows the geometries as one preview; returns the handle of the last (0 for none).</summary>
+        public int Show(List<Geometry.EntityGeometry> geometries)
+        {
+            int handle = 0;
+            foreach (var geometry in geometries)
+                handle = Show(geometry);
+            return handle;
+        }
     }
 }

@@ -203,3 +203,105 @@ namespace Pelvira.DataServices
         public void OnSelectRecord(string record) { }
     }
 }
+
+namespace Pelvira.Projects
+{
+    /// <summary>The project tree of the engine, kept in memory: node type, name and child nodes.</summary>
+    public partial class McPrjNode
+    {
+        readonly List<McPrjNode> m_childNodes = new List<McPrjNode>();
+        McPrjNode m_parentNode;
+
+        public string NodeType { get; private set; } = "";
+        public string Name { get; set; } = "";
+
+        /// <summary>The project the node belongs to: the root of its tree, when that is a project.</summary>
+        public McProject Project
+        {
+            get { McPrjNode n = this; while (n.m_parentNode != null) n = n.m_parentNode; return n as McProject; }
+        }
+
+        /// <summary>Adds a child node of that type.</summary>
+        public McPrjNode Create(string nodeType)
+        {
+            var node = new McPrjNode { NodeType = nodeType, m_parentNode = this };
+            m_childNodes.Add(node);
+            return node;
+        }
+
+        public McPrjNode GetChildNode(string nodeType) => m_childNodes.Find(n => n.NodeType == nodeType);
+
+        public List<McPrjNode> GetChildNodes(string nodeType) => m_childNodes.FindAll(n => n.NodeType == nodeType);
+
+        /// <summary>
+        /// The child nodes (all descendants when recursive) that meet every condition of the query,
+        /// such as <c>[node-type="DBTechnics"] and [index=2]</c>: node-type, name or a property value.
+        /// </summary>
+        public List<McPrjNode> SelectNodes(string query, bool recursive)
+        {
+            var conds = System.Text.RegularExpressions.Regex.Matches(query ?? "", "\\[([\\w-]+)=\"?([^\"\\]]*)\"?\\]")
+                .Cast<System.Text.RegularExpressions.Match>().ToList();
+            var result = new List<McPrjNode>();
+            foreach (McPrjNode n in m_childNodes)
+            {
+                if (conds.All(c => c.Groups[2].Value == (c.Groups[1].Value == "node-type" ? n.NodeType
+                    : c.Groups[1].Value == "name" ? n.Name : Convert.ToString(n.ObjectProperties[c.Groups[1].Value]))))
+                    result.Add(n);
+                if (recursive)
+                    result.AddRange(n.SelectNodes(query, true));
+            }
+            return result;
+        }
+    }
+
+    public sealed partial class McProjectManager
+    {
+        /// <summary>A new temporary node, outside any project, that nodes made for the caller hang on.</summary>
+        public static McPrjNode GetTempNode(string name) => new McPrjNode { Name = name };
+
+        /// <summary>Puts the nodes on the engine's project clipboard for drag and drop: not here, nothing is put.</summary>
+        public static void SetNodesToClipboard(List<McPrjNode> nodes, DragDropEffects effects) { }
+    }
+}
+
+namespace Pelvira.DataServices
+{
+    /// <summary>A property source read from an XML element of the element database.</summary>
+    public partial class McXmlPropertySrc
+    {
+        public McXmlPropertySrc() { }
+
+        /// <summary>The XML element the properties are read from.</summary>
+        public System.Xml.XmlNode Node { get; private set; }
+
+        public void init(System.Xml.XmlNode node) => Node = node;
+
+        /// <summary>Locks the properties in the engine's property grid: plain here.</summary>
+        public void setReadOnly(bool readOnly) { }
+    }
+
+    /// <summary>The engine side of a DB filter control: it takes the state the control reports (plain here).</summary>
+    public partial class McNetDBElementFilterCtrl
+    {
+        public void SetTechIndex(int techIndex) { }
+        public void Recalculate() { }
+        public bool CallBack(int selected, string objectType, string craneType) => false;
+    }
+
+    public partial class Element
+    {
+        /// <summary>The element's preview picture from the database: none here.</summary>
+        public System.Drawing.Bitmap GetThumbnailImage(int width, int height) => null;
+    }
+}
+
+namespace Renlelia.Settings
+{
+    /// <summary>Settings under the application's registry key (DATA_REG_PATH), of the current user or the machine.</summary>
+    public class McRegStorage : RegStorage
+    {
+        public McRegStorage(bool user, string subKey)
+            : base(Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.DATA_REG_PATH) + "\\" + subKey,
+                  user ? Microsoft.Win32.RegistryHive.CurrentUser : Microsoft.Win32.RegistryHive.LocalMachine) { }
+    }
+}

@@ -87,3 +87,60 @@ namespace Pelvira.Dimensions
         public static Guid TypeID => typeof(McDimension).GUID;
     }
 }
+
+namespace Pelvira.DatabaseServices.StandardObjects
+{
+    public partial class DbGeometry
+    {
+        public static Guid TypeID => typeof(DbGeometry).GUID;
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class ObjectFilter
+    {
+        /// <summary>System flags of the objects kept (engine data the in-memory document does not hold).</summary>
+        public int SysFlags { get; set; }
+    }
+}
+
+namespace Pelvira.Mc3D
+{
+    public partial class WorkPlane
+    {
+        /// <summary>The plane the work plane lies in.</summary>
+        public Pelvira.Geometry.Plane3d Position => BoundedPosition?.Plane;
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class McDocument
+    {
+        public static McDocument ActiveSheet => McDocumentsManager.GetActiveSheet();
+
+        /// <summary>The document as an entity of the drawing (a sheet is one in the engine).</summary>
+        public static implicit operator McDbEntity(McDocument doc) => doc?.ID.GetObject() as McDbEntity;
+    }
+}
+
+namespace Pelvira.DatabaseServices.Constraints
+{
+    /// <summary>Points of an object a dimensional constraint is put on: its ends, a point inside, its center.</summary>
+    public enum DimOptPoints { eExtrnPtOnObj1 = 0, eFisrtExtr = 0, eExtrnPtOnObj2 = 1, eInternalPoint = 2, eCenter = 3 }
+}
+
+namespace Pelvira.AplicationServices
+{
+    /// <summary>Ids of system settings kept by the parameter manager.</summary>
+    public enum SystemVariables { eSetDimSrbj = 1 }
+}
+
+namespace Pelvira.Mc3D
+{
+    public partial class PlanarSketch
+    {
+        public McObjectId GetSketchEntityByGsMarker(long gsm) => GetSketchEntityByGsMarker(gsm, out Pelvira.Geometry.EntityGeometry _);
+    }
+}

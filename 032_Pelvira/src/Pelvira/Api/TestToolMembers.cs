@@ -199,7 +199,7 @@ namespace Pelvira.DatabaseServices
     }
 
     /// <summary>Layers of the active document.</summary>
-    public class McLayerStyle : McStyle
+    public partial class McLayerStyle : McStyle
     {
         internal unsafe McLayerStyle() : base(null) { }
 
@@ -288,6 +288,10 @@ namespace Pelvira.ApplicationServices
     public enum SystemVariable
     {
         DBMOD,
+        PLINETYPE,
+        _3DSELECTIONMODE,
+        HIDEPRECISION, // names 012 uses
+        FILEDIA
     }
 
     public static partial class McNativeGate

@@ -221,7 +221,11 @@ namespace Pelvira.AplicationServices
         /// <summary>A directory of the application's data: a folder of that name beside the application.</summary>
         public static string GetDataPath(DataPathType type)
         {
-            return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, type.ToString());
+            // The application's registry key; every other kind is a folder beside the application (made
+            // as an installed application has it), ending in a separator.
+            if (type == DataPathType.DATA_REG_PATH)
+                return @"Software\Pelvira";
+            return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, type.ToString())).FullName + System.IO.Path.DirectorySeparatorChar;
         }
 
         /// <summary>Opens the help topic id; the stand-in application prints which topic was asked for.</summary>

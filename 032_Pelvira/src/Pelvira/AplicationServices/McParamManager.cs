@@ -373,7 +373,7 @@ namespace Pelvira.AplicationServices
     #endregion
   }
 
-  public sealed class ObjectEventArgs : EventArgs
+  public sealed partial class ObjectEventArgs : EventArgs
   {
     #region [Public Members]
     public McObjectId ObjectId { get { return this.m_id; } }
@@ -427,6 +427,9 @@ namespace Pelvira.AplicationServices
       /// </summary>
       OnIsolation = 31,
       PaletteStyleChange = 32
+,
+SidebarCreated = 33,
+        UI_REGISTRATION = 34
     }
 
     public CustomEventEventArgs(CustomEventEnum Event, Object param)
@@ -515,7 +518,7 @@ namespace Pelvira.AplicationServices
     #endregion
   }
 
-  public sealed class ChangesEventsArgs : EventArgs
+  public sealed partial class ChangesEventsArgs : EventArgs
   {
     public unsafe ChangesEventsArgs(McSessionObjectInfo* info)
     {
@@ -525,7 +528,7 @@ namespace Pelvira.AplicationServices
     internal unsafe McSessionObjectInfo* m_info;
   }
 
-  public sealed class EditObjectsArgs : EventArgs
+  public sealed partial class EditObjectsArgs : EventArgs
   {
     #region [Public Members]
     /// <summary>

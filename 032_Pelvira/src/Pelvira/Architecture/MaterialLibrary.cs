@@ -8,7 +8,7 @@ namespace Pelvira.Architecture
     /// <summary>
     /// Библиотека материалов
     /// </summary>
-    public class MaterialLibrary : McObject
+    public partial class MaterialLibrary : McObject
     {
         [NonSerialized]
         internal unsafe new global::IMcMaterialLibrary* m_pClass;

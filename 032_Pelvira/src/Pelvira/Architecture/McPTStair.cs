@@ -6,7 +6,7 @@ namespace Pelvira.Architecture
     /// <summary>
     /// Лестница
     /// </summary>
-    public class McPTStair : McPtObject
+    public partial class McPTStair : McPtObject
     {
         [NonSerialized]
         internal unsafe global::IMcPTStair* m_pClass;

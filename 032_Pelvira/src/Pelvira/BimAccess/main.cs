@@ -219,7 +219,7 @@ namespace Pelvira.BimAccess
         }
     }
 
-    public sealed class McDynamicBimAccess
+    public sealed partial class McDynamicBimAccess
     {
 
     }

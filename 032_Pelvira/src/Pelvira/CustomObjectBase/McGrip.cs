@@ -127,7 +127,15 @@ namespace Pelvira.CustomObjectBase
             /// Маркер захвата будет отрисован в виде квадрата с ввинченной влево бестолковушкой 
             ///</summary>
             Enter = 19
-        }
+,
+Normal = Standard,
+SimpleGrip = Standard,
+ImageLarge = 20,
+ImageLarge2 = 21,
+IntelligentGrip = 22,
+Invisible = 0x100,
+Rubber = 0x200
+}
 
         ///<summary>
         ///Тип захвата
@@ -172,7 +180,8 @@ namespace Pelvira.CustomObjectBase
             /// </summary>
             UserGraphics = 0x80,
             Command = 0x100,
-        };
+Stretch = 0x200
+};
 
         /// <summary>
         /// Внутренняя ссылка на заказчика

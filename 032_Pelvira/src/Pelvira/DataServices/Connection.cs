@@ -20,7 +20,12 @@ namespace Pelvira.DataServices
       DbAdmin = 1,
       User = 2,
       Guest = 3
-    }
+,
+Administrator = SysAdmin,
+urManager = DbAdmin,
+UnknownType = OFF,
+UnregisteredType = -2
+}
 
     internal uint m_dwOwnerThreadID;
 

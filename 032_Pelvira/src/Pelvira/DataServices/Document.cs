@@ -27,7 +27,10 @@ namespace Pelvira.DataServices
       Header = 5,
        // Контейнер объектов Pelvira (чертежей, спецификаций)
       ObjContainer = 6
-    }
+,
+dtApplicationType = 7,
+Document = 8
+}
 
       /// <summary>
       /// Id of the owning thread, passed to the core on release.

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace Pelvira.DataServices
 {
-    public class McXmlPropertySrc : McPropertySource
+    public partial class McXmlPropertySrc : McPropertySource
     {
         /// <summary>
         /// The interface pointer is cached once per instance and is not serialized.

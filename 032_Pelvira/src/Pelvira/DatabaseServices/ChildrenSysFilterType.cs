@@ -7,6 +7,7 @@ namespace Pelvira.DatabaseServices
     {
         ChildrenSysFilter_All = 0,
         ChildrenSysFilter_ChildSolids = 1,
-        ChildrenSysFilter_AlienSolidData = 2
+        ChildrenSysFilter_AlienSolidData = 2,
+        Visible = 4,
     }
 }

@@ -38,5 +38,16 @@ namespace Pelvira.DatabaseServices
         WithoutDbProperties = 1,
         NoDefaultParams = 2,
         NoDefaultParameters = NoDefaultParams
-    }
+,
+None = Default,
+eNone = Default,
+kDefault = Default,
+createDefault = Default,
+createForRestore = 4,
+eDbClone = 8,
+kUndoing = 16,
+DBREAD = 32,
+OPENING = 64
+    , Cloned = 9001, RestoredFromXref // names 012 uses
+}
 }

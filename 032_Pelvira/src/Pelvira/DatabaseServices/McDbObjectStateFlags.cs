@@ -36,5 +36,6 @@ namespace Pelvira.DatabaseServices
         HyperlinkChanged = 0x100000,
         CallOnEraseAlways = 0x200000,
         GraphicsOnlyUpdate = 0x400000,
+        WAS_NEW = 0x800000, // the name 012 uses: set while an object is new in its transaction
     }
 }

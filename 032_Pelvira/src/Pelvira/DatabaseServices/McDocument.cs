@@ -46,7 +46,8 @@ namespace Pelvira.DatabaseServices
 			/// <summary>
 			/// Спросить о переиспользовании существующего имени
 			/// </summary>
-			AskForReuseExisting
+			AskForReuseExisting,
+        rm_CORRECT_ERASED_COPY = 3
 		}
 
 		/// <summary>

@@ -57,6 +57,7 @@ namespace Pelvira.DatabaseServices
         public enum SysFlag
         {
             sf_Undefined = 0,
+            SF_CUSTOM_FEATURES = 9001 // names 012 uses
         }
 
         [Flags]

@@ -42,6 +42,7 @@ namespace Pelvira.DatabaseServices
             None = 0,
             Command = 1,
             Transparent = 2,
+            ControlElement = 9001, ForObject, Invisible, Modeless, Normal, PLACE, ReadDocument, Regen, SimpleTransform, UCM_NONE, Undefined, eNormalMode // names 012 uses
         }
 
         public static CommandMode CurrentCommandMode
@@ -70,14 +71,27 @@ namespace Pelvira.DatabaseServices
             if (obj.m_id == default(McObjectId))
                 obj.m_id = new McObjectId(Guid.NewGuid());
             obj.m_ownerDoc = doc;
+            // The object a primitive draws goes into the document with it, under its id.
+            if (obj is McDbEntity dbEntity && dbEntity.m_entity != null)
+            {
+                dbEntity.m_entity.m_id = obj.m_id;
+                dbEntity.m_entity.m_ownerDoc = doc;
+            }
             doc.m_objects[obj.m_id] = obj;
             doc.m_handles.Add(obj.m_id);
             GlobalEvents.FireObjectAppended(obj.m_id);
             return true;
         }
 
-        /// <summary>Object of the id in any open document, else null.</summary>
+        /// <summary>Object of the id in any open document (the object its primitive draws, if any), else null.</summary>
         public static McObject GetObject(McObjectId id)
+        {
+            McObject obj = FindObject(id);
+            return (obj as McDbEntity)?.Entity ?? obj;
+        }
+
+        /// <summary>What the document holds under the id, else null.</summary>
+        internal static McObject FindObject(McObjectId id)
         {
             foreach (McDocument doc in McDocumentsManager.s_docs)
                 if (doc.m_objects.TryGetValue(id, out McObject obj))
@@ -87,13 +101,13 @@ namespace Pelvira.DatabaseServices
 
         public static Guid QueryObjectTypeID(McObjectId id)
         {
-            McObject obj = GetObject(id);
+            McObject obj = FindObject(id);
             return obj == null ? Guid.Empty : obj.GetType().GUID;
         }
 
         public static Type QueryObjectType(McObjectId id)
         {
-            return GetObject(id)?.GetType();
+            return FindObject(id)?.GetType();
         }
 
         /// <summary>Tells the document that obj changed; raises ObjectChanged.</summary>
@@ -112,9 +126,13 @@ namespace Pelvira.DatabaseServices
         /// <summary>Takes obj out of its document. False when it is in none.</summary>
         public static bool RemoveFromDocument(McObject obj)
         {
+            if (obj is McEntity entity && entity.m_dbEntity?.m_ownerDoc != null)
+                obj = entity.m_dbEntity;
             if (obj == null || obj.m_ownerDoc == null || !obj.m_ownerDoc.m_objects.Remove(obj.m_id))
                 return false;
             obj.m_ownerDoc = null;
+            if (obj is McDbEntity dbEntity && dbEntity.m_entity != null)
+                dbEntity.m_entity.m_ownerDoc = null;
             SelectionSet.Remove(obj.m_id);
             GlobalEvents.FireObjectErased(obj.m_id);
             return true;
@@ -123,7 +141,7 @@ namespace Pelvira.DatabaseServices
         /// <summary>Erases the object of the id from its document. False when no document has it.</summary>
         public static bool Erase(McObjectId id)
         {
-            return RemoveFromDocument(GetObject(id));
+            return RemoveFromDocument(FindObject(id));
         }
 
         /// <summary>Ids of the objects that pass the filter.</summary>

@@ -46,7 +46,7 @@ internal unsafe partial class TextStyleHandle : IDisposable
 
 namespace Pelvira.DatabaseServices
 {
-    public class McStyle
+    public partial class McStyle
     {
         internal unsafe IMcStyleManager* m_pStyle;
 

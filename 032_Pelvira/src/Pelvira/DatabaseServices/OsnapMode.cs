@@ -15,5 +15,10 @@ namespace Pelvira.DatabaseServices
         Perp = 8,          // Перпендикуляр
         Tan = 9,           // Касательная
         Near = 10          // Ближайшая
-    };
+,
+End = EndPoint,
+endPoint = EndPoint,
+Cen = Center,
+Ins = Insertion
+};
 }

@@ -211,7 +211,15 @@ namespace Pelvira.DatabaseServices
       OnSubmit = 6,
       OnRightButton = 7,
       Keyword = 8
-    }
+,
+Success = Normal,
+Sccess = Normal,
+KeyWord = Keyword,
+HotKey = Command,
+Error = 9,
+Failed = 10
+    , Finish = 9001, Point, SelectionCode // names 012 uses
+}
     protected ResultCode m_result;
 
     /// <summary>
@@ -586,10 +594,10 @@ namespace Pelvira.DatabaseServices
       Add         = (0x1 << 3),
       Ignore      = (0x1 << 6)
     }
-    public class PropertyInpector
+    public partial class PropertyInpector
     {
     }
-    public class AreaManager
+    public partial class AreaManager
     {
     }
   };

@@ -36,6 +36,7 @@ namespace Pelvira.Mc3D
         /// <summary>
         /// Flags that we need childs of childrens. Probably not work for older children of 1 nesting level.
         /// </summary>
-        All = (FeaturesOnly | ChildrenForWholeSolids | WholeSolidsOnly)
+        All = (FeaturesOnly | ChildrenForWholeSolids | WholeSolidsOnly),
+        ResolveProxyCreators = 8
     }
 }

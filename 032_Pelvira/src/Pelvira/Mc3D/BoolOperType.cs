@@ -10,5 +10,6 @@ namespace Pelvira.Mc3D
         Join = 1,
         Intersect,
         Cut
+        , Mc3dNone = 9001 // names 012 uses
     }
 }

@@ -18,6 +18,7 @@ namespace Pelvira.Mc3D
         /// <summary>
         /// До грани
         /// </summary>
-        ToFace = 45
+        ToFace = 45,
+        TillNextSurface = 46,
     }
 }

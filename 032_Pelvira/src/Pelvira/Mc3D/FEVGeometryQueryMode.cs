@@ -41,6 +41,7 @@ namespace Pelvira.Mc3D
         /// </summary>
         AnyPossible = IdMatchAnyPossible | CacheAuto,
         ExactGeometry = IdMatchExact | CacheAuto | EnvelopeExact,
+        Outer = 0x0400,
     }
 
 }

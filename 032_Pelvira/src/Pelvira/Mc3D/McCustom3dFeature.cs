@@ -29,6 +29,7 @@ namespace Pelvira.Mc3D
             ObjModelChanged = 5,
             PartModelChanged = 6,
             NativeObjChanged = 7,
+            Created = 9001, MEMORY, McDbObject, Modified, ModifyObject, ObjReplaced, ObjectChanged, ObjectUpdate, RT_GEOMETRY_CHANGED, RT_VAR_CHANGED, RT_VAR_DELETED, SOURCE_OPEN_CHANGE // names 012 uses
         }
 
         public const string SmBead = "SmBead";

@@ -17,8 +17,9 @@ namespace Pelvira.Mc3D
         NeedUpdate = 3,
         Suppressed = 4,
         Erased = 5,
-        Warn = 6
-    }
+        Warn = 6,
+        IsInAssembly = 7
+        }
 
     /// <summary>
     /// Базовый элемент листового тела.

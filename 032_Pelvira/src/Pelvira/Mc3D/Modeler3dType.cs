@@ -9,6 +9,7 @@ namespace Pelvira.Mc3D
 		Acad,   // ACAD
 		INV,    // ИНВентор
 		ACIS,   // SolidWorks
-		C3D		// КОМПАС
+		C3D,		// КОМПАС
+		Parasolid, OpenCascade, Type2015,
 	}
 }

@@ -12,5 +12,6 @@ namespace Pelvira.Mc3D
 		Solid,
 		Sheet = 1 << 1,
 		All = Solid | Sheet,
+	    ModelingMode_3D = 9001, ProjectOnPlane, TwoSideProject // names 012 uses
 	}
 }

@@ -13,5 +13,6 @@ namespace Pelvira.Mc3D
 		Surface,
 		NewBody,
 		Inplace
+	    , Concatenation = 9001, PFO_BOOLEAN, PartFeatureOperation_Shell, Subtract // names 012 uses
 	}
 }

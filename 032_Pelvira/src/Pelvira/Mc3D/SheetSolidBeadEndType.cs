@@ -7,5 +7,6 @@ namespace Pelvira.Mc3D
 	{
 		betClosed,    // Закрытый конец
 		betChopped    // Обрезанный конец
+	    , End, Gap, Open // names 012 uses
 	}
 }

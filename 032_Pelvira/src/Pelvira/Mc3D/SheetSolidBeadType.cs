@@ -8,5 +8,6 @@ namespace Pelvira.Mc3D
 		btRound,        // Круглый
 		btVType,        // V-Образный
 		btUType         // U-Образный
+	    , Auto, Circular, Cone, Rect, Tetragonal // names 012 uses
 	}
 }

@@ -11,5 +11,6 @@ namespace Pelvira.Mc3D
 		TwoIndent,
 		LeftOffset,
 		RightOffset
+	    , CenterOnThickness, LeftInside, LeftUpByWidth, LeftUpOnThickness, Middle, OffsetFromLeftEnd, OffsetFromRightEnd, RightDownOnThickness, RightInside, RightOutside, SheetSolidBendArbitrary, SheetSolidBendCenter, SheetSolidBendLeftSide, SheetSolidBendRightSide // names 012 uses
 	}
 }

@@ -8,5 +8,6 @@ namespace Pelvira.Mc3D
 		FixedSide1,
 		FixedSide2,
 		DoubleSidedBend
+	    , Center, InnerOffset, OuterOffset, Split // names 012 uses
 	}
 }

@@ -9,5 +9,6 @@ namespace Pelvira.Mc3D
 		cbChord,
 		cbEdge,
 		cbCircle
+		, Same, Offset, OffsetEnds, Sheear, Circle, EllipsArc, SheetSolidCloseBendAllAroundBend // 012's names (4 on)
 	}
 }

@@ -8,5 +8,6 @@ namespace Pelvira.Mc3D
 		ccRip,      // Отрыв
 		ccOverlap,  // С перекрытием
 		ccTight     // Впритык
+		, Join, Cut, Open, LoopIn, LoopOut, Ellips, WeldOverlay, SheetSolidSingleCorner // 012's names (3 on)
 	}
 }

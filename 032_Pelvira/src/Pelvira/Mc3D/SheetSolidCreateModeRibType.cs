@@ -9,5 +9,6 @@ namespace Pelvira.Mc3D
 		ByTwoSides,    // Создать криволинейную призму по двум сторонам.
 		BySideAndAngle,    // Создать криволинейную призму по длине линии сгиба и углу между сторонами.
 		ByDepthAndAngle    // Создать криволинейную призму по высоте и углу между сторонами.
+	    , HeightAndAngle, Length, LengthAndAngle, RibFreeProfile, RibPrismAndCylindricProfile, RibPrismProfile // names 012 uses
 	}
 }

@@ -14,5 +14,6 @@ namespace Pelvira.Mc3D
 		OpenLoop,           // Открытая петля
 		ClosedLoop,         // Закрытая петля
 		CenteredContour     // Гибка по центральному контору.
+	    , Centered = 9001, DoubleShelf, Loop, None, Radius, Shelf, Straight, VariableRadiusCurl, VariableRadiusLoop, VariableRadiusWrap // names 012 uses
 	}
 }

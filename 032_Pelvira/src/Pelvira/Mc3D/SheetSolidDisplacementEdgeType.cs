@@ -10,5 +10,6 @@ namespace Pelvira.Mc3D
 		ByProjection,
 		OffsetInside,
 		OffsetOutside
+	    , BackSide, BackSideByParameter, Inside, LeftUp, NoOffset, Outside, RightDown, SelectedEdgeAxle, SelectedEdgeByParameter, SheetSolidConstant, SheetSolidDistanceBendEdge, SheetSolidFromAxis, SheetSolidInternalRadius, SheetSolidWidthBend // names 012 uses
 	}
 }

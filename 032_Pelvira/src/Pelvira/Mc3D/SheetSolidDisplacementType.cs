@@ -9,5 +9,6 @@ namespace Pelvira.Mc3D
 		BendLineOutside,
 		ByProjection,
 		AlongFoldLine
+	    , Center, ExtConcaveSide, ExtConvexSide, Inner, KCoefficient, None, Outer, Unknown // names 012 uses
 	}
 }

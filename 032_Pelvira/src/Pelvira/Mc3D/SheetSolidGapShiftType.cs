@@ -10,5 +10,6 @@ namespace Pelvira.Mc3D
 		gsLength,
 		gsRatio,
 		gsSegmentRatio
+	    , ByGap, ByWidth, Extremum // names 012 uses
 	}
 }

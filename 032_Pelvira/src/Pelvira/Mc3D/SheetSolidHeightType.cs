@@ -8,5 +8,6 @@ namespace Pelvira.Mc3D
 		Full, //полная высота
 		Outside, //внешняя
 		Inside //внутренняя
+	    , Open, Undefined // names 012 uses
 	}
 }

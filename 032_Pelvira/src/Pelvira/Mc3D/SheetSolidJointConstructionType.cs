@@ -7,5 +7,6 @@ namespace Pelvira.Mc3D
 		/// </summary>
 		cmByWidth = 1, //По ширине (два стыкуемых объекта)
 		cmByManyEdges = 2 //По границам (больше двух стыкуемых объектов)
+	    , DirectionAndDistance = 9001, Inclined, Sketch // names 012 uses
 	}
 }

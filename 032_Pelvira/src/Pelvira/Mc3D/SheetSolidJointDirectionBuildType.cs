@@ -10,5 +10,6 @@ namespace Pelvira.Mc3D
 		Opposite,	// - Назад
 		TwoDirection,	// - Вперед и назад
 		MedianPlane	// - По срединной плоскости
+	    , FromBothEdges, FromFace, FromFirstEdge, FromSecondEdge // names 012 uses
 	}
 }

@@ -10,5 +10,6 @@ namespace Pelvira.Mc3D
 		FullInitialEdge,
 		FullFinalEdge,
 		FullBothEdges
+	    , Arc, Straight, tlIntervalAndExtend, tlIntervalAndSeparate, tlIntervalAndSeparateFirstEdge, tlIntervalFirstEdge, tlSeparateAndExtend // names 012 uses
 	}
 }

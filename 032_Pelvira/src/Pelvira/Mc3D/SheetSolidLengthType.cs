@@ -11,5 +11,6 @@ namespace Pelvira.Mc3D
 		ContourIn, //длина контура по внутреннему ребру листа
 		TangetOut, //длина тангенсов со стороны внешней касательной
 		TangetIn //длина тангенсов со стороны внутренней касательной
+	    , FromSelectedEdge, FromSheetExternalLayer, FromSheetInnerLayer, FromSheetMiddleLayer, SheetSolidInnerBend, SheetSolidOuterBend, SheetSolidThickness, SheetSolidToAxisBend // names 012 uses
 	}
 }

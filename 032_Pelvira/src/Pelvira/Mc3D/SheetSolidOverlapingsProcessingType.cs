@@ -9,5 +9,6 @@ namespace Pelvira.Mc3D
 		automaticAnglesCutting,
 		automaticCuttingByWidth,
 		offset
+	    , Automatic, ByMaxWidth, ByUser, WithGap, WithoutOverlap // names 012 uses
 	}
 }

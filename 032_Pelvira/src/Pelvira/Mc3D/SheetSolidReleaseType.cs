@@ -9,5 +9,6 @@ namespace Pelvira.Mc3D
 		Only,   // Только
 		Bend,   // В гибке
 		All     // Везде
+	    , Arc, Break, CutAtEdgeBendUnchanged, CutAtEdgeWithRoundedFold, CutTillEnd, Lined, Pointed, ReleaseSheet, ReleaseSheetKeepEdges, ReleaseSheetWithGap, SheetSolidBend, SheetSolidRoundBend, SheetSolidSlot, SheetSolidTrimCorner, Spherical, Square, StraightLine // names 012 uses
 	}
 }

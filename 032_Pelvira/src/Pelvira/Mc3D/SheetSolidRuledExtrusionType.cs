@@ -7,5 +7,6 @@ namespace Pelvira.Mc3D
 	{
 		Distance = 2,
 		Surface
+	    , Bend = 9001, ParallelPlanes // names 012 uses
 	}
 }

@@ -590,6 +590,7 @@ namespace Pelvira.Mc3D
       ClosedSimpleRegion = 2,
       ClosedComplexRegion = 4,
       Any = 7
+        , All = 9001, Area, CONTOUR_EDGES, CONTOUR_LINES, Contour, Curve, External, Internal, KeyCurve, NonBuiltIn, NotDefined, ProfileGeomTypeAll, ProfileGeomTypeArea, ProfileGeomTypeClosedLine, ProfileGeomTypeLineField, Region, Sketch, WallCurve // names 012 uses
     }
   }
 }

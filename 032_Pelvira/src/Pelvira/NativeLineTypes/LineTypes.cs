@@ -109,5 +109,13 @@ namespace Pelvira.NativeLineTypes
 		/// bound.
 		/// </summary>
 		MAX_INDEX
-	}
+,
+Undefined = -2,
+McLinetypeByLayer = -3,
+External4Native = -4,
+McCableMeasure = -5,
+McCableShortdash = -6,
+McMeasureSemiArrowSimple = -7,
+McMeasureSemiArrowComplex = -8
+}
 }

@@ -20,5 +20,12 @@ namespace Pelvira.NativeLineTypes
 		TextStyle,
 		TextHorzAlign,
 		TextVertAlign
-	}
+,
+HorzTextAlign = TextHorzAlign,
+HorizontalTextAlign = TextHorzAlign,
+VertTextAlign = TextVertAlign,
+VerticalTextAlign = TextVertAlign,
+Distance = Linear_Measure,
+TextSize = Linear_Design
+}
 }

@@ -13,5 +13,8 @@ namespace Pelvira.Painter
         D3D = 0x0004,
         For3D = OpenGL | D3D,
 #pragma warning restore CS1591
-    }
+Normal = 0x10,
+Temporary = 0x20,
+WorldMode = 0x40
+}
 }

@@ -156,7 +156,7 @@ using Pelvira.UI;
     /// By instantiating of McPainter, the application subscribes to painting and user event notification.</para>
     /// <para>Application can use painter to access the Canvas renderer,  overriding of painting, catch of messages, and managing of messages.</para>
 	/// </summary>
-	public class McPainter : McObject
+	public partial class McPainter : McObject
 			  
 	{
         [NonSerialized]

@@ -15,6 +15,10 @@ namespace Pelvira.Painter
         Exclusive = 3,
         ExclusiveWPF = 4
 #pragma warning restore CS1591
-    }
+,
+Overlay = 5,
+Scene = 6,
+All = 7
+}
 
 }

@@ -26,7 +26,10 @@ namespace Pelvira.Projects
             GetCurrentAndBind = 0x00010002,
             OpenAndBind = 0x00010004,
             CreateNewAndBind = 0x00010008,
-        }
+ActiveProject = GetCurrent,
+Existing = Open,
+MgdProject = Auto
+}
 
         public static String Root_PPR = "PPR";
         public static String Root_CM = "CM";

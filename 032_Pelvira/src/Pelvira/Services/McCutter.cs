@@ -11,7 +11,7 @@ namespace Pelvira.Services
    /// <summary>
    /// Вырезатель;
    /// </summary>
-   public class McCutter : McObject
+   public partial class McCutter : McObject
    {
       [NonSerialized]
       internal unsafe ICutter* m_pClass;

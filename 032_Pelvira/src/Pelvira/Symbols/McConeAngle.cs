@@ -9,7 +9,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Managed wrapper for a cone or taper mark, backed by a native gradient object.
     /// </summary>
-    public class McConeAngle : McEntity
+    public partial class McConeAngle : McEntity
     {
         // Types
         public enum ConeType

@@ -10,7 +10,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wraps a native fastening symbol and defines the fix and removal kinds.
     /// </summary>
-    public class McConnectionFix : McCdEntity
+    public partial class McConnectionFix : McCdEntity
     {
         [NonSerialized]
         internal unsafe IMcFix* m_pClass;

@@ -12,7 +12,7 @@ namespace Pelvira.Symbols
     /// Auto-generated managed representation of "IMcCoordSystem.".
     /// </summary>
 
-    public class McCoordSystem : McEntity
+    public partial class McCoordSystem : McEntity
     {
         /// <summary>
         /// Unlike most wrappers here, this one derives from McEntity, so the base receives the

@@ -27,7 +27,7 @@ namespace Pelvira.Symbols
 	/// </remarks>	
 	/// <category>Высокоуровневые аннотации</category>
 	/// <icon>База</icon>
-	public class McDatumIdentifier : McCdEntity
+	public partial class McDatumIdentifier : McCdEntity
 	{
         [NonSerialized]
         internal unsafe IMcDatumIdentifier* m_pClass;

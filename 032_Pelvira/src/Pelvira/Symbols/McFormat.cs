@@ -14,7 +14,7 @@ namespace Pelvira.Symbols
 	/// <summary>
 	/// Sheet format entity; also defines paper sizes, sheet kinds and standard template codes.
 	/// </summary>
-	public class McFormat : McEntity
+	public partial class McFormat : McEntity
 	{
 		[NonSerialized]
 		unsafe internal IMcFormat* m_pClass;

@@ -10,7 +10,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wrapper for a hole fill symbol backed by the native hole fill entity.
     /// </summary>
-    public class McHoleFill : McEntity
+    public partial class McHoleFill : McEntity
     {
         // Types
         public enum CenterMarkName

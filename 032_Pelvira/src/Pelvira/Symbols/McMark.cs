@@ -10,7 +10,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wraps a native mark entity, using the same lazy typed-pointer scheme as the other wrappers.
     /// </summary>
-    public class McMark : McCdEntity
+    public partial class McMark : McCdEntity
     {
         [NonSerialized]
         internal unsafe IMcEntityMark* m_pClass;

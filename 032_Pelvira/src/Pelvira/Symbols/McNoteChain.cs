@@ -12,7 +12,7 @@ namespace Pelvira.Symbols
     /// Wraps a native note chain entity; the base class receives the same pointer viewed as an
     /// entity, and this class keeps its own typed pointer separately.
     /// </summary>
-    public class McNoteChain : McCdEntity
+    public partial class McNoteChain : McCdEntity
     {
         [NonSerialized]
         internal unsafe IMcEntityNoteChain* m_pClass;

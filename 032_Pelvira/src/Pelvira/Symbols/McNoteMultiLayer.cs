@@ -11,7 +11,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wraps a native multilayer note; the unit collection starts as null.
     /// </summary>
-    public class McNoteMultilayer : McCdEntity
+    public partial class McNoteMultilayer : McCdEntity
     {
         [NonSerialized]
         internal unsafe IMcEntityNoteMultiLayer* m_pClass;

@@ -12,7 +12,7 @@ namespace Pelvira.Symbols
     /// Managed representation of "Position" entity, immediate child entity of "Note".
     /// </summary>
     [Guid("00000015-0004-AAAA-AAAA-050B00000000")]
-    public class McNotePosition : McCdEntity
+    public partial class McNotePosition : McCdEntity
     {
         [NonSerialized]
         internal unsafe IMcEntityNotePosition* m_pClass;

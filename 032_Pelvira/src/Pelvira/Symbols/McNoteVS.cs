@@ -9,7 +9,7 @@ namespace Pelvira.Symbols
   /// <summary>
   /// The McNoteVS class defines a view label object.
   /// </summary>
-  public class McNoteVS : McEntityVS
+  public partial class McNoteVS : McEntityVS
   {
     /// <summary>
     /// The m_pClass field provides access to unmanaged client-side objects. Because it is intended for internal needs only you should not use it.

@@ -10,7 +10,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wrapper for a surface roughness mark backed by the native surface entity.
     /// </summary>
-    public class McOldRoughness : McCdEntity
+    public partial class McOldRoughness : McCdEntity
     {
         // Types
         public enum EDirectionType

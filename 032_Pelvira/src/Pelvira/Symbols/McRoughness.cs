@@ -10,7 +10,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wrapper for a roughness mark backed by the native roughness entity.
     /// </summary>
-    public class McRoughness : McCdEntity
+    public partial class McRoughness : McCdEntity
     {
         // Fields
         [NonSerialized]

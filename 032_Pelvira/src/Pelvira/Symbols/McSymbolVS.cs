@@ -9,7 +9,7 @@ namespace Pelvira.Symbols
   /// <summary>
   /// The McSymbolVS class defines a symbol, label, or welding symbol object.
   /// </summary>
-  public class McSymbolVS : McEntityVS
+  public partial class McSymbolVS : McEntityVS
   {
     /// <summary>
     /// The m_pClass field provides access to unmanaged client-side objects. Because it is intended for internal needs only you should not use it.

@@ -19,7 +19,7 @@ namespace Pelvira.Symbols
     /// </remarks> 
     /// <category>Высокоуровневые аннотации</category>
     /// <icon>Допуски_формы_и_расположения_поверхностей</icon>
-    public class McTolerance : McCdEntity
+    public partial class McTolerance : McCdEntity
     {
         [NonSerialized]
         internal unsafe IMcEntityTolerance* m_pClass;
@@ -79,7 +79,7 @@ namespace Pelvira.Symbols
         /// Refers to one of the owner's units by its zero-based index; it keeps a reference to the
         /// owner rather than a native pointer.
         /// </summary>
-        public class TToleranceUnit
+        public partial class TToleranceUnit
         {
             private McTolerance m_owner;
             private int m_Index;

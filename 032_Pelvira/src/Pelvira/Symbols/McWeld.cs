@@ -9,7 +9,7 @@ namespace Pelvira.Symbols
   /// <summary>
   /// The McWeld class implements weld features.
   /// </summary>
-  public class McWeld : PolylineBasedEntity
+  public partial class McWeld : PolylineBasedEntity
   {
     /// <summary>
     /// The m_pClass field provides access to unmanaged client-side objects. Because it is intended for internal needs only you should not use it.

@@ -10,7 +10,7 @@ namespace Pelvira.Symbols
     /// <summary>
     /// Wrapper for a weld joint symbol backed by the native weld joint.
     /// </summary>
-    public class McWeldJoint : McCdEntity
+    public partial class McWeldJoint : McCdEntity
     {
         // Types
         public enum WeldJointTypes

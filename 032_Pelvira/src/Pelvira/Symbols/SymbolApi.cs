@@ -11,7 +11,7 @@ namespace Pelvira.Symbols
 
 		/* Выносная линия-выноска */
 	[Guid("00000054-0001-AAAA-AAAA-050B00000000")]
-	public class McAnnotation : McObject
+	public partial class McAnnotation : McObject
 	{
 		[NonSerializedAttribute()]
 		internal unsafe  IMcAnnotation* m_pClass;
@@ -160,7 +160,7 @@ namespace Pelvira.Symbols
 {
 
 		/* Класс-расширение для выносных линий (выносная линия и линия-размер) */
-	public class McBaseLeader : McArrowsExtension
+	public partial class McBaseLeader : McArrowsExtension
 	{
 		[NonSerializedAttribute()]
 		internal unsafe  IMcBaseLeader* m_pClass;

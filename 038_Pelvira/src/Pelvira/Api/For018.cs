@@ -1,6 +1,6 @@
 // Geometry members called by 018_NetGeomExt (the trimmed polyline offset extension). Lines, segments and
 // arcs keep their values in managed memory, so their intersections, parameters, splits and offsets are
-// computed here; the polyline and the bound block live in the native kernel and answer plainly.
+// computed here; the polyline's vertices are the kernel stand-in's (stubs/Native/038/Polyline.cs).
 using System;
 using System.Collections.Generic;
 
@@ -215,7 +215,7 @@ namespace Pelvira.Geometry
             return min;
         }
 
-        IEnumerable<Point3d> Samples()
+        internal IEnumerable<Point3d> Samples()
         {
             for (int i = 0; i <= 64; i++)
                 yield return this is CircArc3d a ? a.PointAt(a.StartAng + (a.EndAng - a.StartAng) * i / 64) : StartPoint + (EndPoint - StartPoint) * (i / 64.0);
@@ -242,6 +242,8 @@ namespace Pelvira.Geometry
     public partial class LineSeg3d
     {
         public Vector3d Direction => EndPoint - StartPoint;
+        public override BoundBlock OrthoBoundBlock(Interval intrv) =>
+            BoundBlock.Around(new[] { StartPoint + Direction * intrv.Lower, StartPoint + Direction * intrv.Upper });
         public bool IsColinearTo(LineSeg3d other) =>
             new Line3d(StartPoint, EndPoint).IsColinearTo(new Line3d(other.StartPoint, other.EndPoint), Tolerance.Global);
         /// <summary>0 at the start, 1 at the end, of the projection of pnt on the segment's line.</summary>
@@ -250,6 +252,18 @@ namespace Pelvira.Geometry
 
     public partial class CircArc3d
     {
+        /// <summary>The block around the arc between the angles: its ends and the points where it turns along an axis.</summary>
+        public override BoundBlock OrthoBoundBlock(Interval intrv)
+        {
+            var pts = new List<Point3d> { PointAt(intrv.Lower), PointAt(intrv.Upper) };
+            Vector3d r = RefVector, q = Normal.CrossProduct(RefVector);
+            foreach (double t0 in new[] { Math.Atan2(q.X, r.X), Math.Atan2(q.Y, r.Y), Math.Atan2(q.Z, r.Z) })
+                for (double t = t0 - 4 * Math.PI; t <= intrv.Upper; t += Math.PI)
+                    if (t >= intrv.Lower)
+                        pts.Add(PointAt(t));
+            return BoundBlock.Around(pts);
+        }
+
         /// <summary>The full circle around center in the plane of normal.</summary>
         public CircArc3d(Point3d center, Vector3d normal, double radius)
             : this(center, normal, normal.CrossProduct(Math.Abs(normal.GetNormal().X) < 0.9 ? new Vector3d(1, 0, 0) : new Vector3d(0, 1, 0)), radius, 0, 2 * Math.PI)
@@ -294,27 +308,216 @@ namespace Pelvira.Geometry
             return null;
         }
 
-        // The polyline's vertices live in the native kernel: these answer plainly.
-        public bool AddGeometry(Curve3d curve) => false;
-        public bool IsPlanar(out Plane3d plane, Tolerance tol) { plane = null; return false; }
-        public bool IsClosed(Tolerance tol) => false;
-        public Point3d ClosestPointTo(Curve3d other, ref Point3d onThis, Tolerance tol) => default(Point3d);
-        public double DistanceTo(Polyline3d other) => double.MaxValue;
+        unsafe PlineData Data => PlineData.Of((mcsPline3d*)m_pUmObj);
+
+        static bool Near(Point3d a, Point3d b) => a.DistanceTo(b) <= PlineData.JoinTol;
+
+        /// <summary>
+        /// Adds a segment or an arc at the end it meets (turned round when it meets by its own end) or before the
+        /// start; false for another kind of curve, a closed polyline or a curve that meets neither end. The
+        /// polyline closes when its last point comes back onto its first.
+        /// </summary>
+        public bool AddGeometry(Curve3d curve)
+        {
+            PlineData d = Data;
+            var arc = curve as CircArc3d;
+            if (d.Closed || !(arc != null || curve is LineSeg3d))
+                return false;
+            Point3d s = curve.StartPoint, e = curve.EndPoint;
+            McGeCircArc3d? fwd = arc == null ? null : (McGeCircArc3d?)PlineData.ArcData(arc, false);
+            McGeCircArc3d? back = arc == null ? null : (McGeCircArc3d?)PlineData.ArcData(arc, true);
+            int n = d.Pts.Count;
+            if (n == 0) { d.Add(s, fwd); d.Add(e, null); }
+            else if (Near(d.Pts[n - 1], s)) { d.Arcs[n - 1] = fwd; d.Add(e, null); }
+            else if (Near(d.Pts[n - 1], e)) { d.Arcs[n - 1] = back; d.Add(s, null); }
+            else if (Near(d.Pts[0], e)) { d.Pts.Insert(0, s); d.Arcs.Insert(0, fwd); }
+            else if (Near(d.Pts[0], s)) { d.Pts.Insert(0, e); d.Arcs.Insert(0, back); }
+            else return false;
+            n = d.Pts.Count;
+            if (n > 2 && Near(d.Pts[0], d.Pts[n - 1]))
+            {
+                d.Pts.RemoveAt(n - 1);
+                d.Arcs.RemoveAt(n - 1);
+                d.Closed = true;
+            }
+            d.Changed();
+            return true;
+        }
+
+        /// <summary>
+        /// Whether the vertices and arcs lie in one plane within tol: the plane through the first point, normal to
+        /// the first arc or to the outline (a straight polyline takes the Z axis, or a normal across it).
+        /// </summary>
+        public bool IsPlanar(out Plane3d plane, Tolerance tol)
+        {
+            plane = null;
+            PlineData d = Data;
+            if (d.Pts.Count == 0)
+                return false;
+            Point3d o = d.Pts[0];
+            var n = new Vector3d(0, 0, 0);
+            for (int i = 1; i < d.Pts.Count; i++)
+                n += (d.Pts[i - 1] - o).CrossProduct(d.Pts[i] - o);
+            foreach (McGeCircArc3d? a in d.Arcs)
+                if (a.HasValue) { n = new Vector3d(a.Value.normal.x, a.Value.normal.y, a.Value.normal.z); break; }
+            if (n.Length <= tol.EqualVector)
+            {
+                Vector3d dir = d.Pts[d.Pts.Count - 1] - o;
+                n = dir.Length <= tol.EqualPoint || Math.Abs(dir.GetNormal().Z) <= tol.EqualVector ? Vector3d.ZAxis : dir.GetPerpendicularVector();
+            }
+            n = n.GetNormal();
+            foreach (Point3d p in d.Pts)
+                if (Math.Abs((p - o).DotProduct(n)) > tol.EqualPoint)
+                    return false;
+            foreach (McGeCircArc3d? a in d.Arcs)
+                if (a.HasValue && n.CrossProduct(new Vector3d(a.Value.normal.x, a.Value.normal.y, a.Value.normal.z)).Length > tol.EqualVector)
+                    return false;
+            plane = new Plane3d(o, n);
+            return true;
+        }
+
+        public override bool IsClosed() => Data.Closed;
+        public bool IsClosed(Tolerance tol) => Data.Closed || Points.Count > 2 && Points.FirstPoint.IsEqualTo(Points.LastPoint, tol);
+
+        public override bool IsOn(Point3d pnt, Tolerance tol)
+        {
+            foreach (Curve3d seg in Segments)
+                if (seg.IsOnCurve(pnt, tol))
+                    return true;
+            return false;
+        }
+
+        /// <summary>The point of other nearest to this polyline; onThis gets the polyline's point.</summary>
+        public Point3d ClosestPointTo(Curve3d other, ref Point3d onThis, Tolerance tol)
+        {
+            Point3d res = default(Point3d);
+            double best = double.MaxValue;
+            foreach (Curve3d seg in Segments)
+                foreach (Point3d q in other.Samples())
+                {
+                    Point3d p = seg.ClosestTo(q), r = other.ClosestTo(p);
+                    if (p.DistanceTo(r) < best) { best = p.DistanceTo(r); onThis = p; res = r; }
+                }
+            return res;
+        }
+
+        /// <summary>The least distance between a segment of this polyline and one of other.</summary>
+        public double DistanceTo(Polyline3d other)
+        {
+            double min = double.MaxValue;
+            foreach (Curve3d seg in Segments)
+                foreach (Curve3d seg2 in other.Segments)
+                    min = Math.Min(min, seg.DistanceTo(seg2));
+            return min;
+        }
+
         public bool IsIn(Point3d pnt) => IsIn(pnt, Tolerance.Global);
-        public string SerializeToString() => string.Empty;
+
+        /// <summary>Same closed state, the same vertices in the same order and the same segments, within tol.</summary>
+        public override bool IsEqualTo(object obj, Tolerance tol)
+        {
+            if (!(obj is Polyline3d o) || o.IsClosed() != IsClosed() || o.Points.Count != Points.Count || o.Segments.Count != Segments.Count)
+                return false;
+            for (int i = 0; i < Points.Count; i++)
+                if (!Points[i].IsEqualTo(o.Points[i], tol) || i < Segments.Count && !Segments[i].MidPoint.IsEqualTo(o.Segments[i].MidPoint, tol))
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// The polyline as text: "closed" or "open", then for each vertex ";x y z", followed, where an arc leaves the
+        /// vertex, by its centre, normal and sweep. FromString reads it back.
+        /// </summary>
+        public string SerializeToString()
+        {
+            PlineData d = Data;
+            var sb = new System.Text.StringBuilder(d.Closed ? "closed" : "open");
+            for (int i = 0; i < d.Pts.Count; i++)
+            {
+                sb.Append(';').Append(Num(d.Pts[i].X, d.Pts[i].Y, d.Pts[i].Z));
+                if (d.Arcs[i] is McGeCircArc3d a)
+                    sb.Append(' ').Append(Num(a.center.x, a.center.y, a.center.z, a.normal.x, a.normal.y, a.normal.z, a.endAng));
+            }
+            return sb.ToString();
+        }
+
+        static string Num(params double[] v) => string.Join(" ", Array.ConvertAll(v, x => x.ToString("R", System.Globalization.CultureInfo.InvariantCulture)));
+
+        /// <summary>The polyline SerializeToString wrote; null for other text. (CreateFromString, For042.cs, is to hand on to it.)</summary>
+        internal static Polyline3d FromString(string text)
+        {
+            string[] parts = (text ?? "").Split(';');
+            if (parts[0] != "closed" && parts[0] != "open")
+                return null;
+            var pl = new Polyline3d();
+            PlineData d = pl.Data;
+            for (int i = 1; i < parts.Length; i++)
+            {
+                double[] v = Array.ConvertAll(parts[i].Split(' '), x => double.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+                var p = new Point3d(v[0], v[1], v[2]);
+                McGeCircArc3d? arc = null;
+                if (v.Length == 10)
+                {
+                    var c = new Point3d(v[3], v[4], v[5]);
+                    arc = PlineData.ArcData(new CircArc3d(c, new Vector3d(v[6], v[7], v[8]), p - c, p.DistanceTo(c), 0, v[9]), false);
+                }
+                d.Add(p, arc);
+            }
+            d.Closed = parts[0] == "closed";
+            return pl;
+        }
+
+        public partial class PolylineOffsetData
+        {
+            public PolylineOffsetData()
+            {
+                m_Result = new List<Polyline3d>();
+                m_ResultAssoc = new Dictionary<int, CurveIndex[]>();
+            }
+        }
 
         public partial class PointDataOfPolyline
         {
+            public Point3d this[int index]
+            {
+                get => owner.Data.Pts[index];
+                set { owner.Data.Pts[index] = value; owner.Data.Changed(); }
+            }
+
             public Point3d FirstPoint => this[0];
             public Point3d LastPoint => this[Count - 1];
-            public void Add(Point3d pnt) { }
+
+            /// <summary>Adds a vertex: a line segment runs to it from the last one.</summary>
+            public void Add(Point3d pnt) => owner.Data.Add(pnt, null);
         }
     }
 
     public sealed partial class BoundBlock
     {
-        /// <summary>The orthogonal block between two corners (kept by the kernel).</summary>
-        public BoundBlock(Point3d min, Point3d max) : this() { }
+        /// <summary>The orthogonal block between two corners.</summary>
+        public unsafe BoundBlock(Point3d min, Point3d max) : this()
+        {
+            mcsBoundBlock* b = m_pboundBlock;
+            b->basePt.Set(Math.Min(min.X, max.X), Math.Min(min.Y, max.Y), Math.Min(min.Z, max.Z));
+            b->dir0.Set(1, 0, 0);
+            b->dir1.Set(0, 1, 0);
+            b->dir2.Set(0, 0, 1);
+            b->size[0] = Math.Abs(max.X - min.X);
+            b->size[1] = Math.Abs(max.Y - min.Y);
+            b->size[2] = Math.Abs(max.Z - min.Z);
+        }
+
+        /// <summary>The orthogonal block around the points.</summary>
+        internal static BoundBlock Around(IEnumerable<Point3d> pts)
+        {
+            double[] lo = { double.MaxValue, double.MaxValue, double.MaxValue }, hi = { double.MinValue, double.MinValue, double.MinValue };
+            foreach (Point3d p in pts)
+            {
+                double[] v = { p.X, p.Y, p.Z };
+                for (int k = 0; k < 3; k++) { lo[k] = Math.Min(lo[k], v[k]); hi[k] = Math.Max(hi[k], v[k]); }
+            }
+            return new BoundBlock(new Point3d(lo[0], lo[1], lo[2]), new Point3d(hi[0], hi[1], hi[2]));
+        }
     }
 
     public partial struct Point3d

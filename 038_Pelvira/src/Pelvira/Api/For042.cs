@@ -7,9 +7,9 @@ namespace Pelvira.Geometry
 {
     public partial class Polyline3d
     {
-        public Polyline3d(List<Point3d> points) : this() { }
-        public Polyline3d(Curve3d curve) : this() { }
-        public static Polyline3d CreateFromString(string text) { return null; }
+        public Polyline3d(List<Point3d> points) : this() { points.ForEach(Points.Add); }
+        public Polyline3d(Curve3d curve) : this() { AddGeometry(curve); }
+        public static Polyline3d CreateFromString(string text) => FromString(text);
         public bool IntersectWith(Polyline3d other, ref List<Point3d> points, Tolerance tol) { return false; }
         public bool IsCoplanarWith(Polyline3d other, out Plane3d plane, Tolerance tol) { plane = null; return false; }
         public GeEntity3d OrthoProject(Plane3d plane, Tolerance tol) { return null; }

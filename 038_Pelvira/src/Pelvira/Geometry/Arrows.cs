@@ -109,5 +109,7 @@ namespace Pelvira.Geometry
 		/// Трехмерная стрелка.
 		/// </summary>
 		Arrow3d = 1000
-	}
+,
+Solid = ClosedFilled
+}
 }

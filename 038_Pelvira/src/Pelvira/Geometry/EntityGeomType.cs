@@ -55,5 +55,13 @@ namespace Pelvira.Geometry
 		/// <summary>Names of the kinds as the test tool compares them.</summary>
 		LOCAL = kVertex, CIRCARC = kCircArc, LINE = kLine, ELLIPARC = kEllipticArc, POLYLINE = kPolyline,
 		TEXT = kText, POINT = kPoint, NURBSPLINE = kSpline, HATCH = kHatch,
-	}
+		Region = 0x20000000,
+None = kNull,
+Geometry_Null = kNull,
+Point = kPoint,
+Line = kLine,
+Arc = kCircArc,
+ARC = kCircArc
+    , CONTOUR3D = 9001, Geom_Round, ULUV // names 012 uses
+}
 }

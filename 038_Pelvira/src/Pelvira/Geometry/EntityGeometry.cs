@@ -23,7 +23,9 @@ namespace Pelvira.Geometry
 			OverlappedReversed = -3,
 			BaseOverlapped = -2,
 			BaseOverlappedReversed = -1,
-			NotOverlapped = 0
+			NotOverlapped = 0,
+			Divergent = 1, Inside = 2,
+		    BOTH_CURVES_ARE_VERTEX = 9001, C1_IS_VERTEX, C2_IS_VERTEX, GeomOverlappingStatus_Parallel, GeomOverlappingStatus_UndefinedGeometry, LIES_ON_AXIS, PartialContacting, SdExist // names 012 uses
 		} // перечисление
 
 		public unsafe static implicit operator McsEntityGeometry*(EntityGeometry value)
@@ -258,6 +260,7 @@ namespace Pelvira.Geometry
 		}
 		public unsafe int LineType
 		{
+			get { return 0; }
 			set
 			{
 				Module1.hzu(m_pUmObj, value);

@@ -375,5 +375,9 @@ namespace Pelvira.Geometry
 		/// Конус.
 		/// </summary>
 		geMcsCone
-	}
+,
+Curve3d = geCurve3d,
+Polyline3d = gePolyline3d
+    , Arc = 9001, Circle, GEENT3D_CIRC_ARC, GeCircArc3d, GeEllipArc3d, Line, Plane, kPlaneType // names 012 uses
+}
 }

@@ -11,5 +11,6 @@ namespace Pelvira.Geometry
 		Fillet = 0,
 		Chamfer = 1,
 		Extend = 2,
+	    Arc = 9001 // names 012 uses
 	}
 }

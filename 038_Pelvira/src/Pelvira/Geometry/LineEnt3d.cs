@@ -9,7 +9,7 @@ namespace Pelvira.Geometry
     \ingroup g3d_Classes
 */
     [Serializable()]
-    public class LineEnt3d : Curve3d, ICloneable
+    public partial class LineEnt3d : Curve3d, ICloneable
     {
         /// <summary>
         /// Forwards deserialization with an entity id to the curve base.

@@ -389,7 +389,7 @@ namespace Pelvira.Geometry
 		/// Input and output bag for an offset operation; it holds no native resources, so Dispose
 		/// does nothing.
 		/// </summary>
-		public class PolylineOffsetData : IDisposable
+		public partial class PolylineOffsetData : IDisposable
 		{
 			internal Dictionary<int, double> m_IndexesToDistances;
 			internal double m_Distance;

@@ -34,5 +34,11 @@ namespace Pelvira.Geometry
 		/// Пустой, неизвестный объект.
 		/// </summary>
 		sgEmpty
-	}
+,
+LineSeg = sgLine,
+CircArc = sgArc,
+eArc = sgArc,
+LineBulge = 100,
+PolyEx = 101
+}
 }

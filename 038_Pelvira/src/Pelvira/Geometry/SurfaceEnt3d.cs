@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 namespace Pelvira.Geometry
 {
     [Serializable()]
-    public class SurfaceEnt3d : GeEntity3d, ICloneable
+    public partial class SurfaceEnt3d : GeEntity3d, ICloneable
     {
         /// <summary>
         /// Leaves the native surface pointer null; nothing is owned until native geometry is

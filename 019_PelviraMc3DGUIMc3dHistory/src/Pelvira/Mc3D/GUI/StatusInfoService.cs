@@ -54,7 +54,7 @@ namespace Pelvira.Mc3D.GUI
             {
                 StatusInfoWindowInstance = new StatusInfoWindow();
                 StatusInfoWindowInstance.DataContext = new StatusInfoViewModel();
-                StatusInfoWindowInstance.SetWin32Owner(McContext.MainWindowHandle);
+                new System.Windows.Interop.WindowInteropHelper(StatusInfoWindowInstance).Owner = McContext.MainWindowHandle;
                 StatusInfoWindowInstance.Closed += StatusInfoWindow_Closed;
                 StatusInfoWindowInstance.Show();
             }

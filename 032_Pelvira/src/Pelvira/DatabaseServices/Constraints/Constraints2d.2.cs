@@ -12,6 +12,7 @@ namespace Pelvira.DatabaseServices.Constraints
         Auto,
         ACAD,
         MCS
+        , AutoCAD, Constraint2dNetType1, DC2WithSizeContraints, Development, c2Mc3d, ng // names 012 uses
     }
 
     /// <summary>

@@ -26,6 +26,7 @@ namespace Pelvira.DatabaseServices.DocumentVariables
         KeepObjectAndReplaceByValue     //Means do not delete this variable,
                                         //and insert dependent operators which in turn will
                                         //contain variable value instead of this.
+        , DELETE = 9001, Detach, DisconnectFromGeometry, Expel, SchedulePhysicalErase, kDeleteByObject, vdm_ConvertToNumber // names 012 uses
     }
 
     /// <summary>
@@ -59,6 +60,7 @@ namespace Pelvira.DatabaseServices.DocumentVariables
         Radius,
         Thickness,
         Scale
+        , AngleOrDistance, Double, Positive, kRealPositiveValue // names 012 uses
     }
 
 }

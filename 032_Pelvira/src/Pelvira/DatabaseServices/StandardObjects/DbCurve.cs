@@ -7,7 +7,7 @@ namespace Pelvira.DatabaseServices.StandardObjects;
 /// <summary>
 /// Unlike the geometry classes, this derives directly from McObject.
 /// </summary>
-public class DbCurve : McObject
+public partial class DbCurve : McObject
 {
 	[NonSerialized]
 	internal unsafe IMcCurve* m_pClass;

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Pelvira.Symbols.Specification
 {
-    public class MFC_SpecDialogWrapper : IDisposable
+    public partial class MFC_SpecDialogWrapper : IDisposable
     {
         /// <summary>
         /// Borrowed native part pointer; disposing only forgets it and never frees it.

@@ -10,7 +10,7 @@ namespace Pelvira.Symbols.Specification
     /// <summary>
     /// Wrapper for a native utility object, reached through the same cached pointer pattern.
     /// </summary>
-    public class McSpecNativeCodeUtilities : McObject
+    public partial class McSpecNativeCodeUtilities : McObject
     {
         // Fields
         [NonSerialized]

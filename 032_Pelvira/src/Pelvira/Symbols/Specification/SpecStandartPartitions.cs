@@ -17,7 +17,12 @@ namespace Pelvira.Symbols.Specification
         ptnOther,
         ptnMaterials,
         ptnPackages,
-        ptnUserPartition = 100
+        ptnUserPartition = 100,
+
+        // The names 008/024 (McSpec) give the partitions; PbInvalid asks for a new record id.
+        Documentation = ptnDocumentation, Complexes = ptnComplexes, AssemblyUnits = ptnUnits, AssemblyParts = ptnDetails,
+        StandardProducts = ptnStandart, OtherProducts = ptnOther, Materials = ptnMaterials, SetsOfProducts = ptnPackages,
+        PbDocumentation = ptnDocumentation, PbInvalid = -1
 #pragma warning restore CS1591
     }
 }

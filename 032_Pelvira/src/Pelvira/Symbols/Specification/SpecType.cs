@@ -14,7 +14,10 @@ namespace Pelvira.Symbols.Specification
         tSpcTypeA = 1,
         tSpcTypeB = 2,
         tSpcLeader = 3,
-        tSpcWiring = 4
+        tSpcWiring = 4,
+
+        // The document types 008/024 (McSpec) name.
+        BOM = 5, PDM = 6, EDM = 7, SpecTypeStamp = 8, SpecTypeExplication = 9, SpecTypePartMarksFormat = 10
 #pragma warning restore CS1591
     }
 }

@@ -1,0 +1,44 @@
+// Members of 038's ids and stream that 025_DalmeDex (IFC / model-check panels, BCF file list) calls and no file held.
+namespace Pelvira
+{
+    public partial struct McObjectId
+    {
+        /// <summary>Class name of the object the id points at (null when none is loaded).</summary>
+        public string ClassName => GetObject()?.GetType().Name;
+    }
+
+    public partial class McStream
+    {
+        /// <summary>A string array: its count, then each string.</summary>
+        public bool PutStringArr(string[] vals)
+        {
+            if (vals == null || !PutInt(vals.Length))
+                return false;
+            foreach (string v in vals)
+                if (!PutString(v ?? string.Empty))
+                    return false;
+            return true;
+        }
+
+        public bool GetStringArr(out string[] vals)
+        {
+            vals = null;
+            if (!GetInt(out int n) || n < 0)
+                return false;
+            vals = new string[n];
+            for (int i = 0; i < n; i++)
+                if (!GetString(ref vals[i]))
+                    return false;
+            return true;
+        }
+    }
+}
+
+namespace Pelvira.Geometry
+{
+    public partial struct Point3d
+    {
+        /// <summary>Scales the point's coordinates (BCF camera points from metres to millimetres).</summary>
+        public static Point3d operator *(Point3d p, double s) => new Point3d(p.X * s, p.Y * s, p.Z * s);
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using McNet3dCmnObjects;
+using Pelvira;
+using Pelvira.CustomObjectBase;
+using Pelvira.DatabaseServices;
+using Pelvira.Geometry;
+using Xunit;
+
+namespace McNet3dCmnObjects.Tests
+{
+    // The weld entity as the engine drives it: the host has no command that inserts one (the engine
+    // inserts registered entities), so the tests call the entity's engine entry points.
+    public class KmWeldTests
+    {
+        [Fact]
+        public void TwoDimensionalWeldIsDrawnAndMovesWithItsSeams()
+        {
+            var key = new PairId(McObjectId.NewID(), McObjectId.NewID());
+            var seam = new Weld(WeldType.SurfaceSurface, new EntityGeometry(), new EntityGeometry(), new LineSeg3d(new Point3d(0, 0, 0), new Point3d(100, 0, 0)), 5, 0)
+                { Contour = new CircArc3d(new Point3d(0, 0, 0), Vector3d.XAxis, 5), ParentsId = key };
+            var weld = new KmWeldInst { WeldData = new WeldData(new Dictionary<PairId, Weld> { { key, seam } }, 1) };
+            weld.Make2D();
+
+            weld.OnDraw(new GeometryBuilder());
+            weld.OnTransform(Matrix3d.Displacement(new Vector3d(0, 10, 0)));
+
+            foreach (Weld moved in weld.WeldData.mWelds.Values)
+            {
+                Assert.Equal(10, moved.WeldGeom.StartPoint.Y, 6);
+                Assert.Equal(10, moved.Contour.StartPoint.Y, 6);
+            }
+        }
+
+        [Fact]
+        public void HostLoadsThePlugIn()
+        {
+            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
+            string bin = "/bin/" + new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name + "/";
+            var info = new ProcessStartInfo("mono", "\"" + root + "stubs/Host" + bin + "Host.exe\" \"" + root + "030_McNet3dCmnObjects" + bin + "McNet3dCmnObjects.dll\"")
+                { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            using (Process p = Process.Start(info))
+            {
+                p.StandardInput.Write("QUIT\n");
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                Assert.Contains("Command:", output);
+                Assert.DoesNotContain("Cannot load", output);
+            }
+        }
+
+        [Fact]
+        public void PlacingAWeldWithoutSeamsFails()
+        {
+            Assert.Equal(hresult.e_Fail, new KmWeldInst().PlaceObject(McEntity.PlaceFlags.eNone));
+        }
+    }
+}
