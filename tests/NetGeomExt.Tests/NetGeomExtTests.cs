@@ -167,8 +167,10 @@ namespace NetGeomExt.Tests
                 Assert.Equal("1", od.Attribute("ditance").Value);
                 Assert.Equal(data.Result[0].SerializeToString(), Assert.Single(od.Elements("Polyline")).Attribute("data").Value);
 
-                // The replay recomputes the sample and compares it with the stored result.
-                Assert.True(new TrimOfsTestExt.TestSample(square, data).IsTestSuccess());
+                // The replay reads the file back, recomputes the sample and compares it with the stored result.
+                var replay = new TrimOfsTestExt();
+                Assert.Equal(1, replay.GetTrimOfs_Test_GetTestSamplesNumber());
+                Assert.Equal(hresult.s_Ok, replay.GetTrimOfs_Test_DoTestSample(0));
                 data.Distance = 2;
                 Assert.False(new TrimOfsTestExt.TestSample(square, data).IsTestSuccess());
             }
