@@ -125,9 +125,9 @@ namespace McNet3dCmnObjects
       private HashSet<PairId> m_pairIds;
       private McTransientGraphics m_tg;
 
-      public KmWeldInst() : this(CreateObjectFlags.Default, (ObjectOverlays.OverlayModeEnum)7)
+      public KmWeldInst() : this(CreateObjectFlags.None, (ObjectOverlays.OverlayModeEnum)7)
       {
-         onCreate(CreateObjectFlags.Default);
+         onCreate(CreateObjectFlags.None);
       }
 
       public KmWeldInst(CreateObjectFlags flags) : this(flags, (ObjectOverlays.OverlayModeEnum)7)
@@ -2895,7 +2895,7 @@ namespace McNet3dCmnObjects
          m_WeldMass = 0;
          m__strID = null;
 
-         if (!flags.HasFlag((CreateObjectFlags)4))
+         if (!flags.HasFlag(CreateObjectFlags.NoDBObject))
             InitializeDbEntityProperties();
       }
 
@@ -4099,7 +4099,7 @@ namespace McNet3dCmnObjects
                if (m_Is3d)
                {
                   standartProp.SetReadOnly(-1);
-                  standartProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+                  standartProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                }
                else
                   standartProp.SetReadOnly(1);
@@ -4126,7 +4126,7 @@ namespace McNet3dCmnObjects
                }
                else
                   methodProp.SetReadOnly(1);
-               methodProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               methodProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return methodProp;
 
             case "TypeOfManufacture":
@@ -4171,7 +4171,7 @@ namespace McNet3dCmnObjects
                }
                else
                   jointProp.SetReadOnly(1);
-               jointProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               jointProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return jointProp;
 
             case "Symbol":
@@ -4187,7 +4187,7 @@ namespace McNet3dCmnObjects
                }
                else
                   symbolsProp.SetReadOnly(1);
-               symbolsProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               symbolsProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return symbolsProp;
 
             case "LengthType":
@@ -4208,7 +4208,7 @@ namespace McNet3dCmnObjects
                }
                else
                   lengthProp.SetReadOnly(1);
-               lengthProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               lengthProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return lengthProp;
 
             case "WeldLeg":
@@ -4225,7 +4225,7 @@ namespace McNet3dCmnObjects
                legProp.SetValues(legs);
                legProp.SetBrowsable(1);
                legProp.SetReadOnly(-1);
-               legProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               legProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return legProp;
 
 
@@ -4274,7 +4274,7 @@ namespace McNet3dCmnObjects
                noteVisibilityProp.SetValues(noteVisibilityValues);
                noteVisibilityProp.SetBrowsable(1);
                noteVisibilityProp.SetReadOnly(-1);
-               noteVisibilityProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               noteVisibilityProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return noteVisibilityProp;
 
             case "WeldNoteType":
@@ -4299,7 +4299,7 @@ namespace McNet3dCmnObjects
                else
                   noteTypeProp.SetBrowsable(-1);
                noteTypeProp.SetReadOnly(-1);
-               noteTypeProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               noteTypeProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return noteTypeProp;
 
             case "WeldDisplayType":
@@ -4330,7 +4330,7 @@ namespace McNet3dCmnObjects
                displayTypeProp.SetValues(displayTypes);
                displayTypeProp.SetBrowsable(1);
                displayTypeProp.SetReadOnly(-1);
-               displayTypeProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               displayTypeProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return displayTypeProp;
 
             case "ShowGrips":
@@ -4346,7 +4346,7 @@ namespace McNet3dCmnObjects
                seeGripsProp.SetValues(seeGripsValues);
                seeGripsProp.SetBrowsable(1);
                seeGripsProp.SetReadOnly(-1);
-               seeGripsProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               seeGripsProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return seeGripsProp;
 
             case "ShowRoundedEnds":
@@ -4368,7 +4368,7 @@ namespace McNet3dCmnObjects
                else
                   roundEndsProp.SetBrowsable(-1);
                roundEndsProp.SetReadOnly(-1);
-               roundEndsProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               roundEndsProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return roundEndsProp;
 
             case "IncludeInSpecification":
@@ -4389,7 +4389,7 @@ namespace McNet3dCmnObjects
                }
                else
                   specificationProp.SetReadOnly(1);
-               specificationProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+               specificationProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
                return specificationProp;
 
             case "WeldMass":
@@ -4425,7 +4425,7 @@ namespace McNet3dCmnObjects
          weldProp.SetValues(types);
          weldProp.SetBrowsable(1);
          weldProp.SetReadOnly(-1);
-         weldProp.SetExAttributes((ExAttributesProperties)(1 << 5));
+         weldProp.SetExAttributes(ExAttributesProperties.GiveEditorBrowse);
          retProps.Add(weldProp);
 
          foreach (var prop in props)

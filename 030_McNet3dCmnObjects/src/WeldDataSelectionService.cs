@@ -123,7 +123,7 @@ namespace McNet3dCmnObjects
                     var size = McDocumentsManager.GetActiveSheet().ActiveView.GetPixelSize(mousePos);
                     // The aperture system variable sets the pick range, and double that is passed
                     // as the second range.
-                    double mAperSize = (int)McNativeGate.GetSystemVariable((SystemVariable)1);
+                    double mAperSize = (int)McNativeGate.GetSystemVariable(SystemVariable.MC3D_APERTURESIZE);
                     mWb.BuildWeldByLine(mousePointLine, mAperSize, mAperSize * 2);
                     // Keeps a weld just removed from being offered again right away under the
                     // cursor. Once the hover moves to another weld, the memory is cleared.

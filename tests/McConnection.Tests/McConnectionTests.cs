@@ -71,6 +71,14 @@ namespace McConnection.Tests
         }
 
         [Fact]
+        public void TraceExtendedToAPortIsFixedThere()
+        {
+            // Port 0x1 (0x2 cancelled), a free trace 0x3 extended onto the port: its end is then fixed.
+            string output = Host("Port\n20,0\nx\nTrace\n0,0\n10,0\n\nx\nT_SELECT\n0x3\nExtendTrace\n0x1\nT_SELECT\n0x3\nExtendTrace\n");
+            Assert.Contains("Unable to extend fixed trace", output);
+        }
+
+        [Fact]
         public void TraceOfOnePointIsNotPlaced()
         {
             string output = Host("Trace\n0,0\n\n" + TypeOf("0x1"));

@@ -35,6 +35,29 @@ namespace McNet3dCmnObjects.Tests
         }
 
         [Fact]
+        public void WeldIsMadeByItsRegisteredClassIdAndRefusesANewerStream()
+        {
+            // A drawing being read names each object by the class id its entity saved (ClassID, from [CustomEntity]).
+            var weld = Assert.IsType<KmWeldInst>(McObjectManager.Create(new KmWeldInst().ClassID));
+            var newer = new McStream();
+            newer.PutVersion(2, 0);
+            newer.WriteVersionBlockEnd();
+            Assert.Equal(hresult.SMCERR_FailedToLoadDataVersionNotSupported, weld.read(McStream.FromRawData(newer.ToByteArray())));
+        }
+
+        [Fact]
+        public void SpecificationTableReadsBackTheWeldsItWasBuiltFrom()
+        {
+            var ids = new List<McObjectId> { McObjectId.NewID(), McObjectId.NewID() };
+            var stream = new McStream();
+            Assert.Equal(hresult.s_Ok, new WeldSpecTableExt { weldIds = ids }.write(stream));
+
+            var loaded = (WeldSpecTableExt)McObjectManager.Create(new WeldSpecTableExt().ClassID);
+            Assert.Equal(hresult.s_Ok, loaded.read(McStream.FromRawData(stream.ToByteArray())));
+            Assert.Equal(ids, loaded.weldIds);
+        }
+
+        [Fact]
         public void HostLoadsThePlugIn()
         {
             string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));

@@ -97,6 +97,100 @@ namespace McSpec.Tests
             Assert.Empty(node.GetChildren());
         }
 
+        private static McSpecificationObject Obj(McObjectId id) => (McSpecificationObject)id.GetObject();
+
+        /// <summary>A head assembly unit with one record, and the assembly unit standing in that record.</summary>
+        private static McObjectId HeadWithUnit(out McObjectId unit, out int rec)
+        {
+            McObjectId head = Add(McObjectId.Null);
+            rec = Obj(head).getSpecification().CreateRecord(-1);
+            unit = Add(head);
+            Obj(unit).Set_RecordID_InParentSpec(rec);
+            return head;
+        }
+
+        [Fact]
+        public void SetActiveLeavesOneActiveAssemblyUnit()
+        {
+            Start();
+            McObjectId a = Add(McObjectId.Null), b = Add(McObjectId.Null);
+
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmd_SetActive, a);
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmd_SetActive, b);
+
+            Assert.Equal(b, SpecRoot.GetActiveAssemblyUnit().ID);
+            Assert.False(Obj(a).Get_IsActive());
+        }
+
+        [Fact]
+        public void AssemblyUnitDataStandsInItsRecord()
+        {
+            Start();
+            McObjectId head = HeadWithUnit(out McObjectId unit, out int rec);
+
+            SpecRoot.ExecuteCommand_SetAssemblyUnitData(unit, SpecStandartFields.eDesignation, "AU-1");
+
+            Assert.Equal("AU-1", Obj(head).getSpecification().GetRecordData(rec, (int)SpecStandartFields.eDesignation));
+        }
+
+        [Fact]
+        public void PositionLeaderAndAssemblyUnitGoWithTheirRecord()
+        {
+            Start();
+            McObjectId head = HeadWithUnit(out McObjectId unit, out int rec);
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmd_CreatePosition, head, rec);
+            McObjectId leader = McSpecHelper.GetRecLeaders(Obj(head).getSpecification(), rec).Single().idLeader;
+            Assert.Equal(head, ((McSpecLeader)leader.GetObject()).GetSpecObjectID());
+
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmd_Delete, head, rec);
+
+            Assert.Empty(Obj(head).getSpecification().GetAllRecords());
+            Assert.Null(unit.GetObject());
+            Assert.Null(leader.GetObject());
+        }
+
+        [Fact]
+        public void DeletingAnAssemblyUnitDeletesTheUnitsOfItsRecords()
+        {
+            Start();
+            McObjectId head = HeadWithUnit(out McObjectId unit, out _);
+
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmd_Delete, head);
+
+            Assert.Null(head.GetObject());
+            Assert.Null(unit.GetObject());
+        }
+
+        [Fact]
+        public void FormatIsCreatedUnboundAndBoundAgain()
+        {
+            Start();
+            McObjectId head = Add(McObjectId.Null);
+
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmdCreateFormat, head);
+            McObjectId format = Obj(head).Get_FormatID();
+            Assert.IsType<Pelvira.Symbols.McFormat>(format.GetObject());
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmdUnbindFormat, head);
+            Assert.True(Obj(head).Get_FormatID().IsNull);
+            // Binding takes the format selected in the drawing.
+            McObjectManager.SelectionSet.SetSelection(format);
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmdBindFormat, head);
+
+            Assert.Equal(format, Obj(head).Get_FormatID());
+        }
+
+        [Fact]
+        public void SelectionThatIsNoFormatIsNotBound()
+        {
+            Start();
+            McObjectId head = Add(McObjectId.Null);
+            McObjectManager.SelectionSet.SetSelection(head);
+
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmdBindFormat, head);
+
+            Assert.True(Obj(head).Get_FormatID().IsNull);
+        }
+
         [Fact]
         public void HostLoadsThePlugInAndRegistersItsCommand()
         {

@@ -47,12 +47,13 @@ namespace PelviraArchitecture.Tests
                 { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
             using (Process p = Process.Start(info))
             {
-                p.StandardInput.Write("EquipmentList\nconvertToRooms\nimportifcplans\nQUIT\n");
+                p.StandardInput.Write("EquipmentList\nconvertToRooms\nimportifcplans\nSlab\nRoof\nQUIT\n");
                 p.StandardInput.Close();
                 string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
                 Assert.True(p.WaitForExit(60000));
                 Assert.DoesNotContain("Cannot load", output);
                 Assert.DoesNotContain("Unknown command", output);
+                Assert.DoesNotContain("; error", output);
                 Assert.Contains("Select objects to convert:", output);
                 Assert.Contains("IFC import: the IFC model is not available.", output);
             }
@@ -71,6 +72,27 @@ namespace PelviraArchitecture.Tests
             Assert.Equal(150, slab.Thickness);
             Assert.False(thickness.SetValue(100.0));
             Assert.Equal(150.0, thickness.GetValue());
+        }
+
+        [Fact]
+        public void SlabAreaAndVolumeComeFromItsOutlineAndThickness()
+        {
+            var slab = new McSlab();
+            var outline = new Pelvira.Geometry.Polyline3d(new[] { new Pelvira.Geometry.Point3d(0, 0, 0), new Pelvira.Geometry.Point3d(2000, 0, 0), new Pelvira.Geometry.Point3d(2000, 3000, 0), new Pelvira.Geometry.Point3d(0, 3000, 0) });
+            outline.SetClosed(true);
+            slab.BodyContour = new LocationLoops(outline);
+            slab.DynamicProperties.First(p => p.Name == McSlabBase.DynamicPropertyNames.Thickness).SetValue(200.0);
+            Assert.Equal(6e6, slab.GrossArea, 3);
+            Assert.Equal(1.2e9, slab.GrossVolume, 3);
+            Assert.Equal(6e6, slab.NetArea, 3);
+        }
+
+        [Fact]
+        public void SlabWithoutOutlineIsNotPlaced()
+        {
+            var slab = new McSlab();
+            Assert.Equal(hresult.E_FAIL, slab.PlaceObject());
+            Assert.Null(McObjectManager.GetObject(slab.ID));
         }
 
         [Fact]

@@ -961,7 +961,7 @@ namespace BelneNor
 
 namespace BelneNor
 {
-  public class MbMiterValues : MbClosedCornerValues {
+  public partial class MbMiterValues : MbClosedCornerValues {
 
     public MbMiterValues(IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) {}
     public MbMiterValues(IntPtr ptr) : base(ptr) {}
@@ -1024,7 +1024,7 @@ namespace BelneNor
 
 namespace BelneNor
 {
-  public class MbSlotValues : WrappedObject {
+  public partial class MbSlotValues : WrappedObject {
 
     public MbSlotValues(IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : base(ptr, autodelete) {}
     public MbSlotValues(IntPtr ptr) : base(ptr) {}

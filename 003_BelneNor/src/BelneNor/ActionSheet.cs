@@ -5,7 +5,7 @@ namespace BelneNor
     /// <summary>
     /// Operations on sheet-metal objects
     /// </summary>
-    public class ActionSheet
+    public partial class ActionSheet
     {
         /// <summary> 
         /// The function creates three solids of a sheet defined by the solid <paramref name="params.solid1"/>:

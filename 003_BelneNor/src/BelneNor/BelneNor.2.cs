@@ -269,7 +269,7 @@ namespace BelneNor
 		}
 	}
 
-	public class MbSMBendNames : MbBendValues
+	public partial class MbSMBendNames : MbBendValues
 	{
 	    internal unsafe MbSMBendNames(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal unsafe global::MbSMBendNames* NPtr
@@ -694,7 +694,7 @@ namespace BelneNor
 		}
 	}
 
-	public class MbSheetMetalBend : MbBendValues
+	public partial class MbSheetMetalBend : MbBendValues
 	{
 	    internal unsafe MbSheetMetalBend(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		internal MbFace_RPArray m_innerFaces;

@@ -8,7 +8,7 @@ namespace BelneNor
   /// <summary>
   /// Empty class with no members.
   /// </summary>
-  public class CheckGeometryFunctions
+  public partial class CheckGeometryFunctions
   {
   }
 }

@@ -5,7 +5,7 @@ namespace BelneNor
 	/// <summary>
 	/// Wraps a native arc curve given as an MbRefItem pointer.
 	/// </summary>
-	public class MbArc : MbCurve
+	public partial class MbArc : MbCurve
 	{
 		/// <summary>
 		/// Creation of the <see cref="MbArc"/> wrapper object by a native pointer.

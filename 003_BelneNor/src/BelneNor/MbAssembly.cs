@@ -98,7 +98,7 @@ namespace BelneNor
     /// Plane instance item with no state of its own. Both constructors hand the pointer to MbItem
     /// unchanged.
     /// </summary>
-    public class MbPlaneInstance : MbItem
+    public partial class MbPlaneInstance : MbItem
     {
         /// <summary>
         /// Wrapper for MbRefItem structure.

@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 namespace BelneNor
 {
     /// <summary> Parameters for bead creation. </summary>
-    public class MbBeadValues : WrappedObject
+    public partial class MbBeadValues : WrappedObject
     {
         /// <summary> Types of bead profiles. </summary>
         public enum MbeBeadType

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace BelneNor
 {
     /// <summary> Parameters of borygo bend creation. </summary>
-    public class MbBendOverSegValues : MbBendValues
+    public partial class MbBendOverSegValues : MbBendValues
     {
         internal unsafe MbBendOverSegValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbBendOverSegValues* NPtr

@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 namespace BelneNor
 {
     /// <summary> Parameters for "Close Corner" operation. </summary>
-    public class MbClosedCornerValues : WrappedObject
+    public partial class MbClosedCornerValues : WrappedObject
     {
         /// <summary>
         ///  One of the three ways of creating a close corner.

@@ -7,7 +7,7 @@ namespace BelneNor
     /// <summary>
     /// 3D-mesh edge based on curve.
     /// </summary>
-    public class MbCurveEdge : MbEdge
+    public partial class MbCurveEdge : MbEdge
     {
         /// <summary>
         /// Instances are usually made by the type factory; the pointer constructor must be given a

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 namespace BelneNor
 {
     /// Направление с кэшированием абсолютного угла
-    public class MbDirection : DirectionWrapper
+    public partial class MbDirection : DirectionWrapper
     {
         internal unsafe MbDirection(global::MbDirection* ptr, [MarshalAs(UnmanagedType.U1)] bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbDirection* NPtr { get { return RootNPtr; } }

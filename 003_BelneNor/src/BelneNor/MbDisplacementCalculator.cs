@@ -7,7 +7,7 @@ namespace BelneNor
 	/// Wraps a native displacement calculator; every call goes through the pointer held in the base
 	/// class.
 	/// </summary>
-	public unsafe class MbDisplacementCalculator : NativeObjectWrapperBase
+	public unsafe partial class MbDisplacementCalculator : NativeObjectWrapperBase
 	{
 	    internal unsafe MbDisplacementCalculator(global::MbDisplacementCalculator* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		/// <summary>

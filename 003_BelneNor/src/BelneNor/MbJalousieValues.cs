@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 namespace BelneNor
 {
     /// <summary> Parameters for jalousie creation. </summary>
-    public class MbJalousieValues : WrappedObject
+    public partial class MbJalousieValues : WrappedObject
     {
         public MbJalousieValues(System.IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : 
                 base(ptr, autodelete)

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace BelneNor
 {
     /// <summary> Parameters for jog creation. </summary>
-    public class MbJogValues : MbBendOverSegValues
+    public partial class MbJogValues : MbBendOverSegValues
     {
         internal unsafe MbJogValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbJogValues* NPtr

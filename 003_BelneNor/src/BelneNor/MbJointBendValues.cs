@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace BelneNor
 {
     /// <summary> Parameters of curvilinear bend creation. </summary>
-    public class MbJointBendValues : MbBendValues
+    public partial class MbJointBendValues : MbBendValues
     {
         internal unsafe MbJointBendValues(global::MbBendValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe global::MbJointBendValues* NPtr

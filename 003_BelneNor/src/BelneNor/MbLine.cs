@@ -5,7 +5,7 @@ namespace BelneNor
 	/// <summary>
 	/// Wraps a native line curve given as an MbRefItem pointer.
 	/// </summary>
-	public class MbLine : MbCurve
+	public partial class MbLine : MbCurve
 	{
 		/// <summary>
 		/// Creation of the <see cref="MbLine"/> wrapper object by a native pointer.

@@ -7,7 +7,7 @@ namespace BelneNor
     /// <summary>
     /// line segment.
     /// </summary>
-    public class MbLineSegment : MbCurve
+    public partial class MbLineSegment : MbCurve
     {
         /// <summary>
         /// Lifetime comes from the reference-counted item passed in.

@@ -6,7 +6,7 @@ namespace BelneNor
     /// <summary>
     /// Wrapper for a native loop; lifetime is managed by MbTopItem.
     /// </summary>
-    public class MbLoop : MbTopItem
+    public partial class MbLoop : MbTopItem
     {
         public MbLoop(MbRefItemPtr ptr) : base( ptr ) {}
         public unsafe MbLoop(global::MbRefItem* ptr) : base( ptr ) {}

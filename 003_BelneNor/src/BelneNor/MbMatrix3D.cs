@@ -9,7 +9,7 @@ namespace BelneNor
     /// <summary>
     /// Wraps a native 3D matrix and releases it on dispose.
     /// </summary>
-    public class MbMatrix3D : WrappedObject
+    public partial class MbMatrix3D : WrappedObject
     {
         public MbMatrix3D(IntPtr ptr, bool autodelete) : base(ptr, autodelete)
         {

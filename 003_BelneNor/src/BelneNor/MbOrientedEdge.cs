@@ -7,7 +7,7 @@ namespace BelneNor
   /// <summary>
   /// Ориентированное ребро.
   /// </summary>
-  public class MbOrientedEdge : MbTopItem
+  public partial class MbOrientedEdge : MbTopItem
   {
     //
     // Summary:

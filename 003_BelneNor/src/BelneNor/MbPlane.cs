@@ -7,7 +7,7 @@ namespace BelneNor
     /// <summary>
     /// Plane.
     /// </summary>
-    public class MbPlane : MbElementarySurface
+    public partial class MbPlane : MbElementarySurface
     {
         /// <summary>
         /// The pointer must refer to a native plane, since the native wrappers treat it as MbPlane.

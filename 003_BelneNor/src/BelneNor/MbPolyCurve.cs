@@ -107,7 +107,7 @@ namespace BelneNor
 	/// <summary>
 	/// One of the elementary surfaces, like the cylinder below.
 	/// </summary>
-	public class MbConeSurface : BelneNor.MbElementarySurface
+	public partial class MbConeSurface : BelneNor.MbElementarySurface
 	{
 		public MbConeSurface(BelneNor.MbRefItemPtr A_0)
 			: base(A_0)

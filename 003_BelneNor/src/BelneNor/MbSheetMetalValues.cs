@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 namespace BelneNor
 {
     /// <summary> Parameters for amendment of sheet. </summary>
-    public class MbSheetMetalValues : WrappedObject
+    public partial class MbSheetMetalValues : WrappedObject
     {
         public MbSheetMetalValues(System.IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : 
                 base(ptr, autodelete)

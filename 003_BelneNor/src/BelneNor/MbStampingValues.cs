@@ -5,7 +5,7 @@ namespace BelneNor
 	/// <summary>
 	/// Параметры для объединения тела-инструмента с элементом листового тела.
 	/// </summary>
-	public class MbStampingValues : WrappedObject
+	public partial class MbStampingValues : WrappedObject
 	{
 		#region Constructors
 

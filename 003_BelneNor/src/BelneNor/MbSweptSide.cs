@@ -5,7 +5,7 @@ namespace BelneNor
 	/// <summary>
 	/// Исходные массивы запасного или сечения.
 	/// </summary>
-	public sealed class MbSweptSide : SweptSideBase
+	public sealed partial class MbSweptSide : SweptSideBase
 	{
 		unsafe internal global::MbSweptSide* NPtr
 		{

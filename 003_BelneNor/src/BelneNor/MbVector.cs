@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 namespace BelneNor
 {
     /// Вектор
-    public class MbVector : WrappedObject
+    public partial class MbVector : WrappedObject
     {
         public MbVector(IntPtr ptr, [MarshalAs(UnmanagedType.U1)]bool autodelete) : base(ptr, autodelete) {}
         internal MbVector(long ptr, bool autodelete) : base(new IntPtr(ptr), autodelete) {}

@@ -744,7 +744,7 @@ namespace BelneNor
     /// <summary>
     /// Rib parameters wrapper; shares lifetime handling with its precision base.
     /// </summary>
-    public class MbSheetRibSolidParams : BelneNor.MbPrecision
+    public partial class MbSheetRibSolidParams : BelneNor.MbPrecision
     {
         internal unsafe MbSheetRibSolidParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbSheetRibSolidParams* NPtr
@@ -782,7 +782,7 @@ namespace BelneNor
     /// <summary>
     /// Stamp parameters wrapper with the same pointer rules as the other precision-based classes.
     /// </summary>
-    public class MbStampParams : BelneNor.MbPrecision
+    public partial class MbStampParams : BelneNor.MbPrecision
     {
         internal unsafe MbStampParams(global::MbPrecision* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         internal unsafe _C3D.MbStampParams* NPtr

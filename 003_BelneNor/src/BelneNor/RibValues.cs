@@ -67,7 +67,7 @@ namespace BelneNor
 	/// <summary>
 	/// Исходные массивы для построения ребра жесткости по утолщенному листу.
 	/// </summary>
-	public sealed class SheetRibValues : RibValues
+	public sealed partial class SheetRibValues : RibValues
 	{
 		internal unsafe SheetRibValues(global::SweptValues* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
 		unsafe internal global::SheetRibValues* NPtr

@@ -3,7 +3,7 @@ namespace BelneNor
 	/// <summary>
 	/// Has no members. Constructing it has no effect.
 	/// </summary>
-	public class MbVectorFunctions
+	public partial class MbVectorFunctions
 	{
 		public MbVectorFunctions()
 		{

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace BelneNor
 {
-    public sealed class WriterMELROZO
+    public sealed partial class WriterMELROZO
     {
         /// <summary>
         /// Nothing shown here assigns this field, so it stays 0.

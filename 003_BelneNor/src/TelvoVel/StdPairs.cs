@@ -71,7 +71,7 @@ namespace TelvoVel
         }
     }
 
-    public sealed class SizeTSizeT_StdPair : SizeTPairHandleBase
+    public sealed partial class SizeTSizeT_StdPair : SizeTPairHandleBase
     {
         internal unsafe NativePairSizeT* SizeTSizeT_StdPairNPtr
         {

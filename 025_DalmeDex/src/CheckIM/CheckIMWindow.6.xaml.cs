@@ -29,6 +29,7 @@ using DalmeDex.CheckIM.ReportClasses;
 using DalmeDex.CheckIM.RuleClasses;
 using IfcStoreyKey = System.Collections.Generic.Dictionary<string, System.Collections.Generic.HashSet<string>>; 
 using IfcObjectIdsDict = System.Collections.Generic.Dictionary<string, System.Collections.Generic.HashSet<DalmeDex.CheckIM.IfcIdSet>>; 
+using PropertiesDict = System.Collections.Generic.Dictionary<Pelvira.McObjectId, System.Collections.Generic.List<System.Collections.Generic.HashSet<IfcPropertyForQuery>>>;
 using AddedBrushInfo = System.Collections.Generic.Dictionary<System.Tuple<System.Guid?, System.Guid?, Pelvira.Geometry.McPointGroup>, System.Collections.Generic.List<Pelvira.McObjectId>>;
 using TempBrushInfo = System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.Dictionary<System.Guid?, DalmeDex.RulesEditor.TempBrushInfo>>;
 using LOD = OurBCFPanel.class_objectPainterDO.LODClass;

@@ -29,5 +29,6 @@ public enum ExAttributesProperties
 	EA_ACCEPTS_STD_DESIGNATION = 1 << 3
 ,
 ReadOnly = Readonly,
-CanSort = 1 << 5
+CanSort = 1 << 5,
+    GiveEditorBrowse = 1 << 6
 }

@@ -144,17 +144,25 @@ namespace Pelvira.Symbols.Specification
             McObjectManager.RemoveFromDocument(DbObject);
         }
 
-        // The table editor, leaders and sheets are drawn by the engine: plain here.
+        // The table editor, leader editing and sheets are drawn by the engine: plain here.
         public void EditSpecification() { }
         public void Edit(McObjectId idLeader, bool bModal) { }
-        public void CreateLeader(int recId) { }
+        /// <summary>A position leader of the record: the command line has no picking, so it is placed as it is, in the active document.</summary>
+        public void CreateLeader(int recId)
+        {
+            if (!(McObjectManager.Create(McSpecLeader.TypeID) is McSpecLeader leader) || !McObjectManager.Add2Document(leader.DbEntity)) return;
+            leader.SetSpecObjectID(ID);
+            var info = new SpecLeaderInfo { idLeader = leader.ID };
+            info.items.Add(new SpecLeaderItemInfo { iRecordId = recId });
+            getSpecification().SetLeader(info);
+        }
         public void UpdateFormat(int recId) { }
         public void UpdateLinks(bool bUpdate) { }
     }
 
     public partial class SpecRecord
     {
-        private readonly Dictionary<int, object> m_fields = new Dictionary<int, object>();
+        internal readonly Dictionary<int, object> m_fields = new Dictionary<int, object>();
         internal int m_uid;
 
         public int GetUID() => m_uid;
@@ -185,6 +193,16 @@ namespace Pelvira.Symbols.Specification
         }
 
         public bool RemoveRecord(int uid) => m_records.Remove(uid);
+
+        /// <summary>Copies the fields of record iRecordFrom (those listed; all for null) into pRecordTo. The wrapper's Copy(rec, from) passes null, which binds here.</summary>
+        public bool Copy(SpecRecord pRecordTo, int iRecordFrom, ICollection<int> fields)
+        {
+            SpecRecord from = GetRecordRef(iRecordFrom);
+            if (from == null || pRecordTo == null) return false;
+            foreach (KeyValuePair<int, object> f in from.m_fields)
+                if (fields == null || fields.Contains(f.Key)) pRecordTo.SetFieldCont(f.Key, f.Value);
+            return true;
+        }
         public SpecRecord GetRecordRef(int uid) => m_records.TryGetValue(uid, out SpecRecord rec) ? rec : null;
         public List<SpecRecord> GetAllRecords() => m_records.Values.ToList();
         public object GetRecordData(int uid, int fieldId) => GetRecordRef(uid)?.GetFieldCont(fieldId);
@@ -306,6 +324,8 @@ namespace Pelvira.Symbols
         public bool First { get; set; }
         public bool Autonum { get; set; }
         public bool Start { get; set; }
+        /// <summary>The command line has no picking: the sheet is placed as it is, in the active document.</summary>
+        public override hresult PlaceObject(McEntity.PlaceFlags lInsertType) => DatabaseServices.McObjectManager.Add2Document(DbEntity) ? hresult.s_Ok : hresult.s_False;
         /// <summary>The sheet before this one; the stand-in's formats are single sheets.</summary>
         public McFormat GetPrevSheet(bool bSameSpec) => null;
     }

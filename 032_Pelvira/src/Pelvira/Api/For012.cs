@@ -1,6 +1,7 @@
 // Pelvira API members that 012 (VelleVel, sheet-metal features) calls: the sheet-metal feature
-// interfaces its features implement, the feature version attribute and the ids of the host's
-// sheet-metal commands that its editors bind their fields to.
+// interfaces its features implement, the feature version attribute, the ids of the host's
+// sheet-metal commands that its editors bind their fields to, and the sketch, profile, solid,
+// variable and service members its features use (the engine's work: plain where nothing here holds it).
 using System;
 
 namespace Pelvira
@@ -105,6 +106,7 @@ namespace Pelvira.Mc3D
         public Plane3d Plane => new Plane3d();
         public SketchProfile CreateProfile() => null;
         public List<EntityGeometry> GetGeometry() => new List<EntityGeometry>();
+        public List<EntityGeometry> GetGeometry(bool withProjection) => GetGeometry();
         public Dictionary<McObjectId, EntityGeometry> GetAllItemsGeometry(bool sketchCS) => new Dictionary<McObjectId, EntityGeometry>();
     }
 
@@ -216,5 +218,70 @@ namespace Pelvira.DatabaseServices
     public partial class McLayer
     {
         public bool IsLocked { get; set; }
+    }
+}
+
+namespace Pelvira.DatabaseServices.DocumentVariables
+{
+    /// <summary>How an object is opened (the engine opens in one way here).</summary>
+    public enum OpenMode { ForRead, ForWrite }
+}
+
+namespace Pelvira.DatabaseServices
+{
+
+    public partial class McDbObject
+    {
+        public bool IsErased => this is McDbEntity e && (e.StatusFlags & McDbObjectStateFlags.Erased) != 0;
+    }
+
+}
+
+namespace Pelvira
+{
+    public partial struct McObjectId
+    {
+        public McObject GetObject(DatabaseServices.DocumentVariables.OpenMode mode) => GetObject();
+    }
+}
+
+namespace Pelvira.DatabaseServices.DocumentVariables
+{
+    /// <summary>A variable of the document's variables manager (the engine's object: no limits kept here).</summary>
+    public class DocumentVariable : McObject
+    {
+        public void SetVariableValueConstraints(double minValue, double maxValue) { }
+    }
+
+    public sealed partial class DocumentVariablesManager
+    {
+        /// <summary>A variable of owner holding the expression's value.</summary>
+        public McObjectId AddVariable(McObjectId owner, string name, string expression, VariableValueType type) =>
+            double.TryParse(expression, out double value) ? AddVariable(value) : McObjectId.Null;
+
+        public bool GetVariableExpression(McObjectId variableId, out string expression) => (expression = GetVariableExpression(variableId)) != null;
+    }
+}
+
+namespace Pelvira
+{
+    using Pelvira.Symbols;
+
+    public static class For012Extensions
+    {
+        /// <summary>Within a tolerance.</summary>
+        public static bool FEQ(this double a, double b, double tolerance) => Math.Abs(a - b) <= tolerance;
+
+        /// <summary>The loops of a face (the engine's geometry: an empty outer loop here).</summary>
+        public static LocationLoops GetFaceLoops(this McObjectId faceId) => new LocationLoops(new Pelvira.Geometry.Polyline3d());
+    }
+}
+
+namespace Pelvira.CustomObjectBase
+{
+    public partial class McSmartGrip<T>
+    {
+        /// <summary>The normal of the grip's arrow plane.</summary>
+        public Pelvira.Geometry.Vector3d Normal { get; set; }
     }
 }

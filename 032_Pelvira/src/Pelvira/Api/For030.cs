@@ -290,6 +290,10 @@ namespace Pelvira.Objects
         /// <summary>Marks a method of the extension as running; false when it already is.</summary>
         public bool LockMethodInExtention(string method) => m_locked.Add(method);
         public void UnlockMethodInExtention(string method) => m_locked.Remove(method);
+
+        /// <summary>The data of the native object the extension wraps is the engine's: none is written, reading it succeeds.</summary>
+        public override hresult write(McStream stream) => hresult.s_Ok;
+        public override hresult read(McStream stream) => hresult.s_Ok;
     }
 }
 

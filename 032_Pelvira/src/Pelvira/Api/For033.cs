@@ -217,13 +217,15 @@ namespace Pelvira.NativeLineTypes
         public void OnPersistentReactor(McDbObject ent, bool erased) { }
         /// <summary>
         /// Places the path by points (or objects) given one by one until Enter: each is shown to the
-        /// jig's MouseMove and MouseClick, and the jig may stop the input (StopJig). The object is in
-        /// the document once two were given; fewer cancel the placing.
+        /// jig's MouseMove, fixes the path's last (rubber) vertex and starts the next one from it (the
+        /// first gives the start and the rubber vertex), then goes to the jig's MouseClick; the jig may
+        /// stop the input (StopJig). The object is in the document once two points were given (a path
+        /// being extended has its start); fewer cancel the placing.
         /// </summary>
         public hresult PlaceObject(McEntity.PlaceFlags flags, List<ExValue> parameters, CustomJig jig)
         {
             var input = new InputJig();
-            int count = 0;
+            int count = Polyline.Points.Count > 0 ? 1 : 0;
             while (jig == null || !jig.StopJig)
             {
                 InputResult res = input.ReadPoint(count == 0 ? "Start point" : "Next point");
@@ -231,6 +233,9 @@ namespace Pelvira.NativeLineTypes
                     break;
                 var args = new InputEventArgs { Point = res.Point, RawPoint = res.RawPoint, ObjectId = res.ObjectId };
                 jig?.MouseMove?.Invoke(jig, args);
+                if (Polyline.Points.Count == 0)
+                    Polyline.Points.Add(res.Point);
+                Polyline.Points.Add(Polyline.Points.LastPoint);
                 jig?.MouseClick?.Invoke(jig, args);
                 count++;
             }

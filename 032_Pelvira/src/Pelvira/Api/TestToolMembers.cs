@@ -291,7 +291,8 @@ namespace Pelvira.ApplicationServices
         PLINETYPE,
         _3DSELECTIONMODE,
         HIDEPRECISION, // names 012 uses
-        FILEDIA
+        FILEDIA,
+        MC3D_APERTURESIZE
     }
 
     public static partial class McNativeGate

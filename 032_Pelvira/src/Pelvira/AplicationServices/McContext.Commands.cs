@@ -221,9 +221,9 @@ namespace Pelvira.AplicationServices
         /// <summary>A directory of the application's data: a folder of that name beside the application.</summary>
         public static string GetDataPath(DataPathType type)
         {
-            // The application's registry key; every other kind is a folder beside the application (made
-            // as an installed application has it), ending in a separator.
-            if (type == DataPathType.DATA_REG_PATH)
+            // The application's registry key (the root its modules' keys go under); every other kind is a
+            // folder beside the application (made as an installed application has it), ending in a separator.
+            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath)
                 return @"Software\Pelvira";
             return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, type.ToString())).FullName + System.IO.Path.DirectorySeparatorChar;
         }

@@ -135,6 +135,7 @@ ImageLarge2 = 21,
 IntelligentGrip = 22,
 Invisible = 0x100,
 Rubber = 0x200
+, VectorAlwaysBlue = Arrow // names 012 uses
 }
 
         ///<summary>

@@ -48,6 +48,7 @@ eDbClone = 8,
 kUndoing = 16,
 DBREAD = 32,
 OPENING = 64
-    , Cloned = 9001, RestoredFromXref // names 012 uses
+    , Cloned = 9001, RestoredFromXref, // names 012 uses
+    NoDBObject = 128
 }
 }

@@ -164,7 +164,7 @@ namespace Pelvira.DatabaseServices
         /// <summary>Guids of the object types met so far.</summary>
         internal static Dictionary<Type, Guid> gMapTypeToGuid = new Dictionary<Type, Guid>();
 
-        /// <summary>Creates an object of the class whose Guid is clid, from the loaded assemblies; null when none.</summary>
+        /// <summary>Creates an object of the class whose Guid, or class id registered by attribute ([CustomEntity]), is clid, from the loaded assemblies; null when none.</summary>
         public static McObject Create(Guid clid)
         {
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
@@ -172,7 +172,7 @@ namespace Pelvira.DatabaseServices
                 Type[] types;
                 try { types = asm.GetTypes(); }
                 catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                Type type = types.FirstOrDefault(t => t.GUID == clid && typeof(McObject).IsAssignableFrom(t) && !t.IsAbstract);
+                Type type = types.FirstOrDefault(t => typeof(McObject).IsAssignableFrom(t) && !t.IsAbstract && (t.GUID == clid || CustomObjectBase.McCustomBase.GetTypeID(t) == clid));
                 if (type != null)
                     return (McObject)Activator.CreateInstance(type, true);
             }

@@ -159,3 +159,108 @@ namespace Pelvira.Geometry
         }
     }
 }
+
+namespace Pelvira
+{
+    public partial class McStream
+    {
+        /// <summary>An id with its kind of reference (the stream keeps the id; the kind is the engine's).</summary>
+        public bool PutId(McObjectId id, McObjectId.TypeModifier modifier) => PutId(id);
+    }
+}
+
+namespace Pelvira.Geometry
+{
+    public partial struct Matrix3d
+    {
+        /// <summary>The element at a row and column.</summary>
+        public double ElementAt(int row, int col) => this[row, col];
+    }
+
+    public partial class LineEnt3d
+    {
+        /// <summary>The nearest points of this line and another curve (lines: exact; other curves: the point of the other nearest to this start).</summary>
+        public void GetClosestPointTo(Curve3d other, ref Point3dOnCurve pntOnThis, ref Point3dOnCurve pntOnOther, Tolerance tol)
+        {
+            Point3d p = StartPoint, q;
+            if (other is LineEnt3d line)
+            {
+                Vector3d d1 = Direction, d2 = line.Direction, r = StartPoint - line.StartPoint;
+                double a = d1.DotProduct(d1), b = d1.DotProduct(d2), c = d2.DotProduct(d2), d = d1.DotProduct(r), e = d2.DotProduct(r);
+                double den = a * c - b * b;
+                double s = System.Math.Abs(den) <= tol.EqualVector ? 0 : (b * e - c * d) / den;
+                double t = System.Math.Abs(den) <= tol.EqualVector ? (c == 0 ? 0 : e / c) : (a * e - b * d) / den;
+                p = StartPoint + d1 * s;
+                q = line.StartPoint + d2 * t;
+            }
+            else
+                q = other.ClosestTo(p);
+            pntOnThis.Pnt3d = p;
+            pntOnOther.Pnt3d = q;
+        }
+
+        /// <summary>Where the line meets the plane (false when parallel to it).</summary>
+        public bool IntersectWith(Plane3d plane, ref Point3d point)
+        {
+            Vector3d n = plane.Normal, d = Direction;
+            double dn = d.DotProduct(n);
+            if (System.Math.Abs(dn) <= Tolerance.Global.EqualVector)
+                return false;
+            point = StartPoint + d * ((plane.PointOnPlane - StartPoint).DotProduct(n) / dn);
+            return true;
+        }
+    }
+
+    public partial class Curve3d
+    {
+        /// <summary>The nearest points of two curves, one of them a line (otherwise both stay unset).</summary>
+        public void GetClosestPointTo(Curve3d other, out Point3dOnCurve pntOnThis, out Point3dOnCurve pntOnOther)
+        {
+            pntOnThis = new Point3dOnCurve(this);
+            pntOnOther = new Point3dOnCurve(other);
+            if (this is LineEnt3d line)
+                line.GetClosestPointTo(other, ref pntOnThis, ref pntOnOther, Tolerance.Global);
+            else if (other is LineEnt3d otherLine)
+                otherLine.GetClosestPointTo(this, ref pntOnOther, ref pntOnThis, Tolerance.Global);
+        }
+    }
+
+    public partial class Polyline3d
+    {
+        public bool IntersectWith(Polyline3d other, ref System.Collections.Generic.List<Point3d> points) => IntersectWith(other, ref points, Tolerance.Global);
+    }
+
+    public partial class CircArc3d
+    {
+        public bool IntersectWith(CircArc3d arc, ref int n, ref Point3d p1, ref Point3d p2) => IntersectWith(arc, ref n, ref p1, ref p2, Tolerance.Global);
+        public bool IntersectWith(LineEnt3d line, ref int n, ref Point3d p1, ref Point3d p2) => IntersectWith(line, ref n, ref p1, ref p2, Tolerance.Global);
+    }
+
+    public partial class Plane3d
+    {
+        /// <summary>Whether the line runs parallel to the plane (its direction across the normal).</summary>
+        public bool IsParallelTo(LineEnt3d line) => System.Math.Abs(Normal.GetNormal().DotProduct(line.Direction.GetNormal())) <= Tolerance.Global.EqualVector;
+
+        /// <summary>The points where a curve meets the plane (the engine's for general curves: lines here).</summary>
+        public bool Mcs_intersectWithCurve(Curve3d curve, ref System.Collections.Generic.List<Point3d> points, Tolerance tol)
+        {
+            var point = new Point3d();
+            if (curve is LineEnt3d line && line.IntersectWith(this, ref point))
+                points.Add(point);
+            return points.Count > 0;
+        }
+    }
+
+    public partial class OffsetCurve3d
+    {
+        /// <summary>The curve offset in its plane (the engine's curve: none here).</summary>
+        public OffsetCurve3d(Curve3d baseCurve, Vector3d planeNormal, double offsetDistance) : base(GeEntityDelFlag.kOwnIt) { }
+        public NurbCurve3d GetAsNURBs(double tolerance) => null;
+    }
+
+    public partial class Polyline3d
+    {
+        /// <summary>Joins the segments that the engine would merge (the engine's: nothing here).</summary>
+        public void Optimize() { }
+    }
+}

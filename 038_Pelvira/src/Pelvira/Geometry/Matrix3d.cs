@@ -7,7 +7,7 @@ namespace Pelvira.Geometry
     /// The default value is the identity.
     /// </summary>
     [Serializable]
-    public struct Matrix3d : IEquatable<Matrix3d>
+    public partial struct Matrix3d : IEquatable<Matrix3d>
     {
         // Row-major elements; null stands for the identity, so default(Matrix3d) is the identity.
         // Never changed after construction, which keeps the struct a value.
