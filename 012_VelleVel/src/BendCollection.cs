@@ -58,11 +58,11 @@ namespace VelleVel
             short buildNumber, protocolVersion;
             if (!stream.GetVersion(out buildNumber, out protocolVersion))
             {
-                return hresult.e_DWG_read_file;
+                return hresult.e_Fail;
             }
             if (buildNumber != 1)
             {
-                return hresult.e_DWG_read_file;
+                return hresult.e_Fail;
             }
             int count;
             if (!stream.GetInt(out count))

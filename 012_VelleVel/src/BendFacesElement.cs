@@ -56,10 +56,8 @@ namespace VelleVel
 			Update_FacesCollection();
 
 			// Delete-all is enabled only while the list has rows.
-			m_BendFacesList_Commands.Add(new CommandItem(label: Strings.DeleteAll,
-								execute: BendFacesList_DeleteAll_ExecuteDelegate,
-								canExcute: BendFacesList_DeleteAll_CanExecuteDelegate,
-								visibility: Visibility.PropertyGrid | Visibility.ContextMenu));
+			m_BendFacesList_Commands.Add(new CommandItem(Strings.DeleteAll, BendFacesList_DeleteAll_ExecuteDelegate)
+								{ CanExecuteEvent = BendFacesList_DeleteAll_CanExecuteDelegate });
 		}
 		#endregion //Constructor
 
@@ -367,11 +365,9 @@ namespace VelleVel
 
 				Update_DisplayName();
 
-				m_ContextMenuCommands.Add(new CommandItem(label: Strings.Delete,
-									execute: Delete_ExecuteDelegate, visibility: Visibility.PropertyGrid | Visibility.ContextMenu));
+				m_ContextMenuCommands.Add(new CommandItem(Strings.Delete, Delete_ExecuteDelegate));
 
-				m_ContextMenuCommands.Add(new CommandItem(label: Strings.DeleteAll,
-									execute: DeleteAll_ExecuteDelegate, visibility: Visibility.PropertyGrid | Visibility.ContextMenu));
+				m_ContextMenuCommands.Add(new CommandItem(Strings.DeleteAll, DeleteAll_ExecuteDelegate));
 
 			}
 			#endregion //Constructor

@@ -116,10 +116,10 @@ namespace VelleVel
         public hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.E_FAILED;
+                return hresult.e_Fail;
 
             if (major != 1)
-                return hresult.E_FAILED;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out m_bendRelease))
                 return hresult.E_FAIL;

@@ -87,40 +87,40 @@ namespace VelleVel
         public BelneNor.MbMiterValues GetMbMiterValues(double coefficient)
         {
             // Join is the fallback if the stored corner type matches none of the cases below.
-            var closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.e3CCW_Join;
+            var closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccTight;
 
             switch (m_closeCornerWay)
             {
                 case SheetSolidCloseCornerType.Cut:
-                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.e3CCW_Cut;
+                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccRip;
                     break;
                 case SheetSolidCloseCornerType.Open:
-                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.e3CCW_NotClosed;
+                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccRip;
                     break;
                 case SheetSolidCloseCornerType.Join:
-                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.e3CCW_Join;
+                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccTight;
                     break;
             }
 
             // Same maps to the kernel's not-close value, which is also the fallback for unknown
             // values.
-            var closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.e3CBW_NotClose;
+            var closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbNone;
 
             switch (m_closeBendsWay)
             {
                 case SheetSolidCloseBendsType.Same:
-                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.e3CBW_NotClose;
+                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbNone;
                     break;
                 case SheetSolidCloseBendsType.Offset:
-                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.e3CBW_KeepSamePoints;
+                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbChord;
                     break;
                 case SheetSolidCloseBendsType.OffsetEnds:
-                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.e3CBW_RecalcContourPoints;
+                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbEdge;
                     break;
             }
 
             // The circle position is fixed and not stored with the settings.
-            var closeCirclePos = BelneNor.MbClosedCornerValues.MbeCloseBendsCirclePos.e3CBCP_tewWindow;
+            var closeCirclePos = BelneNor.MbClosedCornerValues.MbeCloseBendsCirclePos.cpBend;
 
             // The allow flag is passed to the constructor and set again through the initializer,
             // so both hold the stored value.
@@ -139,11 +139,11 @@ namespace VelleVel
             short buildNumber, protocolVersion;
             if (!stream.GetVersion(out buildNumber, out protocolVersion))
             {
-                return hresult.e_DWG_read_file;
+                return hresult.e_Fail;
             }
             if (buildNumber != 1)
             {
-                return hresult.e_DWG_read_file;
+                return hresult.e_Fail;
             }
             if (!stream.GetBool(out m_allowClosedCorners))
             {
@@ -153,11 +153,11 @@ namespace VelleVel
             {
                 return hresult.e_Fail;
             }
-            if (!stream.GetEnumerable(ref m_closeCornerWay))
+            if (!stream.GetEnumerable(out m_closeCornerWay))
             {
                 return hresult.e_Fail;
             }
-            if (!stream.GetEnumerable(ref m_closeBendsWay))
+            if (!stream.GetEnumerable(out m_closeBendsWay))
             {
                 return hresult.e_Fail;
             }

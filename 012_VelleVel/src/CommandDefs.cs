@@ -118,4 +118,34 @@ namespace VelleVel
         public const hresult MC_E_READFAIL = hresult.e_Fail;
         public const hresult MC_E_WRITEFAIL = hresult.e_Fail;
     }
+
+    /// <summary>Ids of the items every command-line menu holds, of the yes/no answers and of the selectors
+    /// the editors share (distinct from the fields' ids above).</summary>
+    public enum CommonID { Cancel = 100200, Finish = 100201 }
+    public enum EnumCommun { False = 100202, True = 100203 }
+    public static class CommonCommands
+    {
+        public const int sketchSelector = 100204;
+        public const int selectFace = 100205;
+        public const int foldSelector = 100206;
+    }
+
+    /// <summary>Ids of the closed-corner fields (middle, begin and end of a bend) that the editors bind.</summary>
+    public static partial class SmCommandId
+    {
+        public const int sm_set_closed_corners_allow_begin = 100210;
+        public const int sm_set_closed_corners_allow_end = 100211;
+        public const int sm_set_closed_corners_allow_middle = 100212;
+        public const int sm_set_closed_corners_angle_begin = 100213;
+        public const int sm_set_closed_corners_angle_end = 100214;
+        public const int sm_set_closed_corners_close_bends_way_begin = 100215;
+        public const int sm_set_closed_corners_close_bends_way_end = 100216;
+        public const int sm_set_closed_corners_close_bends_way_middle = 100217;
+        public const int sm_set_closed_corners_close_corners_way_begin = 100218;
+        public const int sm_set_closed_corners_close_corners_way_end = 100219;
+        public const int sm_set_closed_corners_close_corners_way_middle = 100220;
+        public const int sm_set_closed_corners_gap_begin = 100221;
+        public const int sm_set_closed_corners_gap_end = 100222;
+        public const int sm_set_closed_corners_gap_middle = 100223;
+    }
 }

@@ -20,7 +20,7 @@ namespace VelleVel
             m_feature = feature;
         }
 
-        private SheetSolidGapShiftType m_shiftType = SheetSolidGapShiftType.ByValue;
+        private SheetSolidGapShiftType m_shiftType = SheetSolidGapShiftType.gsLength;
         public SheetSolidGapShiftType ShiftType
         {
             get => m_shiftType;
@@ -40,14 +40,14 @@ namespace VelleVel
                 // length is returned whatever the shift type.
                 if (m_contourLength == 0)
                     return Round(m_shiftLength);
-                if (m_shiftType == SheetSolidGapShiftType.ByAngle)
+                if (m_shiftType == SheetSolidGapShiftType.gsAngle)
                 {
                     // The contour is mapped to a full turn: shift 25 on a contour of 100 gives
                     // 2π·25/100 ≈ 1.5708.
                     double fraction = 2 * Math.PI * m_shiftLength / m_contourLength;
                     return Round(fraction);
                 }
-                else if (m_shiftType == SheetSolidGapShiftType.BySegment)
+                else if (m_shiftType == SheetSolidGapShiftType.gsSegmentRatio)
                     return ShiftValueToRatio;
                 else
                     return Round(m_shiftLength);
@@ -55,12 +55,12 @@ namespace VelleVel
             set
             {
                 double length;
-                if (m_shiftType == SheetSolidGapShiftType.ByAngle)
+                if (m_shiftType == SheetSolidGapShiftType.gsAngle)
                 {
                     // Inverse of the getter: π/2 on a contour of 100 gives a length of 25.
                     length = value * m_contourLength / (Math.PI * 2.0);
                 }
-                else if (m_shiftType == SheetSolidGapShiftType.BySegment)
+                else if (m_shiftType == SheetSolidGapShiftType.gsSegmentRatio)
                 {
                     // Here the value is a fraction of the whole contour, so 0.5 on a length of 80
                     // gives 40.
@@ -178,7 +178,7 @@ namespace VelleVel
             if (verMajor != 1)
                 return hresult.e_Fail;
 
-            if (!stream.GetEnumerable(ref m_shiftType))
+            if (!stream.GetEnumerable(out m_shiftType))
                 return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_interval))

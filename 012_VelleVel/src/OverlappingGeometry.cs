@@ -168,7 +168,7 @@ namespace VelleVel
               // An edge counts as overlapping for any status other than not overlapping, undefined
               // geometry or parallel, so equal, contained, partial and opposite-direction matches
               // are all returned.
-              if (status != EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_NotOverlapping &&
+              if (status != EntityGeometry.GeomOverlappingStatus.NotOverlapped &&
                   status != EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_UndefinedGeometry &&
                   status != EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_Parallel)
               {
@@ -195,7 +195,7 @@ namespace VelleVel
           var status = curveGeom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d);
           // Only an exact Equals status qualifies here, so an edge that merely contains or
           // partially covers the curve is left out.
-          if (status == EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_Equals)
+          if (status == EntityGeometry.GeomOverlappingStatus.Equal)
           {
             yield return edge;
           }
@@ -301,17 +301,17 @@ namespace VelleVel
             var setColor = false;
             switch (overlapStatus)
             {
-              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_Equals:
+              case EntityGeometry.GeomOverlappingStatus.Equal:
                 SetColor(newEdge, Color.Red);
                 setColor = true;
                 break;
-              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_BFully_ContainsA:
-              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_AFully_ContainsB:
+              case EntityGeometry.GeomOverlappingStatus.Inside:
+              case EntityGeometry.GeomOverlappingStatus.BaseOverlapped:
                 SetColor(newEdge, Color.Cyan);
                 setColor = true;
                 break;
-              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_OppositeDirections:
-              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_PartialOverlapping:
+              case EntityGeometry.GeomOverlappingStatus.OverlappedReversed:
+              case EntityGeometry.GeomOverlappingStatus.Overlapped:
                 SetColor(newEdge, Color.Blue);
                 setColor = true;
                 break;

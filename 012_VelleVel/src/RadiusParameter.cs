@@ -44,11 +44,11 @@ namespace VelleVel
 
             // The minimum keeps the inner radius above zero. For an outer radius the minimum is
             // thickness plus the same margin, so inner = outer − thickness stays positive.
-            RadiusMin = m_radiusType == SheetSolidRadiusType.Inner ? 0.0002 : thickness + 0.0002;
+            RadiusMin = m_radiusType == SheetSolidRadiusType.Internal ? 0.0002 : thickness + 0.0002;
 
             double resultRagius = 0;
 
-            if (m_radiusType == SheetSolidRadiusType.Outer)
+            if (m_radiusType == SheetSolidRadiusType.External)
             {
                 // Outer radius is turned into inner radius, rounded to 4 places. For example, an
                 // outer radius of 5 with thickness 1 gives 4.
@@ -66,7 +66,7 @@ namespace VelleVel
             }
 
             // An inner radius is returned as stored and is not checked against RadiusMin.
-            if (m_radiusType == SheetSolidRadiusType.Inner)
+            if (m_radiusType == SheetSolidRadiusType.Internal)
                 return m_radius;
 
             return resultRagius;
@@ -77,7 +77,7 @@ namespace VelleVel
         /// </summary>
         public double GetRagiusMin(double thickness)
         {
-            RadiusMin = m_radiusType == SheetSolidRadiusType.Inner ? 0.0002 : thickness + 0.0002;
+            RadiusMin = m_radiusType == SheetSolidRadiusType.Internal ? 0.0002 : thickness + 0.0002;
             return RadiusMin;
         }
 
@@ -104,12 +104,12 @@ namespace VelleVel
         public hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.E_FAILED;
+                return hresult.e_Fail;
 
             if (major != 1)
-                return hresult.E_FAILED;
+                return hresult.e_Fail;
 
-            if (!stream.GetEnumerable(ref m_radiusType))
+            if (!stream.GetEnumerable(out m_radiusType))
                 return hresult.E_FAIL;
 
             if (!stream.GetDouble(out m_radius))

@@ -31,11 +31,11 @@ namespace VelleVel
                 .SetLocalName(Strings.param_segmentationMethod)
                 .SetIdCommand(1107)
                 .SetCategory(Strings.param_segmentation)
-                .UseData(new DataInfo(96, Strings.enum_segment_quantity, SheetSolidRuledSegmentationType.Fixed_quantify),
-                    new DataInfo(93, Strings.enum_segment_length, SheetSolidRuledSegmentationType.Fixed_length),
-                    new DataInfo(94, Strings.enum_segment_angle, SheetSolidRuledSegmentationType.Fixed_angle),
+                .UseData(new DataInfo(96, Strings.enum_segment_quantity, SheetSolidRuledSegmentationType.sm_Quantity),
+                    new DataInfo(93, Strings.enum_segment_length, SheetSolidRuledSegmentationType.sm_Length),
+                    new DataInfo(94, Strings.enum_segment_angle, SheetSolidRuledSegmentationType.sm_Angle),
                     new DataInfo(95, Strings.enum_segment_LinearDeviation,
-                        SheetSolidRuledSegmentationType.Fixed_linear_deviation))
+                        SheetSolidRuledSegmentationType.sm_Height))
                 .SetVisibility(() => feature.CanSegmented && feature.IsAllowSegmentation)
                 .Build();
 
@@ -49,7 +49,7 @@ namespace VelleVel
                 .SetDigits(0)
                 .DisplayPropertyValue()
                 .SetVisibility(() => feature.CanSegmented && feature.IsAllowSegmentation 
-                                     && feature.SegmentationMethod == SheetSolidRuledSegmentationType.Fixed_quantify)
+                                     && feature.SegmentationMethod == SheetSolidRuledSegmentationType.sm_Quantity)
                 .Build();
 
             // Длина сегмента
@@ -61,7 +61,7 @@ namespace VelleVel
                 .SetMaxValue(5e+07)
                 .DisplayPropertyValue()
                 .SetVisibility(() => feature.CanSegmented && feature.IsAllowSegmentation &&
-                                     feature.SegmentationMethod == SheetSolidRuledSegmentationType.Fixed_length)
+                                     feature.SegmentationMethod == SheetSolidRuledSegmentationType.sm_Length)
                 .Build();
 
             // Угол
@@ -74,7 +74,7 @@ namespace VelleVel
                 .UseConverter<RadianToDegreeConverter>()
                 .DisplayPropertyValue()
                 .SetVisibility(() => feature.CanSegmented && feature.IsAllowSegmentation &&
-                                     feature.SegmentationMethod == SheetSolidRuledSegmentationType.Fixed_angle)
+                                     feature.SegmentationMethod == SheetSolidRuledSegmentationType.sm_Angle)
                 .Build();
 
             // Линейное отклонение
@@ -86,7 +86,7 @@ namespace VelleVel
                 .SetMaxValue(5e+07)
                 .DisplayPropertyValue()
                 .SetVisibility(() => feature.CanSegmented && feature.IsAllowSegmentation &&
-                                     feature.SegmentationMethod == SheetSolidRuledSegmentationType.Fixed_linear_deviation)
+                                     feature.SegmentationMethod == SheetSolidRuledSegmentationType.sm_Height)
                 .Build();
         }
     }

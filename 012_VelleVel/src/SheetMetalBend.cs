@@ -84,12 +84,12 @@ namespace VelleVel
         public hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.E_FAILED;
+                return hresult.e_Fail;
 
             // write puts version 1.1 and read accepts any minor under major 1. The field layout is
             // the same.
             if (major != 1)
-                return hresult.E_FAILED;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_coefficient))
                 return hresult.E_FAIL;

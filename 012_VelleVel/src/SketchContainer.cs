@@ -172,7 +172,7 @@ namespace VelleVel
                 return hresult.E_FAIL;
             if (!stream.WriteVersionBlockEnd())
                 return hresult.E_FAIL;
-            return hresult.Success;
+            return hresult.s_Ok;
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace VelleVel
             if (!stream.ReadVersionBlockEnd())
                 return hresult.E_FAIL;
 
-            return hresult.Success;
+            return hresult.s_Ok;
         }
 
         public bool SupportMcStreamSerialization() => true;

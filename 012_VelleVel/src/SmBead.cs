@@ -407,10 +407,10 @@ namespace VelleVel
             if (!stream.GetBool(out bool newIsReverse))
                 return hresult.e_Fail;
             SheetSolidBeadType newBeadType = default(SheetSolidBeadType);
-            if (!stream.GetEnumerable(ref newBeadType))
+            if (!stream.GetEnumerable(out newBeadType))
                 return hresult.e_Fail;
             SheetSolidBeadEndType newEndType = default(SheetSolidBeadEndType);
-            if (!stream.GetEnumerable(ref newEndType))
+            if (!stream.GetEnumerable(out newEndType))
                 return hresult.e_Fail;
             var newSketchContainer = new SketchContainer();
             if (newSketchContainer.read(stream).IsFailure())
@@ -480,28 +480,28 @@ namespace VelleVel
             BendsData = null;
 
             // Enum values not listed below fall back to bbAuto and ebEnd.
-            MbBeadValues.MbeBeadType beadType = MbBeadValues.MbeBeadType.bbAuto;
+            MbBeadValues.MbeBeadType beadType = MbBeadValues.MbeBeadType.btRound;
             switch (m_beadType)
             {
                 case Mc3D.SheetSolidBeadType.Auto:
-                    beadType = MbBeadValues.MbeBeadType.bbAuto;
+                    beadType = MbBeadValues.MbeBeadType.btRound;
                     break;
                 case Mc3D.SheetSolidBeadType.Circular:
-                    beadType = MbBeadValues.MbeBeadType.bbCircular;
+                    beadType = MbBeadValues.MbeBeadType.btRound;
                     break;
                 case Mc3D.SheetSolidBeadType.Tetragonal:
-                    beadType = MbBeadValues.MbeBeadType.bbTetragonal;
+                    beadType = MbBeadValues.MbeBeadType.btUType;
                     break;
             }
 
-            var endType = MbBeadValues.MbeBeadEndType.ebEnd;
+            var endType = MbBeadValues.MbeBeadEndType.betClosed;
             switch (m_endType)
             {
                 case Mc3D.SheetSolidBeadEndType.End:
-                    endType = MbBeadValues.MbeBeadEndType.ebEnd;
+                    endType = MbBeadValues.MbeBeadEndType.betClosed;
                     break;
                 case Mc3D.SheetSolidBeadEndType.Gap:
-                    endType = MbBeadValues.MbeBeadEndType.ebGap;
+                    endType = MbBeadValues.MbeBeadEndType.betChopped;
                     break;
             }
 
@@ -520,8 +520,8 @@ namespace VelleVel
             // Without a sketch there is no profile; the build fails before any face lookup.
             if (null == sketch)
             {
-                accErrorStatus(MbResultType.mrErrBuild, Resources.Strings.SmBuildResult_NoProfile);
-                return MbResultType.mrErrBuild;
+                accErrorStatus(MbResultType.rt_SolidError, Resources.Strings.SmBuildResult_NoProfile);
+                return MbResultType.rt_SolidError;
             }
 
             MbFace face = (sketch != null)
@@ -530,8 +530,8 @@ namespace VelleVel
             // built.
             if (null == face)
             {
-                accErrorStatus(MbResultType.mrErrInvalidProjection, Resources.Strings.SmBuildResult_NoSheetFace);
-                return MbResultType.mrErrInvalidProjection;
+                accErrorStatus(MbResultType.rt_Error, Resources.Strings.SmBuildResult_NoSheetFace);
+                return MbResultType.rt_Error;
             }
             var place = SmUtils.ConvertEntityECSToMbPlacement3D(sketch);
             // Each sketch curve becomes a separate contour projected onto the sketch plane.
@@ -539,7 +539,7 @@ namespace VelleVel
             // The point array is passed empty.
             var pointOnCurve = new MbCartPoint_SArray();
 
-            var nCreateSolidRes = ActionSheet.CreateBead(currentSolid, MbeCopyMode.cmCopy,
+            var nCreateSolidRes = ActionSheet.CreateBead(currentSolid, MbeCopyMode.cm_Copy,
                 face, place, contours, pointOnCurve, beadParams, new MbSNameMaker(), ref createdSolid);
 
             // The kernel result is recorded with an empty message, and success results are
@@ -613,9 +613,9 @@ namespace VelleVel
                 return hresult.e_Fail;
             if (!stream.GetBool(out m_isReverse))
                 return hresult.e_Fail;
-            if (!stream.GetEnumerable(ref m_beadType))
+            if (!stream.GetEnumerable(out m_beadType))
                 return hresult.e_Fail;
-            if (!stream.GetEnumerable(ref m_endType))
+            if (!stream.GetEnumerable(out m_endType))
                 return hresult.e_Fail;
             if (m_sketchContainer.read(stream).IsFailure())
                 return hresult.e_Fail;
@@ -763,13 +763,13 @@ namespace VelleVel
 
             // Each call may create a variable and write its id back through ref, which is why the
             // id fields are passed by reference.
-            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarHeight, m_height, 0, MaxLength, VariableValueType.ean_Length, Resources.Strings.param_Height);
-            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.ean_Distance, Resources.Strings.param_baseFilletRadius);
-            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.ean_Distance, Resources.Strings.param_bottomFilletRadius);
-            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarAngle, m_angle, 0, 90.0, VariableValueType.ean_Angle, Resources.Strings.param_Angle);
+            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarHeight, m_height, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_Height);
+            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_baseFilletRadius);
+            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_bottomFilletRadius);
+            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarAngle, m_angle, 0, 90.0, VariableValueType.Angular, Resources.Strings.param_Angle);
             // A gap variable exists only while the end type is Gap.
             if (m_endType == SheetSolidBeadEndType.Gap)
-                variablesMgr.OnUpdateVariable(this.ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.ean_Length, Resources.Strings.param_gap);
+                variablesMgr.OnUpdateVariable(this.ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_gap);
             else
             {
                 // Otherwise any gap variable is deleted with its uses turned into plain numbers,

@@ -171,7 +171,7 @@ namespace VelleVel
                 return hresult.e_Fail;
 
             Point3d point = default(Point3d);
-            if (!stream.GetPoint(ref point))
+            if (!stream.GetPoint(out point))
                 return hresult.e_Fail;
 
             // The values are read into fresh objects and stored only after the whole block has
@@ -249,7 +249,7 @@ namespace VelleVel
             if (OldRead(stream).IsFailure())
                 return hresult.e_Fail;
 
-            if (!stream.GetPoint(ref m_clickPoint))
+            if (!stream.GetPoint(out m_clickPoint))
                 return hresult.e_Fail;
 
             if (m_fixedFace.read(stream).IsFailure())

@@ -321,7 +321,7 @@ namespace VelleVel
 		/// </summary>
 		/// <param name="flags">Флаги.</param>
 		public SmBendByEdges(Pelvira.DatabaseServices.CreateObjectFlags flags)
-			: base(CustomEntityType.Type4)
+			: base(4)
 		{
 			Name = Strings.SmBendByEdges;
 			m_radius = new RadiusParameter(this);
@@ -605,7 +605,7 @@ namespace VelleVel
 				return hresult.e_Fail;
 			}
 
-			if (stream.GetEnumerable<SheetSolidReleaseType>(ref oldReleaseType) == false)
+			if (stream.GetEnumerable<SheetSolidReleaseType>(out oldReleaseType) == false)
 			{
 				return hresult.e_Fail;
 			}
@@ -647,18 +647,18 @@ namespace VelleVel
 			}
 			else
 			{
-				if (!stream.GetEnumerable<SheetSolidDisplacementEdgeType>(ref oldDisplacementType))
+				if (!stream.GetEnumerable<SheetSolidDisplacementEdgeType>(out oldDisplacementType))
 				{
 					return hresult.e_Fail;
 				}
 			}
 
-			if (!stream.GetEnumerable<SheetSolidBendLocationType>(ref oldBendLocationType))
+			if (!stream.GetEnumerable<SheetSolidBendLocationType>(out oldBendLocationType))
 			{
 				return hresult.e_Fail;
 			}
 
-			if (!stream.GetEnumerable<SheetSolidLengthType>(ref oldLengthType))
+			if (!stream.GetEnumerable<SheetSolidLengthType>(out oldLengthType))
 			{
 				return hresult.e_Fail;
 			}
@@ -907,7 +907,7 @@ namespace VelleVel
 			List<MbCurveEdge> edges = m_edges.ConvertToC3d<MbCurveEdge>().Where(n => n != null).ToList();
 
 			if (edges.Count == 0)
-				return MbResultType.MbWrongParameters;
+				return MbResultType.rt_ParameterError;
 
 			// A reversed direction builds on the paired edge of each selected edge. List positions
 			// are kept, so edges[i] still matches linesOffset[i] further down.
@@ -933,7 +933,7 @@ namespace VelleVel
 			var bendsData = new SmEdgeBendsData();
 			BendsData = bendsData;
 
-			if (buildSolidResult.ResultType == MbResultType.Ok)
+			if (buildSolidResult.ResultType == MbResultType.rt_Success)
 			{
 				this.OverlappingGeometry.CompareGeometry(createdSolid, currentSolid);
 				OverlappingSolidFevIds = this.OverlappingGeometry.GetOverlapingFevIDs(this.ID).ToList();
@@ -992,24 +992,24 @@ namespace VelleVel
 			// SheetSolidConstant and SheetSolidFromAxis both fall to MbeOnInnerBend here; for them
 			// the calculated value is then replaced in CalculateBendOffset.
 			MbDisplacementCalculator.MbeDisplacementType displacementType =
-				m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidWidthBend ? MbDisplacementCalculator.MbeDisplacementType.MbeOnWidthBend :
-				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidDistanceBendEdge ? MbDisplacementCalculator.MbeDisplacementType.MbeOnDistFromTangEdges :
-				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidInternalRadius ? MbDisplacementCalculator.MbeDisplacementType.MbeOnInternalRadius : MbDisplacementCalculator.MbeDisplacementType.MbeOnInnerBend));
-			var releaseType = MbeReleaseType.MbeBend;
+				m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidWidthBend ? MbDisplacementCalculator.MbeDisplacementType.dt_OutIn :
+				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidDistanceBendEdge ? MbDisplacementCalculator.MbeDisplacementType.dt_InOut :
+				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidInternalRadius ? MbDisplacementCalculator.MbeDisplacementType.dt_InIn : MbDisplacementCalculator.MbeDisplacementType.dt_InIn));
+			var releaseType = MbeReleaseType.Bend;
 
 			switch (m_releaseType)
 			{
 				case SheetSolidReleaseType.SheetSolidBend:
-					releaseType = MbeReleaseType.MbeBend;
+					releaseType = MbeReleaseType.Bend;
 					break;
 				case SheetSolidReleaseType.SheetSolidRoundBend:
-					releaseType = MbeReleaseType.MbeRoundedBend;
+					releaseType = MbeReleaseType.Bend;
 					break;
 				case SheetSolidReleaseType.SheetSolidSlot:
-					releaseType = MbeReleaseType.MbeSlot;
+					releaseType = MbeReleaseType.Only;
 					break;
 				case SheetSolidReleaseType.SheetSolidTrimCorner:
-					releaseType = MbeReleaseType.MbeTrimCorner;
+					releaseType = MbeReleaseType.All;
 					break;
 			}
 
@@ -1062,16 +1062,16 @@ namespace VelleVel
 			switch (LengthType)
 			{
 				case SheetSolidLengthType.SheetSolidThickness:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnThickness);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center);
 					break;
 				case SheetSolidLengthType.SheetSolidInnerBend:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnInnerBend);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InIn);
 					break;
 				case SheetSolidLengthType.SheetSolidToAxisBend:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnInternalRadius);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InIn);
 					break;
 				case SheetSolidLengthType.SheetSolidOuterBend:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnExternalRadius);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_OutOut);
 					break;
 			}
 
@@ -1399,7 +1399,7 @@ namespace VelleVel
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendLeftSide) ||
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendRightSide))
 			{
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarBendWidth, BendWidth, 0, MaxLength, VariableValueType.LinearMetric, Strings.param_bendWidth);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarBendWidth, BendWidth, 0, MaxLength, VariableValueType.Distance, Strings.param_bendWidth);
 			}
 			else
 			{
@@ -1413,7 +1413,7 @@ namespace VelleVel
 			if ((BendLocationType == SheetSolidBendLocationType.SheetSolidBendArbitrary) ||
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendLeftSide))
 			{
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarDistanceLeft, LeftSide.Distance, MinLength, MaxLength, VariableValueType.LinearMetric, Strings.param_distanceSideL);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarDistanceLeft, LeftSide.Distance, MinLength, MaxLength, VariableValueType.Distance, Strings.param_distanceSideL);
 			}
 			else
 			{
@@ -1424,7 +1424,7 @@ namespace VelleVel
 			if ((BendLocationType == SheetSolidBendLocationType.SheetSolidBendArbitrary) ||
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendRightSide))
 			{
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarDistanceRight, RightSide.Distance, MinLength, MaxLength, VariableValueType.LinearMetric, Strings.param_distanceSideR);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarDistanceRight, RightSide.Distance, MinLength, MaxLength, VariableValueType.Distance, Strings.param_distanceSideR);
 			}
 			else
 			{
@@ -1432,16 +1432,16 @@ namespace VelleVel
 				m_idVarDistanceRight = McObjectId.Null;
 			}
 
-			this.OnUpdateVariable(docVarManager, ID, ref m_idVarLength, Length, 0, MaxLength, VariableValueType.LinearMetric, Strings.param_Length);
-			this.OnUpdateVariable(docVarManager, ID, ref m_idVarRadius, Radius.Length, MinRadius, MaxLength, VariableValueType.LinearMetricMinusThickness, Strings.param_Radius);
-			this.OnUpdateVariable(docVarManager, ID, ref m_idVarAngle, Angle.Degree, 0, MaxLength, VariableValueType.Angular, Strings.param_Angle);
+			docVarManager.OnUpdateVariable(ID, ref m_idVarLength, Length, 0, MaxLength, VariableValueType.Distance, Strings.param_Length);
+			docVarManager.OnUpdateVariable(ID, ref m_idVarRadius, Radius.Length, MinRadius, MaxLength, VariableValueType.Distance, Strings.param_Radius);
+			docVarManager.OnUpdateVariable(ID, ref m_idVarAngle, Angle.Degree, 0, MaxLength, VariableValueType.Angular, Strings.param_Angle);
 
 			// Displacement is a user value only for the FromAxis and Constant types; for the
 			// others it is calculated, so its variable is removed.
 			if ((DisplacementType == SheetSolidDisplacementEdgeType.SheetSolidFromAxis) ||
 				(DisplacementType == SheetSolidDisplacementEdgeType.SheetSolidConstant))
 			{
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarDisplacement, Displacement, 0, MaxLength, VariableValueType.LinearMetric, Strings.param_Displacement);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarDisplacement, Displacement, 0, MaxLength, VariableValueType.Distance, Strings.param_Displacement);
 			}
 			else
 			{
@@ -1460,8 +1460,8 @@ namespace VelleVel
 			}
 			else
 			{
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarBendSlopeLeft, LeftSide.BendSlope, -90, 90, VariableValueType.Angular, Strings.param_bendSlopeLeft);
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarSlopeLeft, LeftSide.Slope, -90, 90, VariableValueType.Angular, Strings.param_slopeLeft);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarBendSlopeLeft, LeftSide.BendSlope, -90, 90, VariableValueType.Angular, Strings.param_bendSlopeLeft);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarSlopeLeft, LeftSide.Slope, -90, 90, VariableValueType.Angular, Strings.param_slopeLeft);
 			}
 
 			if (RightSide.BendExtension)
@@ -1473,8 +1473,8 @@ namespace VelleVel
 			}
 			else
 			{
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarBendSlopeRight, RightSide.BendSlope, -90, 90, VariableValueType.Angular, Strings.param_bendSlopeRight);
-				this.OnUpdateVariable(docVarManager, ID, ref m_idVarSlopeRight, RightSide.Slope, -90, 90, VariableValueType.Angular, Strings.param_slopeRight);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarBendSlopeRight, RightSide.BendSlope, -90, 90, VariableValueType.Angular, Strings.param_bendSlopeRight);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarSlopeRight, RightSide.Slope, -90, 90, VariableValueType.Angular, Strings.param_slopeRight);
 			}
 		}
 

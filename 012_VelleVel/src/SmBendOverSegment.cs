@@ -60,7 +60,7 @@ namespace VelleVel
         /// sheet and no displacement. Both containers are registered with the base class so it
         /// tracks their geometry.
         /// </summary>
-        public SmBendOverSegment(CreateObjectFlags flags) : base((int)SheetSolidType.OverSegmentBend)
+        public SmBendOverSegment(CreateObjectFlags flags) : base(8)
         {
             m_releaseType = SheetSolidReleaseType.ReleaseSheet;
             Name = VelleVel.Resources.Strings.SmBendOverSegment;
@@ -179,7 +179,7 @@ namespace VelleVel
                 // A profile without a host solid is tied to this feature's host solid so it
                 // rebuilds with it.
                 if (profile.HostSolidID.IsNull)
-                    profile.Dependent3dFeatureID = HostSolidID;
+                    profile.SetDependent3dFeatureID(HostSolidID);
 
                 PlaceObject();
 
@@ -314,7 +314,7 @@ namespace VelleVel
             // true means OuterOffset and false leaves InnerOffset.
             if (minor >= 4)
             {
-                if (!stream.GetEnumerable(ref bendSideType))
+                if (!stream.GetEnumerable(out bendSideType))
                     return hresult.E_FAIL;
                 else if (major == 3 && bendSideType == SheetSolidBendSideType.Split)
                     return hresult.E_FAIL;
@@ -333,7 +333,7 @@ namespace VelleVel
                 return hresult.E_FAIL;
 
             SheetSolidReleaseType releaseType = default;
-            if (!stream.GetEnumerable(ref releaseType))
+            if (!stream.GetEnumerable(out releaseType))
                 return hresult.E_FAIL;
 
             var displacementType = SheetSolidDisplacementType.Inner;
@@ -361,7 +361,7 @@ namespace VelleVel
                         break;
                 }
             }
-            else if (!stream.GetEnumerable(ref displacementType))
+            else if (!stream.GetEnumerable(out displacementType))
                 return hresult.E_FAIL;
 
             // The profile container is read in place rather than into a local, so its previous ID
@@ -481,7 +481,7 @@ namespace VelleVel
         MbResultType usionSplitBendSolids(List<MbSolid> unitedSolids, ref MbSolid commonUnitedSolid)
         {
             if (unitedSolids == null || unitedSolids.Count < 2) 
-                return MbResultType.Error;
+                return MbResultType.rt_Error;
 
             commonUnitedSolid = unitedSolids[0];
             unitedSolids.RemoveAt(0);
@@ -501,26 +501,26 @@ namespace VelleVel
                     // More than two overlapping face pairs between the seed and a piece ends the
                     // fusion with an error.
                     if (result.Size > 2)
-                        return MbResultType.Error;
+                        return MbResultType.rt_Error;
 
                     MbSolid subtractionSolid = null;
 
                     // The difference acts only as a precondition: any result other than
-                    // MbResultType.UnionBoolean stops before the union is attempted.
-                    var mbBooleanOperationParams = new MbBooleanOperationParams(OperationType.Difference, true, new MbSNameMaker());
-                    var mbResultType = ActionSolid.BooleanResult(commonUnitedSolid, MbeCopyMode.Create, unitedSolids[i], MbeCopyMode.Create, mbBooleanOperationParams, ref subtractionSolid);
+                    // MbResultType.rt_BooleanError stops before the union is attempted.
+                    var mbBooleanOperationParams = new MbBooleanOperationParams(OperationType.bo_Difference, true, new MbSNameMaker());
+                    var mbResultType = ActionSolid.BooleanResult(commonUnitedSolid, MbeCopyMode.cm_Copy, unitedSolids[i], MbeCopyMode.cm_Copy, mbBooleanOperationParams, ref subtractionSolid);
 
-                    if (mbResultType != MbResultType.UnionBoolean)
-                        return MbResultType.Error;
+                    if (mbResultType != MbResultType.rt_BooleanError)
+                        return MbResultType.rt_Error;
 
                     MbSolid unionSolid = null;
 
-                    mbBooleanOperationParams = new MbBooleanOperationParams(OperationType.Union, true, new MbSNameMaker());
-                    mbResultType = ActionSolid.BooleanResult(commonUnitedSolid, MbeCopyMode.Create, unitedSolids[i], MbeCopyMode.Create, mbBooleanOperationParams, ref unionSolid);
+                    mbBooleanOperationParams = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
+                    mbResultType = ActionSolid.BooleanResult(commonUnitedSolid, MbeCopyMode.cm_Copy, unitedSolids[i], MbeCopyMode.cm_Copy, mbBooleanOperationParams, ref unionSolid);
 
                     commonUnitedSolid = unionSolid;
 
-                    if (mbResultType != MbResultType.OK)
+                    if (mbResultType != MbResultType.rt_Success)
                         return mbResultType;
 
                     // Removing the piece shifts the indices, so the scan restarts from the new
@@ -534,10 +534,10 @@ namespace VelleVel
                 // A full pass with no union means some piece touches none of the fused ones;
                 // returning here also keeps the while loop from spinning forever.
                 if (!isUnited)
-                    return MbResultType.Error;
+                    return MbResultType.rt_Error;
             }
 
-            return MbResultType.OK;
+            return MbResultType.rt_Success;
         }
 
 
@@ -554,7 +554,7 @@ namespace VelleVel
             var lineBend = m_profileContainer.GetProfile().AsLineC3D();
             if (lineBend == null)
             {
-                accErrorStatus(MbResultType.InvalidCurve); return MbResultType.InvalidCurve;
+                accErrorStatus(MbResultType.rt_CurveError); return MbResultType.rt_CurveError;
             }
 
             // A split bend is built twice, once per side. The outer-offset piece goes first and
@@ -566,19 +566,19 @@ namespace VelleVel
 
                 var mbResult = CreateSplitBend(currentSolid, ref unitedSolids, SheetSolidBendSideType.OuterOffset);
 
-                if (mbResult == MbResultType.OK)
+                if (mbResult == MbResultType.rt_Success)
                     mbResult = CreateSplitBend(currentSolid, ref unitedSolids, SheetSolidBendSideType.InnerOffset);
 
-                if (mbResult != MbResultType.OK)
+                if (mbResult != MbResultType.rt_Success)
                     return mbResult;
 
                 MbSolid commonUnitedSolid = null;
                 
 
-                if (mbResult == MbResultType.OK)
+                if (mbResult == MbResultType.rt_Success)
                     mbResult = usionSplitBendSolids(unitedSolids, ref commonUnitedSolid);
 
-                if (mbResult == MbResultType.OK) 
+                if (mbResult == MbResultType.rt_Success) 
                 {
                     createdSolid = commonUnitedSolid;
                     var faces = new List<MbFace>();
@@ -612,7 +612,7 @@ namespace VelleVel
                 var mbResult = BuildSolid(currentSolid, lineBend, ref createdSolid, m_bendSideType);
                 accErrorStatus(mbResult);
 
-                if (mbResult != MbResultType.OK)
+                if (mbResult != MbResultType.rt_Success)
                     return mbResult;
 
                 var overSegBendData = new SmOverSegBendsData();
@@ -658,14 +658,14 @@ namespace VelleVel
             MbSolid createSolid = null;
             var lineBend = m_profileContainer.GetProfile().AsLineC3D();
             if (lineBend == null)
-                return MbResultType.InvalidCurve;
+                return MbResultType.rt_CurveError;
 
             var displacementLines = new List<MbLineSegment3D>();
             displacementLines.Add(m_profileContainer.GetProfile().AsLineC3D(m_dDisplacement));
 
             var mbResult = BuildSolid(currentSolid, lineBend, ref createSolid, bendSideType);
             
-            if (mbResult != MbResultType.OK)
+            if (mbResult != MbResultType.rt_Success)
                 return mbResult;
 
             var edges = new List<MbCurveEdge>();
@@ -690,7 +690,7 @@ namespace VelleVel
             }
 
             if (neededEdges.Count == 0)
-                return MbResultType.Error;
+                return MbResultType.rt_Error;
            
             neededEdges = neededEdges.DistinctBy(o => o.MPtr).ToList();
            
@@ -703,7 +703,7 @@ namespace VelleVel
                 // contour. mbPlacement is reused, so the hole operation below gets the placement
                 // of the last face processed.
                 if (!neededEdges[i].GetPlacement(mbPlacement) || neededEdges[i].loopsCount == 0)
-                    return MbResultType.Error;
+                    return MbResultType.rt_Error;
 
                 var loop = neededEdges[i].GetLoop(0);
 
@@ -745,9 +745,9 @@ namespace VelleVel
 
             var sNameMakers = new MbSNameMaker_RPArray();
             sNameMakers.Add(new MbSNameMaker(1));
-            mbResult = ActionSheet.SheetSolidHole(createSolid, MbeCopyMode.Create, mbPlacement, checkRectangles, sheetMetalValues, true, sNameMakers, ref createSolid);
+            mbResult = ActionSheet.SheetSolidHole(createSolid, MbeCopyMode.cm_Copy, mbPlacement, checkRectangles, sheetMetalValues, true, sNameMakers, ref createSolid);
 
-            if (mbResult != MbResultType.OK)
+            if (mbResult != MbResultType.rt_Success)
                 return mbResult;
 
             var solids = new List<MbSolid>();
@@ -785,14 +785,14 @@ namespace VelleVel
         private MbResultType BuildSolid(MbSolid currentSolid, MbCurve3D lineBend, ref MbSolid createdSolid, SheetSolidBendSideType bendSideType)
         {
             if (currentSolid == null || lineBend == null)
-                return MbResultType.Error;
+                return MbResultType.rt_Error;
 
             m_profileContainer.UpdateGeometry();
             var faces = GetFacesFromSolid(currentSolid, lineBend);
 
             // No sheet face under the bend line means there is nothing to bend.
             if (faces.Count == 0)
-                return MbResultType.Error;
+                return MbResultType.rt_Error;
 
             m_thicknessMetal = faces.First().GetThicknessMetalUnderFace();
             m_dRadius = m_radiusSet.CalculateRadius(m_thicknessMetal);
@@ -800,7 +800,7 @@ namespace VelleVel
             var bendValues = CreateBuildOptions(bendSideType);
 
             MbSolid tmpSolid = null;
-            var mbResult = MbResultType.OK;
+            var mbResult = MbResultType.rt_Success;
 
             double localDeltaLen = 0;
             var calculator = new MbDisplacementCalculator(m_thicknessMetal, m_dRadius, m_angleSet.CalculatedAngleInRadians, m_coefficient);
@@ -811,9 +811,9 @@ namespace VelleVel
                 switch (m_displacementType)
                 {
                     case SheetSolidDisplacementType.None: localDeltaLen = 0; break;
-                    case SheetSolidDisplacementType.Outer: localDeltaLen = -calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.Outer); break;
-                    case SheetSolidDisplacementType.Center: localDeltaLen = -calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.Center); break;
-                    case SheetSolidDisplacementType.Inner: localDeltaLen = -calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.Inner); break;
+                    case SheetSolidDisplacementType.Outer: localDeltaLen = -calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_OutOut); break;
+                    case SheetSolidDisplacementType.Center: localDeltaLen = -calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center); break;
+                    case SheetSolidDisplacementType.Inner: localDeltaLen = -calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InIn); break;
                 }				
 
             // Cutting the gap produces a new solid whose faces are distinct objects, so the faces
@@ -821,7 +821,7 @@ namespace VelleVel
             if (m_bySegmentLength)
             {
                 mbResult = PrepareSolidMethods.CreateHoleInSolid(currentSolid, ref tmpSolid, m_profileContainer.GetProfile(), lineBend, m_gapWidth, m_gapDepth, localDeltaLen, m_thicknessMetal, m_gapRound, bendSideType == SheetSolidBendSideType.OuterOffset);				
-                if (mbResult != MbResultType.OK)
+                if (mbResult != MbResultType.rt_Success)
                     return mbResult;
 
                 faces = GetFacesFromSolid(tmpSolid, lineBend);
@@ -829,19 +829,19 @@ namespace VelleVel
             else
                 tmpSolid = currentSolid;
 
-            if (mbResult != MbResultType.OK || tmpSolid == null)
+            if (mbResult != MbResultType.rt_Success || tmpSolid == null)
                 return mbResult;            
 
-             mbResult = ActionSheet.BendSheetSolidOverSegment(tmpSolid, MbeCopyMode.Create, new MbFace_RPArray(faces), lineBend, m_unbended, bendValues, new MbSNameMaker(), ref createdSolid);
+             mbResult = ActionSheet.BendSheetSolidOverSegment(tmpSolid, MbeCopyMode.cm_Copy, new MbFace_RPArray(faces), lineBend, m_unbended, bendValues, new MbSNameMaker(), ref createdSolid);
 
 
-            if (!IsSuppressed && mbResult == MbResultType.OK)
+            if (!IsSuppressed && mbResult == MbResultType.rt_Success)
             {
                 // Reference keys are assigned along the bend line shifted by the displacement,
                 // with the sign flipped for InnerOffset. This is skipped while the feature is
                 // suppressed.
-                using (var bendAlgorithm = new OverSegRKAlgorithm_New(createdSolid, m_profileContainer.GetProfile().AsLineC3D(localDeltaLen *
-                    (bendSideType == SheetSolidBendSideType.InnerOffset ? -1 : 1)), bendSideType == SheetSolidBendSideType.OuterOffset))
+                using (var bendAlgorithm = new OverSegRKAlgorithm_New(createdSolid, new List<MbLineSegment3D> { m_profileContainer.GetProfile().AsLineC3D(localDeltaLen *
+                    (bendSideType == SheetSolidBendSideType.InnerOffset ? -1 : 1)) }))
                     bendAlgorithm.Run();
             }            
             return mbResult;
@@ -929,7 +929,7 @@ namespace VelleVel
             else
             if (m_displacementType != SheetSolidDisplacementType.None)
             {
-                var displacementTypeMb = m_displacementType;
+                var displacementTypeMb = (MbDisplacementCalculator.MbeDisplacementType)m_displacementType;
                 delta = calculator.CalcDisplacement(displacementTypeMb);
                 newRadius = calculator.CalcRadiusByDisplacement(displacementTypeMb, delta);
 
@@ -938,19 +938,19 @@ namespace VelleVel
                 m_dDisplacement = bendSideType == SheetSolidBendSideType.InnerOffset ? -delta : delta;
             }
 
-            var releaseTypeMb = MbeReleaseType.cnNoRelease;
+            var releaseTypeMb = MbeReleaseType.No;
             // Release types not listed here fall back to cnNoRelease.
             switch (m_releaseType)
             {
-                case SheetSolidReleaseType.NoRelease: releaseTypeMb = MbeReleaseType.cnNoRelease; break;
-                case SheetSolidReleaseType.ReleaseSheet: releaseTypeMb = MbeReleaseType.cnRelease; break;
-                case SheetSolidReleaseType.ReleaseSheetKeepEdges: releaseTypeMb = MbeReleaseType.cnNoChanges; break;
-                case SheetSolidReleaseType.ReleaseSheetWithGap: releaseTypeMb = MbeReleaseType.cnReleaseV2; break;
+                case SheetSolidReleaseType.No: releaseTypeMb = MbeReleaseType.No; break;
+                case SheetSolidReleaseType.ReleaseSheet: releaseTypeMb = MbeReleaseType.All; break;
+                case SheetSolidReleaseType.ReleaseSheetKeepEdges: releaseTypeMb = MbeReleaseType.No; break;
+                case SheetSolidReleaseType.ReleaseSheetWithGap: releaseTypeMb = MbeReleaseType.All; break;
             }				
 
             // The cone angle goes through A2R, while the bend angle is used as calculated in
             // radians.
-            return new MbBendOverSegValues(m_coefficient, newRadius, angle, m_coneAngle.A2R(), delta, bendSideType == SheetSolidBendSideType.InnerOffset, releaseTypeMb);
+            return new MbBendOverSegValues(m_coefficient, newRadius, angle, Util.A2R(m_coneAngle), delta, bendSideType == SheetSolidBendSideType.InnerOffset, releaseTypeMb);
         }
 
         /// <summary>
@@ -976,10 +976,10 @@ namespace VelleVel
             if (!stream.GetBool(out m_unbended))
                 return hresult.E_FAIL;
 
-            if (!stream.GetEnumerable(ref m_releaseType))
+            if (!stream.GetEnumerable(out m_releaseType))
                 return hresult.E_FAIL;
 
-            if (!stream.GetEnumerable(ref m_displacementType))
+            if (!stream.GetEnumerable(out m_displacementType))
                 return hresult.E_FAIL;
 
             if (m_profileContainer.read(stream).IsFailure())
@@ -1068,8 +1068,8 @@ namespace VelleVel
 
             // Pushes the current radius and angle into their document variables. The IDs are
             // passed by ref so a newly created variable is linked back to this feature.
-            varManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Length, VelleVel.Resources.Strings.param_Radius);
-            varManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSet.Degree, 0, MaxAngle, VariableValueType.Angle, VelleVel.Resources.Strings.param_Angle);
+            varManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Distance, VelleVel.Resources.Strings.param_Radius);
+            varManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSet.Degree, 0, MaxAngle, VariableValueType.Angular, VelleVel.Resources.Strings.param_Angle);
         }
 
         // AngleParameter Настройки

@@ -111,7 +111,7 @@ namespace VelleVel
                 .SetLocalName(Strings.param_ReleaseType)
                 .SetIdCommand(1075)
                 .UseData(
-                    SheetSolidReleaseType.NoRelease,
+                    SheetSolidReleaseType.No,
                     SheetSolidReleaseType.Square,
                     SheetSolidReleaseType.Spherical)
                 .Build());

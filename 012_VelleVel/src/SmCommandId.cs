@@ -5,7 +5,7 @@ namespace VelleVel
   /// <summary>
   /// Константы для элементов репозитория и панели моделирования.
   /// </summary>
-  public static class SmCommandId
+  public static partial class SmCommandId
   {
     #region Excluded Members
     // Список перечислений.

@@ -222,7 +222,7 @@ namespace VelleVel
                 // Reactors come off the old dependency list before the edges change and go onto
                 // the newly built list afterwards; doing these in another order leaves reactors on
                 // features that are no longer referenced.
-                ChangeGeometry(() =>
+                this.ChangeGeometry(() =>
                 {
                     RemoveReactors();
                     m_edges.SetParts(value, ID);
@@ -345,7 +345,7 @@ namespace VelleVel
             short majorVersion, minorVersion;
             if (!stream.GetVersion(out majorVersion, out minorVersion))
             {
-                return hresult.E_VARSIZENOTMATCH;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
             // Cleared before any branch, so a failed read never leaves stale dependencies from an
             // earlier load.
@@ -363,7 +363,7 @@ namespace VelleVel
             // refused.
             if (majorVersion > 4)
             {
-                return hresult.E_VARSIZENOTMATCH;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             if (base.read(stream).IsFailure())
@@ -390,14 +390,14 @@ namespace VelleVel
 
 
             SheetSolidCloseCornerType cornerType = default;
-            if (!stream.GetEnumerable(ref cornerType))
+            if (!stream.GetEnumerable(out cornerType))
             {
                 return hresult.E_FAIL;
             }
 
 
             SheetSolidCloseBendsType bendsType = default;
-            if (!stream.GetEnumerable(ref bendsType))
+            if (!stream.GetEnumerable(out bendsType))
             {
                 return hresult.E_FAIL;
             }
@@ -467,33 +467,33 @@ namespace VelleVel
             }
             // Corner types the switch does not cover keep ccwAddToAngleDraw, the same value as
             // LoopOut.
-            MbClosedCornerValues.MbeCloseCornerWay cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwAddToAngleDraw; //по умолчанию
+            MbClosedCornerValues.MbeCloseCornerWay cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccOverlap; //по умолчанию
             switch (m_cornerType)
             {
                 case SheetSolidCloseCornerType.LoopIn:
-                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwExtendToBody;
+                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccTight;
                     break;
                 case SheetSolidCloseCornerType.LoopOut:
-                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwAddToAngleDraw;
+                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccOverlap;
                     break;
                 case SheetSolidCloseCornerType.Ellips:
-                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwEllipse;
+                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccOverlap;
                     break;
                 default:
                     break;
             }
             // Bends types the switch does not cover keep cbwOnBody, the same value as Sheear.
-            MbClosedCornerValues.MbeCloseBendsWay bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwOnBody;
+            MbClosedCornerValues.MbeCloseBendsWay bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbEdge;
             switch (m_bendsType)
             {
                 case SheetSolidCloseBendsType.Sheear:
-                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwOnBody;
+                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbEdge;
                     break;
                 case SheetSolidCloseBendsType.Circle:
-                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwCircleSector;
+                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbCircle;
                     break;
                 case SheetSolidCloseBendsType.EllipsArc:
-                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwEllipseSector;
+                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbCircle;
                     break;
                 default:
                     break;
@@ -501,21 +501,21 @@ namespace VelleVel
 
             // Apart from the gap and the two flags, the bend circle position, the zeros, the 0.4
             // factors and the pi/4 angle are fixed here and cannot be set by the user.
-            MbClosedCornerValues cornerValues = new MbClosedCornerValues(cornerWay, bendsWay, MbClosedCornerValues.MbeCloseBendsCirclePos.bcpOutside,
+            MbClosedCornerValues cornerValues = new MbClosedCornerValues(cornerWay, bendsWay, MbClosedCornerValues.MbeCloseBendsCirclePos.cpAngle,
                  m_gap, 0, 0, 0.4, 0.4, Math.PI / 4, m_isOverlapSide, m_isProlong);
-            MbResultType res = MbResultType.hrOK;
+            MbResultType res = MbResultType.rt_Success;
             // With no edges the input solid comes back unchanged and the result is hrOK.
             createdSolid = currentSolid;
             MbSolid ps = currentSolid;
             foreach (var item in m_edges.IDs)
             {
-                if (item.ConvertToC3D<MbCurveEdge>() is not MbCurveEdge edge) return MbResultType.NullObject;
+                if (item.ConvertToC3D<MbCurveEdge>() is not MbCurveEdge edge) return MbResultType.rt_ParameterError;
 
                 res = CreateSolid(ps, cornerValues, ref createdSolid, edge);
 
                 // Only NullObject stops the loop; any other failure code moves on, and only the
                 // code from the last edge is returned.
-                if (res == MbResultType.NullObject) return res;
+                if (res == MbResultType.rt_ParameterError) return res;
 
                 // Each edge is closed on the output of the previous one, so the edges are applied
                 // one after another in list order.
@@ -527,7 +527,7 @@ namespace VelleVel
         /// <summary>Замыкание угла по одному ребру</summary>
         private MbResultType CreateSolid(MbSolid currentSolid, MbClosedCornerValues cornerValues, ref MbSolid createdSolid, MbCurveEdge edge)
         {
-            MbResultType res = MbResultType.NullObject;
+            MbResultType res = MbResultType.rt_ParameterError;
             var key = SmUtils.GetRefKeyFEV(edge);
 
             if (key.IsNull) return res;
@@ -588,12 +588,12 @@ namespace VelleVel
                 return hresult.E_FAIL;
             }
 
-            if (!stream.GetEnumerable(ref m_cornerType))
+            if (!stream.GetEnumerable(out m_cornerType))
             {
                 return hresult.E_FAIL;
             }
 
-            if (!stream.GetEnumerable(ref m_bendsType))
+            if (!stream.GetEnumerable(out m_bendsType))
             {
                 return hresult.E_FAIL;
             }
@@ -642,14 +642,14 @@ namespace VelleVel
 
 
             SheetSolidCloseCornerType cornerType = default;
-            if (!stream.GetEnumerable(ref cornerType))
+            if (!stream.GetEnumerable(out cornerType))
             {
                 return hresult.E_FAIL;
             }
 
 
             SheetSolidCloseBendsType bendsType = default;
-            if (!stream.GetEnumerable(ref bendsType))
+            if (!stream.GetEnumerable(out bendsType))
             {
                 return hresult.E_FAIL;
             }
@@ -760,7 +760,7 @@ namespace VelleVel
             if (documentManager == null) return;
 
             //Task 103692: Пересчет образмеривания
-            documentManager.OnUpdateVariable(ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.Length, Strings.param_gap);
+            documentManager.OnUpdateVariable(ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.Distance, Strings.param_gap);
         }
 
         public McObjectId GapVarID => m_idVarGap;

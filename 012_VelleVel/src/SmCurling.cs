@@ -340,7 +340,7 @@ namespace VelleVel
                 return hresult.e_Fail;
             }
             DbEntity.ParentId = m_edges.IDs.First().ParentId;
-            return McObjectManager.Add2Document(DbEntity) ? hresult.s_Ok : hresult.e_UnexpectedFailure;
+            return McObjectManager.Add2Document(DbEntity) ? hresult.s_Ok : hresult.e_Unexpected;
         }
 
         /// <inheritdoc />
@@ -354,63 +354,63 @@ namespace VelleVel
             // sub-version 2, so a new field goes at the end under a higher sub-version.
             if (!stream.PutVersion(1, 2))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (base.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (m_bends.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (m_edges.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutEnumerable(m_curlingType))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutDouble(m_coefficient))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutDouble(m_length))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutDouble(m_length2))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutBool(m_cuttingCorners))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutBool(m_equalRadius))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (m_cuttingAngle.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (m_sweepingAngle.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (m_radius.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (m_radius2.write(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.PutBool(m_direction))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             // These are written last; read takes them only when the stored sub-version is 2 or
             // more.
@@ -423,7 +423,7 @@ namespace VelleVel
 
             if (!stream.WriteVersionBlockEnd())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             return hresult.s_Ok;
         }
@@ -435,15 +435,15 @@ namespace VelleVel
             // fields are present.
             if (!stream.GetVersion(out short version, out short selectedVersion))
             {
-                return hresult.e_UnacceptableFormat;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
             if (version != 1)
             {
-                return hresult.e_UnacceptableFormat;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
             if (base.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             // Everything is read into locals first. This lets the incoming values be compared with
             // the current state before anything is overwritten, and an early failure leaves the
@@ -451,57 +451,57 @@ namespace VelleVel
             BendCollection bends = new();
             if (bends.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             FEVContainerGroup edges = new();
             if (edges.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             SheetSolidCurlingType curlingType = default;
-            if (!stream.GetEnumerable(ref curlingType))
+            if (!stream.GetEnumerable(out curlingType))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.GetDouble(out double coefficient))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.GetDouble(out double length1))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.GetDouble(out double length2))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.GetBool(out bool cuttingCorners))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             if (!stream.GetBool(out bool equalRadius))
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             AngleParameter cuttingAngle = new(this);
             if (cuttingAngle.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             AngleParameter sweepingAngle = new(this);
             if (sweepingAngle.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             RadiusParameter radius1 = new(this);
             if (radius1.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             RadiusParameter radius2 = new(this);
             if (radius2.read(stream).IsFailure())
             {
-                return hresult.e_UnexpectedFailure;
+                return hresult.e_Unexpected;
             }
             // A sub-version 0 stream carries no direction flag, so the current value is kept.
             bool isReversedDirection = m_direction;
@@ -509,7 +509,7 @@ namespace VelleVel
             {
                 if (!stream.GetBool(out isReversedDirection))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
             }
             // The links are cleared before the optional read. A stream older than sub-version 2
@@ -526,27 +526,27 @@ namespace VelleVel
             {
                 if (!stream.GetId(ref m_idVarLength))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
                 if (!stream.GetId(ref m_idVarLength2))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
                 if (!stream.GetId(ref m_idVarRadius))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
                 if (!stream.GetId(ref m_idVarRadius2))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
                 if (!stream.GetId(ref m_idVarCuttingAngle))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
                 if (!stream.GetId(ref m_idVarSweepingAngle))
                 {
-                    return hresult.e_UnexpectedFailure;
+                    return hresult.e_Unexpected;
                 }
             }
 
@@ -608,7 +608,7 @@ namespace VelleVel
             // result edges against them, so lines from an earlier build must not remain.
             m_curData.m_buffBendSegments = new List<MbLineSegment3D>();
 
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType val = MbResultType.rt_Error;
             switch (m_curlingType)
             {
                 case SheetSolidCurlingType.Straight:
@@ -670,7 +670,7 @@ namespace VelleVel
                 // An unhandled type passes the body through unchanged and reports success.
                 default:
                     createdSolid = currentSolid;
-                    val = MbResultType.cmSuccess;
+                    val = MbResultType.rt_Success;
                     break;
             }
 
@@ -678,7 +678,7 @@ namespace VelleVel
             accErrorStatus(val);
             // Bend data is built only for a successful result. Otherwise BendsData stays null and
             // CreateBends returns without touching m_bends.
-            if (val == MbResultType.cmSuccess)
+            if (val == MbResultType.rt_Success)
             {
                 BendsData = CreateBendsData(currentSolid, createdSolid);
             }
@@ -923,7 +923,7 @@ namespace VelleVel
             MbSNameMaker_RPArray nameMaker = new();
             nameMaker.Add(new MbSNameMaker(1));
             var resT = ActionSheet.CreateSheetSolid(m_curData.SheetPlacement, contourArray, true, sheetMetalValue, nameMaker, new MbSMBendNames_RPArray(listBendsNames), ref createdSolid);
-            if (resT != MbResultType.cmSuccess)
+            if (resT != MbResultType.rt_Success)
             {
                 return resT;
             }
@@ -932,10 +932,10 @@ namespace VelleVel
             param.side2 = new MbSweptSide(m_curData.Thickess);
             param.side1 = new MbSweptSide(0);
             // createdSolid is both the input and the output of this call.
-            resT = ActionSheet.SheetSolidPlate(createdSolid, BelneNor.MbeCopyMode.Store, m_curData.SheetPlacement, contourArray, param, new MbSNameMaker_RPArray() { new MbSNameMaker(index) }, ref createdSolid);
+            resT = ActionSheet.SheetSolidPlate(createdSolid, BelneNor.MbeCopyMode.cm_Same, m_curData.SheetPlacement, contourArray, param, new MbSNameMaker_RPArray() { new MbSNameMaker(index) }, ref createdSolid);
             var v1 = m_curData.SideVector;
             Vector3d vecResult = new(-v1.x, -v1.y, -v1.z);
-            if (resT == MbResultType.cmSuccess && !IsSuppressed)
+            if (resT == MbResultType.rt_Success && !IsSuppressed)
             {
                  using PlateGeneratedFromEdgeRKAlgorithm algorithm = new (createdSolid, edge, vecResult, m_offsetForBend);
                            algorithm.Run();
@@ -959,7 +959,7 @@ namespace VelleVel
             createdSolid = null;
             if (currentSolid == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             // For the 180° first bend of radius R, the second bend is placed on the face 2R away
@@ -967,7 +967,7 @@ namespace VelleVel
             double dist = m_radius.Length * 2 + (inside ? 0 : m_curData.Thickess);
             if (!GetParallelFace(currentSolid, dist, out var face, out var edge))
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             var sp = new MbCartPoint3D(edge.begVertex.cartPoint.x, edge.begVertex.cartPoint.y, edge.begVertex.cartPoint.z);
@@ -987,7 +987,7 @@ namespace VelleVel
 
             // в стандартном методе будет строиться первый сгиб радиусом m_radius а вторым параметром в скобочках будет radiusFillet2
             double Radius = CalcRad2;
-            var param = new MbBendOverSegValues(m_coefficient, Radius, angle, 0, 0, !inside, MbeReleaseType.mrt_Surface);
+            var param = new MbBendOverSegValues(m_coefficient, Radius, angle, 0, 0, !inside, MbeReleaseType.All);
             // Index 2 makes the refkeys of this bend differ from those of the first bend, which
             // uses 1.
             var resT = CreateOverSeg(currentSolid, out createdSolid, lineSeg, param, face, 2);
@@ -1030,9 +1030,9 @@ namespace VelleVel
             createdSolid = null;
             var faces = new List<MbFace>() { face };
             // The bend is applied to the single given face only.
-            MbResultType resT = ActionSheet.BendSheetSolidOverSegment(currentSolid, BelneNor.MbeCopyMode.Store, new MbFace_RPArray(faces), segCurve, false, param, new MbSNameMaker(), ref createdSolid);
+            MbResultType resT = ActionSheet.BendSheetSolidOverSegment(currentSolid, BelneNor.MbeCopyMode.cm_Same, new MbFace_RPArray(faces), segCurve, false, param, new MbSNameMaker(), ref createdSolid);
             // Refkeys are assigned only for an unsuppressed feature.
-            if (resT == MbResultType.cmSuccess && !IsSuppressed)
+            if (resT == MbResultType.rt_Success && !IsSuppressed)
             {
                 // Collects, in NotOverlappingTopologyItems, the items of the new body that have no
                 // counterpart in the old one; they are keyed below.
@@ -1088,12 +1088,12 @@ namespace VelleVel
             createdSolid = null;
             if (currentSolid == null || m_curData.SheetFace == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
             var facePlane = m_curData.SheetFace.GetEntityGeometry().Plane;
             if (facePlane == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             var faces = new List<MbFace>();
@@ -1127,7 +1127,7 @@ namespace VelleVel
 
             if (curFace == null || curEdge == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             // From that face the walk crosses to the opposite parallel edge, then moves to its
@@ -1136,30 +1136,30 @@ namespace VelleVel
             // warning.
             if (!GetNextEdgeAndFace(curFace, curEdge, out curFace, out curEdge))
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             curEdge = curEdge.GetPairEdge();
             if (curEdge == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             curFace = curEdge.GetFaces().Find(o => o.IsSheetFace());
             if (curFace == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
 
             if (!GetNextEdgeAndFace(curFace, curEdge, out curFace, out curEdge))
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             if (!GetNextEdgeAndFace(curFace, curEdge, out curFace, out curEdge))
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
             var sp = new MbCartPoint3D(curEdge.begVertex.cartPoint.x, curEdge.begVertex.cartPoint.y, curEdge.begVertex.cartPoint.z);
             var ep = new MbCartPoint3D(curEdge.endVertex.cartPoint.x, curEdge.endVertex.cartPoint.y, curEdge.endVertex.cartPoint.z);
@@ -1170,7 +1170,7 @@ namespace VelleVel
             m_curData.m_buffBendSegments.Add(seg2);
 
             // The second bend uses the sweep angle in radians and CalcRad2.
-            var param = new MbBendOverSegValues(m_coefficient, CalcRad2, m_sweepingAngle.CalculatedAngleInRadians, 0, 0, true, MbeReleaseType.mrt_Surface);
+            var param = new MbBendOverSegValues(m_coefficient, CalcRad2, m_sweepingAngle.CalculatedAngleInRadians, 0, 0, true, MbeReleaseType.All);
 
 
             return CreateOverSeg(currentSolid, out createdSolid, seg, param, curFace, 2);
@@ -1263,7 +1263,7 @@ namespace VelleVel
             if (currentSolid == null || m_curData.BaseEdge == null || m_curData.BaseEdge.GetEntityGeometry().LineSeg == null ||
                 m_curData.LineSegment == null)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             m_curData.m_buffBendSegments.Add(m_curData.LineSegment);
@@ -1274,11 +1274,11 @@ namespace VelleVel
             // a warning.
             if (faces.Count != 1)
             {
-                return MbResultType.cmNonFatalWarn;
+                return MbResultType.rt_Error;
             }
 
             // Index 1 marks refkeys produced by the first bend.
-            var param = new MbBendOverSegValues(m_coefficient, radius, radAngle, 0, 0, false, MbeReleaseType.mrt_Surface);
+            var param = new MbBendOverSegValues(m_coefficient, radius, radAngle, 0, 0, false, MbeReleaseType.All);
 
             return CreateOverSeg(currentSolid, out createdSolid, m_curData.LineSegment, param, faces[0], 1);
         }
@@ -1463,8 +1463,8 @@ namespace VelleVel
 
             if (edges == null || solid == null || edges.Count == 0)
             {
-                accErrorStatus(MbResultType.cmSevereError);
-                return MbResultType.cmSevereError;
+                accErrorStatus(MbResultType.rt_Error);
+                return MbResultType.rt_Error;
             }
             m_curData.Thickess = edges.First().Key.GetThicknessMetal();
             // currentSolid accumulates the union over all edges; solid is not used after this.
@@ -1472,7 +1472,7 @@ namespace VelleVel
             solid = null;
             uint ind = 0;
             List<MbSolid> listForCheck = new() {currentSolid};
-            MbResultType res = MbResultType.cmSuccess;
+            MbResultType res = MbResultType.rt_Success;
             foreach (var edgePair in edges)
             {
                 // ind starts at 1 and numbers the edges for the refkeys of their plates and crops.
@@ -1484,26 +1484,26 @@ namespace VelleVel
                 listParam.Add(new BendParameters(m_length, radius, angle, true, false));
                 if (!CreateContour(out var contourArray, out var cropContourArray, listParam))
                 {
-                    res = MbResultType.cmNonFatalWarn;
+                    res = MbResultType.rt_Error;
                     break;
                 }
 
 
                 MbSolid newPlate = null;
                 res = CreatePlate(out newPlate, contourArray, ind, edgePair.Key);
-                if (res != MbResultType.cmSuccess)
+                if (res != MbResultType.rt_Success)
                 {
                     break;
                 }
                 res = CreateBegBend(newPlate, out createdSolid, angle * Math.PI / 180, radius);
-                if (res != MbResultType.cmSuccess)
+                if (res != MbResultType.rt_Success)
                 {
                     break;
                 }
 
                 MbSolid newCorner = null;
                 res = CropSolid(createdSolid, out newCorner, cropContourArray, ind, edgePair.Key);
-                if (res != MbResultType.cmSuccess)
+                if (res != MbResultType.rt_Success)
                 {
                     break;
                 }
@@ -1512,22 +1512,22 @@ namespace VelleVel
                 // it joins.
                 if (SolidsIntersect(currentSolid, newCorner))
                 {
-                    res = MbResultType.cmNonFatalWarn;
+                    res = MbResultType.rt_Error;
                     break;
                 }
                 newPlate = newCorner;
                 MbSolid newRes = null;
-                var param = new MbBooleanOperationParams(OperationType.Union, true, new MbSNameMaker());
-                res = ActionSolid.BooleanResult(currentSolid, BelneNor.MbeCopyMode.Store, newPlate, BelneNor.MbeCopyMode.Store, param, ref newRes);
+                var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
+                res = ActionSolid.BooleanResult(currentSolid, BelneNor.MbeCopyMode.cm_Same, newPlate, BelneNor.MbeCopyMode.cm_Same, param, ref newRes);
                 currentSolid = newRes;
-                if (res != MbResultType.cmSuccess)
+                if (res != MbResultType.rt_Success)
                 {
                     break;
                 }
             }
             accErrorStatus(res);
             // Any failure discards the whole result, so no partial body is returned.
-            if (res != MbResultType.cmSuccess)
+            if (res != MbResultType.rt_Success)
             {
                 currentSolid = null;
             }
@@ -1565,8 +1565,8 @@ namespace VelleVel
                     var c2lineSeg = c2.GetEntityGeometry();
 
                     var stat = c1lineSeg.CurvesOverlappingStatus(c2lineSeg, Tol3d);
-                    if (stat == EntityGeometry.GeomOverlappingStatus.PartiallyOverlapped ||
-                        stat == EntityGeometry.GeomOverlappingStatus.Coinside ||
+                    if (stat == EntityGeometry.GeomOverlappingStatus.Overlapped ||
+                        stat == EntityGeometry.GeomOverlappingStatus.Equal ||
                         stat == EntityGeometry.GeomOverlappingStatus.PartialContacting)
                     {
                         numCont++;
@@ -1580,9 +1580,9 @@ namespace VelleVel
             }
 
             MbSolid source = null;
-            MbBooleanOperationParams param = new(OperationType.Intersection, true, new MbSNameMaker());
+            MbBooleanOperationParams param = new(OperationType.bo_Intersect, true, new MbSNameMaker());
             // A successful boolean intersection means the bodies share volume.
-            return ActionSolid.BooleanResult(solid1, BelneNor.MbeCopyMode.Store, solid2, BelneNor.MbeCopyMode.Store, param, ref source) == MbResultType.cmSuccess;
+            return ActionSolid.BooleanResult(solid1, BelneNor.MbeCopyMode.cm_Same, solid2, BelneNor.MbeCopyMode.cm_Same, param, ref source) == MbResultType.rt_Success;
         }
 
         /// <summary>
@@ -1593,7 +1593,7 @@ namespace VelleVel
         private MbResultType CreateCenteredSolid(MbSolid currentSolid, out MbSolid createdSolid)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType val = MbResultType.rt_Error;
             var edges = GetActualEdges();
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
@@ -1620,30 +1620,30 @@ namespace VelleVel
                 };
                 if (!CreateContour(out var contourArray, out var cropContourArray, listOfpars))
                 {
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
 
                 MbSolid newPlate = null;
                 val = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
                 val = CreateBegBend(newPlate, out createdSolid, Math.PI / 4, m_radius.Length);// радиус будет применеться на первом сгибе
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
                 currentSolid = createdSolid;
                 val = CreateEndCenteredBend(currentSolid, out createdSolid);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
 
                 MbSolid cutter = null;
                 val = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
@@ -1652,14 +1652,14 @@ namespace VelleVel
                 if (SolidsIntersect(currentObj, cutter))
                 {
                     currentObj = null;
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
                 MbSolid buffObj = null;
-                var param = new MbBooleanOperationParams(OperationType.Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
+                var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
+                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.cm_Same, cutter, BelneNor.MbeCopyMode.cm_Same, param, ref buffObj);
                 currentObj = buffObj;
 
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
@@ -1675,7 +1675,7 @@ namespace VelleVel
         private MbResultType CreateOpenLoopSolid(MbSolid currentSolid, out MbSolid createdSolid)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType val = MbResultType.rt_Error;
             var edges = GetActualEdges();
 
             if (edges == null || currentSolid == null || edges.Count == 0)
@@ -1700,38 +1700,38 @@ namespace VelleVel
                 };
                 if (!CreateContour(out var contourArray, out var cropContourArray, listOfpars))
                 {
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
 
                 MbSolid newPlate = null;
                 val = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Value);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
 
                 val = CreateBegBend(newPlate, out createdSolid, m_sweepingAngle.CalculatedAngleInRadians, m_radius.Length);
 
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
 
                 MbSolid cutter = null;
                 val = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
                 if (SolidsIntersect(currentObj, cutter))
                 {
                     currentObj = null;
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
                 MbSolid buffObj = null;
-                var param = new MbBooleanOperationParams(OperationType.Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
-                if (val != MbResultType.cmSuccess)
+                var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
+                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.cm_Same, cutter, BelneNor.MbeCopyMode.cm_Same, param, ref buffObj);
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
@@ -1752,16 +1752,16 @@ namespace VelleVel
         private MbResultType CropSolid(MbSolid mainSolid, out MbSolid createdSolid, MbContour_RPArray cropContourArray, uint index, MbCurveEdge edge)
         {
             createdSolid = null;
-            MbResultType resT = MbResultType.cmNonFatalWarn;
+            MbResultType resT = MbResultType.rt_Error;
 
             MbSolid cropPlate = null;
             resT = CreatePlate(out cropPlate, cropContourArray, index, edge);
-            if (resT != MbResultType.cmSuccess)
+            if (resT != MbResultType.rt_Success)
             {
                 return resT;
             }
-            MbBooleanOperationParams param = new(OperationType.Difference, true, new MbSNameMaker());
-            resT = ActionSolid.BooleanResult(mainSolid, BelneNor.MbeCopyMode.Store, cropPlate, BelneNor.MbeCopyMode.Store, param, ref createdSolid);
+            MbBooleanOperationParams param = new(OperationType.bo_Difference, true, new MbSNameMaker());
+            resT = ActionSolid.BooleanResult(mainSolid, BelneNor.MbeCopyMode.cm_Same, cropPlate, BelneNor.MbeCopyMode.cm_Same, param, ref createdSolid);
             return resT;
         }
 
@@ -1775,7 +1775,7 @@ namespace VelleVel
         private MbResultType CreateTwoBendSolid(MbSolid currentSolid, out MbSolid createdSolid, bool inside)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType val = MbResultType.rt_Error;
             var edges = GetActualEdges();
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
@@ -1802,31 +1802,31 @@ namespace VelleVel
                 };
                 if (!CreateContour(out var contourArray, out var cropContourArray, listParam))
                 {
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
 
 
                 MbSolid newPlate = null;
                 val = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
                 val = CreateBegBend(newPlate, out createdSolid, Math.PI, m_radius.Length);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
                 currentSolid = createdSolid;
                 val = CreateEndBend(currentSolid, out createdSolid, inside, Math.PI);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
 
                 MbSolid cutter = null;
                 val = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.cmSuccess)
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
@@ -1834,18 +1834,18 @@ namespace VelleVel
                 if (CurlingType == SheetSolidCurlingType.DoubleShelf && Pelvira.Mc3D.Service.CheckShellSelfInt_c3d(cutter.MPtr.ToNativePtr(), 2))
                 {
                     currentObj = null;
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
                 if (SolidsIntersect(currentObj, cutter))
                 {
                     currentObj = null;
-                    return MbResultType.cmNonFatalWarn;
+                    return MbResultType.rt_Error;
                 }
 
                 MbSolid buffObj = null;
-                var param = new MbBooleanOperationParams(OperationType.Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
-                if (val != MbResultType.cmSuccess)
+                var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
+                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.cm_Same, cutter, BelneNor.MbeCopyMode.cm_Same, param, ref buffObj);
+                if (val != MbResultType.rt_Success)
                 {
                     return val;
                 }
@@ -1974,7 +1974,7 @@ namespace VelleVel
 
             if (CurlingType != SheetSolidCurlingType.Centered && CurlingType != SheetSolidCurlingType.OpenLoop)
             {
-                variablesManager.OnUpdateVariable(ref m_idVarLength, m_length, 0, MaxLength, VariableValueType.Linear,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarLength, m_length, 0, MaxLength, VariableValueType.Distance,
                                                 Resources.Strings.param_curling_flangeLength);
             }
             else
@@ -1985,7 +1985,7 @@ namespace VelleVel
 
             if (CurlingType == SheetSolidCurlingType.Shelf || CurlingType == SheetSolidCurlingType.DoubleShelf)
             {
-                variablesManager.OnUpdateVariable(ref m_idVarLength2, m_length2, 0, MaxLength, VariableValueType.Linear,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarLength2, m_length2, 0, MaxLength, VariableValueType.Distance,
                                                 Resources.Strings.param_curling_flangeLength);
             }
             else
@@ -1997,7 +1997,7 @@ namespace VelleVel
             // Straight builds at MinRadius, so it has no radius variable.
             if (CurlingType != SheetSolidCurlingType.Straight)
             {
-                variablesManager.OnUpdateVariable(ref m_idVarRadius, m_radius.Length, MinRadius, MaxLength, VariableValueType.Radius,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radius.Length, MinRadius, MaxLength, VariableValueType.Radius,
                                                 Resources.Strings.param_curling_radius);
             }
             else
@@ -2008,7 +2008,7 @@ namespace VelleVel
 
             if ((CurlingType == SheetSolidCurlingType.Shelf && !IsEqualRadius) || CurlingType == SheetSolidCurlingType.DoubleShelf || CurlingType == SheetSolidCurlingType.Centered)
             {
-                variablesManager.OnUpdateVariable(ref m_idVarRadius2, m_radius2.Length, MinRadius, MaxLength, VariableValueType.Radius,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarRadius2, m_radius2.Length, MinRadius, MaxLength, VariableValueType.Radius,
                                                 Resources.Strings.param_curling_radius2);
             }
             else
@@ -2019,7 +2019,7 @@ namespace VelleVel
 
             if (IsCuttingCorners)
             {
-                variablesManager.OnUpdateVariable(ref m_idVarCuttingAngle, m_cuttingAngle.Degree, -89.9999999, 89.9999999, VariableValueType.Angle,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarCuttingAngle, m_cuttingAngle.Degree, -89.9999999, 89.9999999, VariableValueType.Angular,
                                                 Resources.Strings.param_curling_cuttingAngle);
             }
             else
@@ -2029,7 +2029,7 @@ namespace VelleVel
             }
             if (CurlingType == SheetSolidCurlingType.OpenLoop || CurlingType == SheetSolidCurlingType.Centered)
             {
-                variablesManager.OnUpdateVariable(ref m_idVarSweepingAngle, m_sweepingAngle.Degree, 0, MaxAngle, VariableValueType.Angle,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarSweepingAngle, m_sweepingAngle.Degree, 0, MaxAngle, VariableValueType.Angular,
                                                 Resources.Strings.param_curling_sweepingAngle);
             }
             else

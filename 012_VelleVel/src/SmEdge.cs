@@ -327,7 +327,7 @@ namespace VelleVel
         }
 
         public SmEdge(CreateObjectFlags flags)
-            : base(SmSheetMetalFeature.SmFeatureFlags.cff_TreeParallel)
+            : base(7)
         {
             Name = Resources.Strings.SmEdge;
             m_radiusSet = new RadiusParameter(this);
@@ -411,7 +411,7 @@ namespace VelleVel
                 return hresult.e_Fail;
             DbEntity.ParentId = m_edges.IDs.First().ParentId;
             if (!McObjectManager.Add2Document(DbEntity))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             return hresult.s_Ok;
         }
         #endregion
@@ -426,72 +426,72 @@ namespace VelleVel
             // The version written here and the field order below must match read: major 3, minor
             // up to 3.
             if (!stream.PutVersion(3, 3))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
 
             if ((base.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись коэффициента нейтрального слоя
             if (!stream.PutDouble(m_coefficient))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись отклонения оси свойства
             if (!stream.PutDouble(m_displacement))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись длины
             if (!stream.PutDouble(m_length))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись ширины ребра
             if (!stream.PutDouble(m_bendWidth))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись состояния разгиба
             if (!stream.PutBool(m_unbended))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись направления
             if (!stream.PutBool(m_direction))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись типа разрыва в месте изгибов
             if (!stream.PutEnumerable(m_releaseType))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись тип отклонения формируемого изгиба
             if (!stream.PutEnumerable(m_displacementType))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             //  запись тип положение формируемого изгиба на ребре
             if (!stream.PutEnumerable(m_typeBendLocation))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись длины формируемых изгибов
             if (!stream.PutEnumerable(m_lengthType))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись идентификаторов ребер
             if ((m_edges.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись объекта-колекции изгибов
             if ((m_bends.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись параметров-радиуса изгиба
             if ((m_radiusSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             if ((m_angleSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись параметров путей отгиба
             if ((m_bendReleaseParamSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             //  запись параметров изгиба
             if ((m_leftSideParamSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             if ((m_rightSideParamSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись параметров сшивки углов
             if ((m_closingCornersBeginParamSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             if ((m_closingCornersMiddleParamSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             if ((m_closingCornersEndParamSet.write(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись типа поворота при пересечении изгибов
             if (!stream.PutEnumerable(m_overlappingsProcessing))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись ширина в точках изгиба
             if (!stream.PutDouble(m_widthSlot))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // запись идентификаторов переменных
             stream.PutId(m_idVarLength);
             stream.PutId(m_idVarRadius);
@@ -503,7 +503,7 @@ namespace VelleVel
             stream.PutId(m_idVarSlopeRight);
 
             if (!stream.WriteVersionBlockEnd())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
 
             return hresult.s_Ok;
         }
@@ -534,35 +534,35 @@ namespace VelleVel
                 return hresult.e_MakeMeProxy;
 
             if ((base.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
 
             // чтение коэффициента нейтрального слоя
             double coefficient;
             if (!stream.GetDouble(out coefficient))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение отклонения оси свойства
             double displacement;
             if (!stream.GetDouble(out displacement))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение длины
             double length;
             if (!stream.GetDouble(out length))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение ширины ребра
             double bendLength;
             if (!stream.GetDouble(out bendLength))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение состояния разгиба
             bool unbended;
             if (!stream.GetBool(out unbended))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение направления
             bool direction;
             if (!stream.GetBool(out direction))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение тип разрыва в месте изгибов
-            if (!stream.GetEnumerable(ref releaseTypeVar))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out releaseTypeVar))
+                return hresult.e_Unexpected;
             //  чтение тип отклонения формируемого изгиба
             SheetSolidDisplacementEdgeType displacementTypeVar = 0;
             // Before minor 3 the displacement type was stored as a plain int and is mapped here.
@@ -571,7 +571,7 @@ namespace VelleVel
             {
                 var intVal = 0;
                 if (!stream.GetInt(out intVal))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 switch (intVal)
                 {
                     case 1:
@@ -592,60 +592,60 @@ namespace VelleVel
                 }
             }
             else
-                if (!stream.GetEnumerable(ref displacementTypeVar))
-                    return hresult.e_UnexpectedFail;
+                if (!stream.GetEnumerable(out displacementTypeVar))
+                    return hresult.e_Unexpected;
             //чтение тип положение формируемого изгиба на ребре
-            if (!stream.GetEnumerable(ref typeBendLocationVar))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out typeBendLocationVar))
+                return hresult.e_Unexpected;
             // чтение длины формируемых изгибов
-            if (!stream.GetEnumerable(ref lengthTypeVar))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out lengthTypeVar))
+                return hresult.e_Unexpected;
             // чтение идентификаторов ребер
             var edges = new FEVContainerGroup();
             if ((edges.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение объекта-колекции изгибов
             var bends = new BendCollection();
             if ((bends.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение параметров-радиуса изгиба
             var radiusSet = new RadiusParameter(this);
             if ((radiusSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             var angleSet = new AngleParameter(this);
             if ((angleSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение параметров путей отгиба
             var bendReleaseParamSet = new BendReleaseParameter(this);
             if ((bendReleaseParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             //  чтение параметров изгиба
             var leftSideParamSet = new SideParameter(this);
             if ((leftSideParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             var rightSideParamSet = new SideParameter(this);
             if ((rightSideParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             //  чтение параметров сшивки уголов
             var closingCornersBeginParamSet = new ClosingCornersParameter(this);
             if ((closingCornersBeginParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             var closingCornersMiddleParamSet = new ClosingCornersParameter(this);
             if ((closingCornersMiddleParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             var closingCornersEndParamSet = new ClosingCornersParameter(this);
             if ((closingCornersEndParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение Тип поворота при пересечении изгибов
             SheetSolidOverlapingsProcessingType overlappingsProcessingVar = 0;
             double widthslot = 0;
             // Overlap processing and gap width were added in minor 1. Older data gets 0 for both.
             if (minor > 0)
             {
-                if (!stream.GetEnumerable(ref overlappingsProcessingVar))
-                    return hresult.e_UnexpectedFail;
+                if (!stream.GetEnumerable(out overlappingsProcessingVar))
+                    return hresult.e_Unexpected;
                 if (!stream.GetDouble(out widthslot))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
             }
             // чтение идентификаторов переменных
             m_idVarLength = McObjectId.Null;
@@ -660,24 +660,24 @@ namespace VelleVel
             if (minor >= 2)
             {
                 if (!stream.GetId(ref m_idVarLength))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarRadius))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarAngle))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarOffset))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarBendSlopeLeft))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarSlopeLeft))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarBendSlopeRight))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if (!stream.GetId(ref m_idVarSlopeRight))
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
             }
             if (!stream.ReadVersionBlockEnd())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // In control-element mode the new values are compared with the current ones before
             // being assigned. This comparison must come before the assignments below, otherwise
             // GeomChanged could never be set.
@@ -722,7 +722,7 @@ namespace VelleVel
             m_typeBendLocation = typeBendLocationVar;
             m_lengthType = lengthTypeVar;
 
-            (this as IChangingGeometry).ReplaceGeometryContainerInCollection(m_edges, edges);
+            ReplaceGeometryContainerInCollection(m_edges, edges);
             m_edges = edges;
 
             m_bends = bends;
@@ -759,15 +759,15 @@ namespace VelleVel
             BendsData = null;
             NeedToUniteCreateSolid = false;
             if (currentSolid == null)
-                return MbResultType.ArgumentNull;
+                return MbResultType.rt_ParameterError;
 
             // Edges that cannot be resolved are dropped. When IsReversedDirection is set, each
             // edge is replaced by its pair edge.
             var mbEdges = GetActualEdges();
             if (mbEdges.Count == 0)
             {
-                this.accErrorStatus(MbResultType.EmptyArgumentItem, "");
-                return MbResultType.EmptyArgumentItem;
+                this.accErrorStatus(MbResultType.rt_Empty, "");
+                return MbResultType.rt_Empty;
             }
             // Thickness is taken from the first edge and applied to all edges.
             double thickness = mbEdges[0].GetThicknessMetal();
@@ -775,7 +775,7 @@ namespace VelleVel
 
             Distance sideLength, sideDistance;
             var param = CreateBuildOptions(calculator, mbEdges[0], out sideLength, out sideDistance);
-            var fRes = MbResultType.ArgumentNull;
+            var fRes = MbResultType.rt_ParameterError;
             // None and any unlisted value fall back to one plain build over all edges.
             switch (m_overlappingsProcessing)
             {
@@ -796,7 +796,7 @@ namespace VelleVel
             // The status is recorded even on success, so a previous error is overwritten.
             this.accErrorStatus(fRes, "");
 
-            if (fRes != MbResultType.Ok)
+            if (fRes != MbResultType.rt_Success)
                 return fRes;
 
             // Bend data is produced only for a successful build.
@@ -810,7 +810,7 @@ namespace VelleVel
         {
             createdSolid = null;
 
-            MbResultType resCreate = MbResultType.ArgumentNull;
+            MbResultType resCreate = MbResultType.rt_ParameterError;
             List<CrossEdge> crossEdges = null;
             List<MbCurveEdge> aloneEdges = null;
 
@@ -857,7 +857,7 @@ namespace VelleVel
             if (aloneEdges.Count > 0)
             {
                 resCreate = CreateSolid(currentSolid, aloneEdges, param, out createdSolid);
-                if (resCreate != MbResultType.Ok)
+                if (resCreate != MbResultType.rt_Success)
                     return resCreate;
                 currentSolid = createdSolid;
             }
@@ -902,9 +902,9 @@ namespace VelleVel
 
                 // If the edge can no longer be found, the build stops with ArgumentNull.
                 if (selectEdges.Count == 0)
-                    return MbResultType.ArgumentNull;
+                    return MbResultType.rt_ParameterError;
                 resCreate = CreateSolid(currentSolid, selectEdges, param, out createdSolid);
-                if (resCreate != MbResultType.Ok)
+                if (resCreate != MbResultType.rt_Success)
                     return resCreate;
                 currentSolid = createdSolid;
             }
@@ -915,7 +915,7 @@ namespace VelleVel
         {
             createdSolid = null;
 
-            MbResultType resCreate = MbResultType.ArgumentNull;
+            MbResultType resCreate = MbResultType.rt_ParameterError;
             // Width-based trimming is applied only to a 90° bend (exact comparison) with more than
             // one edge. All other cases get a plain build.
             if (m_angleSet.Degree != 90 || edges.Count == 1)
@@ -933,7 +933,7 @@ namespace VelleVel
             if (aloneEdges.Count > 0)
             {
                 resCreate = CreateSolid(currentSolid, aloneEdges, param, out createdSolid);
-                if (resCreate != MbResultType.Ok)
+                if (resCreate != MbResultType.rt_Success)
                     return resCreate;
                 currentSolid = createdSolid;
             }
@@ -980,9 +980,9 @@ namespace VelleVel
                 selectEdges.RemoveAll(n => !SmUtils.GetRefKeyFEV(n).Equals(edgeKey));
 
                 if (selectEdges.Count == 0)
-                    return MbResultType.ArgumentNull;
+                    return MbResultType.rt_ParameterError;
                 resCreate = CreateSolid(currentSolid, selectEdges, param, out createdSolid);
-                if (resCreate != MbResultType.Ok)
+                if (resCreate != MbResultType.rt_Success)
                     return resCreate;
                 currentSolid = createdSolid;
             }
@@ -1034,7 +1034,7 @@ namespace VelleVel
             MbSolid cutSolid = null;
             // The base solid is passed in copy mode, and the name maker is keyed by the current
             // feature id.
-            MbResultType resCreate = ActionSheet.BendSheetSolidByEdges(baseSolid, MbeCopyMode.Copy,
+            MbResultType resCreate = ActionSheet.BendSheetSolidByEdges(baseSolid, MbeCopyMode.cm_Copy,
                 new MbCurveEdge_RPArray(edges), false, param, new MbSNameMaker(Convert.ToUInt32(RefKeyFEV.CurrentFeatureID), null, null), ref cutSolid);
             resultSolid = cutSolid;
             return resCreate;
@@ -1121,66 +1121,66 @@ namespace VelleVel
             // The old format reads directly into the fields. It has no overlap type, gap width or
             // variable ids.
             if ((OldRead(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
 
             // чтение коэффициента нейтрального слоя
             if (!stream.GetDouble(out m_coefficient))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение отклонения оси свойства
             if (!stream.GetDouble(out m_displacement))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение длины
             if (!stream.GetDouble(out m_length))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение ширины ребра
             if (!stream.GetDouble(out m_bendWidth))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение состояния разгиба
             if (!stream.GetBool(out m_unbended))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение направления
             if (!stream.GetBool(out m_direction))
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение тип разрыва в месте изгибов
-            if (!stream.GetEnumerable(ref m_releaseType))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out m_releaseType))
+                return hresult.e_Unexpected;
             //  чтение тип отклонения формируемого изгиба
-            if (!stream.GetEnumerable(ref m_displacementType))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out m_displacementType))
+                return hresult.e_Unexpected;
             //чтение тип положение формируемого изгиба на ребре
-            if (!stream.GetEnumerable(ref m_typeBendLocation))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out m_typeBendLocation))
+                return hresult.e_Unexpected;
             // чтение длины формируемых изгибов
-            if (!stream.GetEnumerable(ref m_lengthType))
-                return hresult.e_UnexpectedFail;
+            if (!stream.GetEnumerable(out m_lengthType))
+                return hresult.e_Unexpected;
             // чтение идентификаторов ребер
             if ((m_edges.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение объекта-колекции изгибов
             if ((m_bends.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение параметров-радиуса изгиба
             if ((m_radiusSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             if ((m_angleSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             // чтение параметров путей отгиба
             if ((m_bendReleaseParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             //  чтение параметров изгиба
             if ((m_leftSideParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             if ((m_rightSideParamSet.read(stream)).IsFailure())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
             //  чтение параметров сшивки уголов
             if (minor >= 1)
             {
                 if ((m_closingCornersBeginParamSet.read(stream)).IsFailure())
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if ((m_closingCornersMiddleParamSet.read(stream)).IsFailure())
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
                 if ((m_closingCornersEndParamSet.read(stream)).IsFailure())
-                    return hresult.e_UnexpectedFail;
+                    return hresult.e_Unexpected;
             }
             else
             {
@@ -1189,7 +1189,7 @@ namespace VelleVel
                 m_closingCornersEndParamSet = new ClosingCornersParameter(this);
             }
             if (!stream.ReadVersionBlockEnd())
-                return hresult.e_UnexpectedFail;
+                return hresult.e_Unexpected;
 
             m__overlappingSolidFevIds_dbg = null;
             return this.EndRead();
@@ -1414,19 +1414,19 @@ namespace VelleVel
             sideDistance = CalculateDistanceSide(widthSlot, edge.metricLength, left.Distance, right.Distance);
 
             // смещение оси изгиба
-            MbDisplacementCalculator.MbeDisplacementType calculatorType = MbDisplacementCalculator.MbeDisplacementType.None;
+            MbDisplacementCalculator.MbeDisplacementType calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_Center;
             // The two "by parameter" types fall through to None here. CalculateBendOffset then
             // replaces the result with the user displacement.
             switch (m_displacementType)
             {
                 case SheetSolidDisplacementEdgeType.NoOffset:
-                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.ByBendEdge;
+                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_InOut;
                     break;
                 case SheetSolidDisplacementEdgeType.BackSide:
-                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.BySheetExternalFace;
+                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_OutOut;
                     break;
                 case SheetSolidDisplacementEdgeType.SelectedEdgeAxle:
-                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.BySheetMiddleFace;
+                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_Center;
                     break;
             }
             double disp = calculator.CalcDisplacement(calculatorType);
@@ -1442,16 +1442,16 @@ namespace VelleVel
             switch (m_releaseType)
             {
                 case SheetSolidReleaseType.Lined:
-                    param.type = MbeReleaseType.Lined;
+                    param.type = MbeReleaseType.Only;
                     break;
                 case SheetSolidReleaseType.CutAtEdgeWithRoundedFold:
-                    param.type = MbeReleaseType.CutAtEdgeWithRoundedFold;
+                    param.type = MbeReleaseType.Bend;
                     break;
                 case SheetSolidReleaseType.CutAtEdgeBendUnchanged:
-                    param.type = MbeReleaseType.CutAtEdgeBendUnchanged;
+                    param.type = MbeReleaseType.Only;
                     break;
                 case SheetSolidReleaseType.CutTillEnd:
-                    param.type = MbeReleaseType.CutTillEnd;
+                    param.type = MbeReleaseType.All;
                     break;
             }
             param.deepness = m_bendOffset;
@@ -1473,16 +1473,16 @@ namespace VelleVel
             switch (m_lengthType)
             {
                 case SheetSolidLengthType.FromSelectedEdge:
-                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.BySelectedEdge);
+                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_OutProj);
                     break;
                 case SheetSolidLengthType.FromSheetExternalLayer:
-                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.None);
+                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center);
                     break;
                 case SheetSolidLengthType.FromSheetMiddleLayer:
-                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.BySheetMiddleFace);
+                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center);
                     break;
                 case SheetSolidLengthType.FromSheetInnerLayer:
-                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.BySheetInnerFace);
+                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InIn);
                     break;
             }
             // Length plus the layer displacement, rounded to 4 decimals and applied to both sides.
@@ -1683,20 +1683,20 @@ namespace VelleVel
             
             varManager.OnUpdateVariable(ID, ref m_idVarLength, 
                 m_length, 0, MaxLength, 
-                VariableValueType.Length, Res.param_Length);
+                VariableValueType.Distance, Res.param_Length);
             varManager.OnUpdateVariable(ID, ref m_idVarRadius, 
                 m_radiusSet.Length, MinRadius, MaxLength, 
                 VariableValueType.Radius, Res.param_Radius);
             varManager.OnUpdateVariable(ID, ref m_idVarAngle, 
                 m_angleSet.Degree, 0, MaxAngle, 
-                VariableValueType.Angle, Res.param_Angle);
+                VariableValueType.Angular, Res.param_Angle);
             // An offset variable exists only for the two "by parameter" displacement types.
             // Otherwise it is deleted and its id is cleared.
             if (DisplacementType == SheetSolidDisplacementEdgeType.BackSideByParameter 
                 || DisplacementType == SheetSolidDisplacementEdgeType.SelectedEdgeByParameter)
                 varManager.OnUpdateVariable(ID, ref m_idVarOffset,
                     m_displacement, 0, MaxLength,
-                    VariableValueType.Length, Res.param_Displacement);
+                    VariableValueType.Distance, Res.param_Displacement);
             else
             {
                 varManager.DeleteVariable(m_idVarOffset, DeletionMethod.Expel);
@@ -1715,10 +1715,10 @@ namespace VelleVel
             {
                 varManager.OnUpdateVariable(ID, ref m_idVarBendSlopeLeft,
                     m_leftSideParamSet.BendSlope, -90, 90,
-                        VariableValueType.Angle, Res.param_bendSlopeLeft);
+                        VariableValueType.Angular, Res.param_bendSlopeLeft);
                 varManager.OnUpdateVariable(ID, ref m_idVarSlopeLeft,
                     m_leftSideParamSet.Slope, -90, 90,
-                        VariableValueType.Angle, Res.param_slopeLeft);
+                        VariableValueType.Angular, Res.param_slopeLeft);
             }
             if (RightSide.BendExtension)
             {
@@ -1731,10 +1731,10 @@ namespace VelleVel
             {
                 varManager.OnUpdateVariable(ID, ref m_idVarBendSlopeRight,
                     m_rightSideParamSet.BendSlope, -90, 90,
-                        VariableValueType.Angle, Res.param_bendSlopeRight);
+                        VariableValueType.Angular, Res.param_bendSlopeRight);
                 varManager.OnUpdateVariable(ID, ref m_idVarSlopeRight,
                     m_rightSideParamSet.Slope, -90, 90,
-                        VariableValueType.Angle, Res.param_slopeRight);
+                        VariableValueType.Angular, Res.param_slopeRight);
             }
         }
         #endregion

@@ -10,5 +10,8 @@ namespace VelleVel
         public static InputResult.ResultCode RESULT_CODE;
 
         public static bool USER_CLOSED_SELECTOR = false;
+
+        /// <summary>Whether features show grips (the GripPointsOnFeatures option, read at start).</summary>
+        public static bool GRIP_POINTS_ON_FEATURES;
     }
 }

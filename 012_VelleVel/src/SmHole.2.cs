@@ -58,7 +58,7 @@ namespace VelleVel
         private ProfileContainer m_profileContainer;
         private Matrix3d m_matrix;
 
-        public SmHole() : this(CreateObjectFlags.None)
+        public SmHole() : this(CreateObjectFlags.Default)
         {
         }
 
@@ -109,9 +109,9 @@ namespace VelleVel
             get
             {
                 if (!m_cutting)
-                    return PartFeatureOperation.Concatenation;
+                    return PartFeatureOperation.Join;
 
-                return PartFeatureOperation.Subtract;
+                return PartFeatureOperation.Cut;
             }
         }
 
@@ -156,10 +156,10 @@ namespace VelleVel
             SketchProfile profile = m_profileContainer.GetProfile();
 
             if (profile == null)
-                return hresult.e_undefinedvalue;
+                return hresult.e_InvalidArg;
 
             if (!DbEntity.DocumentID.IsNull || profile.HostSolidID.IsNull)
-                return hresult.e_undefinedvalue;
+                return hresult.e_InvalidArg;
 
             DbEntity.ParentId = profile.HostSolidID;
 
@@ -207,7 +207,7 @@ namespace VelleVel
         public override hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short verMajor, out short verMinor))
-                return hresult.e_WrongMajor;
+                return hresult.E_SER_DESERIALIZE_VERSION;
 
             // Previous values are kept to detect a change; the fields are then reset so older
             // minor versions, which do not store them, load with these defaults.
@@ -282,7 +282,7 @@ namespace VelleVel
                 m_inThickness = inthickness;
             }
             else
-                return hresult.e_WrongMajor;
+                return hresult.E_SER_DESERIALIZE_VERSION;
 
 
 
@@ -298,14 +298,14 @@ namespace VelleVel
             BendsData = (SmC3dBendsData)null;
             NeedToUniteCreateSolid = false;
             if (this.m_profileContainer.ID.IsNull)
-                return MbResultType.mrGeometryHasAlreadybeenModified;
+                return MbResultType.rt_Error;
 
             m_profileContainer.UpdateGeometry();
             var profile = m_profileContainer.GetProfile();
             var placement = profile.GetPlacementC3d();
             var contour = profile.GetCloseContoursC3D();
             var sideOfShell = CreateBuildOptions(currentSolid, ref placement, out var thickness);
-            MbResultType result = MbResultType.mrGeometryHasAlreadybeenModified;
+            MbResultType result = MbResultType.rt_Error;
             // The options from CreateBuildOptions are replaced here; only its thickness, and the
             // placement it may move, are kept. Bend factor and radius are fixed because the hole
             // has no bends.
@@ -321,14 +321,14 @@ namespace VelleVel
             List<MbSMBendNames> bends = new List<MbSMBendNames>();
 
             MbSNameMaker_RPArray sketchNames = new MbSNameMaker_RPArray();
-            sketchNames.Add(new MbSNameMaker(1, MbSNameMaker.ESides.sideNone, 0));
+            sketchNames.Add(new MbSNameMaker(1, MbSNameMaker.ESides.SideNone, 0));
 
 
             result = ActionSheet.CreateSheetSolid(placement, contour, true, sideOfShell, sketchNames,
                                   new MbSMBendNames_RPArray(bends), ref createdSolid);
 
             // Reference keys are assigned only after a successful build.
-            if (result == MbResultType.mrOk)
+            if (result == MbResultType.rt_Success)
                 using (var refAlgorithm = new CreateSheetSolidRKAlgorithm(createdSolid, m_profileContainer, 0, out bool success))
                     refAlgorithm.Run();
             return result;

@@ -97,7 +97,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
   {
     get
     {
-      if (!m_cutting) return PartFeatureOperation.Add;
+      if (!m_cutting) return PartFeatureOperation.Join;
       return PartFeatureOperation.Remove;
     }
   }
@@ -136,7 +136,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
     if (!DbEntity.DocumentID.IsNull || profile.HostSolidID.IsNull) return hresult.False;
     DbEntity.ParentId = profile.HostSolidID;
     if (!McObjectManager.Add2Document(DbEntity)) return hresult.Incorrect;
-    return hresult.Ok;
+    return hresult.s_Ok;
   }
 
   public override hresult write(McStream stream)
@@ -160,7 +160,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
     stream.PutId(m_idVarThickness);
     if (!stream.WriteVersionBlockEnd())
       return hresult.Incorrect;
-    return hresult.Ok;
+    return hresult.s_Ok;
   }
 
   public override hresult read(McStream stream)
@@ -281,7 +281,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
 
     res = ActionSheet.CreateSheetSolid(prevPlacement, ccontour, true, options, names,
       new MbSMBendNames_RPArray(lBendDeclarations), out createdSolid);
-    if (res == MbResultType.Ok)
+    if (res == MbResultType.rt_Success)
     {
       // Reference keys are assigned only when the sheet was built.
       using var refKeyAlgorythm = new CreateSheetSolidRKAlgorithm(createdSolid,
@@ -440,7 +440,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
     if (!stream.ReadVersionBlockEnd())
       return hresult.Incorrect;
 
-    return hresult.Ok;
+    return hresult.s_Ok;
   }
 
   public override List<McObjectId> GetDependsOn(bool AutoReplaceSubentIdByParentId, bool RigidGeomDependsOnly)
@@ -496,7 +496,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
     if (!InThickness || !IsAvailableInThickness)
       docVarMan.OnUpdateVariable(ID, ref m_idVarThickness,
         m_thickness, 0.0, MaxLength,
-        VariableValueType.Length, Resources.Strings.param_thickness);
+        VariableValueType.Distance, Resources.Strings.param_thickness);
     else if (!m_idVarThickness.IsNull)
     {
       docVarMan.DeleteVariable(m_idVarThickness);

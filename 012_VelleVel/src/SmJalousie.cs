@@ -22,11 +22,13 @@ namespace VelleVel
     [CustomEntity("DE7C93F3-70B3-4263-B467-84B1A2C218F3", "SmJalousie", "VelleVel.Resources.Strings.resources/" + nameof(SmJalousie))]
     class SmJalousie : SmSheetMetalFeature, ISmJalousie
     {
+        // Stored data versions (3.1 as SmJalousie.2.cs writes; 2 is the older layout without variable ids).
+        private const short SmCurrentVersionMajor = 3, SmCurrentVersionMinor = 1, SmVersionMajor2 = 2;
         public SmJalousie() : this(0) { }
         /// <summary>
         /// The feature is built as a cut from the sheet body.
         /// </summary>
-        public SmJalousie(CreateObjectFlags flags) : base((uint)SmFeatureOperationType.Cut)
+        public SmJalousie(CreateObjectFlags flags) : base(4)
         {
             OnCreate(flags);
         }
@@ -237,12 +239,12 @@ namespace VelleVel
         {
             short major, minor;
             if (!stream.GetVersion(out major, out minor))
-                return hresult.e_InvalidObjVersion;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             // Major version 2 uses the older layout, which has no variable ids.
             if (major == SmVersionMajor2)//Для совместимости с версиями до добавлени дабовых зависимос в префшматал
                 return ReadMajor2(stream);
             if (major != SmCurrentVersionMajor)
-                return hresult.e_InvalidObjVersion;
+                return hresult.E_SER_DESERIALIZE_VERSION;
 
             // read base class data
             if (base.read(stream).IsFailure())
@@ -266,7 +268,7 @@ namespace VelleVel
             if (!stream.GetBool(out bool isNormToThick))
                 return hresult.e_Fail;
             SheetSolidHeightType heightType = default;
-            if (!stream.GetEnumerable(ref heightType))
+            if (!stream.GetEnumerable(out heightType))
                 return hresult.e_Fail;
 
             SketchContainer sketchContainer = new SketchContainer();
@@ -341,15 +343,15 @@ namespace VelleVel
             var sketch = m_sketchContainer.GetSketch();
             if (sketch == null)
             {
-                accErrorStatus(MbResultType.VariableCreationError, Resources.Strings.SmBuildResult_NoProfile);
-                return MbResultType.VariableCreationError;
+                accErrorStatus(MbResultType.rt_Error, Resources.Strings.SmBuildResult_NoProfile);
+                return MbResultType.rt_Error;
             }
 
             var face = sketch?.PlanarEntityID.ConvertToC3D<MbFace>();
             if (face == null)
             {
-                accErrorStatus(MbResultType.VariableCreationError, Resources.Strings.SmBuildResult_FaceError);
-                return MbResultType.VariableCreationError;
+                accErrorStatus(MbResultType.rt_Error, Resources.Strings.SmBuildResult_FaceError);
+                return MbResultType.rt_Error;
             }
 
             var place = SmUtils.ConvertEntityECSToMbPlacement3D(sketch);
@@ -360,7 +362,7 @@ namespace VelleVel
 
             MbResultType result = ActionSheet.CreateJalousie(
                 currentSolid,
-                MbeCopyMode.Copy,
+                MbeCopyMode.cm_Copy,
                 face,
                 place,
                 lineSeq,
@@ -507,7 +509,7 @@ namespace VelleVel
                 return hresult.e_Fail;
             if (!stream.GetBool(out m_isNormToThick))
                 return hresult.e_Fail;
-            if (!stream.GetEnumerable(ref m_heightType))
+            if (!stream.GetEnumerable(out m_heightType))
                 return hresult.e_Fail;
             if (m_sketchContainer.read(stream).IsFailure())
                 return hresult.e_Fail;
@@ -624,10 +626,10 @@ namespace VelleVel
             // The ids are passed by ref so the manager can create or replace the bound variable.
             // All three are limited to 0..MaxLength.
             dvm.OnUpdateVariable(ID, ref m_idVarWidth, m_width, 0, MaxLength,
-                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Length, Resources.Strings.param_Width);
+                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Distance, Resources.Strings.param_Width);
 
             dvm.OnUpdateVariable(ID, ref m_idVarHeight, m_height, 0, MaxLength,
-                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Length, Resources.Strings.param_Height);
+                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Distance, Resources.Strings.param_Height);
 
             // The fillet radius is registered as a Radius variable, while width and height are
             // Length variables.

@@ -33,7 +33,7 @@ namespace VelleVel
 			// The width's lower limit follows the current metal thickness and is re-read each time
 			// rather than fixed. This means the louver can never be narrower than the sheet is
 			// thick.
-			elements.Add(new VariableElement(m_feature, () => m_feature.m_idVarWidth, Util.GetNameOf(() => m_feature.Width), 1094, Strings.param_Width) { DoGetDynamicMinimalValue = () => m_feature.MetalThickness });
+			elements.Add(new VariableElement(m_feature, () => m_feature.m_idVarWidth, Util.GetNameOf(() => m_feature.Width), 1094, Strings.param_Width) { DoGetDynamicMinimalValue = () => m_feature.GetMetalThickness() });
 			elements.Add(new VariableElement(m_feature, () => m_feature.m_idVarHeight, Util.GetNameOf(() => m_feature.Height), 1050, Strings.param_Height));
 			elements.Add(new VariableElement(m_feature, () => m_feature.m_idVarRadius, Util.GetNameOf(() => m_feature.FilletRadius), 1041, Strings.param_filletRadius));
 

@@ -312,7 +312,7 @@ namespace VelleVel
                 if (sp == null)
                     return;
                 if (sp.HostSolidID.IsNull)
-                    sp.Dependent3dFeatureID = HostSolidID;
+                    sp.SetDependent3dFeatureID(HostSolidID);
 
                 PlaceObject();
                 m_profileContainer.SetProfileID(value, this);                
@@ -501,7 +501,7 @@ namespace VelleVel
             }
 
             SheetSolidReleaseType releaseType = default;
-            if (!stream.GetEnumerable(ref releaseType))
+            if (!stream.GetEnumerable(out releaseType))
             {
                 return Defs.MC_E_READFAIL;
             }
@@ -511,7 +511,7 @@ namespace VelleVel
             // codes 1, 2, 4 and 5 are mapped below, and any other code leaves the type at 0.
             if (min >= 3)
             {
-                if (!stream.GetEnumerable(ref displacementType))
+                if (!stream.GetEnumerable(out displacementType))
                 {
                     return Defs.MC_E_READFAIL;
                 }
@@ -542,7 +542,7 @@ namespace VelleVel
                 }
             }
             SheetSolidHeightType l_heightType = default;
-            if (!stream.GetEnumerable(ref l_heightType))
+            if (!stream.GetEnumerable(out l_heightType))
             {
                 return Defs.MC_E_READFAIL;
             }
@@ -698,7 +698,7 @@ namespace VelleVel
             MbCurve3D lineBend = m_profileContainer.GetProfile().AsLineC3D();
             if (lineBend == null)
             {
-                return MbResultType.NotSketchPlaneOrSolidResult;
+                return MbResultType.rt_Error;
             }
             List<MbFace> faces = new List<MbFace>();
             currentSolid.GetFaces(faces);
@@ -708,7 +708,7 @@ namespace VelleVel
             if (faces.Count() == 0)
             {
                 Logger.LogError("Пересекаемые сегментом грани не найдены.");
-                return MbResultType.IsNotFaceCreateSolid;
+                return MbResultType.rt_FaceError;
             }
             // Thickness comes from the first matching face and then sets the radius, so both
             // depend on which face comes first.
@@ -727,7 +727,7 @@ namespace VelleVel
             bendsData.m_firstBendFaces = new MbFace_RPArray();
             bendsData.m_secondBendFaces = new MbFace_RPArray();
             MbSolid cuttedSolid = null;
-            MbResultType res = MbResultType.Ok;
+            MbResultType res = MbResultType.rt_Success;
             // With the gap option, the relief hole is cut first and the faces are searched again
             // on the cut solid, because the faces of the original solid do not belong to it.
             if (m_bySegmentLength)
@@ -739,14 +739,14 @@ namespace VelleVel
                     // Here the sign is negated, unlike in CreateBuildOptions, and KCoefficient
                     // uses the concave-side calculation.
                     case SheetSolidDisplacementType.Unknown: displacement = 0; break;
-                    case SheetSolidDisplacementType.ExtConvexSide: displacement = -dc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.ExtConvexSide); break;
-                    case SheetSolidDisplacementType.ExtConcaveSide: displacement = -dc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.ExtConcaveSide); break;
-                    case SheetSolidDisplacementType.KCoefficient: displacement = -dc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.ExtConcaveSide); break;
+                    case SheetSolidDisplacementType.ExtConvexSide: displacement = -dc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_OutProj); break;
+                    case SheetSolidDisplacementType.ExtConcaveSide: displacement = -dc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InProj); break;
+                    case SheetSolidDisplacementType.KCoefficient: displacement = -dc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InProj); break;
 
                 }
                 res = PrepareSolidMethods.CreateHoleInSolid(currentSolid, ref cuttedSolid, m_profileContainer.GetProfile(), lineBend, m_gapWidth, m_gapDepth, displacement, m_dThicknessMetal,
                     m_gapRound, m_isReversedDirection);
-                if (res != MbResultType.Ok)
+                if (res != MbResultType.rt_Success)
                     return res;
                 faces = GetFacesFromSolid(cuttedSolid, lineBend);
             }
@@ -755,7 +755,7 @@ namespace VelleVel
                 cuttedSolid = currentSolid;
             }
             res = ActionSheet.SheetSolidJog(cuttedSolid,
-                MbeCopyMode.Copy,
+                MbeCopyMode.cm_Copy,
                 new MbFace_RPArray(faces),
                 (MbCurve3D)lineBend,
                 m_unbended,
@@ -767,7 +767,7 @@ namespace VelleVel
                 ref createdSolid);
             // FoldFacesIDs is set only after a successful jog, so a failed build leaves the
             // previously stored faces untouched.
-            if (res == MbResultType.Ok)
+            if (res == MbResultType.rt_Success)
                 FoldFacesIDs = faces.Select(o => o.GetId(HostSolidID)).ToArray();
 
             return res;
@@ -793,7 +793,7 @@ namespace VelleVel
             // CompareGeometry must run before its NotOverlappingTopologyItems result is passed to
             // the algorithm.
             OverlappingGeometry.CompareGeometry(newSolid, oldSolid);
-            return new JogRKAlgorithm(
+            return new OverSegRKAlgorithm(
                 newSolid,
                 overlappingEdges,
                 OverlappingGeometry.NotOverlappingTopologyItems);
@@ -864,11 +864,11 @@ namespace VelleVel
                 case SheetSolidHeightType.Undefined:
                     ElevationMin = 0.0001;
                     break;
-                case SheetSolidHeightType.InnerSize:
+                case SheetSolidHeightType.Inside:
                     ElevationMin = 0.0001 + dThicknessMetal;
                     elevation = Math.Round(m_elevation - dThicknessMetal, 4);
                     break;
-                case SheetSolidHeightType.OuterSize:
+                case SheetSolidHeightType.Outside:
                     ElevationMin = 0.0001;
                     elevation = m_elevation + dThicknessMetal;
                     break;
@@ -904,20 +904,20 @@ namespace VelleVel
                 // the unsigned displacement together with the direction flag.
                 m_dDisplacement = m_isReversedDirection ? -displacement : displacement;
             }
-            MbeReleaseType releaseType = MbeReleaseType.SheetStraightLine;
+            MbeReleaseType releaseType = MbeReleaseType.Only;
             switch (m_releaseType)
             {
                 case SheetSolidReleaseType.StraightLine:
-                    releaseType = MbeReleaseType.SheetStraightLine;
+                    releaseType = MbeReleaseType.Only;
                     break;
                 case SheetSolidReleaseType.Arc:
-                    releaseType = MbeReleaseType.SheetByArc;
+                    releaseType = MbeReleaseType.Bend;
                     break;
                 case SheetSolidReleaseType.Break:
-                    releaseType = MbeReleaseType.SheetBreak;
+                    releaseType = MbeReleaseType.All;
                     break;
                 case SheetSolidReleaseType.Pointed:
-                    releaseType = MbeReleaseType.SheetByPoint;
+                    releaseType = MbeReleaseType.Only;
                     break;
                 // Any unlisted release type falls back to a straight line.
                 default:
@@ -985,17 +985,17 @@ namespace VelleVel
                 return Defs.MC_E_READFAIL;
             }
 
-            if (!stream.GetEnumerable(ref m_releaseType))
+            if (!stream.GetEnumerable(out m_releaseType))
             {
                 return Defs.MC_E_READFAIL;
             }
 
-            if (!stream.GetEnumerable(ref m_displacementType))
+            if (!stream.GetEnumerable(out m_displacementType))
             {
                 return Defs.MC_E_READFAIL;
             }
 
-            if (!stream.GetEnumerable(ref m_heightType))
+            if (!stream.GetEnumerable(out m_heightType))
             {
                 return Defs.MC_E_READFAIL;
             }
@@ -1094,8 +1094,8 @@ namespace VelleVel
             // OnUpdateVariable takes the IDs by ref, so a variable can be created or relinked
             // here; the ranges match the ones used in OnReactor.
             docVarsManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSet.Degree, 0, MaxAngle, VariableValueType.Double, Strings.param_Angle);
-            docVarsManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Length, Strings.param_Radius);
-            docVarsManager.OnUpdateVariable(ID, ref m_idVarElevation, m_elevation, 0, MaxLength, VariableValueType.Elevation, Strings.param_Elevation);
+            docVarsManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Distance, Strings.param_Radius);
+            docVarsManager.OnUpdateVariable(ID, ref m_idVarElevation, m_elevation, 0, MaxLength, VariableValueType.Distance, Strings.param_Elevation);
 
         }
 

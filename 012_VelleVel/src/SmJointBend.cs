@@ -310,11 +310,11 @@ namespace VelleVel
       if (!stream.GetBool(out bool unbended)) return hresult.e_Fail;
       if (!stream.GetBool(out bool prologMid)) return hresult.e_Fail;
       SheetSolidJointConstructionType constructionType = default;
-      if (!stream.GetEnumerable(ref constructionType)) return hresult.e_Fail;
+      if (!stream.GetEnumerable(out constructionType)) return hresult.e_Fail;
       SheetSolidReleaseType releaseType = default;
-      if (!stream.GetEnumerable(ref releaseType)) return hresult.e_Fail;
+      if (!stream.GetEnumerable(out releaseType)) return hresult.e_Fail;
       SheetSolidJointDirectionBuildType directionBuildType = default;
-      if (!stream.GetEnumerable(ref directionBuildType)) return hresult.e_Fail;
+      if (!stream.GetEnumerable(out directionBuildType)) return hresult.e_Fail;
       BendReleaseParameter bendRelease = new BendReleaseParameter(this);
       if (bendRelease.read(stream).IsFailure()) return hresult.e_Fail;
       ClosingCornersParameter closingCornersBeginParamSet = new ClosingCornersParameter(this);
@@ -428,23 +428,23 @@ namespace VelleVel
       // Сечение
       var sketchID = SketchID;
       if (sketchID.IsNull)
-        return BelneNor.MbResultType.cannotSetParams;
+        return BelneNor.MbResultType.rt_ParameterError;
       m_sketchContainer.UpdateGeometry();
 
       // Список рёбер
       if (m_sequenceEdges.IsEmpty)
-        return BelneNor.MbResultType.cannotSetParams;
+        return BelneNor.MbResultType.rt_ParameterError;
 
       // Проверка на создание сечения из 2 контуров через эскиз
       if (m_sketchContainer.ID.IsNull)
-        return BelneNor.MbResultType.taKillerSilenced;
+        return BelneNor.MbResultType.rt_Error;
 
       // Edges that cannot be converted to the C3D kernel are dropped. If none remain, the build
       // stops with cannotSetParams.
       var sequenceEdges = m_sequenceEdges.ConvertToC3d<BelneNor.MbCurveEdge>().Where(n => n != null);
 
       if (sequenceEdges.Count() == 0)
-        return BelneNor.MbResultType.cannotSetParams;
+        return BelneNor.MbResultType.rt_ParameterError;
 
       // The metal thickness is taken from the first edge, and the bend radius may be derived from
       // it through the radius settings.
@@ -473,7 +473,7 @@ namespace VelleVel
 
       return BelneNor.ActionSheet.SheetSolidJointBend(
         currentSolid,
-        BelneNor.MbeCopyMode.kNotCreate,
+        BelneNor.MbeCopyMode.cm_Same,
         placement,
         contour,
         new BelneNor.MbCurveEdge_RPArray(sequenceEdges.ToList()),
@@ -485,6 +485,22 @@ namespace VelleVel
     }
 
     int m_contourSegments;
+
+    /// <summary>
+    /// The kernel's joint bend parameters: the bend (coefficient and radius; each segment's angle comes with
+    /// the bend names), the release slot and the corner closings at the begin, the middle and the end.
+    /// </summary>
+    private BelneNor.MbJointBendValues CreateBuildOptions(BelneNor.MbPlacement3D placement, BelneNor.MbContour contour, BelneNor.MbCurveEdge edge)
+    {
+      var options = new BelneNor.MbJointBendValues();
+      options.Init(m_coefficient, m_bendRadius, 0, 0);
+      options.slot = m_bendReleaseParamSet.Allow ? m_bendReleaseParamSet.GetMbSlotValues() : new BelneNor.MbSlotValues();
+      options.miterBegin = m_closingCornersBeginParamSet.GetMbMiterValues(m_coefficient);
+      options.miterMiddle = m_closingCornersMiddleParamSet.GetMbMiterValues(m_coefficient);
+      options.miterEnd = m_closingCornersEndParamSet.GetMbMiterValues(m_coefficient);
+      options.prolongMiddle = m_prologMiddle;
+      return options;
+    }
 
     /// <summary>
     /// Chains the sketch curves into one contour, starting from a curve that touches an end of the
@@ -666,7 +682,7 @@ namespace VelleVel
       {
         var curve1 = contour.GetSegment(bendNumber - 1);
         var curve2 = contour.GetSegment(bendNumber);
-        if (curve1.IsA() == BelneNor.MbeNewType.LineSegment && curve2.IsA() == BelneNor.MbeNewType.LineSegment)
+        if (curve1.IsA() == BelneNor.MbePlaneType.LineSegment && curve2.IsA() == BelneNor.MbePlaneType.LineSegment)
         {
           var vect1 = new BelneNor.MbLineSegment(curve1.MPtr).Derive();
           var vect2 = new BelneNor.MbLineSegment(curve2.MPtr).Derive();
@@ -695,9 +711,9 @@ namespace VelleVel
       if (!stream.GetDouble(out m_distanceEnd)) return hresult.e_Fail;
       if (!stream.GetBool(out m_unbended)) return hresult.e_Fail;
       if (!stream.GetBool(out m_prologMiddle)) return hresult.e_Fail;
-      if (!stream.GetEnumerable(ref m_constructionType)) return hresult.e_Fail;
-      if (!stream.GetEnumerable(ref m_releaseType)) return hresult.e_Fail;
-      if (!stream.GetEnumerable(ref m_directionBuildType)) return hresult.e_Fail;
+      if (!stream.GetEnumerable(out m_constructionType)) return hresult.e_Fail;
+      if (!stream.GetEnumerable(out m_releaseType)) return hresult.e_Fail;
+      if (!stream.GetEnumerable(out m_directionBuildType)) return hresult.e_Fail;
       if (m_bendReleaseParamSet.read(stream).IsFailure()) return hresult.e_Fail;
       if (m_closingCornersBeginParamSet.read(stream).IsFailure()) return hresult.e_Fail;
       if (m_closingCornersMiddleParamSet.read(stream).IsFailure()) return hresult.e_Fail;
@@ -763,7 +779,7 @@ namespace VelleVel
 
       // Creates or updates the linked variable through ref, so m_idVarRadius may be replaced here.
       // The allowed range is MinRadius to MaxLength.
-      variableManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, MD.DocumentVariables.VariableValueType.Length, Strings.param_Radius);
+      variableManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, MD.DocumentVariables.VariableValueType.Distance, Strings.param_Radius);
     }
 
     #endregion

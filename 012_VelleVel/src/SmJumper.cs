@@ -362,12 +362,12 @@ namespace VelleVel
         {
             if (!DbEntity.DocumentID.IsNull)
             {
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
 
             if (m_edges.IsEmpty)
             {
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
 
             DbEntity.ParentId = m_edges.IDs.First().ParentId;
@@ -492,12 +492,12 @@ namespace VelleVel
 
             if (!stream.GetVersion(out majorVersion, out minorVersion))
             {
-                return hresult.E_FILEFORMAT;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             if (majorVersion != 1)
             {
-                return hresult.E_FILEFORMAT;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             if ((base.read(stream)).IsFailure())
@@ -521,7 +521,7 @@ namespace VelleVel
 
             SheetSolidJumpingType jumpingType = default(SheetSolidJumpingType);
 
-            if (!stream.GetEnumerable(ref jumpingType))
+            if (!stream.GetEnumerable(out jumpingType))
             {
                 return hresult.E_FAIL;
             }
@@ -642,12 +642,12 @@ namespace VelleVel
             }
             else
             {
-                if (!stream.GetGeomEnt(ref m_edge1Geom_lcs))
+                if (!stream.GetGeomEnt(out m_edge1Geom_lcs))
                 {
                     return hresult.E_FAIL;
                 }
 
-                if (!stream.GetGeomEnt(ref m_edge2Geom_lcs))
+                if (!stream.GetGeomEnt(out m_edge2Geom_lcs))
                 {
                     return hresult.E_FAIL;
                 }
@@ -707,14 +707,14 @@ namespace VelleVel
 
             BendsData = null;
             NeedToUniteCreateSolid = false;
-            BelneNor.MbResultType result = BelneNor.MbResultType.eExprError;
+            BelneNor.MbResultType result = BelneNor.MbResultType.rt_Error;
             // Recomputed on every build from the current edges, length, radius and coefficient.
             m_crossInfo = new CrossSolidInfo(m_edges, m_length, m_radius, m_coefficient);
             if (!m_crossInfo.m_isReady)
             {
                 // Some failed checks do not set m_errorMessage.
-                accErrorStatus(BelneNor.MbResultType.eExprError, m_crossInfo.m_errorMessage);
-                return BelneNor.MbResultType.eExprError;
+                accErrorStatus(BelneNor.MbResultType.rt_Error, m_crossInfo.m_errorMessage);
+                return BelneNor.MbResultType.rt_Error;
             }
 
             // These flags are refreshed here, and CreateBendsData reads ShowLength, so they must
@@ -729,7 +729,7 @@ namespace VelleVel
                 {
                     BelneNor.MbSolid plateSolid = null;
                     result = CreatePlate(out plateSolid, contourArray);
-                    if (result == BelneNor.MbResultType.eOk)
+                    if (result == BelneNor.MbResultType.rt_Success)
                     {
                         createdSolid = plateSolid;
 
@@ -737,11 +737,11 @@ namespace VelleVel
                         // index 2. The bend with m_angle at m_distance follows with index 1.
                         // CreateBends relies on this pairing of angles and indices.
                         result = CreateBend(plateSolid, out createdSolid, buff.m_angle2, m_crossInfo.GetLineSegment2(buff.m_distance2), 2);
-                        if (result == BelneNor.MbResultType.eOk)
+                        if (result == BelneNor.MbResultType.rt_Success)
                         {
                             plateSolid = createdSolid;
                             result = CreateBend(plateSolid, out createdSolid, buff.m_angle, m_crossInfo.GetLineSegment(buff.m_distance), 1);
-                            if (result == BelneNor.MbResultType.eOk)
+                            if (result == BelneNor.MbResultType.rt_Success)
                             {
                                 // Both operands use eSaveSource, so currentSolid is still
                                 // available for the next candidate when this one does not reach
@@ -749,13 +749,13 @@ namespace VelleVel
                                 BelneNor.MbSolid initSolid = new MbSolid(currentSolid.MPtr);
                                 MbSolid resultSolid = null;
                                 var operParams = new MbBooleanOperationParams(
-                                BelneNor.OperationType.tsoUNION, true, new MbSNameMaker());
+                                BelneNor.OperationType.bo_Union, true, new MbSNameMaker());
                                 result = ActionSolid.BooleanResult(initSolid,
-                                                                               MbeCopyMode.eSaveSource,
+                                                                               MbeCopyMode.cm_KeepHistory,
                                                                                createdSolid,
-                                                                               MbeCopyMode.eSaveSource,
+                                                                               MbeCopyMode.cm_KeepHistory,
                                                                                operParams, ref resultSolid);
-                                if (result == BelneNor.MbResultType.eOk)
+                                if (result == BelneNor.MbResultType.rt_Success)
                                 {
                                     createdSolid = resultSolid;
                                     List<MbCurveEdge> edges = new List<MbCurveEdge>();
@@ -790,13 +790,13 @@ namespace VelleVel
             // No candidate reached the second edge, so the build fails with no geometry.
             if (!isExtencion)
             {
-                accErrorStatus(BelneNor.MbResultType.eExprError, "");
-                return BelneNor.MbResultType.eExprError;
+                accErrorStatus(BelneNor.MbResultType.rt_Error, "");
+                return BelneNor.MbResultType.rt_Error;
             }
 
 
 
-            if (result == BelneNor.MbResultType.eOk)
+            if (result == BelneNor.MbResultType.rt_Success)
             {
                 // isExtencion is only set after a successful union, so result is eOk here.
                 BendsData = CreateBendsData(currentSolid, createdSolid, m_crossInfo.m_data2.BaseSeg);
@@ -839,14 +839,14 @@ namespace VelleVel
             }
             else if (m_needUnitedSolids)
             {
-                result = MbResultType.eExprError;
+                result = MbResultType.rt_Error;
                 // One host per edge. Exactly two are needed, and InitialEdges has already required
                 // the hosts to differ.
                 List<McObjectId> edgeHost = m_edges.IDs.Select(o => o.GetParentId()).ToList();
 
                 if (edgeHost.Count != 2)
                 {
-                    return MbResultType.eExprError;
+                    return MbResultType.rt_Error;
                 }
 
                 // The first edge's host is the first item and the second edge's host is the other
@@ -854,19 +854,19 @@ namespace VelleVel
                 BooleanFeature boolInstrument = new BooleanFeature();
                 if (!boolInstrument.SetFirstItem(edgeHost[0]) || !boolInstrument.AddOtherItem(edgeHost[1]))
                 {
-                    return MbResultType.eExprError;
+                    return MbResultType.rt_Error;
                 }
 
                 if (McDocumentsManager.GetActiveDoc().AddObject(boolInstrument.DbEntity))
                 {
                     m_unitedBooleanFeatureId = boolInstrument.ID;
-                    result = MbResultType.eOk;
+                    result = MbResultType.rt_Success;
 
                     needUpdateFeature = true;
                 }
                 else
                 {
-                    return MbResultType.eExprError;
+                    return MbResultType.rt_Error;
                 }
             }
 
@@ -1127,7 +1127,7 @@ namespace VelleVel
             };
             List<MbSMBendNames> smBendNames = new List<MbSMBendNames>();
             MbSNameMaker_RPArray sweptNames = new MbSNameMaker_RPArray();
-            sweptNames.Add(new MbSNameMaker(1, MbSNameMaker.ESides.sd_Nil, 0));
+            sweptNames.Add(new MbSNameMaker(1, MbSNameMaker.ESides.SideNone, 0));
 
             MbResultType result = ActionSheet.CreateSheetSolid(
                 m_crossInfo.m_data1.SheetPlacement,
@@ -1138,7 +1138,7 @@ namespace VelleVel
                 new MbSMBendNames_RPArray(smBendNames),
                 ref createdSolid);
 
-            if (result != MbResultType.eOk)
+            if (result != MbResultType.rt_Success)
             {
                 return result;
             }
@@ -1148,7 +1148,7 @@ namespace VelleVel
             metalValue.side2 = new MbSweptSide(m_crossInfo.m_thickness);
             metalValue.side1 = new MbSweptSide(0.0);
             result = ActionSheet.SheetSolidPlate(createdSolid,
-                                                 MbeCopyMode.eSaveSource,
+                                                 MbeCopyMode.cm_KeepHistory,
                                                  m_crossInfo.m_data1.SheetPlacement,
                                                  contourArray,
                                                  metalValue,
@@ -1157,7 +1157,7 @@ namespace VelleVel
 
             // The naming algorithm receives the reversed side normal of the first plate.
             Vector3d up = new Vector3d(-m_crossInfo.m_data1.SideVectorMb.x, -m_crossInfo.m_data1.SideVectorMb.y, -m_crossInfo.m_data1.SideVectorMb.z);
-            if (result == MbResultType.eOk && !IsSuppressed)
+            if (result == MbResultType.rt_Success && !IsSuppressed)
             {
                 using (PlateGeneratedFromEdgeRKAlgorithm algorithm = new PlateGeneratedFromEdgeRKAlgorithm(createdSolid, m_crossInfo.m_data1.BaseEdge, up, 0))
                 {
@@ -1176,7 +1176,7 @@ namespace VelleVel
             if (Util.FEQ(angle, 0, Service.dTol3d))
             {
                 createdSolid = currentSolid;
-                return MbResultType.eOk;
+                return MbResultType.rt_Success;
             }
 
             createdSolid = null;
@@ -1189,20 +1189,20 @@ namespace VelleVel
 
             if (faces.Count != 1)
             {
-                return MbResultType.eExprError;
+                return MbResultType.rt_Error;
             }
 
             var bendParams = new MbBendOverSegValues(m_coefficient, m_crossInfo.m_radius, angle, 0,
-                0, false, MbeReleaseType.re_Round);
+                0, false, MbeReleaseType.Bend);
             createdSolid = null;
 
             MbResultType result = ActionSheet.BendSheetSolidOverSegment(
-            currentSolid, MbeCopyMode.eSaveSource,
+            currentSolid, MbeCopyMode.cm_KeepHistory,
                    new MbFace_RPArray(faces), lineSegment, false, bendParams,
                  new MbSNameMaker(index),
                      ref createdSolid);
 
-            if (result != MbResultType.eOk)
+            if (result != MbResultType.rt_Success)
             {
                 return result;
             }
@@ -1592,12 +1592,12 @@ namespace VelleVel
             }
 
             dm.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, MinRadius, MaxLength, VariableValueType.kRealPositiveValue, Strings.param_curling_radius);
-            dm.OnUpdateVariable(ID, ref m_idVarLength, m_length, MinRadius, MaxLength, VariableValueType.kDistancePositiveValue, Strings.param_jumper_length);
+            dm.OnUpdateVariable(ID, ref m_idVarLength, m_length, MinRadius, MaxLength, VariableValueType.Distance, Strings.param_jumper_length);
 
             if (m_jumpingType == SheetSolidJumpingType.tlIntervalFirstEdge || m_jumpingType == SheetSolidJumpingType.tlIntervalAndSeparateFirstEdge)
             {
-                dm.OnUpdateVariable(ID, ref m_idVarWidth, m_width, 0, MaxLength, VariableValueType.kDistancePositiveValue, Strings.param_jumper_width);
-                dm.OnUpdateVariable(ID, ref m_idVarShift, m_shift, 0, 1, VariableValueType.kDistancePositiveValue, Strings.param_jumper_shift);
+                dm.OnUpdateVariable(ID, ref m_idVarWidth, m_width, 0, MaxLength, VariableValueType.Distance, Strings.param_jumper_width);
+                dm.OnUpdateVariable(ID, ref m_idVarShift, m_shift, 0, 1, VariableValueType.Distance, Strings.param_jumper_shift);
 
                 return;
             }

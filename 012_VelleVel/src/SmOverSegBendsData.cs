@@ -12,6 +12,8 @@ namespace VelleVel
     {
         public IEnumerable<BelneNor.MbCurveEdge> m_overEdgesWithLineBend;
 
+        public List<BelneNor.MbFace> m_overBendFacesWithLineBend = new List<BelneNor.MbFace>();
+
         public SmOverSegBendsData() { }
     }
 }

@@ -99,12 +99,12 @@ namespace VelleVel
         public override hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.e_FileNotCorrect;
+                return hresult.E_SER_DESERIALIZE_VERSION;
 
             if (major == 2)
                 return ReadMajor2(stream);
             if (major != 3)
-                return hresult.e_FileNotCorrect;
+                return hresult.E_SER_DESERIALIZE_VERSION;
 
             if (base.read(stream).IsFailure())
                 return hresult.e_Fail;
@@ -153,14 +153,14 @@ namespace VelleVel
             SketchProfile sketchProfile = m_profileContainer.GetProfile();
             if (sketchProfile == null)
             {
-                accErrorStatus(MbResultType.InvalidProperty, Resources.Strings.SmBuildResult_NoProfile);
-                return MbResultType.InvalidProperty;
+                accErrorStatus(MbResultType.rt_ParameterError, Resources.Strings.SmBuildResult_NoProfile);
+                return MbResultType.rt_ParameterError;
             }
             MbContour_RPArray m_contours = sketchProfile.GetCloseContoursC3D();
             if (m_contours.Size == 0)
             {
-                accErrorStatus(MbResultType.InvalidProperty, Resources.Strings.SmBuildResult_NoContour);
-                return MbResultType.InvalidProperty;
+                accErrorStatus(MbResultType.rt_ParameterError, Resources.Strings.SmBuildResult_NoContour);
+                return MbResultType.rt_ParameterError;
             }
             var placement = sketchProfile.GetPlacementC3d();
             var baseFace = sketchProfile.ParentSketch.PlanarEntityID.ConvertToC3D<MbFace>();
@@ -190,7 +190,7 @@ namespace VelleVel
             MbSolid createSolid = null;
             var resultType = ActionSheet.CreateSheetSolid(placement, new MbContour_RPArray(m_contours), true,
                 values, id_makers, new MbSMBendNames_RPArray(names_), ref createSolid);
-            if (resultType != MbResultType.Ok)
+            if (resultType != MbResultType.rt_Success)
             {
                 accErrorStatus(resultType, "");
                 return resultType;
@@ -208,7 +208,7 @@ namespace VelleVel
 
             // The plate is built from a copy of the sheet solid created above, after its reference
             // keys have been assigned.
-            resultType = ActionSheet.SheetSolidPlate(createSolid, MbeCopyMode.Copy, placement, m_contours, values, new MbSNameMaker_RPArray() { new MbSNameMaker() }, ref createdSolid);
+            resultType = ActionSheet.SheetSolidPlate(createSolid, MbeCopyMode.cm_Copy, placement, m_contours, values, new MbSNameMaker_RPArray() { new MbSNameMaker() }, ref createdSolid);
             accErrorStatus(resultType, "");
             return resultType;
         }

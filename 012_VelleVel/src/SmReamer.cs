@@ -183,7 +183,7 @@ namespace VelleVel
 
             // Записываем содержимое базового класса
             retVal = base.write(stream);
-            if (retVal.IsFailure())
+            if (Pelvira.HResultExtensions.IsFailure(retVal))
                 return Pelvira.HResultExtensions.Failure;
 
             if (!stream.PutBool(m_isUnbended))
@@ -191,7 +191,7 @@ namespace VelleVel
             if (!stream.PutPoint(m_clickPoint))
                 return Pelvira.HResultExtensions.Failure;
             retVal = m_fixedFace.write(stream);
-            if (retVal.IsFailure())
+            if (Pelvira.HResultExtensions.IsFailure(retVal))
                 return Pelvira.HResultExtensions.Failure;
 
             stream.PutBool(m_IsSeparateBody);
@@ -241,17 +241,17 @@ namespace VelleVel
             // Чтение анных из потока:
             //  - для базового класса
             var Retval = base.read(stream);
-            if (Retval.IsFailure())
+            if (Pelvira.HResultExtensions.IsFailure(Retval))
                 return Pelvira.HResultExtensions.Failure;
             bool pIsUnbended;
             if (!stream.GetBool(out pIsUnbended))
                 return Pelvira.HResultExtensions.Failure;
             Pelvira.Geometry.Point3d pPnt = new Pelvira.Geometry.Point3d();
-            if (!stream.GetPoint(ref pPnt))
+            if (!stream.GetPoint(out pPnt))
                 return Pelvira.HResultExtensions.Failure;
             FEVContainer fixedFace = new FEVContainer();
             Retval = fixedFace.read(stream);
-            if (Retval.IsFailure())
+            if (Pelvira.HResultExtensions.IsFailure(Retval))
                 return Pelvira.HResultExtensions.Failure;
 
             // Files of version 3.0 have no separate-body data. The locals above keep their
@@ -266,7 +266,7 @@ namespace VelleVel
                     return Pelvira.HResultExtensions.Failure;
                 if (!stream.GetBool(out tfmSepBody_isValid))
                     return Pelvira.HResultExtensions.Failure;
-                if (tfmSepBody_isValid && !stream.GetMatrix(ref tfmSepBody))
+                if (tfmSepBody_isValid && !stream.GetMatrix(out tfmSepBody))
                     return Pelvira.HResultExtensions.Failure;
             }
 
@@ -437,7 +437,7 @@ namespace VelleVel
             // a body.
             if (!m_idAlSolToDelAfterEdit.IsNull || !m_idLastUsedAlSolInBuild.IsNull)
             {
-                if (res == Pelvira.hresult.eOk)
+                if (res == Pelvira.hresult.s_Ok)
                 {
                     // On success, if there was no body before the edit but a build used one, that
                     // body becomes the one to erase. If a body existed before and no build used
@@ -507,9 +507,9 @@ namespace VelleVel
                     if (alSol == null)
                         return System.IntPtr.Zero;
                     alSol.DbEntity.Color = DbEntity.Color;
-                    alSol.DbEntity.Layer = Pelvira.ApplicationServices.McParamManager.GetStringParam(22619);
+                    alSol.DbEntity.Layer = Pelvira.AplicationServices.McParamManager.GetStringParam(22619);
                     // For example, a feature named F on a host part P gives "F(P)".
-                    alSol.PartName = Name + "(" + HostSolid.PartName + ")";
+                    alSol.SetPartName(Name + "(" + HostSolid.PartName + ")");
                     alSol.HostSmFlattenFeature = ID;
                 }
             }
@@ -573,15 +573,15 @@ namespace VelleVel
             if (!m_isUnbended)
             {
                 createdSolid = currentSolid;
-                return BelneNor.MbResultType.mrOk;
+                return BelneNor.MbResultType.rt_Success;
             }
 
             //Поиск грани на которой был выбран гиб				
             var ACTUAL_GEO_CONT_FIXED = SmUtils.FindActualFace(m_fixedFace.ID);
             if (ACTUAL_GEO_CONT_FIXED.IsNull)
             {
-                accErrorStatus(BelneNor.MbResultType.mrPRECOND_FAIL, Strings.SmBuildResult_FaceError);
-                return BelneNor.MbResultType.mrPRECOND_FAIL;
+                accErrorStatus(BelneNor.MbResultType.rt_ParameterError, Strings.SmBuildResult_FaceError);
+                return BelneNor.MbResultType.rt_ParameterError;
             }
 
             //Получим все гибы тела
@@ -604,21 +604,21 @@ namespace VelleVel
 
             if (fixedFace == null)
             {
-                accErrorStatus(BelneNor.MbResultType.mrPRECOND_FAIL, Strings.SmBuildResult_FaceError);
-                return BelneNor.MbResultType.mrPRECOND_FAIL;
+                accErrorStatus(BelneNor.MbResultType.rt_ParameterError, Strings.SmBuildResult_FaceError);
+                return BelneNor.MbResultType.rt_ParameterError;
             }
 
 
             //Проверка на лист
-            if (!fixedFace.IsSheetFace() || (!Pelvira.ApplicationServices.McContext.TestingMode && !fixedFace.IsPlanar()))
+            if (!fixedFace.IsSheetFace() || (!Pelvira.AplicationServices.McContext.TestingMode && !fixedFace.IsPlanar()))
             {
                 var nFaceCl = fixedFace.GetAllEdges().SelectMany(o => o.GetFaces()).Where(o => o.IsSheetFace()).ToList();
                 if (nFaceCl.Count == 0)
                     nFaceCl = allBend.Where(o => o.IsSheetFace()).ToList();
                 if (nFaceCl.Count == 0)
                 {
-                    accErrorStatus(BelneNor.MbResultType.mrPRECOND_FAIL, Strings.SmBuildResult_NoSheetFace);
-                    return BelneNor.MbResultType.mrPRECOND_FAIL;
+                    accErrorStatus(BelneNor.MbResultType.rt_ParameterError, Strings.SmBuildResult_NoSheetFace);
+                    return BelneNor.MbResultType.rt_ParameterError;
                 }
                 fixedFace = nFaceCl[0];
             }
@@ -628,22 +628,22 @@ namespace VelleVel
             Pelvira.Geometry.Matrix3d rotateMatrix = new Pelvira.Geometry.Matrix3d();
             // For a separate body the solid is rotated so the face normal at the click point lies
             // along Z. This is skipped in testing mode.
-            if (m_IsSeparateBody && !Pelvira.ApplicationServices.McContext.TestingMode)
+            if (m_IsSeparateBody && !Pelvira.AplicationServices.McContext.TestingMode)
             {
                 GetRotateMatrix(currentSolid, fixedFace, clickPointOnFace, out rotateMatrix);
                 currentSolid.Transform(SmUtils.ToC3d(rotateMatrix), new BelneNor.MbRegTransform());
             }
 
-            var res = BelneNor.ActionSheet.UnbendSheetSolid(currentSolid, BelneNor.MbeCopyMode.st_New, bends, fixedFace, clickPointOnFace, new BelneNor.MbSNameMaker(), ref createdSolid, new BelneNor.MbContour3D_RPArray());
+            var res = BelneNor.ActionSheet.UnbendSheetSolid(currentSolid, BelneNor.MbeCopyMode.cm_Copy, bends, fixedFace, clickPointOnFace, new BelneNor.MbSNameMaker(), ref createdSolid, new BelneNor.MbContour3D_RPArray());
 
             //Построитель разделения деформации возвращает проекцию текущего тела на переданную плоскость. Поэтому необходимо 
             //трансформировать тело назад и преобразовать созданное тело развертки, т.к. он спроецирован с New-MCS в Global-MCS
-            if (m_IsSeparateBody && !Pelvira.ApplicationServices.McContext.TestingMode)
+            if (m_IsSeparateBody && !Pelvira.AplicationServices.McContext.TestingMode)
             {
                 // The input solid is rotated back, because the caller keeps using it. This happens
                 // even if unbending failed.
                 currentSolid.Transform(SmUtils.ToC3d(rotateMatrix.Inverse()), new BelneNor.MbRegTransform());
-                if (res == BelneNor.MbResultType.mrOk)
+                if (res == BelneNor.MbResultType.rt_Success)
                 {
                     Pelvira.Geometry.Matrix3d tfmShift = new Pelvira.Geometry.Matrix3d();
                     GetShiftMatrix(currentSolid, createdSolid, out tfmShift);
@@ -662,7 +662,7 @@ namespace VelleVel
             // The unbend result is only reported through accErrorStatus. The method itself returns
             // mrOk.
             accErrorStatus(res, "");
-            return BelneNor.MbResultType.mrOk;
+            return BelneNor.MbResultType.rt_Success;
         }
 
         /// <summary>
@@ -750,14 +750,14 @@ namespace VelleVel
         private Pelvira.hresult ReadMajor2(Pelvira.McStream stream)
         {
             var Retval = OldRead(stream);
-            if (Retval.IsFailure())
+            if (Pelvira.HResultExtensions.IsFailure(Retval))
                 return Pelvira.HResultExtensions.Failure;
             if (!stream.GetBool(out m_isUnbended))
                 return Pelvira.HResultExtensions.Failure;
-            if (!stream.GetPoint(ref m_clickPoint))
+            if (!stream.GetPoint(out m_clickPoint))
                 return Pelvira.HResultExtensions.Failure;
             Retval = m_fixedFace.read(stream);
-            if (Retval.IsFailure())
+            if (Pelvira.HResultExtensions.IsFailure(Retval))
                 return Pelvira.HResultExtensions.Failure;
             if (!stream.ReadVersionBlockEnd())
                 return Pelvira.HResultExtensions.Failure;

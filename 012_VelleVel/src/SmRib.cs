@@ -462,7 +462,7 @@ namespace VelleVel
             if (!McObjectManager.Add2Document(DbEntity))
                 return hresult.E_FAIL;
 
-            return hresult.SS_OK;
+            return hresult.s_Ok;
         }
 
         #region Чтение\запись
@@ -556,13 +556,13 @@ namespace VelleVel
 
             stream.WriteVersionBlockEnd();
 
-            return hresult.SS_OK;
+            return hresult.s_Ok;
         }
 
         public override hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.E_UNKNOWN;
+                return hresult.e_Unexpected;
 
             switch (major)
             {
@@ -576,7 +576,7 @@ namespace VelleVel
                     break;
 
                 default:
-                    return hresult.E_UNKNOWN;
+                    return hresult.e_Unexpected;
             }
 
             if (base.read(stream).IsFailure())
@@ -631,11 +631,11 @@ namespace VelleVel
                 return hresult.E_FAIL;
 
             BelneNor.RibValues.ExtrudeSide side = default;
-            if (!stream.GetEnumerable(ref side))
+            if (!stream.GetEnumerable(out side))
                 return hresult.E_FAIL;
 
             SheetSolidCreateModeRibType createMode = default;
-            if (!stream.GetEnumerable(ref createMode))
+            if (!stream.GetEnumerable(out createMode))
                 return hresult.E_FAIL;
 
 
@@ -771,7 +771,7 @@ namespace VelleVel
             if (Width < MetalThickness)
             {
                 McContext.ShowNotification(Strings.notify_notPossibleBuild);
-                return MbResultType.BadValues;
+                return MbResultType.rt_ParameterError;
             }
 
             // Создаем разгибательные полки по краям ребра, 
@@ -794,7 +794,7 @@ namespace VelleVel
 
             // Если контур построить не удалось
             if (longProfile == null)
-                return MbResultType.BadValues;
+                return MbResultType.rt_ParameterError;
 
             /// Идентификатор ребра, по которому строится ребро жесткости
             uint edgeId = 0;
@@ -807,7 +807,7 @@ namespace VelleVel
                                                                          new MbSNameMaker());
 
             // Построение ребра жесткости
-            return ActionSheet.SheetRibSolid(currentSolid, MbeCopyMode.Copy, parameters, ref createdSolid);
+            return ActionSheet.SheetRibSolid(currentSolid, MbeCopyMode.cm_Copy, parameters, ref createdSolid);
         }
 
         /// <summary>
@@ -963,10 +963,10 @@ namespace VelleVel
                 return hresult.E_FAIL;
 
 
-            if (!stream.GetEnumerable(ref m_side))
+            if (!stream.GetEnumerable(out m_side))
                 return hresult.E_FAIL;
 
-            if (!stream.GetEnumerable(ref m_createMode))
+            if (!stream.GetEnumerable(out m_createMode))
                 return hresult.E_FAIL;
 
 
@@ -1062,11 +1062,11 @@ namespace VelleVel
 
 
             BelneNor.RibValues.ExtrudeSide side = default;
-            if (!stream.GetEnumerable(ref side))
+            if (!stream.GetEnumerable(out side))
                 return hresult.E_FAIL;
 
             SheetSolidCreateModeRibType createMode = default;
-            if (!stream.GetEnumerable(ref createMode))
+            if (!stream.GetEnumerable(out createMode))
                 return hresult.E_FAIL;
 
 
@@ -1287,7 +1287,7 @@ namespace VelleVel
             if (CreateRibType == SheetSolidCreateModeRibType.LengthAndAngle ||
                 CreateRibType == SheetSolidCreateModeRibType.HeightAndAngle)
                 docVarMger.OnUpdateVariable(ID, ref m_idVarAngleProfile, m_angleProfile,
-                                        0.0, 180.0, VariableValueType.Angle, Strings.param_angleProfile);
+                                        0.0, 180.0, VariableValueType.Angular, Strings.param_angleProfile);
             else
             {
                 docVarMger.DeleteVariable(m_idVarAngleProfile);
@@ -1323,7 +1323,7 @@ namespace VelleVel
             docVarMger.OnUpdateVariable(ID, ref m_idVarThickness, m_thickness,
                                     0.0001, MaxLength, VariableValueType.Distance, Strings.param_Width);
             docVarMger.OnUpdateVariable(ID, ref m_idVarAngle, m_angle,
-                                    0.0, MaxAngle, VariableValueType.Angle, Strings.param_Angle);
+                                    0.0, MaxAngle, VariableValueType.Angular, Strings.param_Angle);
         }
 
 

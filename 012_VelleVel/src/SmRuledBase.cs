@@ -227,8 +227,8 @@ namespace VelleVel
             {
 
                 if (this.ChangeValue(ref m_allowSegmentation, value)
-                        && m_gapShell.ShiftType == Mc3D.SheetSolidGapShiftType.LengthBetweenPoints)
-                    m_gapShell.ShiftType = Mc3D.SheetSolidGapShiftType.Ratio;
+                        && m_gapShell.ShiftType == Mc3D.SheetSolidGapShiftType.gsLength)
+                    m_gapShell.ShiftType = Mc3D.SheetSolidGapShiftType.gsRatio;
             }
         }
 
@@ -237,10 +237,10 @@ namespace VelleVel
             get
             {
                 var segmentContours
-                    = GetContourSegments().FirstOrDefault(x => x.IsA() == MbeDbType.ArcItem);
+                    = GetContourSegments().FirstOrDefault(x => x.IsA() == MbePlaneType.Arc);
                 if (segmentContours is not null)
                     return ActionSheet.CalculateSegmentationParameter(segmentContours,
-                        MbeSegmentationMethod.bySegments, m_segmentCount, GetMbeSegmentationMethod());
+                        MbeSegmentationMethod.sm_Quantity, m_segmentCount, GetMbeSegmentationMethod());
 
                 return 0;
             }
@@ -248,12 +248,12 @@ namespace VelleVel
             set
             {
                 var segmentContours
-                    = GetContourSegments().FirstOrDefault(x => x.IsA() == MbeDbType.ArcItem);
+                    = GetContourSegments().FirstOrDefault(x => x.IsA() == MbePlaneType.Arc);
 
                 if (segmentContours is not null)
                 {
                     var seg = ActionSheet.CalculateSegmentationParameter(
-                        segmentContours, GetMbeSegmentationMethod(), value, MbeSegmentationMethod.bySegments);
+                        segmentContours, GetMbeSegmentationMethod(), value, MbeSegmentationMethod.sm_Quantity);
 
                     this.ChangeValue(ref m_segmentCount, seg);
                 }
@@ -265,16 +265,16 @@ namespace VelleVel
         {
             switch (SegmentationMethod)
             {
-                case Mc3D.SheetSolidRuledSegmentationType.ByHeight:
-                    return MbeSegmentationMethod.byChordHeight;
-                case Mc3D.SheetSolidRuledSegmentationType.ByStep:
-                    return MbeSegmentationMethod.byChordStepByLengthArc;
-                case Mc3D.SheetSolidRuledSegmentationType.ByAngle:
-                    return MbeSegmentationMethod.byChordStepByAngle;
-                case Mc3D.SheetSolidRuledSegmentationType.ByStepOnAxis:
-                    return MbeSegmentationMethod.bySegments;
+                case Mc3D.SheetSolidRuledSegmentationType.sm_Height:
+                    return MbeSegmentationMethod.sm_Height;
+                case Mc3D.SheetSolidRuledSegmentationType.sm_Length:
+                    return MbeSegmentationMethod.sm_Length;
+                case Mc3D.SheetSolidRuledSegmentationType.sm_Angle:
+                    return MbeSegmentationMethod.sm_Angle;
+                case Mc3D.SheetSolidRuledSegmentationType.sm_Quantity:
+                    return MbeSegmentationMethod.sm_Quantity;
                 default:
-                    return MbeSegmentationMethod.bySegments;
+                    return MbeSegmentationMethod.sm_Quantity;
 
             }
         }
@@ -294,69 +294,69 @@ namespace VelleVel
         {
             // версия сохранения
             if (!stream.PutVersion(3, 2))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (base.write(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_thickness))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_radius))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutDouble(m_height))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutDouble(m_coneAngle))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutDouble(m_segmentCount))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_distanceSurface))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_coefficient))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isGuideByNorm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isGenerByNorm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isCylindricBends))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isJoinByVertm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isOppositeDirection))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isContourArc))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isContourCircle))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_isContourClosed))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_canSegmented))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutBool(m_allowSegmentation))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
 
             if (m_profileContainer.write(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (m_face.write(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (m_bendCollection.write(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (m_gapShell.write(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.PutEnumerable(m_segmentationMethod))
-                return hresult.eFail;
+                return hresult.e_Fail;
             //version 2
             stream.PutBool(m_changeDirection);
             if (!stream.WriteVersionBlockEnd())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
-            return hresult.eOk;
+            return hresult.s_Ok;
         }
 
         /// <inheritdoc/>
@@ -372,88 +372,88 @@ namespace VelleVel
         //       Поток данных, содержащий данные в формате предыдущей версии McFeature.Write.
         //     
         //     Возвращаемое значение:
-        //     E:Pelvira.hresult.eOk, если функция успешно выполнилась, иначе - кода ошибки.
+        //     E:Pelvira.hresult.s_Ok, если функция успешно выполнилась, иначе - кода ошибки.
         
             if (!stream.GetVersion(out var vMajor, out var vMinor))
-                return hresult.eReadFailed;
-            var segmentationMethod = Mc3D.SheetSolidRuledSegmentationType.ByStepOnAxis;
+                return hresult.e_Fail;
+            var segmentationMethod = Mc3D.SheetSolidRuledSegmentationType.sm_Quantity;
             if (vMajor == 2)
                 return ReadMajor2(stream);
             if (vMajor != 3)
                 // если читаем созданное более новым MC3D, то
                 // не умеем его читать и не можем сделать правильной
                 // сборки, выходим с ошибкой
-                return hresult.eReadFailed;
+                return hresult.e_Fail;
 
             if (base.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double _thick))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double _radius))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double _height))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetDouble(out double _coneAngle))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetDouble(out double _segmentCount))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double _distance))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double _coeff))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out var _guidebynorm))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out var _generbynorm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out var _iscylindric))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out var _isJoinByVertm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out bool _isOppositeDirection))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out bool _isContourArc))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out bool _isContourCircle))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out bool _isContourClosed))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out bool _canSegmented))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out bool _allowSegmentation))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             var old_profileId = m_profileContainer.ID;
             if (m_profileContainer.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
             var face = new FEVContainer();
             if (face.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             var bends = new BendCollection();
             if (bends.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
             var gap = new GapShell(this);
             if (gap.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (vMinor >= 1
-                && !stream.GetEnumerable(ref segmentationMethod))
-                return hresult.eFail;
+                && !stream.GetEnumerable(out segmentationMethod))
+                return hresult.e_Fail;
 
             if (vMinor >= 2
                 && !stream.GetBool(out m_changeDirection))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.ReadVersionBlockEnd())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             // если это создание объекта по его идентификатору базы данных -
             // сравниваем значения параметров предыдущей версии и текущей, чтобы установить, 
@@ -514,15 +514,15 @@ namespace VelleVel
             m_segmentationMethod = segmentationMethod;
 
 
-            return hresult.eOk;
+            return hresult.s_Ok;
         }
 
         override internal IRunnableAlgorithm GetRefKeyAlgorithm(MbSolid parentSolid,
             MbSolid createdSolid, SmC3dBendsData BendsData)
         {
-            return new BuildableSheetSolidRKAlgorithm(createdSolid,
+            return new CreateSheetSolidRKAlgorithm(createdSolid,
                                                       m_profileContainer,
-                                                      0.0);
+                                                      0.0, out _);
         }
 
         protected override void CreateBends(MbSolid oldSolid, MbSolid newSolid, SmC3dBendsData _BendsData)
@@ -580,59 +580,59 @@ namespace VelleVel
         private hresult ReadMajor2(McStream stream)
         {
             if (OldRead(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_thickness))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_radius))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_height))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetDouble(out m_coneAngle))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetDouble(out m_segmentCount))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_distanceSurface))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_coefficient))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isGuideByNorm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isGenerByNorm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isCylindricBends))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isJoinByVertm))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isOppositeDirection))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isContourArc))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isContourCircle))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_isContourClosed))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_canSegmented))
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (!stream.GetBool(out m_allowSegmentation))
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (m_profileContainer.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (m_face.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (m_bendCollection.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
             if (m_gapShell.read(stream).IsFailure())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             if (!stream.ReadVersionBlockEnd())
-                return hresult.eFail;
+                return hresult.e_Fail;
 
             return EndRead();
         }
@@ -646,7 +646,7 @@ namespace VelleVel
                 if (profile != null)
                     profile.ResetSketchPlanarEntityID(ID);
 
-                if (m_profileContainer.SetProfileID(value, this) == hresult.eOk)
+                if (m_profileContainer.SetProfileID(value, this) == hresult.s_Ok)
                     this.ChangeGeometry(() => { m_profileContainer.ID = value; });
             }
         }
@@ -691,7 +691,7 @@ namespace VelleVel
             {
                 McObjectId oid = this.ID;
                 var document = oid.IdHostDoc.GetObjectOfType<McDocument>();
-                var varMgr = document?.GetConstraintsManager<DocumentVariablesManager>();
+                var varMgr = document?.GetDocumentVariablesManager();
 
                 if (varMgr == null)
                     return;
@@ -715,7 +715,7 @@ namespace VelleVel
             if (varManager != null) //если есть менеджер выполняем обновление переменных
             {
                 varManager.OnUpdateVariable(ID, ref m_idVarThickness,
-                    Thickness, 0, MaxLength, Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Length, Resources.Strings.param_thickness);
+                    Thickness, 0, MaxLength, Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Distance, Resources.Strings.param_thickness);
                 varManager.OnUpdateVariable(ID, ref m_idVarRadius,
                     Radius, 0, MaxLength, Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Radius, Resources.Strings.param_Radius);
             }
@@ -758,7 +758,7 @@ namespace VelleVel
 
         public McObjectId ThicknessVarID => m_idVarThickness;
 
-        public override Pelvira.Mc3D.PartFeatureOperation PartOperation => Mc3D.PartFeatureOperation.Add;
+        public override Pelvira.Mc3D.PartFeatureOperation PartOperation => Mc3D.PartFeatureOperation.Join;
 
         #endregion
     }

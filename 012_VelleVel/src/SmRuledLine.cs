@@ -131,7 +131,7 @@ namespace VelleVel
             MbSolid createdSolid = null;
             var mr = ActionSheet.CreateRuledSolid(parameters, new MbSNameMaker(), BendsData.m_resultBends, ref pNormContour, ref createdSolid);
 
-            if (mr != MbResultType.Ok)
+            if (mr != MbResultType.rt_Success)
             {
                 Logger.LogWarning("Не удалось построить предварительную обечайку: {0}", mr);
                 return;
@@ -177,8 +177,8 @@ namespace VelleVel
 
             // Segmentation is offered when either contour has an arc; straight-only contours need
             // no splitting.
-            CanSegmented = firstSegments.Any(x => x.IsA() == MbeType.Arc) ||
-                           secondSegments.Any(x => x.IsA() == MbeType.Arc);
+            CanSegmented = firstSegments.Any(x => x.IsA() == MbePlaneType.Arc) ||
+                           secondSegments.Any(x => x.IsA() == MbePlaneType.Arc);
             IsContourClosed = contourFirst.IsClosed() && contourSecond.IsClosed();
             var contour1Radius = contourFirst.GetRadius();
             var contour2Radius = contourSecond.GetRadius();
@@ -196,7 +196,7 @@ namespace VelleVel
             if (IsAllowSegmentation && CanSegmented)
             {
                 var mr = ActionSheet.SplitContoursIntoSegments(contourFirst, breaks1, contourSecond, breaks2, new MbSNameMaker(), new SizeT_SArray(), new SizeT_SArray(), SegmentCount, Gap.Interval);
-                if (mr != MbResultType.Ok)
+                if (mr != MbResultType.rt_Success)
                     Logger.LogWarning("Не удалось аппроксимировать контур.");
             }
             // Both contours are flipped together so the ruled surface keeps matching their start
@@ -218,16 +218,16 @@ namespace VelleVel
         private void CalculateGapShift(MbContour contour, out double shiftGap, out MbRuledSolidValues.MbeGapShiftType gapShiftType)
         {
             shiftGap = -1;
-            gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByHeight;
+            gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsLength;
             if (IsContourCircle)
             {
                 shiftGap = Gap.ShiftValueToRatio;
-                gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByGapByRatio;
+                gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsSegmentRatio;
             }
             else if (IsContourClosed)
             {
                 shiftGap = Gap.GetShiftValueToSegmentRatio(contour);
-                gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByRatio;
+                gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsRatio;
             }
         }
         private void OnCreate(CreateObjectFlags createObjectFlags)

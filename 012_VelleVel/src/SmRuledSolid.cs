@@ -67,7 +67,7 @@ namespace VelleVel
             // The type is read into a local first so it can be compared with the current value
             // before being stored.
             SheetSolidRuledExtrusionType enervalue = default;
-            if (!stream.GetEnumerable(ref enervalue)) return hresult.E_FAIL;
+            if (!stream.GetEnumerable(out enervalue)) return hresult.E_FAIL;
 
             m_idVarThickness = McObjectId.Null;
             m_idVarRadius = McObjectId.Null;
@@ -127,7 +127,7 @@ namespace VelleVel
             var placement = contourPlace.GetPlacementC3d();
             List<MbCurve> segments = new List<MbCurve>();
             contour.GetSegments(segments);
-            CanSegmented = segments.Any(x => x.IsA() == MbeType.Arc);
+            CanSegmented = segments.Any(x => x.IsA() == MbePlaneType.Arc);
 
             var face = FacePart.ID.ConvertToC3D<MbFace>();
             MbSurface baseSurface = null;
@@ -144,24 +144,24 @@ namespace VelleVel
             if (IsAllowSegmentation && CanSegmented)
             {
                 var mr = ActionSheet.SplitContoursIntoSegments(contour, breaks, contour, breaks2, new MbSNameMaker(), new SizeT_SArray(), new SizeT_SArray(), SegmentCount, Gap.Interval);
-                if (mr != MbResultType.Ok)
+                if (mr != MbResultType.rt_Success)
                     Logger.LogError("Не удалось аппроксимировать контур.");
             }
             // ByWidth maps to the kernel's ByHeight. Unknown values fall back to ByGapByRatio.
-            MbRuledSolidValues.MbeGapShiftType gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByGapByRatio;
+            MbRuledSolidValues.MbeGapShiftType gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsSegmentRatio;
             switch (Gap.ShiftType)
             {
-                case SheetSolidGapShiftType.ByAngle:
-                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByAngle;
+                case SheetSolidGapShiftType.gsAngle:
+                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsAngle;
                     break;
-                case SheetSolidGapShiftType.ByRatio:
-                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByRatio;
+                case SheetSolidGapShiftType.gsRatio:
+                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsRatio;
                     break;
                 case SheetSolidGapShiftType.ByWidth:
-                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByHeight;
+                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsLength;
                     break;
                 case SheetSolidGapShiftType.ByGap:
-                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByGapByRatio;
+                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsSegmentRatio;
                     break;
                 default:
                     break;
@@ -230,7 +230,7 @@ namespace VelleVel
             if (vman != null)
             {
                 vman.OnUpdateVariable(ID, ref m_idVarHeight, Height, 0, MaxLength, VariableValueType.AngleOrDistance, Strings.param_Height);
-                vman.OnUpdateVariable(ID, ref m_idVarAngle, ConeAngle, -90, 90, VariableValueType.Angle, Strings.param_ConeAngle);
+                vman.OnUpdateVariable(ID, ref m_idVarAngle, ConeAngle, -90, 90, VariableValueType.Angular, Strings.param_ConeAngle);
             }
         }
         public McObjectId AngleVarID => m_idVarAngle;

@@ -188,7 +188,7 @@ namespace VelleVel
                 UseData(new object[] 
                 {
                     SheetSolidGapShiftType.Extremum,
-                    SheetSolidGapShiftType.Percet,
+                    SheetSolidGapShiftType.gsRatio,
                 }).
                 Build());
 
@@ -201,8 +201,8 @@ namespace VelleVel
                 UseData(new object[]
                 {
                     SheetSolidGapShiftType.Extremum,
-                    SheetSolidGapShiftType.Percet,
-                    SheetSolidGapShiftType.Angle,
+                    SheetSolidGapShiftType.gsRatio,
+                    SheetSolidGapShiftType.gsAngle,
                 }).
                 Build());
 
@@ -217,7 +217,7 @@ namespace VelleVel
                 SetMaxValue(360).
                 UseConverter<RadianToDegreeConverter>().
                 DisplayPropertyValue().
-                SetVisibility(() => m_feature.Gap.ShiftType == SheetSolidGapShiftType.Angle && m_feature.IsContourCircle && m_feature.IsContourClosed).
+                SetVisibility(() => m_feature.Gap.ShiftType == SheetSolidGapShiftType.gsAngle && m_feature.IsContourCircle && m_feature.IsContourClosed).
                 Build());
 
             //Gap.ShiftValue for Percent
@@ -231,7 +231,7 @@ namespace VelleVel
                 SetMaxValue(100).
                 UseConverter<RatioToPercentConverter>().
                 DisplayPropertyValue().
-                SetVisibility(() => m_feature.Gap.ShiftType == SheetSolidGapShiftType.Percet && m_feature.IsContourClosed).
+                SetVisibility(() => m_feature.Gap.ShiftType == SheetSolidGapShiftType.gsRatio && m_feature.IsContourClosed).
                 Build());
 
             //Gap.ShiftValue for Extremum 

@@ -92,7 +92,7 @@ namespace VelleVel {
         /// <summary>
         ///     Результат построения фичи.
         /// </summary>
-        private MbResultType m_buildResult = MbResultType.mrcGeometrical;
+        private MbResultType m_buildResult = MbResultType.rt_Error;
 
         /// <summary>
         ///     Наборы данных, включая геометрические, используемых для независимого построения фичи
@@ -231,16 +231,16 @@ namespace VelleVel {
                             // Plane, cone and cylinder faces each make their own bend from the
                             // face and its pair. Spline faces are only collected here.
                             switch (((MbSpaceItem)face.surface.GetSurface()).IsA()) {
-                                case MbeSpaceType.mbcv_SpaceCone:
-                                case MbeSpaceType.mbcv_SpacePlane:
-                                case MbeSpaceType.mbcv_SpaceCylinder: {
+                                case MbeSpaceType.ConeSurface:
+                                case MbeSpaceType.Plane:
+                                case MbeSpaceType.CylinderSurface: {
                                         MbFace pairFace = ActionSheet.FindPairBendFace(face);
                                         if (pairFace != null) {
                                             var bend = new MbSheetMetalBend(face, pairFace, bendInfo.Coefficient, bendInfo.Radius, bendInfo.Angle, bendInfo.ConeAngle);
                                             sheetMetalBends.Add(bend); }
                                     }
                                     break;
-                                case MbeSpaceType.mbcv_SpaceSpline:
+                                case MbeSpaceType.Nurbs3D:
                                     // When several spline faces are found, the parameters of the
                                     // last one found are used for the combined bend.
                                     cylindricBendInfo = bendInfo;
@@ -271,7 +271,7 @@ namespace VelleVel {
         /// </summary>
         public override hresult PlaceObject() {
             if (!DbEntity.DocumentID.IsNull) {
-                return hresult.S_FALSE;
+                return hresult.s_False;
             }
 
             if (!McObjectManager.Add2Document(this.DbEntity)) {
@@ -339,7 +339,7 @@ namespace VelleVel {
             bool recovered = default;
             hresult retCode = default, retCodeToReturnIfDefault = default;
             // When the prolog declines, its code is returned and nothing else runs.
-            if (!_UpdateProlog(ref recovered, ref retCode, ref retCodeToReturnIfDefault, null))
+            if (!_UpdateProlog(out recovered, out retCode, out retCodeToReturnIfDefault, null))
                 return retCode;
 
             hresult originResultCode = retCode;
@@ -356,7 +356,7 @@ namespace VelleVel {
 
             // An S_FALSE epilog replaces the result with the code the prolog set aside for that
             // case.
-            if (_UpdateEpilog(null) == hresult.S_FALSE)
+            if (_UpdateEpilog(null) == hresult.s_False)
                 originResultCode = retCodeToReturnIfDefault;
 
             return originResultCode;
@@ -373,12 +373,12 @@ namespace VelleVel {
         /// </summary>
         public override hresult OnEdit(Point3d pnt, McEntity.EditFlags lFlag) {
             if (!SmUtils.CanExecute(false, DbEntity)) {
-                return hresult.E_ACCESSDENIED;
+                return hresult.e_AccessDenied;
             }
 
             // Only entities with WAS_NEW set go through the custom dialog flow. All others use the
             // base edit.
-            if ((DbEntity.StatusFlags & StatusFlag.WAS_NEW) == 0) {
+            if ((DbEntity.StatusFlags & McDbObjectStateFlags.WAS_NEW) == 0) {
                 return base.OnEdit(pnt, lFlag); }
 
             // HIDEPRECISION is switched off for the edit and restored in the outer finally, even
@@ -392,7 +392,7 @@ namespace VelleVel {
                 BeginEdit3dItem(ID);
 
                 McObjectManager.UpdateAll();
-                hresult exitCode = hresult.S_FALSE;
+                hresult exitCode = hresult.s_False;
 
                 // Any outcome other than S_OK rolls back everything done in the dialog. That
                 // includes a confirmed dialog whose last build produced no solid, and an
@@ -405,7 +405,7 @@ namespace VelleVel {
                         }
 
                         if (!m_isBuilt) {
-                            exitCode = hresult.S_FALSE;
+                            exitCode = hresult.s_False;
                         }
                     }
                     catch (Exception e) {
@@ -470,7 +470,7 @@ namespace VelleVel {
                 m_transientGraphics.HideAll();
                 // Reset before BuildSolid so the finally block logs a defined result even if
                 // BuildSolid throws.
-                m_buildResult = MbResultType.mrcGeometrical;
+                m_buildResult = MbResultType.rt_Error;
 
                 var parentSolid = new MbSolid(SmUtils.RefItemFromNativePtr(TargetModel3d_wcs));
                 MbSolid createdSolid = null;
@@ -484,16 +484,16 @@ namespace VelleVel {
 
                 // Console messages appear only for entities with WAS_NEW set and never in testing
                 // mode.
-                bool contextNotificationsEnabled = (this.DbEntity.StatusFlags & StatusFlag.WAS_NEW) != 0;
+                bool contextNotificationsEnabled = (this.DbEntity.StatusFlags & McDbObjectStateFlags.WAS_NEW) != 0;
 
-                if (m_buildResult != MbResultType.mrcOk && !McContext.TestingMode && contextNotificationsEnabled) {
-                    CreateMessage(Strings.console_errorBuildFeature, NotificationEnumMgd.NE_ERROR);
+                if (m_buildResult != MbResultType.rt_Success && !McContext.TestingMode && contextNotificationsEnabled) {
+                    CreateMessage(Strings.console_errorBuildFeature, NotificationEnumMgd.Error);
                 }
 
                 // && binds tighter than ||. The build fails when there is no solid, or when the
                 // result is neither mrcOk nor mrcEmptyResult. An mrcEmptyResult with a solid goes
                 // on, even though the console error above was already raised.
-                if (createdSolid == null || m_buildResult != MbResultType.mrcOk && m_buildResult != MbResultType.mrcEmptyResult) {
+                if (createdSolid == null || m_buildResult != MbResultType.rt_Success && m_buildResult != MbResultType.rt_Empty) {
                     McContext.ShowNotification(Strings.console_errorBuildFeature);
                     return IntPtr.Zero;
                 }
@@ -510,10 +510,10 @@ namespace VelleVel {
                             if (NeedToUniteCreateSolid) {
                                 MbSolid unionResult = null;
                                 var sNameMaker = new MbSNameMaker();
-                                var param = new MbBooleanOperationParams(OperationType.UNION, true, sNameMaker);
+                                var param = new MbBooleanOperationParams(OperationType.bo_Union, true, sNameMaker);
                                 // Both operands are copied, so parentSolid and createdSolid stay
                                 // unchanged for CreateBends below.
-                                ActionSolid.BooleanResult(parentSolid, MbeCopyMode.at_Copy, createdSolid, MbeCopyMode.at_Copy, param, ref unionResult);
+                                ActionSolid.BooleanResult(parentSolid, MbeCopyMode.cm_Copy, createdSolid, MbeCopyMode.cm_Copy, param, ref unionResult);
                                 Service.AssignRefKeysToNative3dModel(SmUtils.ToNativePtr(unionResult.MPtr));
                                 createdSolid = unionResult;
                             }
@@ -610,13 +610,13 @@ namespace VelleVel {
         /// </summary>
         public override hresult read(McStream stream) {
             if (!stream.GetVersion(out short version, out short _)) {
-                return hresult.E_MCSTREAM_INVALID_SERIALIZED_DATA;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             // Only version 1 is accepted. Any other version makes the whole read fail as invalid
             // data.
             if (version != 1) {
-                return hresult.E_MCSTREAM_INVALID_SERIALIZED_DATA;
+                return hresult.E_SER_DESERIALIZE_VERSION;
             }
 
             if (base.read(stream).IsFailure()) {
@@ -648,9 +648,7 @@ namespace VelleVel {
                 return;
             }
 
-            if (!DbEntity.Update()) {
-                Logger.LogWarning("Не удалось перестроить {0}.", _SystemName);
-            }
+            DbEntity.Update(); // the API's Update reports no result
         }
 
         /// <summary>
@@ -740,19 +738,19 @@ namespace VelleVel {
                 MbFace innerFace = innerFaces[i];
                 if (innerFace != null) {
                     switch (((MbSpaceItem)innerFace.surface.GetSurface()).IsA()) {
-                        case MbeSpaceType.mbcv_SpaceCone:
-                        case MbeSpaceType.mbcv_SpaceCylinder: {
+                        case MbeSpaceType.ConeSurface:
+                        case MbeSpaceType.CylinderSurface: {
                                 MbFace outerFace = ActionSheet.FindPairBendFace(innerFace);
                                 if (outerFace != null) {
                                     double coneAngle = 0;
-                                    if (((MbSpaceItem)innerFace.surface.GetSurface()).IsA() == MbeSpaceType.mbcv_SpaceCone
+                                    if (((MbSpaceItem)innerFace.surface.GetSurface()).IsA() == MbeSpaceType.ConeSurface
                                         && innerFace.surface.GetSurface() is MbConeSurface cone) {
                                             coneAngle = cone.angle; }
 
                                     var angle = 0.0;
                                     // The angle is measured only for cylinders that border exactly
                                     // two planar sheet faces. In every other case it stays 0.
-                                    if (((MbSpaceItem)innerFace.surface.GetSurface()).IsA() == MbeSpaceType.mbcv_SpaceCylinder) {
+                                    if (((MbSpaceItem)innerFace.surface.GetSurface()).IsA() == MbeSpaceType.CylinderSurface) {
                                             var copaningFaces = innerFace.GetAllEdges()
                                                 .SelectMany(o => o.GetFaces())
                                                 .Where(o => !o.EqualsPtr(innerFace) && o.IsSheetFace() && o.IsPlanar()).ToList();
@@ -774,7 +772,7 @@ namespace VelleVel {
                                     newSheetMetalBends.Add(bend); }
                             }
                             break;
-                        case MbeSpaceType.mbcv_SpaceSpline: {
+                        case MbeSpaceType.Nurbs3D: {
                                 MbFace pairCylindricFace = ActionSheet.FindPairBendFace(innerFace);
                                 if (pairCylindricFace != null) {
                                     cylindricFaces.Add(innerFace);
@@ -840,7 +838,7 @@ namespace VelleVel {
                 bool NeedToUniteCreateSolid = false;
                 // Because of the short-circuit, BuildSolid is not called without a parent body,
                 // and the flag keeps its initial false.
-                bool isBuilt = parentPolygon != null && BuildSolid(parentPolygon, ref createdSolid, out NeedToUniteCreateSolid, out SmC3dBendsData BendsData) == MbResultType.mrcOk;
+                bool isBuilt = parentPolygon != null && BuildSolid(parentPolygon, ref createdSolid, out NeedToUniteCreateSolid, out SmC3dBendsData BendsData) == MbResultType.rt_Success;
 
                 // Subscribers get the preview build result too, not only real builds.
                 OnBuilt?.Invoke(this, isBuilt);
@@ -850,8 +848,8 @@ namespace VelleVel {
                         MbSolid unionResult = null;
                         // Both operands are copied and no ref keys are assigned, because this
                         // solid is only drawn.
-                        var param = new MbBooleanOperationParams(OperationType.UNION, true, new MbSNameMaker());
-                        ActionSolid.BooleanResult(parentPolygon, MbeCopyMode.at_Copy, createdSolid, MbeCopyMode.at_Copy, param, ref unionResult);
+                        var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
+                        ActionSolid.BooleanResult(parentPolygon, MbeCopyMode.cm_Copy, createdSolid, MbeCopyMode.cm_Copy, param, ref unionResult);
                         createdSolid = unionResult;
                     }
 
@@ -868,7 +866,7 @@ namespace VelleVel {
                 else {
                     // A failed preview always reports to the console, without the WAS_NEW and
                     // testing-mode checks that BuildFeature3dModel applies.
-                    CreateMessage(Strings.console_errorBuildFeature, NotificationEnumMgd.NE_ERROR);
+                    CreateMessage(Strings.console_errorBuildFeature, NotificationEnumMgd.Error);
                 }
 
                 McDocument.ActiveDocument.ActiveView.Update();
@@ -943,7 +941,7 @@ namespace VelleVel {
         /// Returns true only when a new, in-range value that differs from the stored one is taken
         /// into varValueInObject.
         /// </summary>
-        public bool ProcessReactorForVariable(DocumentVariablesManager dvm, ReactorType EventType, McObjectId reactorObject, McObjectId objectVariableId, ref double varValueInObject, double minValue, double maxValue) {
+        public bool ProcessReactorForVariable(DocumentVariablesManager dvm, ReactorType EventType, McObjectId reactorObject, McObjectId objectVariableId, ref double varValueInObject, double minValue = double.MinValue, double maxValue = double.MaxValue) {
             if (dvm == null || reactorObject != objectVariableId) {
                 return false;
             }
@@ -996,32 +994,32 @@ namespace VelleVel {
         /// </summary>
         public void accErrorStatus(MbResultType resType, string message = "") {
             // Ok and empty results are not errors, and nothing is recorded for them.
-            if (resType == MbResultType.mrcOk || resType == MbResultType.mrcEmptyResult) {
+            if (resType == MbResultType.rt_Success || resType == MbResultType.rt_Empty) {
                 return; }
 
-            var healingActionType = HistoryItem.HealingActionType.HAT_COMMON;
+            var healingActionType = HistoryItem.HealingActionType.Nothing;
             // A default text is chosen from the result code only when the caller gave no message.
-            if (IsEmpty(message)) {
+            if (string.IsNullOrEmpty(message)) {
                 switch (resType) {
-                    case MbResultType.mrcCell2ContourError:
+                    case MbResultType.rt_ContourError:
                         message = Strings.SmBuildResult_ContourError;
                         break;
-                    case MbResultType.mrcBadCurve:
+                    case MbResultType.rt_CurveError:
                         message = Strings.SmBuildResult_CurveError;
                         break;
-                    case MbResultType.mrcCell2FaceError:
+                    case MbResultType.rt_FaceError:
                         message = Strings.SmBuildResult_FaceError;
                         break;
-                    case MbResultType.mrcNoEdges:
+                    case MbResultType.rt_NoEdges:
                         message = Strings.SmBuildResult_NoEdges;
                         break;
-                    case MbResultType.mrcFatalGeomworksError:
+                    case MbResultType.rt_Error:
                         message = Strings.SmBuildResult_NoSheetFace;
                         break;
-                    case MbResultType.mrcSelfintersect:
+                    case MbResultType.rt_SelfIntersect:
                         message = Strings.SmBuildResult_SelfIntersect;
                         break;
-                    case MbResultType.mrcOk:
+                    case MbResultType.rt_Success:
                         return;
                     default:
                         message = Strings.SmBuildResult_Error;
@@ -1030,7 +1028,7 @@ namespace VelleVel {
             }
 
             // Every error is recorded with warning severity and the common healing action.
-            Service.accErrorStatus(ID, message, HistoryItem.ErrorSeverity.ERROR_WARNING, healingActionType);
+            Service.accErrorStatus(ID, message, HistoryItem.ErrorSeverity.Warning, healingActionType);
         }
     }
 }

@@ -226,7 +226,7 @@ namespace VelleVel
             // profile leaves the flags unchanged.
             var hr = m_profileContainer.SetProfileID(idProfile, this);
 
-            if (hr == hresult.Ok)
+            if (hr == hresult.s_Ok)
             {
                 // Only CONTOUR_LINES and CONTOUR_EDGES count as closed. A missing profile counts
                 // as open.
@@ -271,46 +271,46 @@ namespace VelleVel
                 major = 4; // версия для незамкнутого контура с дугами
 
             if (!stream.PutVersion(major, 2))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // The field order below must match read and ReadMajor2 exactly. Newer fields sit at
             // the end so that a lower minor can stop before them.
             if (base.write(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutBool(m_isClosedContour))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutBool(m_unbended))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_thickness))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // This placeholder keeps the slot that read skips with SeekSkipTag.
             if (!stream.PutBool(false)) // здесь сохранялся m_isSplit которого уже нет перед записью добавляю фейковый параметр
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_coefficient))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_radius))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_extrusionDepthSide1))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (m_profileContainer.write(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (m_bends.write(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutDouble(m_extrusionDepthSide2))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.PutEnumerable(m_extrusionType))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // Variable ids (minor 1) and the reverse flag (minor 2) come last.
             stream.PutId(m_idVarDist1);
@@ -321,9 +321,9 @@ namespace VelleVel
             stream.PutBool(m_isReverseDirection);
 
             if (!stream.WriteVersionBlockEnd())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
-            return hresult.Ok;
+            return hresult.s_Ok;
         }
 
         /// <summary>
@@ -346,46 +346,46 @@ namespace VelleVel
                 return VersionMismatch;
 
             if (base.read(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // Values go into locals first, so they can be compared with the current fields before
             // being stored.
             if (!stream.GetBool(out bool isClosedContour))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out bool unbended))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double thickness))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             stream.SeekSkipTag(); // здесь сохранялся m_isSplit которого уже нет, пропускаем его
 
             if (!stream.GetDouble(out double coefficient))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double radius))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double extrusionDepthSide1))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // Captured before the container reads, so a changed profile can be detected.
             var oldProfileID = m_profileContainer.ID;
             if (m_profileContainer.read(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // Read into a new collection. m_bends keeps the old bends until the comparison below.
             BendCollection bends = new BendCollection();
             if (bends.read(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out double extrusionDepthSide2))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             SheetSolidExtrusionType extrusionType = 0;
-            if (!stream.GetEnumerable(ref extrusionType))
-                return hresult.Fail;
+            if (!stream.GetEnumerable(out extrusionType))
+                return hresult.e_Fail;
 
             // Cleared so that a minor-0 stream does not keep ids left over from before the read.
             m_idVarDist1 = McObjectId.Null;
@@ -395,16 +395,16 @@ namespace VelleVel
             if (minor >= 1)
             {
                 if (!stream.GetId(ref m_idVarDist1))
-                    return hresult.Fail;
+                    return hresult.e_Fail;
 
                 if (!stream.GetId(ref m_idVarDist2))
-                    return hresult.Fail;
+                    return hresult.e_Fail;
 
                 if (!stream.GetId(ref m_idVarRadius))
-                    return hresult.Fail;
+                    return hresult.e_Fail;
 
                 if (!stream.GetId(ref m_idVarThickness))
-                    return hresult.Fail;
+                    return hresult.e_Fail;
             }
 
             // A minor below 2 has no reverse flag, so it reads as not reversed.
@@ -412,11 +412,11 @@ namespace VelleVel
             if (minor >= 2)
             {
                 if (!stream.GetBool(out isReverseDirection))
-                    return hresult.Fail;
+                    return hresult.e_Fail;
             }
 
             if (!stream.ReadVersionBlockEnd())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // Change detection runs only when no command is active.
             if (McObjectManager.CurrentCommandMode == McObjectManager.CommandMode.Undefined)
@@ -483,7 +483,7 @@ namespace VelleVel
             for (int i = 0; i < fevIDs.Count; i++)
             {
                 var fev = Service.GetFEVGeometry(fevIDs[i]);
-                if (fev.GeometryType == EntityGeomType.PLANE
+                if (fev.GeometryType == EntityGeomType.kPlaneSegment
                     && ((PlaneEnt3d)fev.Plane).IsParallelTo((PlaneEnt3d)sketchPlane)
                     && !((PlaneEnt3d)fev.Plane).IsCoplanarTo((PlaneEnt3d)sketchPlane))
                 {
@@ -500,15 +500,15 @@ namespace VelleVel
 
                 // Only curve-type entities are collected. Planes, UV surfaces, meshes and 3D
                 // contours are skipped.
-                if (fev.GeometryType != EntityGeomType.PLANE
+                if (fev.GeometryType != EntityGeomType.kPlaneSegment
                     && fev.GeometryType != EntityGeomType.ULUV
-                    && fev.GeometryType != EntityGeomType.MESH3D
+                    && fev.GeometryType != EntityGeomType.kMesh
                     && fev.GeometryType != EntityGeomType.CONTOUR3D)
                 {
                     // Arcs are read through CircArc and other curves through AsCurve. A curve
                     // counts as on the plane when its point at parameter 0.5 lies at zero distance
                     // from it.
-                    if (fev.GeometryType == EntityGeomType.CURVE)
+                    if (fev.GeometryType == EntityGeomType.kCurveEntities)
                     {
                         //если дуга
                         bool isOnPlane = Util.FNE(searchedPlane.DistanceTo((fev.CircArc as Curve3d).EvalPoint(0.5)), 0) == false;
@@ -618,7 +618,7 @@ namespace VelleVel
             Line3d posLine = new Line3d(newPositionEcs, view.GetCameraLookDir());
 
             Point3d intPoint = new Point3d();
-            posLine.ClosestPointTo(yAxis, ref intPoint);
+            posLine.ClosestPointTo(yAxis, out intPoint);
             newPositionEcs = intPoint;
             newPositionEcs.TransformBy(matInv);
 
@@ -626,7 +626,7 @@ namespace VelleVel
             double distance = gripVector.Length + newPositionEcs.Z - gripPositionEcs.Z;
 
             //учитывем тип выдавливания
-            if (obj.m_extrusionType == SheetSolidExtrusionType.INVERSE)
+            if (obj.m_extrusionType == SheetSolidExtrusionType.Reverse)
                 distance = gripVector.Length - newPositionEcs.Z + gripPositionEcs.Z;
 
             // Worked example: a grip 100 from the sketch, moved +20 in Z, gives 120 for DIRECT and
@@ -642,16 +642,16 @@ namespace VelleVel
             // Only DIRECT and INVERSE swap. NORMAL and SYMMETRIC keep their type even when the
             // distance was negative.
             if (extrusionChanged
-                && obj.m_extrusionType == SheetSolidExtrusionType.DIRECT)
+                && obj.m_extrusionType == SheetSolidExtrusionType.Forward)
             {
                 // Written to the field directly, so no property-change notification is raised.
-                obj.m_extrusionType = SheetSolidExtrusionType.INVERSE;
+                obj.m_extrusionType = SheetSolidExtrusionType.Reverse;
             }
             else if (extrusionChanged
-                       && obj.m_extrusionType == SheetSolidExtrusionType.INVERSE)
+                       && obj.m_extrusionType == SheetSolidExtrusionType.Reverse)
 
             {
-                obj.m_extrusionType = SheetSolidExtrusionType.DIRECT;
+                obj.m_extrusionType = SheetSolidExtrusionType.Forward;
             }
 
             McObjectId m_ID = obj.ID;
@@ -666,7 +666,7 @@ namespace VelleVel
             }
 
             //менеджер переменных
-            DocumentVariablesManager manager = doc?.GetDocumentVariablesManager(Constraint2dNetType.GCM);
+            DocumentVariablesManager manager = doc?.GetDocumentVariablesManager();
             if (manager == null)
                 return;
             // The new depth goes through the Dist1 variable. OnReactor copies the variable back
@@ -696,8 +696,8 @@ namespace VelleVel
             SketchProfile sketchProfile = m_profileContainer.GetProfile();
             if (sketchProfile == null)
             {
-                accErrorStatus(MbResultType.InvalidParameter, Strings.SmBuildResult_NoProfile);
-                return MbResultType.InvalidParameter;
+                accErrorStatus(MbResultType.rt_ParameterError, Strings.SmBuildResult_NoProfile);
+                return MbResultType.rt_ParameterError;
             }
 
             //внешний контур должен быть один
@@ -706,16 +706,16 @@ namespace VelleVel
             // FirstOrDefault test.
             if (curContours != null && curContours.Count != 1)
             {
-                accErrorStatus(MbResultType.InvalidParameter, Strings.SmBuildResult_NoMoreOneContour);
-                return MbResultType.InvalidParameter;
+                accErrorStatus(MbResultType.rt_ParameterError, Strings.SmBuildResult_NoMoreOneContour);
+                return MbResultType.rt_ParameterError;
             }
 
             ICollection<MbContour> mbVectorContour = sketchProfile.GetMbContours().ToList();
             var mainContour = mbVectorContour.FirstOrDefault();
             if (mainContour == null)
             {
-                accErrorStatus(MbResultType.InvalidParameter, Strings.SmBuildResult_NoContour);
-                return MbResultType.InvalidParameter;
+                accErrorStatus(MbResultType.rt_ParameterError, Strings.SmBuildResult_NoContour);
+                return MbResultType.rt_ParameterError;
             }
 
             //параметры изгиба
@@ -810,7 +810,7 @@ namespace VelleVel
             if (contour.IsClosed()) return false;
             List<MbCurve> list = new List<MbCurve>();
             if (!contour.GetSegments(list)) return false;
-            return list.Exists(o => o.IsA() != _MbeItemType_ret.mit_LineSegment);
+            return list.Exists(o => o.IsA() != MbePlaneType.LineSegment);
         }
         /// <summary>
         /// Получение алгоритма для создания ключа
@@ -882,28 +882,28 @@ namespace VelleVel
             // 0. NORMAL gives 100/depth2 with shift depth2. SYMMETRIC gives 50/50 with shift 50.
             switch (m_extrusionType)
             {
-                case SheetSolidExtrusionType.DIRECT://направленный, если включен type equal hand - на одну сторону
+                case SheetSolidExtrusionType.Forward://направленный, если включен type equal hand - на одну сторону
                    
                     depth1 = m_extrusionDepthSide1;
                     depth2 = 0;
                     m_shiftProfile = 0;
                     break;
 
-                case SheetSolidExtrusionType.INVERSE://обратный
+                case SheetSolidExtrusionType.Reverse://обратный
                     
                     depth1 = 0;
                     depth2 = m_extrusionDepthSide1;
                     m_shiftProfile = 0;
                     break;
 
-                case SheetSolidExtrusionType.NORMAL://двусторонний
+                case SheetSolidExtrusionType.Both://двусторонний
 
                     depth1 = m_extrusionDepthSide1;
                     depth2 = m_extrusionDepthSide2;
                     m_shiftProfile = m_extrusionDepthSide2;
                     break;
 
-                case SheetSolidExtrusionType.SYMMETRIC://симметричный, если включен type equal hand - на каждую сторону
+                case SheetSolidExtrusionType.MiddlePlane://симметричный, если включен type equal hand - на каждую сторону
 
                     depth1 = m_extrusionDepthSide1 / 2;
                     depth2 = m_extrusionDepthSide1 / 2;
@@ -931,47 +931,47 @@ namespace VelleVel
         private hresult ReadMajor2(McStream stream, short minor)
         {
             if (OldRead(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out m_isClosedContour))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetBool(out m_unbended))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_thickness))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // isSplit is used only at minor 0, to derive the extrusion direction.
             if (!stream.GetBool(out bool isSplit))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_coefficient))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_radius))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (!stream.GetDouble(out m_extrusionDepthSide1))
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (m_profileContainer.read(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             if (m_bends.read(stream).IsFailure())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             // Minor-0 streams have no second depth or type, so these defaults stand unless the
             // minor-0 branch below changes the type.
             m_extrusionDepthSide2 = 0;
-            m_extrusionType = SheetSolidExtrusionType.DIRECT;
+            m_extrusionType = SheetSolidExtrusionType.Forward;
 
             if (minor >= 1)
             {
                 if (!stream.GetDouble(out m_extrusionDepthSide2))
-                    return hresult.Fail;
-                if (!stream.GetEnumerable(ref m_extrusionType))
-                    return hresult.Fail;
+                    return hresult.e_Fail;
+                if (!stream.GetEnumerable(out m_extrusionType))
+                    return hresult.e_Fail;
             }
             else
             {
@@ -984,12 +984,12 @@ namespace VelleVel
                 m_thickness = m_isClosedContour ? extrusionDepth : m_thickness;
 
                 //до этой версии направление выдавливания задавалось признаком разделения
-                m_extrusionType = isSplit ? SheetSolidExtrusionType.INVERSE : SheetSolidExtrusionType.DIRECT;
+                m_extrusionType = isSplit ? SheetSolidExtrusionType.Reverse : SheetSolidExtrusionType.Forward;
 
             }
 
             if (!stream.ReadVersionBlockEnd())
-                return hresult.Fail;
+                return hresult.e_Fail;
 
             return EndRead();
         }
@@ -1069,7 +1069,7 @@ namespace VelleVel
                 return;
 
             McObjectId idHostDoc = ID.IdHostDoc;
-            DocumentVariablesManager manager = idHostDoc.GetObjectOfType<McDocument>()?.GetDocumentVariablesManager(Constraint2dNetType.GCM);
+            DocumentVariablesManager manager = idHostDoc.GetObjectOfType<McDocument>()?.GetDocumentVariablesManager();
 
             if (manager == null)
                 return;
@@ -1120,7 +1120,7 @@ namespace VelleVel
         protected override void UpdateVariables()
         {
             McObjectId idHostDoc = ID.IdHostDoc;
-            DocumentVariablesManager dvm = idHostDoc.GetObjectOfType<McDocument>()?.GetDocumentVariablesManager(Constraint2dNetType.GCM);
+            DocumentVariablesManager dvm = idHostDoc.GetObjectOfType<McDocument>()?.GetDocumentVariablesManager();
 
             if (dvm == null)
                 return;
@@ -1129,16 +1129,16 @@ namespace VelleVel
             // and, for NORMAL, Dist2 are bound. No thickness or radius variables are made here.
             if (IsClosedContour)
             {
-                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0 ,MaxLength, VariableValueType.LENGTH, Strings.param_thickness);
+                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0 ,MaxLength, VariableValueType.Distance, Strings.param_thickness);
             
 
-                if (m_extrusionType == SheetSolidExtrusionType.NORMAL)
+                if (m_extrusionType == SheetSolidExtrusionType.Both)
                 {
                     // Dist2 is bound here only when it has no id yet, so an existing variable is
                     // not re-synced from m_extrusionDepthSide2.
                     if (m_idVarDist2.IsNull)
                     {
-                        dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2,0, MaxLength, VariableValueType.LENGTH, Strings.param_thickness2);
+                        dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2,0, MaxLength, VariableValueType.Distance, Strings.param_thickness2);
                     }
 
                 }
@@ -1154,14 +1154,14 @@ namespace VelleVel
             {
                 // DISTANCE is not LENGTH, so the 0..MaxLength limits are not applied to this
                 // variable.
-                dvm.OnUpdateVariable(ID, ref m_idVarThickness, m_thickness, 0, MaxLength, VariableValueType.DISTANCE, Strings.param_thickness);
+                dvm.OnUpdateVariable(ID, ref m_idVarThickness, m_thickness, 0, MaxLength, VariableValueType.Distance, Strings.param_thickness);
 
-                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0, MaxLength, VariableValueType.LENGTH, Strings.param_distance);
+                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0, MaxLength, VariableValueType.Distance, Strings.param_distance);
 
 
-                if (m_extrusionType == SheetSolidExtrusionType.NORMAL)
+                if (m_extrusionType == SheetSolidExtrusionType.Both)
                 {
-                    dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2, 0, MaxLength, VariableValueType.LENGTH, Strings.param_distance2);
+                    dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2, 0, MaxLength, VariableValueType.Distance, Strings.param_distance2);
                 }
                 else
                 {
@@ -1170,7 +1170,7 @@ namespace VelleVel
                 }
 
                 // Not a LENGTH type, so the limits passed here are not applied.
-                dvm.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, 0, MaxLength, VariableValueType.ANGLE, Strings.param_Radius);
+                dvm.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, 0, MaxLength, VariableValueType.Angular, Strings.param_Radius);
 
             }
         }
@@ -1246,7 +1246,7 @@ namespace VelleVel
                     if (needUpdate) setNessesaryIncrementRKAlogithmVersion(needUpdate);
                 }
             }
-            return hresult.Ok;
+            return hresult.s_Ok;
         }
         #endregion Методы_реакторы_Event
     }

@@ -305,7 +305,7 @@ namespace VelleVel
                     // The sketch takes this feature's host solid as its dependent feature only
                     // when it has no host solid of its own.
                     if (profile.HostSolidID.IsNull)
-                        profile.Dependent3dFeatureID = HostSolidID;
+                        profile.SetDependent3dFeatureID(HostSolidID);
                     // The object is placed before the profile is attached to the container.
                     PlaceObject();
                     m_profileContainer.SetProfileID(value, this);
@@ -438,11 +438,11 @@ namespace VelleVel
                 return hresult.e_Fail;
 
             SheetSolidHeightType heightType = default;
-            if (!stream.GetEnumerable(ref heightType))
+            if (!stream.GetEnumerable(out heightType))
                 return hresult.e_Fail;
 
             SheetSolidOpenStampHeightType openStampHeightType = default;
-            if (!stream.GetEnumerable(ref openStampHeightType))
+            if (!stream.GetEnumerable(out openStampHeightType))
                 return hresult.e_Fail;
 
             // The profile id is captured before the container reads so a changed profile can be
@@ -519,6 +519,18 @@ namespace VelleVel
         /// <summary>
         /// Построение объекта
         /// </summary>
+        /// <summary>
+        /// The stamp's height for the kernel: an inside height is measured from the inner face, so the
+        /// thickness of the sheet under the sketch is added; other heights are used as entered.
+        /// </summary>
+        private double CalculateHeight()
+        {
+            if (m_heightType != SheetSolidHeightType.Inside)
+                return m_height;
+            var profile = m_profileContainer.GetProfile();
+            return profile == null ? m_height : m_height + profile.GetThicknessMetalUnderProfile();
+        }
+
         protected override MbResultType BuildSolid(MbSolid currentSolid, ref MbSolid createdSolid,
                                                                         out bool NeedToUniteCreateSolid,
                                                                         out SmC3dBendsData BendsData)
@@ -538,7 +550,7 @@ namespace VelleVel
             MbPlacement3D placement = profile.GetPlacementC3d();
 
 
-            MbResultType resultType = MbResultType.OK;
+            MbResultType resultType = MbResultType.rt_Success;
             // With no contours the current solid is returned unchanged with OK.
             createdSolid = currentSolid;
 
@@ -557,7 +569,7 @@ namespace VelleVel
             foreach (MbContour mbContour in mbContours)
             {
                 resultType = CreateSolid(solid, ref createdSolid, profile, placement, mbContour, stampingValues);
-                if (resultType == MbResultType.OperationCompleteFailed)
+                if (resultType == MbResultType.rt_Error)
                 {
                     return resultType;
                 }
@@ -619,7 +631,7 @@ namespace VelleVel
 
             if (currentSolid == null)
             {
-                return MbResultType.OperationCompleteFailed;
+                return MbResultType.rt_Error;
             }
 
             MbFace faceUnderSketch = profile.GetFaceUnderSketch();
@@ -634,11 +646,11 @@ namespace VelleVel
             // whole build.
             if (curFaces.Count == 0)
             {
-                return MbResultType.OperationCompleteFailed;
+                return MbResultType.rt_Error;
             }
             MbStampParams stampParams = new MbStampParams(curFaces[0], placement, contour, param, new MbSNameMaker());
             // Copy mode leaves currentSolid intact; the stamped result goes to createdSolid.
-            return ActionSheet.Stamp(currentSolid, MbeCopyMode.Copy, stampParams, ref createdSolid);
+            return ActionSheet.Stamp(currentSolid, MbeCopyMode.cm_Copy, stampParams, ref createdSolid);
         }
 
         /// <summary>
@@ -702,10 +714,10 @@ namespace VelleVel
             if (!stream.GetBool(out m_isOpen))
                 return hresult.e_Fail;
 
-            if (!stream.GetEnumerable(ref m_heightType))
+            if (!stream.GetEnumerable(out m_heightType))
                 return hresult.e_Fail;
 
-            if (!stream.GetEnumerable(ref m_openStampHeightType))
+            if (!stream.GetEnumerable(out m_openStampHeightType))
                 return hresult.e_Fail;
             
             if (m_profileContainer.read(stream).IsFailure())
@@ -827,13 +839,13 @@ namespace VelleVel
                 varManager.OnUpdateVariable(ID, ref m_idVarHeight, m_height, 1E-4, MaxLength, VariableValueType.Double, Strings.param_Height);
 
                 //Угол наклона
-                varManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSlope, 0, 90, VariableValueType.Angle, Strings.param_Angle);
+                varManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSlope, 0, 90, VariableValueType.Angular, Strings.param_Angle);
 
                 //Сопряжение стороны штампуемой фигуры
-                varManager.OnUpdateVariable(ID, ref m_idVarRadiusSketch, m_sketchFilletRadius, 0, MaxLength, VariableValueType.Length, Strings.param_sketchFilletRadius);
+                varManager.OnUpdateVariable(ID, ref m_idVarRadiusSketch, m_sketchFilletRadius, 0, MaxLength, VariableValueType.Distance, Strings.param_sketchFilletRadius);
                 
                 //Сопряжение вершины штампуемой фигуры
-                varManager.OnUpdateVariable(ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.Length, Strings.param_baseFilletRadius);
+                varManager.OnUpdateVariable(ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.Distance, Strings.param_baseFilletRadius);
 
                 //Сопряжение между дном и боковой стенкой
                 if (IsOpen)
@@ -846,7 +858,7 @@ namespace VelleVel
                 }
                 else
                 {
-                    varManager.OnUpdateVariable(ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.Length, Strings.param_bottomFilletRadius);
+                    varManager.OnUpdateVariable(ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.Distance, Strings.param_bottomFilletRadius);
                 }
             }
         }

@@ -1,3 +1,4 @@
+using WriterC3D = BelneNor.WriterMELROZO;
 using VelleVel.Extensions;
 using Pelvira;
 using Pelvira.ApplicationServices;
@@ -11,6 +12,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+
+// The class that holds the part's [CommandMethod] commands (the test commands), named for the loader.
+[assembly: CommandClass(typeof(VelleVel.SmTests))]
 
 namespace VelleVel
 {
@@ -50,8 +54,8 @@ namespace VelleVel
         /// </summary>
         public static void AddCloneSolidToModel(MbSolid solid, McDocument document)
         {
-            var newsolid = Mc3D.Service.CreateAndAddAlienSolidToDoc(document);
-            Mc3D.Service.Set3dModelForSolid(newsolid, solid.MPtr.ToNativePtr(), false);
+            var newsolid = Pelvira.Mc3D.Service.CreateAndAddAlienSolidToDoc(document);
+            Pelvira.Mc3D.Service.Set3dModelForSolid(newsolid, solid.MPtr.ToNativePtr(), false);
         }
 
         /// <summary>
@@ -82,7 +86,7 @@ namespace VelleVel
             ver.Add(new MbCartPoint3D(-xLen * 0.5, -yLen * 0.5, zLen * 0.5));
 
             var nm = new MbSNameMaker();
-            var typ = ElementaryShellType.Block;
+            var typ = ElementaryShellType.et_Block;
             var ip = new MbElementarySolidParams(ref typ, ver, nm);
             var res = new MbElementarySolidResults();
             ActionSolid.ElementarySolid(ip, res);
@@ -141,7 +145,7 @@ namespace VelleVel
                         // that adds or removes nothing leaves the entity unchanged.
                         do
                         {
-                            result = jig.GetEntity("select curves for open profile", (uint)(EntityGeomType.SbCurve | EntityGeomType.SbEdge));
+                            result = jig.GetEntity("select curves for open profile", (uint)(EntityGeomType.kCurveEntities | EntityGeomType.Edge));
                             if (result.Result == InputResult.ResultCode.Normal)
                             {
                                 List<int> gsMarkers = new List<int>() { result.Geometry.GSMarker };
@@ -174,7 +178,7 @@ namespace VelleVel
                             RefKeyFEV key = RefKeyFEV.FromNativeFEV(face.MPtr.ToNativePtr());
                             McObjectId msolid = McObjectId.FromRefKey(solid.ID, key);
                             var geo = Service.GetGeometryForNativeFEV(face.MPtr.ToNativePtr());
-                            if ((geo.GeometryType & ( EntityGeomType.SbEdge | EntityGeomType.SbCurve)) == 0)
+                            if ((geo.GeometryType & ( EntityGeomType.Edge | EntityGeomType.kCurveEntities)) == 0)
                                 mi++;
 
                         }
@@ -184,7 +188,7 @@ namespace VelleVel
                         foreach (var edge in edges)
                         {
                             var geo = Service.GetGeometryForNativeFEV(edge.MPtr.ToNativePtr());
-                            if ((geo.GeometryType & ( EntityGeomType.DbEdge | EntityGeomType.DbCurve)) == 0)
+                            if ((geo.GeometryType & ( EntityGeomType.Edge | EntityGeomType.kCurveEntities)) == 0)
                                 mi++;
                         }
 
@@ -193,7 +197,7 @@ namespace VelleVel
                         foreach (var vert in verteces)
                         {
                             var geo = Service.GetGeometryForNativeFEV(vert.MPtr.ToNativePtr());
-                            if ((geo.GeometryType & ( EntityGeomType.DbPoint| EntityGeomType.MapiPoint)) == 0)
+                            if ((geo.GeometryType & ( EntityGeomType.POINT| EntityGeomType.POINT)) == 0)
                                 mi++;
                         }
 
@@ -261,8 +265,8 @@ namespace VelleVel
                             break;
                         // Choosing command 1 from the menu ends selection without taking
                         // pss.Profile from that pass.
-                        resCode = pss.Select("Укажите зоны профиля", "1;1;1\nЗакончить\nFinish\n", EntityGeomType.Face | EntityGeomType.Triangle | EntityGeomType.Surface | EntityGeomType.SbCurve | EntityGeomType.SbEdge | EntityGeomType.DbCurve | EntityGeomType.DbEdge);
-                        if (resCode == InputResult.ResultCode.CmdSelected && pss.CommandID == 1)
+                        resCode = pss.Select("Укажите зоны профиля", "1;1;1\nЗакончить\nFinish\n", EntityGeomType.Face | EntityGeomType.kTriangleSegment | EntityGeomType.kSurfaceEntities | EntityGeomType.kCurveEntities | EntityGeomType.Edge | EntityGeomType.kCurveEntities | EntityGeomType.Edge);
+                        if (resCode == InputResult.ResultCode.Command && pss.CommandID == 1)
                         {
                             break;
                         }
@@ -299,8 +303,8 @@ namespace VelleVel
                             // Marks for faces, edges and vertices are requested together. Each
                             // mark is then turned into an id and classified by what that id
                             // reports.
-                            long[] subIds = sb.GetSubentsByMask(EntityGeomType.Face | EntityGeomType.DbCurve | EntityGeomType.SbCurve | EntityGeomType.DbEdge 
-                                                                                    | EntityGeomType.SbEdge | EntityGeomType.DbPoint | EntityGeomType.MapiPoint);
+                            long[] subIds = sb.GetSubentsByMask(EntityGeomType.Face | EntityGeomType.kCurveEntities | EntityGeomType.kCurveEntities | EntityGeomType.Edge 
+                                                                                    | EntityGeomType.Edge | EntityGeomType.POINT | EntityGeomType.POINT);
                             if (subIds != null)
                             {
                                 foreach (var subId in subIds)
@@ -353,9 +357,9 @@ namespace VelleVel
                         }
 
                         if (resf)
-                            Pelvira.ApplicationServices.McContext.PopupNotification("iTest4 - Ok!");
+                            Pelvira.AplicationServices.McContext.PopupNotification("iTest4 - Ok!");
                         else
-                            Pelvira.ApplicationServices.McContext.PopupNotification("iTest4 - Fail!");
+                            Pelvira.AplicationServices.McContext.PopupNotification("iTest4 - Fail!");
 
                     }
                 }
@@ -370,11 +374,11 @@ namespace VelleVel
 
                 EventHandler<InputEventArgs> mouseMovement = (s, ent) =>
                 {
-                    Pelvira.ApplicationServices.McContext.PopupNotification("\r\npt = " + ent.Point.ToString());
-                    Pelvira.ApplicationServices.McContext.PopupNotification("\r\npt = " + ent.Geometry.GeometryType.ToString());
+                    Pelvira.AplicationServices.McContext.PopupNotification("\r\npt = " + ent.Point.ToString());
+                    Pelvira.AplicationServices.McContext.PopupNotification("\r\npt = " + ent.Geometry.GeometryType.ToString());
                     // Exact comparison: a geometry type carrying DbCurve together with other bits
                     // is rejected as well.
-                    if (ent.Geometry.GeometryType != EntityGeomType.DbCurve)
+                    if (ent.Geometry.GeometryType != EntityGeomType.kCurveEntities)
                     {
                         ent.Accept = false;
                     }
@@ -382,14 +386,14 @@ namespace VelleVel
                 jig.MouseMove = mouseMovement;
                 jig.OnCommand = (s, ent) =>
                 {
-                    Pelvira.ApplicationServices.McContext.PopupNotification(ent.CommandID.ToString());
+                    Pelvira.AplicationServices.McContext.PopupNotification(ent.CommandID.ToString());
                 };
 
-                Pelvira.ApplicationServices.McContext.PopupNotification(jig.GetText("ff"));
+                Pelvira.AplicationServices.McContext.PopupNotification(jig.GetText("ff"));
                 var res = jig.GetPoint("Specify an edge of a solid");
                 // A menu command counts as a valid result as well as a point pick.
                 if (res.Result != InputResult.ResultCode.Normal &&
-                    res.Result != InputResult.ResultCode.CmdSelected)
+                    res.Result != InputResult.ResultCode.Command)
                     return;
                 var com = jig.GetCommand();
                 McObjectManager.SelectionSet.AddToSelection(res.ObjectId);
@@ -398,7 +402,7 @@ namespace VelleVel
             else
             if (test == 2)
             {
-                var solid = new Mc3dSolid();
+                var solid = (Mc3dSolid)Activator.CreateInstance(typeof(Mc3dSolid), nonPublic: true);
                 // The solid is added to the document before its body is set, then updated to show
                 // the 100 x 50 x 25 box.
                 McObjectManager.Add2Document(solid.DbEntity);
@@ -446,7 +450,7 @@ namespace VelleVel
         public void command_InsBoxFeature()
         {
             var input = new Pelvira.DatabaseServices.InputJig() { For3d = true };
-            var result = input.GetEntity("Укажите тело с фичами типа BoxFtr", (uint)(EntityGeomType.Face | EntityGeomType.Surface | EntityGeomType.Mesh));
+            var result = input.GetEntity("Укажите тело с фичами типа BoxFtr", (uint)(EntityGeomType.Face | EntityGeomType.kSurfaceEntities | EntityGeomType.kMesh));
 
             if (result.Result != Pelvira.DatabaseServices.InputResult.ResultCode.Normal)
                 return;

@@ -38,7 +38,7 @@ namespace VelleVel
 		/// <summary>
 		/// Конструктор. 
 		/// </summary>
-		public SmUnbend(CreateObjectFlags flags) : base(IFV_QueryAlgoFlags.SCA_EDGE_BENDS_TO_PART_NAMEING)
+		public SmUnbend(CreateObjectFlags flags) : base(4)
 		{
 			Name = Strings.SmUnbend;
 
@@ -172,7 +172,7 @@ namespace VelleVel
 		public override hresult read(McStream stream)
 		{
 			if (!stream.GetVersion(out short major, out short minor))
-				return hresult.e_NegativeVersionNumber;
+				return hresult.E_SER_DESERIALIZE_VERSION;
 
 			// Major 2 goes to the legacy reader, which reads into the existing fields instead of
 			// fresh containers.
@@ -180,7 +180,7 @@ namespace VelleVel
 				return ReadMajor2(stream);
 
 			if (major != 3)
-				return hresult.e_NegativeVersionNumber;
+				return hresult.E_SER_DESERIALIZE_VERSION;
 
 			hresult baseReadResult = base.read(stream);
 			if (baseReadResult.IsFailure())
@@ -189,7 +189,7 @@ namespace VelleVel
 			// Values are read into locals first, so a failure partway through leaves the current
 			// fields untouched.
 			Point3d clickPoint = new Point3d();
-			if (!stream.GetPoint(ref clickPoint))
+			if (!stream.GetPoint(out clickPoint))
 				return hresult.e_Fail;
 
 			FEVContainer fixedFaceCont = new FEVContainer();
@@ -237,9 +237,9 @@ namespace VelleVel
 			MbSheetMetalBend_RPArray bends = SmSheetMetalFeature.CreateC3dBends(m_bendFaces.IDs);
 			if (bends.Size == 0)
 			{
-				accErrorStatus(MbResultType.mrBuildError, Strings.SmBuildResult_NoBends);
+				accErrorStatus(MbResultType.rt_SolidError, Strings.SmBuildResult_NoBends);
 				Logger.LogError(Strings.SmBuildResult_NoBends);
-				return MbResultType.mrBuildError;
+				return MbResultType.rt_SolidError;
 			}
 
 			// If no fixed face is chosen, the last bend face ID is used as the fixed face.
@@ -276,7 +276,7 @@ namespace VelleVel
 			if (OldRead(stream).IsFailure())
 				return hresult.e_Fail;
 
-			if (!stream.GetPoint(ref m_clickPoint))
+			if (!stream.GetPoint(out m_clickPoint))
 				return hresult.e_Fail;
 
 			if (m_fixedFace.read(stream).IsFailure())

@@ -27,7 +27,7 @@ namespace VelleVel
     /// <summary>
     /// Методы, общие для листовой штамповки и гибки
     /// </summary>
-    public class SmUtils
+    public static class SmUtils
     {
         /// <summary>
         /// Функция проверки лицензии
@@ -66,7 +66,7 @@ namespace VelleVel
         /// <param name="bShowNo3dLicMsg">Флаг, управляющий показом сообщения, если лицензия на 3дшку не установлена</param>
         /// <param name="ForObj">Объект, для которого выполняется операция</param>
         /// <returns></returns>
-        public static bool CanExecute(bool bShowNo3dLicMsg, McDbEntity ForObj)
+        public static bool CanExecute(bool bShowNo3dLicMsg, McDbEntity ForObj = null)
         {
             // The licence check comes first, so an unlicensed call never looks at styles or
             // layers.
@@ -128,7 +128,7 @@ namespace VelleVel
             return true;
         }
 
-        public static unsafe IntPtr ToNativePtr(MbRefItemPtr refItem)
+        public static unsafe IntPtr ToNativePtr(this MbRefItemPtr refItem)
         {
                 return (IntPtr)refItem.ToPointer();
         }
@@ -154,10 +154,10 @@ namespace VelleVel
         /// </summary>
         /// <param name="ptr">Ссылка</param>
         /// <returns>Кривая C3D</returns>
-        public static unsafe MbCurve3D Curve3dFromNativePtr(IntPtr ptr)
+        public static unsafe MbCurve3D Curve3dFromNativePtr(this IntPtr ptr)
         {
             // The pointer is wrapped as is, with no null check at this level.
-            return new MbCurve3D((MbRefItem*)(System.IntPtr)ptr);
+            return new MbCurve3D((global::MbRefItem*)(System.IntPtr)ptr);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="curve">Кривая3D внутри pelvira</param>
         /// <returns>Кривая3D внутри C3D</returns>
-        public static MbCurve3D ConvertToC3D(Pelvira.Geometry.Curve3d curve)
+        public static MbCurve3D ConvertToC3D(this Pelvira.Geometry.Curve3d curve)
         {
             if (curve == null)
                 throw new ArgumentNullException(Util.GetNameOf(() => curve));
@@ -203,11 +203,11 @@ namespace VelleVel
         /// </summary>
         /// <param name="ptr"></param>
         /// <returns></returns>
-        public static unsafe MbRefItemPtr RefItemFromNativePtr(IntPtr ptr)
+        public static unsafe MbRefItemPtr RefItemFromNativePtr(this IntPtr ptr)
         {
             //use cast operator here
 
-            return new MbRefItemPtr((MbRefItem*)ptr);
+            return new MbRefItemPtr((global::MbRefItem*)ptr);
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="mcTfm">Матрица в Pelvira</param>
         /// <returns>Матрица в C3D</returns>
-        public static MbMatrix3D ToC3d(Matrix3d mcTfm)
+        public static MbMatrix3D ToC3d(this Matrix3d mcTfm)
         {
             // создание матрицы С3Д
             MbMatrix3D c3dTfm = new MbMatrix3D();
@@ -225,7 +225,7 @@ namespace VelleVel
                 for (uint j = 0; j < 4; j++)
                 {
                     // запись элемента матрицы Pelvira в матрицу C3D напрямую
-                    c3dTfm.El(i, j, mcTfm[(int)j, (int)i]);
+                    c3dTfm.El(i, j, mcTfm.ElementAt((int)j, (int)i));
                 }
 
             // The loops store the transpose. C3D element (i, j) takes Pelvira [j, i], so C3D (0,
@@ -238,7 +238,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="topologyItem">Элемент топологии тела</param>
         /// <returns>Фиктивный идентификатор</returns>
-        public static RefKeyFEV GetRefKeyFEV(MbTopologyItem topologyItem)
+        public static RefKeyFEV GetRefKeyFEV(this MbTopologyItem topologyItem)
         {
             // Unlike the converters, this method logs a null argument and returns a default key
             // instead of throwing.
@@ -273,7 +273,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="mcSolid">Тело МСАД</param>
         /// <returns>Тело С3D</returns>
-        public static unsafe MbSolid ToMbSolid(Mc3dSolid mcSolid)
+        public static unsafe MbSolid ToMbSolid(this Mc3dSolid mcSolid)
         {
             if (mcSolid is null)
                 throw new ArgumentNullException(Util.GetNameOf(() => mcSolid));
@@ -310,7 +310,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="point"></param>
         /// <returns></returns>
-        public static MbCartPoint3D ConvertToMbCartPoint3D(Point3d point)
+        public static MbCartPoint3D ConvertToMbCartPoint3D(this Point3d point)
         {
             MbCartPoint3D res = new MbCartPoint3D(point.X, point.Y, point.Z);
             return res;
@@ -321,7 +321,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="point"></param>
         /// <returns></returns>
-        public static Point3d ConvertToPoint3d(MbCartPoint3D point)
+        public static Point3d ConvertToPoint3d(this MbCartPoint3D point)
         {
             Point3d ptMc2Point = new Point3d(point.x, point.y, point.z);
             return ptMc2Point;
@@ -332,7 +332,7 @@ namespace VelleVel
         /// </summary>
         /// <param name="vector"></param>
         /// <returns></returns>
-        public static MbVector3D ConvertVector3d(Vector3d vector)
+        public static MbVector3D ConvertVector3d(this Vector3d vector)
         {
             MbVector3D res = new MbVector3D(vector.X, vector.Y, vector.Z);
             return res;
@@ -389,7 +389,7 @@ namespace VelleVel
                 // status is skipped.
                 switch (initGeom.SurfacesOverlappingStatus(actualGeom, Service.Tol3d))
                 {
-                    case GeXYZ_OverlappingStatus.orsGeneric:
+                    case EntityGeometry.GeomOverlappingStatus.Overlapped:
                         listTemp.Add(actualId); 
                         break;
                 }

@@ -66,8 +66,8 @@ namespace VelleVel
         /// </summary>
         public override hresult read(McStream S)
         {
-            if (S.GetVersion(out short Ver1, out short Ver2) == false) return hresult.e_InvalidInputData;
-            if (Ver1 != 1) return hresult.e_InvalidInputData;
+            if (S.GetVersion(out short Ver1, out short Ver2) == false) return hresult.e_InvalidArg;
+            if (Ver1 != 1) return hresult.e_InvalidArg;
             base.read(S);
             S.GetId(ref m_idPrevBox);
 
@@ -351,7 +351,7 @@ namespace VelleVel
             foreach (MbVertex v in vertices)
             {
                 RefKeyFEV fevPoint = new RefKeyFEV();
-                fevPoint.InitByFeatureID(RefKeyFEV.Topology.TT_Vertex);
+                fevPoint.InitByFeatureID(RefKeyFEV.Topology.Vertex);
                 fevPoint.AppendData(Record_NumFEVs++);
                 fevPoint.SetToNativeFEV(SmUtils.ToNativePtr(v.MPtr));
             }
@@ -368,7 +368,7 @@ namespace VelleVel
                 RefKeyFEV keyPt1 = RefKeyFEV.FromNativeFEV(SmUtils.ToNativePtr(V1.MPtr));
 
                 RefKeyFEV fevEdge = new RefKeyFEV();
-                fevEdge.InitByElemID(RefKeyFEV.Topology.TT_Edge, 44);
+                fevEdge.InitByElemID(RefKeyFEV.Topology.Edge, 44);
                 fevEdge.AppendReuse(keyPt0, RefKeyFEV.CurrentFeatureID);
                 fevEdge.SetToNativeFEV(SmUtils.ToNativePtr(edge.MPtr));
             }
@@ -386,7 +386,7 @@ namespace VelleVel
                 RefKeyFEV keyFEVEdge1 = RefKeyFEV.FromNativeFEV(SmUtils.ToNativePtr(e1.MPtr));
 
                 RefKeyFEV fevFace = new RefKeyFEV();
-                fevFace.InitByFeatureID(RefKeyFEV.Topology.TT_Face);
+                fevFace.InitByFeatureID(RefKeyFEV.Topology.Face);
                 fevFace.AppendComposite(0, new List<RefKeyFEV> { keyFEVEdge0, keyFEVEdge1 }, 0);
                 fevFace.SetToNativeFEV(SmUtils.ToNativePtr(face.MPtr));
             }

@@ -41,7 +41,7 @@ namespace VelleVel
             {
                 ((INotifyPropertyChanged)element).PropertyChanged += (s, e) =>
                        {
-                           if (e.PropertyName == nameof(IInput.Value))
+                           if (e.PropertyName == nameof(BindingElement.Value))
                            {
                                UpdateStateElements();
                            }

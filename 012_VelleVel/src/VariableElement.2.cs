@@ -163,10 +163,11 @@ namespace VelleVel
         /// Категория может быть основана на локализованном значении заголовка команды
         /// </summary>
         /// <param name="category">Категория элемента</param>
-        public void SetCategory(string category)
+        public VariableElement SetCategory(string category)
         {
             m_uiElementInfoBuilder.SetCategory(category);
             m_uIElementInfo = m_uiElementInfoBuilder.Build();
+            return this;
         }
 
         /// <summary>

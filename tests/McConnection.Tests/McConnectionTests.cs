@@ -59,14 +59,14 @@ namespace McConnection.Tests
         public void TraceIsPlacedBetweenTwoPorts()
         {
             // Ports 0x1 and 0x2 are placed, the third is cancelled (0x3); the trace picks both ports.
-            string output = Host("Port\n0,0\n10,0\nx\nTrace\n0x1\n0x2\n\nx\n" + TypeOf("0x4"));
+            string output = Host("Port\n0,0\n10,0\nx\nTrace\n0x1\n0x2\nx\n" + TypeOf("0x4"));
             Assert.Contains("McConnection.McTraceObj2", output);
         }
 
         [Fact]
         public void TracingIsRebuiltOverTheSelectedTrace()
         {
-            string output = Host("Port\n0,0\n10,0\nx\nTrace\n0x1\n0x2\n\nx\nT_SELECT\n0x4\nTracingAdd\n");
+            string output = Host("Port\n0,0\n10,0\nx\nTrace\n0x1\n0x2\nx\nT_SELECT\n0x4\nTracingAdd\n");
             Assert.Contains("Select engineering network object", output);
         }
 

@@ -35,6 +35,26 @@ namespace McNet3dCmnObjects.Tests
         }
 
         [Fact]
+        public void WeldIsSavedAndReadBackWithItsSeams()
+        {
+            var key = new PairId(McObjectId.NewID(), McObjectId.NewID());
+            var seam = new Weld(WeldType.SurfaceSurface, new EntityGeometry(), new EntityGeometry(), new LineSeg3d(new Point3d(0, 0, 0), new Point3d(100, 0, 0)), 5, 0)
+                { Contour = new CircArc3d(new Point3d(0, 0, 0), Vector3d.XAxis, 5), ParentsId = key };
+            var saved = new KmWeldInst { WeldData = new WeldData(new Dictionary<PairId, Weld> { { key, seam } }, 1) };
+            saved.DbEntity.AddToCurrentDocument();
+            saved.OnUpdate();
+            var stream = new McStream();
+            Assert.Equal(hresult.s_Ok, saved.write(stream));
+
+            var weld = (KmWeldInst)McObjectManager.Create(new KmWeldInst().ClassID);
+            Assert.Equal(hresult.s_Ok, weld.read(McStream.FromRawData(stream.ToByteArray())));
+            Weld read = Assert.Single(weld.WeldData.mWelds.Values);
+            Assert.Equal(new Point3d(100, 0, 0), read.WeldGeom.EndPoint);
+            Assert.Equal(5, Assert.IsType<CircArc3d>(read.Contour).Radius, 6);
+            Assert.Equal(key.SecondParent, read.ParentsId.SecondParent);
+        }
+
+        [Fact]
         public void WeldIsMadeByItsRegisteredClassIdAndRefusesANewerStream()
         {
             // A drawing being read names each object by the class id its entity saved (ClassID, from [CustomEntity]).

@@ -51,8 +51,8 @@ namespace VelleVel.Algorithms
 
             foreach (var curve in curves)
             {
-                curve.HasStartPoint(out var startPoint);
-                curve.HasEndPoint(out var endPoint);
+                Point3d startPoint = default; curve.HasStartPoint(ref startPoint);
+                Point3d endPoint = default; curve.HasEndPoint(ref endPoint);
 
                 // Points are merged only on exact == equality of Point3d. SingleOrDefault throws
                 // if two stored nodes ever match, which the lookup-before-add order prevents.
@@ -158,6 +158,12 @@ namespace VelleVel.Algorithms
     /// </summary>
     public partial class RibSequence<TRib, TNode> : ReadOnlyCollection<Rib<TRib, TNode>>
     {
+        public RibSequence(IList<Rib<TRib, TNode>> ribs, Node<TNode> startNode, Node<TNode> endNode) : base(ribs)
+        {
+            StartNode = startNode;
+            EndNode = endNode;
+        }
+
         public Node<TNode> StartNode { get; private set; }
 
         public Node<TNode> EndNode { get; private set; }

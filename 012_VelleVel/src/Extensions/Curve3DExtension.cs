@@ -27,9 +27,11 @@ namespace VelleVel.Extensions
 			if (curve == null)
 				throw new ArgumentNullException(GetNameOf(() => curve));
 			// Yields zero, one or two points, depending on which ends the curve reports.
-			if(curve.HasStartPoint(out var starPoint))
+			Point3d starPoint = default;
+			if (curve.HasStartPoint(ref starPoint))
 				yield return starPoint;
-			if (curve.HasEndPoint(out var endPoint))
+			Point3d endPoint = default;
+			if (curve.HasEndPoint(ref endPoint))
 				yield return endPoint;
 		}
 	}

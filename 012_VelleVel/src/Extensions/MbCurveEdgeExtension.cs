@@ -92,9 +92,16 @@ namespace VelleVel.Extensions
             var overlapType = firstGeom.CurvesOverlappingStatus(edgeGeom, Tol3d);
             // Partial overlap also counts as equal, so a shorter edge lying along a longer one
             // matches.
-            return overlapType == EntityGeometry.GeomOverlappingStatus.BothPartlyOverlapping
-                   || overlapType == EntityGeometry.GeomOverlappingStatus.GeomIdentic;
+            return overlapType == EntityGeometry.GeomOverlappingStatus.Overlapped
+                   || overlapType == EntityGeometry.GeomOverlappingStatus.Equal;
         }
+
+        /// <summary>
+        /// Whether the edge lies along the geometry (equal or overlapping, in either direction).
+        /// </summary>
+        public static bool IsOverlapped(this MbCurveEdge edge, EntityGeometry geometry)
+            => edge != null && geometry != null
+               && edge.GetEntityGeometry().CurvesOverlappingStatus(geometry, Tol3d) < EntityGeometry.GeomOverlappingStatus.NotOverlapped;
 
         /// <summary>
         /// Получение обоих граней ребра

@@ -60,8 +60,8 @@ namespace VelleVel.Extensions
                 face.GetEdges(edges);
                 foreach (var item in edges)
                 {
-                    ICollection<double> p1 = new List<double>();
-                    ICollection<double> p2 = new List<double>();
+                    var p1 = new List<double>();
+                    var p2 = new List<double>();
                     
                     if (ActionPoint.CurveCurveIntersection(line, item.curve, p1, p2, dTol3d, BelneNor.Math.DefaultMathVersion()) > 0)
                     {
@@ -261,6 +261,9 @@ namespace VelleVel.Extensions
         /// </summary>
         /// <param name="face">Грань</param>
         /// <param name="points">Точки пересечения</param>
+        public static bool IsAnyPointBelongVertex(this MbFace face, params MbCartPoint3D[] points)
+            => face.IsAnyPointBelongVertex((IEnumerable<MbCartPoint3D>)points);
+
         public static bool IsAnyPointBelongVertex(this MbFace face, IEnumerable<MbCartPoint3D> points)
         {
             ICollection<MbVertex> vertexes = new List<MbVertex>();

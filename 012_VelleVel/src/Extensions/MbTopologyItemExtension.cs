@@ -44,7 +44,7 @@ namespace VelleVel.Extensions
 			if (item.IsAFace()) return Pelvira.RefKeyFEV.Topology.Face;
 			if (item.IsAnEdge()) return Pelvira.RefKeyFEV.Topology.Edge;
 			if (item.IsAVertex()) return Pelvira.RefKeyFEV.Topology.Vertex;
-			return Pelvira.RefKeyFEV.Topology.Unknown;
+			return Pelvira.RefKeyFEV.Topology.Null;
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace VelleVel.Extensions
 			if (item == null)
 				throw new ArgumentNullException(GetNameOf(() => item));
 
-			var geom = Mc3D.Service.GetGeometryForNativeFEV(SmUtils.ToNativePtr(item.MPtr));
+			var geom = Pelvira.Mc3D.Service.GetGeometryForNativeFEV(SmUtils.ToNativePtr(item.MPtr));
 			if (geom == null)
 				throw new Exception($"Не удалось получить геометрию объекта {item.IsA()}");
 
@@ -121,7 +121,7 @@ namespace VelleVel.Extensions
 				: "Null";
 
 			var debufMsg = $"Объект с ID {id} [{type}] невозможно преобразовать в топологический элемент {typeof(T).Name}.";
-			Pelvira.ApplicationServices.McContext.DebugOutputMessage(debufMsg);
+			Pelvira.AplicationServices.McContext.DebugOutputMessage(debufMsg);
 
 			return null;
 		}

@@ -90,5 +90,14 @@ namespace VelleVel.Extensions
 
 			return true;
 		}
+
+		// With a tolerance of the caller's (the forms of MbVertexExtension.2.cs that the callers use).
+		public static bool IsEqualToGeometry(this MbVertex _vertex, MbVertex vertex, double tolerance) =>
+			_vertex != null && vertex != null && _vertex.cartPoint.IsEqualToGeometry(vertex.cartPoint, tolerance);
+		public static bool IsEqualToGeometry(this MbVertex _vertex, MbCartPoint3D vertex, double tolerance) =>
+			_vertex != null && _vertex.cartPoint.IsEqualToGeometry(vertex, tolerance);
+		public static bool IsEqualToGeometry(this MbCartPoint3D _vertex, MbCartPoint3D vertex, double tolerance) =>
+			_vertex != null && vertex != null && !(Math.Abs(_vertex.x - vertex.x) > tolerance)
+			&& !(Math.Abs(_vertex.y - vertex.y) > tolerance) && !(Math.Abs(_vertex.z - vertex.z) > tolerance);
 	}
 }

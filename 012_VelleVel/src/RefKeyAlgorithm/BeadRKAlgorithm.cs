@@ -38,7 +38,7 @@ namespace VelleVel.RefKeyAlgorithm
 		/// </summary>
 		List<MbFace> GetClosingFaces()
 		{
-			List<EntityGeomType> types = new List<EntityGeomType>() { EntityGeomType.Geom_Round, EntityGeomType.Geom_Torus, EntityGeomType.Geom_Sphere };
+			List<EntityGeomType> types = new List<EntityGeomType>() { EntityGeomType.Geom_Round, EntityGeomType.kTorusSegment, EntityGeomType.kSphereSegment };
 			return m_faces
 				.Where(n => types.Contains(n.GetEntityGeometry().GeometryType))
 				.Where(n => SmUtils.GetRefKeyFEV(n).IsNull)
@@ -157,7 +157,7 @@ namespace VelleVel.RefKeyAlgorithm
 					key.InitByElemID(topology, m_faceElemenIndex);
 					m_faceElemenIndex++;
 					break;
-				case RefKeyFEV.Topology.MbCurveEdge:
+				case RefKeyFEV.Topology.Edge:
 					key.InitByElemID(topology, m_edgeElemenIndex);
 					m_edgeElemenIndex++;
 					break;
@@ -195,12 +195,12 @@ namespace VelleVel.RefKeyAlgorithm
 				mcContourEdgeGeometry = ContourEdgeGeometry;
 				switch (mcContourEdgeGeometry.GeometryType)
 				{
-					case EntityGeomType.Geom_LineSeg:
+					case EntityGeomType.LINE:
 						// isReady stays false for contour types other than line segment and arc,
 						// and that makes StartAlgorithm stop.
 						isReady = initByLine(BaseCurves);
 						break;
-					case EntityGeomType.Geom_CircArc:
+					case EntityGeomType.CIRCARC:
 						isReady = initByArc(ref BaseCurves);
 						break;
 				}
@@ -210,7 +210,7 @@ namespace VelleVel.RefKeyAlgorithm
 			private bool initByLine(List<MbCurveEdge> BaseCurves)
 			{
 				
-				if (mcContourEdgeGeometry.GeometryType != EntityGeomType.Geom_LineSeg || mcContourEdgeGeometry.LineSeg == null)
+				if (mcContourEdgeGeometry.GeometryType != EntityGeomType.LINE || mcContourEdgeGeometry.LineSeg == null)
 					return false;
 
 				List<MbCurveEdge> parallelCurveSegment = new List<MbCurveEdge>();
@@ -330,7 +330,7 @@ namespace VelleVel.RefKeyAlgorithm
 			
 			private bool initByArc(ref List<MbCurveEdge> BaseCurves)
 			{
-				if (mcContourEdgeGeometry.GeometryType != EntityGeomType.Geom_CircArc || mcContourEdgeGeometry.CircArc == null)
+				if (mcContourEdgeGeometry.GeometryType != EntityGeomType.CIRCARC || mcContourEdgeGeometry.CircArc == null)
 					return false;
 				List<MbCurveEdge> ComputedCurveEdge = new List<MbCurveEdge>();
 				foreach (var geom in BaseCurves)
@@ -847,8 +847,8 @@ namespace VelleVel.RefKeyAlgorithm
 				{
 					// Six keys are always taken, in a fixed order, even when a side turns out
 					// empty. This keeps the counters the same across rebuilds.
-					RefKeyFEV leftEdgeKey = DoNewKey(RefKeyFEV.Topology.MbCurveEdge);
-					RefKeyFEV rightEdgeKey = DoNewKey(RefKeyFEV.Topology.MbCurveEdge);
+					RefKeyFEV leftEdgeKey = DoNewKey(RefKeyFEV.Topology.Edge);
+					RefKeyFEV rightEdgeKey = DoNewKey(RefKeyFEV.Topology.Edge);
 
 					RefKeyFEV leftBeginVertexKey = DoNewKey(RefKeyFEV.Topology.Vertex);
 					RefKeyFEV leftEndVertexKey = DoNewKey(RefKeyFEV.Topology.Vertex);
@@ -1019,8 +1019,8 @@ namespace VelleVel.RefKeyAlgorithm
 
 					// Keys for the next step are built on top of this step's keys, so a deeper
 					// ring is tied to its parent's identity.
-					RefKeyFEV newEdgeLeftKey = CreateKey(RefKeyFEV.Topology.MbCurveEdge, leftEdgeKey);
-					RefKeyFEV newEdgeRightKey = CreateKey(RefKeyFEV.Topology.MbCurveEdge, rightEdgeKey);
+					RefKeyFEV newEdgeLeftKey = CreateKey(RefKeyFEV.Topology.Edge, leftEdgeKey);
+					RefKeyFEV newEdgeRightKey = CreateKey(RefKeyFEV.Topology.Edge, rightEdgeKey);
 
 					RefKeyFEV leftFaceKey = CreateKey(RefKeyFEV.Topology.Face, leftEdgeKey);
 					RefKeyFEV rightFaceKey = CreateKey(RefKeyFEV.Topology.Face, rightEdgeKey);

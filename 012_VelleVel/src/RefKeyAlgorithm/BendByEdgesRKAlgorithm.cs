@@ -1204,8 +1204,8 @@ namespace VelleVel.RefKeyAlgorithm
 
             List<EntityGeometry.GeomOverlappingStatus> entityStatuses = new List<EntityGeometry.GeomOverlappingStatus>()
             {
-                EntityGeometry.GeomOverlappingStatus.COINCIDES,
-                EntityGeometry.GeomOverlappingStatus.CONTAINS
+                EntityGeometry.GeomOverlappingStatus.Equal,
+                EntityGeometry.GeomOverlappingStatus.BaseOverlapped
             };
 
             private Dictionary<MbCurveEdge, List<MbVertex>> orientedCurveEdges = new Dictionary<MbCurveEdge, List<MbVertex>>();

@@ -489,7 +489,7 @@ namespace VelleVel.RefKeyAlgorithm
                     var similarList = m_curveEdges
                         .Where(n => n.GetEntityGeometry()
                             .CurvesOverlappingStatus(geom, Pelvira.Mc3D.Service.Tol3d) ==
-                            Pelvira.Geometry.Topology.OVERLAP_COINCIDENT)
+                            Pelvira.Geometry.EntityGeometry.GeomOverlappingStatus.Equal)
                         .ToList();
 
                     findItems.AddRange(similarList);

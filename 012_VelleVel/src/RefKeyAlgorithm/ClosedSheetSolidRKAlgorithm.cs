@@ -101,7 +101,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                     // The element ID comes from the profile point's value, so the vertex key stays
                     // tied to the sketch point between rebuilds.
-                    refKeyFEV.InitByElemID(Topology.RK_VERTEX,(int)point.Value);
+                    refKeyFEV.InitByElemID(Topology.Vertex,(int)point.Value);
 
                     refKeyFEV.SetToNativeFEV(vertex.MPtr.ToNativePtr());
 
@@ -137,7 +137,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                 var refKeyFEV = new RefKeyFEV();
 
-                refKeyFEV.InitByFeatureID(Topology.RK_EDGE);
+                refKeyFEV.InitByFeatureID(Topology.Edge);
 
                 // A top edge key reuses its bottom edge key under the current feature ID, so each
                 // top edge follows its bottom edge.
@@ -161,7 +161,7 @@ namespace VelleVel.RefKeyAlgorithm
             {
                 var refKeyFEV = new RefKeyFEV();
 
-                refKeyFEV.InitByFeatureID(Topology.RK_FACE);
+                refKeyFEV.InitByFeatureID(Topology.Face);
 
                 refKeyFEV.AppendReuse(bottomFace.Key, RefKeyFEV.CurrentFeatureID);
 
@@ -183,7 +183,7 @@ namespace VelleVel.RefKeyAlgorithm
             {
                 var refKeyFEV = new RefKeyFEV();
 
-                refKeyFEV.InitByFeatureID(Topology.RK_FACE);
+                refKeyFEV.InitByFeatureID(Topology.Face);
 
                 // The bottom face has no element to derive from, so a fixed data value of 0 tells
                 // it apart.
@@ -211,7 +211,7 @@ namespace VelleVel.RefKeyAlgorithm
                 {
                     var refKeyFEV = new RefKeyFEV();
 
-                    refKeyFEV.InitByFeatureID(Topology.RK_FACE);
+                    refKeyFEV.InitByFeatureID(Topology.Face);
 
                     refKeyFEV.AppendReuse(bottomEdge.Key, RefKeyFEV.CurrentFeatureID);
 
@@ -241,7 +241,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                     // The edge takes its start vertex's element ID, so edge and vertex keys share
                     // IDs.
-                    refKeyFEV.InitByElemID(Topology.RK_EDGE,vertex.Key.ElementID);
+                    refKeyFEV.InitByElemID(Topology.Edge,vertex.Key.ElementID);
 
                     refKeyFEV.SetToNativeFEV(edge.MPtr.ToNativePtr());
 

@@ -26,7 +26,7 @@ namespace VelleVel.RefKeyAlgorithm
             for (uint i = 1; i < count; i++)
             {
                 Pelvira.RefKeyFEV suffix = null;
-                k.Split (ref suffix, Pelvira.RefKeyFEV.CurrentFeatureID);
+                k.Split (out suffix, Pelvira.RefKeyFEV.CurrentFeatureID);
                 result.Add(suffix);
                 k = suffix;
             }

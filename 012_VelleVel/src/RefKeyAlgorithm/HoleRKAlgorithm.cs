@@ -332,8 +332,8 @@ namespace VelleVel.RefKeyAlgorithm
 			}
 			List<EntityGeometry.GeomOverlappingStatus> entityStatuses = new List<EntityGeometry.GeomOverlappingStatus>
 			{
-				EntityGeometry.GeomOverlappingStatus.INCLUDED,
-				EntityGeometry.GeomOverlappingStatus.OVERLAPPING,
+				EntityGeometry.GeomOverlappingStatus.Inside,
+				EntityGeometry.GeomOverlappingStatus.Overlapped,
 				EntityGeometry.GeomOverlappingStatus.LIES_ON_AXIS
 			};
 			foreach (var data in this.m_contourCurves)
@@ -376,9 +376,9 @@ namespace VelleVel.RefKeyAlgorithm
 			{
 				// Convert.ToInt32 throws OverflowException for an index outside the int range.
 				int index = Convert.ToInt32(contourData.m_index);
-				var vertexKey = CreateKey(RefKeyFEV.Topology.RKV_EDGE, index);
+				var vertexKey = CreateKey(RefKeyFEV.Topology.Edge, index);
 				var loopKey = CreateKey(RefKeyFEV.Topology.RKV_LOOP, index);
-				var newSurfaceKey = ReuseKey(vertexKey, RefKeyFEV.Topology.RKV_EDGE);
+				var newSurfaceKey = ReuseKey(vertexKey, RefKeyFEV.Topology.Edge);
 				// One split key per base edge, addressed by the same i below.
 				var splitterVertex = vertexKey.GenerateSplitKeys(contourData.m_baseEdges.Count);
 				var mainLoops = loopKey.GenerateSplitKeys(contourData.m_baseEdges.Count);
@@ -427,14 +427,14 @@ namespace VelleVel.RefKeyAlgorithm
 						AppendKey(oppositeEdge, holeLoops[i]);
 						// Opposite-side vertices reuse the base edge's begin and end keys, so each
 						// stays tied to its counterpart.
-						AppendKey(commonVertex1, ReuseKey(edgeBeginKey, RefKeyFEV.Topology.RKV_VERTEX));
-						AppendKey(commonVertex2, ReuseKey(edgeEndKey, RefKeyFEV.Topology.RKV_VERTEX));
-						var mainSplitter = ReuseKey(edgeBeginKey, RefKeyFEV.Topology.RKV_EDGE).GenerateSplitKeys(firstAxisEdges.Count);
+						AppendKey(commonVertex1, ReuseKey(edgeBeginKey, RefKeyFEV.Topology.Vertex));
+						AppendKey(commonVertex2, ReuseKey(edgeEndKey, RefKeyFEV.Topology.Vertex));
+						var mainSplitter = ReuseKey(edgeBeginKey, RefKeyFEV.Topology.Edge).GenerateSplitKeys(firstAxisEdges.Count);
 						for (int j = 0; j < firstAxisEdges.Count; j++)
 						{
 							AppendKey(firstAxisEdges[j], mainSplitter[j]);
 						}
-						var secondSplitter = ReuseKey(edgeEndKey, RefKeyFEV.Topology.RKV_EDGE).GenerateSplitKeys(secondAxisEdges.Count);
+						var secondSplitter = ReuseKey(edgeEndKey, RefKeyFEV.Topology.Edge).GenerateSplitKeys(secondAxisEdges.Count);
 						for (int j = 0; j < secondAxisEdges.Count; j++)
 						{
 							AppendKey(secondAxisEdges[j], secondSplitter[j]);
@@ -589,7 +589,7 @@ namespace VelleVel.RefKeyAlgorithm
 			// Key priority is: already assigned in this run, then the key already on the vertex,
 			// then the contour point index, then a key derived from the edge with data.
 			if (KeyExists(vertex) != null) return;
-			var refKeyFEV = GetRefKeyFEV(vertex);
+			var refKeyFEV = SmUtils.GetRefKeyFEV(vertex);
 			if (!refKeyFEV.IsNull)
 			{
 				AppendKey(vertex, refKeyFEV);
@@ -600,11 +600,11 @@ namespace VelleVel.RefKeyAlgorithm
 			if (this.m_contourPoints.ContainsKey(point))
 			{
 				var index = Convert.ToInt32(this.m_contourPoints[point]);
-				AppendKey(vertex, CreateKey(RefKeyFEV.Topology.RKV_VERTEX, index));
+				AppendKey(vertex, CreateKey(RefKeyFEV.Topology.Vertex, index));
 			}
 			else
 			{
-				AppendKey(vertex, ReuseKey(baseEdgeKey, RefKeyFEV.Topology.RKV_VERTEX, data));
+				AppendKey(vertex, ReuseKey(baseEdgeKey, RefKeyFEV.Topology.Vertex, data));
 			}
 		}
 

@@ -276,7 +276,7 @@ namespace VelleVel.RefKeyAlgorithm
                 switch ( overlap )
                 {
                     case EntityGeometry.GeomOverlappingStatus.Equal:
-                    case EntityGeometry.GeomOverlappingStatus.Overlapping:
+                    case EntityGeometry.GeomOverlappingStatus.Overlapped:
                     // Any status other than Equal, Overlapping or SdExist counts as not
                     // overlapping.
                     case EntityGeometry.GeomOverlappingStatus.SdExist:

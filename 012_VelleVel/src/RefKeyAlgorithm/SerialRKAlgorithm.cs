@@ -109,7 +109,7 @@ namespace VelleVel.RefKeyAlgorithm
             }
 
             // Runs once, after all face keys are written.
-            Mc3D.Service.AssignRefKeysToNative3dModel(SmUtils.ToNativePtr(m_solid!.MPtr));
+            Pelvira.Mc3D.Service.AssignRefKeysToNative3dModel(SmUtils.ToNativePtr(m_solid!.MPtr));
         }
 
         private RefKeyFEV GetRkMainFace(MbFace face)

@@ -199,7 +199,7 @@ namespace VelleVel.RefKeyAlgorithm
             stack.Add(Convert.ToUInt32(sepParams[0].Item1));
             stack.Add(Convert.ToUInt32(sepParams[1].Item1));
             stack.Add(Convert.ToUInt32(sepParams[0].Item2));
-            RefKeyFEV key = CreateStackKey(RefKeyFEV.Topology.TPLG_FACE, stack, isBase);
+            RefKeyFEV key = CreateStackKey(RefKeyFEV.Topology.Face, stack, isBase);
             // The stack values are appended a second time after CreateStackKey has already added
             // them, so a face key carries the stack twice, unlike edge keys.
             foreach (uint data in stack)
@@ -259,7 +259,7 @@ namespace VelleVel.RefKeyAlgorithm
         /// </summary>
         private void SetCommonFaceKeys(List<MbFace> faces, long index, uint data = 0)
         {
-            List<RefKeyFEV> splitKeys = GenerateSplitKeys(CreateNewKey(RefKeyFEV.Topology.TPLG_FACE, index, data), faces.Count);
+            List<RefKeyFEV> splitKeys = GenerateSplitKeys(CreateNewKey(RefKeyFEV.Topology.Face, index, data), faces.Count);
 
             if (faces.Count > 1)
             {
@@ -381,7 +381,7 @@ namespace VelleVel.RefKeyAlgorithm
 
             EntityGeometry curveGeometyr = new EntityGeometry(sketchCurve);
             EntityGeometry projCurveGeometry = new EntityGeometry(projCurve);
-            if(projCurveGeometry.CurvesOverlappingStatus(curveGeometyr, Service.Tol3d) != EntityGeometry.GeomOverlappingStatus.NoOverlapping)
+            if(projCurveGeometry.CurvesOverlappingStatus(curveGeometyr, Service.Tol3d) != EntityGeometry.GeomOverlappingStatus.NotOverlapped)
                     return true;
             OffsetCurve3d positiveOffset = new OffsetCurve3d(sketchCurve, sketchPlane.Normal, offset);
             OffsetCurve3d negativeOffset = new OffsetCurve3d(sketchCurve, sketchPlane.Normal, -offset);
@@ -390,9 +390,9 @@ namespace VelleVel.RefKeyAlgorithm
             var pGeometry = new EntityGeometry(pCurve);
             var nGeometry = new EntityGeometry(nCurve);
             Tolerance tolerance = new Tolerance(0.01);
-            if (pGeometry.CurvesOverlappingStatus(projCurveGeometry, tolerance) != EntityGeometry.GeomOverlappingStatus.NoOverlapping)
+            if (pGeometry.CurvesOverlappingStatus(projCurveGeometry, tolerance) != EntityGeometry.GeomOverlappingStatus.NotOverlapped)
                 return true;
-            if (nGeometry.CurvesOverlappingStatus(projCurveGeometry, tolerance) != EntityGeometry.GeomOverlappingStatus.NoOverlapping)
+            if (nGeometry.CurvesOverlappingStatus(projCurveGeometry, tolerance) != EntityGeometry.GeomOverlappingStatus.NotOverlapped)
                 return true;
             return false;
         }
@@ -468,7 +468,7 @@ namespace VelleVel.RefKeyAlgorithm
             for (uint i = 1; i < count; i++)
             {
                 RefKeyFEV nextKey = null;
-                preKey.Split(ref nextKey, RefKeyFEV.CurrentFeatureID);
+                preKey.Split(out nextKey, RefKeyFEV.CurrentFeatureID);
                 keys.Add(nextKey);
                 preKey = nextKey;
             }
@@ -796,7 +796,7 @@ namespace VelleVel.RefKeyAlgorithm
                 private double GetNormalParameter(Curve3d sketchCurve, MbVertex vertex)
                 {
                     var po = new Point3dOnCurve();
-                    if (sketchCurve.GetNormalPoint(vertex.GetEntityGeometry().Point, ref po))
+                    if (sketchCurve.GetNormalPoint(vertex.GetEntityGeometry().Point, out po))
                         return po.Parameter;
                     return -1;
                 }
@@ -915,9 +915,9 @@ namespace VelleVel.RefKeyAlgorithm
 
                         // Vertex keys carry data 1, 2, 3 … in side-vertex order.
                         for (uint i = 0; i < vertexCount; i++)
-                            m_vertexKeys.Add(StampRKAlgorithm.CreateReuseKey(RefKeyFEV.Topology.TPLG_VERTEX, key, i + 1));
+                            m_vertexKeys.Add(StampRKAlgorithm.CreateReuseKey(RefKeyFEV.Topology.Vertex, key, i + 1));
 
-                        m_faceSplitKeys = StampRKAlgorithm.GenerateSplitKeys(StampRKAlgorithm.CreateReuseKey(RefKeyFEV.Topology.TPLG_FACE, key), faceCount);
+                        m_faceSplitKeys = StampRKAlgorithm.GenerateSplitKeys(StampRKAlgorithm.CreateReuseKey(RefKeyFEV.Topology.Face, key), faceCount);
                         m_edgeSplitKeys = StampRKAlgorithm.GenerateSplitKeys(key, edgeCount);
                     }
                 }

@@ -82,7 +82,7 @@ namespace VelleVel.Selectors
         {
             m_selector = new ProfileInputSelector(m_profile)
             {
-                AllowGeometry = EntityGeomType.All,
+                AllowGeometry = EntityGeomType.kAllEntities,
                 HintConsole = Strings.console_Specify2DSketch,
             };
 

@@ -19,7 +19,7 @@ namespace VelleVel.Selectors
         protected InputSelector()
         {
             UseSelectionFilter(null);
-            AllowGeometry = EntityGeomType.GeomAll;
+            AllowGeometry = EntityGeomType.kAllEntities;
         }
 
         public string HintConsole { get; set; }
@@ -58,15 +58,15 @@ namespace VelleVel.Selectors
                     OnSelect(result);
                     break;
 
-                case InputResult.ResultCode.CancelCode:
+                case InputResult.ResultCode.Cancel:
                     OnCancel();
                     break;
 
-                case InputResult.ResultCode.EnterCode:
+                case InputResult.ResultCode.Enter:
                     OnEnter();
                     break;
 
-                case InputResult.ResultCode.KeywordCode:
+                case InputResult.ResultCode.Keyword:
                     // The finish keyword stops the loop and is reported as Cancel; other keywords
                     // are ignored.
                     if (commandId == EndCommandId)

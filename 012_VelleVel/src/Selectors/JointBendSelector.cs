@@ -373,7 +373,7 @@ namespace VelleVel.Selectors
             LineSeg3d curve = e.AsLineSeg3d();
             if (curve != null)
             {
-                return sketch.GetGeometryWithoutProjection().Select(o => o.CurvesOverlappingStatus(curve, Service.Tol3d)).Count(o => o != EntityGeometry.GeomOverlappingStatus.None) > 0;
+                return sketch.GetGeometryWithoutProjection().Select(o => o.CurvesOverlappingStatus(curve, Service.Tol3d)).Count(o => o != EntityGeometry.GeomOverlappingStatus.NotOverlapped) > 0;
             }
             else { return true; }
 
@@ -500,9 +500,9 @@ namespace VelleVel.Selectors
         }
         private List<Point3d> GetPoints(Curve3d curve)
         {
-            int[] parameters;
+            int[] parameters = null;
             // A curve that cannot be exploded contributes only its own limiting points.
-            List<Curve3d> curves = curve.Explode(out parameters);
+            List<Curve3d> curves = curve.Explode(ref parameters);
             if (curves == null)
                 return curve.GetLimitingPoints().ToList();
             return curves

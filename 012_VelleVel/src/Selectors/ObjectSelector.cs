@@ -71,8 +71,8 @@ namespace VelleVel.Selectors
 
         private bool IsExitLoop(InputResult inputResult)
         {
-            return inputResult.Result == InputResult.ResultCode.CancelCode
-                   || inputResult.Result == InputResult.ResultCode.KeywordCode && m_jig.GetCommand().CommandID == EndCommandId;
+            return inputResult.Result == InputResult.ResultCode.Cancel
+                   || inputResult.Result == InputResult.ResultCode.Keyword && m_jig.GetCommand().CommandID == EndCommandId;
         }
     }
 }

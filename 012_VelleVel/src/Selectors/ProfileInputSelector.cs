@@ -68,7 +68,7 @@ namespace VelleVel.Selectors
             // Stores the selector's profile first, so that the next Init and the hide in finally
             // both use it.
             m_profile = m_selector.Profile;
-            if (resultCode == InputResult.ResultCode.CancelCode)
+            if (resultCode == InputResult.ResultCode.Cancel)
             {
                 // Cancel ends the loop here as well as firing the Cancel event.
                 Stop();

@@ -46,14 +46,14 @@ namespace VelleVel.Selectors
                 {
                     // Init runs on every pass so the selector is rebuilt around the profile kept
                     // by the previous pick.
-                    m_selector.Init(m_isNew, SketchProfile.GeomType.External, ModelingMode.Surface,m_profile);
+                    m_selector.Init(m_isNew, SketchProfile.GeomType.External, ModelingMode.Sheet,m_profile);
 
                     InputResult.ResultCode resultCode = m_selector.Select(HintConsole, Commands, AllowGeometry);
                     // A pass that leaves no profile is reported as rsNone whatever the selector
                     // returned, so handlers never get a null profile with a success code.
                     if (m_selector.Profile == null)
                     {
-                        resultCode = InputResult.ResultCode.rsNone;
+                        resultCode = InputResult.ResultCode.None;
                     }
                     ResultHandle(resultCode, m_selector.Profile, m_selector.CommandID);
                 }
@@ -85,7 +85,7 @@ namespace VelleVel.Selectors
             // null one.
             m_profile = m_selector.Profile;
             // Cancel stops the loop but is still passed on to the base handler.
-            if (resultCode == InputResult.ResultCode.rsCancel)
+            if (resultCode == InputResult.ResultCode.Cancel)
             {
                 this.Stop();
             }

@@ -125,8 +125,8 @@ namespace VelleVel.Selectors
 
         private bool IsExitLoop(InputResult.ResultCode resultCode)
         {
-            return resultCode == InputResult.ResultCode.CancelCode
-                    || resultCode == InputResult.ResultCode.KeywordCode && m_selector.CommandID == EndCommandId;
+            return resultCode == InputResult.ResultCode.Cancel
+                    || resultCode == InputResult.ResultCode.Keyword && m_selector.CommandID == EndCommandId;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace VelleVel.Selectors
             // Both inner and outer contours are accepted here; the starting profile comes from
             // profileID and is null when that ID does not name a SketchProfile.
             var AnyContourSelector = new AnyContourSelector(
-                new ProfileSelector(false, EntityGeomType.GT_PlanarSketch | EntityGeomType.GT_ProfileExternal)
+                new ProfileSelector(false, EntityGeomType.sketchEntities | EntityGeomType.sketchEntities)
                 {
                     HintConsole = Strings.console_Specify2DSketch,
                     Profile = profileID.GetObjectOfType<SketchProfile>(),
@@ -40,7 +40,7 @@ namespace VelleVel.Selectors
             // Solids are accepted along with edges, so a whole body can be picked as well as
             // single corner edges.
             var cornerBendSelector = new CornerBendSelector(
-                new ObjectSelector(EntityGeomType.GT_ManifoldSolid | EntityGeomType.GT_Edge)
+                new ObjectSelector(EntityGeomType.solidEntities | EntityGeomType.Edge)
                 {
                     HintConsole = Strings.console_selectForCloseCorners
                 }, partCornerIDs, feature, colorGraphics);
@@ -54,7 +54,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForEdge(SmSheetMetalFeature feature, IEnumerable<McObjectId> edgeID, IColorGraphics colorGraphics, Action<IEnumerable<McObjectId>> select)
         {
             var edgeSelector = new EdgeSelector(
-                new ObjectSelector(EntityGeomType.GT_Edge)
+                new ObjectSelector(EntityGeomType.Edge)
                 {
                     HintConsole = Strings.console_SelectEdge
                 }, feature, edgeID, colorGraphics);
@@ -68,7 +68,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForCurling(SmSheetMetalFeature feature, IEnumerable<McObjectId> edgeID, IColorGraphics colorGraphics, Action<IEnumerable<McObjectId>> select)
         {
             var edgeSelector = new CurlingEdgeSelector(
-                new ObjectSelector(EntityGeomType.GT_Edge)
+                new ObjectSelector(EntityGeomType.Edge)
                 {
                     HintConsole = Strings.console_SelectEdge
                 }, feature, edgeID, colorGraphics);
@@ -82,7 +82,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForJumper(SmSheetMetalFeature feature, IEnumerable<McObjectId> edgeID, IColorGraphics colorGraphics, Action<IEnumerable<McObjectId>> select)
         {
             var edgeSelector = new JumperEdgeSelector(
-                new ObjectSelector(EntityGeomType.GT_Edge)
+                new ObjectSelector(EntityGeomType.Edge)
                 {
                     HintConsole = Strings.console_SelectEdge
                 }, feature, edgeID, colorGraphics);
@@ -96,7 +96,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForReamer(McObjectId faceID, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<McObjectId> select)
         {
             var selector = new FaceSelector(
-                new ObjectSelector((EntityGeomType.GT_FACE | EntityGeomType.GT_ManifoldSolid | EntityGeomType.GT_PartBody))
+                new ObjectSelector((EntityGeomType.Face | EntityGeomType.solidEntities | EntityGeomType.solidEntities))
                 {
                     HintConsole = Strings.console_face
                 }, faceID, feature, colorGraphics);
@@ -110,7 +110,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForFoldLine(McObjectId profileID, IEnumerable<McObjectId> foldFaceIDs, SmSheetMetalFeature feature, ProfileCache profileCache, IColorGraphics colorGraphics, Action<FoldLineSelector.FoldLineEventArgs> select)
         {
             var foldLineSelector = new FoldLineSelector(
-                new ObjectSelector(EntityGeomType.GT_FACE | EntityGeomType.GT_PlanarSketch)
+                new ObjectSelector(EntityGeomType.Face | EntityGeomType.sketchEntities)
                 {
                     HintConsole = Strings.console_facesAndFoldline
                 }, profileID, foldFaceIDs, feature, profileCache, colorGraphics);
@@ -124,7 +124,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForBend(McObjectId faceID, IEnumerable<McObjectId> foldFaceIDs, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<FoldSelector.FoldEventArgs> select)
         {
             var foldSelector = new FoldSelector(
-                new ObjectSelector((EntityGeomType.GT_FACE | EntityGeomType.GT_ManifoldSolid | EntityGeomType.GT_PartBody))
+                new ObjectSelector((EntityGeomType.Face | EntityGeomType.solidEntities | EntityGeomType.solidEntities))
                 {
                     HintConsole = Strings.console_fixedFaceAndFoldFaces
                 }, faceID, foldFaceIDs, feature, colorGraphics, FoldSelector.Bends.UnBent);
@@ -138,7 +138,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForBendByEdges(SmSheetMetalFeature feature, IEnumerable<McObjectId> edgeID, IColorGraphics colorGraphics, Action<IEnumerable<McObjectId>> select)
         {
             var foldSelector = new EdgeSelector(
-                new ObjectSelector(EntityGeomType.GT_PlanarSketch | EntityGeomType.GT_ProfileExternal)
+                new ObjectSelector(EntityGeomType.sketchEntities | EntityGeomType.sketchEntities)
                 {
                     HintConsole = Strings.console_SelectEdge
                 }, feature, edgeID, colorGraphics);
@@ -152,7 +152,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForUnBend(McObjectId faceID, IEnumerable<McObjectId> foldFaceIDs, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<FoldSelector.FoldEventArgs> select)
         {
             var foldSelector = new FoldSelector(
-                new ObjectSelector((EntityGeomType.GT_FACE | EntityGeomType.GT_ManifoldSolid | EntityGeomType.GT_PartBody))
+                new ObjectSelector((EntityGeomType.Face | EntityGeomType.solidEntities | EntityGeomType.solidEntities))
                 {
                     HintConsole = Strings.console_fixedFaceAndFoldFaces
                 }, faceID, foldFaceIDs, feature, colorGraphics, FoldSelector.Bends.Bent);
@@ -166,7 +166,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForJointBend(McObjectId sketchId, List<McObjectId> sequenceEdgeIDs, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<JointBendSelector.JointBendEventArgs> select)
         {
             var jointBendSelector = new JointBendSelector(
-                new ObjectSelector(EntityGeomType.GT_FACE | EntityGeomType.GT_PlanarSketch), 
+                new ObjectSelector(EntityGeomType.Face | EntityGeomType.sketchEntities), 
                 sketchId, sequenceEdgeIDs, feature, colorGraphics);
             jointBendSelector.Select += (object s, JointBendSelector.JointBendEventArgs e) => { select(e); };
             return jointBendSelector;
@@ -178,7 +178,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForRib(McObjectId edgeBendID, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<McObjectId> select)
         {
             var selector = new RibSelector(
-                new ObjectSelector(EntityGeomType.GT_Edge)
+                new ObjectSelector(EntityGeomType.Edge)
                 {
                     HintConsole = Strings.console_selectBendEdge
                 }, edgeBendID, feature, colorGraphics);
@@ -192,7 +192,7 @@ namespace VelleVel.Selectors
         public RuledContourSelector CreateForRuled(McObjectId profileID, SmSheetMetalFeature feature, ProfileCache profileCache, Action<McObjectId> selectProfileID)
         {
             var ruledContourSelector = new RuledContourSelector(
-                new ProfileSelector(false, EntityGeomType.GT_PlanarSketch | EntityGeomType.GT_ProfileExternal)
+                new ProfileSelector(false, EntityGeomType.sketchEntities | EntityGeomType.sketchEntities)
                 {
                     HintConsole = Strings.console_Specify2DSketch,
                     Profile = profileID.GetObjectOfType<SketchProfile>(),                    
@@ -208,7 +208,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForBead(McObjectId sketchID, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<McObjectId> select)
         {
             var beadSelector = new SketchSelector(
-                new ObjectSelector(EntityGeomType.GT_PlanarSketch)
+                new ObjectSelector(EntityGeomType.sketchEntities)
                 {
                     HintConsole = Strings.console_Specify2DSketch
                 }, sketchID, feature, colorGraphics);
@@ -222,7 +222,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForJalousie(McObjectId sketchID, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<McObjectId> select)
         {
             var jalousieSelector = new SketchSelector(
-                new ObjectSelector(EntityGeomType.GT_Edge)
+                new ObjectSelector(EntityGeomType.Edge)
                 {
                     HintConsole = Strings.console_Specify2DSketch
                 }, sketchID, feature, colorGraphics);
@@ -236,7 +236,7 @@ namespace VelleVel.Selectors
         public ISelector CreateSurfaceSelectorForRuled(McObjectId faceID, SmSheetMetalFeature feature, IColorGraphics colorGraphics, Action<McObjectId> select)
         {
             var selector = new SurfaceSelector(
-                new ObjectSelector(EntityGeomType.GT_Surface)
+                new ObjectSelector(EntityGeomType.kSurfaceEntities)
                 {
                     HintConsole = Strings.console_selectSurface
                 }, faceID, feature, colorGraphics);

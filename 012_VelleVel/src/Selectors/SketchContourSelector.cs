@@ -85,7 +85,7 @@ namespace VelleVel.Selectors
         {
             m_selector = new ProfileReEtrySelector( m_profile, m_isNew )
             {
-                AllowGeometry = EntityGeomType.Face | EntityGeomType.SketchProfile,
+                AllowGeometry = EntityGeomType.Face | EntityGeomType.sketchEntities,
                 HintConsole = Strings.console_Specify2DSketch,
             };
 

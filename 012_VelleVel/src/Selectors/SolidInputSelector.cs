@@ -30,7 +30,7 @@ namespace VelleVel.Selectors
                     var ir = m_inputJig.SelectObject(this.HintConsole);
                     // With AllowObjectTypeId left empty any object type passes; only a cancel ends
                     // the loop then.
-                    if (this.AllowObjectTypeId != Guid.Empty && !ir.ObjectId.IdentifiesObjectOfTypeID(this.AllowObjectTypeId) || ir.Result == InputResult.ResultCode.rsCancel)
+                    if (this.AllowObjectTypeId != Guid.Empty && !ir.ObjectId.IdentifiesObjectOfTypeID(this.AllowObjectTypeId) || ir.Result == InputResult.ResultCode.Cancel)
                     {
                         this.Stop();
                         break;

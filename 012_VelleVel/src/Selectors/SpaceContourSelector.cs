@@ -74,7 +74,7 @@ namespace VelleVel.Selectors
             var profileSelector = new ProfileInputSelector(m_profile)
             {
                 HintConsole = VelleVel.Resources.Strings.console_Specify2DSketch,
-                AllowGeometry = EntityGeomType.All
+                AllowGeometry = EntityGeomType.kAllEntities
             };
 
             // FEV sub-objects are excluded from picking.

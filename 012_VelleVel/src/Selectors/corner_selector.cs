@@ -388,6 +388,8 @@ namespace VelleVel.Selectors
 
         private SmSheetMetalFeature m_feature;
 
+        private Point3d m_clickPoint;
+
         public FoldSelector(
             ObjectSelector selector,
             McObjectId faceID,
@@ -446,7 +448,7 @@ namespace VelleVel.Selectors
                 return;
             }
 
-            var clickPoint = e.Point;
+            var clickPoint = m_clickPoint = e.Point;
             // A face that can serve as the fixed face replaces the current fixed face. Any other
             // face is treated as a bend and toggled together with its paired face.
             if (ActionSheet.IsSuitableForFixed(face))
@@ -488,6 +490,30 @@ namespace VelleVel.Selectors
                 // Suppression is applied again after the subscribers have handled the event.
                 m_feature.SuppressNow();
             }
+        }
+
+        /// <summary>Takes a bend face (and its paired face) out of the selection, as a click on it does.</summary>
+        public void DeleteBendFaceSelection(McObjectId id)
+        {
+            var face = id.ConvertToC3D<MbFace>();
+            var bend = face == null ? null : ActionSheet.FindPairBendFace(face);
+            m_foldFaceIDs.Remove(id);
+            if (bend != null)
+                m_foldFaceIDs.Remove(SmUtils.GetIDFromC3DElement(bend, id.ParentId));
+            OnFoldFacesChanged();
+        }
+
+        public void DeleteAllBendFaces()
+        {
+            m_foldFaceIDs.Clear();
+            OnFoldFacesChanged();
+        }
+
+        private void OnFoldFacesChanged()
+        {
+            m_colorGraphics.Show();
+            IsSelected = m_foldFaceIDs.Any();
+            OnSelect(new FoldEventArgs(m_fixedFaceID, m_clickPoint, m_foldFaceIDs));
         }
 
         private void MouseMovementFilter(InputEventArgs e)

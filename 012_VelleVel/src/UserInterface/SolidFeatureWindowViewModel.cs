@@ -562,7 +562,7 @@ namespace VelleVel.UserInterface
 						var profile = viewer.GetProfile();
 						if(profile != null)
 						{
-							var contours = profile.GetContours(triangulate: false);
+							var contours = profile.GetContours(false);
 							if(contours != null && contours.Count > 1)
 							{
 								this.SolidFeatureError = Resources.Strings.Error_SelectOneContour;

@@ -1,6 +1,6 @@
 // Stand-in for the native halves of 032's wrapper classes (tables, 3D features, sketches, symbols,
 // grips, specifications...): the members their managed halves call, which the native engine held.
-// Plain: they do nothing and return default. Generated from the call sites, then typed by hand.
+// Plain: they do nothing and return default (GetFEVGeometry: an empty geometry, no face/edge/vertex is known here). Generated from the call sites, then typed by hand.
 #pragma warning disable
 using Pelvira.Geometry;
 partial class BaseLeaderComPtr
@@ -233,7 +233,7 @@ namespace Pelvira.Mc3D
     {
         public static unsafe global::Pelvira.Mc3D.PlanarSketch GetActiveEditSketch(global::Pelvira.DatabaseServices.McDocument a0) { return default; }
         public static unsafe global::Pelvira.McObjectId GetActiveEditSketchID(global::Pelvira.DatabaseServices.McDocument a0) { return default; }
-        public static unsafe global::Pelvira.Geometry.EntityGeometry GetFEVGeometry(global::Pelvira.McObjectId a0, global::Pelvira.Mc3D.FEVGeometryQueryMode a1) { return default; }
+        public static unsafe global::Pelvira.Geometry.EntityGeometry GetFEVGeometry(global::Pelvira.McObjectId a0, global::Pelvira.Mc3D.FEVGeometryQueryMode a1) { return new global::Pelvira.Geometry.EntityGeometry(); }
         public static unsafe global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetLinkedFEVsToObject(global::Pelvira.McObjectId a0, global::Pelvira.Geometry.EntityGeomType a1, bool a2) { return default; }
     }
 }

@@ -98,5 +98,4 @@ internal static partial class NativeMethods
 {
     internal static unsafe McGePointOnCurve3d* McGePointOnCurve3d_new(McGeCurve3d* c) => NativeHeap.New<McGePointOnCurve3d>();
     internal static unsafe bool mcsMesh_InitAsShell(mcsMesh* m, ICollection<Pelvira.Geometry.Point3d> v, ICollection<Pelvira.Geometry.Vector3d> n, ICollection<int> i) => false;
-    internal static unsafe mcsPline3dVertex* mcsPline3d_vertexAt(mcsPline3d* p, uint index) => null;
 }

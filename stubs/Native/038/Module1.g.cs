@@ -233,8 +233,6 @@ internal partial class Module1
     internal static unsafe void iae(global::McsEntityGeometry* a0, global::McGeCurve3d* a1) { }
     internal static unsafe void iaf(global::McsEntityGeometry* a0) { }
     internal static unsafe void iah(global::McsEntityGeometry* a0, global::Mc3dImage* a1) { }
-    internal static unsafe global::Pelvira.hresult iau(global::McsEntityGeometry* a0, global::IMcsStream* a1) { return default; }
-    internal static unsafe global::Pelvira.hresult iav(global::McsEntityGeometry* a0, global::IMcsStream* a1) { return default; }
     internal static unsafe double ibe(global::mcsTorus* a0) { return default; }
     internal static unsafe double ibf(global::mcsTorus* a0) { return default; }
     internal static unsafe global::McGeCircArc3d* ibg(global::mcsTorus* a0) { return default; }
@@ -284,7 +282,6 @@ internal partial class Module1
     internal static unsafe bool ige(global::mcsPline3d* a0, uint a1, void* a2, ulong a3) { return default; }
     internal static unsafe bool ige(global::mcsPline3d* a0, uint a1, void* a2, void* a3) { return default; }
     internal static unsafe void igf(global::mcsPline3d* a0, bool a1, uint a2) { }
-    internal static unsafe bool igg(global::mcsPline3d* a0, uint a1) { return default; }
     internal static unsafe void igj(global::mcsPline3d* a0, uint a1, global::mcsPline3dVertex* a2) { }
     internal static unsafe void ign(global::mcsPline3d* a0, uint a1) { }
     internal static unsafe global::Pelvira.hresult igo(global::mcsPline3d* a0, global::IMcsStream* a1) { return default; }
@@ -359,7 +356,6 @@ internal partial class Module1
     internal static unsafe bool itd(global::mcsComplexWorkID* a0) { return default; }
     internal static unsafe bool iul(global::mcsComplexWorkID* a0, global::mcsComplexWorkID* a1) { return default; }
     internal static unsafe bool ium(global::mcsComplexWorkID* a0) { return default; }
-    internal static unsafe global::McGeCurve3d* kom(global::McsEntityGeometry* a0) { return default; }
     internal static unsafe bool loadCircArcFromMS(global::IMcsStream* a0, global::McGeCircArc3d* a1) { return default; }
     internal static unsafe bool loadEllipArcFromMS(global::IMcsStream* a0, global::McGeEllipArc3d* a1) { return default; }
     internal static unsafe bool loadLineFromMS(global::IMcsStream* a0, global::McGeLine3d* a1) { return default; }

@@ -55,7 +55,7 @@ public struct McJsSelect { }
 public struct McModelCheckTool { }
 public struct McSubentId { }
 public struct McSubentIdData { }
-public struct McsEntityGeometry { }
+public partial struct McsEntityGeometry { }
 public struct McsStringDataW { }
 public struct MtStreamIdsWatcher { }
 public struct __MCSPOSITION { }
@@ -212,7 +212,7 @@ public struct mcsHatch { }
 public struct mcsMesh { }
 public struct mcsObjGeomRef { }
 public struct mcsPline3d { }
-public struct mcsPline3dVertex { }
+public partial struct mcsPline3dVertex { }
 public struct mcsPolylineArray { }
 public struct mcsRepeatedShape { }
 public struct mcsSphere { }

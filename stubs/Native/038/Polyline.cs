@@ -1,5 +1,5 @@
 // Stand-in for the native polyline kernel (mcsPline3d) behind 038's Polyline3d: the engine's entry points that
-// make, copy, close and measure a polyline and hand out its segments. There is no kernel here, so each polyline's
+// make, copy, close and measure a polyline, hand out its segments and vertices and remove a vertex. There is no kernel here, so each polyline's
 // vertices live in managed memory (PlineData) keyed by its native pointer; the segments are handed out as the
 // kernel's McGeLineSeg3d/McGeCircArc3d values, whose kind McGeEntity3d_type answers. Also the bound block's
 // value (mcsBoundBlock: base point, three directions, sizes along them) and the entry points that read it.
@@ -44,12 +44,36 @@ internal sealed unsafe class PlineData
             return s_kinds.TryGetValue((IntPtr)e, out GeEntityId k) ? k : default(GeEntityId);
     }
 
+    internal static void SetKind(void* e, GeEntityId k)
+    {
+        lock (s_kinds)
+            s_kinds[(IntPtr)e] = k;
+    }
+
     internal int SegCount => Pts.Count < 2 ? 0 : Closed ? Pts.Count : Pts.Count - 1;
 
     /// <summary>Call after each change: the segments handed out so far stay as they were.</summary>
     internal void Changed() => m_segs = null;
 
     internal void Add(Point3d pt, McGeCircArc3d? arc) { Pts.Add(pt); Arcs.Add(arc); Changed(); }
+
+    internal bool RemoveAt(int i)
+    {
+        if (i < 0 || i >= Pts.Count)
+            return false;
+        Pts.RemoveAt(i); Arcs.RemoveAt(i); Changed();
+        return true;
+    }
+
+    /// <summary>A copy of vertex i (its point), as the kernel hands it out; null past the ends.</summary>
+    internal mcsPline3dVertex* Vertex(int i)
+    {
+        if (i < 0 || i >= Pts.Count)
+            return null;
+        mcsPline3dVertex* v = NativeHeap.New<mcsPline3dVertex>();
+        v->pt.Set(Pts[i].X, Pts[i].Y, Pts[i].Z);
+        return v;
+    }
 
     internal void CopyFrom(PlineData src)
     {
@@ -112,6 +136,9 @@ internal sealed unsafe class PlineData
     }
 }
 
+/// <summary>A polyline's vertex as the kernel hands it out.</summary>
+public partial struct mcsPline3dVertex { public McGePoint3d pt; }
+
 /// <summary>The kernel's bound block: the box from basePt spanned by dir[i] * size[i].</summary>
 public unsafe struct mcsBoundBlock
 {
@@ -137,9 +164,11 @@ internal partial class Module1
     internal static unsafe int ifd(mcsPline3d* p) => PlineData.Of(p).SegCount;
     internal static unsafe McGeCurve3d* ifm(mcsPline3d* p, uint index, bool acceptNurbAutoTangents) => PlineData.Of(p).Seg((int)index);
     internal static unsafe double ido(mcsPline3d* p) => PlineData.Of(p).Length();
+    internal static unsafe bool igg(mcsPline3d* p, uint index) => PlineData.Of(p).RemoveAt((int)index);
 }
 
 internal static partial class NativeMethods
 {
     internal static unsafe GeEntityId McGeEntity3d_type(McGeEntity3d* e) => PlineData.KindOf(e);
+    internal static unsafe mcsPline3dVertex* mcsPline3d_vertexAt(mcsPline3d* p, uint index) => PlineData.Of(p).Vertex((int)index);
 }

@@ -100,12 +100,21 @@ namespace Pelvira.Symbols.Specification
         public void Set_Format(string value, bool bUpdateParent, bool bUpdateFormat) => SetOwnField(ref m_format, value, (int)SpecStandartFields.iFormat, bUpdateParent);
         public void Set_Count(int value, bool bUpdateParent) => SetOwnField(ref m_count, value, (int)SpecStandartFields.iCount, bUpdateParent);
         public void Set_Weight(double value, bool bUpdateParent) => SetOwnField(ref m_weight, value, (int)SpecStandartFields.iMass, bUpdateParent);
-        public void Set_FormatID(McObjectId id, bool bUpdate) => m_formatId = id;
+        public void Set_FormatID(McObjectId id, bool bUpdate) => m_formatId = Attach(m_formatId, id);
 
         public void Set_RecFormatID(int recId, McObjectId id, bool bUpdate)
         {
+            Attach(Get_RecFormatID(recId), id);
             if (id.IsNull) m_recFormatIds.Remove(recId);
             else m_recFormatIds[recId] = id;
+        }
+
+        /// <summary>This object leaves the format it was bound to and registers on the new one (the format's reactors).</summary>
+        private McObjectId Attach(McObjectId old, McObjectId id)
+        {
+            (old.GetObject() as McEntity)?.DbEntity.RemoveReactor(ID, true);
+            (id.GetObject() as McEntity)?.DbEntity.AddReactor(ID, true);
+            return id;
         }
 
         private void SetOwnField<T>(ref T field, T value, int fieldId, bool bUpdateParent)

@@ -78,8 +78,14 @@ namespace Pelvira.DatabaseServices
 
     public partial class McDbEntity
     {
-        /// <summary>Reactors notify the engine about changes of the watched object (engine data).</summary>
-        public void AddReactor(McObjectId id, bool persistent) { }
+        readonly List<McObjectId> m_reactors = new List<McObjectId>();
+
+        /// <summary>Registers id on this object (GetReactors lists it); the engine's change notices to it are not here.</summary>
+        public void AddReactor(McObjectId id, bool persistent)
+        {
+            if (!m_reactors.Contains(id))
+                m_reactors.Add(id);
+        }
         public List<EntityGeometry> Explode() => new List<EntityGeometry>();
         public McGeomParam GetParamAtPoint(Point3d pnt) => null;
     }

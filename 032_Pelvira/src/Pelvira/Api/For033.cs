@@ -367,8 +367,9 @@ namespace Pelvira.DatabaseServices
 
         public Pelvira.Projects.McObjNode ProjectNode => null;
         public void Highlight(bool highlight, System.Drawing.Color color) => Highlight(highlight);
-        public List<McObjectId> GetReactors() => new List<McObjectId>();
-        public void RemoveReactor(McObjectId id, bool persistent) { }
+        /// <summary>The objects registered on this one (AddReactor), in order.</summary>
+        public List<McObjectId> GetReactors() => new List<McObjectId>(m_reactors);
+        public void RemoveReactor(McObjectId id, bool persistent) => m_reactors.Remove(id);
     }
 
     public partial class McDbObject

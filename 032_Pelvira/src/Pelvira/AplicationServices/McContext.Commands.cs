@@ -223,7 +223,7 @@ namespace Pelvira.AplicationServices
         {
             // The application's registry key (the root its modules' keys go under); every other kind is a
             // folder beside the application (made as an installed application has it), ending in a separator.
-            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath)
+            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath || type == DataPathType.Addins || type == DataPathType.User)
                 return @"Software\Pelvira";
             return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, type.ToString())).FullName + System.IO.Path.DirectorySeparatorChar;
         }

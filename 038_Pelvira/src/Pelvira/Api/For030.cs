@@ -20,7 +20,7 @@ namespace Pelvira
     {
         public bool PutGeomEnt(Geometry.EntityGeometry ent)
         {
-            var s = new McStream();
+            var s = new McStream().Native();
             return ent != null && ent.write(s) >= 0 && PutStream(s);
         }
 
@@ -55,7 +55,15 @@ namespace Pelvira
             if (!GetStream(out McStream s))
                 return false;
             ent = new Geometry.EntityGeometry();
-            return ent.read(s) >= 0;
+            return ent.read(s.Native()) >= 0;
+        }
+
+        /// <summary>This stream with a native pointer that names it, so the geometry's natives write and read it.</summary>
+        unsafe McStream Native()
+        {
+            if (m_pS == null)
+                m_pS = (IMcsStream*)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(this, System.Runtime.InteropServices.GCHandleType.Weak));
+            return this;
         }
     }
 }
@@ -320,8 +328,8 @@ namespace Pelvira.Geometry
 
         public partial class VertexDataOfPolyline
         {
-            /// <summary>Vertices are the engine's polyline data (plain stand-in).</summary>
-            public void AddVertex(Point3d pnt) { }
+            /// <summary>Adds a vertex: a line segment runs to it from the last one.</summary>
+            public void AddVertex(Point3d pnt) => owner.Points.Add(pnt);
         }
     }
 

@@ -57,8 +57,8 @@ namespace Pelvira.Geometry
 
     public partial class EntityGeometry
     {
-        /// <summary>The geometry of a curve (the kernel's).</summary>
-        public unsafe EntityGeometry(Curve3d curve) : this(NativeHeap.New<McsEntityGeometry>(), true) { }
+        /// <summary>The geometry of a curve: it holds the curve (AsCurve gives it back).</summary>
+        public unsafe EntityGeometry(Curve3d curve) : this(NativeHeap.New<McsEntityGeometry>(), true) { Module1.SetCurve(m_pUmObj, curve); }
         public System.Drawing.Color Color { get; set; }
     }
 

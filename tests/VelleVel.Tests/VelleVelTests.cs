@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Pelvira.AplicationServices;
+using Xunit;
+
+namespace VelleVel.Tests
+{
+    public class VelleVelTests
+    {
+        private static readonly string[] FeatureCommands =
+        {
+            "smbead", "smbend", "smcorner", "smcreate", "smedge", "smhole", "smjalousie", "smjog", "smjointbend", "smoverseg",
+            "smplate", "smflatten", "smrib", "smshell", "smruledshell", "smstamp", "smunbend", "smflanging", "smcurling", "smjumper",
+        };
+
+        [Fact]
+        public void HostLoadsThePlugInAndRunsItsTestCommand()
+        {
+            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
+            string bin = "/bin/" + new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name + "/";
+            var info = new ProcessStartInfo("mono", "\"" + root + "stubs/Host" + bin + "Host.exe\" \"" + root + "012_VelleVel" + bin + "VelleVel.dll\"")
+                { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            using (Process p = Process.Start(info))
+            {
+                p.StandardInput.Write("smdebug\nQUIT\n");
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                Assert.DoesNotContain("Cannot load", output);
+                Assert.DoesNotContain("Unknown command", output);
+                Assert.DoesNotContain("; error", output);
+            }
+        }
+
+        [Fact]
+        public void FeatureCommandsAreRegisteredAndRefusedWithoutTheLicence()
+        {
+            new Initializator().Initialize();
+            Assert.Empty(FeatureCommands.Except(McContext.GetCommandNames(), StringComparer.OrdinalIgnoreCase));
+
+            // The licence check shows its message box: it is answered and its text kept.
+            var messages = new List<string>();
+            EventHandler idle = (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
+                if (box == null) return;
+                messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box));
+                box.DialogResult = DialogResult.OK;
+            };
+            TextWriter old = Console.Out;
+            var text = new StringWriter();
+            Application.Idle += idle;
+            Console.SetOut(text);
+            try { McContext.ExecuteCommand("SMCREATE", false); }
+            finally { Console.SetOut(old); Application.Idle -= idle; }
+
+            Assert.Equal(new[] { Resources.Strings.NoLicForSM }, messages);
+            Assert.Contains("3D: E_ACCESSDENIED", text.ToString());
+        }
+
+        [Fact]
+        public void ReferenceKeyDataPacksItsFieldsAndRefusesOverflow()
+        {
+            // Face, bend and item numbers of a bend's topology item, as the bend-line algorithms pack them (2, 9, 5 bits).
+            Assert.Equal(0x8003u, new RefKeyAlgorithm.BitDataBuilder().Push(1, 1).Push(3, 15).Result());
+            Assert.Equal((2u << 14) | (300u << 5) | 7u, new RefKeyAlgorithm.BitDataBuilder().Push(2, 2).Push(300, 9).Push(7, 5).Result());
+            Assert.Throws<ArgumentOutOfRangeException>(() => new RefKeyAlgorithm.BitDataBuilder().Push(600, 9));
+            Assert.Throws<InvalidOperationException>(() => new RefKeyAlgorithm.BitDataBuilder().Push(0, 9).Push(0, 9));
+        }
+    }
+}
