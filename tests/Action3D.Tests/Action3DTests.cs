@@ -27,21 +27,7 @@ namespace Action3D.Tests
 
         private string Host(string input)
         {
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/Host/bin", Cfg, "Host.exe") + "\" \"" +
-                Path.Combine(Root, "031_Action3D/bin", Cfg, "Action3D.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = m_home,
-            };
-            info.EnvironmentVariables["HOME"] = m_home;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write(input + "QUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                return output;
-            }
+            return HostProcess.Run(input, m_home, HostProcess.Bin("031_Action3D", "Action3D.dll"));
         }
 
         /// <summary>The result the last test command left for the test manager.</summary>

@@ -26,23 +26,10 @@ namespace McConnection.Tests
 
         private string Host(string input)
         {
-            string host = Path.Combine(Root, "stubs/Host" + Bin);
-            var info = new ProcessStartInfo("mono", "\"" + host + "Host.exe\" \"" + host + "TestTool.dll\" \"" + Path.Combine(Root, "033_McConnection" + Bin + "McConnection.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = m_home,
-            };
-            info.EnvironmentVariables["HOME"] = m_home;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write(input + "QUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.DoesNotContain("; error:", output);
-                Assert.DoesNotContain("Unknown command", output);
-                return output;
-            }
+            string output = HostProcess.Run(input, m_home, HostProcess.Bin("stubs/Host", "TestTool.dll"), HostProcess.Bin("033_McConnection", "McConnection.dll"));
+            Assert.DoesNotContain("; error:", output);
+            Assert.DoesNotContain("Unknown command", output);
+            return output;
         }
 
         /// <summary>The type names T_GET_TYPE gives for the object of a handle.</summary>

@@ -80,19 +80,9 @@ namespace McNet3dCmnObjects.Tests
         [Fact]
         public void HostLoadsThePlugIn()
         {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
-            string bin = "/bin/" + new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name + "/";
-            var info = new ProcessStartInfo("mono", "\"" + root + "stubs/Host" + bin + "Host.exe\" \"" + root + "030_McNet3dCmnObjects" + bin + "McNet3dCmnObjects.dll\"")
-                { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write("QUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.Contains("Command:", output);
-                Assert.DoesNotContain("Cannot load", output);
-            }
+            string output = HostProcess.Run("", null, HostProcess.Bin("030_McNet3dCmnObjects", "McNet3dCmnObjects.dll"));
+            Assert.Contains("Command:", output);
+            Assert.DoesNotContain("Cannot load", output);
         }
 
         [Fact]

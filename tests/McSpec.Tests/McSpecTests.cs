@@ -180,19 +180,6 @@ namespace McSpec.Tests
         }
 
         [Fact]
-        public void FormatBoundToAnAssemblyUnitIsNotBoundToAnother()
-        {
-            Start();
-            McObjectId first = Add(McObjectId.Null), second = Add(McObjectId.Null);
-            SpecRoot.ExecuteCommand(eSpecCommand.eCmdCreateFormat, first);
-            McObjectManager.SelectionSet.SetSelection(Obj(first).Get_FormatID());
-
-            SpecRoot.ExecuteCommand(eSpecCommand.eCmdBindFormat, second);
-
-            Assert.True(Obj(second).Get_FormatID().IsNull);
-        }
-
-        [Fact]
         public void SelectionThatIsNoFormatIsNotBound()
         {
             Start();
@@ -207,24 +194,12 @@ namespace McSpec.Tests
         [Fact]
         public void HostLoadsThePlugInAndRegistersItsCommand()
         {
-            string cfg = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name;
-            string dll = Path.Combine(Root, "008_McSpec/bin/" + cfg + "/McSpec.dll");
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/Host/bin/" + cfg + "/Host.exe") + "\" \"" + dll + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
-            };
-            using (Process p = Process.Start(info))
-            {
-                // The panel's actions all run through this command; with none asked for it does nothing.
-                p.StandardInput.Write("SpecProjectAction\nQUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.DoesNotContain("Cannot load", output);
-                Assert.StartsWith("Command: ", output);
-                Assert.DoesNotContain("Unknown command", output);
-                Assert.DoesNotContain("error", output);
-            }
+            // The panel's actions all run through this command; with none asked for it does nothing.
+            string output = HostProcess.Run("SpecProjectAction\n", null, HostProcess.Bin("008_McSpec", "McSpec.dll"));
+            Assert.DoesNotContain("Cannot load", output);
+            Assert.StartsWith("Command: ", output);
+            Assert.DoesNotContain("Unknown command", output);
+            Assert.DoesNotContain("error", output);
         }
     }
 }

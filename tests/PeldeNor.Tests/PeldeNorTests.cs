@@ -17,20 +17,7 @@ namespace PeldeNor.Tests
 
         private static string Host(string input)
         {
-            string host = Path.Combine(Root, "stubs/Host/bin", Cfg, "Host.exe");
-            string plugin = Path.Combine(Root, "044_PeldeNor/bin", Cfg, "PeldeNor.dll");
-            var info = new ProcessStartInfo("mono", "\"" + host + "\" \"" + plugin + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
-            };
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write(input + "QUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                return output;
-            }
+            return HostProcess.Run(input, null, HostProcess.Bin("044_PeldeNor", "PeldeNor.dll"));
         }
 
         [Fact]

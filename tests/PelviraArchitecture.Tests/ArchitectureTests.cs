@@ -41,22 +41,12 @@ namespace PelviraArchitecture.Tests
         [Fact]
         public void HostRegistersTheCommands()
         {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
-            string bin = "/bin/" + new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name + "/";
-            var info = new ProcessStartInfo("mono", "\"" + root + "stubs/Host" + bin + "Host.exe\" \"" + root + "022_PelviraArchitecture" + bin + "PelviraArchitecture.dll\"")
-                { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write("EquipmentList\nconvertToRooms\nimportifcplans\nSlab\nRoof\nQUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.DoesNotContain("Cannot load", output);
-                Assert.DoesNotContain("Unknown command", output);
-                Assert.DoesNotContain("; error", output);
-                Assert.Contains("Select objects to convert:", output);
-                Assert.Contains("IFC import: the IFC model is not available.", output);
-            }
+            string output = HostProcess.Run("EquipmentList\nconvertToRooms\nimportifcplans\nSlab\nRoof\n", null, HostProcess.Bin("022_PelviraArchitecture", "PelviraArchitecture.dll"));
+            Assert.DoesNotContain("Cannot load", output);
+            Assert.DoesNotContain("Unknown command", output);
+            Assert.DoesNotContain("; error", output);
+            Assert.Contains("Select objects to convert:", output);
+            Assert.Contains("IFC import: the IFC model is not available.", output);
         }
 
         [Fact]

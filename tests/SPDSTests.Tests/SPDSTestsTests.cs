@@ -25,22 +25,7 @@ namespace SPDSTests.Tests
 
         private string Host(string input)
         {
-            string bin = Path.Combine(Root, "023_SPDSTests/bin", Cfg);
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/Host/bin", Cfg, "Host.exe") + "\" \""
-                + Path.Combine(bin, "TestTool.dll") + "\" \"" + Path.Combine(bin, "SPDSTests.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = m_home,
-            };
-            info.EnvironmentVariables["HOME"] = m_home;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write(input + "QUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                return output.Replace("\r", "");
-            }
+            return HostProcess.Run(input, m_home, HostProcess.Bin("023_SPDSTests", "TestTool.dll"), HostProcess.Bin("023_SPDSTests", "SPDSTests.dll")).Replace("\r", "");
         }
 
         /// <summary>T_LOADTESTTABLE of a file with the given columns and rows, every row asked for.</summary>

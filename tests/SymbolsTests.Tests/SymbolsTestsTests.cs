@@ -26,22 +26,7 @@ namespace SymbolsTests.Tests
 
         private string Host(string input)
         {
-            string bin = Path.Combine(Root, "001_SymbolsTests/bin", Cfg);
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/Host/bin", Cfg, "Host.exe") + "\" \""
-                + Path.Combine(bin, "TestTool.dll") + "\" \"" + Path.Combine(bin, "SymbolsTests.dll") + "\"")
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = m_home,
-            };
-            info.EnvironmentVariables["HOME"] = m_home;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write(input + "QUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                return output.Replace("\r", "");
-            }
+            return HostProcess.Run(input, m_home, HostProcess.Bin("001_SymbolsTests", "TestTool.dll"), HostProcess.Bin("001_SymbolsTests", "SymbolsTests.dll")).Replace("\r", "");
         }
 
         [Fact]

@@ -21,20 +21,10 @@ namespace VelleVel.Tests
         [Fact]
         public void HostLoadsThePlugInAndRunsItsTestCommand()
         {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../"));
-            string bin = "/bin/" + new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Name + "/";
-            var info = new ProcessStartInfo("mono", "\"" + root + "stubs/Host" + bin + "Host.exe\" \"" + root + "012_VelleVel" + bin + "VelleVel.dll\"")
-                { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            using (Process p = Process.Start(info))
-            {
-                p.StandardInput.Write("smdebug\nQUIT\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.DoesNotContain("Cannot load", output);
-                Assert.DoesNotContain("Unknown command", output);
-                Assert.DoesNotContain("; error", output);
-            }
+            string output = HostProcess.Run("smdebug\n", null, HostProcess.Bin("012_VelleVel", "VelleVel.dll"));
+            Assert.DoesNotContain("Cannot load", output);
+            Assert.DoesNotContain("Unknown command", output);
+            Assert.DoesNotContain("; error", output);
         }
 
         [Fact]
