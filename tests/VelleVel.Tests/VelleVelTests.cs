@@ -21,10 +21,12 @@ namespace VelleVel.Tests
         [Fact]
         public void HostLoadsThePlugInAndRunsItsTestCommand()
         {
-            string output = HostProcess.Run("smdebug\n", null, HostProcess.Bin("012_VelleVel", "VelleVel.dll"));
+            // smtest asks for profile zones until its menu item Finish is typed; smdebug asks twice.
+            string output = HostProcess.Run("smtest\nFinish\nsmdebug\n\n\n", null, HostProcess.Bin("012_VelleVel", "VelleVel.dll"));
             Assert.DoesNotContain("Cannot load", output);
             Assert.DoesNotContain("Unknown command", output);
             Assert.DoesNotContain("; error", output);
+            Assert.Contains("Укажите зоны профиля", output);
         }
 
         [Fact]

@@ -671,10 +671,6 @@ namespace Pelvira.Mc3D
     {
         public global::System.Collections.Generic.List<global::Pelvira.Geometry.EntityGeometry> GetProjectedGeometryForObject(global::Pelvira.McObjectComplexId a0, bool a1, bool a2) { return new global::System.Collections.Generic.List<global::Pelvira.Geometry.EntityGeometry>(); }
     }
-    partial class SketchProfileSelector
-    {
-        public global::Pelvira.DatabaseServices.InputResult.ResultCode Select(string a0, string a1, global::Pelvira.Geometry.EntityGeomType a2) { return default; }
-    }
     partial class FeatureEntity
     {
         public global::System.Collections.Generic.List<global::Pelvira.McObjectId> GetFEV(global::Pelvira.Geometry.EntityGeomType a0) { return new global::System.Collections.Generic.List<global::Pelvira.McObjectId>(); }

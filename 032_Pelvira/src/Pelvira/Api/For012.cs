@@ -129,6 +129,31 @@ namespace Pelvira.Mc3D
         public int CommandID { get; private set; }
         public bool Init(bool allowChangeSketch, SketchProfile.GeomType types, ModelingMode mode, SketchProfile profile) { Profile = profile; return true; }
         public void Terminate() { }
+
+        /// <summary>
+        /// Asks on the command line: a typed menu name (keywords "ids\nlocal names\nglobal names") ends
+        /// with Command and its id; an empty line or the end of input finishes; the stand-in engine
+        /// picks no geometry, so anything else asks again.
+        /// </summary>
+        public InputResult.ResultCode Select(string prompt, string keywords, EntityGeomType types)
+        {
+            Console.Write(prompt + " ");
+            string line = Console.In.ReadLine()?.Trim();
+            if (string.IsNullOrEmpty(line))
+                return InputResult.ResultCode.Finish;
+            string[] parts = keywords.Split('\n');
+            string[] ids = parts[0].Split(';');
+            for (int i = 1; i < parts.Length; i++)
+            {
+                int k = Array.IndexOf(parts[i].Split(';'), line);
+                if (k >= 0 && int.TryParse(ids[Math.Min(k, ids.Length - 1)], out int id))
+                {
+                    CommandID = id;
+                    return InputResult.ResultCode.Command;
+                }
+            }
+            return InputResult.ResultCode.Normal;
+        }
     }
 
     public partial class HistoryItem
