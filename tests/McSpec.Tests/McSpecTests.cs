@@ -192,6 +192,19 @@ namespace McSpec.Tests
         }
 
         [Fact]
+        public void FormatBoundToAnAssemblyUnitIsNotBoundToAnother()
+        {
+            Start();
+            McObjectId first = Add(McObjectId.Null), second = Add(McObjectId.Null);
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmdCreateFormat, first);
+            McObjectManager.SelectionSet.SetSelection(Obj(first).Get_FormatID());
+
+            SpecRoot.ExecuteCommand(eSpecCommand.eCmdBindFormat, second);
+
+            Assert.True(Obj(second).Get_FormatID().IsNull);
+        }
+
+        [Fact]
         public void HostLoadsThePlugInAndRegistersItsCommand()
         {
             // The panel's actions all run through this command; with none asked for it does nothing.

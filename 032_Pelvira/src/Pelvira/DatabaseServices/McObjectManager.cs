@@ -101,13 +101,13 @@ namespace Pelvira.DatabaseServices
 
         public static Guid QueryObjectTypeID(McObjectId id)
         {
-            McObject obj = FindObject(id);
+            McObject obj = GetObject(id);
             return obj == null ? Guid.Empty : obj.GetType().GUID;
         }
 
         public static Type QueryObjectType(McObjectId id)
         {
-            return FindObject(id)?.GetType();
+            return GetObject(id)?.GetType();
         }
 
         /// <summary>Tells the document that obj changed; raises ObjectChanged.</summary>

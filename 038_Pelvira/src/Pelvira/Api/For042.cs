@@ -17,6 +17,6 @@ namespace Pelvira.Geometry
 
     public partial class Pline3dVertex
     {
-        public Point3d Point { get { return default(Point3d); } }
+        public unsafe Point3d Point => m_pUmObj == null ? default(Point3d) : new Point3d(&m_pUmObj->pt);
     }
 }
