@@ -1,6 +1,5 @@
 // Namespaces that files of 025 import with `using` but that hold nothing this repo builds (parts of the
 // product not in the repo): declared empty so the imports resolve.
-namespace Autodesk.AutoCAD.Windows.ColorDialog { }
 namespace BrilaZa.IO.IFC.Events { }
 namespace BrilaZa.IO.IFC { }
 namespace BrilaZa.Shared.Interfaces { }
