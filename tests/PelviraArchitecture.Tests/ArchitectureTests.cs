@@ -41,12 +41,20 @@ namespace PelviraArchitecture.Tests
         [Fact]
         public void HostRegistersTheCommands()
         {
-            string output = HostProcess.Run("EquipmentList\nconvertToRooms\nimportifcplans\nSlab\nRoof\n", null, HostProcess.Bin("022_PelviraArchitecture", "PelviraArchitecture.dll"));
+            string output = HostProcess.Run("EquipmentList\nconvertToRooms\nimportifcplans\nSlab\n\nRoof\n\n", null, HostProcess.Bin("022_PelviraArchitecture", "PelviraArchitecture.dll"));
             Assert.DoesNotContain("Cannot load", output);
             Assert.DoesNotContain("Unknown command", output);
             Assert.DoesNotContain("; error", output);
             Assert.Contains("Select objects to convert:", output);
             Assert.Contains("IFC import: the IFC model is not available.", output);
+        }
+
+        [Fact]
+        public void SlabIsPlacedOnTheCornersPickedForItsContour()
+        {
+            string output = HostProcess.Run("Slab\n0,0\n2000,0\n2000,3000\n0,3000\n\nT_SELECT\n0x1\nT_GET_TYPE\n", null,
+                HostProcess.Bin("stubs/Host", "TestTool.dll"), HostProcess.Bin("022_PelviraArchitecture", "PelviraArchitecture.dll"));
+            Assert.Contains("Pelvira.Architecture.McSlab", output);
         }
 
         [Fact]

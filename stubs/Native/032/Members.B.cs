@@ -542,7 +542,20 @@ namespace Pelvira.Services
     public unsafe partial class McContourBuilder
     {
         internal global::Pelvira.Services.ContourBuildMethod GetLastMethod() { return default; }
-        public virtual global::Pelvira.Symbols.LocationLoops BuildContour(global::Pelvira.Services.ContourBuildMethod a0) { return default; }
+        // The engine asks the user for the contour; here its corners are typed on the command line until
+        // Enter, and they close into the outer loop (none for fewer than three).
+        public virtual global::Pelvira.Symbols.LocationLoops BuildContour(global::Pelvira.Services.ContourBuildMethod a0)
+        {
+            var input = new global::Pelvira.DatabaseServices.InputJig();
+            var outline = new global::Pelvira.Geometry.Polyline3d();
+            global::Pelvira.DatabaseServices.InputResult res;
+            while ((res = input.ReadPoint("Contour point")).Result == global::Pelvira.DatabaseServices.InputResult.ResultCode.Normal)
+                outline.Points.Add(res.Point);
+            if (outline.Points.Count < 3)
+                return null;
+            outline.SetClosed(true);
+            return new global::Pelvira.Symbols.LocationLoops(outline);
+        }
         public virtual global::System.Collections.Generic.List<global::Pelvira.Symbols.LocationLoops> BuildContours(global::Pelvira.Services.ContourBuildMethod a0) { return default; }
     }
 }
