@@ -283,7 +283,7 @@ namespace VelleVel.RefKeyAlgorithm
                 // Faces are added to the processed list before their keys are made, so later
                 // passes for this or other segments skip them.
                 processedFaces.AddRange(faces);
-                RefKeyFEV refKey = CreateNewKey(RefKeyFEV.Topology.Face, index, 1);
+                RefKeyFEV refKey = CreateNewKey(RefKeyFEV.Topology.FACE, index, 1);
                 SetKeyOnItems(faces.Select(o => (MbTopologyItem)o).ToList(), refKey);
             }
 
@@ -299,7 +299,7 @@ namespace VelleVel.RefKeyAlgorithm
                     return;
 
                 processedFaces.AddRange(commonFaces);
-                RefKeyFEV refKey = CreateNewKey(RefKeyFEV.Topology.Face, index, 0);
+                RefKeyFEV refKey = CreateNewKey(RefKeyFEV.Topology.FACE, index, 0);
                 SetKeyOnItems(commonFaces.Select(o => (MbTopologyItem)o).ToList(), refKey);
             }
 
@@ -333,7 +333,7 @@ namespace VelleVel.RefKeyAlgorithm
                     return;
 
                 processedFaces.AddRange(unprocessedCommonFaces);
-                RefKeyFEV refKey = CreateNewKey(RefKeyFEV.Topology.Face, index, 0);
+                RefKeyFEV refKey = CreateNewKey(RefKeyFEV.Topology.FACE, index, 0);
                 SetKeyOnItems(unprocessedCommonFaces.Select(o => (MbTopologyItem)o).ToList(), refKey);
             }
 
@@ -394,15 +394,15 @@ namespace VelleVel.RefKeyAlgorithm
                             // The first step creates fresh keys; each later step derives its keys
                             // from the previous step's, so keys along the walk form a chain back
                             // to the first one.
-                            k1 = CreateNewKey(RefKeyFEV.Topology.Edge, index + 2, appendData);
-                            k2 = CreateNewKey(RefKeyFEV.Topology.Vertex, index + 3, appendData);
-                            k3 = CreateNewKey(RefKeyFEV.Topology.Vertex, index + 2, appendData);
+                            k1 = CreateNewKey(RefKeyFEV.Topology.EDGE, index + 2, appendData);
+                            k2 = CreateNewKey(RefKeyFEV.Topology.VERTEX, index + 3, appendData);
+                            k3 = CreateNewKey(RefKeyFEV.Topology.VERTEX, index + 2, appendData);
                         }
 
-                        var tempK1 = CreateReuseKey(RefKeyFEV.Topology.Edge, k1, appendData);
-                        var tempK2 = CreateReuseKey(RefKeyFEV.Topology.Edge, k2, appendData);
-                        var tempK3 = CreateReuseKey(RefKeyFEV.Topology.Edge, k3, appendData);
-                        var tempK4 = CreateReuseKey(RefKeyFEV.Topology.Face, k1, appendData);
+                        var tempK1 = CreateReuseKey(RefKeyFEV.Topology.EDGE, k1, appendData);
+                        var tempK2 = CreateReuseKey(RefKeyFEV.Topology.EDGE, k2, appendData);
+                        var tempK3 = CreateReuseKey(RefKeyFEV.Topology.EDGE, k3, appendData);
+                        var tempK4 = CreateReuseKey(RefKeyFEV.Topology.FACE, k1, appendData);
 
                         DoAddRefKey.Invoke(step.m_begVertex, k2);
                         DoAddRefKey.Invoke(step.m_endVertex, k3);
@@ -416,8 +416,8 @@ namespace VelleVel.RefKeyAlgorithm
                         // items were keyed, so the next step's curves chain from this step's
                         // edges.
                         k1 = tempK1;
-                        k2 = CreateReuseKey(RefKeyFEV.Topology.Vertex, k2, 0);
-                        k3 = CreateReuseKey(RefKeyFEV.Topology.Vertex, k3, 0);
+                        k2 = CreateReuseKey(RefKeyFEV.Topology.VERTEX, k2, 0);
+                        k3 = CreateReuseKey(RefKeyFEV.Topology.VERTEX, k3, 0);
 
                         // Only the last step keys its opposite curves and vertices, because in
                         // earlier steps those are the next step's own curves and vertices.
@@ -431,11 +431,11 @@ namespace VelleVel.RefKeyAlgorithm
 
                     // The hole keys use fixed offsets from the block start, so base and opposite
                     // data share these indices but are told apart by the extra data.
-                    var kBegHole = CreateNewKey(RefKeyFEV.Topology.Vertex, index, 0);
-                    var kEndHole = CreateNewKey(RefKeyFEV.Topology.Vertex, index + 1, 0);
-                    var kHoleFace = CreateNewKey(RefKeyFEV.Topology.Edge, index, 0);
-                    var kBegHoleFace = CreateNewKey(RefKeyFEV.Topology.Edge, index + 1, 0);
-                    var kEndHoleFace = CreateNewKey(RefKeyFEV.Topology.Edge, index + 3, 0);
+                    var kBegHole = CreateNewKey(RefKeyFEV.Topology.VERTEX, index, 0);
+                    var kEndHole = CreateNewKey(RefKeyFEV.Topology.VERTEX, index + 1, 0);
+                    var kHoleFace = CreateNewKey(RefKeyFEV.Topology.EDGE, index, 0);
+                    var kBegHoleFace = CreateNewKey(RefKeyFEV.Topology.EDGE, index + 1, 0);
+                    var kEndHoleFace = CreateNewKey(RefKeyFEV.Topology.EDGE, index + 3, 0);
 
                     SetKeyOnItems(m_baseCurves.Select(o => (MbTopologyItem)o.m_curve).ToList(), kHoleFace);
                     SetKeyOnItems(m_begSideCurves.Select(o => (MbTopologyItem)o.m_curve).ToList(), kBegHoleFace);
@@ -462,7 +462,7 @@ namespace VelleVel.RefKeyAlgorithm
                             processedFaces.AddRange(begSideFaces);
                             // The step number, counted from one, is appended so side faces from
                             // different steps get different keys; a zero value is never appended.
-                            RefKeyFEV refKeyFEV = CreateNewKey(RefKeyFEV.Topology.Face, index, new List<uint> { appendData, Convert.ToUInt16(i + 1) });
+                            RefKeyFEV refKeyFEV = CreateNewKey(RefKeyFEV.Topology.FACE, index, new List<uint> { appendData, Convert.ToUInt16(i + 1) });
                             SetKeyOnItems(begSideFaces.Select(o => (MbTopologyItem)o).ToList(), refKeyFEV);
                         }
 
@@ -475,7 +475,7 @@ namespace VelleVel.RefKeyAlgorithm
                             continue;
 
                         processedFaces.AddRange(endSideFaces);
-                        RefKeyFEV keyFEV = CreateNewKey(RefKeyFEV.Topology.Face, index + 2, new List<uint> { appendData, Convert.ToUInt16(i + 1) });
+                        RefKeyFEV keyFEV = CreateNewKey(RefKeyFEV.Topology.FACE, index + 2, new List<uint> { appendData, Convert.ToUInt16(i + 1) });
                         SetKeyOnItems(endSideFaces.Select(o => (MbTopologyItem)o).ToList(), keyFEV);
                     }
                 }

@@ -157,8 +157,8 @@ namespace VelleVel.RefKeyAlgorithm
                 // With offset 0 the edge keys use data 1 and 2; with offset 2 they use 3 and 4.
                 // This keeps base-frame and opposite-frame edge keys apart under one face soft
                 // key.
-                RefKeyFEV baseKeysFev_base = Helper_RefKeyFEV.CreateKey(RefKeyFEV.Topology.Edge, face_sk, new List<uint> { kvp.Value[0].Side, 1 + offsetDataIndex });
-                RefKeyFEV baseKeysFev_opposite = Helper_RefKeyFEV.CreateKey(RefKeyFEV.Topology.Edge, face_sk, new List<uint> { kvp.Value[0].Side, 2 + offsetDataIndex });
+                RefKeyFEV baseKeysFev_base = Helper_RefKeyFEV.CreateKey(RefKeyFEV.Topology.EDGE, face_sk, new List<uint> { kvp.Value[0].Side, 1 + offsetDataIndex });
+                RefKeyFEV baseKeysFev_opposite = Helper_RefKeyFEV.CreateKey(RefKeyFEV.Topology.EDGE, face_sk, new List<uint> { kvp.Value[0].Side, 2 + offsetDataIndex });
                 List<RefKeyFEV> base_keys = Helper_RefKeyFEV.GenerateSplitKeys(baseKeysFev_base, frames_count);
                 List<RefKeyFEV> opposite_keys = Helper_RefKeyFEV.GenerateSplitKeys(baseKeysFev_opposite, frames_count);
 

@@ -589,21 +589,21 @@ namespace VelleVel.RefKeyAlgorithm
                 SetLineEdgeKeys(m_majorEndFrames, startIndex + 5, ref topologyKeys);
                 SetLineEdgeKeys(m_majorBegFrames, startIndex + 7, ref topologyKeys);
 
-                topologyKeys.Add(m_minorEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.Edge, startIndex + 0));
-                topologyKeys.Add(m_minorMiddleEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.Edge, startIndex + 2));
-                topologyKeys.Add(m_majorEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.Edge, startIndex + 4));
-                topologyKeys.Add(m_majorMiddleEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.Edge, startIndex + 6));
+                topologyKeys.Add(m_minorEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.EDGE, startIndex + 0));
+                topologyKeys.Add(m_minorMiddleEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.EDGE, startIndex + 2));
+                topologyKeys.Add(m_majorEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.EDGE, startIndex + 4));
+                topologyKeys.Add(m_majorMiddleEdge.m_edge, CreateNewKey(RefKeyFEV.Topology.EDGE, startIndex + 6));
 
                 // The eight corner vertices are numbered 0..7 going around the loop: minor edge
                 // end, minor middle, major edge, major middle, and back to the minor edge start.
-                topologyKeys.Add(m_minorEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 0));
-                topologyKeys.Add(m_minorMiddleEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 1));
-                topologyKeys.Add(m_minorMiddleEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 2));
-                topologyKeys.Add(m_majorEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 3));
-                topologyKeys.Add(m_majorEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 4));
-                topologyKeys.Add(m_majorMiddleEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 5));
-                topologyKeys.Add(m_majorMiddleEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 6));
-                topologyKeys.Add(m_minorEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.Vertex, startIndex + 7));
+                topologyKeys.Add(m_minorEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 0));
+                topologyKeys.Add(m_minorMiddleEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 1));
+                topologyKeys.Add(m_minorMiddleEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 2));
+                topologyKeys.Add(m_majorEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 3));
+                topologyKeys.Add(m_majorEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 4));
+                topologyKeys.Add(m_majorMiddleEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 5));
+                topologyKeys.Add(m_majorMiddleEdge.m_endVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 6));
+                topologyKeys.Add(m_minorEdge.m_begVertex, CreateNewKey(RefKeyFEV.Topology.VERTEX, startIndex + 7));
 
                 // This must run after the corner vertices are keyed. It also takes edge indices 8
                 // and 9, the ones left after the frames and main edges.
@@ -661,7 +661,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                 // Face indices come out as 1 or 3 for the base loop and 4 or 6 for the other loop.
                 // Indices 2 and 5 are used by the finish face, so the two sets do not collide.
-                var keyFEV = CreateNewKey(RefKeyFEV.Topology.Face, (m_isBase ? 0 : 3) + (isBegin ? 1 : 3));
+                var keyFEV = CreateNewKey(RefKeyFEV.Topology.FACE, (m_isBase ? 0 : 3) + (isBegin ? 1 : 3));
                 // A Remove before the Add lets this replace a key set by an earlier step without
                 // Add throwing.
                 topologyKeys.Remove(facesList[0]);
@@ -693,7 +693,7 @@ namespace VelleVel.RefKeyAlgorithm
                     {
                         if (this.GetTopologyKey(faces[0], topologyKeys) is null)
                         {
-                            var newKey = CreateReuseKey(RefKeyFEV.Topology.Face, this.GetTopologyKey(edge, topologyKeys));
+                            var newKey = CreateReuseKey(RefKeyFEV.Topology.FACE, this.GetTopologyKey(edge, topologyKeys));
                             topologyKeys.Add(faces[0], newKey);
 
                             var edges = faces[0].GetAllEdges().Where(o => !o.EqualsPtr(edge) &&
@@ -704,7 +704,7 @@ namespace VelleVel.RefKeyAlgorithm
                             {
                                 if (this.GetTopologyKey(edges[0], topologyKeys) is null)
                                 {
-                                    var newkey_edge = CreateReuseKey(RefKeyFEV.Topology.Edge, this.GetTopologyKey(edge, topologyKeys));
+                                    var newkey_edge = CreateReuseKey(RefKeyFEV.Topology.EDGE, this.GetTopologyKey(edge, topologyKeys));
                                     topologyKeys.Add(edges[0], newkey_edge);
 
                                     var endFaces = edges[0].GetFaces().Where(o => !o.EqualsPtr(faces[0])).ToList();
@@ -712,7 +712,7 @@ namespace VelleVel.RefKeyAlgorithm
                                     {
                                         if (this.GetTopologyKey(endFaces[0], topologyKeys) is null)
                                         {
-                                            var newKey_side = CreateReuseKey(RefKeyFEV.Topology.Face, this.GetTopologyKey(edges[0], topologyKeys));
+                                            var newKey_side = CreateReuseKey(RefKeyFEV.Topology.FACE, this.GetTopologyKey(edges[0], topologyKeys));
                                             topologyKeys.Add(endFaces[0], newKey_side);
                                         }
                                     }
@@ -739,7 +739,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                 var baseIndex = (m_isBase ? 0 : 3) + (isBegin ? 1 : 3);
 
-                RefKeyFEV bufKeyFEV = CreateNewKey(RefKeyFEV.Topology.Face, baseIndex);
+                RefKeyFEV bufKeyFEV = CreateNewKey(RefKeyFEV.Topology.FACE, baseIndex);
                 for (int i = 0; i < maxCount; i++)
                 {
                     if (i < minCount && !firstEdgeDatas[i].m_face.EqualsPtr(secondEdgeDatas[i].m_face))
@@ -760,7 +760,7 @@ namespace VelleVel.RefKeyAlgorithm
                         }
                         else
                         {
-                            topologyKeys.Add(currFace, CreateReuseKey(RefKeyFEV.Topology.Face, bufKeyFEV, Convert.ToUInt16(i)));
+                            topologyKeys.Add(currFace, CreateReuseKey(RefKeyFEV.Topology.FACE, bufKeyFEV, Convert.ToUInt16(i)));
                         }
                     }
                 }
@@ -797,7 +797,7 @@ namespace VelleVel.RefKeyAlgorithm
                     // A frame edge whose face is the same as the previous edge's face is skipped,
                     // so that face keeps the key it already has.
                     if (!bufferBendEdge.m_face.EqualsPtr(currEdge.m_face))
-                        topologyKeys.Add(currEdge.m_face, CreateReuseKey(RefKeyFEV.Topology.Face, currEdgeKey));
+                        topologyKeys.Add(currEdge.m_face, CreateReuseKey(RefKeyFEV.Topology.FACE, currEdgeKey));
 
                     bufferBendEdge = currEdge;
                     var currFaceEdges = currEdge.m_face.GetAllEdges();
@@ -814,7 +814,7 @@ namespace VelleVel.RefKeyAlgorithm
                         if (currEdgeBegVextexKey is null)
                             return;
 
-                        topologyKeys.Add(begVertexEdge, CreateReuseKey(RefKeyFEV.Topology.Edge, currEdgeBegVextexKey));
+                        topologyKeys.Add(begVertexEdge, CreateReuseKey(RefKeyFEV.Topology.EDGE, currEdgeBegVextexKey));
                     }
 
                     if (this.GetTopologyKey(endVertexEdge, topologyKeys) is null)
@@ -823,7 +823,7 @@ namespace VelleVel.RefKeyAlgorithm
                         if (currEdgeEndVextexKey is null)
                             return;
 
-                        topologyKeys.Add(endVertexEdge, CreateReuseKey(RefKeyFEV.Topology.Edge, currEdgeEndVextexKey));
+                        topologyKeys.Add(endVertexEdge, CreateReuseKey(RefKeyFEV.Topology.EDGE, currEdgeEndVextexKey));
                     }
 
                     List<MbCurveEdge> otherLeftEdges = new List<MbCurveEdge>();
@@ -840,7 +840,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                     var edgeOpposite = otherLeftEdges[0];
 
-                    topologyKeys.Add(edgeOpposite, CreateReuseKey(RefKeyFEV.Topology.Edge, currEdgeKey));
+                    topologyKeys.Add(edgeOpposite, CreateReuseKey(RefKeyFEV.Topology.EDGE, currEdgeKey));
 
                     currFaceEdges = currFaceEdges.Where(o => !o.EqualsPtr(edgeOpposite) && !o.EqualsPtr(currEdge.m_edge)).ToList();
                     if (this.GetTopologyKey(edgeOpposite.begVertex, topologyKeys) is null)
@@ -848,7 +848,7 @@ namespace VelleVel.RefKeyAlgorithm
                         var edge = GetGeneratingVertex(currFaceEdges, edgeOpposite.begVertex);
                         var key = GetTopologyKey(edge, topologyKeys);
                         if (key is not null)
-                            topologyKeys.Add(edgeOpposite.begVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, key));
+                            topologyKeys.Add(edgeOpposite.begVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, key));
                     }
 
                     if (this.GetTopologyKey(edgeOpposite.endVertex, topologyKeys) is null)
@@ -856,7 +856,7 @@ namespace VelleVel.RefKeyAlgorithm
                         var edge = GetGeneratingVertex(currFaceEdges, edgeOpposite.endVertex);
                         var key = GetTopologyKey(edge, topologyKeys);
                         if (key is not null)
-                            topologyKeys.Add(edgeOpposite.endVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, key));
+                            topologyKeys.Add(edgeOpposite.endVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, key));
                     }
 
                     var endFaces = new List<MbFace> { edgeOpposite.faceMinus, edgeOpposite.facePlus }
@@ -912,7 +912,7 @@ namespace VelleVel.RefKeyAlgorithm
                 if (keyFEV is null)
                     return;
 
-                topologyKeys.Add(edgeData.m_face, CreateReuseKey(RefKeyFEV.Topology.Face, keyFEV));
+                topologyKeys.Add(edgeData.m_face, CreateReuseKey(RefKeyFEV.Topology.FACE, keyFEV));
                 var allEdges = edgeData.m_face.GetAllEdges();
                 if (allEdges.Count != 4)
                     return;
@@ -932,21 +932,21 @@ namespace VelleVel.RefKeyAlgorithm
                 var begVertexKeyFEV = GetTopologyKey(edgeData.m_begVertex, topologyKeys);
                 var endVertexKeyFEV = GetTopologyKey(edgeData.m_endVertex, topologyKeys);
 
-                topologyKeys.Add(begEdge, CreateReuseKey(RefKeyFEV.Topology.Edge, begVertexKeyFEV));
-                topologyKeys.Add(endEdge, CreateReuseKey(RefKeyFEV.Topology.Edge, endVertexKeyFEV));
+                topologyKeys.Add(begEdge, CreateReuseKey(RefKeyFEV.Topology.EDGE, begVertexKeyFEV));
+                topologyKeys.Add(endEdge, CreateReuseKey(RefKeyFEV.Topology.EDGE, endVertexKeyFEV));
 
                 if (GetTopologyKey(oppositeBegVertex, topologyKeys) != null ||
                     GetTopologyKey(oppositeEndVertex, topologyKeys) != null)
                     return;
 
-                topologyKeys.Add(oppositeBegVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, begVertexKeyFEV));
-                topologyKeys.Add(oppositeEndVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, endVertexKeyFEV));
+                topologyKeys.Add(oppositeBegVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, begVertexKeyFEV));
+                topologyKeys.Add(oppositeEndVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, endVertexKeyFEV));
 
                 var oppositeEdge = allEdges.Find(o => !o.ContaintVertex(edgeData.m_begVertex) && !o.ContaintVertex(edgeData.m_endVertex));
                 if (oppositeEdge is null || GetTopologyKey(oppositeEdge, topologyKeys) != null)
                     return;
 
-                topologyKeys.Add(oppositeEdge, CreateReuseKey(RefKeyFEV.Topology.Edge, keyFEV));
+                topologyKeys.Add(oppositeEdge, CreateReuseKey(RefKeyFEV.Topology.EDGE, keyFEV));
             }
 
             private void SetFinishFaceTopologyKeys(ref Dictionary<MbTopologyItem, RefKeyFEV> topologyKeys)
@@ -954,7 +954,7 @@ namespace VelleVel.RefKeyAlgorithm
                 if (m_finishFaceData is null || !m_finishFaceData.m_isOk)
                     return;
 
-                topologyKeys.Add(m_finishFaceData.m_face, CreateNewKey(RefKeyFEV.Topology.Face, this.m_isBase ? 2 : 5));
+                topologyKeys.Add(m_finishFaceData.m_face, CreateNewKey(RefKeyFEV.Topology.FACE, this.m_isBase ? 2 : 5));
 
                 var startEdgeIndex = this.m_isBase ? 0 : 10;
                 SetLineEdgeKeys(m_finishFaceData.m_begEdges, startEdgeIndex + 8, ref topologyKeys);
@@ -989,8 +989,8 @@ namespace VelleVel.RefKeyAlgorithm
                     if (m_middleFaces[i].m_face.EqualsPtr(m_finishFaceData.m_face))
                         break;
 
-                    topologyKeys.Add(m_middleFaces[i].m_oppositeEdge.m_edge, CreateReuseKey(RefKeyFEV.Topology.Edge, minorKeyFEV, Convert.ToUInt16(i)));
-                    topologyKeys.Add(m_middleFaces[i].m_face, CreateReuseKey(RefKeyFEV.Topology.Face, minorKeyFEV, Convert.ToUInt16(i)));
+                    topologyKeys.Add(m_middleFaces[i].m_oppositeEdge.m_edge, CreateReuseKey(RefKeyFEV.Topology.EDGE, minorKeyFEV, Convert.ToUInt16(i)));
+                    topologyKeys.Add(m_middleFaces[i].m_face, CreateReuseKey(RefKeyFEV.Topology.FACE, minorKeyFEV, Convert.ToUInt16(i)));
 
                     SetMiddleSideEdgeAndVertexKeys(m_middleFaces[i].m_begEdges, m_minorMiddleEdge.m_begVertex, i, false, ref topologyKeys);
                     SetMiddleSideEdgeAndVertexKeys(m_middleFaces[i].m_endEdges, m_minorMiddleEdge.m_endVertex, i, false, ref topologyKeys);
@@ -1003,8 +1003,8 @@ namespace VelleVel.RefKeyAlgorithm
                         break;
 
                     var index = m_middleFaces.Count - i - 1;
-                    topologyKeys.Add(m_middleFaces[i].m_baseEdge.m_edge, CreateReuseKey(RefKeyFEV.Topology.Edge, majorKeyFEV, Convert.ToUInt16(index)));
-                    topologyKeys.Add(m_middleFaces[i].m_face, CreateReuseKey(RefKeyFEV.Topology.Face, majorKeyFEV, Convert.ToUInt16(index)));
+                    topologyKeys.Add(m_middleFaces[i].m_baseEdge.m_edge, CreateReuseKey(RefKeyFEV.Topology.EDGE, majorKeyFEV, Convert.ToUInt16(index)));
+                    topologyKeys.Add(m_middleFaces[i].m_face, CreateReuseKey(RefKeyFEV.Topology.FACE, majorKeyFEV, Convert.ToUInt16(index)));
 
                     SetMiddleSideEdgeAndVertexKeys(m_middleFaces[i].m_begEdges, m_majorMiddleEdge.m_begVertex, index, true, ref topologyKeys);
                     SetMiddleSideEdgeAndVertexKeys(m_middleFaces[i].m_endEdges, m_majorMiddleEdge.m_endVertex, index, true, ref topologyKeys);
@@ -1027,8 +1027,8 @@ namespace VelleVel.RefKeyAlgorithm
                 if (vertexKey is null)
                     return;
 
-                var frameVertexKeyFEV = CreateReuseKey(RefKeyFEV.Topology.Vertex, vertexKey, Convert.ToUInt16(index));
-                var frameEdgeKeyFEV = CreateReuseKey(RefKeyFEV.Topology.Edge, vertexKey, Convert.ToUInt16(index));
+                var frameVertexKeyFEV = CreateReuseKey(RefKeyFEV.Topology.VERTEX, vertexKey, Convert.ToUInt16(index));
+                var frameEdgeKeyFEV = CreateReuseKey(RefKeyFEV.Topology.EDGE, vertexKey, Convert.ToUInt16(index));
 
                 topologyKeys.Add(reverse ? edgeDatas.Last().m_begVertex : edgeDatas.Last().m_endVertex, frameVertexKeyFEV);
 
@@ -1042,9 +1042,9 @@ namespace VelleVel.RefKeyAlgorithm
                 for (int i = 0; i < edgeDatas.Count; i++)
                 {
                     if (i < count - 1)
-                        topologyKeys.Add(reverse ? edgeDatas[i].m_begVertex : edgeDatas[i].m_endVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, frameVertexKeyFEV, Convert.ToUInt16(i)));
+                        topologyKeys.Add(reverse ? edgeDatas[i].m_begVertex : edgeDatas[i].m_endVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, frameVertexKeyFEV, Convert.ToUInt16(i)));
 
-                    topologyKeys.Add(edgeDatas[i].m_edge, CreateReuseKey(RefKeyFEV.Topology.Edge, frameEdgeKeyFEV, Convert.ToUInt16(i)));
+                    topologyKeys.Add(edgeDatas[i].m_edge, CreateReuseKey(RefKeyFEV.Topology.EDGE, frameEdgeKeyFEV, Convert.ToUInt16(i)));
                 }
             }
 
@@ -1060,9 +1060,9 @@ namespace VelleVel.RefKeyAlgorithm
                 for (int i = 0; i < edges.Count; i++)
                 {
                     if (GetTopologyKey(edges[i].m_begVertex, topologyKeys) is null)
-                        topologyKeys.Add(edges[i].m_begVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, vertexKey, Convert.ToUInt16(i + 1)));
+                        topologyKeys.Add(edges[i].m_begVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, vertexKey, Convert.ToUInt16(i + 1)));
                     else if (GetTopologyKey(edges[i].m_endVertex, topologyKeys) is null)
-                        topologyKeys.Add(edges[i].m_endVertex, CreateReuseKey(RefKeyFEV.Topology.Vertex, vertexKey, Convert.ToUInt16(i + 1)));
+                        topologyKeys.Add(edges[i].m_endVertex, CreateReuseKey(RefKeyFEV.Topology.VERTEX, vertexKey, Convert.ToUInt16(i + 1)));
                 }
             }
 
@@ -1093,7 +1093,7 @@ namespace VelleVel.RefKeyAlgorithm
                 if (edgeDatas is null || edgeDatas.Count == 0 || topologyKeys is null)
                     return;
 
-                var keyFEV = CreateNewKey(RefKeyFEV.Topology.Edge, elemIndex);
+                var keyFEV = CreateNewKey(RefKeyFEV.Topology.EDGE, elemIndex);
 
                 var listEdgesOriginal = edgeDatas.Select(o => new Tuple<MbCurveEdge, EntityGeometry>(o.m_edge, o.m_edge.GetEntityGeometry()))
                     .Where(o => o.Item2.LineSeg != null)
@@ -1113,7 +1113,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                     if (edge is null)
                     {
-                        var currKeyRef = CreateReuseKey(RefKeyFEV.Topology.Edge, keyFEV, Convert.ToUInt32(i));
+                        var currKeyRef = CreateReuseKey(RefKeyFEV.Topology.EDGE, keyFEV, Convert.ToUInt32(i));
                         topologyKeys.Add(edgeDatas[i].m_edge, currKeyRef);
                     }
                 }

@@ -609,15 +609,15 @@ namespace VelleVel.RefKeyAlgorithm
             // The four edges and four faces of a block are told apart by their direction value
             // 0..3. Base items use the base segment, and end side and opposite items use the
             // opposite segment.
-            m_topologyKeys.Add(data.m_begBaseEdge, CreateKey(RefKeyFEV.Topology.Edge, begSegIndex, begSequenceIndex, 0));
-            m_topologyKeys.Add(data.m_endBaseEdge, CreateKey(RefKeyFEV.Topology.Edge, begSegIndex, begSequenceIndex, 1));
-            m_topologyKeys.Add(data.m_endOppositeEdge, CreateKey(RefKeyFEV.Topology.Edge, oppositeSegIndex, oppositeSequenceIndex, 2));
-            m_topologyKeys.Add(data.m_begOppositeEdge, CreateKey(RefKeyFEV.Topology.Edge, oppositeSegIndex, oppositeSequenceIndex, 3));
+            m_topologyKeys.Add(data.m_begBaseEdge, CreateKey(RefKeyFEV.Topology.kEdge, begSegIndex, begSequenceIndex, 0));
+            m_topologyKeys.Add(data.m_endBaseEdge, CreateKey(RefKeyFEV.Topology.kEdge, begSegIndex, begSequenceIndex, 1));
+            m_topologyKeys.Add(data.m_endOppositeEdge, CreateKey(RefKeyFEV.Topology.kEdge, oppositeSegIndex, oppositeSequenceIndex, 2));
+            m_topologyKeys.Add(data.m_begOppositeEdge, CreateKey(RefKeyFEV.Topology.kEdge, oppositeSegIndex, oppositeSequenceIndex, 3));
 
-            m_topologyKeys.Add(data.m_begSideFace, CreateKey(RefKeyFEV.Topology.Face, begSegIndex, begSequenceIndex, 0));
-            m_topologyKeys.Add(data.m_baseFace, CreateKey(RefKeyFEV.Topology.Face, begSegIndex, begSequenceIndex, 1));
-            m_topologyKeys.Add(data.m_endSideFace, CreateKey(RefKeyFEV.Topology.Face, oppositeSegIndex, oppositeSequenceIndex, 2));
-            m_topologyKeys.Add(data.m_oppositeFace, CreateKey(RefKeyFEV.Topology.Face, oppositeSegIndex, oppositeSequenceIndex, 3));
+            m_topologyKeys.Add(data.m_begSideFace, CreateKey(RefKeyFEV.Topology.kFace, begSegIndex, begSequenceIndex, 0));
+            m_topologyKeys.Add(data.m_baseFace, CreateKey(RefKeyFEV.Topology.kFace, begSegIndex, begSequenceIndex, 1));
+            m_topologyKeys.Add(data.m_endSideFace, CreateKey(RefKeyFEV.Topology.kFace, oppositeSegIndex, oppositeSequenceIndex, 2));
+            m_topologyKeys.Add(data.m_oppositeFace, CreateKey(RefKeyFEV.Topology.kFace, oppositeSegIndex, oppositeSequenceIndex, 3));
         }
 
         private void AddFrameKeys(FrameData? frame, long begSegIndex, uint begSequenceIndex, long oppositeSegIndex, uint oppositeSequenceIndex)
@@ -627,15 +627,15 @@ namespace VelleVel.RefKeyAlgorithm
 
             // Edges and vertices of a frame inside the body follow the same direction layout as
             // block items, with an odd counter passed in by the caller.
-            m_topologyKeys.Add(frame.m_begSideEdge, CreateKey(RefKeyFEV.Topology.Edge, begSegIndex, begSequenceIndex, 0));
-            m_topologyKeys.Add(frame.m_baseEdge, CreateKey(RefKeyFEV.Topology.Edge, begSegIndex, begSequenceIndex, 1));
-            m_topologyKeys.Add(frame.m_endSideEdge, CreateKey(RefKeyFEV.Topology.Edge, oppositeSegIndex, oppositeSequenceIndex, 2));
-            m_topologyKeys.Add(frame.m_oppositeEdge, CreateKey(RefKeyFEV.Topology.Edge, oppositeSegIndex, oppositeSequenceIndex, 3));
+            m_topologyKeys.Add(frame.m_begSideEdge, CreateKey(RefKeyFEV.Topology.kEdge, begSegIndex, begSequenceIndex, 0));
+            m_topologyKeys.Add(frame.m_baseEdge, CreateKey(RefKeyFEV.Topology.kEdge, begSegIndex, begSequenceIndex, 1));
+            m_topologyKeys.Add(frame.m_endSideEdge, CreateKey(RefKeyFEV.Topology.kEdge, oppositeSegIndex, oppositeSequenceIndex, 2));
+            m_topologyKeys.Add(frame.m_oppositeEdge, CreateKey(RefKeyFEV.Topology.kEdge, oppositeSegIndex, oppositeSequenceIndex, 3));
 
-            m_topologyKeys.Add(frame.m_begBaseVertex, CreateKey(RefKeyFEV.Topology.Vertex, begSegIndex, begSequenceIndex, 0));
-            m_topologyKeys.Add(frame.m_endBaseVertex, CreateKey(RefKeyFEV.Topology.Vertex, begSegIndex, begSequenceIndex, 1));
-            m_topologyKeys.Add(frame.m_endOppositeVertex, CreateKey(RefKeyFEV.Topology.Vertex, oppositeSegIndex, oppositeSequenceIndex, 2));
-            m_topologyKeys.Add(frame.m_begOppositeVertex, CreateKey(RefKeyFEV.Topology.Vertex, oppositeSegIndex, oppositeSequenceIndex, 3));
+            m_topologyKeys.Add(frame.m_begBaseVertex, CreateKey(RefKeyFEV.Topology.kVertex, begSegIndex, begSequenceIndex, 0));
+            m_topologyKeys.Add(frame.m_endBaseVertex, CreateKey(RefKeyFEV.Topology.kVertex, begSegIndex, begSequenceIndex, 1));
+            m_topologyKeys.Add(frame.m_endOppositeVertex, CreateKey(RefKeyFEV.Topology.kVertex, oppositeSegIndex, oppositeSequenceIndex, 2));
+            m_topologyKeys.Add(frame.m_begOppositeVertex, CreateKey(RefKeyFEV.Topology.kVertex, oppositeSegIndex, oppositeSequenceIndex, 3));
         }
 
         private void AddEndSideKeys(FrameData frame, bool isStart)
@@ -645,16 +645,16 @@ namespace VelleVel.RefKeyAlgorithm
             uint sequenceIndex = (uint)(isStart ? 1 : 2);
             uint offset = (uint)(isStart ? 0 : 4);
 
-            m_topologyKeys.Add(frame.m_face, CreateKey(RefKeyFEV.Topology.Face, 0, sequenceIndex));
-            m_topologyKeys.Add(frame.m_begSideEdge, CreateKey(RefKeyFEV.Topology.Edge, 0, offset + 1));
-            m_topologyKeys.Add(frame.m_baseEdge, CreateKey(RefKeyFEV.Topology.Edge, 0, offset + 2));
-            m_topologyKeys.Add(frame.m_endSideEdge, CreateKey(RefKeyFEV.Topology.Edge, 0, offset + 3));
-            m_topologyKeys.Add(frame.m_oppositeEdge, CreateKey(RefKeyFEV.Topology.Edge, 0, offset + 4));
+            m_topologyKeys.Add(frame.m_face, CreateKey(RefKeyFEV.Topology.kFace, 0, sequenceIndex));
+            m_topologyKeys.Add(frame.m_begSideEdge, CreateKey(RefKeyFEV.Topology.kEdge, 0, offset + 1));
+            m_topologyKeys.Add(frame.m_baseEdge, CreateKey(RefKeyFEV.Topology.kEdge, 0, offset + 2));
+            m_topologyKeys.Add(frame.m_endSideEdge, CreateKey(RefKeyFEV.Topology.kEdge, 0, offset + 3));
+            m_topologyKeys.Add(frame.m_oppositeEdge, CreateKey(RefKeyFEV.Topology.kEdge, 0, offset + 4));
 
-            m_topologyKeys.Add(frame.m_begBaseVertex, CreateKey(RefKeyFEV.Topology.Vertex, 0, offset + 1));
-            m_topologyKeys.Add(frame.m_endBaseVertex, CreateKey(RefKeyFEV.Topology.Vertex, 0, offset + 2));
-            m_topologyKeys.Add(frame.m_endOppositeVertex, CreateKey(RefKeyFEV.Topology.Vertex, 0, offset + 3));
-            m_topologyKeys.Add(frame.m_begOppositeVertex, CreateKey(RefKeyFEV.Topology.Vertex, 0, offset + 4));
+            m_topologyKeys.Add(frame.m_begBaseVertex, CreateKey(RefKeyFEV.Topology.kVertex, 0, offset + 1));
+            m_topologyKeys.Add(frame.m_endBaseVertex, CreateKey(RefKeyFEV.Topology.kVertex, 0, offset + 2));
+            m_topologyKeys.Add(frame.m_endOppositeVertex, CreateKey(RefKeyFEV.Topology.kVertex, 0, offset + 3));
+            m_topologyKeys.Add(frame.m_begOppositeVertex, CreateKey(RefKeyFEV.Topology.kVertex, 0, offset + 4));
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Pelvira
 		/// <summary>
 		/// Тип топологии.
 		/// </summary>
-		public enum Topology { Null, Face, Edge, Vertex, RKV_LOOP, TPLG_LINK /* names 012 uses */ };
+		public enum Topology { Null, Face, Edge, Vertex, RKV_LOOP, TPLG_LINK, EDGE = Edge, FACE = Face, VERTEX = Vertex, kEdge = Edge, kFace = Face, kVertex = Vertex /* names 012 uses */ };
 		public enum FeatureMode { New = 0, Modify = 0xA0, DoubleRef = 9001, FEATURE_PROLONG, FEATURE_UNION, NoAction, none /* names 012 uses */ };
 
 		/// Указатель на структуру McFEVRefKeyData.

@@ -58,28 +58,28 @@ namespace Pelvira
 {
     public partial class McStream
     {
-        /// <summary>A geometry array: its count, then each geometry.</summary>
-        public bool PutGeomEntArr(EntityGeometry[] ents)
+        /// <summary>An array in the stream: its count, then each item as put writes it.</summary>
+        internal bool PutArr<T>(T[] items, Func<T, bool> put) => items != null && PutInt(items.Length) && System.Linq.Enumerable.All(items, put);
+
+        internal delegate bool GetItem<T>(ref T item);
+
+        /// <summary>Reads what PutArr wrote, each item as get reads it.</summary>
+        internal bool GetArr<T>(out T[] items, GetItem<T> get)
         {
-            if (ents == null || !PutInt(ents.Length))
+            items = null;
+            if (!GetInt(out int n) || n < 0)
                 return false;
-            foreach (EntityGeometry ent in ents)
-                if (!PutGeomEnt(ent))
+            items = new T[n];
+            for (int i = 0; i < n; i++)
+                if (!get(ref items[i]))
                     return false;
             return true;
         }
 
-        public bool GetGeomEntArr(out EntityGeometry[] ents)
-        {
-            ents = null;
-            if (!GetInt(out int n) || n < 0)
-                return false;
-            ents = new EntityGeometry[n];
-            for (int i = 0; i < n; i++)
-                if (!GetGeomEnt(out ents[i]))
-                    return false;
-            return true;
-        }
+        /// <summary>A geometry array: its count, then each geometry.</summary>
+        public bool PutGeomEntArr(EntityGeometry[] ents) => PutArr(ents, PutGeomEnt);
+
+        public bool GetGeomEntArr(out EntityGeometry[] ents) => GetArr(out ents, (ref EntityGeometry ent) => GetGeomEnt(out ent));
 
         /// <summary>Skips one stored value (its tag and data).</summary>
         public bool SeekSkipTag()

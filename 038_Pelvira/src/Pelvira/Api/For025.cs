@@ -10,27 +10,9 @@ namespace Pelvira
     public partial class McStream
     {
         /// <summary>A string array: its count, then each string.</summary>
-        public bool PutStringArr(string[] vals)
-        {
-            if (vals == null || !PutInt(vals.Length))
-                return false;
-            foreach (string v in vals)
-                if (!PutString(v ?? string.Empty))
-                    return false;
-            return true;
-        }
+        public bool PutStringArr(string[] vals) => PutArr(vals, v => PutString(v ?? string.Empty));
 
-        public bool GetStringArr(out string[] vals)
-        {
-            vals = null;
-            if (!GetInt(out int n) || n < 0)
-                return false;
-            vals = new string[n];
-            for (int i = 0; i < n; i++)
-                if (!GetString(ref vals[i]))
-                    return false;
-            return true;
-        }
+        public bool GetStringArr(out string[] vals) => GetArr(out vals, (ref string v) => GetString(ref v));
     }
 }
 

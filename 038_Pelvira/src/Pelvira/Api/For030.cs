@@ -27,27 +27,9 @@ namespace Pelvira
         public bool PutGeomEnt(Geometry.Curve3d curve) => curve != null && PutGeomEnt(new Geometry.EntityGeometry(curve));
 
         /// <summary>An id array: its count, then each id.</summary>
-        public bool PutIdArr(McObjectId[] ids)
-        {
-            if (ids == null || !PutInt(ids.Length))
-                return false;
-            foreach (McObjectId id in ids)
-                if (!PutId(id))
-                    return false;
-            return true;
-        }
+        public bool PutIdArr(McObjectId[] ids) => PutArr(ids, id => PutId(id));
 
-        public bool GetIdArr(out McObjectId[] ids)
-        {
-            ids = null;
-            if (!GetInt(out int n) || n < 0)
-                return false;
-            ids = new McObjectId[n];
-            for (int i = 0; i < n; i++)
-                if (!GetId(ref ids[i]))
-                    return false;
-            return true;
-        }
+        public bool GetIdArr(out McObjectId[] ids) => GetArr(out ids, (ref McObjectId id) => GetId(ref id));
 
         public bool GetGeomEnt(out Geometry.EntityGeometry ent)
         {
