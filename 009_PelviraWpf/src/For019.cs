@@ -58,15 +58,3 @@ namespace Pelvira.Wpf.Controls
         }
     }
 }
-
-namespace Pelvira.Wpf.Controls.PropertyGrid
-{
-    /// <summary>The debug property grid of the history panel: the options it is given; it lists nothing yet.</summary>
-    public class PropertyGrid : System.Windows.Controls.Control
-    {
-        public bool CachePropertiesBySelectedObjectType { get; set; }
-        public bool IsReadOnly { get; set; }
-        public bool IsSortingEnabled { get; set; }
-        public bool ShowDescriptionByTooltip { get; set; }
-    }
-}

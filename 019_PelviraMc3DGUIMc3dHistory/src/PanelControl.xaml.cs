@@ -2023,7 +2023,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             dataBinding.Source = item;
             dataBinding.Converter = new TreeItemToDebugWrapperConverter();
             this.DebugPropertyGrid.SetBinding(
-                TagProperty, // 009's PropertyGrid has no SelectedObject property yet: the item is kept in Tag
+                Pelvira.Wpf.Controls.PropertyGrid.PropertyGrid.SelectedObjectProperty,
                 dataBinding);
             // The grid is enabled only while it shows an item.
             this.DebugPropertyGrid.IsEnabled = (item != null);

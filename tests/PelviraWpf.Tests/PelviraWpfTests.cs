@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using Pelvira.Wpf.Controls.McGanttChart;
+using Pelvira.Wpf.Controls.PropertyGrid;
 using Xunit;
 
 namespace PelviraWpf.Tests
@@ -45,6 +48,40 @@ namespace PelviraWpf.Tests
 
             Assert.Equal(monday, helper.CalculationEndDateTime(monday, 0, TaskDurationType.NormaHour));
             Assert.Equal(0, helper.CalcTaskDuration(monday.AddHours(5), monday, TaskDurationType.NormaHour));
+        }
+    }
+
+    public class PropertyGridRowTests
+    {
+        public class Sample
+        {
+            [Category("Size"), DisplayName("Length"), Description("Along the axis")]
+            public double Len { get; set; } = 2;
+            [Category("General")]
+            public string Name { get; set; } = "Wall";
+            [Category("General"), ReadOnly(true)]
+            public int Id { get; set; } = 7;
+            [Browsable(false)]
+            public object Hidden { get; set; }
+        }
+
+        [Fact]
+        public void RowsFollowTheDescriptorsAndTheGridsOptionsAndAnEditReachesTheObject()
+        {
+            var sample = new Sample();
+            List<PropertyItem> rows = PropertyItem.CreateItems(sample, TypeDescriptor.GetProperties(sample), false, true);
+
+            Assert.Equal(new[] { "Id", "Name", "Length" }, rows.Select(r => r.DisplayName));
+            Assert.Equal(new[] { "General", "General", "Size" }, rows.Select(r => r.Category));
+            Assert.Equal(new[] { true, false, false }, rows.Select(r => r.IsReadOnly));
+            Assert.Equal("Along the axis", rows[2].Description);
+            Assert.Equal("2", rows[2].ValueText);
+
+            rows[2].ValueText = "4";
+            Assert.Equal(4.0, sample.Len);
+            Assert.Equal(4.0, rows[2].Value);
+
+            Assert.All(PropertyItem.CreateItems(sample, TypeDescriptor.GetProperties(sample), true, false), r => Assert.True(r.IsReadOnly));
         }
     }
 }
