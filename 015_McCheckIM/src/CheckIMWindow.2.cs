@@ -6,16 +6,18 @@ using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using Pelvira;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Pelvira.DatabaseServices;
 using Pelvira.Runtime;
 using Pelvira.Geometry;
 using DalmeDex;
+using DalmeDex.IFC;
 using DalmeDex.IFC.IfcStructureClasses;
-using McCheckIM.ReportClasses;
-using McCheckIM.RuleClasses;
+using DalmeDex.CheckIM.ReportClasses;
+using DalmeDex.CheckIM.RuleClasses;
 
 
-namespace McCheckIM
+namespace DalmeDex.CheckIM
 {
     public partial class CheckIMWindow : UserControl
     {
@@ -136,9 +138,10 @@ namespace McCheckIM
                                 short slaveVersion = 0;
                                 // Unlike the reports block, the rules block accepts any version,
                                 // and its block end is never checked.
-                                if (streamData.ReadVersionBlockStart(ref masterVersion, ref slaveVersion))
+                                string value = null;
+                                if (streamData.ReadVersionBlockStart(out masterVersion, out slaveVersion))
                                 {
-                                    if (streamData.GetString(out string? value) && value != null)
+                                    if (streamData.GetString(ref value) && value != null)
                                     {
                                         jsonRulesComplex = value;
                                     }
@@ -228,11 +231,12 @@ namespace McCheckIM
                                 // The single-key reports block is accepted only as version 1.0 and
                                 // only with an intact block end. Anything else leaves the reports
                                 // empty without falling back to the numbered keys.
-                                if (streamData.ReadVersionBlockStart(ref masterVersion, ref slaveVersion) &&
+                                string value = null;
+                                if (streamData.ReadVersionBlockStart(out masterVersion, out slaveVersion) &&
                                     masterVersion == 1 &&
                                     slaveVersion == 0)
                                 {
-                                    if (streamData.GetString(out string? value) && value != null)
+                                    if (streamData.GetString(ref value) && value != null)
                                     {
                                         jsonReports = value;
                                     }
@@ -274,9 +278,10 @@ namespace McCheckIM
                                     // Each chunk must be a complete version 2.0 block. A chunk
                                     // that fails this is skipped, not fatal, and reading goes on
                                     // with the next key.
-                                    if (streamData.ReadVersionBlockStart(ref masterVersion, ref slaveVersion) && 
+                                    string value = null;
+                                    if (streamData.ReadVersionBlockStart(out masterVersion, out slaveVersion) && 
                                         masterVersion == 2 && slaveVersion == 0 && 
-                                        streamData.GetString(out string? value) && value != null && 
+                                        streamData.GetString(ref value) && value != null && 
                                         streamData.ReadVersionBlockEnd())
                                     {
                                         List<string>? jsonSerializedStrings = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(value);
@@ -473,8 +478,8 @@ namespace McCheckIM
                     {
                         // && binds tighter than ||, so this reads (isFlat && Flat) || (!isFlat &&
                         // Other). One matching item is enough to list the name.
-                        if (isFlat && item.ObjectClass == ObjectClass.CheckIM_Flat ||
-                            !isFlat && item.ObjectClass == ObjectClass.CheckIM_Other)
+                        if (isFlat && item.ObjectClass == ObjectClass.Flat ||
+                            !isFlat && item.ObjectClass == ObjectClass.Other)
                         {
                             propertyNamesHS.Add(entry.Key);
                             break;
@@ -649,7 +654,7 @@ namespace McCheckIM
                             // Fill non IFC parameters (MC objects)
                             // If "Property Values Union Dict" does not contain both
                             // the property name and the Property Value, then set values
-                            ObjectClass objectClass = isFlat ? ObjectClass.CheckIM_Flat : ObjectClass.CheckIM_Other;
+                            ObjectClass objectClass = isFlat ? ObjectClass.Flat : ObjectClass.Other;
                             System.Windows.Media.ImageSource imageSource = isFlat ? ImageStore.CheckIM_Flat : ImageStore.CheckIM_Other;
                             FilteringCollectionItem filteringCollectionItem = new FilteringCollectionItem(
                                 objectClass, propValue, imageSource);

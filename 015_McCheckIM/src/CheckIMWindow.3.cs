@@ -37,56 +37,5 @@ namespace McCheckIM
             DLGC_WANTCHARS = 0x0080,
         }
 
-        private void RestoreKeyboardFocus() {
-            Keyboard.Focus(LastKeyboardFocusedControl);
-        }
-
-        #region Auto initialization
-        /// <summary>
-        /// Отсечение ненужных объектов
-        /// </summary>
-        private void FilterGraphicObjects() {
-            try {
-                ObjectFilter objectFilter = new ObjectFilter(true) { AllObjects = true };
-                List<McObjectId> objects = objectFilter.GetObjects();
-
-                #region not-ifc objects filtering
-                RegisterNotIfcObjects(objects);
-                #endregion
-
-                // This is set only after registration returns. If collecting or registering
-                // throws, the flag keeps its previous value.
-                ActiveDocRep.IsActivated = true;// метки о начале обработки окна
-            } catch (Exception x) {
-                McContext.DebugOutputMessage(x);
-            }
-        }
-        #endregion
-
-        #region CommandExtensions
-
-        /// <summary>
-        /// Обновливить все проекты и получить результат отчёта
-        /// </summary>
-        private void Check() {
-            try {
-
-                // The cast requires ItemsSource to be an ObservableCollection of JsRuleQuery. Any
-                // other source throws, and the catch only logs it.
-                var rules = Initializer.CheckIMSharedPanelsData.GetAllRules((ObservableCollection<JsRuleQuery>)treeView.ItemsSource);
-
-                foreach (JsRuleQuery rule in rules) {
-                    UpdateNotAvailableToCheckIfcFilePaths(rule);
-                }
-
-                // Availability is evaluated once, after every rule's unavailable file paths have
-                // been refreshed.
-                IsChecksAvailable(rules);
-
-            } catch (Exception x) {
-                McContext.DebugOutputMessage(x);
-            }
-        }
-        #endregion
     }
 }

@@ -36,41 +36,6 @@ namespace McCheckIM
     public partial class CheckIMWindow : UserControl
     {
         /// <summary>
-        /// Обновить список ifc файлов, которые не доступны для проверки
-        /// </summary>
-        /// <param name="rule"></param>
-        private void UpdateNotAvailableToCheckIfcFilePaths(JsRuleQuery rule)
-        {
-            // Folders and a null rule leave the list untouched.
-            if (rule == null || rule.IsFolder)
-                return;
-
-            // Получить текущий документ
-            var doc = McDocument.ActiveDocument;
-            if (doc == null)
-                return;
-
-            // Получить доступ к классу взаимодествия с базой ifc
-            var acess = McDynamicBimAccess.GetAccess();
-            if (acess == null)
-                return;
-
-            // Очистка коллекции
-            while (rule.NotAvailableToCheckIfcFilePaths.Count > 0)
-                rule.NotAvailableToCheckIfcFilePaths.RemoveAt(rule.NotAvailableToCheckIfcFilePaths.Count - 1);
-
-            foreach (var ifcFileRep in ActiveDocRep.IfcDocRep.IfcFileReps.Values)
-            {
-                // An empty SysName adds no paths, so the list stays empty after clearing.
-                var curIfcPath = ifcFileRep.FilePath;
-
-                // Проверка доступности статуса проверки ifc элемента
-                if (!string.IsNullOrEmpty(rule.SysName) && !acess.IsCheckingEnabled(doc.ID, curIfcPath, rule.SysName))
-                    rule.NotAvailableToCheckIfcFilePaths.Add(curIfcPath);
-            }
-        }
-
-        /// <summary>
         /// Обновить нумерацию запросов
         /// </summary>
         /// <param name="rules">Запросы</param>

@@ -1789,6 +1789,19 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
     return isOkay;
   }
 
+  public byte[] BcfPanApi_GetByteRepresentedScreenshot()
+  {
+    // The active view's picture as PNG; null when there is none (the panel then takes its own snapshot picture).
+    System.Drawing.Bitmap image = McDocument.ActiveDocument?.ActiveView?.GetImage();
+    if (image == null)
+      return null;
+    using (MemoryStream stream = new MemoryStream())
+    {
+      image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+      return stream.ToArray();
+    }
+  }
+
   public string BcfPanApi_GetActiveSheetName()
   {
     string result = string.Empty;

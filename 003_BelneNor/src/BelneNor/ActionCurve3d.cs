@@ -3,7 +3,7 @@ namespace BelneNor
     /// <summary>
     /// Holds no state and wraps no native object; it only groups 3D curve actions.
     /// </summary>
-    public class ActionCurve3d
+    public partial class ActionCurve3d
     {
         public ActionCurve3d()
         {

@@ -1,5 +1,5 @@
 namespace BelneNor {
-  public class ActionShell {
+  public partial class ActionShell {
     #region Methods
       /// <summary>
       /// The result wrapper's native pointer is handed to the kernel, which fills it in place, so

@@ -115,7 +115,7 @@ namespace BelneNor
     /// Lofted-curves shell parameters. MPtr assignments borrow the pointer and never release the
     /// previous one.
     /// </summary>
-    public sealed class MbLoftedCurvesShellParams : BelneNor.LoftedCurvesShellParamsBase
+    public sealed partial class MbLoftedCurvesShellParams : BelneNor.LoftedCurvesShellParamsBase
     {
         internal unsafe MbLoftedCurvesShellParams(global::MbLoftedCurvesShellParams* ptr, bool pointerOwner) : base(ptr, pointerOwner) { }
         unsafe internal global::MbLoftedCurvesShellParams* NPtr {get {return RootNPtr;}}

@@ -35,6 +35,9 @@ namespace BelneNor
         public static unsafe implicit operator MbRefItemPtr(global::MbRefItem* ptr) => new MbRefItemPtr(ptr);
         public static unsafe implicit operator MbRefItemPtr(System.IntPtr ptr) => new MbRefItemPtr((global::MbRefItem*)ptr);
         public static unsafe explicit operator global::MbRefItem*(MbRefItemPtr ptr) => ptr.m_ptr;
+        // 025 names the item pointer by the wrapper's class (under `using BelneNor`).
+        public unsafe MbRefItemPtr(BelneNor.MbRefItem* ptr) : this((global::MbRefItem*)ptr) { }
+        public static unsafe implicit operator MbRefItemPtr(BelneNor.MbRefItem* ptr) => new MbRefItemPtr(ptr);
     }
 
     internal sealed partial class ActualTypeObjFactory

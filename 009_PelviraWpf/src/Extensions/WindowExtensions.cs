@@ -34,6 +34,7 @@ namespace Pelvira.Wpf.Extensions {
                 if (parameters.HasFlag(WindowPersistedParameters.Y)) key.SetValue("Y", window.Top.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 if (parameters.HasFlag(WindowPersistedParameters.Width)) key.SetValue("Width", window.Width.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 if (parameters.HasFlag(WindowPersistedParameters.Height)) key.SetValue("Height", window.Height.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                if (parameters.HasFlag(WindowPersistedParameters.WindowState)) key.SetValue("WindowState", window.WindowState.ToString());
             }
         }
 
@@ -50,7 +51,13 @@ namespace Pelvira.Wpf.Extensions {
                 if (parameters.HasFlag(WindowPersistedParameters.Y)) window.Top = Read("Y", window.Top);
                 if (parameters.HasFlag(WindowPersistedParameters.Width)) window.Width = Read("Width", window.Width);
                 if (parameters.HasFlag(WindowPersistedParameters.Height)) window.Height = Read("Height", window.Height);
+                if (parameters.HasFlag(WindowPersistedParameters.WindowState) && Enum.TryParse(key.GetValue("WindowState") as string, out WindowState state)) window.WindowState = state;
             }
+        }
+
+        /// <summary>Makes the window owned by a native window (the application's main window).</summary>
+        public static void SetWin32Owner(this Window window, IntPtr owner) {
+            new WindowInteropHelper(window).Owner = owner;
         }
 
         private sealed class Win32Window : System.Windows.Forms.IWin32Window {

@@ -18,6 +18,7 @@ namespace Pelvira.Wpf.Extensions {
         /// <summary>
         /// All sets every bit, including ones not yet assigned, so new flags are saved too.
         /// </summary>
-        All = UInt32.MaxValue
+        All = UInt32.MaxValue,
+        WindowState = 1 << 4
     }
 }

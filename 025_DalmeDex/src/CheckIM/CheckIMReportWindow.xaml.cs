@@ -1205,7 +1205,7 @@ namespace DalmeDex.CheckIM
 						// Both polygons are moved into the plane of the first one so the cutter
 						// can intersect them in 2D; if the first polygon is not planar, the pair
 						// is skipped.
-						if (locationLoops1.External.IsPlanar(ref loc1Plane) && loc1Plane != null)
+						if (locationLoops1.External.IsPlanar(out loc1Plane, Tolerance.Global) && loc1Plane != null)
 						{
 							var mtrx3dWorldToPlane = Matrix3d.WorldToPlane(loc1Plane);
 							locationLoops1 = locationLoops1.TransformBy(mtrx3dWorldToPlane);
@@ -1241,7 +1241,7 @@ namespace DalmeDex.CheckIM
 				Plane3d surfaceVerticesAsPlane = null;
 				foreach (var locationLoops in locationLoopsList)
 				{
-					if (locationLoops.External.IsPlanar(ref surfaceVerticesAsPlane) && surfaceVerticesAsPlane != null)
+					if (locationLoops.External.IsPlanar(out surfaceVerticesAsPlane, Tolerance.Global) && surfaceVerticesAsPlane != null)
                     {
                         Plane3d foundedKey = null;
                         // Keys are matched by coplanarity rather than dictionary equality, so

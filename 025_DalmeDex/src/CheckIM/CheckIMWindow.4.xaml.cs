@@ -2,6 +2,7 @@ namespace DalmeDex.CheckIM
 {
     using MbCartPoint3D = BelneNor.MbCartPoint3D; using MbSolid = BelneNor.MbSolid; using MbWireFrame = BelneNor.MbWireFrame; using MbCurve3D = BelneNor.MbCurve3D; using MbRefItem = BelneNor.MbRefItem; using MbSNameMaker = BelneNor.MbSNameMaker; using MbLoftedCurvesShellParams = BelneNor.MbLoftedCurvesShellParams;
     using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
+    using WriterC3D = BelneNor.WriterMELROZO;
     using IFC;
 
     using Pelvira;
@@ -794,7 +795,7 @@ namespace DalmeDex.CheckIM
                 ElementaryShellType type = ElementaryShellType.et_Block;
                 var sNameMaker = new MbSNameMaker(
                     0,
-                    MbSNameMaker.ESides.i_SideNone,
+                    MbSNameMaker.ESides.SideNone,
                     0);
                 var results = new MbElementarySolidResults();
 
@@ -833,7 +834,7 @@ namespace DalmeDex.CheckIM
                 return;
             }
 
-            HashSet<long> ifcObjs = isLeft ? jsRQ.IfcObjectIdsLeft : jsRQ.IfcObjectIdsRight;
+            var ifcObjs = isLeft ? jsRQ.IfcObjectIdsLeft : jsRQ.IfcObjectIdsRight;
             HashSet<long> otherObjs = isLeft ? jsRQ.NotIfcObjectIdsLeft : jsRQ.NotIfcObjectIdsRight;
             ifcObjs.Clear();
             otherObjs.Clear();

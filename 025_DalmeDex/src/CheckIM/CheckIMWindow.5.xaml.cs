@@ -30,6 +30,8 @@ using Cursors = System.Windows.Forms.Cursors;
 using DockStyle = System.Windows.Forms.DockStyle;
 using HorizontalAlignment = System.Windows.Forms.HorizontalAlignment;
 using UserControl = System.Windows.Controls.UserControl;
+using WriterC3D = BelneNor.WriterMELROZO;
+using Mc3D = Pelvira.Mc3D;
 
 namespace DalmeDex.CheckIM;
     using MbSolid = BelneNor.MbSolid; using MbWireFrame = BelneNor.MbWireFrame; using MbCurve3D = BelneNor.MbCurve3D; using MbRefItem = BelneNor.MbRefItem; using MbSNameMaker = BelneNor.MbSNameMaker; using Action = System.Action;
@@ -773,7 +775,7 @@ public partial class CheckIMWindow : UserControl
                 }
 
                 System.UIntPtr uIntPtr = System.UIntPtr.Zero;
-                Pelvira.AplicationServices.IMcNotificatorSysLinkWindow mcNotificatorSysLinkWindow = Pelvira.AplicationServices.McNotificator.CreateSysLink($"<a>{DalmeDex.Properties.Resources.IDS_IMPORT}</a>", delegate
+                Pelvira.ApplicationServices.IMcNotificatorSysLinkWindow mcNotificatorSysLinkWindow = Pelvira.AplicationServices.McNotificator.CreateSysLink($"<a>{DalmeDex.Properties.Resources.IDS_IMPORT}</a>", delegate
                 {
                     ((IfcAnnotationManagerWindow)new IfcAnnotationManagerWindow().Initialize(IfcAnnotationManagerPanelMode.FromMo)).Focus();
                     // The captured handle is cleared when the link is used. It is assigned below,

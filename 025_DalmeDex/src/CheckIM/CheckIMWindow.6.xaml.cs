@@ -24,7 +24,6 @@ using Pelvira.DatabaseServices.StandardObjects;
 using Pelvira.Runtime;
 using Pelvira.Plugins;
 using Pelvira.Events;
-using Autodesk.AutoCAD.Windows.ColorDialog;
 using DalmeDex.CheckIM.ReportClasses;
 using DalmeDex.CheckIM.RuleClasses;
 using IfcStoreyKey = System.Collections.Generic.Dictionary<string, System.Collections.Generic.HashSet<string>>; 

@@ -10,6 +10,7 @@ using System.Windows.Shapes;
 
 using Pelvira;
 using Pelvira.AplicationServices;
+using Pelvira.BimAccess;
 using Pelvira.Constants;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
@@ -25,6 +26,41 @@ namespace DalmeDex.CheckIM
 {
     public partial class CheckIMWindow : UserControl
     {
+        /// <summary>
+        /// Обновить список ifc файлов, которые не доступны для проверки
+        /// </summary>
+        /// <param name="rule"></param>
+        private void UpdateNotAvailableToCheckIfcFilePaths(JsRuleQuery rule)
+        {
+            // Folders and a null rule leave the list untouched.
+            if (rule == null || rule.IsFolder)
+                return;
+
+            // Получить текущий документ
+            var doc = McDocument.ActiveDocument;
+            if (doc == null)
+                return;
+
+            // Получить доступ к классу взаимодествия с базой ifc
+            var acess = McDynamicBimAccess.GetAccess();
+            if (acess == null)
+                return;
+
+            // Очистка коллекции
+            while (rule.NotAvailableToCheckIfcFilePaths.Count > 0)
+                rule.NotAvailableToCheckIfcFilePaths.RemoveAt(rule.NotAvailableToCheckIfcFilePaths.Count - 1);
+
+            foreach (var ifcFileRep in ActiveDocRep.IfcDocRep.IfcFileReps.Values)
+            {
+                // An empty SysName adds no paths, so the list stays empty after clearing.
+                var curIfcPath = ifcFileRep.FilePath;
+
+                // Проверка доступности статуса проверки ifc элемента
+                if (!string.IsNullOrEmpty(rule.SysName) && !acess.IsCheckingEnabled(doc.ID, curIfcPath, rule.SysName))
+                    rule.NotAvailableToCheckIfcFilePaths.Add(curIfcPath);
+            }
+        }
+
         /// <summary>
         /// Recursively assigns dotted outline numbers such as "2.3.1" to the rule tree. Top-level
         /// rules have no parent and keep whatever Number they already had, and that value becomes

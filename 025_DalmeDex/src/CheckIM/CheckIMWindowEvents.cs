@@ -258,7 +258,7 @@ namespace DalmeDex.CheckIM
                             }
                             else
                             {
-                                AddNotIfcObjectToRule(id, selectedRule, isLeft, isNeedToAddOtherObjectsCenterLines);
+                                AddNotIfcObjectToRule(id, selectedRule, isLeft, isNeedToAddOtherObjectsCenterLines, true);
                             }
                         }
                     }

@@ -110,7 +110,7 @@ namespace DalmeDex.IFC
                             // A DocRep not yet activated is finalized first so the snapshot copied
                             // below already holds the built tree; an existing snapshot is kept
                             // rather than overwritten.
-                            FinalizeDocumentActivation(deactivateDocRep: true);
+                            FinalizeDocumentActivation(isFinalizedByModal: true);
                             DocRep clone = new DocRep(ActiveDocRep);
 
                             if (!Initializer.DocRepsModal.ContainsKey(documentId))
@@ -225,7 +225,7 @@ namespace DalmeDex.IFC
                         (Initializer.CheckIMPanelInstance != null && Initializer.CheckIMPanelInstance.PanelWrapper != null &&
                             Utils.GetTabVisibility(Initializer.CheckIMPanelInstance.PanelWrapper)))
                     {
-                        FinalizeDocumentActivation(deactivateDocRep: false);
+                        FinalizeDocumentActivation(isFinalizedByModal: false);
                     }
 
                     m_isBlockScrollChanged = false;
@@ -559,7 +559,8 @@ namespace DalmeDex.IFC
                 for (int i = 0; i < count; i++)
                 {
                     // Полный путь до файла
-                    if (!mcStream.GetString(out string fileFullPath))
+                    string fileFullPath = null;
+                    if (!mcStream.GetString(ref fileFullPath))
                     {
                         return false;
                     }
@@ -700,7 +701,7 @@ namespace DalmeDex.IFC
             List<KeyValuePair<int, GroupingElement>> groupingPattern = ActiveDocRep.GroupingPattern;
             // Recorded so later code knows whether IfcSpace is one of the grouping levels.
             ActiveDocRep.IsGroupingPatternContainsIfcSpace =
-                groupingPattern.Exists(x => x.Key == (int) IfcNodesTypes0.IfcSpace);
+                groupingPattern.Exists(x => x.Key == (int) GdGlobals.RegularGroupingTypes.IfcSpace);
 
             // Весь ключа с типом группы
             if (groupingPattern.Any())
@@ -742,7 +743,7 @@ namespace DalmeDex.IFC
                                 // Cоздаёт TviRep по номеру узла и присоединяет к нему все дочерние объекты
                                 TviRep tviRep = CreateTviRep(ifcFileRep.IfcNodeReps[index]);
 
-                                if (primaryGroupNodeType == (int) IfcNodesTypes0.IfcBuildingStorey)
+                                if (primaryGroupNodeType == (int) GdGlobals.RegularGroupingTypes.IfcBuildingStorey)
                                 {
                                     // Storeys alone get their children attached here.
                                     ProcessTviRepChildren(tviRep);

@@ -30,6 +30,9 @@ namespace DalmeDex.IFC {
     private McObjectId m_id;
     public McObjectId Id {get {return m_id;}}
 
+    /// <summary>The document's IFC data: here the same representation (015's copy keeps it apart from the check data).</summary>
+    public DocRep IfcDocRep => this;
+
     private string m_hashScript = null;
     public string HashScript {
       get {return m_hashScript;}

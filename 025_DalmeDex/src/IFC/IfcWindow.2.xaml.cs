@@ -269,7 +269,7 @@ namespace DalmeDex.IFC
                 // On Gstarcad the rebuild raises a selection change of its own. This flag makes
                 // TreeView_SelectedItemsChanged skip pushing that selection back into the model
                 // once.
-                m_isSelectionChangedByPlatform = McContext.PlatformID == PlatformId.Gstarcad;
+                m_isSelectionChangedByPlatform = McContext.PlatformID == Pelvira.PlatformID.Gstarcad;
                 treeView.Reset();
                 ShowIfcInTreeView(null);
                 UpdateNearVisibleNotExpandedTviParents();

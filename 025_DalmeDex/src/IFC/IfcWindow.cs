@@ -343,9 +343,9 @@ namespace DalmeDex.IFC
 
             // A node counts as non-grouping when its type property is one of
             // GdGlobals.NonGroupingTypes. A node without a type property is treated as grouping.
-            if (ActiveDocRep != null && ifcNodeRep.PropertiesValues.ContainsKey((int)IfcBase.PropKind.PROP_TYPE))
+            if (ActiveDocRep != null && ifcNodeRep.PropertiesValues.ContainsKey((int)GdGlobals.RegularGroupingTypes.IfcType))
             {
-                var type = ifcNodeRep.PropertiesValues[(int)IfcBase.PropKind.PROP_TYPE];
+                var type = ifcNodeRep.PropertiesValues[(int)GdGlobals.RegularGroupingTypes.IfcType];
                 if (GdGlobals.NonGroupingTypes.ContainsKey(type))
                 {
                     isNonGrouping = true;

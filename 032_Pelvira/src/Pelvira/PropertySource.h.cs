@@ -649,6 +649,8 @@ List = Exclusive
             Field = (int)(1U << 16),
             Project = (int)(1U << 19),
             KEYVALUE = (int)(1U << 17)
+            // Kinds of object properties that 025's model check reads.
+            , Type = (int)(1U << 20), Height = (int)(1U << 21), Length = (int)(1U << 22), Mass = (int)(1U << 23), Width = (int)(1U << 24), Thickness = (int)(1U << 25)
         }
 
         internal hresult m_hr;

@@ -429,7 +429,7 @@ namespace DalmeDex.IFC.TreeViewClasses
 
             // The type icon is used only when grouping by IFC type and the value has a known
             // common type. Otherwise the generic IfcObject icon is used.
-            if (m_docRep != null && m_propertyIndex == (int)propertystorage_container.PSC_IFCTYPE &&
+            if (m_docRep != null && m_propertyIndex == (int)GD.GdGlobals.RegularGroupingTypes.IfcType &&
                 m_docRep.GroupingValuesIfcCommonTypes.ContainsKey(m_valueIndex))
             {
                 IfcCommonType ifcType = m_docRep.GroupingValuesIfcCommonTypes[m_valueIndex];

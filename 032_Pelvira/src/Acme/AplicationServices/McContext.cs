@@ -494,6 +494,7 @@ UserAppData = DATA_USER,
 FSRootPath = 1000,
 NETPath3 = 1001
     , Addins = 9001, User // names 012 uses
+    , IfcImportSettings = DATA_FILE_IfcImportDefaultSettings_xml, IfcImportSettingsFile = DATA_FILE_IfcImportSettings_xml, IfcImportSettingsUserFile = DATA_FILE_IfcImportSettings_xml, BcfExtensionsSchema = DATA_FILE_BcfExtensions_xsd // names 025 uses
 }
         
         /// <summary>

@@ -10,7 +10,7 @@ namespace Pelvira.AplicationServices
 {
     public enum LanguageID { English, Russian }
 
-    public enum NotificationEnumMgd { Info, Warning, Error }
+    public enum NotificationEnumMgd { Info, Warning, Error, WarningTTL }
 
     public static partial class McContext
     {
@@ -23,7 +23,7 @@ namespace Pelvira.AplicationServices
     }
 
     /// <summary>Messages to the user: the host prints them on standard output.</summary>
-    public static class McNotificator
+    public static partial class McNotificator
     {
         public static void CreateMessage(string message, NotificationEnumMgd type) =>
             McContext.ShowNotification(type == NotificationEnumMgd.Info ? message : type + ": " + message);

@@ -74,6 +74,18 @@ namespace Pelvira.BimAccess
         public System.Collections.Generic.List<long> GetCommandHiddenObjects() => new System.Collections.Generic.List<long>();
         public System.Collections.Generic.List<long> GetCommandShownObjects() => new System.Collections.Generic.List<long>();
         public System.Collections.Generic.List<System.Guid> GetCommandChangedNodes() => new System.Collections.Generic.List<System.Guid>();
+        /// <summary>Whether the engine can run a check (by its system name) on an imported IFC model: not without it.</summary>
+        public bool IsCheckingEnabled(McObjectId docId, string ifcFilePath, string checkSysName) => false;
+        /// <summary>
+        /// The engine's model check: its check tool runs the rules (JSON) over the document's IFC models
+        /// (JSON: their paths and hashes) and writes the report in blocks (report, check, entries). The
+        /// console host has no IFC engine: no check runs.
+        /// </summary>
+        public bool CheckModel(McObjectId docId, string modelScript, string rulesScript, out System.Collections.Generic.List<string> reportBlocks)
+        {
+            reportBlocks = new System.Collections.Generic.List<string>();
+            return false;
+        }
     }
 }
 
@@ -143,5 +155,83 @@ namespace Pelvira.ApplicationServices
 
         /// <summary>Zooms the view so the box is seen: the console host draws no view (plain).</summary>
         public void MakeBoundVisible(Pelvira.Geometry.BoundBlock bound) { }
+
+        /// <summary>The view's picture: the console host draws no view (none).</summary>
+        public System.Drawing.Bitmap GetImage() => null;
+    }
+}
+
+namespace Pelvira.AplicationServices
+{
+    public static partial class McNotificator
+    {
+        private static ulong s_lastMessageId;
+
+        /// <summary>A link window of a message: a click on its link runs the action.</summary>
+        public static Pelvira.ApplicationServices.IMcNotificatorSysLinkWindow CreateSysLink(string linkText, System.Action onClick) =>
+            new Pelvira.ApplicationServices.McNotificatorCtrlWindow { m_pMgdAction = onClick, LinkText = linkText };
+
+        /// <summary>Shows a message with its link window (the host prints both); returns the message's id.</summary>
+        public static System.UIntPtr CreateMessage(string message, NotificationEnumMgd type, System.UIntPtr parent, McNotifyReactor reactor, Pelvira.DataServices.IMgdBaseDialog dialog)
+        {
+            CreateMessage(message, type);
+            if (reactor is Pelvira.ApplicationServices.McNotificatorCtrlWindow link && link.LinkText != null)
+                McContext.ShowNotification(link.LinkText);
+            return new System.UIntPtr(++s_lastMessageId);
+        }
+    }
+}
+
+namespace Pelvira.ApplicationServices
+{
+    partial class McNotificatorCtrlWindow : Pelvira.DataServices.IMgdBaseDialog
+    {
+        internal string LinkText;
+
+        public System.IntPtr GetHandle() => System.IntPtr.Zero;
+    }
+}
+
+namespace Pelvira.DatabaseServices
+{
+    public partial class ObjectFilter
+    {
+        public ObjectFilter() { }
+
+        /// <summary>A filter of the active document's objects (true) or of the documents added later.</summary>
+        public ObjectFilter(bool currentDocument)
+        {
+            if (currentDocument)
+                SetCurrentDocument();
+        }
+    }
+}
+
+namespace Pelvira.Mc3D
+{
+    public partial class Service
+    {
+        /// <summary>The modeller's 3D models of a solid (native pointers): the stand-in engine holds none.</summary>
+        public static bool Get3dModelsFromSolid(McObjectId idSolid, ref System.IntPtr[] models) { models = null; return false; }
+
+        public static void Release3dModels(System.IntPtr[] models) { }
+    }
+}
+
+namespace Pelvira.Services
+{
+    public partial class McHoledAreaCutter
+    {
+        private Pelvira.Geometry.Tolerance m_tolerance = Pelvira.Geometry.Tolerance.Global;
+
+        /// <summary>The tolerance of the cutter's area operations.</summary>
+        public void SetTolerance(Pelvira.Geometry.Tolerance tolerance) => m_tolerance = tolerance;
+
+        /// <summary>Joins a contour into the areas. The area union is the native cutter's work: the areas come back unchanged.</summary>
+        public System.Collections.Generic.ICollection<Pelvira.Symbols.LocationLoops> Join(System.Collections.Generic.ICollection<Pelvira.Symbols.LocationLoops> areas, Pelvira.Geometry.Polyline3d contour) => areas;
+
+        /// <summary>The common area of two areas: native cutter work (none here).</summary>
+        public System.Collections.Generic.ICollection<Pelvira.Symbols.LocationLoops> Intersect(Pelvira.Symbols.LocationLoops first, Pelvira.Symbols.LocationLoops second) =>
+            new System.Collections.Generic.List<Pelvira.Symbols.LocationLoops>();
     }
 }

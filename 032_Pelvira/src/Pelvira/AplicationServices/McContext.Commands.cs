@@ -16,6 +16,7 @@ namespace Pelvira
         BimTeam = 2,
         Spds = 3,
         mcPlatformMC2019 = 4,
+        Gstarcad = 5, // the platform 025's IFC panel names
     }
 
     /// <summary>Configurations of the application (flags).</summary>

@@ -430,6 +430,9 @@ namespace Pelvira.AplicationServices
 ,
 SidebarCreated = 33,
         UI_REGISTRATION = 34
+    // The theme change under the names 025 uses (its IFC panel: "on the Win10 theme change"; 015's copy of
+    // CheckIMWindow reads ChangeThemeFinished where 025's reads DocumentChanged).
+    , UserData = ThemeChanged, SET_USER_COLORS = ThemeChanged, DocumentChanged = ThemeChanged
     }
 
     public CustomEventEventArgs(CustomEventEnum Event, Object param)

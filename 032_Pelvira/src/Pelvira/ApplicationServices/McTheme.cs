@@ -57,6 +57,12 @@ namespace Pelvira.ApplicationServices
             /// Цвет рамки выбранной ячейки.
             /// </summary>
             ActiveCellFrame,
+
+            // Colours of the palettes (panels), which 025's Theme reads.
+            PALETTE_BACKGROUND,
+            PALETTE_TEXT,
+            PALETTE_WINDOW_TEXT,
+            PALETTE_DISABLED_TEXT,
         };
         #endregion
 

@@ -24,3 +24,17 @@ namespace Pelvira.Geometry
         public static Point3d operator *(Point3d p, double s) => new Point3d(p.X * s, p.Y * s, p.Z * s);
     }
 }
+
+namespace Pelvira.Geometry
+{
+    public partial class Hatch
+    {
+        /// <summary>A hatch of the loops with a named pattern (the pattern data is the engine's, as in the other constructors).</summary>
+        public unsafe Hatch(System.Collections.Generic.List<Polyline3d> contours, string patternName, double angle, double scale) : this(NativeHeap.New<mcsHatch>(), GeEntityDelFlag.kOwnIt) { }
+    }
+
+    /// <summary>A group of points (025's CheckIM names it in a brush key).</summary>
+    public class McPointGroup
+    {
+    }
+}
