@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Xml;
 using DalmeDex.CheckIM;
 using DalmeDex.IFC.TreeViewClasses;
 using Pelvira.AplicationServices;
@@ -19,6 +20,30 @@ namespace DalmeDex.Tests
             list.Sort(new ReportCheckEntryStringAsDoubleComparer(typeof(Entry).GetProperty("Value"), false));
             Assert.Equal("10", ((Entry)list[0]).Value);
             Assert.Equal("abc", ((Entry)list[3]).Value);
+        }
+
+        [Fact]
+        public void ImportSettingsOfTheUserOverrideTheDefaultClassesAndEmptyValuesGetDefaults()
+        {
+            // The IFC import settings: the default file's classes, overlaid by the user's file (the dialog's source).
+            var defaults = new XmlDocument();
+            defaults.LoadXml("<root><IfcClass name='IfcWall' layer='Walls' color='RGB(1,2,3)' visible='true'>"
+                + "<IfcClass name='IfcWallStandardCase' layer='Walls' color='ByLayer' visible='true'/></IfcClass>"
+                + "<IfcClass name='IfcSlab' layer='' color='' visible=''/></root>");
+            var user = new XmlDocument();
+            user.LoadXml("<root><IfcClass name='IfcWallStandardCase' layer='W2' color='RGB(9,9,9)' visible='false'/>"
+                + "<IfcClass name='IfcDoor' layer='Doors' color='ByLayer' visible='true'/></root>");
+            var merge = typeof(ReportCheckEntryStringAsDoubleComparer).Assembly.GetType("DalmeDex.IFC.ISD.ImportSettings").GetMethod("MergeXmlSettings");
+
+            var merged = (XmlDocument)merge.Invoke(null, new object[] { defaults, user });
+
+            var nested = (XmlElement)merged.SelectSingleNode("//IfcClass[@name='IfcWallStandardCase']");
+            Assert.Equal(new[] { "W2", "RGB(9,9,9)", "false" }, new[] { nested.GetAttribute("layer"), nested.GetAttribute("color"), nested.GetAttribute("visible") });
+            Assert.Null(merged.SelectSingleNode("//IfcClass[@name='IfcDoor']")); // only classes of the defaults
+            var slab = (XmlElement)merged.SelectSingleNode("root/IfcClass[@name='IfcSlab']");
+            Assert.Equal(new[] { "ByObject", "true" }, new[] { slab.GetAttribute("color"), slab.GetAttribute("visible") });
+            Assert.False(string.IsNullOrEmpty(slab.GetAttribute("layer")));
+            Assert.Equal("Walls", ((XmlElement)defaults.SelectSingleNode("//IfcClass[@name='IfcWallStandardCase']")).GetAttribute("layer")); // defaults untouched
         }
 
         [Fact]
