@@ -17,10 +17,10 @@ namespace SystemVariable.Tests
 {
     public class SysVarMonitorTests
     {
-        static Form s_form;
+        static Form s_window;
         static ControlPanel s_panel;
 
-        /// <summary>The plug-in loaded as the host loads it, SysVarMonitor run once, its panel shown.</summary>
+        /// <summary>The plug-in loaded as the host loads it, SysVarMonitor run once: the panel in the palette window it opens.</summary>
         static ControlPanel Monitor(out StringWriter output)
         {
             HostConsole.Out = output = new StringWriter();
@@ -29,15 +29,9 @@ namespace SystemVariable.Tests
             Application.DocumentManager.Add("");
             CommandTable.Load(typeof(SysVarMonitorCommand).Assembly.Location);
             CommandTable.Run("SysVarMonitor");
-            var palette = (SysVarMonitorPaletteSet)typeof(SysVarMonitorCommand).GetField("monitorPalette", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            Assert.True(palette.Visible);
-            s_panel = palette.ControlPanel;
-            s_panel.Dock = DockStyle.Fill;
-            s_form = new Form { Width = 500, Height = 700 };
-            s_form.Controls.Add(s_panel);
-            s_form.Show();
             Pump();
-            return s_panel;
+            s_window = System.Windows.Forms.Application.OpenForms.Cast<Form>().Single(f => f.Text == "SysVarMonitor" && f.Visible);
+            return s_panel = All(s_window).OfType<ControlPanel>().Single();
         }
 
         static void Pump() => System.Windows.Forms.Application.DoEvents();
@@ -68,13 +62,17 @@ namespace SystemVariable.Tests
         }
 
         [Fact]
-        public void PaletteListsEveryVariableWithItsValue()
+        public void PaletteWindowListsEveryVariableWithItsValueAndTheCommandTogglesIt()
         {
             ControlPanel panel = Monitor(out _);
 
             Assert.Equal(HostConsole.SystemVariables.Keys, All(panel).OfType<NameView>().Select(n => n.Text).OrderBy(n => n));
             Assert.Equal("2", Line(panel, "LUNITS")[2].Text);
             Assert.Equal("Standard", Line(panel, "CMLSTYLE")[2].Text);
+            CommandTable.Run("SysVarMonitor");
+            Assert.False(s_window.Visible);
+            CommandTable.Run("SysVarMonitor");
+            Assert.True(s_window.Visible);
         }
 
         [Fact]

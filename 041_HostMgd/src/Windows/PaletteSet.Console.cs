@@ -3,16 +3,15 @@ using System;
 namespace HostMgd.Windows
 {
 	/// <summary>
-	/// Creating palette sets and adding palettes. The console host shows no palettes: a set wraps
-	/// no native palette set, and each added palette gets the next index.
+	/// Creating palette sets and adding palettes. The set's native object is the host's stand-in
+	/// (stubs/Native/041/PaletteSetWindow.cs): it keeps the palettes' controls and shows the set's window.
 	/// </summary>
 	public partial class PaletteSet
 	{
-		private int m_added;
-
-		public unsafe PaletteSet(string name, string cmd, Guid toolID) : base(null, false)
+		public unsafe PaletteSet(string name, string cmd, Guid toolID) : base(PaletteSetWindow.New(), false)
 		{
 			Name = name;
+			PaletteSetWindow.Of(GetImpObj()).Owner = this;
 		}
 
 		public PaletteSet(string name, Guid toolID) : this(name, null, toolID)
@@ -25,9 +24,10 @@ namespace HostMgd.Windows
 
 		public string Name { get; set; }
 
-		public Palette Add(string name, System.Windows.Forms.Control control)
+		public unsafe Palette Add(string name, System.Windows.Forms.Control control)
 		{
-			return new Palette(this, m_added++);
+			PaletteSetWindow.Of(GetImpObj()).Add(name, control);
+			return new Palette(this, Count - 1);
 		}
 	}
 }

@@ -20,10 +20,6 @@ internal static unsafe partial class Module1
   internal static void* aui(ulong size) => (void*)Marshal.AllocHGlobal((IntPtr)(long)size);
   internal static HostMgEntityJig* awa(HostMgEntityJig* jig, EntityJig owner) => jig;
   internal static HostMgDrawJig* awf(HostMgDrawJig* jig, DrawJig owner) => jig;
-  internal static void bin(hostUiPaletteSet* set, int value) { }
-  internal static void bim(hostUiPaletteSet* set, int index) { }
-  internal static void bil(hostUiPaletteSet* set, int index) { }
-  internal static int bik(hostUiPaletteSet* set) => 0;
   internal static int bij(hostUiPaletteSet* set, hostUiPalette* palette) => -1;
   internal static CWnd* bje(HWND__* hWnd) => (CWnd*)hWnd;
   internal static int biu(CWnd* wnd, CWnd* after, int x, int y, int cx, int cy, uint flags) => 0;
