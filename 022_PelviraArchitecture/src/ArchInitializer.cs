@@ -21,14 +21,10 @@ namespace Pelvira.Architecture
 
             Properties.Resources.Culture = developerLanguage;
             FloorsExplicationResources.Culture = developerLanguage;
-#if ROOMFORM // the room dialog (RoomForm) and its resources are out of the build (see the project file)
             Controls.OpeningsSpecificationResources.Culture = developerLanguage;
             Controls.RoomDialogResources.Culture = developerLanguage;
-#endif
             RoomsExplicationResources.Culture = developerLanguage;
-#if ROOMFORM
             Controls.RoomsTableResources.Culture = developerLanguage;
-#endif
 
             #region Встраивать добавленные объекты в окружающую плиту
             // Terminate detaches this handler with the same method group. An instance-method
@@ -38,9 +34,7 @@ namespace Pelvira.Architecture
                 += OnObjectAppended;
             #endregion
             #region Зарегистрировать редактирование помещений
-#if ROOMFORM
             AplicationServices.GlobalEvents.EditObjects += Controls.RoomForm.RoomsEdit;
-#endif
             #endregion
             #region Зарегистрировать тип McSlab в доступных контейнерах объектов, чтобы его можно было сохранить в локальную базу данных
             // Pairs the slab entity type with its database manager type. The path and name given
@@ -83,10 +77,8 @@ namespace Pelvira.Architecture
             #region Освободить ресурсы класса RoomForm
             // Unsubscribing before RoomUninit keeps any further edit events from reaching RoomForm
             // after its resources are released.
-#if ROOMFORM
             AplicationServices.GlobalEvents.EditObjects -= Controls.RoomForm.RoomsEdit;
             Controls.RoomForm.RoomUninit();
-#endif
             #endregion
         }
 

@@ -122,7 +122,6 @@ namespace Pelvira.Architecture
         #endregion
 
         #region Edit and Serialization
-#if TALVERIA // the edit dialog view models need 009 talveria, not built yet
         /// <summary>
         /// Редактировать объект
         /// </summary>
@@ -133,7 +132,6 @@ namespace Pelvira.Architecture
             var editDialogViewModel = new RoofEditDialogViewModel(this);
             return OnEditCore(editDialogViewModel, pnt, editFlags);
         }
-#endif
 
         /// <summary>
         /// Сериализация объекта Крыша

@@ -104,7 +104,6 @@ namespace Pelvira.Architecture
                 dbEntity.LineTypeName = strParam;            
         }
 
-#if TALVERIA // the edit dialog view models need 009 talveria, not built yet
         // Метод редактирования параметров
         public override hresult OnEdit(
             Point3d pnt,
@@ -113,7 +112,6 @@ namespace Pelvira.Architecture
             SlabEditDialogViewModel vm = new SlabEditDialogViewModel(this);
             return OnEditCore(vm, pnt, editFlags);
         }
-#endif
 
         // Сериализация и десериализация
         public override hresult OnMcDeserialization(McSerializationInfo info)

@@ -1218,7 +1218,6 @@ namespace Pelvira.Architecture
             return hresult.S_OK;
         }
 
-#if TALVERIA // the edit dialog and its view models need 009 talveria, not built yet
         internal hresult OnEditCore(SlabBaseEditDialogViewModel viewModel, Point3d pnt, EditFlags editFlags)
         {
             hresult hRes = hresult.S_OK;
@@ -1250,7 +1249,6 @@ namespace Pelvira.Architecture
 
             return hRes;
         }
-#endif
         #endregion
 
         #region Методы сериализации / десериализации объекта

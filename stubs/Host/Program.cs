@@ -23,6 +23,7 @@ namespace Host
             // 045's collection of the application's system variables is built once, at the start.
             SysVarMngr.Variables variables = SysVarMngr.SysVarObjects.Variables;
             Pelvira.DatabaseServices.McDocumentsManager.GetActiveDoc();
+            EngineCommands.Register();
 
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             IEnumerable<string> plugins = args.Length > 0 ? args.Select(Path.GetFullPath)

@@ -9,7 +9,7 @@ namespace Pelvira.Architecture.Commands
     {
         /// <summary>
         /// Rooms of the old kind are area objects (McSquare) that are not rooms yet: each selected
-        /// one is replaced by a room (McRoom) on its layer, with its colour, line type and weight.
+        /// one is replaced by a room (McRoom) with its contours, on its layer, with its colour, line type and weight.
         /// Other selected objects are left as they are.
         /// </summary>
         public static void OldRoomsToNewRooms()
@@ -21,7 +21,10 @@ namespace Pelvira.Architecture.Commands
                     continue;
                 McDbEntity oldDb = old.DbEntity;
 
-                McDbEntity newDb = new McRoom().DbEntity;
+                var room = new McRoom();
+                foreach (LocationLoops loops in old.Loops)
+                    room.Loops.Add(new LocationLoops(loops));
+                McDbEntity newDb = room.DbEntity;
                 newDb.Layer = oldDb.Layer;
                 newDb.Color = oldDb.Color;
                 newDb.LineTypeName = oldDb.LineTypeName;

@@ -14,6 +14,7 @@ using Renlelia.GUI.Controls.McsPropertyGrid.Editors.TextEditors;
 
 using Pelvira;
 using Pelvira.ApplicationServices;
+using Pelvira.AplicationServices;
 using Pelvira.DataServices;
 using Pelvira.DatabaseServices;
 using Pelvira.WinForms;
@@ -104,7 +105,7 @@ namespace Pelvira.Architecture.Controls
         {
             List<Pelvira.DataServices.Element> custom = new List<Pelvira.DataServices.Element>();
             Pelvira.DataServices.Connection dataSvc = new Pelvira.DataServices.Connection();
-            string pid = Pelvira.ApplicationServices.McParamManager.GetStringParam(20675);
+            string pid = Pelvira.AplicationServices.McParamManager.GetStringParam(20675);
             if (!string.IsNullOrEmpty(pid))
             {
                 var root = dataSvc.GetRoot(pid);
@@ -587,7 +588,7 @@ namespace Pelvira.Architecture.Controls
             {
                 {
                     var doc2 = new XmlDocument();
-                    doc2.Load(Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
+                    doc2.Load(Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
 
                     var nodes = doc2.SelectNodes("root/basic/default_flooring/flooring");
                     if (nodes != null && nodes.Count != 0)
@@ -1222,7 +1223,7 @@ namespace Pelvira.Architecture.Controls
                 if (DefaultXMLs.ContainsKey(this._floorTypeComboBox.Text))
                 {
                     XmlDocument doc2 = new XmlDocument();
-                    doc2.Load(Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
+                    doc2.Load(Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
 
                     var nodes = doc2.SelectNodes("root/basic/default_flooring/flooring");
                     var node = doc2.SelectSingleNode("root/basic/default_flooring");
@@ -1241,7 +1242,7 @@ namespace Pelvira.Architecture.Controls
                             }
                         }
                     }
-                    doc2.Save(Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
+                    doc2.Save(Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
                     this._floorTypeComboBox.SelectedIndex = 0;
                 }
             }
@@ -1264,7 +1265,7 @@ namespace Pelvira.Architecture.Controls
                 #region update floorings.xml file. generate node with flooring and update _flootTypeComboBox
 
                 var doc2 = new XmlDocument();
-                doc2.Load(Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
+                doc2.Load(Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
 
                 var node = doc2.SelectSingleNode("root/basic/default_flooring");
                 // update
@@ -1340,7 +1341,7 @@ namespace Pelvira.Architecture.Controls
                 if (node != null)
                     node.AppendChild(flootE.SelectSingleNode("flooring"));
 
-                doc2.Save(Pelvira.ApplicationServices.McContext.GetDataPath(Pelvira.ApplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
+                doc2.Save(Pelvira.AplicationServices.McContext.GetDataPath(Pelvira.AplicationServices.McContext.DataPathType.MGD_Xml_DefaultFloorings));
             }
             catch (Exception ex)
             {

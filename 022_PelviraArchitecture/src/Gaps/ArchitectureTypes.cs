@@ -28,7 +28,6 @@ namespace Pelvira.Architecture
 
     public enum StyleCategory { None, Wall, Column, Door, Window, Slab, Roof }
 
-    public enum McRoomDrawType { McRdDrawNameArea, McRdDrawNumber, McRdDrawArea, McRdDrawNameFinishedArea, McRdDrawFinishedArea, McRoomDrawTypeCount }
 }
 
 namespace Pelvira.Architecture.Tools

@@ -946,6 +946,12 @@ namespace Pelvira.Architecture.Properties {
             }
         }
         
+        public static string Delete {
+            get {
+                return ResourceManager.GetString("Delete", resourceCulture);
+            }
+        }
+        
         public static string SlabEditDialog_Caption {
             get {
                 return ResourceManager.GetString("SlabEditDialog_Caption", resourceCulture);

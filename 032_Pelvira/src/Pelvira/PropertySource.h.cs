@@ -649,6 +649,7 @@ List = Exclusive
             Field = (int)(1U << 16),
             Project = (int)(1U << 19),
             KEYVALUE = (int)(1U << 17)
+            , ObjectProperty = Object // the name 022 uses
         }
 
         internal hresult m_hr;

@@ -45,5 +45,6 @@ S_OK = s_Ok,
 E_FAIL = e_Fail,
 eNotImpl = e_NotImplemented
     , E_ALREADY_INITIALIZED = 9001, e_WrongMajor, e_undefinedvalue // names 012 uses
+    , E_ABORT = e_Abort // the spelling 022 uses
 }
 }

@@ -5,3 +5,10 @@ namespace Pelvira.Architecture.Operations { }
 namespace Pelvira.UtilityServices { }
 namespace Pelvira.ObjectInterfaces { }
 namespace Pelvira.DrawingObjects { }
+namespace Pelvira.Architecture.SlabDialog { }
+namespace Pelvira.DynamicProperties { }
+namespace Pelvira.Extensions { }
+namespace Pelvira.ServicesImplementation { }
+namespace Pelvira.Properties.Editing { }
+namespace Renlelia.GUI.Controls.McsPropertyGrid.Editors.TextEditors { }
+namespace Pelvira.Architecture.Controls.Selector { }

@@ -260,7 +260,22 @@ namespace Pelvira.DatabaseServices
     public unsafe partial class InputJig
     {
         public static bool CustomInput(global::Pelvira.McObjectId a0, global::Pelvira.McObjectComplexId a1, bool a2, bool a3) { return default; }
-        public global::Pelvira.DatabaseServices.InputResult GetPoint(string a0) => ReadPoint(a0);
+        // A point is asked on the command line. A jig without a prompt (one that only keeps the
+        // application's loop running under a modeless window) has nothing to ask: it serves the
+        // windows' messages until Terminate ends it or no window is shown, and ends as Cancel.
+        public global::Pelvira.DatabaseServices.InputResult GetPoint(string a0)
+        {
+            if (a0 != null)
+                return ReadPoint(a0);
+            m_terminated = false;
+            while (!m_terminated && global::System.Linq.Enumerable.Any(global::System.Linq.Enumerable.Cast<global::System.Windows.Forms.Form>(global::System.Windows.Forms.Application.OpenForms), f => f.Visible))
+            {
+                global::System.Windows.Forms.Application.DoEvents();
+                global::System.Threading.Thread.Sleep(10);
+            }
+            return new global::Pelvira.DatabaseServices.InputResult(0.0, this, -1);
+        }
+        internal bool m_terminated;
         public global::Pelvira.DatabaseServices.InputResult GetAngle(string a0) { return default; }
         public global::Pelvira.DatabaseServices.InputResult GetDistance(string a0) { return default; }
         public bool GetRealNumber(string a0, out double a1, double a2) { a1 = default; return default; }
@@ -563,7 +578,32 @@ namespace Pelvira
 {
     public unsafe partial class McProperties
     {
-        public global::System.Collections.Generic.List<global::Pelvira.McProperty> GetProps() { return new global::System.Collections.Generic.List<global::Pelvira.McProperty>(); }
-        public object this[string name] { get { return null; } set { } }
+        // The engine keeps an object's properties; here each set is a table of values on the object
+        // (an entity's primitive shares the entity's), and a property exists once it has a value.
+        internal global::System.Collections.Generic.Dictionary<string, object> Values
+        {
+            get
+            {
+                global::Pelvira.McPropertySource owner = (m_pPtr as global::Pelvira.DatabaseServices.McDbEntity)?.m_entity ?? m_pPtr;
+                if (owner == null)
+                    return new global::System.Collections.Generic.Dictionary<string, object>();
+                if (!owner.m_propertyValues.TryGetValue(m_iPropType, out var values))
+                    owner.m_propertyValues[m_iPropType] = values = new global::System.Collections.Generic.Dictionary<string, object>();
+                return values;
+            }
+        }
+        public global::System.Collections.Generic.List<global::Pelvira.McProperty> GetProps()
+        {
+            var props = new global::System.Collections.Generic.List<global::Pelvira.McProperty>();
+            foreach (string name in Values.Keys)
+                props.Add(new global::Pelvira.McProperty(name, this));
+            return props;
+        }
+        public object this[string name] { get { return Values.TryGetValue(name, out object value) ? value : null; } set { Values[name] = value; } }
+    }
+
+    public partial class McPropertySource
+    {
+        internal readonly global::System.Collections.Generic.Dictionary<mcsPropertyType, global::System.Collections.Generic.Dictionary<string, object>> m_propertyValues = new global::System.Collections.Generic.Dictionary<mcsPropertyType, global::System.Collections.Generic.Dictionary<string, object>>();
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 {
+    using Graphics = System.Drawing.Graphics; // not the Pelvira.Graphics namespace
     internal partial class DataGridViewMultilineComboBoxEditingControl
     {
         /// <summary>

@@ -494,6 +494,7 @@ UserAppData = DATA_USER,
 FSRootPath = 1000,
 NETPath3 = 1001
     , Addins = 9001, User // names 012 uses
+    , ApplicationData = 9100, MGD_Sys_Profile, MGD_Xml_DefaultFloorings, MGD_Dwg_RoomsFloorFinishConstructions // names 022 uses
 }
         
         /// <summary>
@@ -1984,6 +1985,8 @@ ClearPanel = 3
             ID_IMG_STRIKEOUT = 727,
             
             IMG_OVERLINE = 728,
+            // names 022 uses
+            CreateNew = IMG_CREATE, Delete = IMG_DELETE, Hatching = IMG_HATCH_PARAMETERS, EraseRegion = 729, ObjectReselect = 730,
         }
         
         /// <summary>

@@ -8,14 +8,15 @@ using Pelvira.DatabaseServices;
 
 namespace Pelvira.AplicationServices
 {
-    public enum LanguageID { English, Russian }
+    public enum LanguageID { English, Russian, Rus = Russian }
 
     public enum NotificationEnumMgd { Info, Warning, Error }
 
     public static partial class McContext
     {
-        /// <summary>The application's main window; the console host has none (null).</summary>
-        public static IWin32Window MainWindow() => null;
+        /// <summary>The application's main window: the console host's is a window of its own, never shown, made on first use.</summary>
+        public static IWin32Window MainWindow() => s_mainWindow ?? (s_mainWindow = new Form { Text = ApplicationName(), ShowInTaskbar = false });
+        static Form s_mainWindow;
 
         /// <summary>The language of the user interface, from the UI culture.</summary>
         public static LanguageID LanguageID =>

@@ -402,8 +402,8 @@ namespace Pelvira.AplicationServices
 
     public sealed partial class EditObjectsArgs
     {
-        /// <summary>The edited objects of one type.</summary>
-        public List<McObjectId> GetObjectsByType(Guid type) => new List<McObjectId>();
+        /// <summary>The edited objects of one type (or of a type derived from it).</summary>
+        public List<McObjectId> GetObjectsByType(Guid type) => m_ids.FindAll(id => Pelvira.ApplicationServices.McNativeGate.QuickKindOf(id, type));
     }
 
     public static partial class McParamManager

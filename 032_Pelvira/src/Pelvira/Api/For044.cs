@@ -108,7 +108,7 @@ namespace Pelvira.DatabaseServices
             return int.TryParse(System.Console.In.ReadLine(), out value);
         }
         /// <summary>Ends a prompt the jig waits in.</summary>
-        public void Terminate() { }
+        public void Terminate() { m_terminated = true; }
     }
 }
 
@@ -171,9 +171,27 @@ namespace Pelvira.DatabaseServices
 {
     public partial class McUndoPoint
     {
-        // The engine's undo record of the changes made after Start; nothing is recorded here.
-        public void Start() { }
-        public void Undo() { }
+        // The engine's undo record of the changes made after Start: here the property values of the
+        // active document's objects as Start found them (a second Start keeps the first record),
+        // which Undo puts back.
+        System.Collections.Generic.Dictionary<McPropertySource, System.Collections.Generic.Dictionary<mcsPropertyType, System.Collections.Generic.Dictionary<string, object>>> m_record;
+        public void Start()
+        {
+            if (m_record == null)
+                m_record = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.OfType<McPropertySource>(System.Linq.Enumerable.Select(McDocumentsManager.GetActiveDoc().m_objects.Values, o => (McObject)(o as McDbEntity)?.m_entity ?? o))),
+                    o => o, o => System.Linq.Enumerable.ToDictionary(o.m_propertyValues, p => p.Key, p => new System.Collections.Generic.Dictionary<string, object>(p.Value)));
+        }
+        public void Undo()
+        {
+            if (m_record == null)
+                return;
+            foreach (var record in m_record)
+            {
+                record.Key.m_propertyValues.Clear();
+                foreach (var values in record.Value)
+                    record.Key.m_propertyValues[values.Key] = new System.Collections.Generic.Dictionary<string, object>(values.Value);
+            }
+        }
     }
 }
 

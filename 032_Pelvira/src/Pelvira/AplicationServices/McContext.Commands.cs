@@ -223,8 +223,13 @@ namespace Pelvira.AplicationServices
         {
             // The application's registry key (the root its modules' keys go under); every other kind is a
             // folder beside the application (made as an installed application has it), ending in a separator.
-            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath || type == DataPathType.Addins || type == DataPathType.User)
+            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath || type == DataPathType.Addins || type == DataPathType.User || type == DataPathType.MGD_Sys_Profile)
                 return @"Software\Pelvira";
+            // The kinds that name a data file: the file beside the application.
+            if (type == DataPathType.MGD_Xml_DefaultFloorings)
+                return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultFloorings.xml");
+            if (type == DataPathType.MGD_Dwg_RoomsFloorFinishConstructions)
+                return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RoomsFloorFinishConstructions.dwg");
             return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, type.ToString())).FullName + System.IO.Path.DirectorySeparatorChar;
         }
 

@@ -4,7 +4,7 @@ namespace Pelvira.ApplicationServices
     /// <summary>
     /// Параметры экспорта EMF
     /// </summary>
-    public class McEmfParams : System.IDisposable
+    public partial class McEmfParams : System.IDisposable
     {
         /// <summary>
         /// Owned native block of 64 bytes. It is allocated in the constructors and freed with the

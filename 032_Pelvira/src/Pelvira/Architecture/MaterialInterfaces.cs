@@ -14,7 +14,7 @@ namespace Pelvira.Architecture
     /// <summary>An object built of material layers.</summary>
     public interface IMaterialLayersObject
     {
-        MaterialLayerCollectionBase Materials { get; }
+        MaterialLayerCollectionBase Materials { get; set; }
     }
 
     /// <summary>An object whose members tell of a change before it is made, so it can be cancelled.</summary>

@@ -23,7 +23,7 @@ namespace Pelvira.Architecture
         }
     }
 
-    public class McRoom : McSquare
+    public partial class McRoom : McSquare
     {
         /// <summary>
         /// Does nothing when no handler is attached.

@@ -7,6 +7,7 @@ namespace Pelvira.Geometry
         public unsafe Hatch() : this(NativeHeap.New<mcsHatch>(), GeEntityDelFlag.kOwnIt) { }
         public double Spacing { get; set; }
         public double PatternScale { get; set; } = 1;
+        public string PatternName { get; set; } = "";
     }
 
     public partial class EntityGeometry
