@@ -8,6 +8,9 @@ using Pelvira.Architecture.Commands;
 using Pelvira.DatabaseServices;
 using Pelvira.Objects;
 using Pelvira.Symbols;
+using System.ComponentModel;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace PelviraArchitecture.Tests
@@ -125,6 +128,76 @@ namespace PelviraArchitecture.Tests
             Add(new McSlab());
             string output = Output(ListOfEquipmentCommand.EquipmentList);
             Assert.Equal("Chair\t2" + Environment.NewLine + "Table\t1" + Environment.NewLine, output);
+        }
+        [Fact]
+        public void AnAreaTurnedIntoARoomIsARoom()
+        {
+            string output = HostProcess.Run("edit\nsparea\n0,0\n4000,0\n4000,3000\n0,3000\n\nT_SELECT\n0x1\nconvertToRooms\nT_SELECT\n0x2\nT_GET_TYPE\n", null,
+                HostProcess.Bin("stubs/Host", "TestTool.dll"), HostProcess.Bin("022_PelviraArchitecture", "PelviraArchitecture.dll"));
+            Assert.Contains("Pelvira.Architecture.McRoom", output);
+            Assert.Contains("Select objects to edit:", output);
+        }
+
+        /// <summary>Edits the room as the application does; while the room dialog is up, types number and name into its grid and presses OK or Cancel.</summary>
+        private static void EditRoom(McObjectId room, string number, string name, string button)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "RoomForm" && f.Visible);
+                var grid = (Renlelia.GUI.Controls.McsPropertyGrid.Base.McsPropertyGrid)form?.GetType().GetField("_paramsTabPropertyGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                if (grid?.SelectedObjects == null)
+                    return;
+                timer.Stop();
+                foreach (var value in new[] { ("number", number), ("description", name) })
+                {
+                    PropertyDescriptor property = grid.SetSelectedRow(value.Item1).GetProperties()[0];
+                    property.SetValue(grid.SelectedObjects[0], value.Item2);
+                }
+                ((Button)form.GetType().GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
+            };
+            timer.Start();
+            McObjectManager.EditObjects(new[] { room }.ToList(), default(Pelvira.Geometry.Point3d));
+            timer.Dispose();
+        }
+
+        [Fact]
+        public void RoomDialogPutsNumberAndNameOnTheRoomOnOkOnly()
+        {
+            var area = new McSquare();
+            var outline = new Pelvira.Geometry.Polyline3d(new[] { new Pelvira.Geometry.Point3d(0, 0, 0), new Pelvira.Geometry.Point3d(4000, 0, 0), new Pelvira.Geometry.Point3d(4000, 3000, 0) });
+            outline.SetClosed(true);
+            area.Loops.Add(new LocationLoops(outline));
+            McObjectManager.SelectionSet.SetSelection(new[] { Add(area) }.ToList());
+            OldRoomsToNewRoomsCommand.OldRoomsToNewRooms();
+            McObjectId room = McDocumentsManager.GetActiveDoc().GetObjects().Last(id => McObjectManager.GetObject(id) is McRoom);
+
+            var app = new ArchInitializer();
+            app.Initialize();
+            try
+            {
+                EditRoom(room, "101", "Kitchen", "button5");
+                EditRoom(room, "102", "Hall", "button1");
+            }
+            finally
+            {
+                app.Terminate();
+            }
+            McProperties properties = McObjectManager.GetObject(room).Cast<McDbEntity>().ObjectProperties;
+            Assert.Equal("101", properties["number"]);
+            Assert.Equal("Kitchen", properties["description"]);
+        }
+
+        [Fact]
+        public void SlabDialogWritesAChangedThicknessBackToTheSlab()
+        {
+            // The slab dialog's view model shows its Properties (this descriptor over the slab) in the
+            // dialog's grid; the view model itself holds WPF images, which Mono cannot load.
+            var slab = new McSlab();
+            var properties = (ICustomTypeDescriptor)Activator.CreateInstance(typeof(McSlab).Assembly.GetType("Pelvira.Architecture.ComponentModel.ArchEditableTypeDescriptor"), true);
+            properties.GetType().GetMethod("AddPropertiesFrom").Invoke(properties, new object[] { slab.DbEntity, false });
+            properties.GetProperties().Find(McSlabBase.DynamicPropertyNames.Thickness, false).SetValue(properties, 250.0);
+            Assert.Equal(250, slab.Thickness);
         }
     }
 }

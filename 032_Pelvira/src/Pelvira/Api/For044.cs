@@ -172,14 +172,17 @@ namespace Pelvira.DatabaseServices
     public partial class McUndoPoint
     {
         // The engine's undo record of the changes made after Start: here the property values of the
-        // active document's objects as Start found them (a second Start keeps the first record),
-        // which Undo puts back.
-        System.Collections.Generic.Dictionary<McPropertySource, System.Collections.Generic.Dictionary<mcsPropertyType, System.Collections.Generic.Dictionary<string, object>>> m_record;
+        // active document's objects (an entity's are its own, not its primitive's) as Start found
+        // them (a second Start keeps the first record), which Undo puts back.
+        System.Collections.Generic.List<(McPropertySource Owner, System.Collections.Generic.Dictionary<mcsPropertyType, System.Collections.Generic.Dictionary<string, object>> Values)> m_record;
         public void Start()
         {
-            if (m_record == null)
-                m_record = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.OfType<McPropertySource>(System.Linq.Enumerable.Select(McDocumentsManager.GetActiveDoc().m_objects.Values, o => (McObject)(o as McDbEntity)?.m_entity ?? o))),
-                    o => o, o => System.Linq.Enumerable.ToDictionary(o.m_propertyValues, p => p.Key, p => new System.Collections.Generic.Dictionary<string, object>(p.Value)));
+            if (m_record != null)
+                return;
+            m_record = new System.Collections.Generic.List<(McPropertySource, System.Collections.Generic.Dictionary<mcsPropertyType, System.Collections.Generic.Dictionary<string, object>>)>();
+            foreach (McObject o in McDocumentsManager.GetActiveDoc().m_objects.Values)
+                if (((McObject)(o as McDbEntity)?.m_entity ?? o) is McPropertySource owner)
+                    m_record.Add((owner, System.Linq.Enumerable.ToDictionary(owner.m_propertyValues, p => p.Key, p => new System.Collections.Generic.Dictionary<string, object>(p.Value))));
         }
         public void Undo()
         {
@@ -187,9 +190,9 @@ namespace Pelvira.DatabaseServices
                 return;
             foreach (var record in m_record)
             {
-                record.Key.m_propertyValues.Clear();
-                foreach (var values in record.Value)
-                    record.Key.m_propertyValues[values.Key] = new System.Collections.Generic.Dictionary<string, object>(values.Value);
+                record.Owner.m_propertyValues.Clear();
+                foreach (var values in record.Values)
+                    record.Owner.m_propertyValues[values.Key] = new System.Collections.Generic.Dictionary<string, object>(values.Value);
             }
         }
     }

@@ -375,7 +375,8 @@ namespace Pelvira.Geometry
 		}
 		public override BoundBlock boundBlock(Interval intrv)
 		{
-			return null;
+			// The block around the vertices (no vertex: none).
+			return Points.Count == 0 ? null : BoundBlock.Around(Points);
 		}
 		public override BoundBlock OrthoBoundBlock(Interval intrv)
 		{
