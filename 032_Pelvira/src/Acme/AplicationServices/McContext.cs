@@ -495,6 +495,7 @@ FSRootPath = 1000,
 NETPath3 = 1001
     , Addins = 9001, User // names 012 uses
     , IfcImportSettings = DATA_FILE_IfcImportDefaultSettings_xml, IfcImportSettingsFile = DATA_FILE_IfcImportSettings_xml, IfcImportSettingsUserFile = DATA_FILE_IfcImportSettings_xml, BcfExtensionsSchema = DATA_FILE_BcfExtensions_xsd // names 025 uses
+    , ApplicationData = 9100, MGD_Sys_Profile, MGD_Xml_DefaultFloorings, MGD_Dwg_RoomsFloorFinishConstructions // names 022 uses
 }
         
         /// <summary>
@@ -1985,6 +1986,8 @@ ClearPanel = 3
             ID_IMG_STRIKEOUT = 727,
             
             IMG_OVERLINE = 728,
+            // names 022 uses
+            CreateNew = IMG_CREATE, Delete = IMG_DELETE, Hatching = IMG_HATCH_PARAMETERS, EraseRegion = 729, ObjectReselect = 730,
         }
         
         /// <summary>

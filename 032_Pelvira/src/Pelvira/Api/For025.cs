@@ -192,21 +192,6 @@ namespace Pelvira.ApplicationServices
     }
 }
 
-namespace Pelvira.DatabaseServices
-{
-    public partial class ObjectFilter
-    {
-        public ObjectFilter() { }
-
-        /// <summary>A filter of the active document's objects (true) or of the documents added later.</summary>
-        public ObjectFilter(bool currentDocument)
-        {
-            if (currentDocument)
-                SetCurrentDocument();
-        }
-    }
-}
-
 namespace Pelvira.Mc3D
 {
     public partial class Service

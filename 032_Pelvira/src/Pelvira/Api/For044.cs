@@ -108,7 +108,7 @@ namespace Pelvira.DatabaseServices
             return int.TryParse(System.Console.In.ReadLine(), out value);
         }
         /// <summary>Ends a prompt the jig waits in.</summary>
-        public void Terminate() { }
+        public void Terminate() { m_terminated = true; }
     }
 }
 
@@ -171,9 +171,30 @@ namespace Pelvira.DatabaseServices
 {
     public partial class McUndoPoint
     {
-        // The engine's undo record of the changes made after Start; nothing is recorded here.
-        public void Start() { }
-        public void Undo() { }
+        // The engine's undo record of the changes made after Start: here the property values of the
+        // active document's objects (an entity's are its own, not its primitive's) as Start found
+        // them (a second Start keeps the first record), which Undo puts back.
+        System.Collections.Generic.List<(McPropertySource Owner, System.Collections.Generic.Dictionary<mcsPropertyType, System.Collections.Generic.Dictionary<string, object>> Values)> m_record;
+        public void Start()
+        {
+            if (m_record != null)
+                return;
+            m_record = new System.Collections.Generic.List<(McPropertySource, System.Collections.Generic.Dictionary<mcsPropertyType, System.Collections.Generic.Dictionary<string, object>>)>();
+            foreach (McObject o in McDocumentsManager.GetActiveDoc().m_objects.Values)
+                if (((McObject)(o as McDbEntity)?.m_entity ?? o) is McPropertySource owner)
+                    m_record.Add((owner, System.Linq.Enumerable.ToDictionary(owner.m_propertyValues, p => p.Key, p => new System.Collections.Generic.Dictionary<string, object>(p.Value))));
+        }
+        public void Undo()
+        {
+            if (m_record == null)
+                return;
+            foreach (var record in m_record)
+            {
+                record.Owner.m_propertyValues.Clear();
+                foreach (var values in record.Values)
+                    record.Owner.m_propertyValues[values.Key] = new System.Collections.Generic.Dictionary<string, object>(values.Value);
+            }
+        }
     }
 }
 
