@@ -144,10 +144,10 @@ namespace Pelvira
 {
     public partial class McProperty
     {
-        /// <summary>The standard values of the property as text.</summary>
+        /// <summary>The standard values of the property as text: those of its value's type.</summary>
         public List<string> GetStandardStringValues()
         {
-            var values = Converter?.GetStandardValues();
+            var values = System.ComponentModel.TypeDescriptor.GetConverter(PropertyType).GetStandardValues();
             return values == null ? new List<string>() : values.Cast<object>().Select(v => Convert.ToString(v)).ToList();
         }
     }

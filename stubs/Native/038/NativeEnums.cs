@@ -2,10 +2,10 @@
 // the members the code uses, in the order they are listed by the code.
 #pragma warning disable
 
-/// <summary>Native property-control kinds.</summary>
+/// <summary>Native property-control kinds; 0, a property whose control is not set, is a plain edit box.</summary>
 public enum MCS_CTRL
 {
-    CTRL_CHECKBOX, CTRL_CHECKLIST, CTRL_COMBOBOX, CTRL_COMBOBOX_DIGIT, CTRL_COMBOBOX_DIGIT_IND, CTRL_COMBOBOX_IND,
+    CTRL_CHECKBOX = 1, CTRL_CHECKLIST, CTRL_COMBOBOX, CTRL_COMBOBOX_DIGIT, CTRL_COMBOBOX_DIGIT_IND, CTRL_COMBOBOX_IND,
     CTRL_LISTBOX, CTRL_LISTBOX_DIGIT, CTRL_LISTBOX_IND, CTRL_RADIO,
     mcsCheckedList, mcsColor, mcsLayer, mcsLineWeight, mcsLinetype
 }
