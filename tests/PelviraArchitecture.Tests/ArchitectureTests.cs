@@ -149,12 +149,13 @@ namespace PelviraArchitecture.Tests
                 if (grid?.SelectedObjects == null)
                     return;
                 timer.Stop();
+                // The text goes into each row's value cell, which the grid's editor writes to the room
+                // when the focus leaves it (the next row, then the button clicked).
                 foreach (var value in new[] { ("number", number), ("description", name) })
-                {
-                    PropertyDescriptor property = grid.SetSelectedRow(value.Item1).GetProperties()[0];
-                    property.SetValue(grid.SelectedObjects[0], value.Item2);
-                }
-                ((Button)form.GetType().GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
+                    ((TextBoxBase)grid.SetSelectedRow(value.Item1).Control).Text = value.Item2;
+                var click = (Button)form.GetType().GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                click.Focus();
+                click.PerformClick();
             };
             timer.Start();
             McObjectManager.EditObjects(new[] { room }.ToList(), default(Pelvira.Geometry.Point3d));
