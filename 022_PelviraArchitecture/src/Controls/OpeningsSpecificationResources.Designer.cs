@@ -1,38 +1,10 @@
 namespace Pelvira.Architecture.Controls
 {
     /// <summary>
-    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    ///   A resource class of the room dialogs: ArchInitializer sets its culture, the only member the code names.
     /// </summary>
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal class OpeningsSpecificationResources {
-        
-        private static global::System.Resources.ResourceManager resourceMan;
-        
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        internal OpeningsSpecificationResources() {
-        }
-        
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager {
-            get {
-                if (object.ReferenceEquals(resourceMan, null)) {
-                    resourceMan = new global::System.Resources.ResourceManager("Pelvira.Architecture.Controls.OpeningsSpecificationResources", typeof(OpeningsSpecificationResources).Assembly);
-                }
-                return resourceMan;
-            }
-        }
-        
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
+
+        internal static global::System.Globalization.CultureInfo Culture { get; set; }
     }
 }
