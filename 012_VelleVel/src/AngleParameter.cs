@@ -88,11 +88,11 @@ namespace VelleVel
         {
             short buildNumber, protocolVersion;
             if (!stream.GetVersion(out buildNumber, out protocolVersion))
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             // Only build 1 is understood; anything else is reported as a file read error rather
             // than a generic failure.
             if (buildNumber != 1)
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             if (!stream.GetEnumerable(out m_angleType))
                 return hresult.e_Fail;
             if (!stream.GetDouble(out m_angle))

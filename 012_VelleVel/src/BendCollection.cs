@@ -58,11 +58,11 @@ namespace VelleVel
             short buildNumber, protocolVersion;
             if (!stream.GetVersion(out buildNumber, out protocolVersion))
             {
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             }
             if (buildNumber != 1)
             {
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             }
             int count;
             if (!stream.GetInt(out count))

@@ -139,11 +139,11 @@ namespace VelleVel
             short buildNumber, protocolVersion;
             if (!stream.GetVersion(out buildNumber, out protocolVersion))
             {
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             }
             if (buildNumber != 1)
             {
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             }
             if (!stream.GetBool(out m_allowClosedCorners))
             {

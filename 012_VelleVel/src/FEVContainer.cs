@@ -247,7 +247,7 @@ namespace VelleVel
         public hresult read(McStream stream)
         {
             if (stream.GetVersion(out short buildNumber, out short protocolVersion) == false || buildNumber != 1)
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
             if (stream.GetIdArr(out McObjectId[] ids) == false)
                 return hresult.e_Fail;
             // An empty array leaves the id at its default value.

@@ -137,7 +137,7 @@ namespace VelleVel
         public hresult read(McStream stream)
         {
             if (stream.GetVersion(out short buildNumber, out short protocolVersion) == false || buildNumber != 1)
-                return hresult.e_Fail;
+                return hresult.e_DWG_read_file;
 
             m_solidParts.Clear();
 

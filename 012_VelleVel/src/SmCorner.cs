@@ -345,7 +345,7 @@ namespace VelleVel
             short majorVersion, minorVersion;
             if (!stream.GetVersion(out majorVersion, out minorVersion))
             {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.E_VARSIZENOTMATCH;
             }
             // Cleared before any branch, so a failed read never leaves stale dependencies from an
             // earlier load.
@@ -363,7 +363,7 @@ namespace VelleVel
             // refused.
             if (majorVersion > 4)
             {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.E_VARSIZENOTMATCH;
             }
 
             if (base.read(stream).IsFailure())

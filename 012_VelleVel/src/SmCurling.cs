@@ -435,11 +435,11 @@ namespace VelleVel
             // fields are present.
             if (!stream.GetVersion(out short version, out short selectedVersion))
             {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.e_UnacceptableFormat;
             }
             if (version != 1)
             {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.e_UnacceptableFormat;
             }
             if (base.read(stream).IsFailure())
             {

@@ -156,10 +156,10 @@ namespace VelleVel
             SketchProfile profile = m_profileContainer.GetProfile();
 
             if (profile == null)
-                return hresult.e_InvalidArg;
+                return hresult.e_undefinedvalue;
 
             if (!DbEntity.DocumentID.IsNull || profile.HostSolidID.IsNull)
-                return hresult.e_InvalidArg;
+                return hresult.e_undefinedvalue;
 
             DbEntity.ParentId = profile.HostSolidID;
 
@@ -207,7 +207,7 @@ namespace VelleVel
         public override hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short verMajor, out short verMinor))
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.e_WrongMajor;
 
             // Previous values are kept to detect a change; the fields are then reset so older
             // minor versions, which do not store them, load with these defaults.
@@ -282,7 +282,7 @@ namespace VelleVel
                 m_inThickness = inthickness;
             }
             else
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.e_WrongMajor;
 
 
 

@@ -492,12 +492,12 @@ namespace VelleVel
 
             if (!stream.GetVersion(out majorVersion, out minorVersion))
             {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.E_FILEFORMAT;
             }
 
             if (majorVersion != 1)
             {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.E_FILEFORMAT;
             }
 
             if ((base.read(stream)).IsFailure())

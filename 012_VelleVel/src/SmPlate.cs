@@ -99,12 +99,12 @@ namespace VelleVel
         public override hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.e_FileNotCorrect;
 
             if (major == 2)
                 return ReadMajor2(stream);
             if (major != 3)
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.e_FileNotCorrect;
 
             if (base.read(stream).IsFailure())
                 return hresult.e_Fail;

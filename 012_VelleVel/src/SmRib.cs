@@ -562,7 +562,7 @@ namespace VelleVel
         public override hresult read(McStream stream)
         {
             if (!stream.GetVersion(out short major, out short minor))
-                return hresult.e_Unexpected;
+                return hresult.E_UNKNOWN;
 
             switch (major)
             {
@@ -576,7 +576,7 @@ namespace VelleVel
                     break;
 
                 default:
-                    return hresult.e_Unexpected;
+                    return hresult.E_UNKNOWN;
             }
 
             if (base.read(stream).IsFailure())

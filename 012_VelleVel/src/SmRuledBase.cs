@@ -375,7 +375,7 @@ namespace VelleVel
         //     E:Pelvira.hresult.s_Ok, если функция успешно выполнилась, иначе - кода ошибки.
         
             if (!stream.GetVersion(out var vMajor, out var vMinor))
-                return hresult.e_Fail;
+                return hresult.eReadFailed;
             var segmentationMethod = Mc3D.SheetSolidRuledSegmentationType.sm_Quantity;
             if (vMajor == 2)
                 return ReadMajor2(stream);
@@ -383,7 +383,7 @@ namespace VelleVel
                 // если читаем созданное более новым MC3D, то
                 // не умеем его читать и не можем сделать правильной
                 // сборки, выходим с ошибкой
-                return hresult.e_Fail;
+                return hresult.eReadFailed;
 
             if (base.read(stream).IsFailure())
                 return hresult.e_Fail;

@@ -610,13 +610,13 @@ namespace VelleVel {
         /// </summary>
         public override hresult read(McStream stream) {
             if (!stream.GetVersion(out short version, out short _)) {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.E_MCSTREAM_INVALID_SERIALIZED_DATA;
             }
 
             // Only version 1 is accepted. Any other version makes the whole read fail as invalid
             // data.
             if (version != 1) {
-                return hresult.E_SER_DESERIALIZE_VERSION;
+                return hresult.E_MCSTREAM_INVALID_SERIALIZED_DATA;
             }
 
             if (base.read(stream).IsFailure()) {

@@ -172,7 +172,7 @@ namespace VelleVel
 		public override hresult read(McStream stream)
 		{
 			if (!stream.GetVersion(out short major, out short minor))
-				return hresult.E_SER_DESERIALIZE_VERSION;
+				return hresult.e_NegativeVersionNumber;
 
 			// Major 2 goes to the legacy reader, which reads into the existing fields instead of
 			// fresh containers.
@@ -180,7 +180,7 @@ namespace VelleVel
 				return ReadMajor2(stream);
 
 			if (major != 3)
-				return hresult.E_SER_DESERIALIZE_VERSION;
+				return hresult.e_NegativeVersionNumber;
 
 			hresult baseReadResult = base.read(stream);
 			if (baseReadResult.IsFailure())

@@ -66,8 +66,8 @@ namespace VelleVel
         /// </summary>
         public override hresult read(McStream S)
         {
-            if (S.GetVersion(out short Ver1, out short Ver2) == false) return hresult.e_InvalidArg;
-            if (Ver1 != 1) return hresult.e_InvalidArg;
+            if (S.GetVersion(out short Ver1, out short Ver2) == false) return hresult.e_InvalidInputData;
+            if (Ver1 != 1) return hresult.e_InvalidInputData;
             base.read(S);
             S.GetId(ref m_idPrevBox);
 

@@ -4834,7 +4834,7 @@ namespace McNet3dCmnObjects
          if (!stream.ReadVersionBlockStart(out v, out s))
             return hresult.e_Fail;
          if (v > 1) // > m_version
-            return hresult.SMCERR_FailedToLoadDataVersionNotSupported;
+            return hresult.e_McNoLoadOldVersionObjects;
 
 
          bool m_3dImageSet;

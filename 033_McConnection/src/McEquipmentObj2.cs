@@ -99,17 +99,17 @@ namespace McConnection
 
 			int major = -1, minor = -1;
 			if ( !info.GetValue( "Major", out major ) )
-				return hresult.e_Fail;
+				return hresult.BadObject;
 			if ( !info.GetValue( "Minor", out minor ) )
-				return hresult.e_Fail;
+				return hresult.BadObject;
 			// Files from a newer major version are refused rather than read with an unknown
 			// layout.
 			if ( major > _MajorVer )
-				return hresult.SMCERR_FailedToLoadDataVersionNotSupported;
+				return hresult.NewerTFVersion;
 
 			// Prevent from reading versions older than 2.1 where roots are introduced
 			if ( major < 2 || ( major == 2 && minor < 1 ) )
-				return hresult.E_SER_DESERIALIZE_VERSION;
+				return hresult.NewTypeFace;
 
 
 			// Reads keys in the same set written by OnMcSerialization; any missing key marks the
@@ -118,39 +118,39 @@ namespace McConnection
 			{
 				//  ucs
 				if ( !info.GetValue( "ucsO", ref m_ucsOrigin ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 				if ( !info.GetValue( "ucsX", ref m_ucsX ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 				if ( !info.GetValue( "ucsY", ref m_ucsY ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 
 				// Read geometry insert point.
 				if ( !info.GetValue( "Insert", ref m_ptInsert ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 				// Read insertion geom param
 				if ( !info.GetObject( "param", m_geomParam ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 				if ( !info.GetValue( "uidTT", ref m_uidTraceTemplate ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 				if ( !info.GetValue( "sTTName", ref m_sTraceTemplateName ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 
 				//  Draw graphics from custom object
 				m_arrGraphics.Clear();
 				int GCount = 0;
 				if ( !info.GetValue( "GCount", out GCount ) )
-					return hresult.e_Fail;
+					return hresult.BadObject;
 				// GCount must match the number of "geomN" entries written; N runs 0..GCount-1.
 				for ( int i = 0; i < GCount; i++ )
 				{
 					EntityGeometry geom = new EntityGeometry();
 					if ( !info.GetObject( "geom" + i.ToString(), geom ) )
-						return hresult.e_Fail;
+						return hresult.BadObject;
 					m_arrGraphics.Add( geom );
 				}
 				return hresult.s_Ok;
 			}
-			return hresult.e_Fail;
+			return hresult.BadObject;
 		}
 		//---------------------------------------------------------------------
 		// Set new value in property

@@ -117,35 +117,35 @@ namespace McConnection
             int nMajorVer = -1;
             int nMinorVer = -1;
 
-            if (!info.GetValue("Major", out nMajorVer)) return hresult.e_Fail;
+            if (!info.GetValue("Major", out nMajorVer)) return hresult.e_illegal_data;
 
-            if (!info.GetValue("Minor", out nMinorVer)) return hresult.e_Fail;
+            if (!info.GetValue("Minor", out nMinorVer)) return hresult.e_illegal_data;
 
             // A newer minor version is refused so data this build cannot read is not dropped on a
             // later save.
-            if (nMinorVer > _MinorVer) return hresult.SMCERR_FailedToLoadDataVersionNotSupported;
+            if (nMinorVer > _MinorVer) return hresult.e_new_minor_version;
 
             if (nMajorVer == 2)
             {
-                if (!info.GetValue("NetId", ref m_NetNetId)) return hresult.e_Fail;
+                if (!info.GetValue("NetId", ref m_NetNetId)) return hresult.e_illegal_data;
 
                 // Cleared only after NetId is read; a failure further on returns with the map
                 // partly filled.
                 m_mapLinks.Clear();
 
                 int nCount = 0;
-                if (!info.GetValue("LCount", out nCount)) return hresult.e_Fail;
+                if (!info.GetValue("LCount", out nCount)) return hresult.e_illegal_data;
                 for (int i = 0; i < nCount; ++i)
                 {
                     string sIndex = i.ToString();
                     UInt64 dwKey = 0;
-                    if (!info.GetValue("K" + sIndex, ref dwKey)) return hresult.e_Fail;
+                    if (!info.GetValue("K" + sIndex, ref dwKey)) return hresult.e_illegal_data;
 
                     Point3d posFrom;
-                    if (!info.GetValue("pF" + sIndex, out posFrom)) return hresult.e_Fail;
+                    if (!info.GetValue("pF" + sIndex, out posFrom)) return hresult.e_illegal_data;
 
                     Point3d posTo;
-                    if (!info.GetValue("pT" + sIndex, out posTo)) return hresult.e_Fail;
+                    if (!info.GetValue("pT" + sIndex, out posTo)) return hresult.e_illegal_data;
 
                     var link = new McLinkGeomInfo2();
                     link.posFrom = posFrom;
@@ -157,7 +157,7 @@ namespace McConnection
                 return hresult.s_Ok;
             }
             //Нет устаревшего формата
-            return hresult.e_Fail;
+            return hresult.e_illegal_data;
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace McNet3dCmnObjects.Tests
             var newer = new McStream();
             newer.PutVersion(2, 0);
             newer.WriteVersionBlockEnd();
-            Assert.Equal(hresult.SMCERR_FailedToLoadDataVersionNotSupported, weld.read(McStream.FromRawData(newer.ToByteArray())));
+            Assert.Equal(hresult.e_McNoLoadOldVersionObjects, weld.read(McStream.FromRawData(newer.ToByteArray())));
         }
 
         [Fact]

@@ -39,12 +39,35 @@ s_Success = 2,
 s_Cancel = 309774,
 s_Error = 309775,
 /// <summary>
-/// Other spellings of s_Ok, e_Fail and e_NotImplemented that callers use.
+/// Other spellings of s_Ok, e_Fail, e_NotImplemented and e_Abort that callers use.
 /// </summary>
 S_OK = s_Ok,
 E_FAIL = e_Fail,
-eNotImpl = e_NotImplemented
-    , E_ALREADY_INITIALIZED = 9001, e_WrongMajor, e_undefinedvalue // names 012 uses
-    , E_ABORT = e_Abort // the spelling 022 uses
+eNotImpl = e_NotImplemented,
+E_ABORT = e_Abort,
+/// <summary>
+/// Failures that the plug-ins name, each with a code of its own.
+/// </summary>
+E_ALREADY_INITIALIZED = -2147173869,
+e_WrongMajor = -2147173868,
+e_undefinedvalue = -2147173867,
+BadObject = -2147173866,
+e_DWG_read_file = -2147173865,
+e_illegal_data = -2147173864,
+e_UnsupportedVersion = -2147173863,
+UnexpectedData = -2147173862,
+eReadFailed = -2147173861,
+E_VARSIZENOTMATCH = -2147173860,
+e_UnacceptableFormat = -2147173859,
+E_FILEFORMAT = -2147173858,
+e_FileNotCorrect = -2147173857,
+e_NegativeVersionNumber = -2147173856,
+E_MCSTREAM_INVALID_SERIALIZED_DATA = -2147173855,
+E_UNKNOWN = -2147173854,
+e_McNoLoadOldVersionObjects = -2147173853,
+NewerTFVersion = -2147173852,
+NewTypeFace = -2147173851,
+e_new_minor_version = -2147173850,
+e_InvalidInputData = -2147173849
 }
 }

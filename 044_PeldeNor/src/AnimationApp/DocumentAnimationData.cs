@@ -933,7 +933,7 @@ namespace PeldeNor.AnimationApp
 			{
 				// An unknown major version is refused as a whole, unlike unknown entries inside a
 				// known version, which are kept as proxies.
-				return hresult.e_Unexpected;
+				return hresult.UnexpectedData;
 			}
 
 			if (hr != hresult.s_Ok)
@@ -957,7 +957,7 @@ namespace PeldeNor.AnimationApp
 				return hresult.e_Fail;
 
 			if (1 != iMajor)
-				return hresult.e_Unexpected;
+				return hresult.UnexpectedData;
 
 			if (!stream.GetI64(out m_AnimationDataUniqueHandle))
 				return hresult.e_Fail;
@@ -997,7 +997,7 @@ namespace PeldeNor.AnimationApp
 
 				//если создать не получилось из-за ошибочных данных, гарантируем, что не выйдем из чтения данных на этом
 				//объекте
-				if (hresult.e_Unexpected == hrAnimDataCreate)
+				if (hresult.UnexpectedData == hrAnimDataCreate)
 				{
 					//создать прокси-объект
 					ProxyAnimationData proxyAnimData = new ProxyAnimationData(handle, name, objStream);
@@ -1042,7 +1042,7 @@ namespace PeldeNor.AnimationApp
 				return hresult.e_Fail;
 
 			if (2 != iMajor)
-				return hresult.e_Unexpected;
+				return hresult.UnexpectedData;
 
 			if (!stream.GetI64(out m_AnimationDataUniqueHandle))
 				return hresult.e_Fail;
@@ -1186,7 +1186,7 @@ namespace PeldeNor.AnimationApp
 
 				//если создать не получилось из-за ошибочных данных, гарантируем, что не выйдем из чтения данных на этом
 				//объекте
-				if (hresult.e_Unexpected == hrAnimDataCreate)
+				if (hresult.UnexpectedData == hrAnimDataCreate)
 				{
 					//создать прокси-объект
 					ProxyAnimationData proxyAnimData = new ProxyAnimationData(handle, name, objStream);

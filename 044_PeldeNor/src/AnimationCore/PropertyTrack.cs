@@ -135,7 +135,7 @@ namespace PeldeNor.AnimationCore
             // layout, which lets a newer minor version add data that ReadVersionBlockEnd is
             // expected to pass over.
             if (wMajorVersion != 1)
-       return hresult.e_MakeMeProxy;
+       return hresult.e_UnsupportedVersion;
 
       if(!stream.GetI64(out m_OwnerObjIDHandle))
        return hresult.e_InvalidArg;
@@ -335,7 +335,7 @@ namespace PeldeNor.AnimationCore
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_MakeMeProxy;
+      return hresult.e_UnsupportedVersion;
 
      // The stored type is taken from the stream as written, not checked against the subclass being
      // read. A mismatched tag makes Equals false against a correctly typed value.
@@ -579,7 +579,7 @@ namespace PeldeNor.AnimationCore
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_MakeMeProxy;
+      return hresult.e_UnsupportedVersion;
 
      if(!stream.GetBool(out m_bValue))
       return hresult.e_InvalidArg;
@@ -723,7 +723,7 @@ namespace PeldeNor.AnimationCore
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_MakeMeProxy;
+      return hresult.e_UnsupportedVersion;
 
      if(!stream.GetDouble(out m_rValue))
       return hresult.e_InvalidArg;
@@ -867,7 +867,7 @@ namespace PeldeNor.AnimationCore
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_MakeMeProxy;
+      return hresult.e_UnsupportedVersion;
 
      int nColorARGB = new int();
      if(!stream.GetInt(out nColorARGB))
@@ -1035,7 +1035,7 @@ namespace PeldeNor.AnimationCore
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_MakeMeProxy;
+      return hresult.e_UnsupportedVersion;
 
      if(!stream.GetPoint(out eyePoint))
       return hresult.e_InvalidArg;
@@ -1190,7 +1190,7 @@ namespace PeldeNor.AnimationCore
       return hresult.e_InvalidArg;
 
             if (wMajorVersion != 1)
-      return hresult.e_MakeMeProxy;
+      return hresult.e_UnsupportedVersion;
 
      if(!stream.GetTimeSpan(out m_TimeSpan))
       return hresult.e_InvalidArg;
