@@ -21,6 +21,12 @@ namespace BelneNor
 
             /// <summary> Half round. </summary>
             btHalfRound,
+
+            /// <summary> Chosen by the kernel. </summary>
+            bbAuto,
+
+            /// <summary> Tetragonal. </summary>
+            bbTetragonal,
         }
 
         /// <summary> Types of endings. </summary>

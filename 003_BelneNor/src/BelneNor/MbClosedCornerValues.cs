@@ -20,6 +20,18 @@ namespace BelneNor
 
             /// <summary> Closing corners have ribbed surface ("]I["). For each ribbed surface, parameter values are set independently. </summary>
             ccTight,
+
+            /// <summary> The corner is not closed. </summary>
+            e3CCW_NotClosed,
+
+            /// <summary> The corner is extended to the body. </summary>
+            ccwExtendToBody,
+
+            /// <summary> The corner is added to the angle. </summary>
+            ccwAddToAngleDraw,
+
+            /// <summary> The corner is closed by an ellipse. </summary>
+            ccwEllipse,
         }
 
         /// <summary> One of the three ways of defining point of origin from which height is measured. </summary>
@@ -33,6 +45,12 @@ namespace BelneNor
 
             /// <summary>To the point lying in a space.</summary>
             cpPoint,
+
+            /// <summary>The sheet-metal features' (012) fixed position.</summary>
+            e3CBCP_tewWindow,
+
+            /// <summary>Outside the bends.</summary>
+            bcpOutside,
         }
 
         /// <summary> One of the four ways of overlap formatting. </summary>
@@ -49,6 +67,18 @@ namespace BelneNor
 
             /// <summary>On the line passing through the edges of close corner bends. This line has the shape of an arc of a circle centered at a specified point.</summary>
             cbCircle,
+
+            /// <summary>The same points are kept.</summary>
+            e3CBW_KeepSamePoints,
+
+            /// <summary>The points of the contour are calculated again.</summary>
+            e3CBW_RecalcContourPoints,
+
+            /// <summary>On the body.</summary>
+            cbwOnBody,
+
+            /// <summary>On an ellipse sector.</summary>
+            cbwEllipseSector,
         }
 
         public MbClosedCornerValues(System.IntPtr ptr, [MarshalAs(UnmanagedType.U1)] bool autodelete) : 

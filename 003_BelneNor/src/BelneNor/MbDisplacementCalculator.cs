@@ -49,7 +49,18 @@ namespace BelneNor
 			/// <summary>
 			///     the displacement of the center curve by the mid line
 			/// </summary>
-			dt_Center
+			dt_Center,
+
+			/// <summary> The sheet-metal features' (012) own displacement kinds. </summary>
+			None,
+			MbeOnWidthBend,
+			MbeOnDistFromTangEdges,
+			MbeOnInternalRadius,
+			MbeOnInnerBend,
+			MbeOnThickness,
+			MbeOnExternalRadius,
+			ByBendEdge,
+			BySelectedEdge
 		};
 
 			/// <summary>

@@ -23,6 +23,11 @@ namespace BelneNor
             /// <summary>Ratio of rib segment length <see cref="MbeGapShiftType.gsSegmentRatio"/>.</summary>
             gsSegmentRatio,
             
+            /// <summary>Over height.</summary>
+            ByHeight,
+
+            /// <summary>Over gap, as a ratio.</summary>
+            ByGapByRatio,
         }
 
         /// <summary> Rib position along bend radius.  </summary>

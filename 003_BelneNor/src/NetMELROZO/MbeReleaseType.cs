@@ -8,5 +8,22 @@ public enum MbeReleaseType
   No,
   Only,
   Bend,
-  All
+  All,
+  // The sheet-metal features' (012) own release kinds, each passed on as chosen.
+  MbeRoundedBend,
+  MbeSlot,
+  MbeTrimCorner,
+  SheetStraightLine,
+  SheetByArc,
+  SheetBreak,
+  SheetByPoint,
+  Lined,
+  CutAtEdgeWithRoundedFold,
+  CutAtEdgeBendUnchanged,
+  CutTillEnd,
+  cnRelease,
+  cnNoChanges,
+  cnReleaseV2,
+  mrt_Surface,
+  re_Round
 }

@@ -414,6 +414,25 @@ namespace BelneNor
         /// exclusive upper bound, as in code &lt; (int)rt_ErrorTotal.
         /// </summary>
         rt_ErrorTotal                   = 252, // End of enumeration
+        // The sheet-metal features' (012) own results, each a meaning of its own (they lie above rt_ErrorTotal).
+        r1354_ObjectMissing             = 253, // The faces or edges to work on are missing
+        mrErrInvalidProjection          = 254, // The sketch does not project onto a face
+        UnionBoolean                    = 255, // The difference found the solids to be united
+        InvalidCurve                    = 256, // The bend line is not a curve
+        NullObject                      = 257, // An object is null
+        cmNonFatalWarn                  = 258, // Non-fatal warning
+        cmSevereError                   = 259, // Severe error
+        ArgumentNull                    = 260, // An argument is null
+        EmptyArgumentItem               = 261, // An argument holds no item
+        VariableCreationError           = 262, // A variable could not be created
+        NotSketchPlaneOrSolidResult     = 263, // Neither a sketch plane nor a solid
+        IsNotFaceCreateSolid            = 264, // No face to create the solid on
+        taKillerSilenced                = 265, // The section sketch is missing
+        eExprError                      = 266, // Expression error
+        mrPRECOND_FAIL                  = 267, // A precondition failed
+        OperationCompleteFailed         = 268, // The operation failed
+        mrcFatalGeomworksError          = 269, // Fatal error of the geometry kernel
+        mrGeometryHasAlreadybeenModified = 270, // The geometry has already been modified
     };
 
     /// <summary>
@@ -1017,7 +1036,12 @@ namespace BelneNor
         cm_Same = 0,		// Copy Body with references on same Surface
         cm_KeepHistory,		// Copy Body with references on split Surface
         cm_KeepSurface,		// Copy Surface with references on same Body
-        cm_Copy				// New independent copy of Body and Surface
+        cm_Copy,			// New independent copy of Body and Surface
+        // The sheet-metal features' (012) own modes.
+        Store = 4,			// The result is stored in the given solid
+        kNotCreate = 5,		// No new solid is created
+        eSaveSource = 6,	// The source solid is saved for further use
+        mcCopyKeepTag = 7,	// Copy that keeps the tags of the topology
     };
 
     /// <summary>
