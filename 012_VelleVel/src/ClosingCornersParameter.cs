@@ -95,7 +95,7 @@ namespace VelleVel
                     closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccRip;
                     break;
                 case SheetSolidCloseCornerType.Open:
-                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccRip;
+                    closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.e3CCW_NotClosed;
                     break;
                 case SheetSolidCloseCornerType.Join:
                     closeCornerWay = BelneNor.MbClosedCornerValues.MbeCloseCornerWay.ccTight;
@@ -112,15 +112,15 @@ namespace VelleVel
                     closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbNone;
                     break;
                 case SheetSolidCloseBendsType.Offset:
-                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbChord;
+                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.e3CBW_KeepSamePoints;
                     break;
                 case SheetSolidCloseBendsType.OffsetEnds:
-                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.cbEdge;
+                    closeBendsWay = BelneNor.MbClosedCornerValues.MbeCloseBendsWay.e3CBW_RecalcContourPoints;
                     break;
             }
 
             // The circle position is fixed and not stored with the settings.
-            var closeCirclePos = BelneNor.MbClosedCornerValues.MbeCloseBendsCirclePos.cpBend;
+            var closeCirclePos = BelneNor.MbClosedCornerValues.MbeCloseBendsCirclePos.e3CBCP_tewWindow;
 
             // The allow flag is passed to the constructor and set again through the initializer,
             // so both hold the stored value.

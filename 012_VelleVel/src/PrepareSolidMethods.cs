@@ -26,13 +26,13 @@ namespace VelleVel
         {
             ICollection<MbFace> innerFaces = GetFacesFromSolid(currentSolid, lineBend);
             if (innerFaces.Count == 0)
-                return MbResultType.rt_LostObject;
+                return MbResultType.r1354_ObjectMissing;
 
             // Neighbouring faces share edges, so edges are deduplicated by native pointer;
             // otherwise the same edge would be counted twice when crossings are matched per edge.
             List<MbCurveEdge> innerEdges = innerFaces.SelectMany(n => n.GetAllEdges()).DistinctBy(n => n.MPtr).ToList();
             if (innerEdges.Count == 0)
-                return MbResultType.rt_LostObject;
+                return MbResultType.r1354_ObjectMissing;
             List<MbCartPoint3D> lineBendLimitPoints = lineBend.GetLimitingPoints().ToList();
             HoleContourManager holeContourManager = null;
             // For side relief the bend end points are passed in swapped order, and the contour
@@ -51,7 +51,7 @@ namespace VelleVel
             
             // mcCopyKeepTag keeps tags on the copied topology; existing faces keep their reference
             // keys, and only items created by the hole are left without one for the steps below.
-            MbResultType res = ActionSheet.SheetSolidHole(currentSolid, MbeCopyMode.cm_KeepHistory, profile.GetPlacementC3d(), holeContourManager.m_contours, sheetMetalPars, 
+            MbResultType res = ActionSheet.SheetSolidHole(currentSolid, MbeCopyMode.mcCopyKeepTag, profile.GetPlacementC3d(), holeContourManager.m_contours, sheetMetalPars, 
                 true, new MbSNameMaker_RPArray() { new MbSNameMaker() }, ref resultSolid);
 
             if (res != MbResultType.rt_Success)

@@ -480,17 +480,17 @@ namespace VelleVel
             BendsData = null;
 
             // Enum values not listed below fall back to bbAuto and ebEnd.
-            MbBeadValues.MbeBeadType beadType = MbBeadValues.MbeBeadType.btRound;
+            MbBeadValues.MbeBeadType beadType = MbBeadValues.MbeBeadType.bbAuto;
             switch (m_beadType)
             {
                 case Mc3D.SheetSolidBeadType.Auto:
-                    beadType = MbBeadValues.MbeBeadType.btRound;
+                    beadType = MbBeadValues.MbeBeadType.bbAuto;
                     break;
                 case Mc3D.SheetSolidBeadType.Circular:
                     beadType = MbBeadValues.MbeBeadType.btRound;
                     break;
                 case Mc3D.SheetSolidBeadType.Tetragonal:
-                    beadType = MbBeadValues.MbeBeadType.btUType;
+                    beadType = MbBeadValues.MbeBeadType.bbTetragonal;
                     break;
             }
 
@@ -530,8 +530,8 @@ namespace VelleVel
             // built.
             if (null == face)
             {
-                accErrorStatus(MbResultType.rt_Error, Resources.Strings.SmBuildResult_NoSheetFace);
-                return MbResultType.rt_Error;
+                accErrorStatus(MbResultType.mrErrInvalidProjection, Resources.Strings.SmBuildResult_NoSheetFace);
+                return MbResultType.mrErrInvalidProjection;
             }
             var place = SmUtils.ConvertEntityECSToMbPlacement3D(sketch);
             // Each sketch curve becomes a separate contour projected onto the sketch plane.

@@ -992,9 +992,9 @@ namespace VelleVel
 			// SheetSolidConstant and SheetSolidFromAxis both fall to MbeOnInnerBend here; for them
 			// the calculated value is then replaced in CalculateBendOffset.
 			MbDisplacementCalculator.MbeDisplacementType displacementType =
-				m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidWidthBend ? MbDisplacementCalculator.MbeDisplacementType.dt_OutIn :
-				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidDistanceBendEdge ? MbDisplacementCalculator.MbeDisplacementType.dt_InOut :
-				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidInternalRadius ? MbDisplacementCalculator.MbeDisplacementType.dt_InIn : MbDisplacementCalculator.MbeDisplacementType.dt_InIn));
+				m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidWidthBend ? MbDisplacementCalculator.MbeDisplacementType.MbeOnWidthBend :
+				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidDistanceBendEdge ? MbDisplacementCalculator.MbeDisplacementType.MbeOnDistFromTangEdges :
+				(m_displacementType == SheetSolidDisplacementEdgeType.SheetSolidInternalRadius ? MbDisplacementCalculator.MbeDisplacementType.MbeOnInternalRadius : MbDisplacementCalculator.MbeDisplacementType.MbeOnInnerBend));
 			var releaseType = MbeReleaseType.Bend;
 
 			switch (m_releaseType)
@@ -1003,13 +1003,13 @@ namespace VelleVel
 					releaseType = MbeReleaseType.Bend;
 					break;
 				case SheetSolidReleaseType.SheetSolidRoundBend:
-					releaseType = MbeReleaseType.Bend;
+					releaseType = MbeReleaseType.MbeRoundedBend;
 					break;
 				case SheetSolidReleaseType.SheetSolidSlot:
-					releaseType = MbeReleaseType.Only;
+					releaseType = MbeReleaseType.MbeSlot;
 					break;
 				case SheetSolidReleaseType.SheetSolidTrimCorner:
-					releaseType = MbeReleaseType.All;
+					releaseType = MbeReleaseType.MbeTrimCorner;
 					break;
 			}
 
@@ -1062,16 +1062,16 @@ namespace VelleVel
 			switch (LengthType)
 			{
 				case SheetSolidLengthType.SheetSolidThickness:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnThickness);
 					break;
 				case SheetSolidLengthType.SheetSolidInnerBend:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InIn);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnInnerBend);
 					break;
 				case SheetSolidLengthType.SheetSolidToAxisBend:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_InIn);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnInternalRadius);
 					break;
 				case SheetSolidLengthType.SheetSolidOuterBend:
-					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_OutOut);
+					indent = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.MbeOnExternalRadius);
 					break;
 			}
 

@@ -506,11 +506,11 @@ namespace VelleVel
                     MbSolid subtractionSolid = null;
 
                     // The difference acts only as a precondition: any result other than
-                    // MbResultType.rt_BooleanError stops before the union is attempted.
+                    // MbResultType.UnionBoolean stops before the union is attempted.
                     var mbBooleanOperationParams = new MbBooleanOperationParams(OperationType.bo_Difference, true, new MbSNameMaker());
                     var mbResultType = ActionSolid.BooleanResult(commonUnitedSolid, MbeCopyMode.cm_Copy, unitedSolids[i], MbeCopyMode.cm_Copy, mbBooleanOperationParams, ref subtractionSolid);
 
-                    if (mbResultType != MbResultType.rt_BooleanError)
+                    if (mbResultType != MbResultType.UnionBoolean)
                         return MbResultType.rt_Error;
 
                     MbSolid unionSolid = null;
@@ -554,7 +554,7 @@ namespace VelleVel
             var lineBend = m_profileContainer.GetProfile().AsLineC3D();
             if (lineBend == null)
             {
-                accErrorStatus(MbResultType.rt_CurveError); return MbResultType.rt_CurveError;
+                accErrorStatus(MbResultType.InvalidCurve); return MbResultType.InvalidCurve;
             }
 
             // A split bend is built twice, once per side. The outer-offset piece goes first and
@@ -658,7 +658,7 @@ namespace VelleVel
             MbSolid createSolid = null;
             var lineBend = m_profileContainer.GetProfile().AsLineC3D();
             if (lineBend == null)
-                return MbResultType.rt_CurveError;
+                return MbResultType.InvalidCurve;
 
             var displacementLines = new List<MbLineSegment3D>();
             displacementLines.Add(m_profileContainer.GetProfile().AsLineC3D(m_dDisplacement));
@@ -943,9 +943,9 @@ namespace VelleVel
             switch (m_releaseType)
             {
                 case SheetSolidReleaseType.No: releaseTypeMb = MbeReleaseType.No; break;
-                case SheetSolidReleaseType.ReleaseSheet: releaseTypeMb = MbeReleaseType.All; break;
-                case SheetSolidReleaseType.ReleaseSheetKeepEdges: releaseTypeMb = MbeReleaseType.No; break;
-                case SheetSolidReleaseType.ReleaseSheetWithGap: releaseTypeMb = MbeReleaseType.All; break;
+                case SheetSolidReleaseType.ReleaseSheet: releaseTypeMb = MbeReleaseType.cnRelease; break;
+                case SheetSolidReleaseType.ReleaseSheetKeepEdges: releaseTypeMb = MbeReleaseType.cnNoChanges; break;
+                case SheetSolidReleaseType.ReleaseSheetWithGap: releaseTypeMb = MbeReleaseType.cnReleaseV2; break;
             }				
 
             // The cone angle goes through A2R, while the bend angle is used as calculated in

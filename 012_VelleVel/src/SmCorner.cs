@@ -467,33 +467,33 @@ namespace VelleVel
             }
             // Corner types the switch does not cover keep ccwAddToAngleDraw, the same value as
             // LoopOut.
-            MbClosedCornerValues.MbeCloseCornerWay cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccOverlap; //по умолчанию
+            MbClosedCornerValues.MbeCloseCornerWay cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwAddToAngleDraw; //по умолчанию
             switch (m_cornerType)
             {
                 case SheetSolidCloseCornerType.LoopIn:
-                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccTight;
+                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwExtendToBody;
                     break;
                 case SheetSolidCloseCornerType.LoopOut:
-                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccOverlap;
+                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwAddToAngleDraw;
                     break;
                 case SheetSolidCloseCornerType.Ellips:
-                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccOverlap;
+                    cornerWay = MbClosedCornerValues.MbeCloseCornerWay.ccwEllipse;
                     break;
                 default:
                     break;
             }
             // Bends types the switch does not cover keep cbwOnBody, the same value as Sheear.
-            MbClosedCornerValues.MbeCloseBendsWay bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbEdge;
+            MbClosedCornerValues.MbeCloseBendsWay bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwOnBody;
             switch (m_bendsType)
             {
                 case SheetSolidCloseBendsType.Sheear:
-                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbEdge;
+                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwOnBody;
                     break;
                 case SheetSolidCloseBendsType.Circle:
                     bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbCircle;
                     break;
                 case SheetSolidCloseBendsType.EllipsArc:
-                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbCircle;
+                    bendsWay = MbClosedCornerValues.MbeCloseBendsWay.cbwEllipseSector;
                     break;
                 default:
                     break;
@@ -501,7 +501,7 @@ namespace VelleVel
 
             // Apart from the gap and the two flags, the bend circle position, the zeros, the 0.4
             // factors and the pi/4 angle are fixed here and cannot be set by the user.
-            MbClosedCornerValues cornerValues = new MbClosedCornerValues(cornerWay, bendsWay, MbClosedCornerValues.MbeCloseBendsCirclePos.cpAngle,
+            MbClosedCornerValues cornerValues = new MbClosedCornerValues(cornerWay, bendsWay, MbClosedCornerValues.MbeCloseBendsCirclePos.bcpOutside,
                  m_gap, 0, 0, 0.4, 0.4, Math.PI / 4, m_isOverlapSide, m_isProlong);
             MbResultType res = MbResultType.rt_Success;
             // With no edges the input solid comes back unchanged and the result is hrOK.
@@ -509,13 +509,13 @@ namespace VelleVel
             MbSolid ps = currentSolid;
             foreach (var item in m_edges.IDs)
             {
-                if (item.ConvertToC3D<MbCurveEdge>() is not MbCurveEdge edge) return MbResultType.rt_ParameterError;
+                if (item.ConvertToC3D<MbCurveEdge>() is not MbCurveEdge edge) return MbResultType.NullObject;
 
                 res = CreateSolid(ps, cornerValues, ref createdSolid, edge);
 
                 // Only NullObject stops the loop; any other failure code moves on, and only the
                 // code from the last edge is returned.
-                if (res == MbResultType.rt_ParameterError) return res;
+                if (res == MbResultType.NullObject) return res;
 
                 // Each edge is closed on the output of the previous one, so the edges are applied
                 // one after another in list order.
@@ -527,7 +527,7 @@ namespace VelleVel
         /// <summary>Замыкание угла по одному ребру</summary>
         private MbResultType CreateSolid(MbSolid currentSolid, MbClosedCornerValues cornerValues, ref MbSolid createdSolid, MbCurveEdge edge)
         {
-            MbResultType res = MbResultType.rt_ParameterError;
+            MbResultType res = MbResultType.NullObject;
             var key = SmUtils.GetRefKeyFEV(edge);
 
             if (key.IsNull) return res;

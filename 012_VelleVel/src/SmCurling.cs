@@ -608,7 +608,7 @@ namespace VelleVel
             // result edges against them, so lines from an earlier build must not remain.
             m_curData.m_buffBendSegments = new List<MbLineSegment3D>();
 
-            MbResultType val = MbResultType.rt_Error;
+            MbResultType val = MbResultType.cmNonFatalWarn;
             switch (m_curlingType)
             {
                 case SheetSolidCurlingType.Straight:
@@ -932,7 +932,7 @@ namespace VelleVel
             param.side2 = new MbSweptSide(m_curData.Thickess);
             param.side1 = new MbSweptSide(0);
             // createdSolid is both the input and the output of this call.
-            resT = ActionSheet.SheetSolidPlate(createdSolid, BelneNor.MbeCopyMode.cm_Same, m_curData.SheetPlacement, contourArray, param, new MbSNameMaker_RPArray() { new MbSNameMaker(index) }, ref createdSolid);
+            resT = ActionSheet.SheetSolidPlate(createdSolid, BelneNor.MbeCopyMode.Store, m_curData.SheetPlacement, contourArray, param, new MbSNameMaker_RPArray() { new MbSNameMaker(index) }, ref createdSolid);
             var v1 = m_curData.SideVector;
             Vector3d vecResult = new(-v1.x, -v1.y, -v1.z);
             if (resT == MbResultType.rt_Success && !IsSuppressed)
@@ -959,7 +959,7 @@ namespace VelleVel
             createdSolid = null;
             if (currentSolid == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             // For the 180° first bend of radius R, the second bend is placed on the face 2R away
@@ -967,7 +967,7 @@ namespace VelleVel
             double dist = m_radius.Length * 2 + (inside ? 0 : m_curData.Thickess);
             if (!GetParallelFace(currentSolid, dist, out var face, out var edge))
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             var sp = new MbCartPoint3D(edge.begVertex.cartPoint.x, edge.begVertex.cartPoint.y, edge.begVertex.cartPoint.z);
@@ -987,7 +987,7 @@ namespace VelleVel
 
             // в стандартном методе будет строиться первый сгиб радиусом m_radius а вторым параметром в скобочках будет radiusFillet2
             double Radius = CalcRad2;
-            var param = new MbBendOverSegValues(m_coefficient, Radius, angle, 0, 0, !inside, MbeReleaseType.All);
+            var param = new MbBendOverSegValues(m_coefficient, Radius, angle, 0, 0, !inside, MbeReleaseType.mrt_Surface);
             // Index 2 makes the refkeys of this bend differ from those of the first bend, which
             // uses 1.
             var resT = CreateOverSeg(currentSolid, out createdSolid, lineSeg, param, face, 2);
@@ -1030,7 +1030,7 @@ namespace VelleVel
             createdSolid = null;
             var faces = new List<MbFace>() { face };
             // The bend is applied to the single given face only.
-            MbResultType resT = ActionSheet.BendSheetSolidOverSegment(currentSolid, BelneNor.MbeCopyMode.cm_Same, new MbFace_RPArray(faces), segCurve, false, param, new MbSNameMaker(), ref createdSolid);
+            MbResultType resT = ActionSheet.BendSheetSolidOverSegment(currentSolid, BelneNor.MbeCopyMode.Store, new MbFace_RPArray(faces), segCurve, false, param, new MbSNameMaker(), ref createdSolid);
             // Refkeys are assigned only for an unsuppressed feature.
             if (resT == MbResultType.rt_Success && !IsSuppressed)
             {
@@ -1088,12 +1088,12 @@ namespace VelleVel
             createdSolid = null;
             if (currentSolid == null || m_curData.SheetFace == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
             var facePlane = m_curData.SheetFace.GetEntityGeometry().Plane;
             if (facePlane == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             var faces = new List<MbFace>();
@@ -1127,7 +1127,7 @@ namespace VelleVel
 
             if (curFace == null || curEdge == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             // From that face the walk crosses to the opposite parallel edge, then moves to its
@@ -1136,30 +1136,30 @@ namespace VelleVel
             // warning.
             if (!GetNextEdgeAndFace(curFace, curEdge, out curFace, out curEdge))
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             curEdge = curEdge.GetPairEdge();
             if (curEdge == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             curFace = curEdge.GetFaces().Find(o => o.IsSheetFace());
             if (curFace == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
 
             if (!GetNextEdgeAndFace(curFace, curEdge, out curFace, out curEdge))
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             if (!GetNextEdgeAndFace(curFace, curEdge, out curFace, out curEdge))
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
             var sp = new MbCartPoint3D(curEdge.begVertex.cartPoint.x, curEdge.begVertex.cartPoint.y, curEdge.begVertex.cartPoint.z);
             var ep = new MbCartPoint3D(curEdge.endVertex.cartPoint.x, curEdge.endVertex.cartPoint.y, curEdge.endVertex.cartPoint.z);
@@ -1170,7 +1170,7 @@ namespace VelleVel
             m_curData.m_buffBendSegments.Add(seg2);
 
             // The second bend uses the sweep angle in radians and CalcRad2.
-            var param = new MbBendOverSegValues(m_coefficient, CalcRad2, m_sweepingAngle.CalculatedAngleInRadians, 0, 0, true, MbeReleaseType.All);
+            var param = new MbBendOverSegValues(m_coefficient, CalcRad2, m_sweepingAngle.CalculatedAngleInRadians, 0, 0, true, MbeReleaseType.mrt_Surface);
 
 
             return CreateOverSeg(currentSolid, out createdSolid, seg, param, curFace, 2);
@@ -1263,7 +1263,7 @@ namespace VelleVel
             if (currentSolid == null || m_curData.BaseEdge == null || m_curData.BaseEdge.GetEntityGeometry().LineSeg == null ||
                 m_curData.LineSegment == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             m_curData.m_buffBendSegments.Add(m_curData.LineSegment);
@@ -1274,11 +1274,11 @@ namespace VelleVel
             // a warning.
             if (faces.Count != 1)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.cmNonFatalWarn;
             }
 
             // Index 1 marks refkeys produced by the first bend.
-            var param = new MbBendOverSegValues(m_coefficient, radius, radAngle, 0, 0, false, MbeReleaseType.All);
+            var param = new MbBendOverSegValues(m_coefficient, radius, radAngle, 0, 0, false, MbeReleaseType.mrt_Surface);
 
             return CreateOverSeg(currentSolid, out createdSolid, m_curData.LineSegment, param, faces[0], 1);
         }
@@ -1463,8 +1463,8 @@ namespace VelleVel
 
             if (edges == null || solid == null || edges.Count == 0)
             {
-                accErrorStatus(MbResultType.rt_Error);
-                return MbResultType.rt_Error;
+                accErrorStatus(MbResultType.cmSevereError);
+                return MbResultType.cmSevereError;
             }
             m_curData.Thickess = edges.First().Key.GetThicknessMetal();
             // currentSolid accumulates the union over all edges; solid is not used after this.
@@ -1484,7 +1484,7 @@ namespace VelleVel
                 listParam.Add(new BendParameters(m_length, radius, angle, true, false));
                 if (!CreateContour(out var contourArray, out var cropContourArray, listParam))
                 {
-                    res = MbResultType.rt_Error;
+                    res = MbResultType.cmNonFatalWarn;
                     break;
                 }
 
@@ -1512,13 +1512,13 @@ namespace VelleVel
                 // it joins.
                 if (SolidsIntersect(currentSolid, newCorner))
                 {
-                    res = MbResultType.rt_Error;
+                    res = MbResultType.cmNonFatalWarn;
                     break;
                 }
                 newPlate = newCorner;
                 MbSolid newRes = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                res = ActionSolid.BooleanResult(currentSolid, BelneNor.MbeCopyMode.cm_Same, newPlate, BelneNor.MbeCopyMode.cm_Same, param, ref newRes);
+                res = ActionSolid.BooleanResult(currentSolid, BelneNor.MbeCopyMode.Store, newPlate, BelneNor.MbeCopyMode.Store, param, ref newRes);
                 currentSolid = newRes;
                 if (res != MbResultType.rt_Success)
                 {
@@ -1582,7 +1582,7 @@ namespace VelleVel
             MbSolid source = null;
             MbBooleanOperationParams param = new(OperationType.bo_Intersect, true, new MbSNameMaker());
             // A successful boolean intersection means the bodies share volume.
-            return ActionSolid.BooleanResult(solid1, BelneNor.MbeCopyMode.cm_Same, solid2, BelneNor.MbeCopyMode.cm_Same, param, ref source) == MbResultType.rt_Success;
+            return ActionSolid.BooleanResult(solid1, BelneNor.MbeCopyMode.Store, solid2, BelneNor.MbeCopyMode.Store, param, ref source) == MbResultType.rt_Success;
         }
 
         /// <summary>
@@ -1593,7 +1593,7 @@ namespace VelleVel
         private MbResultType CreateCenteredSolid(MbSolid currentSolid, out MbSolid createdSolid)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.rt_Error;
+            MbResultType val = MbResultType.cmNonFatalWarn;
             var edges = GetActualEdges();
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
@@ -1620,7 +1620,7 @@ namespace VelleVel
                 };
                 if (!CreateContour(out var contourArray, out var cropContourArray, listOfpars))
                 {
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
 
                 MbSolid newPlate = null;
@@ -1652,11 +1652,11 @@ namespace VelleVel
                 if (SolidsIntersect(currentObj, cutter))
                 {
                     currentObj = null;
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
                 MbSolid buffObj = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.cm_Same, cutter, BelneNor.MbeCopyMode.cm_Same, param, ref buffObj);
+                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
                 currentObj = buffObj;
 
                 if (val != MbResultType.rt_Success)
@@ -1675,7 +1675,7 @@ namespace VelleVel
         private MbResultType CreateOpenLoopSolid(MbSolid currentSolid, out MbSolid createdSolid)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.rt_Error;
+            MbResultType val = MbResultType.cmNonFatalWarn;
             var edges = GetActualEdges();
 
             if (edges == null || currentSolid == null || edges.Count == 0)
@@ -1700,7 +1700,7 @@ namespace VelleVel
                 };
                 if (!CreateContour(out var contourArray, out var cropContourArray, listOfpars))
                 {
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
 
                 MbSolid newPlate = null;
@@ -1726,11 +1726,11 @@ namespace VelleVel
                 if (SolidsIntersect(currentObj, cutter))
                 {
                     currentObj = null;
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
                 MbSolid buffObj = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.cm_Same, cutter, BelneNor.MbeCopyMode.cm_Same, param, ref buffObj);
+                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
                 if (val != MbResultType.rt_Success)
                 {
                     return val;
@@ -1752,7 +1752,7 @@ namespace VelleVel
         private MbResultType CropSolid(MbSolid mainSolid, out MbSolid createdSolid, MbContour_RPArray cropContourArray, uint index, MbCurveEdge edge)
         {
             createdSolid = null;
-            MbResultType resT = MbResultType.rt_Error;
+            MbResultType resT = MbResultType.cmNonFatalWarn;
 
             MbSolid cropPlate = null;
             resT = CreatePlate(out cropPlate, cropContourArray, index, edge);
@@ -1761,7 +1761,7 @@ namespace VelleVel
                 return resT;
             }
             MbBooleanOperationParams param = new(OperationType.bo_Difference, true, new MbSNameMaker());
-            resT = ActionSolid.BooleanResult(mainSolid, BelneNor.MbeCopyMode.cm_Same, cropPlate, BelneNor.MbeCopyMode.cm_Same, param, ref createdSolid);
+            resT = ActionSolid.BooleanResult(mainSolid, BelneNor.MbeCopyMode.Store, cropPlate, BelneNor.MbeCopyMode.Store, param, ref createdSolid);
             return resT;
         }
 
@@ -1775,7 +1775,7 @@ namespace VelleVel
         private MbResultType CreateTwoBendSolid(MbSolid currentSolid, out MbSolid createdSolid, bool inside)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.rt_Error;
+            MbResultType val = MbResultType.cmNonFatalWarn;
             var edges = GetActualEdges();
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
@@ -1802,7 +1802,7 @@ namespace VelleVel
                 };
                 if (!CreateContour(out var contourArray, out var cropContourArray, listParam))
                 {
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
 
 
@@ -1834,17 +1834,17 @@ namespace VelleVel
                 if (CurlingType == SheetSolidCurlingType.DoubleShelf && Pelvira.Mc3D.Service.CheckShellSelfInt_c3d(cutter.MPtr.ToNativePtr(), 2))
                 {
                     currentObj = null;
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
                 if (SolidsIntersect(currentObj, cutter))
                 {
                     currentObj = null;
-                    return MbResultType.rt_Error;
+                    return MbResultType.cmNonFatalWarn;
                 }
 
                 MbSolid buffObj = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.cm_Same, cutter, BelneNor.MbeCopyMode.cm_Same, param, ref buffObj);
+                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
                 if (val != MbResultType.rt_Success)
                 {
                     return val;

@@ -759,15 +759,15 @@ namespace VelleVel
             BendsData = null;
             NeedToUniteCreateSolid = false;
             if (currentSolid == null)
-                return MbResultType.rt_ParameterError;
+                return MbResultType.ArgumentNull;
 
             // Edges that cannot be resolved are dropped. When IsReversedDirection is set, each
             // edge is replaced by its pair edge.
             var mbEdges = GetActualEdges();
             if (mbEdges.Count == 0)
             {
-                this.accErrorStatus(MbResultType.rt_Empty, "");
-                return MbResultType.rt_Empty;
+                this.accErrorStatus(MbResultType.EmptyArgumentItem, "");
+                return MbResultType.EmptyArgumentItem;
             }
             // Thickness is taken from the first edge and applied to all edges.
             double thickness = mbEdges[0].GetThicknessMetal();
@@ -775,7 +775,7 @@ namespace VelleVel
 
             Distance sideLength, sideDistance;
             var param = CreateBuildOptions(calculator, mbEdges[0], out sideLength, out sideDistance);
-            var fRes = MbResultType.rt_ParameterError;
+            var fRes = MbResultType.ArgumentNull;
             // None and any unlisted value fall back to one plain build over all edges.
             switch (m_overlappingsProcessing)
             {
@@ -810,7 +810,7 @@ namespace VelleVel
         {
             createdSolid = null;
 
-            MbResultType resCreate = MbResultType.rt_ParameterError;
+            MbResultType resCreate = MbResultType.ArgumentNull;
             List<CrossEdge> crossEdges = null;
             List<MbCurveEdge> aloneEdges = null;
 
@@ -902,7 +902,7 @@ namespace VelleVel
 
                 // If the edge can no longer be found, the build stops with ArgumentNull.
                 if (selectEdges.Count == 0)
-                    return MbResultType.rt_ParameterError;
+                    return MbResultType.ArgumentNull;
                 resCreate = CreateSolid(currentSolid, selectEdges, param, out createdSolid);
                 if (resCreate != MbResultType.rt_Success)
                     return resCreate;
@@ -915,7 +915,7 @@ namespace VelleVel
         {
             createdSolid = null;
 
-            MbResultType resCreate = MbResultType.rt_ParameterError;
+            MbResultType resCreate = MbResultType.ArgumentNull;
             // Width-based trimming is applied only to a 90° bend (exact comparison) with more than
             // one edge. All other cases get a plain build.
             if (m_angleSet.Degree != 90 || edges.Count == 1)
@@ -980,7 +980,7 @@ namespace VelleVel
                 selectEdges.RemoveAll(n => !SmUtils.GetRefKeyFEV(n).Equals(edgeKey));
 
                 if (selectEdges.Count == 0)
-                    return MbResultType.rt_ParameterError;
+                    return MbResultType.ArgumentNull;
                 resCreate = CreateSolid(currentSolid, selectEdges, param, out createdSolid);
                 if (resCreate != MbResultType.rt_Success)
                     return resCreate;
@@ -1414,13 +1414,13 @@ namespace VelleVel
             sideDistance = CalculateDistanceSide(widthSlot, edge.metricLength, left.Distance, right.Distance);
 
             // смещение оси изгиба
-            MbDisplacementCalculator.MbeDisplacementType calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_Center;
+            MbDisplacementCalculator.MbeDisplacementType calculatorType = MbDisplacementCalculator.MbeDisplacementType.None;
             // The two "by parameter" types fall through to None here. CalculateBendOffset then
             // replaces the result with the user displacement.
             switch (m_displacementType)
             {
                 case SheetSolidDisplacementEdgeType.NoOffset:
-                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_InOut;
+                    calculatorType = MbDisplacementCalculator.MbeDisplacementType.ByBendEdge;
                     break;
                 case SheetSolidDisplacementEdgeType.BackSide:
                     calculatorType = MbDisplacementCalculator.MbeDisplacementType.dt_OutOut;
@@ -1442,16 +1442,16 @@ namespace VelleVel
             switch (m_releaseType)
             {
                 case SheetSolidReleaseType.Lined:
-                    param.type = MbeReleaseType.Only;
+                    param.type = MbeReleaseType.Lined;
                     break;
                 case SheetSolidReleaseType.CutAtEdgeWithRoundedFold:
-                    param.type = MbeReleaseType.Bend;
+                    param.type = MbeReleaseType.CutAtEdgeWithRoundedFold;
                     break;
                 case SheetSolidReleaseType.CutAtEdgeBendUnchanged:
-                    param.type = MbeReleaseType.Only;
+                    param.type = MbeReleaseType.CutAtEdgeBendUnchanged;
                     break;
                 case SheetSolidReleaseType.CutTillEnd:
-                    param.type = MbeReleaseType.All;
+                    param.type = MbeReleaseType.CutTillEnd;
                     break;
             }
             param.deepness = m_bendOffset;
@@ -1473,10 +1473,10 @@ namespace VelleVel
             switch (m_lengthType)
             {
                 case SheetSolidLengthType.FromSelectedEdge:
-                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_OutProj);
+                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.BySelectedEdge);
                     break;
                 case SheetSolidLengthType.FromSheetExternalLayer:
-                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center);
+                    lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.None);
                     break;
                 case SheetSolidLengthType.FromSheetMiddleLayer:
                     lengthSide = calculator.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.dt_Center);

@@ -298,14 +298,14 @@ namespace VelleVel
             BendsData = (SmC3dBendsData)null;
             NeedToUniteCreateSolid = false;
             if (this.m_profileContainer.ID.IsNull)
-                return MbResultType.rt_Error;
+                return MbResultType.mrGeometryHasAlreadybeenModified;
 
             m_profileContainer.UpdateGeometry();
             var profile = m_profileContainer.GetProfile();
             var placement = profile.GetPlacementC3d();
             var contour = profile.GetCloseContoursC3D();
             var sideOfShell = CreateBuildOptions(currentSolid, ref placement, out var thickness);
-            MbResultType result = MbResultType.rt_Error;
+            MbResultType result = MbResultType.mrGeometryHasAlreadybeenModified;
             // The options from CreateBuildOptions are replaced here; only its thickness, and the
             // placement it may move, are kept. Bend factor and radius are fixed because the hole
             // has no bends.

@@ -343,15 +343,15 @@ namespace VelleVel
             var sketch = m_sketchContainer.GetSketch();
             if (sketch == null)
             {
-                accErrorStatus(MbResultType.rt_Error, Resources.Strings.SmBuildResult_NoProfile);
-                return MbResultType.rt_Error;
+                accErrorStatus(MbResultType.VariableCreationError, Resources.Strings.SmBuildResult_NoProfile);
+                return MbResultType.VariableCreationError;
             }
 
             var face = sketch?.PlanarEntityID.ConvertToC3D<MbFace>();
             if (face == null)
             {
-                accErrorStatus(MbResultType.rt_Error, Resources.Strings.SmBuildResult_FaceError);
-                return MbResultType.rt_Error;
+                accErrorStatus(MbResultType.VariableCreationError, Resources.Strings.SmBuildResult_FaceError);
+                return MbResultType.VariableCreationError;
             }
 
             var place = SmUtils.ConvertEntityECSToMbPlacement3D(sketch);

@@ -698,7 +698,7 @@ namespace VelleVel
             MbCurve3D lineBend = m_profileContainer.GetProfile().AsLineC3D();
             if (lineBend == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.NotSketchPlaneOrSolidResult;
             }
             List<MbFace> faces = new List<MbFace>();
             currentSolid.GetFaces(faces);
@@ -708,7 +708,7 @@ namespace VelleVel
             if (faces.Count() == 0)
             {
                 Logger.LogError("Пересекаемые сегментом грани не найдены.");
-                return MbResultType.rt_FaceError;
+                return MbResultType.IsNotFaceCreateSolid;
             }
             // Thickness comes from the first matching face and then sets the radius, so both
             // depend on which face comes first.
@@ -904,20 +904,20 @@ namespace VelleVel
                 // the unsigned displacement together with the direction flag.
                 m_dDisplacement = m_isReversedDirection ? -displacement : displacement;
             }
-            MbeReleaseType releaseType = MbeReleaseType.Only;
+            MbeReleaseType releaseType = MbeReleaseType.SheetStraightLine;
             switch (m_releaseType)
             {
                 case SheetSolidReleaseType.StraightLine:
-                    releaseType = MbeReleaseType.Only;
+                    releaseType = MbeReleaseType.SheetStraightLine;
                     break;
                 case SheetSolidReleaseType.Arc:
-                    releaseType = MbeReleaseType.Bend;
+                    releaseType = MbeReleaseType.SheetByArc;
                     break;
                 case SheetSolidReleaseType.Break:
-                    releaseType = MbeReleaseType.All;
+                    releaseType = MbeReleaseType.SheetBreak;
                     break;
                 case SheetSolidReleaseType.Pointed:
-                    releaseType = MbeReleaseType.Only;
+                    releaseType = MbeReleaseType.SheetByPoint;
                     break;
                 // Any unlisted release type falls back to a straight line.
                 default:

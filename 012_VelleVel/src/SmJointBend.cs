@@ -437,7 +437,7 @@ namespace VelleVel
 
       // Проверка на создание сечения из 2 контуров через эскиз
       if (m_sketchContainer.ID.IsNull)
-        return BelneNor.MbResultType.rt_Error;
+        return BelneNor.MbResultType.taKillerSilenced;
 
       // Edges that cannot be converted to the C3D kernel are dropped. If none remain, the build
       // stops with cannotSetParams.
@@ -473,7 +473,7 @@ namespace VelleVel
 
       return BelneNor.ActionSheet.SheetSolidJointBend(
         currentSolid,
-        BelneNor.MbeCopyMode.cm_Same,
+        BelneNor.MbeCopyMode.kNotCreate,
         placement,
         contour,
         new BelneNor.MbCurveEdge_RPArray(sequenceEdges.ToList()),

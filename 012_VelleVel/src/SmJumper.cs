@@ -707,14 +707,14 @@ namespace VelleVel
 
             BendsData = null;
             NeedToUniteCreateSolid = false;
-            BelneNor.MbResultType result = BelneNor.MbResultType.rt_Error;
+            BelneNor.MbResultType result = BelneNor.MbResultType.eExprError;
             // Recomputed on every build from the current edges, length, radius and coefficient.
             m_crossInfo = new CrossSolidInfo(m_edges, m_length, m_radius, m_coefficient);
             if (!m_crossInfo.m_isReady)
             {
                 // Some failed checks do not set m_errorMessage.
-                accErrorStatus(BelneNor.MbResultType.rt_Error, m_crossInfo.m_errorMessage);
-                return BelneNor.MbResultType.rt_Error;
+                accErrorStatus(BelneNor.MbResultType.eExprError, m_crossInfo.m_errorMessage);
+                return BelneNor.MbResultType.eExprError;
             }
 
             // These flags are refreshed here, and CreateBendsData reads ShowLength, so they must
@@ -751,9 +751,9 @@ namespace VelleVel
                                 var operParams = new MbBooleanOperationParams(
                                 BelneNor.OperationType.bo_Union, true, new MbSNameMaker());
                                 result = ActionSolid.BooleanResult(initSolid,
-                                                                               MbeCopyMode.cm_KeepHistory,
+                                                                               MbeCopyMode.eSaveSource,
                                                                                createdSolid,
-                                                                               MbeCopyMode.cm_KeepHistory,
+                                                                               MbeCopyMode.eSaveSource,
                                                                                operParams, ref resultSolid);
                                 if (result == BelneNor.MbResultType.rt_Success)
                                 {
@@ -790,8 +790,8 @@ namespace VelleVel
             // No candidate reached the second edge, so the build fails with no geometry.
             if (!isExtencion)
             {
-                accErrorStatus(BelneNor.MbResultType.rt_Error, "");
-                return BelneNor.MbResultType.rt_Error;
+                accErrorStatus(BelneNor.MbResultType.eExprError, "");
+                return BelneNor.MbResultType.eExprError;
             }
 
 
@@ -839,14 +839,14 @@ namespace VelleVel
             }
             else if (m_needUnitedSolids)
             {
-                result = MbResultType.rt_Error;
+                result = MbResultType.eExprError;
                 // One host per edge. Exactly two are needed, and InitialEdges has already required
                 // the hosts to differ.
                 List<McObjectId> edgeHost = m_edges.IDs.Select(o => o.GetParentId()).ToList();
 
                 if (edgeHost.Count != 2)
                 {
-                    return MbResultType.rt_Error;
+                    return MbResultType.eExprError;
                 }
 
                 // The first edge's host is the first item and the second edge's host is the other
@@ -854,7 +854,7 @@ namespace VelleVel
                 BooleanFeature boolInstrument = new BooleanFeature();
                 if (!boolInstrument.SetFirstItem(edgeHost[0]) || !boolInstrument.AddOtherItem(edgeHost[1]))
                 {
-                    return MbResultType.rt_Error;
+                    return MbResultType.eExprError;
                 }
 
                 if (McDocumentsManager.GetActiveDoc().AddObject(boolInstrument.DbEntity))
@@ -866,7 +866,7 @@ namespace VelleVel
                 }
                 else
                 {
-                    return MbResultType.rt_Error;
+                    return MbResultType.eExprError;
                 }
             }
 
@@ -1148,7 +1148,7 @@ namespace VelleVel
             metalValue.side2 = new MbSweptSide(m_crossInfo.m_thickness);
             metalValue.side1 = new MbSweptSide(0.0);
             result = ActionSheet.SheetSolidPlate(createdSolid,
-                                                 MbeCopyMode.cm_KeepHistory,
+                                                 MbeCopyMode.eSaveSource,
                                                  m_crossInfo.m_data1.SheetPlacement,
                                                  contourArray,
                                                  metalValue,
@@ -1189,15 +1189,15 @@ namespace VelleVel
 
             if (faces.Count != 1)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.eExprError;
             }
 
             var bendParams = new MbBendOverSegValues(m_coefficient, m_crossInfo.m_radius, angle, 0,
-                0, false, MbeReleaseType.Bend);
+                0, false, MbeReleaseType.re_Round);
             createdSolid = null;
 
             MbResultType result = ActionSheet.BendSheetSolidOverSegment(
-            currentSolid, MbeCopyMode.cm_KeepHistory,
+            currentSolid, MbeCopyMode.eSaveSource,
                    new MbFace_RPArray(faces), lineSegment, false, bendParams,
                  new MbSNameMaker(index),
                      ref createdSolid);

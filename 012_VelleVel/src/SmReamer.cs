@@ -580,8 +580,8 @@ namespace VelleVel
             var ACTUAL_GEO_CONT_FIXED = SmUtils.FindActualFace(m_fixedFace.ID);
             if (ACTUAL_GEO_CONT_FIXED.IsNull)
             {
-                accErrorStatus(BelneNor.MbResultType.rt_ParameterError, Strings.SmBuildResult_FaceError);
-                return BelneNor.MbResultType.rt_ParameterError;
+                accErrorStatus(BelneNor.MbResultType.mrPRECOND_FAIL, Strings.SmBuildResult_FaceError);
+                return BelneNor.MbResultType.mrPRECOND_FAIL;
             }
 
             //Получим все гибы тела
@@ -604,8 +604,8 @@ namespace VelleVel
 
             if (fixedFace == null)
             {
-                accErrorStatus(BelneNor.MbResultType.rt_ParameterError, Strings.SmBuildResult_FaceError);
-                return BelneNor.MbResultType.rt_ParameterError;
+                accErrorStatus(BelneNor.MbResultType.mrPRECOND_FAIL, Strings.SmBuildResult_FaceError);
+                return BelneNor.MbResultType.mrPRECOND_FAIL;
             }
 
 
@@ -617,8 +617,8 @@ namespace VelleVel
                     nFaceCl = allBend.Where(o => o.IsSheetFace()).ToList();
                 if (nFaceCl.Count == 0)
                 {
-                    accErrorStatus(BelneNor.MbResultType.rt_ParameterError, Strings.SmBuildResult_NoSheetFace);
-                    return BelneNor.MbResultType.rt_ParameterError;
+                    accErrorStatus(BelneNor.MbResultType.mrPRECOND_FAIL, Strings.SmBuildResult_NoSheetFace);
+                    return BelneNor.MbResultType.mrPRECOND_FAIL;
                 }
                 fixedFace = nFaceCl[0];
             }

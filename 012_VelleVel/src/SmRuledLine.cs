@@ -218,11 +218,11 @@ namespace VelleVel
         private void CalculateGapShift(MbContour contour, out double shiftGap, out MbRuledSolidValues.MbeGapShiftType gapShiftType)
         {
             shiftGap = -1;
-            gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsLength;
+            gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByHeight;
             if (IsContourCircle)
             {
                 shiftGap = Gap.ShiftValueToRatio;
-                gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsSegmentRatio;
+                gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByGapByRatio;
             }
             else if (IsContourClosed)
             {

@@ -148,7 +148,7 @@ namespace VelleVel
                     Logger.LogError("Не удалось аппроксимировать контур.");
             }
             // ByWidth maps to the kernel's ByHeight. Unknown values fall back to ByGapByRatio.
-            MbRuledSolidValues.MbeGapShiftType gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsSegmentRatio;
+            MbRuledSolidValues.MbeGapShiftType gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByGapByRatio;
             switch (Gap.ShiftType)
             {
                 case SheetSolidGapShiftType.gsAngle:
@@ -158,10 +158,10 @@ namespace VelleVel
                     gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsRatio;
                     break;
                 case SheetSolidGapShiftType.ByWidth:
-                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsLength;
+                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByHeight;
                     break;
                 case SheetSolidGapShiftType.ByGap:
-                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.gsSegmentRatio;
+                    gapShiftType = MbRuledSolidValues.MbeGapShiftType.ByGapByRatio;
                     break;
                 default:
                     break;

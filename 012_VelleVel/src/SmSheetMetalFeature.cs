@@ -240,7 +240,7 @@ namespace VelleVel {
                                             sheetMetalBends.Add(bend); }
                                     }
                                     break;
-                                case MbeSpaceType.Nurbs3D:
+                                case MbeSpaceType.SplineSurface:
                                     // When several spline faces are found, the parameters of the
                                     // last one found are used for the combined bend.
                                     cylindricBendInfo = bendInfo;
@@ -772,7 +772,7 @@ namespace VelleVel {
                                     newSheetMetalBends.Add(bend); }
                             }
                             break;
-                        case MbeSpaceType.Nurbs3D: {
+                        case MbeSpaceType.SplineSurface: {
                                 MbFace pairCylindricFace = ActionSheet.FindPairBendFace(innerFace);
                                 if (pairCylindricFace != null) {
                                     cylindricFaces.Add(innerFace);
@@ -1013,7 +1013,7 @@ namespace VelleVel {
                     case MbResultType.rt_NoEdges:
                         message = Strings.SmBuildResult_NoEdges;
                         break;
-                    case MbResultType.rt_Error:
+                    case MbResultType.mrcFatalGeomworksError:
                         message = Strings.SmBuildResult_NoSheetFace;
                         break;
                     case MbResultType.rt_SelfIntersect:

@@ -569,7 +569,7 @@ namespace VelleVel
             foreach (MbContour mbContour in mbContours)
             {
                 resultType = CreateSolid(solid, ref createdSolid, profile, placement, mbContour, stampingValues);
-                if (resultType == MbResultType.rt_Error)
+                if (resultType == MbResultType.OperationCompleteFailed)
                 {
                     return resultType;
                 }
@@ -631,7 +631,7 @@ namespace VelleVel
 
             if (currentSolid == null)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.OperationCompleteFailed;
             }
 
             MbFace faceUnderSketch = profile.GetFaceUnderSketch();
@@ -646,7 +646,7 @@ namespace VelleVel
             // whole build.
             if (curFaces.Count == 0)
             {
-                return MbResultType.rt_Error;
+                return MbResultType.OperationCompleteFailed;
             }
             MbStampParams stampParams = new MbStampParams(curFaces[0], placement, contour, param, new MbSNameMaker());
             // Copy mode leaves currentSolid intact; the stamped result goes to createdSolid.
