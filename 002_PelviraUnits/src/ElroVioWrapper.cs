@@ -32,7 +32,10 @@ namespace Pelvira.Units
 General = 10,
 Unitless = 11,
 NofM = 12,
-Currency = 13
+Currency = 13,
+        // A perimeter and an angular acceleration, categories of their own (009's property list formats them).
+        Perimeter = 14,
+        AngularAcceleration = 15
 };
 
     /// <summary>
@@ -175,7 +178,17 @@ Currency = 13
         /// </summary>
         LinearLarge = 252,
 RussianRuble = 240,
-RussianCopeck = 241
+RussianCopeck = 241,
+        // Names other parts use. A Name is a length unit whose power the category gives (area "m2" is
+        // Meters), so the square metre is Meters; DegreeM is the degree; the Russian names are the same units.
+        MeterSq = Meters,
+        DegreeM = Degrees,
+        RussianCentimeter = Centimeters,
+        RussianKilometer = Kilometers,
+        RussianMicrometer = Microns,
+        // Not units: the dimension styles whose units a value is formatted in (UnitUtils.Lin2Str's dim).
+        MC_STANDARD = 256,
+        MC_LAST = 257
 };
 
     public enum LinearSuppressZero

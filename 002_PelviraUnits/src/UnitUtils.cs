@@ -422,6 +422,15 @@ namespace Pelvira.Units
             return Lin2Str(srcValue, out outValue, Name.Default, Name.Default, LinearMode.Default, -1, LinearSuppressZero.Default, DisplayFormat.Default);
         }
 
+        /// <summary>
+        /// Length in the units of the dimension style dim (Name.MC_STANDARD, Name.MC_LAST): this library keeps one
+        /// set of settings, the document's, so every style formats with them.
+        /// </summary>
+        public static bool Lin2Str(double srcValue, out string outValue, Name dim)
+        {
+            return Lin2Str(srcValue, out outValue);
+        }
+
         public static bool Lin2Str(double srcValue, out string outValue, Name inputUnit, 
                                    Name outputUnit, LinearMode mode, int precision, 
                                    LinearSuppressZero dimzin, DisplayFormat displayFormat)

@@ -210,8 +210,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 return UnitUtils.Ang2Str(constraintValue, out text);
             else
             {
-                // 002's units have no standard/last-used names: the default unit formats both.
-                return UnitUtils.Lin2Str(constraintValue, out text);
+                Pelvira.Units.Name name = ConstraintIsStandard ? Pelvira.Units.Name.MC_STANDARD : Pelvira.Units.Name.MC_LAST;
+                return UnitUtils.Lin2Str(constraintValue, out text,
+                    dim: name);
             }
         }
         #endregion

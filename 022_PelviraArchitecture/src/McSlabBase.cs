@@ -1898,7 +1898,7 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Degrees; }
+                get { return McUnits.Name.DegreeM; }
             }
 
             protected override double GetValueBase()
@@ -2006,14 +2006,14 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Meters; }
+                get { return McUnits.Name.MeterSq; }
             }
 
             protected override double GetValueBase()
             {
                 // Internal area values are converted to square meters for display by the unit
                 // factor.
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Areal, McUnits.Name.Default, McUnits.Name.Meters) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Areal, McUnits.Name.Default, McUnits.Name.MeterSq) *
                        Owner.GrossArea;
             }
         }
@@ -2040,12 +2040,12 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Meters; }
+                get { return McUnits.Name.MeterSq; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volumetric, McUnits.Name.Default, McUnits.Name.Meters) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volumetric, McUnits.Name.Default, McUnits.Name.MeterSq) *
                        Owner.GrossVolume;
             }
         }
@@ -2101,12 +2101,12 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Meters; }
+                get { return McUnits.Name.MeterSq; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Areal, McUnits.Name.Default, McUnits.Name.Meters) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Areal, McUnits.Name.Default, McUnits.Name.MeterSq) *
                        Owner.NetArea;
             }
         }
@@ -2133,12 +2133,12 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Meters; }
+                get { return McUnits.Name.MeterSq; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volumetric, McUnits.Name.Default, McUnits.Name.Meters) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Volumetric, McUnits.Name.Default, McUnits.Name.MeterSq) *
                        Owner.NetVolume;
             }
         }
@@ -2199,12 +2199,12 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Meters; }
+                get { return McUnits.Name.MeterSq; }
             }
 
             protected override double GetValueBase()
             {
-                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Linear, McUnits.Name.Default, McUnits.Name.Meters) *
+                return McUnits.UnitUtils.GetUnitFactor(McUnits.MeasureCategory.Linear, McUnits.Name.Default, McUnits.Name.MeterSq) *
                        Owner.Perimeter;
             }
         }
@@ -2264,7 +2264,7 @@ namespace Pelvira.Architecture
 
             public override McUnits.Name UnitName
             {
-                get { return McUnits.Name.Degrees; }
+                get { return McUnits.Name.DegreeM; }
             }
 
             protected override double GetValueBase()

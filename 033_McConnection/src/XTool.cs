@@ -1227,10 +1227,10 @@ namespace McConnection
                     if (McContext.LanguageID == LanguageID.Russian)
                     {
                         ret.Add(Name.Meters);
-                        ret.Add(Name.Centimeters);
+                        ret.Add(Name.RussianCentimeter);
                         ret.Add(Name.Millimeters);
-                        ret.Add(Name.Kilometers);
-                        ret.Add(Name.Microns);
+                        ret.Add(Name.RussianKilometer);
+                        ret.Add(Name.RussianMicrometer);
                     }
                     else
                     {

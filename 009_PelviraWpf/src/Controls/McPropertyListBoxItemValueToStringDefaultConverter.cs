@@ -86,6 +86,7 @@ namespace Pelvira.Wpf.Controls
 			switch (category)
 			{
 				case Units.MeasureCategory.Linear:
+				case Units.MeasureCategory.Perimeter:
 					{
 						bConv = Units.UnitUtils.Lin2Str(rValue, out text, units, units, (Units.LinearMode)(-1), precision, (Units.LinearSuppressZero)(-1), (Units.DisplayFormat)(-1));
 						break;
@@ -99,8 +100,8 @@ namespace Pelvira.Wpf.Controls
 				case Units.MeasureCategory.Angular:
 					bConv = Units.UnitUtils.Ang2Str(rValue, out text, Units.DocumentDefaults.DEF_BASE_ANGLE, (-1), (Units.AngularMode)(-1), units, precision, (Units.AngularSuppressZero)(-1), (Units.DisplayFormat)(-1));
 					break;
-				case Units.MeasureCategory.AngularDif:
-					// Unlike Angular, this passes 0 for base angle and direction rather than the
+				case Units.MeasureCategory.AngularAcceleration:
+					// Unlike Angle, this passes 0 for base angle and direction rather than the
 					// document default.
 					bConv = Units.UnitUtils.Ang2Str(rValue, out text, 0, 0, (Units.AngularMode)(-1), units, precision, (Units.AngularSuppressZero)(-1), (Units.DisplayFormat)(-1));
 					break;
@@ -118,6 +119,7 @@ namespace Pelvira.Wpf.Controls
 			switch (category)
 			{
 				case Units.MeasureCategory.Linear:
+				case Units.MeasureCategory.Perimeter:
 					converted = Units.UnitUtils.Str2Lin(text, out rVal, units, units);
 					break;
 				case Units.MeasureCategory.Areal:
@@ -129,7 +131,7 @@ namespace Pelvira.Wpf.Controls
 				case Units.MeasureCategory.Angular:
 					converted = Units.UnitUtils.Str2Ang(text, out rVal, Units.DocumentDefaults.DEF_BASE_ANGLE, (-1), units, units);
 					break;
-				case Units.MeasureCategory.AngularDif:
+				case Units.MeasureCategory.AngularAcceleration:
 					converted = Units.UnitUtils.Str2Ang(text, out rVal, 0, 0, units, units);
 					break;
 			}
