@@ -40,7 +40,7 @@ namespace VelleVel
 
         public static void LogInformation(string format, params object[] args)
         {
-            Log(McContext.DebugMessageTypeEnum.Simple, null, format, args);
+            Log(McContext.DebugMessageTypeEnum.Information, null, format, args);
         }
 
         private static void Log(McContext.DebugMessageTypeEnum logLevel,
@@ -52,7 +52,7 @@ namespace VelleVel
             int paddingLenght = 1;
             switch (logLevel)
             {
-                case McContext.DebugMessageTypeEnum.Simple:
+                case McContext.DebugMessageTypeEnum.Information:
                     strStatus = "INFO";
                     paddingLenght = 4;
                     break;

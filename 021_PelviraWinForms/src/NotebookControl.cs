@@ -2750,11 +2750,11 @@ namespace Pelvira.WinForms
           (wConfigurationID & (Int32)LocalConfigurationID.Win32DMC) != (Int32)LocalConfigurationID.Win32DMC
           && McContext.LanguageID == LanguageID.Russian)
         {
-          McContext.GetDataPath(McContext.DataPathType.DATA_RO_LOC);
+          McContext.GetDataPath(McContext.DataPathType.kRuntime);
         }
         else
         {
-          McContext.GetDataPath(McContext.DataPathType.DATA_RO);
+          McContext.GetDataPath(McContext.DataPathType.kRuntimeEn);
         }
 
         _bGetDataPathCalled = true;

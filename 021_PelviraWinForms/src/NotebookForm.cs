@@ -39,7 +39,7 @@ namespace Pelvira.WinForms
         {
             InitializeComponent();
 
-            string dataPath = McContext.GetDataPath(McContext.DataPathType.DATA_ALL_RW);
+            string dataPath = McContext.GetDataPath(McContext.DataPathType.CommonIcvdataFolder);
             // The modification tracker gets this form and a path under the common data folder
             // built from a NotebookForm subfolder name.
             _realMod = new RealModify(dataPath + "\\NotebookForm", this );

@@ -60,7 +60,7 @@ namespace Pelvira.WinForms
     {
       get
       {
-        return McContext.GetDataPath( McContext.DataPathType.DATA_REG_PATH ) + "\\";
+        return McContext.GetDataPath( McContext.DataPathType.DialogsDefaults ) + "\\";
       }
     }
 

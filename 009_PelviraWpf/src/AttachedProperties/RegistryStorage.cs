@@ -216,7 +216,7 @@ namespace Pelvira.Wpf.AttachedProperties
             {
                 // Указываем полный путь к данным пользовательского интерфейса.
                 RegStorage storage =
-                    new RegStorage(McContext.GetDataPath(McContext.DataPathType.DATA_USER) + @"\UI Data\" + storeName, RegistryHive.CurrentUser);
+                    new RegStorage(McContext.GetDataPath(McContext.DataPathType.Localize) + @"\UI Data\" + storeName, RegistryHive.CurrentUser);
                 foreach (var child in children)
                 {
                     // A definition's grid size is handled first. Then every named child also

@@ -126,7 +126,7 @@ namespace Pelvira.Wpf.Menus {
 		}
 
 		static string SettingsXmlPath {
-			get { return McContext.GetDataPath(McContext.DataPathType.DATA_FILE_Settings_xml); }
+			get { return McContext.GetDataPath(McContext.DataPathType.SearchSymbols); }
 		}
 
 		static string StandardName {

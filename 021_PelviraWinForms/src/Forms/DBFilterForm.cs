@@ -29,7 +29,7 @@ namespace Pelvira.WinForms.Forms
         m_control = new ListBox();
       // Required for Windows Form Designer support
       McInitializeComponent();  
-      String dataPath = McContext.GetDataPath( McContext.DataPathType.DATA_REG_PATH );
+      String dataPath = McContext.GetDataPath( McContext.DataPathType.DialogsDefaults );
       // A fixed key path is used instead of the per-type default, so this dialog keeps its own
       // saved layout under that name.
       mod = new RealModify(dataPath + "\\DBFiltr", this);

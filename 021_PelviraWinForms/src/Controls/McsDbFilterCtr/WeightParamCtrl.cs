@@ -82,7 +82,7 @@ namespace Pelvira.WinForms.Controls.McsDbFilterCtr
             }
             else
             {
-                string fullPath = McContext.GetDataPath(McContext.DataPathType.DATA_ALL_RO) + @"\" + name;
+                string fullPath = McContext.GetDataPath(McContext.DataPathType.Resource) + @"\" + name;
                 if (File.Exists(fullPath))
                 {
                     this.pictureBox1.ImageLocation = fullPath;

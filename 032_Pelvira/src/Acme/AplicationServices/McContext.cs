@@ -496,6 +496,7 @@ NETPath3 = 1001
     , Addins = 9001, User // names 012 uses
     , IfcImportSettings = DATA_FILE_IfcImportDefaultSettings_xml, IfcImportSettingsFile = DATA_FILE_IfcImportSettings_xml, IfcImportSettingsUserFile = DATA_FILE_IfcImportSettings_xml, BcfExtensionsSchema = DATA_FILE_BcfExtensions_xsd // names 025 uses
     , ApplicationData = 9100, MGD_Sys_Profile, MGD_Xml_DefaultFloorings, MGD_Dwg_RoomsFloorFinishConstructions // names 022 uses
+    , Localize = 9200, SearchSymbols, System, Resource, DialogsDefaults, kRuntime, kRuntimeEn, CommonIcvdataFolder // names 009, 019, 021 use
 }
         
         /// <summary>

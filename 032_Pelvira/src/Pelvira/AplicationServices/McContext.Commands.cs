@@ -224,7 +224,8 @@ namespace Pelvira.AplicationServices
         {
             // The application's registry key (the root its modules' keys go under); every other kind is a
             // folder beside the application (made as an installed application has it), ending in a separator.
-            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath || type == DataPathType.Addins || type == DataPathType.User || type == DataPathType.MGD_Sys_Profile)
+            if (type == DataPathType.DATA_REG_PATH || type == DataPathType.FSRootPath || type == DataPathType.Addins || type == DataPathType.User || type == DataPathType.MGD_Sys_Profile
+                || type == DataPathType.Localize || type == DataPathType.System || type == DataPathType.DialogsDefaults)
                 return @"Software\Pelvira";
             // The kinds that name a data file: the file beside the application.
             if (type == DataPathType.MGD_Xml_DefaultFloorings)

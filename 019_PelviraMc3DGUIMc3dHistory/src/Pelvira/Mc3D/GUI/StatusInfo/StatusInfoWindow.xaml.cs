@@ -32,7 +32,7 @@ namespace Pelvira.Mc3D.GUI.StatusInfo
         /// Key named after the window class under the system data path. It is opened in the
         /// CurrentUser hive, so the filters are kept per user.
         /// </summary>
-        private static string RegPath => McContext.GetDataPath(McContext.DataPathType.DATA_USER) + "\\" + typeof(StatusInfoWindow).Name;
+        private static string RegPath => McContext.GetDataPath(McContext.DataPathType.System) + "\\" + typeof(StatusInfoWindow).Name;
 
         protected override WindowPersistedParameters PersistedParameters => WindowPersistedParameters.All;
 
