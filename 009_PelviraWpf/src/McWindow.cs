@@ -124,7 +124,10 @@ namespace Pelvira.Wpf {
 
 			MouseWheel,
 
-			WsrpBklHsFd
+			WsrpBklHsFd,
+
+			/// <summary>The window keeps the focus for everything: the reply of KeepFocus.</summary>
+			All = KeepFocus
 		}
 
 

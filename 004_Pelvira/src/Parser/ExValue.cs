@@ -41,6 +41,7 @@ namespace Pelvira.Parser {
     /// Токен подобъекта
     /// </summary>
     Subobject_token = 512
+    , Bool = 1024 // Логическое значение (009's property list leaves its value type as it is)
   }
 
   /// <summary>

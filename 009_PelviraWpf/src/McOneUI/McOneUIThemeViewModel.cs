@@ -628,12 +628,12 @@ namespace Pelvira.Wpf.McOneUI
       // Set before the colours. Listeners of IsItLightTheme therefore see the new value while the
       // brushes still hold the previous theme's colours.
       IsItLightTheme = !theme.IsDark;
-      Color background_Color = GetColorFromMcTheme(theme, McTheme.ThemeElement.ControlBackground);
+      Color background_Color = GetColorFromMcTheme(theme, McTheme.ThemeElement.WinBackColor);
       // Brushes built directly from theme colours are not frozen, unlike the ones CalculateBrush
       // creates.
       Background_Brush = new SolidColorBrush(background_Color);
-      Color text_Disabled_Color = GetColorFromMcTheme(theme, McTheme.ThemeElement.ControlInactiveText);
-      Color haloColor_Color = GetColorFromMcTheme(theme, McTheme.ThemeElement.ControlText);
+      Color text_Disabled_Color = GetColorFromMcTheme(theme, McTheme.ThemeElement.NoDataText);
+      Color haloColor_Color = GetColorFromMcTheme(theme, McTheme.ThemeElement.WinForeColor);
       // The text colour is taken from ThemeProvider.GetContrastColor, given the background,
       // foreground and no-data colours, rather than from the foreground alone. Every shade below
       // blends against this result.

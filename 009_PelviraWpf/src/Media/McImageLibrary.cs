@@ -235,7 +235,7 @@ namespace Pelvira.Wpf.Media {
         private void GlobalEvents_CustomEvent(object sender, CustomEventEventArgs e) {
             // Unloading for a skin change clears everything, so images are reloaded for the new
             // skin.
-            if (e.Event == CustomEventEventArgs.CustomEventEnum.ThemeChanged)
+            if (e.Event == CustomEventEventArgs.CustomEventEnum.Unloading_SkinChanged)
                 Clear();
         }
 

@@ -338,6 +338,8 @@ namespace Pelvira.Wpf.ViewModels {
                 // Bool and unlisted kinds leave ValueType untouched. With no explicit type, it
                 // then follows the stored value.
                 switch(prop.ValueType) {
+                    case ExValueType.Bool:
+                        break;
                     case ExValueType.Point:
                         ValueType = typeof(Pelvira.Geometry.Point3d);
                         break;

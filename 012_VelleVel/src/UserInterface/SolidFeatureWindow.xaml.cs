@@ -77,7 +77,7 @@ namespace VelleVel.UserInterface
 		/// Saving parameteres of window (size, position) in registry
 		/// </summary>
 		protected override WindowPersistedParameters PersistedParameters { get { return WindowPersistedParameters.None; } }
-		protected override wmHostKeepFocus HostKeepFocusMessage { get { return wmHostKeepFocus.KeepFocus; } }
+		protected override wmHostKeepFocus HostKeepFocusMessage { get { return wmHostKeepFocus.All; } }
 
         public TextBox FocusedTextBox
         {

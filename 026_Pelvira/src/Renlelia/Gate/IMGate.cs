@@ -19,8 +19,8 @@ namespace Renlelia.Gate
         {
             Help,
             Options,
-            mcserv_Option
-            , GcContextOptions // names 012 uses
+            mcserv_Option = Options
+            , GcContextOptions = Options // names 044 and 012 use for the options service
         }
 
         private static IMGate g_gate = new IMGate();

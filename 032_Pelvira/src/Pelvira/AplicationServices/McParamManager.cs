@@ -433,6 +433,7 @@ SidebarCreated = 33,
     // The theme change under the names 025 uses (its IFC panel: "on the Win10 theme change"; 015's copy of
     // CheckIMWindow reads ChangeThemeFinished where 025's reads DocumentChanged).
     , UserData = ThemeChanged, SET_USER_COLORS = ThemeChanged, DocumentChanged = ThemeChanged
+    , Unloading_SkinChanged = 35 // before a skin change unloads what the old skin drew (009's image library)
     }
 
     public CustomEventEventArgs(CustomEventEnum Event, Object param)

@@ -63,6 +63,11 @@ namespace Pelvira.ApplicationServices
             PALETTE_TEXT,
             PALETTE_WINDOW_TEXT,
             PALETTE_DISABLED_TEXT,
+
+            // Window background and foreground and the text of a field with no data (009's OneUI theme).
+            WinBackColor,
+            WinForeColor,
+            NoDataText,
         };
         #endregion
 
