@@ -522,7 +522,7 @@ namespace SymbolsTests
                         // section must therefore be filled first, or the symbol gets the section's
                         // defaults.
                         McSymbolVS symbol = new McSymbolVS();
-                        symbol.Type = McEntityVS.VSTypesType.Legend;
+                        symbol.Type = McEntityVS.VSTypesType.SYMBOL_SHEET_LINK;
                         symbol.Index = section.Index;
                         symbol.Word = section.Word;
                         symbol.Zone = section.Zone;
@@ -624,7 +624,7 @@ namespace SymbolsTests
                         {
                             Point3d sym = Test.getPositionFromPoint(par.Value["Точка вставки обозначения"]);
                             McSymbolVS symView = new McSymbolVS();
-                            symView.Type = McEntityVS.VSTypesType.Legend;
+                            symView.Type = McEntityVS.VSTypesType.SYMBOL_SHEET_LINK;
 
                             symView.Origin = sym;
 
@@ -722,7 +722,7 @@ namespace SymbolsTests
                         mPar.Origin = pp;
                         mPar.Direction = new Vector3d(100, 50, 0);
                         mPar.Name = "parametric";
-                        mPar.ViewInXY = McParametricObject.ViewType.Front;
+                        mPar.ViewInXY = McParametricObject.ViewType.VIEW_SCALABLE_BLOCK;
 
                         // The note is added before the parametric object, and any symbol is added
                         // last.
@@ -733,7 +733,7 @@ namespace SymbolsTests
                         {
                             Point3d ppp = Test.getPositionFromPoint(par.Value["Точка вставки обозначения"]);
                             McSymbolVS sym = new McSymbolVS();
-                            sym.Type = McEntityVS.VSTypesType.Legend;
+                            sym.Type = McEntityVS.VSTypesType.SYMBOL_SHEET_LINK;
                             sym.Word = note.Word;
                             sym.Zone = note.Zone;
                             sym.LScale = scale;

@@ -607,28 +607,28 @@ namespace SymbolsTests
 							switch (dataRow.Value["Тип"])
 							{
 								case "0":
-									cf.FixType = McConnectionFix.FixTypes.Markseam;
+									cf.FixType = McConnectionFix.FixTypes.TYPE2;
 									break;
 								case "1":
-									cf.FixType = McConnectionFix.FixTypes.Soldered;
+									cf.FixType = McConnectionFix.FixTypes.TYPE3;
 									break;
 								case "2":
-									cf.FixType = McConnectionFix.FixTypes.Glued;
+									cf.FixType = McConnectionFix.FixTypes.TYPE4;
 									break;
 								case "3":
-									cf.FixType = McConnectionFix.FixTypes.Clamp_angular_Fix;
+									cf.FixType = McConnectionFix.FixTypes.TYPE5;
 									break;
 								case "4":
-									cf.FixType = McConnectionFix.FixTypes.Clamp_overlapping;
+									cf.FixType = McConnectionFix.FixTypes.TYPE6;
 									break;
 								case "5":
-									cf.FixType = McConnectionFix.FixTypes.Cross_linked;
+									cf.FixType = McConnectionFix.FixTypes.TYPE7;
 									break;
 								case "6":
-									cf.FixType = McConnectionFix.FixTypes.Weldedleg;
+									cf.FixType = McConnectionFix.FixTypes.TYPE0;
 									break;
 								case "7":
-									cf.FixType = McConnectionFix.FixTypes.Weldedpoint;
+									cf.FixType = McConnectionFix.FixTypes.TYPE1;
 									break;
 							}
 							McContext.ShowNotification("------------------------\nBasePoint: " + cf.BasePoint.ToString());
@@ -744,7 +744,7 @@ namespace SymbolsTests
 
 						McConnectionFix cf = new McConnectionFix();
 						cf.Boundary = false;
-						cf.FixType = McConnectionFix.FixTypes.Weldedleg;
+						cf.FixType = McConnectionFix.FixTypes.TYPE0;
 						Point3d start1 = new Point3d();
 						Point3d end1 = new Point3d();
 						Point3d start2 = new Point3d();
@@ -829,8 +829,8 @@ namespace SymbolsTests
 						kk.BeforeCutGeometry.Add(new EntityGeometry(new Polyline3d()));
 						McContext.ShowNotification("wj count " + kk.BeforeCutGeometry.Count.ToString() + " " + kk.BeforeCutGeometry.Capacity.ToString());
 						kk.JointType = (McWeldJoint.WeldJointTypes)Int32.Parse(dataRow.Value["Тип"]);
-						kk.PreparationType = McWeldJoint.WeldPartPreparationTypes.pptHoleCountersinkInPlate;
-						kk.SeamType = McWeldJoint.WeldSeamTypes.BeadJoint;
+						kk.PreparationType = McWeldJoint.WeldPartPreparationTypes.TYPE1;
+						kk.SeamType = McWeldJoint.WeldSeamTypes.TYPE3;
 
 						long id1, id2, id3;
 						id1 = TestTool.Test.strHandleToLong(dataRow.Value["Элемент1"]);

@@ -88,6 +88,7 @@ namespace Pelvira.Objects
             ContrDirectY = 0x200000,
             CodirectY = 0x100000,
             ViewTypeFilter = 0xFF0000
+            , VIEW_SCALABLE_BLOCK = 0x010000 // a scalable block, not one of the directions
         }
 
         public enum VidType {

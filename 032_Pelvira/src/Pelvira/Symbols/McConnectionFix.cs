@@ -47,6 +47,9 @@ namespace Pelvira.Symbols
             Clamp_angular_Fix = 5, ///< /// <summary>Зажим угла фиксация</summary> enm
             Clamp_overlapping = 6, ///< /// <summary>Зажим внахлест</summary> enm
             Cross_linked = 7, ///< /// <summary>Перекрестный прилив</summary> enm
+            // The kinds by number, as 001's tests name them.
+            TYPE0 = Weldedleg, TYPE1 = Weldedpoint, TYPE2 = Markseam, TYPE3 = Soldered, TYPE4 = Glued,
+            TYPE5 = Clamp_angular_Fix, TYPE6 = Clamp_overlapping, TYPE7 = Cross_linked,
         }
         /// <summary>
         /// None is 3 rather than 0, so a default zero value means Arrow.

@@ -123,6 +123,8 @@ namespace Pelvira.Symbols
       ///</summary>
       SLegend = 0x18
 
+      // The symbol of a view that links to its sheet: a symbol (SLegend) with a bit of its own.
+      , SYMBOL_SHEET_LINK = SLegend | 0x400
     }
     /// <summary>
     /// The VSTypesEraseStatus enum value specifies the priority for deletion; this significantly spead ups the update data.

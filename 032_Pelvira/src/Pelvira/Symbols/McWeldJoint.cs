@@ -32,6 +32,7 @@ namespace Pelvira.Symbols
             pptNoChamfer,
             pptChamferOfOneEdge,
             pptTwoSymmetricChamfersOfOneEdge
+            , TYPE1 = pptHoleCountersinkInPlate // by number, as 001's tests name it
         }
 
         /// <summary>
@@ -47,6 +48,7 @@ namespace Pelvira.Symbols
             CornerTwoSide,
             ButtOneSide,
             ButtTwoSide
+            , TYPE3 = BeadJoint // by number, as 001's tests name it
         }
 
         // Fields
