@@ -565,8 +565,8 @@ namespace Pelvira.WinForms
         /// </summary>
         public string MakeNTBRecordContentForOld(List<Element> parElems)
         {
-            RtfWriter bufWriter = new RtfWriter(RtfFormat.TT);
-            bufWriter.AddContent(RtfWriterContent.Text);
+            RtfWriter bufWriter = new RtfWriter(RtfFormat.Builtin);
+            bufWriter.AddContent(RtfWriterContent.RichText);
             bufWriter.OpenDocument();
             foreach (Element el in parElems)
             {

@@ -24,7 +24,7 @@ namespace Pelvira.WinForms
         public NotebookTool()
         {
             // By default both note text and tables are returned.
-            _returnType = NotebookReturnType.TextWithoutNumbers;
+            _returnType = NotebookReturnType.NoteText | NotebookReturnType.NoteTables;
         }
 
         private void ClearNotebookForm()

@@ -1053,7 +1053,7 @@ namespace Pelvira.WinForms.Controls
                 embdBlock.UseOwnStyle = soOld;
             }, () => {
                 // Passing true stores Inherit and passing false stores None.
-                embdBlock.UseOwnStyle = bUseOwnStyle ? StyleOverriding.StyleOverride : StyleOverriding.None;
+                embdBlock.UseOwnStyle = bUseOwnStyle ? StyleOverriding.Inherit : StyleOverriding.None;
             });
 
 

@@ -34,6 +34,7 @@ namespace Pelvira.WinForms.Controls
 			None,
 			StyleOverride,
 			Unknown
+			, Inherit = StyleOverride // the embedding takes its own style (the context menu reads StyleOverride)
 		}
 		#endregion
 		#region VerticalAlignment enum

@@ -27,7 +27,7 @@ namespace Pelvira.Text
         /// </summary>
         public static HorizontalAlignment HorAlignDefault = HorizontalAlignment.Left;
 
-        public static VerticalAlignment VertAlignDefault = VerticalAlignment.Top;
+        public static VerticalAlignment VertAlignDefault = VerticalAlignment.Default;
 
         public double FontSize { get => _rFontSize; set => _rFontSize = value; }
 

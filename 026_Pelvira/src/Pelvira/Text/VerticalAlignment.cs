@@ -11,4 +11,5 @@ public enum VerticalAlignment
 	Top,
 	Center,
 	Bottom
+	, Default = Top // a segment's alignment when none is given
 }

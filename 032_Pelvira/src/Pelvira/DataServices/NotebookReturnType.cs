@@ -13,5 +13,7 @@ namespace Pelvira.DataServices
         AcadFormattedText = 0x0004,
         RtfText = 0x0008,
         ModalRecord = 0x0020
+        // The note's text and its tables (NotebookTool returns both by default).
+        , NoteText = 0x0040, NoteTables = 0x0080
     }
 }

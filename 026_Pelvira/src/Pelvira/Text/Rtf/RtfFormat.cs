@@ -18,5 +18,10 @@ public enum RtfFormat
 	/// <summary>
 	///   Word-compatible format: sub- and superscript written as Word writes them.
 	/// </summary>
-	Winword
+	Winword,
+
+	/// <summary>
+	///   Built-in format of the notebook's old records: text, paragraphs and sub- and superscript only.
+	/// </summary>
+	Builtin
 }

@@ -22,4 +22,5 @@ public enum RtfWriterContent
 	///   Embeddings - \objattr.
 	/// </summary>
 	Embeddings = 1 << 1
+	, RichText = 1 << 2 // character formatting - \super, \sub
 }
