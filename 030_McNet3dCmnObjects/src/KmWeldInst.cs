@@ -125,12 +125,12 @@ namespace McNet3dCmnObjects
       private HashSet<PairId> m_pairIds;
       private McTransientGraphics m_tg;
 
-      public KmWeldInst() : this(CreateObjectFlags.None, (ObjectOverlays.OverlayModeEnum)7)
+      public KmWeldInst() : this(CreateObjectFlags.None, ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut)
       {
          onCreate(CreateObjectFlags.None);
       }
 
-      public KmWeldInst(CreateObjectFlags flags) : this(flags, (ObjectOverlays.OverlayModeEnum)7)
+      public KmWeldInst(CreateObjectFlags flags) : this(flags, ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut)
       {
          onCreate(flags);
       }
@@ -1469,20 +1469,20 @@ namespace McNet3dCmnObjects
 
             var start = cont.StartPoint;
             var end = cont.EndPoint;
-            McSmartGrip<KmWeldInst> grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.Square, 0, "Изменение контура", Color.IndianRed);
+            McSmartGrip<KmWeldInst> grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение контура", Color.IndianRed);
 
             grip.MouseMove += new McSmartGrip<KmWeldInst>.MouseMoveDelegate(ChangeContourGripHandler);
             grip.Id = gripId + 1;
             grip.AlignCamera = true;
-            grip.Type = McBaseGrip.GripType.Simple;
+            grip.Type = McBaseGrip.GripType.Square;
             info.AppendGrip(grip);
 
-            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.Square, 0, "Изменение контура", Color.IndianRed);
+            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение контура", Color.IndianRed);
 
             grip.MouseMove += new McSmartGrip<KmWeldInst>.MouseMoveDelegate(ChangeContourGripHandler);
             grip.Id = gripId + 2;
             grip.AlignCamera = true;
-            grip.Type = McBaseGrip.GripType.Simple;
+            grip.Type = McBaseGrip.GripType.Square;
             info.AppendGrip(grip);
 
             gripId = gripId + 10;
@@ -1641,13 +1641,13 @@ namespace McNet3dCmnObjects
                }
             }
 
-            var grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.Square, 0, "Изменение длины", Color.Cyan);
+            var grip = new McSmartGrip<KmWeldInst>(start, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение длины", Color.Cyan);
             grip.MoveGrip += new McSmartGrip<KmWeldInst>.MoveGripDelegate(ChangeLengthGripHandler);
             grip.Id = gripId + 1;
             grip.AlignCamera = true;
             info.AppendGrip(grip);
 
-            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.Square, 0, "Изменение длины", Color.Cyan);
+            grip = new McSmartGrip<KmWeldInst>(end, McBaseGrip.GripAppearance.WarmGrip, 0, "Изменение длины", Color.Cyan);
             grip.MoveGrip += new McSmartGrip<KmWeldInst>.MoveGripDelegate(ChangeLengthGripHandler);
             grip.Id = gripId + 2;
             grip.AlignCamera = true;
@@ -1804,7 +1804,7 @@ namespace McNet3dCmnObjects
                                                                                perVector *
                                                                                10 /
                                                                                DbEntity.DScale,
-                                                                               McBaseGrip.GripAppearance.Rhombus,
+                                                                               McBaseGrip.GripAppearance.WarmGoldGrip,
                                                                                 0,
                                                                                "Изменить направление",
                                                                                Color.Blue);
@@ -1818,7 +1818,7 @@ namespace McNet3dCmnObjects
          };
 
          grip.Direction = perVector;
-         grip.Type = McBaseGrip.GripType.Simple;
+         grip.Type = McBaseGrip.GripType.Diamond;
 
          return grip;
       }
@@ -2290,9 +2290,9 @@ namespace McNet3dCmnObjects
       {
          TryModify(true);
          m_Is3d = false;
-         SysFlags |= (SysFlag)1;
+         SysFlags |= SysFlag.HasDifferentRepresentation;
          if (this is McOverlappedBase)
-            ((KmWeldInst)this).OverlayMode = (Pelvira.Constants.ObjectOverlays.OverlayModeEnum)7;
+            ((KmWeldInst)this).OverlayMode = Pelvira.Constants.ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut;
       }
 
       /// <summary>
@@ -2860,7 +2860,7 @@ namespace McNet3dCmnObjects
 
       private void onCreate(CreateObjectFlags flags)
       {
-         OverlayMode = (ObjectOverlays.OverlayModeEnum)7;
+         OverlayMode = ObjectOverlays.OverlayModeEnum.BordersAreAlwaysCut;
          m_bMirrorCondWeld = false;
 
          m_3dImage = null;
@@ -4414,7 +4414,7 @@ namespace McNet3dCmnObjects
          weld.DbEntity.Update();
          List<string> types = weld.getAllWeldTypes();
 
-         var props = weld.DbEntity.GetProperties((Pelvira.McProperties.PropertyType)0x200).GetProps();
+         var props = weld.DbEntity.GetProperties(Pelvira.McProperties.PropertyType.OnlyForGeom).GetProps();
          // The first 8 McWeld properties are not offered. Length is skipped as well, because it
          // follows the weld.
          props.RemoveRange(0, 8);

@@ -393,7 +393,7 @@ namespace McNet3dCmnObjects
             // Deletes only the run of consecutive data rows starting at iRowFrom, stopping at the
             // first row of another section such as the totals.
             while (iRowFrom < table.Rows.Count && (int)table.Rows[iRowFrom].SectionType ==
-                (int)Pelvira.Symbols.Tables.SectionTypeEnum.ReportData)
+                (int)Pelvira.Symbols.Tables.SectionTypeEnum.Data)
             {
                 table.Rows.Delete(iRowFrom);
             }
@@ -416,7 +416,7 @@ namespace McNet3dCmnObjects
                 return table.Rows.Copy(table.Rows.Count - 1);
             }
 
-            if ((int)table.Rows[iRow].SectionType == (int)Pelvira.Symbols.Tables.SectionTypeEnum.ReportData)
+            if ((int)table.Rows[iRow].SectionType == (int)Pelvira.Symbols.Tables.SectionTypeEnum.Data)
             {
                 return true;
             }
@@ -439,7 +439,7 @@ namespace McNet3dCmnObjects
             {
                 Pelvira.Symbols.Tables.SectionTypeEnum sectionType = table.Rows[i].SectionType;
                 if (sectionType != Pelvira.Symbols.Tables.SectionTypeEnum.Header &&
-                    sectionType != Pelvira.Symbols.Tables.SectionTypeEnum.HeaderMiddle)
+                    sectionType != Pelvira.Symbols.Tables.SectionTypeEnum.Continuation)
                 {
                     break;
                 }

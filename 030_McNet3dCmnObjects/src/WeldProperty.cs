@@ -241,7 +241,7 @@ namespace McNet3dCmnObjects
                 // Visible properties also get the DisplayInData flag, so turning the browsable
                 // setting off removes them from that view.
                 if (this.IsBrowsable)
-                    return m_exAttr | (ExAttributesProperties)(1 << 6);
+                    return m_exAttr | ExAttributesProperties.DisplayInData;
                 return m_exAttr;
             }
         }

@@ -30,5 +30,6 @@ public enum ExAttributesProperties
 ,
 ReadOnly = Readonly,
 CanSort = 1 << 5,
-    GiveEditorBrowse = 1 << 6
+    GiveEditorBrowse = 1 << 6,
+    DisplayInData = 1 << 7
 }

@@ -652,6 +652,7 @@ List = Exclusive
             // Kinds of object properties that 025's model check reads.
             , Type = (int)(1U << 20), Height = (int)(1U << 21), Length = (int)(1U << 22), Mass = (int)(1U << 23), Width = (int)(1U << 24), Thickness = (int)(1U << 25)
             , ObjectProperty = Object // the name 022 uses
+            , OnlyForGeom = 0x200
         }
 
         internal hresult m_hr;

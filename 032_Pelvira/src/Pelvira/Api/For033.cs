@@ -2,7 +2,7 @@
 namespace Pelvira.Constants.ObjectOverlays
 {
     /// <summary>How an overlapping object cuts the objects under it (contours, bounds, both) or swaps with them.</summary>
-    public enum OverlayModeEnum { NoneMode = 0, eContoursBoundsOnly, eBothContoursAndBounds, Both, Swopped, Percentage, IntLowestCross_IntArea_FakeIntCross_IntFakeArea }
+    public enum OverlayModeEnum { NoneMode = 0, eContoursBoundsOnly, eBothContoursAndBounds, Both, Swopped, Percentage, IntLowestCross_IntArea_FakeIntCross_IntFakeArea, BordersAreAlwaysCut = 7 }
 }
 
 namespace Pelvira.CustomObjectBase

@@ -136,6 +136,7 @@ IntelligentGrip = 22,
 Invisible = 0x100,
 Rubber = 0x200
 , VectorAlwaysBlue = Arrow // names 012 uses
+, WarmGrip = 23, WarmGoldGrip = 24
 }
 
         ///<summary>
@@ -181,7 +182,9 @@ Rubber = 0x200
             /// </summary>
             UserGraphics = 0x80,
             Command = 0x100,
-Stretch = 0x200
+Stretch = 0x200,
+Square = 0x400,
+Diamond = 0x800
 };
 
         /// <summary>

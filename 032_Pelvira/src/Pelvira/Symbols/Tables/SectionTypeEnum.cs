@@ -25,7 +25,10 @@ namespace Pelvira.Symbols.Tables
         FooterMiddle = 0xA0000,
         FooterLast = 0xB0000,
 
-        ReportData = 0xC0000
+        ReportData = 0xC0000,
+
+        Data = 0xD0000,
+        Continuation = 0xE0000
 #pragma warning restore CS1591
     }
 }
