@@ -1611,7 +1611,7 @@ namespace Pelvira.Architecture
                 case PlaceFlags.eNone:
                     ConstructBodyContour();
                     break;
-                case (PlaceFlags)128: // Manual: the API's PlaceFlags has no such member
+                case PlaceFlags.Manual:
                 {
                     // Manual placement starts from a square of PivotAxisMinLength per side (100 x
                     // 100) at the origin.

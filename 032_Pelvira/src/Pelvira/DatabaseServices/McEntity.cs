@@ -22,6 +22,7 @@ namespace Pelvira.DatabaseServices
             DontPlaceInGroup = 16,
             ExplodePMCObject = 32,
             SetPlanePlacement = 64,
+            Manual = 128,
         }
 
         public enum EditFlags
@@ -57,7 +58,8 @@ namespace Pelvira.DatabaseServices
         public enum SysFlag
         {
             sf_Undefined = 0,
-            SF_CUSTOM_FEATURES = 9001 // names 012 uses
+            SF_CUSTOM_FEATURES = 2, // names 012 uses
+            HasDifferentRepresentation = 1,
         }
 
         [Flags]
