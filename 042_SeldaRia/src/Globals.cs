@@ -185,7 +185,8 @@ namespace SeldaRia
             /// <summary>
             /// Complement is taken against the whole set of objects the check works on.
             /// </summary>
-            Complement // дополнение множества на пространство задачи
+            Complement, // дополнение множества на пространство задачи
+            SecondExceptFirst = Complement
         }
 
         #endregion

@@ -692,7 +692,7 @@ namespace SeldaRia
                 tempDiscarded.SymmetricExceptWith(sideDiscardedItems);
                 resultDiscardedItems = tempDiscarded;
             }
-            else if (setOperation == (int)Globals.SetOperation.Complement)
+            else if (setOperation == (int)Globals.SetOperation.SecondExceptFirst)
             {
                 resultItems = sideItems.Except(primaryItems);
                 resultDiscardedItems = sideDiscardedItems.Except(primaryDiscardedItems);
