@@ -241,7 +241,9 @@ public class Variable
     // Value-list kinds 010's editor names by the codes 257-271 they share with the symbol kinds.
     VersionNumber = 257, LayoutTabMode, ArchitectureLayersMode, AttributeVisibility, AttributeDuplication,
     AttributeMode, GraphicsOcclusionCulling, GraphicsDisplayResolution, GraphicsDevice, GraphicsLegacy,
-    FeatureExclusion, ShxTextPlaceholder, SaveFormatSetting, FrameShowHideControl, DigitalSignatureMode
+    FeatureExclusion, ShxTextPlaceholder, SaveFormatSetting, FrameShowHideControl, DigitalSignatureMode,
+    // A signed 32-bit value: 010's bit-mask editor takes its negative entries as values, not as inversion.
+    SInt32 = 285
   }
 
   /// <summary>

@@ -313,7 +313,7 @@ namespace SystemVariable
 								if (long.TryParse(_sysvar.GetAvailableValues()[i].ToString(), out aval))
 								{
 									if (aval < 0)
-										if (_sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Integer32)
+										if (_sysvar.SecondaryType == Variable.SecondaryType.SEC_SINT_32)
 										{
 											val = aval;
 											break;
@@ -348,7 +348,7 @@ namespace SystemVariable
 						long aval = 0;
 						if (long.TryParse(_sysvar.GetAvailableValues()[i].ToString(), out aval))
 						{
-							if (_sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Integer32)
+							if (_sysvar.SecondaryType == Variable.SecondaryType.SEC_SINT_32)
 								aval &= long.MaxValue;
 							if (aval > 0)
 							{
@@ -403,7 +403,7 @@ namespace SystemVariable
 					if (val < 0)
 					{
 						invert = true;
-						if (_sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Integer32)
+						if (_sysvar.SecondaryType == Variable.SecondaryType.SEC_SINT_32)
 							val &= long.MaxValue;
 						else
 							val = -val;

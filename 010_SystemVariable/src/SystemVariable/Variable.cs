@@ -16,5 +16,11 @@ namespace SystemVariable
         
         #endregion // Constructors
 
+        /// <summary>The secondary types under the names 010's editors give them.</summary>
+        public new static class SecondaryType
+        {
+            public const SysVarMngr.Variable.SecondaryTypeInfo SEC_SINT_32 = SysVarMngr.Variable.SecondaryTypeInfo.SInt32;
+        }
+
     }
 }
