@@ -175,7 +175,8 @@ Currency = 13
         /// </summary>
         LinearLarge = 252,
 RussianRuble = 240,
-RussianCopeck = 241
+RussianCopeck = 241,
+General = 242
 };
 
     public enum LinearSuppressZero

@@ -145,7 +145,7 @@ namespace McConnection
             m_Converter = null;
             m_Editor = null;
 			m_MeasureCategory = McMeasureCategory.General;
-			m_MeasureType = McMeasureType.Default;
+			m_MeasureType = McMeasureType.General;
 
             m_Owner = owner;
             m_Tag = 0;
