@@ -59,7 +59,6 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 			{
 				// FILEDIA is turned off so OPEN reads the path from the command line instead of
 				// showing a file dialog.
-				// The API's SystemVariable names no FILEDIA yet: its number stands here.
 				bool filediaOn = (bool)McNativeGate.GetSystemVariable(SystemVariable.FILEDIA);
 				if (filediaOn)
 					McNativeGate.SetSystemVariable(SystemVariable.FILEDIA, false);

@@ -69,7 +69,6 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 				// FILEDIA is switched off so -WBLOCK reads its answers from the command string.
 				// "FILEDIA 1" is appended to that same string so the setting comes back only after
 				// -WBLOCK has run.
-				// The API's SystemVariable names no FILEDIA yet: its number stands here.
 				bool useFileDialogForWblock = (bool) McNativeGate.GetSystemVariable(SystemVariable.FILEDIA);
 				if (useFileDialogForWblock)
 				{
