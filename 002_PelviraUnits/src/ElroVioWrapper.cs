@@ -188,7 +188,8 @@ RussianCopeck = 241,
         RussianMicrometer = Microns,
         // Not units: the dimension styles whose units a value is formatted in (UnitUtils.Lin2Str's dim).
         MC_STANDARD = 256,
-        MC_LAST = 257
+        MC_LAST = 257,
+General = 242
 };
 
     public enum LinearSuppressZero
