@@ -306,12 +306,12 @@ namespace VelleVel
                 setColor = true;
                 break;
               case EntityGeometry.GeomOverlappingStatus.Inside:
-              case EntityGeometry.GeomOverlappingStatus.BaseOverlapped:
+              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_AFully_ContainsB:
                 SetColor(newEdge, Color.Cyan);
                 setColor = true;
                 break;
               case EntityGeometry.GeomOverlappingStatus.OverlappedReversed:
-              case EntityGeometry.GeomOverlappingStatus.Overlapped:
+              case EntityGeometry.GeomOverlappingStatus.GeomOverlappingStatus_PartialOverlapping:
                 SetColor(newEdge, Color.Blue);
                 setColor = true;
                 break;

@@ -1565,7 +1565,7 @@ namespace VelleVel
                     var c2lineSeg = c2.GetEntityGeometry();
 
                     var stat = c1lineSeg.CurvesOverlappingStatus(c2lineSeg, Tol3d);
-                    if (stat == EntityGeometry.GeomOverlappingStatus.Overlapped ||
+                    if (stat == EntityGeometry.GeomOverlappingStatus.PartiallyOverlapped ||
                         stat == EntityGeometry.GeomOverlappingStatus.Equal ||
                         stat == EntityGeometry.GeomOverlappingStatus.PartialContacting)
                     {

@@ -92,7 +92,7 @@ namespace VelleVel.Extensions
             var overlapType = firstGeom.CurvesOverlappingStatus(edgeGeom, Tol3d);
             // Partial overlap also counts as equal, so a shorter edge lying along a longer one
             // matches.
-            return overlapType == EntityGeometry.GeomOverlappingStatus.Overlapped
+            return overlapType == EntityGeometry.GeomOverlappingStatus.BothPartlyOverlapping
                    || overlapType == EntityGeometry.GeomOverlappingStatus.Equal;
         }
 

@@ -1205,7 +1205,7 @@ namespace VelleVel.RefKeyAlgorithm
             List<EntityGeometry.GeomOverlappingStatus> entityStatuses = new List<EntityGeometry.GeomOverlappingStatus>()
             {
                 EntityGeometry.GeomOverlappingStatus.Equal,
-                EntityGeometry.GeomOverlappingStatus.BaseOverlapped
+                EntityGeometry.GeomOverlappingStatus.CONTAINS
             };
 
             private Dictionary<MbCurveEdge, List<MbVertex>> orientedCurveEdges = new Dictionary<MbCurveEdge, List<MbVertex>>();

@@ -995,7 +995,7 @@ namespace VelleVel.RefKeyAlgorithm
                             item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
                                 EntityGeometry.GeomOverlappingStatus.NotOverlapped ||
                             item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
-                                EntityGeometry.GeomOverlappingStatus.Inside)
+                                EntityGeometry.GeomOverlappingStatus.CurInCur)
                         {
                             parameter = curve.ParamOf(vertexPoint, Service.Tol3d);
                             return item.m_index;
@@ -1381,7 +1381,7 @@ namespace VelleVel.RefKeyAlgorithm
                         item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
                         EntityGeometry.GeomOverlappingStatus.NotOverlapped ||
                         item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
-                        EntityGeometry.GeomOverlappingStatus.Inside)
+                        EntityGeometry.GeomOverlappingStatus.CurInCur)
                         return item.m_index;
                 }
 

@@ -24,8 +24,12 @@ namespace Pelvira.Geometry
 			BaseOverlapped = -2,
 			BaseOverlappedReversed = -1,
 			NotOverlapped = 0,
-			Divergent = 1, Inside = 2,
-		    BOTH_CURVES_ARE_VERTEX = 9001, C1_IS_VERTEX, C2_IS_VERTEX, GeomOverlappingStatus_Parallel, GeomOverlappingStatus_UndefinedGeometry, LIES_ON_AXIS, PartialContacting, SdExist // names 012 uses
+			Divergent = 1, Inside = BaseOverlapped,
+		    BOTH_CURVES_ARE_VERTEX = 9001, C1_IS_VERTEX, C2_IS_VERTEX, GeomOverlappingStatus_Parallel, GeomOverlappingStatus_UndefinedGeometry, LIES_ON_AXIS, PartialContacting, SdExist, // names 012 uses
+			// Overlapped: the other lies wholly on this one; BaseOverlapped: this one lies wholly on the other.
+			CONTAINS = Overlapped, GeomOverlappingStatus_AFully_ContainsB = Overlapped, CurInCur = Overlapped,
+			/// <summary>Each overlaps a part of the other, neither lies wholly on the other.</summary>
+			PartiallyOverlapped = -6, BothPartlyOverlapping = PartiallyOverlapped, GeomOverlappingStatus_PartialOverlapping = PartiallyOverlapped
 		} // перечисление
 
 		public unsafe static implicit operator McsEntityGeometry*(EntityGeometry value)
