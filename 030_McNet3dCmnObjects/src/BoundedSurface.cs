@@ -99,7 +99,7 @@ public class BoundedSurface{
 	/// <returns></returns>
 	public SurfaceEnt3d GetSurface() {
 		// Revolved solids are handled as a cylinder built from CylinderSurf instead of AsSurface.
-		if(surfaseEnt.GeometryType == EntityGeomType.kCylinderSegment) {
+		if(surfaseEnt.GeometryType == EntityGeomType.geEntitySpecialFEV_RevSolid) {
 			return new GeCylinder(surfaseEnt.GetCylinderSurf());
 		}
 		return surfaseEnt.AsSurface();

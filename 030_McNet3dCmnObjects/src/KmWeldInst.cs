@@ -1526,8 +1526,8 @@ namespace McNet3dCmnObjects
          weld.ClosestPointTo(cont, ref pnt, WeldUtil.Tol);
          var ortho = weld.EndPoint - weld.StartPoint;
 
-         if (changedWeld.SurfEnt1.GeometryType == EntityGeomType.kCurveEntities ||
-             changedWeld.SurfEnt2.GeometryType == EntityGeomType.kCurveEntities)
+         if (changedWeld.SurfEnt1.GeometryType == EntityGeomType.kCurve3d ||
+             changedWeld.SurfEnt2.GeometryType == EntityGeomType.kCurve3d)
          {
             Polyline3d templine = new Polyline3d(weld);
             templine.GetFirstDeriv(weld.StartPoint, ref ortho, WeldUtil.Tol);
@@ -2498,7 +2498,7 @@ namespace McNet3dCmnObjects
 
          var retPoint = ext.Center;
 
-         if (surfEnt.GeometryType == EntityGeomType.kCurveEntities)
+         if (surfEnt.GeometryType == EntityGeomType.kCurve3d)
             retPoint = surfEnt.GetClosestPointTo(retPoint);
 
          return retPoint;
@@ -2723,8 +2723,8 @@ namespace McNet3dCmnObjects
       {
          var dir = cur.EndPoint - cur.StartPoint;
          var tempVec = Vector3d.Identity;
-         if (surfEntFirst.GeometryType == EntityGeomType.kCurveEntities ||
-             surfEntSecond.GeometryType == EntityGeomType.kCurveEntities)
+         if (surfEntFirst.GeometryType == EntityGeomType.kCurve3d ||
+             surfEntSecond.GeometryType == EntityGeomType.kCurve3d)
          {
             Polyline3d templine = new Polyline3d(cur);
             templine.GetFirstDeriv(cur.StartPoint, ref tempVec, WeldUtil.Tol);
@@ -3506,12 +3506,12 @@ namespace McNet3dCmnObjects
             foreach (var id in ids)
             {
                Mc3D.Service.GetLinkedFEVsToObject(id,
-                        (EntityGeomType)(EntityGeomType.kCurveEntities | EntityGeomType.kPolyline |
+                        (EntityGeomType)(EntityGeomType.kCurve3d | EntityGeomType.kPolyline |
                         EntityGeomType.kSpline), true);
 
                var subentityGeom = Mc3D.Service.GetFEVGeometry(id);
                if ((subentityGeom == null) ||
-                   ((subentityGeom.GeometryType & EntityGeomType.kCurveEntities) == 0))
+                   ((subentityGeom.GeometryType & EntityGeomType.kCurve3d) == 0))
                {
                   return false;
                }

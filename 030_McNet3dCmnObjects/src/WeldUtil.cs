@@ -141,7 +141,7 @@ namespace McNet3dCmnObjects
             // Получить поверхность.
             Pelvira.Geometry.SurfaceEnt3d surf = null;
             // Cylinder surfaces are built directly; other types go through AsSurface.
-            if (surfEnt.GeometryType == Pelvira.Geometry.EntityGeomType.kCylinderSegment)
+            if (surfEnt.GeometryType == Pelvira.Geometry.EntityGeometry.Type.CylinderSurf)
             {
                 surf = new Pelvira.Geometry.GeCylinder(surfEnt.GetCylinderSurf());
             }

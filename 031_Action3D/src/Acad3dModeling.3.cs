@@ -188,7 +188,7 @@ namespace Action3D
                             DbGeometry dbLine = lineId.GetObjectOfType<DbGeometry>();
                             linePlaneItem = dbLine.DbEntity;
 
-                            if (dbLine.Geometry.GeometryType == EntityGeomType.kLine)
+                            if (dbLine.Geometry.GeometryType == GeometryType.LineSeg)
                             {
                                 Point3d sp = dbLine.Geometry.LineSeg.StartPoint;
                                 Point3d ep = dbLine.Geometry.LineSeg.EndPoint;
@@ -541,7 +541,7 @@ namespace Action3D
                             McObjectId lineId = McObjectId.FromHandle(td.mhLine, McDocumentsManager.GetActiveDoc().ID);
                             DbGeometry dbLine = lineId.GetObjectOfType<DbGeometry>();
 
-                            if (dbLine.Geometry.GeometryType == EntityGeomType.kLine)
+                            if (dbLine.Geometry.GeometryType == GeometryType.LineSeg)
                             {
                                 Point3d sp = dbLine.Geometry.LineSeg.StartPoint;
                                 Point3d ep = dbLine.Geometry.LineSeg.EndPoint;

@@ -591,7 +591,7 @@ namespace Action3D
                 EntityGeometry tpl_ege = sb1.GetSubentGeometry(tmpSolidGsm[i]);
                 // Template faces whose geometry is a Region count as found without a search.
                 // Result faces of that type are skipped as candidates below.
-                if (tpl_ege.GeometryType == EntityGeomType.Region)
+                if (tpl_ege.GeometryType == EntityGeometryType.Region)
                 {
                     ++nFoundFaces;
                     continue;
@@ -601,7 +601,7 @@ namespace Action3D
                 for (int j = 0; j < newFaces.Count; j++)
                 {
                     EntityGeometry new_ege = Service.GetFEVGeometry(newFaces[j]);
-                    if (new_ege.GeometryType == EntityGeomType.Region)
+                    if (new_ege.GeometryType == EntityGeometryType.Region)
                     {
                         continue;
                     }

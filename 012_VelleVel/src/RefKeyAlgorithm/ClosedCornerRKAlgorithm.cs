@@ -489,7 +489,7 @@ namespace VelleVel.RefKeyAlgorithm
                     var similarList = m_curveEdges
                         .Where(n => n.GetEntityGeometry()
                             .CurvesOverlappingStatus(geom, Pelvira.Mc3D.Service.Tol3d) ==
-                            Pelvira.Geometry.EntityGeometry.GeomOverlappingStatus.Equal)
+                            Pelvira.Geometry.Topology.OVERLAP_COINCIDENT)
                         .ToList();
 
                     findItems.AddRange(similarList);

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Pelvira.RefKeyFEV;
+using Topology = Pelvira.RefKeyFEV.Topology; // the key's topology, not Pelvira.Geometry.Topology (overlap statuses)
 
 namespace VelleVel.RefKeyAlgorithm
 {

@@ -58,7 +58,7 @@ namespace VelleVel.RefKeyAlgorithm
             }
 
             public bool Overlapping(EntityGeometry segmentGeometry)
-                => m_projCurveGeom.CurvesOverlappingStatus(segmentGeometry, Service.Tol3d) != EntityGeometry.GeomOverlappingStatus.NotOverlapped;
+                => m_projCurveGeom.CurvesOverlappingStatus(segmentGeometry, Service.Tol3d) != OverlapCurveInfo.Status.NoOverlap;
 
             /// <summary>
             /// A curve already marked as used never matches, so each curve goes to at most one side

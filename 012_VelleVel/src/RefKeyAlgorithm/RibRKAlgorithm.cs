@@ -1131,7 +1131,7 @@ namespace VelleVel.RefKeyAlgorithm
 			if (bendFace is null)
 				return;
 
-			if(bendFace.GetEntityGeometry().GeometryType != EntityGeomType.kSpline)
+			if(bendFace.GetEntityGeometry().GeometryType != EntityGeometryType.BendSpline)
                 return;
 
 			var closedContours = GetClosedContours(newSolid);

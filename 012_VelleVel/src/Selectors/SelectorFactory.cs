@@ -20,7 +20,7 @@ namespace VelleVel.Selectors
             // Both inner and outer contours are accepted here; the starting profile comes from
             // profileID and is null when that ID does not name a SketchProfile.
             var AnyContourSelector = new AnyContourSelector(
-                new ProfileSelector(false, EntityGeomType.sketchEntities | EntityGeomType.sketchEntities)
+                new ProfileSelector(false, EntityGeomType.sketchEntities | EntityGeomType.GT_ProfileExternal)
                 {
                     HintConsole = Strings.console_Specify2DSketch,
                     Profile = profileID.GetObjectOfType<SketchProfile>(),
@@ -138,7 +138,7 @@ namespace VelleVel.Selectors
         public ISelector CreateForBendByEdges(SmSheetMetalFeature feature, IEnumerable<McObjectId> edgeID, IColorGraphics colorGraphics, Action<IEnumerable<McObjectId>> select)
         {
             var foldSelector = new EdgeSelector(
-                new ObjectSelector(EntityGeomType.sketchEntities | EntityGeomType.sketchEntities)
+                new ObjectSelector(EntityGeomType.sketchEntities | EntityGeomType.GT_ProfileExternal)
                 {
                     HintConsole = Strings.console_SelectEdge
                 }, feature, edgeID, colorGraphics);
@@ -192,7 +192,7 @@ namespace VelleVel.Selectors
         public RuledContourSelector CreateForRuled(McObjectId profileID, SmSheetMetalFeature feature, ProfileCache profileCache, Action<McObjectId> selectProfileID)
         {
             var ruledContourSelector = new RuledContourSelector(
-                new ProfileSelector(false, EntityGeomType.sketchEntities | EntityGeomType.sketchEntities)
+                new ProfileSelector(false, EntityGeomType.sketchEntities | EntityGeomType.GT_ProfileExternal)
                 {
                     HintConsole = Strings.console_Specify2DSketch,
                     Profile = profileID.GetObjectOfType<SketchProfile>(),                    

@@ -63,5 +63,12 @@ Line = kLine,
 Arc = kCircArc,
 ARC = kCircArc
     , CONTOUR3D = 9001, Geom_Round, ULUV // names 012 uses
+		,
+		/// <summary>A bounded 3-D curve: line segment, arc, elliptic arc, spline or polyline (not the infinite xline and ray).</summary>
+		kCurve3d = kLine | kCircArc | kEllipticArc | kSpline | kPolyline,
+		/// <summary>The curves of a profile taken from outside a sketch (model edges, 3-D curves): no sketch points.</summary>
+		GT_ProfileExternal = kCurveEntities,
+		/// <summary>A revolved solid's special face: a kind of its own, not any cylinder segment.</summary>
+		geEntitySpecialFEV_RevSolid = 0x800000
 }
 }
