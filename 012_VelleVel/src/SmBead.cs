@@ -763,13 +763,13 @@ namespace VelleVel
 
             // Each call may create a variable and write its id back through ref, which is why the
             // id fields are passed by reference.
-            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarHeight, m_height, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_Height);
+            variablesMgr.OnUpdateVariable(this.ID, ref m_idVarHeight, m_height, 0, MaxLength, VariableValueType.ean_Length, Resources.Strings.param_Height);
             variablesMgr.OnUpdateVariable(this.ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_baseFilletRadius);
             variablesMgr.OnUpdateVariable(this.ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_bottomFilletRadius);
             variablesMgr.OnUpdateVariable(this.ID, ref m_idVarAngle, m_angle, 0, 90.0, VariableValueType.Angular, Resources.Strings.param_Angle);
             // A gap variable exists only while the end type is Gap.
             if (m_endType == SheetSolidBeadEndType.Gap)
-                variablesMgr.OnUpdateVariable(this.ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.Distance, Resources.Strings.param_gap);
+                variablesMgr.OnUpdateVariable(this.ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.ean_Length, Resources.Strings.param_gap);
             else
             {
                 // Otherwise any gap variable is deleted with its uses turned into plain numbers,

@@ -321,7 +321,7 @@ namespace VelleVel
 		/// </summary>
 		/// <param name="flags">Флаги.</param>
 		public SmBendByEdges(Pelvira.DatabaseServices.CreateObjectFlags flags)
-			: base(4)
+			: base(CustomEntityType.Type4)
 		{
 			Name = Strings.SmBendByEdges;
 			m_radius = new RadiusParameter(this);
@@ -1399,7 +1399,7 @@ namespace VelleVel
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendLeftSide) ||
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendRightSide))
 			{
-				docVarManager.OnUpdateVariable(ID, ref m_idVarBendWidth, BendWidth, 0, MaxLength, VariableValueType.Distance, Strings.param_bendWidth);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarBendWidth, BendWidth, 0, MaxLength, VariableValueType.LinearMetric, Strings.param_bendWidth);
 			}
 			else
 			{
@@ -1413,7 +1413,7 @@ namespace VelleVel
 			if ((BendLocationType == SheetSolidBendLocationType.SheetSolidBendArbitrary) ||
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendLeftSide))
 			{
-				docVarManager.OnUpdateVariable(ID, ref m_idVarDistanceLeft, LeftSide.Distance, MinLength, MaxLength, VariableValueType.Distance, Strings.param_distanceSideL);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarDistanceLeft, LeftSide.Distance, MinLength, MaxLength, VariableValueType.LinearMetric, Strings.param_distanceSideL);
 			}
 			else
 			{
@@ -1424,7 +1424,7 @@ namespace VelleVel
 			if ((BendLocationType == SheetSolidBendLocationType.SheetSolidBendArbitrary) ||
 				(BendLocationType == SheetSolidBendLocationType.SheetSolidBendRightSide))
 			{
-				docVarManager.OnUpdateVariable(ID, ref m_idVarDistanceRight, RightSide.Distance, MinLength, MaxLength, VariableValueType.Distance, Strings.param_distanceSideR);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarDistanceRight, RightSide.Distance, MinLength, MaxLength, VariableValueType.LinearMetric, Strings.param_distanceSideR);
 			}
 			else
 			{
@@ -1432,8 +1432,8 @@ namespace VelleVel
 				m_idVarDistanceRight = McObjectId.Null;
 			}
 
-			docVarManager.OnUpdateVariable(ID, ref m_idVarLength, Length, 0, MaxLength, VariableValueType.Distance, Strings.param_Length);
-			docVarManager.OnUpdateVariable(ID, ref m_idVarRadius, Radius.Length, MinRadius, MaxLength, VariableValueType.Distance, Strings.param_Radius);
+			docVarManager.OnUpdateVariable(ID, ref m_idVarLength, Length, 0, MaxLength, VariableValueType.LinearMetric, Strings.param_Length);
+			docVarManager.OnUpdateVariable(ID, ref m_idVarRadius, Radius.Length, MinRadius, MaxLength, VariableValueType.LinearMetricMinusThickness, Strings.param_Radius);
 			docVarManager.OnUpdateVariable(ID, ref m_idVarAngle, Angle.Degree, 0, MaxLength, VariableValueType.Angular, Strings.param_Angle);
 
 			// Displacement is a user value only for the FromAxis and Constant types; for the
@@ -1441,7 +1441,7 @@ namespace VelleVel
 			if ((DisplacementType == SheetSolidDisplacementEdgeType.SheetSolidFromAxis) ||
 				(DisplacementType == SheetSolidDisplacementEdgeType.SheetSolidConstant))
 			{
-				docVarManager.OnUpdateVariable(ID, ref m_idVarDisplacement, Displacement, 0, MaxLength, VariableValueType.Distance, Strings.param_Displacement);
+				docVarManager.OnUpdateVariable(ID, ref m_idVarDisplacement, Displacement, 0, MaxLength, VariableValueType.LinearMetric, Strings.param_Displacement);
 			}
 			else
 			{

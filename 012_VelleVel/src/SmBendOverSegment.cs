@@ -60,7 +60,7 @@ namespace VelleVel
         /// sheet and no displacement. Both containers are registered with the base class so it
         /// tracks their geometry.
         /// </summary>
-        public SmBendOverSegment(CreateObjectFlags flags) : base(8)
+        public SmBendOverSegment(CreateObjectFlags flags) : base((int)SheetSolidType.OverSegmentBend)
         {
             m_releaseType = SheetSolidReleaseType.ReleaseSheet;
             Name = VelleVel.Resources.Strings.SmBendOverSegment;
@@ -1068,7 +1068,7 @@ namespace VelleVel
 
             // Pushes the current radius and angle into their document variables. The IDs are
             // passed by ref so a newly created variable is linked back to this feature.
-            varManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Distance, VelleVel.Resources.Strings.param_Radius);
+            varManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Length, VelleVel.Resources.Strings.param_Radius);
             varManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSet.Degree, 0, MaxAngle, VariableValueType.Angular, VelleVel.Resources.Strings.param_Angle);
         }
 

@@ -760,7 +760,7 @@ namespace VelleVel
             if (documentManager == null) return;
 
             //Task 103692: Пересчет образмеривания
-            documentManager.OnUpdateVariable(ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.Distance, Strings.param_gap);
+            documentManager.OnUpdateVariable(ID, ref m_idVarGap, m_gap, 0, MaxLength, VariableValueType.Length, Strings.param_gap);
         }
 
         public McObjectId GapVarID => m_idVarGap;

@@ -1974,7 +1974,7 @@ namespace VelleVel
 
             if (CurlingType != SheetSolidCurlingType.Centered && CurlingType != SheetSolidCurlingType.OpenLoop)
             {
-                variablesManager.OnUpdateVariable(ID, ref m_idVarLength, m_length, 0, MaxLength, VariableValueType.Distance,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarLength, m_length, 0, MaxLength, VariableValueType.Linear,
                                                 Resources.Strings.param_curling_flangeLength);
             }
             else
@@ -1985,7 +1985,7 @@ namespace VelleVel
 
             if (CurlingType == SheetSolidCurlingType.Shelf || CurlingType == SheetSolidCurlingType.DoubleShelf)
             {
-                variablesManager.OnUpdateVariable(ID, ref m_idVarLength2, m_length2, 0, MaxLength, VariableValueType.Distance,
+                variablesManager.OnUpdateVariable(ID, ref m_idVarLength2, m_length2, 0, MaxLength, VariableValueType.Linear,
                                                 Resources.Strings.param_curling_flangeLength);
             }
             else

@@ -327,7 +327,7 @@ namespace VelleVel
         }
 
         public SmEdge(CreateObjectFlags flags)
-            : base(7)
+            : base(SmSheetMetalFeature.SmFeatureFlags.cff_TreeParallel)
         {
             Name = Resources.Strings.SmEdge;
             m_radiusSet = new RadiusParameter(this);
@@ -1683,7 +1683,7 @@ namespace VelleVel
             
             varManager.OnUpdateVariable(ID, ref m_idVarLength, 
                 m_length, 0, MaxLength, 
-                VariableValueType.Distance, Res.param_Length);
+                VariableValueType.Length, Res.param_Length);
             varManager.OnUpdateVariable(ID, ref m_idVarRadius, 
                 m_radiusSet.Length, MinRadius, MaxLength, 
                 VariableValueType.Radius, Res.param_Radius);
@@ -1696,7 +1696,7 @@ namespace VelleVel
                 || DisplacementType == SheetSolidDisplacementEdgeType.SelectedEdgeByParameter)
                 varManager.OnUpdateVariable(ID, ref m_idVarOffset,
                     m_displacement, 0, MaxLength,
-                    VariableValueType.Distance, Res.param_Displacement);
+                    VariableValueType.Length, Res.param_Displacement);
             else
             {
                 varManager.DeleteVariable(m_idVarOffset, DeletionMethod.Expel);

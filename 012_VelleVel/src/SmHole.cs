@@ -496,7 +496,7 @@ public class SmHole : SmSheetMetalFeature, ISmHole
     if (!InThickness || !IsAvailableInThickness)
       docVarMan.OnUpdateVariable(ID, ref m_idVarThickness,
         m_thickness, 0.0, MaxLength,
-        VariableValueType.Distance, Resources.Strings.param_thickness);
+        VariableValueType.Length, Resources.Strings.param_thickness);
     else if (!m_idVarThickness.IsNull)
     {
       docVarMan.DeleteVariable(m_idVarThickness);

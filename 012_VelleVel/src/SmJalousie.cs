@@ -28,7 +28,7 @@ namespace VelleVel
         /// <summary>
         /// The feature is built as a cut from the sheet body.
         /// </summary>
-        public SmJalousie(CreateObjectFlags flags) : base(4)
+        public SmJalousie(CreateObjectFlags flags) : base((uint)SmFeatureOperationType.Cut)
         {
             OnCreate(flags);
         }
@@ -626,10 +626,10 @@ namespace VelleVel
             // The ids are passed by ref so the manager can create or replace the bound variable.
             // All three are limited to 0..MaxLength.
             dvm.OnUpdateVariable(ID, ref m_idVarWidth, m_width, 0, MaxLength,
-                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Distance, Resources.Strings.param_Width);
+                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Length, Resources.Strings.param_Width);
 
             dvm.OnUpdateVariable(ID, ref m_idVarHeight, m_height, 0, MaxLength,
-                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Distance, Resources.Strings.param_Height);
+                Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Length, Resources.Strings.param_Height);
 
             // The fillet radius is registered as a Radius variable, while width and height are
             // Length variables.

@@ -1094,8 +1094,8 @@ namespace VelleVel
             // OnUpdateVariable takes the IDs by ref, so a variable can be created or relinked
             // here; the ranges match the ones used in OnReactor.
             docVarsManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSet.Degree, 0, MaxAngle, VariableValueType.Double, Strings.param_Angle);
-            docVarsManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Distance, Strings.param_Radius);
-            docVarsManager.OnUpdateVariable(ID, ref m_idVarElevation, m_elevation, 0, MaxLength, VariableValueType.Distance, Strings.param_Elevation);
+            docVarsManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, VariableValueType.Length, Strings.param_Radius);
+            docVarsManager.OnUpdateVariable(ID, ref m_idVarElevation, m_elevation, 0, MaxLength, VariableValueType.Elevation, Strings.param_Elevation);
 
         }
 

@@ -779,7 +779,7 @@ namespace VelleVel
 
       // Creates or updates the linked variable through ref, so m_idVarRadius may be replaced here.
       // The allowed range is MinRadius to MaxLength.
-      variableManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, MD.DocumentVariables.VariableValueType.Distance, Strings.param_Radius);
+      variableManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radiusSet.Length, MinRadius, MaxLength, MD.DocumentVariables.VariableValueType.Length, Strings.param_Radius);
     }
 
     #endregion

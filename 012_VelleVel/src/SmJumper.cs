@@ -1592,12 +1592,12 @@ namespace VelleVel
             }
 
             dm.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, MinRadius, MaxLength, VariableValueType.kRealPositiveValue, Strings.param_curling_radius);
-            dm.OnUpdateVariable(ID, ref m_idVarLength, m_length, MinRadius, MaxLength, VariableValueType.Distance, Strings.param_jumper_length);
+            dm.OnUpdateVariable(ID, ref m_idVarLength, m_length, MinRadius, MaxLength, VariableValueType.kDistancePositiveValue, Strings.param_jumper_length);
 
             if (m_jumpingType == SheetSolidJumpingType.tlIntervalFirstEdge || m_jumpingType == SheetSolidJumpingType.tlIntervalAndSeparateFirstEdge)
             {
-                dm.OnUpdateVariable(ID, ref m_idVarWidth, m_width, 0, MaxLength, VariableValueType.Distance, Strings.param_jumper_width);
-                dm.OnUpdateVariable(ID, ref m_idVarShift, m_shift, 0, 1, VariableValueType.Distance, Strings.param_jumper_shift);
+                dm.OnUpdateVariable(ID, ref m_idVarWidth, m_width, 0, MaxLength, VariableValueType.kDistancePositiveValue, Strings.param_jumper_width);
+                dm.OnUpdateVariable(ID, ref m_idVarShift, m_shift, 0, 1, VariableValueType.kDistancePositiveValue, Strings.param_jumper_shift);
 
                 return;
             }

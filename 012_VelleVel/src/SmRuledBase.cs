@@ -715,7 +715,7 @@ namespace VelleVel
             if (varManager != null) //если есть менеджер выполняем обновление переменных
             {
                 varManager.OnUpdateVariable(ID, ref m_idVarThickness,
-                    Thickness, 0, MaxLength, Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Distance, Resources.Strings.param_thickness);
+                    Thickness, 0, MaxLength, Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Length, Resources.Strings.param_thickness);
                 varManager.OnUpdateVariable(ID, ref m_idVarRadius,
                     Radius, 0, MaxLength, Pelvira.DatabaseServices.DocumentVariables.VariableValueType.Radius, Resources.Strings.param_Radius);
             }

@@ -79,6 +79,15 @@ namespace VelleVel {
             m_refKeyAlgorithmVersion = refKeyAlgorithmVersion;
         }
 
+        /// <summary>The version as an unsigned number (SmJalousie passes its operation kind).</summary>
+        protected SmSheetMetalFeature(uint refKeyAlgorithmVersion) : this((int)refKeyAlgorithmVersion) { }
+
+        /// <summary>Feature flags that double as reference-key algorithm versions.</summary>
+        public static class SmFeatureFlags
+        {
+            public const int cff_TreeParallel = 7;
+        }
+
         /// <summary>
         ///     Процесс создания/редактирования фичи
         /// </summary>
@@ -997,7 +1006,7 @@ namespace VelleVel {
             if (resType == MbResultType.rt_Success || resType == MbResultType.rt_Empty) {
                 return; }
 
-            var healingActionType = HistoryItem.HealingActionType.Nothing;
+            var healingActionType = HistoryItem.HealingActionType.HAT_COMMON;
             // A default text is chosen from the result code only when the caller gave no message.
             if (string.IsNullOrEmpty(message)) {
                 switch (resType) {
@@ -1030,5 +1039,23 @@ namespace VelleVel {
             // Every error is recorded with warning severity and the common healing action.
             Service.accErrorStatus(ID, message, HistoryItem.ErrorSeverity.Warning, healingActionType);
         }
+    }
+
+    /// <summary>Custom entity kinds; SmBendByEdges passes one as its reference-key algorithm version.</summary>
+    public static class CustomEntityType
+    {
+        public const int Type4 = 4;
+    }
+
+    /// <summary>Operations of a sheet-metal feature on the sheet body.</summary>
+    public enum SmFeatureOperationType : uint
+    {
+        Cut = 4
+    }
+
+    /// <summary>Query algorithm flags; SmUnbend passes one as its reference-key algorithm version.</summary>
+    public static class IFV_QueryAlgoFlags
+    {
+        public const int SCA_EDGE_BENDS_TO_PART_NAMEING = 4;
     }
 }

@@ -1129,7 +1129,7 @@ namespace VelleVel
             // and, for NORMAL, Dist2 are bound. No thickness or radius variables are made here.
             if (IsClosedContour)
             {
-                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0 ,MaxLength, VariableValueType.Distance, Strings.param_thickness);
+                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0 ,MaxLength, VariableValueType.LENGTH, Strings.param_thickness);
             
 
                 if (m_extrusionType == SheetSolidExtrusionType.Both)
@@ -1138,7 +1138,7 @@ namespace VelleVel
                     // not re-synced from m_extrusionDepthSide2.
                     if (m_idVarDist2.IsNull)
                     {
-                        dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2,0, MaxLength, VariableValueType.Distance, Strings.param_thickness2);
+                        dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2,0, MaxLength, VariableValueType.LENGTH, Strings.param_thickness2);
                     }
 
                 }
@@ -1156,12 +1156,12 @@ namespace VelleVel
                 // variable.
                 dvm.OnUpdateVariable(ID, ref m_idVarThickness, m_thickness, 0, MaxLength, VariableValueType.Distance, Strings.param_thickness);
 
-                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0, MaxLength, VariableValueType.Distance, Strings.param_distance);
+                dvm.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1,0, MaxLength, VariableValueType.LENGTH, Strings.param_distance);
 
 
                 if (m_extrusionType == SheetSolidExtrusionType.Both)
                 {
-                    dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2, 0, MaxLength, VariableValueType.Distance, Strings.param_distance2);
+                    dvm.OnUpdateVariable(ID, ref m_idVarDist2, m_extrusionDepthSide2, 0, MaxLength, VariableValueType.LENGTH, Strings.param_distance2);
                 }
                 else
                 {

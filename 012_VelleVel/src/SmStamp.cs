@@ -842,10 +842,10 @@ namespace VelleVel
                 varManager.OnUpdateVariable(ID, ref m_idVarAngle, m_angleSlope, 0, 90, VariableValueType.Angular, Strings.param_Angle);
 
                 //Сопряжение стороны штампуемой фигуры
-                varManager.OnUpdateVariable(ID, ref m_idVarRadiusSketch, m_sketchFilletRadius, 0, MaxLength, VariableValueType.Distance, Strings.param_sketchFilletRadius);
+                varManager.OnUpdateVariable(ID, ref m_idVarRadiusSketch, m_sketchFilletRadius, 0, MaxLength, VariableValueType.Length, Strings.param_sketchFilletRadius);
                 
                 //Сопряжение вершины штампуемой фигуры
-                varManager.OnUpdateVariable(ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.Distance, Strings.param_baseFilletRadius);
+                varManager.OnUpdateVariable(ID, ref m_idVarRadiusBase, m_baseFilletRadius, 0, MaxLength, VariableValueType.Length, Strings.param_baseFilletRadius);
 
                 //Сопряжение между дном и боковой стенкой
                 if (IsOpen)
@@ -858,7 +858,7 @@ namespace VelleVel
                 }
                 else
                 {
-                    varManager.OnUpdateVariable(ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.Distance, Strings.param_bottomFilletRadius);
+                    varManager.OnUpdateVariable(ID, ref m_idVarRadiusBottom, m_bottomFilletRadius, 0, MaxLength, VariableValueType.Length, Strings.param_bottomFilletRadius);
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace VelleVel
 		/// <summary>
 		/// Конструктор. 
 		/// </summary>
-		public SmUnbend(CreateObjectFlags flags) : base(4)
+		public SmUnbend(CreateObjectFlags flags) : base(IFV_QueryAlgoFlags.SCA_EDGE_BENDS_TO_PART_NAMEING)
 		{
 			Name = Strings.SmUnbend;
 

@@ -68,7 +68,7 @@ namespace VelleVel.Extensions
                 DocumentVariable var = varID.GetObjectOfType<DocumentVariable>();
                 // Min and max limits are applied only to LENGTH variables. Other types get none,
                 // even though limits are passed in.
-                if (var != null && type == VariableValueType.Distance)
+                if (var != null && type == VariableValueType.LENGTH)
                     var.SetVariableValueConstraints(minValue, maxValue);
 
                 // The result only reflects naming a new variable; the update branch always returns

@@ -37,5 +37,6 @@ namespace Pelvira.DatabaseServices
         CallOnEraseAlways = 0x200000,
         GraphicsOnlyUpdate = 0x400000,
         WAS_NEW = 0x800000, // the name 012 uses: set while an object is new in its transaction
+        IS_NESTED = 0x800, // 019's: the object stands in a nested (external) document
     }
 }

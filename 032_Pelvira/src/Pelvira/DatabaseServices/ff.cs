@@ -207,7 +207,7 @@ namespace Pelvira.DatabaseServices
       Enter = 3,
       Command = 4,
       None = 0,
-      Ok = 5,
+      Ok = Normal,
       OnSubmit = 6,
       OnRightButton = 7,
       Keyword = 8
@@ -585,6 +585,7 @@ Failed = 10
       Override    = 0x1 << 9,
       OverrideIfEmpty = 0x1 << 10,
       Add         = 0x1 << 11
+      , eNoSnap   = 0x1 << 12 // 044's: no 3D object snap
     };
     public enum OsnapOverrideMode
     {

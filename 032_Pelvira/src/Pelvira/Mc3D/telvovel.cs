@@ -591,6 +591,7 @@ namespace Pelvira.Mc3D
       ClosedComplexRegion = 4,
       Any = 7
         , All = 9001, Area, CONTOUR_EDGES, CONTOUR_LINES, Contour, Curve, External, Internal, KeyCurve, NonBuiltIn, NotDefined, ProfileGeomTypeAll, ProfileGeomTypeArea, ProfileGeomTypeClosedLine, ProfileGeomTypeLineField, Region, Sketch, WallCurve // names 012 uses
+        , PlanarRegion = ClosedSimpleRegion | ClosedComplexRegion // 019's: a closed planar region, simple or complex
     }
   }
 }

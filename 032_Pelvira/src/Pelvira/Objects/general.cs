@@ -933,6 +933,7 @@ namespace Pelvira.Mc3D
 			Delete = 1,
 			Edit = 2,
 			Redefine = 4
+			, HAT_COMMON = Delete | Edit // 012's: the common actions, delete or edit the item
 		}
 
 		public struct HealingAction

@@ -61,6 +61,8 @@ namespace Pelvira.DatabaseServices.DocumentVariables
         Thickness,
         Scale
         , AngleOrDistance, Double, Positive, kRealPositiveValue // names 012 uses
+        , LENGTH, Length = LENGTH, ean_Length = LENGTH, Linear = LENGTH, LinearMetric = LENGTH // 012's: a length, the kind whose limits are set (not a Distance)
+        , LinearMetricMinusThickness, Elevation, kDistancePositiveValue // 012's: a bend radius less the sheet's thickness, an elevation, a distance above zero
     }
 
 }
