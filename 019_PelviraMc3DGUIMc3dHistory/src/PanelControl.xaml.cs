@@ -1138,8 +1138,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (blockRefEnt == null) return null;
 
             // A block reference flagged as nested gives no preview, and callers get null.
-            // (The API's McDbObjectStateFlags names no nested flag yet: its bit stands here.)
-            if ((blockRefEnt.DbEntity.StatusFlags & (McDbObjectStateFlags)0x800) != 0) return null;
+            if ((blockRefEnt.DbEntity.StatusFlags & McDbObjectStatusFlag.IS_NESTED) != 0) return null;
 
             // Breadth-first walk over nested documents. The two queues are filled in lockstep, so
             // each dequeued document is paired with the transform that places its geometry in the
@@ -1353,7 +1352,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                     {
                         return;
                     }
-                    if ((profile.ProfileGeomType & (SketchProfile.GeomType.ClosedSimpleRegion | SketchProfile.GeomType.ClosedComplexRegion)) != 0)
+                    if (profile.ProfileGeomType == SketchProfile.GeomType.PlanarRegion)
                     {
                         var contoursArr = profile.GetContours(false);
                         if (contoursArr != null)
@@ -1505,7 +1504,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                     // 3d sketch is in edit mode
                     return;
                 }
-                if ((historyItem.DbEntity.StatusFlags & (McDbObjectStateFlags)0x800) != 0)
+                if ((historyItem.DbEntity.StatusFlags & McDbObjectStatusFlag.IS_NESTED) != 0)
                 {
                     // item is a part in external document
                     return;
