@@ -68,10 +68,10 @@ namespace PeldeNor
             McContext.RegisterCommand("3dAnimation", Run3dAnimation, 0);
 
             McContext.RegisterCommand("Test3dAnimationAPI", Test3dAnimationAPI,
-                (CommandFlags)0x1100000); // exclusive document lock, no undo marker (the raw bits: CommandFlags names neither)
+                CommandFlags.DocExclusiveLock | CommandFlags.NoUndoMarker);
 
             McContext.RegisterCommand("Test3dAssemblySchemeAPI", Test3dAssemblySchemeAPI,
-                (CommandFlags)0x1100000); // exclusive document lock, no undo marker (the raw bits: CommandFlags names neither)
+                CommandFlags.DocExclusiveLock | CommandFlags.NoUndoMarker);
         }
 
         // This method is called immediately before the application is unloaded.

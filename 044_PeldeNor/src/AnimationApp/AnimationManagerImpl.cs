@@ -539,10 +539,10 @@ namespace PeldeNor.AnimationApp
                     animationDataType = AnimationDataType.eUnknown;
                     break;
                 case AnimationCore.AnimationData.eAnimationDataType.eAnimation:
-                    animationDataType = (AnimationDataType)AnimationCore.AnimationData.eAnimationDataType.eAnimation;
+                    animationDataType = AnimationDataType.eAnimation;
                     break;
                 case AnimationCore.AnimationData.eAnimationDataType.eAssemblyScheme:
-                    animationDataType = (AnimationDataType)AnimationCore.AnimationData.eAnimationDataType.eAssemblyScheme;
+                    animationDataType = AnimationDataType.eAssemblyScheme;
                     break;
                 // Any data type that this interface enum does not cover is reported as a failure
                 // rather than mapped to eUnknown.

@@ -161,7 +161,7 @@ namespace PeldeNor.AnimationApp
             jig.SnapOverrideMode = InputJig.OsnapOverrideMode.Override;
             jig.AutoSnap = AutoSnapMode.None;
             jig.SnapMode = OsnapModeMask.None;
-            jig.Snap3dOverrideMode = InputJig.Osnap3dOverrideMode.Override;
+            jig.Snap3dOverrideMode = InputJig.Osnap3dOverrideMode.eNoSnap;
             jig.SnapMode3D = 0;
         }
         
