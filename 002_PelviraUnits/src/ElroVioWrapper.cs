@@ -189,6 +189,7 @@ RussianCopeck = 241,
         // Not units: the dimension styles whose units a value is formatted in (UnitUtils.Lin2Str's dim).
         MC_STANDARD = 256,
         MC_LAST = 257,
+        MC_KOMPAS_DIM = 258,
 General = 242
 };
 

@@ -120,6 +120,14 @@ namespace Pelvira.Units
             return Ang2Str(srcValue, out outValue, DocumentDefaults.DEF_BASE_ANGLE, -1, AngularMode.Default, Name.Default, -1, AngularSuppressZero.Default, DisplayFormat.Default);
         }
 
+        /// <summary>
+        /// Angle in the units of the dimension style dim: as Lin2Str's dim, every style formats with the document's settings.
+        /// </summary>
+        public static bool Ang2Str(double srcValue, out string outValue, Name dim)
+        {
+            return Ang2Str(srcValue, out outValue);
+        }
+
         public static bool Ang2Str(double srcValue, out string outValue, double baseAngle, int direction, AngularMode angularMode, Name inputUnit, int precision, AngularSuppressZero dimzin, DisplayFormat displayFormat)
         {
             // This placeholder text remains in outValue whenever the method returns false before

@@ -2,6 +2,7 @@ using System;
 using Pelvira;
 using Pelvira.DatabaseServices;
 using Pelvira.DatabaseServices.StandardObjects;
+using Pelvira.Drawing.Geometry;
 using Pelvira.Geometry;
 using Pelvira.Objects;
 using Pelvira.Wpf.ViewModels;
@@ -207,7 +208,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             }
 
             if (ConstraintType == Constraint3dType.Angle)
-                return UnitUtils.Ang2Str(constraintValue, out text);
+                return UnitUtils.Ang2Str(constraintValue, out text,
+                    dim: Mc.MC_KOMPAS_DIM);
             else
             {
                 Pelvira.Units.Name name = ConstraintIsStandard ? Pelvira.Units.Name.MC_STANDARD : Pelvira.Units.Name.MC_LAST;

@@ -197,3 +197,12 @@ namespace Pelvira.Graphics
         }
     }
 }
+
+namespace Pelvira.Drawing.Geometry
+{
+    /// <summary>The dimension styles 019 formats a constraint's value in (UnitUtils' dim).</summary>
+    public static class Mc
+    {
+        public const Pelvira.Units.Name MC_KOMPAS_DIM = Pelvira.Units.Name.MC_KOMPAS_DIM;
+    }
+}
