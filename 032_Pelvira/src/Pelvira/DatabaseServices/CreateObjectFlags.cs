@@ -48,7 +48,7 @@ eDbClone = 8,
 kUndoing = 16,
 DBREAD = 32,
 OPENING = 64
-    , Cloned = 9001, RestoredFromXref, // names 012 uses
+    , Cloned = eDbClone, RestoredFromXref = createForRestore | 256, // names 012 uses: restored from an xref is a restore, with a bit (256) of its own
     NoDBObject = 128
 }
 }

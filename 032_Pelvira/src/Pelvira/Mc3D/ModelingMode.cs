@@ -12,6 +12,6 @@ namespace Pelvira.Mc3D
 		Solid,
 		Sheet = 1 << 1,
 		All = Solid | Sheet,
-	    ModelingMode_3D = 9001, ProjectOnPlane, TwoSideProject // names 012 uses
+	    ModelingMode_3D = All, ProjectOnPlane = 1 << 2, TwoSideProject = 1 << 3 // names 012 uses: picking in 3-D sees solid and sheet bodies; the two projections are modes of their own
 	}
 }

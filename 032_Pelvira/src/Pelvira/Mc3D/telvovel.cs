@@ -590,7 +590,7 @@ namespace Pelvira.Mc3D
       ClosedSimpleRegion = 2,
       ClosedComplexRegion = 4,
       Any = 7
-        , All = 9001, Area, CONTOUR_EDGES, CONTOUR_LINES, Contour, Curve, External, Internal, KeyCurve, NonBuiltIn, NotDefined, ProfileGeomTypeAll, ProfileGeomTypeArea, ProfileGeomTypeClosedLine, ProfileGeomTypeLineField, Region, Sketch, WallCurve // names 012 uses
+        , All = Any, Area = ClosedSimpleRegion | ClosedComplexRegion, CONTOUR_EDGES = Area, CONTOUR_LINES = Area, Contour = Area, Curve = SingleOpenCurve, External = 8, Internal = 16, KeyCurve = 32, NonBuiltIn = 64, NotDefined = Undefined, ProfileGeomTypeAll = Any, ProfileGeomTypeArea = Area, ProfileGeomTypeClosedLine = ClosedSimpleRegion, ProfileGeomTypeLineField = SingleOpenCurve, Region = Area, Sketch = 128, WallCurve = 256 // names 012 uses: areas, contours, regions = the closed-region bits, a closed line = one loop, a curve or line field = the open curve; sources and roles = bits of their own
         , PlanarRegion = ClosedSimpleRegion | ClosedComplexRegion // 019's: a closed planar region, simple or complex
     }
   }

@@ -62,7 +62,7 @@ Point = kPoint,
 Line = kLine,
 Arc = kCircArc,
 ARC = kCircArc
-    , CONTOUR3D = 9001, Geom_Round, ULUV // names 012 uses
+    , CONTOUR3D = 0x40000000, Geom_Round = 4, ULUV = 8 // names 012 uses: a 3-D contour, a round face and a UV surface are kinds of their own, on free bits
 		,
 		/// <summary>A bounded 3-D curve: line segment, arc, elliptic arc, spline or polyline (not the infinite xline and ray).</summary>
 		kCurve3d = kLine | kCircArc | kEllipticArc | kSpline | kPolyline,
