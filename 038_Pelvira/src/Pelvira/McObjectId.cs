@@ -366,7 +366,7 @@ namespace Pelvira
             HardRef = 20,
             KeepRefOnCopy = 128,
             InexactFEV = 512,
-            SoftPointerId = 9001 // names 012 uses
+            SoftPointerId = Object // the name 012 uses: an object reference without the hard bit
         }
     }
 }
