@@ -179,6 +179,7 @@ Currency = 13,
         LinearLarge = 252,
 RussianRuble = 240,
 RussianCopeck = 241,
+        General = 242, // 033's general (not the drawing's) measure
         // Names other parts use. A Name is a length unit whose power the category gives (area "m2" is
         // Meters), so the square metre is Meters; DegreeM is the degree; the Russian names are the same units.
         MeterSq = Meters,
@@ -189,8 +190,7 @@ RussianCopeck = 241,
         // Not units: the dimension styles whose units a value is formatted in (UnitUtils.Lin2Str's dim).
         MC_STANDARD = 256,
         MC_LAST = 257,
-        MC_KOMPAS_DIM = 258,
-General = 242
+        MC_KOMPAS_DIM = 258
 };
 
     public enum LinearSuppressZero
