@@ -36,6 +36,15 @@ namespace Host.Tests
         }
 
         [Fact]
+        public void DuplicatesDrawnAtThePromptAreDeleted()
+        {
+            // Two equal lines, two equal circles and one other line; -DeleteDuplicates (011) on all of them.
+            string output = Run("line\n0,0\n10,0\nline\n0,0\n10,0\ncircle\n20,0\n5\ncircle\n20,0\n5\nline\n0,5\n10,5\n"
+                + "-DeleteDuplicates\nALL\n\n\n\nQUIT\n");
+            Assert.Contains("Objects deleted: 2", output);
+        }
+
+        [Fact]
         public void UnknownCommandIsAnswered()
         {
             string output = Run("NOSUCHCOMMAND\n");
