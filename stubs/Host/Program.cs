@@ -32,6 +32,7 @@ namespace Host
                     .Select(l => Path.Combine(dir, l));
             foreach (string plugin in plugins)
                 Load(plugin, output);
+            SideBar.Create();
 
             while (true)
             {

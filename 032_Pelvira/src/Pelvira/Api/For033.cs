@@ -518,13 +518,18 @@ namespace Pelvira.Projects
 
     public partial class McProjectCtrl
     {
-        public void SetSubWindow(string name, IMgdProjectSubWindow window) { }
+        /// <summary>How the application's side bar shows a sub-window under its name (its stand-in, the host, sets it).</summary>
+        internal static Action<string, IMgdProjectSubWindow> ShowSubWindow;
+
+        public void SetSubWindow(string name, IMgdProjectSubWindow window) => ShowSubWindow?.Invoke(name, window);
     }
 
     public sealed partial class McProjectManager
     {
-        /// <summary>The project side bar: none in the stand-in application.</summary>
-        public static McProjectCtrl GetSideBar() => null;
+        /// <summary>The project side bar, once the application has made it.</summary>
+        internal static McProjectCtrl SideBar;
+
+        public static McProjectCtrl GetSideBar() => SideBar;
     }
 }
 

@@ -85,6 +85,7 @@ namespace Pelvira.AplicationServices
         {
             SolidBodyFeatureIsBuilt?.Invoke(null, new SolidBodyFeatureIsBuiltArgs { m_idHS = new McObjectId(host), m_idSubSolid = new McObjectId(sub), m_idMdFtr = *(Guid*)feature, m_idxFtr = index });
         }
+        internal static void FireCustomEvent(CustomEventEventArgs.CustomEventEnum e) { CustomEvent?.Invoke(null, new CustomEventEventArgs(e)); }
         internal static void FireEditObjects(EditObjectsArgs args) { EditObjects?.Invoke(null, args); }
         internal static void FireRegenerate() { Regenerate?.Invoke(null, EventArgs.Empty); }
         internal static void FireUndo() { Undo?.Invoke(null, EventArgs.Empty); }
