@@ -153,6 +153,9 @@ namespace Pelvira.WinForms
             _restoreFormBounds = _form.Bounds;
         }
       }
+      // Under Mono the form's own window handles each message too: a second default WM_NCCALCSIZE would take the frame off its client area again.
+      if ( m.Msg == 0x83 && Type.GetType( "Mono.Runtime" ) != null )
+        return;
       base.WndProc( ref m );
     }
 
