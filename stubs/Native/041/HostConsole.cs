@@ -9,8 +9,14 @@ namespace HostMgd.Native
 {
     public static class HostConsole
     {
-        /// <summary>Where editor prompts read their answers, one line per answer.</summary>
-        public static TextReader In = Console.In;
+        /// <summary>
+        /// Where editor prompts read their answers, one line per answer: by default the console, read as the
+        /// application's message loop does (open windows answer while a prompt waits); Console.In is this
+        /// reader too, for the prompts that read it.
+        /// </summary>
+        public static TextReader In = new PaletteSetWindow.MessageLoopReader(Console.In);
+
+        static HostConsole() => Console.SetIn(In);
 
         /// <summary>Where prompts and messages are written.</summary>
         public static TextWriter Out = Console.Out;

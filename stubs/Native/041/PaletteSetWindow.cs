@@ -94,8 +94,8 @@ internal sealed class PaletteSetWindow : IMessageFilter
         return false;
     }
 
-    /// <summary>The host's input, each line read on another thread while this one handles its windows' messages.</summary>
-    private sealed class MessageLoopReader : TextReader
+    /// <summary>The host's input, each line read on another thread while this one handles the messages of the windows open.</summary>
+    internal sealed class MessageLoopReader : TextReader
     {
         private readonly TextReader input;
 
@@ -105,7 +105,8 @@ internal sealed class PaletteSetWindow : IMessageFilter
         {
             Task<string> line = Task.Run(() => input.ReadLine());
             while (!line.Wait(10))
-                Application.DoEvents();
+                if (Application.OpenForms.Count > 0)
+                    Application.DoEvents();
             return line.Result;
         }
     }
