@@ -31,15 +31,9 @@ namespace Host
         private static Editor Editor => HostMgd.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
 
         /// <summary>A point; an empty answer (Enter) or Escape gives none.</summary>
-        private static Point3d? GetPoint(string message, Point3d? basePoint = null)
+        private static Point3d? GetPoint(string message)
         {
-            var options = new PromptPointOptions(message) { AllowNone = true };
-            if (basePoint.HasValue)
-            {
-                options.UseBasePoint = true;
-                options.BasePoint = basePoint.Value;
-            }
-            PromptPointResult result = Editor.GetPoint(options);
+            PromptPointResult result = Editor.GetPoint(new PromptPointOptions(message) { AllowNone = true });
             return result.Status == PromptStatus.OK ? result.Value : (Point3d?)null;
         }
 
@@ -59,7 +53,7 @@ namespace Host
         private static void CreateLine()
         {
             Point3d? start = GetPoint("Specify first point");
-            Point3d? end = start.HasValue ? GetPoint("Specify next point", start) : null;
+            Point3d? end = start.HasValue ? GetPoint("Specify next point") : null;
             if (end.HasValue)
                 Append(new Line(start.Value, end.Value));
         }
