@@ -1,8 +1,8 @@
 // Stand-in for the application's palette sets: the native objects behind HostMgd.Windows.PaletteSet
 // (its Module1 natives: count, show or hide, activate, remove) and the window that shows them. A set
 // keeps its palettes (name and control); a visible set is one window, titled with the set's name,
-// holding its palettes' controls (a tab a palette where there are several). Once a window is up, the
-// host's input is read on another thread while this one handles the windows' messages (the
+// holding its palettes' controls (a tab a palette where there are several). The host's input
+// (HostConsole.In) is read on another thread while this one handles the open windows' messages (the
 // application's message loop), so the windows are painted and answer while the host waits at a prompt.
 using System;
 using System.Collections.Generic;
@@ -55,8 +55,6 @@ internal sealed class PaletteSetWindow : IMessageFilter
             window.FormClosing += (sender, e) => { e.Cancel = true; Owner.Visible = false; };
             Fill();
             Application.AddMessageFilter(this);
-            if (!(HostConsole.In is MessageLoopReader))
-                HostConsole.In = new MessageLoopReader(HostConsole.In);
         }
         if (window == null)
             return;
