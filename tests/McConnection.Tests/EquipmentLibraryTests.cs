@@ -80,5 +80,49 @@ namespace McConnection.Tests
             Assert.Empty(from a in Apart from b in Apart where string.CompareOrdinal(a, b) < 0 && seen[a].IntersectsWith(seen[b]) select a + " / " + b);
             Assert.Empty(unfilled);
         }
+
+        [Fact]
+        public void AttributeLibraryEditorListsTheLibraryOfTheTemplateDialog()
+        {
+            object loader = typeof(McContext).Assembly.GetType("Pelvira.AssemblyManaging").GetProperty("gpNetLoader").GetValue(null);
+            loader.GetType().GetMethod("LoadDLL", new[] { typeof(string), typeof(Assembly).MakeByRefType() })
+                .Invoke(loader, new object[] { typeof(McConnection.Main).Assembly.Location, null });
+
+            List<string> Texts(TreeNodeCollection nodes) => nodes.Cast<System.Windows.Forms.TreeNode>().SelectMany(n => new[] { n.Text }.Concat(Texts(n.Nodes))).ToList();
+            T Get<T>(Form form, string name) => (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            List<string> library = null, edited = null;
+            // The editor is modal over the dialog, and Mono runs no timer's Tick inside its own: a second timer watches it.
+            var timer = new Timer { Interval = 100 };
+            var editorTimer = new Timer { Interval = 100 };
+            editorTimer.Tick += (s, e) =>
+            {
+                var editor = Application.OpenForms.OfType<DynPropLibraryForm>().FirstOrDefault(f => f.Visible);
+                if (editor == null) return;
+                editorTimer.Stop();
+                try { edited = Texts(Get<TreeView>(editor, "treeViewLibrary").Nodes); }
+                finally { Get<Button>(editor, "buttonCancel").PerformClick(); }
+            };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<UniversalObjectTemplateForm>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                try
+                {
+                    library = Texts(Get<TreeView>(dialog, "treeViewLibrary").Nodes);
+                    editorTimer.Start();
+                    Get<ToolStripButton>(dialog, "toolStripButtonEditLibrary").PerformClick();
+                }
+                finally { Get<Button>(dialog, "buttonCancel").PerformClick(); }
+            };
+            timer.Start();
+            McContext.ExecuteCommand("EQUIPMENTLIBRARY", false);
+            timer.Dispose();
+            editorTimer.Dispose();
+
+            // Its groups and properties, each made a property source of its own, as the template dialog lists them.
+            Assert.True(library.Count > 1);
+            Assert.Equal(library, edited);
+        }
     }
 }

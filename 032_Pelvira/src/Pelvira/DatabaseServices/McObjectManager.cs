@@ -10,8 +10,12 @@ namespace Pelvira
         internal McObjectId m_id;
         internal DatabaseServices.McDocument m_ownerDoc;
 
-        protected internal McObject() : this(0.0)
+        static long s_lastIdentity;
+
+        /// <summary>The engine gives each object made here a native object of its own; the stand-in gives it an identity.</summary>
+        protected internal unsafe McObject() : this(0.0)
         {
+            m_pPtr = (IMcObject*)System.Threading.Interlocked.Increment(ref s_lastIdentity);
         }
 
         internal unsafe McObject(IMcObject* p) : this(0.0)
