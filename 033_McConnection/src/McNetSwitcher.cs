@@ -29,11 +29,11 @@ namespace McConnection
 
         public void ReadActiveProjectNetworks(ReadNetworkModes mode)
         {
-            McProject prj = McProjectManager.GetProject(McProjectManager.GetPrjType.ActiveProject, "Connection");
+            McProject prj = McProjectManager.GetProject(McProjectManager.GetPrjType.MgdProject, "Connection");
             if (prj == null)
                 return;
             if (FindManagers4Project(prj.ID).Count == 0)
-                m_managers.Add(new McTopManager(prj, prj, 1u));
+                m_managers.Add(new McTopManager(prj, prj.GetRootNode("Connection", true), 1u));
             if (m_active == null || m_active.ProjectID != prj.ID || mode == ReadNetworkModes.RebuildTab)
                 m_active = FindManagers4Project(prj.ID)[0];
         }

@@ -30,12 +30,13 @@ namespace McConnection
 
         public void RemoveAllChildrenTempIds() { m_childTempIds.Clear(); }
 
-        /// <summary>A placed object takes the next free id of the network.</summary>
+        /// <summary>A placed object takes the next free id of the network and is kept in the network's project.</summary>
         public void AddObject(McDynPropObject2 obj)
         {
             if ((object)obj == null || obj.ObjNetId < m_TopMgr.NetFreeId)
                 return;
             m_childTempIds.Remove(obj.ObjNetId);
+            m_TopMgr.MgrProject.AddObject(obj.ID);
             m_TopMgr.OnEvent(NetEvents.ObjectAdded);
         }
 

@@ -46,6 +46,9 @@ namespace McConnection.CustomControl
             get { return m_header != null && m_header.DataType.IsValidIndex(SortColumn) ? m_header.DataType[SortColumn] : LVFDataType.String; }
         }
 
+        /// <summary>The list is owner-drawn: its cells are painted through OnDrawSubItem (SampleDrawSubItem).</summary>
+        public ListViewFiltered() { OwnerDraw = true; }
+
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);

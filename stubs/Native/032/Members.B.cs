@@ -429,7 +429,7 @@ namespace Pelvira.Projects
 {
     public unsafe partial class McPrjNode
     {
-        public global::Pelvira.Projects.McInsertionNode CreateInsertion(string a0) { return default; }
+        public global::Pelvira.Projects.McInsertionNode CreateInsertion(string a0) { var ins = new global::Pelvira.Projects.McInsertionNode(0) { m_owner = this }; m_insertions.Add(ins); return ins; }
         public bool SetObject(global::Pelvira.DatabaseServices.McDbEntity a0, int a1, string a2) { return default; }
         public bool SetObjects(global::System.Collections.Generic.ICollection<global::Pelvira.McObjectId> a0, string a1) { return default; }
         internal global::Pelvira.Projects.McObjNode GetFirstObjectNode(int a0) { return default; }
@@ -448,7 +448,17 @@ namespace Pelvira.Projects
 {
     public sealed unsafe partial class McProjectManager
     {
-        public static global::Pelvira.Projects.McProject GetProject(global::Pelvira.DatabaseServices.McDocument a0, global::Pelvira.Projects.McProjectManager.GetPrjType a1, string a2, string a3) { return default; }
+        // The engine's projects: here one a document and root name, kept in memory, made on the first ask
+        // whose type makes one (Auto/MgdProject or CreateNew, the bits 1 and 8).
+        static readonly global::System.Collections.Generic.Dictionary<string, global::Pelvira.Projects.McProject> s_projects = new global::System.Collections.Generic.Dictionary<string, global::Pelvira.Projects.McProject>();
+        public static global::Pelvira.Projects.McProject GetProject(global::Pelvira.DatabaseServices.McDocument a0, global::Pelvira.Projects.McProjectManager.GetPrjType a1, string a2, string a3)
+        {
+            a0 = a0 ?? global::Pelvira.DatabaseServices.McDocumentsManager.GetActiveDoc();
+            string key = a0?.ID + "|" + a2;
+            if (a0 != null && !s_projects.ContainsKey(key) && ((int)a1 & 9) != 0)
+                s_projects[key] = new global::Pelvira.Projects.McProject(null);
+            return s_projects.TryGetValue(key, out var prj) ? prj : null;
+        }
     }
 }
 namespace Pelvira.Services
@@ -599,7 +609,8 @@ namespace Pelvira
                 props.Add(new global::Pelvira.McProperty(name, this));
             return props;
         }
-        public object this[string name] { get { return Values.TryGetValue(name, out object value) ? value : null; } set { Values[name] = value; } }
+        // A project node keeps the engine's variants: an unsigned number comes back as int.
+        public object this[string name] { get { return Values.TryGetValue(name, out object value) ? value : null; } set { Values[name] = value is uint u && m_pPtr is global::Pelvira.Projects.McBasePrjNode ? (int)u : value; } }
     }
 
     public partial class McPropertySource

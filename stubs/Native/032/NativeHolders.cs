@@ -893,7 +893,7 @@ namespace Pelvira.Projects
 {
     public partial class McBasePrjNode
     {
-        protected internal McBasePrjNode() { }
+        protected internal McBasePrjNode() { m_id = new global::Pelvira.McObjectId(global::System.Guid.NewGuid()); } // each node has its id from the start
         internal unsafe McBasePrjNode(object a0) { }
         internal unsafe McBasePrjNode(global::IMcBasePrjNode* a0) { m_pPtr = (global::IMcObject*)a0; m_pClass = (global::IMcBasePrjNode*)a0; }
     }

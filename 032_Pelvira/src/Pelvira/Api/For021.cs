@@ -236,7 +236,7 @@ namespace Pelvira.Projects
 
         /// <summary>
         /// The child nodes (all descendants when recursive) that meet every condition of the query,
-        /// such as <c>[node-type="DBTechnics"] and [index=2]</c>: node-type, name or a property value.
+        /// such as <c>[node-type="DBTechnics"] and [index=2]</c>: node-type, name or an object or custom property value.
         /// </summary>
         public List<McPrjNode> SelectNodes(string query, bool recursive)
         {
@@ -246,7 +246,7 @@ namespace Pelvira.Projects
             foreach (McPrjNode n in m_childNodes)
             {
                 if (conds.All(c => c.Groups[2].Value == (c.Groups[1].Value == "node-type" ? n.NodeType
-                    : c.Groups[1].Value == "name" ? n.Name : Convert.ToString(n.ObjectProperties[c.Groups[1].Value]))))
+                    : c.Groups[1].Value == "name" ? n.Name : Convert.ToString(n.ObjectProperties[c.Groups[1].Value] ?? n.CustomProperties[c.Groups[1].Value]))))
                     result.Add(n);
                 if (recursive)
                     result.AddRange(n.SelectNodes(query, true));

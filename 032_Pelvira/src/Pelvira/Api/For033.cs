@@ -365,7 +365,7 @@ namespace Pelvira.DatabaseServices
         /// <summary>Ids of the objects inside this one (an equipment's connectors).</summary>
         public List<McObjectId> ChildrenIds { get; } = new List<McObjectId>();
 
-        public Pelvira.Projects.McObjNode ProjectNode => null;
+        public Pelvira.Projects.McObjNode ProjectNode { get; internal set; }
         public void Highlight(bool highlight, System.Drawing.Color color) => Highlight(highlight);
         /// <summary>The objects registered on this one (AddReactor), in order.</summary>
         public List<McObjectId> GetReactors() => new List<McObjectId>(m_reactors);
@@ -478,42 +478,58 @@ namespace Pelvira.Projects
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using Pelvira.DatabaseServices;
 
-    // The project tree is the engine's: the stand-in's nodes have no parents, children or objects.
+    // The project tree is the engine's: the stand-in keeps it in memory (For021's nodes and children,
+    // Members.B's projects); an insertion binds a node to a drawn object through an object node.
     public partial class McPrjNode
     {
+        internal readonly List<McInsertionNode> m_insertions = new List<McInsertionNode>();
+
         public static Guid XType => typeof(McPrjNode).GUID;
-        public McPrjNode Parent => null;
-        public void Erase(bool withChildren) { }
-        public List<McInsertionNode> GetInsertions(bool all) => new List<McInsertionNode>();
-        public McPrjNode GetOrCreateChild(string name) => Create(name);
-        public McPrjNode SelectSingleNode(string query, bool deep) => null;
+        public McPrjNode Parent => m_parentNode;
+        /// <summary>Takes the node, with what hangs on it, out of the tree.</summary>
+        public void Erase(bool withChildren) { m_parentNode?.m_childNodes.Remove(this); m_parentNode = null; }
+        public List<McInsertionNode> GetInsertions(bool all) => new List<McInsertionNode>(m_insertions);
+        /// <summary>The child of that type, made when there is none.</summary>
+        public McPrjNode GetOrCreateChild(string name) => GetChildNode(name) ?? Create(name);
+        public McPrjNode SelectSingleNode(string query, bool deep) => SelectNodes(query, deep).FirstOrDefault();
         public void SetAdapterCLSID(Guid clsid) { }
     }
 
     public partial class McProject
     {
-        public McPrjNode GetNode(Guid id) => null;
+        /// <summary>The project itself or the node under it with that id.</summary>
+        public McPrjNode GetNode(Guid id) => ID.ToGuid() == id ? this : SelectNodes(null, true).Find(n => n.ID.ToGuid() == id);
         public McPrjNode GetNode(McObjectId id) => GetNode(id.ToGuid());
-        public McPrjNode GetRootNode(string name, bool create) => null;
+        /// <summary>The project's root node of that name, made on the first ask that creates.</summary>
+        public McPrjNode GetRootNode(string name, bool create) => create ? GetOrCreateChild(name) : GetChildNode(name);
     }
 
     public partial class McInsertionNode
     {
+        internal McPrjNode m_owner;
+        McObjNode m_object;
+
         public static Guid XType => typeof(McInsertionNode).GUID;
-        public McPrjNode Parent => null;
-        public McDocument GetDocument(bool open, bool activate) => null;
-        public List<McObjectId> GetObjectIDs() => new List<McObjectId>();
-        public List<McObjNode> GetObjects() => new List<McObjNode>();
-        public bool SetObject(McDbEntity ent) => false;
+        public McPrjNode Parent => m_owner;
+        public McDocument GetDocument(bool open, bool activate) => m_object?.m_entity.m_ownerDoc;
+        public List<McObjectId> GetObjectIDs() => GetObjects().ConvertAll(o => o.GetDBObjectID(false));
+        public List<McObjNode> GetObjects() => m_object == null ? new List<McObjNode>() : new List<McObjNode> { m_object };
+        /// <summary>Binds the drawn object: its node here is the object's ProjectNode.</summary>
+        public bool SetObject(McDbEntity ent) { if (ent != null) ent.ProjectNode = m_object = new McObjNode(0) { m_owner = this, m_entity = ent }; return ent != null; }
     }
 
     public partial class McObjNode
     {
+        internal McInsertionNode m_owner;
+        internal McDbEntity m_entity;
+
         public static Guid XType => typeof(McObjNode).GUID;
-        public McInsertionNode Parent => null;
-        public McObjectId GetDBObjectID(bool openDocument) => McObjectId.Null;
+        public McInsertionNode Parent => m_owner;
+        /// <summary>The bound object's id while it is in a document; null once it is erased.</summary>
+        public McObjectId GetDBObjectID(bool openDocument) => m_entity.m_ownerDoc == null ? McObjectId.Null : m_entity.ID;
     }
 
     public partial class McProjectCtrl
@@ -521,7 +537,8 @@ namespace Pelvira.Projects
         /// <summary>How the application's side bar shows a sub-window under its name (its stand-in, the host, sets it).</summary>
         internal static Action<string, IMgdProjectSubWindow> ShowSubWindow;
 
-        public void SetSubWindow(string name, IMgdProjectSubWindow window) => ShowSubWindow?.Invoke(name, window);
+        /// <summary>Shows the sub-window on the side bar, which has it show the active document's project (UpdateProject).</summary>
+        public void SetSubWindow(string name, IMgdProjectSubWindow window) { ShowSubWindow?.Invoke(name, window); window.UpdateProject(); }
     }
 
     public sealed partial class McProjectManager
