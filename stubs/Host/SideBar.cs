@@ -1,7 +1,7 @@
 // Stand-in for the application's side bar (the project manager's bar that plug-ins put their tabs on):
 // made once the plug-ins are loaded, where there is a screen, with CustomEventEnum.SidebarCreated raised;
 // each sub-window set on it shows its control in a palette window of its own (stubs/Native/041's
-// PaletteSetWindow), titled with the sub-window's name.
+// PaletteSetWindow), titled with the sub-window's name, and shows the active document's project (UpdateProject).
 using System;
 using System.Windows.Forms;
 using HostMgd.Windows;
@@ -22,6 +22,7 @@ namespace Host
                 var set = new PaletteSet(name);
                 set.Add(name, Control.FromHandle(window.GetHandle()));
                 set.Visible = true;
+                window.UpdateProject();
             };
             GlobalEvents.FireCustomEvent(CustomEventEventArgs.CustomEventEnum.SidebarCreated);
         }

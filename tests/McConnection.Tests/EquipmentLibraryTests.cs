@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Pelvira.AplicationServices;
 using Xunit;
@@ -19,10 +18,7 @@ namespace McConnection.Tests
         [Fact]
         public void EquipmentLibraryOpensLaidOutAndCancelClosesIt()
         {
-            // The host's loader (internal to the API): LoadDLL(path, out assembly) as stubs/Host calls it.
-            object loader = typeof(McContext).Assembly.GetType("Pelvira.AssemblyManaging").GetProperty("gpNetLoader").GetValue(null);
-            loader.GetType().GetMethod("LoadDLL", new[] { typeof(string), typeof(Assembly).MakeByRefType() })
-                .Invoke(loader, new object[] { typeof(McConnection.Main).Assembly.Location, null });
+            McConnectionTests.Load();
 
             Form dialog = null;
             Rectangle client = Rectangle.Empty;
@@ -35,7 +31,7 @@ namespace McConnection.Tests
                 if (dialog == null) return;
                 timer.Stop();
                 client = dialog.ClientRectangle;
-                T Get<T>(string name) => (T)typeof(UniversalObjectTemplateForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                T Get<T>(string name) => McConnectionTests.Field<T>(dialog, name);
                 // Where a visible control stands in the dialog's client area.
                 void Look(string name)
                 {
@@ -84,12 +80,9 @@ namespace McConnection.Tests
         [Fact]
         public void AttributeLibraryEditorListsTheLibraryOfTheTemplateDialog()
         {
-            object loader = typeof(McContext).Assembly.GetType("Pelvira.AssemblyManaging").GetProperty("gpNetLoader").GetValue(null);
-            loader.GetType().GetMethod("LoadDLL", new[] { typeof(string), typeof(Assembly).MakeByRefType() })
-                .Invoke(loader, new object[] { typeof(McConnection.Main).Assembly.Location, null });
+            McConnectionTests.Load();
 
             List<string> Texts(TreeNodeCollection nodes) => nodes.Cast<System.Windows.Forms.TreeNode>().SelectMany(n => new[] { n.Text }.Concat(Texts(n.Nodes))).ToList();
-            T Get<T>(Form form, string name) => (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
             List<string> library = null, edited = null;
             // The editor is modal over the dialog, and Mono runs no timer's Tick inside its own: a second timer watches it.
             var timer = new Timer { Interval = 100 };
@@ -99,8 +92,8 @@ namespace McConnection.Tests
                 var editor = Application.OpenForms.OfType<DynPropLibraryForm>().FirstOrDefault(f => f.Visible);
                 if (editor == null) return;
                 editorTimer.Stop();
-                try { edited = Texts(Get<TreeView>(editor, "treeViewLibrary").Nodes); }
-                finally { Get<Button>(editor, "buttonCancel").PerformClick(); }
+                try { edited = Texts(McConnectionTests.Field<TreeView>(editor, "treeViewLibrary").Nodes); }
+                finally { McConnectionTests.Field<Button>(editor, "buttonCancel").PerformClick(); }
             };
             timer.Tick += (s, e) =>
             {
@@ -109,11 +102,11 @@ namespace McConnection.Tests
                 timer.Stop();
                 try
                 {
-                    library = Texts(Get<TreeView>(dialog, "treeViewLibrary").Nodes);
+                    library = Texts(McConnectionTests.Field<TreeView>(dialog, "treeViewLibrary").Nodes);
                     editorTimer.Start();
-                    Get<ToolStripButton>(dialog, "toolStripButtonEditLibrary").PerformClick();
+                    McConnectionTests.Field<ToolStripButton>(dialog, "toolStripButtonEditLibrary").PerformClick();
                 }
-                finally { Get<Button>(dialog, "buttonCancel").PerformClick(); }
+                finally { McConnectionTests.Field<Button>(dialog, "buttonCancel").PerformClick(); }
             };
             timer.Start();
             McContext.ExecuteCommand("EQUIPMENTLIBRARY", false);

@@ -91,20 +91,23 @@ namespace McConnection.Tests
             Assert.Contains("McConnection.McEquipmentObj2", output);
         }
 
-        /// <summary>
-        /// A command run in this process as the host runs it: McConnection loaded through the application's
-        /// loader, the command by name, its points read from the lines given.
-        /// </summary>
-        private static void Run(string command, string answers = "")
+        /// <summary>McConnection loaded in this process through the application's loader (internal to the API), as stubs/Host loads it.</summary>
+        internal static void Load()
         {
             object loader = typeof(McContext).Assembly.GetType("Pelvira.AssemblyManaging").GetProperty("gpNetLoader").GetValue(null);
             loader.GetType().GetMethod("LoadDLL", new[] { typeof(string), typeof(Assembly).MakeByRefType() })
                 .Invoke(loader, new object[] { typeof(Main).Assembly.Location, null });
+        }
+
+        /// <summary>A command run in this process as the host runs it, by name, its points read from the lines given.</summary>
+        private static void Run(string command, string answers = "")
+        {
+            Load();
             Console.SetIn(new StringReader(answers));
             McContext.ExecuteCommand(command, false);
         }
 
-        private static T Field<T>(object obj, string name) => (T)obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obj);
+        internal static T Field<T>(object obj, string name) => (T)obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obj);
 
         private static McConnectorObj2 Port(ListViewItem row) => (McConnectorObj2)((McObjectId)row.Tag).GetObject();
 

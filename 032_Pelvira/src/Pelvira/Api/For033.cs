@@ -537,8 +537,7 @@ namespace Pelvira.Projects
         /// <summary>How the application's side bar shows a sub-window under its name (its stand-in, the host, sets it).</summary>
         internal static Action<string, IMgdProjectSubWindow> ShowSubWindow;
 
-        /// <summary>Shows the sub-window on the side bar, which has it show the active document's project (UpdateProject).</summary>
-        public void SetSubWindow(string name, IMgdProjectSubWindow window) { ShowSubWindow?.Invoke(name, window); window.UpdateProject(); }
+        public void SetSubWindow(string name, IMgdProjectSubWindow window) => ShowSubWindow?.Invoke(name, window);
     }
 
     public sealed partial class McProjectManager
