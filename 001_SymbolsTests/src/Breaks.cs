@@ -159,9 +159,8 @@ namespace SymbolsTests
 		{
 			///Инициализация
             string[] parameters = new string[] { "Команда", "Точка вставки", "Тип", "Длина(точка)", "Свободно/Ортогонально", "Ширина(точка)", "Объекты", "Образец" };
-            // This test registers its Common under the T_BREAKS_CREATE name, not its own command
-            // name.
-            testSet = new Common("Объекты", parameters, T_BREAKS_CREATE);
+            // This test registers its Common under its own command name.
+            testSet = new Common("Объекты", parameters, T_BREAKS_CREATE_BREAK);
             List<string> dataList = testSet.DataList;
             foreach (Param param in testSet.List)
             {
