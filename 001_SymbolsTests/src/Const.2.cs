@@ -506,10 +506,9 @@ namespace SymbolsTests
                         string r = p.Value["Повернуть на 180"];
                         if (r == "R" || r == "R-повернуть луч на 180 градусов")
                         {
-                            // A row value of "R-повернуть луч на 180 градусов" is typed as the
-                            // whole phrase, not just "R", unlike the option-string check for the
-                            // same command.
-                            CeckList.Add($"{cStr + r + ENT}");
+                            // A row value of "R-повернуть луч на 180 градусов" is typed as just
+                            // "R", as in the option-string check for the same command.
+                            CeckList.Add("c R{ENTER}");
                         }
 
                         string pt = p.Value["Точка вставки"];
@@ -612,7 +611,7 @@ namespace SymbolsTests
                         string r = p.Value["Повернуть на 180"];
                         if (r == "R" || r == "R-повернуть луч на 180 градусов")
                         {
-                            CeckList.Add($"{cStr + r + ENT}");
+                            CeckList.Add("c R{ENTER}");
                         }
 
                         string pt = p.Value["Точка вставки"];
