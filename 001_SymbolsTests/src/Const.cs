@@ -454,9 +454,9 @@ namespace SymbolsTests
                         string rot = p.Value["Повернуть на 180"];
                         if (rot == "R" || rot == "R-повернуть луч на 180 градусов")
                         {
-                            // Here the cell text is typed as it stands, so a cell holding the full
-                            // label types the whole label. The vertical variant always types R.
-                            dataList.Add($"{cStr}{rot}{ENT}");
+                            // Either form of the cell types the key R, as the vertical variant
+                            // does.
+                            dataList.Add($"{cStr}R{ENT}");
                         }
 
                         string pir = p.Value["Точка вставки"];
@@ -549,7 +549,7 @@ namespace SymbolsTests
                         string rot = p.Value["Повернуть на 180"];
                         if (rot == "R" || rot == "R-повернуть луч на 180 градусов")
                         {
-                            dataList.Add($"{cStr}{rot}{ENT}");
+                            dataList.Add($"{cStr}R{ENT}");
                         }
 
                         string pir = p.Value["Точка вставки"];
