@@ -138,7 +138,7 @@ namespace SymbolsTests
                         // The sign position is always the last part of the string.
                         pointFromattr = getPositionFromPoint(p.Value["Положение знака"]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
-                        paramString += "obj=" + p.Value["Положение знака"] + "pt=" + pointString;
+                        paramString += "obj=" + p.Value["Положение знака"] + ",pt=" + pointString;
                         McContext.TestExecuteCommand("dim", paramString);
                         testSet.handleCheckFull("Объекты", p, Ids);
                     }
@@ -199,7 +199,7 @@ namespace SymbolsTests
                         }
                         pointFromattr = getPositionFromPoint(p.Value["Положение знака"]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
-                        paramString += "obj=" + p.Value["Положение знака"] + "pt=" + pointString;
+                        paramString += "obj=" + p.Value["Положение знака"] + ",pt=" + pointString;
                         // Only the command name differs from the dim test.
                         McContext.TestExecuteCommand("dim1", paramString);
                         testSet.handleCheckFull("Объекты", p, Ids);
@@ -595,7 +595,7 @@ namespace SymbolsTests
                         }
                         pointFromattr = getPositionFromPoint(p.Value["Положение знака"]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
-                        paramString += "obj=" + p.Value["Положение знака"] + "pt=" + pointString;
+                        paramString += "obj=" + p.Value["Положение знака"] + ",pt=" + pointString;
                         McContext.ShowNotification(paramString);
                         McContext.TestExecuteCommand("dimhorizontal", paramString);
                         testSet.handleCheckFull("Объекты", p, Ids);
@@ -977,7 +977,7 @@ namespace SymbolsTests
                         }
                         pointFromattr = getPositionFromPoint(p.Value["Положение знака"]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
-                        paramString += "obj=" + p.Value["Положение знака"] + "pt=" + pointString;
+                        paramString += "obj=" + p.Value["Положение знака"] + ",pt=" + pointString;
                         McContext.ShowNotification(paramString);
                         McContext.TestExecuteCommand("dimvertical", paramString);
                         testSet.handleCheckFull("Объекты", p, Ids);
@@ -2204,6 +2204,7 @@ namespace SymbolsTests
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         ExecuteCommand("dimjogged", "", SendCash);
+                        testSet.handleCheckFull("Объекты", p, Ids);
                     }
                     else
                     {
