@@ -2777,6 +2777,7 @@ namespace SymbolsTests
                         dataList.Add(sStr + pt.X.ToString() + "," + pt.Y.ToString() + LEFT);
 
                         Test.ExecuteCommand("dimjogged", "", dataList);
+                        testSet.handleCheckFull("Объекты", param, ids_before);
                     }
                     else
                     {
