@@ -221,11 +221,12 @@ namespace SymbolsTests
                         /* Окончание ввода ввод точки */
                         cmd += " OPT=";
                         /* Запуск на выполнения тестируемую команду */
-                        McContext.ShowNotification("splevel " + cmd);
-                        // This path runs "splevel" rather than "sppllevel" and makes no
-                        // handleCheckFull call. The row is counted only through testCheck and
-                        // through any exception.
-                        McContext.TestExecuteCommand("splevel", cmd);
+                        McContext.ShowNotification("sppllevel " + cmd);
+                        // The ids taken before the command act as a snapshot, so the check that
+                        // follows only looks at objects this command created.
+                        McContext.TestExecuteCommand("sppllevel", cmd);
+                        /* Проверка результата выполнения команды */
+                        testSet.handleCheckFull("Объекты", t, ids);
                     }
 
                 }
@@ -457,6 +458,8 @@ namespace SymbolsTests
 
                         /* Запуск на выполнения тестируемую команду */
                         tools.ExecuteCommand("sppllevel", "", script);
+                        /* Проверка результата выполнения команды */
+                        testSet.handleCheckFull("Объектыы", t, ids);
                     }
                 }
                 catch (Exception e)
