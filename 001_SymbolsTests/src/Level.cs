@@ -218,8 +218,10 @@ namespace SymbolsTests
                         }
                         srt += " OPT=";
 
-                        McContext.ShowNotification("splevel " + srt);
-                        McContext.TestExecuteCommand("splevel", srt);
+                        McContext.ShowNotification("sppllevel " + srt);
+                        McContext.TestExecuteCommand("sppllevel", srt);
+
+                        testSet.handleCheckFull("Объекты", param, oldObjects);
                     }
                 }
                 catch (Exception ex) { testSet.falseTestRun(ex); }
@@ -373,7 +375,7 @@ namespace SymbolsTests
                 testSet.showRow();
                 try
                 {
-                    // Unlike the sppllevel-free variant above, this one needs both an insertion
+                    // Unlike the inline-script variant above, this one needs both an insertion
                     // point and at least one leader.
                     if (param.Value["Точка вставки"].Length != 0 && param.Value["Выноски"].Length != 0)
                     {
@@ -409,6 +411,8 @@ namespace SymbolsTests
                         DataList.Add("c " + ESC);
 
                         Test.ExecuteCommand("sppllevel", "", DataList);
+
+                        testSet.handleCheckFull("Объектыы", param, oldObjects);
                     }
                 }
                 catch (Exception ex) { testSet.falseTestRun(ex); }
