@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Pelvira;
 using Pelvira.AplicationServices;
 using Pelvira.DataServices;
@@ -33,7 +34,16 @@ namespace SymbolsTests
             if (conn.IsOpen)
             {
                 /* Тестируемый объект */
-                McParametricObject checked_obj = McObjectManager.SelectObjects("Выберите объект")[0].GetObject() as McParametricObject;
+                var selected = McObjectManager.SelectObjects("Выберите объект");
+                if (selected == null || !selected.Any())
+                {
+                    return;
+                }
+                McParametricObject checked_obj = selected.First().GetObject() as McParametricObject;
+                if (checked_obj == null)
+                {
+                    return;
+                }
                 /* Базовая параметрическая реализация */
                 McParametricObject.ViewType viewType = checked_obj.RealView;
                 bool dimView = checked_obj.DimensionView;
