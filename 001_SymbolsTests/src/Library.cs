@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TestTool;
 
 using Pelvira;
@@ -36,7 +37,10 @@ namespace SymbolsTests
             Connection conn = new Connection();
             if (conn.IsOpen)
             {
-                McParametricObject mpo = McObjectManager.SelectObjects("Выберите объект")[0].GetObject() as McParametricObject;
+                var sel = McObjectManager.SelectObjects("Выберите объект");
+                if (sel == null || !sel.Any()) return;
+                McParametricObject mpo = sel[0].GetObject() as McParametricObject;
+                if (mpo == null) return;
                 // The view settings of the picked object are captured here and copied onto every
                 // placed variant.
                 McParametricObject.ViewType srt = mpo.RealView;
