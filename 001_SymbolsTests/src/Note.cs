@@ -1198,7 +1198,6 @@ namespace SymbolsTests
                             leader.SetArrows((Arrows)Int32.Parse(p.Value["Стрелка"]), 5.0);
                         }
                         lead.LineAngleStep = Test.DegreeToRadian(Double.Parse(p.Value["Шаг угла наклона"]));
-                        lead.LineAngleStep = 0.0;
                         Common.addObject(lead.DbEntity);
                         testSet.handleCheck1("Объекты", p, before);
 
@@ -1792,7 +1791,7 @@ namespace SymbolsTests
                                 if (code == 6) DataExec.Add(wStr + "Универсальная выноска/#32770/0/go>/ToolbarWindow32/0/tc7");
                             }
                         }
-                        if (p.Value["Выравнивание"].Length != 0 && Int32.Parse(p.Value["Выравнивание"]) != 0)
+                        if (p.Value["Выравнивание"].Length != 0)
                         {
                             if (Int32.Parse(p.Value["Выравнивание"]) == 0)
                                 DataExec.Add(wStr + "Гребенчатая выноска/#32770/0/go>/ToolbarWindow32/0/tc9" );
@@ -1920,7 +1919,7 @@ namespace SymbolsTests
                                 if (code == 6) DataExec.Add(wStr + "Цепная выноска/#32770/0/go>/ToolbarWindow32/0/tc7");
                             }
                         }
-                        if (p.Value["Выравнивание"].Length != 0 && Int32.Parse(p.Value["Выравнивание"]) != 0)
+                        if (p.Value["Выравнивание"].Length != 0)
                         {
                             if (Int32.Parse(p.Value["Выравнивание"]) == 1)
                                 DataExec.Add(wStr + "Цепная выноска/#32770/0/go>/ToolbarWindow32/0/tc10");
