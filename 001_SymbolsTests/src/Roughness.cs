@@ -80,7 +80,7 @@ namespace SymbolsTests
                         var idList = Test.GetIds();
 
                         string[] leaders = p.Value["Выноски"].Split(';');
-                        if (leaders.Length != 0)
+                        if (p.Value["Выноски"].Length != 0)
                         {
                             // Each PT= item supplies one picked point in the order the command
                             // prompts for them. The dialog is then confirmed with OK.
@@ -356,7 +356,7 @@ namespace SymbolsTests
                         var idList = Test.GetIds();
 
                         string[] leaders = p.Value["Выноски"].Split(';');
-                        if (leaders.Length != 0)
+                        if (p.Value["Выноски"].Length != 0)
                         {
                             // The picks go in this order: the first leader point, then the
                             // insertion point, then the sign position. The command prompts in this
@@ -508,7 +508,7 @@ namespace SymbolsTests
                     if (p.Value["Точка вставки"].Length != 0)
                     {
                         string[] leaders = p.Value["Выноски"].Split(';');
-                        if (leaders.Length != 0)
+                        if (p.Value["Выноски"].Length != 0)
                         {
                             // The picks go in this order: the first leader point, then the
                             // insertion point, then either the sign position or an empty input
