@@ -904,13 +904,13 @@ namespace SymbolsTests
                         Point3d textPlace = Test.getPositionFromPoint(p.Value["Положение текста"]);
 
                         Point3d point = Test.getPositionFromPoint(p.Value["Точка вставки"]);
-                        // This angle is always 0 and is not used later. The direction comes from
-                        // the X and Y of the Angle point.
+                        // This angle is always 0 and is not used later. The direction runs from
+                        // the insertion point to the Angle point.
                         double angle = Test.DegreeToRadian(0);
                         Point3d anglePoint = Test.getPositionFromPoint(p.Value["Угол"]);
 
                         // Z is set to 0 so that the direction vector stays in the XY plane.
-                        Vector3d tmpVec = new Vector3d(anglePoint.X, anglePoint.Y, 0);
+                        Vector3d tmpVec = new Vector3d(anglePoint.X - point.X, anglePoint.Y - point.Y, 0);
 
                         bool textPolka = false;
                         if (p.Value["Текст на полке"] == "1")
@@ -1171,7 +1171,7 @@ namespace SymbolsTests
             string[] obrezhvat = { "Окружности", "Номер", "Описание", "Стандарт", "Шероховатость", "Шаг резьбы", "Представление", "Сектора", "Обозначение центра", "Объекты", "Количество объектов", "Образец", "Примечание" };
             testSet = new Common("Объекты", obrezhvat, T_SYMBOLS_CREATE_FILL_EX);
 
-            // This list is not cleared before each row, so entries build up across rows.
+            // This list is cleared at the start of each row, so it holds only that row's steps.
             List<string> data = testSet.DataList;
            
             foreach (Param p in testSet.List)
@@ -1182,6 +1182,7 @@ namespace SymbolsTests
                 {
                     if (p.Value["Окружности"].Length != 0 && p.Value["Представление"].Length != 0 && p.Value["Сектора"].Length != 0 && p.Value["Обозначение центра"].Length != 0)
                     {
+                        data.Clear();
                         string[] strArr = p.Value["Окружности"].Split(';');
 
                         foreach (string i in strArr)
