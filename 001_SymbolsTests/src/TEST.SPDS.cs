@@ -456,7 +456,7 @@ namespace SymbolsTests
         {
             string[] table = { "Текст", "ПК/КМ", "Номер ПК", "Расстояние", "Расстояние между ПК", "Тип выноски", "Выноски", "Объекты", "Образец" };
 
-            testSet = new Common("Объекты", table, T_SPDSSYMBOLS_CREATE_STATIONING_EX);
+            testSet = new Common("Объекты", table, T_SPDSSYMBOLS_CREATE_STATIONING);
             var Data = testSet.DataList;
 
             foreach (var res in testSet.List)
