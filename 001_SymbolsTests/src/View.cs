@@ -435,7 +435,7 @@ namespace SymbolsTests
                             isTurned = true;
                         }
 
-                        sec.Dir = (int)angle;
+                        sec.Dir = (int)Math.Round(angle * 180.0 / Math.PI);
                         if (sheet.Length != 0)
                         {
                             sec.Sheet = int.Parse(sheet);
