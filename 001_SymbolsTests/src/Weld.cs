@@ -750,7 +750,6 @@ namespace SymbolsTests
 							McContext.ShowNotification("count ent list " + en1.Entity.GeometryCache.Count.ToString() + ", geo " + i.ToString() + "  " + en1.Entity.GeometryCache[i].GeometryType.ToString());
 						   wj.BeforeCutGeometry.Add(en1.Entity.GeometryCache[i]);
 						}
-                        wj.BeforeCutGeometry.AddRange(en1.Entity.GeometryCache);
 						McContext.ShowNotification("count weldj " + wj.BeforeCutGeometry.Count.ToString());
 
 						for (int e = 0; e < wj.BeforeCutGeometry.Count; e++)
@@ -1112,7 +1111,7 @@ namespace SymbolsTests
                         // The dialog is confirmed before the point is entered.
                         data.Add("w " + "Сварное соединение/#32770/0/go>ОК/Button/0/bc0");
 
-                        data.Add("c " + x.ToString() + "," + circle.Center.Y.ToString() + ",0{ENTER}");
+                        data.Add("c " + x.ToString().Replace(',', '.') + "," + circle.Center.Y.ToString().Replace(',', '.') + ",0{ENTER}");
 
                         Test.ExecuteCommand("mcwj", "", data);
 
