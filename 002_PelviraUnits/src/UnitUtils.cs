@@ -479,7 +479,7 @@ namespace Pelvira.Units
             if (mode == LinearMode.Engineering || mode == LinearMode.Architectural)
             {
                 outputUnit = Name.Feet;
-                if (inputUnit == Name.Undefined)
+                if (inputUnit == Name.Undefined && g_defaultsGetter != null)
                     inputUnit = g_defaultsGetter.LinearUnitName;
             }
 
