@@ -654,6 +654,7 @@ return _tmpRes2;
       /// </summary>
   public unsafe void ShrinkToFit() {
       Module1.Matrix3DVector_ShrinkToFit(m_nv);
+      GC.KeepAlive(this);
   }
 
     
@@ -1385,7 +1386,7 @@ namespace BelneNor
             /* MbCube * */ global::MbCube* cObj = (global::MbCube*) MPtr.ToPointer();
       if ((MbCartPoint3D) null == m_pmax)
       {
-          m_pmax = new MbCartPoint3D((global::MbCartPoint3D *) cObj, false);
+          m_pmax = new MbCartPoint3D((global::MbCartPoint3D *) ((byte *) cObj + 24), false);
       }
       return m_pmax;
     } }
