@@ -60,6 +60,7 @@ namespace BelneNor
 					Module1.njv( thisObj ); // destroy manually
 					Module1.delete( thisObj, 24ul ); // deallocation
 				}
+				m_nv = null;
 			}
 			GC.KeepAlive( this );
 		}
@@ -140,6 +141,7 @@ namespace BelneNor
 		public unsafe void ShrinkToFit( )
 		{
 			Module1.njq( m_nv );
+			GC.KeepAlive( this );
 		}
 
 		public unsafe void Clear( )
