@@ -109,7 +109,7 @@ namespace BelneNor
       get {
             // Each read builds a new SizeT_SArray from this object's own address, reinterpreted as
             // NativeBlock40Part81*. With no native object, a null address is passed through.
-            return new SizeT_SArray((NativeBlock40Part81*) this.RootNPtr, true);
+            return new SizeT_SArray((NativeBlock40Part81*) this.RootNPtr, false);
         }
     }
   }
@@ -600,8 +600,10 @@ namespace BelneNor
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool operator ==(MbDirection left, MbDirection right)
     {
-      // Both operands are dereferenced directly, so a null MbDirection on either side throws
-      // NullReferenceException. != makes its own native call rather than negating this one.
+      // A null operand is compared by reference. != makes its own native call rather than
+      // negating this one.
+      if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+        return ReferenceEquals(left, right);
       return Module1.rmt(left.RootNPtr, right.RootNPtr);
     }
 
@@ -617,6 +619,8 @@ namespace BelneNor
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool operator !=(MbDirection left, MbDirection right)
     {
+      if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+        return !ReferenceEquals(left, right);
       return Module1.rmr(left.RootNPtr, right.RootNPtr);
     }
 
@@ -891,8 +895,9 @@ namespace BelneNor
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool operator ==(MbRect left, MbRect other)
     {
-      // Compares the two native rectangles. A null operand throws NullReferenceException when MPtr
-      // is read.
+      // Compares the two native rectangles; a null operand is compared by reference.
+      if (ReferenceEquals(left, null) || ReferenceEquals(other, null))
+        return ReferenceEquals(left, other);
       return Module1.ukr((global::MbRect*) ((void*) left.MPtr), (global::MbRect*) ((void*) other.MPtr));
     }
 
@@ -900,6 +905,8 @@ namespace BelneNor
     public static unsafe bool operator !=(MbRect left, MbRect other)
     {
       // Uses its own native call rather than negating ==.
+      if (ReferenceEquals(left, null) || ReferenceEquals(other, null))
+        return !ReferenceEquals(left, other);
       return Module1.ukq((global::MbRect*) ((void*) left.MPtr), (global::MbRect*) ((void*) other.MPtr));
     }
 
