@@ -32,6 +32,6 @@ namespace BelneNor
         }
 
         /// Номера базовых вершин из контура
-        unsafe public SizeT_SArray baseNumbers { get { return new SizeT_SArray((Block40Record114*)RootNPtr, true); } }
+        unsafe public SizeT_SArray baseNumbers { get { return new SizeT_SArray((Block40Record114*)RootNPtr, false); } }
     }
 }
