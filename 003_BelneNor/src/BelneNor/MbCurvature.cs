@@ -47,10 +47,10 @@ namespace BelneNor
 		/// </summary>
 		private unsafe void DetachVectors()
 		{
-			m_normal.ReplaceNPtr( null, false, false ) ;
-			m_meanNormal.ReplaceNPtr( null, false, false ) ;
-			m_cdir1.ReplaceNPtr( null, false, false ) ;
-			m_cdir2.ReplaceNPtr( null, false, false ) ;
+			if ( m_normal != null ) m_normal.ReplaceNPtr( null, false, false ) ;
+			if ( m_meanNormal != null ) m_meanNormal.ReplaceNPtr( null, false, false ) ;
+			if ( m_cdir1 != null ) m_cdir1.ReplaceNPtr( null, false, false ) ;
+			if ( m_cdir2 != null ) m_cdir2.ReplaceNPtr( null, false, false ) ;
 		}
 
 		private void OnDispose()
