@@ -24,7 +24,7 @@ namespace BelneNor {
                 m_v = v;
                 // A single MbCurvature wrapper is reused for every element. Each Current call
                 // repoints it, so earlier results change too.
-                m_item = new MbCurvature(System.IntPtr.Zero, false);
+                m_item = new MbCurvature(null, false);
                 Reset();
             }
 
