@@ -40,6 +40,7 @@ namespace BelneNor {
                 if (v != null) {
                     Module1.lma(v);
                     Module1.delete(v, 24);
+                    m_nv = null;
                 }
             }
             System.GC.KeepAlive(this);
