@@ -65,7 +65,9 @@ namespace BelneNor
 				{
 					Module1.obf(ptr);
 					Module1.delete(ptr, 24uL);
+					m_nv = null;
 				}
+				m_pointerOwner = false;
 			}
 			GC.KeepAlive(this);
 		}
@@ -149,6 +151,7 @@ namespace BelneNor
 		public unsafe void ShrinkToFit()
 		{
 			Module1.oxi(m_nv);
+			GC.KeepAlive(this);
 		}
 
 		public unsafe void Clear()

@@ -144,6 +144,7 @@ namespace NetMELROZO {
     /// </summary>
     public void ShrinkToFit() {
       Module1.nsg(m_nv);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
