@@ -267,10 +267,11 @@ namespace BelneNor
             unsafe
             {
                 global::MbCurve3D** ptrE;
-                // The cache is keyed by the address removeInd returns, so only that wrapper is
-                // detached.
-                ptrE = global::Module1.removeInd(m_na, index.Value);
-                System.IntPtr forRemove = new System.IntPtr((void*)ptrE);
+                // The cache is keyed by the element's native address, read before removal, so only
+                // that wrapper is detached.
+                ptrE = global::Module1.at(m_na, index.Value);
+                System.IntPtr forRemove = new System.IntPtr((void*)(*ptrE));
+                global::Module1.removeInd(m_na, index.Value);
                 m_holdWrappers.Detach( forRemove ); 
                 GC.KeepAlive(this);
             }
