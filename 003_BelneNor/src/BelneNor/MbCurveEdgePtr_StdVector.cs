@@ -203,6 +203,7 @@ namespace BelneNor
                         // The size passed here must match the 24 bytes allocated in the
                         // constructor.
                         Module1.delete(nativePtr, 24ul);
+                        m_nv = null;
                     }
                 }
             }
@@ -341,6 +342,7 @@ namespace BelneNor
             unsafe
             {
                 Module1.CurveEdgeVectorShrinkToFit(m_nv);
+                GC.KeepAlive(this);
             }
         }
         
