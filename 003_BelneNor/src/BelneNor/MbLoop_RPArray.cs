@@ -250,9 +250,9 @@ namespace BelneNor
             unsafe
             {
                 global::MbLoop** ptrE;
-                // The cache entry for the returned address is removed.
+                // The cache entry for the removed element's address is removed.
+                System.IntPtr forRemove = new System.IntPtr((void*)(*global::Module1.at(m_na, index.Value)));
                 ptrE = global::Module1.removeInd(m_na, index.Value);
-                System.IntPtr forRemove = new System.IntPtr((void*)ptrE);
                 m_holdWrappers.Detach( forRemove ); 
                 GC.KeepAlive(this);
             }
