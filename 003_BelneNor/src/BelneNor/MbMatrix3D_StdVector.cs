@@ -169,6 +169,7 @@ namespace BelneNor
 				{
 					Module1.npr(nv);
 					Module1.delete(nv, 24uL);
+					this.m_nv = null;
 				}
 			}
 			GC.KeepAlive(this);
@@ -250,6 +251,7 @@ namespace BelneNor
 		public unsafe void ShrinkToFit()
 		{
 			Module1.oyx(this.m_nv);
+			GC.KeepAlive(this);
 		}
 
 		public unsafe void Clear()
