@@ -207,12 +207,14 @@ namespace BelneNor
 		}
 
 		/// <summary>
-		/// The comparison is done entirely by native code. Neither operand is null-checked, so
-		/// comparing with null throws NullReferenceException instead of returning false.
+		/// When either operand is null the operands are compared by reference; otherwise the
+		/// comparison is done entirely by native code.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool operator ==(MbName arg_0, MbName arg_1)
 		{
+			if (ReferenceEquals(arg_0, null) || ReferenceEquals(arg_1, null))
+				return ReferenceEquals(arg_0, arg_1);
 			MbName_wrapper* nPtr_0 = arg_1.RootNPtr;
 			return MbName_wrapper.op_EqualityEquality(arg_0.RootNPtr, nPtr_0);
 		}
@@ -233,6 +235,8 @@ namespace BelneNor
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool operator !=(MbName arg_0, MbName n)
 		{
+			if (ReferenceEquals(arg_0, null) || ReferenceEquals(n, null))
+				return !ReferenceEquals(arg_0, n);
 			MbName_wrapper* nPtr_0 = n.RootNPtr;
 			return MbName_wrapper.op_InequalityEquality(arg_0.RootNPtr, nPtr_0);
 		}
