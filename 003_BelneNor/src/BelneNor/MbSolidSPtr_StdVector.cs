@@ -65,6 +65,7 @@ namespace BelneNor
 				{
 					Module1.oxw(ptr);
 					Module1.delete(ptr, 24uL);
+					m_nv = null;
 				}
 			}
 			GC.KeepAlive(this);
@@ -149,6 +150,7 @@ namespace BelneNor
 		public unsafe void ShrinkToFit()
 		{
 			Module1.owz(m_nv);
+			GC.KeepAlive(this);
 		}
 
 		public unsafe void Clear()
