@@ -62,7 +62,7 @@ namespace BelneNor
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
@@ -151,8 +151,10 @@ namespace BelneNor
             }
             set
             {
-                // Rebinds without ownership. The cached m_left and m_right are not reset.
+                // Rebinds without ownership. The cached m_left and m_right are reset.
                 this.ReplaceNPtr((global::MbTwoTraverses*)value, false, false);
+                m_left = null;
+                m_right = null;
             }
         }
 
