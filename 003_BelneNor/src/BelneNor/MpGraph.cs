@@ -76,7 +76,13 @@ namespace BelneNor
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get
+            {
+                unsafe
+                {
+                    return m_ptr == default(global::MpGraph*);
+                }
+            }
         }
 
         /// <summary>
