@@ -32,7 +32,7 @@ namespace BelneNor {
     }
 
     public bool IsEmptyWrapper {
-      get;
+      get { unsafe { return m_ptr == null; } }
     }
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
     protected virtual void Dispose(bool disposing) {
