@@ -308,7 +308,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { get; }
+		public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
 		internal unsafe void ReplaceNPtr(global::ExtensionValues* newPtr, /*in*/ bool isPointerOwner, /*in*/ bool needDeleteExistingObj)
 		{
@@ -527,7 +527,7 @@ namespace BelneNor
 			}
 		}
 
-		public bool IsEmptyWrapper { get; }
+		public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
 		internal unsafe void ReplaceNPtr(global::MbShellStitchParams* newPtr, /*in*/ bool isPointerOwner, /*in*/ bool needDeleteExistingObj)
 		{
@@ -701,6 +701,8 @@ namespace BelneNor
 				{
 					Module1.delete_vector(m_nv);
 					Module1.@delete(m_nv, 24UL);
+					m_nv = default(global::NativeStdLayouts.NativeBlock53*);
+					m_pointerOwner = false;
 				}
 			}
 			global::System.GC.KeepAlive(this);
@@ -796,6 +798,7 @@ namespace BelneNor
 		public unsafe void ShrinkToFit()
 		{
 			Module1.shrink_to_fit(m_nv);
+			GC.KeepAlive(this);
 		}
 
 		/// <summary>
@@ -1027,7 +1030,7 @@ namespace BelneNor
 			}
 		}
 
-		public bool IsEmptyWrapper { get; }
+		public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
 		internal unsafe void ReplaceNPtr(global::MbShellCuttingParams* newPtr, /*in*/ bool isPointerOwner, /*in*/ bool needDeleteExistingObj)
 		{
@@ -1106,7 +1109,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { get; }
+		public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
 		#region IDisposable
 
