@@ -35,17 +35,18 @@ namespace BelneNor
         }
         /// <summary>
         /// Runs the native destructor before freeing its storage; the reverse order would touch
-        /// freed memory. m_nv is not cleared afterwards, so a second call would destroy it again.
+        /// freed memory. m_nv is cleared afterwards, so a second call does nothing.
         /// </summary>
         private unsafe void _Destruct()
         {
             Native.LayoutRecord133* pThis = m_nv;
-            if (pThis != null)
+            if (pThis != null && m_pointerOwner)
             {
                 // Finalizer call:
                 Module1.DestroySizeTVector(pThis);
                 // Delete unmanaged object:
                 Module1.delete((void*)pThis, 24ul);
+                m_nv = null;
             }
             // Keeps this wrapper reachable until the native calls return, so its memory is not
             // collected mid-call.
