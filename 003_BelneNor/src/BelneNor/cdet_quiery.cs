@@ -27,13 +27,16 @@ namespace BelneNor
         }
 
         /// <summary>
-        /// Frees the shared delegate handle and clears every registration, not just this query's;
-        /// other live queries lose their callbacks too.
+        /// Removes this query's registration and frees the shared delegate handle once no
+        /// registrations remain.
         /// </summary>
         public void free()
         {
-            CdetPriv.end_work();
-            CdetPriv.obj_dlg_dict.Clear();
+            var ptr = opt.SysIntPtr;
+            KeyValuePair<object, cs_delegate> entry;
+            if (CdetPriv.obj_dlg_dict.TryGetValue(ptr, out entry) && ReferenceEquals(entry.Key, this))
+                CdetPriv.obj_dlg_dict.Remove(ptr);
+            if (CdetPriv.obj_dlg_dict.Count == 0) CdetPriv.end_work();
         }
 
         cdet_query_wrapper opt;
