@@ -61,6 +61,8 @@ namespace NetMELROZO {
         if ((ptr0 == null) == false) {
           Module1.mvu(ptr0);
           Module1.delete(((void*)(ptr0)), 24);
+          m_nv = null;
+          m_pointerOwner = false;
         }
       }
       GC.KeepAlive(this);
