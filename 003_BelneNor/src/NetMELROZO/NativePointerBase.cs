@@ -28,7 +28,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+		public unsafe bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { return m_ptr == null; } }
 
 		/// <summary>
 		/// With needDeleteExistingObj false the old object is left untouched, which leaks it if
