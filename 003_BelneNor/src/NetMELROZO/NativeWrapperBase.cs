@@ -38,7 +38,13 @@ namespace BelneNor
 		public bool IsEmptyWrapper
 		{
 			[return: MarshalAs(UnmanagedType.U1)]
-			get;
+			get
+			{
+				unsafe
+				{
+					return m_ptr == null;
+				}
+			}
 		}
 
 		internal unsafe void ReplaceNPtr(global::MbMeshProcessorValues* newPtr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
