@@ -53,6 +53,8 @@ namespace BelneNor {
 					Module1.nsu(_0_ptrToNtv);
 					Module1.delete(_0_ptrToNtv, 24);
 				}
+				m_nv = null;
+				m_pointerOwner = false;
 			}
 			
 			// Keeps this wrapper reachable until the native release above has returned.
@@ -312,6 +314,8 @@ namespace BelneNor {
 					Module1.lpj(_0_ptrToNtv);
 					Module1.delete(_0_ptrToNtv, 24);
 				}
+				m_nv = null;
+				m_pointerOwner = false;
 			}
 			
 			global::System.GC.KeepAlive(this);
@@ -547,6 +551,8 @@ namespace BelneNor {
 					Module1.lnx(_0_ptrToNtv);
 					Module1.delete(_0_ptrToNtv, 24);
 				}
+				m_nv = null;
+				m_pointerOwner = false;
 			}
 			
 			global::System.GC.KeepAlive(this);
