@@ -141,6 +141,8 @@ namespace TelvoVel
             {
                 Module1.vyk(ptr);
                 Module1.delete(ptr, 24uL);
+                m_nv = null;
+                m_pointerOwner = false;
             }
             GC.KeepAlive(this);
         }
@@ -312,6 +314,11 @@ namespace TelvoVel
         {
             Dispose(disposing: true);
             GC.SuppressFinalize(this);
+        }
+
+        ~Float_StdVector()
+        {
+            Dispose(disposing: false);
         }
     }
 }
