@@ -47,6 +47,8 @@ namespace TelvoVel {
           if (nObj != null) {
             Module1.DestructDoubleVector(nObj);
             Module1.delete(nObj, 24);
+            m_nv = null;
+            m_pointerOwner = false;
           }
         }
       }
@@ -296,6 +298,8 @@ namespace TelvoVel {
           if (nObj != null) {
             Module1.DestructDoublePairVector(nObj);
             Module1.delete(nObj, 24);
+            m_nv = null;
+            m_pointerOwner = false;
           }
         }
       }
