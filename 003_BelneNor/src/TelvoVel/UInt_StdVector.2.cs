@@ -50,10 +50,11 @@ namespace TelvoVel
 		private void DestroyNative()
 		{
 			Native.ResourceHandle* ptr_0 = m_nv;
-			// Non-owning or null wrappers skip the release. Disposing twice runs this check again,
-			// because m_nv is not cleared afterwards.
+			// Non-owning or null wrappers skip the release. Disposing twice skips it as well,
+			// because m_nv is cleared afterwards.
 			if (ptr_0 != null && m_pointerOwner)
 			{
+				m_nv = null;
 				Native.ResourceHandle.Dispose(ptr_0);
 				Module1.delete((void*)ptr_0, 24ul);
 			}
