@@ -129,6 +129,7 @@ namespace TelvoVel
 					// never touched here.
 					Module1.mhv(nv);
 					Module1.delete(nv, 24uL);
+					m_nv = null;
 				}
 			}
 			GC.KeepAlive(this);
