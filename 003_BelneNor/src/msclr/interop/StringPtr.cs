@@ -17,7 +17,11 @@ namespace msclr.interop
         private sbyte* _ptr;
         private void _Cleanup()
         {
-            Module1.FreeNativeBuffer((void*)_ptr);
+            if (_ptr != null)
+            {
+                Module1.FreeNativeBuffer((void*)_ptr);
+                _ptr = null;
+            }
             GC.KeepAlive(this);
         }
         private void _SafeDispose()
@@ -65,10 +69,11 @@ namespace msclr.interop
         }
         private void _SafeDispose()
         {
-            // A zero handle is skipped. _ip is not reset, so disposing twice frees it twice.
+            // A zero handle is skipped. _ip is reset after freeing, so disposing twice frees it once.
             if (_ip != IntPtr.Zero)
             {
                 Marshal.FreeHGlobal(_ip);
+                _ip = IntPtr.Zero;
             }
         }
         [HandleProcessCorruptedStateExceptions]
