@@ -805,7 +805,7 @@ namespace Pelvira.Geometry
 							throw new ArgumentException("out of range index");
 						}
 					}
-					else if (index >= Count || index2 >= owner.NumCols - 1)
+					else if (index < 0 || index >= Count || index2 < 0 || index2 >= owner.NumCols - 1)
 					{
 						throw new ArgumentException("out of range index");
 					}
