@@ -433,7 +433,7 @@ namespace Pelvira
 					// The value is fetched as Object and then compared by exact runtime type. No
 					// widening or conversion is done: a stored Int32 read here gives false.
 					var		obj = m_info.GetValue(qname, typeof(Object));
-					if (obj.GetType() == typeof(bool))
+					if (null != obj && obj.GetType() == typeof(bool))
 					{
 						value = (bool)obj;
 						return true;
@@ -470,7 +470,7 @@ namespace Pelvira
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact float match, so a stored double is refused even when it
 					// would fit.
-					if (obj.GetType() == typeof(float))
+					if (null != obj && obj.GetType() == typeof(float))
 					{
 						value = (float)obj;
 						return true;
@@ -506,7 +506,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Int16 match. A stored Byte or Int32 is refused.
-					if (obj.GetType() == typeof(short))
+					if (null != obj && obj.GetType() == typeof(short))
 					{
 						value = (short)obj;
 						return true;
@@ -540,7 +540,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact double match. A stored float or decimal is refused.
-					if (obj.GetType() == typeof(double))
+					if (null != obj && obj.GetType() == typeof(double))
 					{
 						value = (double)obj;
 						return true;
@@ -575,7 +575,7 @@ namespace Pelvira
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// Enums are stored as Int32, so this is the overload that reads them back. The
 					// caller casts the result to the enum type.
-					if (obj.GetType() == typeof(int))
+					if (null != obj && obj.GetType() == typeof(int))
 					{
 						value = (int)obj;
 						return true;
@@ -609,7 +609,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact SByte match. A stored Byte of the same value is refused.
-					if (obj.GetType() == typeof(sbyte))
+					if (null != obj && obj.GetType() == typeof(sbyte))
 					{
 						value = (sbyte)obj;
 						return true;
@@ -644,7 +644,7 @@ namespace Pelvira
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact UInt32 match. A stored Int32 is refused, even for values
 					// that are not negative.
-					if (obj.GetType() == typeof(uint))
+					if (null != obj && obj.GetType() == typeof(uint))
 					{
 						value = (uint)obj;
 						return true;
@@ -679,7 +679,7 @@ namespace Pelvira
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Int64 match. A stored Int32 is refused, so values must
 					// be read with the type they were written with.
-					if (obj.GetType() == typeof(long))
+					if (null != obj && obj.GetType() == typeof(long))
 					{
 						value = (long)obj;
 						return true;
@@ -713,7 +713,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact UInt64 match. A stored Int64 is refused.
-					if (obj.GetType() == typeof(ulong))
+					if (null != obj && obj.GetType() == typeof(ulong))
 					{
 						value = (ulong)obj;
 						return true;
@@ -747,7 +747,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Char match. A stored UInt16 code unit is refused.
-					if (obj.GetType() == typeof(char))
+					if (null != obj && obj.GetType() == typeof(char))
 					{
 						value = (char)obj;
 						return true;
@@ -782,7 +782,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Byte match. A stored SByte is refused.
-					if (obj.GetType() == typeof(byte))
+					if (null != obj && obj.GetType() == typeof(byte))
 					{
 						value = (byte)obj;
 						return true;
@@ -816,7 +816,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact UInt16 match. A stored Char is refused.
-					if (obj.GetType() == typeof(ushort))
+					if (null != obj && obj.GetType() == typeof(ushort))
 					{
 						value = (ushort)obj;
 						return true;
@@ -850,7 +850,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact decimal match. A stored double is refused.
-					if (obj.GetType() == typeof(decimal))
+					if (null != obj && obj.GetType() == typeof(decimal))
 					{
 						value = (decimal)obj;
 						return true;
@@ -883,7 +883,7 @@ namespace Pelvira
 				if (m_mapKeys.ContainsKey(qname))
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
-					if (obj.GetType() == typeof(DateTime))
+					if (null != obj && obj.GetType() == typeof(DateTime))
 					{
 						value = (DateTime)obj;
 						return true;
@@ -918,7 +918,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact McObjectId match. The value is unboxed as a copy.
-					if (obj.GetType() == typeof(McObjectId))
+					if (null != obj && obj.GetType() == typeof(McObjectId))
 					{
 						value = (McObjectId)obj;
 						return true;
@@ -952,7 +952,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Guid match. A Guid stored as a string is refused.
-					if (obj.GetType() == typeof(Guid))
+					if (null != obj && obj.GetType() == typeof(Guid))
 					{
 						value = (Guid)obj;
 						return true;
@@ -987,7 +987,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Color match.
-					if (obj.GetType() == typeof(System.Drawing.Color))
+					if (null != obj && obj.GetType() == typeof(System.Drawing.Color))
 					{
 						value = (System.Drawing.Color)obj;
 						return true;
@@ -1022,7 +1022,7 @@ namespace Pelvira
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Point3d match. A Vector3d with the same components is
 					// refused.
-					if (obj.GetType() == typeof(Pelvira.Geometry.Point3d))
+					if (null != obj && obj.GetType() == typeof(Pelvira.Geometry.Point3d))
 					{
 						value = (Pelvira.Geometry.Point3d)obj;
 						return true;
@@ -1056,7 +1056,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Vector3d match. A Point3d is refused.
-					if (obj.GetType() == typeof(Pelvira.Geometry.Vector3d))
+					if (null != obj && obj.GetType() == typeof(Pelvira.Geometry.Vector3d))
 					{
 						value = (Pelvira.Geometry.Vector3d)obj;
 						return true;
@@ -1090,7 +1090,7 @@ namespace Pelvira
 				{
 					var		obj = m_info.GetValue(qname, typeof(Object));
 					// This needs an exact Matrix3d match.
-					if (obj.GetType() == typeof(Pelvira.Geometry.Matrix3d))
+					if (null != obj && obj.GetType() == typeof(Pelvira.Geometry.Matrix3d))
 					{
 						value = (Pelvira.Geometry.Matrix3d)obj;
 						return true;
