@@ -284,9 +284,9 @@ namespace Pelvira.Parser {
     /// </summary>
     public override ExValue this[int idx] {
       get { return getValue(idx); }
-      // This override calls setValue only, so ValueUpdated is not raised when writing through this
-      // indexer.
-      set { setValue(idx, value); }
+      // This override writes through the base indexer, so ValueUpdated is raised when writing
+      // through this indexer.
+      set { base[idx] = value; }
     }
 
     /// <summary>
