@@ -241,14 +241,14 @@ namespace Pelvira.Parser
     {
       get
       {
-        // The parser is created on first use, and its events are wired once here;
-        // CalcCustomFunction is not forwarded from it.
+        // The parser is created on first use, and its events are wired once here.
         if (m_parser == null)
         {
           m_parser = new McParser();
           m_parser.VariableFound += OnParser_VariableFound;
           m_parser.VariableNotFound += OnParser_VariableNotFound;
           m_parser.SyntaxError += OnParser_SyntaxError;
+          m_parser.CalcCustomFunction += OnParser_CalcCustomFunction;
         }
         GC.KeepAlive(this);
         return m_parser;
@@ -428,6 +428,15 @@ namespace Pelvira.Parser
       {
         // The calculator, not the inner parser, is passed as sender, and the same args object is
         // shared, so handler changes reach the parser.
+        handler(this, e);
+      }
+    }
+
+    private void OnParser_CalcCustomFunction(object sender, ParserCalcCustomFunctionEventArgs e)
+    {
+      EventHandler<ParserCalcCustomFunctionEventArgs> handler = m_pCalcCustomFuncDelegate;
+      if (handler != null)
+      {
         handler(this, e);
       }
     }
