@@ -6,6 +6,7 @@ using System.Drawing;
 using System.IO.Pipes;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Security;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -99,7 +100,7 @@ namespace lanneren.AttributesPropertySheet
                 using( StreamWriter sw = new StreamWriter( ncs, Encoding.UTF8, ncs.InBufferSize, true ) { AutoFlush = true } )
                 using( StreamReader sr = new StreamReader( ncs, Encoding.UTF8, false, ncs.OutBufferSize, true ) )
                 {
-                    sw.WriteLine( "<data><command>lockeduser</command><path>" + _path + "</path></data>" );
+                    sw.WriteLine( "<data><command>lockeduser</command><path>" + SecurityElement.Escape( _path ) + "</path></data>" );
                     // The service sends one percent-escaped line per request. If the pipe closes
                     // without a line, ReadLine returns null, UnescapeDataString throws, and the
                     // outer catch reports it.
@@ -228,7 +229,7 @@ namespace lanneren.AttributesPropertySheet
                         using( StreamWriter sw = new StreamWriter( ncs2, Encoding.UTF8, ncs2.InBufferSize, true ) { AutoFlush = true } )
                         using( StreamReader sr = new StreamReader( ncs2, Encoding.UTF8, false, ncs2.OutBufferSize, true ) )
                         {
-                            sw.WriteLine( "<data><command>getserver</command><path>" + _path + "</path></data>" );
+                            sw.WriteLine( "<data><command>getserver</command><path>" + SecurityElement.Escape( _path ) + "</path></data>" );
                             message = Uri.UnescapeDataString( sr.ReadLine() );
                         }
                         return message;
@@ -371,7 +372,7 @@ namespace lanneren.AttributesPropertySheet
                     using( StreamWriter sw = new StreamWriter( ncs2, Encoding.UTF8, ncs2.InBufferSize, true ) { AutoFlush = true } )
                     using( StreamReader sr = new StreamReader( ncs2, Encoding.UTF8, false, ncs2.OutBufferSize, true ) )
                     {
-                        sw.WriteLine( "<data><command>privateproject</command><path>" + _path + "</path></data>" );
+                        sw.WriteLine( "<data><command>privateproject</command><path>" + SecurityElement.Escape( _path ) + "</path></data>" );
                         message = Uri.UnescapeDataString( sr.ReadLine() );
                     }
                     return message;
@@ -471,7 +472,7 @@ namespace lanneren.AttributesPropertySheet
                                 using( StreamWriter sw = new StreamWriter( ncs, Encoding.UTF8, ncs.InBufferSize, true ) { AutoFlush = true } )
                                 using( StreamReader sr = new StreamReader( ncs, Encoding.UTF8, false, ncs.OutBufferSize, true ) )
                                 {
-                                    sw.WriteLine( "<data><command>getversions</command>" + "<path>" + _path + "</path></data>" );
+                                    sw.WriteLine( "<data><command>getversions</command>" + "<path>" + SecurityElement.Escape( _path ) + "</path></data>" );
                                     message = Uri.UnescapeDataString( sr.ReadLine() );
                                 }
                                 return message;
@@ -689,7 +690,7 @@ namespace lanneren.AttributesPropertySheet
                                             {
                                                 // Interpolated booleans are written as "True" or
                                                 // "False".
-                                                sw.WriteLine( $"<data><command>watchversion</command><path>{_path}</path><guid>{guid}</guid><parent_guid>{parentGuid}</parent_guid><active>{isActive}</active><delete>{deleteIfExists}</delete></data>" );
+                                                sw.WriteLine( $"<data><command>watchversion</command><path>{SecurityElement.Escape( _path )}</path><guid>{guid}</guid><parent_guid>{parentGuid}</parent_guid><active>{isActive}</active><delete>{deleteIfExists}</delete></data>" );
                                                 // This reply is compared as a plain code and is not
                                                 // unescaped. "0" means success, "1" means file not
                                                 // found and "2" means it could not be opened; any
@@ -804,7 +805,7 @@ namespace lanneren.AttributesPropertySheet
                                             using( StreamWriter sw = new StreamWriter( ncs, Encoding.UTF8, ncs.InBufferSize, true ) { AutoFlush = true } )
                                             using( StreamReader sr = new StreamReader( ncs, Encoding.UTF8, false, ncs.OutBufferSize, true ) )
                                             {
-                                                sw.WriteLine( $"<data><command>restoreversion</command><path>{_path}</path><guid>{guid}</guid></data>" );
+                                                sw.WriteLine( $"<data><command>restoreversion</command><path>{SecurityElement.Escape( _path )}</path><guid>{guid}</guid></data>" );
                                                 message = sr.ReadLine();
                                             }
                                             return message;
@@ -889,7 +890,7 @@ namespace lanneren.AttributesPropertySheet
                                                 using( StreamWriter sw = new StreamWriter( ncs2, Encoding.UTF8, ncs2.InBufferSize, true ) { AutoFlush = true } )
                                                 using( StreamReader sr = new StreamReader( ncs2, Encoding.UTF8, false, ncs2.OutBufferSize, true ) )
                                                 {
-                                                    sw.WriteLine( "<data><command>getversions</command>" + "<path>" + _path + "</path></data>" );
+                                                    sw.WriteLine( "<data><command>getversions</command>" + "<path>" + SecurityElement.Escape( _path ) + "</path></data>" );
                                                     message = Uri.UnescapeDataString( sr.ReadLine() );
                                                 }
                                                 return message;
@@ -1067,7 +1068,7 @@ namespace lanneren.AttributesPropertySheet
                     using( StreamWriter sw = new StreamWriter( ncs, Encoding.UTF8, ncs.InBufferSize, true ) { AutoFlush = true } )
                     using( StreamReader sr = new StreamReader( ncs, Encoding.UTF8, false, ncs.OutBufferSize, true ) )
                     {
-                        sw.WriteLine( "<data><command>getattributes</command><path>" + _path + "</path></data>" );
+                        sw.WriteLine( "<data><command>getattributes</command><path>" + SecurityElement.Escape( _path ) + "</path></data>" );
                         message = Uri.UnescapeDataString( sr.ReadLine() );
                     }
                     return message;
@@ -1104,6 +1105,10 @@ namespace lanneren.AttributesPropertySheet
                     } );
                     return;
                 }
+
+                // A null result means the request already replaced the page with an error label.
+                if( task1.Result == null )
+                    return;
 
                 this.InvokeIfRequired( () =>
                 {
