@@ -28,9 +28,9 @@ namespace lanneren.AttributesPropertySheet
 
             Graphics graph = e.Graphics;
             graph.SmoothingMode = Drawing2D.SmoothingMode.HighQuality;
-            Rectangle rectangle = e.ClipRectangle;
+            Rectangle rectangle = ClientRectangle;
             Size textSize = TextRenderer.MeasureText(Text, Font);
-            Size imageSize = Icon.Size;
+            Size imageSize = Icon?.Size ?? Size.Empty;
             // The caption band is as tall as the taller of text and icon. Example: text 16 px and
             // icon 24 px give halfHeight 12, so the frame starts 12 px (plus Margin.Top) lower and
             // its top line runs through the middle of the caption.
@@ -38,7 +38,7 @@ namespace lanneren.AttributesPropertySheet
             rectangle.Y += + Margin.Top + halfHeight;
             rectangle.Height -= Margin.Top + Margin.Bottom + halfHeight;
             GroupBoxRenderer.DrawGroupBox(graph, rectangle, VisualStyles.GroupBoxState.Normal);
-            rectangle = e.ClipRectangle;
+            rectangle = ClientRectangle;
             // Covers the frame line behind the caption with BackColor before the icon and text are
             // drawn. The band is 2 * halfHeight high, starting 6 px from the left.
             Rectangle fillRectangle = new Rectangle(6, rectangle.Y + Margin.Top, imageSize.Width + textSize.Width - 2, halfHeight + halfHeight);
@@ -46,6 +46,7 @@ namespace lanneren.AttributesPropertySheet
             {
                 graph.FillRectangle(backgroundBrush, fillRectangle);
             }
+            if (Icon != null)
             graph.DrawImage(Icon,
                 new Rectangle(fillRectangle.X, fillRectangle.Y, imageSize.Width, imageSize.Height),
                 new Rectangle(0, 0, imageSize.Width, imageSize.Height),
