@@ -31,7 +31,9 @@ namespace IfcObjectsMatcher
 		{
 			// The chosen text becomes the override, and the setter refreshes the Unit column and
 			// the matches. Cancel leaves everything unchanged.
-			matchSyncNode.UnitOverwrite = comboBox1.SelectedItem.ToString();
+			string unit = comboBox1.SelectedItem != null ? comboBox1.SelectedItem.ToString() : comboBox1.Text;
+			if (!string.IsNullOrEmpty(unit))
+				matchSyncNode.UnitOverwrite = unit;
 			Close();
 		}
 
