@@ -80,6 +80,8 @@ namespace MyControls.TableTreeView
 				node.Parent = null;
 			}
 			nodes.Clear();
+			if (MasterNode.TreeView != null)
+				MasterNode.TreeView.RecalculateNodeBounds();
 		}
 
 		public bool Contains(TableTreeNode treeNode)
