@@ -699,8 +699,7 @@ namespace McSpec
                 }
             }
 
-            // The filter dictionary is built empty, and implIndexFilter is never added to it. As
-            // written, GetRecords receives an empty filter.
+            // The filter selects records by the implementation index field.
             Dictionary<SpecStandartFields, List<object>> filter = new Dictionary<SpecStandartFields, List<object>>();
             List<object> implIndexFilter = new List<object>() { iImplIndex };
             if (iImplIndex == -1)
@@ -708,6 +707,7 @@ namespace McSpec
                 // нулевая реализация - записи без реализации - impl_id == -1 или NULL
                 implIndexFilter.Add(null);
             }
+            filter[SpecStandartFields.SpecFieldImpl] = implIndexFilter;
             var records = GetRecords(spec, filter);
             foreach (var rec in records)
             {
