@@ -53,8 +53,8 @@ namespace McSpec
             specWPFControl1 = new SpecPanelControl(m_SpecProjectManager_VM);
             this.elementHost2.Child = specWPFControl1;
 
-            // These handlers are static events that are not unsubscribed in Dispose, so the panel
-            // stays reachable from them for the process lifetime.
+            // These handlers are static events that are unsubscribed in Dispose, so the panel
+            // stays reachable from them only until it is disposed.
             GlobalEvents.ChangesCompleted += GlobalEvents_ChangesCompleted;
             GlobalEvents.DocumentClosed += GlobalEvents_DocumentClosed;
             GlobalEvents.DocumentOpened += GlobalEvents_DocumentOpened;
@@ -236,6 +236,13 @@ namespace McSpec
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                GlobalEvents.ChangesCompleted -= GlobalEvents_ChangesCompleted;
+                GlobalEvents.DocumentClosed -= GlobalEvents_DocumentClosed;
+                GlobalEvents.DocumentOpened -= GlobalEvents_DocumentOpened;
+                GlobalEvents.ActivateDocument -= GlobalEvents_ActivateDocument;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
