@@ -23,9 +23,9 @@ namespace McSpec
             }
             else if(value is string)
             {
-                // A string value is parsed but isColorObtained stays false, so the original string
-                // is returned unchanged.
+                // A string value is parsed into a colour and then shaded like a Color value.
                 themeBaseColor = (Color)(ColorConverter.ConvertFromString((string)value));
+                isColorObtained = true;
             }
 
             if(isColorObtained)
