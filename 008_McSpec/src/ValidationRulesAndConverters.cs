@@ -70,7 +70,7 @@ namespace McSpec
                 try
                 {
                     // With a comma decimal culture, "1.5" becomes "1,5" and yields 1.5.
-                    res = System.Convert.ToDouble(strVal.Replace('.', ','));
+                    res = System.Convert.ToDouble(strVal.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
                 }
                 catch(Exception ex)
                 {
