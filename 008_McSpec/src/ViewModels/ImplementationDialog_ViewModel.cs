@@ -141,9 +141,9 @@ namespace McSpec.ViewModels
         /// </summary>
         private void AddEmptyImplRecord_Execute(object parameter)
         {
-            if (null == parameter) { return; }
+            if (null == parameter || null == m_spec) { return; }
 
-            // This dereferences m_spec without a null check, unlike the other commands.
+            // A null m_spec makes this command do nothing, like the other commands.
             int uid = m_spec.CreateRecord((int)SpecStandartPartitions.PbInvalid);
             if (uid >= 0)
             {
