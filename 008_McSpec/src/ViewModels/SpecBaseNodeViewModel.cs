@@ -53,9 +53,8 @@ namespace McSpec.ViewModels
 						m_childrenView.SortDescriptions.Clear();
 						m_childrenView.CustomSort = comparer;
 					} else {
-						// Without a comparer the view sorts by a property whose name is the value
-						// of this.Name, read here before any derived constructor has run.
-						m_childrenView.SortDescriptions.Add(new SortDescription(this.Name, ListSortDirection.Ascending));
+						// Without a comparer the view sorts children by their Name property.
+						m_childrenView.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
 					}
 				}
 			}
