@@ -198,6 +198,9 @@ namespace McSpec.ViewModels
 			Update_RecHasInsertionsAttr(rec);
 			Update_HaveLeaderWithOtherRecords(parentSpec, rec);
 
+			// Name is rebuilt on first load, or if partition, designation or denomination changed.
+			bool bUpdateName = string.IsNullOrEmpty(m_strName);
+
 			// Leaders, image and type depend on partition id, so they are recomputed only when it
 			// changes.
 			if (Update_PartitionID(rec))
@@ -205,10 +208,9 @@ namespace McSpec.ViewModels
 				Update_CanHaveLeaders(parentSpec, rec);
 				Update_Image();
 				Update_RecordType();
+				bUpdateName = true;
 			}
 
-			// Name is rebuilt if either designation or denomination changed.
-			bool bUpdateName = false;
 			if (Update_Designation(rec))
 				bUpdateName = true;
 			if (Update_Denomination(rec))
