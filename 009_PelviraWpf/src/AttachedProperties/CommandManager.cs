@@ -284,9 +284,11 @@ namespace Pelvira.Wpf.AttachedProperties {
                 }
             }
 
-            // Content is cleared whatever the flags were, since any decoration with text or image
+            // Content is cleared only when the flags included text or image, since those
             // replaced it.
-            button.Content = null;
+            if (hasText || hasImage) {
+                button.Content = null;
+            }
 
             if ((decoration & McButtonDecoration.ToolTip) != 0) {
                 BindingOperations.ClearBinding(button, FrameworkElement.ToolTipProperty);
