@@ -181,12 +181,14 @@ namespace Pelvira.Wpf.AttachedProperties
 
             if (e.NewValue is bool) isEnabled = (bool)e.NewValue;
 
-            // Enabling hooks the wheel and also unloading. Disabling only unhooks the wheel, so
-            // the Unloaded handler stays attached.
+            // Enabling hooks the wheel and also loading and unloading. Disabling only unhooks the
+            // wheel, so the Loaded and Unloaded handlers stay attached.
             if (isEnabled == true)
             {
                 elem.PreviewMouseWheel += OnPreviewMouseWheel;
                 elem.Unloaded += FrameworkElement_Unloaded;
+                elem.Loaded -= FrameworkElement_Loaded;
+                elem.Loaded += FrameworkElement_Loaded;
             }
             else
             {
@@ -205,6 +207,19 @@ namespace Pelvira.Wpf.AttachedProperties
 
             elem.PreviewMouseWheel -= OnPreviewMouseWheel;
             RemoveFromBaseFontSizeGroup(elem);
+        }
+
+        private static void FrameworkElement_Loaded(object sender, RoutedEventArgs e)
+        {
+            FrameworkElement elem = sender as FrameworkElement;
+            if (elem == null) return;
+
+            if (GetIsFontSizeAssistEnabled(elem))
+            {
+                elem.PreviewMouseWheel -= OnPreviewMouseWheel;
+                elem.PreviewMouseWheel += OnPreviewMouseWheel;
+            }
+            AddToBaseFontSizeGroup(elem);
         }
 
         private static void OnPreviewMouseWheel(
@@ -333,11 +348,13 @@ namespace Pelvira.Wpf.AttachedProperties
                 // Unloaded also fires when an element is temporarily taken out of the visual tree,
                 // and that removes it from the group.
                 elem.Unloaded += FrameworkElement_Unloaded;
+                elem.Loaded -= FrameworkElement_Loaded;
+                elem.Loaded += FrameworkElement_Loaded;
                 AddToBaseFontSizeGroup(elem);
             }
             else
             {
-                RemoveFromBaseFontSizeGroup(elem);
+                RemoveFromBaseFontSizeGroup(elem, (string)elem.GetValue(GroupNameProperty));
             }
         }
 
