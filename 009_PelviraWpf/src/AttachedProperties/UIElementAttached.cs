@@ -10,19 +10,19 @@ namespace Pelvira.Wpf.AttachedProperties
     public static class UIElementAttached
     {
         /// <summary>
-        /// The default collection instance is shared by every element that never sets the property.
+        /// There is no default collection; an element that never sets the property exposes its own InputBindings.
         /// </summary>
         public static readonly DependencyProperty InputBindingsProperty = DependencyProperty.RegisterAttached(
             "InputBindings",
             typeof(InputBindingCollection),
             typeof(UIElementAttached),
-            new FrameworkPropertyMetadata(new InputBindingCollection(), InputBindingsPropertyChanged, CoerceInputBindingsProperty));
+            new FrameworkPropertyMetadata(null, InputBindingsPropertyChanged, CoerceInputBindingsProperty));
 
         [System.Windows.AttachedPropertyBrowsableForType(typeof(UIElement))]
         public static InputBindingCollection GetInputBindings(UIElement element)
         {
             // A null element gets a new empty collection rather than an exception.
-            return element != null ? (InputBindingCollection)element.GetValue(InputBindingsProperty) : new InputBindingCollection();
+            return element != null ? ((InputBindingCollection)element.GetValue(InputBindingsProperty) ?? element.InputBindings) : new InputBindingCollection();
         }
 
         public static void SetInputBindings(UIElement element, InputBindingCollection inputBindings)
