@@ -30,8 +30,8 @@ namespace Pelvira.Wpf.AttachedProperties
                     else
                         HookToHwndSourceOf(element);
 
-                    // Unload removes the hook and detaches this handler. Nothing attaches the hook
-                    // again on a later Loaded.
+                    // Unload removes the hook and detaches this handler. A later Loaded attaches
+                    // the hook again.
                     element.Unloaded += UnhookFromHwndSource;
                 }
             }
@@ -56,6 +56,8 @@ namespace Pelvira.Wpf.AttachedProperties
                     HookToHwndSourceOf(element);
 
                     element.Loaded -= HookToHwndSource;
+                    element.Unloaded -= UnhookFromHwndSource;
+                    element.Unloaded += UnhookFromHwndSource;
                 }
             }
 
@@ -67,6 +69,7 @@ namespace Pelvira.Wpf.AttachedProperties
                     UnhookFromHwndSourceOf(element);
 
                     element.Unloaded -= UnhookFromHwndSource;
+                    element.Loaded += HookToHwndSource;
                 }
             }
 
