@@ -44,13 +44,13 @@ namespace Pelvira.Wpf.AttachedProperties
         }
 
         /// <summary>
-        /// Detaches the handler for the old event type only while the shared flag is set, then
-        /// attaches the handler for the new type.
+        /// Detaches the handler for the old event type, then attaches the handler for the new
+        /// type when a command is already set.
         /// </summary>
         private static void BehaviorEventChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var element = target as FrameworkElement;
-            if (element != null && m_bEventWasSetted)
+            if (element != null)
             {
                 if (e.OldValue != null)
                 {
@@ -67,7 +67,7 @@ namespace Pelvira.Wpf.AttachedProperties
             }
 
             element = target as FrameworkElement;
-            if (element != null)
+            if (element != null && element.GetValue(CommandProperty) != null)
             {
                 if (e.NewValue != null)
                 {
