@@ -350,7 +350,14 @@ namespace Pelvira.Wpf.Controls
                 // DialogResult would throw there.
                 if (System.Windows.Interop.ComponentDispatcher.IsThreadModal)
                 {
-                    window.DialogResult = false;
+                    try
+                    {
+                        window.DialogResult = false;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        window.Close();
+                    }
                 }
                 else
                 {
@@ -443,7 +450,14 @@ namespace Pelvira.Wpf.Controls
             {
                 if (System.Windows.Interop.ComponentDispatcher.IsThreadModal)
                 {
-                    window.DialogResult = true;
+                    try
+                    {
+                        window.DialogResult = true;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        window.Close();
+                    }
                 }
                 else
                 {
