@@ -40,9 +40,9 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
             {
                 try
                 {
-                    // Dots become commas, so "1.5" parses as 1,5 only in cultures whose decimal
-                    // separator is a comma; the current culture decides the parse.
-                    return System.Convert.ToDouble(strValue.Replace('.', ','));
+                    // Dots become the current culture's decimal separator, so "1.5" parses as 1.5
+                    // whatever that separator is; the current culture decides the parse.
+                    return System.Convert.ToDouble(strValue.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
                 }
                 catch (Exception ex)
                 {
