@@ -135,11 +135,12 @@ namespace Pelvira.Wpf.Controls
                         BindingExpression bex = GetBindingExpression(McEditableTextBlock.TextProperty);
                         if (bex != null)
                         {
-                            // If the source holds a different value after the write, Text is set
-                            // to that value so view and model agree.
-                            string oldValue = m_sourceValueInfo.GetGetMethod(true).Invoke(bex, null) as string;
+                            // If a string source holds a different value after the write, Text is
+                            // set to that value so view and model agree.
+                            object sourceValue = m_sourceValueInfo.GetGetMethod(true).Invoke(bex, null);
+                            string oldValue = sourceValue as string;
 
-                            if (Text != oldValue)
+                            if ((sourceValue == null || oldValue != null) && Text != oldValue)
                                 Text = oldValue;//Чтобы менять не только вид, но и модель
                         }
                     }
