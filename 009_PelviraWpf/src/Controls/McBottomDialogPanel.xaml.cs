@@ -85,7 +85,14 @@ namespace Pelvira.Wpf.Controls
             // closed directly instead, and then no result is recorded.
             if (ComponentDispatcher.IsThreadModal)
             {
-                window.DialogResult = true;
+                try
+                {
+                    window.DialogResult = true;
+                }
+                catch (System.InvalidOperationException)
+                {
+                    window.Close();
+                }
             }
             else
             {
@@ -99,7 +106,14 @@ namespace Pelvira.Wpf.Controls
             {
                 if (ComponentDispatcher.IsThreadModal)
                 {
-                    window.DialogResult = false;
+                    try
+                    {
+                        window.DialogResult = false;
+                    }
+                    catch (System.InvalidOperationException)
+                    {
+                        window.Close();
+                    }
                 }
                 else
                 {
