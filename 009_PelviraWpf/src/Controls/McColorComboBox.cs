@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -101,6 +102,7 @@ namespace Pelvira.Wpf.Controls
             _workingPalette = new ObservableCollection<McColorComboBoxPaletteItem>();
             UpdateWorkingPalette();
             Initialized += OnInitialized;
+            Loaded += OnLoaded;
             Unloaded += OnUnloaded;
         }
         public static Color ColorByLineType
@@ -399,12 +401,22 @@ namespace Pelvira.Wpf.Controls
 
         #endregion
         /// <summary>
-        /// The subscription is tied to Initialized and Unloaded, not Loaded. A control that is
-        /// unloaded and then loaded again stops reacting to changes in the user palette.
+        /// The subscription is made at Initialized, dropped at Unloaded and restored at Loaded, so a
+        /// control that is unloaded and then loaded again keeps reacting to the user palette.
         /// </summary>
         private void OnInitialized(object? sender, EventArgs e)
         {
             _userPalette.CollectionChanged += OnPaletteChanged;
+        }
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            _userPalette.CollectionChanged -= OnPaletteChanged;
+            _userPalette.CollectionChanged += OnPaletteChanged;
+            // Rebuilt only for user colors added while unloaded, as the handler would have done.
+            if (IsUserPaletteAllowed && !_userPalette.All(_workingPalette.Contains))
+            {
+                UpdateWorkingPalette();
+            }
         }
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
