@@ -15,6 +15,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         #region Конструкторы, Приватные поля
         private String _name;
         private String _oldName;
+        private String _editName;
         private ObservableCollection<Week> _weeks;
         private ObservableCollection<Day> _days;
 
@@ -223,16 +224,16 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             }
         }
         /// <summary>
-        /// An exception day matching the exact date is taken first. A matching week, or else the
-        /// default week's same weekday, then replaces it. On failure, day is set to a new Day and
+        /// An exception day matching the exact date is taken first, else a matching week's same
+        /// weekday, else the default week's same weekday. On failure, day is set to a new Day and
         /// the method returns false.
         /// </summary>
         public Boolean TryGetDay(DateTime date, out Day day)
         {
             day = null;
-            // Matching needs From >= date and To <= date, so only weeks with From == To == date
+            // Matching needs From <= date and To >= date, so weeks whose period contains the date
             // match.
-            var weeksAroundDate = this.Weeks.Where(item => item.@From >= date && item.To <= date).ToList();
+            var weeksAroundDate = this.Weeks.Where(item => item.@From <= date && item.To >= date).ToList();
 
             var daysAroundDate = this.Days.Where(item => item.Date == date).ToList();
             if (daysAroundDate.Any())
@@ -240,12 +241,12 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                 day = daysAroundDate.Last();
             }
 
-            if (weeksAroundDate.Any())
+            if (day == null && weeksAroundDate.Any())
             {
-                // Throws if the matched week has no day with exactly this date.
-                day = weeksAroundDate.Last().Days.First(item => item.Date == date);
+                // Week days carry no date, only their weekday.
+                day = weeksAroundDate.Last().Days.FirstOrDefault(item => item.DayOfWeek == date.DayOfWeek);
             }
-            else 
+            else if (day == null)
             {
                 var defaultWeek = Weeks.FirstOrDefault(item => item.IsDefault);
                 if (defaultWeek != null)
@@ -313,6 +314,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             if (!_isEditState)
             {
                 _oldName = _name;
+                _editName = _name;
                 _oldHoursInDay = _hoursInDay;
                 _OldDaysInWeek = _daysInWeek;
                 _OldDaysInMonth = _daysInMonth;
@@ -336,7 +338,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         {
             if (_isEditState)
             {
-                _name = _oldName;
+                _name = _editName;
                 _hoursInDay = _oldHoursInDay;
                 _daysInWeek = _OldDaysInWeek;
                 _daysInMonth = _OldDaysInMonth;
