@@ -152,9 +152,10 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             {
                 // If the calendar closes with no date, the view model keeps its old value and the
                 // restored binding shows it again.
-                if (datePicker.SelectedDate.HasValue)
+                var panelViewModel = _ganttPanelViewModel ?? DataContext as McGanttChartPanelViewModel;
+                if (datePicker.SelectedDate.HasValue && panelViewModel != null)
                 {
-                    _ganttPanelViewModel.StartVariantDate =
+                    panelViewModel.StartVariantDate =
                         datePicker.SelectedDate.Value;
                 }
 
