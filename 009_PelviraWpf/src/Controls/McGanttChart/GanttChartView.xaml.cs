@@ -587,6 +587,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         public GanttChartView()
         {
             InitializeComponent();
+            SetCurrentValue(ItemsProperty, new ObservableCollection<Task>());
             _dependenceCache = new Dictionary<Dependence, IMcVirtualCanvasChild>();
             _tempViewModelDependencies = new List<DependenceViewModel>();
 
