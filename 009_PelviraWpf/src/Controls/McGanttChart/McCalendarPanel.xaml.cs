@@ -403,16 +403,18 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         public McCalendarPanel()
         {
             _queueActions = new List<McCalendarPanelCalendarChangedAction>();
-            // The first three parameters flow from the calendar into the panel. DaysInQuarter and
-            // DaysInYear are OneWayToSource, so they flow from the panel into the calendar. The
+            SetCurrentValue(WeeksProperty, new ObservableCollection<Week>());
+            SetCurrentValue(DaysProperty, new ObservableCollection<Day>());
+            // All five parameters flow from the calendar into the panel only; the calendar's
+            // DaysInQuarter and DaysInYear are read-only (derived from DaysInMonth). The
             // bindings use relative paths, so they follow DataContext.
             SetBinding(HoursInDayProperty, new Binding("HoursInDay") { Mode = BindingMode.OneWay });
             SetBinding(DaysInWeekProperty, new Binding("DaysInWeek") { Mode = BindingMode.OneWay });
             SetBinding(DaysInMonthProperty, new Binding("DaysInMonth") { Mode = BindingMode.OneWay });
             // The CLR setters of DaysInQuarter and DaysInYear are empty. Assigning them through
             // these properties has no effect; only SetValue or a binding changes them.
-            SetBinding(DaysInQuarterProperty, new Binding("DaysInQuarter") { Mode = BindingMode.OneWayToSource });
-            SetBinding(DaysInYearProperty, new Binding("DaysInYear") { Mode = BindingMode.OneWayToSource });
+            SetBinding(DaysInQuarterProperty, new Binding("DaysInQuarter") { Mode = BindingMode.OneWay });
+            SetBinding(DaysInYearProperty, new Binding("DaysInYear") { Mode = BindingMode.OneWay });
         }
 
         // Takes a copy of the calendar, so the caller's instance is never changed by the panel. A
@@ -1198,7 +1200,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         // plain hover does not produce an event.
         private void OnMouseLeave(object sender, MouseEventArgs args)
         {
-            if (_queueActions.Count > 0)
+            if (_queueActions.Count > 0 && _calendar != null)
             {
                 OnRaiseCalendarChanged();
             }
