@@ -630,7 +630,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             Calendars[Calendars.IndexOf(curCalendar)] = newCalendar;
             
             EnableGeneralEventHandlers();
-            CurrentCalendar = newCalendar;
+            if (curCalendar == CurrentCalendar) CurrentCalendar = newCalendar;
             EnableEvents();
 
             return true;
@@ -896,6 +896,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                 {
                     var fromTask = GetTask(depend.From);
                     var toTask = GetTask(depend.To);
+                    RemoveDependenceInCurrentVariant(depend);
                     RemoveDependence(fromTask, toTask, true);
                 }
 
@@ -1752,6 +1753,15 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             }
             else
             {
+                foreach (var id in arg.SelectedIds)
+                {
+                    var task = GetTask(id);
+                    if (task != null && task.Completed != 0)
+                    {
+                        isSolveTaskCompleted = true;
+                    }
+                }
+
                 if (parentTask.ParentId == 0)
                 {
                     solveTask = parentTask;
