@@ -547,7 +547,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                             else
                             {
                                 // Если текущий момент больше или равен необходимой длительности, то заканчиваем.
-                                calculationDateTime = calculationDateTime.Date + calcDay.TimePeriods[i].From + timeSpanAnorma;
+                                calculationDateTime = calculationDateTime.Date + (calculationDateTime.TimeOfDay > calcDay.TimePeriods[i].From ? calculationDateTime.TimeOfDay : calcDay.TimePeriods[i].From) + timeSpanAnorma;
                                 timeSpanAnorma = TimeSpan.Zero;
                                 break;
                             }
@@ -641,7 +641,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                             else
                             {
                                 // Если текущий момент больше или равен необходимой длительности, то заканчиваем.
-                                calculationDateTime = calculationDateTime.Date + calcDay.TimePeriods[i].To - timeSpanAnorma;
+                                calculationDateTime = calculationDateTime.Date + (i == indexTime && timeSpanEnd < calcDay.TimePeriods[i].To ? timeSpanEnd : calcDay.TimePeriods[i].To) - timeSpanAnorma;
                                 timeSpanAnorma = TimeSpan.Zero;
                                 break;
                             }
