@@ -175,6 +175,14 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         /// <param name="taskId">Id задачи.</param>
         public void SolveBranchDown(uint taskId)
         {
+            // Проверяем входные параметры.
+            if (!this.CheckProjectData())
+            {
+                return;
+            }
+
+            this._scheduleHelper.SetProjectData(this._taskStorge, this._calendarDictionary, this._startVariantDate);
+
             // Получаем задачу.
             var task = this.GetTask(taskId);
             if (task == null)
@@ -378,6 +386,8 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             // Метод высчитывает выполнение как отношение выполненного кол-ва работы к общему кол-ву работ.
             TimeSpan work = TimeSpan.Zero;
             TimeSpan allWork = TimeSpan.Zero;
+            double completedSum = 0;
+            int count = 0;
             foreach (uint childTaskId in task.ChildrenIds)
             {
                 var childTask = this.GetTask(childTaskId);
@@ -391,11 +401,13 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                 work += McCalendarHelper.DoubleHoursToTimeSpan(timeSpanWork.TotalHours * childTask.Completed);
 
                 allWork += timeSpanWork;
+                completedSum += childTask.Completed;
+                count++;
             }
 
-            // If all children have zero length, allWork is zero and the double division gives NaN
-            // rather than throwing.
-            task.Completed = (double)work.Ticks / allWork.Ticks;
+            // If all children have zero length, allWork is zero, so the plain average of the
+            // children's percent complete is used instead.
+            task.Completed = allWork.Ticks != 0 ? (double)work.Ticks / allWork.Ticks : count != 0 ? completedSum / count : task.Completed;
 
             return true;
         }
