@@ -177,7 +177,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
 		{
 			// Three decimals with trailing zeros and the separator removed, so 2.500 becomes "2.5"
 			// and 3.000 becomes "3", whether the culture uses a comma or a dot.
-			string dur = duration.ToString("N3");
+			string dur = duration.ToString("F3");
 			dur = dur.TrimEnd('0').TrimEnd(',').TrimEnd('.');
 
 			string symbol;
