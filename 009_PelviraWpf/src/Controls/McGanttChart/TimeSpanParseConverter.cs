@@ -58,9 +58,10 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                 else
                 {
                     // TimeSpan.TryParse rejects "24:00", so it is rewritten as one day; on failure
-                    // the out value is TimeSpan.Zero, so unparsable text yields zero rather than
-                    // DoNothing.
-                    TimeSpan.TryParse(time == "24:00" ? "1.00:00" : time, out minDate);
+                    // the out value is TimeSpan.Zero, so it is reset to MinValue and unparsable
+                    // text yields DoNothing.
+                    if (!TimeSpan.TryParse(time == "24:00" ? "1.00:00" : time, out minDate))
+                        minDate = TimeSpan.MinValue;
                 }
             }
             // MinValue marks that nothing was read, as with null or empty input, and the bound
