@@ -117,6 +117,12 @@ namespace Pelvira.Wpf.Controls
                 _painter.SetBkColor(
                     System.Drawing.Color.FromArgb(219, 230, 237));
 
+                if (Image != null)
+                {
+                    _painter.AddImage(Image);
+                    _painter.FitAll();
+                }
+
                 _painter.Update(true, true);
             }
             return new HandleRef(this, _hwndViewport);
