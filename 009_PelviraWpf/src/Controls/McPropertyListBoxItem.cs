@@ -76,9 +76,9 @@ namespace Pelvira.Wpf.Controls
             set { SetValue(NameTemplateProperty, value); }
         }
 
-        public DataTemplate NameTemplateSelector
+        public DataTemplateSelector NameTemplateSelector
         {
-            get { return (DataTemplate)GetValue(NameTemplateSelectorProperty); }
+            get { return (DataTemplateSelector)GetValue(NameTemplateSelectorProperty); }
             set { SetValue(NameTemplateSelectorProperty, value); }
         }
 
@@ -94,9 +94,9 @@ namespace Pelvira.Wpf.Controls
             set { SetValue(ValueTemplateProperty, value); }
         }
 
-        public DataTemplate ValueTemplateSelector
+        public DataTemplateSelector ValueTemplateSelector
         {
-            get { return (DataTemplate)GetValue(ValueTemplateSelectorProperty); }
+            get { return (DataTemplateSelector)GetValue(ValueTemplateSelectorProperty); }
             set { SetValue(ValueTemplateSelectorProperty, value); }
         }
 
