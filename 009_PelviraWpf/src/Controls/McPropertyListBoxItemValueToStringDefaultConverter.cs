@@ -51,7 +51,15 @@ namespace Pelvira.Wpf.Controls
 			{
 				var enumConverter = new EnumConverter(finalTargetType);
 				if (enumConverter.CanConvertFrom(typeof(string)))
-					return enumConverter.ConvertFrom(null, culture, value);
+				{
+					try
+					{
+						return enumConverter.ConvertFrom(null, culture, value);
+					}
+					catch
+					{
+					}
+				}
 			}
 			else if ((finalTargetType == typeof(double)) || (finalTargetType == typeof(float)))
 			{
@@ -133,6 +141,9 @@ namespace Pelvira.Wpf.Controls
 					break;
 				case Units.MeasureCategory.AngularAcceleration:
 					converted = Units.UnitUtils.Str2Ang(text, out rVal, 0, 0, units, units);
+					break;
+				default:
+					converted = double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out rVal);
 					break;
 			}
 			// Callers check the result with "is double". Returning Binding.DoNothing on failure
