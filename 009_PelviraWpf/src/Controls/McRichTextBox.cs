@@ -617,8 +617,8 @@ namespace Pelvira.Wpf.Controls
         // Runs while the lock flag of the source property is still set, so only the other two
         // properties are refreshed.
         UpdateTextProperties();
-        // This reset is skipped if an exception occurs above. The flag then stays set, and later
-        // edits no longer update the bound properties.
+        // This reset is skipped if an exception occurs above. The catch below then clears the
+        // flag, so later edits still update the bound properties.
         _textPropertiesUpdateSuppressed= false;
 
         // Undo seem to be inconsistent, force the control to clear it
@@ -633,6 +633,7 @@ namespace Pelvira.Wpf.Controls
       catch
       {
         // ignored
+        _textPropertiesUpdateSuppressed= false;
       }
     }
 
@@ -1454,10 +1455,13 @@ namespace Pelvira.Wpf.Controls
             var undo= new McUndoPoint();
             undo.StartForObjectOnly(entity);
 
-            // The early return skips ShowWindow, so the window stays hidden if the entity cannot
-            // be added to the document.
+            // The window is shown again before returning if the entity cannot be added to the
+            // document.
             if (dbEntity.DocumentID.IsNull && !McObjectManager.Add2Document(dbEntity))
+            {
+              rtb.ShowWindow();
               return;
+            }
             dbEntity.Update();
 
             var placer= new ObjectPlacer();
@@ -2473,11 +2477,15 @@ namespace Pelvira.Wpf.Controls
           Run run= new(string.Empty, selection.Start);
           var runDecorations= selection.GetPropertyValue(Run.TextDecorationsProperty) as TextDecorationCollection;
           // The new run first gets the decorations already present at the caret, then the toggled
-          // one unless it was already there. A decoration that was present therefore stays on.
+          // one unless it was already there. A decoration that was present is removed instead.
           run.TextDecorations.Add(runDecorations);
           if (runDecorations == null || !runDecorations.Contains(decoration))
           {
             run.TextDecorations.Add(decoration);
+          }
+          else
+          {
+            run.TextDecorations.Remove(decoration);
           }
           selection.Select(run.ContentStart, run.ContentEnd);
         }
