@@ -48,7 +48,7 @@ namespace Pelvira.Wpf.Controls
         /// </summary>
         public static readonly DependencyProperty AllowsColumnReorderProperty =
             DependencyProperty.Register("AllowsColumnReorder", typeof(bool), typeof(McTreeListView),
-            new UIPropertyMetadata(null));
+            new UIPropertyMetadata(false));
 
         /// <summary>
         /// Определяет колекцию столбцов
