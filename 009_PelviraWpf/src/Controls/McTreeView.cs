@@ -966,7 +966,7 @@ namespace Pelvira.Wpf.Controls
 				return false;
 			}
 
-			if (McTreeView.CtrlKeyIsBeingPressed)
+			if (this.MultiSelectionEnabled && McTreeView.CtrlKeyIsBeingPressed)
 			{
 				ITreeItemViewModel item = itemContainer.GetItem() as ITreeItemViewModel;
 				if (item != null)
