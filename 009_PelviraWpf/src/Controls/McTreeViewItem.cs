@@ -527,6 +527,9 @@ namespace Pelvira.Wpf.Controls
          /// </summary>
          public McTreeViewItem GetChildThatCanFocus()
          {
+             if (!IsExpanded)
+                 return null;
+
              McTreeViewItem firstChildItem = GetNextSibling(
                 (itemContainer) =>
                 {
