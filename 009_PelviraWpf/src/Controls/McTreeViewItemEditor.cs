@@ -419,7 +419,7 @@ namespace Pelvira.Wpf.Controls
             {
                 // Place the position within the viewport, as the placement target may not be fully in view
                 Point targetPosition = PlacementTarget.GetLocationInVisual(TreeViewViewport);
-                maxWidth = TreeViewViewport.ActualWidth - targetPosition.X;
+                maxWidth = Math.Max(0, TreeViewViewport.ActualWidth - targetPosition.X);
             }
 
             return maxWidth;
