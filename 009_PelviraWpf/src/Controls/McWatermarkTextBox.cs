@@ -31,6 +31,16 @@ namespace Pelvira.Wpf.Controls
                 HwndSource source = PresentationSource.FromVisual(this) as HwndSource;
                 if (source != null)
                     source.AddHook(new HwndSourceHook(ChildHwndSourceHook));
+                Popup popup = (Popup)GetTemplateChild("AutoCompletePopup");
+                if (popup != null)
+                {
+                    Selector selector = (Selector)popup.FindName("AutoCompleteWordHost");
+                    if (selector != null)
+                    {
+                        selector.PreviewMouseLeftButtonDown -= OnListPreviewLBDown;
+                        selector.PreviewMouseLeftButtonDown += OnListPreviewLBDown;
+                    }
+                }
             };
             this.TextChanged += OnTextChanged;
             this.PreviewKeyDown += OnPreviewKeyDown;
@@ -275,7 +285,7 @@ namespace Pelvira.Wpf.Controls
                 if (popup != null)
                 {
                     Selector sel = (Selector)popup.FindName("AutoCompleteWordHost");
-                    if (sel != null)
+                    if (sel != null && ItemsControl.ContainerFromElement(sel, original) != null)
                     {
                         if (sel.Items.CurrentItem != null)
                             SetProperty((object)sel.Items.CurrentItem, "IsSelected", false);
