@@ -659,7 +659,7 @@ namespace Pelvira.Wpf.Dialogs
 		{
 			// With this coercion the DataContext can only be an McExpressionEditorViewModel, and
 			// once set it cannot be replaced. Inherited or other values become null.
-			FrameworkElement.DataContextProperty.OverrideMetadata(typeof(McExpressionEditorDialog), new FrameworkPropertyMetadata(null, CoerceDataContext));
+			FrameworkElement.DataContextProperty.OverrideMetadata(typeof(McExpressionEditorDialog), new FrameworkPropertyMetadata(null, null, CoerceDataContext));
 		}
 
 		public McExpressionEditorDialog() : base()
