@@ -44,7 +44,7 @@ namespace Pelvira.Wpf.Extensions
                 var ownerHandle = GetAncestor(source.Handle, 2);
                 // If that ancestor window has the WS_CHILD style (0x40000000 under GWL_STYLE -16),
                 // zero is returned instead.
-                if (ownerHandle != System.IntPtr.Zero && ((GetWindowLongPtr(ownerHandle, -16) & 0x40000000L) != 0L))
+                if (ownerHandle != System.IntPtr.Zero && (((IntPtr.Size == 8 ? GetWindowLongPtr(ownerHandle, -16) : GetWindowLong(ownerHandle, -16)) & 0x40000000L) != 0L))
                     return System.IntPtr.Zero;
                 return ownerHandle;
             }
@@ -107,6 +107,9 @@ namespace Pelvira.Wpf.Extensions
 
         [DllImport("user32.dll")]
         private static extern Int64 GetWindowLongPtr(IntPtr hWnd, Int32 nIndex);
+
+        [DllImport("user32.dll")]
+        private static extern Int32 GetWindowLong(IntPtr hWnd, Int32 nIndex);
         #endregion
     } // UIElementExtensions
 } // Pelvira.Wpf.Extensions
