@@ -129,10 +129,9 @@ namespace Pelvira.Wpf.MarkupExtensions
                 return;
             }
 
-            // Resources.Add throws on a duplicate key, so two styles with the same resource key
-            // cannot be merged here.
+            // A resource key already present in style1 is replaced by the value from style2.
             foreach (var key in style2.Resources.Keys)
-                style1.Resources.Add(key, style2.Resources[key]);
+                style1.Resources[key] = style2.Resources[key];
             foreach (var setter in style2.Setters)
                 style1.Setters.Add(setter);
             foreach (var trigger in style2.Triggers)
