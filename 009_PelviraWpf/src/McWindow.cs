@@ -302,10 +302,10 @@ namespace Pelvira.Wpf {
 			} else if (action == System.Windows.Controls.ValidationErrorEventAction.Removed) {
 				SetValue(ValidationErrorCountPropertyKey, ValidationErrorCount - 1);
 			}
-			// This also overwrites HasValidationErrors and can replace a OneWay binding to the
+			// This also updates HasValidationErrors without replacing a OneWay binding to the
 			// view model that was set in OnDataContextChanged.
 			bool hasErrors = ValidationErrorCount > 0;
-			HasValidationErrors = hasErrors;
+			SetCurrentValue(HasValidationErrorsProperty, hasErrors);
 			SetValue(DataIsValidPropertyKey, !hasErrors);
 		}
 
