@@ -17,8 +17,8 @@ namespace Pelvira.Wpf.Menus
         #region Fields
 
         /// <summary>
-        /// A UICommand set here through the constructor is not subscribed for property changes.
-        /// Only the Command setter hooks OnUICommandPropertyChanged.
+        /// A UICommand set through the constructor or the Command setter is subscribed for
+        /// property changes through OnUICommandPropertyChanged.
         /// </summary>
         ICommand _command;
         object _commandParameter;
@@ -54,6 +54,10 @@ namespace Pelvira.Wpf.Menus
         public MenuItemViewModel(ICommand command)
         {
             _command = command;
+            if (_command is UICommand)
+            {
+                (_command as UICommand)!.PropertyChanged += OnUICommandPropertyChanged;
+            }
         }
 
         /// <summary>
