@@ -19,9 +19,11 @@ namespace Pelvira.Wpf.Menus {
         public MenuItemViewModel() { }
 
         public MenuItemViewModel(ICommand command) {
-            // Assigns the field directly, so no subscription to a UICommand's PropertyChanged is
-            // made; only the Command setter subscribes.
+            // Assigns the field directly and subscribes to a UICommand's PropertyChanged, as the
+            // Command setter does.
             _command = command;
+            if (_command is UICommand)
+                ((UICommand)_command).PropertyChanged += OnUICommandPropertyChanged;
         }
 
         public MenuItemViewModel(ICommand command, object parameter)
