@@ -39,10 +39,11 @@ namespace Pelvira.Wpf.ViewModels.Commands
         public DelegateCommand(ExecuteCallback executeCallback, CanExecuteCallback canExecuteCallback, InputGesture gesture) :
             this(executeCallback, canExecuteCallback)
         {
-            // Only an empty collection is created here; the gesture object itself is not stored.
+            // A new collection is created here and the gesture is stored in it.
             if (gesture != null)
             {
                 this._inputGestures = new InputGestureCollection();
+                this._inputGestures.Add(gesture);
             }
 
         }
@@ -65,6 +66,7 @@ namespace Pelvira.Wpf.ViewModels.Commands
             if (gesture != null)
             {
                 this._inputGestures = new InputGestureCollection();
+                this._inputGestures.Add(gesture);
             }
         }
 
