@@ -10,8 +10,8 @@ namespace Pelvira.Wpf.ViewModels {
 	public class ItemsCollection : ObservableCollection<IItemViewModel>, IItemsCollection {
 		private object _owner;
 		/// <summary>
-		/// Starts as true even when the constructor fills the collection from a sequence, because
-		/// the base constructor doesn't go through InsertItem.
+		/// Starts as true; the constructors that fill the collection from a sequence set it themselves,
+		/// because the base constructor doesn't go through InsertItem.
 		/// </summary>
 		private bool _empty = true;
 
@@ -21,10 +21,12 @@ namespace Pelvira.Wpf.ViewModels {
 		public ItemsCollection(object owner, IEnumerable<IItemViewModel> collection)
 			: base(collection) {
 			_owner = owner;
+			_empty = Count == 0;
 		}
 		public ItemsCollection(object owner, List<IItemViewModel> list)
 			: base(list) {
 			_owner = owner;
+			_empty = Count == 0;
 		}
 
 		public bool IsEmpty => _empty;
