@@ -76,10 +76,10 @@ namespace Pelvira.Wpf.ViewModels {
 
 			protected override void InsertItem(int index, IItemViewModel item) {
 				if (item != null) {
-					// The item's ItemsSource is compared with this collection, but it is set to
-					// the owner view model.
+					// The item's ItemsSource is compared with the owner view model, which is
+					// what it is set to.
 					if (item.ItemsSource != null &&
-						!ReferenceEquals(item.ItemsSource, this)) {
+						!ReferenceEquals(item.ItemsSource, ItemsSource)) {
 						// Если этот IItemViewModel принадлежит другой коллекции - 
 						// ничего не выполняется.
 						return;
@@ -105,7 +105,7 @@ namespace Pelvira.Wpf.ViewModels {
 			protected override void SetItem(int index, IItemViewModel item) {
 				if (item != null &&
 					item.ItemsSource != null &&
-					!ReferenceEquals(item.ItemsSource, this)) {
+					!ReferenceEquals(item.ItemsSource, ItemsSource)) {
 					// Если этот IItemViewModel принадлежит другой коллекции - 
 					// ничего не выполняется.
 					return;
