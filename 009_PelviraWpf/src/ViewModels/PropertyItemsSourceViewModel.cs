@@ -61,6 +61,7 @@ namespace Pelvira.Wpf.ViewModels
     public PropertyItemsSourceViewModel(object source)
       : base()
     {
+      OnSourceChanging(null, source);
       _source = source;
       Update();
     }
