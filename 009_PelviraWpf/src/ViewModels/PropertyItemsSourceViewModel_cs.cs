@@ -44,6 +44,7 @@ namespace Pelvira.Wpf.ViewModels {
         /// </summary>
         /// <param name="source">Источник свойств</param>
         public PropertyItemsSourceViewModel(object source) {
+            OnSourceChanging(null, source);
             _source = source;
             Update();
         }
