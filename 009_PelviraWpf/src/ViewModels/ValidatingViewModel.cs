@@ -316,8 +316,8 @@ namespace Pelvira.Wpf.ViewModels
                 // rule; a rule placed after it would never be reached.
                 if (ruleIndex <= error.RuleIndex)
                 {
-                    // The stored RuleIndex is not moved when an insert lands before it and the new
-                    // rule passes, so the index can lag by one.
+                    // When an insert lands before the failing rule and the new rule passes, the
+                    // stored RuleIndex moves up by one.
                     string description = rule();                // Выполняем новое правило
                     if (!string.IsNullOrEmpty(description))      // Если обнаружили нарушения
                     {
@@ -326,6 +326,11 @@ namespace Pelvira.Wpf.ViewModels
                         base.NotifyPropertyChanged(propertyName);
                         this.NotifyPropertyChanged(() => this.Error);
                         this.HasValidationErrors = true;
+                    }
+                    else
+                    {
+                        error.RuleIndex += 1;
+                        ValidationErrors[propertyName] = error;
                     }
                 }
             }
@@ -383,7 +388,7 @@ namespace Pelvira.Wpf.ViewModels
 
 
         /// <summary>
-        /// Clears rules and errors but leaves HasValidationErrors unchanged.
+        /// Clears rules and errors and resets HasValidationErrors.
         /// </summary>
         protected void RemoveAllPropertyValidationRules()
         {
@@ -394,6 +399,7 @@ namespace Pelvira.Wpf.ViewModels
 
             this.ValidationErrors.Clear();
             this.NotifyPropertyChanged(() => this.Error);
+            this.HasValidationErrors = false;
         }
 
         protected void RemovePropertyValidationRule(string propertyName, int position)
