@@ -447,8 +447,15 @@ namespace SysVarMonitor
                         else
                         {
                             delta = -delta;
-                            // Shrinking removes entries from the width lists but leaves the
-                            // removed column controls and headers in their panels.
+                            // Shrinking removes entries from the width lists and takes the
+                            // removed column controls and headers out of their panels.
+                            for (int i = value; i < lstColumns.Count; i++) { pnlItems.Controls.Remove(lstColumns[i]); }
+                            if (lstHeaderColumns.Count > value)
+                            {
+                                for (int i = value; i < lstHeaderColumns.Count; i++) { pnlHeaders.Controls.Remove(lstHeaderColumns[i]); }
+                                lstHeaderColumns.RemoveRange(value, lstHeaderColumns.Count - value);
+                                lstHeaders.RemoveRange(value, lstHeaders.Count - value);
+                            }
                             lstColumns.RemoveRange(value, delta);
                             lstColumnsWidth.RemoveRange(value, delta);
                             lstColumnsUserWidthPercents.RemoveRange(value, delta);
@@ -1640,10 +1647,10 @@ namespace SysVarMonitor
                 int index = 0;
                 foreach (Control item in items)
                 {
+                    if (index >= lstColumnsWidthFixed.Count) { break; }
                     if (item != null)
                     {
-                        // The index follows the item list, so a row with more entries than columns
-                        // would read past the width lists.
+                        // The index follows the item list; entries past the columns are skipped.
                         if (lstColumnsWidthFixed[index])
                         {
                             item.Width = lstColumnsWidth[index];
@@ -1898,9 +1905,15 @@ namespace SysVarMonitor
                                 // width move all its items together, and item Left is only the
                                 // grid offset inside that column.
                                 lstColumns[column].Controls.Add(item);
-                                // Handlers are attached each time a row is loaded, so a forced
-                                // reload of the same controls adds them again and every event
-                                // fires once more per reload.
+                                // Handlers are detached before being attached, so a forced
+                                // reload of the same controls keeps a single set.
+                                item.Click -= new System.EventHandler(this.Item_Click);
+                                item.MouseClick -= new System.Windows.Forms.MouseEventHandler(this.Item_MouseClick);
+                                item.MouseDown -= new System.Windows.Forms.MouseEventHandler(this.Item_MouseDown);
+                                item.MouseUp -= new System.Windows.Forms.MouseEventHandler(this.Item_MouseUp);
+                                item.MouseMove -= new System.Windows.Forms.MouseEventHandler(this.ListView_MouseMove);
+                                item.MouseEnter -= new System.EventHandler(this.ListView_MouseEnter);
+                                item.KeyDown -= new System.Windows.Forms.KeyEventHandler(this.ListView_KeyDown);
                                 item.Click += new System.EventHandler(this.Item_Click);
                                 item.MouseClick += new System.Windows.Forms.MouseEventHandler(this.Item_MouseClick);
                                 item.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Item_MouseDown);
