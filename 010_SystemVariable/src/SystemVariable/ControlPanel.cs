@@ -403,7 +403,10 @@ namespace SystemVariable
                     }
 
                     var errorString = SysVarFileManager.SetSysVarsToFile(saveFileDialog.FileName, arrSaveData);
-
+                    if (!string.IsNullOrEmpty(errorString))
+                    {
+                        MessageBox.Show(this, errorString, SystemVariableLocalization.SaveFileOptions, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
             }
         }
