@@ -427,9 +427,10 @@ namespace SystemVariable
 										// CheckedChanged handler during the change.
 										if ((val & -(aval)) != -aval)
 										{
+											var mtxPrev = mtxCheckedChanged;
 											mtxCheckedChanged = true;
 											_arrItems[i].Checked = true;
-											mtxCheckedChanged = false;
+											mtxCheckedChanged = mtxPrev;
 										}
 										else
 											_arrItems[i].Checked = true;
@@ -444,9 +445,10 @@ namespace SystemVariable
 								{
 									if ((val & -(aval)) != -aval)
 									{
+										var mtxPrev = mtxCheckedChanged;
 										mtxCheckedChanged = true;
 										_arrItems[i].Checked = true;
-										mtxCheckedChanged = false;
+										mtxCheckedChanged = mtxPrev;
 									}
 									else
 										_arrItems[i].Checked = true;
