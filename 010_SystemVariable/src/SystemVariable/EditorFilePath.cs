@@ -196,7 +196,7 @@ namespace SystemVariable
         {
             this.Text = _tbValue.Text;
 
-            if ( this._sysvar.IsReadOnly)
+            if ( this._sysvar == null || this._sysvar.IsReadOnly)
             {
                 _tbValue.ForeColor = this.ForeColor;
                 tltpTip.RemoveAll();
