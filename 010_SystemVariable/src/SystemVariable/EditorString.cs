@@ -91,6 +91,8 @@ namespace SystemVariable
         /// </summary>
         private void EditorString_TextChanged(object sender, System.EventArgs e)
         {
+            if (_sysvar == null)
+                return;
             if (_sysvar.IsReadOnly)
             {
                 base.ForeColor = colorFore;
