@@ -114,7 +114,7 @@ namespace SystemVariable
             comboBox = new ComboBox();
             comboBox.AutoSize = false;
             // DropDownList with owner drawing lets comboBox_DrawItem render every item; loadData
-            // may switch this to Simple for editable values.
+            // may switch this to DropDown for editable values.
             comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBox.FlatStyle = FlatStyle.Flat;
             comboBox.DrawMode = DrawMode.OwnerDrawFixed;
@@ -270,7 +270,7 @@ namespace SystemVariable
                 //
                 if (_sysvar.Range != null || _sysvar.PrimaryType == (int)HostMgd.Runtime.LispDataType.Text || (int)_sysvar.SecondaryType == 279)
                 {
-                    comboBox.DropDownStyle = ComboBoxStyle.Simple;
+                    comboBox.DropDownStyle = ComboBoxStyle.DropDown;
                     //
 
                     itemMainEditor = new EditorString(_sysvar);
