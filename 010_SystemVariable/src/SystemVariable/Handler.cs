@@ -79,8 +79,7 @@ namespace SystemVariable
         }
         public void UpdateData()
         {
-            // Becomes null if reading the host throws; later calls that loop over the array then
-            // throw.
+            // Keeps the held array (or an empty one) if reading the host throws.
             arrData = getDataArrayFromApp();
         }
         /// <summary>
@@ -444,7 +443,7 @@ namespace SystemVariable
                 string[] arrVarNames = SysVarObjects.Variables.GetAllNames();
                 int count = arrVarNames.Length;
                 // Keyed by name, so the result is sorted by name. A name listed twice makes Add
-                // throw, and the whole read then returns null.
+                // throw, and the whole read then returns the held array, or an empty one.
                 SortedList<string, Data> listDatas = new SortedList<string, Data>();
                 for (int i = 0; i < count; i++)
                 {
@@ -462,7 +461,7 @@ namespace SystemVariable
             }
             catch
             {
-                datas = null;
+                datas = arrData ?? new Data[0];
             }
             return datas;
         }
