@@ -429,6 +429,8 @@ namespace SystemVariable
       if (!this.arrFlagCreateItem[e.LineIndex])
       {
         this.createPanelItem(e.LineIndex);
+        this.arrFlagCreateItem[e.LineIndex] = true;
+        this.arrFlagLoadSysVar[e.LineIndex] = false;
       }
     }
 
@@ -1067,8 +1069,8 @@ namespace SystemVariable
     }
 
     /// <summary>
-    /// Passing null empties the data and returns without reloading lines, so rows already shown
-    /// stay until the next non-null load.
+    /// Passing null empties the data and reloads the lines, so rows already shown are cleared
+    /// until the next non-null load.
     /// </summary>
     public void LoadData(Data[] sysvars)
     { // variables
@@ -1078,6 +1080,7 @@ namespace SystemVariable
       if (sysvars == null)
       {
         arrData = new Data[] { };
+        this.loadItems();
         return;
       }
 
