@@ -1111,6 +1111,7 @@ namespace SystemVariable
                     }
                     else if (!String.IsNullOrEmpty(clrVal))
                     {
+                        if (clritem.Color == System.Drawing.Color.Transparent) return null;
                         if (sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Integer32)
                         {
                             int col = (unchecked((int)0xC2000000));
@@ -1140,6 +1141,7 @@ namespace SystemVariable
             }
             else if (!String.IsNullOrEmpty(clrVal))
             {
+                if (clritem.Color == System.Drawing.Color.Transparent) return null;
                 // Index-only Integer32 variables store bare RGB with no 0xC2 method byte. Example:
                 // 255,128,0 gives 16744448.
                 if (sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Integer32)
@@ -2912,9 +2914,9 @@ namespace SystemVariable
                         foreach (var var in sysvar.GetAvailableValues())
                         {
                             double x1;
-                            // The allowed values are cast to string here, unlike the double casts
-                            // elsewhere. A non-string entry throws InvalidCastException.
-                            if (DoubleTryParse((string)var, out x1) && x == x1)
+                            // The allowed values may be boxed doubles or strings. Any other entry
+                            // throws InvalidCastException.
+                            if (var is double ? (double)var == x : (DoubleTryParse((string)var, out x1) && x == x1))
                             {
                                 val = true;
                             }
@@ -3425,12 +3427,12 @@ namespace SystemVariable
         /// <summary>
         /// Uses en-US formatting so the decimal point is "." in every locale. ".0" is added to
         /// whole numbers so they still look like reals (5 becomes "5.0"). Exponent forms such as
-        /// "1E+20" also get ".0" added, because they contain no dot.
+        /// "1E+20" are left as they are, so that they parse back.
         /// </summary>
         public static string DoubleToString(double val)
         {
             string s = val.ToString(CultureInfo.CreateSpecificCulture("en-US"));
-            if (!s.Contains('.')) s += ".0";
+            if (!s.Contains('.') && !s.Contains('E')) s += ".0";
             return s;
         }
 
