@@ -27,7 +27,7 @@ namespace HostCSUtils;
         private void OverKillDialog_Load(object sender, System.EventArgs e)
         {
             // This is set before the text box is filled because assigning Text raises TextChanged,
-            // and a failed parse there restores this value.
+            // and a failed parse there keeps this value.
             dToleranceBoxText = 1e-3;
             ToleranceBox.Text = HostMgd.Runtime.Converter.DistanceToString(dToleranceBoxText);
 
@@ -67,15 +67,15 @@ namespace HostCSUtils;
             param["heigth"] = LineHeightCheckBox.Checked;
             param["transparency"] = TransparencyCheckBox.Checked;
             param["printstyle"] = PrintStyleCheckBox.Checked;
-            // The tolerance is read with double.Parse in the current culture, not with the host
-            // distance converter. Text it cannot read falls back to the last value TextChanged
+            // The tolerance is read with the host distance converter, like the text it fills in.
+            // Text it cannot read falls back to the last value TextChanged
             // accepted.
             param["tolerance"] = 0;
             try
             {
-                param["tolerance"] = double.Parse(ToleranceBox.Text);
+                param["tolerance"] = HostMgd.Runtime.Converter.StringToDistance(ToleranceBox.Text);
             }
-            catch (System.FormatException) 
+            catch (System.Exception) 
             {              
                 param["tolerance"] = dToleranceBoxText;
             } 
@@ -91,8 +91,8 @@ namespace HostCSUtils;
 
         private double dToleranceBoxText;
         /// <summary>
-        /// Keeps the last distance the host converter accepted. On bad input the text is rewritten
-        /// from that value, which raises this handler again with text it can parse.
+        /// Keeps the last distance the host converter accepted. Empty or partial text is left as
+        /// typed; other bad text is rewritten from that value.
         /// </summary>
         private void ToleranceBox_TextChanged(object sender, System.EventArgs e)
         {
@@ -103,7 +103,9 @@ namespace HostCSUtils;
             }
           catch (System.Exception)
             {
-                ToleranceBox.Text = HostMgd.Runtime.Converter.DistanceToString(dToleranceBoxText);
+                // Text that one more digit makes readable ("", ".", "1/") is partial: it stays.
+                try { HostMgd.Runtime.Converter.StringToDistance(ToleranceBox.Text + "0"); }
+                catch (System.Exception) { ToleranceBox.Text = HostMgd.Runtime.Converter.DistanceToString(dToleranceBoxText); }
             }
         }
 
