@@ -34,35 +34,35 @@ namespace HostCSUtils
 				// returns to the ignore list.
 				CmdTolerance();
 			}
-			if (pStringRes.StringResult.Contains("C"))
+			else if (pStringRes.StringResult.Contains("C"))
 			{
 				OverKillParam["color"] = !(bool)OverKillParam["color"];
 			}
-			if (pStringRes.StringResult.Contains("L"))
-			{
-				OverKillParam["layer"] = !(bool)OverKillParam["layer"];
-			}
-			if (pStringRes.StringResult.Contains("LT"))
+			else if (pStringRes.StringResult.Contains("LT"))
 			{
 				OverKillParam["linetype"] = !(bool)OverKillParam["linetype"];
 			}
-			if (pStringRes.StringResult.Contains("LS"))
+			else if (pStringRes.StringResult.Contains("LS"))
 			{
 				OverKillParam["linetypescale"] = !(bool)OverKillParam["linetypescale"];
 			}
-			if (pStringRes.StringResult.Contains("LW"))
+			else if (pStringRes.StringResult.Contains("LW"))
 			{
 				OverKillParam["lineweight"] = !(bool)OverKillParam["lineweight"];
 			}
-			if (pStringRes.StringResult.Contains("H"))
+			else if (pStringRes.StringResult.Contains("L"))
+			{
+				OverKillParam["layer"] = !(bool)OverKillParam["layer"];
+			}
+			else if (pStringRes.StringResult.Contains("H"))
 			{
 				OverKillParam["heigth"] = !(bool)OverKillParam["heigth"];
 			}
-			if (pStringRes.StringResult.Contains("T"))
+			else if (pStringRes.StringResult.Contains("T"))
 			{
 				OverKillParam["transparency"] = !(bool)OverKillParam["transparency"];
 			}
-			if (pStringRes.StringResult.Contains("P"))
+			else if (pStringRes.StringResult.Contains("P"))
 			{
 				OverKillParam["printstyle"] = !(bool)OverKillParam["printstyle"];
 			}
@@ -149,7 +149,7 @@ namespace HostCSUtils
 
 		public void RunCommand(bool isCommandLine) {
 			Database db = HostApplicationServices.WorkingDatabase;
-			Document doc = Application.DocumentManager.MdiActiveDocument;
+			Document doc = HostMgd.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 			ed = doc.Editor;
 			// The keys here are the ones the dialog and OverkillLoop read and write, so a renamed
 			// key, including "heigth", must change in every place that uses it. The table is
@@ -194,7 +194,7 @@ namespace HostCSUtils
 					OverKillDialog dlg = new OverKillDialog(OverKillParam);
 
 					//ダイアログの表示を判定
-					if (Application.ShowModalDialog(dlg) != DialogResult.OK)
+					if (HostMgd.ApplicationServices.Application.ShowModalDialog(dlg) != DialogResult.OK)
 					{
 						return;
 					}
