@@ -503,10 +503,12 @@ namespace HostCSUtils
                                              // as a duplicate.
                                              if (lwa.NumberOfVertices == lwb.NumberOfVertices)
                                              {
-                                                bool compareResult = true;
+                                                bool compareResult = lwa.Closed == lwb.Closed &&
+                                                    Math.Abs(lwa.Elevation - lwb.Elevation) <= tol;
                                                 for (int k = 0; k < lwa.NumberOfVertices; k++)
                                                 {
-                                                   if (lwa.GetPoint2dAt(k).GetDistanceTo(lwb.GetPoint2dAt(k)) > tol)
+                                                   if (lwa.GetPoint2dAt(k).GetDistanceTo(lwb.GetPoint2dAt(k)) > tol ||
+                                                       Math.Abs(lwa.GetBulgeAt(k) - lwb.GetBulgeAt(k)) > tol)
                                                    {
                                                       compareResult = false;
                                                       break;
