@@ -585,12 +585,14 @@ namespace HostCSUtils
                                             if (entIPol.NumberOfVertices == entJPol.NumberOfVertices)
                                             {
                                                 //everything in order so far, so we must check each vertex
-                                                bool isSamePolyline = true;
+                                                bool isSamePolyline = entIPol.Closed == entJPol.Closed &&
+                                                    Math.Abs(entIPol.Elevation - entJPol.Elevation) <= tol;
                                                 //because we are comparing point by point, we have to take into consideration that the first point can very well be the last one if the polyline is enclosed
                                                 //the enclosing point will be the only difference between the two objects that an isclosed property wont do
                                                 for (int k=0;k<entIPol.NumberOfVertices;k++)
                                                 {
-                                                    if (entIPol.GetPoint2dAt(k).GetDistanceTo(entJPol.GetPoint2dAt(k)) > tol)
+                                                    if (entIPol.GetPoint2dAt(k).GetDistanceTo(entJPol.GetPoint2dAt(k)) > tol ||
+                                                        Math.Abs(entIPol.GetBulgeAt(k) - entJPol.GetBulgeAt(k)) > tol)
                                                     {
                                                         //if we find the 2 objects to be different, get away! :D we need to keep this polyline
                                                         isSamePolyline = false;
