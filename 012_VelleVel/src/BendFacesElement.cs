@@ -280,7 +280,9 @@ namespace VelleVel
 				{
 					// ID2 is found only if the pair face was itself in the ID list.
 					var ID1 = mapMbFaceMcObjectId[listBendFacePair[0].MPtr];
-					var ID2 = mapMbFaceMcObjectId[listBendFacePair[1].MPtr];
+					McObjectId ID2;
+					if (!mapMbFaceMcObjectId.TryGetValue(listBendFacePair[1].MPtr, out ID2))
+						ID2 = McObjectId.Null;
 					var viewModel = new FaceViewModel(this, ID1, ID2);
 
 					m_FacesCollection.Add(viewModel);
