@@ -99,8 +99,8 @@ namespace VelleVel
                 // если id объекта - это плоский эскиз
                 if (id.GetObjectOfType<PlanarSketch>() is PlanarSketch planarSketch)
                 {
-                    // yield break stops the whole iteration. The ids after a planar sketch are
-                    // never processed, whether or not it had any geometry.
+                    // continue moves on to the next id. The ids after a planar sketch are
+                    // still processed, whether or not it had any geometry.
                     List<EntityGeometry> geometries = planarSketch.GetGeometry();
                     if (geometries.Count > 0)
                     {
@@ -108,9 +108,9 @@ namespace VelleVel
                         {
                             yield return g;
                         }
-                        yield break;
+                        continue;
                     }
-                    yield break;
+                    continue;
                 }
 
                 // если id объекта - это профиль эскиза
