@@ -84,9 +84,9 @@ namespace VelleVel
                         {
                             yield return pline;
                         }
-                        break;
+                        continue;
                     }
-                    break;
+                    continue;
                 }
 
                 var profile = item.GetObjectOfType<SketchProfile>();
