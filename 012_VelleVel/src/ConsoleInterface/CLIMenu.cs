@@ -77,13 +77,14 @@ namespace VelleVel.ConsoleInterface
                 BuildCommands();
 
                 var result = m_jig.GetPoint(Strings.console_presentValue);
+                bool isRebuild = m_isRebuild;
+                m_isRebuild = false;
                 int inputCommandID = m_DefaultCommand;
                 // A cancel caused by a rebuild or by Terminate is not treated as the user
                 // cancelling the feature.
-                if (result.Result == InputResult.ResultCode.Cancel && !m_isRebuild && !m_isTerminate)
+                if (result.Result == InputResult.ResultCode.Cancel && !isRebuild && !m_isTerminate)
                 {
                     inputCommandID = (int)CommonID.Cancel;
-                    m_isRebuild = false;
                 }
                 else if (result.Result == InputResult.ResultCode.Keyword)
                 {
