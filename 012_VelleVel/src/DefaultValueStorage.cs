@@ -70,8 +70,8 @@ namespace VelleVel
 				var value = info.GetValue(obj);
 
 				// Class-typed properties are walked recursively with dotted names, for example
-				// "Bend.Radius"; a null such value would throw there. Strings are classes too.
-				if (info.PropertyType.IsClass)
+				// "Bend.Radius"; strings and null values are stored as they are.
+				if (info.PropertyType.IsClass && info.PropertyType != typeof(string) && value != null)
 				{
 					foreach (var pair in GetPropertiesWithAttribute(value, name + "."))
 					{
