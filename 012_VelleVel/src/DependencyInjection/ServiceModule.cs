@@ -54,11 +54,11 @@ namespace VelleVel.DependencyInjection
                 return null;
             }
 
-            // The interface is looked up by full name, so a class registered under a base class
-            // that is not the class itself is rejected here.
+            // The interface is looked up by full name; a class registered under one of its base
+            // classes is accepted as well.
             var interfaceType = implementationType.GetInterface(serviceType.FullName!);
 
-            if (interfaceType == null && implementationType != serviceType)
+            if (interfaceType == null && !serviceType.IsAssignableFrom(implementationType))
             {
                 Logger.LogError("Тип {0} не входит в иерархию наследования типа {1}", implementationType, serviceType);
                 return null;
