@@ -14,13 +14,17 @@ namespace VelleVel.Extensions
                 throw new System.ArgumentNullException(Pelvira.Util.GetNameOf(() => curve));
             }
 
-            // The Has* return values are ignored. A curve without a start or end point still
-            // yields the out value, most likely a default point.
-            curve.HasStartPoint(out Point3d startPoint);
-            yield return startPoint;
+            // The Has* return values are checked. A curve without a start or end point
+            // yields only the points it actually has.
+            if (curve.HasStartPoint(out Point3d startPoint))
+            {
+                yield return startPoint;
+            }
 
-            curve.HasEndPoint(out Point3d endPoint);
-            yield return endPoint;
+            if (curve.HasEndPoint(out Point3d endPoint))
+            {
+                yield return endPoint;
+            }
         }
     }
 }
