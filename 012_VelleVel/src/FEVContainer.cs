@@ -202,9 +202,10 @@ namespace VelleVel
                 return false;
 
             var geometry_lcs = GetGeometry();
-            if (m_geometry_lcs.IsEqualTo(geometry_lcs, Service.Tol3d, true) == false)
+            if (Geometry_hs_cs.IsEqualTo(geometry_lcs, Service.Tol3d, true) == false)
             {
                 m_geometry_lcs = geometry_lcs;
+                m_bGeomInHostSolidCS = true;
                 return true;
             }
             return false;
