@@ -120,10 +120,10 @@ namespace VelleVel
                 Errors[keyValue] = string.Empty;
                 try
                 {
-                    // ConvertBack receives Digits as its parameter, while Convert receives
-                    // ConverterParameterFunc(). A conversion exception or a failed cast to double
+                    // ConvertBack receives the same ConverterParameterFunc() parameter as Convert.
+                    // A conversion exception or a failed cast to double
                     // is reported as invalid input.
-                    double numValue = (double)m_builder.Converter.ConvertBack(value, typeof(double), m_builder.Digits, CultureInfo.InvariantCulture);
+                    double numValue = (double)m_builder.Converter.ConvertBack(value, typeof(double), m_builder.ConverterParameterFunc(), CultureInfo.InvariantCulture);
                     string checkRange = CheckOutOfRange(numValue);
 
                     if (string.IsNullOrEmpty(checkRange))
