@@ -263,8 +263,8 @@ namespace VelleVel
                         if (minCrossInfos.Count == 0)
                             continue;
 
-                        double maxDistance = minCrossInfos.Max(n => n.m_distance);
-                        CrossEdgeInfo info = minCrossInfos.Find(n => n.m_distance == maxDistance);
+                        double minDistance = minCrossInfos.Min(n => n.m_distance);
+                        CrossEdgeInfo info = minCrossInfos.Find(n => n.m_distance == minDistance);
                         if (info != null)
                         {
                             //Добавляем минимальное ребро для точки
@@ -559,7 +559,7 @@ namespace VelleVel
                 while (true)
                 {
                     // The endpoint check comes first, before any edges are searched.
-                    if (begPoint == endPoint)
+                    if (p3 == p4)
                     {
                         begEdgeFind = true;
                         break;
@@ -568,7 +568,7 @@ namespace VelleVel
                     List<MbCurveEdge> searchEdges = new List<MbCurveEdge>();
                     foreach (var edge in otherEdges)
                     {
-                        if (edge.begVertex.cartPoint == p4)
+                        if (edge.begVertex.cartPoint == p3)
                             searchEdges.Add(edge);
                     }
 
