@@ -63,6 +63,9 @@ namespace VelleVel
                 return false;
 
             var profile = GetProfile();
+            if (profile == null)
+                return true;
+
             // The cookie is brought up to date as the check runs, so a second call with no new
             // edits returns false.
             if (profile.GeomChangesLevel != m_cookie)
