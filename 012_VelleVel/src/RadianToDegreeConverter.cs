@@ -31,13 +31,13 @@ namespace VelleVel
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// Typed text is parsed first and then converted, so "90" becomes about 1.5708.
-			double num = Util.A2R((double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture));
+			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
 			if (parameter is int)
 			{
-				// Rounding applies to the radian result, so few digits here lose angle precision.
+				// Rounding applies to the typed degrees, before conversion to radians.
 				num = Math.Round(num, (int)parameter);
 			}
-			return num;
+			return Util.A2R(num);
 		}
 	}
 }
