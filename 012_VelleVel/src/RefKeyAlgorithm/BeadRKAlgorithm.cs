@@ -796,10 +796,10 @@ namespace VelleVel.RefKeyAlgorithm
 					foreach (MbFace face in Faces)
 					{
 						List<MbCurveEdge> faceEdges = face.GetAllEdges();
-						if (leftCommonEdgeCurve.Count > 0 && leftCommonEdgeCurve.Count(n => faceEdges.FindIndex(m => m.EqualsPtr(n)) > 0) > 0)
+						if (leftCommonEdgeCurve.Count > 0 && leftCommonEdgeCurve.Count(n => faceEdges.FindIndex(m => m.EqualsPtr(n)) >= 0) > 0)
 							m_leftCommonFace = face;
 
-						if (rightCommonEdgeCurve.Count > 0 && rightCommonEdgeCurve.Count(n => faceEdges.FindIndex(m => m.EqualsPtr(n)) > 0) > 0)
+						if (rightCommonEdgeCurve.Count > 0 && rightCommonEdgeCurve.Count(n => faceEdges.FindIndex(m => m.EqualsPtr(n)) >= 0) > 0)
 							m_rightCommonFace = face;
 
 						if (m_leftCommonFace != null && m_rightCommonFace != null)
@@ -970,7 +970,7 @@ namespace VelleVel.RefKeyAlgorithm
 					// indices run along the contour.
 					List<MbCurveEdge> bufEdges = edges.OrderBy(n => geometry.ParamOf(n.begVertex.ConvertToPoint3d(), Service.Tol3d)).ToList();
 					edges = bufEdges;
-					faces = faces.OrderBy(n => n.GetAllEdges().Min(m => bufEdges.FindIndex(k => k.EqualsPtr(m)))).ToList();
+					faces = faces.OrderBy(n => n.GetAllEdges().Select(m => bufEdges.FindIndex(k => k.EqualsPtr(m))).Where(i => i >= 0).DefaultIfEmpty(int.MaxValue).Min()).ToList();
 				}
 				private double GetParamOf(MbVertex vertex)
 				{
