@@ -197,7 +197,7 @@ namespace VelleVel.RefKeyAlgorithm
             EntityGeometry geom = edge.GetEntityGeometry();
 
             // Searches only keyless edges. Two edges count as overlapping when
-            // CurvesOverlappingStatus reports that one or both have shrunk to a vertex.
+            // CurvesOverlappingStatus reports that they coincide or one contains the other.
             return m_topologyData
                 .Where(o => o.m_type == TopologyItemData.itemType.edge)     // выбор только Curve
                 .Where(o => o.OverlapEdge(geom))    // выбор элементов геометрия которых перекрывает current
@@ -391,8 +391,8 @@ namespace VelleVel.RefKeyAlgorithm
                 AddRefKey(topFace, CreateReuseKey(topFace, topKey, adding), false);
                 AddRefKey(bottomFace, CreateReuseKey(bottomFace, bottomKey, adding), false);
 
-                SetKeyToCylinderFace(ref topEdge, ref topFace, topKey, adding);
-                SetKeyToCylinderFace(ref bottomEdge, ref bottomFace, bottomKey, adding);
+                if (!SetKeyToCylinderFace(ref topEdge, ref topFace, topKey, adding)) return false;
+                if (!SetKeyToCylinderFace(ref bottomEdge, ref bottomFace, bottomKey, adding)) return false;
 
                 if (topFace.EqualsPtr(bottomFace))
                 {
@@ -814,9 +814,8 @@ namespace VelleVel.RefKeyAlgorithm
 
                 EntityGeometry.GeomOverlappingStatus status = m_geom.CurvesOverlappingStatus(geom, Pelvira.Mc3D.Service.Tol3d);
 
-                return (status == EntityGeometry.GeomOverlappingStatus.C1_IS_VERTEX ||
-                     status == EntityGeometry.GeomOverlappingStatus.C2_IS_VERTEX ||
-                     status == EntityGeometry.GeomOverlappingStatus.BOTH_CURVES_ARE_VERTEX);
+                return (status == EntityGeometry.GeomOverlappingStatus.Equal ||
+                     status == EntityGeometry.GeomOverlappingStatus.CONTAINS);
             }
         } // вспомогательный класс для данных топологии
 
@@ -1275,12 +1274,13 @@ namespace VelleVel.RefKeyAlgorithm
                     .First();
 
                 List<MbCurveEdge> oppositeEdges = extensionEdges
+                    .Where(n => !n.EqualsPtr(oppositeEdge))
                     .Where(n => entityStatuses.Contains(n.GetEntityGeometry().CurvesOverlappingStatus(oppositeEdge.GetEntityGeometry(), Pelvira.Mc3D.Service.Tol3d)))
                     .ToList();
 
-                // The reference edge can appear twice in oppositeEdges, once inserted here and
-                // once from the overlap filter above. The chain walk below adds each edge it finds
-                // to orientedCurveEdges, so a repeat throws on the duplicate key.
+                // The reference edge is left out of the overlap filter above and inserted here, so
+                // it appears once. The chain walk below adds each edge it finds to
+                // orientedCurveEdges, so each edge must appear only once.
                 oppositeEdges.Insert(0, oppositeEdge);
 
                 // кромки в внутря метода
