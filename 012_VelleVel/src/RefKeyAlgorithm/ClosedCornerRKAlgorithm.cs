@@ -769,7 +769,7 @@ namespace VelleVel.RefKeyAlgorithm
             MbCurveEdge modifyEdge)
         {
             // The key read here is the parent edge's own key object. AppendModify below changes
-            // that object before it is stored for modifyEdge.
+            // a copy of that object before it is stored for modifyEdge.
             var key = SmUtils.GetRefKeyFEV(firstParentEdge);
 
             if (key == null || key.IsNull)
@@ -795,10 +795,11 @@ namespace VelleVel.RefKeyAlgorithm
                     m_modifyEdgesKeys.Add(firstParentEdge.MPtr, count);
                 }
 
+                var modifyKey = new Pelvira.RefKeyFEV(key);
                 for (int i = 0; i < count; i++)
-                    key.AppendModify();
+                    modifyKey.AppendModify();
 
-                AddPair_ElementAndKey(modifyEdge, key, false);
+                AddPair_ElementAndKey(modifyEdge, modifyKey, false);
             }
 
             // The edge is recorded even when it already had a queued key. PresetRefKey uses this
