@@ -150,8 +150,8 @@ namespace VelleVel.RefKeyAlgorithm
                 if (m_begCurve == null || m_endCurve == null)
                     return;
 
-                m_oppositeBegVertex = m_begCurve.GetOppositeVertexGeometry(m_begVertex);
-                m_oppositeEndVertex = m_endCurve.GetOppositeVertexGeometry(m_endVertex);
+                m_oppositeBegVertex = m_begCurve.GetOppositeVertexPtr(m_begVertex);
+                m_oppositeEndVertex = m_endCurve.GetOppositeVertexPtr(m_endVertex);
 
                 faceCurves.RemoveAll(o => o.MPtr.Equals(m_begCurve.MPtr) || o.MPtr.Equals(m_endCurve.MPtr));
 
@@ -195,6 +195,9 @@ namespace VelleVel.RefKeyAlgorithm
                 m_begVertexIsOrigin = prevContourFrame.m_endVertexIsOrigin;
                 m_baseCurve = faceCurves.Find(o => o.begVertex.EqualsPtr(m_begVertex) || o.endVertex.EqualsPtr(m_begVertex));
                 m_oppositeCurve = faceCurves.Find(o => o.begVertex.EqualsPtr(m_oppositeBegVertex) || o.endVertex.EqualsPtr(m_oppositeBegVertex));
+
+                if (m_baseCurve == null || m_oppositeCurve == null)
+                    return;
 
                 faceCurves.RemoveAll(o => o.MPtr.Equals(m_baseCurve.MPtr) || o.MPtr.Equals(m_oppositeCurve.MPtr));
 
