@@ -52,26 +52,34 @@ namespace VelleVel.RefKeyAlgorithm
 
 		private List<Tuple<MbFace, Pelvira.Geometry.Plane3d>> m_faces = new List<Tuple<MbFace, Pelvira.Geometry.Plane3d>>();
 
+		private Matrix3d m_matrix;
+
 		public HoleRKAlgorithm(MbSolid newSolid, global::Pelvira.Mc3D.SketchProfile profile, Matrix3d matrix)
 			: base(newSolid)
 		{
 			m_profile = profile;
+			m_matrix = matrix;
 			InitTopology(newSolid);
 			InitialData();
 			// The default matrix means no transform. Point keys must be re-added because
 			// transforming a point changes its dictionary key. Add throws if two points land on
 			// the same place.
-			if (matrix != default(Matrix3d))
+			TransformContourData(0);
+		}
+
+		private void TransformContourData(int firstCurve)
+		{
+			if (m_matrix != default(Matrix3d))
 			{
-				m_plane = m_plane.TransformBy(matrix) as Pelvira.Geometry.Plane3d;
-				foreach (ContourCurveData contourCurve in m_contourCurves)
+				m_plane = m_plane.TransformBy(m_matrix) as Pelvira.Geometry.Plane3d;
+				for (int i = firstCurve; i < m_contourCurves.Count; i++)
 				{
-					contourCurve.m_curve = contourCurve.m_curve.TransformBy(matrix) as Curve3d;
+					m_contourCurves[i].m_curve = m_contourCurves[i].m_curve.TransformBy(m_matrix) as Curve3d;
 				}
 				Dictionary<Point3d, long> dictionary = new Dictionary<Point3d, long>();
 				foreach (KeyValuePair<Point3d, long> contourPoint in m_contourPoints)
 				{
-					Point3d key = contourPoint.Key.TransformBy(matrix);
+					Point3d key = contourPoint.Key.TransformBy(m_matrix);
 					dictionary.Add(key, contourPoint.Value);
 				}
 				m_contourPoints = dictionary;
@@ -80,6 +88,7 @@ namespace VelleVel.RefKeyAlgorithm
 
 		private void InitialData()
 		{
+			if (m_profile == null) return;
 			m_plane = m_profile.Plane;
 			foreach (global::Pelvira.Symbols.LocationLoops contour in m_profile.GetContours(false))
 			{
@@ -174,11 +183,14 @@ namespace VelleVel.RefKeyAlgorithm
 
 		protected override void StartAlgorithm()
 		{
-			// If the first match fails, the curves are rebuilt from the profile's own contours in
-			// their untransformed coordinates, and the match is tried once more.
+			// If the first match fails, the curves are rebuilt from the profile's own contours,
+			// moved like the first ones, and the match is tried once more.
 			if (!DistribyteEdgesByContourCurves())
 			{
+				int firstCurve = m_contourCurves.Count;
+				if (m_profile != null) m_contourPoints.Clear();
 				InitialData();
+				TransformContourData(firstCurve);
 				if (!DistribyteEdgesByContourCurves())
 				{
 					return;
@@ -224,7 +236,7 @@ namespace VelleVel.RefKeyAlgorithm
 
 		private List<MbCurveEdge> GetAlternativeEdges()
 		{
-			Point3d key = m_contourPoints.First().Key;
+			Point3d key = m_contourPoints.FirstOrDefault().Key;
 			List<MbFace> list = new List<MbFace>();
 			foreach (MbFace item in m_allFaces.Where((MbFace n) => n.IsSheetFace() && SmUtils.GetRefKeyFEV(n).IsNull))
 			{
