@@ -82,6 +82,10 @@ namespace VelleVel.RefKeyAlgorithm
 		/// список плоских граней и соответствующих им плоскостей
 		/// </summary>
 		List<Tuple<MbFace, Plane3d>> m_faces = new List<Tuple<MbFace, Plane3d>>();
+		/// <summary>
+		/// матрица перевода данных эскиза в координаты тела
+		/// </summary>
+		Matrix3d m_matrix;
 		#endregion
 
 
@@ -92,27 +96,31 @@ namespace VelleVel.RefKeyAlgorithm
 		public HoleRKAlgorithm(MbSolid newSolid, SketchProfile profile, Matrix3d matrix) : base(newSolid)
 		{
 			m_profile = profile;
+			m_matrix = matrix;
 
 			InitTopology(newSolid);
 			InitialData();
 			// Contour points are later matched to solid vertices by exact Point3d equality, so
 			// they must be moved into solid space first. The dictionary is rebuilt because its
 			// keys cannot be changed in place. If two points map to the same point, Add throws.
-			if (matrix != default)
+			TransformContourData(0);
+		}
+
+		private void TransformContourData(int firstCurve)
+		{
+			if (m_matrix == default) return;
+			m_plane = m_plane.TransformBy(m_matrix) as Plane3d;
+			for (int i = firstCurve; i < m_contourCurves.Count; i++)
 			{
-				m_plane = m_plane.TransformBy(matrix) as Plane3d;
-				foreach (var curveData in m_contourCurves)
-				{
-					curveData.m_curve = curveData.m_curve.TransformBy(matrix) as Curve3d;
-				}
-				var newContourPoints = new Dictionary<Point3d, long>();
-				foreach (var pair in m_contourPoints)
-				{
-					var point = pair.Key.TransformBy(matrix);
-					newContourPoints.Add(point, pair.Value);
-				}
-				m_contourPoints = newContourPoints;
+				m_contourCurves[i].m_curve = m_contourCurves[i].m_curve.TransformBy(m_matrix) as Curve3d;
 			}
+			var newContourPoints = new Dictionary<Point3d, long>();
+			foreach (var pair in m_contourPoints)
+			{
+				var point = pair.Key.TransformBy(m_matrix);
+				newContourPoints.Add(point, pair.Value);
+			}
+			m_contourPoints = newContourPoints;
 		}
 
 		private void InitialData()
@@ -232,7 +240,10 @@ namespace VelleVel.RefKeyAlgorithm
                 // On failure, contour data is re-read from the profile and distribution is tried
                 // once more. In the contour-based constructor m_profile is never set, so
                 // InitialData returns at once and the retry works on the already pruned list.
+                int firstCurve = m_contourCurves.Count;
+                if (m_profile != null) m_contourPoints.Clear();
                 InitialData();
+                TransformContourData(firstCurve);
 
                 if (!DistribyteEdgesByContourCurves())
                 {
@@ -301,7 +312,7 @@ namespace VelleVel.RefKeyAlgorithm
 		/// <returns></returns>
 		List<MbCurveEdge> GetAlternativeEdges()
 		{
-			var point = this.m_contourPoints.First().Key;
+			var point = this.m_contourPoints.FirstOrDefault().Key;
 			var alterFaces = new List<MbFace>();
 			foreach (var face in this.m_allFaces.Where(n => n.IsSheetFace() && n.GetRefKeyFEV().IsNull))
 			{
