@@ -182,7 +182,7 @@ namespace VelleVel.RefKeyAlgorithm
                 // Curves are grouped by their rounded distance from the segment and only the
                 // nearest group is taken, so several collinear pieces at the same distance are
                 // treated together as the opposite row.
-                List<IGrouping<double, Tuple<double, CurveData>>> oppositeCurves = baseCurves.Select(o => new Tuple<double, CurveData>(o.GetParallelDistance(m_segCurve, m_reverse, 7), o))
+                List<IGrouping<double, Tuple<double, CurveData>>> oppositeCurves = baseCurves.Select(o => new Tuple<double, CurveData>(o.GetParallelDistance(m_segGeom, m_reverse, 7), o))
                     .Where(o => o.Item1 > 0)
                     .GroupBy(o => o.Item1)
                     .OrderBy(o => o.Key)
