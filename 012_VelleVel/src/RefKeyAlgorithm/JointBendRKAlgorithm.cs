@@ -1252,6 +1252,11 @@ namespace VelleVel.RefKeyAlgorithm
                         return false;
                     }
 
+                    if ( baseFrame.m_oppositeCenterEdge == null || oppositeFrame.m_oppositeCenterEdge == null )
+                    {
+                        return false;
+                    }
+
                     baseFaces = GetNotProcessedFaces( processedFaces, baseFrame.m_oppositeCenterEdge );
                     oppositeFaces = GetNotProcessedFaces( processedFaces, oppositeFrame.m_oppositeCenterEdge );
 
