@@ -309,7 +309,7 @@ namespace VelleVel.RefKeyAlgorithm
                 if (baseBegParam == baseEndParam)
                     return;
                 
-                if (baseBegParam == baseEndParam)
+                if (baseBegParam < baseEndParam)
                 {
                     m_baseStartVertex = baseEdge.begVertex;
                     m_baseEndVertex = baseEdge.endVertex;
