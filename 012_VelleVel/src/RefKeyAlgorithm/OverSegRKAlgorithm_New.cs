@@ -450,7 +450,7 @@ namespace VelleVel.RefKeyAlgorithm
                 if (paramBegin == paramEnd)
                     return;
 
-                if (paramBegin == paramEnd)
+                if (paramBegin < paramEnd)
                 {
                     m_baseStartVertex = baseEdge.begVertex;
                     m_baseEndVertex = baseEdge.endVertex;
