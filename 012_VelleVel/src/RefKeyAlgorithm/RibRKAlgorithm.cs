@@ -523,6 +523,8 @@ namespace VelleVel.RefKeyAlgorithm
                     return false;
 
                 var currFace = new FaceData(m_minorMiddleEdge);
+                if (!currFace.m_isOk)
+                    return false;
 
                 m_middleFaces.Add(currFace);
 
@@ -796,7 +798,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                     // A frame edge whose face is the same as the previous edge's face is skipped,
                     // so that face keeps the key it already has.
-                    if (!bufferBendEdge.m_face.EqualsPtr(currEdge.m_face))
+                    if (!bufferBendEdge.m_face.EqualsPtr(currEdge.m_face) && this.GetTopologyKey(currEdge.m_face, topologyKeys) is null)
                         topologyKeys.Add(currEdge.m_face, CreateReuseKey(RefKeyFEV.Topology.FACE, currEdgeKey));
 
                     bufferBendEdge = currEdge;
@@ -971,7 +973,7 @@ namespace VelleVel.RefKeyAlgorithm
             /// </summary>
             private void SetMiddleTopologyKeys(ref Dictionary<MbTopologyItem, RefKeyFEV> topologyKeys)
             {
-                if (m_middleFaces.Count < 2)
+                if (m_middleFaces.Count < 2 || m_finishFaceData is null)
                     return;
 
                 var minorKeyFEV = GetTopologyKey(m_middleFaces.First().m_baseEdge.m_edge, topologyKeys);
@@ -983,9 +985,8 @@ namespace VelleVel.RefKeyAlgorithm
                 //m_minorMiddleEdge
                 for (int i = 0; i < m_middleFaces.Count; i++)
                 {
-                    // m_finishFaceData is dereferenced without a check here. With two or more
-                    // middle faces, InitMiddleFaces always sets it unless both centre faces are
-                    // non-planar.
+                    // m_finishFaceData is checked for null above. With two or more middle faces,
+                    // InitMiddleFaces leaves it unset only when both centre faces are non-planar.
                     if (m_middleFaces[i].m_face.EqualsPtr(m_finishFaceData.m_face))
                         break;
 
