@@ -127,9 +127,9 @@ namespace VelleVel.RefKeyAlgorithm
             {
                 var refKeyFev = SmUtils.GetRefKeyFEV(adjacentFace);
                 // The replacement is made when a key is shorter, so this keeps the shortest
-                // adjacent key. The empty starting key is always replaced by the first adjacent
-                // key, and with no adjacent faces it comes back empty.
-                if(refKeyFev.Length < biggestRk.Length || biggestRk.IsNull)
+                // adjacent key. The empty starting key is replaced by the first non-empty adjacent
+                // key, and with no keyed adjacent faces it comes back empty.
+                if(!refKeyFev.IsNull && (refKeyFev.Length < biggestRk.Length || biggestRk.IsNull))
                     biggestRk = refKeyFev;
             }
 
