@@ -119,8 +119,8 @@ namespace VelleVel.RefKeyAlgorithm
             foreach (MbFace faceAdj in faces)
             {
                 RefKeyFEV rk = SmUtils.GetRefKeyFEV(faceAdj);
-                // The first adjacent key seeds the result; after that the shortest key wins.
-                if (rk.Length < ret.Length || ret.IsNull)
+                // The first non-empty adjacent key seeds the result; after that the shortest key wins.
+                if (!rk.IsNull && (rk.Length < ret.Length || ret.IsNull))
                     ret = rk;
             }
 
