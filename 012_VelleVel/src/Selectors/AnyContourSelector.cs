@@ -93,7 +93,7 @@ namespace VelleVel.Selectors
                     return;
                 }
 
-                if (m_profile != null)
+                if (m_profile != null && !m_feature.CreateModeFeature)
                 {
                     // While editing, a new profile may not come from a different host body; a
                     // profile with no host body is allowed.
