@@ -43,6 +43,8 @@ namespace VelleVel.Selectors
             // being picked, and it is restored afterwards.
             m_feature.SuppressNow();
 
+            var shownProfile = m_profile;
+
             if (m_profile != null)
             {
                 m_profile.ShowNow();
@@ -51,6 +53,13 @@ namespace VelleVel.Selectors
             }
 
             SelectorRun();
+
+            if (shownProfile != null && shownProfile != m_profile)
+            {
+                shownProfile.HideNow();
+
+                shownProfile.ParentSketch.HideNow();
+            }
 
             if (m_profile != null)
             {
