@@ -78,9 +78,10 @@ namespace VelleVel.Selectors
         {
             // An edge is only unselected while more than one is chosen, so the last edge cannot be
             // removed by clicking it.
-            if ( m_edgeIds.Count() > 1 && m_edgeIds.Contains( objectId ) )
+            if ( m_edgeIds.Contains( objectId ) )
             {
-                m_edgeIds.Remove( objectId );
+                if ( m_edgeIds.Count() > 1 )
+                    m_edgeIds.Remove( objectId );
                 return;
             }
             if ( m_edgeIds.Any() )
