@@ -243,8 +243,7 @@ namespace VelleVel.Selectors
             if (!e.ObjectId.IsFEV)
             {
                 PlanarSketch sketch = e.ObjectId.GetObjectOfType<PlanarSketch>();
-                // Only sketches whose curves form exactly one open rib sequence are accepted. As a
-                // side effect, the hovered sketch's sequence is cached for GetVertexOutProfile.
+                // Only sketches whose curves form exactly one open rib sequence are accepted.
                 if (sketch != null && !ContainOpenContour(sketch))
                 {
                     e.Accept = false;
@@ -371,7 +370,7 @@ namespace VelleVel.Selectors
             // When the hovered item is a line segment, it must also overlap some curve of the
             // sketch. Any other hovered geometry passes.
             LineSeg3d curve = e.AsLineSeg3d();
-            if (curve != null)
+            if (curve != null && sketch != null)
             {
                 return sketch.GetGeometryWithoutProjection().Select(o => o.CurvesOverlappingStatus(curve, Service.Tol3d)).Count(o => o != EntityGeometry.GeomOverlappingStatus.NotOverlapped) > 0;
             }
@@ -444,9 +443,10 @@ namespace VelleVel.Selectors
 
         private MbVertex GetVertexOutProfile()
         {
+            m_curveSequnces = GetRibSequenceOrNull(m_planarSketch);
             if (m_curveSequnces == null)
             {
-                m_curveSequnces = GetRibSequenceOrNull(m_planarSketch);
+                return null;
             }
             List<MbCartPoint3D> vertexPoints = new List<MbCartPoint3D>
             {
