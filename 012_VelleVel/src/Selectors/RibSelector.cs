@@ -62,6 +62,7 @@ namespace VelleVel.Selectors
                 {
                     m_isCompletion = true;
                     Terminate();
+                    return;
                 }
             }
             m_colorGraphics.Show();
