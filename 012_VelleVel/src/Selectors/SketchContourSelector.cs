@@ -52,6 +52,8 @@ namespace VelleVel.Selectors
             // it is restored after SelectorRun returns.
             m_feature.SuppressNow();
 
+            var shownProfile = m_profile;
+
             if ( m_profile is not null )
             {
                 m_profile.ShowNow();
@@ -60,8 +62,14 @@ namespace VelleVel.Selectors
 
             SelectorRun();
 
-            // The profile may have changed during selection, so this hides the one chosen last,
-            // not the one passed in.
+            // The profile may have changed during selection, so the one shown above is hidden
+            // too, as well as the one chosen last.
+            if ( shownProfile is not null && shownProfile != m_profile )
+            {
+                shownProfile.HideNow();
+                shownProfile.ParentSketch.HideNow();
+            }
+
             if ( m_profile is not null )
             {
                 m_profile.HideNow();
@@ -94,7 +102,7 @@ namespace VelleVel.Selectors
                 // A null pick clears the choice; the previous profile is hidden first because
                 // m_profile is overwritten on the next line.
                 if ( e is null )
-                    m_profile.HideNow();
+                    m_profile?.HideNow();
 
                 m_profile = e;
 
