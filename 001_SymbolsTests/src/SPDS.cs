@@ -387,8 +387,7 @@ namespace SymbolsTests
         public void TEST_SPDSSYMBOLS_CREATE_STATIONING()
         {
             string[] keys = { "Текст", "ПК/КМ", "Номер ПК", "Расстояние", "Расстояние между ПК", "Тип выноски", "Выноски", "Объекты", "Образец" };//ключи с возможными значениями
-            // The Common set here is built from T_SPDSSYMBOLS_CREATE_STATIONING_EX.
-            testSet = new Common("Объекты", keys, T_SPDSSYMBOLS_CREATE_STATIONING_EX);
+            testSet = new Common("Объекты", keys, T_SPDSSYMBOLS_CREATE_STATIONING);
             //отработка варьирования параметров
             List<string> dataSet = testSet.DataList;
             foreach (Param p in testSet.List)
