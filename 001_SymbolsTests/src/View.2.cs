@@ -505,9 +505,7 @@ namespace SymbolsTests
                         if (par.Value["Повернуто"] == "0") tur = false;
                         else tur = true;
 
-                        // The cast drops the fraction of the radian angle, so 1.5708 becomes 1 and
-                        // -0.5 becomes 0. View.Angle further down keeps the full double instead.
-                        section.Dir = (int)d;
+                        section.Dir = (int)Math.Round(d * 180.0 / Math.PI);
                         // When Лист is empty, Sheet is not assigned and keeps its default. The
                         // symbol below copies that default.
                         if (sheet.Length != 0) section.Sheet = int.Parse(sheet);
