@@ -847,12 +847,8 @@ namespace SymbolsTests
 						for (int i = 0; i < mt1.Entity.GeometryCache.Count; i++)
 						{
 							McContext.ShowNotification("count ent list " + ((int)mt1.Entity.GeometryCache.Count).ToString() + ", geo " + ((int)i).ToString() + "  " + mt1.Entity.GeometryCache[i].GeometryType.ToString());
-							// Each cached geometry is added here, and AddRange below adds the same
-							// set again, so the final count is twice the cache size.
 							kk.BeforeCutGeometry.Add(mt1.Entity.GeometryCache[i]);
 						}
-
-						kk.BeforeCutGeometry.AddRange(mt1.Entity.GeometryCache);
 
 						McContext.ShowNotification("count weldj " + kk.BeforeCutGeometry.Count.ToString());
 
