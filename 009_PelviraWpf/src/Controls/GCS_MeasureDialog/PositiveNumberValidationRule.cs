@@ -14,9 +14,9 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
                 string textParameterValue = value as string;
                 if (textParameterValue != null)
                 {
-                    // Uses the same dot-to-comma swap as DoubleToStringConverter, so the rule and
-                    // the converter read the same text the same way.
-                    textParameterValue = textParameterValue.Replace('.', ',');
+                    // Uses the same dot-to-decimal-separator swap as DoubleToStringConverter, so the
+                    // rule and the converter read the same text the same way.
+                    textParameterValue = textParameterValue.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
                     parameterValue = Double.Parse(textParameterValue);
                 }
                 else
