@@ -41,6 +41,16 @@ namespace PelviraWpf.Tests
         }
 
         [Fact]
+        public void AStartOrAnEndInsideAPeriodCountsFromThatMoment()
+        {
+            var helper = CreateHelper(new Dictionary<uint, Task>());
+            var monday = new DateTime(2026, 12, 14);
+
+            Assert.Equal(monday.AddHours(12), helper.CalculationEndDateTime(monday.AddHours(10), 2, TaskDurationType.NormaHour));
+            Assert.Equal(monday.AddHours(10), helper.CalculationStartDateTime(monday.AddHours(12), 2, TaskDurationType.NormaHour));
+        }
+
+        [Fact]
         public void NoDurationOrAReversedRangeGivesNoTime()
         {
             var helper = CreateHelper(new Dictionary<uint, Task>());
@@ -48,6 +58,24 @@ namespace PelviraWpf.Tests
 
             Assert.Equal(monday, helper.CalculationEndDateTime(monday, 0, TaskDurationType.NormaHour));
             Assert.Equal(0, helper.CalcTaskDuration(monday.AddHours(5), monday, TaskDurationType.NormaHour));
+        }
+
+        [Fact]
+        public void ADatedWeekGivesItsWeekdayAndAnExceptionDayStillWins()
+        {
+            var rushSaturday = new Day(DayOfWeek.Saturday, new[] { new TimePeriod(TimeSpan.FromHours(9), TimeSpan.FromHours(12)) });
+            var holiday = new Day("Holiday", new DateTime(2026, 12, 21), new TimePeriod[0]);
+            var calendar = new Calendar("Standard", new[]
+            {
+                new Week("Default", true, DateTime.MinValue, DateTime.MinValue, new[] { new Day(DayOfWeek.Saturday, new TimePeriod[0]), new Day(DayOfWeek.Monday, new TimePeriod[0]) }),
+                new Week("Rush", false, new DateTime(2026, 12, 14), new DateTime(2026, 12, 27), new[] { rushSaturday, new Day(DayOfWeek.Monday, new TimePeriod[0]) })
+            }, new[] { holiday });
+            Day day;
+
+            Assert.True(calendar.TryGetDay(new DateTime(2026, 12, 19), out day));
+            Assert.Same(rushSaturday, day);
+            Assert.True(calendar.TryGetDay(new DateTime(2026, 12, 21), out day));
+            Assert.Same(holiday, day);
         }
     }
 
@@ -82,6 +110,38 @@ namespace PelviraWpf.Tests
             Assert.Equal(4.0, rows[2].Value);
 
             Assert.All(PropertyItem.CreateItems(sample, TypeDescriptor.GetProperties(sample), true, false), r => Assert.True(r.IsReadOnly));
+        }
+    }
+
+    public class ValidatingViewModelTests
+    {
+        class Model : Pelvira.Wpf.ViewModels.ValidatingViewModel
+        {
+            public void Add(Func<string> rule) => AddPropertyValidationRule("Name", rule);
+            public void Insert(Func<string> rule, int position) => InsertPropertyValidationRule("Name", rule, position);
+            public void Remove(int position) => RemovePropertyValidationRule("Name", position);
+            public void RemoveAll() => RemoveAllPropertyValidationRules();
+        }
+
+        [Fact]
+        public void RemovingAllRulesMakesTheDataValidAgain()
+        {
+            var model = new Model();
+            model.Add(() => "empty");
+            model.RemoveAll();
+            Assert.True(model.DataIsValid);
+        }
+
+        [Fact]
+        public void RemovingTheFailingRuleAfterAnInsertBeforeItClearsItsError()
+        {
+            var model = new Model();
+            model.Add(() => null);
+            model.Add(() => "empty");
+            model.Insert(() => null, 0);
+            model.Remove(2);
+            Assert.Null(model["Name"]);
+            Assert.True(model.DataIsValid);
         }
     }
 }
