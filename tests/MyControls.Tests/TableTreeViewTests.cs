@@ -63,6 +63,18 @@ namespace MyControls.Tests
 			Assert.Single(tree.VisibleNodes);
 		}
 
+		[Fact]
+		public void ClearingShownChildrenLaysTheTreeOutAgain()
+		{
+			ClickableTree tree = new ClickableTree { Size = new Size(200, 100) };
+			TableTreeNode wall = tree.Nodes.Add("Wall");
+			wall.Nodes.Add("Width");
+			tree.Click(Glyph(wall));
+			Assert.Equal(2, tree.VisibleNodes.Count);
+			wall.Nodes.Clear();
+			Assert.Equal(new[] { wall }, tree.VisibleNodes);
+		}
+
 		static UnitsMatchAdapter<object> PropertyRow(TableTreeView.TableTreeView tree)
 		{
 			tree.AddColumn("Property", "Caption", 120);
@@ -92,6 +104,21 @@ namespace MyControls.Tests
 			Assert.Equal("километр", adapter.UnitOverwrite);
 			Assert.Equal(new[] { "километр" }, adapter.TreeViewNode.CellsValues[1]);
 			Assert.Equal(new[] { "Thickness" }, adapter.MatchObjectNode.MatchedObjects.Select(m => m.Name));
+		}
+
+		[Fact]
+		public void UnitDialogTakesATypedUnit()
+		{
+			UnitsMatchAdapter<object> adapter = PropertyRow(new TableTreeView.TableTreeView());
+			using (UnitAssignmentForm form = new UnitAssignmentForm(adapter.MatchObjectNode))
+			{
+				form.Show();
+				ComboBox unit = (ComboBox)form.Controls["comboBox1"];
+				unit.SelectedIndex = -1;
+				unit.Text = "сантиметр";
+				((Button)form.Controls["OK"]).PerformClick();
+			}
+			Assert.Equal("сантиметр", adapter.UnitOverwrite);
 		}
 
 		[Fact]
