@@ -38,6 +38,25 @@ namespace PelviraBase.Tests
         }
 
         [Fact]
+        public void Calculate_PassesCustomFunctionToHandler()
+        {
+            using (var calc = new McParserCalculator())
+            {
+                int updated = 0;
+                calc.CalcCustomFunction += (s, e) =>
+                {
+                    e.Args.ValueUpdated += (s2, e2) => updated++;
+                    e.Args[0] = new ExValue(e.Args[0].AsNumber * 2);
+                    e.Result = e.Args[0];
+                    e.Calculatable = true;
+                };
+                Assert.True(calc.Calculate("twice(3) + 1", out double r));
+                Assert.Equal(7.0, r);
+                Assert.Equal(1, updated);
+            }
+        }
+
+        [Fact]
         public void Calculate_RejectsMalformedExpression()
         {
             using (var calc = new McParserCalculator())
