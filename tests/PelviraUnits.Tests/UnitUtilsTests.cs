@@ -31,6 +31,13 @@ namespace PelviraUnits.Tests
         }
 
         [Fact]
+        public void EngineeringLengthOfNoUnitWithoutDocumentDefaultsIsNotFormatted()
+        {
+            UnitUtils.SetDefaultsGetter(null);
+            Assert.False(UnitUtils.Lin2Str(66, out _, Name.Undefined, Name.Feet, LinearMode.Engineering, 2, LinearSuppressZero.SuppTrail, DisplayFormat.Default));
+        }
+
+        [Fact]
         public void AngleFormatsAndParses()
         {
             Assert.True(UnitUtils.Ang2Str(90, out string text, DocumentDefaults.DEF_BASE_ANGLE, -1, AngularMode.Radians, Name.Degrees, 4, AngularSuppressZero.Default, DisplayFormat.Default));
