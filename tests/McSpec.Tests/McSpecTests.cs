@@ -64,6 +64,18 @@ namespace McSpec.Tests
             Assert.Single(spec.GetAllRecords());
         }
 
+        [Fact]
+        public void ImplementationRecordsAreThoseOfTheImplementation()
+        {
+            Start();
+            McSpecification spec = ((McSpecificationObject)Add(McObjectId.Null).GetObject()).getSpecification();
+            int first = spec.CreateRecord(-1), second = spec.CreateRecord(-1);
+            spec.SetRecordData(first, (int)SpecStandartFields.SpecFieldImpl, 1);
+            spec.SetRecordData(second, (int)SpecStandartFields.SpecFieldImpl, 2);
+
+            Assert.Equal(new[] { first }, McSpecHelper.GetImplRecords(spec, 1).Values.SelectMany(l => l).Select(r => r.GetUID()));
+        }
+
         /// <summary>The document's tree of specification objects (internal: the panel's view models call it).</summary>
         private static List<SpecObjectTreeNode> Tree() => (List<SpecObjectTreeNode>)typeof(SpecObjectTreeNode).GetMethod("GetSpecObjectsTree", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
