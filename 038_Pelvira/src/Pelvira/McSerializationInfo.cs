@@ -1212,7 +1212,7 @@ namespace Pelvira
 					object obj = m_info.GetValue(strKey, typeof(object));
 					// An exact type test: a stored int is not returned as a long or a double, and
 					// no conversion is done.
-					if(obj.GetType() == typeof(bool))
+					if(null != obj && obj.GetType() == typeof(bool))
 					{
 						value = (bool)obj;
 						return true;
@@ -1236,7 +1236,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(char))
+					if(null != obj && obj.GetType() == typeof(char))
 					{
 						value = (char)obj;
 						return true;
@@ -1260,7 +1260,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(sbyte))
+					if(null != obj && obj.GetType() == typeof(sbyte))
 					{
 						value = (sbyte)obj;
 						return true;
@@ -1284,7 +1284,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(byte))
+					if(null != obj && obj.GetType() == typeof(byte))
 					{
 						value = (byte)obj;
 						return true;
@@ -1308,7 +1308,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(short))
+					if(null != obj && obj.GetType() == typeof(short))
 					{
 						value = (short)obj;
 						return true;
@@ -1332,7 +1332,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(ushort))
+					if(null != obj && obj.GetType() == typeof(ushort))
 					{
 						value = (ushort)obj;
 						return true;
@@ -1356,7 +1356,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(int))
+					if(null != obj && obj.GetType() == typeof(int))
 					{
 						value = (int)obj;
 						return true;
@@ -1380,7 +1380,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(uint))
+					if(null != obj && obj.GetType() == typeof(uint))
 					{
 						value = (uint)obj;
 						return true;
@@ -1404,7 +1404,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(long))
+					if(null != obj && obj.GetType() == typeof(long))
 					{
 						value = (long)obj;
 						return true;
@@ -1428,7 +1428,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(ulong))
+					if(null != obj && obj.GetType() == typeof(ulong))
 					{
 						value = (ulong)obj;
 						return true;
@@ -1452,7 +1452,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(float))
+					if(null != obj && obj.GetType() == typeof(float))
 					{
 						value = (float)obj;
 						return true;
@@ -1476,7 +1476,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					object obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(double))
+					if(null != obj && obj.GetType() == typeof(double))
 					{
 						value = (double)obj;
 						return true;
@@ -1503,7 +1503,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(decimal))
+					if(null != obj && obj.GetType() == typeof(decimal))
 					{
 						value = (decimal)obj;
 						return true;
@@ -1532,7 +1532,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(DateTime))
+					if(null != obj && obj.GetType() == typeof(DateTime))
 					{
 						value = (DateTime)obj;
 						return true;
@@ -1560,7 +1560,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(McObjectId))
+					if(null != obj && obj.GetType() == typeof(McObjectId))
 					{
 						value = (McObjectId)obj;
 						return true;
@@ -1588,7 +1588,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(Guid))
+					if(null != obj && obj.GetType() == typeof(Guid))
 					{
 						value = (Guid)obj;
 						return true;
@@ -1616,7 +1616,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(Color))
+					if(null != obj && obj.GetType() == typeof(Color))
 					{
 						value = (Color)obj;
 						return true;
@@ -1644,7 +1644,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(Point3d))
+					if(null != obj && obj.GetType() == typeof(Point3d))
 					{
 						value = (Point3d)obj;
 						return true;
@@ -1672,7 +1672,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(Vector3d))
+					if(null != obj && obj.GetType() == typeof(Vector3d))
 					{
 						value = (Vector3d)obj;
 						return true;
@@ -1700,7 +1700,7 @@ namespace Pelvira
 				if(m_mapKeys.ContainsKey(strKey))
 				{
 					obj = m_info.GetValue(strKey, typeof(object));
-					if(obj.GetType() == typeof(Matrix3d))
+					if(null != obj && obj.GetType() == typeof(Matrix3d))
 					{
 						value = (Matrix3d)obj;
 						return true;
