@@ -761,8 +761,7 @@ namespace Pelvira.Objects
 
 		/// <summary>
 		/// Created on first use and hooked to the parser's events, so calculator subscribers can be
-		/// attached before any parser exists. CalcCustomFunction is never forwarded from the
-		/// parser.
+		/// attached before any parser exists.
 		/// </summary>
 		private McParser Parser
 		{
@@ -775,6 +774,7 @@ namespace Pelvira.Objects
 					obj.VariableFound += new EventHandler<ParserVariableFoundEventArgs>(OnParser_VariableFound);
 					m_parser.VariableNotFound += new EventHandler<ParserVariableNotFoundEventArgs>(OnParser_VariableNotFound);
 					m_parser.SyntaxError += new EventHandler<ParserSyntaxErrorEventArgs>(OnParser_SyntaxError);
+					m_parser.CalcCustomFunction += new EventHandler<ParserCalcCustomFunctionEventArgs>(OnParser_CalcCustomFunction);
 				}
 				return m_parser;
 			}
@@ -786,6 +786,15 @@ namespace Pelvira.Objects
 			if (pVariableFoundDelegate != null)
 			{
 				pVariableFoundDelegate(this, e);
+			}
+		}
+
+		private void OnParser_CalcCustomFunction(object sender, ParserCalcCustomFunctionEventArgs e)
+		{
+			EventHandler<ParserCalcCustomFunctionEventArgs> pCalcCustomFuncDelegate = m_pCalcCustomFuncDelegate;
+			if (pCalcCustomFuncDelegate != null)
+			{
+				pCalcCustomFuncDelegate(this, e);
 			}
 		}
 
