@@ -235,7 +235,7 @@ namespace lanneren.Drive
 
                     using (var pipeWriter2 = pipeWriter)
                     {
-                        pipeWriter2.WriteLine(@"<data><command>" + command + @"</command><path>" + path + @"</path></data>");
+                        pipeWriter2.WriteLine(@"<data><command>" + command + @"</command><path>" + System.Security.SecurityElement.Escape(path) + @"</path></data>");
                     }
                 }
                 catch (Exception ex)
