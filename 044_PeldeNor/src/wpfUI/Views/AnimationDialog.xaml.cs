@@ -895,10 +895,17 @@ namespace PeldeNor.wpfUI.Views
 			WindowAttached.SetIsClosedByOKButton(this, true);
 
 			// DialogResult may only be set on a window shown modally; a modeless dialog is closed
-			// directly instead.
+			// directly instead, also while another window holds the thread modal.
 			if (ComponentDispatcher.IsThreadModal)
 			{
-				this.DialogResult = true;
+				try
+				{
+					this.DialogResult = true;
+				}
+				catch (InvalidOperationException)
+				{
+					Close();
+				}
 			}
 			else
 			{
@@ -951,7 +958,14 @@ namespace PeldeNor.wpfUI.Views
 			{
 				if (ComponentDispatcher.IsThreadModal)
 				{
-					DialogResult = false;
+					try
+					{
+						DialogResult = false;
+					}
+					catch (InvalidOperationException)
+					{
+						Close();
+					}
 				}
 				else
 				{
