@@ -45,7 +45,7 @@ namespace BelneNor
 		#region Properties
 		public bool IsEmptyWrapper
 		{
-			get;
+			get { unsafe { return _ptr == null; } }
 		}
 
 		/// <summary>
@@ -138,7 +138,7 @@ namespace BelneNor
 		#region Properties
 		public bool IsEmptyWrapper
 		{
-			get;
+			get { unsafe { return _ptr == null; } }
 		}
 
 		/// <summary>
@@ -220,7 +220,7 @@ namespace BelneNor
 		#region Properties
 		public bool IsEmptyWrapper
 		{
-			get;
+			get { unsafe { return _ptr == null; } }
 		}
 
 		/// <summary>
