@@ -28,7 +28,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// The existing object is released only on request, and before the new pointer is stored.
