@@ -20,7 +20,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         unsafe protected global::MbAutoRegTransform* RootNPtr { get { return m_ptr; }}
 
