@@ -180,7 +180,7 @@ public abstract partial class CloseCornerWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
@@ -321,7 +321,7 @@ public abstract partial class ConvexHullParamsWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
@@ -457,7 +457,7 @@ public abstract partial class ConvexHullParams3DWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
@@ -593,7 +593,7 @@ public abstract partial class ConvexHullResultsWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
@@ -729,7 +729,7 @@ public abstract partial class MeshSimplificationParamsWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
@@ -913,7 +913,7 @@ public abstract partial class MeshToInstanceResultsWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
@@ -1049,7 +1049,7 @@ public abstract partial class RepairInconsistentMeshParamsWrapper
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         #endregion EmptyWrapperLogic
