@@ -54,7 +54,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         /// <summary>
         /// Swaps the wrapped pointer. When needDeleteExistingObj is true, TryDeleteNObj runs before
         /// m_ptr is overwritten, so it still sees the old pointer. Reversing the order would hand
@@ -151,7 +151,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbLoftedCurvesShellParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -228,7 +228,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbLoftedPointsShellParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -306,7 +306,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbEvolutionShellParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -383,7 +383,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbGridShellParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -460,7 +460,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbElementarySolidParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -614,7 +614,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbBooleanOperationParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -739,7 +739,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbShellFilletValues *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -816,7 +816,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         unsafe internal void ReplaceNPtr(global::MbSymmetrySolidParams *newPtr, [MarshalAs(UnmanagedType.U1)]bool isPointerOwner, [MarshalAs(UnmanagedType.U1)]bool needDeleteExistingObj)
         {
             if (needDeleteExistingObj)
@@ -873,7 +873,7 @@ namespace BelneNor
         {
             this.TryDeleteNObj();
         }
-        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get;}
+        public bool IsEmptyWrapper {[return: MarshalAs(UnmanagedType.U1)]get { unsafe { return m_ptr == null; } }}
         /// <summary>
         /// TryDeleteNObj runs before the pointer swap, so only the previously held object can be
         /// affected.
