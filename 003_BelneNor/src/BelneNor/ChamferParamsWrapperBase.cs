@@ -26,7 +26,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
         /// <summary>
         /// Pass needDeleteExistingObj as true only when the current pointer should be released
         /// before being overwritten.
