@@ -31,7 +31,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 		/// <summary>
 		/// When needDeleteExistingObj is set the old object is deleted before the new pointer
 		/// replaces it; otherwise the old one is simply dropped and may leak if it was owned.
