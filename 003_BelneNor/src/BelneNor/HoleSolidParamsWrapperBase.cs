@@ -23,7 +23,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
         /// <summary>
         /// Replacing without needDeleteExistingObj leaves the old native object untouched.
         /// </summary>
