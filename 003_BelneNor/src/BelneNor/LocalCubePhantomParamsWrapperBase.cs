@@ -23,7 +23,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
         /// <summary>
         /// With needDeleteExistingObj false, the old pointer is dropped without being released.
         /// </summary>
