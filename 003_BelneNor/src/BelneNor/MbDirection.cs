@@ -101,8 +101,9 @@ namespace BelneNor
         [return: MarshalAs(UnmanagedType.U1)]
         static unsafe public bool operator == (MbDirection arg_0, MbDirection arg_1)
         {
-            // Static operators dereference both arguments, so a null MbDirection, including a
-            // comparison against null, throws instead of returning false.
+            // A null operand is compared by reference; otherwise native code decides.
+            if (ReferenceEquals(arg_0, null) || ReferenceEquals(arg_1, null))
+                return ReferenceEquals(arg_0, arg_1);
             return
                 Module1.qhr(
                     arg_0.RootNPtr
@@ -125,6 +126,8 @@ namespace BelneNor
         [return: MarshalAs(UnmanagedType.U1)]
         static unsafe public bool operator != (MbDirection arg_0, MbDirection arg_1)
         {
+            if (ReferenceEquals(arg_0, null) || ReferenceEquals(arg_1, null))
+                return !ReferenceEquals(arg_0, arg_1);
             return
                 Module1.qhp(
                     arg_0.RootNPtr
