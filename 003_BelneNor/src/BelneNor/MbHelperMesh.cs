@@ -18,7 +18,7 @@ namespace BelneNor {
             m_pointerOwner = pointerOwner;
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// With needDeleteExistingObj set, the old object is released before m_ptr is replaced.
