@@ -1,7 +1,7 @@
 namespace BelneNor {
     public abstract partial class OperationResultsBase { 
         /// \brief Свойство возвращает множество истина или ложь.
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// With needDeleteExistingObj set, the old object is released before m_ptr is overwritten.
