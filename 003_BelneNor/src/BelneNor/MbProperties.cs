@@ -50,7 +50,7 @@ namespace BelneNor
             Dispose(false);
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// When needDeleteExistingObj is false, the previous list is neither freed nor released.
