@@ -59,7 +59,7 @@ namespace BelneNor
             Dispose(false);
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Repoints the wrapper at another native object. When needDeleteExistingObj is false, the
