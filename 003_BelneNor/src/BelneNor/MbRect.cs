@@ -46,12 +46,14 @@ namespace BelneNor
         }
 
         /// <summary>
-        /// Equality is decided natively on the two rectangles, not by reference. Either operand
-        /// being null throws, because MPtr is read on both sides before the call.
+        /// Equality is decided natively on the two rectangles, not by reference. When either
+        /// operand is null the operands are compared by reference.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool operator ==(MbRect rect, MbRect other)
         {
+            if (ReferenceEquals(rect, null) || ReferenceEquals(other, null))
+                return ReferenceEquals(rect, other);
             var returnValue = Module1.tft((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
             return returnValue;
         }
@@ -63,6 +65,8 @@ namespace BelneNor
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool operator !=(MbRect rect, MbRect other)
         {
+            if (ReferenceEquals(rect, null) || ReferenceEquals(other, null))
+                return !ReferenceEquals(rect, other);
             var returnValue = Module1.tfs((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
             return returnValue;
         }
