@@ -38,7 +38,7 @@ namespace BelneNor
         /// <summary>
         /// Returned as a one-byte bool when marshalled to native callers.
         /// </summary>
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbSectionRule* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -144,7 +144,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbCutShellSilhouetteResult* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -211,7 +211,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbExtensionShellParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -281,7 +281,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbRuledShellParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -344,7 +344,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbRuledShellResult* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -406,7 +406,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbJoinShellParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -468,7 +468,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbJoinShellResults* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -530,7 +530,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbDivideShellParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -609,7 +609,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbLatheCurvesResult* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
@@ -706,7 +706,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+        public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 
         // replace existing raw pointer with newPtr
         internal unsafe void ReplaceNPtr(global::MbLoftedSolidParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
