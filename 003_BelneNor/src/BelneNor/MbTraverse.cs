@@ -62,7 +62,7 @@ namespace BelneNor
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
@@ -150,9 +150,10 @@ namespace BelneNor
             }
             set
             {
-                // Rebinds without ownership. The cached m_offset and m_normal are not cleared, so
-                // they keep wrapping vectors of the traverse held before.
+                // Rebinds without ownership. The cached m_offset and m_normal are reset.
                 this.ReplaceNPtr((global::MbTraverse*)value, false, false);
+                m_offset = null;
+                m_normal = null;
             }
         }
 
