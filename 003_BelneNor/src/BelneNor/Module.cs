@@ -181,7 +181,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Swaps the wrapped pointer; with needDeleteExistingObj true the current object goes
@@ -435,7 +435,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Same pointer swap rule as the other bases: delete first only when asked, then store
@@ -552,7 +552,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         internal unsafe void ReplaceNPtr(_C3D.MbRemoveOperationResultParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj)
         {
@@ -856,7 +856,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Deleting the existing object first is opt-in; callers that pass false keep it alive.
@@ -1042,7 +1042,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Pointer and owner flag are replaced together.
@@ -1153,7 +1153,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Same replacement rule as the other bases.
@@ -1273,7 +1273,7 @@ namespace BelneNor
             this.TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// Same replacement rule; passing needDeleteExistingObj false leaves the old object
