@@ -47,9 +47,9 @@ namespace BelneNor
         }
 
         /// <summary>
-        /// Never assigned here, so it reports false.
+        /// True when the wrapper holds no native object.
         /// </summary>
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// The previous name is deleted only when requested; otherwise it stays alive and is no
