@@ -34,9 +34,9 @@ namespace BelneNor
 		}
 
 		/// <summary>
-		/// Only a getter and no setter is shown, so the value stays at its default of false.
+		/// True when the wrapper holds no native object.
 		/// </summary>
-		public bool IsEmptyWrapper { get; }
+		public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
 		/// <summary>
 		/// When needDeleteExistingObj is set, the current object is deleted before the pointer is
