@@ -30,7 +30,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 		/// <summary>
 		/// Both dispose paths release the native state identically.
 		/// </summary>
