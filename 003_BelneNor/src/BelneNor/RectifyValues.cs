@@ -21,7 +21,7 @@ namespace BelneNor
 
 		internal bool IsPointerOwner { [return: MarshalAs(UnmanagedType.U1)] get { return m_pointerOwner; } }
 
-		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+		public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 		/// <summary>
 		/// The old object is freed only when needDeleteExistingObj is set.
 		/// </summary>
