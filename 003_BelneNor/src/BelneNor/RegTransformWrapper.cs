@@ -44,7 +44,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         unsafe internal void ReplaceNPtr(global::MbRegTransform* newPtr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner,
             [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
