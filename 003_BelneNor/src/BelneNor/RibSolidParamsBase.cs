@@ -41,7 +41,7 @@ namespace BelneNor
 		{
 			this.Dispose(false);
 		}
-		public bool IsEmptyWrapper { get; }
+		public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 		/// <summary>
 		/// Swaps the native object; pass needDeleteExistingObj only when the old object is owned
 		/// here, or it is leaked or freed twice.
