@@ -29,7 +29,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
         /// <summary>
         /// Ownership follows isPointerOwner, and the old object is released only on request.
         /// </summary>
