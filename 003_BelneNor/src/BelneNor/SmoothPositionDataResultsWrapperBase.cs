@@ -23,7 +23,7 @@ namespace BelneNor
         {
             TryDeleteNObj();
         }
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
         /// <summary>
         /// Overwrites the pointer and releases the old object only when asked.
         /// </summary>
