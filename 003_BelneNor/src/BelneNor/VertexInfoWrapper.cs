@@ -44,7 +44,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// The old object is released only when needDeleteExistingObj is true; otherwise it is left
