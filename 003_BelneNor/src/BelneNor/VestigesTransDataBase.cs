@@ -47,7 +47,7 @@ namespace BelneNor
         public bool IsEmptyWrapper
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get;
+            get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
