@@ -24,6 +24,8 @@ namespace BelneNor
                 // Assigning a raw address makes this wrapper non-owning, so the caller stays
                 // responsible for freeing it. The object held before is not deleted on this path.
                 ReplaceNPtr((global::MbTraverse*)value.ToPointer(), isPointerOwner: false, needDeleteExistingObj: false);
+                m_offset = null;
+                m_normal = null;
             }
         }
 
@@ -44,8 +46,7 @@ namespace BelneNor
 
         public unsafe MbVector3D GetOffset() {
             // The offset wrapper is created once and cached. It does not own the native vector and
-            // is only valid while this traverse lives. A later MPtr assignment does not refresh
-            // it.
+            // is only valid while this traverse lives. A later MPtr assignment resets it.
             if (null == m_offset) {
                 global::MbTraverse* RootNPtr = this.RootNPtr;
                 m_offset = new MbVector3D(mkq(RootNPtr), pointerOwner: false);
@@ -101,7 +102,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
         /// <summary>
         /// When asked to, the old native object is deleted before the pointer is overwritten. After
@@ -150,6 +151,8 @@ namespace BelneNor
             }
             set {
                 ReplaceNPtr((global::MbTwoTraverses*)value.ToPointer(), isPointerOwner: false, needDeleteExistingObj: false);
+                m_left = null;
+                m_right = null;
             }
         }
 
@@ -215,7 +218,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
         internal unsafe void ReplaceNPtr(global::MbMergingFlags* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -299,7 +302,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
         internal unsafe void ReplaceNPtr(global::MbBooleanFlags* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -461,7 +464,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
         internal unsafe void ReplaceNPtr(global::DuplicationMeshValues* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -628,7 +631,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
         internal unsafe void ReplaceNPtr(global::DuplicationMatrixValues* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -711,7 +714,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { return m_ptr == null; } }
 
         internal unsafe void ReplaceNPtr(global::MbDuplicationSolidParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
