@@ -147,12 +147,10 @@ namespace BelneNor
             }
         }
 
-        /// <summary>
-        /// Unlike the other members, this one has no GC.KeepAlive after its native call.
-        /// </summary>
         public void ShrinkToFit()
         {
             Module1.nja(m_nv);
+            GC.KeepAlive(this);
         }
 
         public void Clear()
