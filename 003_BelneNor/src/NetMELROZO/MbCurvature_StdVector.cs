@@ -183,6 +183,7 @@ namespace NetMELROZO
 					// them.
 					Module1.mej(nv);
 					Module1.delete(nv, 24uL);
+					m_nv = null;
 				}
 			}
 			GC.KeepAlive(this);
@@ -261,6 +262,7 @@ namespace NetMELROZO
 		public unsafe void ShrinkToFit()
 		{
 			Module1.oyl(m_nv);
+			GC.KeepAlive(this);
 		}
 
 		public unsafe void Clear()
