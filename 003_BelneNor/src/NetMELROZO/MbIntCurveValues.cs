@@ -42,7 +42,7 @@ namespace BelneNor
 
         public bool IsEmptyWrapper{
           [return: MarshalAs(UnmanagedType.U1)]
-          get;
+          get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace BelneNor
 
         public bool IsEmptyWrapper{
           [return: MarshalAs(UnmanagedType.U1)]
-          get;
+          get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace BelneNor
 
         public bool IsEmptyWrapper{
           [return: MarshalAs(UnmanagedType.U1)]
-          get;
+          get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
