@@ -18,7 +18,7 @@ namespace BelneNor {
 			m_ptr = ptr;
 			m_pointerOwner = pointerOwner;
 		}
-		public bool IsEmptyWrapper { [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] get; }
+		public bool IsEmptyWrapper { [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
 			// Every disposal of a derived wrapper goes through TryDeleteNObj.
