@@ -38,7 +38,7 @@ namespace BelneNor
 
         public bool IsEmptyWrapper{
           [return: MarshalAs(UnmanagedType.U1)]
-          get;
+          get { unsafe { return m_ptr == null; } }
         }
 
         /// <summary>
