@@ -32,7 +32,7 @@ namespace BelneNor
 		public bool IsEmptyWrapper
 		{
 			[return: MarshalAs(UnmanagedType.U1)]
-			get;
+			get { unsafe { return m_ptr == null; } }
 		}
 
 		internal bool IsPointerOwner
