@@ -68,7 +68,7 @@ namespace BelneNor
       TryDeleteNObj();
     }
     
-    public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get; }
+    public bool IsEmptyWrapper { [return: MarshalAs(UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
     
     // internal
     internal unsafe void ReplaceNPtr(global::MbDuplicationSolidParams* newPtr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
