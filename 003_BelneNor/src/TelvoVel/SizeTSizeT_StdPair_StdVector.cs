@@ -148,6 +148,7 @@ namespace TelvoVel
                 {
                     Module1.SizeTPairVectorDestruct(nativePtr);
                     Module1.delete(nativePtr, 24ul);
+                    m_nv = null;
                 }
             }
             GC.KeepAlive(this);
