@@ -41,9 +41,9 @@ namespace TelvoVel
         }
 
         /// <summary>
-        /// Auto-property that is never assigned here, so it always reports its default of false.
+        /// True when the wrapper holds no native object.
         /// </summary>
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         protected virtual void Dispose(bool disposing)
         {
@@ -146,9 +146,9 @@ namespace TelvoVel
         }
 
         /// <summary>
-        /// Never assigned here, so it always reports false.
+        /// True when the wrapper holds no native object.
         /// </summary>
-        public bool IsEmptyWrapper { get; }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         protected virtual void Dispose(bool disposing)
         {
