@@ -47,5 +47,20 @@ namespace BelneNor.Tests
             edge.Dispose();
             Assert.Equal(freed + 1, NativeMethods.ItemsFreed);
         }
+
+        [Fact]
+        public void CurvatureWithoutVectorsDisposes()
+        {
+            var curvature = new MbCurvature(IntPtr.Zero, false);
+            curvature.Dispose();
+        }
+
+        [Fact]
+        public unsafe void NameComparesWithNull()
+        {
+            var name = new MbName((global::MbName*)null, false);
+            Assert.False(name == null);
+            Assert.True(name != null);
+        }
     }
 }
