@@ -30,11 +30,10 @@ namespace VelleVel
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
-			num /= 100.0;
-			// Rounding after dividing by 100 works on the ratio, so 2 digits turns typed 12.345
-			// into 0.12.
+			// Rounding applies to the typed percentage, before dividing by 100.
 			if (parameter is int)
 				num = Math.Round(num, (int)parameter);
+			num /= 100.0;
 			return num;
 		}
 	}
