@@ -75,6 +75,7 @@ namespace VelleVel.Selectors
                 {
                     m_isCompletion = true;
                     Terminate();
+                    return;
                 }
             }
             m_colorGraphics.Show();
