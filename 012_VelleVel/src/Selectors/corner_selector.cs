@@ -156,6 +156,7 @@ namespace VelleVel.Selectors
                 {
                     m_isCompletion = true;
                     Terminate();
+                    return;
                 }
             }
 
