@@ -83,12 +83,11 @@ namespace HostCSUtils
             param["tolerance"] = 0;
             try
             {
-                // double.Parse uses the current culture rather than Converter; text it cannot read
-                // falls back to the last value accepted while typing, e.g. 0.001 if nothing valid
-                // was ever entered.
-                param["tolerance"] = double.Parse(ToleranceBox.Text);
+                // Read with Converter, like the text it fills in; text it cannot read falls back to
+                // the last value accepted while typing, e.g. 0.001 if nothing valid was ever entered.
+                param["tolerance"] = Converter.StringToDistance(ToleranceBox.Text);
             }
-            catch (FormatException)
+            catch (System.Exception)
             {
                 param["tolerance"] = dToleranceBoxText;
             }
@@ -106,6 +105,7 @@ namespace HostCSUtils
         /// <summary>
         /// Reverts the box to the last accepted distance whenever the text stops converting. That
         /// assignment raises TextChanged again, and the nested pass parses the restored text.
+        /// Partial text, such as an emptied box, is left as typed.
         /// </summary>
         private void ToleranceBox_TextChanged(object sender, EventArgs e)
         {
@@ -116,7 +116,9 @@ namespace HostCSUtils
             }
             catch (System.Exception)
             {
-                ToleranceBox.Text = Converter.DistanceToString(dToleranceBoxText);
+                // Text that one more digit makes readable ("", ".", "1/") is partial: it stays.
+                try { Converter.StringToDistance(ToleranceBox.Text + "0"); }
+                catch (System.Exception) { ToleranceBox.Text = Converter.DistanceToString(dToleranceBoxText); }
             }
         }
 
