@@ -71,6 +71,22 @@ namespace HostCSUtils.Tests
     }
 
     [Fact]
+    public void PolylinesOnTheSameVerticesWithOtherBulgesClosingOrElevationStay()
+    {
+      // ALL, end of selection; Enter runs; Enter would erase all duplicates.
+      Database db = Drawing("ALL\n\n\n\n", out _);
+      Polyline arc = Pline(), closed = Pline(), raised = Pline();
+      arc.SetBulgeAt(0, 1);
+      closed.Closed = true;
+      raised.Elevation = 5;
+      ObjectId[] ids = Add(db, Pline(), arc, closed, raised);
+
+      CommandTable.Run("-DeleteDuplicates");
+
+      Assert.Equal(new[] { false, false, false, false }, Erased(ids));
+    }
+
+    [Fact]
     public void EscapeAtTheErasePromptUndoesTheRun()
     {
       // The first duplicate is erased (Current), Escape at the second ends the run: nothing stays erased.
@@ -114,6 +130,29 @@ namespace HostCSUtils.Tests
       Assert.Equal(HostMgd.Runtime.Converter.DistanceToString(0.001), rejected);
       Assert.Equal(new[] { false, true }, Erased(ids));
       Assert.Contains("Objects deleted: 1", output.ToString());
+    }
+
+    [Fact]
+    public void DialogToleranceIsReadAsShownWhateverTheCulture()
+    {
+      // ALL, end of selection; OK with the tolerance shown (0.0010); Enter would erase all duplicates.
+      Database db = Drawing("ALL\n\n\n", out _);
+      ObjectId[] ids = Add(db, new Circle(new Point3d(20, 0, 0), Vector3d.ZAxis, 5), new Circle(new Point3d(20.2, 0, 0), Vector3d.ZAxis, 5));
+      var timer = new Timer { Interval = 100 };
+      timer.Tick += (s, e) =>
+      {
+        Form dialog = System.Windows.Forms.Application.OpenForms.OfType<OverKillDialog>().FirstOrDefault();
+        if (dialog == null) return;
+        timer.Stop();
+        ((Button)typeof(OverKillDialog).GetField("OKButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+      };
+      timer.Start();
+      var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+      System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+      try { CommandTable.Run("DeleteDuplicates"); }
+      finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+      Assert.Equal(new[] { false, false }, Erased(ids));
     }
   }
 }
