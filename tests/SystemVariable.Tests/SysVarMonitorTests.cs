@@ -87,6 +87,17 @@ namespace SystemVariable.Tests
         }
 
         [Fact]
+        public void ASmallRealIsShownAsTextThatReadsBack()
+        {
+            ControlPanel panel = Monitor(out _);
+
+            Edit(panel, "TEXTSIZE", "0.00001");
+
+            Assert.Equal(1e-5, Application.GetSystemVariable("TEXTSIZE"));
+            Assert.Equal("", Handler.GetData("TEXTSIZE", new Handler().GetDataArray).SetValue(Line(panel, "TEXTSIZE")[2].Text));
+        }
+
+        [Fact]
         public void BadValueForATypedVariableIsRefused()
         {
             ControlPanel panel = Monitor(out StringWriter output);
