@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 
 namespace SysVarMonitor
@@ -8,26 +7,20 @@ namespace SysVarMonitor
     /// </summary>
     public static class Cursors
     {
-        private static object vSplitSource;
-        private static object hSplitSource;
-
-        private static T KeepSource<T>(ref object field, Func<T> create) where T : class
-        {
-            if (field == null)
-                field = create();
-            return (T)field;
-        }
+        // The resource cursors own the handles the new cursors wrap, so they are kept.
+        private static Cursor vSplitSource;
+        private static Cursor hSplitSource;
 
         public static Cursor VSplitDouble
         {
             // Each read creates a new Cursor from the resource's handle, so callers get a separate
             // instance every time.
-            get { return new Cursor(KeepSource(ref vSplitSource, () => Resource1.VSplitCursorDouble).Handle); }
+            get { return new Cursor((vSplitSource ??= Resource1.VSplitCursorDouble).Handle); }
         }
 
         public static Cursor HSplitDouble
         {
-            get { return new Cursor(KeepSource(ref hSplitSource, () => Resource1.HSplitCursorDouble).Handle); }
+            get { return new Cursor((hSplitSource ??= Resource1.HSplitCursorDouble).Handle); }
         }
     }
 }
