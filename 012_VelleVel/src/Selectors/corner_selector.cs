@@ -240,7 +240,7 @@ namespace VelleVel.Selectors
 
             if (profile != null)
             {
-                m_profile.HideNow();
+                m_profile?.HideNow();
             }
 
             return profile;
@@ -248,10 +248,10 @@ namespace VelleVel.Selectors
 
         private void MouseMovementFilter(InputEventArgs e)
         {
-            // Accepts sheet faces that fit the current selection, any face, edge or vertex, and
+            // Accepts sheet faces that fit the current selection, any edge or vertex, and
             // line segments that pass IsSuitableLine.
             e.Accept = (e.ObjectId.IsFace && IsSuitableFace(e.ObjectId))
-                       || e.ObjectId.IsFEV
+                       || (e.ObjectId.IsFEV && !e.ObjectId.IsFace)
                        || (!e.ObjectId.IsNull && IsSuitableLine(e));
         }
 
