@@ -101,8 +101,9 @@ namespace VelleVel
                 if (DbEntity.DocumentID.IsNull)
                 {
                     // Only for an entity not yet in a document is the parent taken from the first
-                    // id; an empty list throws here, because First has no element to return.
-                    DbEntity.ParentId = value.First().ParentId;
+                    // id; an empty list leaves the parent as it is.
+                    if (value.Count > 0)
+                        DbEntity.ParentId = value.First().ParentId;
                 }
 
                 // The order of the ids is ignored in this comparison, so assigning the same faces
