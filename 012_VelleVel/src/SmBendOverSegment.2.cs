@@ -563,11 +563,11 @@ namespace VelleVel
 				return MbResultType.BadProfile;
 
 
-            // This segment is shifted by m_dDisplacement, which is only set during the BuildSolid
-            // call below. So it uses the value left from the previous build.
-            var segments = new List<MbLineSegment3D>() { m_profileContainer.GetProfile().AsLineC3D(m_dDisplacement) };
-
 			MbResultType resultType = BuildSolid(currentSolid, linebend, ref createdSolid);
+
+            // This segment is shifted by m_dDisplacement, which is set during the BuildSolid
+            // call above.
+            var segments = new List<MbLineSegment3D>() { m_profileContainer.GetProfile().AsLineC3D(m_dDisplacement) };
 
 			if (resultType != MbResultType.OK)
 				return resultType;
@@ -599,9 +599,8 @@ namespace VelleVel
 			foreach (var segment in segments)
 				overEdgesWithLineBend.AddRange(edgesAll.Where(x => x.IsOverlapWithSegment(segment)));
 
-			// Distinct by a bool key keeps at most two edges: the first with a null reference key
-			// and the first with a non-null one.
-			overEdgesWithLineBend = overEdgesWithLineBend.DistinctBy(o => SmUtils.GetRefKeyFEV(o).IsNull).ToList();
+			// Edges are de-duplicated by native pointer because the two segments can hit the same edge.
+			overEdgesWithLineBend = overEdgesWithLineBend.DistinctBy(o => o.MPtr).ToList();
 
 			data.m_overEdgesWithLineBend = overEdgesWithLineBend;
 
