@@ -95,10 +95,10 @@ namespace VelleVel
                                                 () => m_feature.m_idVarRadius2,
                                                 Pelvira.Util.GetNameOf(() => m_feature.Radius2.Length), Commands.Command_Curling_Radius2, Strings.param_curling_radius2);
 
-            // Shown for convex only when the radii are not set equal; always shown for concave and
-            // closed overlapping, whatever the equal-radius flag says.
-            parameterR2.DoCheckVisibility = () => (!m_feature.IsEqualRadius && m_feature.CurlingType == SheetSolidCurlingType.Convex)
-                                                  || (m_feature.CurlingType == SheetSolidCurlingType.Concave || m_feature.CurlingType == SheetSolidCurlingType.ClosedOverlapping);
+            // Shown for convex and closed overlapping only when the radii are not set equal; always
+            // shown for concave, whatever the equal-radius flag says.
+            parameterR2.DoCheckVisibility = () => (!m_feature.IsEqualRadius && (m_feature.CurlingType == SheetSolidCurlingType.Convex || m_feature.CurlingType == SheetSolidCurlingType.ClosedOverlapping))
+                                                  || (m_feature.CurlingType == SheetSolidCurlingType.Concave);
             parameterR2.SetCategory(Strings.category_curling_bendingParameters);
             parameterR2.MinValue = 0.0002;
             elementList.Add(parameterR2);
