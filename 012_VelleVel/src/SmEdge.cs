@@ -1373,9 +1373,9 @@ namespace VelleVel
             // проверим, все ли в одной плоскости
             // иначе обработка не нужна
             if (edges == null || edges.Count < 2)
-                return true;
+                return false;
             if (!isSamePlane(edges))
-                return true;
+                return false;
 
             List<MbCurveEdge> innerEdges, outerEdges;
             // Edges connected to the first edge through sheet faces and the remaining edges are
