@@ -411,6 +411,9 @@ namespace VelleVel
                         }
                     }
                 }
+                if (intersectionWithExitFaces.Count == 0 || intersectionWithInnerFaces.Count == 0)
+                    return sideOfShell;
+
                 // The nearest exit face becomes the reference face.
                 var distanceToInnerFaces = intersectionWithInnerFaces.Min(o => o.Item2);
                 double minDistance2 = intersectionWithExitFaces.Min(o => o.Item2);
