@@ -264,6 +264,11 @@ public class SmHole : SmSheetMetalFeature, ISmHole
     // replaced below.
     var options = CreateBuildOptions(currentSolid, ref prevPlacement, out var thickness);
     var res = MbResultType.Failed;
+    if (options == null)
+    {
+      accErrorStatus(res, "");
+      return res;
+    }
 
     options = new MbSheetMetalValues
     {
@@ -371,7 +376,8 @@ public class SmHole : SmSheetMetalFeature, ISmHole
         }
       }
 
-      // Min throws when no face was found on that side.
+      // No options are returned when no face was found on either side.
+      if (facesBehind.Count == 0 || facesOnTheSameLevel.Count == 0) return null;
       var distToFaceBehind =
         facesBehind.Min(o => o.Item2); //минимальное растояние до поверхности которая с противоположной стороны
       var minDistance2 = facesOnTheSameLevel.Min(o => o.Item2);
