@@ -36,7 +36,7 @@ namespace VelleVel
 			yield return BoolElement.Create(m_feature, () => m_feature.InThickness).SetLocalName(Strings.param_inThickness).SetIdCommand(1054).SetVisibility(()=>m_feature.IsAvailableInThickness).Build();
 			// The direction flip applies only to a hole with its own depth, so it hides when the
 			// hole goes through the thickness.
-			yield return BoolElement.Create(m_feature, () => m_feature.IsOppositeDirection).SetLocalName(Strings.param_invertDirection).SetIdCommand(1065).SetVisibility(()=>!m_feature.InThickness).Build();
+			yield return BoolElement.Create(m_feature, () => m_feature.IsOppositeDirection).SetLocalName(Strings.param_invertDirection).SetIdCommand(1065).SetVisibility(()=>!m_feature.InThickness || !m_feature.IsAvailableInThickness).Build();
 			// An explicit thickness is needed unless the hole actually runs through the thickness.
 			// So it also shows when InThickness is set but no longer available, which keeps a
 			// depth visible in that case.
