@@ -786,7 +786,7 @@ namespace VelleVel
                                   VariableValueType.Length, Strings.param_Height);
       // обновление автомата
       docManager.OnUpdateVariable(this.ID, ref m_idVarRadius, m_filletRadius, 0.0, MaxLength,
-          VariableValueType.Angle, Strings.param_filletRadius);
+          VariableValueType.Length, Strings.param_filletRadius);
     }
 
 #endregion
