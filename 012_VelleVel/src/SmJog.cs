@@ -24,7 +24,7 @@ namespace VelleVel
     public class SmJog : SmSheetMetalFeature, IBends,
         ISmJog
     {
-        public static Guid TypeID { get => McCustom3dFeature.GetTypeID(typeof(SmSheetSolid)); }
+        public static Guid TypeID { get => McCustom3dFeature.GetTypeID(typeof(SmJog)); }
 
         /// <summary>
         /// Количество сгибов.
@@ -874,11 +874,7 @@ namespace VelleVel
                     break;
             }
 
-            // The stored height is only ever raised: the OuterSize result (20+2=22) replaces
-            // m_elevation, while the smaller InnerSize result does not.
-            if (m_elevation < elevation)
-                m_elevation = elevation;
-
+            // The stored height keeps the user value; only the returned jog height is converted.
             return elevation;
         }
         /// <summary>
