@@ -440,7 +440,7 @@ namespace VelleVel
         return BelneNor.MbResultType.taKillerSilenced;
 
       // Edges that cannot be converted to the C3D kernel are dropped. If none remain, the build
-      // stops with cannotSetParams.
+      // stops with rt_ParameterError.
       var sequenceEdges = m_sequenceEdges.ConvertToC3d<BelneNor.MbCurveEdge>().Where(n => n != null);
 
       if (sequenceEdges.Count() == 0)
@@ -457,8 +457,10 @@ namespace VelleVel
 
       var sketchCurves = sketch.GetCurvesWithoutProjection().Select(x => SmUtils.ConvertToC3D(x)).Where(o => o != null).ToList();
       // The contour is always built from the first edge only. CreateContour can return null, and
-      // contour is then dereferenced on the next line.
+      // the build then stops with rt_ParameterError.
       var contour = CreateContour(sequenceEdges.First(), sketchCurves, placement);
+      if (contour == null)
+        return BelneNor.MbResultType.rt_ParameterError;
       // The segment count is kept for GetRefKeyAlgorithm, which runs after the build and needs the
       // same count.
       m_contourSegments = (int)contour.segmentsCount;
@@ -556,7 +558,7 @@ namespace VelleVel
             }
             else
             {
-              lastPoint = points[1];
+              lastPoint = points[0];
               //P1-------P2
               BelneNor.MbCartPoint P1 = new BelneNor.MbCartPoint();
               projCurve.GetStartPoint(P1);
@@ -565,6 +567,7 @@ namespace VelleVel
               projCurve.GetEndPoint(P2);
 
               projCurve = new BelneNor.MbLine(P2, P1);
+              contourCurves.Add(projCurve);
             }
 
             // The list is modified only right before the break, so the foreach does not continue
