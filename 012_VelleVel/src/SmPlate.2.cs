@@ -147,6 +147,11 @@ namespace VelleVel
 
             m_profileContainer.UpdateGeometry();
             var sketch = m_profileContainer.GetProfile();
+            if (sketch == null)
+            {
+                NeedToUniteCreateSolid = true;
+                return MbResultType.InconsistentSketch;
+            }
 
             
             var contour3d = sketch.GetCloseContoursC3D();
@@ -170,8 +175,7 @@ namespace VelleVel
             currentSolid = null;
             NeedToUniteCreateSolid = true;
 
-            // The contour and placement were already taken from the sketch above, so this null
-            // check only guards the steps that follow.
+            // A profile without a closed contour gives nothing to sweep.
             if (sketch == null || contour3d.Size == 0)
                 return MbResultType.InconsistentSketch;
             if (contour3d[0u] == null)
