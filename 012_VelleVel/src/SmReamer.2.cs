@@ -470,10 +470,10 @@ namespace VelleVel
       if (!Service.Set3dModelForSolid(alSol.ID, res))
         return new System.IntPtr(0);
 
-      // The part is moved only when the fixed face differs from the one it was last built for, so
-      // rebuilding with the same face never moves a part the user has placed by hand. A
-      // non-bitwise & is used here, so both sides are always evaluated.
-      if (!bCreateAlSol & bTfmExist && m_idFaceSepBodyCreatedFor != m_fixedFace.ID)
+      // A newly created part is always placed. An existing part is moved only when the fixed face
+      // differs from the one it was last built for, so rebuilding with the same face never moves a
+      // part the user has placed by hand.
+      if (bTfmExist && (bCreateAlSol || m_idFaceSepBodyCreatedFor != m_fixedFace.ID))
       { 
         if(!m_bTfmForSepBody_isValid)
           if (m_fixedFace.Geometry_hs_cs.GeometryType == GeEntity3d.Type.Plane)
