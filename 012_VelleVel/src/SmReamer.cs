@@ -517,6 +517,8 @@ namespace VelleVel
             // used.
             m_idLastUsedAlSolInBuild = alSol.ID;
             var TargetModel_wcs = base.BuildFeature3dModel(TargetModel3d_wcs);
+            if (TargetModel_wcs == System.IntPtr.Zero)
+                return System.IntPtr.Zero;
             var resultSolid = new BelneNor.MbSolid(SmUtils.RefItemFromNativePtr(TargetModel_wcs));
 
             Pelvira.Geometry.Matrix3d transt;
