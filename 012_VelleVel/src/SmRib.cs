@@ -817,7 +817,7 @@ namespace VelleVel
         {
             // The first bend face next to the picked edge is used. With no adjacent bend face the
             // rib cannot be built, and null is returned.
-            var face = m_bendEdge.ConvertToC3D<MbCurveEdge>().FindAdjacentBendFaces().FirstOrDefault();
+            var face = m_bendEdge.ConvertToC3D<MbCurveEdge>()?.FindAdjacentBendFaces().FirstOrDefault();
             if (face == null)
             {
                 return null;
