@@ -682,10 +682,12 @@ namespace VelleVel
                         MbBooleanOperationParams operationParams = new MbBooleanOperationParams(OperationType.BT_SUBTRACTION, true, new MbSNameMaker(default, default, default));
                         ActionSolid.BooleanResult(solid, MbeCopyMode.NewWithSameNames, unsuppressedSolid, MbeCopyMode.NewWithSameNames, operationParams, ref resultSolid);
                         unsuppressedSolid = resultSolid;
+                        if (unsuppressedSolid is null)
+                            McNotificator.CreateMessage(Strings.console_errorBuildFeature, NotificationEnumMgd.ntError);
                     }                   
 
                     var edges = new List<MbCurveEdge>();
-                    unsuppressedSolid.GetEdges(edges);
+                    unsuppressedSolid?.GetEdges(edges);
 
                     foreach (var edge in edges.Where(x => x.IsAnEdge()).Select(x => x.GetEntityGeometry()))
                     {
