@@ -541,8 +541,8 @@ namespace VelleVel {
             }
             finally {
                 // Runs on every exit, including failure and exception. After any build attempt the
-                // stored version equals the constructor value, without the increment flag.
-                m_readRkAlgorithmVersion = m_refKeyAlgorithmVersion;
+                // stored version equals the current version, including the increment flag.
+                m_readRkAlgorithmVersion = getRefKeyAlgorithmVersion;
                 Logger.LogInformation("Результат построения фичи {0}: {1}", _SystemName, m_buildResult);
                 // The comparison object is built lazily by OverlappingGeometry and dropped after
                 // each build. The next build gets a fresh one, so no comparison state carries over
