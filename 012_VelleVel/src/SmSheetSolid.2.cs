@@ -178,10 +178,10 @@ namespace VelleVel
             var resultSetProfile = m_profileContainer.SetProfileID(idProfile, this);
             if (resultSetProfile.IsSuccess())
             {
-                // IsClosedContour becomes true for Open and Chain profile types and is always
+                // IsClosedContour becomes false for Open and Chain profile types and is always
                 // false when the ID does not resolve to a SketchProfile. When it is true, the
                 // side-1 depth is set to the current thickness.
-                IsClosedContour = modifiedProfile != null && (modifiedProfile.ProfileGeomType == SketchProfile.GeomType.Open ||
+                IsClosedContour = modifiedProfile != null && !(modifiedProfile.ProfileGeomType == SketchProfile.GeomType.Open ||
                     modifiedProfile.ProfileGeomType == SketchProfile.GeomType.Chain);
                 if(IsClosedContour)
                 {
@@ -799,7 +799,7 @@ namespace VelleVel
             // For an open contour, thickness, side-1 depth and radius are always published. Side 2
             // follows the same TwoSides rule as the closed-contour branch.
             documentVariablesManager.OnUpdateVariable(ID, ref m_idVarThickness, m_thickness, 0, MaxLength,
-                VariableValueType.Count, Strings.param_thickness);
+                VariableValueType.Length, Strings.param_thickness);
             documentVariablesManager.OnUpdateVariable(ID, ref m_idVarDist1, m_extrusionDepthSide1, 0, MaxLength,
                 VariableValueType.Length, Strings.param_distance);
 
@@ -815,7 +815,7 @@ namespace VelleVel
             }
 
             documentVariablesManager.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, 0, MaxLength,
-                VariableValueType.Angle, Strings.param_Radius);
+                VariableValueType.Length, Strings.param_Radius);
         }
 
         public McObjectId ProfileID
