@@ -373,11 +373,14 @@ namespace VelleVel
                 return hresult.e_Fail;
 
             // The variable ids are written without checking the result, unlike every other field.
-            stream.PutId(m_idVarHeight);
-            stream.PutId(m_idVarAngle);
-            stream.PutId(m_idVarRadiusSketch);
-            stream.PutId(m_idVarRadiusBase);
-            stream.PutId(m_idVarRadiusBottom);
+            if (minorVersion >= 2)
+            {
+                stream.PutId(m_idVarHeight);
+                stream.PutId(m_idVarAngle);
+                stream.PutId(m_idVarRadiusSketch);
+                stream.PutId(m_idVarRadiusBase);
+                stream.PutId(m_idVarRadiusBottom);
+            }
 
             if (!stream.WriteVersionBlockEnd())
                 return hresult.e_Fail;
