@@ -359,7 +359,7 @@ namespace VelleVel
             var edges = new List<MbCurveEdge>();
             brick.GetEdges(edges);
 
-            // Each edge key reuses the key of its first vertex, so the vertex loop must run first.
+            // Each edge key is built from the keys of both its vertices, so the vertex loop must run first.
             foreach (MbCurveEdge edge in edges)
             {
                 MbVertex V0 = edge.GetVertex(0);
@@ -369,7 +369,7 @@ namespace VelleVel
 
                 RefKeyFEV fevEdge = new RefKeyFEV();
                 fevEdge.InitByElemID(RefKeyFEV.Topology.Edge, 44);
-                fevEdge.AppendReuse(keyPt0, RefKeyFEV.CurrentFeatureID);
+                fevEdge.AppendComposite(0, new List<RefKeyFEV> { keyPt0, keyPt1 }, 0);
                 fevEdge.SetToNativeFEV(SmUtils.ToNativePtr(edge.MPtr));
             }
 
