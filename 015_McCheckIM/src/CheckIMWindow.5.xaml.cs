@@ -592,7 +592,7 @@ namespace McCheckIM
             {
                 foreach (JsReportCheck check in report.Checks)
                 {
-                    check.EntriesLCV = new ListCollectionView(report.Check.Entries);
+                    check.EntriesLCV = new ListCollectionView(check.Entries);
                 }
                 ActiveDocRep.CheckIMReportsDict.Add(reportGuid, report);
 
