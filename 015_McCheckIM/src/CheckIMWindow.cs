@@ -437,7 +437,7 @@ namespace McCheckIM
         {
           currentlyCompletedDependenciesCount = 0;
           bool addedNewRule = false;
-          foreach (KeyValuePair<string, bool> pair in dependencies)
+          foreach (KeyValuePair<string, bool> pair in dependencies.ToList())
           {
             if (pair.Value)
             {
@@ -651,7 +651,10 @@ namespace McCheckIM
         IEnumerable<RuleClasses.JsRuleQuery> allNotFolderRules = Initializer.CheckIMSharedPanelsData.GetAllRules(jsRQ.Children);
         foreach (RuleClasses.JsRuleQuery crJsRQ in allNotFolderRules)
         {
-          if (!jsRQ.IsFolder)
+          if (crJsRQ != null
+              && !crJsRQ.IsFolder
+              && crJsRQ.SysName != null
+              && m_checksWithPlacementVisualization.Contains(crJsRQ.SysName))
           {
             result = true;
             break;
