@@ -41,7 +41,7 @@ namespace McCheckIM.ModelClasses
             {
                 // Replaces the list only when the items differ. JsModelQuery does not override
                 // Equals, so items are compared by reference.
-                if (m_models is null || !m_models.SequenceEqual(value))
+                if (m_models is null || value is null || !m_models.SequenceEqual(value))
                 {
                     m_models = value;
                 }
