@@ -108,6 +108,11 @@ namespace McCheckIM.RuleClasses
 
         private bool m_isAuxiliary;
 
+        /// <summary>
+        /// This is raised only while IsAuxiliary reassigns the count after a toggle.
+        /// </summary>
+        private bool m_isAuxiliaryToggling;
+
         private bool? m_isSingleObjectList;
 
         private Dictionary<string, HashSet<IfcIdSet>> m_ifcObjectIdsLeft = new Dictionary<string, HashSet<IfcIdSet>>();
@@ -453,12 +458,12 @@ namespace McCheckIM.RuleClasses
                 {
                     if (jsRQ.IsFolder)
                     {
-                        // An unchanged value, as in the self-assignment made by IsAuxiliary, moves
-                        // the whole count. It is added to the folder for a normal rule and
+                        // The self-assignment made by IsAuxiliary after a toggle moves the whole
+                        // count. It is added to the folder for a normal rule and
                         // subtracted for an auxiliary one. Example: a rule with 5 issues that is
                         // made auxiliary takes 5 off its folder, and made normal again it puts 5
                         // back.
-                        if (difCount == 0)
+                        if (m_isAuxiliaryToggling)
                         {
                             int value2;
 
@@ -1276,9 +1281,11 @@ namespace McCheckIM.RuleClasses
 
                     Utils.PropertyChangedNotify(this, () => IsAuxiliary, PropertyChanged);
 
-                    // Assigning the count to itself gives a zero difference, so the count setter
-                    // moves this rule's whole count into or out of the nearest folder total.
+                    // Assigning the count to itself while the toggle flag is raised makes the count
+                    // setter move this rule's whole count into or out of the nearest folder total.
+                    m_isAuxiliaryToggling = true;
                     UnresolvedIssuesCount = UnresolvedIssuesCount;
+                    m_isAuxiliaryToggling = false;
                 }
             }
         }
