@@ -550,9 +550,12 @@ namespace McCheckIM
                         {
                             ActiveDocRep.ReportView.NotifyWidthChanged();
                         }
+                    }
 
-                        // ReportView.Rule is assigned only on this path, that is, when the layout
-                        // dictionaries were empty on entry.
+                    // ReportView.Rule is assigned whenever a report is shown, whatever the
+                    // layout dictionaries held on entry.
+                    if (this.ActiveDocRep != null && this.ActiveDocRep.ReportView != null)
+                    {
                         if (Initializer.CheckIMSharedPanelsData.Reports.Any())
                         {
                             this.ActiveDocRep.ReportView.Rule = jsRQ;
