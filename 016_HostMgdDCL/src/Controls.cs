@@ -416,7 +416,8 @@ namespace HostMgd.DCL
                     if (String.IsNullOrEmpty(content.AcceptKey) && String.IsNullOrEmpty(content.CancelKey))
                     {
                         MessageBox.Show(String.Format("Dialog '{0}'\n has neither an OK nor a CANCEL button", Name));
-                        content = null;
+                        content = contents.Count > 0 ? contents.Peek() : null;
+                        window = windows.Count > 0 ? windows.Peek() : window;
                         return false;
                     }
                     // Guards against running FillBackgroundStruct more than once. It runs only for
@@ -440,6 +441,12 @@ namespace HostMgd.DCL
                     ActionTile(content.CancelKey, (s) => { DoneDialog((int)DialogResults.Cancel); }, "");
                     contents.Push(content);
                     windows.Push(window);
+                }
+                if (content == null && contents.Count > 0)
+                {
+                    content = contents.Peek();
+                    window = windows.Peek();
+                    return false;
                 }
                 return content != null;
             }
