@@ -135,6 +135,7 @@ namespace HostMgd.DCL
                 if (e.ClickCount > 1)
                 {
                     reason = 4;     // CHD_DBLCLICKED
+                    m_selIndex = (sender as ListBox).SelectedIndex;
                     if (allow_accept && m_selIndex >= 0)
                     {
                         KeyEventArgs eArg = new KeyEventArgs(Keyboard.PrimaryDevice,
