@@ -205,8 +205,7 @@ namespace HostMgd.DCL
         #region Protected methods
 
         /// <summary>
-        /// False while SetTile writes the value, so the change it causes does not fire an action;
-        /// each fire resets it to true, so only the first event after SetTile is suppressed.
+        /// False while SetTile writes the value, so the change it causes does not fire an action.
         /// </summary>
         public bool bUserChanging = true;
 
@@ -251,13 +250,14 @@ namespace HostMgd.DCL
         }
 
         /// <summary>
-        /// Clears bUserChanging before writing so the value-change handler does not raise an action
-        /// for script-driven updates.
+        /// Clears bUserChanging while writing so the value-change handler does not raise an action
+        /// for script-driven updates, and sets it again afterwards for the user's next change.
         /// </summary>
         public virtual void SetTile(string newValue)
         {
             bUserChanging = false;
             this.value = newValue;
+            bUserChanging = true;
         }
         /// <summary>
         /// Mode 4 and any value outside 0..4 are ignored.

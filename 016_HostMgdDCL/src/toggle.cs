@@ -11,8 +11,7 @@ namespace HostMgd.DCL
             // Any earlier value "0" is overwritten.
             Content = Templates.CreateFromTemplate<CheckBox>("toggle");
             (Content as CheckBox).Click += new RoutedEventHandler(check_box_Click);
-            // Starts unchecked; since SetTile clears bUserChanging, the first later fire that is
-            // not a click is suppressed.
+            // Starts unchecked.
             SetTile("0");
         }
 
