@@ -52,7 +52,7 @@ namespace VelveNix.Comparers
           {
             if (s1.Length == 1 || s2.Length == 1)
             {
-              return string.Compare(s1Start, s2Start, StringComparison.OrdinalIgnoreCase);
+              return s1.Length.CompareTo(s2.Length);
             }
 
             // On a tied first digit, the rest is compared recursively, so "12" against "13" comes
