@@ -79,7 +79,7 @@ namespace VelveNix.Helpers
         {
             // A path to a .ico or .bmp file is loaded directly and not cached. The suffix check is
             // case-sensitive, so other spellings fall through to the library lookup.
-            if (bitmapDll.EndsWith(".ico") || bitmapDll.EndsWith(".bmp"))
+            if (bitmapDll != null && (bitmapDll.EndsWith(".ico") || bitmapDll.EndsWith(".bmp")))
             {
                 if (File.Exists(bitmapDll))
                 {
