@@ -48,9 +48,9 @@ namespace VelveNix.Helpers
 
         public static bool MatchByName(string filter, string name)
         {
-            // The filter goes into the regex unescaped, except that each '*' becomes a run of
+            // The filter goes into the regex escaped, except that each '*' becomes a run of
             // local-name characters. For example, "line*" matches "Line Type", ignoring case.
-            var pattern = $@"^({filter.Replace("*", "[" + LocalNameAllowedCharacters + "]*")})$";
+            var pattern = $@"^({Regex.Escape(filter).Replace(@"\*", "[" + LocalNameAllowedCharacters + "]*")})$";
             return Regex.Match(name, pattern, RegexOptions.IgnoreCase | RegexOptions.Compiled).Success;
         }
     }
