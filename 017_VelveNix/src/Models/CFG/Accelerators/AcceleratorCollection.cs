@@ -154,7 +154,7 @@ namespace VelveNix.Models.CFG.Accelerators
             }
 
             var oldAcceleratorSection = oldFile.Root[AcceleratorsKey];
-            var oldProperty = oldAcceleratorSection.Properties.FirstOrDefault(x => string.Equals(x.Name, accelerator.Intername, StringComparison.OrdinalIgnoreCase));
+            var oldProperty = oldAcceleratorSection?.Properties.FirstOrDefault(x => string.Equals(x.Name, accelerator.Intername, StringComparison.OrdinalIgnoreCase));
             if (oldProperty == null)
             {
                 return;
