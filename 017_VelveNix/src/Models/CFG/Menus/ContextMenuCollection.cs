@@ -54,6 +54,7 @@ internal class ContextMenuCollection
             var sections = sectionsGroupedByName[RbMenusKey]
                            .SelectMany(x => x.Children)
                            .Select(x => x.Name)
+                           .Distinct(StringComparer.OrdinalIgnoreCase)
                            .Where(sectionsGroupedByName.ContainsKey)
                            .Select(x => sectionsGroupedByName[x]);
 
