@@ -118,9 +118,8 @@ namespace VelveNix.Models.CFG.Toolbars
             var posNode = file.Root[ToolbarsPosKey];
             posNode.Children.Add(position.FirstSection());
             position.FirstSection().Parent = posNode;
-            // isNew is true, yet the section is already attached; SetParent would then add it to
-            // posNode a second time on the first property set.
-            return new ToolbarPosition(new List<CfgSection> { position.FirstSection() }, true, posNode);
+            // The section is already attached, so isNew is false and SetParent leaves it alone.
+            return new ToolbarPosition(new List<CfgSection> { position.FirstSection() }, false, posNode);
         }
 
         public void DeleteToolbar(Toolbar toolbar)
