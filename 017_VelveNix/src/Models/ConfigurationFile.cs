@@ -393,6 +393,11 @@ namespace VelveNix.Models
 					// Encoding.UTF8 writes the byte order mark, so Load reads the saved file back
 					// as UTF-8.
 					using var sw = new StreamWriter(fileStream, Encoding.UTF8);
+					foreach (var property in this.Root.Properties)
+					{
+						sw.WriteLine(@"{0}={1}{2}", property.Name, property.Type, property.Value);
+					}
+
 					foreach (var section in this.Root.Children)
 					{
 						this.SaveSection(section, string.Empty, sw);
