@@ -1,5 +1,6 @@
 using VelveNix.Cfg;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace VelveNix.Models.Menus
 {
@@ -17,9 +18,13 @@ namespace VelveNix.Models.Menus
         }
 
         /// <summary>
-        /// Plain field; not read from the "CustomId" property in the sections.
+        /// Read from and stored under the "CustomId" property in the sections.
         /// </summary>
-        public int CustomId { get; set; }
+        public int CustomId
+        {
+            get => int.TryParse(Container.GetString(CustomIdKey), NumberStyles.Integer, CultureInfo.InvariantCulture, out var id) ? id : 0;
+            set => Container.SetInt(CustomIdKey, value);
+        }
 
         public string? Icon
         {
