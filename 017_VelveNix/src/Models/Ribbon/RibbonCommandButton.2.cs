@@ -93,6 +93,6 @@ namespace VelveNix.Models.Ribbon
         /// <summary>
         /// True for any of the three large styles.
         /// </summary>
-        public bool IsLarge => ButtonStyle == RibbonButtonStyle.Large || ButtonStyle == RibbonButtonStyle.LargeWithHorizontalText || ButtonStyle == RibbonButtonStyle.LargeWithoutText;
+        public bool IsLarge => ButtonStyle == RibbonButtonStyle.LargeWithText || ButtonStyle == RibbonButtonStyle.LargeWithHorizontalText || ButtonStyle == RibbonButtonStyle.LargeWithoutText;
     }
 }
