@@ -135,9 +135,7 @@ namespace VelveNix.Models.Ribbon
 
                 foreach (var tabSource in tabSources)
                 {
-                    var panel = tabSource.Panels.FirstOrDefault(x => string.Equals(x.PanelId, item.Uid, System.StringComparison.OrdinalIgnoreCase));
-
-                    if (panel != null)
+                    foreach (var panel in tabSource.Panels.Where(x => string.Equals(x.PanelId, item.Uid, System.StringComparison.OrdinalIgnoreCase)).ToList())
                     {
                         tabSource.Panels.Remove(panel);
                         // Removes the reference element from its tab so that no reference to the
