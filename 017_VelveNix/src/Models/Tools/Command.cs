@@ -61,9 +61,10 @@ namespace VelveNix.Models.Tools
 
                 if (weightString.Contains(","))
                 {
-                    // The index 1 is safe because Contains(",") came first, but ",5" leaves one
-                    // entry after RemoveEmptyEntries and throws.
-                    if (int.TryParse(weightString.Split(new[] { "," }, System.StringSplitOptions.RemoveEmptyEntries)[1], out int w))
+                    // Index 1 is read only when RemoveEmptyEntries leaves at least two entries,
+                    // so ",5" gives 0.
+                    string[] parts = weightString.Split(new[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
+                    if (parts.Length > 1 && int.TryParse(parts[1], out int w))
                     {
                         return w;
                     }
