@@ -258,10 +258,10 @@ internal class AcceleratorCollectionViewModel : TreeItemViewModel, IDropTarget
             case NotifyCollectionChangedAction.Add:
                 if (args.NewItems[0] is Accelerator newAccelerator)
                 {
-                    AcceleratorViewModel vm = new(newAccelerator, "", _file, this);
+                    AcceleratorViewModel vm = new(newAccelerator, newAccelerator.Shortcut, _file, this);
 
-                    // A new accelerator is added with an empty shortcut for its row, whatever its
-                    // stored Shortcut holds.
+                    // A new accelerator is added with its stored Shortcut as the shortcut for its
+                    // row.
                     _items.Add(vm);
 
                     SelectedItem = vm;
@@ -347,8 +347,8 @@ internal class AcceleratorCollectionViewModel : TreeItemViewModel, IDropTarget
                     Intername = tool.Intername
                 };
 
-                // Unlike AddAccelerator, the file list here comes from the accelerator collection,
-                // and the existing accelerator is found by command alone, in any file.
+                // Unlike AddAccelerator, the file list here comes from the accelerator collection;
+                // the existing accelerator is looked up by command in the chosen file.
                 List<string> fileNames = _file.AcceleratorCollection.Files;
 
                 CreateAcceleratorViewModel vm = new(accelerator, _file, this, fileNames);
@@ -362,21 +362,13 @@ internal class AcceleratorCollectionViewModel : TreeItemViewModel, IDropTarget
 
                 if (res.HasValue && res.Value)
                 {
-                    Accelerator existingAccelerator = _file.AcceleratorCollection.Accelerators.FirstOrDefault(x => x.Intername.Equals(vm.Intername, StringComparison.OrdinalIgnoreCase));
+                    Accelerator existingAccelerator = _file.AcceleratorCollection.ExistingAccelerator(vm.Intername, vm.FileSelector.SelectedFileIndex);
 
                     if (existingAccelerator == null)
                     {
-                        // The new property is attached to the section of the first existing
-                        // accelerator; if there is none, cfg is left without a parent section.
-                        if (_file.AcceleratorCollection.Accelerators.FirstOrDefault() is Accelerator acc)
-                        {
-                            acc.ParentSection.Properties.Add(cfg);
-                            cfg.ParentSection = acc.ParentSection;
-                        }
-
                         // Adding to the collection raises the Add notification that creates the
                         // row.
-                        _file.AcceleratorCollection.Accelerators.Add(accelerator);
+                        _file.AcceleratorCollection.AddAccelerator(accelerator, cfg, vm.FileSelector.SelectedFileIndex);
                     }
                     else
                     {
