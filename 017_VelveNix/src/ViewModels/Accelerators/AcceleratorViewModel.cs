@@ -232,7 +232,7 @@ internal class AcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExtended
                         "RemoveShortcut");
                 }
             }
-            else
+            else if (useShortcut != _accelerator)
             {
                 _file.AcceleratorCollection.DeleteAccelerator(useShortcut);
             }
