@@ -144,7 +144,7 @@ internal class CreateAcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExt
         // is deleted.
         if (list.Count > 1)
         {
-            list.Remove(_accelerator.Shortcut);
+            list.RemoveAll(x => string.Equals(x, _accelerator.Shortcut, StringComparison.OrdinalIgnoreCase));
             useShortcut.Shortcut = string.Join(",", list);
             // The direct parent handles the item removal when it is the collection view; otherwise
             // a "RemoveShortcut" message is sent.
