@@ -141,9 +141,8 @@ namespace VelveNix.ViewModels.Import
                 // shortcut this is gets deleted. "F2,F3" losing F2 becomes "F3".
                 if (shortcuts.Count > 1)
                 {
-                    // Remove matches exact case, unlike the case-insensitive lookup above, so a
-                    // part differing only in case stays in the list.
-                    shortcuts.Remove(accelerator.Shortcut);
+                    // Parts are matched ignoring case, as in the lookup above.
+                    shortcuts.RemoveAll(x => string.Equals(x, accelerator.Shortcut, StringComparison.OrdinalIgnoreCase));
                     current.Shortcut = string.Join(",", shortcuts);
 
                     // Other listeners are told by message token; "RemoveShortcut" and
