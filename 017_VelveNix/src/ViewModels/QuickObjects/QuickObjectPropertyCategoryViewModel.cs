@@ -37,9 +37,8 @@ namespace VelveNix.ViewModels.QuickObjects
             switch (args.Action)
             {
                 case NotifyCollectionChangedAction.Move:
-                    // Model indices are applied unchanged even though child 0 is the select-all
-                    // row, so the moved child lands one place off.
-                    Children.Move(args.OldStartingIndex, args.NewStartingIndex);
+                    // Model indices are shifted by one because child 0 is the select-all row.
+                    Children.Move(args.OldStartingIndex + 1, args.NewStartingIndex + 1);
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     // Clear also drops the select-all row.
