@@ -36,9 +36,10 @@ namespace VelveNix.ViewModels.QuickObjects
 
         public void DragOver(IDropInfo dropInfo)
         {
-            // Categories may be dropped on any category; Drop takes the object from the source's
-            // parent only.
-            if (dropInfo.Data is QuickObjectPropertyCategoryViewModel && dropInfo.TargetItem is QuickObjectPropertyCategoryViewModel)
+            // Categories may be dropped only on a category of the same object, because Drop takes
+            // the object from the source's parent only.
+            if (dropInfo.Data is QuickObjectPropertyCategoryViewModel && dropInfo.TargetItem is QuickObjectPropertyCategoryViewModel
+                && ((QuickObjectPropertyCategoryViewModel)dropInfo.Data).Parent == ((QuickObjectPropertyCategoryViewModel)dropInfo.TargetItem).Parent)
             {
                 dropInfo.DropTargetAdorner = DropTargetAdorners.Highlight;
                 dropInfo.Effects = System.Windows.DragDropEffects.Move;
