@@ -48,8 +48,12 @@ namespace VelveNix.ViewModels.QuickObjects
         {
             if (dropInfo.Data is QuickObjectPropertyCategoryViewModel && dropInfo.TargetItem is QuickObjectPropertyCategoryViewModel)
             {
-                // The shared helper sets the adorner and effects for an allowed drop.
-                DragDropHelper.SetupEffects(dropInfo);
+                // The shared helper sets the adorner and effects for an allowed drop. Moves
+                // between objects are refused, since Drop indexes both items into the source's object.
+                if (((QuickObjectPropertyCategoryViewModel)dropInfo.Data).Parent == ((QuickObjectPropertyCategoryViewModel)dropInfo.TargetItem).Parent)
+                {
+                    DragDropHelper.SetupEffects(dropInfo);
+                }
             }
             else if (dropInfo.Data is QuickObjectPropertyViewModel && dropInfo.TargetItem is QuickObjectPropertyViewModel)
             {
