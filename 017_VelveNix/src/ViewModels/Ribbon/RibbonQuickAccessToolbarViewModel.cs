@@ -28,8 +28,8 @@ internal class RibbonQuickAccessToolbarViewModel : _TreeRootViewModel
     #region Other fields
 
     /// <summary>
-    /// Both stay null until Refresh is called. Until then, the commands and GetModel would
-    /// dereference null.
+    /// Both stay null until Refresh is called. Until then, GetModel would dereference null; the
+    /// commands stay disabled.
     /// </summary>
     private CustomizationFile _file;
     private RibbonConfiguration _ribbon;
@@ -51,10 +51,13 @@ internal class RibbonQuickAccessToolbarViewModel : _TreeRootViewModel
     public RibbonQuickAccessToolbarViewModel()
     {
         _collectionView = CollectionViewSource.GetDefaultView(Children);
-        _addButtonCommand = new RelayCommand(AddButton);
-        _insertButtonCommand = new RelayCommand(InsertButton);
-        _deleteItemCommand = new RelayCommand(DeleteItem);
+        _addButtonCommand = new RelayCommand(AddButton, CanEditToolbar);
+        _insertButtonCommand = new RelayCommand(InsertButton, CanEditToolbar);
+        _deleteItemCommand = new RelayCommand(DeleteItem, CanEditToolbar);
     }
+
+    private bool CanEditToolbar() =>
+        _ribbon is { ContentFile.QuickAccessToolbarRoot.RibbonQuickAccessToolbar: not null, CommandsFile: not null };
 
     #endregion
 
@@ -230,6 +233,9 @@ internal class RibbonQuickAccessToolbarViewModel : _TreeRootViewModel
 
         _file = file;
         _ribbon = ribbon;
+        _addButtonCommand.RaiseCanExecuteChanged();
+        _insertButtonCommand.RaiseCanExecuteChanged();
+        _deleteItemCommand.RaiseCanExecuteChanged();
 
         // Children are cleared without calling Cleanup on the old view models.
         Children.Clear();
