@@ -195,9 +195,11 @@ class RibbonRootViewModel : TabViewModel, IDropTarget
                 refOfDataSource.Element.Remove();
                 refOfTargetSource.Element.AddBeforeSelf(refOfDataSource.Element);
                 // ObservableCollection.Move removes and then inserts at newIndex, so a forward
-                // move lands after the target while the XML element lands before it.
+                // move uses the index just before the target, matching the XML element position.
+                if (newIndex > oldIndex)
+                    newIndex--;
                 tabSource.Panels.Move(oldIndex, newIndex);
-                // 不需要重新计算索引
+                // 索引已按移除后的位置调整
             }
         }
         else if (dropInfo.Data is RibbonPanelSourceViewModel dataVmOfPanelSource2 &&
@@ -351,12 +353,11 @@ class RibbonRootViewModel : TabViewModel, IDropTarget
                 var parentVm = (RibbonRowViewModel)dataVm.Parent;
                 var parentModel = (RibbonRow)parentVm.GetModel();
                 var dataOldIndex = parentModel.Items.IndexOf(dataRef);
-                var dataNewIndex = parentModel.Items.IndexOf(targetRef);
                 parentVm.ShouldChangeSelection = true;
-                // Both indices are read before RemoveAt. When moving forward, the insert at the
-                // target's old index therefore places the item just after the target in the model,
-                // while the XML places it before the target.
+                // The target index is read after RemoveAt, so the item is placed just before the
+                // target in the model, as the XML places it before the target.
                 parentModel.Items.RemoveAt(dataOldIndex);
+                var dataNewIndex = parentModel.Items.IndexOf(targetRef);
                 parentModel.Items.Insert(dataNewIndex, dataRef);
                 dataRef.Element.Remove();
                 targetRef.Element.AddBeforeSelf(dataRef.Element);
@@ -366,9 +367,9 @@ class RibbonRootViewModel : TabViewModel, IDropTarget
                 var parentVm = (RibbonSplitButtonViewModel)dataVm.Parent;
                 var parentModel = (RibbonSplitButton)parentVm.GetModel();
                 var dataOldIndex = parentModel.Items.IndexOf(dataRef);
-                var dataNewIndex = parentModel.Items.IndexOf(targetRef);
                 parentVm.ShouldChangeSelection = true;
                 parentModel.Items.RemoveAt(dataOldIndex);
+                var dataNewIndex = parentModel.Items.IndexOf(targetRef);
                 parentModel.Items.Insert(dataNewIndex, dataRef);
                 dataRef.Element.Remove();
                 targetRef.Element.AddBeforeSelf(dataRef.Element);
@@ -379,8 +380,8 @@ class RibbonRootViewModel : TabViewModel, IDropTarget
             {
                 var parentModel = RibbonQuickAccessToolbarVm.GetModel();
                 var dataOldIndex = parentModel.Items.IndexOf(dataRef);
-                var dataNewIndex = parentModel.Items.IndexOf(targetRef);
                 parentModel.Items.RemoveAt(dataOldIndex);
+                var dataNewIndex = parentModel.Items.IndexOf(targetRef);
                 parentModel.Items.Insert(dataNewIndex, dataRef);
                 dataRef.Element.Remove();
                 targetRef.Element.AddBeforeSelf(dataRef.Element);
