@@ -41,8 +41,9 @@ internal class RibbonTabSelectorCollectionViewModel : _TreeRootViewModel
                 _ = args.NewItems[0] as RibbonTabSelector;
                 break;
             case NotifyCollectionChangedAction.Remove:
-                object oldItem = args.OldItems[0];
-                _TreeItemViewModel oldViewModel = Children.FirstOrDefault(x => x.GetModel() == oldItem);
+                RibbonTabSelector oldItem = args.OldItems[0] as RibbonTabSelector;
+                _TreeItemViewModel oldViewModel = Children.FirstOrDefault(x => oldItem is not null && x.GetModel() is RibbonTabSource source
+                    && string.Equals(source.Uid, oldItem.Tabs, StringComparison.OrdinalIgnoreCase));
                 if (oldViewModel is not null)
                 {
                     _ = Children.Remove(oldViewModel);
