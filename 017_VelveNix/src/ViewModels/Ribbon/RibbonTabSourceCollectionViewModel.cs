@@ -64,9 +64,8 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
         bool? result = new CreateRibbonTabSourceDialog() { DataContext = tabSourceViewModel }.ShowDialog();
         if (result.HasValue && result.Value)
         {
-            // The tab is inserted at the selected node's index, which matches the reference index
-            // only while every reference has a node.
-            _ribbon.InsertTabSource(SelectedChildIndex, tabSource);
+            // The tab is inserted before the reference of the selected node.
+            _ribbon.InsertTabSource(ReferenceIndex(SelectedChildIndex), tabSource);
         }
     }
 
@@ -77,7 +76,7 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
         MessageBoxResult result = MessageBox.Show(Resources.Message_Delete, Resources.MessageBox_Confirm, MessageBoxButton.YesNo, MessageBoxImage.Question);
         if (result == MessageBoxResult.Yes)
         {
-            _ribbon.RemoveTabSource(SelectedChildIndex);
+            _ribbon.RemoveTabSource(ReferenceIndex(SelectedChildIndex));
         }
     }
 
@@ -86,12 +85,13 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
         switch (args.Action)
         {
             case NotifyCollectionChangedAction.Add:
-                // The new node is placed at the reference's current position in the workspace list
+                // The new node is placed after the nodes of the earlier references in the workspace list
                 // and then expanded and selected.
                 if (args.NewItems[0] is RibbonTabSourceReference reference
                     && _ribbon.ContentFile.TabSourceCollection.FirstOrDefault(x => string.Equals(x.Uid, reference.TabId, StringComparison.OrdinalIgnoreCase)) is RibbonTabSource source)
                 {
-                    int index = _ribbon.WorkspaceFile.TabSourceReferenceCollection.IndexOf(reference);
+                    int index = _ribbon.WorkspaceFile.TabSourceReferenceCollection
+                        .Take(_ribbon.WorkspaceFile.TabSourceReferenceCollection.IndexOf(reference)).Count(HasTabSource);
                     RibbonTabSourceViewModel sourceViewModel = new(source, this, _file, _ribbon);
                     Children.Insert(index, sourceViewModel);
                     sourceViewModel.IsExpanded = true;
@@ -117,6 +117,16 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
                 break;
         }
     }
+
+    private bool HasTabSource(RibbonTabSourceReference reference) =>
+        _ribbon.ContentFile.TabSourceCollection.Any(x => string.Equals(x.Uid, reference.TabId, StringComparison.OrdinalIgnoreCase));
+
+    /// <summary>
+    /// The index in the workspace list of the reference shown by the node at childIndex; references
+    /// without a tab source have no node.
+    /// </summary>
+    private int ReferenceIndex(int childIndex) => _ribbon.WorkspaceFile.TabSourceReferenceCollection.IndexOf(
+        _ribbon.WorkspaceFile.TabSourceReferenceCollection.Where(HasTabSource).ElementAt(childIndex));
 
     public void Refresh(CustomizationFile file, RibbonConfiguration ribbon)
     {
