@@ -213,9 +213,9 @@ namespace VelveNix.ViewModels.Ribbon
                 panelSource.Uid = "ID_Panel" + panelSource.Text;
 
                 _ribbon.CreatePanelSource(panelSource);
-                // Inserts at the selected child's index; as noted above, that index matches the
-                // reference index only when every reference resolved to a panel.
-                _ribbon.InsertPanelSourceIntoTabSource(SelectedChildIndex, panelSource, _tabSource);
+                // Inserts before the reference of the selected child; references that resolve to
+                // no panel have no child.
+                _ribbon.InsertPanelSourceIntoTabSource(ReferenceIndex(SelectedChildIndex), panelSource, _tabSource);
             }
         }
 
@@ -235,7 +235,7 @@ namespace VelveNix.ViewModels.Ribbon
                 {
                     _shouldChangeSelection = true;
 
-                    _ribbon.InsertPanelSourceIntoTabSource(SelectedChildIndex, panelSource, _tabSource);
+                    _ribbon.InsertPanelSourceIntoTabSource(ReferenceIndex(SelectedChildIndex), panelSource, _tabSource);
                 }
             }
         }
@@ -254,6 +254,12 @@ namespace VelveNix.ViewModels.Ribbon
             }
         }
 
+        private bool HasPanelSource(RibbonPanelSourceReference reference) =>
+            _ribbon.ContentFile.PanelSourceCollection.Any(x => string.Equals(x.Uid, reference.PanelId, StringComparison.OrdinalIgnoreCase));
+
+        private int ReferenceIndex(int childIndex) =>
+            _tabSource.Panels.IndexOf(_tabSource.Panels.Where(HasPanelSource).ElementAt(childIndex));
+
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
             switch (args.Action)
@@ -261,7 +267,7 @@ namespace VelveNix.ViewModels.Ribbon
                 // Only the first new item is handled, so a multi-item Add creates only one child.
                 case NotifyCollectionChangedAction.Add when args.NewItems[0] is RibbonPanelSourceReference reference:
                     {
-                        var position = args.NewStartingIndex;
+                        var position = _tabSource.Panels.Take(args.NewStartingIndex).Count(HasPanelSource);
                         var panelSource = _ribbon.ContentFile.PanelSourceCollection.FirstOrDefault(x =>
                             string.Equals(x.Uid, reference.PanelId, StringComparison.OrdinalIgnoreCase));
 
@@ -270,8 +276,8 @@ namespace VelveNix.ViewModels.Ribbon
 
                         var viewModel = new RibbonPanelSourceViewModel(panelSource, this, _file, _ribbon.CommandsFile);
 
-                        // Uses the model's index directly, which assumes children and references
-                        // line up one to one.
+                        // The child index counts only the earlier references that resolved to a
+                        // panel source, so unresolved references do not shift it.
                         Children.Insert(position, viewModel);
 
                         if (_shouldChangeSelection)
