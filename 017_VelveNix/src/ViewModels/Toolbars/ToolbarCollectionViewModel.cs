@@ -283,7 +283,7 @@ namespace VelveNix.ViewModels.Toolbars
                             toolbarVm.Children.IndexOf(targetVm),
                             new ToolbarButtonViewModel(btn, _file.ToolCollection.Tools, toolbarVm));
 
-                        toolbarVm.MoveFlyouts(toolbarVm.Children.IndexOf(targetVm), 1);
+                        toolbarVm.MoveFlyouts(toolbarVm.Children.IndexOf(targetVm) - 1, 1);
                     }
                     else if (parent is ToolbarFlyoutViewModel flyoutVm)
                     {
@@ -407,7 +407,7 @@ namespace VelveNix.ViewModels.Toolbars
                         toolbarVm.Children.IndexOf(targetVm),
                         new ToolbarControlViewModel(tbControl, _file.ToolCollection.Tools, toolbarVm));
 
-                    toolbarVm.MoveFlyouts(toolbarVm.Children.IndexOf(targetVm), 1);
+                    toolbarVm.MoveFlyouts(toolbarVm.Children.IndexOf(targetVm) - 1, 1);
                 }
             }
             else if (dropInfo.Data is ToolbarItemBaseViewModel)
@@ -488,23 +488,30 @@ namespace VelveNix.ViewModels.Toolbars
                         {
                             ToolbarFlyoutViewModel dataFlyoutVm = (ToolbarFlyoutViewModel)dataItem;
                             int targetInd = targetVmInsertIndex;
+                            bool forward = targetVmInsertIndex > dataFlyoutVm.Start;
                             for (int i = dataFlyoutVm.Start; i <= dataFlyoutVm.End; i++)
                             {
-                                DragDropHelper.Move(parent.Items[i], item2);
-                                parent.Items.Move(i, targetInd++);
+                                int from = forward ? dataFlyoutVm.Start : i;
+                                int to = forward ? targetVmInsertIndex : targetInd++;
+                                // The section goes where the item now at 'to' is, as Items.Move does.
+                                DragDropHelper.Move(parent.Items[from], parent.Items[to]);
+                                parent.Items.Move(from, to);
                             }
                             targetParentVm.Children.Move(dataVmIndex, targetVmIndex);
-
-                            // For example, a flyout of 3 children moved to model index 2 gets
-                            // Start 2 and End 4.
-                            dataFlyoutVm.Start = targetVmInsertIndex;
-                            dataFlyoutVm.End = targetVmInsertIndex + dataFlyoutVm.Children.Count - 1;
                         }
                         else
                         {
                             DragDropHelper.Move(item1, item2);
                             parent.Items.Move(dataVmInsertIndex, targetVmInsertIndex);
                             targetParentVm.Children.Move(dataVmIndex, targetVmIndex);
+                        }
+
+                        // Every flyout the move passed has shifted in Items, so all ranges are
+                        // taken again from the children.
+                        foreach (var flyout in targetParentVm.Children.OfType<ToolbarFlyoutViewModel>())
+                        {
+                            flyout.Start = targetParentVm.InsertIndex(targetParentVm.Children.IndexOf(flyout));
+                            flyout.End = flyout.Start + flyout.Children.Count - 1;
                         }
                     }
                 }
