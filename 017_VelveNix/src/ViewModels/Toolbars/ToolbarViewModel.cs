@@ -416,7 +416,7 @@ namespace VelveNix.ViewModels.Toolbars
                 Children.Insert(SelectedChildIndex,
                     new ToolbarButtonViewModel(button, _file.ToolCollection.Tools, this));
                 // Only flyouts after the new child need their Items range moved.
-                MoveFlyouts(SelectedChildIndex, 1);
+                MoveFlyouts(SelectedChildIndex - 1, 1);
             }
         }
 
@@ -452,7 +452,7 @@ namespace VelveNix.ViewModels.Toolbars
                 _toolbar.Items.Insert(insert, control);
                 Children.Insert(SelectedChildIndex,
                     new ToolbarControlViewModel(control, _file.ToolCollection.Tools, this));
-                MoveFlyouts(SelectedChildIndex, 1);
+                MoveFlyouts(SelectedChildIndex - 1, 1);
             }
         }
 
@@ -496,7 +496,7 @@ namespace VelveNix.ViewModels.Toolbars
                 var flyout = new ToolbarFlyoutViewModel(_toolbar, insert, insert + 1, _file, this);
                 Children.Insert(SelectedChildIndex, flyout);
                 // Two Items were added in front of later flyouts, so their ranges move by 2.
-                MoveFlyouts(SelectedChildIndex, 2);
+                MoveFlyouts(SelectedChildIndex - 1, 2);
             }
         }
 
@@ -515,7 +515,7 @@ namespace VelveNix.ViewModels.Toolbars
             _toolbar.Insert(insert, config);
             _toolbar.Items.Insert(insert, separator);
             Children.Insert(SelectedChildIndex, new ToolbarSeparatorViewModel(separator, this));
-            MoveFlyouts(SelectedChildIndex, 1);
+            MoveFlyouts(SelectedChildIndex - 1, 1);
         }
 
         public ICommand DeleteCommand
@@ -545,10 +545,11 @@ namespace VelveNix.ViewModels.Toolbars
                         _toolbar.Items.RemoveAt(i);
                     }
 
+                    var index = SelectedChildIndex;
                     Children.Remove(flyout);
                     // The later flyouts shift back by the number of items the removed flyout
                     // covered.
-                    MoveFlyouts(SelectedChildIndex, -flyout.Children.Count);
+                    MoveFlyouts(index - 1, -flyout.Children.Count);
                  }
                 else
                 {
@@ -556,8 +557,9 @@ namespace VelveNix.ViewModels.Toolbars
                     var item = _toolbar.Items[removeIndex];
                     item.RemoveFromParents();
                     _toolbar.Items.Remove(item);
+                    var index = SelectedChildIndex;
                     Children.Remove(SelectedChild);
-                    MoveFlyouts(SelectedChildIndex, -1);
+                    MoveFlyouts(index - 1, -1);
                 }
             }
         }
@@ -667,7 +669,7 @@ namespace VelveNix.ViewModels.Toolbars
         public int SynchronizationIndex(int index)
         {
             var count = 0;
-            for (var i = 0; i < index; i++)
+            for (var i = 0; i < index && i < Children.Count; i++)
             {
                 if (Children[i] is ToolbarFlyoutViewModel)
                 {
