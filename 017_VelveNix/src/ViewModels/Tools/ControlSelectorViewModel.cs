@@ -120,6 +120,7 @@ namespace VelveNix.ViewModels.Tools
                     RaisePropertyChanged(nameof(FilterString));
                     RaisePropertyChanged(nameof(IsSearchButtonEnabled));
                     RaisePropertyChanged(nameof(SearchButtonImageSource));
+                    _clearFilterCommand?.RaiseCanExecuteChanged();
                     CollectionView.Refresh();
                 }
             }
