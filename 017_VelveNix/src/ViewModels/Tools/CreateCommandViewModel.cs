@@ -43,6 +43,7 @@ namespace VelveNix.ViewModels.Tools
                 {
                     _command.Intername = value;
                     RaisePropertyChanged(nameof(Intername));
+                    RaisePropertyChanged(nameof(IsValid));
                 }
             }
         }
