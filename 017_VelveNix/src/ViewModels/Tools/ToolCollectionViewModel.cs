@@ -175,6 +175,7 @@ internal class ToolCollectionViewModel : ViewModelBase
                 RaisePropertyChanged(nameof(FilterString));
                 RaisePropertyChanged(nameof(IsSearchButtonEnabled));
                 RaisePropertyChanged(nameof(SearchButtonImageSource));
+                _clearFilterCommand.RaiseCanExecuteChanged();
 
                 // The comparer must receive the new text before the filter is reassigned, because
                 // reassigning re-sorts the view with it.
@@ -255,7 +256,7 @@ internal class ToolCollectionViewModel : ViewModelBase
     public ICommand CreateVirtualCommandCommand => _createVirtualCommandCommand;
 
     /// <summary>
-    /// Requires SelectedItem to be non-null, because its Intername seeds RealCommandName.
+    /// The selected command's Intername, if any, seeds RealCommandName; the dialog can pick another.
     /// </summary>
     private void CreateVirtualCommand()
     {
@@ -270,7 +271,7 @@ internal class ToolCollectionViewModel : ViewModelBase
             Type = Command.CommandType.Application,
             Weight = 0,
             // Default value of the Real Command property is the Intername property of the selected command.
-            RealCommandName = SelectedItem.Intername
+            RealCommandName = SelectedItem?.Intername
         };
 
         var vm = new CreateCommandViewModel(newCommand, _file, _file.FileNames);
