@@ -163,7 +163,7 @@ internal class WindowNameViewModel : ViewModelBase
     public ICommand MoveDownCommand =>
         _moveDownCommand ?? (_moveDownCommand = new RelayCommand(MoveDown, () => CanMoveDown));
 
-    public bool CanMoveDown => SelectedNameIndex < Names.Count - 1;
+    public bool CanMoveDown => SelectedNameIndex != -1 && SelectedNameIndex < Names.Count - 1;
 
     private void MoveDown()
     {
