@@ -38,7 +38,7 @@ namespace VelveNix.Views
         /// <summary>
         /// Asks the view model to save unless it has already agreed to close; a false answer
         /// cancels the close. The view model is unsubscribed and messenger registrations are
-        /// cleared even when the close is cancelled.
+        /// cleared only when the close is not cancelled.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
@@ -48,7 +48,12 @@ namespace VelveNix.Views
                 if (!vm.ShouldClose)
                 {
                     var r = vm.AskForSave();
-                    if (!r) e.Cancel = true;
+                    if (!r)
+                    {
+                        e.Cancel = true;
+                        base.OnClosing(e);
+                        return;
+                    }
                 }
                 vm.Unsubscribe();
             }
