@@ -27,8 +27,9 @@ namespace VelveNix.Views.Tools
     
     private void OkButton_OnClick(object sender, RoutedEventArgs e)
     {
-      // This cast throws if nothing is selected in the combo box when OK is pressed.
-      IconName = ((IconViewModel)IconSelector.SelectedItem).Name;
+      // Nothing may be selected in the combo box when OK is pressed.
+      var selected = IconSelector.SelectedItem as IconViewModel;
+      IconName = selected != null ? selected.Name : string.Empty;
       DialogResult = true;
     }
 
