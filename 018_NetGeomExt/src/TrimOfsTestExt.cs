@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 using System.Xml.Linq;
 using Pelvira;
 using Pelvira.Geometry;
@@ -351,9 +352,10 @@ namespace NetGeomExt
                 result = 0d;
                 if (attr == null)
                     return false;
-                // Parsing uses the current culture, which must match the one used to write the
-                // file.
-                return Double.TryParse(attr.Value, out result);
+                // Parsing tries the invariant culture first (used for tolerances), then the
+                // current culture (used for distances).
+                return Double.TryParse(attr.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)
+                    || Double.TryParse(attr.Value, out result);
             }
 
             private static Tolerance ParseTolerance(XElement node)
@@ -362,9 +364,9 @@ namespace NetGeomExt
                 if (TryParseDoubleAttr(node.Attribute(EQUAL_POINT_ATTR_NAME), out eqPoint) &&
                     TryParseDoubleAttr(node.Attribute(EQUAL_VECTOR_ATTR_NAME), out eqVector))
                 {
-                    // The Tolerance constructor takes the vector tolerance first and the point
+                    // The Tolerance constructor takes the point tolerance first and the vector
                     // tolerance second.
-                    return new Tolerance(eqVector, eqPoint);
+                    return new Tolerance(eqPoint, eqVector);
                 }
                 // If either value is missing, both fall back to the global tolerance.
                 return Tolerance.Global;
