@@ -30,7 +30,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
     /// <summary>
     /// Queues items instead of running them and hands this command to History3dService. A single
-    /// item is queued without a check, and null is queued as a null item. The command is passed on
+    /// item, null included, is queued only if CanExecuteForItem accepts it. The command is passed on
     /// even when nothing was queued.
     /// </summary>
     public override void Execute(object parameter)
@@ -51,7 +51,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
           Tree = item.Tree as TreeViewModel;
         }
-        TreeItems.Add(item);
+        if (CanExecuteForItem(item))
+        {
+          TreeItems.Add(item);
+        }
       }
       else
       {
