@@ -213,7 +213,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (ObjectIsGcsElement && ObjectId == McObjectId.Null)
             {
                 var gcsElementItem = EnsureGcsElement();
-                if (gcsElementItem != null)
+                if (gcsElementItem != null && gcsElementItem != this)
                 {
                     return gcsElementItem.IsUsefulForInputOverride();
                 }
