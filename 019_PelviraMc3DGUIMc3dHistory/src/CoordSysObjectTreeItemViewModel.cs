@@ -156,8 +156,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (gcsElement == null)
                 return null;
 
-            // The tree is changed only while a command runs. Otherwise the first sibling with the
-            // same element type is returned as it is.
+            // The tree is changed only while a command runs. Otherwise the first sibling bound to
+            // an object with the same element type is returned as it is.
             if (McObjectManager.IsInCommand)
             {
                 var newViewModel = new CoordSysObjectTreeItemViewModel(gcsElement.ID);
@@ -183,7 +183,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             else
             {
                 foreach (CoordSysObjectTreeItemViewModel item in parent.Items)
-                    if (item.GcsElementType == GcsElementType)
+                    if (item.GcsElementType == GcsElementType && !item.ObjectId.IsNull)
                         return item;
 
                 return null;
