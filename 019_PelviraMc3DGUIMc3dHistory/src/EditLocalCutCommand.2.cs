@@ -31,9 +31,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
         protected override void ExecuteForItem(TreeItemViewModel item)
         {
-            // The method returns when CanExecuteForItem succeeds, so the edit below runs only for
-            // items it rejects.
-            if (CanExecuteForItem(item))
+            // The method returns when CanExecuteForItem fails, so the edit below runs only for
+            // items it accepts.
+            if (!CanExecuteForItem(item))
                 return;
             McObjectId planeId = ((PlanarSketchTreeItemViewModel)item).ObjectId;
             var sketch = planeId.GetObjectOfType<PlanarSketch>();
