@@ -256,6 +256,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
         SweepPathTreeItemViewModel pathItem= null;
 
+        if(pathIds.Count == 0)
+          return;
+
         // One id uses the single-object constructor, several use the array constructor.
         if(pathIds.Count > 1)
           pathItem = new SweepPathTreeItemViewModel(pathIds.ToArray());
