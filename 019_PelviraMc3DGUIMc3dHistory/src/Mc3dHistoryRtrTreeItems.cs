@@ -1134,13 +1134,14 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 return;
             }
 
-            // An item is registered only when it gets its first owner. Moving from one owner to
-            // another only unregisters it from the old owner.
+            // An item is unregistered from its old owner, if any, and registered with the new
+            // owner, if any.
             if (Owner != null)
             {
                 Owner.ForgetObjectItem(this);
             }
-            else if (newOwner != null)
+
+            if (newOwner != null)
             {
                 newOwner.RememberObjectItem(this);
 
