@@ -284,12 +284,15 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             {
                 return;
             }
-            // When an owner already exists the item is only forgotten and the method returns;
-            // registration with the new owner happens on a later change that starts with no owner.
+            // When an owner already exists the item is forgotten by it before it is registered
+            // with the new owner.
             if (Owner != null)
             {
                 Owner.ForgetObjectItem(this);
-                return;
+                if (newOwner == null)
+                {
+                    return;
+                }
             }
             if (newOwner != null)
             {
