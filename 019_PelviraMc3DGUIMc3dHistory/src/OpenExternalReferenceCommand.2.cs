@@ -42,7 +42,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                     McNativeGate.SetSystemVariable(SystemVariable.FILEDIA, false);
                 McContext.ExecuteCommand("OPEN \"" + xRefDocument.Path + "\"^M");
                 if (fileDialogFlag)
-                    McContext.ExecuteCommand("FILEDIA 1");
+                    McContext.ExecuteCommand("FILEDIA 1^M");
             }
         }
     }
