@@ -501,9 +501,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                                     else
                                     {
                                         HistoryItem hi = oid1.GetObjectOfType<HistoryItem>();
-                                        if (hi != null)
+                                        var hiGeoms = hi?.GetPreviewGraphics();
+                                        if (hiGeoms != null)
                                         {
-                                            runGeoms.AddRange(hi.GetPreviewGraphics());
+                                            runGeoms.AddRange(hiGeoms);
                                         }
                                     }
                                 }
@@ -1179,6 +1180,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
             ClearSelectionLocked = true;
 
+            LockClearSelectionTimer?.Stop();
             LockClearSelectionTimer = new DispatcherTimer(new TimeSpan(0, 0, 0, 0, 100), DispatcherPriority.Input, (s, e) =>
             {
                 LockClearSelectionTimer.Stop();
