@@ -258,6 +258,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         void LockClearSelection()
         {
             this.ClearSelectionLocked = true;
+            this.LockClearSelectionTimer?.Stop();
             this.LockClearSelectionTimer =
                 new System.Windows.Threading.DispatcherTimer(
                     new TimeSpan(0, 0, 0, 0, 100),
@@ -1553,6 +1554,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 {
                     arrSourceTreeItem = item as ArraySourceFolderTreeItemViewModel;
                     if (arrSourceTreeItem != null) break;
+                }
+                if (arrSourceTreeItem == null)
+                {
+                    return;
                 }
 
                 var itemsOfSolutionFolderType = arrSourceTreeItem.Items;
