@@ -163,6 +163,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 			{
 				_instance = null;
 				History3dView._history3dView = null;
+				TabIsRegistered = false;
 			}
 
 			// Not reached when there is no tab manager.
