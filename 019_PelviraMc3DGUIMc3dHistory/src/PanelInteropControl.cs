@@ -154,6 +154,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             {
                 _instance = null;
                 _history3dView = null;
+                TabIsRegistered = false;
             }
             
             Images.Uninitialize();
