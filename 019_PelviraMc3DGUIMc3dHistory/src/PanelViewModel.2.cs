@@ -773,11 +773,20 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
       /// </summary>
       public void OnCloseDocument(McDocument document)
       {
-         // The tree is removed by the closing document's own id. This matches only when that id is
-         // the same sheet id the tree was stored under.
-         if(document != null && HistoryTrees.ContainsKey(document.ID))
+         // Trees are stored under sheet ids: the closing document's own tree and the trees of its
+         // sheets are removed.
+         if(document != null)
          {
-            HistoryTrees.Remove(document.ID);
+            var sheetIds = new List<McObjectId>();
+            foreach(var pair in HistoryTrees)
+            {
+               var treeDoc = pair.Value?.GetDocument();
+               var topDoc = treeDoc?.GetTopDoc();
+               if(pair.Key == document.ID || (topDoc != null && topDoc.ID == document.ID))
+                  sheetIds.Add(pair.Key);
+            }
+            foreach(var sheetId in sheetIds)
+               HistoryTrees.Remove(sheetId);
          }
       }
 
@@ -846,9 +855,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             string.Compare(commandName, BlockEditCommandName, true) == 0)
          {
             // Runs for both 3DREFEDIT and -3DBEDIT, matched case-insensitively, so the tree state
-            // is saved before the editor replaces the view. No null check is made here, so these
-            // commands are expected only while a sheet tree is active.
-            ActiveHistoryTree.Backup();
+            // is saved before the editor replaces the view.
+            ActiveHistoryTree?.Backup();
          }
       }
 
@@ -865,7 +873,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
          {
             // если дерево заблокировано (активно После Изменения), то восстановления дерева из BACKUP не производим
             if(!McNativeGate.IsExternalEditorActive())
-               ActiveHistoryTree.RestoreFromBackup();
+               ActiveHistoryTree?.RestoreFromBackup();
          }
       }
 
