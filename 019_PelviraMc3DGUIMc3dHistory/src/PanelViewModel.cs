@@ -661,7 +661,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             {
                 // The tree is backed up when block or reference editing starts and restored when
                 // the matching close command ends. Names are compared case-insensitively.
-                ActiveHistoryTree.Backup();
+                ActiveHistoryTree?.Backup();
             }
         }
 
@@ -675,7 +675,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 // No restore happens while an external editor is active.
                 if (!McNativeGate.IsExternalEditorActive())
                 {
-                    ActiveHistoryTree.RestoreFromBackup();
+                    ActiveHistoryTree?.RestoreFromBackup();
                 }
             }
         }
