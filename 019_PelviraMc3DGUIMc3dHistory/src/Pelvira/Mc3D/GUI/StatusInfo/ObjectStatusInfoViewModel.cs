@@ -171,6 +171,9 @@ namespace Pelvira.Mc3D.GUI.StatusInfo
                 _records = null;
                 _hasStatusInfo = false;
             }
+            NotifyPropertyChanged(nameof(ObjectName));
+            NotifyPropertyChanged(nameof(Records));
+            NotifyPropertyChanged(nameof(HasStatusInfo));
             UpdatePresentation();
         }
 
