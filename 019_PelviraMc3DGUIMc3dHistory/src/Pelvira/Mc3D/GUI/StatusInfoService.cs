@@ -123,7 +123,7 @@ namespace Pelvira.Mc3D.GUI
                 if (objectId.IdentifiesObjectOfTypeID(CoordSysObject.TypeID))
                 {
                     CoordSysObject hItem = objectId.GetObjectOfType<CoordSysObject>();
-                    if (hItem != null && hItem.IsGCSObject)
+                    if (hItem != null && !hItem.IsGCSObject)
                     {
                         // hide the window before the command is started, otherwise the dialog will be hidden by the status window.
                         HideStatusInfoWindow();
