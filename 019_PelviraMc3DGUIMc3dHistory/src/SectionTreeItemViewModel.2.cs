@@ -138,7 +138,11 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
       RemoveAllChildren ();
 
-      foreach (var childId in view.AttachedLocalCuts)
+      var cuts = view.AttachedLocalCuts;
+      if ( cuts == null )
+        return;
+
+      foreach (var childId in cuts)
       {
         PlanarSketchTreeItemViewModel childItem = null;
 
