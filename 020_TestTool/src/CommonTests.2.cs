@@ -1451,9 +1451,10 @@ namespace TestTool
                 foreach (Param row in tableList)
                 {
                     // Handles are stored with a trailing semicolon, so "0x1A;0x2B;" splits into
-                    // three pieces and counts as two objects; int.Parse throws on a non-numeric
-                    // count cell.
-                    if (row.Value[objectsStr].Split(';').Length-1 != int.Parse(row.Value[objectCountStr]))
+                    // three pieces and counts as two objects; an empty or non-numeric count cell
+                    // counts as a mismatch.
+                    int count;
+                    if (!int.TryParse(row.Value[objectCountStr], out count) || row.Value[objectsStr].Split(';').Length-1 != count)
                     {
                         success = false;
                         // A mismatched row is coloured but the loop goes on, so all wrong rows are
@@ -1535,9 +1536,8 @@ namespace TestTool
                                 temp1=true;
                             }
                         }
-                        // A contour passes only when every point matched; any mismatch makes the
-                        // result false at that contour, and a later matching contour can set it
-                        // back to true, so the last contour with equal point counts decides.
+                        // A contour passes only when every point matched; any mismatch, in points
+                        // or in point count, ends the comparison with false.
                         if (temp&&!temp1)
                         {
                             McContext.ShowNotification("true");
@@ -1549,8 +1549,13 @@ namespace TestTool
                             {
                                 McContext.ShowNotification("false");
                                 result=false;
+                                return result;
                             }
                         }
+                    }
+                    else
+                    {
+                        return false;
                     }
                 }
             }
