@@ -1130,6 +1130,7 @@ namespace TestTool
 		public static bool CompareHatch(Hatch hatch1, Hatch hatch2, Point3d point1, Point3d point2)
 		{
 			bool isEqual = false;
+			bool isMismatch = false;
 			Point3d basePoint = new Point3d(hatch1.Origin.X - point1.X, hatch1.Origin.Y - point1.Y, 0.0);
 			Point3d basePoint1 = new Point3d(hatch2.Origin.X - point2.X, hatch2.Origin.Y - point2.Y, 0.0);
 			if (hatch1.Contours.Count == hatch2.Contours.Count)
@@ -1138,6 +1139,11 @@ namespace TestTool
 				for (int i = 0; i < hatch1.Contours.Count; i++)
 				{
 					McContext.ShowNotification("for1");
+					if (hatch1.Contours[i].Points.Count != hatch2.Contours[i].Points.Count)
+					{
+						isMismatch = true;
+						isEqual = false;
+					}
 					if (hatch1.Contours[i].Points.Count == hatch2.Contours[i].Points.Count)
 					{
 						McContext.ShowNotification("if2");
@@ -1156,13 +1162,13 @@ namespace TestTool
 							else
 								isFalse = true;
 						}
-						// isEqual is reassigned for each contour whose point count matches.
-						// Contours with different counts leave it unchanged, so the last such
-						// contour decides the result. With no contours, the result is false.
+						// A fully matching contour sets isEqual only if no earlier contour
+						// differed. Any differing contour makes the result false. With no
+						// contours, the result is false.
 						if (isTrue && !isFalse)
                         {
 							McContext.ShowNotification("true");
-							isEqual = true;
+							isEqual = !isMismatch;
 						}
 							
 						// The outer condition is always true. Any differing point sets isEqual to
@@ -1171,6 +1177,7 @@ namespace TestTool
 							if (isFalse)
                             {
 								McContext.ShowNotification("false");
+								isMismatch = true;
 								isEqual = false;
 							}
 								
