@@ -468,6 +468,7 @@ namespace TestTool
                 processInfo.UseShellExecute = false;
 
                 Process process = Process.Start(processInfo);
+                process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
             }
         }
