@@ -1229,7 +1229,7 @@ namespace Pelvira.WinForms.Controls
                         {
                             // Новая позиция - это прошлая длина - длина элемента, т.к. findleftbound - возвращает
                             // стартовую позицию.
-                            newPos = newPos - ((CurrentElement as RichEdit.PrintElement).Length - m_posInElement);
+                            newPos = newPos - m_posInElement;
                             newPosInElement = 0;
                         }
                         else
