@@ -434,9 +434,13 @@ namespace Pelvira.WinForms.Controls
       {
         // Main-item conditions test the element's props. Other conditions and m_ExQuery test its
         // subitem. Example for key K: .//element[@chk=1 and prop[...]]/subitem[ex and
-        // prop[...]]/prop[@name="K"].
-        queryExceptionComplete = String.Format(".//element[@chk=1{0}]/subitem[{1}{2}]/prop[@name=\"{3}\"]",
-          queryMainItem, m_ExQuery, queryExceptionItem, sKeyName);
+        // prop[...]]/prop[@name="K"]. Without m_ExQuery there are no subitems: K is read from the
+        // element's props.
+        if (string.IsNullOrEmpty(m_ExQuery))
+          queryExceptionComplete = String.Format(".//element[@chk=1{0}]/prop[@name=\"{1}\"]", queryMainItem, sKeyName);
+        else
+          queryExceptionComplete = String.Format(".//element[@chk=1{0}]/subitem[{1}{2}]/prop[@name=\"{3}\"]",
+            queryMainItem, m_ExQuery, queryExceptionItem, sKeyName);
       }
 
       return queryExceptionComplete;
