@@ -33,6 +33,8 @@ namespace Pelvira.WinForms.Controls
                         int iTextLength = inLevel.LevelText.Length - iPostfixLength; // длинна текста    
                         NumerationLevel outLevel = new NumerationLevel(inLevel.LevelText.Substring(0, iTextLength), inLevel.Postfix, inLevel.Mode); // уровень
                         outLevel.SetIndents(inLevel.FirstLineIndent, inLevel.LineIndent);
+                        outLevel.StartIndex = inLevel.StartIndex;
+                        outLevel.LevelTextSeparator = inLevel.LevelTextSeparator;
                         m_levels[i] = outLevel;
                     }
                 }
