@@ -113,9 +113,8 @@ namespace Pelvira.WinForms.Controls
                     if (float.IsNaN(_firstLineIndent))
                     {
                         // NaN means the value is inherited from the list level, then from the
-                        // document default, and finally from the constant -18. _owner.Parent is
-                        // dereferenced here before the null check below.
-                        if (_iNumDescriptorId != 0 && _owner.Parent.NumerationDescriptors.TryGetValue(_iNumDescriptorId, out NumerationDescriptor descriptor))
+                        // document default, and finally from the constant -18.
+                        if (_iNumDescriptorId != 0 && _owner.Parent != null && _owner.Parent.NumerationDescriptors.TryGetValue(_iNumDescriptorId, out NumerationDescriptor descriptor))
                             return descriptor.Levels[this._iNumerationLevel].FirstLineIndent;
                         if (_owner.Parent != null)
                             return _owner.Parent.FirstLineIndentDefault;
@@ -140,7 +139,7 @@ namespace Pelvira.WinForms.Controls
                     {
                         // Uses the same fallback chain as FirstLineIndent, with 36 as the final
                         // constant.
-                        if (_iNumDescriptorId != 0 && _owner.Parent.NumerationDescriptors.TryGetValue(_iNumDescriptorId, out NumerationDescriptor descriptor))
+                        if (_iNumDescriptorId != 0 && _owner.Parent != null && _owner.Parent.NumerationDescriptors.TryGetValue(_iNumDescriptorId, out NumerationDescriptor descriptor))
                             return descriptor.Levels[this._iNumerationLevel].LineIndent;
                         if (_owner.Parent != null)
                             return _owner.Parent.LineIndentDefault;
@@ -182,9 +181,8 @@ namespace Pelvira.WinForms.Controls
                 }
                 set
                 {
-                    // The change test always uses the 240 factor, even when the value is stored
-                    // with the 50.8 factor.
-                    if (_lineSpacing != value * 240f)
+                    // The change test uses the same factor as the one the value is stored with.
+                    if (_lineSpacing != value * (_lineSpacingMult ? 240f : 50.8f))
                     {
                         if (_lineSpacingMult)
                             _lineSpacing = value * 240f; // 240 - one line
