@@ -542,7 +542,7 @@ namespace Pelvira.WinForms.Controls
 		}
 		#endregion
 		#region rtf convert
-		protected static string plainToRtf(string plain)
+		protected static string plainToRtf(string plain, bool escape = true)
 		{
 			StringBuilder rtfText = new StringBuilder(@"{\rtf1");
 			rtfText.Append(@"\ansi");
@@ -569,7 +569,7 @@ namespace Pelvira.WinForms.Controls
 							rtfText.Append(" ");
 						}
 
-						rtfText.Append(rows[i]);
+						rtfText.Append(escape ? rows[i].Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}") : rows[i]);
 						rtfText.Append(@"\par");
 					}
 					rtfText.Append("}");
@@ -940,6 +940,7 @@ namespace Pelvira.WinForms.Controls
 					(Document.Elements[Caret.CurrentElementIndex - 1] as ParagraphDelimiter).Properties.NumerationDescriptorID != 0)
 					{
 						bool bShiftPressed = (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
+						bool bLevelLowered = false;
 
 						if (sText == "\t")
 						{
@@ -981,7 +982,10 @@ namespace Pelvira.WinForms.Controls
 							{
 								if (bShiftPressed)
 								{
-									parDel.Properties.NumerationLevel++;
+									if (bLevelLowered)
+									{
+										parDel.Properties.NumerationLevel++;
+									}
 								}
 								else
 								{
@@ -1042,6 +1046,7 @@ namespace Pelvira.WinForms.Controls
 								if (bShiftPressed)
 								{
 									// Levels are never lowered below zero by Shift+Tab.
+									bLevelLowered = parDel.Properties.NumerationLevel > 0;
 									if (parDel.Properties.NumerationLevel > 0)
 									{
 										parDel.Properties.NumerationLevel--;

@@ -209,7 +209,8 @@ namespace Pelvira.WinForms.Controls {
                         McEmbededBlock curBlock = Document.Elements[i] as McEmbededBlock;
                         string bodyStr = McEmbedHelper.GetVisibleEmbedTextWithTags(curBlock.Source);
 
-                        bodyStr = plainToRtf(bodyStr);
+                        // The visible value is RTF already: it is wrapped, not escaped.
+                        bodyStr = plainToRtf(bodyStr, false);
                         McEmbededBlock eb = new McEmbededBlock(Document, curBlock.Source);
                         eb.TextProperties.CopyFrom(curBlock.TextProperties);
                         eb.UpdateVisibleValue(bodyStr);
