@@ -36,6 +36,7 @@ namespace Pelvira.WinForms.Controls
             int pos = Caret.Position;
             int selLength = Caret.SelectionLength;
             int iSelStart = 0, iSelEnd = 0;
+            bool bracketsInserted = false;
             Caret.GetSelectionPositions(out iSelStart, out iSelEnd);
             // The first lambda is the undo step. When a selection was wrapped, it deletes the
             // single characters at iSelStart and iSelEnd, the positions where the two brackets
@@ -43,7 +44,7 @@ namespace Pelvira.WinForms.Controls
             History.ExecuteAndStore(() => {
                 if (iSelStart != iSelEnd)
                 {
-                    if (iSelStart > 0)
+                    if (iSelStart > 0 && bracketsInserted)
                     {
                         Caret.SelectionStart = iSelStart;
                         Caret.SelectionLength = 1;
@@ -80,6 +81,7 @@ namespace Pelvira.WinForms.Controls
                     // The bracketing is skipped when the selection crosses a paragraph.
                     if (IsAnyParagraphSelected() == false)
                     {
+                        bracketsInserted = true;
                         Caret.SelectionStart = Caret.Position;
                         Caret.SelectionLength = 0;
                         // The caret can sit at either end of the selection. The bracket nearest
