@@ -387,9 +387,9 @@ namespace Pelvira.WinForms.Controls
                         var index = char.IsWhiteSpace(sStrToInsert[0]) ^ (text.Text.Length > 0 && char.IsWhiteSpace(text.Text[0]));
                         if (index)
                         {
-                            // Typing a space after a word character splits the word there, so the
-                            // space starts its own element.
-                            if (char.IsWhiteSpace(sStrToInsert[0]) && m_posInElement > 0 && !char.IsWhiteSpace(text.Text[m_posInElement - 1]))
+                            // Typing a space after a word character, or a word character after a
+                            // space, splits the element there, so the new character starts its own.
+                            if (m_posInElement > 0 && char.IsWhiteSpace(sStrToInsert[0]) != char.IsWhiteSpace(text.Text[m_posInElement - 1]))
                             {
                                 Split();
                             }
