@@ -215,9 +215,9 @@ namespace Pelvira.WinForms.Controls
                                 () => {
                                     Pelvira.Text.McEmbedHelper.SetEmbedFieldInfo(nodeEmbeddedBlock, "mcstream", sOldStream);
                                     Guid clsid = Guid.Empty;
-                                    // An unparsable old class id aborts the rest of the undo,
-                                    // leaving only the stream restored.
-                                    try { clsid = new Guid(sOldGuid); } catch { return; }
+                                    // Escape backslashes are stripped before parsing. A missing or
+                                    // unparsable old class id removes the class field.
+                                    Guid.TryParse((sOldGuid ?? string.Empty).Replace(@"\", ""), out clsid);
                                     if (clsid != Guid.Empty) {
                                         Pelvira.Text.McEmbedHelper.SetEmbedFieldInfo(nodeEmbeddedBlock, "mcclass", sOldGuid);
                                     }
