@@ -310,22 +310,12 @@ namespace Pelvira.WinForms.Controls {
 					// Colour entries end with ';'. The index counts entries from 0, so the leading
 					// empty entry of a usual table takes index 0 as black.
 					var idx = 0;
-					var afterSemicolon = false;
 					var red = 0;
 					var green = 0;
 					var blue = 0;
 
 					// start with 1 because it's the /colortbl
 					for (var i = 1; i < node.Fragments.Count; i++) {
-
-						if (afterSemicolon) {
-
-							// After an unknown tag, fragments are skipped up to and including the
-							// next ';'. Colour values read before that tag are neither stored nor
-							// reset, and they carry into the next entry.
-							afterSemicolon = !(node.Fragments[i] is Plain && (node.Fragments[i] as Plain).Text == ";");
-							continue;
-						}
 
 						// Тэг
 						if (node.Fragments[i] is Tag) {
@@ -335,7 +325,7 @@ namespace Pelvira.WinForms.Controls {
 							case "red": red = tag.Parameter; break;
 							case "green": green = tag.Parameter; break;
 							case "blue": blue = tag.Parameter; break;
-							default: afterSemicolon = true; break; // можно пренебречь, другие свойства нам не важны
+							default: break; // можно пренебречь, другие свойства нам не важны
 							}
 							continue;
 						}
@@ -388,7 +378,7 @@ namespace Pelvira.WinForms.Controls {
 							// read also becomes the current descriptor.
 							state.FontTable[charSet] = new FontDescriptor {
 								CharSet = (int)(byte)fileCharset,
-								FamilyName = (fonttypename ?? "").Substring(0, (fonttypename ?? "").Length - 1).Trim()
+								FamilyName = (fonttypename ?? "").Substring(0, Math.Max(0, (fonttypename ?? "").Length - 1)).Trim()
 							};
 							state.FontDescriptor = state.FontTable[charSet];
 						}
@@ -498,8 +488,8 @@ namespace Pelvira.WinForms.Controls {
 								if (t != null) {
 									switch (t.Name) {
 									case "list": nd = new NumerationDescriptor(); break;
-									case "listtemplateid":
-										// When a template id is already mapped to a different
+									case "listid":
+										// When a list id is already mapped to a different
 										// descriptor, the handler returns at once and later lists
 										// are not read.
 										if (p.dictNumerationDescriptors.ContainsKey(t.Parameter) &&
