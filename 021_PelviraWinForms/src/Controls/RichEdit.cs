@@ -143,9 +143,11 @@ namespace Pelvira.WinForms.Controls {
             set {
                 int index = Caret.CurrentElementIndex;
                 // Same backward search as the getter. If no delimiter precedes the caret, index
-                // ends at -1 and the element lookup below throws.
+                // ends at -1 and nothing is changed.
                 while(index >= 0 && !(Document.Elements[index] is ParagraphDelimiter))
                     index--;
+                if(index < 0)
+                    return;
                 ParagraphDelimiter curDel = Document.Elements[index] as ParagraphDelimiter;
                 if(value == NumerationMode.None)
                     curDel.Properties.NumerationDescriptorID = 0;
@@ -424,8 +426,8 @@ namespace Pelvira.WinForms.Controls {
                                 xOffset += wrapBound - x; //новая длина строки с отступами
                                 // Despite its name, nonSpaceChar sums the lengths of whitespace
                                 // runs on the line. Each element's added offset grows with the
-                                // number of spaces before it. With no whitespace on the line, the
-                                // division by zero gives infinity or NaN in float.
+                                // number of spaces before it. With no whitespace on the line, no
+                                // offset is added.
                                 for(int j = prewDragedPos; j < index; j++) {
                                     if(Document.Elements[j] != null && Document.Elements[j] is PrintText &&
                                         ((Document.Elements[j] as PrintText).Text.Length > 0) && char.IsWhiteSpace((Document.Elements[j] as PrintText).Text[0]))
@@ -437,7 +439,7 @@ namespace Pelvira.WinForms.Controls {
                                         if(pe is PrintText)
                                             if((pe as PrintText).Text.Length > 0 && char.IsWhiteSpace((pe as PrintText).Text[0]))
                                                 spaces++;
-                                        newSpaceOffset = xOffset * spaces / nonSpaceChar;
+                                        newSpaceOffset = nonSpaceChar == 0 ? 0 : xOffset * spaces / nonSpaceChar;
                                         pe.Location = new PointF(pe.Location.X + newSpaceOffset, pe.Location.Y + height);
                                     }
                                 }
