@@ -713,17 +713,17 @@ namespace Pelvira.WinForms.Controls {
                         var fBaseMinRulerStep = e.X - fResidual + offset / 2;
                         if (fBaseMinRulerStep + PixelsInCent <= _pThumbUp2.X) {
                             _pThumbUp.X = fBaseMinRulerStep;
+                            LineIndentPosChanged.Invoke(this, new EventArgs());
+                            _pThumbBoth.X = fBaseMinRulerStep;
                         }
-                        LineIndentPosChanged.Invoke(this, new EventArgs());
-                        _pThumbBoth.X = fBaseMinRulerStep;
                     }
                     else {
                         var fBaseMinRulerStep = e.X + (MinRulerStepInInches - fResidual) + offset / 2;
                         if (fBaseMinRulerStep + PixelsInCent <= _pThumbUp2.X) {
                             _pThumbUp.X = fBaseMinRulerStep;
+                            LineIndentPosChanged.Invoke(this, new EventArgs());
+                            _pThumbBoth.X = fBaseMinRulerStep;
                         }
-                        LineIndentPosChanged.Invoke(this, new EventArgs());
-                        _pThumbBoth.X = fBaseMinRulerStep;
                     }
 
 
@@ -865,7 +865,7 @@ namespace Pelvira.WinForms.Controls {
         public static float GetRulerIndent() {
             // A new Ruler is built on each call only to obtain a Graphics to measure with. The
             // result depends on the display and the ruler font, not on any ruler on screen.
-            Ruler RulerIndent = new() { };
+            using Ruler RulerIndent = new() { };
             return RulerIndent.GetRulerIndent();
         }
 
@@ -877,7 +877,7 @@ namespace Pelvira.WinForms.Controls {
         public static double ConvertMilliMetersToPixels(double rVal) {
             // A new Ruler is built on each call only to read the display DPI. PixelsInCent is
             // updated on that new instance only.
-            Ruler milliMetersToPixels = new() { };
+            using Ruler milliMetersToPixels = new() { };
             return milliMetersToPixels.ConvertMilliMetersToPixels(rVal);
         }
     }
