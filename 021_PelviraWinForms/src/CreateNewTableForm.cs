@@ -63,10 +63,10 @@ namespace Pelvira.WinForms
             ColumnCountTextBox.BackColor = ColumnCountCorrect ? System.Drawing.Color.White : System.Drawing.Color.Pink;
 
 
-            // DialogResult is set only on success and is never reset, so after one valid press a
-            // later invalid press still closes the form with OK.
-            if ((RowCountCorrect) && (ColumnCountCorrect))
-                OkButton.DialogResult = DialogResult.OK;
+            // DialogResult is set on every press, so after one valid press a later invalid press
+            // keeps the form open.
+            OkButton.DialogResult = ((RowCountCorrect) && (ColumnCountCorrect)) ? DialogResult.OK : DialogResult.None;
+            DialogResult = OkButton.DialogResult;
 
 
             // While the input is invalid the form stays open, so the user can correct the pink
