@@ -60,7 +60,7 @@ namespace Pelvira.WinForms
             // && binds tighter than ||. A non-left button skips the base handling. So does a left
             // click while selecting with several cells selected or the current cell unselected.
             // The selection then stays as it is, and DragDropStart is set.
-            if (e.Button != MouseButtons.Left || _isSelectionProcess && (SelectedCells.Count > 1 || !this.Rows[CurrentCell.RowIndex].Cells[CurrentCell.ColumnIndex].Selected))
+            if (e.Button != MouseButtons.Left || _isSelectionProcess && (SelectedCells.Count > 1 || CurrentCell != null && !this.Rows[CurrentCell.RowIndex].Cells[CurrentCell.ColumnIndex].Selected))
             {
                 DragDropStart = true;
             }
