@@ -31,7 +31,7 @@ namespace Pelvira.WinForms
         }
         public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts context)
         {
-            return typeof(string);
+            return this.Text;
         }
         public bool EditingControlWantsInputKey(Keys keyData, bool dataGridViewWantsInputKey)
         {
