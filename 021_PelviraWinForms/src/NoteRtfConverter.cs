@@ -366,13 +366,14 @@ namespace Pelvira.WinForms
 
             List<int> result = new List<int>();
 
-            for (int s = 1; s < firstString.Length; ++s)
+            for (int s = 0; s < firstString.Length; ++s)
             {
+                for (; firstString.Length > s && firstString[s] != '|'; ++s) { }
+                ++s;
                 string width = "";
                 for (; firstString.Length > s && firstString[s] != '\t'; ++s) { width += firstString[s]; }
-                ++s;
                 int widthInt = -1;
-                if (int.TryParse(width, out widthInt) && widthInt > 0 && (s >= firstString.Length || firstString[s] == '|'))
+                if (int.TryParse(width, out widthInt) && widthInt > 0)
                 {
                     result.Add(widthInt);
                 }
