@@ -43,6 +43,7 @@ namespace Pelvira.WinForms
     private List<int> _pageIDHistorylist;
     private long _historyPagePosition;
     private long _findResultsPosition;
+    private string _notebookFilePath;
     /// <summary>
     /// Maximum number of numbered paragraphs kept on the history page. When a new entry pushes the
     /// count past this, the oldest entries are trimmed from the end.
@@ -1081,7 +1082,7 @@ namespace Pelvira.WinForms
               {
                 if (parIndex > -1 && parIndex <= _pageIDSearchlist.Count)
                 {
-                  _pageIDHistorylist.Add(_pageIDSearchlist[parIndex - 1]);
+                  _pageIDHistorylist.Insert(0, _pageIDSearchlist[parIndex - 1]);
                 }
               }
             }
@@ -1098,7 +1099,7 @@ namespace Pelvira.WinForms
           // seeks to the stored tail offset, and only the history and search section is written
           // again. The main tree and page data stay untouched. rewriteHistoryInformation closes
           // the writer.
-          BinaryWriter writer = new BinaryWriter(new FileStream(getNotebookFilePath(), FileMode.Open), Encoding.Default);
+          BinaryWriter writer = new BinaryWriter(new FileStream(_notebookFilePath ?? getNotebookFilePath(), FileMode.Open), Encoding.Default);
           writer.BaseStream.Seek(0, SeekOrigin.Begin);
           writer.Write(_notebookFormatDefiner, 0, 5);
           writer.BaseStream.Seek(_historyPagePosition, SeekOrigin.Begin);
@@ -2332,12 +2333,14 @@ namespace Pelvira.WinForms
         // The tail offset is stored here, so later history updates can overwrite only the tail
         // without writing the whole file.
         this._historyPagePosition = writer.BaseStream.Position;
+        _notebookFilePath = path;
         rewriteHistoryInformation(writer);
 
       }
 
-      catch (Exception)
+      catch (Exception ex)
       {
+        McNotificator.CreateMessage(ex.Message, NotificationEnumMgd.Error);
       }
       finally
       {
@@ -2513,6 +2516,7 @@ namespace Pelvira.WinForms
         fillTreeView(reader);
         getPages(reader);
         bTreeFilled = true;
+        _notebookFilePath = filePath;
 
         
         // Files of format version 3 and above store the page id before the history and search
@@ -2643,6 +2647,8 @@ namespace Pelvira.WinForms
         {
           filePath = notebookFile.FileName;
           NotebookTree.Nodes.Clear();
+          _pageIDHistorylist.Clear();
+          _pageIDSearchlist.Clear();
           if (!openNotebook(filePath))
           {
             NotebookTree.Nodes.Clear();
