@@ -73,12 +73,9 @@ namespace Pelvira.WinForms
                 return;
             
             var content = _notebookForm.GetNotebookContent(_returnType);
-            // A modal form is disposed right after ShowDialog returns. Its content must therefore
-            // be kept here for GetRecordText.
-            if (_notebookForm.Modal)
-            {
-                _recordToPass = content;                
-            }
+            // A modal form is disposed right after ShowDialog returns, and a modeless form on Close.
+            // Its content must therefore be kept here for GetRecordText.
+            _recordToPass = content;
             
         }
 
@@ -121,7 +118,7 @@ namespace Pelvira.WinForms
 
         public virtual string GetRecordText()
         {
-            return _notebookForm != null ? _notebookForm.GetNotebookContent(_returnType) : _recordToPass;
+            return _notebookForm != null && !_notebookForm.IsDisposed ? _notebookForm.GetNotebookContent(_returnType) : _recordToPass;
         }
 
         public virtual void InitCallBack(McNetNotebookService pCallBack)
