@@ -39,11 +39,13 @@ namespace Pelvira.WinForms
             if (IsReadOnly == false)
             {
                 string key = e.KeyChar.ToString();
-                if ((key != "\n") && (key != "\t"))
+                if ((key != "\n") && (key != "\r") && (key != "\t"))
                 {
                     base.OnKeyPress(e);  
+                    return;
                 }
             }
+            e.Handled = true;
         }
 
         public bool IsTabDownEventNull()
