@@ -206,7 +206,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 int count = Items.Count;
                 if (count > 0)
                 {
-                    Graphics graphics = CreateGraphics();
+                    using (Graphics graphics = CreateGraphics())
                     for (int i = 0; i < count; i++)
                     {
                         MeasureItemEventArgs meae = new MeasureItemEventArgs(graphics, i);
