@@ -817,9 +817,9 @@ namespace Pelvira.Architecture.Controls
                             {
                                 Pages.Add(ctrl);
                                 this.tabControl1.TabPages.Add("Отделка " + (i + 2));
-                                this.tabControl1.TabPages[this.tabControl1.TabPages.Count - 1].Controls.Add(Pages[i + 1]);
-                                Pages[i + 1].Dock = DockStyle.Fill;
-                                Pages[i + 1].Name = "control" + (i + 2);
+                                this.tabControl1.TabPages[this.tabControl1.TabPages.Count - 1].Controls.Add(ctrl);
+                                ctrl.Dock = DockStyle.Fill;
+                                ctrl.Name = "control" + (i + 2);
                             }
                         }
                     }
@@ -1978,7 +1978,7 @@ namespace Pelvira.Architecture.Controls
         protected override bool ProcessDialogKey(Keys keyData)
         {
             const Keys Enter = Keys.KeyCode & Keys.Enter;
-            if ((keyData & Enter) != Keys.None)
+            if ((keyData & Keys.KeyCode) == Enter)
             {
                 return this.button5.Focused || this.button5.ContainsFocus; // other focus on buttons Cancel, Open parameters.
             }
