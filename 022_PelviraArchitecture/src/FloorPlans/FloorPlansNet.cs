@@ -88,7 +88,7 @@ namespace Pelvira.Architecture.FloorPlans
 namespace Pelvira.Architecture.FloorPlans
 {
    /// <summary>
-   /// Limits old saved data to the geometry types listed here.
+   /// Binds the geometry types listed here whatever build saved them.
    /// </summary>
    class BimGeometryBinder : SerializationBinder
    {
@@ -109,7 +109,8 @@ namespace Pelvira.Architecture.FloorPlans
             return typeof(List<List<Polyline3d>>);
          else
          {
-            // Any other type is logged as a warning and bound to null rather than loaded.
+            // Any other type (a nested Point3d, a system type) is logged as a warning; null leaves
+            // it to the formatter's own lookup, so it still loads.
             McContext.DebugOutputMessage(string.Format(McContext.GetCulture(), "BimGeometryBinder:\r\nUnknown TypeName = {0}\r\nAssemblyName = {1}", typeName, assemblyName), McContext.DebugMessageTypeEnum.Warning);
             return null;
          }
