@@ -72,18 +72,20 @@ namespace Pelvira.Architecture.Materials
          {
             if (string.IsNullOrEmpty(item.Name))
                continue;
-            // Only the library's original names are checked, so a renamed item such as "Brick2"
-            // can still collide with an existing "Brick2".
+            // A renamed item such as "Brick2" skips counters whose names already exist.
             var existitem = targetMaterials.Any(material => String.Equals(material.Name, item.Name));
             if (existitem)
             {
                if (!bAddPostfix)
                   continue;
 
-               if (!names.ContainsKey(item.Name))
-                  names.Add(item.Name, 2);
+               var baseName = item.Name;
+               if (!names.ContainsKey(baseName))
+                  names.Add(baseName, 2);
                // The passed-in item itself is renamed, so callers see the suffixed name.
-               item.Name = item.Name + names[item.Name]++;
+               do
+                  item.Name = baseName + names[baseName]++;
+               while (targetMaterials.Any(material => String.Equals(material.Name, item.Name)));
             }
             targetMaterials.Add(item);
          }
