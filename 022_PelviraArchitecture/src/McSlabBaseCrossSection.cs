@@ -223,7 +223,8 @@ namespace Pelvira.Architecture
                 foreach (MaterialLayer mlayer in slab.Materials)
                 {
                     dc.Color = Colors.ByObject;
-                    dc.LineWidth = LineTypes.ByObject;
+                    dc.LineType = LineTypes.ByObject;
+                    dc.LineWidth = LineWeights.ByObject;
 
                     Polyline3d layer = GetLayerRect(p, mlayer.Width);
                     // Each draw call gets a new index from nDrawArg, outlines and hatches alike,
