@@ -71,7 +71,7 @@ namespace Pelvira.Architecture.ViewModels
 				{
 					_materialLayer.Material = material;
 					NotifyPropertyChanged(() => Material);
-					if (value != null)
+					if (material != null)
 					{
 						// Choosing a material overwrites the layer's priority and hatch with the
 						// material's values.
