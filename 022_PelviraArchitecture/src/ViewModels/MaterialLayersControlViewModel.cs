@@ -470,6 +470,7 @@ namespace Pelvira.Architecture.ViewModels
 				if (DialogManager.Instance.ShowDialog<MaterialLibraryDialog>(window.GetWin32Window().Handle, materialLibraryDialogViewModel))
 				{
 					materialLibraryDialogViewModel.UpdateMaterialLibrary();
+					_materials = null;
 					NotifyPropertyChanged(() => Materials);
 				}
 			}
