@@ -206,6 +206,7 @@ namespace SPDSTests
                         // when a row fails.
                         testSet.showDatalist(testModel);
                         Test.ExecuteCommand("sparea", testCommand, testModel);
+                        testSet.handleCheck("Объекты", item, source, 1);
                     }
                     else
                     {
@@ -314,6 +315,7 @@ namespace SPDSTests
 
                         // Проверка.
                         Test.ExecuteCommand("sparea1", "", testModel);
+                        testSet.handleCheck("Объекты", item, source, 1);
                     }
                     else
                     {
@@ -408,6 +410,7 @@ namespace SPDSTests
 
                         // Проверка.
                         Test.ExecuteCommand("sparea2", "", testModel);
+                        testSet.handleCheck("Объекты", item, source, 1);
                     }
                     else
                     {
@@ -501,6 +504,7 @@ namespace SPDSTests
 
                         // Проверка.
                         Test.ExecuteCommand("sparea3", "", testModel);
+                        testSet.handleCheck("Объекты", item, source, 1);
                     }
                     else
                     {
@@ -594,6 +598,7 @@ namespace SPDSTests
 
                         // Проверка.
                         Test.ExecuteCommand("sparea4", "", testModel);
+                        testSet.handleCheck("Объекты", item, source, 1);
                     }
                     else
                     {
@@ -687,6 +692,7 @@ namespace SPDSTests
 
                         // Проверка.
                         Test.ExecuteCommand("sparea5", "", testModel);
+                        testSet.handleCheck("Объекты", item, source, 1);
                     }
                     else
                     {
