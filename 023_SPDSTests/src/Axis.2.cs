@@ -105,8 +105,8 @@ namespace SPDSTests
 
                         if (marker2.Length > 0)
                         {
-                            if (marker1 != "#")
-                                commandLine.Add(wStr + "Дополнительные маркеры/#32770/0/go>/RICHEDIT/0/st" + marker1 + "");
+                            if (marker2 != "#")
+                                commandLine.Add(wStr + "Дополнительные маркеры/#32770/0/go>/RICHEDIT/0/st" + marker2 + "");
                             commandLine.Add(wStr + "Дополнительные маркеры/#32770/0/go>ОК/Button/0/bc0");
                         }
                         else
@@ -155,7 +155,7 @@ namespace SPDSTests
 
                         string center = "";
                         position = getPositionFromPoint(param.Value["Центр"]);
-                        str = "pt=" + position.X.ToString() + "," + position.Y.ToString() + "," + position.Z.ToString();
+                        str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
                         center += str;
 
                         string rad = "";
@@ -164,7 +164,7 @@ namespace SPDSTests
                         if ((param.Value["Радиус"].Length > 1) && (param.Value["Радиус"][0] == '0') && param.Value["Радиус"][1] == 'x')
                         {
                             position = getPositionFromPoint(param.Value["Радиус"]);
-                            str = "pt=" + position.X.ToString() + "," + position.Y.ToString() + "," + position.Z.ToString();
+                            str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
                             center += " " + str;
                         }
                         else
@@ -178,7 +178,7 @@ namespace SPDSTests
                             if ((param.Value["Угол1"][0] == '0') && param.Value["Угол1"][1] == 'x')
                             {
                                 position = getPositionFromPoint(param.Value["Угол1"]);
-                                str = "pt=" + position.X.ToString() + "," + position.Y.ToString() + "," + position.Z.ToString();
+                                str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
                                 center += " " + str;
                             }
                             else
@@ -198,7 +198,7 @@ namespace SPDSTests
                             if ((param.Value["Угол2"][0] == '0') && param.Value["Угол2"][1] == 'x')
                             {
                                 position = getPositionFromPoint(param.Value["Угол2"]);
-                                str = "pt=" + position.X.ToString() + "," + position.Y.ToString() + "," + position.Z.ToString();
+                                str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
                                 center += " " + str;
                             }
                             else
@@ -222,7 +222,7 @@ namespace SPDSTests
                                 if ((split[i][0] == '0') && split[i][1] == 'x')
                                 {
                                     position = getPositionFromPoint(split[i]);
-                                    str = "pt=" + position.X.ToString() + "," + position.Y.ToString() + "," + position.Z.ToString();
+                                    str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
                                     center += " " + str;
                                 }
                                 else
