@@ -167,8 +167,8 @@ namespace SPDSTests
                         string tempind;
                         //центр
                         tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Центр"]);
-                        // Built as "pt=X,Y,Z" with the default number formatting.
-                        tempind = "pt=" + tempPoint.X + "," + tempPoint.Y + "," + tempPoint.Z;
+                        // Built as "pt=X,Y,Z" with any decimal comma turned into a dot.
+                        tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
                         sitTemp += tempind;
                         //радиус
                         string tempind1 = string.Empty, tempind2 = string.Empty;
@@ -178,7 +178,7 @@ namespace SPDSTests
                         if (iter.Value["Радиус"].Length > 1 && iter.Value["Радиус"][0] == '0' && iter.Value["Радиус"][1] == 'x')
                         {
                             tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Радиус"]);
-                            tempind = "pt=" + tempPoint.X + "," + tempPoint.Y + "," + tempPoint.Z;
+                            tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
                             sitTemp += " " + tempind;
                         }
                         else
@@ -192,7 +192,7 @@ namespace SPDSTests
                             if (iter.Value["Угол1"][0] == '0' && iter.Value["Угол1"][1] == 'x')
                             {
                                 tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Угол1"]);
-                                tempind = "pt=" + tempPoint.X + "," + tempPoint.Y + "," + tempPoint.Z;
+                                tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
                                 sitTemp += " " + tempind;
                             }
                             else
@@ -212,7 +212,7 @@ namespace SPDSTests
                             if (iter.Value["Угол2"][0] == '0' && iter.Value["Угол2"][1] == 'x')
                             {
                                 tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Угол2"]);
-                                tempind = "pt=" + tempPoint.X + "," + tempPoint.Y + "," + tempPoint.Z;
+                                tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
                                 sitTemp += " " + tempind;
                             }
                             else
@@ -239,7 +239,7 @@ namespace SPDSTests
                                 if (tempArr[j][0] == '0' && tempArr[j][1] == 'x')
                                 {
                                     tempPoint = TestTool.Test.getPositionFromPoint(tempArr[j]);
-                                    tempind = "pt=" + tempPoint.X + "," + tempPoint.Y + "," + tempPoint.Z;
+                                    tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
                                     sitTemp += " " + tempind;
                                 }
                                 else if (int.TryParse(tempArr[j], out int tempNum))
@@ -421,7 +421,7 @@ namespace SPDSTests
                         sitTemp = "obj=" + objTemp;
                         var tempstr = iter.Value["Построения"];
                         // Only one value is read here, with no ';' splitting. A value of one
-                        // character adds no token at all.
+                        // character is passed through as "num=".
                         if (tempstr.Length > 1)
                         {
                             if (tempstr[0] == '0' && tempstr[1] == 'x')
@@ -432,7 +432,8 @@ namespace SPDSTests
                             }
                             else sitTemp += " " + "num=" + tempstr;
                         }
-                        // The empty option is appended even when Построения added nothing.
+                        else sitTemp += " " + "num=" + tempstr;
+                        // The empty option is always appended after the value.
                         sitTemp += " opt=";
                         McContext.ShowNotification(sitTemp);
                         Pelvira.ApplicationServices.McContext.TestExecuteCommand("spclineorient", sitTemp);
