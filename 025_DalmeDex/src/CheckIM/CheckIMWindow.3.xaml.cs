@@ -619,6 +619,12 @@ namespace DalmeDex.CheckIM
                     {
                         ResetTreeViewSelection();
                     }
+
+                    if (m_jsRQDragged != null)
+                    {
+                        m_jsRQDragged = null;
+                        Forms.Cursor.Current = Forms.Cursors.Default;
+                    }
                 }
                 else if (m_jsRQDragged != null)
                 {
