@@ -495,11 +495,10 @@ namespace DalmeDex.CheckIM
             if (reportGuid != null && report != null && ActiveDocRep != null
                 && ActiveDocRep.CheckIMReportsDict != null && !ActiveDocRep.CheckIMReportsDict.ContainsKey(reportGuid))
             {
-                // Every check gets a view over the entries of report.Check, not over its own
-                // entries.
+                // Every check gets a view over its own entries.
                 foreach (ReportClasses.JsReportCheck check in report.Checks)
                 {
-                    check.EntriesLCV = new ListCollectionView(report.Check.Entries);
+                    check.EntriesLCV = new ListCollectionView(check.Entries);
                 }
 
                 ActiveDocRep.CheckIMReportsDict.Add(reportGuid, report);
