@@ -718,7 +718,7 @@ public partial class CheckIMWindow : UserControl
         {
             foreach (JsRuleQuery allRule in Initializer.CheckIMSharedPanelsData.GetAllRules(jsRQ.Children))
             {
-                if (!jsRQ.IsFolder)
+                if (allRule != null && !allRule.IsFolder && allRule.SysName != null && m_checksWithPlacementVisualization.Contains(allRule.SysName))
                 {
                     result = true;
                     break;
