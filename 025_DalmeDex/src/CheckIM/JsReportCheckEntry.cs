@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using DalmeDex.IfcWpf;
@@ -128,12 +129,12 @@ namespace DalmeDex.CheckIM
                             // A leading digit is rewritten only when the text also holds a dot or
                             // comma and parses as a double; for example "36.78123" becomes
                             // "36.7812". Numbers without a separator, such as "36", are kept as
-                            // they are, and the current culture decides whether parsing succeeds.
+                            // they are, and parsing uses the invariant culture.
                             if (char.IsDigit(Output.First()) == true)
                             {
                                 double d;
 
-                                if (Output.IndexOfAny(new char[]{'.', ','}) > -1 && double.TryParse(Output, out d) == true)
+                                if (Output.IndexOfAny(new char[]{'.', ','}) > -1 && double.TryParse(Output, NumberStyles.Float, CultureInfo.InvariantCulture, out d) == true)
                                 {
                                     m_outputProcessed =
                                         string.Format("{0:F4}", Math.Round(d, 4));
