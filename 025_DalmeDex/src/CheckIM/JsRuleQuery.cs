@@ -107,16 +107,20 @@ namespace DalmeDex.CheckIM
                         r.IsEnabled = value;
                     }
                     // Ancestors' own IsEnabled is not changed. Only their checkbox shows a mixed
-                    // state (null) when it differs from this item, or the same value when it
-                    // agrees.
+                    // state (null) when any of their children's checkboxes differs from this item,
+                    // or the same value when all of them agree.
                     for (var p = Parent; p != null; p = p.Parent)
                     {
-                        if (p.IsEnabled != value)
+                        bool? state = value;
+                        foreach (var c in p.Children)
                         {
-                            p.IsEnabledCheckBox = null;
-                            continue;
+                            if (c.IsEnabledCheckBox != value)
+                            {
+                                state = null;
+                                break;
+                            }
                         }
-                        p.IsEnabledCheckBox = value;
+                        p.IsEnabledCheckBox = state;
                     }
                     // Only real rules are counted. Folders change the counter only through the
                     // cascade to their child rules.
