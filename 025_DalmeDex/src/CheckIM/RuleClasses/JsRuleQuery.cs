@@ -350,12 +350,11 @@ namespace DalmeDex.CheckIM.RuleClasses
                 {
                     if (parent.IsFolder)
                     {
-                        // A zero delta means the same value was assigned again. IsAuxiliary does
-                        // this when the flag changes, to move the rule's whole count into or out
-                        // of the folder total: a normal rule adds its count and an auxiliary rule
-                        // subtracts it. For example, a rule with 4 issues that becomes auxiliary
-                        // takes 4 off its folder.
-                        if (valueDelta == 0)
+                        // IsAuxiliary re-assigns the same value when the flag changes, to move the
+                        // rule's whole count into or out of the folder total: a normal rule adds
+                        // its count and an auxiliary rule subtracts it. For example, a rule with 4
+                        // issues that becomes auxiliary takes 4 off its folder.
+                        if (m_isAuxiliaryToggle)
                         {
                             int delta = (IsAuxiliary) ? -m_unresolvedIssuesCount : m_unresolvedIssuesCount;
 
@@ -1239,6 +1238,7 @@ namespace DalmeDex.CheckIM.RuleClasses
         }
 
         bool m_isAuxiliary;
+        bool m_isAuxiliaryToggle;
         public bool IsAuxiliary
         {
             get
@@ -1251,9 +1251,11 @@ namespace DalmeDex.CheckIM.RuleClasses
                 {
                     m_isAuxiliary = value;
                     Utils.PropertyChangedNotify(this, () => IsAuxiliary, PropertyChanged);
-                    // Self-assignment with a zero delta makes the count setter add or remove this
-                    // rule's count from its folder total; see UnresolvedIssuesCount.
+                    // Self-assignment while the toggle flag is set makes the count setter add or
+                    // remove this rule's count from its folder total; see UnresolvedIssuesCount.
+                    m_isAuxiliaryToggle = true;
                     UnresolvedIssuesCount = UnresolvedIssuesCount;
+                    m_isAuxiliaryToggle = false;
                 }
             }
         }
