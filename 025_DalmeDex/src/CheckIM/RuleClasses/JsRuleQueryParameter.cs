@@ -149,7 +149,7 @@ namespace DalmeDex.CheckIM.RuleClasses
             {
                 // A Boolean parameter with no value is given "False" on first read, so the check
                 // box and its validation always have a parseable value.
-                if (m_dataType == "Boolean" && Value == null)
+                if (m_dataType == "Boolean" && m_value == null)
                 {
                     Value = false.ToString();
                 }
