@@ -413,24 +413,28 @@ namespace DalmeDex.CheckIM
             Initializer.IsRulesOrReportsExportInProgress = true;
             try
             {
-                // When there are no reports, or serialization fails, the text stays empty and an
-                // empty file is still written to the chosen path.
+                // When there are no reports the text stays empty and an empty file is written to
+                // the chosen path. When serialization fails nothing is written.
                 if (!(ActiveDocRep.CheckIMReportsDict is null))
                     text = JsonConvert.SerializeObject(ActiveDocRep.CheckIMReportsDict.Values, Newtonsoft.Json.Formatting.Indented);
             }
             catch (System.Exception ex)
             {
                 McContext.DebugOutputMessage(ex);
+                Initializer.IsRulesOrReportsExportInProgress = false;
+                MessageBox.Show(ex.Message, Properties.Resources.IDS_EXPORT_REPORTS);
+                return;
             }
             Initializer.IsRulesOrReportsExportInProgress = false;
             try
             {
-                // Write errors go only to debug output. The user gets no message.
+                // Write errors go to debug output and are shown to the user.
                 File.WriteAllText(dlg.FileName, text);
             }
             catch (System.Exception ex)
             {
                 McContext.DebugOutputMessage(ex);
+                MessageBox.Show(ex.Message, Properties.Resources.IDS_EXPORT_REPORTS);
             }
         }
         private bool LcvFilterReportCheckEntryByIsOutputPositive(object obj)
@@ -550,7 +554,7 @@ namespace DalmeDex.CheckIM
             bool isChangedCollections = false;
             if (jsRQ != null)
             {
-                if (jsRQ.IsFolder)
+                if (jsRQ.IsFolder && ActiveDocRep != null)
                 {
                     // For a folder, isGetNested collects the reports of every non-folder rule
                     // beneath it at any depth.
