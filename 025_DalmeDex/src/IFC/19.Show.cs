@@ -158,8 +158,11 @@ namespace DalmeDex.IFC
                 // Внимание: выполняется предварительное создание папок
                 treeView.SetActiveDocRep(ActiveDocRep);
 
-                // Handlers are attached on every activation; each call adds another subscription,
-                // so repeated activations of the same tree raise these handlers more than once.
+                // Handlers are detached before being attached on every activation, so repeated
+                // activations of the same tree keep a single subscription each.
+                treeView.SelectedItemsChanged -= TreeView_SelectedItemsChanged;
+                treeView.Drop -= TreeView_Drop;
+                treeView.ContextMenuOpening -= TreeView_ContextMenuOpening;
                 treeView.SelectedItemsChanged += TreeView_SelectedItemsChanged;
                 treeView.Drop += TreeView_Drop;
                 treeView.ContextMenuOpening += TreeView_ContextMenuOpening;
