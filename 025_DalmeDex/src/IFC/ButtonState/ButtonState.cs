@@ -13,11 +13,11 @@ namespace DalmeDex.IFC.ButtonState
     public class ButtonState : INotifyPropertyChanged
     {
         /// <summary>
-        /// All images start as the "_dis" variants to match the Enabled fields below, which all
-        /// start false. If one of these initial values is changed, change the paired bool too, or
-        /// the button shows the wrong icon until its first real state change.
+        /// All images except Help start as the "_dis" variants to match the Enabled fields below,
+        /// which all start false except Help's. If one of these initial values is changed, change
+        /// the paired bool too, or the button shows the wrong icon until its first real state change.
         /// </summary>
-        private ImageSource m_buttonHelpImage = ImageStore.Help_dis;
+        private ImageSource m_buttonHelpImage = ImageStore.Help;
         private ImageSource m_buttonImportIfcImage = ImageStore.OpenFolder_dis;
         private ImageSource m_buttonUpdateModelImage = ImageStore.Update_dis;
         private ImageSource m_buttonShowOnDrawingImage = ImageStore.Lens_dis;
@@ -31,10 +31,10 @@ namespace DalmeDex.IFC.ButtonState
         private ImageSource m_buttonIfcPropertiesImage = ImageStore.Panel_dis;
 
         /// <summary>
-        /// Every button starts disabled. Each of these values must stay consistent with the initial
-        /// "_dis" image chosen above for the same button.
+        /// Every button except Help starts disabled. Each of these values must stay consistent with
+        /// the initial image chosen above for the same button.
         /// </summary>
-        private bool m_buttonHelpEnabled = false;
+        private bool m_buttonHelpEnabled = true;
         private bool m_buttonImportIfcEnabled = false;
         private bool m_buttonUpdateModelEnabled = false;
         private bool m_buttonShowOnDrawingEnabled = false;
@@ -56,10 +56,6 @@ namespace DalmeDex.IFC.ButtonState
         {
             get
             {
-                if (!m_buttonHelpEnabled)
-                {
-                    ButtonHelpEnabled = true;
-                }
                 return m_buttonHelpEnabled;
             }
             set
