@@ -65,13 +65,13 @@ namespace DalmeDex.IFC
         }
 
         /// <summary>
-        /// While the panel holds a pending property, its pending value is returned for every
-        /// descriptor, not only the one that was edited.
+        /// While the panel holds a pending property, its pending value is returned only for the
+        /// descriptor of that property.
         /// </summary>
         public override object GetValue(object component)
         {
             var ifcPanel = Initializer.IfcPanelInstance;
-            if (ifcPanel != null && ifcPanel.m_property != null)
+            if (ifcPanel != null && ifcPanel.m_property != null && ifcPanel.m_property == m_property)
             {
                 return ifcPanel.m_propValue;
             }
