@@ -991,7 +991,7 @@ namespace DalmeDex.IFC
                         while (ifcNodeReps.ParentIndex >= 0)
                         {
                             int parentIndex = ifcNodeReps.ParentIndex;
-                            if (parentIndex < ifcRep.IfcNodeReps.Count - 1)
+                            if (parentIndex < ifcRep.IfcNodeReps.Count)
                             {
                                 ifcNodeReps = ifcRep.IfcNodeReps[parentIndex];
                                 if (ifcNodeReps != null && ifcNodeReps.TviRep != null)
