@@ -393,18 +393,19 @@ namespace DalmeDex.IFC
                         var dic = new Dictionary<int, List<IfcNodeRep>>();
                         for (int i = 0; i < groupTemplate.IfcNodeReps.Count; i++)
                         {
-                            var indices = GetGroupingIndices(patterItem, groupTemplate.IfcNodeReps[i]);
+                            var nestedNodeRep = groupTemplate.IfcNodeReps[i];
+                            var indices = GetGroupingIndices(patterItem, nestedNodeRep);
                             foreach (int j in indices)
                             {
                                 if (!GdGlobals.NonGroupingTypes.ContainsKey(ActiveDocRep.GroupingPattern[patternIndex].Key))
                                 {
                                     if (!dic.ContainsKey(j))
                                     {
-                                        dic.Add(j, new List<IfcNodeRep> { groupTemplate.IfcNodeReps[i] });
+                                        dic.Add(j, new List<IfcNodeRep> { nestedNodeRep });
                                     }
                                     else
                                     {
-                                        dic[j].Add(groupTemplate.IfcNodeReps[i]);
+                                        dic[j].Add(nestedNodeRep);
                                     }
 
                                     groupTemplate.IfcNodeReps[i] = null;
