@@ -253,8 +253,8 @@ namespace DalmeDex.IFC
                 }
             }
 
-            // This flag starts true and the loop only lowers it when it is already false, so it
-            // always stays true here.
+            // This flag starts true and the loop lowers it when any item outside the selection is
+            // visible.
             bool isVisibilityFalse = true;
             HashSet<int> allIndexes = new HashSet<int>();
             foreach (var kvp in this.ActiveDocRep.TviRepsWithIndices)
@@ -263,7 +263,7 @@ namespace DalmeDex.IFC
                 if (!value.IsProjectNode)
                 {
                     allIndexes.Add(kvp.Key);
-                    if (!isVisibilityFalse && value is TviRepCommon && value.IfcNodeRep != null && value.IfcNodeRep.Visibility)
+                    if (isVisibilityFalse && !selectedIndexes.Contains(kvp.Key) && value is TviRepCommon && value.IfcNodeRep != null && value.IfcNodeRep.Visibility)
                     {
                         isVisibilityFalse = false;
                     }
