@@ -344,7 +344,7 @@ namespace DalmeDex.IFC
             }
 
             // выход если в коллекции или не осталось выбранных объектов или выделенные объекты не ifc
-            if (!selectedIfcNodes.Any() && currentSelection.Any() && !ActiveDocRep.SelectedMcObjectIds.Any())
+            if (!selectedIfcNodes.Any() && currentSelection != null && currentSelection.Any() && !ActiveDocRep.SelectedMcObjectIds.Any())
                 return;
 
             var currentMcObjectIdWithIfcNodeReps = ActiveDocRep.SelectedMcObjectIds;
@@ -461,9 +461,13 @@ namespace DalmeDex.IFC
 
                 // Going up continues only while the ancestor's visibility changed, since an
                 // unchanged ancestor cannot affect the nodes above it.
-                allParentsIsGroupings = !(curTviRep.Visibility == tviRepVisibility);
-                if (!allParentsIsGroupings)
+                allParentsIsGroupings = curTviRep.Visibility == tviRepVisibility;
+                if (allParentsIsGroupings)
                     break;
+
+                visibility = curTviRep.Visibility;
+                tviRep = curTviRep;
+                curTviRep = curTviRep.Parent;
             }
         }
 
