@@ -678,6 +678,11 @@ namespace DalmeDex.IFC
             SetModelHighlightByTviRep(m_oldTviRepStoredForTimer, false);
             m_newTviRepStoredForTimer = m_newTviRep;
             m_oldTviRepStoredForTimer = m_oldTviRep;
+            if (m_preselect_timer != null)
+            {
+                m_preselect_timer.Stop();
+                m_preselect_timer.Dispose();
+            }
             m_preselect_timer = new System.Windows.Forms.Timer();
             m_preselect_timer.Interval = preselectDelay;
             m_preselect_timer.Tick += delegate (object source, EventArgs e)
