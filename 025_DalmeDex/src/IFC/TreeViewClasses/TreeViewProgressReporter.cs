@@ -45,6 +45,7 @@ namespace DalmeDex.IFC.TreeViewClasses
                 // give a redraw every 25 steps. Fewer than 10 steps give 0, so the counter never
                 // advances.
                 m_gradeStepsCount = (int) (m_stepsCount / m_GRADES_COUNT);
+                m_gradeStepsCounter = 0;
                 string progressText = progressBarText != null ? progressBarText : string.Empty;
                 m_mcsProgress.SetText(progressText);
                 m_isProgressBarStarted = true;
