@@ -440,7 +440,7 @@ namespace DalmeDex.IFC.TreeViewClasses
                 ImageSource = Globals.IfcNodeImages[IfcCommonType.IfcObject];
 
             // Indices of zero or below, or a pair not found in GroupingValues, give an empty name.
-            if (m_propertyIndex > 0 && m_valueIndex > 0 &&
+            if (m_docRep != null && m_propertyIndex > 0 && m_valueIndex > 0 &&
                 docRep.GroupingValues.ContainsKey(m_propertyIndex) &&
                 docRep.GroupingValues[m_propertyIndex].ContainsKey(m_valueIndex))
             {
@@ -516,14 +516,17 @@ namespace DalmeDex.IFC.TreeViewClasses
             if (Initializer.IsPanelInstanceNullOrModal())
                 return;
 
+            if (childTreeViewItem.Visibility == visibility)
+                return;
+
             foreach (TviRep tviRep in Initializer.IfcPanelInstance.GetAllTviRepParents(childTreeViewItem))
             {
                 if (!(tviRep is TviRepGroup))
                     continue;
 
                 // The child's visibility is set inside the loop, so with no group ancestors it is
-                // never changed. Calling this again with the same value moves the counts a second
-                // time.
+                // never changed. Calling this again with the same value leaves the counts as they
+                // are.
                 childTreeViewItem.Visibility = visibility;
                 TviRepGroup tviRepGroup = (TviRepGroup)tviRep;
 
