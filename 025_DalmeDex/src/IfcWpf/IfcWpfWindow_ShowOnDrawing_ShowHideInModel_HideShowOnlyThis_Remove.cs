@@ -116,8 +116,7 @@ namespace DalmeDex.IfcWpf
             }
             #endregion
 
-            // allVisible starts true. The test below needs it to be false before it can run, so it
-            // never changes and stays true.
+            // allVisible starts true and is cleared when any item outside the selection is visible.
             bool allVisible = true;
 
             //все TviReps со всеми дочерними
@@ -128,7 +127,7 @@ namespace DalmeDex.IfcWpf
                 if (tviRep.IsProjectNode == false)
                 {
                     tviRepsWithIndices.Add(tviIndex);
-                    if (!allVisible && tviRep is TviRepCommon && tviRep.IfcNodeRep != null && tviRep.IfcNodeRep.Visibility)
+                    if (allVisible && !selectedTviRepsWithIndices.Contains(tviIndex) && tviRep is TviRepCommon && tviRep.IfcNodeRep != null && tviRep.IfcNodeRep.Visibility)
                     {
                         allVisible = false;
                     }
