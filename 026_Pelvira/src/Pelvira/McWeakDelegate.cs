@@ -175,6 +175,7 @@ namespace Pelvira
             {
                 if (!info.HasTarget || info.TargetIsAlive)
                 {
+                    bool slotReused = false;
                     if (indexOfInvocationInfoToLookForUnusedSlot < _invocationInfoList.Count)
                     {
                         for (; indexOfInvocationInfoToLookForUnusedSlot < _invocationInfoList.Count; indexOfInvocationInfoToLookForUnusedSlot++)
@@ -185,6 +186,7 @@ namespace Pelvira
                                 // The post-increment moves the scan past the slot just filled, so
                                 // the next entry searches from the following slot.
                                 _invocationInfoList[indexOfInvocationInfoToLookForUnusedSlot++] = new InvocationInfo(info);
+                                slotReused = true;
                                 break;
                             }
                         }
@@ -192,7 +194,7 @@ namespace Pelvira
 
                     // No dead slot was found, so the entry is appended; the index then also points
                     // past the end, and later entries are appended too.
-                    if (indexOfInvocationInfoToLookForUnusedSlot >= _invocationInfoList.Count)
+                    if (!slotReused && indexOfInvocationInfoToLookForUnusedSlot >= _invocationInfoList.Count)
                     {
                         _invocationInfoList.Add(info);
                         indexOfInvocationInfoToLookForUnusedSlot++;
