@@ -21,7 +21,7 @@ namespace Pelvira.Text.RTF
                 // once in this switch.
                 case smTest: return 42;
                 case smTest_2: return 0;
-				case smVISCII: return 1258;
+				case smVISCII: return 932;
 				// Returned code pages may not be installed; callers that pass them to GetEncoding
 				// must handle the exception.
 				case smUSAscii: return 20127;			// ??? (таблица в 9м линуксе)
@@ -46,9 +46,9 @@ namespace Pelvira.Text.RTF
 				case smOEMArabic: return 720;
 				case smOEMHebrew: return 862;
 				case smOEMCanFrench: return 863;
-				case smOELGreek: return 737;
+				case smOELGreek: return 1253;
 				case smOEMBaltic: return 775;
-				case smOEMRussian: return 866;
+				case smOEMRussian: return 1251;
 				case smOEMIcelandic: return 861;
 				case smOEMPortugese: return 860;
 				case smOEMNoUmlatHungarian: return 852;
@@ -67,7 +67,7 @@ namespace Pelvira.Text.RTF
 		private const int smTest = 123;
         private const int smTest_2 = 255;
 		/// <summary>
-		/// 1258	VISCII
+		/// 932	shift_jis Japanese (Shift-JIS)
 		/// </summary>
 		private const int smVISCII = 128;
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Pelvira.Text.RTF
 		/// </summary>
 		private const int smOEMCanFrench = 181;
 		/// <summary>
-		/// 737		ibm737
+		/// 1253	windows-1253 Greek (Windows)
 		/// </summary>
 		private const int smOELGreek = 161;
 		/// <summary>
@@ -163,7 +163,7 @@ namespace Pelvira.Text.RTF
 		/// </summary>
 		private const int smOEMBaltic = 186;
 		/// <summary>
-		/// 866		cp866
+		/// 1251	windows-1251 Cyrillic (Windows)
 		/// </summary>
 		private const int smOEMRussian = 204;
 		/// <summary>
