@@ -474,6 +474,7 @@ namespace Pelvira.Text.RTF
 								while (start < s.Length && s[start] >= '0' && s[start] <= '9')
 								{ end = end * 10 + s[start++] - '0'; }
 								c = (char)end;
+								if (start < s.Length && s[start] == ' ') start++;
 								index = start - 1 + ucount;
 								
 								if (sb.Length > 0 && ftype == FragType.Tag)
@@ -644,6 +645,11 @@ namespace Pelvira.Text.RTF
 			return res;
 		}
 
+		private void clearParentCaches()
+		{
+			for (Node n = Parent; n != null; n = n.Parent) n.cachedPlainFragments = null;
+		}
+
 		/// <summary>
 		/// Вставляет данный фрагмент перед указанной позиции
 		/// </summary>
@@ -662,6 +668,7 @@ namespace Pelvira.Text.RTF
 				frag.Parent = this;
 				cachedFragments = null;
 				cachedPlainFragments = null;
+				clearParentCaches();
 			}
 		}
 
@@ -676,6 +683,7 @@ namespace Pelvira.Text.RTF
 			fragments.RemoveAt(index);
 			cachedFragments = null;
 			cachedPlainFragments = null;
+			clearParentCaches();
 		}
 
 		/// <summary>
@@ -692,6 +700,7 @@ namespace Pelvira.Text.RTF
 			}
 			cachedFragments = null;
 			cachedPlainFragments = null;
+			clearParentCaches();
 		}
 
 		/// <summary>
@@ -712,6 +721,7 @@ namespace Pelvira.Text.RTF
 					}
 					cachedPlainFragments = null;
 					cachedFragments = null;
+					clearParentCaches();
 				}
 				else
 				{
@@ -835,7 +845,10 @@ namespace Pelvira.Text.RTF
 						{
 							int q = num + 1;
 							if (num + 1 >= app.Fragments.Count)
-								break;
+							{
+								app.Append(Node.Parse(sRtf, 0, true, false));
+								return;
+							}
 							Tag t = app.Fragments[num + 1] as Tag;
 							if (t != null)
 							{
@@ -858,7 +871,7 @@ namespace Pelvira.Text.RTF
 							int q = num - 1;
 							if (num - 2 >= 0)
 							{
-								Tag t = app.Fragments[num + 1] as Tag;
+								Tag t = app.Fragments[num - 2] as Tag;
 								if (t != null)
 								{
 									if (t.Name == @"nosupersub" || t.Name == @"sub" || t.Name == @"super")
@@ -891,12 +904,12 @@ namespace Pelvira.Text.RTF
 					fS.Text = first;
 					sS.Text = second;
 					
+					num = fgm[k].Parent.Fragments.IndexOf(fgm[k]);
 					fgm[k].Parent.InsertFragment(num, fS);
 					fgm[k].Parent.InsertFragment(num + 1, Node.Parse(sRtf, 0, true, false));
 					fgm[k].Parent.InsertFragment(num + 2, sS);
-					// The three inserts shift the original fragment to num+3, which is then
-					// removed.
-					fgm[k].Parent.RemoveFragment(num + 3);
+					// The original fragment, shifted by the inserts, is then removed.
+					fgm[k].Parent.RemoveFragment(fgm[k]);
 
 
 					return;
@@ -992,6 +1005,7 @@ namespace Pelvira.Text.RTF
 				fragments = clonedFragmentsFromOwn; //кэш вычистит
 				cachedFragments = null;
 				cachedPlainFragments = null;
+				clearParentCaches();
 			}
             catch { }
 		}
