@@ -95,7 +95,7 @@ namespace Pelvira.Text.RTF
 				{
 					case '\u00A0':
 					{
-						if (processWhiteSpaces) {s.Append(@"\~"); spc = true; continue;}
+						if (processWhiteSpaces) {s.Append(@"\~"); spc = false; continue;}
 						else break;
 					}
 					case '\r':
@@ -119,7 +119,7 @@ namespace Pelvira.Text.RTF
 					{
 						// After escaping, the switch falls through so the character itself is
 						// still written.
-						if (!dontProtect) s.Append('\\');
+						if (!dontProtect) { s.Append('\\'); spc = false; }
                         break;
 					}
 				}
@@ -141,8 +141,8 @@ namespace Pelvira.Text.RTF
 
         public override object Clone()
         {
-            // The copy shares the parent but drops keepSourceText.
-            Plain p = new Plain(this._text);
+            // The copy shares the parent and keeps keepSourceText.
+            Plain p = new Plain(this._text, this._keepSourceText);
             p.Parent = this.Parent;
             return p;
         }
