@@ -894,6 +894,7 @@ namespace Pelvira.Text.Rtf
 							if (reader.MoveToAttribute("id"))
 							{
 								string refIdString = reader.GetAttribute("id");
+								reader.MoveToElement();
 								embedding = new RtfEmbeddedReference()
 								{
 									Id = UInt32.Parse(refIdString)
@@ -921,9 +922,9 @@ namespace Pelvira.Text.Rtf
 					}
 
 					isEmpty = reader.IsEmptyElement;
-					// For an element node, XmlReader.HasValue is false, so the text and end tag
-					// are normally not read here and closed stays false.
-					if (!isEmpty && reader.HasValue)
+					// For a non-empty element, the text and end tag are read when they came in
+					// the same hidden run, and closed is set.
+					if (!isEmpty)
 					{
 						if (!reader.Read())
 							return embedding;
@@ -958,8 +959,6 @@ namespace Pelvira.Text.Rtf
 
 		private void Process_TTCreateEmbedding(RtfControlWordOccurredEventArgs e)
 		{
-			if (_embedding != null)
-				return;
 			int level = this.GroupLevel;
 			// mcobj one level inside the mcembed group is the ObjectId property of a spec position
 			// reference, not the creation of a new object embedding.
@@ -968,6 +967,8 @@ namespace Pelvira.Text.Rtf
 				this.Process_TTEmbeddingProperty(e);
 				return;
 			}
+			if (_embedding != null)
+				return;
 			if (level != _ttEmbeddingGroupLevel)
 				return;
 			switch (e.ControlWord)
