@@ -711,9 +711,9 @@ namespace Pelvira.Text.Rtf
         }
         else
         {
-          // An unknown type is written back as plain text and reported as not written, without
+          // An unknown type's buffered RTF is written as is and reported as not written, without
           // adding embedding content.
-          Write(_embeddingValueBuffer.ToString());
+          _rtfTextBuffer.Append(_embeddingValueBuffer.ToString());
           _embeddingValueBuffer.Remove(0, _embeddingValueBuffer.Length);
           return false;
         }
@@ -846,8 +846,9 @@ namespace Pelvira.Text.Rtf
         }
         else
         {
-          Write(_embeddingValueBuffer.ToString());
+          _rtfTextBuffer.Append(_embeddingValueBuffer.ToString());
           _embeddingValueBuffer.Remove(0, _embeddingValueBuffer.Length);
+          CloseGroup();
           return false;
         }
 
