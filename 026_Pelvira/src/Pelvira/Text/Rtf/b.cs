@@ -1303,7 +1303,7 @@ namespace Pelvira.Text.Rtf
                 return;
             if (!_state.SkipGroup && !_ignoreHiddenText && !_ignoreAnyText)
             {
-                RtfCharacterOccuredEventArgs args = new RtfCharacterOccuredEventArgs(c, _characterIndex++);
+                RtfCharacterOccuredEventArgs args = new RtfCharacterOccuredEventArgs(c, ++_characterIndex);
                 OnCharacterOccured(args);
                 RaiseCharacterOccuredEvent(args);
             }
