@@ -211,6 +211,8 @@ namespace Pelvira.Text.Rtf
 			if (_data.Reset) {
 				_rtfWriter.WriteControlWord("plain");
 				_data.Reset = false;
+				_data.FixedProperties = RtfTextFormat.Default;
+				_bFontSizeHasBeenWrittenAtLeastOnce = false;
 			}
 
 			// Modifications of _data.CurrentProperties n'ont pour l'instant jamais pour but de réinitialiser un
@@ -425,6 +427,7 @@ namespace Pelvira.Text.Rtf
 					_data.CurrentProperties = _defaults;
 					_data.FixedProperties = _defaults;
 					_data.RegularFontSize = _defaults.FontSize;
+					_bFontSizeHasBeenWrittenAtLeastOnce = false;
 				}
 				_documentState = newDocumentState;
 			}
