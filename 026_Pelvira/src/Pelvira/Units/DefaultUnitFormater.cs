@@ -54,12 +54,13 @@ namespace Pelvira.Units
 
             /// <summary>
             /// Tries the current culture first, then the invariant culture, so "1.5" still parses
-            /// where the culture uses a comma. If both fail, double.Parse is called only to throw
-            /// its normal FormatException or ArgumentNullException; the category is ignored.
+            /// where the culture uses a comma. If both fail, double.Parse is called with the culture's
+            /// default styles (allowing group separators) and otherwise throws its normal
+            /// FormatException or ArgumentNullException; the category is ignored.
             /// </summary>
             public double ParseUnit(string value, MeasureCategory category)
             {
-                if (double.TryParse(value, out double result) ||
+                if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double result) ||
                     double.TryParse(value,
                                     NumberStyles.Float,
                                     CultureInfo.InvariantCulture,
@@ -75,7 +76,7 @@ namespace Pelvira.Units
             /// </summary>
             public double ParseUnit(string value, MeasureCategory category, Name inUnit)
             {
-                if (double.TryParse(value, out double result) ||
+                if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double result) ||
                     double.TryParse(value,
                                     NumberStyles.Float,
                                     CultureInfo.InvariantCulture,
@@ -90,7 +91,7 @@ namespace Pelvira.Units
                                     Name inUnit,
                                     Name outUnit)
             {
-                if (double.TryParse(value, out double result) ||
+                if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double result) ||
                     double.TryParse(value,
                                     NumberStyles.Float,
                                     CultureInfo.InvariantCulture,
