@@ -56,12 +56,12 @@ namespace Pelvira {
 
             double val = curVal;
 
-            // Current culture first, then invariant, then the comma format. A failed TryParse sets
-            // val to 0, so curVal survives only as the initial value and a string that fails every
-            // parse returns 0.
+            // Current culture first, then invariant, then the comma format. A string that fails
+            // every parse returns curVal.
             if (!double.TryParse(str, style, NumberFormatInfo.CurrentInfo, out val))
                 if (!double.TryParse(str, style, NumberFormatInfo.InvariantInfo, out val))
-                    double.TryParse(str, style, CultInfo, out val);
+                    if (!double.TryParse(str, style, CultInfo, out val))
+                        val = curVal;
 
             return val;
         }
@@ -87,16 +87,17 @@ namespace Pelvira {
 
         public static int ToInt32Ex(string str, int curVal) {
             int val = curVal;
-            // TryParse sets val to 0 on failure, so curVal is not kept for input that cannot be
-            // parsed.
-            int.TryParse(str, out val);
+            // Input that cannot be parsed keeps curVal.
+            if (!int.TryParse(str, out val))
+                val = curVal;
 
             return val;
         }
 
         public static int ToInt32Ex(string str, object curVal) {
             int val = (int)curVal;
-            int.TryParse(str, out val);
+            if (!int.TryParse(str, out val))
+                val = (int)curVal;
 
             return val;
         }
