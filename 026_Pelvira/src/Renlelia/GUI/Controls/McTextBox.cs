@@ -257,9 +257,8 @@ namespace Renlelia.GUI.Controls
         /// <param name="e">Данные события</param>
         protected virtual void OnServiceUnitNameChanged(object sender, EventArgs e)
         {
-            // The hint switches to the storage unit here, even though the text is still shown and
-            // parsed in the display unit.
-            this.HintText = this.unitFormater.GetUnitString(this.unitCategory, this.serviceUnitName) ?? this.hintText;
+            // The hint keeps the display unit, since the text is shown and parsed in it.
+            this.HintText = this.unitFormater.GetUnitString(this.unitCategory, this.displayUnitName) ?? this.hintText;
 
             if (this.ServiceUnitNameChanged != null)
                 this.ServiceUnitNameChanged(sender, e);
@@ -361,9 +360,15 @@ namespace Renlelia.GUI.Controls
         protected override void OnLeave(EventArgs e)
         {
             base.OnLeave(e);
-            // On leaving the control the text is normalized in the display unit, which throws if
-            // the formatter rejects it.
-            this.Text = this.unitFormater.FormatValue(this.Text, this.unitCategory, this.displayUnitName, this.displayUnitName);
+            // On leaving the control the text is normalized in the display unit; text the
+            // formatter rejects is left as typed.
+            try
+            {
+                this.Text = this.unitFormater.FormatValue(this.Text, this.unitCategory, this.displayUnitName, this.displayUnitName);
+            }
+            catch
+            {
+            }
         }
 
         protected override void OnTextChanged(EventArgs e)
