@@ -89,6 +89,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Base
         #endregion SRINGS
 
         private bool               _onlyOneCanBeChecked                         = true; // ONLY ONE ROW CAN HAVE CHECKED ROW MARKER.
+        private HashSet<Control>   _descriptorEditorControls                    = new HashSet<Control>(); // CONTROLS OF EDITORS GIVEN BY DESCRIPTORS (REUSED, NOT DISPOSED).
         private bool               _toolBarVisible                              = true; // TOOL BAR VISIBLE ON THE CONTROL.
 
         private Pen                _drawPen                                     = Pens.WhiteSmoke;
@@ -1147,8 +1148,9 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Base
                 //already was set earlier
                 if (_propertiesWithStandartValuesNames[a].Equals(propertyName))
                 {
-                    // Only the value list is removed here, so the parallel name list keeps its
-                    // entry.
+                    // The name and its value list are removed together so the parallel lists
+                    // stay aligned.
+                    _propertiesWithStandartValuesNames.RemoveAt(a);
                     _standartValuesNamesForProperties.RemoveAt(a);
                     return true;
                 }
@@ -1734,6 +1736,14 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Base
             _categories = null;
             _categories = new List<McsVirtualControlsGrid>();
 
+            for (int a = panelProp.Controls.Count - 1; a >= 0; a--)
+            {
+                Control curControl = panelProp.Controls[a];
+                if (curControl != _splitPanel && !_descriptorEditorControls.Contains(curControl))
+                {
+                    curControl.Dispose();
+                }
+            }
             panelProp.Controls.Clear();
         }
 
@@ -1973,6 +1983,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Base
                         else if (eds is McPropertyEditor)
                         {
                             McPropertyEditor curEditor = (McPropertyEditor)eds;
+                            _descriptorEditorControls.Add(curEditor.TargetControl);
                             var curDescriptor = commonProperties[edsInd];
                             var propOwner     = propertyOwners[edsInd];
 
