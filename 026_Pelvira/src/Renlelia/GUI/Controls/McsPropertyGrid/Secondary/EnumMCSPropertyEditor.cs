@@ -12,7 +12,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
     {
         private ComboBox cb;
 
-        private int lastSelectedIndex;
+        private int lastSelectedIndex = -1;
 
         public EnumMcsPropertyEditor()
         {
@@ -26,7 +26,12 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
 
         private void comboBox1_TextUpdate(object sender, EventArgs e)
         {
-            // Each keystroke is undone by restoring the last selected item.
+            // Each keystroke is undone by restoring the last selected item, or the shown value if none is selected.
+            if (lastSelectedIndex < 0)
+            {
+                cb.Text = Convert.ToString(_propertyValue);
+                return;
+            }
             cb.SelectedIndex = lastSelectedIndex;
         }
 
@@ -50,6 +55,8 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
                 // none matches, the text set above still shows the value.
                 cb.SelectedItem = Convert.ToString(startPropertyValue);
             }
+
+            lastSelectedIndex = cb.SelectedIndex;
         }
     }
 }
