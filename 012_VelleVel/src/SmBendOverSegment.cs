@@ -606,14 +606,15 @@ namespace VelleVel
             }
             else
             {
-                var displacementLines = new List<MbLineSegment3D>();
-                displacementLines.Add(m_profileContainer.GetProfile().AsLineC3D(m_dDisplacement));           
-
                 var mbResult = BuildSolid(currentSolid, lineBend, ref createdSolid, m_bendSideType);
                 accErrorStatus(mbResult);
 
                 if (mbResult != MbResultType.rt_Success)
                     return mbResult;
+
+                // Shifted by m_dDisplacement, which the BuildSolid call above has just set.
+                var displacementLines = new List<MbLineSegment3D>();
+                displacementLines.Add(m_profileContainer.GetProfile().AsLineC3D(m_dDisplacement));           
 
                 var overSegBendData = new SmOverSegBendsData();
                 BendsData = overSegBendData;
@@ -621,12 +622,11 @@ namespace VelleVel
                 ICollection<MbCurveEdge> edges = new List<MbCurveEdge>();
                 createdSolid.GetEdges(edges);
                 var lineSeg3d = m_profileContainer.GetProfile().AsLineC3D(0);
-                // DistinctBy groups on a bool, so at most two edges survive: the first with a null
-                // reference key and the first with a non-null one.
+                // Every edge on the bend line is kept, de-duplicated by native pointer.
                 var overEdgesWithLineBend = edges
                     .Where(x => x.IsOverlapWithSegment(lineSeg3d))
                     .ToList()
-                    .DistinctBy(o => o.GetRefKeyFEV().IsNull)
+                    .DistinctBy(o => o.MPtr)
                     .ToList();
 
                 overSegBendData.m_overEdgesWithLineBend = overEdgesWithLineBend;
