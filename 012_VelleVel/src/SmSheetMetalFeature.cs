@@ -860,10 +860,12 @@ namespace VelleVel {
                         var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
                         ActionSolid.BooleanResult(parentPolygon, MbeCopyMode.cm_Copy, createdSolid, MbeCopyMode.cm_Copy, param, ref unionResult);
                         createdSolid = unionResult;
+                        if (createdSolid == null)
+                            CreateMessage(Strings.console_errorBuildFeature, NotificationEnumMgd.Error);
                     }
 
                     ICollection<MbCurveEdge> coll = new List<MbCurveEdge>();
-                    createdSolid.GetEdges(coll);
+                    createdSolid?.GetEdges(coll);
                     // Only real edges are drawn, in orange at half transparency. Faces are not
                     // shown.
                     foreach (EntityGeometry entityGeometry in coll.Where(x => x.IsAnEdge()).Select(x => x.GetEntityGeometry())) {
