@@ -877,10 +877,9 @@ namespace VelleVel
             }
             finally
             {
-                // Runs even when the build fails, so after any build attempt the version read from
-                // the file equals the writer's base version and _IsRefKeyGeneratorAlgoChanged can
-                // only stay true through the increment flag.
-                m_readRkAlgorithmVersion = m_refKeyAlgorithmVersion;
+                // Runs even when the build fails, so after any build attempt the stored version
+                // equals the current version, including the increment flag.
+                m_readRkAlgorithmVersion = getRefKeyAlgorithmVersion;
                 Logger.LogInformation("Результат построения фичи {0}: {1}", this._SystemName, this.m_buildResult);
                 // The overlapping-geometry service is disposed after every build; the next
                 // OverlappingGeometry access resolves a fresh instance, so comparison state never
