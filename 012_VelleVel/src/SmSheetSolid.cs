@@ -1169,8 +1169,7 @@ namespace VelleVel
                     m_idVarDist2 = McObjectId.Null;
                 }
 
-                // Not a LENGTH type, so the limits passed here are not applied.
-                dvm.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, 0, MaxLength, VariableValueType.Angular, Strings.param_Radius);
+                dvm.OnUpdateVariable(ID, ref m_idVarRadius, m_radius, 0, MaxLength, VariableValueType.LENGTH, Strings.param_Radius);
 
             }
         }
