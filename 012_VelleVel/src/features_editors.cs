@@ -281,7 +281,7 @@ namespace VelleVel
                 BoolElement.Create(m_feature, () => m_feature.InThickness).SetLocalName(Strings.param_inThickness).SetIdCommand(1054).
                                 SetVisibility(() => m_feature.IsAvailableInThickness).Build(),
                 BoolElement.Create(m_feature, () => m_feature.IsOppositeDirection).
-                SetLocalName(Strings.param_invertDirection).SetIdCommand(1065).SetVisibility(() => !m_feature.InThickness).Build(),
+                SetLocalName(Strings.param_invertDirection).SetIdCommand(1065).SetVisibility(() => !m_feature.InThickness || !m_feature.IsAvailableInThickness).Build(),
             };
 
             VariableElement varElementThickness = new VariableElement(m_feature, () => m_feature.m_idVarThickness,
