@@ -56,6 +56,25 @@ namespace VelleVel.Tests
         }
 
         [Fact]
+        public void JogHeightStaysAsEnteredOverRebuilds()
+        {
+            // Each build converts the outside height (20 over a 2 thick sheet) to the jog's 22; the entered 20 stays.
+            var jog = new SmJog { HeightType = Pelvira.Mc3D.SheetSolidHeightType.Outside, Elevation = 20 };
+            MethodInfo calculateHeight = typeof(SmJog).GetMethod("CalculateHeight", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.Equal(22.0, calculateHeight.Invoke(jog, new object[] { 2.0 }));
+            Assert.Equal(22.0, calculateHeight.Invoke(jog, new object[] { 2.0 }));
+            Assert.Equal(20.0, jog.Elevation);
+        }
+
+        [Fact]
+        public void BendFacesCanBeCleared()
+        {
+            var bend = new SmBend();
+            bend.BendFaceIDs = new List<Pelvira.McObjectId>();
+            Assert.Empty(bend.BendFaceIDs);
+        }
+
+        [Fact]
         public void ReferenceKeyDataPacksItsFieldsAndRefusesOverflow()
         {
             // Face, bend and item numbers of a bend's topology item, as the bend-line algorithms pack them (2, 9, 5 bits).
