@@ -218,7 +218,7 @@ internal class AcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExtended
             // removed; a holder with this key alone is deleted entirely.
             if (list.Count > 1)
             {
-                list.Remove(shortcut);
+                list.RemoveAll(x => string.Equals(x, shortcut, StringComparison.OrdinalIgnoreCase));
                 useShortcut.Shortcut = string.Join(",", list);
                 // The direct parent handles the removal when it is the collection view; otherwise
                 // the request goes out as a "RemoveShortcut" message.
