@@ -146,11 +146,11 @@ namespace VelveNix.ViewModels.General
                     {
                         var result = string.Compare(ch1, ch2, StringComparison.OrdinalIgnoreCase);
                         // When the first digits are equal and one string has only that digit left,
-                        // the result is 0, so "1" and "12" sort as equal.
+                        // the shorter sorts first, so "1" comes before "12".
                         return result != 0
                             ? result
                             : x.Length == 1 || y.Length == 1
-                                ? string.Compare(ch1, ch2, StringComparison.OrdinalIgnoreCase)
+                                ? x.Length.CompareTo(y.Length)
                                 : Compare(x.Substring(1, x.Length - 1), y.Substring(1, y.Length - 1));
                     }
 

@@ -136,7 +136,8 @@ namespace VelveNix.ViewModels.General
 
         /// <summary>
         /// Digits first, one character at a time; then Cyrillic; then others. Equal leading digits
-        /// with one string ending there give 0, so "1" ties with "12". Exceptions return 0.
+        /// with one string ending there put the shorter first, so "1" precedes "12". Exceptions
+        /// return 0.
         /// </summary>
         public int Compare(string x, string y)
         {
@@ -156,7 +157,7 @@ namespace VelveNix.ViewModels.General
                         return result != 0
                             ? result
                             : x.Length == 1 || y.Length == 1
-                                ? string.Compare(ch1, ch2, StringComparison.OrdinalIgnoreCase)
+                                ? x.Length.CompareTo(y.Length)
                                 : Compare(x.Substring(1, x.Length - 1), y.Substring(1, y.Length - 1));
                     }
 
