@@ -107,9 +107,9 @@ namespace VelveNix.ViewModels.ObjectActions
             // after the dialog closes.
             if ((bool)dialog.ShowDialog() && !string.IsNullOrEmpty(dialog.SelectedCommandIntername))
             {
-                // The dialog result is matched against Uid, not Intername, while the stored value
+                // The dialog result is matched against Intername, and the stored value
                 // below is the command's Intername.
-                var command = _file.ToolCollection.Tools.OfType<Command>().FirstOrDefault(x=>string.Equals(x.Uid, dialog.SelectedCommandIntername, StringComparison.OrdinalIgnoreCase));
+                var command = _file.ToolCollection.Tools.OfType<Command>().FirstOrDefault(x=>string.Equals(x.Intername, dialog.SelectedCommandIntername, StringComparison.OrdinalIgnoreCase));
                 if (command != null)
                 {
                     // Intername is set before the child is added, so the model already holds the
