@@ -52,8 +52,8 @@ namespace VelveNix.ViewModels.Ribbon
             CollectionView.Filter = ItemMatch;
             MoveFocusToFirstItem();
 
-            // The command's CanExecute reads FilterString, but no CanExecuteChanged is raised when
-            // the filter changes.
+            // The command's CanExecute reads FilterString; the FilterString setter raises
+            // CanExecuteChanged.
             _clearFilterCommand = new RelayCommand(ClearFilter, () => !string.IsNullOrEmpty(FilterString));
         }
 
@@ -100,6 +100,7 @@ namespace VelveNix.ViewModels.Ribbon
                     RaisePropertyChanged(nameof(FilterString));
                     RaisePropertyChanged(nameof(IsSearchButtonEnabled));
                     RaisePropertyChanged(nameof(SearchButtonImageSource));
+                    _clearFilterCommand.RaiseCanExecuteChanged();
 
                     // Setting Filter again makes the view re-filter with the new FilterString.
                     CollectionView.Filter = ItemMatch;

@@ -127,6 +127,7 @@ namespace VelveNix.ViewModels.Tools
                     RaisePropertyChanged(nameof(FilterString));
                     RaisePropertyChanged(nameof(IsSearchButtonEnabled));
                     RaisePropertyChanged(nameof(SearchButtonImageSource));
+                    _clearFilterCommand?.RaiseCanExecuteChanged();
                     // The filter is reapplied on every keystroke; the selection is not moved, so
                     // it may stay on an item that is now hidden.
                     CollectionView.Refresh();
