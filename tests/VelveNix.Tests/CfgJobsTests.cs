@@ -5,8 +5,13 @@ using System.Linq;
 using VelveNix.Cfg;
 using VelveNix.Helpers;
 using VelveNix.Models;
+using VelveNix.Models.Menus;
+using VelveNix.Models.QuickObjects;
+using VelveNix.Models.Toolbars;
+using VelveNix.Models.CFG.Toolbars;
 using VelveNix.Models.Tools;
 using VelveNix.ViewModels.Import;
+using VelveNix.ViewModels.QuickObjects;
 using Xunit;
 using Utils = HostMgd.Native.Utils;
 
@@ -128,6 +133,54 @@ namespace VelveNix.Tests
             UidTracker.Instance.AddUid("testmenu_1", "Menu");
             Assert.Equal(count, menus.Count);
             Assert.Equal("TestMenu_2", UidGenerator.GenerateUid3(menus, "TestMenu_"));
+        }
+
+        [Fact]
+        public void RootProperty_IsKeptOnSave()
+        {
+            var path = Write("user.cfg", "Version=i3", CmdA, "Intername=sCMDA");
+            ConfigurationFile.Load(path).Save(null, true);
+            Assert.Equal("3", ConfigurationFile.Load(path).Root.Properties["Version"]);
+        }
+
+        [Fact]
+        public void NewToolbar_GetsOnePositionEntry()
+        {
+            var config = ConfigurationFile.Load(Write("user.cfg", @"[\Toolbars]", @"[\ToolbarsPos]"));
+            var file = new CustomizationFile(new List<ConfigurationFile> { config });
+            var section = new CfgSection("Toolbar_T");
+            var toolbar = new Toolbar(new List<CfgSection> { section })
+                { ToolbarPosition = new ToolbarPosition(new List<CfgSection> { new CfgSection("Toolbar_T") }, false, null) };
+            file.ToolbarCollection.AddToolbar(toolbar, section, 0);
+            toolbar.ToolbarPosition.Row = 2;
+            Assert.Single(config.Root["ToolbarsPos"].Children);
+        }
+
+        [Fact]
+        public void CustomMenuItem_ReadsItsCustomId()
+        {
+            var path = Write("user.cfg", @"[\Menu\Main_1]", "Name=sMain", @"[\Menu\Main_1\Item_1]", "Name=sCustom", "CustomId=i1001");
+            var menu = new CustomizationFile(new List<ConfigurationFile> { ConfigurationFile.Load(path) }).MainMenuCollection.Menus.Single();
+            Assert.Equal(1001, Assert.IsType<CustomMenuItem>(menu.Items.Single()).CustomId);
+        }
+
+        [Fact]
+        public void NameFilter_TakesParenthesisLiterally()
+        {
+            Assert.True(RegexHelper.MatchByName("line (*", "Line (A)"));
+        }
+
+        [Fact]
+        public void QuickPropertyMove_MovesTheSameTreeRow()
+        {
+            var category = new QuickObjectPropertyCategory();
+            foreach (var name in new[] { "Layer", "Color" })
+                category.Properties.Add(new QuickObjectProperty(new List<CfgProperty> { new CfgProperty(name, "1", "i") }));
+            var vm = new QuickObjectPropertyCategoryViewModel(category, null);
+
+            category.Properties.Move(0, 1);
+            Assert.IsType<QuickObjectPropertySelectAllViewModel>(vm.Children[0]);
+            Assert.Equal(category.Properties, vm.Children.Skip(1).Select(x => ((QuickObjectPropertyViewModel)x).GetProperty()));
         }
     }
 }
