@@ -67,7 +67,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 				// FILEDIA is switched back on only when it was on before, so a user setting of off
 				// is left as found.
 				if (filediaOn)
-					McContext.ExecuteCommand("FILEDIA 1", false);
+					McContext.ExecuteCommand("FILEDIA 1^M", false);
 			}
 		}
 		#endregion
