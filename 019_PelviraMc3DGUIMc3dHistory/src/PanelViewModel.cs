@@ -585,9 +585,21 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
         public void OnCloseDocument(McDocument document)
         {
-            if (document != null && HistoryTrees.ContainsKey(document.ID))
+            if (document == null) { return; }
+            // Trees are keyed by sheet id: the closing document's own tree and the trees of its
+            // sheets are removed.
+            var sheetIds = new List<McObjectId>();
+            foreach (KeyValuePair<McObjectId, TreeViewModel> pair in HistoryTrees)
             {
-                HistoryTrees.Remove(document.ID);
+                McDocument topDoc = pair.Value?.GetDocument()?.TopDoc;
+                if (pair.Key == document.ID || (topDoc != null && topDoc.ID == document.ID))
+                {
+                    sheetIds.Add(pair.Key);
+                }
+            }
+            foreach (McObjectId sheetId in sheetIds)
+            {
+                HistoryTrees.Remove(sheetId);
             }
         }
 
