@@ -72,5 +72,20 @@ namespace Mc3dGUI.Tests
             finally { GlobalEvents.CommandStart -= h; }
             Assert.Equal(new[] { "mc3dguitestouter" }, started);
         }
+
+        [Fact]
+        public void StatusInfoRowUpdateTellsTheBoundListOfItsNewRecords()
+        {
+            // A row of the status window, updated again as the window does when the object changes.
+            var item = new HistoryItem();
+            Assert.True(McObjectManager.Add2Document(item.DbEntity));
+            Type row = Type.GetType("Pelvira.Mc3D.GUI.StatusInfo.ObjectStatusInfoViewModel, Mc3dGUI", true);
+            var viewModel = (System.ComponentModel.INotifyPropertyChanged)row.GetMethod("Create").Invoke(null, new object[] { null, item.ID });
+            var changed = new List<string>();
+            viewModel.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            try { row.GetMethod("Update").Invoke(viewModel, null); }
+            finally { McObjectManager.Erase(item.ID); }
+            Assert.Contains("Records", changed);
+        }
     }
 }
