@@ -37,6 +37,50 @@ namespace PelviraWinForms.Tests
         }
 
         [Fact]
+        public void RichEditKeepsBackslashesAndBracesOfPlainText()
+        {
+            using (var edit = new RichEdit())
+            {
+                edit.CreateControl();
+                edit.Text = @"C:\temp {1}";
+                Assert.Equal(@"C:\temp {1}", edit.Text.TrimEnd('\n'));
+                // The value of an embedded block is RTF: its control words are not shown as text.
+                edit.Rtf = @"{\rtf1\pard x {\mcembed{\*\mctype 0}{\*\mcid 1}{\mcval \b 12}} y\par}";
+                Assert.Equal("x 12 y", edit.Text.TrimEnd('\n'));
+            }
+        }
+
+        [Fact]
+        public void RichEditReadsTheColourAndFontTablesOfOtherWriters()
+        {
+            using (var edit = new RichEdit())
+            {
+                edit.CreateControl();
+                // A font without a name; a colour with a tint, as Word writes its theme colours.
+                edit.Rtf = @"{\rtf1{\fonttbl{\f0}}{\colortbl;\ctint255\red255\green0\blue0;\red0\green0\blue255;}\pard\cf1 red \cf2 blue\par}";
+                Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, edit.Document.Elements.OfType<RichEdit.PrintText>()
+                    .Where(t => t.Text.Trim().Length > 0).Select(t => t.TextProperties.Brush.Color.ToArgb()));
+            }
+        }
+
+        [Fact]
+        public void RichEditUndoesBracketsAcrossParagraphsWithoutLosingText()
+        {
+            using (var edit = new RichEdit())
+            {
+                edit.CreateControl();
+                edit.Text = "ab\ncd";
+                // The selection crosses the paragraph break: no brackets are put in, and undo takes nothing away.
+                edit.Caret.Position = 2;
+                edit.Caret.SelectionStart = 2;
+                edit.Caret.SelectionLength = 3;
+                edit.InsertBigBrackets();
+                Assert.True(edit.History.Undo());
+                Assert.Equal("ab\ncd", edit.Text.TrimEnd('\n'));
+            }
+        }
+
+        [Fact]
         public void OperationHistoryUndoesAndRedoesPropertyChanges()
         {
             var history = new OperationHistory();
@@ -100,12 +144,12 @@ namespace PelviraWinForms.Tests
         static readonly Pelvira.DataServices.McNetDBElementFilterCtrl s_engine = (Pelvira.DataServices.McNetDBElementFilterCtrl)
             System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Pelvira.DataServices.McNetDBElementFilterCtrl));
 
-        static DBFilterCtl NewDbFilter(string cache)
+        static DBFilterCtl NewDbFilter(string cache, string full = DbFull)
         {
             var ctl = new DBFilterCtl();
             ctl.CreateControl();
             ctl.Init(s_engine);
-            ctl.InitXML(DbFull);
+            ctl.InitXML(full);
             ctl.SetFilterProperties(new Pelvira.DataServices.McXmlPropertySrc());
             if (cache != null)
             {
@@ -143,6 +187,23 @@ namespace PelviraWinForms.Tests
             {
                 Assert.Empty(Names(ctl, "listView1"));
                 Assert.Null(ctl.GetSelectedAsPNodes());
+            }
+        }
+
+        [Fact]
+        public void DbFilterGraysTheValuesNoListedElementHas()
+        {
+            const string full = "<root><technics index=\"1\" name=\"Cranes\" image=\"0\"><sub_filter_props><prop name=\"load\" alias=\"Load\"/><prop name=\"jib\" alias=\"Jib\"/></sub_filter_props></technics></root>";
+            const string cache = "<root><technics index=\"1\"><group index=\"0\" exquery=\"\"><folder Name=\"Tower\">"
+                + "<element chk=\"1\" Name=\"KB-100\"><prop name=\"load\">5</prop><prop name=\"jib\">30</prop></element>"
+                + "<element chk=\"1\" Name=\"KB-200\"><prop name=\"load\">8</prop><prop name=\"jib\">40</prop></element></folder></group></technics></root>";
+            using (DBFilterCtl ctl = NewDbFilter(cache, full))
+            {
+                var values = (ListView)ctl.Controls.Find("listView2", true)[0];
+                values.Items.Cast<ListViewItem>().First(i => i.Text == "5").Checked = true;
+                Assert.Equal(new[] { "KB-100" }, Names(ctl, "listView1"));
+                // KB-100's jib stays black, KB-200's turns gray.
+                Assert.Equal(new[] { "30" }, values.Items.Cast<ListViewItem>().Where(i => i.Name == "jib" && i.ForeColor == Color.Black).Select(i => i.Text));
             }
         }
 
