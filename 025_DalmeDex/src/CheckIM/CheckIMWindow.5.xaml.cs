@@ -462,7 +462,7 @@ public partial class CheckIMWindow : UserControl
             {
                 int num = 0;
                 int num2 = 0;
-                foreach (KeyValuePair<string, bool> item in dictionary)
+                foreach (KeyValuePair<string, bool> item in dictionary.ToList())
                 {
                     if (item.Value)
                     {
@@ -547,8 +547,7 @@ public partial class CheckIMWindow : UserControl
                     // one.
                     if (flag2)
                     {
-                        // The dictionary value changes while the foreach enumerates it. This works
-                        // only because the keys stay the same.
+                        // The foreach enumerates a copy, as the dictionary value changes here.
                         dictionary[key] = true;
                         num2 = 1;
                         num++;
