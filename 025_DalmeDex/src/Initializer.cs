@@ -700,10 +700,8 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
       cmd_method_CheckIM_RegisterCheckTestCommands
       ("CHECK_IM_TEST_VALUE_OF_NUMERIC_ATTRIBUTE", "CheckIM_rule_0017_value_of_numeric_attribute.json",
         new List<string> { "CheckIM_ifc_collisions.ifc" }, commandFlags);
-      // The string-attribute test reuses the numeric-attribute rule file, so it also reads the
-      // numeric attribute's expectation file.
       cmd_method_CheckIM_RegisterCheckTestCommands
-      ("CHECK_IM_TEST_VALUE_OF_STRING_ATTRIBUTE", "CheckIM_rule_0017_value_of_numeric_attribute.json",
+      ("CHECK_IM_TEST_VALUE_OF_STRING_ATTRIBUTE", "CheckIM_rule_0018_value_of_string_attribute.json",
         new List<string> { "CheckIM_ifc_collisions.ifc" }, commandFlags);
       cmd_method_CheckIM_RegisterCheckTestCommands
       ("CHECK_IM_TEST_ANGLE_BETWEEN_OBJECTS_AXES", "CheckIM_rule_0019_angle_between_objects_axes.json",
