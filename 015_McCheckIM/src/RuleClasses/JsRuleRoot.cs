@@ -21,7 +21,7 @@ namespace McCheckIM.RuleClasses
             {
                 // The collection is swapped only when its items differ by default equality.
                 // Otherwise bound views keep the old instance.
-                if ((m_rules == null) || !m_rules.SequenceEqual(value))
+                if ((m_rules == null) || (value == null) || !m_rules.SequenceEqual(value))
                     m_rules = value;
             }
         }

@@ -12,10 +12,9 @@ namespace DalmeDex.CheckIM
             get => m_models;
             set
             {
-                // SequenceEqual throws when the value is null while a list is held; an equal list
-                // keeps the existing instance.
+                // A null value is stored as it is; an equal list keeps the existing instance.
                 if (
-                    m_models == null ||
+                    m_models == null || value == null ||
                     !m_models.SequenceEqual(value)
                     )
                 {

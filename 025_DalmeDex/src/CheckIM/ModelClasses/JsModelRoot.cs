@@ -18,9 +18,8 @@ namespace DalmeDex.CheckIM.ModelClasses
             }
             set
             {
-                // Equal contents keep the current list instance; a null value throws in
-                // SequenceEqual.
-                if (m_models == null ||
+                // Equal contents keep the current list instance; a null value is stored as it is.
+                if (m_models == null || value == null ||
                     !m_models.SequenceEqual(value))
                 {
                     m_models = value;

@@ -19,8 +19,8 @@ namespace DalmeDex.CheckIM.RuleClasses
             set
             {
                 // Replaced only when the contents differ; an equal collection keeps the existing
-                // instance and its bindings. A null value throws in SequenceEqual.
-                if (m_rules == null || 
+                // instance and its bindings. A null value is stored as it is.
+                if (m_rules == null || value == null ||
                     !m_rules.SequenceEqual(value))
                 {
                     m_rules = value;
