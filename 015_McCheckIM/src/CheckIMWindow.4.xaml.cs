@@ -659,6 +659,11 @@ namespace McCheckIM
                     {
                         ResetTreeViewSelection();
                     }
+                    if (m_jsRQDragged != null)
+                    {
+                        m_jsRQDragged = null;
+                        System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                    }
                 }
                 else if (m_jsRQDragged != null)
                 {
