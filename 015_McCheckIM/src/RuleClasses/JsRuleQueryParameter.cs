@@ -116,7 +116,7 @@ namespace McCheckIM.RuleClasses
                 // Reading DataType has a side effect: a Boolean parameter with no value gets
                 // "False", which raises notifications and marks the document changed.
                 if (m_dataType == "Boolean")
-                    if (Value == null)
+                    if (m_value == null)
                         Value = false.ToString();
 
                 return m_dataType;
