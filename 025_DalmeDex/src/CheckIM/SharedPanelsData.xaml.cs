@@ -647,9 +647,12 @@ namespace DalmeDex.CheckIM
                             // rereads the 80-unit widths in one pass.
                             ActiveDocRep.ReportView.NotifyWidthChanged();
                         }
-                        // ReportView.Rule follows the shared Reports collection rather than jsRQ
-                        // alone. A folder only gets here after at least one report was added, so
-                        // in practice it is set to jsRQ.
+                    }
+                    // ReportView.Rule follows the shared Reports collection rather than jsRQ
+                    // alone, whatever the layout dictionaries held. A folder only gets here after
+                    // at least one report was added, so in practice it is set to jsRQ.
+                    if (ActiveDocRep != null && ActiveDocRep.ReportView != null)
+                    {
                         if (Initializer.CheckIMSharedPanelsData.Reports.Any())
                         {
                             ActiveDocRep.ReportView.Rule = jsRQ;
