@@ -303,8 +303,8 @@ namespace McCheckIM
                 return;
             }
 
-            // If there are no reports or serialization fails, text stays empty and an empty file
-            // is still written.
+            // If there are no reports, text stays empty and an empty file is still written. If
+            // serialization fails, nothing is written.
             string text = string.Empty;
             // The export flag covers only serialization. Exceptions are caught inside, so the flag
             // is always reset afterwards.
@@ -321,6 +321,9 @@ namespace McCheckIM
             catch (Exception ex)
             {
                 Pelvira.ApplicationServices.McContext.DebugOutputMessage(ex);
+                Initializer.IsRulesOrReportsExportInProgress = false;
+                MessageBox.Show(ex.Message, Properties.Resources.IDS_EXPORT_REPORTS);
+                return;
             }
             Initializer.IsRulesOrReportsExportInProgress = false;
             try
@@ -330,6 +333,7 @@ namespace McCheckIM
             catch (Exception ex)
             {
                 Pelvira.ApplicationServices.McContext.DebugOutputMessage(ex);
+                MessageBox.Show(ex.Message, Properties.Resources.IDS_EXPORT_REPORTS);
             }
         }
 
@@ -466,7 +470,7 @@ namespace McCheckIM
             {
                 // A folder with no reports, or a rule without a report, leaves the current Reports
                 // contents unchanged and returns false.
-                if (jsRQ.IsFolder == true)
+                if (jsRQ.IsFolder == true && this.ActiveDocRep != null)
                 {
                     ObservableCollection<JsReport> reports = GetReports(jsRQ, true);
                     if (reports.Count > 0)
