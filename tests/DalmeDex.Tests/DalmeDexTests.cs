@@ -66,5 +66,18 @@ namespace DalmeDex.Tests
             Assert.Equal(0, progress.Position);
             Assert.Equal("", progress.Text);
         }
+
+        [Fact]
+        public void TreeProgressStartedAgainAfterAStopInMidGradeDrawsItsSteps()
+        {
+            var progress = McContext.GetProgress();
+            TreeViewProgressReporter.Start("IFC", 40, false);
+            for (int i = 0; i < 3; i++) TreeViewProgressReporter.DoStep(); // stopped before the grade's 4th step
+            TreeViewProgressReporter.Stop();
+            TreeViewProgressReporter.Start("IFC", 5, false); // fewer than 10 steps: every step is drawn
+            TreeViewProgressReporter.DoStep();
+            Assert.Equal(20, progress.Position, 6);
+            TreeViewProgressReporter.Stop();
+        }
     }
 }
