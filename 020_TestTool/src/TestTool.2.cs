@@ -571,14 +571,15 @@ namespace TestTool
 
                 processStartInfo.FileName = "cmd.exe";
                 // "/c" makes cmd run the typed line and then exit. WaitForExit blocks the command
-                // until it finishes. Output is redirected but never read.
+                // until it finishes. Output is redirected and read to its end, so a full pipe
+                // cannot block cmd.
                 processStartInfo.Arguments = "/c " + exec;
 
                 processStartInfo.RedirectStandardOutput = true;
                 processStartInfo.UseShellExecute = false;
                 
                 Process process = Process.Start(processStartInfo);
-                
+                process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
             }
         }
