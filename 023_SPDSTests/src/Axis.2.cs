@@ -404,6 +404,11 @@ namespace SPDSTests
                                 obj += pt;
                             }
                         }
+                        else
+                        {
+                            pt = " num=" + option;
+                            obj += pt;
+                        }
                         obj += " opt=";
                         McContext.ShowNotification(obj);
                         McContext.TestExecuteCommand("spclineorient", obj);
