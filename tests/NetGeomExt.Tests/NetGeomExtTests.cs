@@ -181,6 +181,32 @@ namespace NetGeomExt.Tests
             }
         }
 
+        [Fact]
+        public void ASampleSavedUnderADecimalCommaCultureLoadsWithItsOwnTolerance()
+        {
+            string cwd = Directory.GetCurrentDirectory(), dir = Path.Combine(Path.GetTempPath(), "NetGeomExt-" + Guid.NewGuid());
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            try
+            {
+                var data = Data(1.5);
+                data.Tolerance = new Tolerance(0.5, 0.25);
+                TrimOfsTestExt.SamplesXmlModel.SaveSample(Square(), data);
+
+                Tolerance loaded = Assert.Single(Assert.Single(TrimOfsTestExt.SamplesXmlModel.LoadPolylinesSamples()).Value).Tolerance;
+                Assert.Equal(0.5, loaded.EqualPoint);
+                Assert.Equal(0.25, loaded.EqualVector);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                Directory.SetCurrentDirectory(cwd);
+                Directory.Delete(dir, true);
+            }
+        }
+
         private class DoubleEq : IEqualityComparer<double>
         {
             public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-6;

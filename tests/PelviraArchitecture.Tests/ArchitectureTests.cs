@@ -190,6 +190,17 @@ namespace PelviraArchitecture.Tests
         }
 
         [Fact]
+        public void AMaterialAddedWithPostfixGetsANameTheLibraryDoesNotHold()
+        {
+            var library = (IMaterialCollection)Activator.CreateInstance(typeof(McSlab).Assembly.GetType("Pelvira.Architecture.Materials.MaterialCollection"), true);
+            library.Clear();
+            library.AddRange(new[] { new Material("Brick"), new Material("Brick2") }, false);
+            library.AddRange(new[] { new Material("Brick") }, true);
+            Assert.Equal(new[] { "Brick", "Brick2", "Brick3" }, library.Select(m => m.Name));
+            library.Clear();
+        }
+
+        [Fact]
         public void SlabDialogWritesAChangedThicknessBackToTheSlab()
         {
             // The slab dialog's view model shows its Properties (this descriptor over the slab) in the

@@ -69,6 +69,20 @@ namespace SPDSTests.Tests
         }
 
         [Fact]
+        public void AxisAddMarkerTypesTheSecondMarkerIntoTheSecondDialog()
+        {
+            string output = Host(LoadTable("Стек;Объекты;Маркер1;Маркер2;Образец", ";0x1;A;B;") + "T_AXIS_ADDMARKER\n0\n");
+            Assert.Contains("w Дополнительные маркеры/#32770/0/go>ОК/Button/0/bc0\nw Дополнительные маркеры/#32770/0/go>/RICHEDIT/0/stB\n", output);
+        }
+
+        [Fact]
+        public void AxisOrientPassesAOneDigitConstructionAsANumber()
+        {
+            string output = Host(LoadTable("Стек;Основа;Построения;Объекты;Образец", ";0x1;5;;") + "T_AXIS_CLINEORIENT\n0\n");
+            Assert.Contains("obj=0x1 num=5 opt=\n", output);
+        }
+
+        [Fact]
         public void CheckImRegistersTheStartAndAnalyzePairs()
         {
             string output = Host("T_CHECK_IM_TEST_SELECT_START\nT_CHECK_IM_TEST_REGISTER_COMMANDS\nT_CHECK_IM_TEST_SELECT_START\n");

@@ -162,6 +162,38 @@ namespace TestTool.Tests
         }
 
         [Fact]
+        public void CompareCountFailsARowWithoutItsCount()
+        {
+            Assert.Contains("TESTERROR", Host(LoadTable("Объекты;N", "0x1;\n") + "T_COMMON_COMPARE_COUNT_F\nОбъекты\nN\n0\n"));
+        }
+
+        [Fact]
+        public void ExecEndsWhenTheCommandPrintsMoreThanAPipeHolds()
+        {
+            // The test's cmd.exe, first in PATH, prints about 600 kB whatever it is asked to run.
+            string cmd = Path.Combine(m_home, "cmd.exe"), path = Environment.GetEnvironmentVariable("PATH");
+            File.WriteAllText(cmd, "#!/bin/sh\nseq 1 100000\n");
+            Process.Start("chmod", "+x \"" + cmd + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", m_home + ":" + path);
+            try
+            {
+                using (Process host = Start("stubs/Host" + Bin + "Host.exe", "\"" + Path.Combine(Root, "020_TestTool" + Bin + "TestTool.dll") + "\""))
+                {
+                    host.StandardInput.Write("T_EXEC\ndir\nQUIT\n");
+                    host.StandardInput.Close();
+                    bool ended = host.WaitForExit(30000);
+                    if (!ended)
+                        host.Kill();
+                    Assert.True(ended);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
         public void CloseActiveLeavesTheOtherDocumentAndCloseAllLeavesANewOne()
         {
             string dwg = Path.Combine(m_home, "a.dwg");
