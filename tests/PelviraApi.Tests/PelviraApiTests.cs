@@ -178,5 +178,17 @@ namespace PelviraApi.Tests
                 Assert.Null(grid.SetSelectedRow("NoSuchProperty"));
             }
         }
+
+        [Fact]
+        public void DeletingOnePropertysStandardValuesKeepsTheOthers()
+        {
+            var grid = new McsPropertyGrid();
+            var b = new List<string> { "b1" };
+            grid.SetStandartValuesForProperty("A", new List<string> { "a1" });
+            grid.SetStandartValuesForProperty("B", b);
+            Assert.True(grid.DeleteStandartValuesForProperty("A"));
+            Assert.Null(grid.GetStandartValuesOfProperty("A"));
+            Assert.Same(b, grid.GetStandartValuesOfProperty("B"));
+        }
     }
 }
