@@ -289,10 +289,6 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             if (Owner != null)
             {
                 Owner.ForgetObjectItem(this);
-                if (newOwner == null)
-                {
-                    return;
-                }
             }
             if (newOwner != null)
             {
