@@ -221,7 +221,7 @@ namespace HostMgd.DCL
                 string expr = TileExpr.Evaluate(Expr, key, GetTile(), GetReason().ToString(), GetClientData());
                 OnActionTile(expr);
             }
-            // Runs even when nothing fired, re-arming user changes after a programmatic SetTile.
+            // Runs even when nothing fired, re-arming user changes that a tile had cleared.
             bUserChanging = true;
         }
 

@@ -17,8 +17,7 @@ namespace HostMgd.DCL
 
         void check_box_Click(object sender, RoutedEventArgs e)
         {
-            // Clicks always come from the user, so any pending SetTile suppression is cancelled
-            // before firing.
+            // Clicks always come from the user, so user changes are armed before firing.
             this.bUserChanging = true;
             fireActionTile();
         }
