@@ -31,12 +31,9 @@ namespace VelleVel
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// Typed text is parsed first and then converted, so "90" becomes about 1.5708.
+			// ObjectToDoubleConverter rounds the typed degrees to the int parameter's digits,
+			// before conversion to radians.
 			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
-			if (parameter is int)
-			{
-				// Rounding applies to the typed degrees, before conversion to radians.
-				num = Math.Round(num, (int)parameter);
-			}
 			return Util.A2R(num);
 		}
 	}

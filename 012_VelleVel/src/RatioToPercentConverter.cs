@@ -29,10 +29,9 @@ namespace VelleVel
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
+			// ObjectToDoubleConverter rounds the typed percentage to the int parameter's digits,
+			// before dividing by 100.
 			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
-			// Rounding applies to the typed percentage, before dividing by 100.
-			if (parameter is int)
-				num = Math.Round(num, (int)parameter);
 			num /= 100.0;
 			return num;
 		}
