@@ -101,14 +101,9 @@ namespace VelleVel
                 {
                     // continue moves on to the next id. The ids after a planar sketch are
                     // still processed, whether or not it had any geometry.
-                    List<EntityGeometry> geometries = planarSketch.GetGeometry();
-                    if (geometries.Count > 0)
+                    foreach (var g in planarSketch.GetGeometry())
                     {
-                        foreach (var g in geometries)
-                        {
-                            yield return g;
-                        }
-                        continue;
+                        yield return g;
                     }
                     continue;
                 }

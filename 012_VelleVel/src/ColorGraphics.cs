@@ -77,14 +77,9 @@ namespace VelleVel
                 var obj = item.GetObjectOfType<PlanarSketch>();
                 if (obj != null)
                 {
-                    var listPolilines = obj.GetGeometry();
-                    if (listPolilines.Count > 0)
+                    foreach (var pline in obj.GetGeometry())
                     {
-                        foreach (var pline in listPolilines)
-                        {
-                            yield return pline;
-                        }
-                        continue;
+                        yield return pline;
                     }
                     continue;
                 }
