@@ -384,8 +384,8 @@ namespace VelleVel.RefKeyAlgorithm
             MbFace bottomFace = bottomEdge.GetFaces().Find(n => n.IsSheetFace() && n.GetAllEdges().Count == 3);
 
             uint adding = 0;
-            // The loop assumes the two chains meet. If topFace or bottomFace becomes null,
-            // EqualsPtr throws.
+            // The loop assumes the two chains meet. A chain that cannot step on to a single next
+            // face ends it with false.
             do
             {
                 AddRefKey(topFace, CreateReuseKey(topFace, topKey, adding), false);
