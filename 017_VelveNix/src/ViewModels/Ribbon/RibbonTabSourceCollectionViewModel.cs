@@ -90,8 +90,7 @@ internal class RibbonTabSourceCollectionViewModel : _TreeRootViewModel
                 if (args.NewItems[0] is RibbonTabSourceReference reference
                     && _ribbon.ContentFile.TabSourceCollection.FirstOrDefault(x => string.Equals(x.Uid, reference.TabId, StringComparison.OrdinalIgnoreCase)) is RibbonTabSource source)
                 {
-                    int index = _ribbon.WorkspaceFile.TabSourceReferenceCollection
-                        .Take(_ribbon.WorkspaceFile.TabSourceReferenceCollection.IndexOf(reference)).Count(HasTabSource);
+                    int index = _ribbon.WorkspaceFile.TabSourceReferenceCollection.Take(args.NewStartingIndex).Count(HasTabSource);
                     RibbonTabSourceViewModel sourceViewModel = new(source, this, _file, _ribbon);
                     Children.Insert(index, sourceViewModel);
                     sourceViewModel.IsExpanded = true;
