@@ -215,7 +215,7 @@ internal class AcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExtended
         {
             var list = useShortcut.Shortcut.Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries).ToList();
             // When the holder has other keys, only this one is taken from it and its tree item is
-            // removed; a holder with this key alone is deleted entirely.
+            // removed; another holder with this key alone is deleted entirely.
             if (list.Count > 1)
             {
                 list.RemoveAll(x => string.Equals(x, shortcut, StringComparison.OrdinalIgnoreCase));
