@@ -308,7 +308,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { get { return m_ptr == null; } }
+		public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
 		internal unsafe void ReplaceNPtr(global::ExtensionValues* newPtr, /*in*/ bool isPointerOwner, /*in*/ bool needDeleteExistingObj)
 		{
@@ -527,7 +527,7 @@ namespace BelneNor
 			}
 		}
 
-		public bool IsEmptyWrapper { get { return m_ptr == null; } }
+		public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
 		internal unsafe void ReplaceNPtr(global::MbShellStitchParams* newPtr, /*in*/ bool isPointerOwner, /*in*/ bool needDeleteExistingObj)
 		{
@@ -1030,7 +1030,7 @@ namespace BelneNor
 			}
 		}
 
-		public bool IsEmptyWrapper { get { return m_ptr == null; } }
+		public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
 		internal unsafe void ReplaceNPtr(global::MbShellCuttingParams* newPtr, /*in*/ bool isPointerOwner, /*in*/ bool needDeleteExistingObj)
 		{
@@ -1109,7 +1109,7 @@ namespace BelneNor
 			m_pointerOwner = pointerOwner;
 		}
 
-		public bool IsEmptyWrapper { get { return m_ptr == null; } }
+		public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
 		#region IDisposable
 

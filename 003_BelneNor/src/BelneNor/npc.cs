@@ -102,7 +102,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get { return m_ptr == null; } }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         /// <summary>
         /// When asked to, the old native object is deleted before the pointer is overwritten. After
@@ -218,7 +218,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get { return m_ptr == null; } }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         internal unsafe void ReplaceNPtr(global::MbMergingFlags* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -302,7 +302,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get { return m_ptr == null; } }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         internal unsafe void ReplaceNPtr(global::MbBooleanFlags* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -464,7 +464,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get { return m_ptr == null; } }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         internal unsafe void ReplaceNPtr(global::DuplicationMeshValues* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -631,7 +631,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get { return m_ptr == null; } }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         internal unsafe void ReplaceNPtr(global::DuplicationMatrixValues* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
@@ -714,7 +714,7 @@ namespace BelneNor
             TryDeleteNObj();
         }
 
-        public bool IsEmptyWrapper { get { return m_ptr == null; } }
+        public bool IsEmptyWrapper { get { unsafe { return m_ptr == null; } } }
 
         internal unsafe void ReplaceNPtr(global::MbDuplicationSolidParams* newPtr, bool isPointerOwner, bool needDeleteExistingObj) {
             if (needDeleteExistingObj) {
