@@ -41,6 +41,7 @@ namespace BelneNor {
         }
         public unsafe void ShrinkToFit() {
             Module1.ntn(m_nv);
+            System.GC.KeepAlive(this);
         }
         public unsafe void Clear() {
             Module1.ntk(m_nv);

@@ -114,6 +114,7 @@ namespace BelneNor {
 		}
 		public unsafe void ShrinkToFit() {
 			Module1.nrx(m_nv);
+			global::System.GC.KeepAlive(this);
 		}
 		public unsafe void Clear() {
 			Module1.nso(m_nv);
@@ -363,6 +364,7 @@ namespace BelneNor {
 		}
 		public unsafe void ShrinkToFit() {
 			Module1.nvl(m_nv);
+			global::System.GC.KeepAlive(this);
 		}
 		public unsafe void Clear() {
 			Module1.nvk(m_nv);
@@ -600,6 +602,7 @@ namespace BelneNor {
 		}
 		public unsafe void ShrinkToFit() {
 			Module1.nve(m_nv);
+			global::System.GC.KeepAlive(this);
 		}
 		public unsafe void Clear() {
 			Module1.nvd(m_nv);
