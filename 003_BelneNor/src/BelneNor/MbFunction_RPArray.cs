@@ -248,10 +248,9 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
         {
             unsafe
             {
-                global::MbFunction** ptrE;
                 // The wrapper keyed by the element's native address is dropped from the cache.
                 System.IntPtr forRemove = new System.IntPtr((void*)(*global::Module1.at(m_na, index.Value)));
-                ptrE = global::Module1.removeInd(m_na, index.Value);
+                global::Module1.removeInd(m_na, index.Value);
                 m_holdWrappers.Detach( forRemove ); 
                 GC.KeepAlive(this);
             }

@@ -249,10 +249,9 @@ namespace BelneNor
         {
             unsafe
             {
-                global::MbLoop** ptrE;
                 // The cache entry for the removed element's address is removed.
                 System.IntPtr forRemove = new System.IntPtr((void*)(*global::Module1.at(m_na, index.Value)));
-                ptrE = global::Module1.removeInd(m_na, index.Value);
+                global::Module1.removeInd(m_na, index.Value);
                 m_holdWrappers.Detach( forRemove ); 
                 GC.KeepAlive(this);
             }
