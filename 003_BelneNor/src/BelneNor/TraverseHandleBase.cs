@@ -34,8 +34,7 @@ namespace BelneNor
 		}
 
 		/// <summary>
-		/// An auto-property with no setter here, so it keeps its default value unless set
-		/// elsewhere.
+		/// True when the wrapper holds no native object.
 		/// </summary>
 		public bool IsEmptyWrapper
 		{
