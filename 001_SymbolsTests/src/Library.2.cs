@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Pelvira;
 using Pelvira.AplicationServices;
 using Pelvira.DataServices;
@@ -35,11 +34,11 @@ namespace SymbolsTests
             {
                 /* Тестируемый объект */
                 var selected = McObjectManager.SelectObjects("Выберите объект");
-                if (selected == null || !selected.Any())
+                if (selected == null || selected.Length == 0)
                 {
                     return;
                 }
-                McParametricObject checked_obj = selected.First().GetObject() as McParametricObject;
+                McParametricObject checked_obj = selected[0].GetObject() as McParametricObject;
                 if (checked_obj == null)
                 {
                     return;

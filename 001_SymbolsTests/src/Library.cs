@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using TestTool;
 
 using Pelvira;
@@ -38,7 +37,7 @@ namespace SymbolsTests
             if (conn.IsOpen)
             {
                 var sel = McObjectManager.SelectObjects("Выберите объект");
-                if (sel == null || !sel.Any()) return;
+                if (sel == null || sel.Length == 0) return;
                 McParametricObject mpo = sel[0].GetObject() as McParametricObject;
                 if (mpo == null) return;
                 // The view settings of the picked object are captured here and copied onto every
