@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using Teigha.DatabaseServices;
 using HostMgd.EditorInput;
 using HostMgd.ApplicationServices;
+using Application = HostMgd.ApplicationServices.Application;
 using System.Collections.Generic;
 using HostCsUtils.Properties;
 namespace HostCSUtils
@@ -149,7 +150,7 @@ namespace HostCSUtils
 
 		public void RunCommand(bool isCommandLine) {
 			Database db = HostApplicationServices.WorkingDatabase;
-			Document doc = HostMgd.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+			Document doc = Application.DocumentManager.MdiActiveDocument;
 			ed = doc.Editor;
 			// The keys here are the ones the dialog and OverkillLoop read and write, so a renamed
 			// key, including "heigth", must change in every place that uses it. The table is
@@ -194,7 +195,7 @@ namespace HostCSUtils
 					OverKillDialog dlg = new OverKillDialog(OverKillParam);
 
 					//ダイアログの表示を判定
-					if (HostMgd.ApplicationServices.Application.ShowModalDialog(dlg) != DialogResult.OK)
+					if (Application.ShowModalDialog(dlg) != DialogResult.OK)
 					{
 						return;
 					}
