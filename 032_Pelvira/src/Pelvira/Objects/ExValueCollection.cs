@@ -77,7 +77,8 @@ namespace Pelvira.Objects
             }
             set
             {
-                this.setValue(idx, value);
+                // Written through the base indexer, so ValueUpdated is raised.
+                base[idx] = value;
             }
         }
         public ExValue this[String x]
