@@ -358,32 +358,10 @@ namespace Pelvira.WinForms
         /// </summary>
         public List<int> GetTableColumnsWidth(string content)
         {
-            string firstString = content.Substring(0, content.IndexOf('\n'));
-            if (firstString == null || firstString.Length < 3 || !firstString.Contains('|'))
-            {
-                return null;
-            }
-
-            List<int> result = new List<int>();
-
-            for (int s = 0; s < firstString.Length; ++s)
-            {
-                for (; firstString.Length > s && firstString[s] != '|'; ++s) { }
-                ++s;
-                string width = "";
-                for (; firstString.Length > s && firstString[s] != '\t'; ++s) { width += firstString[s]; }
-                int widthInt = -1;
-                if (int.TryParse(width, out widthInt) && widthInt > 0)
-                {
-                    result.Add(widthInt);
-                }
-                else
-                {
-                    result.Clear();
-                    return result;
-                }
-            }
-            return result;
+            // GetColumnInfo reads the same header line: null when there is none, empty when a
+            // width is invalid.
+            GetColumnInfo(content, out List<int> widths, out _);
+            return widths;
         }
         /// <summary>
         /// Old content splits on plain newlines; RTF content splits on a newline followed by '{',
