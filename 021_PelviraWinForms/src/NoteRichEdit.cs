@@ -666,10 +666,9 @@ namespace Pelvira.WinForms
             this.Document.Elements.RemoveRange(iReplPar, iCurPar - iReplPar);
             this.Document.Elements.InsertRange(iReplPar, LCurParagElems);
             pdReplaced.SwapReferencedElems(pdCurrent);
-            // Document.Elements[iReplPar + LCurParagElems.Count] now holds the delimiter after the
-            // moved text. Its length plus the text moved down is subtracted, so the caret follows
-            // the current text upward.
-            int iLen = (this.Document.Elements[iReplPar + LCurParagElems.Count] as Pelvira.WinForms.Controls.RichEdit.PrintElement).Length;
+            // pdCurrent now follows the moved text. Its length plus the text moved down is
+            // subtracted, so the caret follows the current text upward.
+            int iLen = pdCurrent.Length;
             for (int i = 0; i < LReplParagElems.Count; i++)
             {
                 if (LReplParagElems[i] is Pelvira.WinForms.Controls.RichEdit.PrintElement)
