@@ -65,13 +65,12 @@ namespace Pelvira.WinForms
 
             // DialogResult is set on every press, so after one valid press a later invalid press
             // keeps the form open.
-            OkButton.DialogResult = ((RowCountCorrect) && (ColumnCountCorrect)) ? DialogResult.OK : DialogResult.None;
-            DialogResult = OkButton.DialogResult;
+            DialogResult = ((RowCountCorrect) && (ColumnCountCorrect)) ? DialogResult.OK : DialogResult.None;
 
 
             // While the input is invalid the form stays open, so the user can correct the pink
             // fields.
-            if (OkButton.DialogResult == DialogResult.OK)
+            if (DialogResult == DialogResult.OK)
                 Close();
         }
 
