@@ -1047,7 +1047,7 @@ namespace Pelvira.WinForms.Controls
 								{
 									// Levels are never lowered below zero by Shift+Tab.
 									bLevelLowered = parDel.Properties.NumerationLevel > 0;
-									if (parDel.Properties.NumerationLevel > 0)
+									if (bLevelLowered)
 									{
 										parDel.Properties.NumerationLevel--;
 									}
