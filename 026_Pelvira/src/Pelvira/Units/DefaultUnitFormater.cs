@@ -75,31 +75,13 @@ namespace Pelvira.Units
             /// applied.
             /// </summary>
             public double ParseUnit(string value, MeasureCategory category, Name inUnit)
-            {
-                if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double result) ||
-                    double.TryParse(value,
-                                    NumberStyles.Float,
-                                    CultureInfo.InvariantCulture,
-                                    out result))
-                    return result;
-                else
-                    return double.Parse(value);
-            }
+                => ParseUnit(value, category);
 
             public double ParseUnit(string value,
                                     MeasureCategory category,
                                     Name inUnit,
                                     Name outUnit)
-            {
-                if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double result) ||
-                    double.TryParse(value,
-                                    NumberStyles.Float,
-                                    CultureInfo.InvariantCulture,
-                                    out result))
-                    return result;
-                else
-                    return double.Parse(value);
-            }
+                => ParseUnit(value, category);
 
             /// <summary>
             /// Every FormatValue overload returns the input string as it is, whatever the category,
