@@ -844,12 +844,9 @@ namespace Pelvira.Text.RTF
 						if (iCurrentPos > p)
 						{
 							int q = num + 1;
-							if (num + 1 >= app.Fragments.Count)
-							{
-								app.Append(Node.Parse(sRtf, 0, true, false));
-								return;
-							}
-							Tag t = app.Fragments[num + 1] as Tag;
+							// After the last fragment there is nothing to step past: the append below
+							// takes the new group.
+							Tag t = q < app.Fragments.Count ? app.Fragments[q] as Tag : null;
 							if (t != null)
 							{
 								if (t.Name == @"nosupersub" || t.Name == @"sub" || t.Name == @"super")
