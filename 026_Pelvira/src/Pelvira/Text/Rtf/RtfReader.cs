@@ -891,10 +891,9 @@ namespace Pelvira.Text.Rtf
 							}
 							break;
 						case "ref":
-							if (reader.MoveToAttribute("id"))
+							string refIdString = reader.GetAttribute("id");
+							if (refIdString != null)
 							{
-								string refIdString = reader.GetAttribute("id");
-								reader.MoveToElement();
 								embedding = new RtfEmbeddedReference()
 								{
 									Id = UInt32.Parse(refIdString)
