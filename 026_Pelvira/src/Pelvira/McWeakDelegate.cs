@@ -194,7 +194,7 @@ namespace Pelvira
 
                     // No dead slot was found, so the entry is appended; the index then also points
                     // past the end, and later entries are appended too.
-                    if (!slotReused && indexOfInvocationInfoToLookForUnusedSlot >= _invocationInfoList.Count)
+                    if (!slotReused)
                     {
                         _invocationInfoList.Add(info);
                         indexOfInvocationInfoToLookForUnusedSlot++;
