@@ -155,9 +155,9 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
         {
             get
             {
-                if (Mode == ComboBoxMode.LineWeight)
+                if (Mode == ComboBoxMode.LineWeight && this.SelectedIndex >= 0)
                 {
-                    // With no selection, SelectedIndex is -1 and the indexer throws. Example: item
+                    // With no selection, SelectedIndex is -1 and NaN is returned. Example: item
                     // 25 gives 0.25.
                     return (int)Items[this.SelectedIndex] * (0.01);
                 }
