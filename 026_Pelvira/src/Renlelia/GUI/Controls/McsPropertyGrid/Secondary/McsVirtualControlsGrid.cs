@@ -63,6 +63,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
             this._titleCheckBox.Width = titleCheckBoxWidth;
             this._titleCheckBox.Height = titleHeight - 2;
             this._titleCheckBox.MouseDown +=new MouseEventHandler(title_CheckBoxMouseDown);
+            this._titleCheckBox.CheckedChanged += (s, args) => this._isCategoryEnabled = this._titleCheckBox.Checked;
             this._titleCheckBox.Name = "_titleCheckBox";
             this._titleCheckBox.BackColor = Color.Red;
             this._titleCheckBox.TabStop = false;
@@ -362,9 +363,8 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
                                     row.SetVisible(isVisible);
                                 if (row.IsVisible())
                                 {                                   
-                                    // The Y passed here is relative to the section and does not
-                                    // include _startY, unlike in SetY.
-                                    row.SetXY(row.GetX(), currentHeight);
+                                    // The Y passed here includes _startY, as in SetY.
+                                    row.SetXY(row.GetX(), this._startY + currentHeight);
                                     currentHeight = currentHeight + row.GetHeight();
                                 }
                             }
