@@ -73,10 +73,9 @@ namespace Renlelia.GUI
         public float GetWidth(string text)
         {
             float width = 0;
-            int index = text.Length;
-            // Scans from right to left, so a tab rounds up the width of the text after it, not
-            // before.
-            while (index-- > 0)
+            int index = -1;
+            // Scans from left to right, so a tab rounds up the width of the text before it.
+            while (++index < text.Length)
             {
                 if (text[index] == '\t' && this.tabStep != 0.0f)
                     width = ((int)(width / this.tabStep) + 1) * this.tabStep;
