@@ -259,8 +259,8 @@ namespace Renlelia.Settings
         }
 
         /// <summary>
-        /// Reports true even for a missing key, leaving value null, since the indexer does not
-        /// throw for that.
+        /// Reports false for a missing key, leaving value null, since the indexer gives null
+        /// for that.
         /// </summary>
         public bool TryGetValue(string key, out object value)
         {
@@ -269,7 +269,7 @@ namespace Renlelia.Settings
             try
             {
                 value = this[key];
-                return true;
+                return value != null;
             }
             catch
             {
