@@ -216,9 +216,10 @@ namespace BcfAdapter
         }
 
         /// <summary>
-        /// The comment's topic is read from bcfComment.Topic.ID. Viewpoint links are resolved only
-        /// for versions after 1.0, and only to viewpoints already added to the topic. That is why
-        /// GetTopics adds viewpoints before comments.
+        /// The comment's topic is read from bcfComment.Topic.ID, or is customTopic when the comment
+        /// names none. Viewpoint links are resolved only for versions after 1.0, and only to
+        /// viewpoints already added to the topic. That is why GetTopics adds viewpoints before
+        /// comments.
         /// </summary>
         private CustomComment CreateCustomComment(BCFComment bcfComment,
                                                   CustomTopic customTopic,
@@ -227,7 +228,7 @@ namespace BcfAdapter
             bool isBcfVersion_1_0 = (bcfVersion == "1.0");
             bool isBcfVersion_lower_2_1 = isBcfVersion_1_0 ? true : IsBcfVersionLower_2_1(bcfVersion);
 
-            var customComment = new CustomComment(bcfComment.Topic.ID)
+            var customComment = new CustomComment(bcfComment.Topic != null ? bcfComment.Topic.ID : customTopic.Guid)
                                     {
                                         Author = bcfComment.Author,
                                         Comment = bcfComment.Comment,
@@ -407,7 +408,7 @@ namespace BcfAdapter
                         {
                             // Only the visibility exceptions become Components. Selected ones are
                             // added again separately to SelectedComponents.
-                            foreach (BCFComponent_2_1 bcfComponent in visXmlFile.Components_2_1.Visibility.Exceptions)
+                            foreach (BCFComponent_2_1 bcfComponent in visXmlFile.Components_2_1.Visibility?.Exceptions ?? new List<BCFComponent_2_1>())
                             {
                                 customViewpoint.Components.Add(CreateCustomComponent(bcfComponent, visXmlFile));
                             }
@@ -422,7 +423,8 @@ namespace BcfAdapter
                                 }
                             }
 
-                            customViewpoint.DefaultVisibility = visXmlFile.Components_2_1.Visibility.DefaultVisibility;
+                            if (visXmlFile.Components_2_1.Visibility != null)
+                                customViewpoint.DefaultVisibility = visXmlFile.Components_2_1.Visibility.DefaultVisibility;
 
                             if (visXmlFile.Components_2_1.ViewSetupHints != null)
                             {
@@ -602,10 +604,10 @@ namespace BcfAdapter
 
             string ifcGuid = bcfComponent.IfcGuid;
             // In 2.1 files a component's visibility is derived and not stored. It starts from the
-            // default visibility and is inverted if the component's IfcGuid appears among the
-            // exceptions. For example, default true plus listed gives false, and default false
-            // plus listed gives true.
-            bool visible = visualizationXmlFile_2_1.Components_2_1.Visibility.DefaultVisibility;
+            // default visibility (visible when the file has no visibility block) and is inverted
+            // if the component's IfcGuid appears among the exceptions. For example, default true
+            // plus listed gives false, and default false plus listed gives true.
+            bool visible = visualizationXmlFile_2_1.Components_2_1.Visibility?.DefaultVisibility ?? true;
             // A component counts as selected only when its IfcGuid is in the selection list. A
             // missing selection or selection list means not selected.
             bool selected = visualizationXmlFile_2_1.Components_2_1.Selection != null && visualizationXmlFile_2_1.Components_2_1.Selection.Components != null ?
@@ -614,7 +616,7 @@ namespace BcfAdapter
             customComponent.OriginatingSystem = bcfComponent.OriginatingSystem;
             customComponent.AuthoringToolId = bcfComponent.AuthoringToolId;
             customComponent.IfcGuid = ifcGuid;
-            if (visualizationXmlFile_2_1.Components_2_1.Visibility.Exceptions.Exists(x => x.IfcGuid == ifcGuid))
+            if (visualizationXmlFile_2_1.Components_2_1.Visibility?.Exceptions?.Exists(x => x.IfcGuid == ifcGuid) == true)
             {
                 visible = !visible;
             }
@@ -771,6 +773,10 @@ namespace BcfAdapter
         {
             bool result = false;
             var nativeBCF = ReadBcfFromFile(bcfFilePath);
+            if (nativeBCF == null)
+            {
+                return result;
+            }
 
             try
             {
