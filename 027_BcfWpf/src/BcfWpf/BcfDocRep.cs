@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using LorraLix.BcfWpf;
 using BcfElementClasses;
@@ -29,17 +30,22 @@ namespace BcfWpf
 			get { return m_bcfCollection; }
 			set 
 			{ 
-				// Each assigned collection gets its items pointed back to this document, but the
-				// change handler from the constructor stays on the first collection only, so items
-				// added later to a replaced collection do not get ParentDocRep set.
+				// Each assigned collection gets its items pointed back to this document, and the
+				// change handler moves to the assigned collection, so items added later also get
+				// ParentDocRep set.
 				if (m_bcfCollection == null || m_bcfCollection != value)
 				{
+					if (m_bcfCollection != null)
+					{
+						m_bcfCollection.CollectionChanged -= OnBcfCollectionChanged;
+					}
 					m_bcfCollection = value;
 					// Assigning null throws here, since enumeration of a null collection fails.
 					foreach (BcfElementClasses.CustomBcf customBcf in m_bcfCollection)
 					{
 						customBcf.ParentDocRep = this;
 					}
+					m_bcfCollection.CollectionChanged += OnBcfCollectionChanged;
 				}
 			}
 		}
@@ -99,17 +105,19 @@ namespace BcfWpf
 			m_guid = documentGuid;
 
 			// Forward the collection change to Bcfs
-			BcfCollection.CollectionChanged += (s, e) =>
+			BcfCollection.CollectionChanged += OnBcfCollectionChanged;
+		}
+
+		private void OnBcfCollectionChanged(object s, NotifyCollectionChangedEventArgs e)
+		{
+			// Only added items are handled; removed items keep their ParentDocRep.
+			if (e != null && e.NewItems != null)
 			{
-				// Only added items are handled; removed items keep their ParentDocRep.
-				if (e != null && e.NewItems != null)
+				foreach (BcfElementClasses.CustomBcf customBcf in e.NewItems)
 				{
-					foreach (BcfElementClasses.CustomBcf customBcf in e.NewItems)
-					{
-						customBcf.ParentDocRep = this;
-					}
+					customBcf.ParentDocRep = this;
 				}
-			};
+			}
 		}
 	}
 }
