@@ -73,8 +73,9 @@ namespace BcfWpf
 		{
 			Bitmap bitmap;
 			using (var stream = new MemoryStream(byteArray))
+			using (var source = new Bitmap(stream))
 			{
-				bitmap = new Bitmap(stream);
+				bitmap = new Bitmap(source);
 			}
 
 			using (var memory = new MemoryStream())
