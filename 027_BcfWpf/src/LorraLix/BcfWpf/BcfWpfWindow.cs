@@ -1498,14 +1498,15 @@ namespace LorraLix.BcfWpf
         {
             try
             {
-                if (m_aDocRep == null)
+                BcfDocRep docRep = m_docReps.Find(x => x.Guid == documentGuid);
+                if (docRep == null)
                 {
                     return;
                 }
 
                 // Saving bcfs
                 var bcfPathIdentifiers = new List<string>();
-                foreach (KeyValuePair<string, string> tempBcfFileIdentifier in m_aDocRep.TempBcfFilePathIdentifierDict)
+                foreach (KeyValuePair<string, string> tempBcfFileIdentifier in docRep.TempBcfFilePathIdentifierDict)
                 {
                     if (tempBcfFileIdentifier.Value.StartsWith("-"))
                     {
@@ -1524,7 +1525,7 @@ namespace LorraLix.BcfWpf
                 _ = BcfPanApi_WriteBcfFileIdentifiersToDocument.Invoke(documentGuid, BCF_NAME_STORAGE, bcfPathIdentifiers);
 
                 // Refreshing modified comment's dates
-                foreach (object bcfObj in treeView.Items)
+                foreach (object bcfObj in docRep.BcfCollection)
                 {
                     var bcf = (BcfElementClasses.CustomBcf)bcfObj;
                     foreach (BcfElementClasses.CustomTopic topic in bcf.Topics)
@@ -1549,19 +1550,22 @@ namespace LorraLix.BcfWpf
                 List<BcfElementClasses.TreeElement> allTreeElements = GetAllTreeElements();
 
                 // Switching modified items to show mode
-                SwitchTvisToShowModeSaving(allTreeElements);
+                if (docRep == m_aDocRep)
+                {
+                    SwitchTvisToShowModeSaving(allTreeElements);
+                }
 
                 // Saving modified bcfs in doc
-                foreach (BcfElementClasses.CustomBcf bcf in m_aDocRep.BcfCollection)
+                foreach (BcfElementClasses.CustomBcf bcf in docRep.BcfCollection)
                 {
                     if (bcf.IsNeedToWrite)
                     {
                         bcf.Adapter.Write(bcf.Topics, bcf.Caption, "2.1");
 
                         // Writing a bcf back into a document
-                        if (m_aDocRep.TempBcfFilePathIdentifierDict.ContainsKey(bcf.Caption))
+                        if (docRep.TempBcfFilePathIdentifierDict.ContainsKey(bcf.Caption))
                         {
-                            string bcfPath = m_aDocRep.TempBcfFilePathIdentifierDict[bcf.Caption].ToString();
+                            string bcfPath = docRep.TempBcfFilePathIdentifierDict[bcf.Caption].ToString();
                             if (bcfPath.StartsWith(BCF_NAME_PREFIX_DASH))
                             {
                                 string newDataIndetifier = BCF_NAME_PREFIX_COLON + bcfPath.Substring(BCF_NAME_PREFIX_DASH.Length);
@@ -1578,7 +1582,7 @@ namespace LorraLix.BcfWpf
                     }
                 }
 
-                m_aDocRep.IsDocChanged = false;
+                docRep.IsDocChanged = false;
             }
             catch (Exception)
             {
