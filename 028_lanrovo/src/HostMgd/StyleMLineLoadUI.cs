@@ -418,7 +418,9 @@ namespace HostMgd
 			OpenFileDlg.RestoreDirectory = true;
 			OpenFileDlg.Title = HostMgd.My.StyleMLine.Resources.StyleMLine_Resources.btFile_Click_OpenFileDlg_Title;
 			OpenFileDlg.FileName = StyleMLineCom.fileMLineStyle;
-			OpenFileDlg.ShowDialog();
+			if (OpenFileDlg.ShowDialog() != DialogResult.OK) {
+				return;
+			}
 			
 			selectFileName = OpenFileDlg.FileName;
 			
