@@ -907,7 +907,7 @@ namespace HostMgd
             // defing default name of new style with extension to save in mln file format 
             SaveFileDialog1.FileName = StyleMLineCom.fileMLineStyle;
 
-            SaveFileDialog1.ShowDialog();
+            if (SaveFileDialog1.ShowDialog() != DialogResult.OK) { return; }
             // The file name is everything after the last backslash of the chosen path. For
             // C:\Styles\my.mln (16 characters, last backslash at position 10), Mid starts at 11
             // and takes 16 - 10 = 6 characters, giving my.mln. A path with no backslash is kept
@@ -946,6 +946,8 @@ namespace HostMgd
             StyleMLineCom.flgOperation = 400;
             //writing down system index of currently chosen name of multilines style
             renameSelectedIndex = Conversions.ToString(lbListStyles.SelectedIndex);
+            //Restarting the counter of typed characters for this renaming
+            countNewName = 0;
             //Putting down textbox ower label that allow enter input name with keyboard
             tbNameMLStyleNew.Location = new Point(lbListStyles.GetItemRectangle(lbListStyles.SelectedIndex).X, lbListStyles.GetItemRectangle(lbListStyles.SelectedIndex).Y + lbListStyles.Location.Y);
             //Visualization of window for manual input of name of style of multilines
