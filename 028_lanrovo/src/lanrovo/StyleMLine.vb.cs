@@ -628,8 +628,10 @@ namespace lanrovo {
                             streamReader.Close();
                         }
 
-                        // If the file is empty, no fields are read here, and the style is built
-                        // from whatever this instance last held.
+                        // If the file is empty or the name was not found, no fields are read here,
+                        // and import returns false.
+                        if (ndxFind == 0)
+                            return false;
                         Teigha.DatabaseServices.BlockTableRecord curSpace;
                         var tr = curDb.TransactionManager.StartTransaction();
                         try
