@@ -407,7 +407,7 @@ namespace lanrovo
                 {
                     lbNameMLineStyle.Items.Clear();
                     // Открываем файл 
-                    using (var fs = new FileStream(fileName, FileMode.Open))
+                    using (var fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         // The code page comes from the localized resources, so style names are
                         // decoded the same way the localization expects.
@@ -438,7 +438,7 @@ namespace lanrovo
                                         return;
                                     }
                                 }
-                                else if (SwitchLine == 1 && Operators.CompareString(CurrString, "2", false) == 0)
+                                else if (SwitchLine == 1 && countRecord % 2L == 0L && Operators.CompareString(CurrString, "2", false) == 0)
                                 {
                                     // Group code "2" marks that the next line holds a style name.
                                     // The match is exact, so a "2" with surrounding spaces is not
@@ -482,6 +482,10 @@ namespace lanrovo
                     // file the failure happened.
                     MessageBox.Show(string.Format(My.StyleMLine.Resources.StyleMLine_Resources.FillingListMLStyles_Handling_Exceptions, countRecord, fileName), My.StyleMLine.Resources.StyleMLine_Resources.Handling_Exceptions, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     ProjectData.ClearProjectError();
+                }
+                catch (IOException ex)
+                {
+                    MessageBox.Show(string.Format(My.StyleMLine.Resources.StyleMLine_Resources.FillingListMLStyles_Handling_Exceptions, countRecord, fileName) + "\r" + ex.Message, My.StyleMLine.Resources.StyleMLine_Resources.Handling_Exceptions, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             // Если отсутствует - выдать сообщение об его отсутствии
