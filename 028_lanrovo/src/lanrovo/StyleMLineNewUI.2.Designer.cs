@@ -124,8 +124,8 @@ namespace lanrovo
                             {
                                 cbColorLine.Items.Add(clStyleMLine.TranslationValuesVariables(Conversions.ToString(arrlstNameColorLineUCase[i])));
                                 StyleMLineCom.arrlstNameColorLine.Add(arrlstNameColorLineUCase[i]);
-                                StyleMLineCom.arrlstACIColorLine.Add(arrlstPrimeLineColorIndex[i]);
-                                StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, Conversions.ToShort(arrlstNameColorLineUCase[i])));
+                                StyleMLineCom.arrlstACIColorLine.Add(mlineStyle.Elements[i].Color);
+                                StyleMLineCom.arrlstColorLine.Add(arrlstPrimeLineColorIndex[i]);
                             }
                         }
                     }
@@ -396,7 +396,7 @@ namespace lanrovo
 						DataGridViewTextBoxCell dataGridViewCell29 = new DataGridViewTextBoxCell();
 						DataGridViewRow dataGridViewRow2 = new DataGridViewRow();
 						dataGridViewCellOffset8.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
-						dataGridViewCellColorIndex.Value = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256);
+						dataGridViewCellColorIndex.Value = clStyleMLine.TranslationValuesVariables(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256).ColorNameForDisplay);
 						dataGridViewCellElementType10.Value = My.StyleMLine.Resources.StyleMLine_Resources.The_Layer;
 						dataGridViewCell29.Value = objectId;
 						dataGridViewRow2.Cells.AddRange(dataGridViewCellOffset8, dataGridViewCellColorIndex, dataGridViewCellElementType10, dataGridViewCell29);
@@ -408,7 +408,7 @@ namespace lanrovo
 						DataGridViewTextBoxCell dataGridViewCell33 = new DataGridViewTextBoxCell();
 						DataGridViewRow dataGridViewRow3 = new DataGridViewRow();
 						dataGridViewCell30.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
-						dataGridViewCell31.Value = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256);
+						dataGridViewCell31.Value = clStyleMLine.TranslationValuesVariables(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256).ColorNameForDisplay);
 						dataGridViewCell32.Value = My.StyleMLine.Resources.StyleMLine_Resources.The_Layer;
 						dataGridViewCell33.Value = objectId;
 						dataGridViewRow3.Cells.AddRange(dataGridViewCell30, dataGridViewCell31, dataGridViewCell32, dataGridViewCell33);
