@@ -478,6 +478,11 @@ namespace lanrovo
         {
             y = DataGridView1.CurrentCellAddress.Y;
             x = DataGridView1.CurrentCellAddress.X;
+            if (y < 0)
+            {
+                labSelectLine.Text = "";
+                return;
+            }
 
             // All three cells of the clicked row are selected so the whole line element appears
             // selected.
@@ -536,14 +541,14 @@ namespace lanrovo
             {
                 y = DataGridView1.CurrentCellAddress.Y;
                 x = DataGridView1.CurrentCellAddress.X;
-                // The removed row's values are captured before RemoveAt.
-                oldRemovalLine = Conversions.ToString(DataGridView1.Rows[y].Cells[0].Value);
-                oldNameColorLine = Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value);
-                oldTypeLine = Conversions.ToString(DataGridView1.Rows[y].Cells[2].Value);
                 // A Y of -1 means no current row. In that case a warning is shown instead of
                 // removing anything.
                 if (DataGridView1.CurrentCellAddress.Y > -1)
                 {
+                    // The removed row's values are captured before RemoveAt.
+                    oldRemovalLine = Conversions.ToString(DataGridView1.Rows[y].Cells[0].Value);
+                    oldNameColorLine = Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value);
+                    oldTypeLine = Conversions.ToString(DataGridView1.Rows[y].Cells[2].Value);
                     DataGridView1.Rows.RemoveAt(DataGridView1.CurrentCellAddress.Y);
                     // The selection stays at the same index if a row now occupies it. If the last
                     // row was removed, the selection moves to the new last row. For example,
