@@ -238,7 +238,8 @@ namespace lanrovo
                 {
                     if (Versioned.IsNumeric(StyleMLineCom.arrlstColorLine[e.Index].ToString()))
                     {
-                        brush = new SolidBrush((Color)(StyleMLineCom.arrlstACIColorLine[e.Index] ?? default(Color)));
+                        object aciEntry = StyleMLineCom.arrlstACIColorLine[e.Index];
+                        brush = new SolidBrush(aciEntry is Teigha.Colors.Color aciColor ? aciColor.ColorValue : Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, Conversions.ToShort(aciEntry)).ColorValue);
                     }
                     else
                     {
