@@ -57,10 +57,10 @@ namespace lanrovo
                             for (int i = 0; i <= num; i = checked(i + 1))
                             {
                                 // Find the row whose offset, color and linetype match the edit
-                                // boxes and the chosen linetype, ignoring case. Because the
-                                // operator is the non-short-circuit &, all three conversions run
-                                // for every row.
-                                if (Conversions.ToSingle(tbRemoval.Text) == Conversions.ToSingle(DataGridView1.Rows[i].Cells[0].Value)
+                                // boxes and the chosen linetype, ignoring case. A non-numeric
+                                // offset matches no row; otherwise, because the operator is the
+                                // non-short-circuit &, all three conversions run for every row.
+                                if (Versioned.IsNumeric(tbRemoval.Text) && Conversions.ToSingle(tbRemoval.Text) == Conversions.ToSingle(DataGridView1.Rows[i].Cells[0].Value)
                                     & Operators.CompareString(Strings.UCase(cbColorLine.Text), Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[1].Value)), false) == 0
                                     & Operators.CompareString(Strings.UCase(StyleMLineCom.MLTypeLine), Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[2].Value)), false) == 0)
                                 {
