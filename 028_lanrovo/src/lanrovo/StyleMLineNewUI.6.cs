@@ -266,12 +266,16 @@ namespace lanrovo
             }
             // After any cell edit, the row equal to the values currently in the editor fields is
             // looked up and selected.
+            if (!Information.IsNumeric(tbRemoval.Text))
+            {
+                return;
+            }
             int loopTo = DataGridView1.Rows.Count - 1;
             for (int i = 0; i <= loopTo; i++)
             {
                 // The grid row matches only if offset, colour text and linetype all agree; offset
-                // is compared as Single, so a non-numeric tbRemoval.Text throws here for each row
-                // checked.
+                // is compared as Single, and the lookup is skipped when tbRemoval.Text is not
+                // numeric.
                 object condA = Conversions.ToSingle(tbRemoval.Text) == Conversions.ToSingle(DataGridView1.Rows[i].Cells[0].Value);
                 string a = Strings.UCase(cbColorLine.Text);
                 object colorValue = Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[1].Value));
