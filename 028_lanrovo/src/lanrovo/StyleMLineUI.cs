@@ -937,9 +937,9 @@ namespace lanrovo
             this.SaveFileDialog1.OverwritePrompt = false;
             this.SaveFileDialog1.Title = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.SaveFileDialog1_Title;
             this.SaveFileDialog1.FileName = StyleMLineCom.fileMLineStyle;
-            this.SaveFileDialog1.ShowDialog();
-            // FileName is read even if the dialog was cancelled, in which case it still holds the
-            // name set above.
+            if (this.SaveFileDialog1.ShowDialog() != DialogResult.OK)
+                return;
+            // FileName is read only after the user confirmed the dialog.
             StyleMLineCom.pathFileMLineStyle = this.SaveFileDialog1.FileName;
             // Keeps only the part after the last backslash. For example, "C:\a\b.mln" has its last
             // "\" at position 5, so Mid(s, 6, 10 - 5) gives "b.mln".
@@ -1065,7 +1065,7 @@ namespace lanrovo
                         this.i = 0;
                         foreach (object current in StyleMLineCom.arrlstListStyle)
                         {
-                            if (Operators.CompareString(Conversions.ToString(current), this.tbNameMLStyleNew.Text, false) == 0)
+                            if (Operators.CompareString(Conversions.ToString(current), this.nameMLStyleOld, false) == 0)
                             {
                                 StyleMLineCom.arrlstListStyle[this.i] = (object)this.tbNameMLStyleNew.Text;
                                 break;
@@ -1092,7 +1092,9 @@ namespace lanrovo
             this.lbListStyles.Items[this.lbListStyles.SelectedIndex] = (object)StyleMLineCom.CurrentSample;
             this.lbCurSample.Text = Conversions.ToString(this.lbListStyles.Items[this.lbListStyles.SelectedIndex]);
             StyleMLineCom.BazaStyleMLine = this.lbCurSample.Text;
-            this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[this.lbListStyles.SelectedIndex]);
+            int descrIndex = StyleMLineCom.arrlstListStyle.IndexOf((object)StyleMLineCom.CurrentSample);
+            if (descrIndex >= 0)
+                this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[descrIndex]);
             this.tbNameMLStyleNew.Visible = false;
             return renamed;
         }
