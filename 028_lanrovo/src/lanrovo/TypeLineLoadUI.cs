@@ -463,13 +463,17 @@ namespace lanrovo
 			this.OpenFileDlg.RestoreDirectory = true;
 			this.OpenFileDlg.Title = My.StyleMLine.Resources.StyleMLine_Resources.OpenFileDlg_Title;
 			this.OpenFileDlg.FileName = StyleMLineCom.fileTypeLine;
-			// The path is taken from FileName whatever the dialog returns. FileName was preset to
-			// the current file just above.
-			this.OpenFileDlg.ShowDialog();
+			// The path is taken from FileName only when the dialog returns OK. FileName was preset
+			// to the current file just above.
+			if (this.OpenFileDlg.ShowDialog() != DialogResult.OK)
+			{
+				return;
+			}
 			string strPath = OpenFileDlg.FileName;
 			this.tbFile.Text = strPath;
 
 			ReadFileLine(strPath);
+			this.btOKTypeLineLoad.Enabled = false;
 
 			StyleMLineCom.pathFileTypeLine = strPath;
 			// The full path is stored as the file name too, which keeps the comparison in
@@ -533,7 +537,7 @@ namespace lanrovo
 					DataGridViewCell cells1;                    
 					string strName;
 
-					using (FileStream fs = new FileStream(fileName, FileMode.Open))
+					using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 					using (StreamReader aReader = new StreamReader(fs, System.Text.Encoding.Default))
 					{
 						while (!aReader.EndOfStream)
@@ -548,13 +552,13 @@ namespace lanrovo
 								strArchivLineTypes = "";
 								// The style name is the text between the leading asterisk and the
 								// first comma. For "*AB,xyz" InStr gives 4, so the length is 4 - 2
-								// = 2 and the name is "AB". With no comma the length goes negative
-								// and Mid throws. That error is not a Teigha exception, so the
-								// catch below does not handle it.
-								strName = Strings.Mid(strText, 2, checked(Strings.InStr(strText, ",") - 2));
+								// = 2 and the name is "AB". With no comma the rest of the line is
+								// the name and the description is empty.
+								int comma = Strings.InStr(strText, ",");
+								strName = comma > 0 ? Strings.Mid(strText, 2, checked(comma - 2)) : Strings.Mid(strText, 2);
 								// The description starts after the first comma, so commas inside
 								// the description are kept.
-								strArchivLineTypes = checked(Strings.Mid(strText, Strings.InStr(strText, ",") + 1, Strings.Len(strText) - Strings.InStr(strText, ",") - 1));
+								strArchivLineTypes = comma > 0 ? checked(Strings.Mid(strText, comma + 1, Strings.Len(strText) - comma)) : "";
 
 								cells = new DataGridViewTextBoxCell();
 								cells1 = new DataGridViewTextBoxCell();
@@ -620,7 +624,7 @@ namespace lanrovo
 			y = DataGridView1.CurrentCellAddress.Y;
 			x = DataGridView1.CurrentCellAddress.X;
 
-			// OK can only be pressed after a cell is clicked, because Load disables it. This means
+			// OK can only be pressed after a cell is clicked, because Load and each browse disable it. This means
 			// y always points at a row chosen in the current grid.
 			this.btOKTypeLineLoad.Enabled = true;
 			this.btOKTypeLineLoad.NotifyDefault(true);
