@@ -566,8 +566,9 @@ namespace lanrovo
             }
             // The source drawing is opened as a side database with no document attached, read-only
             // to other processes, with code-page conversion allowed and no password. It is
-            // disposed only by the garbage collector because this method does not call Dispose.
-            var aDatabase = new Database(false, true);
+            // disposed when the enclosing using block ends.
+            using (var aDatabase = new Database(false, true))
+            {
             aDatabase.ReadDwgFile(pathXref, System.IO.FileShare.Read, true, "");
             using (var aDbTransaction = aDatabase.TransactionManager.StartTransaction())
             {
@@ -655,6 +656,7 @@ namespace lanrovo
                     indexMistake = 2;
                     ImplantXrefBlock = false;
                 }
+            }
             }
             return ImplantXrefBlock; // Примечание 1:
                                      // .Overwrite - Перезаписать блок-конфликт. Rename - Переименовать новый блок из проекта. Ignore - Добавить в проект (сохранить локальное имя и все связи).
