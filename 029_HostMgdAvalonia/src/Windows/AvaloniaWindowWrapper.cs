@@ -33,9 +33,9 @@ namespace HostMgdAvalonia.Windows
             
             if (_window != null)
             {
-                // Visibility is captured once here. Visible returns this stored value, not the
-                // window's live state.
+                // Visibility is captured once here. Visible reads the window's live state.
                 _isVisible = _window.IsVisible;
+                _window.Closed += (s, e) => _isClosed = true;
             }
         }
 
@@ -179,7 +179,7 @@ namespace HostMgdAvalonia.Windows
                 if (IsClosed())
                     return false;
 
-                return _isVisible;
+                return _window.IsVisible;
             }
             set
             {
