@@ -14,7 +14,7 @@ namespace HostMgdAvalonia.Windows
         /// <summary>
         /// Each read builds a new PaletteSet wrapper around the native set.
         /// </summary>
-        public PaletteSet PaletteSet => new PaletteSet(_paletteNative.PaletteSet);
+        public PaletteSet PaletteSet => _paletteNative == null ? null : new PaletteSet(_paletteNative.PaletteSet);
 
         internal Palette(HostMgd.Windows.PaletteAvalonia paletteNative)
         {
