@@ -1309,6 +1309,9 @@ namespace McNet3dCmnObjects
 
       public void EditCondWeldProps(McWeld weld)
       {
+         if (m_CondWeldProps == null)
+            return;
+
          foreach (var elem in m_CondWeldProps)
          {
             if (elem.PropName == "SmallNotchHeight")
@@ -2107,7 +2110,8 @@ namespace McNet3dCmnObjects
             if (m_Is3d)
             {
                TryModify();
-               m_pairIds = new HashSet<PairId>();
+               if (m_pairIds == null)
+                  m_pairIds = new HashSet<PairId>();
                foreach (var val in m_weldData.mWelds)
                {
                   if (val.Key.id1.ParentId == ent.ID || val.Key.id2.ParentId == ent.ID)
@@ -2886,6 +2890,7 @@ namespace McNet3dCmnObjects
 
          m_tg = new McTransientGraphics();
          m_CondWeldType = 1;
+         m_CondWeldProps = new List<CondWeldProperty>();
 
          m_DisplayType2D = DisplayType2D.Full;
          m_DisplayType3D = DisplayType3D.Sector;
@@ -3740,8 +3745,8 @@ namespace McNet3dCmnObjects
             return false;
          }
 
-         // A text-only refresh assumes m_NoteID points at an existing note.
-         if (bRefreshOnlyText)
+         // A text-only refresh needs m_NoteID to point at a note; otherwise a full rebuild is done.
+         if (bRefreshOnlyText && !m_NoteID.IsNull)
          {
             string noteText = CreateNoteText();
             m_NoteID.GetObjectOfType<McNotePosition>().FirstLine = noteText;
