@@ -292,6 +292,15 @@ namespace McNet3dCmnObjects
 
             for (int i = 0; i < m_tableRows.Count; i++)
             {
+                // Grows the data section when there are more rows than the template provides.
+                if (i + headerSize >= table.Rows.Count)
+                {
+                    table.Rows.Copy(table.Rows.Count - 1);
+                }
+                else if ((int)table.Rows[i + headerSize].SectionType != (int)Pelvira.Symbols.Tables.SectionTypeEnum.Data)
+                {
+                    table.Rows.CopyRange(i + headerSize - 1, i + headerSize, 1, true);
+                }
                 table.SetCellText(i + headerSize, STANDART_INDEX, m_tableRows[i].Standard);
                 table.SetCellText(i + headerSize, SYMBOL_INDEX, m_tableRows[i].Symbol);
                 table.SetCellText(i + headerSize, LEG_INDEX, m_tableRows[i].Leg.ToString());
