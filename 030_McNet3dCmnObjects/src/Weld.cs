@@ -290,14 +290,16 @@ public class Weld : IMcStreamSerializable {
 	public Weld(WeldType type, EntityGeometry ent1, EntityGeometry ent2, Curve3d geom, double weldWidth, int idx) {
 		m_SegmentID = McObjectId.NewID();
 		// Set runs first so type-specific slots are filled; the SurfEnt assignments below then
-		// overwrite both surface slots with ent1 and ent2 whatever the type, skipping nulls.
+		// set both surface slots again with ent1 and ent2 for SurfaceSurface only, skipping nulls.
 		Set( type, ent1, ent2, weldWidth, idx);
 		mWeldGeom = geom;
 		var iv = geom.GetInterval();
 		mTempInterval = new Interval(iv);
 		mWidth = weldWidth;
-		SurfEnt1 = ent1;
-		SurfEnt2 = ent2;
+		if(type == WeldType.SurfaceSurface) {
+			SurfEnt1 = ent1;
+			SurfEnt2 = ent2;
+		}
 	}
 	
 	/// <summary>
@@ -329,6 +331,9 @@ public class Weld : IMcStreamSerializable {
 		parentsId = new PairId(newParentsId);
 		Surf1Normal = otherWeld.Surf1Normal;
 		Surf2Normal = otherWeld.Surf2Normal;
+		m_bMirrorCondWeldDirection = otherWeld.m_bMirrorCondWeldDirection;
+		m_bShow2dGrips = otherWeld.m_bShow2dGrips;
+		m_zOrder2D = otherWeld.m_zOrder2D;
 		if(otherWeld.mContour == null) mContour = null;
 		else mContour = otherWeld.mContour.Clone() as Curve3d;
 	}
@@ -349,13 +354,13 @@ public class Weld : IMcStreamSerializable {
 					return false; 
 				if(mSurfEnt2.SubentId != otherWeld.mSurfEnt2.SubentId && mSurfEnt1.SubentId != otherWeld.mSurfEnt2.SubentId)
 					return false;
-				return true;
+				break;
 			case WeldType.CurveCurve:
 				if(mCurvEnt1.SubentId != otherWeld.mCurvEnt1.SubentId && mCurvEnt2.SubentId != otherWeld.mCurvEnt1.SubentId)
 					return false; 
 				if(mCurvEnt2.SubentId != otherWeld.mCurvEnt2.SubentId && mCurvEnt1.SubentId != otherWeld.mCurvEnt2.SubentId)
 					return false;
-				return true;
+				break;
 			case WeldType.CurveSurface:
 				if(mCurvEnt1.SubentId != otherWeld.mCurvEnt1.SubentId) return false;
 				if(mSurfEnt1.SubentId != otherWeld.mSurfEnt1.SubentId) return false;
