@@ -266,6 +266,7 @@ namespace McNet3dCmnObjects
 				else if (addPoints)
 				{
 					result.Add(new NurbCurve3d(pnts));
+					pnts = new List<Point3d>();
 					addPoints = false;
 				}
 				else
@@ -274,11 +275,11 @@ namespace McNet3dCmnObjects
 				}
 			}
 
-			// After the loop, the last curve was never added as curves[i]. It is added here unless
-			// it was already absorbed into an open sewn chain.
+			// When the loop stopped before the last curve, it was never added as curves[i]. It is
+			// added here unless it was already absorbed into an open sewn chain.
 			if (!addPoints)                                                                 //add current curve if sewing had not done
 			{
-				if (curves.Count > 0)
+				if (loopCount < curveListCount)
 				{
 					result.Add(curves[curves.Count - 1]);
 				}
@@ -1284,8 +1285,7 @@ namespace McNet3dCmnObjects
 
 			if (curvCount < 1)
 			{
-				result = new List<Curve3d>();
-				return false;
+				crvsNew = new Curve3d[0];
 			}
 			List<Curve3d> overlaps = new List<Curve3d>();
 			EntityGeometry tt = null;
@@ -1559,6 +1559,13 @@ namespace McNet3dCmnObjects
 							{
 								WeldCurveSurface(nearSurfaces[j], nearCurves[i].AsCurve(), MadeWelds.mWidth, out List<NurbCurve3d> builtCurves);
 								builtCurves = SewCurves(builtCurves);
+								for (int k = 0; k < builtCurves.Count; k++)
+								{
+									builtWeld.SetId(k);
+									builtWeld.WeldGeom = builtCurves[k];
+									mWelds.Add(new PairId(builtWeld.ParentsId), new Weld(builtWeld));
+									mFocusedWelds.Add(mWelds.Last().Value);
+								}
 							}
 						}
 					}
@@ -1700,6 +1707,7 @@ namespace McNet3dCmnObjects
 				{
 					result.Add(wld);
 				}
+				bool matched = false;
 				foreach (var item in result)
 				{
 					// A weld is added unless its face pair matches an entry in either order and
@@ -1708,9 +1716,14 @@ namespace McNet3dCmnObjects
 						&& (!wld.SurfEnt2.IsEqualTo(item.SurfEnt1) || !wld.SurfEnt1.IsEqualTo(item.SurfEnt2)) || 
 						(!wld.WeldGeom.IsEqualTo(item.WeldGeom) && !wld.WeldGeom.ReverseParam().IsEqualTo(item.WeldGeom)))
 					{
-						result.Add(wld);
-						break;
+						continue;
 					}
+					matched = true;
+					break;
+				}
+				if (!matched)
+				{
+					result.Add(wld);
 				}
 			}
 			return result;
