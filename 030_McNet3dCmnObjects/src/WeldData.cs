@@ -128,13 +128,13 @@ namespace McNet3dCmnObjects
                     w2st = welds[i].Value.WeldGeom.EvalPoint(d2.Lower);
                     w2e = welds[i].Value.WeldGeom.EvalPoint(d2.Upper);
 
-                    // The same fits list is reused by all four end checks. When more than one
-                    // check matches, later checks append to points already there, and createArc
-                    // only reads the first four.
+                    // The same fits list is reused by all four end checks. It is cleared before
+                    // each check fills it, so createArc always reads the four points of that check.
                     List<Point3d> fits = new List<Point3d>();
 
                     if (w1st.IsEqualTo(w2st, tol))
                     {
+                        fits.Clear();
                         point = welds[j].Value.WeldGeom.EvalPoint(d1.Lower + smallShift);
                         fits.Add(point);
                         fits.Add(w1st);
@@ -146,6 +146,7 @@ namespace McNet3dCmnObjects
 
                     if (w1st.IsEqualTo(w2e, tol))
                     {
+                        fits.Clear();
                         point = welds[j].Value.WeldGeom.EvalPoint(d1.Lower + smallShift);
                         fits.Add(point);
                         fits.Add(w1st);
@@ -157,6 +158,7 @@ namespace McNet3dCmnObjects
 
                     if (w1e.IsEqualTo(w2st, tol))
                     {
+                        fits.Clear();
                         point = welds[j].Value.WeldGeom.EvalPoint(d1.Upper - smallShift);
                         fits.Add(point);
                         fits.Add(w1e);
@@ -168,6 +170,7 @@ namespace McNet3dCmnObjects
 
                     if (w1e.IsEqualTo(w2e, tol))
                     {
+                        fits.Clear();
                         point = welds[j].Value.WeldGeom.EvalPoint(d1.Upper - smallShift);
                         fits.Add(point);
                         fits.Add(w1e);
