@@ -297,12 +297,13 @@ namespace McNet3dCmnObjects
             while (true)
             {
                 InputResult res = mJig.GetEntity(Strings.SelectEntity, (uint)SelFilter.Surfaces | (uint)SelFilter.Libs | (uint)SelFilter.Users);
-                // A command ID other than 2 switches the mode, and picking starts again. Only
-                // surfaces the builder knows end the loop.
+                // A command ID other than 2 switches the mode. Picking starts again only while
+                // the mode stays by-surface. Only surfaces the builder knows end the loop.
                 if (mJig.GetCommand().CommandID != 2 && mJig.GetCommand().CommandID > 0)
                 {
                     currentCommand = (Command)mJig.GetCommand().CommandID;
                     SetCommands();
+                    if (currentCommand != Command.bySurf) return false;
                     continue;
                 }
                 if (res.Result == InputResult.ResultCode.Cancel) return false;
@@ -497,13 +498,25 @@ namespace McNet3dCmnObjects
 
                         McTransientGraphics SelectedSurfs = new McTransientGraphics();
 
-                        if (!SelectSurf(ref firstSurf)) return;
+                        if (!SelectSurf(ref firstSurf))
+                        {
+                            if (currentCommand != Command.bySurf) continue;
+                            return;
+                        }
 
                         firstSurf.Color = Color.Blue;
 
                         SelectedSurfs.Show(firstSurf);
 
-                        if (!SelectSurf(ref secondSurf)) return;
+                        if (!SelectSurf(ref secondSurf))
+                        {
+                            if (currentCommand != Command.bySurf)
+                            {
+                                SelectedSurfs.HideAll();
+                                continue;
+                            }
+                            return;
+                        }
 
                         secondSurf.Color = Color.Blue;
 
@@ -546,7 +559,8 @@ namespace McNet3dCmnObjects
                                 if (mWb.MadeWelds.mWelds[weld.ParentsId].Equal(weld))
                                     continue;
 
-                                weld.ParentsId.SetId(mIdx++);
+                                while (mWb.MadeWelds.mWelds.ContainsKey(weld.ParentsId))
+                                    weld.ParentsId.SetId(mIdx++);
                             }
 
                             mWb.MadeWelds.mWelds.Add(weld.ParentsId, weld);
@@ -568,10 +582,9 @@ namespace McNet3dCmnObjects
 
                         foreach (Weld weld in welds)
                         {
-                            // A second clash on the same pair would reuse index 1, which makes Add
-                            // throw.
-                            if (mWb.MadeWelds.mWelds.ContainsKey(weld.ParentsId))
-                                weld.ParentsId.SetId(mIdx);
+                            // A clash on the same pair takes the next index not yet in use.
+                            while (mWb.MadeWelds.mWelds.ContainsKey(weld.ParentsId))
+                                weld.ParentsId.SetId(mIdx++);
 
                             mWb.MadeWelds.mWelds.Add(weld.ParentsId, weld);
                         }
