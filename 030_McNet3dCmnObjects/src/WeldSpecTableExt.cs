@@ -34,7 +34,7 @@ namespace McNet3dCmnObjects
         /// </summary>
         private const hresult e_readFailed = unchecked((hresult)0x8004BA10);
 
-        public List<McObjectId> weldIds;
+        public List<McObjectId> weldIds = new List<McObjectId>();
 
         public bool m_ShowSampleGrip = true;
         public Color m_SampleGripColor = Color.Red;
@@ -83,7 +83,7 @@ namespace McNet3dCmnObjects
             // Color
             stream.PutInt(
                     m_SampleGripColor.ToArgb());
-            // weldIds must be set before saving, or ToArray throws.
+            // weldIds starts as an empty list, so an entity with no welds saves an empty array.
             stream.PutIdArr(
                     weldIds.ToArray());
 
