@@ -520,11 +520,11 @@ namespace Action3D
                 tplGsms[i] = tpl_Faces[i].GsMarker;
             }
 
-            // Tries the requested bounding source first. Auto is then counted as a pass on its
-            // own. Any other type gets a second attempt with FromSystem boxes.
+            // Tries the requested bounding source first. Auto gets no second attempt. Any other
+            // type gets a second attempt with FromSystem boxes.
             return  CheckFacesAreTheSame(hTemplateSolid, tplGsms, new_Faces, BoundSourceType) ||
-                    (BoundSourceType == SolidsBoundType.Auto) ||
-                    CheckFacesAreTheSame(hTemplateSolid, tplGsms, new_Faces, SolidsBoundType.FromSystem);
+                    ((BoundSourceType != SolidsBoundType.Auto) &&
+                    CheckFacesAreTheSame(hTemplateSolid, tplGsms, new_Faces, SolidsBoundType.FromSystem));
         }
 
         private bool CheckFacesAreTheSame(long hTemplateSolid, long[] tmpSolidGsm, List<McObjectId> newFaces, SolidsBoundType BoundSourceType)
@@ -611,8 +611,7 @@ namespace Action3D
                     EntityGeometry newTmp = (EntityGeometry)new_ege.Clone();
                     newTmp.TransformBy(m);
                     EntityGeometry.GeomOverlappingStatus overlapping = tpl_ege.SurfacesOverlappingStatus(newTmp, Service.Tol3d);
-                    if (overlapping == EntityGeometry.GeomOverlappingStatus.Divergent ||
-                           overlapping == EntityGeometry.GeomOverlappingStatus.Inside ||
+                    if (overlapping == EntityGeometry.GeomOverlappingStatus.Inside ||
                            overlapping == EntityGeometry.GeomOverlappingStatus.Equal)
                     {
                         found_curr_tpl_planar_face_in_new_solid = true;
