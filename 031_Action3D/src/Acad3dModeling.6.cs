@@ -389,7 +389,7 @@ namespace Action3D
                             // After union only one operand survives as the result; if the first
                             // handle no longer yields a region the second is tried.
                             ObjectId oid = db.GetObjectId(false, new Handle(idsRgn2[0].Handle), 0);
-                            if (!oid.IsNull)
+                            if (!oid.IsNull && !oid.IsErased)
                             {
                                 rgn2 = oid.GetObject(OpenMode.ForRead) as Region;
                             }
@@ -474,7 +474,7 @@ namespace Action3D
 
                             Region? rgn2 = null;
                             ObjectId oid = db.GetObjectId(false, new Handle(idsRgn2[0].Handle), 0);
-                            if (!oid.IsNull)
+                            if (!oid.IsNull && !oid.IsErased)
                             {
                                 rgn2 = oid.GetObject(OpenMode.ForRead) as Region;
                             }
