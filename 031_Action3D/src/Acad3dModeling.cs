@@ -240,6 +240,7 @@ namespace Action3D
                 // The new solids are matched to the references by position in the filter's result,
                 // after[0] to 4445 and after[1] to 4482, so the comparison depends on the order
                 // the filter returns them.
+                res = after.Count == 2;
                 if (after.Count == 2)
                 {
                     McObjectId idSol = McObjectId.FromHandle((long)4445);
@@ -296,6 +297,7 @@ namespace Action3D
 
                 List<McObjectId> after = GetAdded3dSolidsIds(before);
 
+                res = after.Count == 1;
                 if (after.Count == 1)
                 {
                     // The reference solid was built from a different base point, so it is compared
@@ -353,6 +355,7 @@ namespace Action3D
 
                 // As in the two-profile case, the references 4175 and 4176 are paired with the
                 // added solids in filter order.
+                res = after.Count == 2;
                 if (after.Count == 2)
                 {
                     McObjectId idSol;
@@ -636,6 +639,8 @@ namespace Action3D
 
             double BuiltVolume = Math.Round(BuiltSol.Volume);
             double tempVolume = Math.Round(tempSol.Volume);
+            if (BuiltVolume != tempVolume)
+                return false;
             // проверить BoundBox
             BoundBlock BuiltSolidBox = null;
             BoundBlock tempSolidBox = null;
