@@ -145,9 +145,9 @@ namespace Action3D
 						return false;
 					return true;
 				}
-				// Any remaining index is used directly as the relative parameter. Index 0 gives
-				// the start, 1 the far end, 2 twice the interval, and so on.
-				pt = GetRelPointOnCurve(_crv, idxPoint);
+				// Any remaining index is halved to give the relative parameter. Index 0 gives
+				// the start, 1 the middle, 2 the far end.
+				pt = GetRelPointOnCurve(_crv, idxPoint / 2.0);
 				return true;
 			}
 			else if (_geom.GeometryType == EntityGeomType.kPoint)
@@ -849,14 +849,14 @@ namespace Action3D
 									}
 									else if (_crv1 is CircArc3d)
 									{
-										CircArc3d _cx = (_crv2 as CircArc3d);
+										CircArc3d _cx = (_crv1 as CircArc3d);
 										new CircArc3d(_cx.Center, _cx.Normal, _cx.Radius);
 										Point3d cent1 = new Point3d(), cent2 = new Point3d();
 										cent2 = _cx.Center;
 										double r2 = _cx.Radius;
-										// This fails only when both the center and the radius
+										// This fails when either the center or the radius
 										// changed.
-										if (!center.IsEqualTo(cent2, Mc3D.Service.Tol3d) && (r1 != r2))
+										if (!center.IsEqualTo(cent2, Mc3D.Service.Tol3d) || (r1 != r2))
 											Result = false;
 									}
 									else if (ip == (int)(DimOptPoints.eCenter) && (_crv2 is LineEnt3d))
@@ -1209,9 +1209,8 @@ namespace Action3D
 								_line1 = crv1 as LineEnt3d;
 							}
 
-							// Horizontal is checked here with the same perpendicular test as the
-							// perpendicular case.
-							if (!_line1.IsPerpendicularTo(_line2, Mc3D.Service.Tol3d))
+							// Lines made horizontal must be parallel to each other.
+							if (!_line1.IsParallelTo(_line2, Mc3D.Service.Tol3d))
 								Result = false;
 
 							if (bStop)
@@ -1322,9 +1321,8 @@ namespace Action3D
 								_line1 = crv1 as LineEnt3d;
 							}
 
-							// Vertical is checked here with the same perpendicular test as the
-							// perpendicular case.
-							if (!_line1.IsPerpendicularTo(_line2, Mc3D.Service.Tol3d))
+							// Lines made vertical must be parallel to each other.
+							if (!_line1.IsParallelTo(_line2, Mc3D.Service.Tol3d))
 								Result = false;
 
 							if (bStop)
@@ -1411,7 +1409,7 @@ namespace Action3D
 								if (iBl == 0)
 									comd = comd + " obj=" + curve1.ToString() + " obj=" + curve2.ToString() + " opt=";
 								if (iBl == 1)
-									comd = comd + " obj=0xd8b/" + curve1.ToString() + " obj=" + curve2.ToString() + " opt=";
+									comd = comd + " obj=0xd8b/" + curve1_2.ToString() + " obj=" + curve2.ToString() + " opt=";
 								if (iBl == 2)
 									comd = comd + " obj=0xdaf/" + curve1_2.ToString() + " obj=0xd8b/" + curve1_2.ToString() + " opt=";
 
@@ -1582,12 +1580,12 @@ namespace Action3D
 										Point3d p1 = GetRelPointOnCurve(_crv3, 0.0);
 										Point3d pt = new Point3d();
 										pt = _crv1.ClosestPointTo(p1, Mc3D.Service.Tol3d);
-										p1 = _crv1.ClosestPointTo(pt, Mc3D.Service.Tol3d);
+										p1 = GetRelPointOnCurve(_crv3, 0.0);
 
 										Point3d pp1 = GetRelPointOnCurve(_crv3, 0.0);
 										Point3d ppt = new Point3d();
 										ppt = _crv21.ClosestPointTo(pp1, Mc3D.Service.Tol3d);
-										pp1 = _crv21.ClosestPointTo(ppt, Mc3D.Service.Tol3d);
+										pp1 = GetRelPointOnCurve(_crv3, 0.0);
 
 										if (Util.FNE(p1.DistanceTo(pt), pp1.DistanceTo(ppt), Mc3D.Service.dTol3d))
 											Result = false;
@@ -1706,7 +1704,7 @@ namespace Action3D
 			// between objects of the same kind.
 			long[] hline1 = { 2197 /* line #0*/, 2157 /* circle */, 2158 /* arc */ };
 			long[] hline2 = { 2238 /* line #6*/, 2233 /* circle */, 2234 /* arc */ };
-			long[] hline3 = { 3464 /* line #18*/, 3459 /*circle*/, 3461 /*ellipt*/ };
+			long[] hline3 = { 3464 /* line #18*/, 3459 /*circle*/, 3460 /*arc*/ };
 			long hBlRef = 3467;
 
 			bool bStop = false;
@@ -1758,7 +1756,7 @@ namespace Action3D
 								if (iBl == 0)
 									comd = comd + " obj=" + curve1.ToString() + " obj=" + curve2.ToString() + " opt=";
 								if (iBl == 1)
-									comd = comd + " obj=0xd8b/" + curve1.ToString() + " obj=" + curve2.ToString() + " opt=";
+									comd = comd + " obj=0xd8b/" + curve1_2.ToString() + " obj=" + curve2.ToString() + " opt=";
 								if (iBl == 2)
 									comd = comd + " obj=0xdaf/" + curve1_2.ToString() + " obj=0xd8b/" + curve1_2.ToString() + " opt=";
 
@@ -1899,7 +1897,7 @@ namespace Action3D
 								if (ip3 == 1)
 								{
 									McBlockRef _ref = McObjectId.FromHandle(hBlRef).GetObjectOfType<McBlockRef>();
-									Curve3d crv1 = GetCurveByHandle(0);
+									Curve3d crv1 = GetCurveByHandle(hline3);
 									Point3d pref = GetRelPointOnCurve(crv1, 0.0);
 									Point3d p1= pref.TransformBy(_ref.Tfm);
 									string smpoint1 = "obj=0xd61\0xd5e,pt=" + Acad3dModeling.FormatPoint(p1) + "";
@@ -2695,10 +2693,10 @@ namespace Action3D
 												continue;
 											if (!GetRelPointOnObject(curve1, ip1, out pt1))
 												continue;
-											y1 = pt1.Y;
-											y2 = pt2.Y;
-											// The Y difference is compared even when a horizontal
-											// dimension was created.
+											y1 = (idx1 == 1) ? pt1.X : pt1.Y;
+											y2 = (idx1 == 1) ? pt2.X : pt2.Y;
+											// A horizontal dimension compares the X difference,
+											// a vertical one the Y difference.
 											len1 = y2 - y1;
 
 											String comd1 = " objset=" + curve1.ToString() + " pt=65,20,10 pt=80,35,30 opt=";
@@ -2712,8 +2710,8 @@ namespace Action3D
 											if (!GetRelPointOnObject(curve1, ip1, out pt1))
 												continue;
 
-											y1 = pt1.Y;
-											y2 = pt2.Y;
+											y1 = (idx1 == 1) ? pt1.X : pt1.Y;
+											y2 = (idx1 == 1) ? pt2.X : pt2.Y;
 											len2 = y2 - y1;
 
 											if (Util.FNE(len1, len2, Mc3D.Service.dTol3d))
@@ -2730,8 +2728,8 @@ namespace Action3D
 											if (!GetRelPointOnObject(curve1, ip1, out pt1))
 												continue;
 
-											y1 = pt1.Y;
-											y2 = pt2.Y;
+											y1 = (idx1 == 1) ? pt1.X : pt1.Y;
+											y2 = (idx1 == 1) ? pt2.X : pt2.Y;
 											len2 = y2 - y1;
 											// After the value is set to 200 only the magnitude is
 											// checked, so either order of the points passes.
