@@ -347,10 +347,10 @@ namespace Action3D
 				    var constraints = constraintApplicableObj.GetAttached3dConstraints();
 				    if (bBlockFlag)
 				    {
-				        // Assumes at least one attached constraint; with none this indexer throws
-				        // outside any try, which would stop the whole command rather than mark one
-				        // item red.
-				        constraints[0].Value = constraintInitialValue;
+				        // Skipped when no constraint is attached; the item has already been marked
+				        // as failed in that case.
+				        if (constraints != null && constraints.Count > 0)
+				            constraints[0].Value = constraintInitialValue;
 				    }
 				    else
 				    {
@@ -627,7 +627,8 @@ namespace Action3D
 				    var constraints = constraintApplicableObj.GetAttached3dConstraints();
 				    if (bBlockFlag)
 				    {
-				        constraints[0].Value = constraintInitialValue;
+				        if (constraints != null && constraints.Count > 0)
+				            constraints[0].Value = constraintInitialValue;
 				    }
 				    else
 				    {
@@ -1195,7 +1196,8 @@ namespace Action3D
 				    var constraints = constraintApplicableObj.GetAttached3dConstraints();
 				    if (bBlockFlag)
 				    {
-				        constraints[0].Value = constraintInitialValue;
+				        if (constraints != null && constraints.Count > 0)
+				            constraints[0].Value = constraintInitialValue;
 				    }
 				    else
 				    {
