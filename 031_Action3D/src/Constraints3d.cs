@@ -288,7 +288,9 @@ namespace Action3D {
 				if(constraintApp != null) {
 					var cons = constraintApp.GetAttached3dConstraints();
 					if(bFromBlock) {
-						cons[0].Value = dDistance;
+						if(cons != null && cons.Count > 0) {
+							cons[0].Value = dDistance;
+						}
 					} else {
 						foreach(Mc3dConstraint con in cons) {
 							con.DbObject.Erase();
@@ -472,6 +474,8 @@ namespace Action3D {
 					}
 
 					else {
+						dDistance = cons[0].Value;
+
 						ent2_matrix_before = GetObjectTfm(Ent2);
 						// Moves the first part through the 3dmove command, with its handle as the
 						// object set. The second part must follow.
