@@ -132,7 +132,7 @@ namespace Action3D
 				McParametricObject po = objLink.GetObjectOfType<McParametricObject>();
 				if (po != null)
 					if (po.ElementID != sPipeLinerUID)
-						break;
+						continue;
 					else
 						return objLink;
 			}
@@ -619,7 +619,9 @@ namespace Action3D
 			}
 			McObjectId idPipeLiner = findPipeLiner(idSol);
 			bool bTestResult = checkPipeLiner(idPipeLiner, pl3d.Normal, dbpt.Position);
-			idPipeLiner.GetObjectOfType<McDbEntity>().Erase();
+			McDbEntity entPipeLiner = idPipeLiner.GetObjectOfType<McDbEntity>();
+			if (entPipeLiner != null)
+				entPipeLiner.Erase();
 			Common.SetTestResult(bTestResult);
 			return bTestResult;
 		}
