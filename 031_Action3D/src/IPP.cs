@@ -802,7 +802,8 @@ namespace Action3D
             // last one's result.
             bool testRes = checkPipeLiner(idEmbedSolid, plane.Normal, ptDest.Position);
             McDbEntity mde = idEmbedSolid.GetObjectOfType<McDbEntity>();
-            mde.Erase();
+            if (mde != null)
+                mde.Erase();
             Common.SetTestResult(testRes);
             return testRes;
         }
