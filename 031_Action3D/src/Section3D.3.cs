@@ -240,6 +240,7 @@ namespace Action3D
             List<Point3d> pts = section.GetVertices();
             // The section needs at least two vertices. The directions are rebuilt exactly as in
             // CreateSection.
+            Point3d oldPt = pts[1];
             pts[1] = pt4ChangeSection;
             section.SetVertices(pts);
             Vector3d vecViewing = (pts[1] - pts[0]).GetNormal();
@@ -248,7 +249,7 @@ namespace Action3D
             section.ViewingDirection = vecProector;
             section.DbEntity.Update();
 
-            if (section.Equals(changedSection))
+            if (oldPt.IsEqualTo(pt4ChangeSection, Tol))
             {
                 return false;
             }
