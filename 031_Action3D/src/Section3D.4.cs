@@ -71,8 +71,8 @@ namespace Action3D
                 
         /// <summary>
         /// Returns, in world coordinates, the centre of the first arc sketch on the current sheet.
-        /// The loop only ends when a centre with non-zero X is found, so an arc centred at X = 0
-        /// does not stop it.
+        /// The loop ends when a centre with non-zero X is found or the sketches run out, so an arc
+        /// centred at X = 0 does not stop it.
         /// </summary>
         public static Point3d PtOnSketchFinder()
         {
@@ -87,7 +87,7 @@ namespace Action3D
 
             Matrix3d m = new Matrix3d();
 
-            while (refPt.X==0)
+            while (refPt.X==0 && i < sketchIDs.Count())
             {                
                 //получаем карточку вида
                 CircArc3d arc3 = sketchIDs[i].GetObjectOfType<McDbEntity>().Entity.GeometryCache[0].CircArc;
