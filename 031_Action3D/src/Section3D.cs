@@ -88,6 +88,7 @@ namespace Action3D
                             // on the move above. It also removes matched items from both lists.
                             if (!isGeomViewsTheSame(views[ind].mTemplateGeomView, views[ind].mCreatedGeomView))
                             {
+                                Common.SetTestResult(false);
                                 return false;
                             }
                         }
@@ -116,6 +117,7 @@ namespace Action3D
 
                             if (!isGeomViewsTheSame(views[ind].mTemplateGeomView, views[ind].mCreatedGeomView))
                             {
+                                Common.SetTestResult(false);
                                 return false;
                             }
                         }
@@ -127,7 +129,10 @@ namespace Action3D
                     }
 
                     if (!bRes)
+                    {
+                        Common.SetTestResult(false);
                         return false;
+                    }
                 }
 
                 if (i == 1)
@@ -156,6 +161,7 @@ namespace Action3D
 
                         if (!isGeomViewsTheSame(views[ind].mTemplateGeomView, views[ind].mCreatedGeomView))
                         {
+                            Common.SetTestResult(false);
                             return false;
                         }
 
@@ -167,7 +173,10 @@ namespace Action3D
                     }
 
                     if (!bRes)
+                    {
+                        Common.SetTestResult(false);
                         return false;
+                    }
                 }
             }
 
