@@ -63,11 +63,12 @@ namespace Action3D
         /// marker points, measured along one coordinate. Axis "Z" uses index 2. Any other string
         /// falls back to index 0 (X). Lengths are compared as absolute values, so direction does
         /// not matter. Example: thread from z=10 to z=25 and markers at 25 and 10 both give 15 and
-        /// pass. Any mismatch stops checking the current group only.
+        /// pass. Any mismatch stops all checking and fails the solid.
         /// </summary>
         public bool CheckTreads(long hSolid, long hStartPoint, long hEndPoint, string axis)
         {
             bool res = false;
+            bool mismatch = false;
             var idSolid = McObjectId.FromHandle(hSolid);
             var solid = idSolid.GetObjectOfType<Mc3dSolid>();
             if (solid == null)
@@ -98,9 +99,12 @@ namespace Action3D
                     else
                     {
                         res = false;
+                        mismatch = true;
                         break;
                     }
                 }
+                if (mismatch)
+                    break;
             }
 
             this.SetColor(res, idSolid);
