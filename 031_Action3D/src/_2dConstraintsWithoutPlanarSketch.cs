@@ -86,6 +86,7 @@ namespace Action3D
             line1 = GetCurveByHandle(hObj1) as LineEnt3d;
             line2 = GetCurveByHandle(hObj2) as LineEnt3d;
             bool ret = line1.IsPerpendicularTo(line2);
+            bool allPassed = ret;
             // The entity is looked up again after the session update rather than reused from
             // before the move.
             transformableObj1Id = McObjectId.FromHandle(hObj1);
@@ -121,8 +122,9 @@ namespace Action3D
             // polyline must have at least four segments in that order.
             LineEnt3d polylineSeg1 = polyline.Explode()[0] as LineEnt3d;
             LineEnt3d lineEnt = polyline.Explode()[3] as LineEnt3d;
-            // ret is assigned here rather than combined with the earlier result.
+            // ret is assigned here so the colour reflects this pair; earlier results are kept in allPassed.
             ret = polylineSeg1.IsPerpendicularTo(lineEnt);
+            allPassed &= ret;
             transformableObj1Id = McObjectId.FromHandle(hObj3);
             transformableEntityPoly = transformableObj1Id.GetObjectOfType<McDbEntity>();
             transformableEntityPoly.Transform(invTranslation);
@@ -164,8 +166,9 @@ namespace Action3D
             McObjectManager.UpdateAll();
             McObjectManager.RaiseCurrentSession();
 
-            // ret is reassigned, not combined, so the reported result comes from the last check
-            // only.
+            // The last check is combined with the earlier ones, so the reported result covers
+            // every pair.
+            ret &= allPassed;
             Common.SetTestResult(ret);
             return ret;
         }
@@ -805,8 +808,8 @@ namespace Action3D
             lineSeg1.Line.IntersectWith(lineSeg3.Line, ref intPnt);
             equal = lineSeg5.Line.IsOn(intPnt);
             ret = equal & ret;
-            // The object moved was 1216, but the object rotated back and coloured is 1215.
-            objId = McObjectId.FromHandle(hObj1);
+            // The moved object, 1216, is rotated back and coloured.
+            objId = McObjectId.FromHandle(hObj7);
             entityObj1 = objId.GetObjectOfType<McDbEntity>();
             entityObj1.Transform(invtranslation);
             if (equal)
