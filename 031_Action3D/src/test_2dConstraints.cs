@@ -191,6 +191,7 @@ namespace Action3D
             McObjectManager.UpdateAll();
             McObjectManager.RaiseCurrentSession();
 
+            ent3 = GetCurve3dFromPlanarSketchByGSM(gsmPLine1, plnSketch) as Polyline3d;
             // Segment indices 0 and 3 depend on the segment order of the prepared polyline.
             // Reordering its vertices changes which sides are compared.
             LineEnt3d ent33 = ent3.Explode()[0] as LineEnt3d;
@@ -381,6 +382,7 @@ namespace Action3D
             McObjectManager.UpdateAll();
             McObjectManager.RaiseCurrentSession();
 
+            ent3 = GetCurve3dFromPlanarSketchByGSM(gsmPLine1, plnSketch) as Polyline3d;
             LineEnt3d ent33 = ent3.Explode()[0] as LineEnt3d;
             // Indices 0 and 2 pick two sides of the prepared polyline.
             LineEnt3d ent44 = ent3.Explode()[2] as LineEnt3d;
