@@ -150,9 +150,8 @@ namespace Action3D
             var sketchId = McObjectId.FromHandle(objectHandles[0], document.ID);
             var profiles = sketchId.GetObjectOfType<PlanarSketch>().GetProfiles();
             objectIds.Add(profiles[profileIndex]);
-            // The body is always resolved in the active document, even when the sketch is looked
-            // up in a block document.
-            objectIds.Add(McObjectId.FromHandle(objectHandles[1], McDocumentsManager.GetActiveDoc().ID));
+            // The body is resolved in the same document as the sketch.
+            objectIds.Add(McObjectId.FromHandle(objectHandles[1], document.ID));
 
             return objectIds;
         }
