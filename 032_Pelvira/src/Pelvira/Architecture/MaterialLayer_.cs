@@ -40,9 +40,9 @@ namespace Pelvira.Architecture
             set
             {
                 var material = this.m_Material;
-                // Setting null over a non-null material skips MemberChanging, so listeners cannot
+                // Setting null over a non-null material also raises MemberChanging, so listeners can
                 // cancel that change.
-                if (value == null ? material != null : !value.Equals((object)material) && this.TrySet())
+                if ((value == null ? material != null : !value.Equals((object)material)) && this.TrySet())
                 {
                     this.m_Material = value;
                     this.NotifyPropertyChanged("Material");
