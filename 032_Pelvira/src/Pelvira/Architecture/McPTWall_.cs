@@ -59,6 +59,8 @@ namespace Pelvira.Architecture
                     m_materials = new WallMaterialLayerCollection(this);
                 // Assigning clears the current layers and copies the new ones in, so the caller's
                 // collection is never kept.
+                if (ReferenceEquals(value, m_materials))
+                    return;
                 m_materials.Clear();
                 
                 // Assigning null leaves the wall with no layers.
