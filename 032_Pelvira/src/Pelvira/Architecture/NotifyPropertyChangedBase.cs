@@ -32,9 +32,9 @@ namespace Pelvira.Architecture
         protected bool TrySet(object newValue, object oldValue)
         {
             // A null new value counts as a change whenever the old one is not null, and
-            // MemberChanging is not raised in that case.
+            // MemberChanging is raised in that case.
             if (newValue == null)
-                return (oldValue != null);
+                return (oldValue != null) && TrySet();
             // Equal values return false before the event is raised, so listeners only see real
             // changes.
             return !newValue.Equals(oldValue) && TrySet();
