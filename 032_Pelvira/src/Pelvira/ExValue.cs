@@ -31,7 +31,8 @@ namespace Pelvira
             throw;
          }
 
-         // autoDel stays false in this constructor, so ReleaseNative never deletes this value.
+         // autoDel is set in this constructor, so ReleaseNative deletes this value.
+         this.autoDel = true;
          this.pExValue = created;
          // A source without a native value leaves the copy in its default constructed state.
          if (val.GetImpl() != null)
@@ -59,6 +60,7 @@ namespace Pelvira
             throw;
          }
 
+         this.autoDel = true;
          this.pExValue = created;
          GC.KeepAlive(this);
       }
@@ -118,6 +120,7 @@ namespace Pelvira
             throw;
          }
 
+         this.autoDel = true;
          this.pExValue = created;
          // The copy is unconditional, so inObject must not be null.
          Module1.AssignExValue(created, inObject);
