@@ -20,6 +20,7 @@ namespace Pelvira.Objects
         /// </summary>
         public McCustomNativeBase(Guid extClassTypeID)
         {
+            m_ExtClassTypeID = extClassTypeID;
 
             bool succeeded = false;
 
