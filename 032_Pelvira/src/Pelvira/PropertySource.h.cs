@@ -252,9 +252,9 @@ namespace Pelvira
 
         public virtual System.Collections.ICollection GetStandardValues()
         {
-            // Goes through TypeDescriptor with the descriptor itself as the component; no context
-            // is passed to GetStandardValues.
-            return TypeDescriptor.GetConverter(this).GetStandardValues();
+            // Uses this property's own converter, with the owning property set and this
+            // descriptor as the context.
+            return Converter.GetStandardValues(new DummyTypeDescriptorContext(m_src, this));
         }
     }
 
