@@ -80,7 +80,7 @@ namespace Pelvira.Symbols
         #endregion
 
         /// <summary>
-        /// Not cleared in mcs_reset, so it can outlast the native object.
+        /// Cleared in mcs_reset together with the native pointer.
         /// </summary>
         internal McGeomParam geomParam = null;
 
@@ -109,6 +109,7 @@ namespace Pelvira.Symbols
             // Must be cleared before the native object is deleted so that no call can reach freed
             // memory.
             m_pClass = null;
+            geomParam = null;
             base.mcs_reset(bCallFromDispose);
         }
         #endregion
