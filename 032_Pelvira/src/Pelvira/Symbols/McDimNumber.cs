@@ -61,8 +61,9 @@ namespace Pelvira.Symbols
         override public unsafe void mcs_reset(
             [MarshalAs(UnmanagedType.U1)] bool bCallFromDispose)
         {
-            // Only the native pointer is cleared; _arrowParam is left as it is.
+            // The native pointer and the cached arrow parameter are cleared.
             m_pClass = null;
+            _arrowParam = null;
             base.mcs_reset(bCallFromDispose);
         }
     }
