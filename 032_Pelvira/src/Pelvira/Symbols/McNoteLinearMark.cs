@@ -18,7 +18,7 @@ namespace Pelvira.Symbols
         
         internal McGeomParam _firstgp = null;
         /// <summary>
-        /// Like _firstgp, this is not cleared in mcs_reset, so it can outlive the native object.
+        /// Like _firstgp, this is cleared in mcs_reset, so it does not outlive the native object.
         /// </summary>
         internal McGeomParam _secondstgp = null;
 
@@ -62,6 +62,8 @@ namespace Pelvira.Symbols
         {
             // Clearing the cache prevents use of a destroyed native object through this wrapper.
             m_pClass = null;
+            _firstgp = null;
+            _secondstgp = null;
             base.mcs_reset(bCallFromDispose);
         }
         #endregion
