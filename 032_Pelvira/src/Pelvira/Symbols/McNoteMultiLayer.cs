@@ -17,7 +17,7 @@ namespace Pelvira.Symbols
         internal unsafe IMcEntityNoteMultiLayer* m_pClass;
 
         /// <summary>
-        /// mcs_reset does not clear this collection, so it can survive the native object's
+        /// mcs_reset clears this collection, so it does not survive the native object's
         /// destruction.
         /// </summary>
         internal McNoteUnit.McNoteUnitCollection m_Collection = null;
@@ -62,6 +62,7 @@ namespace Pelvira.Symbols
             // Cleared before the base reset for the same reason as in the other wrappers: the
             // native object may already be gone.
             m_pClass = null;
+            m_Collection = null;
             base.mcs_reset(bCallFromDispose);
         }
         #endregion
