@@ -104,10 +104,11 @@ namespace Pelvira.Symbols {
 		public double GetArea() {
 			// The inner contours are subtracted from the outer area; an inner contour with zero or
 			// negative area is ignored. Example: outer 100, inners 20 and 0 gives 80.
-			double area = m_External.GetArea();
-			if (m_Internal != null) {
+			double area = External.GetArea();
+			var internals = Internal;
+			if (internals != null) {
 				double iarea;
-				foreach (Pelvira.Geometry.Polyline3d ic in m_Internal) {
+				foreach (Pelvira.Geometry.Polyline3d ic in internals) {
 					iarea = ic.GetArea();
 					if (iarea > 0.0)
 						area -= iarea;
@@ -123,16 +124,18 @@ namespace Pelvira.Symbols {
 		/// <returns></returns>
 		public LocationLoops TransformBy(Matrix3d tfm) {
 			Pelvira.Geometry.Polyline3d PanelOuterContour = null;
-			if (m_External != null) {
+			var external = External;
+			if (external != null) {
 				// The contours are cloned before transforming, so this object's geometry is never
 				// modified.
-				PanelOuterContour = (Pelvira.Geometry.Polyline3d)m_External.Clone();
+				PanelOuterContour = (Pelvira.Geometry.Polyline3d)external.Clone();
 				PanelOuterContour = (Pelvira.Geometry.Polyline3d)PanelOuterContour.TransformBy(tfm);
 			}
 
 			List<Pelvira.Geometry.Polyline3d> lpg = new List<Pelvira.Geometry.Polyline3d>();
-			if (m_Internal != null) {
-				foreach (Pelvira.Geometry.Polyline3d cg in m_Internal) {
+			var internals = Internal;
+			if (internals != null) {
+				foreach (Pelvira.Geometry.Polyline3d cg in internals) {
 					var ngrippts = (Pelvira.Geometry.Polyline3d)cg.Clone();
 					ngrippts = (Pelvira.Geometry.Polyline3d)ngrippts.TransformBy(tfm);
 					lpg.Add(ngrippts);
@@ -213,19 +216,19 @@ namespace Pelvira.Symbols {
 		public bool IsPointIn(Point3d pt, Tolerance tol) {
 			// A point is inside only if it lies in the outer contour and in no inner contour, so
 			// points in holes return false.
-			if (m_External == null)
+			var external = External;
+			if (external == null)
 				return false;
-			if (!m_External.IsIn(pt, tol))
+			if (!external.IsIn(pt, tol))
 				return false;
 			int i = 0;
 			int icount;
-			List<Pelvira.Geometry.Polyline3d> creg;
-			creg = m_Internal;
+			var creg = Internal;
 			if (creg != null) {
 				icount = creg.Count;
 				Pelvira.Geometry.Polyline3d intcontur;
 				for (i = 0; i < icount; i++) {
-					intcontur = m_Internal[i];
+					intcontur = creg[i];
 					if (intcontur != null && intcontur.IsIn(pt, tol) == true)
 						return false;
 				}
