@@ -311,12 +311,11 @@ namespace Pelvira.Symbols.Specification
         }
 
         /// <summary>
-        /// Ignores fmtID and bSearchMainFormatInDoc, always forwarding a null id, true and false.
+        /// Forwards fmtID and bSearchMainFormatInDoc, with false as the last argument.
         /// </summary>
         public int Open(string filename, DateTime dt, McObjectId fmtID, [MarshalAs(UnmanagedType.U1)] bool bSearchMainFormatInDoc)
         {
-            McObjectId id = McObjectId.Null;
-            return this.Open(filename, dt, id, true, false);
+            return this.Open(filename, dt, fmtID, bSearchMainFormatInDoc, false);
         }
 
         /// <summary>
