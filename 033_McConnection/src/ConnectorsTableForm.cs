@@ -1306,8 +1306,8 @@ namespace McConnection
             UInt32 idReference = (UInt32)e.ClickedItem.Tag;
             List<UInt64> listDeletedKeys = new List<ulong>();
 
-            // Removing all links walks each linked target, queues both key orders for every link
-            // the target holds, and then drops only the reverse reference back to the source
+            // Removing all links walks each linked target, queues both key orders for the target's
+            // link back to the source, and then drops only the reverse reference back to the source
             // before clearing the source's own list.
             if (idReference == 0)
             {
@@ -1326,6 +1326,8 @@ namespace McConnection
                         {
                            foreach (UInt32 netIdReference in idsNetReferenceLink)
                            {
+                              if (netIdReference != objSource.ObjNetId)
+                                 continue;
                               // Link keys are built in both orders (from, to) and (to, from)
                               // because a stored link may be keyed either way round; both are
                               // passed to RemoveLink.
