@@ -2424,6 +2424,7 @@ namespace McConnection
 				m_XLibrary.InitializeUniqueId();
 				m_hsetUniqueIds.Clear();
 				m_hsetSelLibNodeTags.Clear();
+				m_hsetCopiedLibNodeTags.RemoveWhere(t => m_XLibrary.GetLibraryNode(t) == null);
 				// save all child group and prop unique ids
 				foreach (long copiedTag in m_hsetCopiedLibNodeTags)
 				{
