@@ -74,8 +74,7 @@
                 if (value is string)
                 {
                     // Any parse failure, such as a missing semicolon making IndexOf return -1 and
-                    // Substring throw, is logged and yields the origin point instead of an
-                    // exception in the grid.
+                    // Substring throw, is logged and passed on so the grid rejects the input.
                     try
                     {
                         Point3d pnt = new Point3d();
@@ -108,8 +107,8 @@
                     catch (Exception ex)
                     {
                         McContext.DebugOutputMessage(ex);
-                        // Bad input becomes (0;0;0) rather than keeping the previous value.
-                        return new Point3d();
+                        // Bad input is rejected so the previous value is kept.
+                        throw;
                     }
                 }
                 // Non-string input is handed back unchanged.
@@ -167,8 +166,8 @@
                 // конвертируем из строки
                 if (value is string)
                 {
-                    // Parsing mirrors the point converter; a malformed string is logged and gives
-                    // the zero vector.
+                    // Parsing mirrors the point converter; a malformed string is logged and
+                    // passed on.
                     try
                     {
                         var vect = new Vector3d();
@@ -198,8 +197,8 @@
                     catch (Exception ex)
                     {
                         McContext.DebugOutputMessage(ex);
-                        // Failure yields the zero vector, not the previous value.
-                        return new Vector3d();
+                        // Failure is passed on so the previous value is kept.
+                        throw;
                     }
                 }
                 // Non-string input is returned unchanged.
@@ -561,17 +560,17 @@
                         // Links are keyed by the object's network id.
                         uint objId = obj.ObjNetId;
                         List<uint> listIdlinked = null;
-                        // Objects with no entry in the link table add nothing and do not mark
-                        // existing entries Indeterminate.
+                        // Objects with no entry in the link table add nothing and mark existing
+                        // entries Indeterminate.
                         if (mgrScheme.adIdLinks.TryGetValue(objId, out listIdlinked))
                         {
                             foreach (uint id in listIdlinked)
                             {
-                                // Newly met links start as Checked; one already marked
-                                // Indeterminate stays so.
+                                // Newly met links start as Checked only for the first object,
+                                // otherwise Indeterminate; one already marked Indeterminate stays so.
                                 if (!dictExistedLinks.ContainsKey(id))
                                 {
-                                    dictExistedLinks.Add(id, CheckState.Checked);
+                                    dictExistedLinks.Add(id, obj == m_objects4Links[0] ? CheckState.Checked : CheckState.Indeterminate);
                                 }
                             }
                             // Keys are copied into a list because values are changed while
@@ -585,6 +584,13 @@
                                 {
                                     dictExistedLinks[id] = CheckState.Indeterminate;
                                 }
+                            }
+                        }
+                        else
+                        {
+                            foreach (uint id in dictExistedLinks.Keys.ToList())
+                            {
+                                dictExistedLinks[id] = CheckState.Indeterminate;
                             }
                         }
                     }
@@ -788,9 +794,14 @@
                                 }
                                 else if (!listIdlinks.Contains(objFromId) && bAdd)
                                 {
-                                    // Adding writes only this object's side; the connector's own
-                                    // list is not updated.
+                                    // Adding writes this object's side and the connector's own
+                                    // list when it has one.
                                     listIdlinks.Add(objFromId);
+                                    List<uint> toObjLink = null;
+                                    if (mgrScheme.adIdLinks.TryGetValue(objFromId, out toObjLink) && !toObjLink.Contains(objToId))
+                                    {
+                                        toObjLink.Add(objToId);
+                                    }
                                 }
                             }
                         }
@@ -816,8 +827,13 @@
                             }
                             else if (!listIdlinks.Contains(id) && bAdd)
                             {
-                                // Adding writes only this object's side.
+                                // Adding writes both sides when the connector has a list.
                                 listIdlinks.Add(id);
+                                List<uint> fromObjLink = null;
+                                if (mgrScheme.adIdLinks.TryGetValue(id, out fromObjLink) && !fromObjLink.Contains(objToId))
+                                {
+                                    fromObjLink.Add(objToId);
+                                }
                             }
                         }
 
@@ -1133,9 +1149,9 @@
                         {
                             if (propValue != null)
                             {
-                                // A column without a value list is left out of the dialog
-                                // entirely.
-                                if (propValue.SubValuesList != null)
+                                // A column without a value list or current value is left out of
+                                // the dialog entirely.
+                                if (propValue.SubValuesList != null && propValue.Value != null)
                                 {
                                     // The list itself is passed, so edits in the form change the
                                     // column data directly.
@@ -1166,7 +1182,7 @@
                         // Columns missing "value" or "ListItems" are not updated.
                         var propValue = it.GetProperty("value") as McDynPropertyImpl2;
                         var propItems = it.GetProperty("ListItems") as McDynPropertyImpl2;
-                        if (propValue != null && propItems != null)
+                        if (propValue != null && propItems != null && propValue.SubValuesList != null)
                         {
                             // обновление ListItems
                             if (propItems.SubValuesList != null)
