@@ -1352,9 +1352,8 @@ namespace McConnection
                                     Point3d pointTo,
                                     GeomDirectionModes mode)
         {
-            // The direction starts as a zero vector. For circles and ellipses it is never set from
-            // the geometry, so the rotations and negation there act on zero, and the result comes
-            // back unnormalized through the zero-length check.
+            // The direction starts as a zero vector. For circles and ellipses it is set from the
+            // centre towards pointTo, and the rotations there turn it about the curve's normal.
             Vector3d dirParam = Point3d.Origin.GetAsVector();
             if ( null == geom )
             {
@@ -1403,18 +1402,19 @@ namespace McConnection
                             ptC = geom.EllipArc.Center;
                             plane = geom.EllipArc.Normal;
                         }
+                        dirParam = pointTo - ptC;
                         if ( mode == GeomDirectionModes.Perpendicular_Backward )
                         {
                             dirParam = -(dirParam);
                         }
                         else if ( mode == GeomDirectionModes.Parallel_Forward )
                         {
-                            // This rotation uses the CircArc normal even for ellipses.
-                            dirParam = dirParam.RotateBy(Math.PI / 2.0, geom.CircArc.Normal);
+                            // This rotation uses the normal of the circle or ellipse.
+                            dirParam = dirParam.RotateBy(Math.PI / 2.0, plane);
                         }
                         else if ( mode == GeomDirectionModes.Parallel_Backward )
                         {
-                            dirParam = dirParam.RotateBy(-Math.PI / 2.0, geom.CircArc.Normal);
+                            dirParam = dirParam.RotateBy(-Math.PI / 2.0, plane);
                         }
                     }
                     break;
