@@ -1365,6 +1365,7 @@ namespace McConnection
             }
             else if (512 == (int)type || 1024 == (int)type)
             {
+                v = pointTo.GetAsVector() - (512 == (int)type ? geom.CircArc.Center : geom.EllipArc.Center).GetAsVector();
                 if (GeomDirectionModes.Perpendicular_Backward == mode)
                     v = -v;
                 else if (GeomDirectionModes.Parallel_Forward == mode)
