@@ -239,7 +239,7 @@ namespace McConnection
 
             McEntity pEntity;
             // An element id is turned into an object only once; a repeat load reuses the cached
-            // object and only adds another tree node.
+            // object, lists it again if it is missing and adds another tree node.
             if (!m_mapUId2Object.TryGetValue(elem.ID, out pEntity))
             {
                 // Создать объект-шаблон.
@@ -264,6 +264,7 @@ namespace McConnection
                 else { m_mapUId2CreateTime.Add(elem.ID, DateTime.Now); }
                 m_listTemplateObjects.Add(pEntity);
             }
+            else if (!m_listTemplateObjects.Contains(pEntity)) { m_listTemplateObjects.Add(pEntity); }
 
             // Тип шаблона.
             int DbType = elem.DataType;
