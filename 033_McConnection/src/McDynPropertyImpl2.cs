@@ -215,7 +215,7 @@ namespace McConnection
 				else if (m_sSystemName == "SystemComboBox_color" && Main.IsNumeric(newTypeCode))
 				{
 					// For the colour property, a number is taken as a packed ARGB value.
-					m_Value = Color.FromArgb((int)value);
+					m_Value = Color.FromArgb(unchecked((int)Convert.ToInt64(value, CultureInfo.InvariantCulture)));
 				}
 				else
 				{
