@@ -117,6 +117,14 @@ namespace McConnection
                 m_matrPathIdx = new Int32[N, N];
                 m_nMatrPathSize = N;
             }
+            // Ячейки без промежуточной вершины содержат -1
+            for (int i = 0; i < N; i++)
+            {
+                for (int j = 0; j < N; j++)
+                {
+                    m_matrPathIdx[i, j] = -1;
+                }
+            }
 
             // Shortest paths are found in place: matrL ends up holding the best lengths and
             // m_matrPathIdx the intermediate vertex for each pair.
@@ -410,10 +418,10 @@ namespace McConnection
         private void RestorePath_ByAlgorithmFloyd(int from, int to, int[,] matrPathIdx, List<int> path, HashSet<long> hsetPassedIndices)
         {
             int v = matrPathIdx[from, to];
-            // A zero entry means no stored intermediate vertex, so the pair counts as directly
-            // linked and adds nothing. This also covers pairs with no path at all, since a new
-            // matrix is zero-filled.
-            if (v == 0)
+            // A negative entry means no stored intermediate vertex, so the pair counts as directly
+            // linked and adds nothing. This also covers pairs with no path at all, since the
+            // matrix is filled with -1 before each calculation.
+            if (v < 0)
             {
                 return;
             }
