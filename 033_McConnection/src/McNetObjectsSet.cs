@@ -49,9 +49,12 @@ namespace McConnection
         public McNetObjectsSet() { }
         public void Dispose()
         {
-            // Runs only when InitObjectPropGrid has built the list; m_propertyGridObject must
-            // still be set here, because a second Dispose call would dereference null.
-            if (m_propertyGridObject.NotNestedPropertiesTypes != null && m_propertyGridObject.NotNestedPropertiesTypes != null)
+            if (m_objects == null)
+            {
+                return;
+            }
+            // Runs only when a grid is assigned and InitObjectPropGrid has built the list.
+            if (m_propertyGridObject != null && m_propertyGridObject.NotNestedPropertiesTypes != null)
             {
                 m_propertyGridObject.NotNestedPropertiesTypes.Clear();
                 m_propertyGridObject.NotNestedPropertiesTypes = null;
