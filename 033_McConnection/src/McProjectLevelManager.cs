@@ -558,8 +558,8 @@ namespace McConnection
 				object objParentNetId = node.CustomProperties.GetValueEx("ParentNetId", (uint)0);
 				// The type test guards against a value stored under another boxed type; 0 means
 				// there is no parent.
-				if(objParentNetId.GetType() == typeof(uint)) 
-					info.ParentNetId = (uint)objParentNetId;
+				if(objParentNetId.GetType() == typeof(int)) 
+					info.ParentNetId = (uint)(int)objParentNetId;
 
 				if(queryType == QueryNetObjects.AllEquipment)
 				{
