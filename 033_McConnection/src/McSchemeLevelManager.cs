@@ -149,7 +149,7 @@ namespace McConnection
                 connectors = m_TopMgr.MgrProject.GetNetObjectsCustomInfo(QueryNetObjects.AllConnectors, true);
             if (null == connectors)
                 return false;
-            mapCustomInfo = connectors;
+            mapCustomInfo = new Dictionary<uint, McNetCustomInfo>(connectors);
 
             // Входящие linked простое оборудование
             Dictionary<uint, McNetCustomInfo> simpleLinkedEquipNetInfo = m_TopMgr.MgrProject.EquipmentNetInfo;
@@ -220,7 +220,7 @@ namespace McConnection
                 return false;
 
             // The maps are cleared here, but mapCustomInfo is then replaced by reference inside
-            // LinkTableSynchronize, so the caller receives the project dictionary.
+            // LinkTableSynchronize, so the caller receives a copy of the project dictionary.
             mapCustomInfo.Clear();
             mapIdLinks.Clear();
             mapLinksData.Clear();
@@ -1049,7 +1049,8 @@ namespace McConnection
                             m_mapSchemeSegments.Add(newSegment.SchemeId, newSegment);
 
                             int nNewEndPointIndex = -1;
-                            m_mapSchemeId2Points.TryGetValue(segCurr.EndSchemeId, out nNewEndPointIndex);
+                            if (!m_mapSchemeId2Points.TryGetValue(segCurr.EndSchemeId, out nNewEndPointIndex))
+                                nNewEndPointIndex = -1;
                             if (-1 != nNewEndPointIndex)
                             {
                                 McSchemePoint newEndPoint = m_listSchemePoints[nNewEndPointIndex];
@@ -1329,8 +1330,8 @@ namespace McConnection
         {
             adUnInitLinksInformation();
 
-            // LinkTableRead clears the three maps first and replaces m_mapADConnectors with the
-            // project's connector dictionary.
+            // LinkTableRead clears the three maps first and replaces m_mapADConnectors with
+            // a copy of the project's connector dictionary.
             m_IsADValidLinksData = LinkTableRead(ref m_mapADConnectors, ref m_mapADIdLinks, ref m_mapADLinksData);
 
             McDocument dwg = McDocumentsManager.GetActiveDoc();
