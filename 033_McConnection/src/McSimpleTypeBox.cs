@@ -53,6 +53,8 @@ namespace McConnection
 
         public Object GetBoxValue()
         {
+            if (m_value == null)
+                return null;
             Type t = m_value.GetType();
             if (t == typeof(String))
                 return (String)m_value;
