@@ -250,9 +250,9 @@ namespace McConnection
                         // Проверка на совместимость с типом линии
                         if ((ent as McTraceObj2).TemplateUId != m_object.TemplateUId)
                             bConnect = false;
-                        // This projects onto the trace being drawn, not onto trace1, but the
-                        // parameter is then looked up on trace1's entity.
-                        m_ptEnd = trace.ClosestPointTo(args.Point);
+                        // This projects onto trace1, and the parameter is then looked up on
+                        // trace1's entity.
+                        m_ptEnd = trace1.Trace.ClosestPointTo(args.Point);
                         m_vEnd = Vector3d.Identity;
                         McGeomParam param = trace1.DbEntity.GetParamAtPoint(m_ptEnd);
                         if (param != null && bConnect)
@@ -347,7 +347,7 @@ namespace McConnection
                     if (from != null)
                     {
                         // из объекта на который указываем, в создаваемый объект
-                        from.UpdateRelationPropertiesFrom(m_object);
+                        m_object.UpdateRelationPropertiesFrom(from);
                     }
                     Polyline3d m_trace = m_object.Trace;
                     if (m_object.TryModify())
