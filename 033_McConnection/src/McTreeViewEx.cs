@@ -341,16 +341,16 @@ namespace McConnection
                     highlightSelectedNodes(false);
                     m_hsetSelNodes.Clear();
                 }
-                // Walks visible nodes from the upper node to the lower one; the range assumes
-                // node1 can be reached from node0 this way.
-                for (TreeNode node = node0; node != node1; node = node.NextVisibleNode)
+                // Walks visible nodes from the upper node to the lower one; from a hidden node
+                // the walk may end before node1 is reached.
+                for (TreeNode node = node0; node != null && node != node1; node = node.NextVisibleNode)
                 {
                     m_hsetSelNodes.Add(node);
                 }
                 m_hsetSelNodes.Add(node1);
                 highlightSelectedNodes(true);
             }
-            else if (!hitTestInfo.Node.IsSelected)
+            else if (!m_hsetSelNodes.Contains(hitTestInfo.Node))
             {
                 if (m_hsetSelNodes.Count > 0)
                 {
