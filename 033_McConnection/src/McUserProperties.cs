@@ -105,7 +105,7 @@ namespace McConnection
             // Очищаем здесь
             this.listSubItems = null;
             
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace McConnection
             // Очищаем здесь
             this.listSubItems = null;
 
-            return false;
+            return true;
         }
 
 
@@ -811,9 +811,26 @@ namespace McConnection
             this.m_mapLibNodes.Remove(libNode.tag);
             this.m_mapSystemName2Tag.Remove(libNode.SystemName);
 
-            // A node with a null value is treated as a group. Only property nodes are given a
+            // A table node is recognised by its XML element name. Any other node with a null
+            // value is treated as a group. Only property nodes are given a
             // string value by InitPropNode.
-            if (libNode.value == null)       // "!group"
+            if ((libNode.xNode != null) && ("table" == libNode.xNode.Name))
+            {
+                m_nTableCount--;
+                int iCounter = 0;
+                if (m_mapTableDisplayNames.TryGetValue(libNode.DisplayName, out iCounter))
+                {
+                    if (--(iCounter) > 0)
+                    {
+                        m_mapTableDisplayNames[libNode.DisplayName] = iCounter;
+                    }
+                    else
+                    {
+                        m_mapTableDisplayNames.Remove(libNode.DisplayName);
+                    }
+                }
+            }
+            else if (libNode.value == null)       // "!group"
             {
                 m_nGroupCount--;
                 int iCounter = 0;
