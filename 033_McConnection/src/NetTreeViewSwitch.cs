@@ -81,6 +81,7 @@ namespace McConnection
             treeViewSwitcher.BeginUpdate();
             m_NodeActiveNetwork = null;
             m_NodeContextMenu = null;
+            m_hsetCheckedNodes.Clear();
 
             treeViewSwitcher.Nodes.Clear();
             treeViewSwitcher.ImageList = McContext.GetImageList(true);
@@ -583,8 +584,8 @@ namespace McConnection
             }
             m_NodeContextMenu = null;
             // The tree is rebuilt after a refresh, a new network or tracing. Rebuilding replaces
-            // every node, so the checked set and the active network node are found again only for
-            // the network.
+            // every node, so the checked set is emptied and only the active network node is found
+            // again.
             if (bRep)
                 RebuildTab();
         }
@@ -594,9 +595,9 @@ namespace McConnection
             if (e.Node == null)
             { return; }
             e.CancelEdit = true;
-            // Only nodes whose Tag is a UInt32 can be renamed. Group nodes, which have the int Tag
-            // -1, are excluded. Object nodes also have a uint Tag, so they pass this check.
-            if (e.Node.Tag is UInt32)
+            // Only network nodes, whose Tag is a UInt32, can be renamed. Group nodes and object
+            // nodes are excluded.
+            if (e.Node.Tag is UInt32 && e.Node.Name == m_sKeyNetwork)
             { e.CancelEdit = false; }
         }
 
@@ -608,7 +609,7 @@ namespace McConnection
             e.CancelEdit = true;
             if (e.Node == null || e.Label == null)
             { return; }
-            if (e.Node.Tag is UInt32)
+            if (e.Node.Tag is UInt32 && e.Node.Name == m_sKeyNetwork)
             {
                 uint uNetId = (uint)(e.Node.Tag);
                 McTopManager objMgrTop = Main.NetSwitcher.FindNetwork(Main.NetSwitcher.ActiveManager.ProjectID,
