@@ -927,12 +927,12 @@ namespace McConnection
                 {
                     node.Text = string.Format(McContext.GetCulture(), "{0}.{1}", Util.ObjectToString(obj.GetProperty("Name").GetValue()), Util.ObjectToString(obj.CustomId));
                     // When the number of children is unchanged, only the captions are refreshed,
-                    // matching ChildrenIds[i] to Nodes[i] by position.
+                    // matching each node to ChildrenIds by the index stored in its Tag.
                     if (obj.DbEntity.ChildrenIds.Count == node.Nodes.Count) // то можно поменять имена подобъектов (их количество то же)
                     {
                         for (int i = 0; i < obj.DbEntity.ChildrenIds.Count; i++)
                         {
-                            id = obj.DbEntity.ChildrenIds[i];
+                            id = obj.DbEntity.ChildrenIds[(int)node.Nodes[i].Tag];
                             McDynPropObject2 objChild = id.GetObject() as McDynPropObject2;
                             if (objChild != null)
                             {
