@@ -593,6 +593,7 @@ namespace McConnection
 				if (!m_MgrDbTemplates.EraseTemplate(elementId))
 					return;
 				// update list
+				m_listTemplateObjects.Remove(objToDel);
 				if (m_TaskMode == TaskModes.EditTemplates||
 					m_TaskMode == TaskModes.CreateTemplate)
 					m_listInputObjects.Remove(objToDel);
