@@ -611,6 +611,7 @@ namespace McConnection {
 			ptBottom.Y = ptTop.Y;
 			ptBottom.X += 12;
 			e.Graphics.DrawLine(pen, ptTop, ptBottom);
+			pen.Dispose();
 
 			// Draw image
 			Point ptImg = e.Bounds.Location;
