@@ -916,7 +916,7 @@ namespace McConnection
                         }
                     }
 
-                    m_mapInputObjMarkers.Add(obj.ID, mapObjMarkersCopy);
+                    m_mapInputObjMarkers[obj.ID] = mapObjMarkersCopy;
 
                     // Removal waits until the loop ends, because changing Markers during
                     // enumeration would break the enumerator.
@@ -951,7 +951,7 @@ namespace McConnection
                                 }
                             }
 
-                            m_mapInputObjMarkers.Add(objSub.ID, mapSubObjMarkersCopy);
+                            m_mapInputObjMarkers[objSub.ID] = mapSubObjMarkersCopy;
 
                             foreach (long id in listMarkersIds)
                             {
