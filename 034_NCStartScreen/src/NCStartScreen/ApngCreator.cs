@@ -212,8 +212,7 @@ namespace NCStartScreen
             int count = m_pathQueue.Count;
             if (count > 0)
             {
-                string binPath = m_pathQueue.Dequeue();
-                m_pathQueue.Enqueue(binPath);
+                m_pathQueue.Dequeue();
             }
         }
 
