@@ -160,7 +160,7 @@ namespace NCStartScreen
                 try
                 {
                     bool archOpened = false;
-                    using (ZipArchive archive = ZipFile.Open(archPath, ZipArchiveMode.Update))
+                    using (ZipArchive archive = ZipFile.Open(archPath, ZipArchiveMode.Read))
                     {
                         if (useTempDir)
                         {
