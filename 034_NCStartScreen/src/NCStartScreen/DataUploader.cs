@@ -341,7 +341,11 @@ namespace NCStartScreen
         {
             // Done is set only if DoWork did not already switch to Failed. An empty file list
             // therefore also ends in Done.
-            if (m_state == UploadState.Uploading)
+            if (e.Error != null)
+            {
+                setState(UploadState.Failed);
+            }
+            else if (m_state == UploadState.Uploading)
             {
                 setState(UploadState.Done);
             }
