@@ -19,6 +19,7 @@ namespace NCStartScreen
 
         uint idInst = 0;
         IntPtr hConv = IntPtr.Zero;
+        PfnCallback callback;
 
         //Flags
 
@@ -87,10 +88,10 @@ namespace NCStartScreen
             if (!IsInitialised)
             {
                 hConv = IntPtr.Zero;
-                // The callback delegate is created inline and no field keeps a reference to it, so
-                // nothing here stops it from being garbage collected while DDEML can still call
-                // it.
-                if (DdeInitialize(ref idInst, new PfnCallback(DdeCallback), 0, 0) != DMLERR_NO_ERROR)
+                // The callback delegate is kept in a field so that it is not garbage collected
+                // while DDEML can still call it.
+                callback = new PfnCallback(DdeCallback);
+                if (DdeInitialize(ref idInst, callback, 0, 0) != DMLERR_NO_ERROR)
                     idInst = 0;
             }
             return IsInitialised;
