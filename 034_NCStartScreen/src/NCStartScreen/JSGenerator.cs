@@ -44,8 +44,8 @@ internal class JSGenerator
 	}
 
 	/// <summary>
-	/// Only the first occurrence of value is removed, because replace with a string pattern
-	/// replaces once. For example, "a b a" with value "a" becomes " b a".
+	/// Only the first space-separated occurrence of value is removed.
+	/// For example, "a b a" with value "a" becomes "b a".
 	/// </summary>
 	public static string RemoveHtmlElementAttributeById(string id, string attr, string value)
 	{
@@ -54,7 +54,7 @@ internal class JSGenerator
 			getElementById(id, "elem") +
 			"if (elem) {" +
 				string.Format("let text = elem.getAttribute('{0}');", attr) +
-				string.Format("text = text.replace('{0}' , '');", value) +
+				string.Format("let parts = text.split(' '); let i = parts.indexOf('{0}'); if (i >= 0) parts.splice(i, 1); text = parts.join(' ');", value) +
 				string.Format("elem.setAttribute('{0}', text);", attr) +
 			"}\n";
 	}
@@ -69,7 +69,7 @@ internal class JSGenerator
 		return
 			getElementById(id, "elem") +
 			"if (elem) {" +
-				string.Format("let text = elem.getAttribute('{0}');", attr) +
+				string.Format("let text = elem.getAttribute('{0}') || '';", attr) +
 				string.Format("text = text.replace('{0}' , '');", value) +
 				string.Format("elem.setAttribute('{0}', text + ' ' + '{1}');", attr, value) +
 			"}\n";
