@@ -52,7 +52,7 @@ namespace CefSharp
     }
     public class AddressChangedEventArgs : EventArgs { public string Address { get; set; } }
     public class LoadingStateChangedEventArgs : EventArgs { public bool IsLoading { get; set; } }
-    public class ConsoleMessageEventArgs : EventArgs { public string Message { get; set; } }
+    public class ConsoleMessageEventArgs : EventArgs { public string Message { get; set; } public string Source { get; set; } }
     public class DownloadItem { public bool IsComplete { get; set; } public string FullPath { get; set; } }
 
     public static class CefSharpSettings

@@ -875,6 +875,13 @@ namespace NCStartScreen
 
                 string itemid = e.Message;
 
+                Uri srcUri;
+                if (!Uri.TryCreate(e.Source, UriKind.Absolute, out srcUri) || !srcUri.IsFile ||
+                    (!checkIsPageMainLocal(srcUri.LocalPath) && !checkIsPageLocal(srcUri.LocalPath)))
+                {
+                    return;
+                }
+
                 if (itemid.IndexOf(onClickPrefix) == 0)
                 {
                     itemid = itemid.Substring(onClickPrefix.Length);
@@ -1293,8 +1300,10 @@ namespace NCStartScreen
                 else
                 {
 
+                    bool isWebScheme = urlnew.Scheme == Uri.UriSchemeHttp || urlnew.Scheme == Uri.UriSchemeHttps;
                     if (listWhiteExistForDefBrowser != null &&
-                        listWhiteExistForDefBrowser.Exists(item => requesturl.Contains(item)) &&
+                        ((isWebScheme && listWhiteExistForDefBrowser.Exists(item => host.Contains(item))) ||
+                         (urlnew.Scheme == Uri.UriSchemeMailto && listWhiteExistForDefBrowser.Contains("mailto:"))) &&
                         listExceptExistForDefBrowser != null &&
                         !listExceptExistForDefBrowser.Exists(item => requesturl.Contains(item)))
                     {
