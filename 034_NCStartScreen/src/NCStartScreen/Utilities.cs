@@ -118,7 +118,7 @@ namespace NCStartScreen
             // Stays "" for null, empty or unparsable input.
             string result = "";
             Uri uri;
-            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri))
+            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri) && uri.IsAbsoluteUri)
             {
                 result = uri.LocalPath.ToLowerInvariant();
             }
@@ -129,7 +129,7 @@ namespace NCStartScreen
         {
             bool result = false;
             Uri uri;
-            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri))
+            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri) && uri.IsAbsoluteUri)
             {
                 result = string.IsNullOrEmpty(uri.Host);
             }
@@ -140,7 +140,7 @@ namespace NCStartScreen
         {
             bool result = false;
             Uri uri;
-            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri))
+            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri) && uri.IsAbsoluteUri)
             {
                 result = uri.IsFile;
             }
@@ -151,7 +151,7 @@ namespace NCStartScreen
         {
             string result = "";
             Uri uri;
-            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri))
+            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri) && uri.IsAbsoluteUri)
             {
                 // Addresses with a host keep scheme, host, path and query, all lowercased.
                 // Host-less ones reduce to a lowercased local path.
