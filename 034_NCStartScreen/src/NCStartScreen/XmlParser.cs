@@ -122,8 +122,23 @@ namespace NCStartScreen
             pathSsVar = Path.Combine(Path.GetDirectoryName(path), nameSsCfg);
             if (SsVarXmlDoc == null)
                 SsVarXmlDoc = new XmlDocument();
-            try { SsVarXmlDoc.Load(pathSsVar); }
-            catch { SsVarXmlDoc.LoadXml("<?xml version=\"1.0\"?> \n<doc> \n</doc>"); }
+            e = 0;
+            while (true)
+            {
+                try { SsVarXmlDoc.Load(pathSsVar); }
+                catch (IOException)
+                {
+                    if (File.Exists(pathSsVar) && e <= 30000)
+                    {
+                        Thread.Sleep(500);
+                        e += 500;
+                        continue;
+                    }
+                    SsVarXmlDoc.LoadXml("<?xml version=\"1.0\"?> \n<doc> \n</doc>");
+                }
+                catch { SsVarXmlDoc.LoadXml("<?xml version=\"1.0\"?> \n<doc> \n</doc>"); }
+                break;
+            }
         }
 
         /// <summary>
