@@ -448,9 +448,9 @@ namespace HostMgd.Aec.DatabaseServices
     {
       get
       {
-        // This wraps the entity's own native pointer, not a separate curve. autoDelete is true, so
-        // the new wrapper also claims ownership of that same native object.
-        return (Curve)RXObject.Create(new System.IntPtr((void*) GetImpObj()), true);
+        // This wraps the entity's own native pointer, not a separate curve. autoDelete is false, so
+        // the new wrapper does not claim ownership of that same native object.
+        return (Curve)RXObject.Create(new System.IntPtr((void*) GetImpObj()), false);
       }
     }
 
