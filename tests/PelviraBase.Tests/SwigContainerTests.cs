@@ -37,5 +37,17 @@ namespace PelviraBase.Tests
                 Assert.Equal(2, m.Count);
             }
         }
+
+        [Fact]
+        public void IntToDoubleMap_PairOfMissingKeyIsNotContainedNorRemoved()
+        {
+            using (var m = new McIntToDoubleMap())
+            {
+                m.Add(1, 0.1);
+                Assert.False(m.Contains(new KeyValuePair<int, double>(9, 0.1)));
+                Assert.False(m.Remove(new KeyValuePair<int, double>(9, 0.1)));
+                Assert.Equal(1, m.Count);
+            }
+        }
     }
 }
