@@ -97,5 +97,40 @@ namespace DWGConverter.Tests
       Assert.Contains(new[] { Garbled, "Стены" }, rows);
       Assert.Equal("Стены", Name(layer));
     }
+
+    [Fact]
+    public void SingleRowAfterManualDecodingAndAutoSelectAllDoesNotFail()
+    {
+      Drawing("", out _);
+      System.Exception error = null;
+      var timer = new Timer { Interval = 100 };
+      timer.Tick += (s, e) =>
+      {
+        Form form = System.Windows.Forms.Application.OpenForms.OfType<ViewConverterDWGCPForm>().FirstOrDefault();
+        if (form == null) return;
+        timer.Stop();
+        T Control<T>(string name) => (T)typeof(ViewConverterDWGCPForm).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+        var grid = Control<DataGridView>("dataGridViewOut");
+        try
+        {
+          Control<ComboBox>("comboTable").SelectedIndex = 1; // layers, decoded manually
+          Control<ComboBox>("comboInCP").SelectedItem = "Windows-1252";
+          Control<ComboBox>("comboOutCP").SelectedItem = "Windows-1251";
+          Control<Button>("buttonSelectAll").PerformClick();
+          Control<Button>("buttonConverting").PerformClick();
+          Control<RadioButton>("radioButtonAuto").Checked = true;
+          Control<Button>("buttonSelectAllOutCPList").PerformClick();
+          grid.ClearSelection();
+          grid.Rows[0].Selected = true;
+        }
+        catch (System.Exception ex) { error = ex; }
+        Control<Button>("buttonClose").PerformClick();
+      };
+      timer.Start();
+
+      CommandTable.Run("TextDecoder");
+
+      Assert.Null(error);
+    }
   }
 }

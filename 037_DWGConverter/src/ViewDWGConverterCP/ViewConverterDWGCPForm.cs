@@ -340,7 +340,11 @@ private void converting()
 				 newStrings=m_ConverterCP.autoConverter(strs);
 				 dataGridViewOut.SelectionChanged+=dataGridViewOut_SelectedIndexChanged;
 			}
-			else  newStrings=m_ConverterCP.getStringConvertingList (selectedObj ,  codePageIn , codePageOut);
+			else
+			{
+				 m_listConvertingString.Clear();
+				 newStrings=m_ConverterCP.getStringConvertingList (selectedObj ,  codePageIn , codePageOut);
+			}
 
 			int length=selectedObj.Length ;
 			initProgressBar(length);
@@ -607,11 +611,11 @@ private void SelectAllOutCPList_Click(object sender, EventArgs e)
 	Cursor=Cursors.AppStarting ;
 	listBoxInString.Enabled=false;
 	// Detached so selecting every row does not rebuild the option list once per row. It is
-	// reattached only in auto mode, matching converting.
+	// reattached only in auto mode when the rows came from auto decoding, matching converting.
 	dataGridViewOut.SelectionChanged-=dataGridViewOut_SelectedIndexChanged;
 	setSelectedItems(dataGridViewOut,true);
 	Refresh();
-	if(radioButtonAuto.Checked) dataGridViewOut.SelectionChanged+=dataGridViewOut_SelectedIndexChanged;
+	if(radioButtonAuto.Checked && m_listConvertingString.Count==dataGridViewOut.Rows.Count) dataGridViewOut.SelectionChanged+=dataGridViewOut_SelectedIndexChanged;
 	listBoxInString.Enabled=true; 
 	Cursor=Cursors.Default;
 }
