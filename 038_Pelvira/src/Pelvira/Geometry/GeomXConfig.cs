@@ -15,7 +15,7 @@ namespace Pelvira.Geometry
 		/// <summary>
 		/// Левый -> правый.
 		/// </summary>
-		LeftRight = 1 << 4,
+		LeftRight = 1 << 2,
 		/// <summary>
 		/// Правый -> левый.
 		/// </summary>
