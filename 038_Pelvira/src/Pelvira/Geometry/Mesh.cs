@@ -865,9 +865,11 @@ namespace Pelvira.Geometry
 						}
 					} else
 					{
-						// The horizontal branch checks only the upper bounds; negative indices are
-						// passed straight to the native accessor.
-						if (index < Count &&
+						// Horizontal edges lie between consecutive columns, so the second index
+						// must be below NumCols - 1.
+						if (index >= 0 &&
+							index < Count &&
+							index2 >= 0 &&
 							index2 < owner.NumCols - 1)
 						{
 
@@ -1324,7 +1326,7 @@ namespace Pelvira.Geometry
 				get
 				{
 					int Ln;
-					if (owner.NumRows - 1 == 0) return null;
+					if (owner.NumRows - 1 <= 0) return null;
 					List<Face> col_list = new List<Face>(owner.NumRows - 1);
 					int end_row_for = owner.NumRows - 1;
 					int end_col_for = owner.NumCols - 1;
