@@ -81,7 +81,7 @@ namespace Pelvira.Geometry
 		{
 			get
 			{
-				String ret = new String(NativeMethods.text_getText((McsStringW*)m_pUmObj));
+				String ret = new String(NativeMethods.text_getText((mcsText*)m_pUmObj));
 				GC.KeepAlive(this);
 				return ret;
 			}
