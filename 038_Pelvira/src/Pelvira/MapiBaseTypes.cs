@@ -18,9 +18,8 @@ namespace Pelvira
       void ReleaseNativeData() {
         // The native id is cleared before it is released, and the field is set to null afterwards
         // so a second call does nothing.
-        SetNull();
         McSubentIdData* data = m_pSeIdData;
-        if(data!=null) Module1.hcp(data,1);
+        if(data!=null) { SetNull(); Module1.hcp(data,1); }
         m_pSeIdData = null;
           // Keeps this object reachable until the native call returns, so it cannot be finalized
           // while native code is still using the pointer.
