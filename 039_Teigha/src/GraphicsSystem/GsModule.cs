@@ -93,16 +93,16 @@ namespace Teigha.GraphicsSystem
     {
       add
       {
-        // The first subscriber triggers addEvent and the last removal triggers removeEvent;
-        // subscribers in between only change the delegate chain.
-        if( m_pViewWasCreated == null )
+        // The first subscriber to any of these events triggers addEvent and the last removal
+        // across all of them triggers removeEvent; subscribers in between only change the delegate chain.
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pViewWasCreated += value;
       }
       remove
       {
         m_pViewWasCreated -= value;
-        if( m_pViewWasCreated == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -114,14 +114,14 @@ namespace Teigha.GraphicsSystem
     {
       add
       {
-        if( m_pViewToBeDestroyed == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pViewToBeDestroyed += value;
       }
       remove
       {
         m_pViewToBeDestroyed -= value;
-        if( m_pViewToBeDestroyed == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -133,16 +133,21 @@ namespace Teigha.GraphicsSystem
     {
       add
       {
-        if( m_pGsToBeUnloaded == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pGsToBeUnloaded += value;
       }
       remove
       {
         m_pGsToBeUnloaded -= value;
-        if( m_pGsToBeUnloaded == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
+    }
+
+    private bool NoSubscribers()
+    {
+      return m_pViewWasCreated == null && m_pViewToBeDestroyed == null && m_pGsToBeUnloaded == null;
     }
     #endregion
 
