@@ -5,7 +5,7 @@ namespace Teigha.Runtime
   /// <summary>
   /// .NET wrapper class for the native class OdRxVariant.
   /// </summary>
-  [Wrapper("OdGiVariant")]
+  [Wrapper("OdRxVariant")]
   public class RxVariant : RXObject
   {
     /// <summary>
