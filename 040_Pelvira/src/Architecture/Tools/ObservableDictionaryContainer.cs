@@ -31,10 +31,15 @@ namespace Pelvira.Architecture.Tools
         }
 
         /// <summary>
-        /// Items grows by one on every call; the map keeps only the last value set for a key.
+        /// Setting an existing key replaces its old value in Items; the map keeps only the last value set for a key.
         /// </summary>
         public void Set(TValue value, TKey key)
         {
+            TValue oldValue;
+            if (_keyValueMap.TryGetValue(key, out oldValue))
+            {
+                _solutions.Remove(oldValue);
+            }
             _keyValueMap[key] = value;
             _solutions.Add(value);
         }
