@@ -35,7 +35,7 @@ namespace Pelvira.Architecture.ViewModels
             {
                 // Reading can trigger a refresh. An empty solution, including EmptySolution, is
                 // refreshed again on every read while it stays empty.
-                if (_currentSolution.HasItems == false) _currentSolution.Refresh();
+                if (_currentSolution != null && _currentSolution.HasItems == false) _currentSolution.Refresh();
                 return _currentSolution;
             }
             set
