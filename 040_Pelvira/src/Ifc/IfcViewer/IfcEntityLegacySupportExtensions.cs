@@ -33,11 +33,10 @@ namespace Pelvira.Ifc.IfcViewer
 
             // The exclusive flag is not used here.
             bool _;
-            // Matching is by prefix, so the first property whose name starts with propertyName
-            // wins, in the order GetProperties returns them. For example, "Width" also matches
-            // "Width2" if that comes first. An empty name matches the first property, and a null
-            // name makes StartsWith throw ArgumentNullException.
-            var property = mcIfcEntity.GetProperties(out _).FirstOrDefault(p => p.Name.StartsWith(propertyName));
+            // Matching is by exact name, so the first property whose name equals propertyName
+            // wins, in the order GetProperties returns them. For example, "Width" does not match
+            // "Width2".
+            var property = mcIfcEntity.GetProperties(out _).FirstOrDefault(p => p.Name == propertyName);
             return property;
         }
 
