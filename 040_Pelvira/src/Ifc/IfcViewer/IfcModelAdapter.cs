@@ -131,21 +131,24 @@ namespace Pelvira.Ifc.IfcViewer
                     //конец api_sample_architecture
 
                     item = Convert(project, container, 1, projectArchNode);
-                    // Assumes Convert returned an item; a null root would throw here.
-                    item.Properties.Add(new IfcProperty("FileName", model.FileName));
-                    // Reading the file time is best effort; any failure is swallowed and the item
-                    // is kept without this property.
-                    try
+                    // File properties are added only when Convert returned a root item.
+                    if (item != null)
                     {
-                        if (System.IO.File.Exists(model.FileName))
+                        item.Properties.Add(new IfcProperty("FileName", model.FileName));
+                        // Reading the file time is best effort; any failure is swallowed and the item
+                        // is kept without this property.
+                        try
                         {
-                            DateTime modifiTime = System.IO.File.GetLastWriteTimeUtc(model.FileName);
-                            item.Properties.Add(new IfcProperty("IfcFileLastModificationUtcTime", modifiTime));
-                        }
+                            if (System.IO.File.Exists(model.FileName))
+                            {
+                                DateTime modifiTime = System.IO.File.GetLastWriteTimeUtc(model.FileName);
+                                item.Properties.Add(new IfcProperty("IfcFileLastModificationUtcTime", modifiTime));
+                            }
 
-                    }
-                    catch (Exception)
-                    {
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
 
                 }
