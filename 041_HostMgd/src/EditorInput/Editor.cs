@@ -159,13 +159,19 @@ namespace HostMgd.EditorInput
 		}
 
 		/// <summary>
-		/// Opens an interaction before running the jig. The returned interaction object is not
-		/// kept.
+		/// Opens an interaction before running the jig and ends it once the jig returns.
 		/// </summary>
 		public PromptResult Drag(Jig jig)
 		{
-			StartUserInteraction(null);
-			return jig.DoIt();
+			EditorUserInteraction firstEditorUserInteraction = StartUserInteraction(null);
+			try
+			{
+				return jig.DoIt();
+			}
+			finally
+			{
+				firstEditorUserInteraction.End();
+			}
 		}
 
 		/// <summary>
@@ -572,8 +578,9 @@ namespace HostMgd.EditorInput
 			{
 				SelectionAddedEventHandler tmp = System.Delegate.Remove(m_pSelectionAddedEvent, value) as SelectionAddedEventHandler;
 				m_pSelectionAddedEvent = tmp;
-				// When this list becomes empty, the filter pointer is deleted and zeroed.
-				if (tmp == null)
+				// When this list and the SelectionRemoved list are both empty, the filter pointer is
+				// deleted and zeroed.
+				if (tmp == null && m_pSelectionRemovedEvent == null)
 				{
 					if (m_pSSGetFilter != IntPtr.Zero)
 					{
@@ -602,7 +609,7 @@ namespace HostMgd.EditorInput
 			{
 				SelectionRemovedEventHandler tmp = System.Delegate.Remove(m_pSelectionRemovedEvent, value) as SelectionRemovedEventHandler;
 				m_pSelectionRemovedEvent = tmp;
-				if (tmp == null)
+				if (tmp == null && m_pSelectionAddedEvent == null)
 				{
 					if (m_pSSGetFilter != IntPtr.Zero)
 					{
