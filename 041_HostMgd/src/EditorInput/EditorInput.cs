@@ -64,9 +64,9 @@ namespace HostMgd.EditorInput
           if(i < decompGlobKeyWords.Length)
           {
             globKeyWord = decompGlobKeyWords[i];
-            // The global name is passed in all three slots, so the local and display names equal
-            // the global name and the local word is dropped.
-            Add(decompKeyWords[i], globKeyWord, globKeyWord, true, true);
+            // The global name goes in the global slot, and the local word serves as both the local
+            // and display names.
+            Add(globKeyWord, decompKeyWords[i], decompKeyWords[i], true, true);
           }
           else
           {
