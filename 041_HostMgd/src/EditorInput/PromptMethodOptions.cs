@@ -146,9 +146,9 @@ public sealed class PromptSelectionOptions
             m_KeywordCollection = new KeywordCollection(pKeywords);
         }
 
-        // The control string is read as 8-bit characters, terminated at the first zero byte. The
+        // The control string is read as 16-bit characters, terminated at the first zero character. The
         // pointer must not be null, because the constructor only checks the keyword pointer.
-        string strControls = new string((sbyte*)pSSControls);
+        string strControls = new string(pSSControls);
 
         // Each ":X" code is tested independently by substring search, so codes may appear in any
         // order and combination. Codes that are absent leave their flag false.
