@@ -314,14 +314,16 @@ namespace HostMgd.EditorInput
     }
 
     /// <summary>
-    /// The native path leaves the type lists and reject message null, so AddAllowedClass or hasType
-    /// would throw NullReferenceException on these objects.
+    /// The native path starts with empty type lists and the default reject message.
     /// </summary>
     internal unsafe PromptEntityOptions(char* promptString,
                                        int initGetFlags, char* pKeywords, bool allowObjectOnLockedLayer)
       : base(promptString, initGetFlags, pKeywords)
     {
       m_AllowObjectOnLockedLayer = allowObjectOnLockedLayer;
+      m_arrayBool = new ArrayList();
+      m_arrayType = new ArrayList();
+      m_RejectMessage = "Inadmissible type";
     }
 
     /// <summary>
