@@ -922,8 +922,8 @@ namespace HostMgd.EditorInput {
         #region 类成员变量
 
         private HostMgd.EditorInput.PromptStatus m_returnStatus;
-        private System.ValueType m_pickPoint;
-        private System.ValueType m_vec;
+        private System.ValueType m_pickPoint = default(Teigha.Geometry.Point3d);
+        private System.ValueType m_vec = default(Teigha.Geometry.Vector3d);
 
         #endregion
 
