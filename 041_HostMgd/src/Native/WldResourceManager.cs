@@ -32,12 +32,12 @@ namespace HostMgd.Native
 		}
 
 		/// <summary>
-		/// Passing a null culture makes ResourceManager use the current UI culture, not
-		/// m_wldCulture.
+		/// Passes m_wldCulture so the string follows the host locale rather than the
+		/// current UI culture.
 		/// </summary>
 		public override string GetString(string name)
         {
-			return GetString(name, null);
+			return GetString(name, m_wldCulture);
 		}
 	}
 }
