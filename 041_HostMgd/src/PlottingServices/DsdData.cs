@@ -186,9 +186,10 @@ namespace HostMgd.PlottingServices
         {
           i++;
           if (i >= idx_start)
-            ra.SetValue(((DsdEntry)e.Current), i);
+            ra.SetValue(((DsdEntry)e.Current), i - idx_start);
         } while (e.MoveNext());
       }
+      ra.CopyTo(a, idx_start);
     }
   }
 
