@@ -24,7 +24,7 @@ namespace HostMgd.PlottingServices
         }
 
         /// <summary>
-        /// Both IsEqualTo overloads and Equals return false even for the same instance, so an
+        /// Both IsEqualTo overloads return false even for the same instance, so an
         /// object is never equal to itself through these members.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
@@ -45,7 +45,13 @@ namespace HostMgd.PlottingServices
         public override bool Equals(object obj)
         {
             Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-            return false;
+            MediaBounds other = obj as MediaBounds;
+            if (ReferenceEquals(other, null))
+                return false;
+            return ReferenceEquals(this, other)
+                || (this.m_PageSize.Equals(other.m_PageSize)
+                    && this.m_LowerLeftPrintableArea.Equals(other.m_LowerLeftPrintableArea)
+                    && this.m_UpperRightPrintableArea.Equals(other.m_UpperRightPrintableArea));
         }
 
         /// <summary>
@@ -71,21 +77,24 @@ namespace HostMgd.PlottingServices
         }
 
         /// <summary>
-        /// Both == and != return false for any pair, including two nulls, so a != b is not the
-        /// negation of a == b; use ReferenceEquals for null checks.
+        /// == compares like Equals (two nulls are equal), and != is the negation of ==.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool operator ==(MediaBounds a, MediaBounds b)
         {
             Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-            return false;
+            if (ReferenceEquals(a, b))
+                return true;
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+                return false;
+            return a.Equals(b);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool operator !=(MediaBounds a, MediaBounds b)
         {
             Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-            return false;
+            return !(a == b);
         }
 
         public Point2d LowerLeftPrintableArea
