@@ -71,15 +71,14 @@ namespace HostMgd.PlottingServices
                     char[] separator = { '\\' };
                     string[] strs = m_fullPath.Split(separator);
                     int ind = strs.Length;
-                    // Split never returns zero elements, so the else branch runs. It rebuilds the
+                    // With a backslash in FullPath, the else branch runs. It rebuilds the
                     // folder and replaces the last part. For example, "C:\\p\\a.pc3" with "b"
                     // becomes "C:\\p\\b.pc3".
-                    if (ind == 0)
+                    if (ind <= 1)
                         m_fullPath = value;
                     else
                     {
-                        // With no backslash in FullPath, strs[0] is the old name itself, so the
-                        // result is "old\\new", not the new name alone.
+                        // strs[0] starts the folder; the last part is replaced by the new name.
                         string strResut = strs[0];
                         for (int i = 1; i < strs.Length - 1; i++)
                             strResut += "\\" + strs[i];
