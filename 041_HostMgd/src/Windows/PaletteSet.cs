@@ -450,27 +450,25 @@ namespace HostMgd.Windows
         #region ICollection Members
 
         /// <summary>
-        /// A negative index is clamped to 0 and anything past the end to Count-1. Copying always
-        /// starts at slot 0 and stops after slot `index`. Example: Count 5, index 2 fills
-        /// array[0..2].
+        /// A negative index is clamped to 0. Copying starts at slot `index` and stops after the
+        /// last palette or at the end of the array. Example: Count 5, index 2 fills
+        /// array[2..6].
         /// </summary>
         void ICollection.CopyTo(Array array, int index)
         {
             if (Count != 0 && array != null)
             {
                 index = (index >= 0) ? index : 0;
-                if (index >= Count)
-                    index = Count - 1;
 
                 IEnumerator Entity = GetEnumerator();
                 int i = -1;
                 while (Entity.MoveNext())
                 {
                     i++;
-                    // Stops at the array length as well, so a short array is never overrun.
-                    if (i > index || i >= array.Length)
+                    // Stops at the array length, so a short array is never overrun.
+                    if (index + i >= array.Length)
                         break;
-                    array.SetValue((Palette)Entity.Current, i);
+                    array.SetValue((Palette)Entity.Current, index + i);
                 }
             }
         }
