@@ -122,22 +122,22 @@ namespace SeldaRia.C3DNetWrapper
                 {
                     continue;
                 }
-                // A single helper is shared by every task for this left item. Each task writes its
-                // right-side data into it with no lock, so concurrent tasks can overwrite each
-                // other before GetCoordList reads it.
-                PlacementVisualizationHelper pvh = new PlacementVisualizationHelper();
-                pvh.SetOrigAxisXAxisZ(itemLeft);
                 MbCartPoint3D lineLeftStart = new MbCartPoint3D();
                 MbCartPoint3D lineLeftEnd = new MbCartPoint3D();
-                if (GetCenterLinePoints(itemLeft, otherObjectsCenterLinesPoints, out lineLeftStart, out lineLeftEnd))
-                {
-                    pvh.SetCenterLinePoints(lineLeftStart, lineLeftEnd);
-                }
+                bool hasLeftCenterLine = GetCenterLinePoints(itemLeft, otherObjectsCenterLinesPoints, out lineLeftStart, out lineLeftEnd);
                 foreach (ModelItem itemRight in itemsRight)
                 {
                     if (itemLeft.ObjectId == itemRight.ObjectId)
                     {
                         continue;
+                    }
+                    // Each task gets its own helper, so the right-side data one task writes is
+                    // not seen by another.
+                    PlacementVisualizationHelper pvh = new PlacementVisualizationHelper();
+                    pvh.SetOrigAxisXAxisZ(itemLeft);
+                    if (hasLeftCenterLine)
+                    {
+                        pvh.SetCenterLinePoints(lineLeftStart, lineLeftEnd);
                     }
                     tasks.Add(() =>
                     {
@@ -339,7 +339,8 @@ namespace SeldaRia.C3DNetWrapper
             }
             // When the left list has any flat items, left flat items are tested against right
             // solids and right flats. Otherwise right flat items are tested against left solids
-            // and left flats. Right flat items are never tested while left flats exist.
+            // and left flats. In the first case, right flat items are tested against left solids
+            // further below.
             bool isOneListNoSolids = itemsLeftFlatGeometry.Any();
             List<ModelItem> itemsFlatGeometryToCheckCollision = isOneListNoSolids ? itemsLeftFlatGeometry : itemsRightFlatGeometry;
             List<ModelItem> itemsSolidsToCheckCollision = isOneListNoSolids ? itemsRightSolids : itemsLeftSolids;
@@ -606,7 +607,38 @@ namespace SeldaRia.C3DNetWrapper
                     }
                 }
             }
+            if (isOneListNoSolids)
+            {
+                foreach (ModelItem flatItemRight in itemsRightFlatGeometry)
+                {
+                    foreach (ModelItem solidItemLeft in itemsLeftSolids)
+                    {
+                        if (IsFlatItemIntersectingSolidItem(flatItemRight, solidItemLeft))
+                        {
+                            checkIntersections.Entries.Add(new SeldaRia.C3DNetWrapper.CheckReport.JsReportCheckEntry(null, new List<string>() { solidItemLeft.ObjectId }, new List<string>() { flatItemRight.ObjectId }));
+                        }
+                    }
+                }
+            }
             report.Checks.Add(checkIntersections);
+        }
+        private static bool IsFlatItemIntersectingSolidItem(ModelItem flatItem, ModelItem solidItem)
+        {
+            List<MbFace> faceCollection = new List<MbFace>();
+            solidItem.Solid.GetFaces(faceCollection);
+            foreach (MbFace face in faceCollection)
+            {
+                List<MbCartPoint> pointsIntCurvFacesFullList = new List<MbCartPoint>();
+                foreach (MbCurve3D curve3D in flatItem.MbCurves3D)
+                {
+                    ActionPoint.IntersectionPoints(face.surface, false, curve3D, false, pointsIntCurvFacesFullList, new List<double>(), false);
+                    if (pointsIntCurvFacesFullList.Any())
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
         /// <summary>
         /// Reports left/right touches. Solid pairs go through the collision utility with a touch
@@ -655,22 +687,6 @@ namespace SeldaRia.C3DNetWrapper
                 + itemsFlatGeometryToCheckCollision.Count * itemsSolidsToCheckCollision.Count
                 + itemsFlatGeometryToCheckCollision.Count * itemsFlatGeometryCollision.Count);
 
-            // Solids were already added in the loop above, so every solid goes into the utility
-            // twice with the same tag.
-            foreach (ModelItem itemToCheckCollision in itemsLeft)
-            {
-                if (itemToCheckCollision.Solid != null)
-                {
-                    util.AddSolid(itemToCheckCollision.Solid, new MbPlacement3D(), (int)ItemType.Left);
-                }
-            }
-            foreach (ModelItem itemToCheckCollision in itemsRight)
-            {
-                if (itemToCheckCollision.Solid != null)
-                {
-                    util.AddSolid(itemToCheckCollision.Solid, new MbPlacement3D(), (int)ItemType.Right);
-                }
-            }
             // The delegate runs once for each face pair found in contact. It samples the in-face
             // parameter grid and keeps parameter pairs where both faces lie within tolerance.
             CdetQueryExtended collCdetQuery = new CdetQueryExtended(new cs_delegate((faceLeft, faceRight) =>
@@ -905,9 +921,11 @@ namespace SeldaRia.C3DNetWrapper
                     {
                         surfaceTouchVerticesDictionary.Add(itemLeft.ObjectId, new Dictionary<string, List<List<List<double>>>>());
                     }
-                    // Add throws if the same item pair is reported by a second face pair, because
-                    // the key already exists. That exception escapes from the collision callback.
-                    surfaceTouchVerticesDictionary[itemLeft.ObjectId].Add(itemRight.ObjectId, facesVerticesDistancesData);
+                    // Only the first face pair reported for an item pair is stored.
+                    if (!surfaceTouchVerticesDictionary[itemLeft.ObjectId].ContainsKey(itemRight.ObjectId))
+                    {
+                        surfaceTouchVerticesDictionary[itemLeft.ObjectId].Add(itemRight.ObjectId, facesVerticesDistancesData);
+                    }
                 }
             }), true, false, isStopOnFirstHit);
             // The touch tolerance has to be set before CheckCollisions, which reads it while
@@ -1898,9 +1916,11 @@ namespace SeldaRia.C3DNetWrapper
                                     }
                                 }
                             }
-                            // Every right item visited is also added to False, including those
-                            // just added to True, so a container appears in both lists.
-                            otherItemIdsFalse.Add(modelItemRight.ObjectId);
+                            // Right items visited that are not in True are added to False.
+                            if (!otherItemIdsTrue.Contains(modelItemRight.ObjectId))
+                            {
+                                otherItemIdsFalse.Add(modelItemRight.ObjectId);
+                            }
                         }
                     }
                     // The first left polyline with no container stops the scan of the remaining
