@@ -1157,6 +1157,12 @@ namespace SeldaRia
 
             else if (checkType == Globals.CheckType.Condition)
             {
+                if (jsRuleQuery.Parameters.Count < 7)
+                {
+                    m_callback.OnCallback("[done]");
+                    return true;
+                }
+
                 string attributeName = jsRuleQuery.Parameters[0].Value;
 
                 if (string.IsNullOrWhiteSpace(attributeName))
