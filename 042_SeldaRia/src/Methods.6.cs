@@ -441,9 +441,9 @@ namespace SeldaRia
                 return;
             }
 
-            // The pattern is lowercased too, so with isIgnoreCase a regexp containing uppercase
-            // classes such as \D or \W changes meaning.
-            if (isIgnoreCase)
+            // Plain values are lowercased; a regexp pattern is kept as is and matched with the
+            // IgnoreCase option, so classes such as \D or \W keep their meaning.
+            if (isIgnoreCase && compareMode != (int)Globals.StringCompareMode.Regex)
             {
                 value = value.ToLower();
             }
@@ -457,7 +457,7 @@ namespace SeldaRia
             {
                 // The regex is built once and shared by all parallel actions; an invalid pattern
                 // throws here, before the check has been added to the report.
-                regex = new Regex(value);
+                regex = new Regex(value, isIgnoreCase ? RegexOptions.IgnoreCase : RegexOptions.None);
             }
             else if (value.Contains(Environment.NewLine))
             {
