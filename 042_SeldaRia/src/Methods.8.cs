@@ -456,12 +456,12 @@ namespace SeldaRia
                                     }
 
                                     double resultD = -1;
+                                    result = null;
                                     if (CalculateFormula(formula, mcParser1, out resultD))
                                     {
                                         // Only exactly 1 or exactly 0 is accepted as a boolean
                                         // result. Any other value, or a failed calculation, leaves
-                                        // result unchanged. If no earlier formula has set it,
-                                        // result stays null and the check aborts.
+                                        // result null and the check aborts.
                                         if (resultD == 1)
                                         {
                                             result = true;
