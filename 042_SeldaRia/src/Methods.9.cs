@@ -121,12 +121,12 @@ namespace SeldaRia
                             }
                         }
 
-                        // If no vertex lies behind the origin, the start point is placed one unit
-                        // along the axis from the origin. The same happens to the end point when
-                        // no vertex lies ahead.
+                        // If no vertex lies behind the origin, the start point is placed at the
+                        // origin. When no vertex lies ahead, the end point is placed one unit
+                        // along the axis from the origin.
                         if (double.IsNaN(minProj))
                         {
-                            minProj = 1;
+                            minProj = 0;
                         }
                         if (double.IsNaN(maxProj))
                         {
