@@ -176,15 +176,8 @@ namespace SeldaRia
                 // queued.
                 if (originLeft == null)
                     continue;
-                var pvh = new PlacementVisualizationHelper();
-                pvh.SetOrigAxisXAxisZ(itemLeft, true);
                 BelneNor.MbCartPoint3D leftCenterLineStartPoint = new BelneNor.MbCartPoint3D(), leftCenterLineEndPoint = new BelneNor.MbCartPoint3D();
-                // The center line of the left item is added to the visualization only when one can
-                // be found.
-                if (GetCenterLinePoints(itemLeft, notIfcObjectsCenterLinesPoints, out leftCenterLineStartPoint, out leftCenterLineEndPoint))
-                {
-                    pvh.SetCenterLinePoints(leftCenterLineStartPoint, leftCenterLineEndPoint, true);
-                }
+                var hasLeftCenterLine = GetCenterLinePoints(itemLeft, notIfcObjectsCenterLinesPoints, out leftCenterLineStartPoint, out leftCenterLineEndPoint);
                 foreach (var itemRight in itemsRight)
                 {
                     if (itemLeft.ObjectId == itemRight.ObjectId)
@@ -196,8 +189,14 @@ namespace SeldaRia
                         BelneNor.MbCartPoint3D cpRight = new BelneNor.MbCartPoint3D(), cp1Right = new BelneNor.MbCartPoint3D();
                         if (GetCenterLinePoints(itemRight, notIfcObjectsCenterLinesPoints, out cpRight, out cp1Right))
                         {
-                            pvh.SetOrigAxisXAxisZ(itemRight, false);
-                            pvh.SetCenterLinePoints(cpRight, cp1Right, false);
+                            // Each pair gets its own helper. The center line of the left item is
+                            // added to the visualization only when one can be found.
+                            var pairPvh = new PlacementVisualizationHelper();
+                            pairPvh.SetOrigAxisXAxisZ(itemLeft, true);
+                            if (hasLeftCenterLine)
+                                pairPvh.SetCenterLinePoints(leftCenterLineStartPoint, leftCenterLineEndPoint, true);
+                            pairPvh.SetOrigAxisXAxisZ(itemRight, false);
+                            pairPvh.SetCenterLinePoints(cpRight, cp1Right, false);
                             var isEntry = IsPointOnLine(originLeft.x, originLeft.y, originLeft.z, cpRight.x, cpRight.y, cpRight.z,
                             cp1Right.x, cp1Right.y, cp1Right.z, tolerance);
 
@@ -208,7 +207,7 @@ namespace SeldaRia
                                 goto ProgressBarDoStepAndExitLambdaExpression;
                             var entry = new ReportClasses.JsReportCheckEntry(isEntry.ToString(),
                             new List<string> { itemLeft.ObjectId }, new List<string> { itemRight.ObjectId })
-                            { IsOutputPositive = isInvert ? (bool?)!isEntry : isEntry, PlacementVisualization = pvh.GetCoordList() };
+                            { IsOutputPositive = isInvert ? (bool?)!isEntry : isEntry, PlacementVisualization = pairPvh.GetCoordList() };
                             // Entries is shared by all parallel actions, so adding to it is
                             // serialized.
                             lock (checkIsLeftItemsOriginPointsOnRightItemsCenterLines)
@@ -352,8 +351,8 @@ namespace SeldaRia
             var checkObjectsExist = new ReportClasses.JsReportCheck(sysName, name, type);
             var ctpr = new CheckToolProgressReporter();
             ctpr.SetRange(5, 100, itemsLeft.Count);
-            // Results are cached under the reversed pair id, so that when the same two items meet
-            // with sides swapped the earlier result is reused.
+            // Distance results are cached under the reversed pair id, so that when the same two
+            // items meet with sides swapped the earlier result is reused.
             var dpr = new Dictionary<string, bool>();
             for (int i = 0; i < itemsLeft.Count; i++)
             {
@@ -365,26 +364,26 @@ namespace SeldaRia
                     if (itemLeft.ObjectId == itemRight.ObjectId)
                         continue;
                     var pairId = itemLeft.ObjectId + itemRight.ObjectId;
+                    bool? near = null;
                     if (validPairIds.Contains(pairId))
                     {
                         if (dpr.ContainsKey(pairId))
                         {
-                            found = dpr[pairId];
+                            near = dpr[pairId];
                         }
-                        else if (maxValidDistance == 0 || IsObjectExistAtDistance(itemLeft, itemRight, maxValidDistance, tolerance) ||
-                            CheckIsItemFullyIncludeInItem(itemRight, itemLeft, tolerance) == true)
+                        else
                         {
-                            found = true;
+                            near = maxValidDistance == 0 || IsObjectExistAtDistance(itemLeft, itemRight, maxValidDistance, tolerance);
                         }
+                        found = near == true || CheckIsItemFullyIncludeInItem(itemRight, itemLeft, tolerance) == true;
                     }
 
                     var pairIdRev = itemRight.ObjectId + itemLeft.ObjectId;
-                    if (!dpr.ContainsKey(pairIdRev))
+                    if (near.HasValue && !dpr.ContainsKey(pairIdRev))
                     {
-                        // The result is stored only the first time. Because found is carried
-                        // across the inner loop, the value stored for a pair that is not valid
-                        // reflects the items checked before it.
-                        dpr.Add(pairIdRev, found);
+                        // The result is stored only the first time, and only for a valid pair
+                        // whose distance was evaluated.
+                        dpr.Add(pairIdRev, near.Value);
                     }
 
                     // The search stops at the first right item found, so later pairs for this left
@@ -501,6 +500,8 @@ namespace SeldaRia
                 foreach (var itemFew in itemsFew)
                 {
                     ProgressBarDoStep(ctpr, callback);
+                    if (itemMany.ObjectId == itemFew.ObjectId || !validPairIds.Contains(itemMany.ObjectId + itemFew.ObjectId))
+                        continue;
                     if (IsCubesIntersect(itemMany.Cube, itemFew.Cube, tolerance))
                     {
                         var intersect = false;
