@@ -200,7 +200,7 @@ namespace HostMgd.PointClouds
     /// </summary>
     public override ClippingElementType Type()
     {
-      return ClippingElementType.ATTRIBUTE_BY_ECHO;
+      return ClippingElementType.ATTRIBUTE_BY_DEVIATION;
     }
     #endregion
 

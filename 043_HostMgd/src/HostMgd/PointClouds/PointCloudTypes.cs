@@ -5,6 +5,7 @@ namespace HostMgd.PointClouds
   public enum ClippingElementType
   {
     ZERO, IDENTITY, GEOMETRY, GEOMETRY_STACK, ATTRIBUTE_BY_ECHO, ATTRIBUTE_BY_CODE, ATTRIBUTE_BY_DIMENSION, ATTRIBUTE_STACK, STACK,
+    ATTRIBUTE_BY_DEVIATION,
   }
 
   public enum ColoringType
