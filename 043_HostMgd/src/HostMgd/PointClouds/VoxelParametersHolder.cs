@@ -29,8 +29,13 @@ namespace HostMgd.PointClouds
 
     private unsafe void DestroyUnmanaged()
     {
-      // The native block is released here, so this must run at most once per allocation.
-      Module1.delete(@params, 16);
+      // The native block is released here once; the pointer is then cleared, so a second call
+      // deletes nothing.
+      if (@params != null)
+      {
+        Module1.delete(@params, 16);
+        @params = null;
+      }
       // Keeps this wrapper reachable until the native delete has returned.
       GC.KeepAlive(this);
     }
