@@ -267,13 +267,14 @@ namespace PeldeNor.AnimationApp
 
                         if (unsupportedHndls.Contains(checkHandle))
                             unsupportedHndls.Remove(checkHandle);
+                        unsupportedHndls.Remove(handle);
 
                         List<AnimationObjectWrap> objwrapList = this.FindObjectWrap(handle);
                         if (objwrapList == null || objwrapList.Count <= 0)
                         {
                             DummyObjectWrap objWrap = new DummyObjectWrap(animationData, this, m_SheetID, handle);
-                            // Placeholders are keyed by the raw handle, but the keep check above
-                            // uses the owner handle when one exists.
+                            // Placeholders are keyed by the raw handle; the keep check above
+                            // covers the raw handle and the owner handle when one exists.
                             m_UnsupportedObjectsDict[handle] = objWrap;
                         }
                     }
