@@ -989,8 +989,9 @@ public class DocumentAnimationManager : IAnimationDataSource, IDefaultPropetiesV
         
         this.m_ObjectsDict.Clear();
         ReadObjectsFromDocument();
-        // Both caches are built only once per instance because of their null checks, so a second
-        // read of another sheet keeps the earlier values.
+        // Both caches are reset here, so a read of another sheet rebuilds them from its objects.
+        this.m_ObjectHandleToAbsTfmMatrix_Dict = null;
+        this.m_PropertiesDefaultValuesDict = null;
         Init_AbsTfmMatrixDict();
         Init_PropsDefaultValuesDict();
         
