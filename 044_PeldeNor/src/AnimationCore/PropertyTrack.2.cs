@@ -958,6 +958,10 @@ namespace PeldeNor.AnimationCore
                         m_KeyframesDict[keyframeTime] = propValue;
                     }
                 }
+                else
+                {
+                    m_KeyframesDict[keyframeTime] = null;
+                }
             }
 
             // Version block end:
