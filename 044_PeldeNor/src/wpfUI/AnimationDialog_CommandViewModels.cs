@@ -756,9 +756,9 @@ namespace PeldeNor.wpfUI
             // The handle is taken from the window that hosts the clicked element, so that whatever
             // the view model opens for this scheme can be parented to the animation dialog; it
             // stays IntPtr.Zero until a window handle is obtained.
-            WindowInteropHelper helper = new WindowInteropHelper(wnd);
-            if (helper != null)
+            if (wnd != null)
             {
+                WindowInteropHelper helper = new WindowInteropHelper(wnd);
                 parentWindowHandle = helper.Handle;
             }
 
