@@ -1174,6 +1174,7 @@ namespace PeldeNor.wpfUI.Controls {
 							if ( Math.Abs( diff.X ) > SystemParameters.MinimumHorizontalDragDistance
 								|| Math.Abs( diff.Y ) > SystemParameters.MinimumVerticalDragDistance ) {
 								IsDraggingElement = true;
+								Mouse.Capture( this, CaptureMode.SubTree );
 								DragDropItem.BeginDrag( m_DragDropBeginTime );
 							}
 						}
@@ -1467,6 +1468,10 @@ namespace PeldeNor.wpfUI.Controls {
 
 			if ( m_Is_DragDropBeginTime_Init ) {
 				m_Is_DragDropBeginTime_Init = false;
+			}
+
+			if ( IsMouseCaptured ) {
+				ReleaseMouseCapture();
 			}
 
 			m_DragDropBeginTime = TimeSpan.Zero;
