@@ -32,7 +32,7 @@ namespace PeldeNor.wpfUI.Converters
                 // Weighted luma from 0 to 255. Example: pure red gives 255·0.3 = 76.5, below 123,
                 // so it gets the high brush.
                 double grey = newColor.R * 0.3 + newColor.G * 0.59 + newColor.B * 0.11;
-                return grey < 123 ? LowValue : HighValue;
+                return grey < 123 ? HighValue : LowValue;
 
             }
             // Non-solid brushes and null give null, leaving the binding's fallback in effect.
