@@ -426,6 +426,9 @@ namespace PeldeNor.wpfUI.ViewModels
                 delta_dragPosition = delta_dragPosition + (NewEndKeyFramePos_inBorders - NewEndKeyFramePos);
             }
 
+            TimeSpan FinalStartKeyFramePos = StartKeyFrame.Synchronized_KeyFrameTime + delta_dragPosition;
+            TimeSpan FinalEndKeyFramePos = EndKeyFrame.Synchronized_KeyFrameTime + delta_dragPosition;
+
             //запоминаем значения
             Dictionary<TimeSpan, PropertyTrackValue> dict_Values = new Dictionary<TimeSpan, PropertyTrackValue>();
             // DragDrop_Cancel puts each frame back at its original time, so the value can be read
@@ -487,7 +490,7 @@ namespace PeldeNor.wpfUI.ViewModels
                 bool bGetKeyFrameData = propInfo.GetKeyFrameData(counter, out position, out propTrackValue);
                 if (bGetKeyFrameData)
                 {
-                    if (NewStartKeyFramePos <= position && position <= NewEndKeyFramePos)
+                    if (FinalStartKeyFramePos <= position && position <= FinalEndKeyFramePos)
                     {
                         if (!dict_Values.ContainsKey(position))
                         {
