@@ -1353,7 +1353,7 @@ namespace PeldeNor.wpfUI.ViewModels
                     }
 
                     // Установка данных в анимацию
-                    Boolean bRes = animObjProp.SetKeyFrameValue(animData, propertyValue, true);
+                    Boolean bRes = animObjProp.SetKeyFrameValue(animData, objPropertyValue, true);
 
                     // Оповещение заказчика о месте (а не только о содержимом) 3D-объекта в пространстве.
                     if (bRes && bSetInObject && bDoubleNotifyInObject)
