@@ -195,7 +195,11 @@ namespace PeldeNor.wpfUI.Views
 			// button, but with bExecuteClose false because a close is already in progress;
 			// choosing Cancel in the prompt cancels the close.
 			bool bCancelClosing = false;
-			CancelCloseDialog(false, out bCancelClosing);
+			if (!m_bClosePromptDone)
+			{
+				CancelCloseDialog(false, out bCancelClosing);
+			}
+			m_bClosePromptDone = false;
 
 			if (bCancelClosing)
 			{
@@ -254,9 +258,9 @@ namespace PeldeNor.wpfUI.Views
 
 					if (be != null)
 					{
-						// UpdateTarget reloads the text from the source, so a half-typed value in
-						// the focused box is discarded rather than committed before focus moves.
-						be.UpdateTarget();
+						// UpdateSource commits a half-typed value in the focused box to the source
+						// before focus moves.
+						be.UpdateSource();
 					}
 				}
 
@@ -956,6 +960,7 @@ namespace PeldeNor.wpfUI.Views
 
 			if (bExecuteClose)
 			{
+				m_bClosePromptDone = true;
 				if (ComponentDispatcher.IsThreadModal)
 				{
 					try
@@ -1257,6 +1262,9 @@ namespace PeldeNor.wpfUI.Views
 		double m_Dialog_ExtendedViewHeight = 300;     // высота окна в режиме расширенного просмотра
 
 		TreeViewItem m_MouseDirectlyOver_NotIncl_TreeViewItem;
+
+		// the save-changes prompt has already run for the close in progress
+		bool m_bClosePromptDone;
 
 		// TreeView с кнопками добавления свойств в анимацию
 		ScrollViewer m_AvailableObj_AddBtn_TreeScrollViewer;
