@@ -87,7 +87,8 @@ namespace lanneren.Drive
             while (!ct.IsCancellationRequested && !reader.EndOfStream)
             {
               var line = await reader.ReadLineAsync();
-              if (line.Contains(port))
+              var columns = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+              if (columns.Length > 1 && columns[1].EndsWith(":" + port))
               {
                 Int32.TryParse(line.Substring(line.LastIndexOf(' ') + 1), out result);
                 break;
@@ -139,10 +140,16 @@ namespace lanneren.Drive
         using (var process = new Process { StartInfo = info })
         {
           process.Start();
+          var errTask = process.StandardError.ReadToEndAsync();
+          string output;
+          using (var reader = process.StandardOutput)
+          {
+            output = reader.ReadToEnd();
+          }
           process.WaitForExit();
           using (var readerErr = process.StandardError)
           {
-            result = readerErr.ReadToEnd();
+            result = errTask.Result;
           }
 
           // Any error output shows a dialog and returns false. In that case no ranges are stored.
@@ -153,10 +160,7 @@ namespace lanneren.Drive
             return false;
           }
 
-          using (var reader = process.StandardOutput)
-          {
-            result = reader.ReadToEnd();
-          }
+          result = output;
         }
 
         if (String.IsNullOrEmpty(result)) return false;
