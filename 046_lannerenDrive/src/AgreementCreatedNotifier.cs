@@ -72,7 +72,7 @@ namespace lanneren.Drive
 				string message = agreement.Value<string>("agreementMessage") ?? string.Empty;
 				string driveLetter = await _mediator.Send(new GetDriveLetterCommand(projectGuid), ct).ConfigureAwait(configureAwait);
 				// With drive letter "Z" and title "Plan" the path is "Z:\Согласования\Plan".
-				string virtualPath = $"{driveLetter}:{Path.DirectorySeparatorChar}{Path.Combine("Согласования", title)}";
+				string virtualPath = $"{driveLetter}:{Path.DirectorySeparatorChar}{Path.Combine("Согласования", title ?? string.Empty)}";
 				var notificatoin = new AgreementCreatedNotification(guid, user, title, message, virtualPath);
 
 				// Only agreements the notification service does not yet hold for this server
@@ -119,7 +119,7 @@ namespace lanneren.Drive
 							else
 								_fileManager.OpenAndSelect(linkPath);
                             if (!DefaultSettings.SilentMode)
-                                _ = ToastNotificationManagerCompat.History.Remove(sender.Tag);
+                                ToastNotificationManagerCompat.History.Remove(sender.Tag);
                         }
 					};
 					tn.Dismissed += (sender, e) =>
@@ -129,7 +129,7 @@ namespace lanneren.Drive
 						if (ToastDismissalReason.UserCanceled != e.Reason)
 							return;
                         if (!DefaultSettings.SilentMode)
-                            _ = ToastNotificationManagerCompat.History.Remove(sender.Tag);
+                            ToastNotificationManagerCompat.History.Remove(sender.Tag);
                     };
 				});
 		}
