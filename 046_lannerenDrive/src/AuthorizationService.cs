@@ -137,9 +137,9 @@ namespace lanneren.Drive
                                 }
                             }
                         }
-                        // refreshToken is set only in the branch above, so the expiry observer is
-                        // registered only when this call saved a new refresh token.
-                        if (obj.TryGetValue("expires_in", out value) && value is not null && !string.IsNullOrEmpty(refreshToken))
+                        // The expiry observer is registered whenever a refresh token is stored for
+                        // this login, whether saved by this call or earlier.
+                        if (obj.TryGetValue("expires_in", out value) && value is not null && !string.IsNullOrEmpty(_refreshTokenManager.GetRefreshToken(server, login)))
                         {
                             int expSeconds = (int)value;
                             // Add replaces any earlier observer for the server, restarting the
@@ -156,6 +156,7 @@ namespace lanneren.Drive
             }
             catch (TaskCanceledException)
             {
+                result = AuthorizationResult.ServerNotAvailable;
             }
             catch (Exception e)
             {
@@ -315,6 +316,7 @@ namespace lanneren.Drive
             }
             catch (TaskCanceledException)
             {
+                result = AuthorizationResult.ServerNotAvailable;
             }
             catch (Exception e)
             {
@@ -410,11 +412,13 @@ namespace lanneren.Drive
             await AuthorizeWithRefreshTokenAsync(server, login, configureAwait, ct).ConfigureAwait(configureAwait);
             // Sent after the refresh attempt, once the token store has been updated.
             await _mediator.Send(new UpdateAccessTokenCommand(server), ct).ConfigureAwait(configureAwait);
-            string accessToken;
+            string? accessToken;
             lock (_locker)
             {
-                accessToken = _accessTokens[server];
+                _accessTokens.TryGetValue(server, out accessToken);
             }
+            if (accessToken is null)
+                return;
 
             // подключаем SignalR
             await _signalRConnectionService.ConnectAsync(server, accessToken, configureAwait, ct).ConfigureAwait(configureAwait);
