@@ -106,7 +106,8 @@ namespace lanneren.Drive
                     {
                         using (MemoryStream inputMs = new MemoryStream(inputBytes))
                         {
-                            image = Image.FromStream(inputMs);
+                            using (var loaded = Image.FromStream(inputMs))
+                                image = new Bitmap(loaded);
                         }
                     }
                     catch (Exception e)
