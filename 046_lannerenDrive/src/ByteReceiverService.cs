@@ -33,6 +33,8 @@ namespace lanneren.Drive
             // HTTP byte ranges are inclusive. offset=0, delta=1023 requests bytes 0..1023, which
             // is 1024 bytes, so delta is the last index relative to offset, not a count.
             httpClient.DefaultRequestHeaders.Range = new RangeHeaderValue(offset, offset + delta);
+            try
+            {
             using (var stream = await httpClient.GetStreamAsync(url, configureAwait, ct).ConfigureAwait(configureAwait))
             {
                 if (stream != null)
@@ -46,9 +48,13 @@ namespace lanneren.Drive
                     return 0;
                 }
             }
+            }
+            finally
+            {
             // Range sits on the client's default headers. It is cleared here, or later requests
             // through this client would also be ranged.
             httpClient.DefaultRequestHeaders.Range = null;
+            }
             
             long result = outputStream.Length - readBytes;
 
