@@ -639,7 +639,7 @@ namespace lanneren.Drive.CacheProvider
                 // as fresh, so they serve the cached children instead of sending the same request
                 // again. With Environment.TickCount at 100000, 100000 - int.MaxValue gives
                 // -2147383647, which is below the 5000 ms limit. A real stamp is written once the
-                // listing is built, or right below when the guid cannot be found.
+                // listing is built or fails, or right below when the guid cannot be found.
                 SetLastDataRequestTickCount(virtualPath, int.MaxValue);
 
                 if (IsOnline)
@@ -675,6 +675,9 @@ namespace lanneren.Drive.CacheProvider
                         ++tries;
                         triesExhausted = tries == _retryCount;
                     }
+                    if (_ct.IsCancellationRequested || triesExhausted)
+                        SetLastDataRequestTickCount(virtualPath, Environment.TickCount);
+
                     if (_ct.IsCancellationRequested)
                         return null;
 
@@ -1454,6 +1457,8 @@ namespace lanneren.Drive.CacheProvider
             }
             else if (!isOldTemp & isNewTemp) // Move file/directory to temporary file/directory (saving file in Word, Excel, etc. via on-edit functionality)
             {
+                var explorerPath = GetExplorerPath(oldName);
+
                 // Online, the original is deleted on the server. Offline, it is only hidden
                 // through _temporaryDeleted.
                 if (IsOnline)
@@ -1471,7 +1476,6 @@ namespace lanneren.Drive.CacheProvider
                 // there creates an empty local body file.
                 var path1 = CreateFile(newName, FileAttributes.Hidden, FileMode.Open);
 
-                var explorerPath = GetExplorerPath(oldName);
                 if (File.Exists(explorerPath))
                     File.Copy(explorerPath, path1, true);
 
@@ -2587,7 +2591,7 @@ namespace lanneren.Drive.CacheProvider
                                 var fileInfo = new FileInfo(notSyncedElement.ExplorerPath);
                                 uri = _server + "/api/nanodisk/data/v1/files/upload?guid=" + actualElementFromServer.Guid + "&name=" + actualElementFromServer.Description.Escape() +
                                 "&createtime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.CreationTimeUtc) +
-                                "&modifytime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.LastAccessTimeUtc) +
+                                "&modifytime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.LastWriteTimeUtc) +
                                 "&computer=" + MachineHelper.FQDN.Escape();
                                 Trace("SynchronizeAsync: uri=" + uri + " (bg)");
                                 using (var response = await _httpClient.PostAsync(uri, content, false, _ct).ConfigureAwait(false))
@@ -2749,7 +2753,7 @@ namespace lanneren.Drive.CacheProvider
 
                         var uri = _server + "/api/nanodisk/data/v1/files/upload?guid=" + guid + "&name=" + description.Escape() +
                             "&createtime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.CreationTimeUtc) +
-                            "&modifytime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.LastAccessTimeUtc) +
+                            "&modifytime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.LastWriteTimeUtc) +
                             "&computer=" + MachineHelper.FQDN.Escape();
                         Trace("SynchronizeAsync: uri=" + uri + " (bg)");
                         using (var response = await _httpClient.PostAsync(uri, content, false, _ct).ConfigureAwait(false))
@@ -2907,7 +2911,7 @@ namespace lanneren.Drive.CacheProvider
                         var fileInfo = new FileInfo(notSyncedElement.ExplorerPath);
                         var uri = _server + "/api/nanodisk/data/v1/files/upload?guid=" + actualElementFromServer.Guid + "&name=" + actualElementFromServer.Description.Escape() +
                             "&createtime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.CreationTimeUtc) +
-                            "&modifytime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.LastAccessTimeUtc) +
+                            "&modifytime=" + DateTimeExtension.ConvertToUniversalString(fileInfo.LastWriteTimeUtc) +
                             "&computer=" + MachineHelper.FQDN.Escape();
                         Trace("UploadFileAsync: uri=" + uri + " (bg)");
                         using (var response = await _httpClient.PostAsync(uri, content, false, _ct).ConfigureAwait(false))
