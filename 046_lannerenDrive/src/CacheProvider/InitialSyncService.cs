@@ -37,13 +37,23 @@ namespace lanneren.Drive.CacheProvider
                     {
                         var t = sender as MyTimer;
                         t.IsElapsed = true;
-                        if (OnInitialSync != null)
-                            await OnInitialSync.Invoke(t.VirtualPath).ConfigureAwait(false);
-                        t.Dispose();
-
-                        lock (_timers)
+                        try
                         {
-                            _timers.Remove(t.VirtualPath);
+                            if (OnInitialSync != null)
+                                await OnInitialSync.Invoke(t.VirtualPath).ConfigureAwait(false);
+                        }
+                        catch (Exception ex)
+                        {
+                            Error(ex, $"InitialSync failed: virtualPath={t.VirtualPath}");
+                        }
+                        finally
+                        {
+                            t.Dispose();
+
+                            lock (_timers)
+                            {
+                                _timers.Remove(t.VirtualPath);
+                            }
                         }
                     };
                     _timers.Add(virtualPath, myT);
