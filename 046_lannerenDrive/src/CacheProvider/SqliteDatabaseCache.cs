@@ -648,7 +648,7 @@ namespace lanneren.Drive.CacheProvider {
 				// ExplorerPath is rebuilt from the work folder on each read, so only the Guid part
 				// is stored.
 				element.ExplorerPath = Path.Combine(_workfolder, explorerPathGuid);
-				element.Length = reader.GetInt32(14);
+				element.Length = reader.GetInt64(14);
 				element.LockUser = reader.GetString(15);
 			}
 
@@ -679,7 +679,7 @@ namespace lanneren.Drive.CacheProvider {
 					ParentVirtualPath = reader.GetString(2),
 					Description = reader.GetString(3),
 					ModifiedTime = DateTime.ParseExact(reader.GetString(4), _DATETIME_FORMAT, null).ToLocalTime(),
-					Length = reader.GetInt32(5),
+					Length = reader.GetInt64(5),
 					Hash = reader.GetString(6)
 				};
 				break;
