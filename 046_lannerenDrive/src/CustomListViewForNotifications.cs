@@ -216,6 +216,9 @@ namespace lanneren.Drive
             if (notification.Type == NotificationType.Informational)
                 index = _items.Count(n => n.Type == NotificationType.RequiringAction);
             _items.Insert(index, notification);
+            // The open entry moves down by one when the insert lands at or before it.
+            if (_isSingleNotificationMode && index <= _selectedItem)
+                _selectedItem++;
 
             int h = FontHeight;
             int itemHeight = _margin + h + _margin + h + _margin;
@@ -262,19 +265,19 @@ namespace lanneren.Drive
                 hasButtons = true;
             }
 
-            // An Id that is already known keeps its first row data, and no placeholder is added
-            // for it.
+            // An Id that is already known keeps its first row data.
             if (!_itemData.ContainsKey(notification.Id))
             {
                 var itemData = new ItemData { ItemHeight = itemHeight, Icon = icon, HasButtons = hasButtons };
 
                 _itemData.Add(notification.Id, itemData);
-                // Placeholders are appended at the end whatever the insert index, because only
-                // their count has to match _items. In detail mode Items is empty, and it is
-                // rebuilt from _items when the list comes back.
-                if (!_isSingleNotificationMode)
-                    Items.Add("dummy");
             }
+
+            // Placeholders are appended at the end whatever the insert index, because only
+            // their count has to match _items. In detail mode Items is empty, and it is
+            // rebuilt from _items when the list comes back.
+            if (!_isSingleNotificationMode)
+                Items.Add("dummy");
 
             // No repaint in detail mode: the open notification on screen is unchanged.
             if (!_isSingleNotificationMode && invalidate)
@@ -319,6 +322,9 @@ namespace lanneren.Drive
                 _itemData.Remove(notification.Id);
             // In detail mode Items is empty, and this guard skips the placeholder.
             if (itemIndex < Items.Count) Items.RemoveAt(itemIndex);
+            // Leaving the detail view, the placeholders are rebuilt from _items.
+            while (Items.Count < _items.Count)
+                Items.Add("dummy");
 
             // Removing the last row switches UserPaint on, so OnPaint draws the empty-list
             // message.
