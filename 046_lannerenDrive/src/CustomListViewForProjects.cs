@@ -208,6 +208,7 @@ namespace lanneren.Drive
             SetStyle(ControlStyles.ResizeRedraw, true);
             _items.Clear();
             Items.Clear();
+            _focusedItem = -1;
             // The selection and disabled lists are created lazily, so they may still be null here.
             _selectedItems?.Clear();
             _disabledItems?.Clear();
