@@ -91,6 +91,9 @@ namespace lanneren.Drive
                         break;
 
                     // Apply
+                    while (_timer != null && _cts != null && !_cts.IsCancellationRequested)
+                        await Task.Delay(5);
+                    if (_cts == null || _cts.IsCancellationRequested) break;
                     _oldImage = _newImage;
                     _newImage = newImage;
                     // The first image has nothing to fade from, so it is set to full alpha at
@@ -99,6 +102,10 @@ namespace lanneren.Drive
                     {
                         _oldImageAlpha = 0;
                         _newImageAlpha = 255;
+                        this.InvokeIfRequired(() =>
+                        {
+                            Invalidate();
+                        });
                     }                    
                     else
                     {
@@ -175,14 +182,14 @@ namespace lanneren.Drive
 
             Rectangle rect;
             // For a non-square control, the smaller side is the circle's diameter and the circle
-            // is shifted down by half the difference: 40x60 gives (0, 10, 40, 40).
+            // is shifted along the longer side by half the difference: 40x60 gives (0, 10, 40, 40).
             if (Size.Width == Size.Height)
                 rect = new Rectangle(new Point(), Size);
             else
             {
                 int x = Math.Abs(Size.Width - Size.Height) / 2;
                 int size = Math.Min(Size.Width, Size.Height);
-                rect = new Rectangle(0, x, size, size);
+                rect = Size.Width > Size.Height ? new Rectangle(x, 0, size, size) : new Rectangle(0, x, size, size);
             }
 
             using (Brush bgBrush = new SolidBrush(BackColor))
