@@ -113,6 +113,18 @@ namespace lanneren.Drive
             // direction for the life of this timer.
             _timer.Tick += (s, e) =>
             {
+                // No frames exist for other scales; the picture is kept as it is.
+                if(!(DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.76))
+                {
+                    _timer.Stop();
+                    _timer.Dispose();
+                    _timer = null;
+
+                    AnimationEnds?.Invoke();
+
+                    return;
+                }
+
                 int tag = (int)_timer.Tag;
 
                 // The picture being replaced is disposed before the next one is assigned, so
