@@ -96,7 +96,7 @@ namespace lanneren.Drive
         /// </summary>
         [Route("api/drive/test")]
         [HttpPost]
-        public static void Test(string command, string path)
+        public void Test(string command, string path)
         {
             InteractionHelper.ShowInfo($"Команда: {command}\nПуть: {path}", "lanneren");
         }
