@@ -234,8 +234,8 @@ namespace lanneren.Drive
             _cts = new CancellationTokenSource();
 
             // Mount returns at once, and the drive lives inside this task until _tcs completes.
-            // Callers that need to know when mounting has started pass tcsDriveMounted. Of the
-            // failures, only a DokanException is reported through it.
+            // Callers that need to know when mounting has started pass tcsDriveMounted. Failures
+            // other than cancellation are reported through it if it has not completed yet.
             _ = Task.Run(async () =>
             {
                 try
@@ -345,13 +345,19 @@ namespace lanneren.Drive
                 catch(DokanException ex)
                 {
                     // Passes the mount failure to the caller waiting on tcsDriveMounted.
-                    tcsDriveMounted?.SetException(ex);
+                    tcsDriveMounted?.TrySetException(ex);
 
                     Error(ex, "Mount: работа диска завершилась с ошибкой");
                 }
                 catch (TaskCanceledException)
                 {
                     // do nothing
+                }
+                catch (Exception ex)
+                {
+                    tcsDriveMounted?.TrySetException(ex);
+
+                    Error(ex, "Mount: работа диска завершилась с ошибкой");
                 }
                 finally
                 {
