@@ -76,9 +76,9 @@ namespace lanneren.Drive
       XmlNode currentFileNode = null;
       foreach (XmlNode fileNode in root.SelectNodes("file"))
       {
-        // A node matches when its name appears anywhere in the full path. Only the first such node
+        // A node matches when its name equals the file name exactly. Only the first such node
         // is removed.
-        if (filePath.Contains(fileNode.SelectSingleNode("name").InnerText))
+        if (Path.GetFileName(filePath).Equals(fileNode.SelectSingleNode("name").InnerText))
         {
           currentFileNode = fileNode;
           break;
