@@ -41,7 +41,7 @@ namespace lanneren.Drive
 
       var setupPath = GetExtensionsSetupPath();
       var nameString = @"lanneren Explorer Extensions";
-      using (var sr = new StreamReader(new FileStream(setupPath, FileMode.Open)))
+      using (var sr = new StreamReader(new FileStream(setupPath, FileMode.Open, FileAccess.Read, FileShare.Read)))
       {
         string currentLine;
         while ((currentLine = sr.ReadLine()) != null)
