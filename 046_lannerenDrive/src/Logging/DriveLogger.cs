@@ -49,8 +49,8 @@ namespace lanneren.Drive.Logging
 
         private void Write(Microsoft.Extensions.Logging.LogLevel logLevel, string message, params object[] args)
         {
-            // The message is formatted here, and args are passed on as well.
-            _logger.Log(logLevel, InsertArguments(message, args), args);
+            // The message is formatted here and passed on as a single template argument.
+            _logger.Log(logLevel, "{Message}", InsertArguments(message, args));
         }
 
         private static string InsertArguments(string message, params object[] args)
