@@ -1158,7 +1158,7 @@ namespace Pelvira
 							// Each parameter is loaded from the object[] passed as argument 1, at
 							// index iarg.
 							gen.Emit(OpCodes.Ldarg_1);
-							gen.Emit(OpCodes.Ldc_I4_S, iarg);
+							gen.Emit(OpCodes.Ldc_I4, iarg);
 							gen.Emit(OpCodes.Ldelem_Ref);
 							Type typeP = parm.ParameterType;
 							// Primitive parameters arrive boxed, so they are unboxed to the exact
