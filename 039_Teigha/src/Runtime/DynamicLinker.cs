@@ -65,19 +65,19 @@ namespace Teigha.Runtime
     {
       add
       {
-        // The first subscriber registers with addEvent before the delegate is stored, so only the
-        // transition from none to one triggers registration.
-        if( m_pModuleLoadAborted == null )
+        // The first subscriber to any of these events registers with addEvent before the delegate
+        // is stored, so only the transition from none to one across all of them triggers registration.
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pModuleLoadAborted += value;
       }
       remove
       {
-        // The delegate is removed first, so removeEvent runs only when the last subscriber is
-        // gone. Removing a handler that was never added leaves the field non-null and does not
-        // unregister.
+        // The delegate is removed first, so removeEvent runs only when the last subscriber of all
+        // these events is gone. Removing a handler that was never added leaves the field non-null
+        // and does not unregister.
         m_pModuleLoadAborted -= value;
-        if( m_pModuleLoadAborted == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -86,14 +86,14 @@ namespace Teigha.Runtime
     {
       add
       {
-        if( m_pModuleLoaded == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pModuleLoaded += value;
       }
       remove
       {
         m_pModuleLoaded -= value;
-        if( m_pModuleLoaded == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -102,14 +102,14 @@ namespace Teigha.Runtime
     {
       add
       {
-        if( m_pModuleLoading == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pModuleLoading += value;
       }
       remove
       {
         m_pModuleLoading -= value;
-        if( m_pModuleLoading == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -118,14 +118,14 @@ namespace Teigha.Runtime
     {
       add
       {
-        if( m_pModuleUnloadAborted == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pModuleUnloadAborted += value;
       }
       remove
       {
         m_pModuleUnloadAborted -= value;
-        if( m_pModuleUnloadAborted == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -134,14 +134,14 @@ namespace Teigha.Runtime
     {
       add
       {
-        if( m_pModuleUnloaded == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pModuleUnloaded += value;
       }
       remove
       {
         m_pModuleUnloaded -= value;
-        if( m_pModuleUnloaded == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
     }
@@ -150,16 +150,22 @@ namespace Teigha.Runtime
     {
       add
       {
-        if( m_pModuleUnloading == null )
+        if( NoSubscribers() )
           addEvent( 2 );
         m_pModuleUnloading += value;
       }
       remove
       {
         m_pModuleUnloading -= value;
-        if( m_pModuleUnloading == null )
+        if( NoSubscribers() )
           removeEvent( 2 );
       }
+    }
+
+    private bool NoSubscribers()
+    {
+      return m_pModuleLoadAborted == null && m_pModuleLoaded == null && m_pModuleLoading == null &&
+        m_pModuleUnloadAborted == null && m_pModuleUnloaded == null && m_pModuleUnloading == null;
     }
     #endregion
 
