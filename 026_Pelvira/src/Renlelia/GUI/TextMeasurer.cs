@@ -92,9 +92,9 @@ namespace Renlelia.GUI
         {
             float width = 0;
 
-            int index = text.Length;
+            int index = -1;
 
-            while (index-- > 0)
+            while (++index < text.Length)
             {
                 if (text[index] == '\t' && this.tabStep != 0.0f)
                     width = ((int)(width / this.tabStep) + 1) * this.tabStep;
