@@ -91,10 +91,10 @@ namespace Pelvira.Symbols {
 			// Outer contour first, then the inner ones; null parts are skipped, so a
 			// default-constructed object yields an empty collection.
 			List<Pelvira.Geometry.Polyline3d> seq = new List<Pelvira.Geometry.Polyline3d>();
-			if (m_External != null)
-				seq.Add(m_External);
-			if (m_Internal != null)
-				seq.AddRange(m_Internal);
+			if (External != null)
+				seq.Add(External);
+			if (Internal != null)
+				seq.AddRange(Internal);
 			return seq.AsReadOnly();
 		}
 		/// <summary>
