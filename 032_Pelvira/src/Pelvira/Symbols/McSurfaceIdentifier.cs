@@ -41,8 +41,7 @@ namespace Pelvira.Symbols
         #region DispIDs and Enums
 
         /// <summary>
-        /// This field is not cleared in mcs_reset, so it can remain set after the native object is
-        /// gone.
+        /// Cleared in mcs_reset together with the native pointer.
         /// </summary>
         internal McGeomParam geomParam = null;
 
@@ -68,8 +67,9 @@ namespace Pelvira.Symbols
         override public unsafe void mcs_reset(
             [MarshalAs(UnmanagedType.U1)] bool bCallFromDispose)
         {
-            // Clears only the native pointer; the managed fields of this class are left untouched.
+            // Clears the native pointer and the cached geometry parameter.
             m_pClass = null;
+            geomParam = null;
             base.mcs_reset(bCallFromDispose);
         }
 	}
