@@ -191,4 +191,54 @@ namespace PelviraApi.Tests
             Assert.Same(b, grid.GetStandartValuesOfProperty("B"));
         }
     }
+
+    public class ArchitectureAndSymbols
+    {
+        class Material : Pelvira.Architecture.IMaterial
+        {
+            public string Name => "Brick";
+            public string Category => "";
+            public int Priority => 0;
+            public Pelvira.Geometry.EntityGeometry Hatch => null;
+        }
+
+        [Fact]
+        public void ClearingALayersMaterialCanBeCancelled()
+        {
+            var layer = new Pelvira.Architecture.MaterialLayer { Material = new Material() };
+            layer.MemberChanging += (s, e) => e.Cancel = true;
+            layer.Material = null;
+            Assert.NotNull(layer.Material);
+        }
+
+        [Fact]
+        public void AssigningAWallItsOwnLayersKeepsThem()
+        {
+            var wall = new Pelvira.Architecture.McPTWall();
+            wall.Materials.Add(new Pelvira.Architecture.MaterialLayer(0.25));
+            wall.Materials = wall.Materials;
+            Assert.Equal(1, wall.Materials.Count);
+        }
+
+        [Fact]
+        public void ALoopStoredInACollectionGivesItsArea()
+        {
+            var square = new Pelvira.Geometry.Polyline3d(new[] { new Pelvira.Geometry.Point3d(0, 0, 0),
+                new Pelvira.Geometry.Point3d(4, 0, 0), new Pelvira.Geometry.Point3d(4, 4, 0), new Pelvira.Geometry.Point3d(0, 4, 0) });
+            var loops = new Pelvira.Symbols.LocationLoopsCollection(null) { new Pelvira.Symbols.LocationLoops() };
+            loops[0] = new Pelvira.Symbols.LocationLoops(square);
+            Assert.Equal(16.0, loops[0].GetArea(), 9);
+        }
+
+        [Fact]
+        public void ANativeBasedObjectSavesItsExtensionClassId()
+        {
+            var classId = Guid.NewGuid();
+            var stream = new Pelvira.McStream();
+            Assert.Equal(Pelvira.hresult.s_Ok, new Pelvira.Objects.McCustomNativeBase(classId).write(stream));
+            var read = new Pelvira.Objects.McCustomNativeBase(Guid.Empty);
+            Assert.Equal(Pelvira.hresult.s_Ok, read.read(Pelvira.McStream.FromRawData(stream.ToByteArray())));
+            Assert.Equal(classId, read.m_ExtClassTypeID);
+        }
+    }
 }
