@@ -70,7 +70,7 @@ internal class JSGenerator
 			getElementById(id, "elem") +
 			"if (elem) {" +
 				string.Format("let text = elem.getAttribute('{0}') || '';", attr) +
-				string.Format("text = text.replace('{0}' , '');", value) +
+				string.Format("let parts = text.split(' '); let i = parts.indexOf('{0}'); if (i >= 0) parts.splice(i, 1); text = parts.join(' ');", value) +
 				string.Format("elem.setAttribute('{0}', text + ' ' + '{1}');", attr, value) +
 			"}\n";
 	}
