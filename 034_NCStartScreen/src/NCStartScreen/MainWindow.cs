@@ -1593,7 +1593,7 @@ namespace NCStartScreen
         {
             string ret = "";
             Uri uri;
-            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri))
+            if (!string.IsNullOrEmpty(addr) && Uri.TryCreate(addr, UriKind.RelativeOrAbsolute, out uri) && uri.IsAbsoluteUri)
             {
                 if (!string.IsNullOrEmpty(uri.Host))
                 {
