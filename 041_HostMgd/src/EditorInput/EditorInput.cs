@@ -49,7 +49,7 @@ namespace HostMgd.EditorInput
       string[] decompString;
       // Only the first two pieces around '_' are used; any further underscores start pieces that
       // are ignored.
-      decompString = new string((sbyte*)iString).Split(delimiters);
+      decompString = new string(iString).Split(delimiters);
       Regex rx = new Regex(@"\s+");
       // Trim first so leading or trailing blanks do not yield empty names; an empty string still
       // yields one empty element.
@@ -483,11 +483,11 @@ namespace HostMgd.EditorInput
     }
 
     /// <summary>
-    /// Native prompt strings are read as null-terminated narrow characters.
+    /// Native prompt strings are read as null-terminated 16-bit characters.
     /// </summary>
     private unsafe void CommonInitReadOnly(char* promptString, char* pKeywords, object defVal)
     {
-      string strRet = new string((sbyte*)promptString);
+      string strRet = new string(promptString);
       m_AppendKeywordsToMessage = true;
       m_message = strRet;
       m_readOnly = true;
