@@ -1748,8 +1748,8 @@ namespace HostMgd.EditorInput {
     public sealed class RolloverEventArgs : System.EventArgs {
         #region 类成员变量
 
-        private System.ValueType m_highlighted;
-        private System.ValueType m_picked;
+        private System.ValueType m_highlighted = default(Teigha.DatabaseServices.FullSubentityPath);
+        private System.ValueType m_picked = default(Teigha.DatabaseServices.FullSubentityPath);
 
         #endregion
 
