@@ -415,20 +415,14 @@ namespace HostMgd.Windows
                 if (index < 0)
                     index = 0;
 
-                if (index >= this.Count)
-                    index = this.Count - 1;
-
-                array = new PaletteAvalonia[this.Count - index];
-
                 int i = -1;
                 IEnumerator en = this.GetEnumerator();
                 while (en.MoveNext())
                 {
                     ++i;
-                    if (i > index)
-                    {
-                        array.SetValue((PaletteAvalonia)en.Current, i);
-                    }
+                    if (index + i >= array.Length)
+                        break;
+                    array.SetValue((PaletteAvalonia)en.Current, index + i);
                 }
             }
         }
