@@ -5,6 +5,7 @@ using HostMgd.ApplicationServices;
 using HostMgd.DCL;
 using HostMgd.EditorInput;
 using HostMgd.Native;
+using HostMgd.PlottingServices;
 using HostMgd.Runtime;
 using SysVarMngr;
 using Teigha.DatabaseServices;
@@ -113,6 +114,31 @@ namespace HostMgd.Tests
       Assert.Equal("12.50", Converter.DistanceToString(12.5, DistanceUnitFormat.Decimal, 2));
       Assert.Equal(30.5, Converter.StringToDistance("2'-6 1/2\"", DistanceUnitFormat.Architectural), 9);
       Assert.Throws<Teigha.Runtime.Exception>(() => Converter.StringToDistance("abc", DistanceUnitFormat.Decimal));
+    }
+  }
+
+  public class PlottingTests
+  {
+    [Fact]
+    public void MediaBoundsAreToldFromNull()
+    {
+      var bounds = new MediaBounds(new Point2d(210, 297), new Point2d(5, 5), new Point2d(205, 292));
+      MediaBounds none = null;
+      Assert.True(bounds != null);
+      Assert.True(none == null);
+    }
+
+    [Fact]
+    public void DsdEntriesAreCopiedIntoTheGivenArray()
+    {
+      var entries = new DsdEntryCollection();
+      DsdEntry first = new DsdEntry(), second = new DsdEntry();
+      entries.Add(first);
+      entries.Add(second);
+      var copy = new DsdEntry[2];
+      entries.CopyTo(copy, 0);
+      Assert.Same(first, copy[0]);
+      Assert.Same(second, copy[1]);
     }
   }
 

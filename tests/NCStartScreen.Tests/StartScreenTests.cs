@@ -110,6 +110,17 @@ namespace NCStartScreen.Tests
         }
 
         [Fact]
+        public void UserSettingsBusyAtLoadAreReadOnceFree()
+        {
+            string ini = Profile("");
+            string ssvar = Path.Combine(Path.GetDirectoryName(ini), "ssvar.xml");
+            File.WriteAllText(ssvar, "<doc><AppParams><TabLast>3</TabLast></AppParams></doc>");
+            FileStream busy = new FileStream(ssvar, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+            new Thread(() => { Thread.Sleep(1000); busy.Dispose(); }).Start();
+            Assert.Equal(3, new XmlParser(ini).GetAppTabLastNum());
+        }
+
+        [Fact]
         public void UpdateArchiveNotSignedLikeTheRunningProgramIsRefused()
         {
             // The test runner is a signed program, so an unsigned ncss_files.zip must not be taken.
