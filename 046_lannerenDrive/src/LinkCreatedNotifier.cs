@@ -68,7 +68,7 @@ namespace lanneren.Drive
 				// The drive letter is requested again for each link in the list.
 				string driveLetter = await _mediator.Send(new GetDriveLetterCommand(projectGuid), ct).ConfigureAwait(configureAwait);
 				// For example, drive letter "Z" and title "Report" give "Z:\Ссылки\Report".
-				string virtualPath = $@"{driveLetter}:{Path.DirectorySeparatorChar}{Path.Combine("Ссылки", title)}";
+				string virtualPath = $@"{driveLetter}:{Path.DirectorySeparatorChar}{Path.Combine("Ссылки", title ?? string.Empty)}";
 				DateTime dateTime = link.Value<DateTime>("expirationDateTime");
 				// The last argument is true when the expiration time is already in the past.
 				var notificatoin = new LinkCreatedNotification(messageHandle, guid, user, title, message, virtualPath, dateTime.Ticks < DateTime.Now.Ticks);
