@@ -1040,6 +1040,9 @@ namespace lanneren.Drive.CacheProvider
                         ++tries;
                         triesExhausted = tries == _retryCount;
                     }
+                    if (_ct.IsCancellationRequested || triesExhausted)
+                        SetLastDataRequestTickCount(virtualPath, Environment.TickCount);
+
                     if (_ct.IsCancellationRequested)
                         return null;
 
