@@ -118,6 +118,38 @@ namespace lannerenDrive.Tests
         }
 
         [Fact]
+        public async Task SavingOverTempNameKeepsFileContent()
+        {
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                var project = Project(server, out var documents);
+                server.AddObject(documents.Guid, "a.txt", false, Encoding.UTF8.GetBytes("v1"));
+                using (var cache = await SignedInCache(server, project.Guid))
+                {
+                    cache.FindFiles(Root);
+                    cache.FindFiles(Root + Documents);
+                    string path = Path.Combine(Root, Documents, "a.txt"), temp = Path.Combine(Root, Documents, "~WRL0001.tmp");
+                    cache.DownloadFile(path, cache.GetExplorerPath(path), FileMode.Open);
+                    // An editor saving the file first renames it to a temporary name.
+                    cache.Move(path, temp, false, true, false);
+                    Assert.Equal("v1", File.ReadAllText(cache.GetExplorerPath(temp)));
+                }
+            }
+        }
+
+        [Fact]
+        public void CacheDatabaseKeepsLengthOfFileOver2GB()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var db = new SqliteDatabaseCache(folder, folder, "project", Microsoft.Extensions.Logging.Abstractions.NullLogger.Instance);
+            string path = Path.Combine(Root, Documents, "big.dwg");
+            db.AddOrUpdate(path, new FileSystemElement { Guid = "g", Type = FileSystemElementType.File, ParentVirtualPath = Root + Documents, Description = "big.dwg",
+                CreationTime = DateTime.Now, ModifiedTime = DateTime.Now, ExplorerPathGuid = "e", LockUser = "", Length = 3000000000 });
+            Assert.Equal(3000000000, db.Get(path, false).Length);
+        }
+
+        [Fact]
         public async Task LoginToServer()
         {
             using (var server = new lanneren.CloudServer.CloudServer())
@@ -144,6 +176,18 @@ namespace lannerenDrive.Tests
             }
         }
     
+        [Fact]
+        public async Task CancelledLoginIsNotSuccess()
+        {
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                var auth = Services().GetRequiredService<AuthorizationService>();
+                Assert.Equal(AuthorizationResult.ServerNotAvailable, await auth.AuthorizeAsync(server.Url, "user", "secret", false, new CancellationToken(true)));
+                Assert.False(auth.IsUserAuthorized(server.Url));
+            }
+        }
+
         [Fact]
         public async Task LocalApiAnswersOnItsPort()
         {
