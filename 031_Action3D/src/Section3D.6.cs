@@ -225,6 +225,7 @@ namespace Action3D
         {
             Section oldSection = section;
             List<Point3d> vertices = section.GetVertices();
+            Point3d oldPt = vertices[1];
             vertices[1] = pt4ChangeSection;
             section.SetVertices(vertices);
             Pelvira.Geometry.Vector3d vX = (vertices[1] - vertices[0]).GetNormal();
@@ -234,9 +235,7 @@ namespace Action3D
             section.ViewingDirection = vY;
             section.DbEntity.Update();
 
-            // oldSection holds the same reference as section, so this comparison is between an
-            // object and itself.
-            if (section.Equals(oldSection))
+            if (oldPt.IsEqualTo(pt4ChangeSection, Tol))
                 return false;
 
             return true;
