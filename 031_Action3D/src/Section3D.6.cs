@@ -301,7 +301,10 @@ namespace Action3D
                             drViews[i].DbEntity.Update();
 
                             if (!isGeomViewsTheSame(views[i].mTemplateGeomView, views[i].mCreatedGeomView))
+                            {
+                                Common.SetTestResult(false);
                                 return false;
+                            }
                         }
 
                         Point3d pt4ChangeSection = Section3D.GetPoint3DFromHandle(8884);
@@ -324,7 +327,10 @@ namespace Action3D
                             drViews[i].DbEntity.Update();
 
                             if (!isGeomViewsTheSame(views[i].mTemplateGeomView, views[i].mCreatedGeomView))
+                            {
+                                Common.SetTestResult(false);
                                 return false;
+                            }
                         }
                     }
                     catch
@@ -332,7 +338,10 @@ namespace Action3D
                         bOk = false;
                     }
                     if (!bOk)
+                    {
+                        Common.SetTestResult(false);
                         return false;
+                    }
                 }
                 if (k == 1)
                 {
@@ -359,7 +368,10 @@ namespace Action3D
                         drVMain.DbEntity.Update();
 
                         if (!isGeomViewsTheSame(views[i].mTemplateGeomView, views[i].mCreatedGeomView))
+                        {
+                            Common.SetTestResult(false);
                             return false;
+                        }
 
                         Point3d tmpPtWPlane = GetPoint3DFromHandle(hTmpPtWPlane);
                     }
@@ -368,12 +380,14 @@ namespace Action3D
                         bOk = false;
                     }
                     if (!bOk)
+                    {
+                        Common.SetTestResult(false);
                         return false;
+                    }
                 }
 
             }
-            // The result is recorded only when both cases pass; any early return false skips this
-            // call.
+            // Each early return false records the failure itself.
             Common.SetTestResult(bOk);
             return bOk;
         }
