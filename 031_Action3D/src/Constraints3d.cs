@@ -541,7 +541,9 @@ namespace Action3D {
 					if(constraintApp != null) {
 						var cons = constraintApp.GetAttached3dConstraints();
 						if(bFromBlock) {
-							cons[0].Value = dDistance;
+							if(cons != null && cons.Count > 0) {
+								cons[0].Value = dDistance;
+							}
 						} else {
 							foreach(Mc3dConstraint con in cons) {
 								con.DbObject.Erase();
@@ -1148,7 +1150,9 @@ namespace Action3D {
 				if(constraintApp != null) {
 					var cons = constraintApp.GetAttached3dConstraints();
 					if(bFromBlock) {
-						cons[0].Value = dDistance;
+						if(cons != null && cons.Count > 0) {
+							cons[0].Value = dDistance;
+						}
 					} else {
 						foreach(Mc3dConstraint con in cons) {
 							con.DbObject.Erase();
