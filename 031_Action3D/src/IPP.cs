@@ -176,15 +176,12 @@ namespace Action3D
                 McParametricObject mpo = id.GetObjectOfType<McParametricObject>();
                 if (mpo != null)
                 {
-                    // Only the first parametric object in the part contents is considered. If it
-                    // is not the pipe liner, the loop stops and Null is returned, even when a pipe
-                    // liner comes later in the list.
                     if (mpo.ElementID == IPP.sPipeLinerUID)
                     {
                         return id;
                     }
                     else
-                        break;
+                        continue;
                 }
             }
             return McObjectId.Null;
