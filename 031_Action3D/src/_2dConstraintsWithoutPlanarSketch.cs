@@ -195,6 +195,7 @@ namespace Action3D
             line1 = GetCurveByHandle(hObj1) as LineSeg3d;
             LineSeg3d line2 = GetCurveByHandle(hObj2) as LineSeg3d;
             bool ret = line1.IsParallelTo(line2);
+            bool allPassed = ret;
             transformableObj1Id = McObjectId.FromHandle(hObj1);
             transformableEntity = transformableObj1Id.GetObjectOfType<McDbEntity>();
             transformableEntity.Transform(invTranslation);
@@ -225,6 +226,7 @@ namespace Action3D
             // three segments.
             LineEnt3d lineEnt = polyline.Explode()[2] as LineEnt3d;
             ret = polylineSeg1.IsParallelTo(lineEnt);
+            allPassed &= ret;
             transformableObj1Id = McObjectId.FromHandle(hObj3);
             transformableEntityPoly = transformableObj1Id.GetObjectOfType<McDbEntity>();
             transformableEntityPoly.Transform(invTranslation);
@@ -264,8 +266,8 @@ namespace Action3D
             McObjectManager.UpdateAll();
             McObjectManager.RaiseCurrentSession();
 
-            // As in the perpendicular test, the result reported here comes from the last pair
-            // only.
+            // As in the perpendicular test, the last check is combined with the earlier ones.
+            ret &= allPassed;
             Common.SetTestResult(ret);
             return ret;
         }
