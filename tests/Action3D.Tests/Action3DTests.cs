@@ -75,6 +75,7 @@ namespace Action3D.Tests
         [InlineData("test_fix")]
         [InlineData("test_3dExtrude_1")]
         [InlineData("test_DEPENDENCIES_WPL")]
+        [InlineData("test_3dSection")] // its views are missing: the failure must be recorded
         public void TestsFailWithoutTheirParts(string command)
         {
             Host("3DCOMPARE_VOLUME\n" + command + "\n");

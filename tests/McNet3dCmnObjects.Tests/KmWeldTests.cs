@@ -78,6 +78,25 @@ namespace McNet3dCmnObjects.Tests
         }
 
         [Fact]
+        public void SpecificationTableWithoutWeldIdsIsSaved()
+        {
+            Assert.Equal(hresult.s_Ok, new WeldSpecTableExt().write(new McStream()));
+        }
+
+        [Fact]
+        public void NewWeldIsDrawnInConditionalDisplay()
+        {
+            var key = new PairId(McObjectId.NewID(), McObjectId.NewID());
+            var seam = new Weld(WeldType.SurfaceSurface, new EntityGeometry(), new EntityGeometry(), new LineSeg3d(new Point3d(0, 0, 0), new Point3d(100, 0, 0)), 5, 0)
+                { Contour = new CircArc3d(new Point3d(0, 0, 0), Vector3d.XAxis, 5), ParentsId = key };
+            var weld = new KmWeldInst { WeldData = new WeldData(new Dictionary<PairId, Weld> { { key, seam } }, 1) };
+            weld.Make2D();
+            weld.WeldDisplayType2D = KmWeldInst.DisplayType2D.Conditional;
+
+            weld.OnDraw(new GeometryBuilder());
+        }
+
+        [Fact]
         public void HostLoadsThePlugIn()
         {
             string output = HostProcess.Run("", null, HostProcess.Bin("030_McNet3dCmnObjects", "McNet3dCmnObjects.dll"));

@@ -21,6 +21,18 @@ namespace McNet3dCmnObjects.Tests
         }
 
         [Fact]
+        public void CopyKeepsTheTwoDimensionalSettings()
+        {
+            var weld = new Weld { WeldGeom = new LineSeg3d(new Point3d(0, 0, 0), new Point3d(100, 0, 0)), ParentsId = new PairId(),
+                MirrorCondWeldDirection = true, Show2DGrips = false, ZOrder2D = 3 };
+
+            var copy = new Weld(weld);
+            Assert.True(copy.MirrorCondWeldDirection);
+            Assert.False(copy.Show2DGrips);
+            Assert.Equal(3, copy.ZOrder2D);
+        }
+
+        [Fact]
         public void ReadRejectsOtherMajorVersion()
         {
             var s = new McStream();
