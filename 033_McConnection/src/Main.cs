@@ -1366,12 +1366,13 @@ namespace McConnection
             else if (512 == (int)type || 1024 == (int)type)
             {
                 v = pointTo.GetAsVector() - (512 == (int)type ? geom.CircArc.Center : geom.EllipArc.Center).GetAsVector();
+                Vector3d normal = 512 == (int)type ? geom.CircArc.Normal : geom.EllipArc.MajorAxis.CrossProduct(geom.EllipArc.MinorAxis);
                 if (GeomDirectionModes.Perpendicular_Backward == mode)
                     v = -v;
                 else if (GeomDirectionModes.Parallel_Forward == mode)
-                    v = v.RotateBy(Math.PI / 2.0, geom.CircArc.Normal);
+                    v = v.RotateBy(Math.PI / 2.0, normal);
                 else if (GeomDirectionModes.Parallel_Backward == mode)
-                    v = v.RotateBy(-Math.PI / 2.0, geom.CircArc.Normal);
+                    v = v.RotateBy(-Math.PI / 2.0, normal);
             }
             else
             {
