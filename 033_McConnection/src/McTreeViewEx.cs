@@ -381,7 +381,7 @@ namespace McConnection
             }
             // Right-click on an unselected node makes it the only selection, but m_NodeSelFirst
             // and m_NodeSelLast keep their old values.
-            if (!hitTestInfo.Node.IsSelected)
+            if (!m_hsetSelNodes.Contains(hitTestInfo.Node))
             {
                 if (m_hsetSelNodes.Count > 0)
                 {
