@@ -117,5 +117,54 @@ namespace McConnection.Tests
             Assert.True(library.Count > 1);
             Assert.Equal(library, edited);
         }
+
+        [Fact]
+        public void PastingAnAttributeErasedAfterItsCopyLeavesTheEditorUp()
+        {
+            McConnectionTests.Load();
+
+            System.Exception failure = null;
+            bool pasted = false;
+            var timer = new Timer { Interval = 100 };
+            var editorTimer = new Timer { Interval = 100 };
+            editorTimer.Tick += (s, e) =>
+            {
+                var editor = Application.OpenForms.OfType<DynPropLibraryForm>().FirstOrDefault(f => f.Visible);
+                if (editor == null) return;
+                editorTimer.Stop();
+                try
+                {
+                    var tree = McConnectionTests.Field<McTreeViewEx>(editor, "treeViewLibrary");
+                    void Invoke(string handler, params object[] args) => editor.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, args);
+                    // A property copied with Ctrl+C, erased, then pasted with Ctrl+V.
+                    tree.SelectedNode = tree.Nodes.Cast<System.Windows.Forms.TreeNode>().SelectMany(n => n.Nodes.Cast<System.Windows.Forms.TreeNode>()).First(n => n.Nodes.Count == 0);
+                    Invoke("treeViewLibrary_KeyDown", tree, new KeyEventArgs(Keys.C | Keys.Control));
+                    Invoke("toolStripButtonEraseSelected_Click", null, System.EventArgs.Empty);
+                    Invoke("treeViewLibrary_KeyDown", tree, new KeyEventArgs(Keys.V | Keys.Control));
+                    pasted = true;
+                }
+                catch (System.Exception ex) { failure = ex; }
+                finally { McConnectionTests.Field<Button>(editor, "buttonCancel").PerformClick(); }
+            };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<UniversalObjectTemplateForm>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                try
+                {
+                    editorTimer.Start();
+                    McConnectionTests.Field<ToolStripButton>(dialog, "toolStripButtonEditLibrary").PerformClick();
+                }
+                finally { McConnectionTests.Field<Button>(dialog, "buttonCancel").PerformClick(); }
+            };
+            timer.Start();
+            McContext.ExecuteCommand("EQUIPMENTLIBRARY", false);
+            timer.Dispose();
+            editorTimer.Dispose();
+
+            Assert.Null(failure);
+            Assert.True(pasted);
+        }
     }
 }
