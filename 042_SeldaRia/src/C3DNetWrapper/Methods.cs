@@ -3430,7 +3430,7 @@ namespace SeldaRia.C3DNetWrapper
                         // крайние случаи
                         if (t1.Equals(double.NaN))
                         {
-                            t1 = 1;
+                            t1 = 0;
                         }
                         if (t2.Equals(double.NaN))
                         {
