@@ -108,5 +108,41 @@ namespace SeldaRia.Tests
             Assert.Equal("Check parameter error", (string)Assert.Single(parts)["CheckError"]);
             Assert.Equal("[done]", callback.Messages.Last());
         }
+
+        [Fact]
+        public void ConditionRuleWithTooFewParametersGetsTheErrorReport()
+        {
+            var callback = new Callback();
+            var parts = Check(Rule("Condition", "Area", "GreaterStrictly", "20"), callback);
+
+            Assert.Equal("Check parameter error", (string)Assert.Single(parts)["CheckError"]);
+            Assert.Equal("[done]", callback.Messages.Last());
+        }
+
+        [Fact]
+        public void RegexIgnoringCaseKeepsItsUppercaseClasses()
+        {
+            var wall = Item("W1", "IfcWall", 12.5, Guid.NewGuid(), Storey);
+            wall.Properties.Add(new IfcProperty("Mark", "AB12"));
+            var report = new ReportClasses.JsReport();
+            Methods.CheckValueOfStringAttribute(report, "ValueOfStringAttribute", "Rule 1", "", new List<ModelItem> { new ModelItem(wall, null) },
+                "Mark", (int)Globals.StringCompareMode.Regex, @"^\D+\d+$", true, callback: new Callback());
+
+            Assert.True(Assert.Single(Assert.Single(report.Checks).Entries).IsOutputPositive);
+        }
+
+        [Fact]
+        public void FormulaGivingNeitherOneNorZeroIsAFormulaErrorAfterAnAcceptedObject()
+        {
+            var rule = new RuleClasses.JsRuleQuery { IsSingleObjectList = true };
+            var filter = new FilterClasses.Filter();
+            filter.FilterConditions.Add(new FilterClasses.FilterCondition { Comparator = "Formula", Value = "Object1.\"Area\"/2" });
+            rule.FilterSetLeft.Filters.Add(filter);
+            var items = new[] { 2.0, 4.0 }.Select(area => new ModelItem(Item("W" + area, "IfcWall", area, Guid.NewGuid(), Storey), null))
+                .ToDictionary(item => item.ObjectId);
+
+            Assert.False(Methods.FilterByFormulas(items, new Dictionary<string, ModelItem>(), new Dictionary<string, ModelItem>(),
+                new Dictionary<string, ModelItem>(), rule, out _));
+        }
     }
 }
