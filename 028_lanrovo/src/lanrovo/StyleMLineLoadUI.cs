@@ -505,10 +505,11 @@ namespace lanrovo
             OpenFileDlg.InitialDirectory = StyleMLineCom.pathFileMLineStyle;
             OpenFileDlg.RestoreDirectory = true;
             OpenFileDlg.Title = My.StyleMLine.Resources.StyleMLine_Resources.btFile_Click_OpenFileDlg_Title;
-            // The dialog opens on the last remembered file. Its result is not checked, so after
-            // Cancel the previous file name is reloaded.
+            // The dialog opens on the last remembered file. Cancel leaves the list and the
+            // remembered file as they are.
             OpenFileDlg.FileName = StyleMLineCom.fileMLineStyle;
-            OpenFileDlg.ShowDialog();
+            if (OpenFileDlg.ShowDialog() != DialogResult.OK)
+                return;
             // Извлечение пути к выбранному файлу стилей мультилиний
             selectFileName = OpenFileDlg.FileName;
             // Заполнить lbNameMLineStyle именами стилей мультилиний
