@@ -958,6 +958,8 @@ namespace lanrovo
             // The selected index is kept as a string. lbListStyles_Click compares it numerically
             // to decide whether to close the editing box.
             this.renameSelectedIndex = Conversions.ToString(this.lbListStyles.SelectedIndex);
+            // The typed-key counter starts again for each rename.
+            this.countNewName = 0;
             // The text box is placed over the selected item. Item rectangle coordinates are
             // relative to the list box, so the list box's Y offset is added.
             this.tbNameMLStyleNew.Location = new Point(this.lbListStyles.GetItemRectangle(this.lbListStyles.SelectedIndex).X, checked(this.lbListStyles.GetItemRectangle(this.lbListStyles.SelectedIndex).Y + this.lbListStyles.Location.Y));
