@@ -1159,7 +1159,9 @@ namespace HostMgd
             StyleMLineCom.BazaStyleMLine = lbCurSample.Text;
 
             //Filling label with description of current style of MLine
-            labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[lbListStyles.SelectedIndex]);
+            int descrIndex = StyleMLineCom.arrlstListStyle.IndexOf(StyleMLineCom.CurrentSample);
+            if (descrIndex >= 0)
+                labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[descrIndex]);
             //Remove window for renaming of style of MLine
             tbNameMLStyleNew.Visible = false;
             return RenameMLineStyle;
