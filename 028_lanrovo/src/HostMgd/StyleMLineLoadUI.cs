@@ -340,16 +340,16 @@ namespace HostMgd
 			{
 				try {
 					lbNameMLineStyle.Items.Clear();
-					using (var fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+					using (var fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
 					{
 						using (var sr = new System.IO.StreamReader(fs, System.Text.Encoding.GetEncoding(HostMgd.My.StyleMLine.Resources.StyleMLine_Resources.Code_page_for_the_localization)))
 						{
 							
 							// The reader cycles through states. State 0 checks the header. State 1
-							// waits for a line that is exactly "2", with no trimming. State 2
-							// takes the next line, trimmed, as a style name and goes back to state
-							// 1. For example, the lines MLSTYLE, 2, A, 70, 2, B list A and B, and
-							// the count is 2.
+							// waits for a group-code line (an even line) that is exactly "2", with
+							// no trimming. State 2 takes the next line, trimmed, as a style name and
+							// goes back to state 1. For example, the lines MLSTYLE, 2, A, 70, 2, B
+							// list only A, as the second "2" is a value, and the count is 1.
 							while (sr.EndOfStream == false) {
 								i = i + 1;
 								strstr = sr.ReadLine();
@@ -368,7 +368,7 @@ namespace HostMgd
 										return;
 									}
 
-								} else if (k == 1 & Operators.CompareString(strstr, "2", false) == 0) {
+								} else if (k == 1 & i % 2 == 0 & Operators.CompareString(strstr, "2", false) == 0) {
 									k = 2;
 								} else if (k == 2) {
 									strName = Strings.Trim(strstr);
@@ -393,10 +393,11 @@ namespace HostMgd
 					labArchivMLineStyle.Text = Conversions.ToString(imax);
 				} catch (Teigha.Runtime.Exception ex) {
 					ProjectData.SetProjectError(ex);
-					// The message reports i, which is the number of the last line read. Only
-					// Teigha exceptions are caught here, so I/O errors propagate to the caller.
+					// The message reports i, which is the number of the last line read.
 					MessageBox.Show(string.Format(HostMgd.My.StyleMLine.Resources.StyleMLine_Resources.FillingListMLStyles_Handling_Exceptions, i, fileName), HostMgd.My.StyleMLine.Resources.StyleMLine_Resources.Handling_Exceptions, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					ProjectData.ClearProjectError();
+				} catch (System.IO.IOException ex) {
+					MessageBox.Show(string.Format(HostMgd.My.StyleMLine.Resources.StyleMLine_Resources.FillingListMLStyles_Handling_Exceptions, i, fileName) + "\r" + ex.Message, HostMgd.My.StyleMLine.Resources.StyleMLine_Resources.Handling_Exceptions, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				}
 				
 			}else{
