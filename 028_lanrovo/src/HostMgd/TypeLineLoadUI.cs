@@ -452,12 +452,16 @@ namespace HostMgd
             OpenFileDlg.Title = My.StyleMLine.Resources.StyleMLine_Resources.OpenFileDlg_Title;
             OpenFileDlg.FileName = StyleMLineCom.fileTypeLine;
 
-            // The dialog result is not checked. On Cancel, FileName still holds the preset name,
-            // so that file is read again and stored back as the path.
-            OpenFileDlg.ShowDialog();
+            // Cancel leaves the grid and the stored path as they are.
+            if (OpenFileDlg.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
             string fileName = OpenFileDlg.FileName;
             tbFile.Text = fileName;
             ReadFileLine(fileName);
+            // A row of the new file must be clicked before OK.
+            btOKTypeLineLoad.Enabled = false;
 
             // Both fields get the full path, so the next ReadFileLine call matches fileTypeLine
             // and keeps using this file.
@@ -518,7 +522,7 @@ namespace HostMgd
                 {
 
                     // производим операцию чтения
-                    using (var fStream = new FileStream(fileName,FileMode.Open))
+                    using (var fStream = new FileStream(fileName,FileMode.Open, FileAccess.Read))
                     {
                         // Encoding.Default is the system ANSI code page, which governs how
                         // non-ASCII names and descriptions are decoded.
@@ -535,10 +539,11 @@ namespace HostMgd
 							strArchivLineTypes = "";
 							// The name is the text between the leading '*' and the first comma.
 							// For "*DASHED,..." the comma is at position 8, so Mid(sLine, 2, 6)
-							// gives "DASHED". A header with no comma makes the length negative,
-							// which Strings.Mid rejects with an ArgumentException.
-							string sName = Strings.Mid(sLine, 2, Strings.InStr(sLine, ",", CompareMethod.Binary) - 2);
-							strArchivLineTypes = Strings.Mid(sLine, Strings.InStr(sLine, ",", CompareMethod.Binary) + 1, Strings.Len(sLine) - Strings.InStr(sLine, ",", CompareMethod.Binary) - 1);
+							// gives "DASHED". With no comma the rest of the line is the name and
+							// the description is empty.
+							int comma = Strings.InStr(sLine, ",", CompareMethod.Binary);
+							string sName = comma > 0 ? Strings.Mid(sLine, 2, comma - 2) : Strings.Mid(sLine, 2);
+							strArchivLineTypes = comma > 0 ? Strings.Mid(sLine, comma + 1, Strings.Len(sLine) - comma) : "";
 
 
 							DataGridViewTextBoxCell iCell1 = new DataGridViewTextBoxCell();
