@@ -115,6 +115,23 @@ namespace HostMgdAvalonia.Tests
         }
 
         [Fact]
+        public void WindowFollowsTheAvaloniaWindowItWraps()
+        {
+            var (shown, titleAfterClose) = Ui.Run(() =>
+            {
+                var avaloniaWindow = new AvWindow { Title = "Layers" };
+                var window = new HostMgdAvalonia.Windows.Window(avaloniaWindow);
+                avaloniaWindow.Show();
+                bool visible = window.Visible;
+                // Closed by its own title bar, not through the wrapper.
+                avaloniaWindow.Close();
+                return (visible, window.Text);
+            });
+            Assert.True(shown);
+            Assert.Equal(string.Empty, titleAfterClose);
+        }
+
+        [Fact]
         public void VisibleWindowCannotBeShownModal()
         {
             Assert.IsType<InvalidOperationException>(Ui.Run(() =>

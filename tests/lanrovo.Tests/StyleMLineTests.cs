@@ -125,6 +125,23 @@ namespace lanrovo.Tests
         }
 
         [Fact]
+        public void LinetypeFileIsListedWhole()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "lanrovo-lin") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            File.WriteAllLines(Path.Combine(dir, "GOST 2.303-68.lin"), new[] { "*DASHED,Dashed __ __", "A,.5,-.25", "*PLAIN", "A,1" });
+            Utils.StdDirs["SHX"] = dir;
+            string[] listed = null;
+            Dialogs.Play(() => CommandTable.Run("MLSTYLE"),
+                (Main, f => f.Press("btCreate")),
+                ("StyleMLineCreateUI", f => { f.Type("tbNewNameStyleMLine", "Pipes"); f.Press("btContinueCreate"); }),
+                ("StyleMLineNewUI", f => f.Press("btTypeLine")),
+                ("TypeLineSelectUI", f => f.Press("btLoadTypesLineSelect")),
+                ("TypeLineLoadUI", f => { listed = f.Get<DataGridView>("DataGridView1").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "|" + r.Cells[1].Value).ToArray(); f.Close(); }));
+            Assert.Equal(new[] { "DASHED|Dashed __ __", "PLAIN|" }, listed);
+        }
+
+        [Fact]
         public void XbindIsRefusedWithoutLicence()
         {
             System.Exception refused = null;
