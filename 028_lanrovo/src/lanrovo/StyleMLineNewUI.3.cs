@@ -529,6 +529,8 @@ namespace lanrovo
         {
             y = DataGridView1.CurrentCellAddress.Y;
             x = DataGridView1.CurrentCellAddress.X;
+            if (y < 0)
+                return;
             DataGridView1.Rows[y].Cells[0].Selected = true;
             DataGridView1.Rows[y].Cells[1].Selected = true;
             DataGridView1.Rows[y].Cells[2].Selected = true;
