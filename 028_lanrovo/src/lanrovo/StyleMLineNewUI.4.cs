@@ -333,7 +333,7 @@ namespace lanrovo
                                 // Re-finds the edited row by offset text, the new colour name and
                                 // linetype so selection follows it; tbRemoval must hold that row's
                                 // offset or nothing matches and selection is lost.
-                                if (Conversions.ToSingle(tbRemoval.Text) == Conversions.ToSingle(DataGridView1.Rows[i].Cells[0].Value) & Operators.CompareString(Strings.UCase(cbColorLine.Text), Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[1].Value)), TextCompare: false) == 0 && Operators.CompareString(Strings.UCase(StyleMLineCom.MLTypeLine), Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[2].Value)), TextCompare: false) == 0)
+                                if (Versioned.IsNumeric(tbRemoval.Text) && Conversions.ToSingle(tbRemoval.Text) == Conversions.ToSingle(DataGridView1.Rows[i].Cells[0].Value) & Operators.CompareString(Strings.UCase(cbColorLine.Text), Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[1].Value)), TextCompare: false) == 0 && Operators.CompareString(Strings.UCase(StyleMLineCom.MLTypeLine), Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[2].Value)), TextCompare: false) == 0)
                                 {
                                     DataGridView1.CurrentCell = DataGridView1.Rows[i].Cells[0];
                                     DataGridView1.Rows[i].Cells[0].Selected = true;
