@@ -42,8 +42,7 @@ namespace Pelvira.Wpf.ViewModels.Commands
             // A new collection is created here and the gesture is stored in it.
             if (gesture != null)
             {
-                this._inputGestures = new InputGestureCollection();
-                this._inputGestures.Add(gesture);
+                this.InputGestures.Add(gesture);
             }
 
         }
@@ -65,8 +64,7 @@ namespace Pelvira.Wpf.ViewModels.Commands
         {
             if (gesture != null)
             {
-                this._inputGestures = new InputGestureCollection();
-                this._inputGestures.Add(gesture);
+                this.InputGestures.Add(gesture);
             }
         }
 
