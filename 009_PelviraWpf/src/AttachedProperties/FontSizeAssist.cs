@@ -354,7 +354,7 @@ namespace Pelvira.Wpf.AttachedProperties
             }
             else
             {
-                RemoveFromBaseFontSizeGroup(elem, (string)elem.GetValue(GroupNameProperty));
+                RemoveFromBaseFontSizeGroup(elem, GetGroupName(elem));
             }
         }
 
