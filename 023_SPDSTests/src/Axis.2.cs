@@ -151,11 +151,10 @@ namespace SPDSTests
                         List<String> commandLine = testSet.DataList;
                         List<McObjectId> idsBefore = GetIds();
                         commandLine.Clear();
-                        Point3d position; string str;
+                        string str;
 
                         string center = "";
-                        position = getPositionFromPoint(param.Value["Центр"]);
-                        str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
+                        str = "pt=" + getStringPositionFromPoint(param.Value["Центр"]);
                         center += str;
 
                         string rad = "";
@@ -163,8 +162,7 @@ namespace SPDSTests
 
                         if ((param.Value["Радиус"].Length > 1) && (param.Value["Радиус"][0] == '0') && param.Value["Радиус"][1] == 'x')
                         {
-                            position = getPositionFromPoint(param.Value["Радиус"]);
-                            str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
+                            str = "pt=" + getStringPositionFromPoint(param.Value["Радиус"]);
                             center += " " + str;
                         }
                         else
@@ -177,8 +175,7 @@ namespace SPDSTests
                         {
                             if ((param.Value["Угол1"][0] == '0') && param.Value["Угол1"][1] == 'x')
                             {
-                                position = getPositionFromPoint(param.Value["Угол1"]);
-                                str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
+                                str = "pt=" + getStringPositionFromPoint(param.Value["Угол1"]);
                                 center += " " + str;
                             }
                             else
@@ -197,8 +194,7 @@ namespace SPDSTests
                         {
                             if ((param.Value["Угол2"][0] == '0') && param.Value["Угол2"][1] == 'x')
                             {
-                                position = getPositionFromPoint(param.Value["Угол2"]);
-                                str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
+                                str = "pt=" + getStringPositionFromPoint(param.Value["Угол2"]);
                                 center += " " + str;
                             }
                             else
@@ -221,8 +217,7 @@ namespace SPDSTests
                             {
                                 if ((split[i][0] == '0') && split[i][1] == 'x')
                                 {
-                                    position = getPositionFromPoint(split[i]);
-                                    str = "pt=" + position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
+                                    str = "pt=" + getStringPositionFromPoint(split[i]);
                                     center += " " + str;
                                 }
                                 else
