@@ -163,12 +163,10 @@ namespace SPDSTests
                         var CommandList = testSet.DataList;
                         var ids = Test.GetIds();
                         CommandList.Clear(); string sitTemp = string.Empty;
-                        Point3d tempPoint;
                         string tempind;
                         //центр
-                        tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Центр"]);
                         // Built as "pt=X,Y,Z" with any decimal comma turned into a dot.
-                        tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
+                        tempind = "pt=" + TestTool.Test.getStringPositionFromPoint(iter.Value["Центр"]);
                         sitTemp += tempind;
                         //радиус
                         string tempind1 = string.Empty, tempind2 = string.Empty;
@@ -177,8 +175,7 @@ namespace SPDSTests
                         // length test keeps a one-character value from indexing past its end.
                         if (iter.Value["Радиус"].Length > 1 && iter.Value["Радиус"][0] == '0' && iter.Value["Радиус"][1] == 'x')
                         {
-                            tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Радиус"]);
-                            tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
+                            tempind = "pt=" + TestTool.Test.getStringPositionFromPoint(iter.Value["Радиус"]);
                             sitTemp += " " + tempind;
                         }
                         else
@@ -191,8 +188,7 @@ namespace SPDSTests
                         {
                             if (iter.Value["Угол1"][0] == '0' && iter.Value["Угол1"][1] == 'x')
                             {
-                                tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Угол1"]);
-                                tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
+                                tempind = "pt=" + TestTool.Test.getStringPositionFromPoint(iter.Value["Угол1"]);
                                 sitTemp += " " + tempind;
                             }
                             else
@@ -211,8 +207,7 @@ namespace SPDSTests
                         {
                             if (iter.Value["Угол2"][0] == '0' && iter.Value["Угол2"][1] == 'x')
                             {
-                                tempPoint = TestTool.Test.getPositionFromPoint(iter.Value["Угол2"]);
-                                tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
+                                tempind = "pt=" + TestTool.Test.getStringPositionFromPoint(iter.Value["Угол2"]);
                                 sitTemp += " " + tempind;
                             }
                             else
@@ -238,8 +233,7 @@ namespace SPDSTests
                             {
                                 if (tempArr[j][0] == '0' && tempArr[j][1] == 'x')
                                 {
-                                    tempPoint = TestTool.Test.getPositionFromPoint(tempArr[j]);
-                                    tempind = "pt=" + tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
+                                    tempind = "pt=" + TestTool.Test.getStringPositionFromPoint(tempArr[j]);
                                     sitTemp += " " + tempind;
                                 }
                                 else if (int.TryParse(tempArr[j], out int tempNum))
