@@ -412,11 +412,7 @@ namespace lanneren.Drive
             await AuthorizeWithRefreshTokenAsync(server, login, configureAwait, ct).ConfigureAwait(configureAwait);
             // Sent after the refresh attempt, once the token store has been updated.
             await _mediator.Send(new UpdateAccessTokenCommand(server), ct).ConfigureAwait(configureAwait);
-            string? accessToken;
-            lock (_locker)
-            {
-                _accessTokens.TryGetValue(server, out accessToken);
-            }
+            string? accessToken = GetAccessToken(server);
             if (accessToken is null)
                 return;
 
