@@ -342,19 +342,13 @@ namespace lanneren.Drive
                         }
                     }
                 }
-                catch(DokanException ex)
-                {
-                    // Passes the mount failure to the caller waiting on tcsDriveMounted.
-                    tcsDriveMounted?.TrySetException(ex);
-
-                    Error(ex, "Mount: работа диска завершилась с ошибкой");
-                }
                 catch (TaskCanceledException)
                 {
                     // do nothing
                 }
                 catch (Exception ex)
                 {
+                    // Passes the mount failure to the caller waiting on tcsDriveMounted.
                     tcsDriveMounted?.TrySetException(ex);
 
                     Error(ex, "Mount: работа диска завершилась с ошибкой");
