@@ -91,6 +91,8 @@ namespace lanneren.Drive
                         break;
 
                     // Apply
+                    // A non-null _timer means a fade is still running. The next image waits,
+                    // polling every 5 ms, until the Tick handler clears the timer.
                     while (_timer != null && _cts != null && !_cts.IsCancellationRequested)
                         await Task.Delay(5);
                     if (_cts == null || _cts.IsCancellationRequested) break;
@@ -109,11 +111,6 @@ namespace lanneren.Drive
                     }                    
                     else
                     {
-                        // A non-null _timer means a fade is still running. The next image waits,
-                        // polling every 5 ms, until the Tick handler clears the timer.
-                        while (_timer != null && _cts != null && !_cts.IsCancellationRequested)
-                            await Task.Delay(5);
-                        if (_cts == null || _cts.IsCancellationRequested) break;
                         // A Windows Forms timer raises Tick through the message loop of the thread
                         // that creates it. This loop runs on a pool thread, so the timer is
                         // created inside the callback given to InvokeIfRequired.
