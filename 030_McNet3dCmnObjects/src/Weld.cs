@@ -289,17 +289,12 @@ public class Weld : IMcStreamSerializable {
 	/// <param name="idx">Индекс.</param>
 	public Weld(WeldType type, EntityGeometry ent1, EntityGeometry ent2, Curve3d geom, double weldWidth, int idx) {
 		m_SegmentID = McObjectId.NewID();
-		// Set runs first so type-specific slots are filled; the SurfEnt assignments below then
-		// set both surface slots again with ent1 and ent2 for SurfaceSurface only, skipping nulls.
+		// Set fills the type-specific slots; for SurfaceSurface that is both surface slots.
 		Set( type, ent1, ent2, weldWidth, idx);
 		mWeldGeom = geom;
 		var iv = geom.GetInterval();
 		mTempInterval = new Interval(iv);
 		mWidth = weldWidth;
-		if(type == WeldType.SurfaceSurface) {
-			SurfEnt1 = ent1;
-			SurfEnt2 = ent2;
-		}
 	}
 	
 	/// <summary>
