@@ -293,14 +293,7 @@ namespace McNet3dCmnObjects
             for (int i = 0; i < m_tableRows.Count; i++)
             {
                 // Grows the data section when there are more rows than the template provides.
-                if (i + headerSize >= table.Rows.Count)
-                {
-                    table.Rows.Copy(table.Rows.Count - 1);
-                }
-                else if ((int)table.Rows[i + headerSize].SectionType != (int)Pelvira.Symbols.Tables.SectionTypeEnum.Data)
-                {
-                    table.Rows.CopyRange(i + headerSize - 1, i + headerSize, 1, true);
-                }
+                AddOrGetDataRow(i + headerSize, table);
                 table.SetCellText(i + headerSize, STANDART_INDEX, m_tableRows[i].Standard);
                 table.SetCellText(i + headerSize, SYMBOL_INDEX, m_tableRows[i].Symbol);
                 table.SetCellText(i + headerSize, LEG_INDEX, m_tableRows[i].Leg.ToString());
@@ -418,7 +411,11 @@ namespace McNet3dCmnObjects
             {
                 return false;
             }
-            Pelvira.Symbols.Tables.McTable table = m_TableExt.Table;
+            return AddOrGetDataRow(iRow, m_TableExt.Table);
+        }
+
+        private bool AddOrGetDataRow(int iRow, Pelvira.Symbols.Tables.McTable table)
+        {
             if (iRow >= table.Rows.Count)
             {
                 // Past the end, the last row is copied to grow the table.
