@@ -1707,21 +1707,11 @@ namespace McNet3dCmnObjects
 				{
 					result.Add(wld);
 				}
-				bool matched = false;
-				foreach (var item in result)
-				{
-					// A weld is added unless its face pair matches an entry in either order and
-					// its geometry matches it in either direction.
-					if ((!wld.SurfEnt1.IsEqualTo(item.SurfEnt1) || !wld.SurfEnt2.IsEqualTo(item.SurfEnt2)) && (!wld.SurfEnt1.IsEqualTo(item.SurfEnt2) || !wld.SurfEnt2.IsEqualTo(item.SurfEnt1)) 
+				// A weld is added unless its face pair matches an entry in either order and
+				// its geometry matches it in either direction.
+				if (result.All(item => (!wld.SurfEnt1.IsEqualTo(item.SurfEnt1) || !wld.SurfEnt2.IsEqualTo(item.SurfEnt2)) && (!wld.SurfEnt1.IsEqualTo(item.SurfEnt2) || !wld.SurfEnt2.IsEqualTo(item.SurfEnt1)) 
 						&& (!wld.SurfEnt2.IsEqualTo(item.SurfEnt1) || !wld.SurfEnt1.IsEqualTo(item.SurfEnt2)) || 
-						(!wld.WeldGeom.IsEqualTo(item.WeldGeom) && !wld.WeldGeom.ReverseParam().IsEqualTo(item.WeldGeom)))
-					{
-						continue;
-					}
-					matched = true;
-					break;
-				}
-				if (!matched)
+						(!wld.WeldGeom.IsEqualTo(item.WeldGeom) && !wld.WeldGeom.ReverseParam().IsEqualTo(item.WeldGeom))))
 				{
 					result.Add(wld);
 				}
