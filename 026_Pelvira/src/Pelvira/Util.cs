@@ -96,10 +96,7 @@ namespace Pelvira {
 
         public static int ToInt32Ex(string str, object curVal) {
             int val = (int)curVal;
-            if (!int.TryParse(str, out val))
-                val = (int)curVal;
-
-            return val;
+            return ToInt32Ex(str, val);
         }
 
         /// <summary>
