@@ -543,7 +543,7 @@ namespace HostMgd
 							// the description is empty.
 							int comma = Strings.InStr(sLine, ",", CompareMethod.Binary);
 							string sName = comma > 0 ? Strings.Mid(sLine, 2, comma - 2) : Strings.Mid(sLine, 2);
-							strArchivLineTypes = comma > 0 ? Strings.Mid(sLine, comma + 1, Strings.Len(sLine) - comma) : "";
+							strArchivLineTypes = comma > 0 ? Strings.Mid(sLine, comma + 1) : "";
 
 
 							DataGridViewTextBoxCell iCell1 = new DataGridViewTextBoxCell();

@@ -558,7 +558,7 @@ namespace lanrovo
 								strName = comma > 0 ? Strings.Mid(strText, 2, checked(comma - 2)) : Strings.Mid(strText, 2);
 								// The description starts after the first comma, so commas inside
 								// the description are kept.
-								strArchivLineTypes = comma > 0 ? checked(Strings.Mid(strText, comma + 1, Strings.Len(strText) - comma)) : "";
+								strArchivLineTypes = comma > 0 ? Strings.Mid(strText, comma + 1) : "";
 
 								cells = new DataGridViewTextBoxCell();
 								cells1 = new DataGridViewTextBoxCell();
