@@ -1580,12 +1580,10 @@ namespace Action3D
 										Point3d p1 = GetRelPointOnCurve(_crv3, 0.0);
 										Point3d pt = new Point3d();
 										pt = _crv1.ClosestPointTo(p1, Mc3D.Service.Tol3d);
-										p1 = GetRelPointOnCurve(_crv3, 0.0);
 
 										Point3d pp1 = GetRelPointOnCurve(_crv3, 0.0);
 										Point3d ppt = new Point3d();
 										ppt = _crv21.ClosestPointTo(pp1, Mc3D.Service.Tol3d);
-										pp1 = GetRelPointOnCurve(_crv3, 0.0);
 
 										if (Util.FNE(p1.DistanceTo(pt), pp1.DistanceTo(ppt), Mc3D.Service.dTol3d))
 											Result = false;
