@@ -42,7 +42,7 @@ namespace Pelvira.Architecture
                 var material = this.m_Material;
                 // Setting null over a non-null material also raises MemberChanging, so listeners can
                 // cancel that change.
-                if ((value == null ? material != null : !value.Equals((object)material)) && this.TrySet())
+                if (this.TrySet(value, material))
                 {
                     this.m_Material = value;
                     this.NotifyPropertyChanged("Material");
