@@ -1365,7 +1365,7 @@ namespace McConnection
             }
             else if (512 == (int)type || 1024 == (int)type)
             {
-                v = pointTo.GetAsVector() - (512 == (int)type ? geom.CircArc.Center : geom.EllipArc.Center).GetAsVector();
+                v = pointTo - (512 == (int)type ? geom.CircArc.Center : geom.EllipArc.Center);
                 Vector3d normal = 512 == (int)type ? geom.CircArc.Normal : geom.EllipArc.MajorAxis.CrossProduct(geom.EllipArc.MinorAxis);
                 if (GeomDirectionModes.Perpendicular_Backward == mode)
                     v = -v;
