@@ -1049,9 +1049,8 @@ namespace McConnection
                             m_mapSchemeSegments.Add(newSegment.SchemeId, newSegment);
 
                             int nNewEndPointIndex = -1;
-                            if (!m_mapSchemeId2Points.TryGetValue(segCurr.EndSchemeId, out nNewEndPointIndex))
-                                nNewEndPointIndex = -1;
-                            if (-1 != nNewEndPointIndex)
+                            if (m_mapSchemeId2Points.TryGetValue(segCurr.EndSchemeId, out nNewEndPointIndex) &&
+                                -1 != nNewEndPointIndex)
                             {
                                 McSchemePoint newEndPoint = m_listSchemePoints[nNewEndPointIndex];
                                 newEndPoint.hsetEndSchemeSegIds.Remove(segCurr.SchemeId);
