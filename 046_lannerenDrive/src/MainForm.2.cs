@@ -353,11 +353,11 @@ namespace lanneren.Drive
             var graphics = e.Graphics;
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-            var clipRectangle = e.ClipRectangle;
+            var clipRectangle = ClientRectangle;
 
             using (var brush = new SolidBrush(Colors.Background))
             {
-                // The clip area is filled before the border is stroked, so the old border pixels
+                // The client area is filled before the border is stroked, so the old border pixels
                 // are painted over.
                 graphics.FillRectangle(brush, clipRectangle);
             }
