@@ -501,17 +501,16 @@ namespace lanneren.Drive
             // This is cleared so the next login starts without a selected project.
             _serverInfoManager.SetIsProjectSelectedOnce(DefaultSettings.ServerUrl, false);
 
-            this.InvokeIfRequired(() =>
+            this.InvokeIfRequired(async () =>
             {
                 lvProjects.Clear();
 
-                // The flag doubles as a "no panel transition running" marker. This loop pumps
-                // messages until an ongoing transition restores it. Every handler that clears
+                // The flag doubles as a "no panel transition running" marker. This loop yields
+                // to the message loop until an ongoing transition restores it. Every handler that clears
                 // _isDrawBorder must set it back, or this loop never ends.
                 while (!_isDrawBorder)
                 {
-                    Application.DoEvents();
-                    Thread.Sleep(5);
+                    await Task.Delay(5).ConfigureAwait(true);
                 }
 
                 // This is read after the wait, so it reflects the panel left by any finished
