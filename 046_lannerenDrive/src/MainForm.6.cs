@@ -512,11 +512,12 @@ namespace lanneren.Drive
                 if (!_syncFiles.Contains(virtualPath))
                     _syncFiles.Insert(0, virtualPath);
 
-                if (progress == 100 && !DefaultSettings.DisableSuccessSyncNotifications)
+                if (progress == 100)
                 {
                     _syncFiles.Remove(virtualPath);
-                    _notificationService.Put(NotificationType.Informational, NotificationLogLevel.Info, server, 
-                        "Файл синхронизирован", virtualPath, null, null);
+                    if (!DefaultSettings.DisableSuccessSyncNotifications)
+                        _notificationService.Put(NotificationType.Informational, NotificationLogLevel.Info, server, 
+                            "Файл синхронизирован", virtualPath, null, null);
                 }
 
                 Program.RunTaskInUiContext(() =>
