@@ -39,21 +39,24 @@ namespace lanneren.Drive
 		{
 			// For this header, a notification with the same server and message is not duplicated;
 			// its existing id is returned and no event is raised.
-			if (header == "Доступно обновление")
-			{
-				Notification clearNotification = _notifications.FirstOrDefault(n => n.Server == server && n.Header == header && n.Message == message);
-
-				if (clearNotification != null)
-				{
-					return clearNotification.Id;
-				}
-			}
-
-			int id = Id;
-			var notification = new Notification(id, type, logLevel, header, message, server, projectGuid, internalObject);
+			int id;
+			Notification notification;
 
 			lock (_locker)
 			{
+				if (header == "Доступно обновление")
+				{
+					Notification clearNotification = _notifications.FirstOrDefault(n => n.Server == server && n.Header == header && n.Message == message);
+
+					if (clearNotification != null)
+					{
+						return clearNotification.Id;
+					}
+				}
+
+				id = Id;
+				notification = new Notification(id, type, logLevel, header, message, server, projectGuid, internalObject);
+
 				_notifications.Add(notification);
 			}
 
