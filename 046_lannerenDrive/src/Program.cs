@@ -348,13 +348,14 @@ namespace lanneren.Drive
             DefaultSettings.Port = string.Empty;
             CancellationTokenSource cts = new CancellationTokenSource();
             TaskCompletionSource tcs = new TaskCompletionSource();
+            List<Task> tasks = new List<Task>();
             for (int i = 0; !cts.IsCancellationRequested && i < _ports.Length; i++)
             {
                 int port = _ports[i];
                 // The task checks cancellation after its probe, so a task finishing after a port
                 // was claimed does not overwrite Port. Tasks not yet started when cts is cancelled
                 // do not run.
-                Task.Run(() =>
+                tasks.Add(Task.Run(() =>
                 {
                     bool free = !AgentEnvironment.IsPortAlreadyInUse(port) && !AgentEnvironment.IsPortInExcludedPortRange(port);
 
@@ -368,8 +369,15 @@ namespace lanneren.Drive
                         DefaultSettings.Save();
                         tcs.TrySetResult();
                     }
-                }, cts.Token).ConfigureAwait(false);
+                }, cts.Token));
             }
+            Task.WhenAll(tasks).ContinueWith(t =>
+            {
+                if (t.IsFaulted)
+                    tcs.TrySetException(t.Exception.InnerExceptions);
+                else
+                    tcs.TrySetResult();
+            });
             try
             {
                 tcs.Task.RunSync(); // Дожидаемся нахождения свободного TCP-порта
