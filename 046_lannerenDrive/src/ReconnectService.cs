@@ -159,11 +159,11 @@ namespace lanneren.Drive
                         }
                         catch (Exception e)
                         {
-                            // Any HttpRequestException, including a non-success status, leads to a
-                            // refresh-token login. A failed login raises the unsuccessful event
-                            // and ends the loop with the server still offline. A successful one
-                            // loops back to probe again.
-                            if (e is HttpRequestException)
+                            // An HttpRequestException without an inner exception, a non-success
+                            // status or the forced 401 above, leads to a refresh-token login. A
+                            // failed login raises the unsuccessful event and ends the loop with the
+                            // server still offline. A successful one loops back to probe again.
+                            if (e is HttpRequestException { InnerException: null })
                             {
                                 Warn($"SetOffline: server={server}, reconnect={reconnect} - invalid access token, trying authorize with refresh token");
                                 var refreshTokenAuthResult = await _mediator.Send(new AuthWithRefreshTokenCommand(server, login), _cts.Token).ConfigureAwait(false);
@@ -176,8 +176,9 @@ namespace lanneren.Drive
                             }
                             else
                             {
-                                // Other exceptions, including cancellation, are logged and the
-                                // loop retries until it is cancelled.
+                                // Other exceptions, including connection failures and
+                                // cancellation, are logged and the loop retries until it is
+                                // cancelled.
                                 Error(e, $"SetOffline: server={server}, reconnect={reconnect} - can't check access token");
                             }
                             continue;
