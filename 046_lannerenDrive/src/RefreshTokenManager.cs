@@ -100,12 +100,11 @@ namespace lanneren.Drive
             catch (Exception ex)
             {
                 Error(ex, $"SetRefreshToken: server={server}, login={login} - не удалось получить данные из изолированного хранилища");
+                return;
             }
 
             XmlDocument xmlData = null;
-            // An empty or missing file starts a new document holding only this entry. A failed
-            // read also lands here, so the write below replaces the whole file with this single
-            // entry.
+            // An empty or missing file starts a new document holding only this entry.
             if (string.IsNullOrEmpty(fileData))
             {
                 xmlData = new XmlDocument();
@@ -207,7 +206,7 @@ namespace lanneren.Drive
         }
 
         /// <summary>
-        /// Matches on server alone, whatever the login. The loop stops at the first match, and the
+        /// Matches on server alone, whatever the login. Every matching entry is removed, and the
         /// file is rewritten only when a match was found.
         /// </summary>
         public void DeleteRefresTokens(string server)
@@ -242,7 +241,7 @@ namespace lanneren.Drive
                 {
                     xmlData.LoadXml(fileData);
 
-                    XmlNode resultNode = null;
+                    var resultNodes = new List<XmlNode>();
                     foreach (XmlNode credentialsNode in xmlData.FirstChild.ChildNodes)
                     {
                         var currntServer = credentialsNode.SelectSingleNode("server")?.InnerText;
@@ -250,14 +249,14 @@ namespace lanneren.Drive
 
                         if (server == currntServer)
                         {
-                            resultNode = credentialsNode;
-                            break;
+                            resultNodes.Add(credentialsNode);
                         }
                     }
 
-                    if (resultNode != null)
+                    if (resultNodes.Count > 0)
                     {
-                        xmlData.FirstChild.RemoveChild(resultNode);
+                        foreach (var resultNode in resultNodes)
+                            xmlData.FirstChild.RemoveChild(resultNode);
 
                         string encryptedData = null;
                         try
