@@ -391,8 +391,8 @@ namespace lanneren.Drive
             using (Process process = Process.Start(procInfo))
             {
                 // Waits at most 10 s for the elevated instance.
-                process.WaitForExit(10000);
-                exitCode = process.ExitCode;
+                if (process.WaitForExit(10000))
+                    exitCode = process.ExitCode;
             }
             Debug($"{nameof(RunAsAdmin)}: exitCode={exitCode}");
             return exitCode;
