@@ -163,11 +163,11 @@ namespace lanneren.Drive
                 // Each reset task ends its alert after _delay (30 s), unless the alert was already
                 // dismissed. Dismissal cancels the source and sets the field to null, so the task
                 // returns without raising the event again.
-                async Task cancelEditRequestReplyResetTask()
+                async Task cancelEditRequestReplyResetTask(CancellationToken token)
                 {
                     await Task.Delay(_delay);
 
-                    if (_ctsCancelEditReplies is null || _ctsCancelEditReplies.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                         return;
 
                     _isCancelEditRequestReply = false;
@@ -376,7 +376,8 @@ namespace lanneren.Drive
                                     // Fire-and-forget, so the hub handler returns at once instead
                                     // of blocking for 30 s. The token only prevents the task from
                                     // starting if it is already cancelled.
-                                    Task.Run(cancelEditRequestReplyResetTask, _ctsCancelEditReplies.Token)
+                                    CancellationToken replyToken = _ctsCancelEditReplies.Token;
+                                    Task.Run(() => cancelEditRequestReplyResetTask(replyToken), replyToken)
                                         .ConfigureAwait(false);
                                 }
                             }
@@ -555,9 +556,10 @@ namespace lanneren.Drive
         /// </summary>
         public async Task DisconnectAsync(bool configureAwait = true, CancellationToken ct = default(CancellationToken))
         {
-            // This must be set before StopAsync, because stopping raises Closed and the handler
-            // reads this flag to skip the reconnect.
-            _isForceDisconnect = true;
+            // This must be set before StopAsync, because stopping a connected hub raises Closed
+            // and the handler reads this flag to skip the reconnect. Stopping a connection that
+            // is not connected raises no Closed, so the flag stays clear then.
+            _isForceDisconnect = _connection.State == HubConnectionState.Connected;
 
             try
             {
