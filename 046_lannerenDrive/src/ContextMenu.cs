@@ -193,7 +193,7 @@ namespace lanneren.Drive
 			Graphics g = e.Graphics;
 			g.SmoothingMode = SmoothingMode.AntiAlias;
 
-			Rectangle rectangle = e.ClipRectangle;
+			Rectangle rectangle = ClientRectangle;
 
 			using (SolidBrush brush = new SolidBrush(Colors.Background))
 			{

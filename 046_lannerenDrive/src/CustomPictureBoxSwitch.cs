@@ -41,8 +41,8 @@ namespace lanneren.Drive
         public CustomPictureBoxSwitch() => DoubleBuffered = true;
 
         /// <summary>
-        /// Outside the designer, fills the background and then stretches Image over the clip
-        /// rectangle. The designer keeps the stock PictureBox painting.
+        /// Outside the designer, fills the background and then stretches Image over the client
+        /// area. The designer keeps the stock PictureBox painting.
         /// </summary>
         protected override void OnPaint(PaintEventArgs pe)
         {
@@ -51,7 +51,7 @@ namespace lanneren.Drive
             else
             {
                 Graphics graphics = pe.Graphics;
-                Rectangle rectangle = pe.ClipRectangle;
+                Rectangle rectangle = ClientRectangle;
 
                 using(SolidBrush solidBrush = new SolidBrush(BackColor))
                     graphics.FillRectangle(solidBrush, rectangle.X, rectangle.Y,

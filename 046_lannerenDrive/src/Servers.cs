@@ -211,7 +211,7 @@ namespace lanneren.Drive
         {
             Graphics graph = e.Graphics;
             graph.SmoothingMode = SmoothingMode.HighQuality;
-            Rectangle r1 = e.ClipRectangle;
+            Rectangle r1 = ClientRectangle;
 
             using (var sb = new SolidBrush(Colors.Background))
             {
