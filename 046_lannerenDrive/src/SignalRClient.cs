@@ -174,46 +174,46 @@ namespace lanneren.Drive
                     await CancelEditRequestReply?.Invoke(_server, _cancelEditRequestReplyProjectGuid, false, default);
                 }
 
-                async Task cancelEditRequestResetTask()
+                async Task cancelEditRequestResetTask(CancellationToken token)
                 {
                     // The wait does not observe the source. Cancellation is detected only by the
                     // check after the delay.
                     await Task.Delay(_delay).ConfigureAwait(false);
 
-                    if (_ctsCancelEditRequests is null || _ctsCancelEditRequests.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                         return;
 
                     await CancelEditRequest?.Invoke(_server, _cancelEditRequestProjectGuid, false, default);
                     _isCancelEditRequest = false;
                 }
 
-                async Task fileChangeNotificationResetTask()
+                async Task fileChangeNotificationResetTask(CancellationToken token)
                 {
                     await Task.Delay(_delay).ConfigureAwait(false);
 
-                    if (_ctsFileChangeNotification is null || _ctsFileChangeNotification.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                         return;
 
                     _isFileChangeNotification = false;
                     await FileChanged?.Invoke(_server, _fileChangedProjectGuid, false, default);
                 }
 
-                async Task linkCreatedNotificationResetTask()
+                async Task linkCreatedNotificationResetTask(CancellationToken token)
                 {
                     await Task.Delay(_delay).ConfigureAwait(false);
 
-                    if (_ctsLinkCreatedNotification is null || _ctsLinkCreatedNotification.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                         return;
 
                     await LinkCreated?.Invoke(_server, _linkCreatedProjectGuid, false, default);
                     _isLinkCreatedNotification = false;
                 }
 
-                async Task agreementCreatedNotificationResetTask()
+                async Task agreementCreatedNotificationResetTask(CancellationToken token)
                 {
                     await Task.Delay(_delay).ConfigureAwait(false);
 
-                    if (_ctsAgreementCreatedNotification is null || _ctsAgreementCreatedNotification.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                         return;
 
                     await AgreementCreated?.Invoke(_server, _agreementCreatedProjectGuid, false, default);
@@ -410,7 +410,8 @@ namespace lanneren.Drive
 
                                     _ctsCancelEditRequests = new CancellationTokenSource();
 
-                                    Task.Run(cancelEditRequestResetTask, _ctsCancelEditRequests.Token)
+                                    CancellationToken requestToken = _ctsCancelEditRequests.Token;
+                                    Task.Run(() => cancelEditRequestResetTask(requestToken), requestToken)
                                         .ConfigureAwait(false);
                                 }
                             }
@@ -443,7 +444,8 @@ namespace lanneren.Drive
 
                                     _ctsFileChangeNotification = new CancellationTokenSource();
 
-                                    Task.Run(fileChangeNotificationResetTask, _ctsFileChangeNotification.Token)
+                                    CancellationToken fileChangeToken = _ctsFileChangeNotification.Token;
+                                    Task.Run(() => fileChangeNotificationResetTask(fileChangeToken), fileChangeToken)
                                         .ConfigureAwait(false);
                                 }
                             }
@@ -474,7 +476,8 @@ namespace lanneren.Drive
 
                                     _ctsLinkCreatedNotification = new CancellationTokenSource();
 
-                                    Task.Run(linkCreatedNotificationResetTask, _ctsLinkCreatedNotification.Token)
+                                    CancellationToken linkCreatedToken = _ctsLinkCreatedNotification.Token;
+                                    Task.Run(() => linkCreatedNotificationResetTask(linkCreatedToken), linkCreatedToken)
                                         .ConfigureAwait(false);
                                 }
                             }
@@ -505,7 +508,8 @@ namespace lanneren.Drive
 
                                     _ctsAgreementCreatedNotification = new CancellationTokenSource();
 
-                                    Task.Run(agreementCreatedNotificationResetTask, _ctsAgreementCreatedNotification.Token)
+                                    CancellationToken agreementCreatedToken = _ctsAgreementCreatedNotification.Token;
+                                    Task.Run(() => agreementCreatedNotificationResetTask(agreementCreatedToken), agreementCreatedToken)
                                         .ConfigureAwait(false);
                                 }
                             }
