@@ -189,6 +189,32 @@ namespace lannerenDrive.Tests
         }
 
         [Fact]
+        public async Task UnreachableServerIsProbedAgainNotSignedOut()
+        {
+            IServiceProvider services;
+            string url;
+            using (var server = new lanneren.CloudServer.CloudServer())
+            {
+                server.AddUser("user", "secret");
+                server.ExtensionVersion = typeof(Startup).Assembly.GetName().Version.ToString();
+                services = Services();
+                Assert.Equal(AuthorizationResult.Success, await services.GetRequiredService<AuthorizationService>().AuthorizeAsync(server.Url, "user", "secret", false));
+                services.GetRequiredService<RecentAuthenticationService>().Add("db", "user", server.Url, "user", "User", Guid.NewGuid().ToString(), "Project", "", "", "False", "Z", "100", "0", "False");
+                url = server.Url;
+            }
+            // The server is gone: its port refuses connections.
+            var reconnect = services.GetRequiredService<ReconnectService>();
+            var failed = new TaskCompletionSource<AuthorizationResult>();
+            reconnect.ServerConnectionRestoredUnsuccessfully += (s, result) => { failed.TrySetResult(result); return Task.CompletedTask; };
+            await reconnect.SetOnline(url);
+            reconnect.SetOffline(url, true);
+            // The first probe comes 10 s after the loss; a refused connection is retried, not answered with a refresh-token login that fails.
+            Assert.NotSame(failed.Task, await Task.WhenAny(failed.Task, Task.Delay(13000)));
+            Assert.False(reconnect.IsOnline(url));
+            reconnect.Dispose();
+        }
+
+        [Fact]
         public async Task LocalApiAnswersOnItsPort()
         {
             using (var server = new lanneren.CloudServer.CloudServer())
