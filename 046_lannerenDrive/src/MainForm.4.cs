@@ -506,8 +506,8 @@ namespace lanneren.Drive
                 lvProjects.Clear();
 
                 // The flag doubles as a "no panel transition running" marker. This loop yields
-                // to the message loop until an ongoing transition restores it. Every handler that clears
-                // _isDrawBorder must set it back, or this loop never ends.
+                // to the message loop until an ongoing transition restores it. Every handler that
+                // clears _isDrawBorder must set it back, or this loop never ends.
                 while (!_isDrawBorder)
                 {
                     await Task.Delay(5).ConfigureAwait(true);
