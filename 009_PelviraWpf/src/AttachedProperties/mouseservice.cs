@@ -10,12 +10,6 @@ namespace Pelvira.Wpf.AttachedProperties
     /// </summary>
     public class MouseService
     {
-        /// <summary>
-        /// This is one static flag shared by all elements, not tracked per element. Any element
-        /// that attaches a handler sets it, and any element that detaches one clears it.
-        /// </summary>
-        private static bool m_bEventWasSetted=false;
-
         public static DependencyProperty CommandProperty =
             DependencyProperty.RegisterAttached("Command",
                 typeof(ICommand), typeof(MouseService), new UIPropertyMetadata(CommandChanged));
@@ -62,7 +56,6 @@ namespace Pelvira.Wpf.AttachedProperties
                     {
                         element.MouseLeftButtonUp -= OnMouseLeftClick;
                     }
-                    m_bEventWasSetted = false;
                 }
             }
 
@@ -75,14 +68,12 @@ namespace Pelvira.Wpf.AttachedProperties
                     if ((McMouseEvent)e.NewValue == McMouseEvent.LeftClick)
                     {
                         element.MouseLeftButtonUp += OnMouseLeftClick;
-                        m_bEventWasSetted = true;
                     }
                     else if ((McMouseEvent)e.NewValue == McMouseEvent.LeftDoubleClick)
                     {
                         // The double-click handler hangs off MouseDown and filters for the left
                         // button and a click count of two itself.
                         element.MouseDown += OnMouseLeftDoubleClick;
-                        m_bEventWasSetted = true;
                     }
                 }
             }
@@ -119,12 +110,10 @@ namespace Pelvira.Wpf.AttachedProperties
                     if (e.NewValue != null && e.OldValue == null)
                     {
                         element.MouseDown += OnMouseLeftDoubleClick;
-                        m_bEventWasSetted = true;
                     }
                     else if (e.NewValue == null && e.OldValue != null)
                     {
                         element.MouseDown -= OnMouseLeftDoubleClick;
-                        m_bEventWasSetted = false;
                     }
                 }
                 else
@@ -133,12 +122,10 @@ namespace Pelvira.Wpf.AttachedProperties
                     if (e.NewValue != null && e.OldValue == null)
                     {
                         element.MouseLeftButtonUp += OnMouseLeftClick;
-                        m_bEventWasSetted = true;
                     }
                     else if(e.NewValue == null && e.OldValue != null)
                     {
                         element.MouseLeftButtonUp -= OnMouseLeftClick;
-                        m_bEventWasSetted = false;
                     }
                 }
             }
