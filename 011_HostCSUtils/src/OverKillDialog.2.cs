@@ -67,18 +67,9 @@ namespace HostCSUtils;
             param["heigth"] = LineHeightCheckBox.Checked;
             param["transparency"] = TransparencyCheckBox.Checked;
             param["printstyle"] = PrintStyleCheckBox.Checked;
-            // The tolerance is read with the host distance converter, like the text it fills in.
-            // Text it cannot read falls back to the last value TextChanged
-            // accepted.
-            param["tolerance"] = 0;
-            try
-            {
-                param["tolerance"] = HostMgd.Runtime.Converter.StringToDistance(ToleranceBox.Text);
-            }
-            catch (System.Exception) 
-            {              
-                param["tolerance"] = dToleranceBoxText;
-            } 
+            // TextChanged has already read the box with the host distance converter, like the
+            // text it fills in. Text it cannot read leaves the last value accepted.
+            param["tolerance"] = dToleranceBoxText;
             // This is set before Close so the caller of ShowDialog reads OK.
             this.DialogResult = DialogResult.OK;
             this.Close();

@@ -17,8 +17,7 @@ namespace HostCSUtils
         private Dictionary<string, object> param;
 
         /// <summary>
-        /// Last tolerance that Converter.StringToDistance accepted; the fallback when OK cannot
-        /// parse the box.
+        /// Last tolerance that Converter.StringToDistance accepted while typing; OK passes it on.
         /// </summary>
         private double dToleranceBoxText;
 
@@ -80,17 +79,10 @@ namespace HostCSUtils
             param["transparency"] = TransparencyCheckBox.Checked;
             param["printstyle"] = PrintStyleCheckBox.Checked;
 
-            param["tolerance"] = 0;
-            try
-            {
-                // Read with Converter, like the text it fills in; text it cannot read falls back to
-                // the last value accepted while typing, e.g. 0.001 if nothing valid was ever entered.
-                param["tolerance"] = Converter.StringToDistance(ToleranceBox.Text);
-            }
-            catch (System.Exception)
-            {
-                param["tolerance"] = dToleranceBoxText;
-            }
+            // TextChanged has already read the box with Converter, like the text it fills in; text
+            // it cannot read leaves the last value accepted, e.g. 0.001 if nothing valid was ever
+            // entered.
+            param["tolerance"] = dToleranceBoxText;
 
             DialogResult = DialogResult.OK;
 
