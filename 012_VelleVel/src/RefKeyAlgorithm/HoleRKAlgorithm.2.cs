@@ -89,6 +89,8 @@ namespace VelleVel.RefKeyAlgorithm
 		private void InitialData()
 		{
 			if (m_profile == null) return;
+			// A retry reads the points again, so the moved ones of the first read are dropped.
+			m_contourPoints.Clear();
 			m_plane = m_profile.Plane;
 			foreach (global::Pelvira.Symbols.LocationLoops contour in m_profile.GetContours(false))
 			{
@@ -188,7 +190,6 @@ namespace VelleVel.RefKeyAlgorithm
 			if (!DistribyteEdgesByContourCurves())
 			{
 				int firstCurve = m_contourCurves.Count;
-				if (m_profile != null) m_contourPoints.Clear();
 				InitialData();
 				TransformContourData(firstCurve);
 				if (!DistribyteEdgesByContourCurves())

@@ -126,6 +126,8 @@ namespace VelleVel.RefKeyAlgorithm
 		private void InitialData()
 		{
 			if (m_profile == null) return;
+			// A retry reads the points again, so the moved ones of the first read are dropped.
+			m_contourPoints.Clear();
 			this.m_plane = m_profile.Plane;
 			var locations = m_profile.GetContours();
 			if (locations == null) return;
@@ -241,7 +243,6 @@ namespace VelleVel.RefKeyAlgorithm
                 // once more. In the contour-based constructor m_profile is never set, so
                 // InitialData returns at once and the retry works on the already pruned list.
                 int firstCurve = m_contourCurves.Count;
-                if (m_profile != null) m_contourPoints.Clear();
                 InitialData();
                 TransformContourData(firstCurve);
 
