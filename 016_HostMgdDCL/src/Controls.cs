@@ -405,9 +405,10 @@ namespace HostMgd.DCL
         {
             if (units.ContainsKey(Id))
             {
-                // The out parameter replaces the static window even if CreateDialog returns null.
-                // On success, both the content and the window are pushed so they stay paired by
-                // depth.
+                // The out parameter replaces the static window even if CreateDialog returns null;
+                // a dialog that cannot be shown then puts back the open parent's content and
+                // window, if there is one. On success, both the content and the window are pushed
+                // so they stay paired by depth.
                 content = units[Id].CreateDialog(Name, out window);
                 if (content != null)
                 {
