@@ -483,7 +483,8 @@ namespace VelveNix.ViewModels.Toolbars
                         var item2 = parent.Items[targetVmInsertIndex];
 
                         // A flyout is several consecutive model items. Each one is moved after the
-                        // other, and the counter keeps them in order at the target.
+                        // other: moving back, the counter keeps them in order at the target; moving
+                        // forward, the flyout's first item is taken to the target each time.
                         if (dataItem is ToolbarFlyoutViewModel)
                         {
                             ToolbarFlyoutViewModel dataFlyoutVm = (ToolbarFlyoutViewModel)dataItem;
