@@ -1548,8 +1548,7 @@ namespace TestTool
                             if (temp1)
                             {
                                 McContext.ShowNotification("false");
-                                result=false;
-                                return result;
+                                return false;
                             }
                         }
                     }
