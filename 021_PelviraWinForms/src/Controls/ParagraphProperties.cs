@@ -181,13 +181,12 @@ namespace Pelvira.WinForms.Controls
                 }
                 set
                 {
-                    // The change test uses the same factor as the one the value is stored with.
-                    if (_lineSpacing != value * (_lineSpacingMult ? 240f : 50.8f))
+                    // The change test uses the same factor as the one the value is stored with:
+                    // 240 - one line, 50.8 - one .25mm.
+                    float lineSpacing = value * (_lineSpacingMult ? 240f : 50.8f);
+                    if (_lineSpacing != lineSpacing)
                     {
-                        if (_lineSpacingMult)
-                            _lineSpacing = value * 240f; // 240 - one line
-                        else
-                            _lineSpacing = value * 50.8f; // 50.8 - one .25mm
+                        _lineSpacing = lineSpacing;
                         OnChanged(EventArgs.Empty);
                     }
                 }
