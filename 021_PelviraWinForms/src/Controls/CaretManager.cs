@@ -1227,8 +1227,8 @@ namespace Pelvira.WinForms.Controls
                         // В случае если элемент не printtext.
                         if (findLeftBound)
                         {
-                            // Новая позиция - это прошлая длина - длина элемента, т.к. findleftbound - возвращает
-                            // стартовую позицию.
+                            // The new position is the element's start: the position minus the
+                            // offset in the element, as findleftbound returns the start position.
                             newPos = newPos - m_posInElement;
                             newPosInElement = 0;
                         }
