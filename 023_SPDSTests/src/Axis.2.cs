@@ -384,20 +384,12 @@ namespace SPDSTests
                         Point3d position;
                         string str;
                         string option = param.Value["Построения"];
-                        if (option.Length > 1)
+                        if ((option.Length > 1) && (option[0] == '0') && option[1] == 'x')
                         {
-                            if ((option[0] == '0') && option[1] == 'x')
-                            {
-                                position = getPositionFromPoint(option);
-                                str = position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
-                                pt = " pt=" + str;
-                                obj += pt;
-                            }
-                            else
-                            {
-                                pt = " num=" + option;
-                                obj += pt;
-                            }
+                            position = getPositionFromPoint(option);
+                            str = position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
+                            pt = " pt=" + str;
+                            obj += pt;
                         }
                         else
                         {

@@ -416,15 +416,11 @@ namespace SPDSTests
                         var tempstr = iter.Value["Построения"];
                         // Only one value is read here, with no ';' splitting. A value of one
                         // character is passed through as "num=".
-                        if (tempstr.Length > 1)
+                        if (tempstr.Length > 1 && tempstr[0] == '0' && tempstr[1] == 'x')
                         {
-                            if (tempstr[0] == '0' && tempstr[1] == 'x')
-                            {
-                                var tempPoint = TestTool.Test.getPositionFromPoint(tempstr);
-                                var sitTempp = tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
-                                sitTemp += " " + "pt=" + sitTempp;
-                            }
-                            else sitTemp += " " + "num=" + tempstr;
+                            var tempPoint = TestTool.Test.getPositionFromPoint(tempstr);
+                            var sitTempp = tempPoint.X.ToString().Replace(',', '.') + "," + tempPoint.Y.ToString().Replace(',', '.') + "," + tempPoint.Z.ToString().Replace(',', '.');
+                            sitTemp += " " + "pt=" + sitTempp;
                         }
                         else sitTemp += " " + "num=" + tempstr;
                         // The empty option is always appended after the value.
