@@ -388,12 +388,8 @@ namespace DalmeDex.IFC
 
             // The walk goes up from the changed node's parent and stops at the first ancestor
             // whose visibility was not changed by this step.
-            bool allParentsIsGroupings = false;
-            while (!allParentsIsGroupings)
+            while (curTviRep != null)
             {
-                if (curTviRep == null)
-                    break;
-
                 bool tviRepVisibility = curTviRep.Visibility;
 
                 // Grouping nodes keep their own count of visible children and update their
@@ -461,8 +457,7 @@ namespace DalmeDex.IFC
 
                 // Going up continues only while the ancestor's visibility changed, since an
                 // unchanged ancestor cannot affect the nodes above it.
-                allParentsIsGroupings = curTviRep.Visibility == tviRepVisibility;
-                if (allParentsIsGroupings)
+                if (curTviRep.Visibility == tviRepVisibility)
                     break;
 
                 visibility = curTviRep.Visibility;
