@@ -52,18 +52,9 @@ namespace Pelvira {
         }
 
         public static double ToDoubleEx(string str, double curVal) {
-            const NumberStyles style = NumberStyles.Float | NumberStyles.AllowThousands | NumberStyles.AllowTrailingWhite;
-
-            double val = curVal;
-
             // Current culture first, then invariant, then the comma format. A string that fails
             // every parse returns curVal.
-            if (!double.TryParse(str, style, NumberFormatInfo.CurrentInfo, out val))
-                if (!double.TryParse(str, style, NumberFormatInfo.InvariantInfo, out val))
-                    if (!double.TryParse(str, style, CultInfo, out val))
-                        val = curVal;
-
-            return val;
+            return ToDoubleEx(str, out double val) ? val : curVal;
         }
 
         public static double ToDoubleEx(string str, object curVal) {
@@ -86,12 +77,8 @@ namespace Pelvira {
         }
 
         public static int ToInt32Ex(string str, int curVal) {
-            int val = curVal;
             // Input that cannot be parsed keeps curVal.
-            if (!int.TryParse(str, out val))
-                val = curVal;
-
-            return val;
+            return int.TryParse(str, out int val) ? val : curVal;
         }
 
         public static int ToInt32Ex(string str, object curVal) {
