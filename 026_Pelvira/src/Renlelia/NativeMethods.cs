@@ -15,13 +15,8 @@ internal static class NativeMethods
 	[DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
 	internal static extern int GetCaretBlinkTime();
 
-	[DllImport("dwmapi.dll", EntryPoint = "DwmExtendFrameIntoClientArea")]
-	private static extern int DwmExtendFrameIntoClientAreaCore(IntPtr hWnd, int[] pMarInset);
-
-	public static int DwmExtendFrameIntoClientArea(IntPtr hWnd, ref int[] pMarInset)
-	{
-		return DwmExtendFrameIntoClientAreaCore(hWnd, pMarInset);
-	}
+	[DllImport("dwmapi.dll")]
+	public static extern int DwmExtendFrameIntoClientArea(IntPtr hWnd, int[] pMarInset);
 
 	/// <summary>
 	/// With PreserveSig = false, a failing HRESULT is thrown as an exception and the BOOL output
