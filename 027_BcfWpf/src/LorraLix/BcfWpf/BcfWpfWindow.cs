@@ -1525,9 +1525,8 @@ namespace LorraLix.BcfWpf
                 _ = BcfPanApi_WriteBcfFileIdentifiersToDocument.Invoke(documentGuid, BCF_NAME_STORAGE, bcfPathIdentifiers);
 
                 // Refreshing modified comment's dates
-                foreach (object bcfObj in docRep.BcfCollection)
+                foreach (BcfElementClasses.CustomBcf bcf in docRep.BcfCollection)
                 {
-                    var bcf = (BcfElementClasses.CustomBcf)bcfObj;
                     foreach (BcfElementClasses.CustomTopic topic in bcf.Topics)
                     {
                         if (topic.StoredTopic != null)
