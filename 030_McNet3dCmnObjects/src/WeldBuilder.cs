@@ -1283,10 +1283,6 @@ namespace McNet3dCmnObjects
 			curvCount = Mc3D.Service.IntersectSurfaces(surf1.surfaseEnt, surf2.surfaseEnt, out crvsNew, out points, mTol);
 
 
-			if (curvCount < 1)
-			{
-				crvsNew = new Curve3d[0];
-			}
 			List<Curve3d> overlaps = new List<Curve3d>();
 			EntityGeometry tt = null;
 			if (curvCount <= 0) // if surfaces are on one plane -->  curves can be overlapped
