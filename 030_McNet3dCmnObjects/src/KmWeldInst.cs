@@ -2110,8 +2110,6 @@ namespace McNet3dCmnObjects
             if (m_Is3d)
             {
                TryModify();
-               if (m_pairIds == null)
-                  m_pairIds = new HashSet<PairId>();
                foreach (var val in m_weldData.mWelds)
                {
                   if (val.Key.id1.ParentId == ent.ID || val.Key.id2.ParentId == ent.ID)
