@@ -236,7 +236,6 @@ namespace Action3D
         }
         public static bool ChangeSection(ref Section section, Point3d pt4ChangeSection)
         {
-            Section changedSection = section;
             List<Point3d> pts = section.GetVertices();
             // The section needs at least two vertices. The directions are rebuilt exactly as in
             // CreateSection.

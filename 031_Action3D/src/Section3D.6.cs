@@ -223,7 +223,6 @@ namespace Action3D
         /// </summary>
         public static bool ChangeSection(ref Section section, Point3d pt4ChangeSection)
         {
-            Section oldSection = section;
             List<Point3d> vertices = section.GetVertices();
             Point3d oldPt = vertices[1];
             vertices[1] = pt4ChangeSection;
