@@ -130,11 +130,8 @@ namespace Action3D
 			foreach (McObjectId objLink in idSol.GetObjectOfType<Mc3dAlienSolid>().GetPartContents(true))
 			{
 				McParametricObject po = objLink.GetObjectOfType<McParametricObject>();
-				if (po != null)
-					if (po.ElementID != sPipeLinerUID)
-						continue;
-					else
-						return objLink;
+				if (po != null && po.ElementID == sPipeLinerUID)
+					return objLink;
 			}
 			return McObjectId.Null;
 		}

@@ -180,8 +180,6 @@ namespace Action3D
                     {
                         return id;
                     }
-                    else
-                        continue;
                 }
             }
             return McObjectId.Null;
