@@ -68,7 +68,6 @@ namespace Action3D
         public bool CheckTreads(long hSolid, long hStartPoint, long hEndPoint, string axis)
         {
             bool res = false;
-            bool mismatch = false;
             var idSolid = McObjectId.FromHandle(hSolid);
             var solid = idSolid.GetObjectOfType<Mc3dSolid>();
             if (solid == null)
@@ -98,13 +97,10 @@ namespace Action3D
                         res = true;
                     else
                     {
-                        res = false;
-                        mismatch = true;
-                        break;
+                        this.SetColor(false, idSolid);
+                        return false;
                     }
                 }
-                if (mismatch)
-                    break;
             }
 
             this.SetColor(res, idSolid);
