@@ -54,7 +54,7 @@ internal class JSGenerator
 			getElementById(id, "elem") +
 			"if (elem) {" +
 				string.Format("let text = elem.getAttribute('{0}');", attr) +
-				string.Format("let parts = text.split(' '); let i = parts.indexOf('{0}'); if (i >= 0) parts.splice(i, 1); text = parts.join(' ');", value) +
+				removeWordFromText(value) +
 				string.Format("elem.setAttribute('{0}', text);", attr) +
 			"}\n";
 	}
@@ -70,7 +70,7 @@ internal class JSGenerator
 			getElementById(id, "elem") +
 			"if (elem) {" +
 				string.Format("let text = elem.getAttribute('{0}') || '';", attr) +
-				string.Format("let parts = text.split(' '); let i = parts.indexOf('{0}'); if (i >= 0) parts.splice(i, 1); text = parts.join(' ');", value) +
+				removeWordFromText(value) +
 				string.Format("elem.setAttribute('{0}', text + ' ' + '{1}');", attr, value) +
 			"}\n";
 	}
@@ -101,6 +101,14 @@ internal class JSGenerator
 	private static string getElementById(string id, string var)
 	{
 		return string.Format("var {0} = document.getElementById('{1}');", var, id);
+	}
+
+	/// <summary>
+	/// Removes the first space-separated occurrence of value from the script variable text.
+	/// </summary>
+	private static string removeWordFromText(string value)
+	{
+		return string.Format("let parts = text.split(' '); let i = parts.indexOf('{0}'); if (i >= 0) parts.splice(i, 1); text = parts.join(' ');", value);
 	}
 
 	/// <summary>
