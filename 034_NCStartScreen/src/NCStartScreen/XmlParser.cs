@@ -126,15 +126,11 @@ namespace NCStartScreen
             while (true)
             {
                 try { SsVarXmlDoc.Load(pathSsVar); }
-                catch (IOException)
+                catch (IOException) when (File.Exists(pathSsVar) && e <= 30000)
                 {
-                    if (File.Exists(pathSsVar) && e <= 30000)
-                    {
-                        Thread.Sleep(500);
-                        e += 500;
-                        continue;
-                    }
-                    SsVarXmlDoc.LoadXml("<?xml version=\"1.0\"?> \n<doc> \n</doc>");
+                    Thread.Sleep(500);
+                    e += 500;
+                    continue;
                 }
                 catch { SsVarXmlDoc.LoadXml("<?xml version=\"1.0\"?> \n<doc> \n</doc>"); }
                 break;
