@@ -532,7 +532,7 @@ internal class McIntToDoubleMap : IDisposable, IDictionary<int, double> {
   public bool Contains(KeyValuePair<int, double> item) {
     // Compares the doubles exactly. A NaN value never matches, even when the stored value is also
     // NaN.
-    if (this.ContainsKey(item.Key) && this[item.Key] == item.Value)
+    if (this.TryGetValue(item.Key, out double value) && value == item.Value)
       return true;
     return false;
   }
