@@ -331,20 +331,16 @@ private void converting()
 		 List<string> newStrings;
   			//выбор способа декодирования
 		 
+			m_listConvertingString.Clear();
 			if(radioButtonAuto.Checked)
 			{
-				 m_listConvertingString.Clear();
  				 // The outer list is later indexed by grid row. It must keep the order and count
  				 // of selectedObj, with one inner list of candidate decodings per row.
  				 m_listConvertingString=m_ConverterCP.autoConverterList(selectedObj);
 				 newStrings=m_ConverterCP.autoConverter(strs);
 				 dataGridViewOut.SelectionChanged+=dataGridViewOut_SelectedIndexChanged;
 			}
-			else
-			{
-				 m_listConvertingString.Clear();
-				 newStrings=m_ConverterCP.getStringConvertingList (selectedObj ,  codePageIn , codePageOut);
-			}
+			else  newStrings=m_ConverterCP.getStringConvertingList (selectedObj ,  codePageIn , codePageOut);
 
 			int length=selectedObj.Length ;
 			initProgressBar(length);
