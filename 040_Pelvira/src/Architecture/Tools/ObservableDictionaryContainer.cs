@@ -35,11 +35,7 @@ namespace Pelvira.Architecture.Tools
         /// </summary>
         public void Set(TValue value, TKey key)
         {
-            TValue oldValue;
-            if (_keyValueMap.TryGetValue(key, out oldValue))
-            {
-                _solutions.Remove(oldValue);
-            }
+            Remove(key);
             _keyValueMap[key] = value;
             _solutions.Add(value);
         }
