@@ -364,9 +364,9 @@ namespace SeldaRia
                     if (itemLeft.ObjectId == itemRight.ObjectId)
                         continue;
                     var pairId = itemLeft.ObjectId + itemRight.ObjectId;
-                    bool? near = null;
                     if (validPairIds.Contains(pairId))
                     {
+                        bool near;
                         if (dpr.ContainsKey(pairId))
                         {
                             near = dpr[pairId];
@@ -375,15 +375,15 @@ namespace SeldaRia
                         {
                             near = maxValidDistance == 0 || IsObjectExistAtDistance(itemLeft, itemRight, maxValidDistance, tolerance);
                         }
-                        found = near == true || CheckIsItemFullyIncludeInItem(itemRight, itemLeft, tolerance) == true;
-                    }
+                        found = near || CheckIsItemFullyIncludeInItem(itemRight, itemLeft, tolerance) == true;
 
-                    var pairIdRev = itemRight.ObjectId + itemLeft.ObjectId;
-                    if (near.HasValue && !dpr.ContainsKey(pairIdRev))
-                    {
-                        // The result is stored only the first time, and only for a valid pair
-                        // whose distance was evaluated.
-                        dpr.Add(pairIdRev, near.Value);
+                        var pairIdRev = itemRight.ObjectId + itemLeft.ObjectId;
+                        if (!dpr.ContainsKey(pairIdRev))
+                        {
+                            // The result is stored only the first time, and only for a valid pair
+                            // whose distance was evaluated.
+                            dpr.Add(pairIdRev, near);
+                        }
                     }
 
                     // The search stops at the first right item found, so later pairs for this left
