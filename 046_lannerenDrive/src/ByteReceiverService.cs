@@ -44,7 +44,6 @@ namespace lanneren.Drive
                 else
                 {
                     Warn($"{nameof(DownloadAsync)}: serevr={serevr}, url={url}, outputStream={outputStream}, offset={offset}, delta={delta} - stream is null, returns 0");
-                    httpClient.DefaultRequestHeaders.Range = null;
                     return 0;
                 }
             }
