@@ -1,4 +1,4 @@
-// Types that the aliases of CheckIMWindow.6.xaml.cs name and no file defines; no member of them is called.
+// Types that the aliases of CheckIMWindow.RulePreparation.cs name and no file defines; no member of them is called.
 
 /// <summary>An IFC property a rule query asks for.</summary>
 public class IfcPropertyForQuery

@@ -1,5 +1,5 @@
 // The IFC annotation manager that the model check's warning links to ("import": the IFC files its checks
-// need are imported again); CheckIMWindow.5 names it and no file defines it.
+// need are imported again); CheckIMWindow.Lookups.cs names it and no file defines it.
 namespace DalmeDex.IFC.IfcAnalysis
 {
     /// <summary>What the manager is opened for: from the model check's message (FromMo).</summary>
