@@ -512,8 +512,7 @@ namespace Pelvira.WinForms
                 return tableRichEdit.Text;
             }
 
-            string visibleText = (DataTable.Rows[rowIndex].Cells[columnIndex] as DataGridViewRichEditCell).VisibleText;
-            return visibleText;
+            return (DataTable.Rows[rowIndex].Cells[columnIndex] as DataGridViewRichEditCell).VisibleText;
         }
 
         #endregion

@@ -289,8 +289,7 @@ namespace Pelvira.WinForms.Controls
         if (edSvc != null)
         {
           // invoke control as property editor via ShowDialog
-          System.Windows.Forms.DialogResult r = edSvc.ShowDialog(df);
-          return r;
+          return edSvc.ShowDialog(df);
         }
         else
         {

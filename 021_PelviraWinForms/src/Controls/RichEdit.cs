@@ -337,7 +337,7 @@ namespace Pelvira.WinForms.Controls {
 
                 try {
                     if(str.Length == 0)
-                        return new SizeF(0f, (float)font.Height);
+                        return new SizeF(0f, font.Height);
                     Control ctrl = null;
                     if (IsDisposed)
                         ctrl = new Control() { };

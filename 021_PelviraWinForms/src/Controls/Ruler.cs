@@ -321,8 +321,7 @@ namespace Pelvira.WinForms.Controls {
         public float GetRulerIndent() {
             using (System.Drawing.Graphics gfx = this.CreateGraphics()) {
                 // A third of the width of the whole-mark glyph in the ruler font.
-                float rIndent = gfx.MeasureString(bigTick, font).Width / 3;
-                return rIndent;
+                return gfx.MeasureString(bigTick, font).Width / 3;
             }
         }
 
