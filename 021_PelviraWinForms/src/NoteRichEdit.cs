@@ -1938,8 +1938,7 @@ namespace Pelvira.WinForms
                             continue;
                         }
 
-                        string sHightLightText = Document.GetRtf(selStart, selEnd);
-                        yield return sHightLightText;
+                        yield return Document.GetRtf(selStart, selEnd);
                     }
                     curPar = bufPar;
                 }
