@@ -38,8 +38,7 @@ namespace DalmeDex.CheckIM
       {
         // Passing true and setting AllObjects gathers every object in the drawing, so all of them
         // get registered, not only a selection.
-        List<McObjectId> mccVar = new Pelvira.DatabaseServices.ObjectFilter(true) { AllObjects = true }.GetObjects();
-        RegisterNotIfcObjects(mccVar);
+        RegisterNotIfcObjects(new Pelvira.DatabaseServices.ObjectFilter(true) { AllObjects = true }.GetObjects());
         // Set only after registration succeeds; an exception skips this flag and is just logged.
         ActiveDocRep.IsActivatedForCheckIM = true;
       }
