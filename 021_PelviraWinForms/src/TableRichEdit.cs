@@ -25,7 +25,7 @@ namespace Pelvira.WinForms
         {
             // TabDown is raised before the base processes the message, so the grid can move on
             // even though OnKeyPress drops tab characters.
-            if (msg.Msg == 0x0100 && (int)msg.WParam == 9 && TabDown != null)
+            if (msg.Msg == Util.Const.Win.WM_KEYDOWN && (int)msg.WParam == 9 && TabDown != null)
             {
                 TabDown(this, new EventArgs());
             }

@@ -882,7 +882,7 @@ namespace Pelvira.WinForms.Controls
     {
       // Tab and the arrow keys are routed to the control's own handlers. WParam is then zeroed so
       // the base processing does not also act on them as dialog navigation keys.
-      if (msg.Msg == 0x100/*WM_KEYDOWN*/)
+      if (msg.Msg == Util.Const.Win.WM_KEYDOWN)
       {
         var key = (Keys)(int)msg.WParam;
         if (key == Keys.Tab)
