@@ -451,8 +451,8 @@ namespace Pelvira.WinForms.Controls
 
             if (System.Windows.Forms.Clipboard.ContainsData(@"RichEditFormat"))
             {
-                var date = System.Windows.Forms.Clipboard.GetData(@"RichEditFormat") as RichEditTextFormat;
-                var str = date.Content;
+                var data = System.Windows.Forms.Clipboard.GetData(@"RichEditFormat") as RichEditTextFormat;
+                var str = data.Content;
             }
 
             History.ExecuteAndStore(() => {
