@@ -1012,7 +1012,7 @@ namespace DalmeDex.CheckIM
                         string idStr = kvp.Key;
                         if (!string.IsNullOrWhiteSpace(idStr))
                         {
-                            long entId = (long)0;
+                            long entId = 0;
                             // The first character of an id gives its kind: "G" is looked up as a
                             // global id in the document's IFC nodes, and "H" is parsed as a
                             // numeric handle. A missing id, an unknown kind or a failed parse
