@@ -120,7 +120,7 @@ namespace DalmeDex.IFC
         /// </summary>
         private List<int> GetGroupingIndices(KeyValuePair<int, GroupingElement> groupingKvp, IfcNodeRep ifcNodeRep)
         {
-            List<int> turpinajums = new List<int>();
+            List<int> groupingIndices = new List<int>();
 
             bool isNonGroupingIfcNodeRep = IsNonGroupingIfcNodeRep(ifcNodeRep);
 
@@ -128,18 +128,18 @@ namespace DalmeDex.IFC
             {
                 if (!isNonGroupingIfcNodeRep)
                 {
-                    turpinajums.Add(ifcNodeRep.PropertiesValues[groupingKvp.Key]);
+                    groupingIndices.Add(ifcNodeRep.PropertiesValues[groupingKvp.Key]);
                 }
             }
             else
             {
                 if (!isNonGroupingIfcNodeRep)
                 {
-                    turpinajums.Add(-1);
+                    groupingIndices.Add(-1);
                 }
             }
 
-            return turpinajums;
+            return groupingIndices;
         }
 
         /// <summary>
