@@ -269,24 +269,24 @@ namespace Pelvira.WinForms.Controls
                     // Finds the first delimiter after the cut. It becomes the next paragraph of
                     // the merged current paragraph, and null means the merged paragraph is now the
                     // last.
-                    RichEdit.ParagraphDelimiter because = null;
+                    RichEdit.ParagraphDelimiter nextDelimiter = null;
                     for (int i = startElement; i < elements.Count; ++i)
                         if (elements[i] is RichEdit.ParagraphDelimiter)
                         {
-                            because = elements[i] as RichEdit.ParagraphDelimiter;
+                            nextDelimiter = elements[i] as RichEdit.ParagraphDelimiter;
                             break;
                         }
                     // Relinks the current paragraph between its previous paragraph and the found
                     // delimiter, which skips the delimiters that were deleted.
-                    CurrentParagraph.MakeMiddle(CurrentParagraph.PrevParagraph, because);
+                    CurrentParagraph.MakeMiddle(CurrentParagraph.PrevParagraph, nextDelimiter);
 
                     // Обновить все параграфы...
-                    while (because != null)
+                    while (nextDelimiter != null)
                     {
                         // Every paragraph from the cut onwards is updated, because merging changes
                         // the content and layout of all the paragraphs that follow.
-                        because.Update();
-                        because = because.NextParagraph;
+                        nextDelimiter.Update();
+                        nextDelimiter = nextDelimiter.NextParagraph;
                     }
                 }
                 // Passing redraw = false lets callers run several edits and update the caret only
