@@ -363,8 +363,8 @@ namespace DalmeDex.CheckIM
                                                             // name.
                                                             if (textBox == null)
                                                             {
-                                                                var dependen = Utils.GetVisualParentOfType(cb, typeof(DataGridCell));
-                                                                if (dependen is DataGridCell dataGridCell)
+                                                                var parentCell = Utils.GetVisualParentOfType(cb, typeof(DataGridCell));
+                                                                if (parentCell is DataGridCell dataGridCell)
                                                                 {
                                                                     if (dataGridCell.Name == DATAGRIDCELL_TEXTBOX_WITH_COMBOBOX_PROPERTY_NAME)
                                                                     {
