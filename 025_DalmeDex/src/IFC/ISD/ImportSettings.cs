@@ -193,10 +193,10 @@ namespace DalmeDex.IFC.ISD
 					try
 					{
 						GroupCollection groups = match.Groups;
-						byte num = byte.Parse(groups[1].Value);
-						byte num1 = byte.Parse(groups[2].Value);
-						byte num2 = byte.Parse(groups[3].Value);
-						return System.Windows.Media.Color.FromArgb(255, num, num1, num2);
+						byte red = byte.Parse(groups[1].Value);
+						byte green = byte.Parse(groups[2].Value);
+						byte blue = byte.Parse(groups[3].Value);
+						return System.Windows.Media.Color.FromArgb(255, red, green, blue);
 					}
 					catch (Exception exception)
 					{
