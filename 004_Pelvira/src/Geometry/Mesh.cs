@@ -110,8 +110,7 @@ namespace Pelvira.Geometry
 						VertsRow vertsRow = owner;
 						// A new Vertex is created on every Current access, so two reads of Current
 						// give distinct objects for the same slot.
-						Vertex val = new Vertex(vertsRow.owner, vertsRow.currNumb, position);
-						return val;
+						return new Vertex(vertsRow.owner, vertsRow.currNumb, position);
 					}
 				}
 
@@ -120,8 +119,7 @@ namespace Pelvira.Geometry
 					get
 					{
 						VertsRow vertsRow = owner;
-						Vertex val = new Vertex(vertsRow.owner, vertsRow.currNumb, position);
-						return val;
+						return new Vertex(vertsRow.owner, vertsRow.currNumb, position);
 					}
 				}
 
@@ -551,8 +549,7 @@ namespace Pelvira.Geometry
                     get
                     {
                         EdgeRow edgeRow = owner;
-                        Edge val = new Edge(edgeRow.owner, edgeRow.currNumb, position, edgeRow.isColumn);
-                        return val;
+                        return new Edge(edgeRow.owner, edgeRow.currNumb, position, edgeRow.isColumn);
                     }
                 }
 
@@ -561,8 +558,7 @@ namespace Pelvira.Geometry
                     get
                     {
                         EdgeRow edgeRow = owner;
-                        Edge val = new Edge(edgeRow.owner, edgeRow.currNumb, position, edgeRow.isColumn);
-                        return val;
+                        return new Edge(edgeRow.owner, edgeRow.currNumb, position, edgeRow.isColumn);
                     }
                 }
 
@@ -1141,8 +1137,7 @@ namespace Pelvira.Geometry
                     get
                     {
                         FaceRow faceRow = owner;
-                        Face val = new Face(faceRow.owner, faceRow.currNumb, position);
-                        return val;
+                        return new Face(faceRow.owner, faceRow.currNumb, position);
                     }
                 }
 
@@ -1151,8 +1146,7 @@ namespace Pelvira.Geometry
                     get
                     {
                         FaceRow faceRow = owner;
-                        Face val = new Face(faceRow.owner, faceRow.currNumb, position);
-                        return val;
+                        return new Face(faceRow.owner, faceRow.currNumb, position);
                     }
                 }
 
