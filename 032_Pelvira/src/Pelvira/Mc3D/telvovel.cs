@@ -143,8 +143,7 @@ namespace Pelvira.Mc3D
       {
         get
         {
-          Point3d result = new Point3d(this._originX, this._height + this._originY, 0.0);
-          return result;
+          return new Point3d(this._originX, this._height + this._originY, 0.0);
         }
       }
 
@@ -152,8 +151,7 @@ namespace Pelvira.Mc3D
       {
         get
         {
-          Point3d result = new Point3d(this._width + this._originX, this._height + this._originY, 0.0);
-          return result;
+          return new Point3d(this._width + this._originX, this._height + this._originY, 0.0);
         }
       }
 
@@ -161,8 +159,7 @@ namespace Pelvira.Mc3D
       {
         get
         {
-          Point3d result = new Point3d(this._width + this._originX, this._originY, 0.0);
-          return result;
+          return new Point3d(this._width + this._originX, this._originY, 0.0);
         }
       }
 
@@ -170,8 +167,7 @@ namespace Pelvira.Mc3D
       {
         get
         {
-          Point3d result = new Point3d(this._originX, this._originY, 0.0);
-          return result;
+          return new Point3d(this._originX, this._originY, 0.0);
         }
       }
 

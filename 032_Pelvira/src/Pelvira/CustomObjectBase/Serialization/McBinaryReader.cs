@@ -11,8 +11,7 @@ namespace Pelvira.CustomObjectBase.Serialization
       public int Read7BitEncodedInt()
       {
          // Reverses the writer's signed cast, so a value of 0xFFFFFFFF reads back as -1.
-         var result = (int)this.Read7BitEncodedUInt();
-         return result;
+         return (int)this.Read7BitEncodedUInt();
       }
 
       public uint Read7BitEncodedUInt()
