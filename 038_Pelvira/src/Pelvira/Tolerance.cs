@@ -115,8 +115,7 @@ namespace Pelvira
 			{
 				// Only the point tolerance is made effective for the space size; the vector
 				// tolerance is passed through unchanged.
-				Tolerance retval = new Tolerance(Module1.EFF_TOL(maxSpaceGabarite, m_equalPoint), m_equalVector);
-				return retval;
+				return new Tolerance(Module1.EFF_TOL(maxSpaceGabarite, m_equalPoint), m_equalVector);
 			}
 			/// <summary>
 			/// GetEffectiveTolerance2 - Возвращает tolerance с эффективной точностью по точкам2, нежели предыдущая функция. 

@@ -69,8 +69,7 @@ namespace Pelvira.Geometry
 		{
 			get
 			{
-				Point3d res = new Point3d((McGePoint3d*)m_pUmObj);
-				return res;
+				return new Point3d((McGePoint3d*)m_pUmObj);
 			}
 		}
 	}

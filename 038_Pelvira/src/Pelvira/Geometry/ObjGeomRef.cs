@@ -156,8 +156,7 @@ namespace Pelvira.Geometry
 		{
 			get
 			{
-				McObjectId ret = new McObjectId((mcsWorkID*)m_pUmObj);
-				return ret;
+				return new McObjectId((mcsWorkID*)m_pUmObj);
 			}
 		}
 
