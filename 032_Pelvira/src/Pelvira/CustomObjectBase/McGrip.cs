@@ -1396,6 +1396,6 @@ internal partial class NativeEntityRef : IDisposable {
     public void Dispose() {
         this.Dispose(true);
         // Finalization is suppressed because the pointer has already been released.
-        System.GC.SuppressFinalize((object)this);
+        System.GC.SuppressFinalize(this);
     }
 }

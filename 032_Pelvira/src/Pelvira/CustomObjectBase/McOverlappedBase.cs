@@ -127,6 +127,6 @@ internal partial class NativeCdEntityRef : IDisposable {
 
     public void Dispose() {
         this.Dispose(true);
-        System.GC.SuppressFinalize((object)this);
+        System.GC.SuppressFinalize(this);
     }
 }

@@ -65,6 +65,6 @@ internal partial class NativeXmlSourceRef : IDisposable {
 
     public void Dispose() {
         this.Dispose(true);
-        System.GC.SuppressFinalize((object)this);
+        System.GC.SuppressFinalize(this);
     }
 }

@@ -38,7 +38,7 @@ internal unsafe partial class TextStyleHandle : IDisposable
         this.Dispose(true);
         // Called after a successful Dispose(true) so the finalizer does not run a second release
         // on this handle.
-        GC.SuppressFinalize((object)this);
+        GC.SuppressFinalize(this);
     }
 }
 
@@ -68,7 +68,7 @@ namespace Pelvira.DatabaseServices
                 // false for these arguments.
                 bool flag = !Module1.McSPDSLikeScale(0L, (MCS_STANDARD)32768);
                 // Keeps this wrapper reachable until the native call above has returned.
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return flag;
             }
         }
@@ -178,7 +178,7 @@ internal unsafe partial class DimStyleHandle : IDisposable
     public void Dispose()
     {
         this.Dispose(true);
-        GC.SuppressFinalize((object)this);
+        GC.SuppressFinalize(this);
     }
 }
 
@@ -272,7 +272,7 @@ internal unsafe partial class DimensionHandle : IDisposable
     public void Dispose()
     {
         this.Dispose(true);
-        GC.SuppressFinalize((object)this);
+        GC.SuppressFinalize(this);
     }
 }
 
@@ -327,7 +327,7 @@ internal unsafe partial class LinearDimensionHandle : IDisposable
     public void Dispose()
     {
         this.Dispose(true);
-        GC.SuppressFinalize((object)this);
+        GC.SuppressFinalize(this);
     }
 }
 
@@ -381,7 +381,7 @@ internal unsafe partial class RadialDimensionHandle : IDisposable
     public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
 
@@ -436,7 +436,7 @@ internal unsafe partial class HugeRadialDimensionHandle : IDisposable
     public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
 
@@ -491,7 +491,7 @@ internal unsafe partial class DiametralDimensionHandle : IDisposable
     public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
 
@@ -546,7 +546,7 @@ internal unsafe partial class AngularDimensionHandle : IDisposable
     public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
 
@@ -601,7 +601,7 @@ internal unsafe partial class ArcDimensionHandle : IDisposable
     public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
 
@@ -659,6 +659,6 @@ internal unsafe partial class OrdinateDimensionHandle : IDisposable
     public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
