@@ -39,7 +39,7 @@ namespace Pelvira.Architecture
         public virtual IEnumerator GetEnumerator2()
         {
             // The generic enumerator already implements IEnumerator, so the cast always succeeds.
-            return (IEnumerator)this.GetEnumerator();
+            return this.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -54,7 +54,7 @@ namespace Pelvira.Architecture
         public void OnCollectionChanged(CollectionChangedEventArgs<MaterialLayer> e)
         {
             // Public so that derived collections and their owners can report changes they make.
-            raise_CollectionChanged((object)this, e);
+            raise_CollectionChanged(this, e);
         }
 
         /// <summary>
@@ -63,16 +63,16 @@ namespace Pelvira.Architecture
         public virtual event EventHandler<CollectionChangedEventArgs<MaterialLayer>> CollectionChanged
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { this._collectionChanged = (EventHandler<CollectionChangedEventArgs<MaterialLayer>>)Delegate.Combine((Delegate)this._collectionChanged, (Delegate)value); }
+            add { this._collectionChanged = (EventHandler<CollectionChangedEventArgs<MaterialLayer>>)Delegate.Combine(this._collectionChanged, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { this._collectionChanged = (EventHandler<CollectionChangedEventArgs<MaterialLayer>>)Delegate.Remove((Delegate)this._collectionChanged, (Delegate)value); }
+            remove { this._collectionChanged = (EventHandler<CollectionChangedEventArgs<MaterialLayer>>)Delegate.Remove(this._collectionChanged, value); }
         }
 
         [SpecialName]
         protected virtual void raise_CollectionChanged(object sender0, CollectionChangedEventArgs<MaterialLayer> e)
         {
             EventHandler<CollectionChangedEventArgs<MaterialLayer>> eventHandler = this._collectionChanged;
-            eventHandler?.Invoke((object)sender0, e);
+            eventHandler?.Invoke(sender0, e);
         }
 
 
@@ -104,9 +104,9 @@ namespace Pelvira.Architecture
         public virtual event EventHandler<TryModifyCancelEventArgs> MemberChanging
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Combine((Delegate)_memberChanging, (Delegate)value); }
+            add { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Combine(_memberChanging, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Remove((Delegate)_memberChanging, (Delegate)value); }
+            remove { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Remove(_memberChanging, value); }
         }
 
         [SpecialName]
@@ -115,7 +115,7 @@ namespace Pelvira.Architecture
             // Local copy so a handler that unsubscribes during the call does not cause a null
             // invocation.
             EventHandler<TryModifyCancelEventArgs> eventHandler = this._memberChanging;
-            eventHandler?.Invoke((object)sender0, e);
+            eventHandler?.Invoke(sender0, e);
         }
 
     }

@@ -24,7 +24,7 @@ namespace Pelvira.Architecture
                 // cached in m_pClass.
                 using (var cObj = new global::NativeMaterialLibraryRef((global::IUnknown*)this.GetIntPtr()))
                 {
-                    this.m_pClass = (global::IMcMaterialLibrary*)cObj.NativePointer;
+                    this.m_pClass = cObj.NativePointer;
                 }
             }
             return this.m_pClass;

@@ -20,7 +20,7 @@ namespace Pelvira.Architecture
             {
                 using (var cObj = new global::NativeColumnRef((global::IUnknown*)this.GetIntPtr()))
                 {
-                    this.m_pClass = (global::IMcPTColumn*)cObj.NativePointer;
+                    this.m_pClass = cObj.NativePointer;
                 }
             }
             return this.m_pClass;

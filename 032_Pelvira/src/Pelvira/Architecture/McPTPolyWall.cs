@@ -21,7 +21,7 @@ namespace Pelvira.Architecture
             {
                 using (var cObj = new global::NativePolyWallRef((global::IUnknown*)this.GetIntPtr()))
                 {
-                    this.m_pClass = (global::IMcPTPolyWall*)cObj.NativePointer;
+                    this.m_pClass = cObj.NativePointer;
                 }
             }
             return this.m_pClass;

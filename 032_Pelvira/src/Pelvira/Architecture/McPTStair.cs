@@ -20,7 +20,7 @@ namespace Pelvira.Architecture
             {
                 using (var cObj = new global::NativeStairRef((global::IUnknown*)this.GetIntPtr()))
                 {
-                    this.m_pClass = (global::IMcPTStair*)cObj.NativePointer;
+                    this.m_pClass = cObj.NativePointer;
                 }
             }
             return this.m_pClass;

@@ -27,7 +27,7 @@ namespace Pelvira.Architecture
             {
                 using (var cObj = new global::NativeWindowRef((global::IUnknown*)this.GetIntPtr()))
                 {
-                    this.m_pClass = (global::IMcPTWindow*)cObj.NativePointer;
+                    this.m_pClass = cObj.NativePointer;
                 }
             }
             return this.m_pClass;

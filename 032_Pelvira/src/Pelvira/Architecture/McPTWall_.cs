@@ -22,7 +22,7 @@ namespace Pelvira.Architecture
             {
                 using (var cObj = new global::NativeWallRef((global::IUnknown*)this.GetIntPtr()))
                 {
-                    this.m_pClass = (global::IMcPTWall*)cObj.NativePointer;
+                    this.m_pClass = cObj.NativePointer;
                 }
             }
             return this.m_pClass;

@@ -69,9 +69,9 @@ namespace Pelvira.Architecture
         public virtual event EventHandler<TryModifyCancelEventArgs> MemberChanging
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Combine((Delegate)_memberChanging, (Delegate)value); }
+            add { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Combine(_memberChanging, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Remove((Delegate)_memberChanging, (Delegate)value); }
+            remove { _memberChanging = (EventHandler<TryModifyCancelEventArgs>)Delegate.Remove(_memberChanging, value); }
         }
 
         [SpecialName]
@@ -80,7 +80,7 @@ namespace Pelvira.Architecture
             // Copying to a local keeps the call safe if a handler unsubscribes while the event
             // runs.
             EventHandler<TryModifyCancelEventArgs> eventHandler = this._memberChanging;
-            eventHandler?.Invoke((object)sender0, e);
+            eventHandler?.Invoke(sender0, e);
         }
 
         /// <summary>
@@ -98,16 +98,16 @@ namespace Pelvira.Architecture
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { _propertyChanged = (PropertyChangedEventHandler)Delegate.Combine((Delegate)_propertyChanged, (Delegate)value); }
+            add { _propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(_propertyChanged, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { _propertyChanged = (PropertyChangedEventHandler)Delegate.Remove((Delegate)_propertyChanged, (Delegate)value); }
+            remove { _propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(_propertyChanged, value); }
         }
 
         [SpecialName]
         protected virtual void raise_PropertyChanged(object sender0, PropertyChangedEventArgs e)
         {
             PropertyChangedEventHandler eventHandler = this._propertyChanged;
-            eventHandler?.Invoke((object)sender0, e);
+            eventHandler?.Invoke(sender0, e);
         }
     }
 }
