@@ -60,27 +60,27 @@ UnregisteredType = -2
 
         public Folder GetRoot()
         {
-          return GetRoot((string) null, false);
+          return GetRoot(null, false);
         }
 
         public Element ShowCreateElementDialog(System.IntPtr parentWindowHandle)
         {
-            return this.ShowCreateElementDialog(parentWindowHandle, (string) null, (string) null);
+            return this.ShowCreateElementDialog(parentWindowHandle, null, null);
         }
 
         public Element ShowCreateElementDialog(IWin32Window sender)
         {
-            return ShowCreateElementDialog(sender, (string) null, (string) null);
+            return ShowCreateElementDialog(sender, null, null);
         }
 
         public Element ShowCreateElementDialog()
         {
-            return ShowCreateElementDialog((IWin32Window) null, (string) null, (string) null);
+            return ShowCreateElementDialog(null, null, null);
         }
 
         public ICollection<Element> ShowElementBrowseDialog(ElementFilter filter)
         {
-            return ShowElementBrowseDialog(filter, (IWin32Window) null);
+            return ShowElementBrowseDialog(filter, null);
         }
 
         public Folder ShowFolderBrowseDialog(string pathRoot, IWin32Window sender)
@@ -90,7 +90,7 @@ UnregisteredType = -2
 
         public Folder ShowFolderBrowseDialog(string pathRoot)
         {
-            return ShowFolderBrowseDialog(pathRoot, string.Empty, (IWin32Window) null);
+            return ShowFolderBrowseDialog(pathRoot, string.Empty, null);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

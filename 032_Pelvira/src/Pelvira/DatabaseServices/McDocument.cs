@@ -178,7 +178,7 @@ namespace Pelvira.DatabaseServices
 		/// </summary>
 		public McDocument CreateSheet()
 		{
-			return this.CreateSheet((string)null);
+			return this.CreateSheet(null);
 		}
 
 		/// <summary>
@@ -200,7 +200,7 @@ namespace Pelvira.DatabaseServices
 			else
 				num = 1;
 			BlockNameRepairMode mode = (BlockNameRepairMode)num;
-			int result = (int)this.RepairBlockName(DesiredName, SubstSymbol, hObjInBlock, mode, out forAssignName);
+			int result = this.RepairBlockName(DesiredName, SubstSymbol, hObjInBlock, mode, out forAssignName);
 
 			// A negative result is a failure code and yields null; zero and positive results
 			// return the repaired name.

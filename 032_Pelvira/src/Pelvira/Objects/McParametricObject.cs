@@ -69,7 +69,7 @@ namespace Pelvira.Objects
         public Boolean CallMethod(String methodName) 
         {
             // The null argument means no parameters are passed.
-            return CallMethod(methodName, (ICollection<ExValue>)null);
+            return CallMethod(methodName, null);
         }    
 
         public override Boolean SupportMcStreamSerialization()

@@ -41,7 +41,7 @@ namespace Pelvira.Projects
 		/// The cast picks the overload that takes a string and passes null for it.
 		/// </summary>
 		public List<McNodeGroup> GroupedBy()
-		=> GroupedBy((string)null);
+		=> GroupedBy(null);
     }
 }
 

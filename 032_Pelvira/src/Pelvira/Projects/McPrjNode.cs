@@ -78,7 +78,7 @@ namespace Pelvira.Projects
         public McNodeGroup GetGroup(string groupType)
         {
             // The cast picks the overload that takes a string as the second argument.
-            return GetGroup(groupType, (string)null);
+            return GetGroup(groupType, null);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ MgdProject = Auto
         /// <param name="desiredRoot">Желаемый корневой каталог.</param>
         /// <returns>Найден проект.</returns>
         public static McProject GetProject(GetPrjType CreateType, String desiredRoot)
-        { return GetProject((McDocument)null, CreateType, desiredRoot, string.Empty); }
+        { return GetProject(null, CreateType, desiredRoot, string.Empty); }
 
         /// <summary>
         /// Проверяет наличия проекта и создает.
@@ -51,6 +51,6 @@ MgdProject = Auto
         /// <param name="desiredRoot">Желаемый корневой каталог.</param>
         /// <returns>Проект, открытый в данном приложении.</returns>
         public static McProject GetProject(String desiredRoot)
-        { return McProjectManager.GetProject((McDocument)null, GetPrjType.Not, desiredRoot, string.Empty); }
+        { return McProjectManager.GetProject(null, GetPrjType.Not, desiredRoot, string.Empty); }
     }
 }
