@@ -110,17 +110,17 @@ public static class BimCvt
     // -- и неуправляемой технологиями --
     public static System.Drawing.Color convert(uint clr)
     {
-      if (clr == (uint) 4278190080U)
-        return System.Drawing.Color.FromArgb((int) byte.MaxValue, 0, 0, 0);
-      if (clr == (uint) 4261412864U)
-        return System.Drawing.Color.FromArgb((int) byte.MaxValue - 1, 0, 0, 0);
-      if (clr == (uint) 4244635648U)
-        return System.Drawing.Color.FromArgb((int) byte.MaxValue - 2, 0, 0, 0);
-      if (clr == (uint) 4227858432U)
-        return System.Drawing.Color.FromArgb((int) byte.MaxValue - 3, 0, 0, 0);
+      if (clr == 4278190080U)
+        return System.Drawing.Color.FromArgb(byte.MaxValue, 0, 0, 0);
+      if (clr == 4261412864U)
+        return System.Drawing.Color.FromArgb(byte.MaxValue - 1, 0, 0, 0);
+      if (clr == 4244635648U)
+        return System.Drawing.Color.FromArgb(byte.MaxValue - 2, 0, 0, 0);
+      if (clr == 4227858432U)
+        return System.Drawing.Color.FromArgb(byte.MaxValue - 3, 0, 0, 0);
       // For any other value only the low three bytes are read, so the top byte is dropped:
       // 0x00336699 gives R=0x99, G=0x66, B=0x33 with alpha 255.
-      return clr == (uint) 4194304000U ? System.Drawing.Color.FromArgb((int) byte.MaxValue - 5, 0, 0, 0) : System.Drawing.Color.FromArgb((int) (byte) clr, (int) (byte) ((uint) (ushort) clr >> 8), (int) (byte) (clr >> 16));
+      return clr == 4194304000U ? System.Drawing.Color.FromArgb(byte.MaxValue - 5, 0, 0, 0) : System.Drawing.Color.FromArgb((byte) clr, (byte) ((uint) (ushort) clr >> 8), (byte) (clr >> 16));
     }
     
     
@@ -290,7 +290,7 @@ public static class BimCvt
         {
           do
           {
-            *arr->At(local) = (int)enumerator.Current;
+            *arr->At(local) = enumerator.Current;
             ++local;
           }
           while (enumerator.MoveNext());
@@ -422,7 +422,7 @@ public static class BimCvt
         {
           do
           {
-            *arr->At(local) = (int)enumerator.Current;
+            *arr->At(local) = enumerator.Current;
             ++local;
           }
           while (enumerator.MoveNext());
@@ -443,7 +443,7 @@ public static class BimCvt
         {
           do
           {
-            *arr->At(local) = (int)enumerator.Current;
+            *arr->At(local) = enumerator.Current;
             ++local;
           }
           while (enumerator.MoveNext());
@@ -494,7 +494,7 @@ public static class BimCvt
       }
       else
       {
-        arr->Resize((long) pValues.Count, -1);
+        arr->Resize(pValues.Count, -1);
         int index = 0;
         using (IEnumerator<int> enumerator = pValues.GetEnumerator())
         {
