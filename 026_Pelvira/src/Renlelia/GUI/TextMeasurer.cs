@@ -80,7 +80,7 @@ namespace Renlelia.GUI
                 if (text[index] == '\t' && this.tabStep != 0.0f)
                     width = ((int)(width / this.tabStep) + 1) * this.tabStep;
                 else
-                    width += this.sizes[(int)text[index]];
+                    width += this.sizes[text[index]];
             }
             return width;
         }
@@ -99,7 +99,7 @@ namespace Renlelia.GUI
                 if (text[index] == '\t' && this.tabStep != 0.0f)
                     width = ((int)(width / this.tabStep) + 1) * this.tabStep;
                 else
-                    width += this.sizes[(int)text[index]];
+                    width += this.sizes[text[index]];
             }
 
             return width;
@@ -111,7 +111,7 @@ namespace Renlelia.GUI
         /// <param name="c">Символ для которого ищется длина.</param>
         public float GetWidth(char c)
         {
-            return this.sizes[(int)c];
+            return this.sizes[c];
         }
     }
 }

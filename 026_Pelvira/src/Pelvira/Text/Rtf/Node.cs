@@ -771,7 +771,7 @@ namespace Pelvira.Text.RTF
 			for (int i = 0; i < fragments.Count; i++)
 			{
 				res.fragments.Add( fragments[i].Clone() as Fragment);
-				( res.fragments[i] as Fragment).Parent = res;
+				res.fragments[i].Parent = res;
 			}
 			return res;
 		}
