@@ -105,7 +105,7 @@ namespace Pelvira
             if(ptr0!=null) m_pSeId = Module1.isd(ptr0,subentId.m_pSeId);
             else m_pSeId = null;
           } catch {
-            Module1.delete((void*)ptr0,48);
+            Module1.delete(ptr0,48);
             throw;
           }
         } else {
@@ -114,7 +114,7 @@ namespace Pelvira
             if(ptr1!=null) m_pSeId = Module1.isd(ptr1);
             else m_pSeId = null;
           } catch {
-            Module1.delete((void*)ptr1,48);
+            Module1.delete(ptr1,48);
             throw;
           }
         }
@@ -126,7 +126,7 @@ namespace Pelvira
           if(ptr2!=null) m_pSeId = Module1.isd(ptr2);
           else m_pSeId = null;
         } catch {
-          Module1.delete((void*)ptr2,48);
+          Module1.delete(ptr2,48);
           throw;
         }
         System.GC.KeepAlive(this);
@@ -140,7 +140,7 @@ namespace Pelvira
           if(ptr3!=null) m_pSeId = Module1.isd(ptr3,mcSeId);
           else m_pSeId = null;
         } catch {
-          Module1.delete((void*)ptr3,48);
+          Module1.delete(ptr3,48);
           throw;
         }
         System.GC.KeepAlive(this);
@@ -199,7 +199,7 @@ namespace Pelvira
             if(ptr4!=null) m_pComplexId = Module1.ilb(ptr4,complexId.m_pComplexId);
             else m_pComplexId = null;
           } catch {
-            Module1.delete((void*)ptr4,136);
+            Module1.delete(ptr4,136);
             throw;
           }
         } else {
@@ -208,7 +208,7 @@ namespace Pelvira
             if(ptr5!=null) m_pComplexId = Module1.ilb(ptr5);
             else m_pComplexId = null;
           } catch {
-            Module1.delete((void*)ptr5,136);
+            Module1.delete(ptr5,136);
             throw;
           }
         }
@@ -220,7 +220,7 @@ namespace Pelvira
           if(ptr6!=null) m_pComplexId = Module1.ilb(ptr6);
           else m_pComplexId = null;
         } catch {
-          Module1.delete((void*)ptr6,136);
+          Module1.delete(ptr6,136);
           throw;
         }
         System.GC.KeepAlive(this);
@@ -231,7 +231,7 @@ namespace Pelvira
           if(ptr7!=null) m_pComplexId = Module1.ilb(ptr7,Id);
           else m_pComplexId = null;
         } catch {
-          Module1.delete((void*)ptr7,136);
+          Module1.delete(ptr7,136);
           throw;
         }
         System.GC.KeepAlive(this);
@@ -242,7 +242,7 @@ namespace Pelvira
           // The native state is released before the memory is freed; reversing the order would
           // touch freed memory.
           Module1.fsk(id1);
-          Module1.delete((void*)id1,136);
+          Module1.delete(id1,136);
         }
         // Nulling the field makes a repeated Dispose do nothing.
         m_pComplexId = null;

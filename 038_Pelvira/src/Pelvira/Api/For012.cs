@@ -106,7 +106,7 @@ namespace Pelvira.Geometry
     public partial class Point3dOnCurve
     {
         /// <summary>A point on no curve yet (GetClosestPointTo fills it).</summary>
-        public Point3dOnCurve() : this((Curve3d)null) { }
+        public Point3dOnCurve() : this(null) { }
     }
 
     public partial class EntityGeometry

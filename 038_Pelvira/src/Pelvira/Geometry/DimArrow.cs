@@ -64,7 +64,7 @@ namespace Pelvira.Geometry
 			get
 			{
 				LineSeg3d res = new LineSeg3d((McGeLineSeg3d*)m_pUmObj, GeEntityDelFlag.kReference);
-				res.m_pExtGeomCnt = (GeEntity3d)this;
+				res.m_pExtGeomCnt = this;
 				return res;
 			}
 		}

@@ -79,7 +79,7 @@ namespace Pelvira.Geometry
 
 		public override string ToString()
 		{
-			return ToString((IFormatProvider)null);
+			return ToString(null);
 		}
 	}
 }

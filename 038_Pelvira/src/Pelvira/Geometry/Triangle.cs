@@ -19,7 +19,7 @@ namespace Pelvira.Geometry
         {
             // Returns the wrapped native pointer without a copy; it is valid only while this
             // wrapper is alive and not disposed.
-            return (mcsTriangle*)((void*)inTr.m_pUmObj);
+            return (mcsTriangle*)inTr.m_pUmObj;
         }
 
 		/// <summary>
