@@ -57,15 +57,15 @@ namespace Pelvira.CustomObjectBase.Serialization
     public virtual Pelvira.hresult OnMcSerialization( Pelvira.McSerializationInfo info)
     {
       // Major 1 is the only version OnMcDeserialization accepts; Minor is read but not checked.
-      info.Add("Major", (int) 1);
-      info.Add("Minor", (int) 0);
+      info.Add("Major", 1);
+      info.Add("Minor", 0);
       bool b = false;
       b = (object) null == ((object) m_WrappedObject);
       info.Add("isObjNull", b);
       if (!b){
         info.Add("WrappedObject", m_WrappedObject);
       }
-      return (Pelvira.hresult) 0;
+      return Pelvira.hresult.s_Ok;
     }
     /// <summary>
     /// Method of Pelvira.IMcSerializable
@@ -95,7 +95,7 @@ namespace Pelvira.CustomObjectBase.Serialization
       {
         info.GetValue("WrappedObject", out m_WrappedObject);
       }
-      return (Pelvira.hresult) 0;
+      return Pelvira.hresult.s_Ok;
     }
   }
 }
