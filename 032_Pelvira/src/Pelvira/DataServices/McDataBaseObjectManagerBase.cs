@@ -67,7 +67,7 @@ namespace Pelvira.DataServices
         /// </summary>
         public virtual hresult CreateTemplate(Element element, IWin32Window parentForm)
         {
-            return (hresult)(-2147467259); //E_FAIL
+            return hresult.e_Fail;
         }
 
         /// <summary>By default an element cannot be placed: E_FAIL. Derived managers override this.</summary>

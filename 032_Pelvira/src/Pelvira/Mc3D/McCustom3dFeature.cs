@@ -158,7 +158,7 @@ namespace Pelvira.Mc3D
         public override hresult OnEdit(Point3d pnt, McEntity.EditFlags lFlag)
         {
             if ((DbEntity.StatusFlags & McDbObjectStateFlags.Editing) != 0)
-                return (hresult)(-2147467263);
+                return hresult.e_NotImplemented;
 
             return base.OnEdit(pnt, lFlag);
         }
@@ -187,7 +187,7 @@ namespace Pelvira.Mc3D
 
         public virtual hresult OnSetProfileID(McObjectId idProfile)
         {
-            return (hresult)(-2147467263);
+            return hresult.e_NotImplemented;
         }
 
         public virtual McObjectId OnGetProfileID()

@@ -99,7 +99,7 @@ namespace Pelvira.Objects
         public override hresult write(McStream stream)
         {
             if (stream == null)
-                return (hresult)(-2147024809); //E_INVALIDARG
+                return hresult.e_InvalidArg;
 
             // The GUID is written before the extension data so that read can create the extension
             // before reading that data.
@@ -114,7 +114,7 @@ namespace Pelvira.Objects
         public override hresult read(McStream stream)
         {
             if (stream == null)
-                return (hresult)(-2147024809); //E_INVALIDARG
+                return hresult.e_InvalidArg;
 
             short nMajor = 0;
             short nMinor = 0;
@@ -132,7 +132,7 @@ namespace Pelvira.Objects
 
             // On failure the version block end is not consumed, and E_FAIL is returned.
             if (!m_NativeExtEnt.read(stream).IsSuccess())
-                return (hresult)(-2147467259); //E_FAIL
+                return hresult.e_Fail;
 
             stream.ReadVersionBlockEnd();
             return hresult.s_Ok;
