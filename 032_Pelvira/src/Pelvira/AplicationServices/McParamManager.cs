@@ -179,9 +179,9 @@ namespace Pelvira.AplicationServices
     /// <summary>
     /// true means the call came from Dispose; false means it came from the finalizer.
     /// </summary>
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -254,9 +254,9 @@ namespace Pelvira.AplicationServices
     private void DisposeUnManaged()
     {
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -586,9 +586,9 @@ SidebarCreated = 33,
       // The finalizer path clears the same reference as an explicit Dispose.
       DisposeManaged();
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -631,9 +631,9 @@ SidebarCreated = 33,
     {
       DisposeManaged();
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -683,9 +683,9 @@ SidebarCreated = 33,
     {
       DisposeManaged();
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -749,9 +749,9 @@ SidebarCreated = 33,
     {
       DisposeManaged();
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -799,9 +799,9 @@ SidebarCreated = 33,
     {
       DisposeManaged();
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }
@@ -864,9 +864,9 @@ SidebarCreated = 33,
     private void DisposeUnManaged()
     {
     }
-    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected void Dispose([In] [MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if ((!A_0))
+      if ((!disposing))
       {
         this.DisposeUnManaged();
       }

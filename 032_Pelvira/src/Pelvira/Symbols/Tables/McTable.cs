@@ -238,7 +238,7 @@ namespace Pelvira.Symbols.Tables
             /// <summary>
             /// Nothing to release. The owner table is not disposed by this wrapper.
             /// </summary>
-            protected virtual void Dispose(bool A_0)
+            protected virtual void Dispose(bool disposing)
             {
             }
 
@@ -362,7 +362,7 @@ namespace Pelvira.Symbols.Tables
             /// <summary>
             /// Empty. Disposing a Row neither disposes its cells collection nor the table.
             /// </summary>
-            protected virtual void Dispose(bool A_0)
+            protected virtual void Dispose(bool disposing)
             {
             }
 
@@ -481,7 +481,7 @@ namespace Pelvira.Symbols.Tables
 				}
 				#region IDisposable Members
 
-				protected virtual void Dispose(bool A_0)
+				protected virtual void Dispose(bool disposing)
 				{                                                     
 				}
 
@@ -661,7 +661,7 @@ namespace Pelvira.Symbols.Tables
         
             #region IDisposable Members
 
-            protected virtual void Dispose(bool A_0)
+            protected virtual void Dispose(bool disposing)
             {
             }
 
@@ -753,7 +753,7 @@ namespace Pelvira.Symbols.Tables
 
             #region IDisposable Members
 
-            protected virtual void Dispose(bool A_0)
+            protected virtual void Dispose(bool disposing)
             {
             }
 
@@ -825,7 +825,7 @@ namespace Pelvira.Symbols.Tables
 				object IEnumerator.Current { get { return new Column(owner, position); } }
                 #region IDisposable Members
 
-                protected virtual void Dispose(bool A_0)
+                protected virtual void Dispose(bool disposing)
                 {
                 }
 
@@ -971,7 +971,7 @@ namespace Pelvira.Symbols.Tables
         
             #region IDisposable Members
 
-            protected virtual void Dispose(bool A_0)
+            protected virtual void Dispose(bool disposing)
             {
             }
 
@@ -1055,7 +1055,7 @@ namespace Pelvira.Symbols.Tables
 
                 #region IDisposable Members
 
-                protected virtual void Dispose(bool A_0)
+                protected virtual void Dispose(bool disposing)
                 {
                 }
 
@@ -1271,7 +1271,7 @@ namespace Pelvira.Symbols.Tables
 			#endregion
 			#region IDisposable Members
 
-            protected virtual void Dispose(bool A_0)
+            protected virtual void Dispose(bool disposing)
             {
             }
 
