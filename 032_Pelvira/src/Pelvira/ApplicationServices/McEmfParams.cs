@@ -80,7 +80,7 @@ namespace Pelvira.ApplicationServices
         }
         private unsafe void ReleaseNative()
         {
-            Module1.delete((void*)m_pUmObj, 64u);
+            Module1.delete(m_pUmObj, 64u);
             GC.KeepAlive(this);
         }
         public unsafe bool UseColor
@@ -104,7 +104,7 @@ namespace Pelvira.ApplicationServices
         {
             if (disposing)
             {
-                Module1.delete((void*)m_pUmObj, 64u);
+                Module1.delete(m_pUmObj, 64u);
                 GC.KeepAlive(this);
             }
             else

@@ -86,12 +86,12 @@ public partial class McCxImage : System.ICloneable, Pelvira.IMcSerializable, Pel
   }
   public virtual unsafe hresult write(McStream stream) {
     // The true flag is passed to the native serializer; read takes no such flag.
-    int res_ = Module1.SerializeCxImage(m_pImage, (IMcsStream*)stream.m_pS, true);
+    int res_ = Module1.SerializeCxImage(m_pImage, stream.m_pS, true);
     GC.KeepAlive(this);
     return (hresult)res_;
   }
   public virtual unsafe hresult read(McStream stream) {
-    int res_ = Module1.UnserializeCxImage(m_pImage, (IMcsStream*)stream.m_pS);
+    int res_ = Module1.UnserializeCxImage(m_pImage, stream.m_pS);
     GC.KeepAlive(this);
     return (hresult)res_;
   }

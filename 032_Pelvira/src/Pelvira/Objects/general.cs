@@ -79,7 +79,7 @@ namespace Pelvira.Objects
 				if (num != null)
 				{
 					Module1.acqe((NativeSlot101*)num);
-					Module1.delete((void*)num, 8uL);
+					Module1.delete(num, 8uL);
 					m_pCalc = null;
 				}
 				// Keeps this object alive until the native release has finished.
@@ -301,7 +301,7 @@ namespace Pelvira.Objects
 					// leaks.
 					if (!flag)
 					{
-						Module1.acku((void*)p);
+						Module1.acku(p);
 					}
 				}
 				// A failed allocation still yields a wrapper, around a null pointer.

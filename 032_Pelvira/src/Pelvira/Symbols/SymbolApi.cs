@@ -342,7 +342,7 @@ Destructor();
 					System.Collections.Generic.List<int> tmpSegItems = tmpList.m_SegmentsId;
 					// Each read of Current creates a new McBLSegment over the shared native
 					// pointer.
-					return new McBLSegment(tmpList.m_pPtr.NativePointer,tmpSegItems[(int)position]);
+					return new McBLSegment(tmpList.m_pPtr.NativePointer,tmpSegItems[position]);
 				}
 				catch(IndexOutOfRangeException)
 				{
@@ -368,7 +368,7 @@ Destructor();
 			System.Collections.Generic.List<int> tmpSegItems = this.m_SegmentsId;
 			// The index selects a stored segment ID, not the segment itself. With m_SegmentsId =
 			// [4, 7], index 1 wraps segment 7. An index outside 0..Count-1 throws from List<int>.
-			return new McBLSegment(m_pPtr.NativePointer,tmpSegItems[(int)index]);
+			return new McBLSegment(m_pPtr.NativePointer,tmpSegItems[index]);
 		}
 		/// <summary>
 		/// Other .NET languages see this indexer under the name "Segment".
@@ -379,7 +379,7 @@ Destructor();
 			get
 			{
 				System.Collections.Generic.List<int> tmpSegItems = this.m_SegmentsId;
-				return new McBLSegment(m_pPtr.NativePointer,tmpSegItems[(int)index]);
+				return new McBLSegment(m_pPtr.NativePointer,tmpSegItems[index]);
 			}
 		}
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)

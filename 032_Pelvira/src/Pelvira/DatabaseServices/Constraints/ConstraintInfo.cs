@@ -78,7 +78,7 @@ namespace Pelvira.DatabaseServices.Constraints
 			finally
 			{
 				if (!constructed)
-					Module1.delete((void*)_tmpCI, 0x298UL);
+					Module1.delete(_tmpCI, 0x298UL);
 			}
 
 			// Keeps this object reachable until the native calls above have finished.
@@ -96,7 +96,7 @@ namespace Pelvira.DatabaseServices.Constraints
 				// the constructor.
 				Module1.ubu(pNativeCI);
 				// The size passed here must match the 0x298 used in the constructor.
-				Module1.delete((void*)pNativeCI, 0x298UL);
+				Module1.delete(pNativeCI, 0x298UL);
 				this._pNativeCI = null;
 			}
 			GC.KeepAlive(this);
