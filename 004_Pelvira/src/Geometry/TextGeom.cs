@@ -40,7 +40,7 @@ namespace Pelvira.Geometry
                         Marshal.FreeHGlobal((IntPtr) local1);
                     }
                 }
-                this.m_pUmObj = (void*) textPtr;
+                this.m_pUmObj = textPtr;
                 GC.KeepAlive(this);
                 flag = true;
             }
@@ -68,7 +68,7 @@ namespace Pelvira.Geometry
                 {
                     throw new _l("Исключение в конструкторе объекта типа " + base.GetType().ToString());
                 }
-                this.m_pUmObj = (void*) inTxt;
+                this.m_pUmObj = inTxt;
                 flag = true;
             }
             finally
@@ -104,10 +104,10 @@ namespace Pelvira.Geometry
                         Marshal.FreeHGlobal((IntPtr) local1);
                     }
                 }
-                this.m_pUmObj = (void*) textPtr;
+                this.m_pUmObj = textPtr;
                 if (inTxt != null)
                 {
-                    textPtr->Copy((void*) inTxt);
+                    textPtr->Copy(inTxt);
                 }
                 GC.KeepAlive(this);
                 flag = true;

@@ -29,7 +29,7 @@ namespace Pelvira.Parser
                 {
                     // Reads through the parent indexer on every access instead of caching, so it
                     // returns whatever is stored at index now.
-                    var result = (T)parent[index];
+                    var result = parent[index];
                     GC.KeepAlive(this);
                     return result;
                 }
