@@ -150,24 +150,14 @@ namespace Pelvira.CustomObjectBase
       temp = cc.ClassID;
       info.AddValue("db_TypeID", temp);
 
-      var t = cc.DbEntity.Color;
-      info.AddValue("db_Color", t);
-      var s = cc.DbEntity.Layer;
-      info.AddValue("db_Layer", s);
-      var i = cc.DbEntity.LineType;
-      info.AddValue("db_LineType", i);
-      {
-        var temp1 = cc.DbEntity.LineTypeName;
-        info.AddValue("db_LineTypeName", temp1);
-      }
-      var d = cc.DbEntity.LineTypeScale;
-      info.AddValue("db_LineTypeScale", d);
-      var i1 = cc.DbEntity.LineWeight;
-      info.AddValue("db_LineWeight", i1);
-      double d1 = cc.DbEntity.Scale;
-      info.AddValue("db_Scale", d1);
-      var d2 = cc.DbEntity.DScale;
-      info.AddValue("db_DScale", d2);
+      info.AddValue("db_Color", cc.DbEntity.Color);
+      info.AddValue("db_Layer", cc.DbEntity.Layer);
+      info.AddValue("db_LineType", cc.DbEntity.LineType);
+      info.AddValue("db_LineTypeName", cc.DbEntity.LineTypeName);
+      info.AddValue("db_LineTypeScale", cc.DbEntity.LineTypeScale);
+      info.AddValue("db_LineWeight", cc.DbEntity.LineWeight);
+      info.AddValue("db_Scale", cc.DbEntity.Scale);
+      info.AddValue("db_DScale", cc.DbEntity.DScale);
     }
   }
 }
