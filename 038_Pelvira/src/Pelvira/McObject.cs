@@ -63,10 +63,7 @@ namespace Pelvira
 			McObject obj = Cast(typeof(T), nativeObjPtr);
 			if (obj == null && _throw)
 			{
-				var t = typeof(T);
-				var p = " to ";
-				var fromType = this.GetType();
-				throw new System.InvalidCastException("Can not convert " + fromType + p + t);
+				throw new System.InvalidCastException("Can not convert " + this.GetType() + " to " + typeof(T));
 			}
 			return (T)(object)obj;
 		}
