@@ -161,8 +161,7 @@ namespace Renlelia.GUI.Controls.McsPropertyGrid.Secondary
                 foreach (var v in propertyValues)
                 {
                     // Each item shows the converter's string form but carries the original value.
-                    var vm = new ComboBoxMcsPropertyEditor.ValueContainer(Util.ObjectToString(McsTypeConverterManager.ConvertToInUIEditor(_property, v)), v);
-                    cb.Items.Add(vm);
+                    cb.Items.Add(new ComboBoxMcsPropertyEditor.ValueContainer(Util.ObjectToString(McsTypeConverterManager.ConvertToInUIEditor(_property, v)), v));
                 }
                 return true;
             }
