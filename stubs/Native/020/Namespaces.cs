@@ -1,4 +1,4 @@
-// Stand-in for namespaces of the native product that 020's TestTool.2.cs and CommandLine.cs import with `using` but
+// Stand-in for namespaces of the native product that 020's TestTool.cs and CommandLine.cs import with `using` but
 // that hold nothing this repo builds: declared empty so the imports resolve.
 
 namespace Pelvira.AXModel { }
