@@ -73,7 +73,7 @@ internal partial class SysVarNative
         int variablePrimaryTypeID = GetVariablePrimaryTypeID(name);
         switch (variablePrimaryTypeID)
         {
-            case 280:
+            case (int)Variable.PrimaryTypeInfo.kRtInt8:
                 {
                     if (!sbyte.TryParse(value, out var result10))
                     {
@@ -82,7 +82,7 @@ internal partial class SysVarNative
 
                     return result10;
                 }
-            case 290:
+            case (int)Variable.PrimaryTypeInfo.kRtBool:
                 // 0/1 and capitalised True/False are normalised first; other text goes to
                 // bool.TryParse, which ignores case.
                 if (value == "0" || value == "False") value = "false";
@@ -93,7 +93,7 @@ internal partial class SysVarNative
                 }
 
                 return result8;
-            case 5010:
+            case (int)Variable.PrimaryTypeInfo.kRtInt32:
                 {
                     int result3;
                     // A 0x or 0X prefix is read as hex, e.g. "0x1F" gives 31; otherwise the
@@ -111,16 +111,16 @@ internal partial class SysVarNative
                     }
                     return result3;
                 }
-            case 5003:
+            case (int)Variable.PrimaryTypeInfo.kRtInt16:
                 if (!short.TryParse(value, out var result4))
                 {
                     result4 = 0;
                 }
 
                 return result4;
-            case 5004:
-            case 5001:
-            case 5008:
+            case (int)Variable.PrimaryTypeInfo.kRtAngle:
+            case (int)Variable.PrimaryTypeInfo.kRtDouble:
+            case (int)Variable.PrimaryTypeInfo.kRtOrient:
                 {
                     // en-US parsing fixes the decimal point as '.', so "1.5" is read the same way
                     // under any UI culture.
