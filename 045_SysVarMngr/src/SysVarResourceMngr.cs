@@ -381,8 +381,6 @@ namespace SysVarMngr
         /// </summary>
         public static Object GetVariableInitValue(String name)
         {
-            Object retVal = null;
-
             if (listSysVarData.ContainsKey(name))
             {
                 SysVarData data = listSysVarData[name];
@@ -390,9 +388,7 @@ namespace SysVarMngr
                     return data.DefValue;
             }
 
-            retVal = SysVarResourceMngr.GetValueObjectByValueString(name, "");
-
-            return retVal;
+            return SysVarResourceMngr.GetValueObjectByValueString(name, "");
         }
 
         /// <summary>
@@ -407,11 +403,7 @@ namespace SysVarMngr
 
         public static Object GetVariableValue(String name)
         {
-            Object retVal = null;
-
-            retVal = SysVarNative.GetVariableValue(name);
-
-            return retVal;
+            return SysVarNative.GetVariableValue(name);
         }
 
         /// <summary>
@@ -419,11 +411,7 @@ namespace SysVarMngr
         /// </summary>
         public static bool SetVariableValue(String name, Object value)
         {
-            bool retVal = false;
-
-            retVal = SysVarNative.SetVariableValue(name, value);
-
-            return retVal;
+            return SysVarNative.SetVariableValue(name, value);
         }
 
         /// <summary>
