@@ -244,7 +244,7 @@ namespace SystemVariable
                 {
                     // Both operands compare to the same code, so only PrimaryType 5009 selects the
                     // 3D layout.
-                    if (_sysvar.PrimaryType == 5009 || _sysvar.PrimaryType == 5009)
+                    if (_sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Point3d || _sysvar.PrimaryType == (int)Variable.PrimaryTypeInfo.Point3d)
                     {
                         _lblZ.Visible = true;
                         _tbZ.Visible = true;

@@ -268,7 +268,7 @@ namespace SystemVariable
                 }
                 comboBoxItemWidthMin += 10;
                 //
-                if (_sysvar.Range != null || _sysvar.PrimaryType == (int)HostMgd.Runtime.LispDataType.Text || (int)_sysvar.SecondaryType == 279)
+                if (_sysvar.Range != null || _sysvar.PrimaryType == (int)HostMgd.Runtime.LispDataType.Text || _sysvar.SecondaryType == Variable.SecondaryTypeInfo.String)
                 {
                     comboBox.DropDownStyle = ComboBoxStyle.DropDown;
                     //

@@ -180,7 +180,7 @@ namespace SystemVariable {
             Variable.SecondaryTypeInfo secondType=sysvar.SecondaryType;
             // Primary type 5011 or the kColor secondary type selects the colour swatch; anything
             // else is shown as text.
-            if(primType == 5011 || secondType == Variable.SecondaryTypeInfo.kColor) {
+            if(primType == (int)ResultBufferTypes.Color || secondType == Variable.SecondaryTypeInfo.kColor) {
                 // Reuses an existing ViewerColor and only reloads its data, which leaves control
                 // null so no handlers are added twice.
                 if(_currentControl == null || _currentControl.GetType() != typeof(ViewerColor)) control=new ViewerColor(sysvar);
