@@ -141,8 +141,8 @@ namespace SymbolsTests
                                     // Every column is applied as a parameter so the object matches
                                     // the row's size variant. snam collects the same name=value
                                     // pairs for the failure message.
-                                    param_obj.Change(new ExValue(Colname[j], (object)tableData.GetCell(i, j)), true);
-                                    snam= snam+Colname[j] + "="+((object)tableData.GetCell(i, j)).ToString()+";";
+                                    param_obj.Change(new ExValue(Colname[j], tableData.GetCell(i, j)), true);
+                                    snam= snam+Colname[j] + "="+tableData.GetCell(i, j).ToString()+";";
                                 }
                                 
                                 /* Координаты */
@@ -279,7 +279,7 @@ namespace SymbolsTests
                                     {
                                         string code = "";
                                         foreach (int selectedCol in paramList)
-                                        {code = code + ((object)tableData.GetCell(i, selectedCol)).ToString()+"/";}
+                                        {code = code + tableData.GetCell(i, selectedCol).ToString()+"/";}
                                         if (!code.Equals(prevPr))
                                         {prevPr = code; startRow = i;}
                                     }
@@ -293,11 +293,11 @@ namespace SymbolsTests
                                         for (int c = 0; c < paramList.Count; c++)
                                         {
                                             /* Добавление таблицы параметров  */
-                                             param_obj.Change(new ExValue(Colname[c], (object)tableData.GetCell(i, paramList[c])), true);
+                                             param_obj.Change(new ExValue(Colname[c], tableData.GetCell(i, paramList[c])), true);
                                              // The code string joins the included values with '/'.
                                              // Consecutive rows with the same code are treated as
                                              // one variant and placed only once.
-                                             code = code + ((object)tableData.GetCell(i, paramList[c])).ToString()+"/";
+                                             code = code + tableData.GetCell(i, paramList[c]).ToString()+"/";
                                         }
                                         
                                         if (!code.Equals(prevPr))

@@ -52,9 +52,9 @@ namespace SymbolsTests
 			Point3d crossingPoint = new Point3d();
 			// This is the determinant of the system. Its sign cancels out because both x and y are
 			// divided by it.
-			var z = (double)(a1 * b2 - b1 * a2);
-			var x = (double)(-c1 * b2 + b1 * c2);
-			var y = (double)(-a1 * c2 + c1 * a2);
+			var z = a1 * b2 - b1 * a2;
+			var x = -c1 * b2 + b1 * c2;
+			var y = -a1 * c2 + c1 * a2;
 			crossingPoint.X = (x / z);
 			crossingPoint.Y = (y / z);
 
@@ -846,7 +846,7 @@ namespace SymbolsTests
 						kk.BeforeCutGeometry.Clear();
 						for (int i = 0; i < mt1.Entity.GeometryCache.Count; i++)
 						{
-							McContext.ShowNotification("count ent list " + ((int)mt1.Entity.GeometryCache.Count).ToString() + ", geo " + ((int)i).ToString() + "  " + mt1.Entity.GeometryCache[i].GeometryType.ToString());
+							McContext.ShowNotification("count ent list " + mt1.Entity.GeometryCache.Count.ToString() + ", geo " + i.ToString() + "  " + mt1.Entity.GeometryCache[i].GeometryType.ToString());
 							kk.BeforeCutGeometry.Add(mt1.Entity.GeometryCache[i]);
 						}
 
