@@ -2614,7 +2614,7 @@ namespace SystemVariable
             {
                 // Rounding 2π to 14 places keeps a stored 6.28318530717959 from being wrapped to a
                 // tiny remainder.
-                if (Math.Abs(x) > (double)Math.Round(2 * Math.PI, 14))
+                if (Math.Abs(x) > Math.Round(2 * Math.PI, 14))
                     x = x % (2 * Math.PI);
 
                 double deg = (180 * x) / Math.PI;
