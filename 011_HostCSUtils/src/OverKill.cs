@@ -229,7 +229,7 @@ namespace HostCSUtils
 
             // Stored as a double; the dialog path overwrites it with its own value, which starts
             // at 0.001.
-            OverKillParam.Add("tolerance", (double)(0.0));
+            OverKillParam.Add("tolerance", 0.0);
             OverKillParam.Add("color", false);
             OverKillParam.Add("layer", false);
             OverKillParam.Add("linetype", false);
