@@ -477,8 +477,7 @@ namespace DWGConverter
             // Example: "abc---->xyz" gives "xyz".
             int index = source.IndexOf(separator);
             index += sepLength;
-            string str = source.Remove(0, index);
-            return str;
+            return source.Remove(0, index);
         }
 
         // Возвращает часть строки до разделителя
@@ -486,8 +485,7 @@ namespace DWGConverter
         {
             // Example: "abc---->xyz" gives "abc".
             int index = source.IndexOf(separator);
-            string str = source.Remove(index, source.Length - index);
-            return str;
+            return source.Remove(index, source.Length - index);
         }
 
         // Перекодирует строку из одной кодовой страницы в другую
@@ -501,8 +499,7 @@ namespace DWGConverter
 
         protected void printMsg(string inMsg, string outStr)
         {
-            string msg = "\n" + inMsg + " -> " + outStr;
-            ed.WriteMessage(msg);
+            ed.WriteMessage("\n" + inMsg + " -> " + outStr);
         }
 
         // Получить Id объектов по названию класса
