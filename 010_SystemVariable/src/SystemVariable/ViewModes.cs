@@ -489,9 +489,7 @@ namespace SystemVariable
                          orderby dataOne.Name
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortModeZtoA(Data[] data)
@@ -500,9 +498,7 @@ namespace SystemVariable
                          orderby dataOne.Name descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -514,9 +510,7 @@ namespace SystemVariable
                          orderby dataOne.Rank descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortLeastPopular(Data[] data)
@@ -525,9 +519,7 @@ namespace SystemVariable
                          orderby dataOne.Rank ascending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -539,9 +531,7 @@ namespace SystemVariable
                          orderby dataOne.TimeWhenChanged descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortLeastRecent(Data[] data)
@@ -550,9 +540,7 @@ namespace SystemVariable
                          orderby dataOne.TimeWhenChanged ascending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -565,9 +553,7 @@ namespace SystemVariable
                          orderby dataOne.IsPinned ascending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -580,9 +566,7 @@ namespace SystemVariable
                          orderby dataOne.IsPinned descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortNotTrackedFirst(Data[] data)
@@ -591,9 +575,7 @@ namespace SystemVariable
                          orderby dataOne.IsTracked ascending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortTrackedFirst(Data[] data)
@@ -602,9 +584,7 @@ namespace SystemVariable
                          orderby dataOne.IsTracked descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -617,9 +597,7 @@ namespace SystemVariable
                          orderby dataOne.TrackStatus descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
 
@@ -629,9 +607,7 @@ namespace SystemVariable
                          orderby dataOne.IsHidden ascending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortHiddenFirst(Data[] data)
@@ -640,9 +616,7 @@ namespace SystemVariable
                          orderby dataOne.IsHidden descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
 
@@ -652,9 +626,7 @@ namespace SystemVariable
                          orderby dataOne.IsReadOnly ascending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortReadOnlyFirst(Data[] data)
@@ -663,9 +635,7 @@ namespace SystemVariable
                          orderby dataOne.IsReadOnly descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
 
@@ -678,9 +648,7 @@ namespace SystemVariable
                          orderby Utility.ConvertStorageToStorageMode(dataOne.Storage) descending
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
         private static Data[] sortDataBySortStorageReverse(Data[] data)
@@ -689,9 +657,7 @@ namespace SystemVariable
                          orderby Utility.ConvertStorageToStorageMode(dataOne.Storage)
                          select dataOne;
 
-            Data[] dataFinal = result.ToArray();
-
-            return dataFinal;
+            return result.ToArray();
         }
 
 
@@ -710,9 +676,7 @@ namespace SystemVariable
             Data[] dataRegistry = GetDataByStorageMode(data, new ViewMode(ViewModeStorage.Modes.Registry));
             data = data.Except(dataRegistry).ToArray();
             // Registry items come first, then the remainder.
-            Data[] dataFinal = dataRegistry.Concat(data).ToArray();
-
-            return dataFinal;
+            return dataRegistry.Concat(data).ToArray();
         }
 
         /// <summary>
@@ -724,9 +688,7 @@ namespace SystemVariable
 
             Data[] dataSession = GetDataByStorageMode(data, new ViewMode(ViewModeStorage.Modes.Session));
             data = data.Except(dataSession).ToArray();
-            Data[] dataFinal = dataSession.Concat(data).ToArray();
-
-            return dataFinal;
+            return dataSession.Concat(data).ToArray();
         }
     }
 }
