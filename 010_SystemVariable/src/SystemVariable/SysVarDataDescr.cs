@@ -90,8 +90,7 @@ namespace SystemVariable {
             string descrKey="SysVar_"+name+"_Val_Alt_Desc_";
             string valueDescriptionAlt=SysVarDataDescr.resourceManager.GetString(descrKey+index.ToString(),resourceCulture);
             if(!string.IsNullOrEmpty(valueDescriptionAlt)) {
-                string[] valueDescr=valueDescriptionAlt.Split(new string[] {"; ", ";" }, StringSplitOptions.RemoveEmptyEntries);
-                return valueDescr;
+                return valueDescriptionAlt.Split(new string[] {"; ", ";" }, StringSplitOptions.RemoveEmptyEntries);
             }
             return null;
         }

@@ -1440,8 +1440,7 @@ namespace SystemVariable
 
         public static string GetDimStyleDescriptionByValue(Data sysvar, string value)
         {
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetDimStyleValueByDescription(Data sysvar, string descr)
@@ -1484,8 +1483,7 @@ namespace SystemVariable
 
         public static string GetTextStyleDescriptionByValue(Data sysvar, string value)
         {
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetTextStyleValueByDescription(Data sysvar, string descr)
@@ -1615,8 +1613,7 @@ namespace SystemVariable
 
         public static string GetTableStyleDescriptionByValue(Data sysvar, string value)
         {
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetTableStyleValueByDescription(Data sysvar, string descr)
@@ -1740,8 +1737,7 @@ namespace SystemVariable
 
         public static string GetDetailViewStyleDescriptionByValue(Data sysvar, string value)
         {
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetDetailViewStyleValueByDescription(Data sysvar, string descr)
@@ -1867,8 +1863,7 @@ namespace SystemVariable
 
         public static string GetSectionViewStyleDescriptionByValue(Data sysvar, string value)
         {
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetSectionViewStyleValueByDescription(Data sysvar, string descr)
@@ -1934,8 +1929,7 @@ namespace SystemVariable
                 }
             }
 
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetMaterialValueByDescription(Data sysvar, string descr)
@@ -1994,8 +1988,7 @@ namespace SystemVariable
 
         public static string GetLayoutDescriptionByValue(Data sysvar, string value)
         {
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetLayoutValueByDescription(Data sysvar, string descr)
@@ -2088,8 +2081,7 @@ namespace SystemVariable
                         return type_descr;
                 }
             }
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetVisualStyleValueByDescription(Data sysvar, string descr)
@@ -2174,8 +2166,7 @@ namespace SystemVariable
                     return value + " - " + type_descr;
                 }
             }
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetBlockValueByDescription(Data sysvar, string descr)
@@ -2251,8 +2242,7 @@ namespace SystemVariable
                     return value + " - " + type_descr;
                 }
             }
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetUCSValueByDescription(Data sysvar, string descr)
@@ -2328,8 +2318,7 @@ namespace SystemVariable
                         return type_descr;
                 }
             }
-            string strres = value;
-            return strres;
+            return value;
         }
 
         public static string GetViewportValueByDescription(Data sysvar, string descr)
@@ -2566,9 +2555,7 @@ namespace SystemVariable
 
         public static string GetPoint2dValueByDescription(Data sysvar, string descr)
         {
-            string strres = descr;
-
-            return strres;
+            return descr;
         }
 
         public static string GetPoint3dDescriptionByValue(Data sysvar, string value)
@@ -2596,9 +2583,7 @@ namespace SystemVariable
 
         public static string GetPoint3dValueByDescription(Data sysvar, string descr)
         {
-            string strres = descr;
-
-            return strres;
+            return descr;
         }
 
         /// <summary>
