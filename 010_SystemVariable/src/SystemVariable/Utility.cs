@@ -1445,9 +1445,7 @@ namespace SystemVariable
 
         public static string GetDimStyleValueByDescription(Data sysvar, string descr)
         {
-            string strres = "";
-            strres = descr;
-            return strres;
+            return descr;
         }
 
         public static string[] GetDimStyleValues(Data sysvar)
@@ -1488,9 +1486,7 @@ namespace SystemVariable
 
         public static string GetTextStyleValueByDescription(Data sysvar, string descr)
         {
-            string strres = "";
-            strres = descr;
-            return strres;
+            return descr;
         }
 
         public static string[] GetTextStyleValues(Data sysvar)
@@ -1618,9 +1614,7 @@ namespace SystemVariable
 
         public static string GetTableStyleValueByDescription(Data sysvar, string descr)
         {
-            string strres = "";
-            strres = descr;
-            return strres;
+            return descr;
         }
 
         public static string[] GetTableStyleValues(Data sysvar)
@@ -1742,9 +1736,7 @@ namespace SystemVariable
 
         public static string GetDetailViewStyleValueByDescription(Data sysvar, string descr)
         {
-            string strres = "";
-            strres = descr;
-            return strres;
+            return descr;
         }
 
         public static string[] GetDetailViewStyleValues(Data sysvar)
@@ -1868,9 +1860,7 @@ namespace SystemVariable
 
         public static string GetSectionViewStyleValueByDescription(Data sysvar, string descr)
         {
-            string strres = "";
-            strres = descr;
-            return strres;
+            return descr;
         }
 
         public static string[] GetSectionViewStyleValues(Data sysvar)
@@ -1993,9 +1983,7 @@ namespace SystemVariable
 
         public static string GetLayoutValueByDescription(Data sysvar, string descr)
         {
-            string strres = "";
-            strres = descr;
-            return strres;
+            return descr;
         }
 
         public static string[] GetLayoutValues(Data sysvar)
