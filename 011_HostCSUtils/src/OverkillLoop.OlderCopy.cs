@@ -19,7 +19,7 @@ namespace HostCSUtils
       public int objectsOnLockedLayer = 0;
       public double tol = 0;
       private Database db;
-      public ObjectInfo[] objectIDs;
+      public ObjectInfo[] objectInfos;
       private System.Collections.Generic.Dictionary<string, object> paramsToIgnore;
 
       public int mSelObjects = 0;
@@ -118,7 +118,7 @@ namespace HostCSUtils
                   ent.Unhighlight();
                   ed.UpdateScreen();
                   ent.Erase(true);
-                  objectIDs[pos].isErased = true;
+                  objectInfos[pos].isErased = true;
                   objectsErased++;
                   return;
                }
@@ -140,7 +140,7 @@ namespace HostCSUtils
          else
          {
             ent.Erase(true);
-            objectIDs[pos].isErased = true;
+            objectInfos[pos].isErased = true;
             objectsErased++;
             return;
          }
@@ -400,26 +400,26 @@ namespace HostCSUtils
          // already erased by an earlier pair, so an erased object is never compared again.
          for (int i = 0; i < mSelObjects; i++)
          {
-            if (objectIDs[i].isAccessible)
+            if (objectInfos[i].isAccessible)
             {
-               if (!objectIDs[i].isErased)
+               if (!objectInfos[i].isErased)
                {
                   // checking for duplicates
                   for (int j = 0; j < mSelObjects; j++)
                   {
-                     if (i != j && objectIDs[j].isAccessible)
+                     if (i != j && objectInfos[j].isAccessible)
                      {
-                        if (!objectIDs[j].isErased)
+                        if (!objectInfos[j].isErased)
                         {
                            //check if objects bounding boxes intersect
-                           if (objectIDs[i].IsInBBounds(objectIDs[j].minPoint, objectIDs[j].maxPoint) ||
-                               objectIDs[j].IsInBBounds(objectIDs[i].minPoint, objectIDs[i].maxPoint))
+                           if (objectInfos[i].IsInBBounds(objectInfos[j].minPoint, objectInfos[j].maxPoint) ||
+                               objectInfos[j].IsInBBounds(objectInfos[i].minPoint, objectInfos[i].maxPoint))
                            {
                               //open entities i and j
-                              Entity ent = (Entity)tr.GetObject(objectIDs[i].objID, OpenMode.ForRead, false);
-                              Entity ent1 = (Entity)tr.GetObject(objectIDs[j].objID, OpenMode.ForRead, false);
+                              Entity ent = (Entity)tr.GetObject(objectInfos[i].objID, OpenMode.ForRead, false);
+                              Entity ent1 = (Entity)tr.GetObject(objectInfos[j].objID, OpenMode.ForRead, false);
                               //check if objects IDs of objects i and j are different
-                              if (!(objectIDs[j].objID.Equals(objectIDs[i].objID)))
+                              if (!(objectInfos[j].objID.Equals(objectInfos[i].objID)))
                               {
                                  if (CompareParams(ent, ent1))
                                  {
@@ -458,7 +458,7 @@ namespace HostCSUtils
                                        {
                                           if (DBPointOverkill(ent, ent1, tol, ed, i, j) == 0)
                                           {
-                                             objectIDs[j].isErased = true;
+                                             objectInfos[j].isErased = true;
                                           }
                                        }
                                        else if ((ent.GetType() == typeof(Circle) && ent1.GetType() == typeof(Circle))
@@ -471,11 +471,11 @@ namespace HostCSUtils
                                              // once, because ent (slot i) was erased and must not
                                              // be compared against further objects.
                                              j = mSelObjects;
-                                             objectIDs[i].isErased = true;
+                                             objectInfos[i].isErased = true;
                                           }
                                           else if (result == 0)
                                           {
-                                             objectIDs[j].isErased = true;
+                                             objectInfos[j].isErased = true;
                                           }
                                        }
                                        else if ((ent.GetType() == typeof(Line) && ent1.GetType() == typeof(Line)) ||
@@ -518,7 +518,7 @@ namespace HostCSUtils
                                                 {
                                                    // Slot j is not marked erased here, so the erased
                                                    // polyline can still be opened in later iterations.
-                                                   // EraseEntity sets objectIDs[pos].isErased itself
+                                                   // EraseEntity sets objectInfos[pos].isErased itself
                                                    // when an erase happens.
                                                    EraseEntity(ent1, j);
                                                 }
@@ -562,29 +562,29 @@ namespace HostCSUtils
             using (tr = tm.StartTransaction()) //Start transaction
             {
                // begin the loop
-               objectIDs = new ObjectInfo[nSelObjects];
+               objectInfos = new ObjectInfo[nSelObjects];
                int k = 0; //k is index of objects for processing
                foreach (HostMgd.EditorInput.SelectedObject selection in psResult.Value)
                {
                   try
                   {
                      Entity ent = (Entity)tr.GetObject(selection.ObjectId, OpenMode.ForRead);
-                     objectIDs[k].isAccessible = true;
+                     objectInfos[k].isAccessible = true;
                      // Clears any pick-set highlight, so that only the object currently offered
                      // for deletion is highlighted.
                      ent.Unhighlight();
                      if (ent.GetType() == typeof(DBPoint) || ent.GetType() == typeof(Circle) || ent.GetType() == typeof(Arc) || ent.GetType() == typeof(Line) || ent.GetType() == typeof(Polyline))
                      {
-                        objectIDs[k].isErased = false;
-                        objectIDs[k].isModified = false;
-                        objectIDs[k].objID = selection.ObjectId;
+                        objectInfos[k].isErased = false;
+                        objectInfos[k].isModified = false;
+                        objectInfos[k].objID = selection.ObjectId;
                         // Unbounded entities keep default min/max points, which are then still
                         // used in the bounding-box overlap test.
-                        objectIDs[k].hasBounds = ent.Bounds.HasValue;
-                        if (objectIDs[k].hasBounds)
+                        objectInfos[k].hasBounds = ent.Bounds.HasValue;
+                        if (objectInfos[k].hasBounds)
                         {
-                           objectIDs[k].minPoint = ent.Bounds.Value.MinPoint;
-                           objectIDs[k].maxPoint = ent.Bounds.Value.MaxPoint;
+                           objectInfos[k].minPoint = ent.Bounds.Value.MinPoint;
+                           objectInfos[k].maxPoint = ent.Bounds.Value.MaxPoint;
                         }
                         k++;
                      }
@@ -597,7 +597,7 @@ namespace HostCSUtils
                         objectsOnLockedLayer++;
                      // A failed open keeps its slot, marked inaccessible, so OptimizeGeometry
                      // skips it while it still takes up an index.
-                     objectIDs[k].isAccessible = false;
+                     objectInfos[k].isAccessible = false;
                      k++;
                      continue;
                   }

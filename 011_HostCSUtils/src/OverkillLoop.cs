@@ -35,7 +35,7 @@ namespace HostCSUtils
         public int objectsOnLockedLayer;
         public double tol;
         private Database db;
-        public ObjectInfo[] objectIDs;
+        public ObjectInfo[] objectInfos;
         Dictionary<string, object> paramsToIgnore;
         public int mSelObjects;
 
@@ -108,7 +108,7 @@ namespace HostCSUtils
             if (EraseAll)
             {
                 ent.Erase();
-                objectIDs[pos].isErased = true;
+                objectInfos[pos].isErased = true;
                 objectsErased++;
                 return;//no need to do anything more
             }
@@ -143,7 +143,7 @@ namespace HostCSUtils
                         ent.Unhighlight();
                         ed.UpdateScreen();
                         ent.Erase();
-                        objectIDs[pos].isErased = true;
+                        objectInfos[pos].isErased = true;
                         objectsErased++;
                     }
                     else
@@ -442,22 +442,22 @@ namespace HostCSUtils
             for (int i = 0; i < mSelObjects; i++)
             {
                 //to ensure we are in a selected geometry
-                if (objectIDs[i].isAccessible && !objectIDs[i].isErased)
+                if (objectInfos[i].isAccessible && !objectInfos[i].isErased)
                 {
                     for (int j = 0; j < mSelObjects; j++)
                     {
                         // Erased and inaccessible slots are skipped on both sides, so an object
                         // flagged erased is never compared again.
-                        if (i!=j && objectIDs[j].isAccessible && !objectIDs[j].isErased)
+                        if (i!=j && objectInfos[j].isAccessible && !objectInfos[j].isErased)
                         {
                             //lets do an isinbound test
                             //in order to minimize the test performed we test the smallest object bounding box with the largest one
-                            if (objectIDs[i].IsInBBounds(objectIDs[j].minPoint, objectIDs[j].maxPoint) ||
-                                objectIDs[j].IsInBBounds(objectIDs[i].minPoint, objectIDs[i].maxPoint))
+                            if (objectInfos[i].IsInBBounds(objectInfos[j].minPoint, objectInfos[j].maxPoint) ||
+                                objectInfos[j].IsInBBounds(objectInfos[i].minPoint, objectInfos[i].maxPoint))
                             {
-                                Entity entI = tr.GetObject(objectIDs[i].objID, OpenMode.ForRead, false) as Entity;
-                                Entity entJ = tr.GetObject(objectIDs[j].objID, OpenMode.ForRead, false) as Entity;
-                                if (!objectIDs[j].objID.Equals(objectIDs[i].objID))//compares the objectIDs
+                                Entity entI = tr.GetObject(objectInfos[i].objID, OpenMode.ForRead, false) as Entity;
+                                Entity entJ = tr.GetObject(objectInfos[j].objID, OpenMode.ForRead, false) as Entity;
+                                if (!objectInfos[j].objID.Equals(objectInfos[i].objID))//compares the objectIDs
                                 {
                                     if (!CompareParams(entI, entJ))//here we need the entities with the data
                                     {
@@ -514,7 +514,7 @@ namespace HostCSUtils
                                         objTypeExc = DBPointOverkill(entI, entJ, tol, ed, i, j);
                                         if (objTypeExc == 0)
                                         {
-                                            objectIDs[j].isErased = true;
+                                            objectInfos[j].isErased = true;
                                             entI.Dispose();
                                             entJ.Dispose();
                                             continue;//objTypeExc means objType excecuted and this is the UNO exc, everything returns 0 because it was erased
@@ -535,14 +535,14 @@ namespace HostCSUtils
                                             // ends the inner loop. Flagging i keeps it out of
                                             // every later pair.
                                             j = mSelObjects;//quit the loop for j, we don't have to test the obj[i] with other objects
-                                            objectIDs[i].isErased = true;
+                                            objectInfos[i].isErased = true;
                                             entI.Dispose();
                                             entJ.Dispose();
                                             continue;
                                         }
                                         else if (objTypeExc == 0)
                                         {
-                                            objectIDs[j].isErased = true;
+                                            objectInfos[j].isErased = true;
                                             entI.Dispose();
                                             entJ.Dispose();
                                             continue;
@@ -569,7 +569,7 @@ namespace HostCSUtils
                                             }
                                             //the j can be anything 0 or 1 in this case, the consequences of having the 1 are more expensive, thus it is not advised
                                             // to test for the 1 before we have the 0 
-                                            else if (objectIDs[j].isErased)
+                                            else if (objectInfos[j].isErased)
                                             {
                                                 entI.Dispose();
                                                 entJ.Dispose();
@@ -643,7 +643,7 @@ namespace HostCSUtils
                     {
                         // The array is sized to the whole selection, but unsupported types take no
                         // slot. Only the first mSelObjects entries are filled and read.
-                        objectIDs = new ObjectInfo[nSelObjects];
+                        objectInfos = new ObjectInfo[nSelObjects];
                         // This local shadows the field and is copied into it before
                         // OptimizeGeometry runs.
                         int mSelObjects = 0;
@@ -653,7 +653,7 @@ namespace HostCSUtils
                             {
                                 
                                 Entity ent = (Entity)tr.GetObject(so.ObjectId, OpenMode.ForRead);
-                                objectIDs[mSelObjects].isAccessible = true;
+                                objectInfos[mSelObjects].isAccessible = true;
                                     // Every readable selected entity is unhighlighted, including
                                     // types that are then left out.
                                     ent.Unhighlight();
@@ -664,15 +664,15 @@ namespace HostCSUtils
                                         ent.GetType() == typeof(Line) ||
                                         ent.GetType() == typeof(Polyline))
                                     {
-                                        objectIDs[mSelObjects].isErased = false;
-                                        objectIDs[mSelObjects].isModified = false;
-                                        objectIDs[mSelObjects].objID = so.ObjectId;
+                                        objectInfos[mSelObjects].isErased = false;
+                                        objectInfos[mSelObjects].isModified = false;
+                                        objectInfos[mSelObjects].objID = so.ObjectId;
                                         //uu non essential paramteres
-                                        objectIDs[mSelObjects].hasBounds = ent.Bounds.HasValue;
-                                        if (objectIDs[mSelObjects].hasBounds)
+                                        objectInfos[mSelObjects].hasBounds = ent.Bounds.HasValue;
+                                        if (objectInfos[mSelObjects].hasBounds)
                                         {
-                                            objectIDs[mSelObjects].minPoint = ent.Bounds.Value.MinPoint;
-                                            objectIDs[mSelObjects].maxPoint = ent.Bounds.Value.MaxPoint;
+                                            objectInfos[mSelObjects].minPoint = ent.Bounds.Value.MinPoint;
+                                            objectInfos[mSelObjects].maxPoint = ent.Bounds.Value.MaxPoint;
                                         }
                                         mSelObjects++;
                                     }
@@ -690,7 +690,7 @@ namespace HostCSUtils
                                 }
                                 // A failed entry still takes a slot, marked inaccessible, so
                                 // OptimizeGeometry skips it.
-                                objectIDs[mSelObjects].isAccessible = false;//if there was an error then it is not accessible 
+                                objectInfos[mSelObjects].isAccessible = false;//if there was an error then it is not accessible 
                                 mSelObjects++;
                                 continue;
                             }
