@@ -65,7 +65,7 @@ namespace TestTool
             Dictionary <string, int> column = new Dictionary <string, int>(Column);
             Dictionary <string, string> value = new Dictionary <string, string>(Value);
             var Row = this.Row;
-            Param param = new Param()
+            return new Param()
             {
                 Key = key,
                 Table = Table,
@@ -73,7 +73,6 @@ namespace TestTool
                 Value = value,
                 Row = Row,
             };
-            return param;
         }
     }
     public class Test
