@@ -38,7 +38,7 @@ namespace Pelvira.Wpf.AttachedProperties
             DependencyProperty.RegisterAttached("BaseFontSize",
             typeof(double), typeof(FontSizeAssist),
             new FrameworkPropertyMetadata(
-              (double)12.0, FrameworkPropertyMetadataOptions.Inherits, 
+              12.0, FrameworkPropertyMetadataOptions.Inherits, 
               BaseFontSize_Changed));
 
         public static readonly DependencyProperty SynchronizeBaseFontSizeProperty =

@@ -592,7 +592,7 @@ namespace Pelvira.Wpf.Controls
 
         public object HelpCommandParameter
         {
-            get { return (object)GetValue(HelpCommandParameterProperty); }
+            get { return GetValue(HelpCommandParameterProperty); }
             set { SetValue(HelpCommandParameterProperty, value); }
         }
 
@@ -708,7 +708,7 @@ namespace Pelvira.Wpf.Controls
 
         public object OptionsCommandParameter
         {
-            get { return (object)GetValue(OptionsCommandParameterProperty); }
+            get { return GetValue(OptionsCommandParameterProperty); }
             set { SetValue(OptionsCommandParameterProperty, value); }
         }
 

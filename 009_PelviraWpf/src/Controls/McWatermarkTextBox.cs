@@ -137,7 +137,7 @@ namespace Pelvira.Wpf.Controls
                         popup.IsOpen = false;
                         Selector list = (Selector)popup.FindName("AutoCompleteWordHost");
                         if (list != null && list.Items.CurrentItem != null)
-                            SetProperty((object)list.Items.CurrentItem, "IsSelected", false);
+                            SetProperty(list.Items.CurrentItem, "IsSelected", false);
                         m_bSelectCurrentOnDown = true;
                         return;
                     }
@@ -179,7 +179,7 @@ namespace Pelvira.Wpf.Controls
                     if (e.Key == Key.Up)
                     {
                         if (sel.Items.CurrentItem != null)
-                            SetProperty((object)sel.Items.CurrentItem, "IsSelected", false);
+                            SetProperty(sel.Items.CurrentItem, "IsSelected", false);
                         // The first Up after a text change selects the last item. Later presses
                         // wrap from first to last.
                         if (!m_bSelectCurrentOnDown)
@@ -194,14 +194,14 @@ namespace Pelvira.Wpf.Controls
                             m_bSelectCurrentOnDown = false;
                         }
                         if (sel.Items.CurrentItem != null)
-                            SetProperty((object)sel.Items.CurrentItem, "IsSelected", true);
+                            SetProperty(sel.Items.CurrentItem, "IsSelected", true);
                         e.Handled = true;
                         return;
                     }
                     else if (e.Key == Key.Down)
                     {
                         if (sel.Items.CurrentItem != null)
-                            SetProperty((object)sel.Items.CurrentItem, "IsSelected", false);
+                            SetProperty(sel.Items.CurrentItem, "IsSelected", false);
                         // The first Down after a text change selects the first item. Later presses
                         // wrap from last to first.
                         if (!m_bSelectCurrentOnDown)
@@ -216,7 +216,7 @@ namespace Pelvira.Wpf.Controls
                             m_bSelectCurrentOnDown = false;
                         }
                         if (sel.Items.CurrentItem != null)
-                            SetProperty((object)sel.Items.CurrentItem, "IsSelected", true);
+                            SetProperty(sel.Items.CurrentItem, "IsSelected", true);
                         e.Handled = true;
                         return;
                     }
@@ -225,7 +225,7 @@ namespace Pelvira.Wpf.Controls
                         // Enter with no current item is left unhandled and passes through.
                         if (sel.Items.CurrentItem != null)
                         {
-                            SetProperty((object)sel.Items.CurrentItem, "IsSelected", false);
+                            SetProperty(sel.Items.CurrentItem, "IsSelected", false);
                             // Setting Text re-runs OnTextChanged. The accepted item now equals the
                             // text and drops out, so the popup stays open only if longer matches
                             // remain.
@@ -288,7 +288,7 @@ namespace Pelvira.Wpf.Controls
                     if (sel != null && ItemsControl.ContainerFromElement(sel, original) != null)
                     {
                         if (sel.Items.CurrentItem != null)
-                            SetProperty((object)sel.Items.CurrentItem, "IsSelected", false);
+                            SetProperty(sel.Items.CurrentItem, "IsSelected", false);
                         Text = Util.ObjectToString(original.DataContext);
                         CaretIndex = Text.Length;
                         // Marked handled so the list's own click selection doesn't run.

@@ -449,7 +449,7 @@ namespace Pelvira.Wpf.Dialogs
 				
 				PropertiesSelecting(this, e);
 
-				properties = (Dictionary<String, Object>)e.Properties;
+				properties = e.Properties;
 
 				return true;
 			}

@@ -177,7 +177,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                     if (item == null)
                         return null;
 
-                    return item as TreeViewItem;
+                    return item;
                 }
 
                 // Потомка нет - по соседу
@@ -296,7 +296,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                     if (nextItem == null)
                         return null;
                     else
-                        return nextItem as TreeViewItem;
+                        return nextItem;
                 }
                 else
                 {
@@ -340,7 +340,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                                     item = gg1.ContainerFromIndex(Count1 - 1) as TreeViewItem;
                                 }
                             }
-                            return item as TreeViewItem;
+                            return item;
                         }
                     }
                     catch { }
