@@ -1135,7 +1135,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             List<EntityGeometry> arrGeoms = new List<EntityGeometry>();
             McObjectId blockRefId = (treeViewItemModelBlockRef as DocumentTreeItemViewModel).ObjectId;
 
-            var blockRefEnt = (McBlockRef)blockRefId.GetObjectOfType<McBlockRef>();
+            var blockRefEnt = blockRefId.GetObjectOfType<McBlockRef>();
             if (blockRefEnt == null) return null;
 
             // A block reference flagged as nested gives no preview, and callers get null.
@@ -1174,7 +1174,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                         if (doc.ObjectIsBlockReference)
                         {
                             blockRefId = doc.ObjectId;
-                            blockRefEnt = (McBlockRef)blockRefId.GetObjectOfType<McBlockRef>();
+                            blockRefEnt = blockRefId.GetObjectOfType<McBlockRef>();
                             MatricesMult.Enqueue(blockRefEnt.Tfm.PreMultiplyBy(blockRefMat));
                         }
                         else
@@ -1273,7 +1273,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 geometries = new List<EntityGeometry>();
                 if (viewModel is SweepPathTreeItemViewModel sweepPathViewModel)
                 {
-                    var sweepFeature = sweepPathViewModel.GetSweepFeature() as ExtrudeAlongPathFeature;
+                    var sweepFeature = sweepPathViewModel.GetSweepFeature();
                     if (sweepFeature == null)
                     {
                         return;
@@ -1655,7 +1655,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 else if (parentViewModel is DocumentTreeItemViewModel)
                 {
                     McObjectId objId = (parentViewModel as DocumentTreeItemViewModel).ObjectId;
-                    McBlockRef blockRefParent = (McBlockRef)objId.GetObjectOfType<McBlockRef>();
+                    McBlockRef blockRefParent = objId.GetObjectOfType<McBlockRef>();
                     if (blockRefParent != null)
                     {
                         Matrix3d curBlockRefMatrix = blockRefParent.Tfm;
@@ -1693,9 +1693,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             arrPreviewGraphColor[1] = (colorParam & 0x0000FF00) >> 8;
             arrPreviewGraphColor[2] = (colorParam & 0x00FF0000) >> 16;
 
-            arrPreviewGraphColor[0] = Math.Min(255, (int)(arrPreviewGraphColor[0] + 128));
-            arrPreviewGraphColor[1] = Math.Min(255, (int)(arrPreviewGraphColor[1] + 128));
-            arrPreviewGraphColor[2] = Math.Min(255, (int)(arrPreviewGraphColor[2] + 128));
+            arrPreviewGraphColor[0] = Math.Min(255, arrPreviewGraphColor[0] + 128);
+            arrPreviewGraphColor[1] = Math.Min(255, arrPreviewGraphColor[1] + 128);
+            arrPreviewGraphColor[2] = Math.Min(255, arrPreviewGraphColor[2] + 128);
 
             var color = System.Drawing.Color.FromArgb(arrPreviewGraphColor[0],
                         arrPreviewGraphColor[1],
