@@ -30,8 +30,7 @@ namespace Pelvira.Wpf.Extensions
                 // Получаем окно.
                 var win32Wnd = window.GetWin32Window();
                 // This returns the native handle of the window that contains the element.
-                var handle = win32Wnd.Handle;
-                return handle;
+                return win32Wnd.Handle;
             }
             // Пытаемся получить окно непосредственно, для ветки XBAP
             var source = PresentationSource.FromVisual(element) as System.Windows.Interop.HwndSource;
