@@ -51,8 +51,7 @@ namespace Pelvira.Wpf.Controls
             {
                 // Items render through the same value-to-string converter, so list entries read
                 // like the selected text.
-                var itemTemplate = CreateItemTemplate();
-                editor.ItemTemplate = itemTemplate;
+                editor.ItemTemplate = CreateItemTemplate();
                 // StandardValues and Value resolve against the item's DataContext, not this
                 // control.
                 editor.SetBinding(ComboBox.ItemsSourceProperty, new Binding("StandardValues"));

@@ -473,8 +473,7 @@ namespace Pelvira.Wpf.Controls
 		/// <returns>The items host <see cref="Panel"/> or <c>null</c> if it could not be found.</returns>
 		public Panel GetItemsHost()
 		{
-			ItemsPresenter itemsPresenter = this.GetTemplateChild("ItemsHostPresenter") as ItemsPresenter;
-			return DependencyObjectExtensions.FindVisualChild<Panel>(itemsPresenter);
+			return DependencyObjectExtensions.FindVisualChild<Panel>(this.GetTemplateChild("ItemsHostPresenter") as ItemsPresenter);
 		}
 
 		/// <summary>

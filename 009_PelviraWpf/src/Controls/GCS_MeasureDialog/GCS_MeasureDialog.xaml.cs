@@ -141,8 +141,7 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
 
         public IntPtr GetHandle()
         {
-            WindowInteropHelper helper = new WindowInteropHelper(this);
-            return helper.Handle;
+            return new WindowInteropHelper(this).Handle;
         }
 
         public bool OnEvent(int Event, Object param1, Object param2)

@@ -449,8 +449,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                 IInputElement mouse = Mouse.DirectlyOver;
                 if (mouse != null)
                 {
-                    RoutedEventArgs args1 = new RoutedEventArgs(UpdateOverItemEvent);
-                    mouse.RaiseEvent(args1);
+                    mouse.RaiseEvent(new RoutedEventArgs(UpdateOverItemEvent));
                 }
             }
         }
@@ -650,8 +649,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
             }
             else if (Util.FGT(headerEndPoint.Y, parentScrollViewer.VerticalOffset + parentScrollViewer.ViewportHeight))
             {
-                Double listBoxItemVerticalOffset = headerEndPoint.Y - parentScrollViewer.ViewportHeight;
-                parentScrollViewer.ScrollToVerticalOffset(listBoxItemVerticalOffset);
+                parentScrollViewer.ScrollToVerticalOffset(headerEndPoint.Y - parentScrollViewer.ViewportHeight);
             }
         }
         #endregion
