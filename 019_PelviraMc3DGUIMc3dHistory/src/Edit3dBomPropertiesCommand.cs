@@ -21,8 +21,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             // Support is checked again before the item's ObjectId is handed to the service.
             if (CanExecuteForItem(item))
             {
-                var objectId = ((ObjectTreeItemViewModel)item).ObjectId;
-                Service.Edit3dBomItemProperties(objectId);
+                Service.Edit3dBomItemProperties(((ObjectTreeItemViewModel)item).ObjectId);
             }
         }
 

@@ -800,8 +800,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 var objItem = treeItemViewModel as ObjectTreeItemViewModel;
                 if (objItem != null)
                 {
-                    var id = objItem.ObjectId;
-                    objects.Add(id);
+                    objects.Add(objItem.ObjectId);
                 }
             }
             if (objects.Count > 0)
