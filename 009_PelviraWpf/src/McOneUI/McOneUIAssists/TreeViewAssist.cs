@@ -170,10 +170,10 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                 // Потомок - взяли его
                 if (currentItem.Items != null && currentItem.Items.Count > 0 && currentItem.IsExpanded == true && bPrev == false)
                 {
-                    var parentItem = currentItem.ItemContainerGenerator;
-                    if (parentItem == null)
+                    var childGenerator = currentItem.ItemContainerGenerator;
+                    if (childGenerator == null)
                         return null;
-                    var item = parentItem.ContainerFromIndex(0) as TreeViewItem;
+                    var item = childGenerator.ContainerFromIndex(0) as TreeViewItem;
                     if (item == null)
                         return null;
 
@@ -182,26 +182,26 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
 
                 // Потомка нет - по соседу
                 // парент
-                var parentItem1 = currentItem.FindVisualParent<TreeViewItem>();
-                if (parentItem1 != null)
+                var parentItem = currentItem.FindVisualParent<TreeViewItem>();
+                if (parentItem != null)
                 {
-                    if (parentItem1.Items == null)
+                    if (parentItem.Items == null)
                         return null;
-                    var Count = parentItem1.Items.Count;
+                    var Count = parentItem.Items.Count;
                     if (Count <= 0)
                         return null;
 
-                    var gg = parentItem1.ItemContainerGenerator;
-                    if (gg == null)
+                    var siblingGenerator = parentItem.ItemContainerGenerator;
+                    if (siblingGenerator == null)
                         return null;
 
-                    var itemIndex = gg.IndexFromContainer(currentItem);
+                    var itemIndex = siblingGenerator.IndexFromContainer(currentItem);
                     // не найден 
                     if (itemIndex < 0)
                         return null;
 
                     if (itemIndex == 0 && bPrev == true)
-                        return parentItem1;// вверх -> выходим на родителя
+                        return parentItem;// вверх -> выходим на родителя
 
                     if (itemIndex == Count - 1 && bPrev == false)
                     {
@@ -211,16 +211,16 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                             // Climbing step: the parent becomes the current node, and its own
                             // index is looked up in the next level up, which is the tree view
                             // itself when there is no parent node.
-                            currentItem = parentItem1;
-                            parentItem1 = currentItem.FindVisualParent<TreeViewItem>();
-                            if (parentItem1 == null)
+                            currentItem = parentItem;
+                            parentItem = currentItem.FindVisualParent<TreeViewItem>();
+                            if (parentItem == null)
                             {
-                                gg = parentTreeView.ItemContainerGenerator;
-                                if (gg == null)
+                                siblingGenerator = parentTreeView.ItemContainerGenerator;
+                                if (siblingGenerator == null)
                                     return null;
 
                                 Count = parentTreeView.Items.Count;
-                                itemIndex = gg.IndexFromContainer(currentItem);
+                                itemIndex = siblingGenerator.IndexFromContainer(currentItem);
                                 // At the top level the climb stops only when the ancestor is not
                                 // the last root item; if the whole chain is last, Down has no
                                 // target and null is returned.
@@ -231,18 +231,18 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                             }
                             else
                             {
-                                if (parentItem1 == null || parentItem1.Items == null)
+                                if (parentItem == null || parentItem.Items == null)
                                     return null;
 
-                                Count = parentItem1.Items.Count;
+                                Count = parentItem.Items.Count;
                                 if (Count < 0)
                                     return null;
 
-                                gg = parentItem1.ItemContainerGenerator;
-                                if (gg == null)
+                                siblingGenerator = parentItem.ItemContainerGenerator;
+                                if (siblingGenerator == null)
                                     return null;
 
-                                itemIndex = gg.IndexFromContainer(currentItem);
+                                itemIndex = siblingGenerator.IndexFromContainer(currentItem);
                                 if (itemIndex < 0)
                                     return null;
                             }
@@ -253,7 +253,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                         if (newIndex1 < 0 || newIndex1 >= Count)
                             return null;
 
-                        var tvi1 = gg.ContainerFromIndex(newIndex1) as TreeViewItem;
+                        var tvi1 = siblingGenerator.ContainerFromIndex(newIndex1) as TreeViewItem;
                         if (tvi1 == null)
                             return null;
 
@@ -272,7 +272,7 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                     // The container can be null for an index whose container has not been
                     // generated (for example, when items are virtualized), and then the move
                     // returns null.
-                    var nextItem = gg.ContainerFromIndex(newIndex) as TreeViewItem;
+                    var nextItem = siblingGenerator.ContainerFromIndex(newIndex) as TreeViewItem;
                     // проваливаемся в развернутые папки
                     if (bPrev)
                     {
@@ -281,15 +281,15 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                         // itself.
                         while (nextItem != null && nextItem.IsExpanded && nextItem.Items != null && nextItem.Items.Count > 0)
                         {
-                            var gg1 = nextItem.ItemContainerGenerator;
-                            if (gg1 == null)
+                            var childGenerator = nextItem.ItemContainerGenerator;
+                            if (childGenerator == null)
                                 break;
 
                             var Count1 = nextItem.Items.Count;
                             if (Count1 == 0)
                                 break;
 
-                            nextItem = gg1.ContainerFromIndex(Count1 - 1) as TreeViewItem;
+                            nextItem = childGenerator.ContainerFromIndex(Count1 - 1) as TreeViewItem;
                         }
                     }
 
@@ -329,15 +329,15 @@ namespace Pelvira.Wpf.McOneUI.McOneUIAssists
                             {
                                 while (item != null && item.IsExpanded && item.Items != null && item.Items.Count > 0)
                                 {
-                                    var gg1 = item.ItemContainerGenerator;
-                                    if (gg1 == null)
+                                    var childGenerator = item.ItemContainerGenerator;
+                                    if (childGenerator == null)
                                         break;
 
                                     var Count1 = item.Items.Count;
                                     if (Count1 == 0)
                                         break;
 
-                                    item = gg1.ContainerFromIndex(Count1 - 1) as TreeViewItem;
+                                    item = childGenerator.ContainerFromIndex(Count1 - 1) as TreeViewItem;
                                 }
                             }
                             return item;
