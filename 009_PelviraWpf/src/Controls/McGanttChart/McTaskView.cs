@@ -658,7 +658,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         /// </summary>
         public static readonly RoutedEvent DependenceThumbDragCompletedEvent;
 
-        private double _tempDouble;
+        private double _lastDragPointerX;
         private double _tempCompleted;
         private bool _tempIsMilestone;
 
@@ -944,7 +944,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             Point mousePosition = Mouse.GetPosition(RootCanvas);
             // This records where the pointer was when the drag began, so the first delta can be
             // measured from it.
-            _tempDouble = mousePosition.X;
+            _lastDragPointerX = mousePosition.X;
 
             // A move drag is reported through the start position. The finish shifts by the same
             // amount.
@@ -963,9 +963,9 @@ namespace Pelvira.Wpf.Controls.McGanttChart
         {
             Point mousePosition = Mouse.GetPosition(RootCanvas);
             // The offset is measured from the pointer position of the previous delta, not from
-            // where the drag began. _tempDouble is moved forward below, so each step adds only the
+            // where the drag began. _lastDragPointerX is moved forward below, so each step adds only the
             // new movement. For example, pointer positions 100, 104 and 110 give steps of 4 and 6.
-            double delta = mousePosition.X - _tempDouble;
+            double delta = mousePosition.X - _lastDragPointerX;
 
             double oldValue = Start;
 
@@ -973,7 +973,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             // left unchanged and do not need to be recalculated.
             Start += delta;
             Finish += delta;
-            _tempDouble = mousePosition.X;
+            _lastDragPointerX = mousePosition.X;
 
             OnRaiseLocationThumbDragDelta(
                 TaskViewLocationThumbType.Position, 
