@@ -30,7 +30,7 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         protected override void ExecuteForItems(IEnumerable<TreeItemViewModel> items)
         {
             // List of IDs of objects to rebuild and of their dependent objects.
-            var ids2 = new List<McObjectId>();
+            var idsToRebuild = new List<McObjectId>();
 
             int rebuiltCounter;
             McObjectId objectId;
@@ -51,34 +51,34 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                 {
                     McObjectId idItem = objItem.ObjectId;
                     if (!idItem.IsNull)
-                        ids2.Add(idItem);
+                        idsToRebuild.Add(idItem);
                 }
             }
 
-            // ids2 grows inside this loop and the index loop also visits the new entries, which
+            // idsToRebuild grows inside this loop and the index loop also visits the new entries, which
             // collects dependents of dependents. The Contains check keeps cycles from looping
             // forever; it is linear per lookup, so the pass is quadratic in the number of ids.
-            for (int i = 0; i < ids2.Count; ++i)
+            for (int i = 0; i < idsToRebuild.Count; ++i)
             {
-                objectId = ids2[i];
+                objectId = idsToRebuild[i];
 
                 var entity = objectId.GetObjectOfType<McEntity>();
                 if (entity is not null)
                 {
-                    List<McObjectId> dependsOnObjIds = entity.GetDependent();
-                    if (dependsOnObjIds is not null)
+                    List<McObjectId> dependentIds = entity.GetDependent();
+                    if (dependentIds is not null)
                     {
-                        foreach (var objId in dependsOnObjIds)
+                        foreach (var objId in dependentIds)
                         {
-                            if (!ids2.Contains(objId))
-                                ids2.Add(objId);
+                            if (!idsToRebuild.Contains(objId))
+                                idsToRebuild.Add(objId);
                         }
                     }
                 }
             }
 
             rebuiltCounter = 0;
-            foreach (var objectId2 in ids2)
+            foreach (var objectId2 in idsToRebuild)
             {
                 // Each id is handled by the first matching type. Block references are counted
                 // unconditionally after TryModify. Constraints and history items are counted only
