@@ -1202,10 +1202,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                             }
                             else
                             {
-                                var item2 = objId.GetObjectOfType<HistoryItem>();
-                                if (item2 != null)
+                                var historyItem = objId.GetObjectOfType<HistoryItem>();
+                                if (historyItem != null)
                                 {
-                                    var geoms = item2.GetPreviewGraphics();
+                                    var geoms = historyItem.GetPreviewGraphics();
                                     if (geoms != null)
                                     {
                                         arrGeomBlockRef.AddRange(geoms);
