@@ -260,10 +260,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
 		public void Update()
 		{
-			DateTime dt1 = DateTime.Now;
+			DateTime startTime = DateTime.Now;
 			UpdateState();
 			UpdateRecursively();
-			TimeSpan dt = DateTime.Now.Subtract(dt1);
+			TimeSpan elapsed = DateTime.Now.Subtract(startTime);
 		}
 
 		public void UpdateIfNeeded()
