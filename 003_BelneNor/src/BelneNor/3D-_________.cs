@@ -100,8 +100,7 @@ namespace BelneNor
             ulong _tmpRes = Module1.Matrix3DArray_Count(m_na);
           GC.KeepAlive(this);
           // The native count arrives as ulong and is converted to SizeT for callers.
-          SizeT _tmpRes2 = (SizeT)_tmpRes;
-return _tmpRes2;
+          return (SizeT)_tmpRes;
         }
       }
 
@@ -136,8 +135,7 @@ return _tmpRes2;
       get {
             ulong _tmpRes = Module1.Matrix3DArray_Capacity(m_na);
           GC.KeepAlive(this);
-          SizeT _tmpRes2 = (SizeT)_tmpRes;
-return _tmpRes2;
+          return (SizeT)_tmpRes;
         }
       }
 
@@ -214,8 +212,7 @@ return _tmpRes2;
   public unsafe SizeT Upper() {
       ulong _tmpRes = Module1.Matrix3DArray_Upper(m_na);
       GC.KeepAlive(this);
-      SizeT _tmpRes2 = (SizeT)_tmpRes;
-return _tmpRes2;
+      return (SizeT)_tmpRes;
   }
 
     /// <summary>
@@ -585,8 +582,7 @@ namespace BelneNor
       get {
             ulong _tmpRes = Module1.Matrix3DVector_Size(m_nv);
           GC.KeepAlive(this);
-          SizeT _tmpRes2 = (SizeT)_tmpRes;
-return _tmpRes2;
+          return (SizeT)_tmpRes;
         }
       }
 
@@ -602,8 +598,7 @@ return _tmpRes2;
       get {
             ulong _tmpRes = Module1.Matrix3DVector_MaxSize(m_nv);
           GC.KeepAlive(this);
-          SizeT _tmpRes2 = (SizeT)_tmpRes;
-return _tmpRes2;
+          return (SizeT)_tmpRes;
         }
       }
 
@@ -638,8 +633,7 @@ return _tmpRes2;
       get {
             ulong _tmpRes = Module1.Matrix3DVector_Capacity(m_nv);
           GC.KeepAlive(this);
-          SizeT _tmpRes2 = (SizeT)_tmpRes;
-return _tmpRes2;
+          return (SizeT)_tmpRes;
         }
       }
 

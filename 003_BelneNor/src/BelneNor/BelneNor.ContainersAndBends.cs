@@ -287,8 +287,7 @@ namespace BelneNor
 		public unsafe IntPtr MPtr
 		{
             get {
-                IntPtr tmpRet = new IntPtr((void*) this.RootNPtr);
-                return tmpRet;
+                return new IntPtr((void*) this.RootNPtr);
             }
 			// Rebinds this wrapper without taking ownership and without deleting the object it
 			// held before.
@@ -715,8 +714,7 @@ namespace BelneNor
 		public unsafe IntPtr MPtr
 		{
             get {
-                IntPtr tmpRet = new IntPtr((void*) this.RootNPtr);
-                return tmpRet;
+                return new IntPtr((void*) this.RootNPtr);
             }
 			set { ReplaceNPtr( (global::MbBendValues*)value.ToPointer( ), false, false ); }
 		}

@@ -17,8 +17,7 @@ namespace BelneNor
         unsafe internal global::MbPatchShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 // Assigning a raw pointer never takes ownership and never releases the pointer
@@ -122,8 +121,7 @@ namespace BelneNor
         unsafe internal global::MbLoftedCurvesShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbLoftedCurvesShellParams *)value, false, false); 
@@ -199,8 +197,7 @@ namespace BelneNor
         unsafe internal global::MbLoftedPointsShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbLoftedPointsShellParams *)value, false, false); 
@@ -277,8 +274,7 @@ namespace BelneNor
         unsafe internal global::MbEvolutionShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbEvolutionShellParams *)value, false, false); 
@@ -354,8 +350,7 @@ namespace BelneNor
         unsafe internal global::MbGridShellParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbGridShellParams *)value, false, false); 
@@ -431,8 +426,7 @@ namespace BelneNor
         unsafe internal global::MbElementarySolidParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbElementarySolidParams *)value, false, false); 
@@ -523,8 +517,7 @@ namespace BelneNor
         unsafe internal global::MbElementarySolidResults* NRef {get {return (global::MbElementarySolidResults*)RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 // The value is stored as the base results type; NPtr casts it back to the derived
@@ -554,8 +547,7 @@ namespace BelneNor
         unsafe internal global::MbDraftSolidResults* NRef {get {return (global::MbDraftSolidResults*)RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbOperationResults *)value, false, false); 
@@ -579,8 +571,7 @@ namespace BelneNor
         unsafe internal global::MbBooleanOperationParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbBooleanOperationParams *)value, false, false); 
@@ -663,8 +654,7 @@ namespace BelneNor
         unsafe internal global::MbShellFilletValues* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbShellFilletValues *)value, false, false); 
@@ -787,8 +777,7 @@ namespace BelneNor
         unsafe internal global::MbSymmetrySolidParams* NRef {get {return RootNPtr;}}
         public unsafe global::System.IntPtr MPtr {
             get {
-                System.IntPtr __retval = (System.IntPtr)RootNPtr;
-                return __retval;
+                return (System.IntPtr)RootNPtr;
             }
             set {
                 ReplaceNPtr((global::MbSymmetrySolidParams *)value, false, false); 

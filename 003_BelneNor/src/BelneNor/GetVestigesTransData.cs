@@ -36,8 +36,7 @@ namespace BelneNor
         {
             get
             {
-                IntPtr result = new IntPtr((void*)base.RootNPtr);
-                return result;
+                return new IntPtr((void*)base.RootNPtr);
             }
             set
             {

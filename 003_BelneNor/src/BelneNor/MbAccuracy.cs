@@ -45,8 +45,7 @@ namespace BelneNor {
         internal unsafe global::MbPrecision* NRef { get { return RootNPtr; } }
         public unsafe System.IntPtr MPtr {
             get {
-                System.IntPtr ptr = new System.IntPtr(RootNPtr);
-                return ptr;
+                return new System.IntPtr(RootNPtr);
             }
             set {
                 // The assigned pointer is always borrowed. The previous object is not deleted.

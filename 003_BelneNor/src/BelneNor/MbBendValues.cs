@@ -60,8 +60,7 @@ namespace BelneNor {
         public unsafe System.IntPtr MPtr {
             get {
                 // https://docs.microsoft.com/en-us/dotnet/api/system.intptr.op_explicit
-                System.IntPtr ptr = new System.IntPtr(RootNPtr);
-                return ptr;
+                return new System.IntPtr(RootNPtr);
             }
             set {
                 // The assigned pointer is always borrowed. The previous object is not deleted and
@@ -112,8 +111,7 @@ namespace BelneNor {
             get {
                 // Reads a double at offset 0 of the native struct, so Coefficient must stay the
                 // first field. The setter writes to the same place.
-                double result = *(double*)RootNPtr;
-                return result;
+                return *(double*)RootNPtr;
             }
             set {
                 *(double*)RootNPtr = value;

@@ -142,8 +142,7 @@ namespace BelneNor
     {
       get
       {
-        IntPtr __ret = new IntPtr(RootNPtr);
-        return __ret;
+        return new IntPtr(RootNPtr);
       }
       set
       {

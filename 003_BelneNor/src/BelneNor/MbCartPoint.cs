@@ -72,8 +72,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        IntPtr ret = new IntPtr((void*)RootNPtr);
-        return ret;
+        return new IntPtr((void*)RootNPtr);
       }
 
       set {

@@ -113,8 +113,7 @@ namespace BelneNor
 		{
 			get
 			{
-				IntPtr r = new IntPtr(RootNPtr);
-				return r;
+				return new IntPtr(RootNPtr);
 			}
 			set
 			{

@@ -50,8 +50,7 @@ namespace BelneNor {
         internal unsafe global::MeshInfo* NRef { get { return RootNPtr; } }
         public unsafe System.IntPtr MPtr {
             get {
-                System.IntPtr ptr = new System.IntPtr(RootNPtr);
-                return ptr;
+                return new System.IntPtr(RootNPtr);
             }
             set {
                 // The assigned pointer is always borrowed and the current object is not deleted.

@@ -87,8 +87,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        IntPtr ret = new IntPtr((void*)RootNPtr);
-        return ret;
+        return new IntPtr((void*)RootNPtr);
       }
 
       set {
@@ -117,8 +116,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        IntPtr ret = new IntPtr((void*)RootNPtr);
-        return ret;
+        return new IntPtr((void*)RootNPtr);
       }
 
       set {
@@ -143,8 +141,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        IntPtr ret = new IntPtr((void*)RootNPtr);
-        return ret;
+        return new IntPtr((void*)RootNPtr);
       }
 
       set {
@@ -226,8 +223,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        IntPtr ret = new IntPtr((void*)RootNPtr);
-        return ret;
+        return new IntPtr((void*)RootNPtr);
       }
 
       set {
@@ -305,8 +301,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        IntPtr ret = new IntPtr((void*)RootNPtr);
-        return ret;
+        return new IntPtr((void*)RootNPtr);
       }
 
       set {

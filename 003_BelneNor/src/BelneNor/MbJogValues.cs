@@ -39,8 +39,7 @@ namespace BelneNor
             {
                 unsafe
                 {
-                    System.IntPtr ptrRet__ = new System.IntPtr((void*)this.RootNPtr);
-                    return ptrRet__;
+                    return new System.IntPtr((void*)this.RootNPtr);
                 }
             }
 

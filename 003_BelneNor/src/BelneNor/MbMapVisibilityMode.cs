@@ -19,8 +19,7 @@ namespace BelneNor
 		{
 			get
 			{
-				IntPtr result = new IntPtr(RootNPtr);
-				return result;
+				return new IntPtr(RootNPtr);
 			}
 			set
 			{

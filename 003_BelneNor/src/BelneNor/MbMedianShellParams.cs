@@ -79,8 +79,7 @@ namespace BelneNor
 		{
 			get
 			{
-				System.IntPtr ptr = new System.IntPtr(this.RootNPtr);
-				return ptr;
+				return new System.IntPtr(this.RootNPtr);
 			}
 			// Setting MPtr adopts the pointer without ownership, so the caller must keep the
 			// native object alive and free it.

@@ -134,8 +134,7 @@ namespace BelneNor
         {
             get
             {
-                var p = new IntPtr(RootNPtr);
-                return p;
+                return new IntPtr(RootNPtr);
             }
             set
             {

@@ -55,8 +55,7 @@ namespace BelneNor {
         public unsafe System.IntPtr MPtr {
             get {
                 // https://docs.microsoft.com/en-us/dotnet/api/system.intptr.op_explicit
-                System.IntPtr ptr = new System.IntPtr(RootNPtr);
-                return ptr;
+                return new System.IntPtr(RootNPtr);
             }
             set {
                 // The assigned pointer is always borrowed and never freed by this wrapper. The
@@ -70,8 +69,7 @@ namespace BelneNor {
             get {
                 // Reads the first byte of the native struct, so this flag must stay at offset 0.
                 // Any nonzero byte reads as true.
-                bool ret = *(byte*)RootNPtr != 0;
-                return ret;
+                return *(byte*)RootNPtr != 0;
             }
             set {
                 *(bool*)RootNPtr = value;

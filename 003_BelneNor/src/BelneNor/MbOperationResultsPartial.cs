@@ -46,8 +46,7 @@ namespace BelneNor {
         public unsafe System.IntPtr MPtr {
             get {
                 // https://docs.microsoft.com/en-us/dotnet/api/system.intptr.op_explicit
-                System.IntPtr ptr = new System.IntPtr(RootNPtr);
-                return ptr;
+                return new System.IntPtr(RootNPtr);
             }
             set {
                 // The assigned pointer is always borrowed and is never freed by this wrapper. The

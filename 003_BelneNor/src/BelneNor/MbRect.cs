@@ -54,8 +54,7 @@ namespace BelneNor
         {
             if (ReferenceEquals(rect, null) || ReferenceEquals(other, null))
                 return ReferenceEquals(rect, other);
-            var returnValue = Module1.tft((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
-            return returnValue;
+            return Module1.tft((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
         }
 
         /// <summary>
@@ -67,8 +66,7 @@ namespace BelneNor
         {
             if (ReferenceEquals(rect, null) || ReferenceEquals(other, null))
                 return !ReferenceEquals(rect, other);
-            var returnValue = Module1.tfs((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
-            return returnValue;
+            return Module1.tfs((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
         }
 
         /// <summary>

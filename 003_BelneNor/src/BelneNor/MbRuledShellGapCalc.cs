@@ -34,8 +34,7 @@ namespace BelneNor
         {
             get
             {
-                nint returnValue = new IntPtr((void*)RootNPtr);
-                return returnValue;
+                return new IntPtr((void*)RootNPtr);
             }
 
             set

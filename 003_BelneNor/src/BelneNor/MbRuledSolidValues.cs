@@ -76,8 +76,7 @@ namespace BelneNor
             {
                 unsafe
                 {
-                    System.IntPtr ptrRet__ = new System.IntPtr((void*)this.RootNPtr);
-                    return ptrRet__;
+                    return new System.IntPtr((void*)this.RootNPtr);
                 }
             }
 

@@ -80,8 +80,7 @@ namespace BelneNor
 		{
 			get
 			{
-				System.IntPtr ptr = new System.IntPtr(this.RootNPtr);
-				return ptr;
+				return new System.IntPtr(this.RootNPtr);
 			}
 			set
 			{

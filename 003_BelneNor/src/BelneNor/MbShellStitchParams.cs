@@ -79,8 +79,7 @@ namespace BelneNor
 		{
 			get
 			{
-				System.IntPtr ptr = new System.IntPtr(this.RootNPtr);
-				return ptr;
+				return new System.IntPtr(this.RootNPtr);
 			}
 			// Adopting a pointer through MPtr never takes ownership, so the caller keeps
 			// responsibility for freeing it.

@@ -34,8 +34,7 @@ namespace BelneNor
 		{
 			get
 			{
-				IntPtr handle = new IntPtr((void*)RootNPtr);
-				return handle;
+				return new IntPtr((void*)RootNPtr);
 			}
 			set
 			{
@@ -56,8 +55,7 @@ namespace BelneNor
 		{
 			try
 			{
-				MbCurve mbCurve = (MbCurve)ActualTypeObjFactory.wjo(Module1.mid(RootNPtr));
-				return mbCurve;
+				return (MbCurve)ActualTypeObjFactory.wjo(Module1.mid(RootNPtr));
 			}
 			finally
 			{
@@ -72,8 +70,7 @@ namespace BelneNor
 			try
 			{
 				global::MpEdge* rootNPtr = RootNPtr;
-				PtrDiffT result = new PtrDiffT(Module1.mkd(rootNPtr));
-				return result;
+				return new PtrDiffT(Module1.mkd(rootNPtr));
 			}
 			finally
 			{
@@ -101,8 +98,7 @@ namespace BelneNor
 		{
 			try
 			{
-				MpVertex vertex = new MpVertex(Module1.mkb(RootNPtr));
-				return vertex;
+				return new MpVertex(Module1.mkb(RootNPtr));
 			}
 			finally
 			{
@@ -114,8 +110,7 @@ namespace BelneNor
 		{
 			try
 			{
-				MpVertex vertex = new MpVertex(Module1.mka(RootNPtr));
-				return vertex;
+				return new MpVertex(Module1.mka(RootNPtr));
 			}
 			finally
 			{
@@ -198,8 +193,7 @@ namespace BelneNor
 			try
 			{
 				global::MpEdge* rootNPtr = RootNPtr;
-				double result = Module1.mjw(rootNPtr);
-				return result;
+				return Module1.mjw(rootNPtr);
 			}
 			finally
 			{
@@ -212,8 +206,7 @@ namespace BelneNor
 			try
 			{
 				global::MpEdge* rootNPtr = RootNPtr;
-				double result = Module1.mjv(rootNPtr);
-				return result;
+				return Module1.mjv(rootNPtr);
 			}
 			finally
 			{
@@ -278,8 +271,7 @@ namespace BelneNor
 		{
 			try
 			{
-				MbCurve mbCurve = (MbCurve)ActualTypeObjFactory.wjo(Module1.mhx(RootNPtr));
-				return mbCurve;
+				return (MbCurve)ActualTypeObjFactory.wjo(Module1.mhx(RootNPtr));
 			}
 			finally
 			{

@@ -43,8 +43,7 @@ namespace BelneNor
             {
                 // The raw address is returned as it is. Because this wrapper never owns the loop,
                 // the value is usable only while the native loop is alive.
-                var p = new IntPtr(RootNPtr);
-                return p;
+                return new IntPtr(RootNPtr);
             }
             set
             {

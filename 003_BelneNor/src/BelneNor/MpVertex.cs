@@ -111,8 +111,7 @@ namespace BelneNor
         {
             get
             {
-                IntPtr result = new IntPtr(RootNPtr);
-                return result;
+                return new IntPtr(RootNPtr);
             }
             // The handle points at the new vertex without owning it, and the old pointer is
             // dropped without any delete step.

@@ -88,8 +88,7 @@ namespace BelneNor
             {
                 throw new System.OverflowException("The argument exceeds UInt32.MaxValue");
             }
-            SizeT retval = new SizeT(v);
-            return retval;
+            return new SizeT(v);
         }
         /// <summary>
         /// Assigns the field directly; every uint fits, so no check is needed.

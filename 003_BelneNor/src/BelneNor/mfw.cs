@@ -138,8 +138,7 @@ namespace BelneNor
     {
       get
       {
-        IntPtr __ret = new IntPtr(RootNPtr);
-        return __ret;
+        return new IntPtr(RootNPtr);
       }
       set
       {
@@ -173,8 +172,7 @@ namespace BelneNor
     {
       // Pointer reinterpretation without address adjustment. It is valid only where the
       // DuplicationValues part lies at the start of the native object.
-      DuplicationValues* __ret = (DuplicationValues*) RootNPtr;
-      return __ret;
+      return (DuplicationValues*) RootNPtr;
     }
     
     // public

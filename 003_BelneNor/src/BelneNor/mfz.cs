@@ -132,8 +132,7 @@ namespace BelneNor
     {
       get
       {
-        IntPtr __ret = new IntPtr(RootNPtr);
-        return __ret;
+        return new IntPtr(RootNPtr);
       }
       set
       {
@@ -166,8 +165,7 @@ namespace BelneNor
     {
       // A plain pointer reinterpretation with no address adjustment. It is valid only where the
       // DuplicationValues part of the native object starts at the same address.
-      DuplicationValues* __ret = (DuplicationValues*) RootNPtr;
-      return __ret;
+      return (DuplicationValues*) RootNPtr;
     }
     
     // public

@@ -136,8 +136,7 @@ namespace BelneNor
     {
       get
       {
-        IntPtr __ret = new IntPtr(RootNPtr);
-        return __ret;
+        return new IntPtr(RootNPtr);
       }
       set
       {

@@ -72,8 +72,7 @@ namespace TelvoVel
             {
                 throw new System.OverflowException("The argument exceeds Int32.MaxValue");
             }
-            PtrDiffT retval = new PtrDiffT(v);
-            return retval;
+            return new PtrDiffT(v);
         }
         static public implicit operator PtrDiffT(int v)
         {
