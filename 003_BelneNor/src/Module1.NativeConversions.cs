@@ -297,8 +297,7 @@ internal partial class Module1
         // The zero pointer from a failed allocation reaches this line too. Callers check
         // IsEmptyWrapper rather than comparing to null.
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbCube wrappedObj = new BelneNor.MbCube(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbCube(wrappedPtr, true);
     }
 
     /// <summary>
@@ -334,8 +333,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbRect wrappedObj = new BelneNor.MbRect(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbRect(wrappedPtr, true);
     }
 
     internal unsafe static void ReleaseStdContainer(Native.StdContainerRecord* container)
@@ -634,8 +632,7 @@ internal partial class Module1
         if (nativeObj != null)
         {
             IntPtr wrappedPtr = new IntPtr(nativeObj);
-            BelneNor.MbFloatAxis3D wrappedObj = new BelneNor.MbFloatAxis3D(wrappedPtr, autorelease);
-            return wrappedObj;
+            return new BelneNor.MbFloatAxis3D(wrappedPtr, autorelease);
         }
         else
             return null;
@@ -650,8 +647,7 @@ internal partial class Module1
         if (nativeObj != null)
         {
             IntPtr wrappedPtr = new IntPtr(nativeObj);
-            BelneNor.MbFloatPoint3D wrappedObj = new BelneNor.MbFloatPoint3D(wrappedPtr, autorelease);
-            return wrappedObj;
+            return new BelneNor.MbFloatPoint3D(wrappedPtr, autorelease);
         }
         else
             return null;
@@ -662,8 +658,7 @@ internal partial class Module1
         if (nativeObj != null)
         {
             IntPtr wrappedPtr = new IntPtr(nativeObj);
-            BelneNor.MbFloatVector3D wrappedObj = new BelneNor.MbFloatVector3D(wrappedPtr, autorelease);
-            return wrappedObj;
+            return new BelneNor.MbFloatVector3D(wrappedPtr, autorelease);
         }
         else
             return null;
@@ -715,8 +710,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbFloatPoint3D wrappedObj = new BelneNor.MbFloatPoint3D(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbFloatPoint3D(wrappedPtr, true);
     }
 
     internal unsafe static BelneNor.MbFloatVector3D CloneFloatVector3D(MbFloatVector3D* nativeObj)
@@ -748,8 +742,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbFloatVector3D wrappedObj = new BelneNor.MbFloatVector3D(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbFloatVector3D(wrappedPtr, true);
     }
 
     /// <summary>
@@ -788,8 +781,7 @@ internal partial class Module1
         if (nativeObj != null)
         {
             IntPtr wrappedPtr = new IntPtr(nativeObj);
-            BelneNor.MbGridLoop wrappedObj = new BelneNor.MbGridLoop(wrappedPtr, autorelease);
-            return wrappedObj;
+            return new BelneNor.MbGridLoop(wrappedPtr, autorelease);
         }
         else
             return null;
@@ -829,8 +821,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbFloatPoint wrappedObj = new BelneNor.MbFloatPoint(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbFloatPoint(wrappedPtr, true);
     }
 
     internal unsafe static BelneNor.MbStepData FromNativeStepData(MbStepData* nativeObj, [MarshalAs(UnmanagedType.U1)] bool autorelease)
@@ -838,8 +829,7 @@ internal partial class Module1
         if (nativeObj != null)
         {
             IntPtr wrappedPtr = new IntPtr(nativeObj);
-            BelneNor.MbStepData wrappedObj = new BelneNor.MbStepData(wrappedPtr, autorelease);
-            return wrappedObj;
+            return new BelneNor.MbStepData(wrappedPtr, autorelease);
         }
         else
             return null;
@@ -890,8 +880,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbHomogeneous wrappedObj = new BelneNor.MbHomogeneous(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbHomogeneous(wrappedPtr, true);
     }
 
     internal unsafe static MbHomogeneous3D* ToNativeHomogeneous3D(BelneNor.MbHomogeneous3D wrappedObj)
@@ -912,8 +901,7 @@ internal partial class Module1
         if (nativeObj != null)
         {
             IntPtr wrappedPtr = new IntPtr(nativeObj);
-            BelneNor.MbHomogeneous3D wrappedObj = new BelneNor.MbHomogeneous3D(wrappedPtr, autorelease);
-            return wrappedObj;
+            return new BelneNor.MbHomogeneous3D(wrappedPtr, autorelease);
         }
         else
             return null;
@@ -951,8 +939,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbHomogeneous3D wrappedObj = new BelneNor.MbHomogeneous3D(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbHomogeneous3D(wrappedPtr, true);
     }
 
     internal unsafe static MbIdArr* ToNativeIdArr(BelneNor.MbIdArr wrappedObj)
@@ -1085,8 +1072,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbMatrix wrappedObj = new BelneNor.MbMatrix(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbMatrix(wrappedPtr, true);
     }
 
     /// <summary>
@@ -1122,8 +1108,7 @@ internal partial class Module1
         }
 
         IntPtr wrappedPtr = new IntPtr(copy);
-        BelneNor.MbMatrix3D wrappedObj = new BelneNor.MbMatrix3D(wrappedPtr, true);
-        return wrappedObj;
+        return new BelneNor.MbMatrix3D(wrappedPtr, true);
     }
 
     internal unsafe static BelneNor.MbPolygon3D FromNativePolygon3D(MbPolygon3D* nativeObj)

@@ -28,8 +28,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe BelneNor.MbFaceShell WrapFaceShell ( MbFaceShell  * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbFaceShell) BelneNor.ActualTypeObjFactory . wjk (nativeObj)) : (BelneNor.MbFaceShell) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbFaceShell) BelneNor.ActualTypeObjFactory . wjk (nativeObj)) : (BelneNor.MbFaceShell) null;
   }
   internal static unsafe @RevolutionValues * UnwrapRevolutionValues ( BelneNor.RevolutionValues wrappedObj )
   {
@@ -116,8 +115,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbGrid WrapGrid ( MbGrid * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbGrid) BelneNor.ActualTypeObjFactory . wko (nativeObj)) : (BelneNor.MbGrid) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbGrid) BelneNor.ActualTypeObjFactory . wko (nativeObj)) : (BelneNor.MbGrid) null;
   }
   internal static unsafe @MbSweptData * UnwrapSweptData ( BelneNor.MbSweptData wrappedObj )
   {
@@ -171,8 +169,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbWireFrame WrapWireFrame ( MbWireFrame * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbWireFrame) BelneNor.ActualTypeObjFactory . wjp (nativeObj)) : (BelneNor.MbWireFrame) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbWireFrame) BelneNor.ActualTypeObjFactory . wjp (nativeObj)) : (BelneNor.MbWireFrame) null;
   }
   internal static unsafe @EvolutionValues * UnwrapEvolutionValues ( BelneNor.EvolutionValues wrappedObj )
   {
@@ -244,8 +241,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbSplineSurface WrapSplineSurface ( MbSplineSurface * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbSplineSurface) BelneNor.ActualTypeObjFactory . wkp (nativeObj)) : (BelneNor.MbSplineSurface) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbSplineSurface) BelneNor.ActualTypeObjFactory . wkp (nativeObj)) : (BelneNor.MbSplineSurface) null;
   }
   /// <summary>
   /// Bit 0 of flags asks for storage release. Bit 2 then selects a sized delete of 152. Without bit
@@ -522,8 +518,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbSurface WrapSurface2 ( MbSurface * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbSurface) BelneNor.ActualTypeObjFactory . wjl (nativeObj)) : (BelneNor.MbSurface) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbSurface) BelneNor.ActualTypeObjFactory . wjl (nativeObj)) : (BelneNor.MbSurface) null;
   }
   /// <summary>
   /// Same copy pattern as CopyCurves. The count is checked before the first access, so an empty
@@ -544,8 +539,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbCurve WrapCurve ( MbCurve * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbCurve) BelneNor.ActualTypeObjFactory . wjo (nativeObj)) : (BelneNor.MbCurve) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbCurve) BelneNor.ActualTypeObjFactory . wjo (nativeObj)) : (BelneNor.MbCurve) null;
   }
   internal static unsafe @MbIntCurveResults * UnwrapIntCurveResults ( BelneNor.MbIntCurveResults wrappedObj )
   {
@@ -557,8 +551,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbElementarySurface WrapElementarySurface ( MbElementarySurface * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbElementarySurface) BelneNor.ActualTypeObjFactory . wkq (nativeObj)) : (BelneNor.MbElementarySurface) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbElementarySurface) BelneNor.ActualTypeObjFactory . wkq (nativeObj)) : (BelneNor.MbElementarySurface) null;
   }
   internal static unsafe void * DisposeAssemblyMIAttire ( AssemblyMIAttire  * obj, UInt32 flags )
   {
@@ -595,8 +588,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe BelneNor.InertiaProperties WrapInertiaProperties ( InertiaProperties * nativeObj, [ MarshalAs ( UnmanagedType . @U1 ) ] bool autorelease )
   {
-    var result = ( nativeObj != null ) ? ( new BelneNor.InertiaProperties ( (IntPtr) nativeObj , autorelease)) : (BelneNor.InertiaProperties) null ;
-    return result ;
+    return ( nativeObj != null ) ? ( new BelneNor.InertiaProperties ( (IntPtr) nativeObj , autorelease)) : (BelneNor.InertiaProperties) null;
   }
   internal static unsafe void * DisposeExchangeBuffer ( C3DExchangeBuffer  * obj, UInt32 flags )
   {
@@ -653,8 +645,7 @@ internal partial class Module1
   }
   internal static unsafe BelneNor.MbItem WrapItem ( MbItem * nativeObj )
   {
-    var result = ( nativeObj != null ) ? ((BelneNor.MbItem) BelneNor.ActualTypeObjFactory . wke (nativeObj)) : (BelneNor.MbItem) null ;
-    return result ;
+    return ( nativeObj != null ) ? ((BelneNor.MbItem) BelneNor.ActualTypeObjFactory . wke (nativeObj)) : (BelneNor.MbItem) null;
   }
   internal static unsafe Native3D.C3DExchangeBuffer * UnwrapExchangeBuffer ( BelneNor.C3DExchangeBuffer wrappedObj )
   {
@@ -787,8 +778,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe BelneNor.CurveWType WrapCurveWType ( CurveWType * nativeObj, [ MarshalAs ( UnmanagedType . @U1 ) ] bool autorelease )
   {
-    var result = ( nativeObj != null ) ? ( new BelneNor.CurveWType ( (IntPtr) nativeObj , autorelease)) : (BelneNor.CurveWType) null ;
-    return result ;
+    return ( nativeObj != null ) ? ( new BelneNor.CurveWType ( (IntPtr) nativeObj , autorelease)) : (BelneNor.CurveWType) null;
   }
   internal static unsafe @FormDefinition * UnwrapFormDefinition ( BelneNor.FormDefinition wrappedObj )
   {
@@ -826,8 +816,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe BelneNor.HoleValues WrapHoleValues ( HoleValues * nativeObj, [ MarshalAs ( UnmanagedType . @U1 ) ] bool autorelease )
   {
-    var result = ( nativeObj != null ) ? ( new BelneNor.HoleValues ( (IntPtr) nativeObj , autorelease)) : (BelneNor.HoleValues) null ;
-    return result ;
+    return ( nativeObj != null ) ? ( new BelneNor.HoleValues ( (IntPtr) nativeObj , autorelease)) : (BelneNor.HoleValues) null;
   }
   internal static unsafe @HoleValues * UnwrapHoleValues ( BelneNor.HoleValues wrappedObj )
   {
