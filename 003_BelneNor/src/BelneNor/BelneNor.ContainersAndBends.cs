@@ -287,7 +287,7 @@ namespace BelneNor
 		public unsafe IntPtr MPtr
 		{
             get {
-                return new IntPtr((void*) this.RootNPtr);
+                return new IntPtr(this.RootNPtr);
             }
 			// Rebinds this wrapper without taking ownership and without deleting the object it
 			// held before.
@@ -714,7 +714,7 @@ namespace BelneNor
 		public unsafe IntPtr MPtr
 		{
             get {
-                return new IntPtr((void*) this.RootNPtr);
+                return new IntPtr(this.RootNPtr);
             }
 			set { ReplaceNPtr( (global::MbBendValues*)value.ToPointer( ), false, false ); }
 		}

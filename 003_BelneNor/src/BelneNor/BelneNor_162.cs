@@ -126,7 +126,7 @@ namespace BelneNor
         {
             get
             {
-                return new IntPtr((void*)RootNPtr);
+                return new IntPtr(RootNPtr);
             }
 
             set

@@ -36,7 +36,7 @@ namespace BelneNor
         {
             get
             {
-                return new IntPtr((void*)base.RootNPtr);
+                return new IntPtr(base.RootNPtr);
             }
             set
             {

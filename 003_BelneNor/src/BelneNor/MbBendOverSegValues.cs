@@ -40,7 +40,7 @@ namespace BelneNor
             {
                 unsafe
                 {
-                    return new System.IntPtr((void*)this.RootNPtr);
+                    return new System.IntPtr(this.RootNPtr);
                 }
             }
 

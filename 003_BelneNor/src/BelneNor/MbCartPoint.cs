@@ -72,7 +72,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        return new IntPtr((void*)RootNPtr);
+        return new IntPtr(RootNPtr);
       }
 
       set {

@@ -87,7 +87,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        return new IntPtr((void*)RootNPtr);
+        return new IntPtr(RootNPtr);
       }
 
       set {
@@ -116,7 +116,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        return new IntPtr((void*)RootNPtr);
+        return new IntPtr(RootNPtr);
       }
 
       set {
@@ -141,7 +141,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        return new IntPtr((void*)RootNPtr);
+        return new IntPtr(RootNPtr);
       }
 
       set {
@@ -223,7 +223,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        return new IntPtr((void*)RootNPtr);
+        return new IntPtr(RootNPtr);
       }
 
       set {
@@ -301,7 +301,7 @@ namespace BelneNor
 
     unsafe public IntPtr MPtr {
       get {
-        return new IntPtr((void*)RootNPtr);
+        return new IntPtr(RootNPtr);
       }
 
       set {

@@ -35,7 +35,7 @@ namespace BelneNor
         {
             get
             {
-                return new IntPtr((void*)base.RootNPtr);
+                return new IntPtr(base.RootNPtr);
             }
             set
             {

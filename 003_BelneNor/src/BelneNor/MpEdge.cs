@@ -34,7 +34,7 @@ namespace BelneNor
 		{
 			get
 			{
-				return new IntPtr((void*)RootNPtr);
+				return new IntPtr(RootNPtr);
 			}
 			set
 			{
