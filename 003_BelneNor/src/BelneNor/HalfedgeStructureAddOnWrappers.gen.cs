@@ -14,10 +14,10 @@ public partial class MbHalfedgeEdge : MbHalfedgeElement
  /// null native pointer.
  /// </summary>
  internal  unsafe global::MbHalfedgeEdge* NPtr
- => ((global::MbHalfedgeEdge*)((IntPtr)MPtr).ToPointer());
+ => ((global::MbHalfedgeEdge*)MPtr.ToPointer());
 
  internal  unsafe global::MbHalfedgeEdge* NRef
- => ((global::MbHalfedgeEdge*)((IntPtr)MPtr).ToPointer());
+ => ((global::MbHalfedgeEdge*)MPtr.ToPointer());
 
  /// <summary>
  /// Returns MPtr unchanged and exposes it through the base class's member.
@@ -64,10 +64,10 @@ public partial class MbHalfedgeFacet : MbHalfedgeElement
  /// Same pointer view as MbHalfedgeEdge. A zero MPtr gives a null MbHalfedgeFacet pointer.
  /// </summary>
  internal  unsafe global::MbHalfedgeFacet* NPtr
- => ((global::MbHalfedgeFacet*)((IntPtr)MPtr).ToPointer());
+ => ((global::MbHalfedgeFacet*)MPtr.ToPointer());
 
  internal  unsafe global::MbHalfedgeFacet* NRef
- => ((global::MbHalfedgeFacet*)((IntPtr)MPtr).ToPointer());
+ => ((global::MbHalfedgeFacet*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -119,17 +119,17 @@ public partial class ActiveEdgeConstIterator : WrappedObject
 // The count passed with the pointer belongs to the native iterator type. Change it together with
 // that type's layout, because freeing with a size that differs from the allocation is undefined in
 // native code.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 16ul);
+Module1.delete(MPtr.ToPointer(), 16ul);
 // Keeps this wrapper reachable until the native delete returns, so the collector cannot finalize
 // it while MPtr is still in use.
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::ActiveEdgeConstIterator* NPtr
- => ((global::ActiveEdgeConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveEdgeConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::ActiveEdgeConstIterator* NRef
- => ((global::ActiveEdgeConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveEdgeConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -171,15 +171,15 @@ public partial class ActiveEdgesBegEndPair : WrappedObject
  {
 // A begin/end pair passes its own count, independent of the iterator wrapper. Keep it tied to the
 // pair's native type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 8ul);
+Module1.delete(MPtr.ToPointer(), 8ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::ActiveEdgesBegEndPair* NPtr
- => ((global::ActiveEdgesBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveEdgesBegEndPair*)MPtr.ToPointer());
 
  internal  unsafe global::ActiveEdgesBegEndPair* NRef
- => ((global::ActiveEdgesBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveEdgesBegEndPair*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -221,15 +221,15 @@ public partial class ActiveVertexConstIterator : WrappedObject
  {
 // Same sized release as ActiveEdgeConstIterator, but tied to the vertex iterator's own native
 // type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 16ul);
+Module1.delete(MPtr.ToPointer(), 16ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::ActiveVertexConstIterator* NPtr
- => ((global::ActiveVertexConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveVertexConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::ActiveVertexConstIterator* NRef
- => ((global::ActiveVertexConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveVertexConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -269,15 +269,15 @@ public partial class ActiveVerticesBegEndPair : WrappedObject
  protected override unsafe void DestroyNativeObject()
  {
 // The count is tied to the vertex pair type, not to the iterator it holds.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 8ul);
+Module1.delete(MPtr.ToPointer(), 8ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::ActiveVerticesBegEndPair* NPtr
- => ((global::ActiveVerticesBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveVerticesBegEndPair*)MPtr.ToPointer());
 
  internal  unsafe global::ActiveVerticesBegEndPair* NRef
- => ((global::ActiveVerticesBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveVerticesBegEndPair*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -317,15 +317,15 @@ public partial class ActiveFacetConstIterator : WrappedObject
  protected override unsafe void DestroyNativeObject()
  {
 // The count is tied to the facet iterator's native type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 16ul);
+Module1.delete(MPtr.ToPointer(), 16ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::ActiveFacetConstIterator* NPtr
- => ((global::ActiveFacetConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveFacetConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::ActiveFacetConstIterator* NRef
- => ((global::ActiveFacetConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveFacetConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -365,15 +365,15 @@ public partial class ActiveFacetsBegEndPair : WrappedObject
  protected override unsafe void DestroyNativeObject()
  {
 // The count is tied to the facet pair's native type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 8ul);
+Module1.delete(MPtr.ToPointer(), 8ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::ActiveFacetsBegEndPair* NPtr
- => ((global::ActiveFacetsBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveFacetsBegEndPair*)MPtr.ToPointer());
 
  internal  unsafe global::ActiveFacetsBegEndPair* NRef
- => ((global::ActiveFacetsBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::ActiveFacetsBegEndPair*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -414,15 +414,15 @@ public partial class EdgeConstIterator : WrappedObject
  {
 // EdgeConstIterator is a base class here, but this count only applies when the object is exactly
 // an EdgeConstIterator. Subclasses override this method with their own count.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 24ul);
+Module1.delete(MPtr.ToPointer(), 24ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::EdgeConstIterator* NPtr
- => ((global::EdgeConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgeConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::EdgeConstIterator* NRef
- => ((global::EdgeConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgeConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -458,7 +458,7 @@ public partial class EdgeFacetConstIterator : EdgeConstIterator
  {
 // This override replaces EdgeConstIterator's, so only the count given here is passed for an
 // EdgeFacetConstIterator.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 24ul);
+Module1.delete(MPtr.ToPointer(), 24ul);
 System.GC.KeepAlive(this);
 }
 
@@ -467,10 +467,10 @@ System.GC.KeepAlive(this);
  /// gets the base pointer type.
  /// </summary>
  internal  unsafe global::EdgeFacetConstIterator* NPtr
- => ((global::EdgeFacetConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgeFacetConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::EdgeFacetConstIterator* NRef
- => ((global::EdgeFacetConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgeFacetConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -511,15 +511,15 @@ public partial class EdgesAroundFacetBegEndPair : WrappedObject
  protected override unsafe void DestroyNativeObject()
  {
 // The count is tied to the edges-around-facet pair type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 16ul);
+Module1.delete(MPtr.ToPointer(), 16ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::EdgesAroundFacetBegEndPair* NPtr
- => ((global::EdgesAroundFacetBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgesAroundFacetBegEndPair*)MPtr.ToPointer());
 
  internal  unsafe global::EdgesAroundFacetBegEndPair* NRef
- => ((global::EdgesAroundFacetBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgesAroundFacetBegEndPair*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -555,15 +555,15 @@ public partial class VertexFacetConstIterator : EdgeFacetConstIterator
  {
 // The most-derived override runs, so this count, not EdgeFacetConstIterator's, is used for
 // VertexFacetConstIterator.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 24ul);
+Module1.delete(MPtr.ToPointer(), 24ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::VertexFacetConstIterator* NPtr
- => ((global::VertexFacetConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::VertexFacetConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::VertexFacetConstIterator* NRef
- => ((global::VertexFacetConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::VertexFacetConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -604,15 +604,15 @@ public partial class VerticesAroundFacetBegEndPair : WrappedObject
  protected override unsafe void DestroyNativeObject()
  {
 // The count is tied to the vertices-around-facet pair type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 16ul);
+Module1.delete(MPtr.ToPointer(), 16ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::VerticesAroundFacetBegEndPair* NPtr
- => ((global::VerticesAroundFacetBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::VerticesAroundFacetBegEndPair*)MPtr.ToPointer());
 
  internal  unsafe global::VerticesAroundFacetBegEndPair* NRef
- => ((global::VerticesAroundFacetBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::VerticesAroundFacetBegEndPair*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -647,15 +647,15 @@ public partial class OutgoingEdgeConstIterator : EdgeConstIterator
  protected override unsafe void DestroyNativeObject()
  {
 // This override replaces EdgeConstIterator's delete for OutgoingEdgeConstIterator objects.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 24ul);
+Module1.delete(MPtr.ToPointer(), 24ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::OutgoingEdgeConstIterator* NPtr
- => ((global::OutgoingEdgeConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::OutgoingEdgeConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::OutgoingEdgeConstIterator* NRef
- => ((global::OutgoingEdgeConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::OutgoingEdgeConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -691,15 +691,15 @@ public partial class FacetVertexConstIterator : OutgoingEdgeConstIterator
  {
 // FacetVertexConstIterator derives from OutgoingEdgeConstIterator and supplies its own count. Only
 // this one is used for its objects.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 24ul);
+Module1.delete(MPtr.ToPointer(), 24ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::FacetVertexConstIterator* NPtr
- => ((global::FacetVertexConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::FacetVertexConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::FacetVertexConstIterator* NRef
- => ((global::FacetVertexConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::FacetVertexConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -739,15 +739,15 @@ public partial class FacetsAroundVertexBegEndPair : WrappedObject
  protected override unsafe void DestroyNativeObject()
  {
 // The count is tied to the facets-around-vertex pair type.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 16ul);
+Module1.delete(MPtr.ToPointer(), 16ul);
 System.GC.KeepAlive(this);
 }
 
  internal  unsafe global::FacetsAroundVertexBegEndPair* NPtr
- => ((global::FacetsAroundVertexBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::FacetsAroundVertexBegEndPair*)MPtr.ToPointer());
 
  internal  unsafe global::FacetsAroundVertexBegEndPair* NRef
- => ((global::FacetsAroundVertexBegEndPair*)((IntPtr)MPtr).ToPointer());
+ => ((global::FacetsAroundVertexBegEndPair*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;
@@ -783,7 +783,7 @@ public partial class EdgeVertexConstIterator : EdgeConstIterator
  {
 // This count is larger than the 24 passed by EdgeConstIterator. Only this override runs for an
 // EdgeVertexConstIterator, so this value alone governs its delete.
-Module1.delete(((IntPtr)MPtr).ToPointer(), 32ul);
+Module1.delete(MPtr.ToPointer(), 32ul);
 System.GC.KeepAlive(this);
 }
 
@@ -792,10 +792,10 @@ System.GC.KeepAlive(this);
  /// pointer type.
  /// </summary>
  internal  unsafe global::EdgeVertexConstIterator* NPtr
- => ((global::EdgeVertexConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgeVertexConstIterator*)MPtr.ToPointer());
 
  internal  unsafe global::EdgeVertexConstIterator* NRef
- => ((global::EdgeVertexConstIterator*)((IntPtr)MPtr).ToPointer());
+ => ((global::EdgeVertexConstIterator*)MPtr.ToPointer());
 
  internal override IntPtr SysIntPtr
  => MPtr;

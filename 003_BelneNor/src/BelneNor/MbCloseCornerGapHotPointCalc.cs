@@ -21,7 +21,7 @@ namespace BelneNor
         {
             // This is a plain sized free with no teardown call, and the pointer is not
             // null-checked.
-            Module1.delete(((IntPtr)MPtr).ToPointer(), 40uL);
+            Module1.delete(MPtr.ToPointer(), 40uL);
             GC.KeepAlive(this);
         }
 
@@ -29,7 +29,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbCloseCornerGapHotPointCalc*)((IntPtr)MPtr).ToPointer();
+                return (global::MbCloseCornerGapHotPointCalc*)MPtr.ToPointer();
             }
         }
 
@@ -37,7 +37,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbCloseCornerGapHotPointCalc*)((IntPtr)MPtr).ToPointer();
+                return (global::MbCloseCornerGapHotPointCalc*)MPtr.ToPointer();
             }
         }
 

@@ -25,7 +25,7 @@ namespace BelneNor
         protected override unsafe void DestroyNativeObject()
         {
             // A null pointer is skipped, so disposing an empty wrapper frees nothing.
-            var ptr = (global::MbControlData*)((IntPtr)MPtr).ToPointer();
+            var ptr = (global::MbControlData*)MPtr.ToPointer();
             if (ptr != null)
             {
                 // The native object is torn down first and its memory released second. Reversing
@@ -41,7 +41,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbControlData*)((IntPtr)MPtr).ToPointer();
+                return (global::MbControlData*)MPtr.ToPointer();
             }
         }
 
@@ -49,7 +49,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbControlData*)((IntPtr)MPtr).ToPointer();
+                return (global::MbControlData*)MPtr.ToPointer();
             }
         }
 

@@ -21,7 +21,7 @@ namespace BelneNor
         protected override unsafe void DestroyNativeObject()
         {
             // The size passed to delete must match the native object size, which is 48 bytes.
-            Module1.delete(((IntPtr)MPtr).ToPointer(), 48uL);
+            Module1.delete(MPtr.ToPointer(), 48uL);
             GC.KeepAlive(this);
         }
 
@@ -29,7 +29,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbJalousieParamCalculator*)((IntPtr)MPtr).ToPointer();
+                return (global::MbJalousieParamCalculator*)MPtr.ToPointer();
             }
         }
 
@@ -37,7 +37,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbJalousieParamCalculator*)((IntPtr)MPtr).ToPointer();
+                return (global::MbJalousieParamCalculator*)MPtr.ToPointer();
             }
         }
 

@@ -20,7 +20,7 @@ namespace BelneNor
         protected override unsafe void DestroyNativeObject()
         {
             // A null pointer skips both the teardown and the free.
-            var ptr = (global::MbJointBendUtils*)((IntPtr)MPtr).ToPointer();
+            var ptr = (global::MbJointBendUtils*)MPtr.ToPointer();
             if (ptr != null)
             {
                 // Teardown must come before delete, because the sized free releases the storage
@@ -36,7 +36,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbJointBendUtils*)((IntPtr)MPtr).ToPointer();
+                return (global::MbJointBendUtils*)MPtr.ToPointer();
             }
         }
 
@@ -44,7 +44,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbJointBendUtils*)((IntPtr)MPtr).ToPointer();
+                return (global::MbJointBendUtils*)MPtr.ToPointer();
             }
         }
 

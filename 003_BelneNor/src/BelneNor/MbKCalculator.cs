@@ -22,7 +22,7 @@ namespace BelneNor
         {
             // There is no null check here. The pointer goes straight to delete with the 24-byte
             // size the native layout expects.
-            Module1.delete(((IntPtr)MPtr).ToPointer(), 24uL);
+            Module1.delete(MPtr.ToPointer(), 24uL);
             GC.KeepAlive(this);
         }
 
@@ -30,7 +30,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbKCalculator*)((IntPtr)MPtr).ToPointer();
+                return (global::MbKCalculator*)MPtr.ToPointer();
             }
         }
 
@@ -38,7 +38,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbKCalculator*)((IntPtr)MPtr).ToPointer();
+                return (global::MbKCalculator*)MPtr.ToPointer();
             }
         }
 

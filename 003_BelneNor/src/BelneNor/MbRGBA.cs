@@ -27,7 +27,7 @@ namespace BelneNor
         /// </summary>
         protected sealed override unsafe void DestroyNativeObject()
         {
-            Module1.delete(((IntPtr)MPtr).ToPointer(), 4uL);
+            Module1.delete(MPtr.ToPointer(), 4uL);
             GC.KeepAlive(this);
         }
 
@@ -35,7 +35,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbRGBA*)((IntPtr)MPtr).ToPointer();
+                return (global::MbRGBA*)MPtr.ToPointer();
             }
         }
 
@@ -43,7 +43,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbRGBA*)((IntPtr)MPtr).ToPointer();
+                return (global::MbRGBA*)MPtr.ToPointer();
             }
         }
 

@@ -18,7 +18,7 @@ namespace BelneNor
         {
             // GC.KeepAlive after the native call stops the finalizer from freeing the rectangle
             // while the call is still reading it.
-            var returnValue = Module1.tfw((global::MbRect*)((IntPtr)MPtr).ToPointer());
+            var returnValue = Module1.tfw((global::MbRect*)MPtr.ToPointer());
             GC.KeepAlive(this);
             return returnValue;
         }
@@ -26,7 +26,7 @@ namespace BelneNor
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsDegenerateY()
         {
-            var returnValue = Module1.tfv((global::MbRect*)((IntPtr)MPtr).ToPointer());
+            var returnValue = Module1.tfv((global::MbRect*)MPtr.ToPointer());
             GC.KeepAlive(this);
             return returnValue;
         }
@@ -54,7 +54,7 @@ namespace BelneNor
         {
             if (ReferenceEquals(rect, null) || ReferenceEquals(other, null))
                 return ReferenceEquals(rect, other);
-            return Module1.tft((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
+            return Module1.tft((global::MbRect*)rect.MPtr.ToPointer(), (global::MbRect*)other.MPtr.ToPointer());
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace BelneNor
         {
             if (ReferenceEquals(rect, null) || ReferenceEquals(other, null))
                 return !ReferenceEquals(rect, other);
-            return Module1.tfs((global::MbRect*)((IntPtr)rect.MPtr).ToPointer(), (global::MbRect*)((IntPtr)other.MPtr).ToPointer());
+            return Module1.tfs((global::MbRect*)rect.MPtr.ToPointer(), (global::MbRect*)other.MPtr.ToPointer());
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace BelneNor
         /// </summary>
         protected override unsafe void DestroyNativeObject()
         {
-            Module1.lud(((IntPtr)MPtr).ToPointer());
+            Module1.lud(MPtr.ToPointer());
             GC.KeepAlive(this);
         }
 
@@ -82,7 +82,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbRect*)((IntPtr)MPtr).ToPointer();
+                return (global::MbRect*)MPtr.ToPointer();
             }
         }
 
@@ -90,7 +90,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbRect*)((IntPtr)MPtr).ToPointer();
+                return (global::MbRect*)MPtr.ToPointer();
             }
         }
 

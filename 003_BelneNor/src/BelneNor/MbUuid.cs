@@ -28,7 +28,7 @@ namespace BelneNor
         /// </summary>
         protected sealed override unsafe void DestroyNativeObject()
         {
-            Module1.delete(((IntPtr)MPtr).ToPointer(), 20uL);
+            Module1.delete(MPtr.ToPointer(), 20uL);
             GC.KeepAlive(this);
         }
 
@@ -36,7 +36,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbUuid*)((IntPtr)MPtr).ToPointer();
+                return (global::MbUuid*)MPtr.ToPointer();
             }
         }
 
@@ -44,7 +44,7 @@ namespace BelneNor
         {
             get
             {
-                return (global::MbUuid*)((IntPtr)MPtr).ToPointer();
+                return (global::MbUuid*)MPtr.ToPointer();
             }
         }
 
