@@ -206,10 +206,10 @@ namespace Pelvira.Units
 
                                 if (m_category.ToLower() == "linear")
                                 {
-                                    // 255 is Name.Default, used when the group gives no size.
-                                    LinearSmall = (Name)getIntAttribute("Small", 255);
-                                    LinearMiddle = (Name)getIntAttribute("Middle", 255);
-                                    LinearLarge = (Name)getIntAttribute("Large", 255);
+                                    // Name.Default is used when the group gives no size.
+                                    LinearSmall = (Name)getIntAttribute("Small", (int)Name.Default);
+                                    LinearMiddle = (Name)getIntAttribute("Middle", (int)Name.Default);
+                                    LinearLarge = (Name)getIntAttribute("Large", (int)Name.Default);
                                 }
                             }
                             break;
