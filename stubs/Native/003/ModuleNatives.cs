@@ -1,5 +1,5 @@
 // Stand-in for the native geometry kernel behind 003_BelneNor: the entry points that the sheet-metal
-// wrappers of src/BelneNor/Module.cs (and MbEdgeFunction) call as static members of their own classes. Plain: each does nothing
+// wrappers of src/BelneNor/SheetMetalParams.cs (and MbEdgeFunction) call as static members of their own classes. Plain: each does nothing
 // and returns default, except ToNativeNameMaker, which hands on the wrapper's own native pointer.
 #pragma warning disable
 namespace BelneNor
