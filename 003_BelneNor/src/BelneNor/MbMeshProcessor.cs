@@ -6,6 +6,6 @@ namespace BelneNor
         /// <summary>
         /// Holds the native vector of curvature values, owned together with this processor.
         /// </summary>
-        private MbCurvature_StdVector m_cirvatures;
+        private MbCurvature_StdVector m_curvatures;
     }
 }
