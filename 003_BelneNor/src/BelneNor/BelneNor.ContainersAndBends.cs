@@ -802,8 +802,7 @@ namespace BelneNor
 		/// </summary>
 		internal unsafe void ReplaceNPtr( global::MbAnyBend* ptr, [MarshalAs( UnmanagedType.U1 )]bool isPointerOwner, [MarshalAs( UnmanagedType.U1 )]bool needDeleteExistingObj )
 		{
-			IntPtr p = new IntPtr(ptr);
-			base.ReplaceNPtr(p, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 
 		[HandleProcessCorruptedStateExceptions]

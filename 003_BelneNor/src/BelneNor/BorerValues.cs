@@ -102,8 +102,7 @@ namespace BelneNor
     internal unsafe void ReplaceNPtr(global::BorerValues* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
     {
       // Calls HoleValues' ReplaceNPtr overload that takes an IntPtr.
-      System.IntPtr ptr2 = (System.IntPtr)((void*)ptr);
-      base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr((System.IntPtr)((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

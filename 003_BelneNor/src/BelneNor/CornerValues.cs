@@ -26,8 +26,7 @@ namespace BelneNor {
     #region Methods
 
     internal unsafe void ReplaceNPtr(global::CornerValues* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr tmp = new IntPtr(ptr);
-      ReplaceNPtr(tmp, isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]

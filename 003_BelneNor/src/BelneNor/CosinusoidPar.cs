@@ -83,8 +83,7 @@ namespace BelneNor
     internal unsafe void ReplaceNPtr(global::CosinusoidPar* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
     {
       // Replacement is done by the base class using the given flags.
-      System.IntPtr ptr2 = (System.IntPtr)((void*)ptr);
-      base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr((System.IntPtr)((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

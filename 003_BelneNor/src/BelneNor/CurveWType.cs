@@ -25,8 +25,7 @@ namespace BelneNor
 
 		internal unsafe void ReplaceNPtr(global::CurveWType* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr newPtr = new IntPtr(ptr);
-			ReplaceNPtr(newPtr, isPointerOwner, needDeleteExistingObj);
+			ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 
 		/// <summary>

@@ -37,8 +37,7 @@ namespace BelneNor {
     }
 
     internal unsafe void ReplaceNPtr(global::FullFilletValues* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr tmp = new IntPtr(ptr);
-      ReplaceNPtr(tmp, isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]

@@ -103,8 +103,7 @@ namespace BelneNor
     {
       // Converts the typed native pointer to IntPtr so the base class can apply the ownership and
       // delete rules.
-      System.IntPtr ptr2 = (System.IntPtr)((void*)ptr);
-      base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr((System.IntPtr)((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

@@ -87,8 +87,7 @@ namespace BelneNor
     {
       // ReplaceNPtr passes the ownership flags through as given; the base class decides whether
       // the old object is deleted.
-      System.IntPtr ptr2 = (System.IntPtr)((void*)ptr);
-      base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr((System.IntPtr)((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

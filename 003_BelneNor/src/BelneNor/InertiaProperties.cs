@@ -96,8 +96,7 @@ namespace BelneNor
     /// </summary>
     internal unsafe void ReplaceNPtr(global::InertiaProperties* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
     {
-      IntPtr ptr2 = (System.IntPtr)((void*)ptr);
-      base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr((System.IntPtr)((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

@@ -59,8 +59,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MIProperties* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr ptr2 = new IntPtr((void*)ptr);
-            ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+            ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         /// <summary>

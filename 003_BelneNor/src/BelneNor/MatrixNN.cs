@@ -67,8 +67,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MatrixNN* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr ptr2 = new IntPtr((void*)ptr);
-            base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -41,8 +41,7 @@ namespace BelneNor
 		/// </summary>
 		internal unsafe void ReplaceNPtr(global::MbAttributeContainer* ptr, bool isPointerOwner, bool needDeleteExistingObj)
 		{
-			IntPtr pointer = (IntPtr)ptr;
-			base.ReplaceNPtr(pointer, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr((IntPtr)ptr, isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
 		protected override void Dispose(bool disposing)

@@ -60,8 +60,7 @@ namespace BelneNor
 
 		internal unsafe void ReplaceNPtr(global::MbBreaksPart* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr ptr2 = new IntPtr(ptr);
-			ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+			ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 
 		[HandleProcessCorruptedStateExceptions]

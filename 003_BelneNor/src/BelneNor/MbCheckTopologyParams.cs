@@ -49,8 +49,7 @@ namespace BelneNor
 
 		internal unsafe void ReplaceNPtr(global::MbCheckTopologyParams* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr ptr2 = new IntPtr(ptr);
-			ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+			ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 
 		[HandleProcessCorruptedStateExceptions]

@@ -38,8 +38,7 @@ namespace BelneNor {
       get { return MPtr; }
     }
     internal unsafe void ReplaceNPtr(global::MbControlData3D* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr p = new System.IntPtr(ptr);
-      base.ReplaceNPtr(p, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr(new System.IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

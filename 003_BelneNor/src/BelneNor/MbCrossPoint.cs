@@ -73,8 +73,7 @@ namespace BelneNor
 
 		internal unsafe void ReplaceNPtr(global::MbCrossPoint* ptr, bool isPointerOwner, bool needDeleteExistingObj)
 		{
-			IntPtr pointer = (IntPtr)ptr;
-			base.ReplaceNPtr(pointer, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr((IntPtr)ptr, isPointerOwner, needDeleteExistingObj);
 		}
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]

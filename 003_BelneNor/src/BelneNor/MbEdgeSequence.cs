@@ -36,8 +36,7 @@ namespace BelneNor {
     internal override IntPtr SysIntPtr { get { return MPtr; } }
     #endregion
     internal unsafe void ReplaceNPtr(global::MbEdgeSequence* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr tmp = new IntPtr(ptr);
-      ReplaceNPtr(tmp, isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]

@@ -29,8 +29,7 @@ namespace BelneNor {
     /// the object held before.
     /// </summary>
     internal unsafe void ReplaceNPtr(global::MbEdgeVestige* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr p = new System.IntPtr(ptr);
-      base.ReplaceNPtr(p, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr(new System.IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

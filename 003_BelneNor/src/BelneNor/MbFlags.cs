@@ -33,8 +33,7 @@ namespace BelneNor {
     /// whether to free the current object.
     /// </summary>
     internal unsafe void ReplaceNPtr(global::MbFlags* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr p = new System.IntPtr(ptr);
-      base.ReplaceNPtr(p, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr(new System.IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

@@ -176,8 +176,7 @@ namespace BelneNor
     {
       // Converts to IntPtr for the base class, which applies isPointerOwner and
       // needDeleteExistingObj.
-      IntPtr ptr2 = (System.IntPtr)((void*)ptr);
-      base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr((System.IntPtr)((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
 

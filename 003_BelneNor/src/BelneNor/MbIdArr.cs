@@ -69,8 +69,7 @@ namespace BelneNor
 #pragma warning disable IDE0011 // Add braces
 			unsafe
 			{
-				IntPtr snptr = new IntPtr((void*) ptr);
-				ReplaceNPtr(snptr, isPointerOwner, needDeleteExistingObj);
+				ReplaceNPtr(new IntPtr((void*) ptr), isPointerOwner, needDeleteExistingObj);
 			}
 #pragma warning restore IDE0011 // Add braces
 		}

@@ -37,8 +37,7 @@ namespace BelneNor {
     /// object held before.
     /// </summary>
     internal unsafe void ReplaceNPtr(global::MbItemThinValues* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr p = new System.IntPtr(ptr);
-      base.ReplaceNPtr(p, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr(new System.IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

@@ -58,8 +58,7 @@ namespace BelneNor
 
         internal unsafe void ReplaceNPtr(global::MbJointBendUtils* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            nint p_ptr = new IntPtr((void*)ptr);
-            base.ReplaceNPtr(p_ptr, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

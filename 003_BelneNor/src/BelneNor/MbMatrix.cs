@@ -62,8 +62,7 @@ namespace BelneNor
         unsafe internal void ReplaceNPtr(global::MbMatrix* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner,
             [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr voidPtrVariable = (IntPtr)(void*)(ptr);
-            base.ReplaceNPtr(voidPtrVariable, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr((IntPtr)(void*)(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [ HandleProcessCorruptedStateExceptions]

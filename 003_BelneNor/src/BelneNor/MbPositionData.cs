@@ -39,8 +39,7 @@ namespace BelneNor {
     #endregion
 
     internal unsafe void ReplaceNPtr(global::MbPositionData* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr tmp = new IntPtr(ptr);
-      ReplaceNPtr(tmp, isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]

@@ -63,8 +63,7 @@ namespace BelneNor
     /// <exclude/>
     internal unsafe void ReplaceNPtr(CdProximityParameters* ptr, bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj) {
       // Converts to IntPtr so ownership and deletion follow the shared WrappedObject rules.
-      IntPtr tmp_ptr = new IntPtr((void*)ptr);
-      ReplaceNPtr(tmp_ptr, isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

@@ -108,8 +108,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbRect* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            nint p_ptr = new IntPtr((void*)ptr);
-            base.ReplaceNPtr(p_ptr, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -36,8 +36,7 @@ namespace BelneNor {
     /// whether to free the current one.
     /// </summary>
     internal unsafe void ReplaceNPtr(global::MbShellHistory* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr p = new System.IntPtr(ptr);
-      base.ReplaceNPtr(p, isPointerOwner, needDeleteExistingObj);
+      base.ReplaceNPtr(new System.IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

@@ -60,8 +60,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbShellsIntersectionData* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr ptr2 = new IntPtr(ptr);
-            base.ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

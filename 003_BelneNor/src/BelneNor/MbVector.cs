@@ -36,8 +36,7 @@ namespace BelneNor
         unsafe internal void ReplaceNPtr(global::MbVector* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner,
             [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr voidPtrVariable = (IntPtr)(void*)(ptr);
-            base.ReplaceNPtr(voidPtrVariable, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr((IntPtr)(void*)(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [ HandleProcessCorruptedStateExceptions]

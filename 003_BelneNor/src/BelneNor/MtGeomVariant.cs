@@ -92,8 +92,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MtGeomVariant* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr ptr2 = new IntPtr((void*)ptr);
-            ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
+            ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         /// <summary>

@@ -71,8 +71,7 @@ namespace BelneNor
         /// </summary>
         unsafe internal void ReplaceNPtr(global::NurbsSurfaceValues* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr num1 = new IntPtr((void*) ptr);
-            base.ReplaceNPtr(num1, isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr((void*) ptr), isPointerOwner, needDeleteExistingObj);
         }
     }
 }

@@ -31,8 +31,7 @@ namespace BelneNor
 		/// </summary>
 		internal unsafe void ReplaceNPtr(global::PocketValues* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr newPtr = new IntPtr(ptr);
-			ReplaceNPtr(newPtr, isPointerOwner, needDeleteExistingObj);
+			ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 
 		[HandleProcessCorruptedStateExceptions]

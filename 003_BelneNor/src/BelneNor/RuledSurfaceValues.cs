@@ -40,8 +40,7 @@ public class RuledSurfaceValues : WrappedObject {
     }
 
     internal unsafe void ReplaceNPtr(global::RuledSurfaceValues* ptr, bool isPointerOwner, bool needDeleteExistingObj) {
-      IntPtr tmp = new IntPtr(ptr);
-      ReplaceNPtr(tmp, isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]

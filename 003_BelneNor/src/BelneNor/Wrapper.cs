@@ -46,8 +46,7 @@ namespace BelneNor {
 		/// </summary>
 		internal unsafe void ReplaceNPtr (global::EdgesAroundVertexBegEndPair* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		/// <summary>
 		/// Passes the flag through unchanged: true for an explicit Dispose, false from the
@@ -96,8 +95,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::VertexVertexConstIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -137,8 +135,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::VerticesAroundVertexBegEndPair* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -167,8 +164,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedge* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -215,8 +211,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::EdgeFanIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -258,8 +253,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::EdgeFacetIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -301,8 +295,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::EdgeLoopIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -343,8 +336,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::EdgeEdgesIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -385,8 +377,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::SubregionRegionIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -427,8 +418,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::LoopSubregionIterator* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -509,8 +499,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedgeAttrBase* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -547,8 +536,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedgeAttrEdgeDependentVertexBase* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -580,8 +568,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedgeAttrPoint3D* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -610,8 +597,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedgeAttrNormalsVertex* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -659,8 +645,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedgeAttrCurvaturesVertex* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -693,8 +678,7 @@ namespace BelneNor {
 
 		internal unsafe void ReplaceNPtr (global::MbHalfedgeAttrParamByEdge* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr _ptr = new IntPtr(ptr);
-			base.ReplaceNPtr(_ptr, isPointerOwner, needDeleteExistingObj);
+			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
