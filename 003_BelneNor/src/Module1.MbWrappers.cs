@@ -362,8 +362,7 @@ internal partial class Module1
         global::BelneNor.MatrixNN result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MatrixNN(ptr, autorelease);
+            result = new global::BelneNor.MatrixNN((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -405,8 +404,7 @@ internal partial class Module1
         global::BelneNor.MbCurveVestige result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbCurveVestige(ptr, autorelease);
+            result = new global::BelneNor.MbCurveVestige((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -446,8 +444,7 @@ internal partial class Module1
         global::BelneNor.MbVector result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbVector(ptr, autorelease);
+            result = new global::BelneNor.MbVector((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -691,8 +688,7 @@ internal partial class Module1
         global::BelneNor.MbBaseVestige result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbBaseVestige(ptr, autorelease);
+            result = new global::BelneNor.MbBaseVestige((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -719,8 +715,7 @@ internal partial class Module1
         global::BelneNor.MbAttributeContainer result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbAttributeContainer(ptr, autorelease);
+            result = new global::BelneNor.MbAttributeContainer((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -892,8 +887,7 @@ internal partial class Module1
         global::BelneNor.MbBreaksPart result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbBreaksPart(ptr, autorelease);
+            result = new global::BelneNor.MbBreaksPart((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -930,8 +924,7 @@ internal partial class Module1
         global::BelneNor.MbCube result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbCube(ptr, autorelease);
+            result = new global::BelneNor.MbCube((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -1213,8 +1206,7 @@ internal partial class Module1
         global::BelneNor.MbRect result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbRect(ptr, autorelease);
+            result = new global::BelneNor.MbRect((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {
@@ -1275,8 +1267,7 @@ internal partial class Module1
         global::BelneNor.MbBreak result;
         if (nativeObj != (void*)null)
         {
-            global::System.IntPtr ptr = ((global::System.IntPtr)((void*)nativeObj));
-            result = new global::BelneNor.MbBreak(ptr, autorelease);
+            result = new global::BelneNor.MbBreak((global::System.IntPtr)((void*)nativeObj), autorelease);
         }
         else
         {

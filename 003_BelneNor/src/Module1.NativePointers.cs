@@ -918,8 +918,7 @@ partial class Module1
         global::BelneNor.MbPlacement3D result;
         if ((global::System.IntPtr)nativeObj != (global::System.IntPtr)((global::MbPlacement3D*)null))
             {
-                global::System.IntPtr pointer = new global::System.IntPtr((void*)nativeObj);
-                result = new global::BelneNor.MbPlacement3D(pointer, autorelease);
+                result = new global::BelneNor.MbPlacement3D(new global::System.IntPtr((void*)nativeObj), autorelease);
             }
             else
             {

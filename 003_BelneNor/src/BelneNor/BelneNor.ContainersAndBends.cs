@@ -415,8 +415,7 @@ namespace BelneNor
 					if( !m_holdWrappers.ContainsKey( refTarget ) )
 					{
 						MbShellsIntersectionData mObj = new MbShellsIntersectionData( *Module1.nlw( m_na, i ), true );
-						IntPtr key = new IntPtr( *Module1.nlw( m_na, i ) );
-						m_holdWrappers.Add( key, mObj );
+						m_holdWrappers.Add( new IntPtr( *Module1.nlw( m_na, i ) ), mObj );
 					}
 				}
 

@@ -68,8 +68,7 @@ namespace BelneNor
           // MbCurve.
           MbCurve newElement = (MbCurve)ActualTypeObjFactory.CreateMapObject(*m_na->At(i));
           global::MbCurve** key = m_na->At(i);
-          IntPtr keyPtr = new global::System.IntPtr(*key);
-          m_holdWrappers.Add(keyPtr, newElement);
+          m_holdWrappers.Add(new global::System.IntPtr(*key), newElement);
         }
       }
 
@@ -222,8 +221,7 @@ namespace BelneNor
     {
       SizeT indexN = index;
       // RemoveInd returns the removed element's pointer, which is the cache key to drop.
-      IntPtr elementPtr = new global::System.IntPtr(m_na->RemoveInd(indexN.Value));
-      m_holdWrappers.Detach(elementPtr);
+      m_holdWrappers.Detach(new global::System.IntPtr(m_na->RemoveInd(indexN.Value)));
 
       GC.KeepAlive(this);
     }

@@ -65,8 +65,7 @@ namespace BelneNor
         {
           MbFace newElement = (MbFace)ActualTypeObjFactory.CreateMapObject(*m_na->At(i));
           global::MbFace** key = m_na->At(i);
-          IntPtr keyPtr = new global::System.IntPtr(*key);
-          m_holdWrappers.Add(keyPtr, newElement);
+          m_holdWrappers.Add(new global::System.IntPtr(*key), newElement);
         }
       }
 
@@ -215,8 +214,7 @@ namespace BelneNor
     {
       SizeT indexN = index;
       // The pointer returned by the native removal is the cache key to drop.
-      IntPtr elementPtr = new global::System.IntPtr(m_na->RemoveInd(indexN.Value));
-      m_holdWrappers.Detach(elementPtr);
+      m_holdWrappers.Detach(new global::System.IntPtr(m_na->RemoveInd(indexN.Value)));
 
       GC.KeepAlive(this);
     }

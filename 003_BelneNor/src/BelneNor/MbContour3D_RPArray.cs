@@ -60,8 +60,7 @@ namespace BelneNor
                 {
                     MbContour3D o = (MbContour3D)ActualTypeObjFactory.wjx(*(long *)Module1.nds(m_na, i));
                     global::MbContour3D **p1 = Module1.nds(m_na, i);
-                    IntPtr key = new IntPtr((void *)(*p1));
-                    m_holdWrappers.Add(key, o);
+                    m_holdWrappers.Add(new IntPtr((void *)(*p1)), o);
                 }
             }
             GC.KeepAlive((object)this);
@@ -191,8 +190,7 @@ namespace BelneNor
             SizeT sizeT = index;
             // The key is the address returned by the native removal call for this index; only that
             // address's wrapper is dropped.
-            IntPtr key = new IntPtr((void *)(Module1.ndr(m_na, sizeT.Value)));
-            m_holdWrappers.Detach(key);
+            m_holdWrappers.Detach(new IntPtr((void *)(Module1.ndr(m_na, sizeT.Value))));
             GC.KeepAlive((object)this);
         }
         public unsafe void Adjust()

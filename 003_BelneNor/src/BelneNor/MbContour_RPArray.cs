@@ -195,8 +195,7 @@ namespace BelneNor
             SizeT sizeT = index;
             // The key is the address returned by the native removal call for this index; only that
             // address's wrapper is dropped from the cache.
-            IntPtr key = new IntPtr((void *)(Module1.nip(m_na, sizeT.Value)));
-            m_holdWrappers.Detach(key);
+            m_holdWrappers.Detach(new IntPtr((void *)(Module1.nip(m_na, sizeT.Value))));
             GC.KeepAlive((object)this);
         }
         public unsafe void Adjust()

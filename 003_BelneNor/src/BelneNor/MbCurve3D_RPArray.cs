@@ -135,8 +135,7 @@ namespace BelneNor
 				if (Module1.odh(*(long*)Module1.oni(this.m_na, i) + 24L) == 0L)
 				{
 					MbCurve3D mWrapper = (MbCurve3D)ActualTypeObjFactory.xox(*(long*)Module1.oni(this.m_na, i));
-					IntPtr key = new IntPtr(*(long*)Module1.oni(this.m_na, i));
-					this.m_holdWrappers.Add(key, mWrapper);
+					this.m_holdWrappers.Add(new IntPtr(*(long*)Module1.oni(this.m_na, i)), mWrapper);
 				}
 			}
 			GC.KeepAlive(this);
@@ -272,8 +271,7 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void RemoveInd(SizeT index)
 		{
-			IntPtr key = new IntPtr((void*)Module1.ong(this.m_na, index.Value));
-			this.m_holdWrappers.Detach(key);
+			this.m_holdWrappers.Detach(new IntPtr((void*)Module1.ong(this.m_na, index.Value)));
 			GC.KeepAlive(this);
 		}
 

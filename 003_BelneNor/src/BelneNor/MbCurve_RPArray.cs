@@ -60,8 +60,7 @@ namespace BelneNor
                 {
                     MbCurve o = (MbCurve)ActualTypeObjFactory.wjo(*(long *)Module1.nin(m_na, i));
                     global::MbCurve **p1 = Module1.nin(m_na, i);
-                    IntPtr key = new IntPtr((void *)(*p1));
-                    m_holdWrappers.Add(key, o);
+                    m_holdWrappers.Add(new IntPtr((void *)(*p1)), o);
                 }
             }
             GC.KeepAlive((object)this);
@@ -189,8 +188,7 @@ namespace BelneNor
             SizeT sizeT = index;
             // The key is the address returned by the native removal call for this index; only that
             // address's wrapper is dropped.
-            IntPtr key = new IntPtr((void *)(Module1.nim(m_na, sizeT.Value)));
-            m_holdWrappers.Detach(key);
+            m_holdWrappers.Detach(new IntPtr((void *)(Module1.nim(m_na, sizeT.Value))));
             GC.KeepAlive((object)this);
         }
         public unsafe void Adjust()

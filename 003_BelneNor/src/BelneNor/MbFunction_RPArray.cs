@@ -77,8 +77,7 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
                     {
                         // The factory builds a wrapper of the element's actual runtime type.
                         MbFunction tmpInstance = (MbFunction)ActualTypeObjFactory.createMbFunction( (IntPtr)(void*)(*global::Module1.at(m_na,i)) ); 
-                        IntPtr fromFWPtr = new System.IntPtr((void*)(*global::Module1.at(m_na,i)));
-                        m_holdWrappers.Add( fromFWPtr, tmpInstance);
+                        m_holdWrappers.Add( new System.IntPtr((void*)(*global::Module1.at(m_na,i))), tmpInstance);
                     }
                 }
             }

@@ -144,8 +144,7 @@ namespace BelneNor
 					{
 						MbLineSegment3D obj = (MbLineSegment3D)ActualTypeObjFactory.xpi(*(long*)Module1.olh(m_na, num));
 						MbLineSegment3DWrapperMap holdWrappers = m_holdWrappers;
-						IntPtr key = new IntPtr(*(long*)Module1.olh(m_na, num));
-						holdWrappers.Add(key, obj);
+						holdWrappers.Add(new IntPtr(*(long*)Module1.olh(m_na, num)), obj);
 					}
 					num++;
 				}

@@ -79,8 +79,7 @@ namespace BelneNor
                     {
                         // The factory builds a wrapper of the element's actual runtime type.
                         MbLoop tmpInstance = (MbLoop)ActualTypeObjFactory.createMbLoop( (IntPtr)(void*)(*global::Module1.at(m_na,i)) ); 
-                        IntPtr fromFWPtr = new System.IntPtr((void*)(*global::Module1.at(m_na,i)));
-                        m_holdWrappers.Add( fromFWPtr, tmpInstance);
+                        m_holdWrappers.Add( new System.IntPtr((void*)(*global::Module1.at(m_na,i))), tmpInstance);
                     }
                 }
             }

@@ -219,8 +219,7 @@ namespace BelneNor {
 	public unsafe void RemoveInd(SizeT index)
 	{
 		SizeT local_index = index;
-		IntPtr intPtr = new IntPtr(Module1.nem(m_na, local_index.Value));
-		m_holdWrappers.Detach(intPtr);
+		m_holdWrappers.Detach(new IntPtr(Module1.nem(m_na, local_index.Value)));
 		GC.KeepAlive(this);
 	}
 	

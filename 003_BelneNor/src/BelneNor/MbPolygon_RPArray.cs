@@ -208,8 +208,7 @@ namespace BelneNor {
 		SizeT local_index = index;
 		// Module1.nfg returns the removed element's pointer, which is the key used to drop its
 		// wrapper.
-		IntPtr intPtr = new IntPtr(Module1.nfg(m_na, local_index.Value));
-		m_holdWrappers.Detach(intPtr);
+		m_holdWrappers.Detach(new IntPtr(Module1.nfg(m_na, local_index.Value)));
 		GC.KeepAlive(this);
 	}
 	

@@ -91,8 +91,7 @@ namespace BelneNor
                         // result is cached under its pointer.
                         MbSNameMaker val3 = (MbSNameMaker)(ActualTypeObjFactory.wjq((*(Int64*)Module1.ndy(this.m_na, val4))));
                         global::MbSNameMaker** val0 = Module1.ndy(this.m_na, val4);
-                        IntPtr val1 = new IntPtr(*(Int64*)val0);
-                        m_holdWrappers.Add(val1, val3);
+                        m_holdWrappers.Add(new IntPtr(*(Int64*)val0), val3);
                     }
 
                     val4++;
