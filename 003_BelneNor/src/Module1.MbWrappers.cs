@@ -27,7 +27,7 @@ internal partial class Module1
     internal static unsafe void ReleaseMbMapVisibilityMode(global::BelneNor.bfz* owner, global::MbMapVisibilityMode* ptr)
     {
         // The size passed here must match the size the block was allocated with.
-        global::Module1.delete((void*)ptr, 5);
+        global::Module1.delete(ptr, 5);
         return;
     }
 
@@ -65,9 +65,9 @@ internal partial class Module1
         // 8 bytes.
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 8);
+            global::Module1.delete(nativeObj, 8);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     /// <summary>
@@ -166,9 +166,9 @@ internal partial class Module1
         global::Module1.olc(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 120);
+            global::Module1.delete(nativeObj, 120);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe void* DestroyMbPolygon3DSolid(global::MbPolygon3DSolid* nativeObj, uint flags)
@@ -177,9 +177,9 @@ internal partial class Module1
         global::Module1.olb(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 16);
+            global::Module1.delete(nativeObj, 16);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ internal partial class Module1
         if (ptr != null)
         {
             global::Module1.okf(ptr);
-            global::Module1.delete((void*)ptr, 48);
+            global::Module1.delete(ptr, 48);
         }
         return;
     }
@@ -202,7 +202,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void ReleaseMbMapSettings(global::BelneNor.bhq* owner, global::MbMapSettings* ptr)
     {
-        global::Module1.delete((void*)ptr, 128);
+        global::Module1.delete(ptr, 128);
         return;
     }
 
@@ -216,9 +216,9 @@ internal partial class Module1
         global::Module1.okf(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 48);
+            global::Module1.delete(nativeObj, 48);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     /// <summary>
@@ -247,9 +247,9 @@ internal partial class Module1
         global::Module1.ojt(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 8);
+            global::Module1.delete(nativeObj, 8);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     /// <summary>
@@ -283,14 +283,14 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                global::Module1.oln((void*)nativeObj);
+                global::Module1.oln(nativeObj);
             }
             else
             {
-                global::Module1.delete((void*)nativeObj, 56);
+                global::Module1.delete(nativeObj, 56);
             }
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::BelneNor.MbPlacement WrapMbPlacement(global::MbPlacement* nativeObj, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool autorelease)
@@ -339,9 +339,9 @@ internal partial class Module1
         global::Module1.ong(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 16);
+            global::Module1.delete(nativeObj, 16);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::MatrixNN* UnwrapMatrixNN(global::BelneNor.MatrixNN wrappedObj)
@@ -535,9 +535,9 @@ internal partial class Module1
         global::Module1.osz(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 32);
+            global::Module1.delete(nativeObj, 32);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe void* DestroyMtGeomConstraint(global::MtGeomConstraint* nativeObj, uint flags)
@@ -546,9 +546,9 @@ internal partial class Module1
         global::Module1.osy(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 40);
+            global::Module1.delete(nativeObj, 40);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     /// <summary>
@@ -629,7 +629,7 @@ internal partial class Module1
             if (!flag)
             {
                 // Size 40 must match the allocation above.
-                global::Module1.delete((void*)memory, 40);
+                global::Module1.delete(memory, 40);
             }
         }
         global::System.IntPtr ptr = ((global::System.IntPtr)((void*)result));
@@ -823,14 +823,14 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                global::Module1.owp((void*)nativeObj);
+                global::Module1.owp(nativeObj);
             }
             else
             {
-                global::Module1.delete((void*)nativeObj, 40);
+                global::Module1.delete(nativeObj, 40);
             }
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::BelneNor.MbNurbs3D WrapMbNurbs3D(global::MbNurbs3D* nativeObj)
@@ -853,9 +853,9 @@ internal partial class Module1
         global::Module1.oyr(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 40);
+            global::Module1.delete(nativeObj, 40);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe void* DestroyMbBreaksPart(global::MbBreaksPart* nativeObj, uint flags)
@@ -864,9 +864,9 @@ internal partial class Module1
         global::Module1.oyp(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 40);
+            global::Module1.delete(nativeObj, 40);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::MbBreak* UnwrapMbBreak(global::BelneNor.MbBreak wrappedObj)
@@ -964,7 +964,7 @@ internal partial class Module1
             {
                 // Runs the deleter on the raw block while the exception unwinds. No destructor
                 // runs for the object, because it was never fully built.
-                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&global::Module1.lue, (void*)memory);
+                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&global::Module1.lue, memory);
             }
         }
         global::System.IntPtr ptr = ((global::System.IntPtr)((void*)result));
@@ -1011,14 +1011,14 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                global::Module1.lpf((void*)nativeObj);
+                global::Module1.lpf(nativeObj);
             }
             else
             {
-                global::Module1.delete((void*)nativeObj, 88);
+                global::Module1.delete(nativeObj, 88);
             }
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::MbTriangle* UnwrapMbTriangle(global::BelneNor.MbTriangle wrappedObj)
@@ -1142,9 +1142,9 @@ internal partial class Module1
         global::Module1.pgy(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 12);
+            global::Module1.delete(nativeObj, 12);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe void* DestroyMbQuadrangle(global::MbQuadrangle* nativeObj, uint flags)
@@ -1153,9 +1153,9 @@ internal partial class Module1
         global::Module1.pgz(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 16);
+            global::Module1.delete(nativeObj, 16);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe void* DestroyMbGridSegment(global::MbGridSegment* nativeObj, uint flags)
@@ -1164,9 +1164,9 @@ internal partial class Module1
         global::Module1.pha(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 24);
+            global::Module1.delete(nativeObj, 24);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     /// <summary>
@@ -1180,14 +1180,14 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                global::Module1.phc((void*)nativeObj);
+                global::Module1.phc(nativeObj);
             }
             else
             {
-                global::Module1.delete((void*)nativeObj, 12);
+                global::Module1.delete(nativeObj, 12);
             }
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe void* DestroyMbElement(global::MbElement* nativeObj, uint flags)
@@ -1196,9 +1196,9 @@ internal partial class Module1
         global::Module1.phd(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 48);
+            global::Module1.delete(nativeObj, 48);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::BelneNor.MbRect WrapMbRect(global::MbRect* nativeObj, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool autorelease)
@@ -1303,7 +1303,7 @@ internal partial class Module1
             if (!flag)
             {
                 // Size 16 must match the new call above.
-                global::Module1.delete((void*)memory, 16);
+                global::Module1.delete(memory, 16);
             }
         }
         global::System.IntPtr ptr = ((global::System.IntPtr)((void*)result));
@@ -1329,9 +1329,9 @@ internal partial class Module1
         global::Module1.prg(nativeObj);
         if ((flags & 1) != 0)
         {
-            global::Module1.delete((void*)nativeObj, 96);
+            global::Module1.delete(nativeObj, 96);
         }
-        return (void*)ptr;
+        return ptr;
     }
 
     internal static unsafe global::MbControlData3D* UnwrapMbControlData3D(global::BelneNor.MbControlData3D wrappedObj)

@@ -68,7 +68,7 @@ internal partial class Module1
             delete(handle, 16UL);
         }
 
-        return (void*)handle;
+        return handle;
     }
 
     /// <summary>
@@ -159,7 +159,7 @@ internal partial class Module1
             {
                 MbFunction** item = GetFunctionAt(src_items_n, index);
                 dest_items.Add(
-                               (BelneNor.MbFunction)(BelneNor.ActualTypeObjFactory.CreateFunction((void*)(*item))));
+                               (BelneNor.MbFunction)(BelneNor.ActualTypeObjFactory.CreateFunction((*item))));
                 index = index + 1;
             } while (index < GetFunctionCount(src_items_n));
         }
@@ -290,7 +290,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteCube, (void*)(cube));
+                                        &DeleteCube, (cube));
             }
         }
 
@@ -328,7 +328,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteRect, (void*)(rect));
+                                        &DeleteRect, (rect));
             }
         }
 
@@ -392,7 +392,7 @@ internal partial class Module1
         {
             if ((flags & 4U) == 0U)
             {
-                DeleteItemThinValuesStorage((void*)values);
+                DeleteItemThinValuesStorage(values);
             }
             else
             {
@@ -402,7 +402,7 @@ internal partial class Module1
 
         // The address is returned even when the memory has just been released, so the caller must
         // not dereference it afterwards.
-        return (void*)values;
+        return values;
     }
 
     /// <summary>
@@ -416,7 +416,7 @@ internal partial class Module1
             delete(history, 80UL);
         }
 
-        return (void*)history;
+        return history;
     }
 
     internal unsafe static Native.ShellsSequenceRecord* ResetStdShellsSequence(Native.ShellsSequenceRecord* sequence)
@@ -481,7 +481,7 @@ internal partial class Module1
             {
                 MbTopologyItem** item = GetTopologyItemAt(src_items_n, index);
                 dest_items.Add(
-                               (BelneNor.MbTopologyItem)(BelneNor.ActualTypeObjFactory.CreateTopologyItem((void*)(*item))));
+                               (BelneNor.MbTopologyItem)(BelneNor.ActualTypeObjFactory.CreateTopologyItem((*item))));
                 index = index + 1;
             } while (index < GetTopologyItemCount(src_items_n));
         }
@@ -586,7 +586,7 @@ internal partial class Module1
         {
             if ((flags & 4U) == 0U)
             {
-                DeleteFloatAxis3DStorage((void*)axis);
+                DeleteFloatAxis3DStorage(axis);
             }
             else
             {
@@ -594,7 +594,7 @@ internal partial class Module1
             }
         }
 
-        return (void*)axis;
+        return axis;
     }
 
     internal unsafe static MbFloatVector3D* ToNativeFloatVector3D(BelneNor.MbFloatVector3D wrappedObj)
@@ -705,7 +705,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteFloatPoint3D, (void*)(point));
+                                        &DeleteFloatPoint3D, (point));
             }
         }
 
@@ -737,7 +737,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteFloatVector3D, (void*)(vector));
+                                        &DeleteFloatVector3D, (vector));
             }
         }
 
@@ -756,7 +756,7 @@ internal partial class Module1
             delete(loop, 24UL);
         }
 
-        return (void*)loop;
+        return loop;
     }
 
     internal unsafe static MbGridLoop* ToNativeGridLoop(BelneNor.MbGridLoop wrappedObj)
@@ -996,7 +996,7 @@ internal partial class Module1
             {
                 MbCreator** item = GetCreatorAt(src_items_n, index);
                 dest_items.Add(
-                               (BelneNor.MbCreator)(BelneNor.ActualTypeObjFactory.CreateCreator((void*)(*item))));
+                               (BelneNor.MbCreator)(BelneNor.ActualTypeObjFactory.CreateCreator((*item))));
                 index = index + 1;
             } while (index < GetCreatorCount(src_items_n));
         }
@@ -1067,7 +1067,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteMatrix, (void*)(matrix));
+                                        &DeleteMatrix, (matrix));
             }
         }
 
@@ -1103,7 +1103,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteMatrix3D, (void*)(matrix));
+                                        &DeleteMatrix3D, (matrix));
             }
         }
 
@@ -1174,7 +1174,7 @@ internal partial class Module1
             delete(pair, 24UL);
         }
 
-        return (void*)pair;
+        return pair;
     }
 
     internal unsafe static MbNamePair* ToNativeNamePair(BelneNor.MbNamePair wrappedObj)
@@ -1201,7 +1201,7 @@ internal partial class Module1
             delete(list, 48UL);
         }
 
-        return (void*)list;
+        return list;
     }
 
     /// <summary>
@@ -1215,7 +1215,7 @@ internal partial class Module1
             delete(version, 48UL);
         }
 
-        return (void*)version;
+        return version;
     }
 
     internal unsafe static VersionContainer* ToNativeVersionContainer(BelneNor.VersionContainer wrappedObj)
@@ -1282,6 +1282,6 @@ internal partial class Module1
             delete(block, 8UL);
         }
 
-        return (void*)block;
+        return block;
     }
 }

@@ -45,10 +45,10 @@ partial class Module1
             // freed without a destructor, because no object was ever built in it.
             if (!constructed)
             {
-                global::Module1.delete((void*)native, 360ul);
+                global::Module1.delete(native, 360ul);
             }
         }
-        global::System.IntPtr pointer = new global::System.IntPtr((void*)native);
+        global::System.IntPtr pointer = new global::System.IntPtr(native);
         return new global::BelneNor.MbOrientedBox(pointer, true);
     }
     
@@ -79,10 +79,10 @@ partial class Module1
         {
             if (!constructed)
             {
-                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&global::Module1.lpl), (void*)native);
+                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&global::Module1.lpl), native);
             }
         }
-        global::System.IntPtr pointer = new global::System.IntPtr((void*)native);
+        global::System.IntPtr pointer = new global::System.IntPtr(native);
         return new global::BelneNor.MbCartPoint3D(pointer, true);
     }
     
@@ -113,10 +113,10 @@ partial class Module1
         {
             if (!constructed)
             {
-                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&global::Module1.lsl), (void*)native);
+                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&global::Module1.lsl), native);
             }
         }
-        global::System.IntPtr pointer = new global::System.IntPtr((void*)native);
+        global::System.IntPtr pointer = new global::System.IntPtr(native);
         return new global::BelneNor.MbVector3D(pointer, true);
     }
     
@@ -147,10 +147,10 @@ partial class Module1
         {
             if (!constructed)
             {
-                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&global::Module1.lsl), (void*)native);
+                global::Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&global::Module1.lsl), native);
             }
         }
-        global::System.IntPtr pointer = new global::System.IntPtr((void*)native);
+        global::System.IntPtr pointer = new global::System.IntPtr(native);
         return new global::BelneNor.MbCartPoint3D(pointer, true);
     }
     
@@ -163,7 +163,7 @@ partial class Module1
         global::BelneNor.MbCartPoint3D result;
         if ((global::System.IntPtr)nativeObj != (global::System.IntPtr)((global::MbCartPoint3D*)null))
             {
-                global::System.IntPtr pointer = new global::System.IntPtr((void*)nativeObj);
+                global::System.IntPtr pointer = new global::System.IntPtr(nativeObj);
                 result = new global::BelneNor.MbCartPoint3D(pointer, autorelease);
             }
             else
@@ -228,10 +228,10 @@ partial class Module1
         {
             if (!constructed)
             {
-                global::Module1.delete((void*)native, 104ul);
+                global::Module1.delete(native, 104ul);
             }
         }
-        global::System.IntPtr pointer = new global::System.IntPtr((void*)native);
+        global::System.IntPtr pointer = new global::System.IntPtr(native);
         return new global::BelneNor.MbShellsDistanceData(pointer, true);
     }
     
@@ -244,7 +244,7 @@ partial class Module1
         if ((global::System.IntPtr)ptr != (global::System.IntPtr)((global::MbSpatialOffsetCurveParams*)null))
             {
                 global::Module1.lwt(ptr);
-                global::Module1.delete((void*)ptr, 48ul);
+                global::Module1.delete(ptr, 48ul);
             }
     }
     
@@ -258,9 +258,9 @@ partial class Module1
         global::Module1.lwt(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 48ul);
+                global::Module1.delete(self, 48ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -347,9 +347,9 @@ partial class Module1
         global::Module1.map(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 32ul);
+                global::Module1.delete(self, 32ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -360,9 +360,9 @@ partial class Module1
         global::Module1.loy(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 96ul);
+                global::Module1.delete(self, 96ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -373,9 +373,9 @@ partial class Module1
         global::Module1.lxo(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 152ul);
+                global::Module1.delete(self, 152ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -386,9 +386,9 @@ partial class Module1
         global::Module1.lxp(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 32ul);
+                global::Module1.delete(self, 32ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -641,7 +641,7 @@ partial class Module1
     /// </summary>
     internal unsafe static void DeleteRuledShellGapCalc(global::BelneNor.aoa* deleter, global::MbRuledShellGapCalc* ptr)
     {
-        global::Module1.delete((void*)ptr, 8ul);
+        global::Module1.delete(ptr, 8ul);
     }
     
     /// <summary>
@@ -652,7 +652,7 @@ partial class Module1
         if ((global::System.IntPtr)ptr != (global::System.IntPtr)((global::MbRuledSolidValues*)null))
             {
                 global::Module1.lxs(ptr);
-                global::Module1.delete((void*)ptr, 248ul);
+                global::Module1.delete(ptr, 248ul);
             }
     }
     
@@ -664,7 +664,7 @@ partial class Module1
         if ((global::System.IntPtr)ptr != (global::System.IntPtr)((global::MbSweptData*)null))
             {
                 global::Module1.lxt(ptr);
-                global::Module1.delete((void*)ptr, 80ul);
+                global::Module1.delete(ptr, 80ul);
             }
     }
     
@@ -673,7 +673,7 @@ partial class Module1
     /// </summary>
     internal unsafe static void DeleteDisplacementCalculator(global::BelneNor.aof* deleter, global::MbDisplacementCalculator* ptr)
     {
-        global::Module1.delete((void*)ptr, 32ul);
+        global::Module1.delete(ptr, 32ul);
     }
     
     /// <summary>
@@ -685,9 +685,9 @@ partial class Module1
         global::Module1.lxs(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 248ul);
+                global::Module1.delete(self, 248ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -698,9 +698,9 @@ partial class Module1
         global::Module1.lxt(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 80ul);
+                global::Module1.delete(self, 80ul);
             }
-        return (void*)self;
+        return self;
     }
     
     internal unsafe static global::MbKCalculator* GetKCalculatorPointer(global::BelneNor.MbKCalculator wrappedObj)
@@ -821,9 +821,9 @@ partial class Module1
         global::Module1.mbr(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 24ul);
+                global::Module1.delete(self, 24ul);
             }
-        return (void*)self;
+        return self;
     }
     
     internal unsafe static global::MbTempCircle* GetTempCirclePointer(global::BelneNor.MbTempCircle wrappedObj)
@@ -869,9 +869,9 @@ partial class Module1
         global::Module1.mcd(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 56ul);
+                global::Module1.delete(self, 56ul);
             }
-        return (void*)self;
+        return self;
     }
     
     internal unsafe static global::MbAttributeContainer* GetAttributeContainerPointer(global::BelneNor.MbAttributeContainer wrappedObj)
@@ -918,7 +918,7 @@ partial class Module1
         global::BelneNor.MbPlacement3D result;
         if ((global::System.IntPtr)nativeObj != (global::System.IntPtr)((global::MbPlacement3D*)null))
             {
-                result = new global::BelneNor.MbPlacement3D(new global::System.IntPtr((void*)nativeObj), autorelease);
+                result = new global::BelneNor.MbPlacement3D(new global::System.IntPtr(nativeObj), autorelease);
             }
             else
             {
@@ -935,9 +935,9 @@ partial class Module1
         global::Module1.mfm(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 96ul);
+                global::Module1.delete(self, 96ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -965,9 +965,9 @@ partial class Module1
         global::Module1.mfb(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 8ul);
+                global::Module1.delete(self, 8ul);
             }
-        return (void*)self;
+        return self;
     }
     
     internal unsafe static void DestroyAqnContainer(global::Native.aqn* container)
@@ -1025,7 +1025,7 @@ partial class Module1
         if ((global::System.IntPtr)ptr != (global::System.IntPtr)((global::MbTraverse*)null))
             {
                 global::Module1.mkz(ptr);
-                global::Module1.delete((void*)ptr, 48ul);
+                global::Module1.delete(ptr, 48ul);
             }
     }
     
@@ -1037,7 +1037,7 @@ partial class Module1
         if ((global::System.IntPtr)ptr != (global::System.IntPtr)((global::MbTwoTraverses*)null))
             {
                 global::Module1.mkp(ptr);
-                global::Module1.delete((void*)ptr, 96ul);
+                global::Module1.delete(ptr, 96ul);
             }
     }
     
@@ -1049,9 +1049,9 @@ partial class Module1
         global::Module1.mkz(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 48ul);
+                global::Module1.delete(self, 48ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -1062,9 +1062,9 @@ partial class Module1
         global::Module1.mkp(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 96ul);
+                global::Module1.delete(self, 96ul);
             }
-        return (void*)self;
+        return self;
     }
     
     internal unsafe static global::MbPrecision* GetPrecisionPointer(global::BelneNor.MbPrecision wrappedObj)
@@ -1107,7 +1107,7 @@ partial class Module1
     /// </summary>
     internal unsafe static void DeleteMergingFlags(global::BelneNor.asq* deleter, global::MbMergingFlags* ptr)
     {
-        global::Module1.delete((void*)ptr, 2ul);
+        global::Module1.delete(ptr, 2ul);
     }
     
     /// <summary>
@@ -1115,7 +1115,7 @@ partial class Module1
     /// </summary>
     internal unsafe static void DeleteBooleanFlags(global::BelneNor.asr* deleter, global::MbBooleanFlags* ptr)
     {
-        global::Module1.delete((void*)ptr, 7ul);
+        global::Module1.delete(ptr, 7ul);
     }
     
     /// <summary>
@@ -1126,7 +1126,7 @@ partial class Module1
         if ((global::System.IntPtr)ptr != (global::System.IntPtr)((global::MbDuplicationSolidParams*)null))
             {
                 global::Module1.mml(ptr);
-                global::Module1.delete((void*)ptr, 264ul);
+                global::Module1.delete(ptr, 264ul);
             }
     }
     
@@ -1138,9 +1138,9 @@ partial class Module1
         global::Module1.mml(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 264ul);
+                global::Module1.delete(self, 264ul);
             }
-        return (void*)self;
+        return self;
     }
     
     /// <summary>
@@ -1151,8 +1151,8 @@ partial class Module1
         global::Module1.mmv(self);
         if ((flags & 1u) != 0u)
             {
-                global::Module1.delete((void*)self, 16ul);
+                global::Module1.delete(self, 16ul);
             }
-        return (void*)self;
+        return self;
     }
 }

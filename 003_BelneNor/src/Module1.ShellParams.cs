@@ -6,7 +6,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe BelneNor.MbPlanarGrid WrapPlanarGrid(MbPlanarGrid* nativeObj, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool autorelease) {
         if (nativeObj != null) {
-            return new BelneNor.MbPlanarGrid(new System.IntPtr((void*)nativeObj), autorelease);
+            return new BelneNor.MbPlanarGrid(new System.IntPtr(nativeObj), autorelease);
         }
         else {
             return null;
@@ -51,9 +51,9 @@ internal partial class Module1
     internal static unsafe void* DestroyMiterValues(MbMiterValues* obj, uint flags) {
         MiterValuesDestructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 104ul);
+            delete(obj, 104ul);
         }
-        return (void*)obj;
+        return obj;
     }
     /// <summary>
     /// Null throws ArgumentNullException. A wrapper whose native pointer is empty throws
@@ -86,10 +86,10 @@ internal partial class Module1
         catch {
             // FreePlacementBlock pairs with AllocateBlock. This block is not released through
             // delete.
-            FreePlacementBlock((void*)memory);
+            FreePlacementBlock(memory);
             throw;
         }
-        return new BelneNor.MbPlacement3D(new System.IntPtr((void*)copy), true);
+        return new BelneNor.MbPlacement3D(new System.IntPtr(copy), true);
     }
     internal static unsafe BelneNor.SheetRibValues WrapSheetRibValues(SheetRibValues* nativeObj) {
         if (nativeObj != null) {
@@ -132,10 +132,10 @@ internal partial class Module1
             }
         }
         catch {
-            delete((void*)memory, 48ul);
+            delete(memory, 48ul);
             throw;
         }
-        return new BelneNor.MbStampingValues(new System.IntPtr((void*)copy), true);
+        return new BelneNor.MbStampingValues(new System.IntPtr(copy), true);
     }
     /// <summary>
     /// Uses the same checks: a null wrapper and an empty wrapper are both rejected.
@@ -172,10 +172,10 @@ internal partial class Module1
         }
         catch {
             // The size here must stay equal to the size passed to @new above.
-            delete((void*)memory, 96ul);
+            delete(memory, 96ul);
             throw;
         }
-        return new BelneNor.MbClosedCornerValues(new System.IntPtr((void*)copy), true);
+        return new BelneNor.MbClosedCornerValues(new System.IntPtr(copy), true);
     }
     /// <summary>
     /// Follows the same destroy pattern for an 8-byte block: the destructor always runs, and bit 1
@@ -184,30 +184,30 @@ internal partial class Module1
     internal static unsafe void* DestroyAtvHandle(NativeBlock8Bytes12* obj, uint flags) {
         NativeBlock8Bytes12Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 8ul);
+            delete(obj, 8ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyAfnHandle(NativeBlock8Bytes11* obj, uint flags) {
         NativeBlock8Bytes11Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 8ul);
+            delete(obj, 8ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyAbpHandle(NativeBlock8Bytes02* obj, uint flags) {
         NativeBlock8Bytes02Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 8ul);
+            delete(obj, 8ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyStepData(MbStepData* obj, uint flags) {
         StepDataDestructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 48ul);
+            delete(obj, 48ul);
         }
-        return (void*)obj;
+        return obj;
     }
     /// <summary>
     /// Follows the same destroy pattern for a 24-byte record.
@@ -215,16 +215,16 @@ internal partial class Module1
     internal static unsafe void* DestroyAvcHandle(Native.LayoutRecord72* obj, uint flags) {
         LayoutRecord72Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyAvfHandle(Native.LayoutRecord71* obj, uint flags) {
         LayoutRecord71Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     /// <summary>
     /// Constructs in place at obj over the given surfaces and container, and returns obj so the
@@ -241,23 +241,23 @@ internal partial class Module1
     internal static unsafe void* DestroyEdgeFunction(MbEdgeFunction* obj, uint flags) {
         EdgeFunctionDestructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyAgjHandle(Native.LayoutRecord89* obj, uint flags) {
         LayoutRecord89Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyAwkHandle(Native.LayoutRecord101* obj, uint flags) {
         LayoutRecord101Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe Native.NativeBlock8Bytes02Range* ConstructAwiFromAbp(Native.NativeBlock8Bytes02Range* obj, NativeBlock8Bytes02* items, Native._Container_base0* container) {
         ConstructBlock8_116((Native.Block8_116*)obj, items, container);
@@ -270,23 +270,23 @@ internal partial class Module1
     internal static unsafe void* DestroyAfsHandle(NativeBlock8Bytes31* obj, uint flags) {
         NativeBlock8Bytes31Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 8ul);
+            delete(obj, 8ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyYsHandle(Native.LayoutRecord48* obj, uint flags) {
         LayoutRecord48Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe void* DestroyYpHandle(Native.LayoutRecord56* obj, uint flags) {
         LayoutRecord56Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     internal static unsafe Native.Block8_132* ConstructAchFromCurvature(Native.Block8_132* obj, MbCurvature* items, Native._Container_base0* container) {
         ConstructBlock8_106((Native.Block8_106*)obj, items, container);
@@ -307,9 +307,9 @@ internal partial class Module1
     internal static unsafe void* DestroyYuHandle(Native.LayoutRecord31* obj, uint flags) {
         LayoutRecord31Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 24ul);
+            delete(obj, 24ul);
         }
-        return (void*)obj;
+        return obj;
     }
     /// <summary>
     /// Initializes only the shared base part in place and returns the same pointer.
@@ -340,15 +340,15 @@ internal partial class Module1
     internal static unsafe void ReleaseAxr(BelneNor.Record16Deleter* deleter, Native.Record16* ptr) {
         if (ptr != null) {
             Record16Destructor(ptr);
-            delete((void*)ptr, 16ul);
+            delete(ptr, 16ul);
         }
     }
     internal static unsafe void* DestroyAxr(Native.Record16* obj, uint flags) {
         Record16Destructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 16ul);
+            delete(obj, 16ul);
         }
-        return (void*)obj;
+        return obj;
     }
     /// <summary>
     /// Returns -2^63, the smallest 64-bit signed value.
@@ -442,9 +442,9 @@ internal partial class Module1
     internal static unsafe void* DestroyMeshSurfaceValues(MeshSurfaceValues* obj, uint flags) {
         MeshSurfaceValuesDestructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 328ul);
+            delete(obj, 328ul);
         }
-        return (void*)obj;
+        return obj;
     }
     /// <summary>
     /// Follows the destroy pattern with a 200-byte block.
@@ -452,9 +452,9 @@ internal partial class Module1
     internal static unsafe void* DestroyNurbsSurfaceValues(NurbsSurfaceValues* obj, uint flags) {
         NurbsSurfaceValuesDestructor(obj);
         if ((flags & 1u) != 0u) {
-            delete((void*)obj, 200ul);
+            delete(obj, 200ul);
         }
-        return (void*)obj;
+        return obj;
     }
 
     #region <class MbShellsIntersectionData_RPArray>
@@ -487,7 +487,7 @@ internal partial class Module1
     internal static unsafe void ReleaseShellStitchParams(BelneNor.ShellStitchParamsDeleter* deleter, MbShellStitchParams* ptr) {
         if (ptr != null) {
             ShellStitchParamsDestructor(ptr);
-            delete((void*)ptr, 32ul);
+            delete(ptr, 32ul);
         }
     }
     /// <summary>
@@ -496,14 +496,14 @@ internal partial class Module1
     internal static unsafe void ReleaseShellCuttingParams(BelneNor.ShellCuttingParamsDeleter* deleter, MbShellCuttingParams* ptr) {
         if (ptr != null) {
             ShellCuttingParamsDestructor(ptr);
-            delete((void*)ptr, 312ul);
+            delete(ptr, 312ul);
         }
     }
     /// <summary>
     /// Runs no destructor and does no null check before releasing the 2-byte block.
     /// </summary>
     internal static unsafe void DeleteProlongState(BelneNor.ProlongStateDeleter* deleter, MbShellCuttingParams.ProlongState* ptr) {
-        delete((void*)ptr, 2ul);
+        delete(ptr, 2ul);
     }
     /// <summary>
     /// Uses 184 bytes, the same size as in DestroyRectifyValues.
@@ -511,14 +511,14 @@ internal partial class Module1
     internal static unsafe void ReleaseRectifyValues(BelneNor.RectifyValuesDeleter* deleter, RectifyValues* ptr) {
         if (ptr != null) {
             RectifyValuesDestructor(ptr);
-            delete((void*)ptr, 184ul);
+            delete(ptr, 184ul);
         }
     }
     /// <summary>
     /// Runs no destructor and does no null check before releasing the 48-byte block.
     /// </summary>
     internal static unsafe void DeleteMedianShellValues(BelneNor.MedianShellValuesDeleter* deleter, MedianShellValues* ptr) {
-        delete((void*)ptr, 48ul);
+        delete(ptr, 48ul);
     }
     /// <summary>
     /// Releases through FreeMemory, not sized delete. This matches the bit-4-clear path of
@@ -528,7 +528,7 @@ internal partial class Module1
     internal static unsafe void ReleaseMedianShellParams(BelneNor.MedianShellParamsDeleter* deleter, MbMedianShellParams* ptr) {
         if (ptr != null) {
             MedianShellParamsDestructor(ptr);
-            FreeMemory((void*)ptr);
+            FreeMemory(ptr);
         }
     }
     /// <summary>
@@ -538,7 +538,7 @@ internal partial class Module1
     internal static unsafe void ReleasePatchShellParams(BelneNor.PatchShellParamsDeleter* deleter, MbPatchShellParams* ptr) {
         if (ptr != null) {
             PatchShellParamsDestructor(ptr);
-            FreeMemory((void*)ptr);
+            FreeMemory(ptr);
         }
     }
     /// <summary>
@@ -548,7 +548,7 @@ internal partial class Module1
     internal static unsafe void ReleaseLoftedCurvesShellParams(BelneNor.LoftedCurvesShellParamsDeleter* deleter, MbLoftedCurvesShellParams* ptr) {
         if (ptr != null) {
             LoftedCurvesShellParamsDestructor(ptr);
-            FreeMemory((void*)ptr);
+            FreeMemory(ptr);
         }
     }
     /// <summary>
@@ -558,7 +558,7 @@ internal partial class Module1
     internal static unsafe void ReleaseLoftedPointsShellParams(BelneNor.LoftedPointsShellParamsDeleter* deleter, MbLoftedPointsShellParams* ptr) {
         if (ptr != null) {
             LoftedPointsShellParamsDestructor(ptr);
-            FreeMemory((void*)ptr);
+            FreeMemory(ptr);
         }
     }
     /// <summary>
@@ -568,7 +568,7 @@ internal partial class Module1
     internal static unsafe void ReleaseEvolutionShellParams(BelneNor.EvolutionShellParamsDeleter* deleter, MbEvolutionShellParams* ptr) {
         if (ptr != null) {
             EvolutionShellParamsDestructor(ptr);
-            FreeMemory((void*)ptr);
+            FreeMemory(ptr);
         }
     }
     /// <summary>
@@ -578,115 +578,115 @@ internal partial class Module1
     internal static unsafe void ReleaseGridShellParams(BelneNor.GridShellParamsDeleter* deleter, MbGridShellParams* ptr) {
         if (ptr != null) {
             GridShellParamsDestructor(ptr);
-            delete((void*)ptr, 24ul);
+            delete(ptr, 24ul);
         }
     }
     internal static unsafe void ReleaseElementarySolidParams(BelneNor.ElementarySolidParamsDeleter* deleter, MbElementarySolidParams* ptr) {
         if (ptr != null) {
             ElementarySolidParamsDestructor(ptr);
-            delete((void*)ptr, 64ul);
+            delete(ptr, 64ul);
         }
     }
     internal static unsafe void ReleaseBooleanOperationParams(BelneNor.BooleanOperationParamsDeleter* deleter, MbBooleanOperationParams* ptr) {
         if (ptr != null) {
             BooleanOperationParamsDestructor(ptr);
-            delete((void*)ptr, 32ul);
+            delete(ptr, 32ul);
         }
     }
     internal static unsafe void ReleaseShellFilletValues(BelneNor.ShellFilletValuesDeleter* deleter, MbShellFilletValues* ptr) {
         if (ptr != null) {
             ShellFilletValuesDestructor(ptr);
-            delete((void*)ptr, 272ul);
+            delete(ptr, 272ul);
         }
     }
     internal static unsafe void ReleaseSymmetrySolidParams(BelneNor.SymmetrySolidParamsDeleter* deleter, MbSymmetrySolidParams* ptr) {
         if (ptr != null) {
             SymmetrySolidParamsDestructor(ptr);
-            delete((void*)ptr, 320ul);
+            delete(ptr, 320ul);
         }
     }
     internal static unsafe void ReleaseShellFullFilletParams(BelneNor.ShellFullFilletParamsDeleter* deleter, MbShellFullFilletParams* ptr) {
         if (ptr != null) {
             ShellFullFilletParamsDestructor(ptr);
-            delete((void*)ptr, 88ul);
+            delete(ptr, 88ul);
         }
     }
     internal static unsafe void ReleaseShellChamferParams(BelneNor.ShellChamferParamsDeleter* deleter, MbShellChamferParams* ptr) {
         if (ptr != null) {
             ShellChamferParamsDestructor(ptr);
-            delete((void*)ptr, 152ul);
+            delete(ptr, 152ul);
         }
     }
     internal static unsafe void ReleaseHoleSolidParams(BelneNor.HoleSolidParamsDeleter* deleter, MbHoleSolidParams* ptr) {
         if (ptr != null) {
             HoleSolidParamsDestructor(ptr);
-            delete((void*)ptr, 120ul);
+            delete(ptr, 120ul);
         }
     }
     internal static unsafe void ReleaseLocalCubePhantomParams(BelneNor.LocalCubePhantomParamsDeleter* deleter, MbLocalCubePhantomParams* ptr) {
         if (ptr != null) {
             LocalCubePhantomParamsDestructor(ptr);
-            delete((void*)ptr, 320ul);
+            delete(ptr, 320ul);
         }
     }
     internal static unsafe void ReleaseSmoothPhantomParams(BelneNor.SmoothPhantomParamsDeleter* deleter, MbSmoothPhantomParams* ptr) {
         if (ptr != null) {
             SmoothPhantomParamsDestructor(ptr);
-            delete((void*)ptr, 176ul);
+            delete(ptr, 176ul);
         }
     }
     internal static unsafe void ReleaseSmoothPhantomResult(BelneNor.SmoothPhantomResultDeleter* deleter, MbSmoothPhantomResult* ptr) {
         if (ptr != null) {
             SmoothPhantomResultDestructor(ptr);
-            delete((void*)ptr, 24ul);
+            delete(ptr, 24ul);
         }
     }
     internal static unsafe void ReleaseSmoothPositionDataResults(BelneNor.SmoothPositionDataResultsDeleter* deleter, MbSmoothPositionDataResults* ptr) {
         if (ptr != null) {
             SmoothPositionDataResultsDestructor(ptr);
-            delete((void*)ptr, 24ul);
+            delete(ptr, 24ul);
         }
     }
     internal static unsafe void ReleaseFilletBundle(BelneNor.FilletBundleDeleter* deleter, MbFilletBundle* ptr) {
         if (ptr != null) {
             FilletBundleDestructor(ptr);
-            delete((void*)ptr, 96ul);
+            delete(ptr, 96ul);
         }
     }
     internal static unsafe void ReleaseSectionRail(BelneNor.SectionRailDeleter* deleter, MbSectionRail* ptr) {
         if (ptr != null) {
             SectionRailDestructor(ptr);
-            delete((void*)ptr, 232ul);
+            delete(ptr, 232ul);
         }
     }
     internal static unsafe void ReleaseSectionRule(BelneNor.SectionRuleDeleter* deleter, MbSectionRule* ptr) {
         if (ptr != null) {
             SectionRuleDestructor(ptr);
-            delete((void*)ptr, 48ul);
+            delete(ptr, 48ul);
         }
     }
     internal static unsafe void ReleaseCutShellSilhouetteResult(BelneNor.CutShellSilhouetteResultDeleter* deleter, MbCutShellSilhouetteResult* ptr) {
         if (ptr != null) {
             CutShellSilhouetteResultDestructor(ptr);
-            delete((void*)ptr, 48ul);
+            delete(ptr, 48ul);
         }
     }
     internal static unsafe void ReleaseExtensionShellParams(BelneNor.ExtensionShellParamsDeleter* deleter, MbExtensionShellParams* ptr) {
         if (ptr != null) {
             ExtensionShellParamsDestructor(ptr);
-            delete((void*)ptr, 376ul);
+            delete(ptr, 376ul);
         }
     }
     internal static unsafe void ReleaseRuledShellParams(BelneNor.RuledShellParamsDeleter* deleter, MbRuledShellParams* ptr) {
         if (ptr != null) {
             RuledShellParamsDestructor(ptr);
-            delete((void*)ptr, 336ul);
+            delete(ptr, 336ul);
         }
     }
     internal static unsafe void ReleaseRuledShellResult(BelneNor.RuledShellResultDeleter* deleter, MbRuledShellResult* ptr) {
         if (ptr != null) {
             RuledShellResultDestructor(ptr);
-            delete((void*)ptr, 128ul);
+            delete(ptr, 128ul);
         }
     }
     /// <summary>
@@ -695,65 +695,65 @@ internal partial class Module1
     internal static unsafe void ReleaseJoinShellParams(BelneNor.JoinShellParamsDeleter* deleter, MbJoinShellParams* ptr) {
         if (ptr != null) {
             JoinShellParamsDestructor(ptr);
-            delete((void*)ptr, 568ul);
+            delete(ptr, 568ul);
         }
     }
     internal static unsafe void ReleaseJoinShellResults(BelneNor.JoinShellResultsDeleter* deleter, MbJoinShellResults* ptr) {
         if (ptr != null) {
             JoinShellResultsDestructor(ptr);
-            delete((void*)ptr, 56ul);
+            delete(ptr, 56ul);
         }
     }
     internal static unsafe void ReleaseDivideShellParams(BelneNor.DivideShellParamsDeleter* deleter, MbDivideShellParams* ptr) {
         if (ptr != null) {
             DivideShellParamsDestructor(ptr);
-            delete((void*)ptr, 232ul);
+            delete(ptr, 232ul);
         }
     }
     internal static unsafe void ReleaseLatheCurvesResult(BelneNor.LatheCurvesResultDeleter* deleter, MbLatheCurvesResult* ptr) {
         if (ptr != null) {
             LatheCurvesResultDestructor(ptr);
-            delete((void*)ptr, 128ul);
+            delete(ptr, 128ul);
         }
     }
     internal static unsafe void ReleaseLoftedSolidParams(BelneNor.LoftedSolidParamsDeleter* deleter, MbLoftedSolidParams* ptr) {
         if (ptr != null) {
             LoftedSolidParamsDestructor(ptr);
-            delete((void*)ptr, 288ul);
+            delete(ptr, 288ul);
         }
     }
     internal static unsafe void ReleaseRibSolidParameters(BelneNor.RibSolidParametersDeleter* deleter, MbRibSolidParameters* ptr) {
         if (ptr != null) {
             RibSolidParametersDestructor(ptr);
-            delete((void*)ptr, 184ul);
+            delete(ptr, 184ul);
         }
     }
     internal static unsafe void ReleaseOctaLatticeParams(BelneNor.OctaLatticeParamsDeleter* deleter, MbOctaLatticeParams* ptr) {
         if (ptr != null) {
             OctaLatticeParamsDestructor(ptr);
-            delete((void*)ptr, 128ul);
+            delete(ptr, 128ul);
         }
     }
     internal static unsafe void* DestroyShellStitchParams(MbShellStitchParams* a, uint flags) {
         ShellStitchParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 32ul);
+            delete(a, 32ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyShellCuttingParams(MbShellCuttingParams* a, uint flags) {
         ShellCuttingParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 312ul);
+            delete(a, 312ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyRectifyValues(RectifyValues* a, uint flags) {
         RectifyValuesDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 184ul);
+            delete(a, 184ul);
         }
-        return (void*)a;
+        return a;
     }
     /// <summary>
     /// Runs the destructor first in every case. Memory is released only when bit 1 of flags is set.
@@ -765,13 +765,13 @@ internal partial class Module1
         MedianShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
             if ((flags & 4u) == 0u) {
-                FreeMemory((void*)a);
+                FreeMemory(a);
             }
             else {
-                delete((void*)a, 96ul);
+                delete(a, 96ul);
             }
         }
-        return (void*)a;
+        return a;
     }
     /// <summary>
     /// Same flag rules as DestroyMedianShellParams: bit 1 releases memory, and bit 4 chooses sized
@@ -781,13 +781,13 @@ internal partial class Module1
         PatchShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
             if ((flags & 4u) == 0u) {
-                FreeMemory((void*)a);
+                FreeMemory(a);
             }
             else {
-                delete((void*)a, 64ul);
+                delete(a, 64ul);
             }
         }
-        return (void*)a;
+        return a;
     }
     /// <summary>
     /// Same flag rules: bit 1 releases memory, and bit 4 chooses sized delete (256 bytes) over
@@ -797,13 +797,13 @@ internal partial class Module1
         LoftedCurvesShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
             if ((flags & 4u) == 0u) {
-                FreeMemory((void*)a);
+                FreeMemory(a);
             }
             else {
-                delete((void*)a, 256ul);
+                delete(a, 256ul);
             }
         }
-        return (void*)a;
+        return a;
     }
     /// <summary>
     /// Same flag rules: bit 1 releases memory, and bit 4 chooses sized delete (256 bytes) over
@@ -813,13 +813,13 @@ internal partial class Module1
         LoftedPointsShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
             if ((flags & 4u) == 0u) {
-                FreeMemory((void*)a);
+                FreeMemory(a);
             }
             else {
-                delete((void*)a, 256ul);
+                delete(a, 256ul);
             }
         }
-        return (void*)a;
+        return a;
     }
     /// <summary>
     /// Same flag rules: bit 1 releases memory, and bit 4 chooses sized delete (136 bytes) over
@@ -829,194 +829,194 @@ internal partial class Module1
         EvolutionShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
             if ((flags & 4u) == 0u) {
-                FreeMemory((void*)a);
+                FreeMemory(a);
             }
             else {
-                delete((void*)a, 136ul);
+                delete(a, 136ul);
             }
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyGridShellParams(MbGridShellParams* a, uint flags) {
         GridShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 24ul);
+            delete(a, 24ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyElementarySolidParams(MbElementarySolidParams* a, uint flags) {
         ElementarySolidParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 64ul);
+            delete(a, 64ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyBooleanOperationParams(MbBooleanOperationParams* a, uint flags) {
         BooleanOperationParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 32ul);
+            delete(a, 32ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyShellFilletValues(MbShellFilletValues* a, uint flags) {
         ShellFilletValuesDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 272ul);
+            delete(a, 272ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroySymmetrySolidParams(MbSymmetrySolidParams* a, uint flags) {
         SymmetrySolidParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 320ul);
+            delete(a, 320ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyShellFullFilletParams(MbShellFullFilletParams* a, uint flags) {
         ShellFullFilletParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 88ul);
+            delete(a, 88ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyShellChamferParams(MbShellChamferParams* a, uint flags) {
         ShellChamferParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 152ul);
+            delete(a, 152ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyHoleSolidParams(MbHoleSolidParams* a, uint flags) {
         HoleSolidParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 120ul);
+            delete(a, 120ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyLocalCubePhantomParams(MbLocalCubePhantomParams* a, uint flags) {
         LocalCubePhantomParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 320ul);
+            delete(a, 320ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroySmoothPhantomParams(MbSmoothPhantomParams* a, uint flags) {
         SmoothPhantomParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 176ul);
+            delete(a, 176ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroySmoothPhantomResult(MbSmoothPhantomResult* a, uint flags) {
         SmoothPhantomResultDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 24ul);
+            delete(a, 24ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroySmoothPositionDataResults(MbSmoothPositionDataResults* a, uint flags) {
         SmoothPositionDataResultsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 24ul);
+            delete(a, 24ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyFilletBundle(MbFilletBundle* a, uint flags) {
         FilletBundleDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 96ul);
+            delete(a, 96ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroySectionRail(MbSectionRail* a, uint flags) {
         SectionRailDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 232ul);
+            delete(a, 232ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroySectionRule(MbSectionRule* a, uint flags) {
         SectionRuleDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 48ul);
+            delete(a, 48ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyCutShellSilhouetteResult(MbCutShellSilhouetteResult* a, uint flags) {
         CutShellSilhouetteResultDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 48ul);
+            delete(a, 48ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyExtensionShellParams(MbExtensionShellParams* a, uint flags) {
         ExtensionShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 376ul);
+            delete(a, 376ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyRuledShellParams(MbRuledShellParams* a, uint flags) {
         RuledShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 336ul);
+            delete(a, 336ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyRuledShellResult(MbRuledShellResult* a, uint flags) {
         RuledShellResultDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 128ul);
+            delete(a, 128ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyJoinShellParams(MbJoinShellParams* a, uint flags) {
         JoinShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 568ul);
+            delete(a, 568ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyJoinShellResults(MbJoinShellResults* a, uint flags) {
         JoinShellResultsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 56ul);
+            delete(a, 56ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyDivideShellParams(MbDivideShellParams* a, uint flags) {
         DivideShellParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 232ul);
+            delete(a, 232ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyLatheCurvesResult(MbLatheCurvesResult* a, uint flags) {
         LatheCurvesResultDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 128ul);
+            delete(a, 128ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyLoftedSolidParams(MbLoftedSolidParams* a, uint flags) {
         LoftedSolidParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 288ul);
+            delete(a, 288ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyRibSolidParameters(MbRibSolidParameters* a, uint flags) {
         RibSolidParametersDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 184ul);
+            delete(a, 184ul);
         }
-        return (void*)a;
+        return a;
     }
     internal static unsafe void* DestroyOctaLatticeParams(MbOctaLatticeParams* a, uint flags) {
         OctaLatticeParamsDestructor(a);
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 128ul);
+            delete(a, 128ul);
         }
-        return (void*)a;
+        return a;
     }
 }

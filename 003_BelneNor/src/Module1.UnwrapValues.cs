@@ -188,24 +188,24 @@ internal partial class Module1
   {
      nyz ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 80 ) ; 
+      Module1 . @delete ( obj, (UInt64) 80 ) ; 
     // Returns obj even after it may have been deleted. The caller must not dereference the result
     // when bit 0 was set.
-    return (void*) obj ;
+    return obj ;
   }
   internal static unsafe void * DisposeNurbsValues ( NurbsValues  * obj, UInt32 flags )
   {
      nyy ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 192 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 192 ) ; 
+    return obj ;
   }
   internal static unsafe void * DisposeTransformValues ( TransformValues  * obj, UInt32 flags )
   {
      nyx ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 168 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 168 ) ; 
+    return obj ;
   }
   internal static unsafe @TransformValues * UnwrapTransformValues ( BelneNor.TransformValues wrappedObj )
   {
@@ -253,11 +253,11 @@ internal partial class Module1
     if ( (flags & 1 ) != 0 ) 
     {
       if ( (flags & 4 ) == 0 ) 
-        nzc ( (void*) obj ) ; 
+        nzc ( obj ) ; 
       else 
-        Module1 . @delete ( (void*) obj, (UInt64) 152 ) ; 
+        Module1 . @delete ( obj, (UInt64) 152 ) ; 
     }
-    return (void*) obj ;
+    return obj ;
   }
   internal static unsafe @MbLocalCubePhantomParams * UnwrapLocalCubePhantomParams ( BelneNor.MbLocalCubePhantomParams wrappedObj )
   {
@@ -277,11 +277,11 @@ internal partial class Module1
     if ( (flags & 1 ) != 0 ) 
     {
       if ( (flags & 4 ) == 0 ) 
-        nzf ( (void*) obj ) ; 
+        nzf ( obj ) ; 
       else 
-        Module1 . @delete ( (void*) obj, (UInt64) 88 ) ; 
+        Module1 . @delete ( obj, (UInt64) 88 ) ; 
     }
-    return (void*) obj ;
+    return obj ;
   }
   internal static unsafe @MbCrossPoint * UnwrapCrossPoint ( BelneNor.MbCrossPoint wrappedObj )
   {
@@ -295,22 +295,22 @@ internal partial class Module1
   {
      nzm ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 48 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 48 ) ; 
+    return obj ;
   }
   internal static unsafe void * DisposePatchValues ( PatchValues  * obj, UInt32 flags )
   {
      nzl ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 12 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 12 ) ; 
+    return obj ;
   }
   internal static unsafe void * DisposeRuledSurfaceValues ( RuledSurfaceValues  * obj, UInt32 flags )
   {
      nzk ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 120 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 120 ) ; 
+    return obj ;
   }
   /// <summary>
   /// Same layout and preconditions as GetCurve3DArray: an 8-byte GCHandle slot that must still be
@@ -388,14 +388,14 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void * PlacementNew ( UInt64 size, void * _Where, sw.__clr_placement_new_t tag )
   {
-    return (void*) _Where ;
+    return _Where ;
   }
   internal static unsafe void * DisposeFullFilletValues ( FullFilletValues  * obj, UInt32 flags )
   {
      nzn ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 1 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 1 ) ; 
+    return obj ;
   }
   internal static unsafe @MbElementarySolidResults * UnwrapElementarySolidResults ( BelneNor.MbElementarySolidResults wrappedObj )
   {
@@ -513,8 +513,8 @@ internal partial class Module1
   {
      nzq ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 7 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 7 ) ; 
+    return obj ;
   }
   internal static unsafe BelneNor.MbSurface WrapSurface2 ( MbSurface * nativeObj )
   {
@@ -557,22 +557,22 @@ internal partial class Module1
   {
      oas ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 232 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 232 ) ; 
+    return obj ;
   }
   internal static unsafe void * DisposeInertiaProperties ( InertiaProperties  * obj, UInt32 flags )
   {
      oar ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 312 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 312 ) ; 
+    return obj ;
   }
   internal static unsafe void * DisposeSolidMIAttire ( SolidMIAttire  * obj, UInt32 flags )
   {
      oaq ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 168 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 168 ) ; 
+    return obj ;
   }
   internal static unsafe @InertiaProperties * UnwrapInertiaProperties ( BelneNor.InertiaProperties wrappedObj )
   {
@@ -594,8 +594,8 @@ internal partial class Module1
   {
      obg ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 16 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 16 ) ; 
+    return obj ;
   }
   /// <summary>
   /// The block's first 8 bytes hold a GCHandle to the provider. It is valid only between Assign and
@@ -800,8 +800,8 @@ internal partial class Module1
   {
      odp ( obj ) ;
     if ( (flags & 1 ) != 0 ) 
-      Module1 . @delete ( (void*) obj, (UInt64) 144 ) ; 
-    return (void*) obj ;
+      Module1 . @delete ( obj, (UInt64) 144 ) ; 
+    return obj ;
   }
   internal static unsafe @GridsToShellValues * UnwrapGridsToShellValues ( BelneNor.GridsToShellValues wrappedObj )
   {

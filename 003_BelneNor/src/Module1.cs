@@ -39,7 +39,7 @@ internal partial class Module1
     
      internal static unsafe void DestroyExceptionPtr(Native.exception_ptr* self)
     {
-        __ExceptionPtrDestroy((void*)self);
+        __ExceptionPtrDestroy(self);
     }
     
     /// <summary>
@@ -49,7 +49,7 @@ internal partial class Module1
     [SpecialName]
      internal static unsafe Native.exception_ptr* AssignExceptionPtr(Native.exception_ptr* self, Native.exception_ptr* _Rhs)
     {
-        __ExceptionPtrCopy((void*)self, (void*)_Rhs);
+        __ExceptionPtrCopy(self, _Rhs);
         return self;
     }
     
@@ -99,10 +99,10 @@ internal partial class Module1
         TidyVector(vector);
         if ((flags & 1) != 0)
         {
-            delete((void*)vector, 24);
+            delete(vector, 24);
         }
         
-        return (void*)vector;
+        return vector;
     }
     
      internal static unsafe ulong* GetVectorBegin(Native.LayoutRecord133* vector)
@@ -428,7 +428,7 @@ internal partial class Module1
     
      internal static unsafe void* ToRawAddress(ulong* _It)
     {
-        return (void*)_It;
+        return _It;
     }
     
      internal static unsafe Native.Allocator* ForwardAllocatorArgument(Native.Allocator* _Arg)
@@ -477,10 +477,10 @@ internal partial class Module1
         TidyHandle(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 24);
+            delete(self, 24);
         }
         
-        return (void*)self;
+        return self;
     }
     
      /// <summary>
@@ -489,12 +489,12 @@ internal partial class Module1
      /// </summary>
      internal static unsafe void FreeCurvature(BelneNor.CurvatureDeleter* deleter, MbCurvature* ptr)
     {
-        delete((void*)ptr, 128);
+        delete(ptr, 128);
     }
     
      internal static unsafe void FreeMeshProcessorValues(BelneNor.MeshProcessorValuesDeleter* deleter, MbMeshProcessorValues* ptr)
     {
-        delete((void*)ptr, 32);
+        delete(ptr, 32);
     }
     
     /// <summary>
@@ -518,7 +518,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             MeshInfoDestructor(ptr);
-            delete((void*)ptr, 96);
+            delete(ptr, 96);
         }
     }
     
@@ -527,13 +527,13 @@ internal partial class Module1
         if (!(ptr == null))
         {
             PrecisionDestructor(ptr);
-            FreeStorage((void*)ptr);
+            FreeStorage(ptr);
         }
     }
     
      internal static unsafe void FreeBendValues(BelneNor.BendValuesDeleter* deleter, MbBendValues* ptr)
     {
-        delete((void*)ptr, 32);
+        delete(ptr, 32);
     }
     
      internal static unsafe void FreeSolidToSheetMetalValues(BelneNor.SolidToSheetMetalValuesDeleter* deleter, MbSolidToSheetMetalValues* ptr)
@@ -541,7 +541,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             SolidToSheetMetalValuesDestructor(ptr);
-            delete((void*)ptr, 160);
+            delete(ptr, 160);
         }
     }
     
@@ -550,7 +550,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             CutSolidArrayByBordersParamsDestructor(ptr);
-            FreeStorage((void*)ptr);
+            FreeStorage(ptr);
         }
     }
     
@@ -559,7 +559,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             RemoveOperationResultParamsDestructor(ptr);
-            FreeStorage((void*)ptr);
+            FreeStorage(ptr);
         }
     }
     
@@ -568,7 +568,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             StampPartsResultDestructor(ptr);
-            delete((void*)ptr, 16);
+            delete(ptr, 16);
         }
     }
     
@@ -577,7 +577,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             SphericalStampPartsResultDestructor(ptr);
-            delete((void*)ptr, 16);
+            delete(ptr, 16);
         }
     }
     
@@ -586,7 +586,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             Bends3DLinesParamsDestructor(ptr);
-            delete((void*)ptr, 24);
+            delete(ptr, 24);
         }
     }
     
@@ -595,7 +595,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             Bends3DLinesResultDestructor(ptr);
-            delete((void*)ptr, 24);
+            delete(ptr, 24);
         }
     }
     
@@ -604,7 +604,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             CloseCornerResultsDestructor(ptr);
-            delete((void*)ptr, 112);
+            delete(ptr, 112);
         }
     }
     
@@ -613,7 +613,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             ConvexHullParamsDestructor(ptr);
-            delete((void*)ptr, 40);
+            delete(ptr, 40);
         }
     }
     
@@ -622,7 +622,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             ConvexHullParams3DDestructor(ptr);
-            delete((void*)ptr, 32);
+            delete(ptr, 32);
         }
     }
     
@@ -631,7 +631,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             ConvexHullResultsDestructor(ptr);
-            delete((void*)ptr, 64);
+            delete(ptr, 64);
         }
     }
     
@@ -640,7 +640,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             MeshSimplificationParamsDestructor(ptr);
-            delete((void*)ptr, 56);
+            delete(ptr, 56);
         }
     }
     
@@ -649,7 +649,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             MeshToInstanceResultsDestructor(ptr);
-            delete((void*)ptr, 32);
+            delete(ptr, 32);
         }
     }
     
@@ -660,7 +660,7 @@ internal partial class Module1
             RepairInconsistentMeshParamsDestructor(ptr);
             // The sized delete here uses a size of 1 byte, which matches
             // DestroyRepairInconsistentMeshParams.
-            delete((void*)ptr, 1);
+            delete(ptr, 1);
         }
     }
     
@@ -669,10 +669,10 @@ internal partial class Module1
         MeshInfoDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 96);
+            delete(self, 96);
         }
         
-        return (void*)self;
+        return self;
     }
     
      /// <summary>
@@ -687,15 +687,15 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                FreeStorage((void*)self);
+                FreeStorage(self);
             }
             else
             {
-                delete((void*)self, 16);
+                delete(self, 16);
             }
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroySolidToSheetMetalValues(MbSolidToSheetMetalValues* self, uint flags)
@@ -703,10 +703,10 @@ internal partial class Module1
         SolidToSheetMetalValuesDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 160);
+            delete(self, 160);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyCutSolidArrayByBordersParams(MbCutSolidArrayByBordersParams* self, uint flags)
@@ -716,15 +716,15 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                FreeStorage((void*)self);
+                FreeStorage(self);
             }
             else
             {
-                delete((void*)self, 264);
+                delete(self, 264);
             }
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyRemoveOperationResultParams(MbRemoveOperationResultParams* self, uint flags)
@@ -734,15 +734,15 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                FreeStorage((void*)self);
+                FreeStorage(self);
             }
             else
             {
-                delete((void*)self, 232);
+                delete(self, 232);
             }
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyStampPartsResult(MbStampPartsResult* self, uint flags)
@@ -750,10 +750,10 @@ internal partial class Module1
         StampPartsResultDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 16);
+            delete(self, 16);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroySphericalStampPartsResult(MbSphericalStampPartsResult* self, uint flags)
@@ -761,10 +761,10 @@ internal partial class Module1
         SphericalStampPartsResultDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 16);
+            delete(self, 16);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyBends3DLinesParams(MbBends3DLinesParams* self, uint flags)
@@ -772,10 +772,10 @@ internal partial class Module1
         Bends3DLinesParamsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 24);
+            delete(self, 24);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyBends3DLinesResult(MbBends3DLinesResult* self, uint flags)
@@ -783,10 +783,10 @@ internal partial class Module1
         Bends3DLinesResultDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 24);
+            delete(self, 24);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyCloseCornerResults(MbCloseCornerResults* self, uint flags)
@@ -794,10 +794,10 @@ internal partial class Module1
         CloseCornerResultsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 112);
+            delete(self, 112);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyConvexHullParams(MbConvexHullParams* self, uint flags)
@@ -805,10 +805,10 @@ internal partial class Module1
         ConvexHullParamsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 40);
+            delete(self, 40);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyConvexHullParams3D(MbConvexHullParams3D* self, uint flags)
@@ -816,10 +816,10 @@ internal partial class Module1
         ConvexHullParams3DDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 32);
+            delete(self, 32);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyConvexHullResults(MbConvexHullResults* self, uint flags)
@@ -827,10 +827,10 @@ internal partial class Module1
         ConvexHullResultsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 64);
+            delete(self, 64);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyMeshSimplificationParams(MbMeshSimplificationParams* self, uint flags)
@@ -838,10 +838,10 @@ internal partial class Module1
         MeshSimplificationParamsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 56);
+            delete(self, 56);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyMeshToInstanceResults(MbMeshToInstanceResults* self, uint flags)
@@ -849,10 +849,10 @@ internal partial class Module1
         MeshToInstanceResultsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 32);
+            delete(self, 32);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyRepairInconsistentMeshParams(MbRepairInconsistentMeshParams* self, uint flags)
@@ -860,10 +860,10 @@ internal partial class Module1
         RepairInconsistentMeshParamsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 1);
+            delete(self, 1);
         }
         
-        return (void*)self;
+        return self;
     }
     
      /// <summary>
@@ -1002,10 +1002,10 @@ internal partial class Module1
         CStringDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyObjectHandle(NativeBlock8Bytes20* self, uint flags)
@@ -1013,10 +1013,10 @@ internal partial class Module1
         StringDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyBendEdgeValues(MbSolidToSheetMetalValues.MbBendEdgeValues* self, uint flags)
@@ -1024,10 +1024,10 @@ internal partial class Module1
         BendEdgeValuesDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 184);
+            delete(self, 184);
         }
         
-        return (void*)self;
+        return self;
     }
     
      /// <summary>
@@ -1044,10 +1044,10 @@ internal partial class Module1
         TidyResource((Native.ResourceHandle*)self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 24);
+            delete(self, 24);
         }
         
-        return (void*)self;
+        return self;
     }
     
      /// <summary>
@@ -1064,7 +1064,7 @@ internal partial class Module1
         }
         else
         {
-            _to_object = Marshal.PtrToStringAnsi(new IntPtr((void*)(*_from_object)));
+            _to_object = Marshal.PtrToStringAnsi(new IntPtr((*_from_object)));
         }
         
         
@@ -1076,12 +1076,12 @@ internal partial class Module1
      /// </summary>
      internal static unsafe string ReadStringFromChars(Native.StringAllocator allocator, char* _from_object)
     {
-        if ((((void*)_from_object) == null))
+        if (((_from_object) == null))
         {
             return null;
         }
         
-        return Marshal.PtrToStringAnsi(new IntPtr((void*)_from_object));
+        return Marshal.PtrToStringAnsi(new IntPtr(_from_object));
     }
     
     
@@ -1090,10 +1090,10 @@ internal partial class Module1
         ListDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 32);
+            delete(self, 32);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void ClearListStorage(Native.ListStorage* self)
@@ -1111,10 +1111,10 @@ internal partial class Module1
         CommonMutexDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyFirstCollided(cdet_first_collided* self, uint flags)
@@ -1122,10 +1122,10 @@ internal partial class Module1
         FirstCollidedDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 24);
+            delete(self, 24);
         }
         
-        return (void*)self;
+        return self;
     }
     
      /// <summary>
@@ -1138,7 +1138,7 @@ internal partial class Module1
         BelneNor.MbMatrix3D result;
         if (!(nativeObj == null))
         {
-            IntPtr pointer = new IntPtr((void*)nativeObj);
+            IntPtr pointer = new IntPtr(nativeObj);
             result = new BelneNor.MbMatrix3D(pointer, autorelease);
         }
         else
@@ -1154,7 +1154,7 @@ internal partial class Module1
         BelneNor.cdet_query.geom_element result;
         if (!(nativeObj == null))
         {
-            IntPtr pointer = new IntPtr((void*)nativeObj);
+            IntPtr pointer = new IntPtr(nativeObj);
             result = new BelneNor.cdet_query.geom_element(pointer, autorelease);
         }
         else
@@ -1187,10 +1187,10 @@ internal partial class Module1
         QueryDestructor((cdet_query*)self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void ResetQueryWrapper(cdet_query_wrapper* self)
@@ -1222,10 +1222,10 @@ internal partial class Module1
         QueryResultDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 16);
+            delete(self, 16);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyCollisionDetection(CdCollisionDetection* self, uint flags)
@@ -1233,10 +1233,10 @@ internal partial class Module1
         CollisionDetectionDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyProximityParameters(CdProximityParameters* self, uint flags)
@@ -1244,10 +1244,10 @@ internal partial class Module1
         ProximityParametersDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 144);
+            delete(self, 144);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe MbPlacement3D* UnwrapPlacement3D(BelneNor.MbPlacement3D wrappedObj)
@@ -1300,7 +1300,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             IntCurveParamsDestructor(ptr);
-            delete((void*)ptr, 32);
+            delete(ptr, 32);
         }
     }
     
@@ -1309,7 +1309,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             IntCurveResultsDestructor(ptr);
-            delete((void*)ptr, 32);
+            delete(ptr, 32);
         }
     }
     
@@ -1318,7 +1318,7 @@ internal partial class Module1
      /// </summary>
      internal static unsafe void FreeCartPoint(BelneNor.CartPointDeleter* deleter, MbCartPoint* ptr)
     {
-        DeleteCartPointMemory((void*)ptr);
+        DeleteCartPointMemory(ptr);
     }
     
      internal static unsafe void* DestroyIntCurveParams(MbIntCurveParams* self, uint flags)
@@ -1326,10 +1326,10 @@ internal partial class Module1
         IntCurveParamsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 32);
+            delete(self, 32);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyIntCurveResults(MbIntCurveResults* self, uint flags)
@@ -1337,10 +1337,10 @@ internal partial class Module1
         IntCurveResultsDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 32);
+            delete(self, 32);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe BelneNor.MbSNameMaker WrapSNameMaker(MbSNameMaker* nativeObj)
@@ -1363,20 +1363,20 @@ internal partial class Module1
         ControlDataDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 96);
+            delete(self, 96);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void FreeMLTipParams(BelneNor.MLTipParamsDeleter* deleter, StMLTipParams* ptr)
     {
-        delete((void*)ptr, 16);
+        delete(ptr, 16);
     }
     
      internal static unsafe void FreeVertexOfMultilineInfo(BelneNor.VertexOfMultilineInfoDeleter* deleter, StVertexOfMultilineInfo* ptr)
     {
-        delete((void*)ptr, 24);
+        delete(ptr, 24);
     }
     
      internal static unsafe void FreeBreaksRebuild(BelneNor.BreaksRebuildDeleter* deleter, MbBreaksRebuild* ptr)
@@ -1384,7 +1384,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             BreaksRebuildDestructor(ptr);
-            delete((void*)ptr, 40);
+            delete(ptr, 40);
         }
     }
     
@@ -1400,13 +1400,13 @@ internal partial class Module1
         if (!(ptr == null))
         {
             AutoRegTransformDestructor(ptr);
-            delete((void*)ptr, 8);
+            delete(ptr, 8);
         }
     }
     
      internal static unsafe void FreeDirection(BelneNor.DirectionDeleter* deleter, MbDirection* ptr)
     {
-        DeleteDirectionMemory((void*)ptr);
+        DeleteDirectionMemory(ptr);
     }
     
      internal static unsafe void FreeRegDuplicate(BelneNor.RegDuplicateDeleter* deleter, MbRegDuplicate* ptr)
@@ -1418,7 +1418,7 @@ internal partial class Module1
         if (!(ptr == null))
         {
             AutoRegDuplicateDestructor(ptr);
-            delete((void*)ptr, 8);
+            delete(ptr, 8);
         }
     }
     
@@ -1427,10 +1427,10 @@ internal partial class Module1
         BreaksRebuildDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 40);
+            delete(self, 40);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyAutoRegTransform(MbAutoRegTransform* self, uint flags)
@@ -1438,10 +1438,10 @@ internal partial class Module1
         AutoRegTransformDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe void* DestroyAutoRegDuplicate(MbAutoRegDuplicate* self, uint flags)
@@ -1449,10 +1449,10 @@ internal partial class Module1
         AutoRegDuplicateDestructor(self);
         if ((flags & 1) != 0)
         {
-            delete((void*)self, 8);
+            delete(self, 8);
         }
         
-        return (void*)self;
+        return self;
     }
     
      internal static unsafe BelneNor.MbPlaneItem WrapPlaneItem(MbPlaneItem* nativeObj)
@@ -1527,14 +1527,14 @@ internal partial class Module1
         {
             if ((flags & 4) == 0)
             {
-                FreeMatrixStorage((void*)self);
+                FreeMatrixStorage(self);
             }
             else
             {
-                delete((void*)self, 80);
+                delete(self, 80);
             }
         }
-        return (void*)self;
+        return self;
         
     }
 }
