@@ -31,7 +31,7 @@ namespace BelneNor {
         Module1.DestructFullFilletValues(native);
         // The size of 1 passed to delete must match the native object's size if that type ever
         // gains fields.
-        Module1.delete((void*)native, 1ul);
+        Module1.delete(native, 1ul);
       }
       GC.KeepAlive(this);
     }

@@ -515,7 +515,7 @@ namespace BelneNor
       /* std::vector<MbMatrix3D> * */ global::Native.LayoutRecord56* _tmpv = m_nv;
       if (/* std::vector<MbMatrix3D> * */ _tmpv != null) {
         Module1.Matrix3DVector_Destruct(_tmpv);
-        Module1.delete((void*)_tmpv, 24ul);
+        Module1.delete(_tmpv, 24ul);
         // Setting the pointer to null makes a second call a no-op. This covers Dispose followed by
         // a finalizer that was not suppressed.
         m_nv = null;
@@ -969,7 +969,7 @@ namespace BelneNor
         /* MbMiterValues * */ global::MbMiterValues* cObj = (/* MbMiterValues * */ global::MbMiterValues*) MPtr.ToPointer();
       if (cObj != null) {
           Module1.MbMiterValues_Destruct(cObj);
-          Module1.delete((void*)cObj, 104ul);
+          Module1.delete(cObj, 104ul);
       }
       GC.KeepAlive(this);
     }
@@ -1089,7 +1089,7 @@ namespace BelneNor
     /// Release goes through a dedicated native delete function instead of a sized free.
     /// </summary>
     protected override unsafe void DestroyNativeObject() {
-          void* cObj = (void*) MPtr.ToPointer();
+          void* cObj = MPtr.ToPointer();
       Module1.MbEdgeFacesIndexes_Delete(cObj);
       GC.KeepAlive(this);
     }

@@ -25,7 +25,7 @@ namespace BelneNor
         protected unsafe override void DestroyNativeObject()
         {
             IntPtr ptr = MPtr;
-            Module1.delete((void*)ptr.ToPointer(), 96uL);
+            Module1.delete(ptr.ToPointer(), 96uL);
             // Keeps this wrapper reachable until delete has returned, so it cannot be collected
             // during the native call.
             GC.KeepAlive(this);
@@ -59,7 +59,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MIProperties* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace BelneNor
             {
                 Module1.ong(ptr);
                 // The size given to delete must match the native object's size.
-                Module1.delete((void*)ptr, 16UL);
+                Module1.delete(ptr, 16UL);
             }
             // Keeps this wrapper reachable until the native calls above have finished.
             GC.KeepAlive(this);
@@ -67,7 +67,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MatrixNN* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

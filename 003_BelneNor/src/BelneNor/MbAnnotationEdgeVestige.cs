@@ -54,7 +54,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbAnnotationEdgeVestige* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            IntPtr ptr2 = new IntPtr((void*)ptr);
+            IntPtr ptr2 = new IntPtr(ptr);
             ((WrappedObject)this).ReplaceNPtr(ptr2, isPointerOwner, needDeleteExistingObj);
         }
 

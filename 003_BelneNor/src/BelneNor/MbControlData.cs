@@ -63,7 +63,7 @@ namespace BelneNor
 
         internal unsafe void ReplaceNPtr(global::MbControlData* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -271,7 +271,7 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void RemoveInd(SizeT index)
 		{
-			this.m_holdWrappers.Detach(new IntPtr((void*)Module1.ong(this.m_na, index.Value)));
+			this.m_holdWrappers.Detach(new IntPtr(Module1.ong(this.m_na, index.Value)));
 			GC.KeepAlive(this);
 		}
 

@@ -60,7 +60,7 @@ namespace BelneNor {
 				{
 					MbCurveEdge em1 = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, index));
 					global::MbCurveEdge** ptr1 = global::Module1.mew(this.m_na, index);
-					IntPtr ptr2 = new IntPtr((void *) *ptr1);
+					IntPtr ptr2 = new IntPtr(*ptr1);
 					// Add ignores keys already present, so an element that already has a wrapper
 					// keeps the first one.
 					this.m_holdWrappers.Add(ptr2, em1);
@@ -117,7 +117,7 @@ namespace BelneNor {
 			BelneNor.SizeT st2;
 			st2 = i;
 			ptr3 = global::Module1.mew(this.m_na, (ulong) st2.Value);
-			ptr2 = new IntPtr((void *) *ptr3);
+			ptr2 = new IntPtr(*ptr3);
 			if (this.m_holdWrappers.ContainsKey(ptr2))
 			{
 				em1 = this.m_holdWrappers[ptr2];
@@ -154,7 +154,7 @@ namespace BelneNor {
 		st1 = index;
 		// The address returned by the native remove is used as the key, so only that element's
 		// wrapper leaves the cache.
-		ptr1 = new IntPtr((void *) global::Module1.nhz(this.m_na, (ulong) st1.Value));
+		ptr1 = new IntPtr(global::Module1.nhz(this.m_na, (ulong) st1.Value));
 		this.m_holdWrappers.Detach(ptr1);
 		System.GC.KeepAlive(this);
 		return;

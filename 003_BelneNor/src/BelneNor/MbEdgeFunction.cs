@@ -30,7 +30,7 @@ namespace BelneNor
       if (nativePtr != null)
       {
         Import.mbEdgeFunctionNativeMethods.Destructor(nativePtr);
-        DeleteNative((void*)nativePtr, 24);
+        DeleteNative(nativePtr, 24);
       }
 
       GC.KeepAlive(this);

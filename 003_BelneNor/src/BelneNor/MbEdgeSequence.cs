@@ -23,7 +23,7 @@ namespace BelneNor {
       global::MbEdgeSequence* native = (global::MbEdgeSequence*) MPtr.ToPointer();
       if (native != null)      {
         Module1.DestructMbEdgeSequence(native);
-        Module1.DeleteMbEdgeSequence((void*)native);
+        Module1.DeleteMbEdgeSequence(native);
       }
       GC.KeepAlive(this);
     }

@@ -52,7 +52,7 @@ namespace BelneNor {
 				{
 					MbFace em1 = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, index));
 					global::MbFace** ptr1 = global::Module1.nhx(this.m_na, index);
-					IntPtr ptr2 = new IntPtr((void *) *ptr1);
+					IntPtr ptr2 = new IntPtr(*ptr1);
 					// Existing keys are left alone, so an element already wrapped keeps its
 					// wrapper.
 					this.m_holdWrappers.Add(ptr2, em1);
@@ -109,7 +109,7 @@ namespace BelneNor {
 			BelneNor.SizeT st2;
 			st2 = i;
 			ptr3 = global::Module1.nhx(this.m_na, (ulong) st2.Value);
-			ptr2 = new IntPtr((void *) *ptr3);
+			ptr2 = new IntPtr(*ptr3);
 			if (this.m_holdWrappers.ContainsKey(ptr2))
 			{
 				em1 = this.m_holdWrappers[ptr2];
@@ -144,7 +144,7 @@ namespace BelneNor {
 		st1 = index;
 		// The native remove returns the removed element's address, which is the key to drop from
 		// the cache.
-		ptr1 = new IntPtr((void *) global::Module1.nhv(this.m_na, (ulong) st1.Value));
+		ptr1 = new IntPtr(global::Module1.nhv(this.m_na, (ulong) st1.Value));
 		this.m_holdWrappers.Detach(ptr1);
 		System.GC.KeepAlive(this);
 		return;

@@ -38,7 +38,7 @@ namespace BelneNor
                     if (!allocated)
                     {
                         // Frees the raw storage only if construction threw before completing.
-                        Module1.delete((void*)memory, 96ul);
+                        Module1.delete(memory, 96ul);
                     }
                 }
                 // The wrapper owns the new copy, so disposal deletes it.

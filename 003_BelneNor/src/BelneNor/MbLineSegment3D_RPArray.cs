@@ -274,7 +274,7 @@ namespace BelneNor
 		public unsafe void RemoveInd(SizeT index)
 		{
 			// Removes only the cache entry under the key Module1.olg returns.
-			m_holdWrappers.Detach(new IntPtr((void*)Module1.olg(m_na, index.Value)));
+			m_holdWrappers.Detach(new IntPtr(Module1.olg(m_na, index.Value)));
 			GC.KeepAlive(this);
 		}
 

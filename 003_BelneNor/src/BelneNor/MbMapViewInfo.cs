@@ -31,7 +31,7 @@ namespace BelneNor
                 Module1.olc(ptr);
                 // The size given to delete must match the native object's allocation size, or the
                 // free goes wrong.
-                Module1.delete((void*)ptr, 120UL);
+                Module1.delete(ptr, 120UL);
             }
             // Keeps this wrapper reachable until the native calls above have finished.
             GC.KeepAlive(this);
@@ -71,7 +71,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbMapViewInfo* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

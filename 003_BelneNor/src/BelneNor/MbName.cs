@@ -19,7 +19,7 @@ namespace BelneNor
 		internal unsafe MbName_wrapper* NPtr { get { return RootNPtr; } }		
 		internal unsafe MbName_wrapper* NRef { get { return RootNPtr; } }		
 		public unsafe MbName_coreType MPtr { 
-			get { return new MbName_coreType((void*)RootNPtr); } 
+			get { return new MbName_coreType(RootNPtr); } 
 			// Setting MPtr adopts the new pointer as non-owning and does not delete the old
 			// object. Whoever supplies the pointer must keep the native name alive for as long as
 			// this wrapper uses it.

@@ -16,7 +16,7 @@ namespace BelneNor
 		internal unsafe MbPath_wrapper* NPtr { get { return RootNPtr; } }		
 		internal unsafe MbPath_wrapper* NRef { get { return RootNPtr; } }		
 		public unsafe MbPath_coreType MPtr { 
-			get { return new MbPath_coreType((void*)RootNPtr); } 
+			get { return new MbPath_coreType(RootNPtr); } 
 			// The assigned pointer is not owned and is never freed by this wrapper.
 			set { ReplaceNPtr( (MbPath_wrapper*)value.ToPointer(), false, false ); }  
 		}

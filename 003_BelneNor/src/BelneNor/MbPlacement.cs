@@ -54,7 +54,7 @@ namespace BelneNor
             if (ptr != null)
             {
                 Module1.olo(ptr);
-                Module1.oln((void*)ptr);
+                Module1.oln(ptr);
             }
             // Keeps this wrapper reachable until the native calls above have finished.
             GC.KeepAlive(this);
@@ -91,7 +91,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbPlacement* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

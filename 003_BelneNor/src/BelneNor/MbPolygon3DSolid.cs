@@ -29,7 +29,7 @@ namespace BelneNor
             {
                 Module1.olb(ptr);
                 // The size given to delete must equal the native object's size.
-                Module1.delete((void*)ptr, 16UL);
+                Module1.delete(ptr, 16UL);
             }
             // Stops the GC from collecting this wrapper while the native calls are still running.
             GC.KeepAlive(this);
@@ -66,7 +66,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbPolygon3DSolid* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

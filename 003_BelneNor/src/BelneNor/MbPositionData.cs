@@ -24,7 +24,7 @@ namespace BelneNor {
       global::MbPositionData* native = (global::MbPositionData*) MPtr.ToPointer();
       if (native != null)      {
         Module1.DestructMbPositionData(native);
-        Module1.DeleteMbPositionData((void*)native);
+        Module1.DeleteMbPositionData(native);
       }
       GC.KeepAlive(this);
     }

@@ -32,7 +32,7 @@ namespace BelneNor
           // The destructor runs first and the 144-byte block is freed after it, so the object is
           // never torn down in released memory.
           RawWrappers.DeleteCdProximityParameters(native);
-          RawWrappers.delete((void*)native, 144UL);
+          RawWrappers.delete(native, 144UL);
         }
       }
       // Keeps this wrapper reachable until the native delete has returned.
@@ -63,7 +63,7 @@ namespace BelneNor
     /// <exclude/>
     internal unsafe void ReplaceNPtr(CdProximityParameters* ptr, bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj) {
       // Converts to IntPtr so ownership and deletion follow the shared WrappedObject rules.
-      ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

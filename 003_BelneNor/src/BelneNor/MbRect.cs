@@ -108,7 +108,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbRect* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -54,7 +54,7 @@ namespace BelneNor
     /// <exclude/>
     internal unsafe void ReplaceNPtr(global::MbRect2D* ptr, bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj) {
       // Goes through the IntPtr overload so ownership bookkeeping stays in WrappedObject.
-      ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     /// <summary>

@@ -224,7 +224,7 @@ namespace BelneNor
         public void RemoveInd(SizeT index)
         {
             SizeT val = index;
-            m_holdWrappers.Detach(new IntPtr((void*)Module1.nfp(m_na, val.Value)));
+            m_holdWrappers.Detach(new IntPtr(Module1.nfp(m_na, val.Value)));
             GC.KeepAlive(this);
         }
 

@@ -194,7 +194,7 @@ namespace BelneNor
         {
             IntPtr val1;
             SizeT val2 = index;
-            val1 = new IntPtr((void*)Module1.nha(this.m_na, val2.Value));
+            val1 = new IntPtr(Module1.nha(this.m_na, val2.Value));
             m_holdWrappers.Detach(val1);
             GC.KeepAlive(this);
         }

@@ -72,7 +72,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbSheetMetalValues* /* RPC_IN_Opt*/ ptr, [MarshalAs(UnmanagedType.U1)]  bool isPointerOwner,  [MarshalAs(UnmanagedType.U1)]  bool needDeleteExistingObj)
         {
-            System.IntPtr newPtr__ = new System.IntPtr((void*)ptr);
+            System.IntPtr newPtr__ = new System.IntPtr(ptr);
             base.ReplaceNPtr(
                 newPtr__,
                 isPointerOwner,

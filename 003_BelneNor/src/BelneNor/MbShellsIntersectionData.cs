@@ -43,7 +43,7 @@ namespace BelneNor
             if (ptr != null)
             {
                 Module1.mfm(ptr);
-                Module1.delete((void*)ptr, 96uL);
+                Module1.delete(ptr, 96uL);
             }
             GC.KeepAlive(this);
         }

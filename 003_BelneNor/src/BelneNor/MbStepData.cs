@@ -23,7 +23,7 @@ namespace BelneNor
             if (ptr != null)
             {
                 global::Module1.__dtor(ptr);
-                global::Module1.delete((void*)ptr, 48);
+                global::Module1.delete(ptr, 48);
             }
                         // Keeps this wrapper reachable until the native destructor and delete have
                         // finished, so a finalizer cannot run while its pointer is in use.
@@ -38,7 +38,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MbStepData* ptr, bool isPointerOwner, bool needDeleteExistingObj)
         {
-            System.IntPtr newPtr = new System.IntPtr((void*)ptr); base.ReplaceNPtr(newPtr, isPointerOwner, needDeleteExistingObj);
+            System.IntPtr newPtr = new System.IntPtr(ptr); base.ReplaceNPtr(newPtr, isPointerOwner, needDeleteExistingObj);
         }
         [HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)

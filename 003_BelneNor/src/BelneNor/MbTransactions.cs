@@ -69,7 +69,7 @@ namespace BelneNor
 #pragma warning disable IDE0011 // Add braces
 			unsafe
 			{
-				ReplaceNPtr(new IntPtr((void*) ptr), isPointerOwner, needDeleteExistingObj);
+				ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 			}
 #pragma warning restore IDE0011 // Add braces
 		}

@@ -56,7 +56,7 @@ namespace BelneNor
     /// <exclude/>
     internal unsafe void ReplaceNPtr(global::MbVector3D* ptr, bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj) {
       // Uses the IntPtr overload so the base class applies ownership and deletion.
-      ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+      ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
     }
 
     [HandleProcessCorruptedStateExceptions]

@@ -32,7 +32,7 @@ namespace BelneNor {
       if (native != null)      {
         Module1.DestructMedianShellFaces(native);
         // This size must track the native object's size.
-        Module1.delete((void*)native, 48ul);
+        Module1.delete(native, 48ul);
       }
       GC.KeepAlive(this);
     }

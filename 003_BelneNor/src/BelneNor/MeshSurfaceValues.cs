@@ -40,7 +40,7 @@ namespace BelneNor
 					// A null pointer skips both calls, so an empty wrapper disposes without
 					// touching native memory.
 					NativeMethods.MeshSurfaceValues_Destroy(native);
-					NativeMethods.Delete((void*)native, 328ul);
+					NativeMethods.Delete(native, 328ul);
 				}
 				// Keeps the wrapper reachable until both native calls return, so the finalizer
 				// cannot run mid-call.
@@ -71,7 +71,7 @@ namespace BelneNor
 		/// </summary>
 		internal unsafe void ReplaceNPtr(global::MeshSurfaceValues* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
 		{
-			IntPtr new_ptr = new IntPtr((void*)ptr);
+			IntPtr new_ptr = new IntPtr(ptr);
 
 			base.ReplaceNPtr(new_ptr, isPointerOwner, needDeleteExistingObj);
 		}

@@ -92,7 +92,7 @@ namespace BelneNor
         /// </summary>
         internal unsafe void ReplaceNPtr(global::MtGeomVariant* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            ReplaceNPtr(new IntPtr((void*)ptr), isPointerOwner, needDeleteExistingObj);
+            ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace BelneNor {
 			global::Native.LayoutRecord101* _0_tmp_ptr;
 			global::Native.LayoutRecord101* _0_tmp_new_ptr__ = (global::Native.LayoutRecord101*) global::Module1.@new(24);
 			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord101*)(void*) global::Module1.nsc(_0_tmp_new_ptr__));
+				_0_tmp_ptr = ((global::Native.LayoutRecord101*)global::Module1.nsc(_0_tmp_new_ptr__));
 			} else {
 				_0_tmp_ptr = ((global::Native.LayoutRecord101*) 0L);
 			}
@@ -260,7 +260,7 @@ namespace BelneNor {
 			global::Native.LayoutRecord31* _0_tmp_ptr;
 			global::Native.LayoutRecord31* _0_tmp_new_ptr__ = (global::Native.LayoutRecord31*) global::Module1.@new(24);
 			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord31*)(void*) global::Module1.lnz(_0_tmp_new_ptr__));
+				_0_tmp_ptr = ((global::Native.LayoutRecord31*)global::Module1.lnz(_0_tmp_new_ptr__));
 			} else {
 				_0_tmp_ptr = ((global::Native.LayoutRecord31*) 0L);
 			}
@@ -285,7 +285,7 @@ namespace BelneNor {
 			global::Native.LayoutRecord31* _0_tmp_ptr;
 			global::Native.LayoutRecord31* _0_tmp_new_ptr__ = (global::Native.LayoutRecord31*) global::Module1.@new(24);
 			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord31*)(void*) global::Module1.lnz(_0_tmp_new_ptr__));
+				_0_tmp_ptr = ((global::Native.LayoutRecord31*)global::Module1.lnz(_0_tmp_new_ptr__));
 			} else {
 				_0_tmp_ptr = ((global::Native.LayoutRecord31*) 0L);
 			}
@@ -502,7 +502,7 @@ namespace BelneNor {
 			global::Native.LayoutRecord48* _0_tmp_ptr;
 			global::Native.LayoutRecord48* _0_tmp_new_ptr__ = (global::Native.LayoutRecord48*) global::Module1.@new(24);
 			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord48*)(void*) global::Module1.lny(_0_tmp_new_ptr__));
+				_0_tmp_ptr = ((global::Native.LayoutRecord48*)global::Module1.lny(_0_tmp_new_ptr__));
 			} else {
 				_0_tmp_ptr = ((global::Native.LayoutRecord48*) 0L);
 			}
@@ -524,7 +524,7 @@ namespace BelneNor {
 			global::Native.LayoutRecord48* _0_tmp_ptr;
 			global::Native.LayoutRecord48* _0_tmp_new_ptr__ = (global::Native.LayoutRecord48*) global::Module1.@new(24);
 			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord48*)(void*) global::Module1.lny(_0_tmp_new_ptr__));
+				_0_tmp_ptr = ((global::Native.LayoutRecord48*)global::Module1.lny(_0_tmp_new_ptr__));
 			} else {
 				_0_tmp_ptr = ((global::Native.LayoutRecord48*) 0L);
 			}

@@ -71,7 +71,7 @@ namespace BelneNor
         /// </summary>
         unsafe internal void ReplaceNPtr(global::NurbsSurfaceValues* ptr, [MarshalAs(UnmanagedType.U1)] bool isPointerOwner, [MarshalAs(UnmanagedType.U1)] bool needDeleteExistingObj)
         {
-            base.ReplaceNPtr(new IntPtr((void*) ptr), isPointerOwner, needDeleteExistingObj);
+            base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
         }
     }
 }

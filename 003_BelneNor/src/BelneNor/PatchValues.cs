@@ -35,7 +35,7 @@ public class PatchValues : WrappedObject {
         Module1.DestructPatchValues(native);
         // The size passed to delete must match the native object's size, so it has to be updated
         // if the native layout changes.
-        Module1.delete((void*)native, 12ul);
+        Module1.delete(native, 12ul);
       }
       // Keeps the wrapper reachable until the native free has finished.
       GC.KeepAlive(this);

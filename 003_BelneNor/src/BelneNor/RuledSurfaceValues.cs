@@ -34,7 +34,7 @@ public class RuledSurfaceValues : WrappedObject {
         Module1.DestructRuledSurfaceValues(native);
         // This size must equal the native object's size, or the sized delete releases the wrong
         // amount.
-        Module1.delete((void*)native, 120ul);
+        Module1.delete(native, 120ul);
       }
       GC.KeepAlive(this);
     }

@@ -45,7 +45,7 @@ namespace BelneNor
                 // Finalizer call:
                 Module1.DestroySizeTVector(pThis);
                 // Delete unmanaged object:
-                Module1.delete((void*)pThis, 24ul);
+                Module1.delete(pThis, 24ul);
                 m_nv = null;
             }
             // Keeps this wrapper reachable until the native calls return, so its memory is not

@@ -29,7 +29,7 @@ namespace BelneNor {
       if (native != null)      {
         Module1.DestructTransformValues(native);
         // This size must track the native object's size.
-        Module1.delete((void*)native, 168ul);
+        Module1.delete(native, 168ul);
       }
       GC.KeepAlive(this);
     }

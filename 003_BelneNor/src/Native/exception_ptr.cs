@@ -19,13 +19,13 @@ namespace Native
             // A null target skips the copy; a null source is passed through unchanged.
             if (target != null)
             {
-                Module1.__ExceptionPtrCopy((void*)target, (void*)source);
+                Module1.__ExceptionPtrCopy(target, source);
             }
         }
         [SpecialName]
         public static unsafe void Destroy(exception_ptr* target)
         {
-            Module1.__ExceptionPtrDestroy((void*)target);
+            Module1.__ExceptionPtrDestroy(target);
         }   
     }
 }

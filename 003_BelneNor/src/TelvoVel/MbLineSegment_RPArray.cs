@@ -84,7 +84,7 @@ using TelvoVel;
 				{
 					MbLineSegment em1 = (MbLineSegment) ActualTypeObjFactory.wka(*(System.Int64*)global::Module1.ney(this.m_na, index));
 					global::MbLineSegment* * ptr1 = global::Module1.ney(this.m_na, index);
-					IntPtr ptr2 = new IntPtr((void *) *ptr1);
+					IntPtr ptr2 = new IntPtr(*ptr1);
 					// Existing keys are not overwritten, so a cached wrapper for this address
 					// survives Update.
 					this.m_holdWrappers.Add(ptr2, em1);
@@ -141,7 +141,7 @@ using TelvoVel;
 		SizeT st2;
 		st2 = i;
 		ptr3 = global::Module1.ney(this.m_na, (ulong) st2.Value);
-		ptr2 = new IntPtr((void *) *ptr3);
+		ptr2 = new IntPtr(*ptr3);
 		if (this.m_holdWrappers.ContainsKey(ptr2))
 			{
 			em1 = this.m_holdWrappers[ptr2];
@@ -174,7 +174,7 @@ using TelvoVel;
 		st1 = index;
 		// The address returned by the native remove keys the wrapper to drop; wrappers for other
 		// elements stay.
-		ptr1 = new IntPtr((void *) global::Module1.nhj(this.m_na, (ulong) st1.Value));
+		ptr1 = new IntPtr(global::Module1.nhj(this.m_na, (ulong) st1.Value));
 		this.m_holdWrappers.Detach(ptr1);
 		System.GC.KeepAlive(this);
 		return;

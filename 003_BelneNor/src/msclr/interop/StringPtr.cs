@@ -19,14 +19,14 @@ namespace msclr.interop
         {
             if (_ptr != null)
             {
-                Module1.FreeNativeBuffer((void*)_ptr);
+                Module1.FreeNativeBuffer(_ptr);
                 _ptr = null;
             }
             GC.KeepAlive(this);
         }
         private void _SafeDispose()
         {
-            Module1.FreeNativeBuffer((void*)_ptr);
+            Module1.FreeNativeBuffer(_ptr);
             GC.KeepAlive(this);
         }
         /// <summary>
