@@ -159,7 +159,7 @@ internal partial class Module1
             {
                 MbFunction** item = GetFunctionAt(src_items_n, index);
                 dest_items.Add(
-                               (BelneNor.MbFunction)(BelneNor.ActualTypeObjFactory.CreateFunction((*item))));
+                               (BelneNor.MbFunction)(BelneNor.ActualTypeObjFactory.CreateFunction(*item)));
                 index = index + 1;
             } while (index < GetFunctionCount(src_items_n));
         }
@@ -290,7 +290,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteCube, (cube));
+                                        &DeleteCube, cube);
             }
         }
 
@@ -328,7 +328,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteRect, (rect));
+                                        &DeleteRect, rect);
             }
         }
 
@@ -481,7 +481,7 @@ internal partial class Module1
             {
                 MbTopologyItem** item = GetTopologyItemAt(src_items_n, index);
                 dest_items.Add(
-                               (BelneNor.MbTopologyItem)(BelneNor.ActualTypeObjFactory.CreateTopologyItem((*item))));
+                               (BelneNor.MbTopologyItem)(BelneNor.ActualTypeObjFactory.CreateTopologyItem(*item)));
                 index = index + 1;
             } while (index < GetTopologyItemCount(src_items_n));
         }
@@ -705,7 +705,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteFloatPoint3D, (point));
+                                        &DeleteFloatPoint3D, point);
             }
         }
 
@@ -737,7 +737,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteFloatVector3D, (vector));
+                                        &DeleteFloatVector3D, vector);
             }
         }
 
@@ -996,7 +996,7 @@ internal partial class Module1
             {
                 MbCreator** item = GetCreatorAt(src_items_n, index);
                 dest_items.Add(
-                               (BelneNor.MbCreator)(BelneNor.ActualTypeObjFactory.CreateCreator((*item))));
+                               (BelneNor.MbCreator)(BelneNor.ActualTypeObjFactory.CreateCreator(*item)));
                 index = index + 1;
             } while (index < GetCreatorCount(src_items_n));
         }
@@ -1067,7 +1067,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteMatrix, (matrix));
+                                        &DeleteMatrix, matrix);
             }
         }
 
@@ -1103,7 +1103,7 @@ internal partial class Module1
             if (!release)
             {
                 ___CxxCallUnwindDelDtor(
-                                        &DeleteMatrix3D, (matrix));
+                                        &DeleteMatrix3D, matrix);
             }
         }
 

@@ -1064,7 +1064,7 @@ internal partial class Module1
         }
         else
         {
-            _to_object = Marshal.PtrToStringAnsi(new IntPtr((*_from_object)));
+            _to_object = Marshal.PtrToStringAnsi(new IntPtr(*_from_object));
         }
         
         

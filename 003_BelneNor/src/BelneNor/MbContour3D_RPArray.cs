@@ -60,7 +60,7 @@ namespace BelneNor
                 {
                     MbContour3D o = (MbContour3D)ActualTypeObjFactory.wjx(*(long *)Module1.nds(m_na, i));
                     global::MbContour3D **p1 = Module1.nds(m_na, i);
-                    m_holdWrappers.Add(new IntPtr((*p1)), o);
+                    m_holdWrappers.Add(new IntPtr(*p1), o);
                 }
             }
             GC.KeepAlive((object)this);
@@ -156,7 +156,7 @@ namespace BelneNor
             {
                 MbContour3D o;
                 SizeT ix = i;
-                IntPtr key = new IntPtr((*Module1.nds(m_na, ix.Value)));
+                IntPtr key = new IntPtr(*Module1.nds(m_na, ix.Value));
                 // A hit returns the same wrapper instance each time, so reference equality holds
                 // between reads.
                 if (m_holdWrappers.ContainsKey(key)) o = m_holdWrappers[key];
@@ -190,7 +190,7 @@ namespace BelneNor
             SizeT sizeT = index;
             // The key is the address returned by the native removal call for this index; only that
             // address's wrapper is dropped.
-            m_holdWrappers.Detach(new IntPtr((Module1.ndr(m_na, sizeT.Value))));
+            m_holdWrappers.Detach(new IntPtr(Module1.ndr(m_na, sizeT.Value)));
             GC.KeepAlive((object)this);
         }
         public unsafe void Adjust()

@@ -62,7 +62,7 @@ namespace BelneNor
                 {
                     MbContour o = (MbContour)ActualTypeObjFactory.wjr(*(long *)Module1.niq(m_na, i));
                     global::MbContour **p1 = Module1.niq(m_na, i);
-                    IntPtr key = new IntPtr((*p1));
+                    IntPtr key = new IntPtr(*p1);
                     // Add ignores a key already present, so an existing wrapper is kept rather
                     // than replaced.
                     m_holdWrappers.Add(key, o);
@@ -161,7 +161,7 @@ namespace BelneNor
             {
                 MbContour o;
                 SizeT ix = i;
-                IntPtr key = new IntPtr((*Module1.niq(m_na, ix.Value)));
+                IntPtr key = new IntPtr(*Module1.niq(m_na, ix.Value));
                 // A hit returns the same wrapper instance each time, so reference equality holds
                 // between reads.
                 if (m_holdWrappers.ContainsKey(key)) o = m_holdWrappers[key];
@@ -195,7 +195,7 @@ namespace BelneNor
             SizeT sizeT = index;
             // The key is the address returned by the native removal call for this index; only that
             // address's wrapper is dropped from the cache.
-            m_holdWrappers.Detach(new IntPtr((Module1.nip(m_na, sizeT.Value))));
+            m_holdWrappers.Detach(new IntPtr(Module1.nip(m_na, sizeT.Value)));
             GC.KeepAlive((object)this);
         }
         public unsafe void Adjust()

@@ -60,7 +60,7 @@ namespace BelneNor
                 {
                     MbCurve o = (MbCurve)ActualTypeObjFactory.wjo(*(long *)Module1.nin(m_na, i));
                     global::MbCurve **p1 = Module1.nin(m_na, i);
-                    m_holdWrappers.Add(new IntPtr((*p1)), o);
+                    m_holdWrappers.Add(new IntPtr(*p1), o);
                 }
             }
             GC.KeepAlive((object)this);
@@ -156,7 +156,7 @@ namespace BelneNor
             {
                 MbCurve o;
                 SizeT ix = i;
-                IntPtr key = new IntPtr((*Module1.nin(m_na, ix.Value)));
+                IntPtr key = new IntPtr(*Module1.nin(m_na, ix.Value));
                 if (m_holdWrappers.ContainsKey(key)) o = m_holdWrappers[key];
                 else
                 {
@@ -188,7 +188,7 @@ namespace BelneNor
             SizeT sizeT = index;
             // The key is the address returned by the native removal call for this index; only that
             // address's wrapper is dropped.
-            m_holdWrappers.Detach(new IntPtr((Module1.nim(m_na, sizeT.Value))));
+            m_holdWrappers.Detach(new IntPtr(Module1.nim(m_na, sizeT.Value)));
             GC.KeepAlive((object)this);
         }
         public unsafe void Adjust()

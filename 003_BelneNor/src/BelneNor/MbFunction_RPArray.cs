@@ -77,7 +77,7 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
                     {
                         // The factory builds a wrapper of the element's actual runtime type.
                         MbFunction tmpInstance = (MbFunction)ActualTypeObjFactory.createMbFunction( (IntPtr)(void*)(*global::Module1.at(m_na,i)) ); 
-                        m_holdWrappers.Add( new System.IntPtr((*global::Module1.at(m_na,i))), tmpInstance);
+                        m_holdWrappers.Add( new System.IntPtr(*global::Module1.at(m_na,i)), tmpInstance);
                     }
                 }
             }
@@ -211,7 +211,7 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
                     global::MbFunction** item;
                     // No range check; an out-of-range index is handled by the native at call.
                     item = global::Module1.at(m_na, i.Value);
-                    IntPtr fromFWPtr = new System.IntPtr((*item));
+                    IntPtr fromFWPtr = new System.IntPtr(*item);
                     if ( m_holdWrappers.ContainsKey( fromFWPtr ))
                     {   __retVal = m_holdWrappers[fromFWPtr]; }
                     else
@@ -248,7 +248,7 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
             unsafe
             {
                 // The wrapper keyed by the element's native address is dropped from the cache.
-                System.IntPtr forRemove = new System.IntPtr((*global::Module1.at(m_na, index.Value)));
+                System.IntPtr forRemove = new System.IntPtr(*global::Module1.at(m_na, index.Value));
                 global::Module1.removeInd(m_na, index.Value);
                 m_holdWrappers.Detach( forRemove ); 
                 GC.KeepAlive(this);

@@ -79,7 +79,7 @@ namespace BelneNor
                     {
                         // The factory builds a wrapper of the element's actual runtime type.
                         MbLoop tmpInstance = (MbLoop)ActualTypeObjFactory.createMbLoop( (IntPtr)(void*)(*global::Module1.at(m_na,i)) ); 
-                        m_holdWrappers.Add( new System.IntPtr((*global::Module1.at(m_na,i))), tmpInstance);
+                        m_holdWrappers.Add( new System.IntPtr(*global::Module1.at(m_na,i)), tmpInstance);
                     }
                 }
             }
@@ -212,7 +212,7 @@ namespace BelneNor
                     global::MbLoop** item;
                     // No range check; an out-of-range index is handled natively.
                     item = global::Module1.at(m_na, i.Value);
-                    IntPtr fromFWPtr = new System.IntPtr((*item));
+                    IntPtr fromFWPtr = new System.IntPtr(*item);
                     if ( m_holdWrappers.ContainsKey( fromFWPtr ))
                     {   __retVal = m_holdWrappers[fromFWPtr]; }
                     else
@@ -249,7 +249,7 @@ namespace BelneNor
             unsafe
             {
                 // The cache entry for the removed element's address is removed.
-                System.IntPtr forRemove = new System.IntPtr((*global::Module1.at(m_na, index.Value)));
+                System.IntPtr forRemove = new System.IntPtr(*global::Module1.at(m_na, index.Value));
                 global::Module1.removeInd(m_na, index.Value);
                 m_holdWrappers.Detach( forRemove ); 
                 GC.KeepAlive(this);

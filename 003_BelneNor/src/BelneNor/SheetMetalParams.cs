@@ -36,7 +36,7 @@ namespace BelneNor
             {
                 // Exposes the raw native address; the IntPtr stays valid only while the native
                 // object it points to is alive.
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             // Wraps an existing native object without taking ownership (isPointerOwner false), and
@@ -248,7 +248,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -495,7 +495,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -607,7 +607,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -767,7 +767,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -805,7 +805,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -914,7 +914,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -952,7 +952,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -989,7 +989,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -1100,7 +1100,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
@@ -1221,7 +1221,7 @@ namespace BelneNor
         {
             get
             {
-                return new System.IntPtr((this.RootNPtr));
+                return new System.IntPtr(this.RootNPtr);
             }
 
             set
