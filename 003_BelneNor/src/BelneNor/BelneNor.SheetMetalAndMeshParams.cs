@@ -14,17 +14,17 @@ public partial class MbBends3DLinesResult
         #region Псевдонимы NativeMap<MbBends3DLinesResult>
 
         /// <summary>
-        /// NPtr and NRef are identical casts of the same root pointer. They differ only in name, so
+        /// NPtr and NRef both return the same root pointer. They differ only in name, so
         /// both always see the same address.
         /// </summary>
         internal unsafe new global::MbBends3DLinesResult* NPtr
         {
-            get { return ((global::MbBends3DLinesResult*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe new global::MbBends3DLinesResult* NRef
         {
-            get { return ((global::MbBends3DLinesResult*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbBends3DLinesResult>
@@ -254,12 +254,12 @@ public partial class MbCloseCornerResults
 
         internal unsafe global::MbCloseCornerResults* NPtr
         {
-            get { return ((global::MbCloseCornerResults*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbCloseCornerResults* NRef
         {
-            get { return ((global::MbCloseCornerResults*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbCloseCornerResults>
@@ -399,12 +399,12 @@ public sealed partial class MbConvexHullParams
 
         internal unsafe global::MbConvexHullParams* NPtr
         {
-            get { return ((global::MbConvexHullParams*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbConvexHullParams* NRef
         {
-            get { return ((global::MbConvexHullParams*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbConvexHullParams>
@@ -535,12 +535,12 @@ public sealed partial class MbConvexHullParams3D
 
         internal unsafe global::MbConvexHullParams3D* NPtr
         {
-            get { return ((global::MbConvexHullParams3D*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbConvexHullParams3D* NRef
         {
-            get { return ((global::MbConvexHullParams3D*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbConvexHullParams3D>
@@ -671,12 +671,12 @@ public sealed partial class MbConvexHullResults
 
         internal unsafe global::MbConvexHullResults* NPtr
         {
-            get { return ((global::MbConvexHullResults*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbConvexHullResults* NRef
         {
-            get { return ((global::MbConvexHullResults*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbConvexHullResults>
@@ -807,12 +807,12 @@ public sealed partial class MbMeshSimplificationParams
 
         internal unsafe global::MbMeshSimplificationParams* NPtr
         {
-            get { return ((global::MbMeshSimplificationParams*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbMeshSimplificationParams* NRef
         {
-            get { return ((global::MbMeshSimplificationParams*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbMeshSimplificationParams>
@@ -982,12 +982,12 @@ public partial class MbMeshToInstanceResults
 
         internal unsafe global::MbMeshToInstanceResults* NPtr
         {
-            get { return ((global::MbMeshToInstanceResults*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbMeshToInstanceResults* NRef
         {
-            get { return ((global::MbMeshToInstanceResults*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbMeshToInstanceResults>
@@ -1118,12 +1118,12 @@ public partial class MbRepairInconsistentMeshParams
 
         internal unsafe global::MbRepairInconsistentMeshParams* NPtr
         {
-            get { return ((global::MbRepairInconsistentMeshParams*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         internal unsafe global::MbRepairInconsistentMeshParams* NRef
         {
-            get { return ((global::MbRepairInconsistentMeshParams*)this.RootNPtr); }
+            get { return this.RootNPtr; }
         }
 
         #endregion Псевдонимы NativeMap<MbRepairInconsistentMeshParams>

@@ -18,8 +18,8 @@ namespace BelneNor
 		public MbVector3D m_meanNormal;
 		public MbVector3D m_cdir1;
 		public MbVector3D m_cdir2;
-		internal unsafe MbCurvature_wrapper* NPtr { get { return (MbCurvature_wrapper*)RootNPtr; } }		
-		internal unsafe MbCurvature_wrapper* NRef { get { return (MbCurvature_wrapper*)RootNPtr; } }		
+		internal unsafe MbCurvature_wrapper* NPtr { get { return RootNPtr; } }		
+		internal unsafe MbCurvature_wrapper* NRef { get { return RootNPtr; } }		
 		public unsafe MbCurvature_coreType MPtr { 
 			get { return new MbCurvature_coreType(RootNPtr); } 
 			set { ReplaceNPtr( (MbCurvature_wrapper*)value.ToPointer(), false, false ); }  

@@ -53,11 +53,11 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
         // Вернуть внутренний указатель на нативный объект, не проверяя на null
         internal unsafe global::Block40Record25* MbFunction_RPArrayNPtr()
         {
-            return (global::Block40Record25*)m_na;
+            return m_na;
         }
         internal unsafe global::Block40Record25* MbFunction_RPArrayNRef()
         {
-            return (global::Block40Record25*)m_na;
+            return m_na;
         }
         #endregion
         /// <summary>

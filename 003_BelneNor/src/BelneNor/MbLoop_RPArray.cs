@@ -55,11 +55,11 @@ namespace BelneNor
         // Вернуть внутренний указатель на нативный объект, не проверяя на null
         internal unsafe global::Block40Record30* MbLoop_RPArrayNPtr()
         {
-            return (global::Block40Record30*)m_na;
+            return m_na;
         }
         internal unsafe global::Block40Record30* MbLoop_RPArrayNRef()
         {
-            return (global::Block40Record30*)m_na;
+            return m_na;
         }
         #endregion
         /// <summary>

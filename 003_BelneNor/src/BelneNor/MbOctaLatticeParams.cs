@@ -26,7 +26,7 @@ namespace BelneNor
 		/// pointerOwner decides whether this wrapper deletes the native object.
 		/// </summary>
 		internal unsafe MbOctaLatticeParams(global::MbOctaLatticeParams* ptr, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool pointerOwner)
-			: base((global::MbOctaLatticeParams*)ptr, pointerOwner)
+			: base(ptr, pointerOwner)
 		{
 		}
 	}; // MbOctaLatticeParams

@@ -29,7 +29,7 @@ namespace BelneNor
 		/// pointerOwner decides whether Dispose or the finalizer deletes the native object.
 		/// </summary>
 		internal unsafe MbRibSolidParameters(global::MbRibSolidParameters* ptr, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool pointerOwner)
-			: base((global::MbRibSolidParameters*)ptr, pointerOwner)
+			: base(ptr, pointerOwner)
 		{
 		}
 	}; // MbRibSolidParameters

@@ -54,7 +54,7 @@ namespace BelneNor
             {
                 unsafe
                 {
-                    return (global::MbRuledSolidValues*)this.RootNPtr;
+                    return this.RootNPtr;
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace BelneNor
             {
                 unsafe
                 {
-                    return (global::MbRuledSolidValues*)this.RootNPtr;
+                    return this.RootNPtr;
                 }
             }
         }
