@@ -85,8 +85,7 @@ namespace BelneNor
 		public BelneNor.SizeT CountAll()
 		{
 			BelneNor.SizeT retValue;
-			MbName_wrapper* len = RootNPtr;
-			retValue = (BelneNor.SizeT)(MbName_wrapper.CountAll(len));
+			retValue = (BelneNor.SizeT)(MbName_wrapper.CountAll(RootNPtr));
 			BelneNor.SizeT retVal_1 = retValue;
 			GC.KeepAlive(this);
 			return retVal_1;
@@ -96,8 +95,7 @@ namespace BelneNor
 		public BelneNor.SizeT CountBase()
 		{
 			BelneNor.SizeT retValue;
-			MbName_wrapper* len = RootNPtr;
-			retValue = (BelneNor.SizeT)(MbName_wrapper.CountBase(len));
+			retValue = (BelneNor.SizeT)(MbName_wrapper.CountBase(RootNPtr));
 			BelneNor.SizeT retVal_1 = retValue;
 			GC.KeepAlive(this);
 			return retVal_1;
@@ -275,8 +273,7 @@ namespace BelneNor
 		public BelneNor.SizeT SizeOf()
 		{
 			BelneNor.SizeT retValue;
-			MbName_wrapper* len = RootNPtr;
-			retValue = (BelneNor.SizeT)(MbName_wrapper.SizeOf(len));
+			retValue = (BelneNor.SizeT)(MbName_wrapper.SizeOf(RootNPtr));
 			BelneNor.SizeT retVal_1 = retValue;
 			GC.KeepAlive(this);
 			return retVal_1;

@@ -132,8 +132,7 @@ namespace BelneNor
                 // same object.
                 if (((MbPlacement3D)null == this.m_placement1))
                 {
-                    global::MbRuledSolidValues* p_0tempThis = this.RootNPtr;
-                    this.m_placement1 = new MbPlacement3D((global::MbPlacement3D*)p_0tempThis, @owner: false);
+                    this.m_placement1 = new MbPlacement3D((global::MbPlacement3D*)this.RootNPtr, @owner: false);
                 }
                 
                 valuePtr = value.NPtr;

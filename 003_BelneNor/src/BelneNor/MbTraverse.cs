@@ -190,8 +190,7 @@ namespace BelneNor
             // that same wrapper instance.
             if (null == m_offset)
             {
-                global::MbTraverse* nPtr = RootNPtr;
-                m_offset = new MbVector3D(Module1.nnp(nPtr), false);
+                m_offset = new MbVector3D(Module1.nnp(RootNPtr), false);
             }
             GC.KeepAlive((object)this);
             return m_offset;
@@ -206,8 +205,7 @@ namespace BelneNor
             // Lazily wrapped and cached, with the same non-owning rule as GetOffset.
             if (null == m_normal)
             {
-                global::MbTraverse* nPtr = RootNPtr;
-                m_normal = new MbVector3D(Module1.nnp(nPtr), false);
+                m_normal = new MbVector3D(Module1.nnp(RootNPtr), false);
             }
             GC.KeepAlive((object)this);
             return m_normal;

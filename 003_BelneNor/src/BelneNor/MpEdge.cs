@@ -69,8 +69,7 @@ namespace BelneNor
 		{
 			try
 			{
-				global::MpEdge* rootNPtr = RootNPtr;
-				return new PtrDiffT(Module1.mkd(rootNPtr));
+				return new PtrDiffT(Module1.mkd(RootNPtr));
 			}
 			finally
 			{
@@ -192,8 +191,7 @@ namespace BelneNor
 		{
 			try
 			{
-				global::MpEdge* rootNPtr = RootNPtr;
-				return Module1.mjw(rootNPtr);
+				return Module1.mjw(RootNPtr);
 			}
 			finally
 			{
@@ -205,8 +203,7 @@ namespace BelneNor
 		{
 			try
 			{
-				global::MpEdge* rootNPtr = RootNPtr;
-				return Module1.mjv(rootNPtr);
+				return Module1.mjv(RootNPtr);
 			}
 			finally
 			{
@@ -244,22 +241,19 @@ namespace BelneNor
 
 		public unsafe void SetTBeg(double t)
 		{
-			global::MpEdge* rootNPtr = RootNPtr;
-			Module1.mjq(rootNPtr, t);
+			Module1.mjq(RootNPtr, t);
 			GC.KeepAlive(this);
 		}
 
 		public unsafe void SetTEnd(double t)
 		{
-			global::MpEdge* rootNPtr = RootNPtr;
-			Module1.mjp(rootNPtr, t);
+			Module1.mjp(RootNPtr, t);
 			GC.KeepAlive(this);
 		}
 
 		public unsafe void Reverse()
 		{
-			global::MpEdge* rootNPtr = RootNPtr;
-			Module1.mjo(rootNPtr);
+			Module1.mjo(RootNPtr);
 			GC.KeepAlive(this);
 		}
 
