@@ -28,8 +28,7 @@ namespace BelneNor {
         /// </summary>
         public unsafe SizeT Reserve {
             set {
-                    SizeT newCapacity = (SizeT)value;
-                    Module1.nto(m_nv, newCapacity.Value);
+                    Module1.nto(m_nv, value.Value);
                 System.GC.KeepAlive(this);
             }
         }
@@ -65,16 +64,14 @@ namespace BelneNor {
         /// </summary>
         public unsafe void Resize(SizeT newSize, MbCurvature value) {
             global::MbCurvature* item_p = value.NPtr;
-            SizeT newSize_ref = (SizeT)newSize;
-            Module1.ntp(m_nv, newSize_ref.Value, item_p);
+            Module1.ntp(m_nv, newSize.Value, item_p);
             System.GC.KeepAlive(this);
         }
         /// <summary>
         /// New slots are default-constructed by the native side.
         /// </summary>
         public unsafe void Resize(SizeT newSize) {
-            SizeT newSize_ref = (SizeT)newSize;
-            Module1.ntp(m_nv, newSize_ref.Value);
+            Module1.ntp(m_nv, newSize.Value);
             System.GC.KeepAlive(this);
         }
     }
