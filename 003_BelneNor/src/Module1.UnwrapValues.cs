@@ -626,7 +626,7 @@ internal partial class Module1
   [ System . Runtime . CompilerServices . SpecialName ]
   internal static unsafe NativeCppBlock * AssignConvertorProviderHandle ( NativeCppBlock * handle, NativeCppBlock * r )
   {
-    IntPtr h0 = (IntPtr) ( new IntPtr ( *((Int64*)r) ) ) ;
+    IntPtr h0 = new IntPtr ( *((Int64*)r) ) ;
     IntPtr h1 ;
     GCHandle h2 = (GCHandle) h0 ;
     // The source handle r must still be allocated. Any handle already in the destination slot is
