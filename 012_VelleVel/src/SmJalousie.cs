@@ -22,7 +22,7 @@ namespace VelleVel
     [CustomEntity("DE7C93F3-70B3-4263-B467-84B1A2C218F3", "SmJalousie", "VelleVel.Resources.Strings.resources/" + nameof(SmJalousie))]
     class SmJalousie : SmSheetMetalFeature, ISmJalousie
     {
-        // Stored data versions (3.1 as SmJalousie.2.cs writes; 2 is the older layout without variable ids).
+        // Stored data versions (3.1 as SmJalousie.OtherVersion.cs writes; 2 is the older layout without variable ids).
         private const short SmCurrentVersionMajor = 3, SmCurrentVersionMinor = 1, SmVersionMajor2 = 2;
         public SmJalousie() : this(0) { }
         /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace VelleVel
 {
     using BelneNor; // here, so the wrappers come before the native stand-ins of the same names in the global namespace
-    // The class as SmSheetSolid.2.cs holds it (that file is another version of SmSheetSolid and stays out of the build).
+    // The class as SmSheetSolid.OtherVersion.cs holds it (that file is another version of SmSheetSolid and stays out of the build).
     public class SmSolidBendsData : SmC3dBendsData
     {
         /// <summary>

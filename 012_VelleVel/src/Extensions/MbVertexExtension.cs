@@ -91,7 +91,7 @@ namespace VelleVel.Extensions
 			return true;
 		}
 
-		// With a tolerance of the caller's (the forms of MbVertexExtension.2.cs that the callers use).
+		// With a tolerance of the caller's (the forms of MbVertexExtension.OtherVersion.cs that the callers use).
 		public static bool IsEqualToGeometry(this MbVertex _vertex, MbVertex vertex, double tolerance) =>
 			_vertex != null && vertex != null && _vertex.cartPoint.IsEqualToGeometry(vertex.cartPoint, tolerance);
 		public static bool IsEqualToGeometry(this MbVertex _vertex, MbCartPoint3D vertex, double tolerance) =>
