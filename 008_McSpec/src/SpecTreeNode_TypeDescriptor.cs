@@ -46,8 +46,7 @@ namespace McSpec
         {
             // Attribute filters are ignored: every stored descriptor is always returned.
             PropertyDescriptor[] props = m_items.Values.ToArray();
-            PropertyDescriptorCollection coll = new PropertyDescriptorCollection(props);
-            return coll;
+            return new PropertyDescriptorCollection(props);
         }
 
         public override PropertyDescriptorCollection GetProperties()

@@ -332,27 +332,20 @@ namespace McSpec.ViewModels
 						// An assembly-unit record with no child spec object falls through to a
 						// plain SpecRecNodeViewModel.
 						if (!childSpecObjID.IsNull) {
-							var childSpecNode = new SpecAssemblyUnitViewModel(childSpecObjID, this, parentSpec, record);
-							return childSpecNode;
+							return new SpecAssemblyUnitViewModel(childSpecObjID, this, parentSpec, record);
 						}
 					} else if ( eSections == SpecStandartPartitions.Documentation ) {
-						var childSpecNode = new SpecDocument_ViewModel(this, parentSpec, record);
-						return childSpecNode;
+						return new SpecDocument_ViewModel(this, parentSpec, record);
 					} else if (eSections == SpecStandartPartitions.Complexes) {
-						var childSpecNode = new SpecComplexViewModel(this, parentSpec, record);
-						return childSpecNode;
+						return new SpecComplexViewModel(this, parentSpec, record);
 					} else if (eSections == SpecStandartPartitions.SetsOfProducts) {
-						var childSpecNode = new SpecKit_ViewModel(this, parentSpec, record);
-						return childSpecNode;
+						return new SpecKit_ViewModel(this, parentSpec, record);
 					} else if ( eSections == SpecStandartPartitions.Materials) {
-						var childSpecNode = new SpecMaterial_ViewModel(this, parentSpec, record);
-						return childSpecNode;
+						return new SpecMaterial_ViewModel(this, parentSpec, record);
 					} else if (eSections == SpecStandartPartitions.StandardProducts || eSections == SpecStandartPartitions.OtherProducts) {
-						var childSpecNode = new SpecProduct_ViewModel(this, parentSpec, record);
-						return childSpecNode;
+						return new SpecProduct_ViewModel(this, parentSpec, record);
 					} else if ( eSections == SpecStandartPartitions.AssemblyParts ) {
-						var childSpecNode = new SpecDetailViewModel(this, parentSpec, record);
-						return childSpecNode;
+						return new SpecDetailViewModel(this, parentSpec, record);
 					}
 				}
 				// В крайнем случае, если сюда дошло, оно непоонятно что. Попробуем просто сделать обычной строкой:
