@@ -2187,8 +2187,7 @@ namespace VelleVel
 
             public MbVector3D GetSideVector(double distance)
             {
-                MbVector3D vector = new(m_sideVector.x * distance, m_sideVector.y * distance, m_sideVector.z * distance);
-                return vector;
+                return new(m_sideVector.x * distance, m_sideVector.y * distance, m_sideVector.z * distance);
             }
 
             public void Clear()

@@ -116,8 +116,7 @@ namespace VelleVel
             // array is created and before the final build.
             MbRuledSolidValues mbRuledSolidValues = CreateRuledValues(smRuledBendsData);
             MbContour pNormContour = null;
-            var mr = ActionSheet.CreateRuledSolid(mbRuledSolidValues, new MbSNameMaker(), smRuledBendsData.m_resultBends, ref pNormContour, ref createdSolid);
-            return mr;
+            return ActionSheet.CreateRuledSolid(mbRuledSolidValues, new MbSNameMaker(), smRuledBendsData.m_resultBends, ref pNormContour, ref createdSolid);
         }
         internal override IRunnableAlgorithm GetRefKeyAlgorithm(MbSolid parentSolid, MbSolid createdSolid, SmC3dBendsData BendsData)
             => new RuledRKAlgorithm(createdSolid, ProfileContainer, m_secondProfileContainer, Gap.ShiftValue, CanSegmented);

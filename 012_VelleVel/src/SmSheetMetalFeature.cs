@@ -531,8 +531,7 @@ namespace VelleVel {
                         CreateBends(parentSolid, createdSolid, BendsData);
                     }
 
-                    var nativePtr = SmUtils.ToNativePtr(createdSolid.MPtr);
-                    return nativePtr;
+                    return SmUtils.ToNativePtr(createdSolid.MPtr);
                 }
             }
             catch (Exception e) {

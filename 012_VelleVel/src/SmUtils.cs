@@ -145,8 +145,7 @@ namespace VelleVel
             // A null item gives a default key here, because GetRefKeyFEV logs the error instead of
             // throwing.
             RefKeyFEV key = GetRefKeyFEV(item);
-            var id = Pelvira.McObjectId.FromRefKey(parentID, key);
-            return id;
+            return Pelvira.McObjectId.FromRefKey(parentID, key);
         }
 
         /// <summary>
@@ -312,8 +311,7 @@ namespace VelleVel
         /// <returns></returns>
         public static MbCartPoint3D ConvertToMbCartPoint3D(this Point3d point)
         {
-            MbCartPoint3D res = new MbCartPoint3D(point.X, point.Y, point.Z);
-            return res;
+            return new MbCartPoint3D(point.X, point.Y, point.Z);
         }
 
         /// <summary>
@@ -323,8 +321,7 @@ namespace VelleVel
         /// <returns></returns>
         public static Point3d ConvertToPoint3d(this MbCartPoint3D point)
         {
-            Point3d ptMc2Point = new Point3d(point.x, point.y, point.z);
-            return ptMc2Point;
+            return new Point3d(point.x, point.y, point.z);
         }
 
         /// <summary>
@@ -334,8 +331,7 @@ namespace VelleVel
         /// <returns></returns>
         public static MbVector3D ConvertVector3d(this Vector3d vector)
         {
-            MbVector3D res = new MbVector3D(vector.X, vector.Y, vector.Z);
-            return res;
+            return new MbVector3D(vector.X, vector.Y, vector.Z);
         }
 
         /// <summary>
@@ -345,8 +341,7 @@ namespace VelleVel
         /// <returns></returns>
         public static Vector3d ConvertToVector3d(MbVector3D vector)
         {
-            Vector3d res = new Vector3d(vector.x, vector.y, vector.z);
-            return res;
+            return new Vector3d(vector.x, vector.y, vector.z);
         }
 
         /// <summary>

@@ -68,8 +68,7 @@ namespace VelleVel.ConsoleInterface
             foreach (var info in m_parameter.EnumElementInfos)
                 commandLineBuilder.Append($"{info.CommandID}/{info.LocalName}/{info.LocalName};");
 
-            var commandLine = commandLineBuilder.ToString();
-            return commandLine;
+            return commandLineBuilder.ToString();
         }
 
     }

@@ -246,8 +246,7 @@ namespace VelleVel.Selectors
             if ((GeEntity3d)thisLineSeg != null && !thisLineSeg.IsParallelTo(otherLineSeg))
                 return false;
 
-            bool cond = IsOppositeSegments(thisLineSeg, otherLineSeg);
-            return cond;
+            return IsOppositeSegments(thisLineSeg, otherLineSeg);
         }
 
         /// <summary>

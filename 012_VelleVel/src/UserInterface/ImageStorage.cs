@@ -153,8 +153,7 @@ namespace VelleVel.UserInterface
             BitmapSource s = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             DeleteObject(hBitmap);
 
-            ImageSource cursor= new CroppedBitmap(s, new Int32Rect(0, 0, s.PixelWidth, s.PixelHeight)); 
-            return cursor;
+            return new CroppedBitmap(s, new Int32Rect(0, 0, s.PixelWidth, s.PixelHeight));
         }
     }
 }
