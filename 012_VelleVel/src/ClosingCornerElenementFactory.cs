@@ -36,20 +36,20 @@ namespace VelleVel
             // time, not on the call.
             yield return BoolElement.Create(m_corners.ClosingCornersMiddle, () => m_corners.ClosingCornersMiddle.Allow)
                 .SetLocalName(Strings.param_allowClosedCornersMiddle)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_allow_middle)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_allow_middle)
                 .SetVisibility(displayCondition)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             // The allow switch comes first, so it sits above the fields it shows and hides.
             yield return EnumElement.Create(m_corners.ClosingCornersMiddle, () => m_corners.ClosingCornersMiddle.CloseCornerWay)
                 .SetLocalName(Strings.param_CloseCornerWayMiddle)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_close_corners_way_middle)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_close_corners_way_middle)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return EnumElement.Create(m_corners.ClosingCornersMiddle, () => m_corners.ClosingCornersMiddle.CloseBendsWay)
                 .SetLocalName(Strings.param_CloseBendsWayMiddle)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_close_bends_way_middle)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_close_bends_way_middle)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
@@ -58,7 +58,7 @@ namespace VelleVel
             yield return NumberElement.Create(m_corners.ClosingCornersMiddle, () => m_corners.ClosingCornersMiddle.Gap)
                 .SetLocalName(Strings.param_gapMiddle)
                 .SetTolerance(Pelvira.Mc3D.Service.dTol3d)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_gap_middle)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_gap_middle)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
@@ -76,7 +76,7 @@ namespace VelleVel
 
             yield return BoolElement.Create(m_corners.ClosingCornersBegin, () => m_corners.ClosingCornersBegin.Allow)
                 .SetLocalName(Strings.param_allowClosedCornersBegin)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_allow_begin)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_allow_begin)
                 .SetCategory(Strings.category_closingCorners)
                 .SetVisibility(displayCondition)
                 .Build();
@@ -85,26 +85,26 @@ namespace VelleVel
                 .SetLocalName(Strings.param_angleBegin)
                 .SetTolerance(5.729577951308232E-05)
                 .SetMaxValue(360)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_angle_begin)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_angle_begin)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return EnumElement.Create(m_corners.ClosingCornersBegin, () => m_corners.ClosingCornersBegin.CloseCornerWay)
                 .SetLocalName(Strings.param_CloseCornerWayBegin)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_close_corners_way_begin)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_close_corners_way_begin)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return EnumElement.Create(m_corners.ClosingCornersBegin, () => m_corners.ClosingCornersBegin.CloseBendsWay)
                 .SetLocalName(Strings.param_CloseBendsWayBegin)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_close_bends_way_begin)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_close_bends_way_begin)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return NumberElement.Create(m_corners.ClosingCornersBegin, () => m_corners.ClosingCornersBegin.Gap)
                 .SetLocalName(Strings.param_gapBegin)
                 .SetTolerance(Pelvira.Mc3D.Service.dTol3d)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_gap_begin)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_gap_begin)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
@@ -122,7 +122,7 @@ namespace VelleVel
 
             yield return BoolElement.Create(m_corners.ClosingCornersEnd, () => m_corners.ClosingCornersEnd.Allow)
                 .SetLocalName(Strings.param_allowClosedCornersEnd)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_allow_end)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_allow_end)
                 .SetVisibility(displayCondition)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
@@ -131,26 +131,26 @@ namespace VelleVel
                 .SetLocalName(Strings.param_angleEnd)
                 .SetTolerance(5.729577951308232E-05)
                 .SetMaxValue(360)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_angle_end)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_angle_end)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return EnumElement.Create(m_corners.ClosingCornersEnd, () => m_corners.ClosingCornersEnd.CloseCornerWay)
                 .SetLocalName(Strings.param_CloseCornerWayEnd)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_close_corners_way_end)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_close_corners_way_end)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return EnumElement.Create(m_corners.ClosingCornersEnd, () => m_corners.ClosingCornersEnd.CloseBendsWay)
                 .SetLocalName(Strings.param_CloseBendsWayEnd)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_close_bends_way_end)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_close_bends_way_end)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();
             yield return NumberElement.Create(m_corners.ClosingCornersEnd, () => m_corners.ClosingCornersEnd.Gap)
                 .SetLocalName(Strings.param_gapEnd)
                 .SetTolerance(Pelvira.Mc3D.Service.dTol3d)
-                .SetIdCommand((int)SmCommandId.sm_set_closed_corners_gap_end)
+                .SetIdCommand(SmCommandId.sm_set_closed_corners_gap_end)
                 .SetVisibility(displayConditionChildElements)
                 .SetCategory(Strings.category_closingCorners)
                 .Build();

@@ -71,14 +71,14 @@ namespace VelleVel
             {
                 // A 300 x 200 x 100 box built through NetC3D shows whether calls across the
                 // assembly and kernel boundary work.
-                MbSolid box = SmTests.MakeBox((double)300, (double)200, (double)100);
+                MbSolid box = SmTests.MakeBox(300, 200, 100);
 
                 if (box != null)
                 {
                     MbCube cube = box.cube;
                     // The bounding cube must report exactly 300, 200 and 100 for the kernel to
                     // count as working.
-                    if (cube.lengthX == (double)300 && cube.lengthY == (double)200 && cube.lengthZ == (double)100)
+                    if (cube.lengthX == 300 && cube.lengthY == 200 && cube.lengthZ == 100)
                     {
                         isOk = true;
                     }

@@ -135,7 +135,7 @@ namespace VelleVel
         {
             get
             {
-                return ((ICLIController)m_selector).IsRun;
+                return m_selector.IsRun;
             }
         }
 
@@ -162,7 +162,7 @@ namespace VelleVel
         /// <inheritdoc/>
         public void Terminate()
         {
-            ((ICLIController)m_selector).Terminate();
+            m_selector.Terminate();
         }
 
         /// <summary>

@@ -194,7 +194,7 @@ namespace VelleVel
             }
             set
             {
-                (this as IChangingGeometry).ChangeValue(ref m_unbended, value);
+                this.ChangeValue(ref m_unbended, value);
             }
         }
         /// <summary>
@@ -209,7 +209,7 @@ namespace VelleVel
             }
             set
             {
-                (this as IChangingGeometry).ChangeValue(ref m_direction, value);
+                this.ChangeValue(ref m_direction, value);
             }
         }
         /// <summary>

@@ -295,7 +295,7 @@ namespace VelleVel
         protected override MbResultType BuildSolid(MbSolid currentSolid, ref MbSolid createdSolid, out bool NeedToUniteCreateSolid, out SmC3dBendsData BendsData)
         {
             QueryFevGeometryDependsOn();
-            BendsData = (SmC3dBendsData)null;
+            BendsData = null;
             NeedToUniteCreateSolid = false;
             if (this.m_profileContainer.ID.IsNull)
                 return MbResultType.mrGeometryHasAlreadybeenModified;

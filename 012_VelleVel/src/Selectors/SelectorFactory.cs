@@ -24,7 +24,7 @@ namespace VelleVel.Selectors
                 {
                     HintConsole = Strings.console_Specify2DSketch,
                     Profile = profileID.GetObjectOfType<SketchProfile>(),
-                    ProfileType = (SketchProfile.GeomType)(SketchProfile.GeomType.Internal | SketchProfile.GeomType.External)
+                    ProfileType = SketchProfile.GeomType.Internal | SketchProfile.GeomType.External
                 }, feature, profileCache);
             // Each factory method forwards the selector event to the caller's callback, dropping
             // the sender.

@@ -438,7 +438,7 @@ namespace VelleVel.UserInterface
             }
             else if (m_CommandLine !=  null)
             {
-                ((ICLIController)m_CommandLine).Terminate();
+                m_CommandLine.Terminate();
             }
         }
 
