@@ -248,7 +248,7 @@ namespace McSpec
                                                         object recAttr = specDest.GetRecordData(newRecID, (int)SpecStandartFields.SpecFieldAttributes);
                                                         if (recAttr == null)
                                                         {
-                                                            recAttr = (int)0;
+                                                            recAttr = 0;
                                                         }
                                                         if (recAttr != null && recAttr is int)
                                                         {

@@ -87,7 +87,7 @@ namespace McSpec.ViewModels
             {
                 // A null value writes -1 as the record type.
                 int iPartID = -1;
-                Partition_ViewModel pVal = value as Partition_ViewModel;
+                Partition_ViewModel pVal = value;
                 if (pVal != null)
                 {
                     iPartID = pVal.PartitionID;
