@@ -21,7 +21,7 @@ namespace VelleVel
             // Наличие сегментов
             yield return BoolElement.Create(feature, () => feature.IsAllowSegmentation)
                 .SetLocalName(Strings.param_segmentation)
-                .SetIdCommand(1103)
+                .SetIdCommand(SmCommandId.param_allowSegmentation)
                 .SetCategory(Strings.param_segmentation)
                 .SetVisibility(() => feature.CanSegmented)
                 .Build();
@@ -29,7 +29,7 @@ namespace VelleVel
             // Метод разбиения на сегменты
             yield return EnumElement.Create(feature, () => feature.SegmentationMethod)
                 .SetLocalName(Strings.param_segmentationMethod)
-                .SetIdCommand(1107)
+                .SetIdCommand(SmCommandId.param_segmentationMethod)
                 .SetCategory(Strings.param_segmentation)
                 .UseData(new DataInfo(96, Strings.enum_segment_quantity, SheetSolidRuledSegmentationType.sm_Quantity),
                     new DataInfo(93, Strings.enum_segment_length, SheetSolidRuledSegmentationType.sm_Length),
@@ -42,7 +42,7 @@ namespace VelleVel
             // Необходимое число сегментов
             yield return NumberElement.Create(feature, () => feature.SegmentValue)
                 .SetLocalName(Strings.param_segmentQuantity)
-                .SetIdCommand(1079)
+                .SetIdCommand(SmCommandId.param_segments)
                 .SetCategory(Strings.param_segmentation)
                 .SetMinValue(3)
                 .SetMaxValue(1000)
@@ -55,7 +55,7 @@ namespace VelleVel
             // Длина сегмента
             yield return NumberElement.Create(feature, () => feature.SegmentValue)
                 .SetLocalName(Strings.param_segmentLength)
-                .SetIdCommand(1079)
+                .SetIdCommand(SmCommandId.param_segments)
                 .SetCategory(Strings.param_segmentation)
                 .SetMinValue(0.0001)
                 .SetMaxValue(5e+07)
@@ -67,7 +67,7 @@ namespace VelleVel
             // Угол
             yield return NumberElement.Create(feature, () => feature.SegmentValue)
                 .SetLocalName(Strings.param_segmentAngle)
-                .SetIdCommand(1079)
+                .SetIdCommand(SmCommandId.param_segments)
                 .SetCategory(Strings.param_segmentation)
                 .SetMinValue(0.0001)
                 .SetMaxValue(5e+07)
@@ -80,7 +80,7 @@ namespace VelleVel
             // Линейное отклонение
             yield return NumberElement.Create(feature, () => feature.SegmentValue)
                 .SetLocalName(Strings.param_segmentLinearDeviation)
-                .SetIdCommand(1079)
+                .SetIdCommand(SmCommandId.param_segments)
                 .SetCategory(Strings.param_segmentation)
                 .SetMinValue(0.0001)
                 .SetMaxValue(5e+07)

@@ -28,7 +28,7 @@ internal class SmBeadEditor(SmBead feature, CLIDispatcher cLIDispatcher, IColorG
 		// variable instead of a plain number.
 		list.Add(new VariableElement(m_feature, () => m_feature.m_idVarHeight, Util.GetNameOf<double>(() => m_feature.Height), 1050, VelleVel.Resources.Strings.param_Height));
 		list.Add(NumberElement.Create(m_feature, () => m_feature.BottomWidth).SetLocalName(VelleVel.Resources.Strings.param_bottomWidth).SetTolerance(Service.dTol3d)
-			.SetIdCommand(1013)
+			.SetIdCommand(SmCommandId.param_bottomWidth)
 			.SetVisibility(() => m_feature.BeadType == SheetSolidBeadType.Rect)
 			.Build());
 		VariableElement item = new VariableElement(m_feature, () => m_feature.m_idVarRadiusBase, Util.GetNameOf<double>(() => m_feature.BaseFilletRadius), 1009, VelleVel.Resources.Strings.param_baseFilletRadius);
@@ -48,13 +48,13 @@ internal class SmBeadEditor(SmBead feature, CLIDispatcher cLIDispatcher, IColorG
 		// The gap is used only when the bead ends are open.
 		item4.DoCheckVisibility = () => m_feature.EndType == SheetSolidBeadEndType.Open;
 		list.Add(item4);
-		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReverse).SetLocalName(VelleVel.Resources.Strings.param_reverse).SetIdCommand(1076)
+		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReverse).SetLocalName(VelleVel.Resources.Strings.param_reverse).SetIdCommand(SmCommandId.param_reverse)
 			.Build());
-		list.Add(EnumElement.Create(m_feature, () => m_feature.BeadType).SetLocalName(VelleVel.Resources.Strings.param_beadType).SetIdCommand(1010)
+		list.Add(EnumElement.Create(m_feature, () => m_feature.BeadType).SetLocalName(VelleVel.Resources.Strings.param_beadType).SetIdCommand(SmCommandId.param_beadType)
 			.Build());
-		list.Add(EnumElement.Create(m_feature, () => m_feature.EndType).SetLocalName(VelleVel.Resources.Strings.param_endType).SetIdCommand(1035)
+		list.Add(EnumElement.Create(m_feature, () => m_feature.EndType).SetLocalName(VelleVel.Resources.Strings.param_endType).SetIdCommand(SmCommandId.param_endType)
 			.Build());
-		list.Add(SelectorElement.Create(m_selector, m_cLIDispatcher).SetLocalName(VelleVel.Resources.Strings.selector_sketch).SetIdCommand(10007)
+		list.Add(SelectorElement.Create(m_selector, m_cLIDispatcher).SetLocalName(VelleVel.Resources.Strings.selector_sketch).SetIdCommand(SmCommandId.selector_sketch)
 			.Build());
 		return list;
 	}

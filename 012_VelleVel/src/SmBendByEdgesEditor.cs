@@ -43,9 +43,9 @@ internal class SmBendByEdgesEditor : IEditor
 		// edge to join; location, width and extension fields are shown only then.
 		Func<bool> withoutCurvesAndClosures = () => (!m_feature.ClosingCornersMiddle.Allow || m_feature.EdgesId.Count()<=1) && !m_feature.CurveContaints;
 		list.Add(SelectorElement.Create(m_foldSelector, m_cLIDispatcher).SetLocalName(VelleVel.Resources.Strings.selector_edge)
-			.SetIdCommand(10001)
+			.SetIdCommand(SmCommandId.selector_edge)
 			.Build());
-		list.Add(EnumElement.Create(m_feature, () => m_feature.BendLocationType).SetLocalName(VelleVel.Resources.Strings.param_typeBendLocation).SetIdCommand(1089)
+		list.Add(EnumElement.Create(m_feature, () => m_feature.BendLocationType).SetLocalName(VelleVel.Resources.Strings.param_typeBendLocation).SetIdCommand(SmCommandId.param_typeBendLocation)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
 		VariableElement item = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarDistanceLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Distance), 1031, VelleVel.Resources.Strings.param_distanceSideL);
@@ -64,17 +64,17 @@ internal class SmBendByEdgesEditor : IEditor
 		// Width is shown for Middle, RightInside and RightOutside locations.
 		item3.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.Middle || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside);
 		list.Add(item3);
-		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(VelleVel.Resources.Strings.param_invertDirection).SetIdCommand(1025)
+		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(VelleVel.Resources.Strings.param_invertDirection).SetIdCommand(SmCommandId.param_direction)
 			.Build());
 		// The prefix picks the localized item names for the length type values.
 		list.Add(EnumElement.Create(m_feature, () => m_feature.LengthType).SetLocalName(VelleVel.Resources.Strings.param_lengthType).SetPrefix("enum_lengthType_")
-			.SetIdCommand(1060)
+			.SetIdCommand(SmCommandId.param_lengthType)
 			.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend)
 			.Build());
 		VariableElement item4 = new VariableElement(m_feature, () => m_feature.m_idVarLength, Util.GetNameOf<double>(() => m_feature.Length), 1057, VelleVel.Resources.Strings.param_Length);
 		item4.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend);
 		list.Add(item4);
-		list.Add(EnumElement.Create(m_feature.Radius, () => m_feature.Radius.RadiusType).SetLocalName(VelleVel.Resources.Strings.param_radiusType).SetIdCommand(1072)
+		list.Add(EnumElement.Create(m_feature.Radius, () => m_feature.Radius.RadiusType).SetLocalName(VelleVel.Resources.Strings.param_radiusType).SetIdCommand(SmCommandId.param_radiusType)
 			.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius)
 			.Build());
 		VariableElement item5 = new VariableElement(m_feature, m_feature.Radius, () => m_feature.m_idVarRadius, Util.GetNameOf<double>(() => m_feature.Radius.Length), 1068, VelleVel.Resources.Strings.param_Radius);
@@ -83,7 +83,7 @@ internal class SmBendByEdgesEditor : IEditor
 		item5.DoGetDynamicMinimalValue = () => m_feature.Radius.GetRagiusMin(m_feature.ThicknessMetal);
 		item5.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
 		list.Add(item5);
-		list.Add(EnumElement.Create(m_feature.Angle, () => m_feature.Angle.AngleType).SetLocalName(VelleVel.Resources.Strings.param_angleType).SetIdCommand(1008)
+		list.Add(EnumElement.Create(m_feature.Angle, () => m_feature.Angle.AngleType).SetLocalName(VelleVel.Resources.Strings.param_angleType).SetIdCommand(SmCommandId.param_angleType)
 			.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius)
 			.Build());
 		VariableElement item6 = new VariableElement(m_feature, m_feature.Angle, () => m_feature.m_idVarAngle, Util.GetNameOf<double>(() => m_feature.Angle.Degree), 1004, VelleVel.Resources.Strings.param_Angle);
@@ -92,7 +92,7 @@ internal class SmBendByEdgesEditor : IEditor
 		item6.MaxValue = 360.0;
 		item6.Tolerance = 5.729577951308232E-05;
 		list.Add(item6);
-		list.Add(EnumElement.Create(m_feature, () => m_feature.DisplacementType).SetLocalName(VelleVel.Resources.Strings.param_displacementType).SetIdCommand(1028)
+		list.Add(EnumElement.Create(m_feature, () => m_feature.DisplacementType).SetLocalName(VelleVel.Resources.Strings.param_displacementType).SetIdCommand(SmCommandId.param_displacementType)
 			.SetCategory(VelleVel.Resources.Strings.category_locationBend)
 			.SetVisibility(() => !m_feature.CurveContaints)
 			.Build());
@@ -103,7 +103,7 @@ internal class SmBendByEdgesEditor : IEditor
 		list.Add(item7);
 		list.Add(NumberElement.Create(m_feature, () => m_feature.Coefficient).SetLocalName(VelleVel.Resources.Strings.param_Coefficient).SetTolerance(0.0001)
 			.SetMaxValue(1.0)
-			.SetIdCommand(1020)
+			.SetIdCommand(SmCommandId.param_Coefficient)
 			.Build());
 		// Corner closing fields for begin, middle and end are added in that order and hidden when
 		// the edges include curves.
@@ -120,7 +120,7 @@ internal class SmBendByEdgesEditor : IEditor
 		{
 			list.Add(item10);
 		}
-		list.Add(BoolElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionLeft).SetIdCommand(1036)
+		list.Add(BoolElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionLeft).SetIdCommand(SmCommandId.param_bendExtensionLeft)
 			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
@@ -142,11 +142,11 @@ internal class SmBendByEdgesEditor : IEditor
 		// visible together.
 		list.Add(NumberElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.Widening).SetLocalName(VelleVel.Resources.Strings.param_wideningLeft).SetTolerance(Service.dTol3d)
 			.SetMinValue(-50000000.0, null)
-			.SetIdCommand(1092)
+			.SetIdCommand(SmCommandId.param_wideningLeft)
 			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
 			.SetVisibility(() => withoutCurvesAndClosures() && m_feature.LeftSide.BendExtension)
 			.Build());
-		list.Add(BoolElement.Create(m_feature.RightSide, () => m_feature.RightSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionRight).SetIdCommand(1037)
+		list.Add(BoolElement.Create(m_feature.RightSide, () => m_feature.RightSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionRight).SetIdCommand(SmCommandId.param_bendExtensionRight)
 			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
@@ -164,34 +164,34 @@ internal class SmBendByEdgesEditor : IEditor
 		list.Add(item14);
 		list.Add(NumberElement.Create(m_feature.RightSide, () => m_feature.RightSide.Widening).SetLocalName(VelleVel.Resources.Strings.param_wideningRight).SetTolerance(Service.dTol3d)
 			.SetMinValue(-50000000.0, null)
-			.SetIdCommand(1093)
+			.SetIdCommand(SmCommandId.param_wideningRight)
 			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
 			.SetVisibility(() => withoutCurvesAndClosures() && m_feature.RightSide.BendExtension)
 			.Build());
-		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.Allow).SetLocalName(VelleVel.Resources.Strings.param_bendRelease).SetIdCommand(1074)
+		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.Allow).SetLocalName(VelleVel.Resources.Strings.param_bendRelease).SetIdCommand(SmCommandId.param_bendRelease)
 			.SetCategory(VelleVel.Resources.Strings.category_freeing)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
 		// The release detail fields appear only when bend release is allowed.
-		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.RoundedFoldRelease).SetLocalName(VelleVel.Resources.Strings.param_roundedFoldRelease).SetIdCommand(1078)
+		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.RoundedFoldRelease).SetLocalName(VelleVel.Resources.Strings.param_roundedFoldRelease).SetIdCommand(SmCommandId.param_roundedFoldRelease)
 			.SetCategory(VelleVel.Resources.Strings.category_freeing)
 			.SetVisibility(() => m_feature.BendRelease.Allow)
 			.Build());
 		list.Add(NumberElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.WidthSlot).SetLocalName(VelleVel.Resources.Strings.param_widthSlot).SetTolerance(Service.dTol3d)
-			.SetIdCommand(1096)
+			.SetIdCommand(SmCommandId.param_widthSlot)
 			.SetCategory(VelleVel.Resources.Strings.category_freeing)
 			.SetVisibility(() => m_feature.BendRelease.Allow)
 			.Build());
 		list.Add(NumberElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.DepthSlot).SetLocalName(VelleVel.Resources.Strings.param_depthSlot).SetTolerance(Service.dTol3d)
-			.SetIdCommand(1024)
+			.SetIdCommand(SmCommandId.param_depthSlot)
 			.SetCategory(VelleVel.Resources.Strings.category_freeing)
 			.SetVisibility(() => m_feature.BendRelease.Allow)
 			.Build());
-		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.IncludeBendWidth).SetLocalName(VelleVel.Resources.Strings.param_includeBendWidth).SetIdCommand(1052)
+		list.Add(BoolElement.Create(m_feature.BendRelease, () => m_feature.BendRelease.IncludeBendWidth).SetLocalName(VelleVel.Resources.Strings.param_includeBendWidth).SetIdCommand(SmCommandId.param_includeBendWidth)
 			.SetCategory(VelleVel.Resources.Strings.category_freeing)
 			.SetVisibility(() => m_feature.BendRelease.Allow)
 			.Build());
-		list.Add(EnumElement.Create(m_feature, () => m_feature.ReleaseType).SetLocalName(VelleVel.Resources.Strings.param_ReleaseType).SetCategory(VelleVel.Resources.Strings.category_freeing).SetIdCommand(1075)
+		list.Add(EnumElement.Create(m_feature, () => m_feature.ReleaseType).SetLocalName(VelleVel.Resources.Strings.param_ReleaseType).SetCategory(VelleVel.Resources.Strings.category_freeing).SetIdCommand(SmCommandId.param_ReleaseType)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
 		return list;

@@ -63,7 +63,7 @@ namespace VelleVel
 
             SelectorElement selectorElem = SelectorElement.Create(m_foldSelector, m_cLIDispatcher)
                                                           .SetLocalName(Resources.Strings.selector_FixedFace_and_BendingFaces)
-                                                          .SetIdCommand(10003)
+                                                          .SetIdCommand(SmCommandId.selector_fixedFace)
                                                           .Build();
             selectorElem.MultipleArgs = true;
             uiInfo.Add(selectorElem);

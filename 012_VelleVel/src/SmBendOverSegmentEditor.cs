@@ -48,7 +48,7 @@ namespace VelleVel
                     m_feature.Angle,
                     () => m_feature.Angle.AngleType)
                 .SetLocalName(Strings.param_angleType)
-                .SetIdCommand(1008)
+                .SetIdCommand(SmCommandId.param_angleType)
                 .Build());
 
             VariableElement varAngleDegree = new VariableElement(
@@ -72,7 +72,7 @@ namespace VelleVel
                 .SetLocalName(Strings.param_Coefficient)
                 .SetTolerance(0.0001)
                 .SetMaxValue(1)
-                .SetIdCommand(1020)
+                .SetIdCommand(SmCommandId.param_Coefficient)
                 .Build());
 
             uiInfo.Add(
@@ -80,7 +80,7 @@ namespace VelleVel
                     m_feature.Radius,
                     () => m_feature.Radius.RadiusType)
                 .SetLocalName(Strings.param_radiusType)
-                .SetIdCommand(1072)
+                .SetIdCommand(SmCommandId.param_radiusType)
                 .Build());
 
             VariableElement varRadius = new VariableElement(
@@ -99,7 +99,7 @@ namespace VelleVel
                     m_feature,
                     () => m_feature.BendSideType)
                 .SetLocalName(Strings.param_fixedSide)
-                .SetIdCommand(1128)
+                .SetIdCommand(SmCommandId.param_bendOverSegment_BendSideType)
                 .SetPrefix("enum_bendOverSegment_")
                 .Build());
 
@@ -109,7 +109,7 @@ namespace VelleVel
                     m_feature,
                     () => m_feature.ReleaseType)
                 .SetLocalName(Strings.param_ReleaseType)
-                .SetIdCommand(1075)
+                .SetIdCommand(SmCommandId.param_ReleaseType)
                 .UseData(
                     SheetSolidReleaseType.No,
                     SheetSolidReleaseType.Square,
@@ -122,7 +122,7 @@ namespace VelleVel
                     m_feature,
                     () => m_feature.DisplacementType)
                 .SetLocalName(Strings.param_displacementType)
-                .SetIdCommand(1028)
+                .SetIdCommand(SmCommandId.param_displacementType)
                 .SetVisibility(() => m_feature.BendSideType != SheetSolidBendSideType.Center)
                 .Build());
 
@@ -143,7 +143,7 @@ namespace VelleVel
                         m_feature,
                         () => m_feature.IsGapRound)
                     .SetLocalName(Strings.param_roundedFoldRelease)
-                    .SetIdCommand(1078)
+                    .SetIdCommand(SmCommandId.param_roundedFoldRelease)
                     .SetCategory(Strings.category_freeing)
                     .SetVisibility(() => m_feature.IsBySegmentLength &&
                                             m_feature.BendSideType != SheetSolidBendSideType.Center)
@@ -157,7 +157,7 @@ namespace VelleVel
                         () => m_feature.GapDepth)
                     .SetLocalName(Strings.param_depthSlot)
                     .SetTolerance(Service.dTol3d)
-                    .SetIdCommand(1024)
+                    .SetIdCommand(SmCommandId.param_depthSlot)
                     .SetCategory(Strings.category_freeing)
                     .SetVisibility(() => m_feature.IsBySegmentLength &&
                                             m_feature.BendSideType != SheetSolidBendSideType.Center)
@@ -169,7 +169,7 @@ namespace VelleVel
                         () => m_feature.GapWidth)
                     .SetLocalName(Strings.param_widthSlot)
                     .SetTolerance(Service.dTol3d)
-                    .SetIdCommand(1096)
+                    .SetIdCommand(SmCommandId.param_widthSlot)
                     .SetCategory(Strings.category_freeing)
                     .SetVisibility(() => m_feature.IsBySegmentLength &&
                                             m_feature.BendSideType != SheetSolidBendSideType.Center)
@@ -179,7 +179,7 @@ namespace VelleVel
             uiInfo.Add(
                 SelectorElement.Create(m_foldLineSelector, m_cLIDispatcher)
                 .SetLocalName(Strings.selector_facesAndFoldline)
-                .SetIdCommand(10004)
+                .SetIdCommand(SmCommandId.selector_foldLine)
                 .Build());
 
             return uiInfo;

@@ -50,7 +50,7 @@ namespace VelleVel
                     m_feature,
                     () => m_feature.IsProlong)
                 .SetLocalName(Resources.Strings.param_prologMiddle)
-                .SetIdCommand(1067)
+                .SetIdCommand(SmCommandId.param_prologMiddle)
                 .Build());
             // This toggle is shown only for the WeldOverlay corner type. It reads CornerType,
             // which is set by the enum field added below it.
@@ -59,7 +59,7 @@ namespace VelleVel
                     m_feature,
                     () => m_feature.IsOverlapSide)
                 .SetLocalName(Resources.Strings.param_overlapSide)
-                .SetIdCommand(1066)
+                .SetIdCommand(SmCommandId.param_overlapSide)
                 .SetVisibility(() => m_feature.CornerType == SheetSolidCloseCornerType.WeldOverlay)
                 .Build());
 
@@ -68,7 +68,7 @@ namespace VelleVel
                     m_feature,
                     () => m_feature.CornerType)
                 .SetLocalName(Resources.Strings.param_CloseCornerWayEnd)
-                .SetIdCommand(1018)
+                .SetIdCommand(SmCommandId.param_CloseCornerWayEnd)
                 .Build());
             uiInfo.Add(
                 EnumElement.Create<SheetSolidCloseBendsType>(
@@ -81,7 +81,7 @@ namespace VelleVel
             uiInfo.Add(
                 SelectorElement.Create(m_cornerBendSelector, m_cLIDispatcher)
                 .SetLocalName(Resources.Strings.selector_angleOfBend)
-                .SetIdCommand(10009)
+                .SetIdCommand(SmCommandId.selector_angleOfBend)
                 .Build());
 
             return uiInfo;

@@ -39,7 +39,7 @@ namespace VelleVel
            {
                SelectorElement.Create(m_edgeSelector, m_cLIDispatcher)
                               .SetLocalName(Resources.Strings.selector_edge)
-                              .SetIdCommand(10001)
+                              .SetIdCommand(SmCommandId.selector_edge)
                               .Build(),
 
                NumberElement.Create<double>(
@@ -48,7 +48,7 @@ namespace VelleVel
                             .SetLocalName(Resources.Strings.param_Coefficient)
                             .SetTolerance(0.0001)
                             .SetMaxValue(1.0)
-                            .SetIdCommand(1020)
+                            .SetIdCommand(SmCommandId.param_Coefficient)
                             .SetCategory(Resources.Strings.category_curling_bendingParameters)
                             .Build(),
 
@@ -56,7 +56,7 @@ namespace VelleVel
                             m_feature,
                             () => m_feature.IsReversedDirection)
                             .SetLocalName(Resources.Strings.param_invertDirection)
-                            .SetIdCommand(1025)
+                            .SetIdCommand(SmCommandId.param_direction)
                             .SetCategory(Resources.Strings.category_curling_bendingParameters)
                             .Build(),
 
@@ -65,7 +65,7 @@ namespace VelleVel
                             () => m_feature.CurlingType)
                             .SetLocalName(Resources.Strings.param_curling_type)
                             .SetPrefix("enum_curlingType_")
-                            .SetIdCommand(1111)
+                            .SetIdCommand(SmCommandId.param_curling_type)
                             .SetCategory(Resources.Strings.category_curling_bendingParameters)
                             .Build()
            };
@@ -103,7 +103,7 @@ namespace VelleVel
                             m_feature,
                             () => m_feature.IsEqualRadius)
                             .SetLocalName(Resources.Strings.param_curling_equalRadius)
-                            .SetIdCommand(1113)
+                            .SetIdCommand(SmCommandId.param_curling_equalRadius)
                             .SetCategory(Resources.Strings.category_curling_bendingParameters)
                             .SetVisibility(() => (m_feature.CurlingType == SheetSolidCurlingType.VariableRadiusCurl ||
                                                   m_feature.CurlingType == SheetSolidCurlingType.VariableRadiusLoop))
@@ -147,7 +147,7 @@ namespace VelleVel
                             m_feature,
                             () => m_feature.IsCuttingCorners)
                             .SetLocalName(Resources.Strings.param_curling_cuttingCorners)
-                            .SetIdCommand(1112)
+                            .SetIdCommand(SmCommandId.param_curling_cuttingCorners)
                             .SetCategory(Resources.Strings.param_curling_cuttingCorners)
                             .Build());
 

@@ -30,18 +30,18 @@ namespace VelleVel
 		}
 		public IEnumerable<IUiElementInfo> CreateUIElements()
 		{
-			yield return BoolElement.Create(m_feature, () => m_feature.IsCutting).SetLocalName(Strings.param_cutting).SetIdCommand(1038).SetVisibility(() => true).Build();
+			yield return BoolElement.Create(m_feature, () => m_feature.IsCutting).SetLocalName(Strings.param_cutting).SetIdCommand(SmCommandId.param_cutting).SetVisibility(() => true).Build();
 			// Cutting through the thickness is offered only when the feature reports it as
 			// available.
-			yield return BoolElement.Create(m_feature, () => m_feature.InThickness).SetLocalName(Strings.param_inThickness).SetIdCommand(1054).SetVisibility(()=>m_feature.IsAvailableInThickness).Build();
+			yield return BoolElement.Create(m_feature, () => m_feature.InThickness).SetLocalName(Strings.param_inThickness).SetIdCommand(SmCommandId.param_inThickness).SetVisibility(()=>m_feature.IsAvailableInThickness).Build();
 			// The direction flip applies only to a hole with its own depth, so it hides when the
 			// hole goes through the thickness.
-			yield return BoolElement.Create(m_feature, () => m_feature.IsOppositeDirection).SetLocalName(Strings.param_invertDirection).SetIdCommand(1065).SetVisibility(()=>!m_feature.InThickness || !m_feature.IsAvailableInThickness).Build();
+			yield return BoolElement.Create(m_feature, () => m_feature.IsOppositeDirection).SetLocalName(Strings.param_invertDirection).SetIdCommand(SmCommandId.param_oppositeDirection).SetVisibility(()=>!m_feature.InThickness || !m_feature.IsAvailableInThickness).Build();
 			// An explicit thickness is needed unless the hole actually runs through the thickness.
 			// So it also shows when InThickness is set but no longer available, which keeps a
 			// depth visible in that case.
-			yield return NumberElement.Create(m_feature, () => m_feature.Thickness).SetLocalName(Strings.param_thickness).SetTolerance(Service.dTol3d).SetIdCommand(1087).SetVisibility(()=>!m_feature.InThickness || !m_feature.IsAvailableInThickness).Build();
-			yield return SelectorElement.Create(m_profileSelector, m_cLIDispatcher).SetLocalName(Strings.selector_sketch).SetIdCommand(10007).Build();
+			yield return NumberElement.Create(m_feature, () => m_feature.Thickness).SetLocalName(Strings.param_thickness).SetTolerance(Service.dTol3d).SetIdCommand(SmCommandId.param_thickness).SetVisibility(()=>!m_feature.InThickness || !m_feature.IsAvailableInThickness).Build();
+			yield return SelectorElement.Create(m_profileSelector, m_cLIDispatcher).SetLocalName(Strings.selector_sketch).SetIdCommand(SmCommandId.selector_sketch).Build();
 		}
 		public SolidFeatureWindowViewModel GetViewModel(IElementsBuilder elementsBuilder)
 		{

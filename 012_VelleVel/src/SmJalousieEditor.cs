@@ -38,21 +38,21 @@ namespace VelleVel
 			elements.Add(new VariableElement(m_feature, () => m_feature.m_idVarRadius, Util.GetNameOf(() => m_feature.FilletRadius), 1041, Strings.param_filletRadius));
 
 			// As on the bend, the coefficient is capped at 1 and compared to four decimal places.
-			elements.Add(NumberElement.Create(m_feature, () => m_feature.Coefficient).SetLocalName(Strings.param_Coefficient).SetTolerance(0.0001).SetMaxValue(1).SetIdCommand(1020).Build());
+			elements.Add(NumberElement.Create(m_feature, () => m_feature.Coefficient).SetLocalName(Strings.param_Coefficient).SetTolerance(0.0001).SetMaxValue(1).SetIdCommand(SmCommandId.param_Coefficient).Build());
 
-			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(Strings.param_reverse).SetIdCommand(1076).Build());
+			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(Strings.param_reverse).SetIdCommand(SmCommandId.param_reverse).Build());
 
-			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsOppositeSide).SetLocalName(Strings.param_Side).SetIdCommand(1080).Build());
+			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsOppositeSide).SetLocalName(Strings.param_Side).SetIdCommand(SmCommandId.param_Side).Build());
 
 			// The normal-to-thickness option is hidden while stretching is on, because the two
 			// options are mutually exclusive in the panel.
-			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsNormToThick).SetLocalName(Strings.param_normToThick).SetIdCommand(1063).SetVisibility(()=>!m_feature.IsStretching).Build());
+			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsNormToThick).SetLocalName(Strings.param_normToThick).SetIdCommand(SmCommandId.param_normToThick).SetVisibility(()=>!m_feature.IsStretching).Build());
 
-			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsStretching).SetLocalName(Strings.param_stretching).SetIdCommand(1086).Build());
+			elements.Add(BoolElement.Create(m_feature, () => m_feature.IsStretching).SetLocalName(Strings.param_stretching).SetIdCommand(SmCommandId.param_stretching).Build());
 
-			elements.Add(EnumElement.Create(m_feature, () => m_feature.HeightType).SetLocalName(Strings.param_heightType).SetIdCommand(1051).Build());
+			elements.Add(EnumElement.Create(m_feature, () => m_feature.HeightType).SetLocalName(Strings.param_heightType).SetIdCommand(SmCommandId.param_heightType).Build());
 
-			elements.Add(SelectorElement.Create(m_sketchSelector, m_cLIDispatcher).SetLocalName(Strings.selector_sketch).SetIdCommand(10007).Build());
+			elements.Add(SelectorElement.Create(m_sketchSelector, m_cLIDispatcher).SetLocalName(Strings.selector_sketch).SetIdCommand(SmCommandId.selector_sketch).Build());
 
 			return elements;
 		}

@@ -97,13 +97,13 @@ namespace VelleVel
       // Reversing direction is offered only for straight jumpers.
       elements.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection)
         .SetLocalName(Strings.param_jumper_changeDirection)
-        .SetIdCommand(1124)
+        .SetIdCommand(SmCommandId.param_jumper_changeDirection)
         .SetVisibility(() => m_feature.JumpingType == SheetSolidJumpingType.Straight)
         .Build());
 
       elements.Add(BoolElement.Create(m_feature, () => m_feature.UnitedSolids)
         .SetLocalName(Strings.param_jumper_merge)
-        .SetIdCommand(1127)
+        .SetIdCommand(SmCommandId.param_jumper_merge)
         .SetVisibility(() => !m_feature.IsDependentUnitedSolids)
         .Build());
 

@@ -153,7 +153,7 @@ namespace VelleVel
             //IsGuideByNorm
             UiElements.Add(BoolElement.Create(m_feature, () => m_feature.IsGuideByNorm).
                 SetLocalName(Strings.param_GuideByNorm).
-                SetIdCommand(1049).
+                SetIdCommand(SmCommandId.param_GuideByNorm).
                 SetVisibility(() => m_feature.IsContourClosed).
                 SetCategory(Strings.category_edges).
                 Build());
@@ -163,7 +163,7 @@ namespace VelleVel
                 m_feature, 
                 () => m_feature.IsGenerByNorm).
                 SetLocalName(Strings.param_generByNorm).
-                SetIdCommand(1048).
+                SetIdCommand(SmCommandId.param_generByNorm).
                 SetCategory(Strings.category_edges).
                 Build());
 
@@ -212,7 +212,7 @@ namespace VelleVel
                 () => m_feature.Gap.ShiftValue).
                 SetLocalName(Strings.param_GapShift).
                 SetTolerance(Service.dTol3d).
-                SetIdCommand(1100).
+                SetIdCommand(SmCommandId.param_gapAngle).
                 SetCategory(Strings.category_edges).
                 SetMaxValue(360).
                 UseConverter<RadianToDegreeConverter>().
@@ -226,7 +226,7 @@ namespace VelleVel
                 () => m_feature.Gap.ShiftValue).
                 SetLocalName(Strings.param_GapShift).
                 SetTolerance(Service.dTol3d).
-                SetIdCommand(1101).
+                SetIdCommand(SmCommandId.param_gapRatio).
                 SetCategory(Strings.category_edges).
                 SetMaxValue(100).
                 UseConverter<RatioToPercentConverter>().
@@ -240,7 +240,7 @@ namespace VelleVel
                 () => m_feature.Gap.ShiftValue).
                 SetLocalName(Strings.param_GapShift).
                 SetTolerance(Service.dTol3d).
-                SetIdCommand(1102).
+                SetIdCommand(SmCommandId.param_gapLength).
                 SetCategory(Strings.category_edges).
                 DisplayPropertyValue().
                 SetVisibility(() => m_feature.Gap.ShiftType == SheetSolidGapShiftType.Extremum && m_feature.IsContourClosed).
