@@ -33,8 +33,7 @@ namespace VelleVel
 			// Typed text is parsed first and then converted, so "90" becomes about 1.5708.
 			// ObjectToDoubleConverter rounds the typed degrees to the int parameter's digits,
 			// before conversion to radians.
-			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
-			return Util.A2R(num);
+			return Util.A2R((double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture));
 		}
 	}
 }
