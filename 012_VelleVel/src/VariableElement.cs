@@ -232,8 +232,8 @@ namespace VelleVel
                     return;
                 }
 
-                docVariablesManager.GetVariableValue(objId, out double num);
-                if (num > m_maxValue || num < MinValue)
+                docVariablesManager.GetVariableValue(objId, out double newValue);
+                if (newValue > m_maxValue || newValue < MinValue)
                 {
                     // The range in the message uses Digits decimals. For example, with Digits 4 it
                     // reads "0.0001 - 50000000.0000".
@@ -242,15 +242,15 @@ namespace VelleVel
                     Errors[Util.GetNameOf(() => Value)] = text;
                     return;
                 }
-                var num2 = (double) GetValueFromProperty();
+                var currentValue = (double) GetValueFromProperty();
                 // For a percent element, 50 becomes 0.5 before it is compared and stored. The
                 // range check above uses the value before this division.
                 if (m_isPercent)
-                    num /= 100;
+                    newValue /= 100;
                 // A value within tolerance of the current one is neither written nor notified,
                 // which avoids a needless rebuild.
-                if (!Util.FNE(num2, num, m_tolerance)) return;
-                SetValueToProperty(num);
+                if (!Util.FNE(currentValue, newValue, m_tolerance)) return;
+                SetValueToProperty(newValue);
                 NotifyPropertyChanged(Util.GetNameOf(()=>Value));
                 McObjectManager.UpdateAll();
             }
