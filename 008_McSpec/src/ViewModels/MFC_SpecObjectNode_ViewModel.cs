@@ -265,7 +265,7 @@ namespace McSpec.ViewModels
 			McSpecification pSpec = pSpecObj.getSpecification();
 			if (pSpec == null) return;
 
-			Object val18 = pSpec.GetRecordData(recIDInParent, 18);
+			Object val18 = pSpec.GetRecordData(recIDInParent, (int)SpecStandartFields.SpecFieldSortOrder);
 			if (val18 is int) sortOrder = (int)val18;
 
 			if (sortOrder != m_iSortOrder)
