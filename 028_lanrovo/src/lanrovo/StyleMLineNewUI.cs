@@ -34,7 +34,7 @@ namespace lanrovo
 		}
 
 		#endregion
-		// The control fields are declared with their properties in StyleMLineNewUI.2.cs.
+		// The control fields are declared with their properties in StyleMLineNewUI.Controls.cs.
 
 		public StyleMLineNewUI()
 		{
