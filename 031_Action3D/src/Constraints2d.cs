@@ -181,8 +181,7 @@ namespace Action3D
 			// The result is linear in the parameter, not in arc length.
 			Interval crvIn = crv.GetInterval();
 			double val = crvIn.Lower + (crvIn.Length * relPrm);
-			Point3d point = crv.EvalPoint(val);
-			return point;
+			return crv.EvalPoint(val);
 		}
 
 		/// <summary>

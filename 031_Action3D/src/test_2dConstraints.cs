@@ -21,8 +21,7 @@ namespace Action3D
         private Point3d GetPointByHandle(long hCurve)
         {
             McObjectId id = McObjectId.FromHandle(hCurve);
-            Point3d p = id.GetObjectOfType<DbGeometry>().Geometry.Point;
-            return p;
+            return id.GetObjectOfType<DbGeometry>().Geometry.Point;
         }
 
         /// <summary>
@@ -44,8 +43,7 @@ namespace Action3D
         private PlanarSketch GetPlanarSketchByHandle(long hCurve)
         {
             McObjectId id = McObjectId.FromHandle(hCurve);
-            PlanarSketch plnSketch = id.GetObjectOfType<PlanarSketch>();
-            return plnSketch;
+            return id.GetObjectOfType<PlanarSketch>();
         }
 
 
@@ -57,8 +55,7 @@ namespace Action3D
         {
             McObjectId crvId = McObjectId.FromHandle(hCurve);
             EntityGeometry ent3d = plnSketch.GetItemGeometry(crvId, false);
-            Curve3d crv3d = ent3d.AsCurve();
-            return crv3d;
+            return ent3d.AsCurve();
         }
 
         /// <summary>
@@ -69,8 +66,7 @@ namespace Action3D
         {
             McObjectId crvId = plnSketch.GetSketchEntityByGsMarker(GSMarker);
             EntityGeometry ent3d = plnSketch.GetItemGeometry(crvId, false);
-            Curve3d crv3d = ent3d.AsCurve();
-            return crv3d;
+            return ent3d.AsCurve();
         }
 
         /// <summary>
@@ -80,8 +76,7 @@ namespace Action3D
         {
             McObjectId pointId = McObjectId.FromHandle(hCurve);
             EntityGeometry ent3d = plnSketch.GetItemGeometry(pointId, false);
-            Point3d p3d = ent3d.Point;
-            return p3d;
+            return ent3d.Point;
         }
 
         /// <summary>
@@ -92,8 +87,7 @@ namespace Action3D
         {
             McObjectId pointId = plnSketch.GetSketchEntityByGsMarker(GSMarker);
             EntityGeometry ent3d = plnSketch.GetItemGeometry(pointId, false);
-            Point3d p3d = ent3d.Point;
-            return p3d;
+            return ent3d.Point;
         }
 
         /// <summary>
