@@ -518,8 +518,7 @@ namespace McNet3dCmnObjects
 			}
 
 			var weldGroups = GroupWeldsByGeometry(welds);
-			var filteredWelds = FilterUniqueWelds(weldGroups);
-			return filteredWelds;
+			return FilterUniqueWelds(weldGroups);
 		}
 
 		private List<Weld> FindMatchingSurfaces(Weld weld, List<BoundedSurface> allSurfaces)
