@@ -701,8 +701,8 @@ namespace lanrovo
             StyleMLineCom.tekFrm00LocatY = this.Location.Y;
             // Label X positions come from resources, so each language can move the labels to fit
             // its text width.
-            this.lbCurStyleMLine.Location = new Point(Conversions.ToInteger(Conversion.Int((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.lbCurStyleMLineLocationX)), 6);
-            this.lbCurSample.Location = new Point(Conversions.ToInteger(Conversion.Int((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.lbCurSampleLocationX)), 262);
+            this.lbCurStyleMLine.Location = new Point(Conversions.ToInteger(Conversion.Int(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.lbCurStyleMLineLocationX)), 6);
+            this.lbCurSample.Location = new Point(Conversions.ToInteger(Conversion.Int(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.lbCurSampleLocationX)), 262);
             StyleMLineCom.flgKindOperationStyle = "";
             // The Name, ACI and Color lists are parallel: entry n of each describes the same
             // colour. They are cleared and refilled together so the indexes stay aligned.
@@ -714,63 +714,63 @@ namespace lanrovo
             StyleMLineCom.arrlstColorLine.Clear();
             // The fill lists alone start with an extra "No" entry, so fill index n + 1 matches
             // line index n for the same colour. ByLayer is fill 1 and line 0, for example.
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.No);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.The_Layer);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.The_Layer);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.On_the_block);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.On_the_block);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Red);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Red);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1));
-            StyleMLineCom.arrlstNameColorFill.Add((object)StyleMLineCom.ColorYellow);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2));
-            StyleMLineCom.arrlstNameColorLine.Add((object)StyleMLineCom.ColorYellow);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2));
-            StyleMLineCom.arrlstNameColorFill.Add((object)StyleMLineCom.ColorGreen);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3));
-            StyleMLineCom.arrlstNameColorLine.Add((object)StyleMLineCom.ColorGreen);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Cyan);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Cyan);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Blue);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Blue);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Magenta);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Magenta);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6));
-            StyleMLineCom.arrlstNameColorFill.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.White);
-            StyleMLineCom.arrlstColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7).ColorValue);
-            StyleMLineCom.arrlstACIColorFill.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7));
-            StyleMLineCom.arrlstNameColorLine.Add((object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.White);
-            StyleMLineCom.arrlstColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7).ColorValue);
-            StyleMLineCom.arrlstACIColorLine.Add((object)Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.No);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.The_Layer);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.The_Layer);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 256));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.On_the_block);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.On_the_block);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 0));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Red);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Red);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 1));
+            StyleMLineCom.arrlstNameColorFill.Add(StyleMLineCom.ColorYellow);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2));
+            StyleMLineCom.arrlstNameColorLine.Add(StyleMLineCom.ColorYellow);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 2));
+            StyleMLineCom.arrlstNameColorFill.Add(StyleMLineCom.ColorGreen);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3));
+            StyleMLineCom.arrlstNameColorLine.Add(StyleMLineCom.ColorGreen);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 3));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Cyan);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Cyan);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 4));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Blue);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Blue);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 5));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Magenta);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Magenta);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 6));
+            StyleMLineCom.arrlstNameColorFill.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.White);
+            StyleMLineCom.arrlstColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7).ColorValue);
+            StyleMLineCom.arrlstACIColorFill.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7));
+            StyleMLineCom.arrlstNameColorLine.Add(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.White);
+            StyleMLineCom.arrlstColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7).ColorValue);
+            StyleMLineCom.arrlstACIColorLine.Add(Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7));
             // spDS ends up as the separator opposite to the UI culture's decimal separator. A
             // culture using "." gives ",", and a culture using "," gives "." This overrides the
             // values set earlier in this method and in PVar_Define.
@@ -830,7 +830,7 @@ namespace lanrovo
             // outside the outer transaction, so Cancel does not undo it.
             this.lbCurStyleMLine.Text = Conversions.ToString(this.lbListStyles.Items[this.lbListStyles.SelectedIndex]);
             StyleMLineCom.CurStyleMLine = this.lbCurStyleMLine.Text;
-            Application.SetSystemVariable("CMLSTYLE", (object)StyleMLineCom.CurStyleMLine);
+            Application.SetSystemVariable("CMLSTYLE", StyleMLineCom.CurStyleMLine);
             this.ManagementAccessButtons();
         }
 
@@ -905,7 +905,7 @@ namespace lanrovo
             int num2 = 0;
             while (num2 <= num1)
             {
-                if (Operators.ConditionalCompareObjectEqual(this.lbListStyles.Items[num2], (object)StyleMLineCom.CurrentSample, false))
+                if (Operators.ConditionalCompareObjectEqual(this.lbListStyles.Items[num2], StyleMLineCom.CurrentSample, false))
                 {
                     this.lbListStyles.SelectedIndex = num2;
                     break;
@@ -949,7 +949,7 @@ namespace lanrovo
             // message.
             if (styleMline.DbExportStyleMLineFile(StyleMLineCom.CurrentSample, StyleMLineCom.pathFileMLineStyle))
                 return;
-            int num = (int)MessageBox.Show(string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Export_of_style_of_multilines_was_finished_unsuccessfully, (object)StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            int num = (int)MessageBox.Show(string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Export_of_style_of_multilines_was_finished_unsuccessfully, StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
 
         private void btRename_Click(object sender, EventArgs e)
@@ -1069,7 +1069,7 @@ namespace lanrovo
                         {
                             if (Operators.CompareString(Conversions.ToString(current), this.nameMLStyleOld, false) == 0)
                             {
-                                StyleMLineCom.arrlstListStyle[this.i] = (object)this.tbNameMLStyleNew.Text;
+                                StyleMLineCom.arrlstListStyle[this.i] = this.tbNameMLStyleNew.Text;
                                 break;
                             }
                             checked { ++this.i; }
@@ -1091,10 +1091,10 @@ namespace lanrovo
             // hidden.
             this.nameMLStyleOld = "";
             this.flagRenameMLineStyle = false;
-            this.lbListStyles.Items[this.lbListStyles.SelectedIndex] = (object)StyleMLineCom.CurrentSample;
+            this.lbListStyles.Items[this.lbListStyles.SelectedIndex] = StyleMLineCom.CurrentSample;
             this.lbCurSample.Text = Conversions.ToString(this.lbListStyles.Items[this.lbListStyles.SelectedIndex]);
             StyleMLineCom.BazaStyleMLine = this.lbCurSample.Text;
-            int descrIndex = StyleMLineCom.arrlstListStyle.IndexOf((object)StyleMLineCom.CurrentSample);
+            int descrIndex = StyleMLineCom.arrlstListStyle.IndexOf(StyleMLineCom.CurrentSample);
             if (descrIndex >= 0)
                 this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[descrIndex]);
             this.tbNameMLStyleNew.Visible = false;
@@ -1153,13 +1153,13 @@ namespace lanrovo
                         }
                         if (!flag)
                         {
-                            int num = (int)MessageBox.Show(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_1 + "\r" + global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_2 + "\r" + string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_3, (object)str, (object)StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            int num = (int)MessageBox.Show(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_1 + "\r" + global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_2 + "\r" + string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_3, str, StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                         else
                         {
                             // Interaction.MsgBox returns 6 for Yes. Any other answer leaves the
                             // style untouched.
-                            if (Conversions.ToDouble(Conversions.ToString((int)Interaction.MsgBox((object)string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Answer_Move, (object)StyleMLineCom.CurrentSample), MsgBoxStyle.YesNo | MsgBoxStyle.Question, (object)global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice))) == 6.0)
+                            if (Conversions.ToDouble(Conversions.ToString((int)Interaction.MsgBox(string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Answer_Move, StyleMLineCom.CurrentSample), MsgBoxStyle.YesNo | MsgBoxStyle.Question, global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice))) == 6.0)
                             {
                                 using (DbDictionaryEnumerator dictionaryEnumerator = dbDictionary.GetEnumerator())
                                 {
@@ -1225,9 +1225,9 @@ namespace lanrovo
                         {
                             DictionaryEntry current = (DictionaryEntry)dictionaryEnumerator.Current;
                             MlineStyle mlineStyle = (MlineStyle)transaction.GetObject((ObjectId)current.Value, OpenMode.ForRead);
-                            this.lbListStyles.Items.Add((object)mlineStyle.Name);
-                            StyleMLineCom.arrlstListStyle.Add((object)mlineStyle.Name);
-                            StyleMLineCom.arrlstDescrMLineStl.Add((object)mlineStyle.Description);
+                            this.lbListStyles.Items.Add(mlineStyle.Name);
+                            StyleMLineCom.arrlstListStyle.Add(mlineStyle.Name);
+                            StyleMLineCom.arrlstDescrMLineStl.Add(mlineStyle.Description);
                         }
                     }
                     // Sorting is switched on after the items are added, so the list box reorders
@@ -1246,7 +1246,7 @@ namespace lanrovo
                         {
                             RuntimeHelpers.GetObjectValue(this.lbListStyles.Items[index])
                         }, (string[])null, (Type[])null, new bool[1] { true }));
-                        if (Operators.ConditionalCompareObjectEqual(objectValue, (object)Strings.UCase(newNameStyleMLine), false))
+                        if (Operators.ConditionalCompareObjectEqual(objectValue, Strings.UCase(newNameStyleMLine), false))
                         {
                             this.lbListStyles.SelectedIndex = num3;
                             this.lbCurSample.Text = newNameStyleMLine;
@@ -1310,7 +1310,7 @@ namespace lanrovo
             {
                 // Set current is enabled only when STANDARD is not already the CMLSTYLE value,
                 // compared case-insensitively.
-                this.btInstall.Enabled = !Operators.ConditionalCompareObjectEqual((object)Strings.UCase(StyleMLineCom.CurrentSample), NewLateBinding.LateGet((object)null, typeof(Strings), "UCase", new object[1]
+                this.btInstall.Enabled = !Operators.ConditionalCompareObjectEqual(Strings.UCase(StyleMLineCom.CurrentSample), NewLateBinding.LateGet((object)null, typeof(Strings), "UCase", new object[1]
                 {
                     Application.GetSystemVariable("CMLSTYLE")
                 }, (string[])null, (Type[])null, (bool[])null), false);
@@ -1326,7 +1326,7 @@ namespace lanrovo
                 else
                     this.btChange.Enabled = false;
             }
-            else if (Operators.ConditionalCompareObjectEqual((object)Strings.UCase(StyleMLineCom.CurrentSample), NewLateBinding.LateGet((object)null, typeof(Strings), "UCase", new object[1]
+            else if (Operators.ConditionalCompareObjectEqual(Strings.UCase(StyleMLineCom.CurrentSample), NewLateBinding.LateGet((object)null, typeof(Strings), "UCase", new object[1]
             {
                 Application.GetSystemVariable("CMLSTYLE")
             }, (string[])null, (Type[])null, (bool[])null), false))
@@ -1470,7 +1470,7 @@ namespace lanrovo
             {
                 // "60.00" is formatted and parsed back to probe how the current culture reads a
                 // dot. Any exception falls back to ",".
-                if (Conversions.ToDouble(Strings.Format((object)"60.00", "#0.00000000000000")) == 60.0)
+                if (Conversions.ToDouble(Strings.Format("60.00", "#0.00000000000000")) == 60.0)
                     StyleMLineCom.spDS = ".";
                 StyleMLineCom.spDS = ",";
             }
