@@ -145,7 +145,7 @@ namespace Action3D
             {
                 // Construct input.
                 int nLength = 300, nWidth = 200;
-                Point3d pt = McObjectId.FromHandle((long)2769).GetObjectOfType<DbPoint>().Position;
+                Point3d pt = McObjectId.FromHandle(2769).GetObjectOfType<DbPoint>().Position;
                 // The closing point repeats pt so that the 300 by 200 rectangle is a closed
                 // outline in the plane of pt.
                 Point3d[] pts = new Point3d[]{pt,
@@ -154,7 +154,7 @@ namespace Action3D
                     new Point3d(pt.X, pt.Y + nWidth, pt.Z), pt};
                 var polyLine3d = new Polyline3d(pts);
                 DbGeometry geomSol = CreateGeomObject(polyLine3d);
-                DbGeometry geomToSet = McObjectId.FromHandle((long)4370).GetObjectOfType<DbGeometry>(); // точка 3d назначения
+                DbGeometry geomToSet = McObjectId.FromHandle(4370).GetObjectOfType<DbGeometry>(); // точка 3d назначения
 
                 // The solid snapshot is taken after the profiles are added to the document, so
                 // only objects created by the extrude command count as new.
@@ -168,7 +168,7 @@ namespace Action3D
 
                 List<McObjectId> after = GetAdded3dSolidsIds(before);
 
-                McObjectId idSol = McObjectId.FromHandle((long)4073); //3d solid на 3d виде, требуемый результат
+                McObjectId idSol = McObjectId.FromHandle(4073); //3d solid на 3d виде, требуемый результат
                 // Exactly one new solid is required. Zero or several leave res false, so the test
                 // fails without any comparison.
                 if (after.Count == 1)
@@ -208,7 +208,7 @@ namespace Action3D
             {
                 // Construct input.
                 int nLength = 300, nWidth = 200;
-                Point3d pt = McObjectId.FromHandle((long)2770).GetObjectOfType<DbPoint>().Position;
+                Point3d pt = McObjectId.FromHandle(2770).GetObjectOfType<DbPoint>().Position;
                 Point3d[] pts = new Point3d[]{pt,
                     new Point3d(pt.X + nLength, pt.Y, pt.Z),
                     new Point3d(pt.X + nLength, pt.Y + nWidth, pt.Z),
@@ -225,7 +225,7 @@ namespace Action3D
                 geomSol2.DbEntity.Transform(Matrix3d.Displacement(new Vector3d(nWidth * 2, 0, 0)));
                 geomSol2.DbEntity.Update();
 
-                DbGeometry geomToSet = McObjectId.FromHandle((long)4370).GetObjectOfType<DbGeometry>(); // точка 3d назначения
+                DbGeometry geomToSet = McObjectId.FromHandle(4370).GetObjectOfType<DbGeometry>(); // точка 3d назначения
 
                 // Both profiles, including the moved copy, exist before this snapshot is taken.
                 List<McObjectId> before = Get3dSolidsIds();
@@ -243,14 +243,14 @@ namespace Action3D
                 res = after.Count == 2;
                 if (after.Count == 2)
                 {
-                    McObjectId idSol = McObjectId.FromHandle((long)4445);
+                    McObjectId idSol = McObjectId.FromHandle(4445);
                     // Putting res last makes each comparison and each SetColor call run even after
                     // an earlier failure. Each solid is coloured by the combined result so far,
                     // not by its own check.
                     res = Service.Compare3dEntities(idSol, after[0], Tol) && res;
                     SetColor(res, after[0]);
 
-                    idSol = McObjectId.FromHandle((long)4482);
+                    idSol = McObjectId.FromHandle(4482);
                     res = Service.Compare3dEntities(idSol, after[1], Tol) && res;
                     SetColor(res, after[1]);
                 }
@@ -281,13 +281,13 @@ namespace Action3D
             try
             {
                 // Construct input.
-                Point3d pt = McObjectId.FromHandle((long)2771).GetObjectOfType<DbPoint>().Position;
+                Point3d pt = McObjectId.FromHandle(2771).GetObjectOfType<DbPoint>().Position;
                 // The elliptical arc is centred at pt with axes along Y and X and radii 200 and
                 // 100.
                 var circArc3d = new EllipArc3d(pt, Vector3d.YAxis, Vector3d.XAxis, 200, 100);
                 DbGeometry geomSol = CreateGeomObject(circArc3d);
 
-                DbGeometry geomToSet = McObjectId.FromHandle((long)4370).GetObjectOfType<DbGeometry>();  // точка назначения
+                DbGeometry geomToSet = McObjectId.FromHandle(4370).GetObjectOfType<DbGeometry>();  // точка назначения
 
                 List<McObjectId> before = Get3dSolidsIds();
 
@@ -302,8 +302,8 @@ namespace Action3D
                 {
                     // The reference solid was built from a different base point, so it is compared
                     // after a shift by the vector from pt to point 1551.
-                    Matrix3d m = Matrix3d.Displacement(McObjectId.FromHandle((long)1551).GetObjectOfType<DbPoint>().Position - pt);
-                    McObjectId idSol = McObjectId.FromHandle((long)4134);
+                    Matrix3d m = Matrix3d.Displacement(McObjectId.FromHandle(1551).GetObjectOfType<DbPoint>().Position - pt);
+                    McObjectId idSol = McObjectId.FromHandle(4134);
                     res = Service.Compare3dEntities(idSol, after[0], m, Tol);
                     SetColor(res, after[0]);
                 }
@@ -334,11 +334,11 @@ namespace Action3D
             try
             {
                 // Construct input.
-                Point3d pt = McObjectId.FromHandle((long)2772).GetObjectOfType<DbPoint>().Position;
+                Point3d pt = McObjectId.FromHandle(2772).GetObjectOfType<DbPoint>().Position;
                 // The circle lies in the XY plane through pt with radius 150.
                 var circArc3d = new CircArc3d(pt, Vector3d.ZAxis, 150);
                 DbGeometry geomSol1 = CreateGeomObject(circArc3d);
-                DbGeometry geomToSet = McObjectId.FromHandle((long)4370).GetObjectOfType<DbGeometry>();  // точка назначения
+                DbGeometry geomToSet = McObjectId.FromHandle(4370).GetObjectOfType<DbGeometry>();  // точка назначения
                 DbGeometry geomSol2 = (geomSol1.DbEntity.Clone() as McDbEntity).Entity.Cast<DbGeometry>();
                 McObjectManager.Add2Document(geomSol2.DbEntity);
                 // The copy moves 400 along X. Two circles of radius 150 then sit 100 units apart
@@ -359,11 +359,11 @@ namespace Action3D
                 if (after.Count == 2)
                 {
                     McObjectId idSol;
-                    idSol = McObjectId.FromHandle((long)4175);
+                    idSol = McObjectId.FromHandle(4175);
                     res = Service.Compare3dEntities(idSol, after[0], Tol) && res;
                     SetColor(res, after[0]);
 
-                    idSol = McObjectId.FromHandle((long)4176);
+                    idSol = McObjectId.FromHandle(4176);
                     res = Service.Compare3dEntities(idSol, after[1], Tol) && res;
                     SetColor(res, after[1]);
                 }
@@ -394,10 +394,10 @@ namespace Action3D
             try
             {
                 // Construct input.
-                Point3d pt = McObjectId.FromHandle((long)2773).GetObjectOfType<DbPoint>().Position;
+                Point3d pt = McObjectId.FromHandle(2773).GetObjectOfType<DbPoint>().Position;
                 var circArc3d = new CircArc3d(pt, Vector3d.ZAxis, 150);
                 DbGeometry geomSol = CreateGeomObject(circArc3d);
-                DbGeometry geomToSet = McObjectId.FromHandle((long)4370).GetObjectOfType<DbGeometry>(); // точка назначения
+                DbGeometry geomToSet = McObjectId.FromHandle(4370).GetObjectOfType<DbGeometry>(); // точка назначения
 
                 List<McObjectId> before = Get3dSolidsIds();
 
@@ -409,7 +409,7 @@ namespace Action3D
 
                 if (after.Count == 1)
                 {
-                    McObjectId idSol = McObjectId.FromHandle((long)4199);
+                    McObjectId idSol = McObjectId.FromHandle(4199);
                     res = Service.Compare3dEntities(idSol, after[0], Tol);
                     SetColor(res, after[0]);
                 }
@@ -440,13 +440,13 @@ namespace Action3D
             try
             {
                 // Construct input.
-                Point3d pt = McObjectId.FromHandle((long)2774).GetObjectOfType<DbPoint>().Position;
+                Point3d pt = McObjectId.FromHandle(2774).GetObjectOfType<DbPoint>().Position;
                 var spline3d = new NurbCurve3d(new List<Point3d>() { pt, new Point3d(pt.X + 50, pt.Y + 50, pt.Z), new Point3d(pt.X + 100, pt.Y, pt.Z) },
                     Vector3d.YAxis, -Vector3d.YAxis);
                 // The spline is closed so the extruded profile has no gap.
                 spline3d.MakeClosed(); // Это печатется линия без обрыва
                 DbGeometry geomSol = CreateGeomObject(spline3d);
-                DbGeometry geomToSet = McObjectId.FromHandle((long)4370).GetObjectOfType<DbGeometry>(); // точка назначения
+                DbGeometry geomToSet = McObjectId.FromHandle(4370).GetObjectOfType<DbGeometry>(); // точка назначения
 
                 List<McObjectId> before = Get3dSolidsIds();
 
@@ -458,7 +458,7 @@ namespace Action3D
 
                 if (after.Count == 1)
                 {
-                    McObjectId idSol = McObjectId.FromHandle((long)4222);
+                    McObjectId idSol = McObjectId.FromHandle(4222);
                     res = Service.Compare3dEntities(idSol, after[0], Tol);
                     SetColor(res, after[0]);
                 }
