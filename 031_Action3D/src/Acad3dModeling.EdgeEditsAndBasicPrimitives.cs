@@ -708,7 +708,7 @@ namespace Action3D
 
                 List<McObjectId> Ids_All3dSolids_before = Get3dSolidsIds();
                 string cmdopt = " pt=" + p1.ToString() + " pt=" + p2.ToString() +
-                                " num=" + ((int)50).ToString();
+                                " num=" + 50.ToString();
                 McContext.TestExecuteCommand("3dbox", cmdopt);
 
                 List<McObjectId> Ids_Added3dSolids = GetAdded3dSolidsIds(Ids_All3dSolids_before);
@@ -739,7 +739,7 @@ namespace Action3D
                 // cmdid=1 switches to the centre mode, using the object and point given next. 51
                 // is passed as the size value.
                 string cmdopt = " cmdid=1 obj=" + 0x1C00L.ToString() + " pt=" + p.ToString() +
-                                " num=" + ((int)51).ToString();
+                                " num=" + 51.ToString();
                 McContext.TestExecuteCommand("3dbox", cmdopt);
 
                 List<McObjectId> Ids_Added3dSolids = GetAdded3dSolidsIds(Ids_All3dSolids_before);
@@ -769,7 +769,7 @@ namespace Action3D
                 string cmdopt = " cmdid=11" +
                                 " obj=" + 11575.ToString() +
                                 " obj=" + 11576.ToString() +
-                                " num=" + ((int)40).ToString();
+                                " num=" + 40.ToString();
                 McContext.TestExecuteCommand("3DCYLINDER", cmdopt);
 
                 List<McObjectId> Ids_Added3dSolids = GetAdded3dSolidsIds(Ids_All3dSolids_before);
@@ -796,10 +796,10 @@ namespace Action3D
                 // cmdid=10 selects the three-point mode with three object handles given in
                 // decimal, followed by the height.
                 string cmdopt = " cmdid=10" +
-                                " obj=" + ((int)13911).ToString() +
-                                " obj=" + ((int)15040).ToString() +
-                                " obj=" + ((int)15039).ToString() +
-                                " num=" + ((int)45).ToString();
+                                " obj=" + 13911.ToString() +
+                                " obj=" + 15040.ToString() +
+                                " obj=" + 15039.ToString() +
+                                " num=" + 45.ToString();
                 McContext.TestExecuteCommand("3DCYLINDER", cmdopt);
 
                 List<McObjectId> Ids_Added3dSolids = GetAdded3dSolidsIds(Ids_All3dSolids_before);
@@ -824,9 +824,9 @@ namespace Action3D
             {
                 List<McObjectId> Ids_All3dSolids_before = Get3dSolidsIds();
                 string cmdopt = " cmdid=11" +
-                                " obj=" + ((int)16407).ToString() +
-                                " obj=" + ((int)16408).ToString() +
-                                " num=" + ((int)50).ToString();
+                                " obj=" + 16407.ToString() +
+                                " obj=" + 16408.ToString() +
+                                " num=" + 50.ToString();
                 McContext.TestExecuteCommand("3DCONE", cmdopt);
 
                 List<McObjectId> Ids_Added3dSolids = GetAdded3dSolidsIds(Ids_All3dSolids_before);
@@ -851,10 +851,10 @@ namespace Action3D
             {
                 List<McObjectId> Ids_All3dSolids_before = Get3dSolidsIds();
                 string cmdopt = " cmdid=10" +
-                                " obj=" + ((int)16695).ToString() +
-                                " obj=" + ((int)16696).ToString() +
-                                " obj=" + ((int)16697).ToString() +
-                                " num=" + ((int)50).ToString();
+                                " obj=" + 16695.ToString() +
+                                " obj=" + 16696.ToString() +
+                                " obj=" + 16697.ToString() +
+                                " num=" + 50.ToString();
                 McContext.TestExecuteCommand("3DCONE", cmdopt);
 
                 List<McObjectId> Ids_Added3dSolids = GetAdded3dSolidsIds(Ids_All3dSolids_before);
