@@ -476,7 +476,7 @@ namespace McConnection
             else if (propSeted.Name == "TemplateTrace")
             {
                 DbTypeTemplates dbTTempl;
-                if (Main.mapDbTemplates.TryGetValue(821, out dbTTempl))
+                if (Main.mapDbTemplates.TryGetValue(DynPropTypes.DYNPROP_TRACE, out dbTTempl))
                 {
                     // One index addresses the parallel lists of names, UIDs and connect types of
                     // template group 821.
@@ -520,7 +520,7 @@ namespace McConnection
 
         public override int GetDefaultClassFilter()
         {
-            return 820;
+            return DynPropTypes.DYNPROP_CONNECTOR;
         }
 
         public override List<int> GetClassFilterList()

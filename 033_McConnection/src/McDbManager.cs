@@ -119,9 +119,9 @@ namespace McConnection
                 TreeNode nodeCategory = new TreeNode();
                 // Only these three types get a category node; any other type stays in the type
                 // list but has no parent node, so LoadElement returns null for it.
-                if (nDbType == 820) { nodeCategory.Text = Properties.Resources.IDS_CONNECTORS; }
-                else if (nDbType == 821) { nodeCategory.Text = Properties.Resources.IDS_TRACES; }
-                else if (nDbType == 822) { nodeCategory.Text = Properties.Resources.IDS_EQUIPMENT; }
+                if (nDbType == DynPropTypes.DYNPROP_CONNECTOR) { nodeCategory.Text = Properties.Resources.IDS_CONNECTORS; }
+                else if (nDbType == DynPropTypes.DYNPROP_TRACE) { nodeCategory.Text = Properties.Resources.IDS_TRACES; }
+                else if (nDbType == DynPropTypes.DYNPROP_EQUIPMENT) { nodeCategory.Text = Properties.Resources.IDS_EQUIPMENT; }
                 else { continue; }
 
 

@@ -944,16 +944,16 @@ namespace McConnection
         public static McDynPropObject2 CreateObject4DataType (int DbType)
         {
             McDynPropObject2 objNew = null;
-            if (DbType == 820)
+            if (DbType == DynPropTypes.DYNPROP_CONNECTOR)
             {
                 objNew = new McConnectorObj2();
             }
-            else if (DbType == 821)
+            else if (DbType == DynPropTypes.DYNPROP_TRACE)
             {
                 objNew = new McTraceObj2();
                 (objNew as McTraceObj2).Directional = true;
             }
-            else if (DbType == 822)
+            else if (DbType == DynPropTypes.DYNPROP_EQUIPMENT)
             {
                 objNew = new McEquipmentObj2();
             }
@@ -965,15 +965,15 @@ namespace McConnection
             int DbType = -1;
             if (McConnectorObj2.TypeID == g)
             {
-                DbType = 820;
+                DbType = DynPropTypes.DYNPROP_CONNECTOR;
             }
             else if (McTraceObj2.TypeID == g)
             {
-                DbType = 821;
+                DbType = DynPropTypes.DYNPROP_TRACE;
             }
             else if (McEquipmentObj2.TypeID == g)
             {
-                DbType = 822;
+                DbType = DynPropTypes.DYNPROP_EQUIPMENT;
             }
             return DbType;
         }
@@ -982,15 +982,15 @@ namespace McConnection
             int DbType = -1;
             if (typeof(McConnectorObj2) == typeObject)
             {
-                DbType = 820;
+                DbType = DynPropTypes.DYNPROP_CONNECTOR;
             }
             else if (typeof(McTraceObj2) == typeObject)
             {
-                DbType = 821;
+                DbType = DynPropTypes.DYNPROP_TRACE;
             }
             else if (typeof(McEquipmentObj2) == typeObject)
             {
-                DbType = 822;
+                DbType = DynPropTypes.DYNPROP_EQUIPMENT;
             }
             return DbType;
         }
@@ -1005,15 +1005,15 @@ namespace McConnection
         public static string GetObjectLocalName(int DbType)
         {
             string s = string.Empty;
-            if (DbType == 820)
+            if (DbType == DynPropTypes.DYNPROP_CONNECTOR)
             {
                 s = Properties.Resources.IDS_CONNECTOR;
             }
-            else if (DbType == 821)
+            else if (DbType == DynPropTypes.DYNPROP_TRACE)
             {
                 s = Properties.Resources.IDS_TRACE;
             }
-            else if (DbType == 822)
+            else if (DbType == DynPropTypes.DYNPROP_EQUIPMENT)
             {
                 s = Properties.Resources.IDS_EQUIPMENT;
             }
@@ -1021,9 +1021,9 @@ namespace McConnection
         }
         public static int GetObjectImageIndex(int DbType)
         {
-            if (820 == DbType) return 625;
-            else if (821 == DbType) return 626;
-            else if (822 == DbType) return 624;
+            if (DynPropTypes.DYNPROP_CONNECTOR == DbType) return 625;
+            else if (DynPropTypes.DYNPROP_TRACE == DbType) return 626;
+            else if (DynPropTypes.DYNPROP_EQUIPMENT == DbType) return 624;
             else return -1;
         }
         public static bool IsEnableConnectionTo(McDynPropObject2 obj1, McDynPropObject2 obj2)
@@ -1786,7 +1786,7 @@ namespace McConnection
                     else if (propLoad.Name == "TemplateTrace" && propLoad.Value is long)
                     {
                         (this as McEquipmentObj2).TraceTemplateUId = (long)propLoad.Value;
-                        int iTraceDbType = 821;
+                        int iTraceDbType = DynPropTypes.DYNPROP_TRACE;
                         DbTypeTemplates templates;
                         if (Main.mapDbTemplates.TryGetValue(iTraceDbType, out templates))
                         {
@@ -1879,7 +1879,7 @@ namespace McConnection
                     else if (propLoad.Name == "TemplateTrace" && propLoad.Value is long)
                     {
                         (this as McConnectorObj2).TraceTemplateUId = (long)propLoad.Value;
-                        int iTraceDbType = 821;
+                        int iTraceDbType = DynPropTypes.DYNPROP_TRACE;
                         DbTypeTemplates templates;
                         if (Main.mapDbTemplates.TryGetValue(iTraceDbType, out templates))
                         {
@@ -2016,7 +2016,7 @@ namespace McConnection
                     if (uidTrace != 0)
                     {
                         DbTypeTemplates tpts = null;
-                        if (Main.mapDbTemplates.TryGetValue(821, out tpts))
+                        if (Main.mapDbTemplates.TryGetValue(DynPropTypes.DYNPROP_TRACE, out tpts))
                         {
                             int nIdx = tpts.ListTemplateUIDs.IndexOf(uidTrace);
                             if (nIdx > -1)
@@ -2441,9 +2441,9 @@ namespace McConnection
         }
         public bool IsCoincidentDataType(int DbType)
         {
-            if (this is McConnectorObj2 && DbType == 820 ||
-                this is McTraceObj2 && DbType == 821 ||
-                this is McEquipmentObj2 && DbType == 822)
+            if (this is McConnectorObj2 && DbType == DynPropTypes.DYNPROP_CONNECTOR ||
+                this is McTraceObj2 && DbType == DynPropTypes.DYNPROP_TRACE ||
+                this is McEquipmentObj2 && DbType == DynPropTypes.DYNPROP_EQUIPMENT)
             {
                 return true;
             }
@@ -3274,15 +3274,15 @@ namespace McConnection
         public static string GetDbFolder4Template(int DbType)
         {
             string folder = string.Empty;
-            if (DbType == 820)
+            if (DbType == DynPropTypes.DYNPROP_CONNECTOR)
             {
                 folder = McParamManager.GetStringParam(32001);
             }
-            else if (DbType == 821)
+            else if (DbType == DynPropTypes.DYNPROP_TRACE)
             {
                 folder = McParamManager.GetStringParam(32002);
             }
-            else if (DbType == 822)
+            else if (DbType == DynPropTypes.DYNPROP_EQUIPMENT)
             {
                 folder = McParamManager.GetStringParam(32003);
             }

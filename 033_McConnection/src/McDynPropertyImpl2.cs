@@ -353,7 +353,7 @@ namespace McConnection
             else if ("TemplateTrace" == m_sSystemName)
             {
                 DbTypeTemplates dbTemplates = null;
-                if (Main.mapDbTemplates.TryGetValue(821, out dbTemplates))
+                if (Main.mapDbTemplates.TryGetValue(DynPropTypes.DYNPROP_TRACE, out dbTemplates))
                     return dbTemplates.ListTemplateNames;
 
             }

@@ -162,7 +162,7 @@ namespace McConnection
 			if ( propSeted.Name == "TemplateTrace" )
 			{
 				DbTypeTemplates typeTemplate = null;
-				if ( Main.mapDbTemplates.TryGetValue( 821, out typeTemplate ) )
+				if ( Main.mapDbTemplates.TryGetValue( DynPropTypes.DYNPROP_TRACE, out typeTemplate ) )
 				{
 					// The new value must be one of the names in template set 821; otherwise
 					// nothing changes.
@@ -204,7 +204,7 @@ namespace McConnection
 		// Get the default class filter for an Equipment.
 		public override int GetDefaultClassFilter()
 		{
-			return 822;
+			return DynPropTypes.DYNPROP_EQUIPMENT;
 		}
 		public override List<int> GetClassFilterList()
 		{

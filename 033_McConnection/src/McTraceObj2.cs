@@ -489,7 +489,7 @@ namespace McConnection
 
         public override int GetDefaultClassFilter()
         {
-            return 821;
+            return DynPropTypes.DYNPROP_TRACE;
         }
 
         public override List<int> GetClassFilterList()
