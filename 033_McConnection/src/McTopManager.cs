@@ -164,10 +164,10 @@ namespace McConnection
             {
                 // Any missing key or failed cast returns false. Fields assigned before the failure
                 // keep their new values.
-                m_NetState = (uint)(int)(object)node.CustomProperties["State"];
-                m_NetType = (uint)(int)(object)node.CustomProperties["NetType"];
-                m_FreeId = (uint)(int)(object)node.CustomProperties["FreeId"];
-                m_NetName = (string)(object)node.CustomProperties["Name"];
+                m_NetState = (uint)(int)node.CustomProperties["State"];
+                m_NetType = (uint)(int)node.CustomProperties["NetType"];
+                m_FreeId = (uint)(int)node.CustomProperties["FreeId"];
+                m_NetName = (string)node.CustomProperties["Name"];
             }
             catch (System.Exception)
             {

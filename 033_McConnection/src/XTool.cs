@@ -1103,7 +1103,7 @@ namespace McConnection
         {
             // Anything not recognised is returned as the original string, so callers can receive
             // either a colour object or a string.
-            object objRezult = (object)sValue;
+            object objRezult = sValue;
             if("ByLayer" == sValue)
                 objRezult = Colors.ByLayer;
             else if("ByBlock" == sValue)
@@ -1154,7 +1154,7 @@ namespace McConnection
         {
             // As with colours, an unparsable lineweight stays a string, so the result type varies
             // with the input.
-            object objRezult = (object)sValue;
+            object objRezult = sValue;
                      if("ByLayer"  == sValue)
                          objRezult = LineWeights.ByLayer;
                 else if("ByBlock"  == sValue)
