@@ -371,11 +371,11 @@ namespace Action3D
                         
                         try
                         {
-                            if (!GetRegionHandlesByCellIndices(i, j, (long)2247, idsRgn1))
+                            if (!GetRegionHandlesByCellIndices(i, j, 2247, idsRgn1))
                             {
                                 bStepResult = false;
                             }
-                            if (!GetRegionHandlesByCellIndices(i, j, (long)2154, idsRgn2))
+                            if (!GetRegionHandlesByCellIndices(i, j, 2154, idsRgn2))
                             {
                                 bStepResult = false;
                             }
@@ -460,11 +460,11 @@ namespace Action3D
 
                         try
                         {
-                            if (!GetRegionHandlesByCellIndices(i, j, (long)2251, idsRgn1))
+                            if (!GetRegionHandlesByCellIndices(i, j, 2251, idsRgn1))
                             {
                                 bStepResult = false;
                             }
-                            if (!GetRegionHandlesByCellIndices(i, j, (long)2243, idsRgn2))
+                            if (!GetRegionHandlesByCellIndices(i, j, 2243, idsRgn2))
                             {
                                 bStepResult = false;
                             }
@@ -540,11 +540,11 @@ namespace Action3D
 
                         try
                         {
-                            if (!GetRegionHandlesByCellIndices(i, j, (long)2252, idsRgn1))
+                            if (!GetRegionHandlesByCellIndices(i, j, 2252, idsRgn1))
                             {
                                 bStepResult = false;
                             }
-                            if (!GetRegionHandlesByCellIndices(i, j, (long)2253, idsRgn2))
+                            if (!GetRegionHandlesByCellIndices(i, j, 2253, idsRgn2))
                             {
                                 bStepResult = false;
                             }
