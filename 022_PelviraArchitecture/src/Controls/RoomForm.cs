@@ -1706,7 +1706,7 @@ namespace Pelvira.Architecture.Controls
         {
             const int WM_CLOSE = 0x0010;
 
-            if ((int)m.Msg == 0x0053)
+            if (m.Msg == 0x0053)
             {
                 Help_Click(null, null);
                 m.Result = new IntPtr(1);
@@ -1715,7 +1715,7 @@ namespace Pelvira.Architecture.Controls
 
             // Focus goes back to the owner window before the close proceeds. OwnerEx is cleared so
             // this happens only once.
-            if ((Int32)m.Msg == WM_CLOSE && OwnerEx != null)
+            if (m.Msg == WM_CLOSE && OwnerEx != null)
             {
                 SetFocus(OwnerEx.Handle);
                 OwnerEx = null;
