@@ -204,13 +204,13 @@ namespace McConnection
             get
             {
                 McDocument pDoc = McDocumentsManager.GetActiveDoc();
-                if ((object)pDoc == null)
+                if (pDoc == null)
                     return null;
                 if (pDoc.ID == m_docIdPainter)
                 {
                     return m_painter;
                 }
-                if ((object)m_painter != null)
+                if (m_painter != null)
                 {
                     m_painter.RemoveAll();
                     m_painter.Update();
@@ -227,9 +227,9 @@ namespace McConnection
             // and the next read creates a fresh painter.
             set
             {
-                if ((object)value == null)
+                if (value == null)
                 {
-                    if ((object)m_painter != null)
+                    if (m_painter != null)
                     {
                         m_painter.RemoveAll();
                         m_painter.Update();
@@ -304,7 +304,7 @@ namespace McConnection
         public void Terminate()
         {
             // Only the tab reference is dropped.
-            if ((object)NetTab != null)
+            if (NetTab != null)
                 NetTab = null;
         }
 
@@ -312,10 +312,10 @@ namespace McConnection
         private void CustomEventHandler(object sender, Pelvira.AplicationServices.CustomEventEventArgs arg)
         {
             // The tab is created once, when the sidebar is created and no tab exists yet.
-            if (Pelvira.AplicationServices.CustomEventEventArgs.CustomEventEnum.SidebarCreated == arg.Event && (object)NetTab == null)
+            if (Pelvira.AplicationServices.CustomEventEventArgs.CustomEventEnum.SidebarCreated == arg.Event && NetTab == null)
             {
                 McProjectCtrl pSideBar = McProjectManager.GetSideBar();
-                if ((object)pSideBar != null)
+                if (pSideBar != null)
                 {
                     NetTab = new NetPrjSwitchTabForm();
                     pSideBar.SetSubWindow("Connection", NetTab);
@@ -388,7 +388,7 @@ namespace McConnection
                     if (!pMgr.MgrProject.IsReady())
                         pMgr.MgrProject.TryReady();
                     McSchematicLinksObj2 pLinks = pMgr.MgrProject.GetSchematicLinksObject(pDoc);
-                    if ((object)pLinks != null)
+                    if (pLinks != null)
                     {
                         bool bChanged = false;
                         // RemovedNetObjects maps a network id to the net ids of objects removed
@@ -428,7 +428,7 @@ namespace McConnection
                 foreach (McObjectId id in Objects4RebuildMarkers)
                 {
                     McDynPropObject2 pObj = id.GetObject() as McDynPropObject2;
-                    if ((object)pObj != null)
+                    if (pObj != null)
                     {
                         List<KeyValuePair<long, McObjectId>> objMarkers = null;
                         // Only objects that report markers to rebuild are passed to the placing
@@ -450,7 +450,7 @@ namespace McConnection
                     foreach (McObjectId id in placed.Keys)
                     {
                         McDynPropObject2 pObj = id.GetObject() as McDynPropObject2;
-                        if ((object)pObj != null)
+                        if (pObj != null)
                         {
                             // Markers are replaced, not merged: the existing ones are cleared and
                             // the placed set is added back under its keys. Objects absent from the
@@ -499,7 +499,7 @@ namespace McConnection
         /// </summary>
         public static bool AddNetObject4DelayLinksUpdate(McDynPropObject2 obj)
         {
-            if ((object)obj == null)
+            if (obj == null)
                 return false;
             HashSet<uint> netObjects = null;
             if (RemovedNetObjects.TryGetValue(obj.NetNetId, out netObjects))
@@ -572,7 +572,7 @@ namespace McConnection
             if (objId.IsNull)
                 return;
             McTraceObj2 pObj = objId.GetObject() as McTraceObj2;
-            if ((object)pObj == null)
+            if (pObj == null)
                 return;
             // Only a trace whose end is not yet fixed can be extended; a fixed end gives a
             // warning.
@@ -641,7 +641,7 @@ namespace McConnection
 
                 // Bytes that do not form an object of the requested type are read again with the
                 // network format reader.
-                if ((object)pNetObj != null && pNetObj.IsCoincidentDataType(DbType))
+                if (pNetObj != null && pNetObj.IsCoincidentDataType(DbType))
                     pObj = pNetObj;
                 else
                 {
@@ -678,7 +678,7 @@ namespace McConnection
                     foreach (McEntity item in graph)
                     {
                         McDynPropObject2 netDevice = item as McDynPropObject2;
-                        if ((object)netDevice != null)
+                        if (netDevice != null)
                         {
                             netDevice.InitNetDefaultState();
                             netDevice.InsertAsIs = true; 
@@ -701,7 +701,7 @@ namespace McConnection
             if (pObj == null)
             {
                 pObj = McDynPropObject2.CreateObject4DataType(DbType);
-                if ((object)pObj == null)
+                if (pObj == null)
                     return hresult.e_InvalidArg;
                 if (uidTemplate != 0)
                     pObj.TemplateUId = uidTemplate;
@@ -751,7 +751,7 @@ namespace McConnection
                 if (pObj is McConnectorObj2)
                 {
                     // for built-in connectors in border placement case the previous state is lost already
-                    if (!pObj.DbEntity.ParentId.IsNull && (object)m_dbBuiltInConnectorBefore != null)
+                    if (!pObj.DbEntity.ParentId.IsNull && m_dbBuiltInConnectorBefore != null)
                     {
                         // A built-in connector placed on a border has already changed by now, so
                         // the state captured before placement is saved instead; the captured
@@ -884,7 +884,7 @@ namespace McConnection
                 ids.Add(idObj);
             }
             McDynPropObject2 pObj = ids.First().GetObject() as McDynPropObject2;
-            if ((object)pObj == null)
+            if (pObj == null)
                 return;
 
             // user apply
@@ -1006,7 +1006,7 @@ namespace McConnection
         {
             Connection pConn = new Connection();
             ElementFilter filter = new ElementFilter();
-            if ((object)pConn == null || (object)filter == null)
+            if (pConn == null || filter == null)
                 return false;
             //
             mapDbTemplates.Clear();
@@ -1037,7 +1037,7 @@ namespace McConnection
                 Folder folder = pConn.GetRoot(sElemPath);
                 // The type's template folder is searched with subfolders when it exists; otherwise
                 // all elements of the data type are taken.
-                if ((object)folder != null && folder.IsValid())
+                if (folder != null && folder.IsValid())
                 {
                     filter.IncludeSubfolders = true;
                     templates = folder.GetElements(filter);
@@ -1066,7 +1066,7 @@ namespace McConnection
                                                  Element elemT,
                                                  int DbType)
         {
-            if (templates == null || (object)elemT == null)
+            if (templates == null || elemT == null)
                 return false;
             //
             if (DbType != DynPropTypes.DYNPROP_CONNECTOR && DbType != DynPropTypes.DYNPROP_TRACE && DbType != DynPropTypes.DYNPROP_EQUIPMENT)
@@ -1162,7 +1162,7 @@ namespace McConnection
         public static bool HideModalForm(Form form)
         {
             // A null form gives false; an already hidden form is left as is and counts as success.
-            if ((object)form == null)
+            if (form == null)
                 return false;
             //
             if (!form.Visible)
@@ -1172,7 +1172,7 @@ namespace McConnection
         }
         public static bool RestoreModalForm(Form form)
         {
-            if ((object)form == null)
+            if (form == null)
                 return false;
             Pelvira.WinForms.Helpers.ShowForm(form);
             return true;
@@ -1220,7 +1220,7 @@ namespace McConnection
             RegistryKey pRegKey = null;
             try { pRegKey = Registry.CurrentUser.OpenSubKey(sPath, bWriteable); }
             catch (Exception) { }
-            if ((object)pRegKey == null)
+            if (pRegKey == null)
             {
                 try { pRegKey = Registry.CurrentUser.CreateSubKey(sPath); }
                 catch (Exception e)
@@ -1236,7 +1236,7 @@ namespace McConnection
         {
             // Same open-or-create rule as RegGetModuleKey, relative to keyTop. Null for a null
             // keyTop or name.
-            if ((object)keyTop == null || sSubKey == null)
+            if (keyTop == null || sSubKey == null)
                 return null;
             RegGetModulePath();
             RegistryKey pRegKey = null;
@@ -1245,7 +1245,7 @@ namespace McConnection
                 pRegKey = keyTop.OpenSubKey(sSubKey, bWriteable);
             }
             catch (Exception) { }
-            if ((object)pRegKey == null)
+            if (pRegKey == null)
             {
                 try { pRegKey = keyTop.CreateSubKey(sSubKey); }
                 catch (Exception e)
@@ -1260,7 +1260,7 @@ namespace McConnection
                                           object value)
         {
             // False for null arguments or when the value cannot be written.
-            if ((object)key == null || sName == null || value == null)
+            if (key == null || sName == null || value == null)
                 return false;
             try
             {
@@ -1275,7 +1275,7 @@ namespace McConnection
         }
         public static object RegGetKeyValue(RegistryKey key, string sName)
         {
-            if ((object)key == null || sName == null)
+            if (key == null || sName == null)
                 return false;
             try
             {
@@ -1290,7 +1290,7 @@ namespace McConnection
         public static bool RegCloseKey(RegistryKey key)
         {
             // False for a null key or when closing throws.
-            if ((object)key == null)
+            if (key == null)
                 return false;
             try
             {
@@ -1403,7 +1403,7 @@ namespace McConnection
             if (id.IsNull)
                 return false;
             McEntity pEntity = id.GetObject() as McEntity;
-            if ((object)pEntity == null)
+            if (pEntity == null)
                 return false;
             return HighlightObject(pEntity.DbEntity, bHighlight);
         }
@@ -1414,7 +1414,7 @@ namespace McConnection
         /// </summary>
         public static bool HighlightObject(McDbEntity DbEntity, bool bHighlight)
         {
-            if ((object)DbEntity == null)
+            if (DbEntity == null)
                 return false;
             McDocument pSheet = McDocumentsManager.GetActiveSheet();
             if (DbEntity.DocumentID != pSheet.ID)
@@ -1423,7 +1423,7 @@ namespace McConnection
             if (!DbEntity.ParentId.IsNull)
             {
                 McConnectorObj2 conn = DbEntity.Entity as McConnectorObj2;
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     // Unhighlighting drops the painter; the DocPainter read below then creates an
                     // empty one for the active document.
@@ -1431,7 +1431,7 @@ namespace McConnection
                         DrawStartPlace(DocPainter, conn.ucsOrigin, conn.Direction);
                     else
                         DocPainter = null;
-                    if ((object)DocPainter != null)
+                    if (DocPainter != null)
                         DocPainter.Update();
                 }
             }
@@ -1444,7 +1444,7 @@ namespace McConnection
         public static McDbEntity Id2DbEnity(McObjectId id)
         {
             McObject obj = id.GetObject();
-            if ((object)obj == null)
+            if (obj == null)
                 return null;
             return obj.Cast<McDbEntity>();
         }
@@ -1460,7 +1460,7 @@ namespace McConnection
             // direction line runs from 0.5 to 10 along vStart and each head leg is 2 long at 15
             // degrees either side; these lengths assume a unit vStart. The painter is emptied
             // first, so only one marker shows at a time.
-            if ((object)painter == null)
+            if (painter == null)
                 return false;
             //
             double dScale = McObjectManager.CurrentStyle.Scale;
@@ -1530,7 +1530,7 @@ namespace McConnection
         /// </summary>
         internal static bool ProcessCmdKey(Message msg, Form form)
         {
-            if ((object)form == null)
+            if (form == null)
                 return false;
             //
             if (msg.Msg == 0x0100 && (int)Keys.Escape == (int)msg.WParam)
@@ -1642,7 +1642,7 @@ namespace McConnection
                     // An existing file is truncated first, since writing from offset 0 alone would
                     // leave the tail of a longer previous file after the new bytes.
                     pFile = new System.IO.FileStream(sPath, System.IO.FileMode.Truncate, System.IO.FileAccess.ReadWrite);
-                    if ((object)pFile != null)
+                    if (pFile != null)
                         pFile.Close();
                 }
                 pFile = new System.IO.FileStream(sPath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);

@@ -33,7 +33,7 @@ namespace McConnection
         /// <summary>A placed object takes the next free id of the network and is kept in the network's project.</summary>
         public void AddObject(McDynPropObject2 obj)
         {
-            if ((object)obj == null || obj.ObjNetId < m_TopMgr.NetFreeId)
+            if (obj == null || obj.ObjNetId < m_TopMgr.NetFreeId)
                 return;
             m_childTempIds.Remove(obj.ObjNetId);
             m_TopMgr.MgrProject.AddObject(obj.ID);
