@@ -239,11 +239,11 @@ namespace SeldaRia
 
             #region Fill left and right items
 
-            var leftCheckableItemsList = new Dictionary<string, ModelItem>();
-            var rightCheckableItemsList = new Dictionary<string, ModelItem>();
+            var leftCheckableItemsById = new Dictionary<string, ModelItem>();
+            var rightCheckableItemsById = new Dictionary<string, ModelItem>();
 
-            var leftContainerItemsList = new Dictionary<string, ModelItem>();
-            var rightContainerItemsList = new Dictionary<string, ModelItem>();
+            var leftContainerItemsById = new Dictionary<string, ModelItem>();
+            var rightContainerItemsById = new Dictionary<string, ModelItem>();
 
             // Pass 0 fills the left lists and pass 1 fills the right lists. When
             // IsSingleObjectList is true, the right pass is skipped, so the right dictionaries
@@ -296,12 +296,12 @@ namespace SeldaRia
 
                     #region Fill with filter query
 
-                    Dictionary<string, ModelItem> CurCheckableItemsList = isLeft ? leftCheckableItemsList : rightCheckableItemsList;
-                    Dictionary<string, ModelItem> CurContainerItemsList = isLeft ? leftContainerItemsList : rightContainerItemsList;
+                    Dictionary<string, ModelItem> CurCheckableItemsById = isLeft ? leftCheckableItemsById : rightCheckableItemsById;
+                    Dictionary<string, ModelItem> CurContainerItemsById = isLeft ? leftContainerItemsById : rightContainerItemsById;
 
                     Methods.FillModelItemsByFilteredObjects(
-                        CurCheckableItemsList,
-                        CurContainerItemsList,
+                        CurCheckableItemsById,
+                        CurContainerItemsById,
                         CurItemsDic,
                         IsObjectTypeSelected,
                         ObjectTypes,
@@ -325,7 +325,7 @@ namespace SeldaRia
             // A false result means a formula could not be evaluated. A null set means there is
             // nothing to check. Both cases end with "[done]", but only the formula failure gets
             // its own error text.
-            bool filterByFormulasResult = Methods.FilterByFormulas(leftCheckableItemsList, rightCheckableItemsList, leftContainerItemsList, rightContainerItemsList, jsRuleQuery, out itemGlobalIdsToCheck);
+            bool filterByFormulasResult = Methods.FilterByFormulas(leftCheckableItemsById, rightCheckableItemsById, leftContainerItemsById, rightContainerItemsById, jsRuleQuery, out itemGlobalIdsToCheck);
 
             if (!filterByFormulasResult)
             {
@@ -385,13 +385,13 @@ namespace SeldaRia
 
                     // The left id is looked up among the checkable items first and among the
                     // containers second.
-                    if (leftCheckableItemsList.ContainsKey(leftGlobalId))
+                    if (leftCheckableItemsById.ContainsKey(leftGlobalId))
                     {
-                        curContainerItem = leftCheckableItemsList[leftGlobalId];
+                        curContainerItem = leftCheckableItemsById[leftGlobalId];
                     }
-                    else if (leftContainerItemsList.ContainsKey(leftGlobalId))
+                    else if (leftContainerItemsById.ContainsKey(leftGlobalId))
                     {
-                        curContainerItem = leftContainerItemsList[leftGlobalId];
+                        curContainerItem = leftContainerItemsById[leftGlobalId];
                     }
 
                     // A left id that is in neither left dictionary ends the whole check here. The
@@ -425,11 +425,11 @@ namespace SeldaRia
 
             #endregion
 
-            var leftCheckableItemList = new List<ModelItem>(leftCheckableItemsList.Values);
-            var rightCheckableItemList = new List<ModelItem>(rightCheckableItemsList.Values);
+            var leftCheckableItemList = new List<ModelItem>(leftCheckableItemsById.Values);
+            var rightCheckableItemList = new List<ModelItem>(rightCheckableItemsById.Values);
 
-            var leftObjectInverseItemList = new List<ModelItem>(leftContainerItemsList.Values);
-            var rightObjectInverseItemList = new List<ModelItem>(rightContainerItemsList.Values);
+            var leftObjectInverseItemList = new List<ModelItem>(leftContainerItemsById.Values);
+            var rightObjectInverseItemList = new List<ModelItem>(rightContainerItemsById.Values);
 
             // Geometric tolerance handed to every check below.
             double eps = 0.0001;
