@@ -2025,9 +2025,9 @@ namespace Action3D
 								//расчет значения размера
 								double len1 = 0.0, len2 = 0.0;
 
-								McObjectId m_Range = cons[0];
-								ConstraintInfo info = geomConMgr.GetConstraintInfo(m_Range);
-								double value = geomConMgr.GetConstraintParamValue(m_Range);
+								McObjectId constraintId = cons[0];
+								ConstraintInfo info = geomConMgr.GetConstraintInfo(constraintId);
+								double value = geomConMgr.GetConstraintParamValue(constraintId);
 								DbPoint _point = McObjectId.FromHandle(2816/*pt1*/, McDocumentsManager.GetActiveDoc().ID).GetObjectOfType<DbPoint>();
 								// This reference distance is the one the move must preserve.
 								len1 = p2.DistanceTo(_point.Position);
@@ -2048,7 +2048,7 @@ namespace Action3D
 								McObjectManager.RaiseCurrentSession();
 								// The dimension is driven to 200. Afterwards the nearest distance
 								// from the point to the curve must equal that value.
-								geomConMgr.SetConstraintParamValue(m_Range, 200);
+								geomConMgr.SetConstraintParamValue(constraintId, 200);
 
 								McObjectManager.UpdateAll();
 								McObjectManager.RaiseCurrentSession();
@@ -2142,8 +2142,8 @@ namespace Action3D
 						{
 							double len1 = 0.0, len2 = 0.0;
 
-							McObjectId m_Range = cons[0];
-							geomConMgr.GetConstraintParamValue(m_Range);
+							McObjectId constraintId = cons[0];
+							geomConMgr.GetConstraintParamValue(constraintId);
 							// The chord is measured before the move, so it can serve as the value
 							// that must survive the move.
 							if (_crv is LineEnt3d)
@@ -2190,7 +2190,7 @@ namespace Action3D
 							McObjectManager.RaiseCurrentSession();
 							// After the value is set to 200, the chord between the ends must equal
 							// 200. Closed curves with no ends compare a zero chord.
-							geomConMgr.SetConstraintParamValue(m_Range, 200);
+							geomConMgr.SetConstraintParamValue(constraintId, 200);
 
 							McObjectManager.UpdateAll();
 							McObjectManager.RaiseCurrentSession();
@@ -2395,8 +2395,8 @@ namespace Action3D
 								//расчет значения размера для новой геометрии
 								double len1 = 0.0, len2 = 0.0;
 
-								McObjectId m_Range = cons[0];
-								geomConMgr.GetConstraintParamValue(m_Range);
+								McObjectId constraintId = cons[0];
+								geomConMgr.GetConstraintParamValue(constraintId);
 								_crv = GetCurveByHandle(curve1);
 								_crv2 = GetCurveByHandle(refObj1);
 								pt1 = GetRelPointOnCurve(_crv, 0.0);
@@ -2421,7 +2421,7 @@ namespace Action3D
 
 								// After the value is set to 200, that perpendicular distance must
 								// become 200.
-								geomConMgr.SetConstraintParamValue(m_Range, 200);
+								geomConMgr.SetConstraintParamValue(constraintId, 200);
 
 								McObjectManager.UpdateAll();
 								McObjectManager.RaiseCurrentSession();
@@ -2528,8 +2528,8 @@ namespace Action3D
 										//расчет значения размера для новой геометрии
 										double len1 = 0.0, len2 = 0.0;
 
-										McObjectId m_Range = cons[0];
-										geomConMgr.GetConstraintParamValue(m_Range);
+										McObjectId constraintId = cons[0];
+										geomConMgr.GetConstraintParamValue(constraintId);
 
 										if (!GetRelPointOnObject(curve2, ip2, out pt2))
 											continue;
@@ -2556,7 +2556,7 @@ namespace Action3D
 
 										// After the value is set to 200, the straight distance
 										// between the two points must be 200.
-										geomConMgr.SetConstraintParamValue(m_Range, 200);
+										geomConMgr.SetConstraintParamValue(constraintId, 200);
 
 										McObjectManager.UpdateAll();
 										McObjectManager.RaiseCurrentSession();
@@ -2683,8 +2683,8 @@ namespace Action3D
 											//расчет значения размера для новой геометрии
 											double len1 = 0.0, len2 = 0.0, y1 = 0.0, y2 = 0.0;
 
-											McObjectId m_Paming = geomConMgr.GetConstraintParamId(cons[0]);
-											geomConMgr.GetConstraintParamValue(m_Paming);
+											McObjectId paramId = geomConMgr.GetConstraintParamId(cons[0]);
+											geomConMgr.GetConstraintParamValue(paramId);
 
 											if (!GetRelPointOnObject(curve2, ip2, out pt2))
 												continue;
@@ -2714,7 +2714,7 @@ namespace Action3D
 											if (Util.FNE(len1, len2, Mc3D.Service.dTol3d))
 												Result = false;
 
-											geomConMgr.SetConstraintParamValue(m_Paming, 200);
+											geomConMgr.SetConstraintParamValue(paramId, 200);
 
 											McObjectManager.UpdateAll();
 											McObjectManager.RaiseCurrentSession();
@@ -2937,7 +2937,7 @@ namespace Action3D
 							{
 								//расчет значения размера для новой геометрии
 								double len1 = 0.0;
-								McObjectId m_Range = cons[0];
+								McObjectId constraintId = cons[0];
 
 								Point3d pt_center = new Point3d();
 								Point3d pt_start = new Point3d();
@@ -3001,7 +3001,7 @@ namespace Action3D
 
 								// The value is set as 90. The later check compares the measured
 								// angle with pi/2 radians.
-								geomConMgr.SetConstraintParamValue(m_Range, 90);
+								geomConMgr.SetConstraintParamValue(constraintId, 90);
 
 								McObjectManager.UpdateAll();
 								McObjectManager.RaiseCurrentSession();
@@ -3140,9 +3140,9 @@ namespace Action3D
 							if (cons.Count == 1)
 							{
 								//расчет значения размера для новой геометрии
-								McObjectId m_Range = cons[0];
+								McObjectId constraintId = cons[0];
 								double len1 = 0.0, len2 = 0.0;
-								geomConMgr.GetConstraintParamValue(m_Range);
+								geomConMgr.GetConstraintParamValue(constraintId);
 
 								Point3d pt_center = new Point3d();
 								Point3d pt_start = new Point3d();
@@ -3210,8 +3210,8 @@ namespace Action3D
 
 								// A failed value change is recorded as a failure, and the angle
 								// check is skipped.
-								bool Vivod = geomConMgr.SetConstraintParamValue(m_Range, 90);
-								geomConMgr.GetConstraintParamValue(m_Range);
+								bool Vivod = geomConMgr.SetConstraintParamValue(constraintId, 90);
+								geomConMgr.GetConstraintParamValue(constraintId);
 
 								McObjectManager.UpdateAll();
 								McObjectManager.RaiseCurrentSession();
@@ -3256,7 +3256,7 @@ namespace Action3D
 								}
 								// The constraint is deleted through the id read from the list, the
 								// same object as cons[0].
-								if (!geomConMgr.DeleteConstraint(m_Range))
+								if (!geomConMgr.DeleteConstraint(constraintId))
 									Result = false;
 							}
 							else
@@ -3327,8 +3327,8 @@ namespace Action3D
 							Point3d sta = new Point3d();
 							Point3d cent = new Point3d();
 							double len1 = 0.0;
-							McObjectId m_Range = cons[0];
-							geomConMgr.GetConstraintParamValue(m_Range);
+							McObjectId constraintId = cons[0];
+							geomConMgr.GetConstraintParamValue(constraintId);
 
 							_crv = GetCurveByHandle(curve1);
 							CircArc3d _arc1 = _crv as CircArc3d;
@@ -3352,7 +3352,7 @@ namespace Action3D
 
 							// After the radius is set to 60, the start-to-center distance must
 							// become 60.
-							geomConMgr.SetConstraintParamValue(m_Range, 60);
+							geomConMgr.SetConstraintParamValue(constraintId, 60);
 
 							McObjectManager.UpdateAll();
 							McObjectManager.RaiseCurrentSession();
@@ -3441,8 +3441,8 @@ namespace Action3D
 							Point3d sta = new Point3d();
 							Point3d cent = new Point3d();
 							double len1 = 0.0;
-							McObjectId m_Range = cons[0];
-							geomConMgr.GetConstraintParamValue(m_Range);
+							McObjectId constraintId = cons[0];
+							geomConMgr.GetConstraintParamValue(constraintId);
 
 							_crv = GetCurveByHandle(curve1);
 							CircArc3d _arc1 = _crv as CircArc3d;
@@ -3464,7 +3464,7 @@ namespace Action3D
 							if (Util.FNE(len1, len2, Mc3D.Service.dTol3d))
 								Result = false;
 
-							geomConMgr.SetConstraintParamValue(m_Range, 60);
+							geomConMgr.SetConstraintParamValue(constraintId, 60);
 
 							McObjectManager.UpdateAll();
 							McObjectManager.RaiseCurrentSession();
