@@ -40,12 +40,12 @@ namespace Action3D
         /// <summary>
         /// Получить точку по хэндлу объекта
         /// </summary>
-        /// <param name="hCurve">Хэндл объекта</param>
-        private Point3d GetPointByHandle(long hCurve)
+        /// <param name="hPoint">Хэндл объекта</param>
+        private Point3d GetPointByHandle(long hPoint)
         {
             // There is no null check here, unlike GetCurveByHandle, so the handle must name a
             // point-like DbGeometry.
-            McObjectId objId = McObjectId.FromHandle(hCurve);
+            McObjectId objId = McObjectId.FromHandle(hPoint);
             DbGeometry dbGeom = objId.GetObjectOfType<DbGeometry>();
             return dbGeom.Geometry.Point;
         }

@@ -18,9 +18,9 @@ namespace Action3D
         /// Reads the point geometry of a drawing object found by its handle. The object must be a
         /// DbGeometry holding a point; there is no null check here.
         /// </summary>
-        private Point3d GetPointByHandle(long hCurve)
+        private Point3d GetPointByHandle(long hPoint)
         {
-            McObjectId id = McObjectId.FromHandle(hCurve);
+            McObjectId id = McObjectId.FromHandle(hPoint);
             return id.GetObjectOfType<DbGeometry>().Geometry.Point;
         }
 
@@ -40,9 +40,9 @@ namespace Action3D
         /// Returns null when the handle is not a PlanarSketch. Every command passes the result on
         /// without a null check.
         /// </summary>
-        private PlanarSketch GetPlanarSketchByHandle(long hCurve)
+        private PlanarSketch GetPlanarSketchByHandle(long hSketch)
         {
-            McObjectId id = McObjectId.FromHandle(hCurve);
+            McObjectId id = McObjectId.FromHandle(hSketch);
             return id.GetObjectOfType<PlanarSketch>();
         }
 
@@ -72,9 +72,9 @@ namespace Action3D
         /// <summary>
         /// Point counterpart of GetCurve3dFromPlanarSketch. The item must hold point geometry.
         /// </summary>
-        private Point3d GetPoint3dFromPlanarSketch(long hCurve, PlanarSketch plnSketch)
+        private Point3d GetPoint3dFromPlanarSketch(long hPoint, PlanarSketch plnSketch)
         {
-            McObjectId pointId = McObjectId.FromHandle(hCurve);
+            McObjectId pointId = McObjectId.FromHandle(hPoint);
             EntityGeometry ent3d = plnSketch.GetItemGeometry(pointId, false);
             return ent3d.Point;
         }
