@@ -47,18 +47,15 @@ namespace McNet3dCmnObjects
 			// none of these branches, so all three slots keep their defaults.
 			if (value is double)
 			{
-				double tempValue = (double)value;
-				m_doubleValue = tempValue;
+				m_doubleValue = (double)value;
 			}
 			else if (value is int)
 			{
-				int tempValue = (int)value;
-				m_intValue = tempValue;
+				m_intValue = (int)value;
 			}
 			else if (value is bool)
 			{
-				bool tempValue = (bool)value;
-				m_boolValue = tempValue;
+				m_boolValue = (bool)value;
 			}
 			return;
 		}
