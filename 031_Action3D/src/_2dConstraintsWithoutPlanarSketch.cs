@@ -2254,8 +2254,7 @@ namespace Action3D
             // interval. This works for any Curve3d type.
             Interval interval14 = curve14.GetInterval();
             Point3d pnt21 = curve14.EvalPoint(interval14.Lower);
-            bool res = (GetCurveByHandle(hObj21) as LineSeg3d).IsOn(pnt21);
-            fixEq = res;
+            fixEq = (GetCurveByHandle(hObj21) as LineSeg3d).IsOn(pnt21);
             ret = fixEq & ret;
             transformableObj14Id = McObjectId.FromHandle(hObj21);
             transformableEntity14 = transformableObj14Id.GetObjectOfType<McDbEntity>();
