@@ -557,8 +557,7 @@ namespace McConnection
                     {                                                           //  в которую будем вставлять
                         PrepareEditedCellValue(rowIndex, colIndex);
 
-                        string tmpStr = str.Substring(0, indTab);
-                        row.Cells[colIndex].Value = tmpStr;
+                        row.Cells[colIndex].Value = str.Substring(0, indTab);
 
                         FormatCellValue(rowIndex, colIndex);
 
@@ -574,8 +573,7 @@ namespace McConnection
 
                         PrepareEditedCellValue(rowIndex, colIndex);
 
-                        string tmpStr = str.Substring(0, indCarRet);
-                        row.Cells[colIndex].Value = tmpStr;
+                        row.Cells[colIndex].Value = str.Substring(0, indCarRet);
 
                         FormatCellValue(rowIndex, colIndex);
 
