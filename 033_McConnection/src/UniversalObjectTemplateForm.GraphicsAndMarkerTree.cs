@@ -347,21 +347,21 @@ namespace McConnection
                     // is being edited.
                     double dScale = 1.0 / dCurSheleScale;
                     int iDbClassFilter = m_hsetDbTemplateTypes.FirstOrDefault();
-                    if (iDbClassFilter != 822 && m_hsetDbTemplateTypes.Count > 1)
+                    if (iDbClassFilter != DataTypeEquipment && m_hsetDbTemplateTypes.Count > 1)
                     {
                         foreach (McDynPropObject2 dynObject2 in listObjects)
                         {
                             // *** Проверяем объект создаваемых объектов - необходимо ли масштабирование подписи
                             if (dynObject2 is McEquipmentObj2)
                             {
-                                iDbClassFilter = 822;
+                                iDbClassFilter = DataTypeEquipment;
                                 break;
                             }
                         }
                     }
                     switch (iDbClassFilter)
                     {
-                        case 822:
+                        case DataTypeEquipment:
                             {
                                 dScale = dCurMeasureScale;
                                 break;

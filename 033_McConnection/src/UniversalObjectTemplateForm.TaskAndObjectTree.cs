@@ -789,17 +789,17 @@ namespace McConnection
                     TreeNode nodeType = new TreeNode();
                     // 820, 821 and 822 are the class filters for connectors, pipelines and
                     // equipment. The second loop must test the same three values.
-                    if (820 == iType)      // Соединитель
+                    if (DataTypeConnect == iType)      // Соединитель
                     {
                         nodeConnectors = nodeType;
                         nodeType.Text = McConnection.Properties.Resources.IDS_CONNECTORS;
                     }
-                    else if (821 == iType)     // Трубопровод
+                    else if (DataTypeTrace == iType)     // Трубопровод
                     {
                         nodeTraces = nodeType;
                         nodeType.Text = McConnection.Properties.Resources.IDS_TRACES;
                     }
-                    else if (822 == iType) // Оборудование
+                    else if (DataTypeEquipment == iType) // Оборудование
                     {
                         nodeEquipments = nodeType;
                         nodeType.Text = McConnection.Properties.Resources.IDS_EQUIPMENT;
@@ -823,15 +823,15 @@ namespace McConnection
             {
                 int iType = obj.GetDefaultClassFilter(); // определить тип
                 TreeNode nodeType = null;
-                if (820 == iType)      // Соединитель
+                if (DataTypeConnect == iType)      // Соединитель
                 {
                     nodeType = nodeConnectors;
                 }
-                else if (821 == iType)     // Трубопровод
+                else if (DataTypeTrace == iType)     // Трубопровод
                 {
                     nodeType = nodeTraces;
                 }
-                else if (822 == iType) // Оборудование
+                else if (DataTypeEquipment == iType) // Оборудование
                 {
                     nodeType = nodeEquipments;
                 }

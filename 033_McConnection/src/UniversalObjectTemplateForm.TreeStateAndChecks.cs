@@ -236,11 +236,11 @@ namespace McConnection {
 					int nTab = GetParentTagInt32(node); // if exists
 					// 820, 821 and 822 are tab tags of the nearest int-tagged ancestor and drive
 					// the con, trace and equip counts.
-					if (820 == nTab) {
+					if (DataTypeConnect == nTab) {
 						++nConCheckedCount;
-					} else if (822 == nTab) {
+					} else if (DataTypeEquipment == nTab) {
 						++nEquipCheckedCount;
-					} else if (821 == nTab) {
+					} else if (DataTypeTrace == nTab) {
 						++nTraceCheckedCount;
 					}
 				}
