@@ -199,7 +199,7 @@ namespace McConnection
                 nodeEquipments.Text = Resources.IDS_EQUIPMENT;
                 nodeEquipments.Name = m_sKeyGroupEquipment;
                 nodeEquipments.Tag = -1;
-                nodeEquipments.SelectedImageIndex = nodeEquipments.ImageIndex = McDynPropObject2.GetObjectImageIndex(822);
+                nodeEquipments.SelectedImageIndex = nodeEquipments.ImageIndex = McDynPropObject2.GetObjectImageIndex(DynPropTypes.DYNPROP_EQUIPMENT);
                 nodeNetwork.Nodes.Add(nodeEquipments);
                 AddObjectsNodes(objMgrTop, nodeEquipments, QueryNetObjects.AllEquipment, m_sKeyEquipment);
 
@@ -207,7 +207,7 @@ namespace McConnection
                 nodeTrace.Text = Resources.IDS_TRACES;
                 nodeTrace.Name = m_sKeyGroupTrace;
                 nodeTrace.Tag = -1;
-                nodeTrace.SelectedImageIndex = nodeTrace.ImageIndex = McDynPropObject2.GetObjectImageIndex(821);
+                nodeTrace.SelectedImageIndex = nodeTrace.ImageIndex = McDynPropObject2.GetObjectImageIndex(DynPropTypes.DYNPROP_TRACE);
                 nodeNetwork.Nodes.Add(nodeTrace);
                 AddObjectsNodes(objMgrTop, nodeTrace, QueryNetObjects.AllTraces, m_sKeyTrace);
 
@@ -215,7 +215,7 @@ namespace McConnection
                 nodeConnectors.Text = Resources.IDS_CONNECTORS;
                 nodeConnectors.Name = m_sKeyGroupConnector;
                 nodeConnectors.Tag = -1;
-                nodeConnectors.SelectedImageIndex = nodeConnectors.ImageIndex = McDynPropObject2.GetObjectImageIndex(820);
+                nodeConnectors.SelectedImageIndex = nodeConnectors.ImageIndex = McDynPropObject2.GetObjectImageIndex(DynPropTypes.DYNPROP_CONNECTOR);
                 nodeNetwork.Nodes.Add(nodeConnectors);
                 AddObjectsNodes(objMgrTop, nodeConnectors, QueryNetObjects.AllConnectors, m_sKeyConnector);
 
@@ -252,11 +252,11 @@ namespace McConnection
             switch (queryType)
             {
                 case QueryNetObjects.AllConnectors:
-                    iImage = 820; break;
+                    iImage = DynPropTypes.DYNPROP_CONNECTOR; break;
                 case QueryNetObjects.AllEquipment:
-                    iImage = 822; break;
+                    iImage = DynPropTypes.DYNPROP_EQUIPMENT; break;
                 case QueryNetObjects.AllTraces:
-                    iImage = 821; break;
+                    iImage = DynPropTypes.DYNPROP_TRACE; break;
             }
 
             UInt32 count = 0;
@@ -277,7 +277,7 @@ namespace McConnection
                     if (objInfo.ParentNetId != 0)
                     {
                         nodeObject.SelectedImageIndex = nodeObject.ImageIndex
-                            = McDynPropObject2.GetObjectImageIndex(820);
+                            = McDynPropObject2.GetObjectImageIndex(DynPropTypes.DYNPROP_CONNECTOR);
                         TreeNode objParentNode = null;
                         if (m_mapSessionNetId2Nodes.TryGetValue(objInfo.ParentNetId, out objParentNode))
                         { objParentNode.Nodes.Add(nodeObject); }

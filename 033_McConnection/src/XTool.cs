@@ -100,9 +100,9 @@ namespace McConnection
 
             int [] nSysObjectTypes = new int []
             {
-                820,
-                821,
-                822
+                DynPropTypes.DYNPROP_CONNECTOR,
+                DynPropTypes.DYNPROP_TRACE,
+                DynPropTypes.DYNPROP_EQUIPMENT
             };
 
             int nDbFolderIndex = -1;
@@ -197,9 +197,9 @@ namespace McConnection
 
             int [] nSysObjectTypes = new int []
             {
-                820,
-                821,
-                822
+                DynPropTypes.DYNPROP_CONNECTOR,
+                DynPropTypes.DYNPROP_TRACE,
+                DynPropTypes.DYNPROP_EQUIPMENT
             };
 
             int nDbFolderIndex = -1;
