@@ -597,7 +597,7 @@ namespace Pelvira.Architecture
                     // The slope is clamped to [0, 90] degrees. For example, -5 is stored as 0 and
                     // 120 as 90.
                     if (value.FGE(MaxSlopeAngle)) value = MaxSlopeAngle;
-                    else if (value.FLE(0)) value = 0;
+                    else if (value.FLE(MinSlopeAngle)) value = MinSlopeAngle;
 
                     _slopeAngle = value;
                     OnDynamicPropertyChanged(eventArgs);
