@@ -161,7 +161,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 
                     Rectangle paintTextRect = e.Bounds;
                     // The 3-pixel inset at top and bottom matches the 6 added in OnMeasureItem.
-                    paintTextRect.Y += 3;
+                    paintTextRect.Y += ListBoxItemPadding;
                     paintTextRect.Height -= 6;
                     e.Graphics.DrawString(GetItemText(Items[e.Index]), Font, brush, paintTextRect, StringFormat.GenericDefault);
                 }

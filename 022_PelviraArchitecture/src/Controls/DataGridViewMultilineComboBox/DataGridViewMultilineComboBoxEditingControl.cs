@@ -515,8 +515,8 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             // The text box is inset 3 pixels from the left and 2 from the top, and leaves room for
             // the 16-pixel button plus padding. Example: a 200x40 editor gives a 178x36 text box
             // at (3, 2).
-            int num = 3;
-            Size size = new Size(16 + 2 * num, 2 * (num - 1));
+            int num = TextAreaPadding;
+            Size size = new Size(ButtonWidth + 2 * num, 2 * (num - 1));
             _textBox.Location = new Point(num, num - 1);
             _textBox.Size = Size.Subtract(Size, size);
             base.OnSizeChanged(e);
@@ -533,7 +533,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
         {
             // The width comes from the passed bounds and the position from the current Bounds.
             // This lets OnSizeChanged address the button area of the previous size.
-            return new Rectangle(Bounds.X + bounds.Width - 16, Bounds.Y, 16, bounds.Height);
+            return new Rectangle(Bounds.X + bounds.Width - ButtonWidth, Bounds.Y, ButtonWidth, bounds.Height);
         }
 
         // Token: 0x06000044 RID: 68 RVA: 0x00002A5D File Offset: 0x00000C5D
