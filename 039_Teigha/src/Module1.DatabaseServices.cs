@@ -515,8 +515,7 @@ internal partial class Module1
       // The engine date holds milliseconds since midnight; this splits it into hours, minutes,
       // seconds and milliseconds, with the day count as the TimeSpan days. Example: 3723456 ms
       // gives 1 h, 2 min, 3 s, 456 ms.
-      TimeSpan timeSpan = new TimeSpan((int) uav((OdTimeStamp*) input), num2, (num1 - num2 * 3600000) / 60000, (num1 - num1 / 60000 * 60000) / 1000, num1 - num1 / 1000 * 1000);
-      return timeSpan;
+      return new TimeSpan((int) uav((OdTimeStamp*) input), num2, (num1 - num2 * 3600000) / 60000, (num1 - num1 / 60000 * 60000) / 1000, num1 - num1 / 1000 * 1000);
     }
 
     /// <summary>

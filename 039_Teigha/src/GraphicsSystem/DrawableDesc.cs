@@ -35,8 +35,7 @@ namespace Teigha.GraphicsSystem
       [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       get
       {
-      	 bool ret = (this.nDrawableDescFlags & 1u) != 0;
-         return ret;
+         return (this.nDrawableDescFlags & 1u) != 0;
       }
       [param: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       set
@@ -55,8 +54,7 @@ namespace Teigha.GraphicsSystem
       [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       get
       {
-         bool ret = (this.nDrawableDescFlags & 2u) != 0;
-         return ret;
+         return (this.nDrawableDescFlags & 2u) != 0;
       }
       [param: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       set
@@ -75,8 +73,7 @@ namespace Teigha.GraphicsSystem
       [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       get
       {
-      	bool ret = (this.nDrawableDescFlags & 4u) != 0;
-         return ret;
+         return (this.nDrawableDescFlags & 4u) != 0;
       }
       [param: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       set
@@ -95,8 +92,7 @@ namespace Teigha.GraphicsSystem
       [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       get
       {
-      	 bool ret = (this.nDrawableDescFlags & 8u) != 0;
-         return ret;
+         return (this.nDrawableDescFlags & 8u) != 0;
       }
       [param: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       set
@@ -115,8 +111,7 @@ namespace Teigha.GraphicsSystem
       [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       get
       {
-      	  bool ret = (this.nDrawableDescFlags & 16u) != 0;
-         return ret;
+         return (this.nDrawableDescFlags & 16u) != 0;
       }
       [param: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       set
@@ -135,8 +130,7 @@ namespace Teigha.GraphicsSystem
       [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       get
       {
-      	 bool ret = (this.nDrawableDescFlags & 32u) != 0;
-         return ret;
+         return (this.nDrawableDescFlags & 32u) != 0;
       }
       [param: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
       set

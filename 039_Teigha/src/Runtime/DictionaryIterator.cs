@@ -45,8 +45,7 @@ namespace Teigha.Runtime
       get
       {
         // Builds a fresh entry from the current Key and Value on each read.
-        System.Collections.DictionaryEntry entry = new System.Collections.DictionaryEntry(this.Key, this.Value);
-        return entry;
+        return new System.Collections.DictionaryEntry(this.Key, this.Value);
       }
     }
 
