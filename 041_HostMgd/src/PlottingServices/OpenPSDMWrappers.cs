@@ -1027,8 +1027,7 @@ namespace HostMgd.Publishing {
       get {
         Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
         // A new ObjectId() is returned rather than null because ObjectId is a struct.
-        Teigha.DatabaseServices.ObjectId id = new Teigha.DatabaseServices.ObjectId();
-        return id;
+        return new Teigha.DatabaseServices.ObjectId();
       }
     }
 

@@ -62,8 +62,7 @@ namespace HostMgd.Publishing
             get
             {
                 Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-                ObjectId id = default(ObjectId);
-                return id;
+                return default(ObjectId);
             }
         }
 

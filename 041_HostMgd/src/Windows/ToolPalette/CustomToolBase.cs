@@ -96,8 +96,7 @@ namespace HostMgd.Windows.ToolPalette
             get 
             {
                 API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-                Guid guid = new Guid();
-                return guid;
+                return new Guid();
             }
             set
             {
@@ -232,8 +231,7 @@ namespace HostMgd.Windows.ToolPalette
             get
             {
                 API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-                Guid guid = new Guid();
-                return guid;
+                return new Guid();
             }
             set
             {
@@ -395,8 +393,7 @@ namespace HostMgd.Windows.ToolPalette
             get 
             {
                 API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
-                Guid guid = new Guid();
-                return guid;
+                return new Guid();
             }
         }
 
