@@ -30,7 +30,7 @@ namespace HostMgd.Windows
             {
                 // The flags keep the current position and z-order, so only width and height
                 // change. The 0, 0 coordinates and the zero insert-after handle are ignored.
-                AcadWindow.SetWindowPos(this.GetWnd(), (IntPtr)IntPtr.Zero, 0, 0, value.Width, value.Height, (int)(Flags.SwpNoZOrder | Flags.SwpNoMove));
+                AcadWindow.SetWindowPos(this.GetWnd(), IntPtr.Zero, 0, 0, value.Width, value.Height, (int)(Flags.SwpNoZOrder | Flags.SwpNoMove));
             }
         }
         public virtual bool Visible
