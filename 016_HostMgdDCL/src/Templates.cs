@@ -39,9 +39,7 @@ namespace HostMgd.DCL
             var fe_factory = new FrameworkElementFactory(typeof(DistributedPanel));
             fe_factory.SetValue(DistributedPanel.OrientationProperty, orient);
 
-            ItemsPanelTemplate template = new ItemsPanelTemplate(fe_factory);
-
-            return template;
+            return new ItemsPanelTemplate(fe_factory);
         }
 
         public static Style Style(string name)
