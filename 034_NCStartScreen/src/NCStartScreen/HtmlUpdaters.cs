@@ -282,8 +282,7 @@ namespace NCStartScreen
         private static string getScriptToUpdateSplashMainAppInfo(SplashHtmlUpdaterData udata, out SplashHtmlUpdaterData newudata)
         {
             newudata = udata;
-            string js = "";
-            return js;
+            return "";
         }
 
         private static SplashHtmlUpdaterData updateSplashUserInfo(HtmlEditor htmledit, SplashHtmlUpdaterData udata) 
