@@ -1269,8 +1269,7 @@ namespace PeldeNor
             // The crop covers the full size of the source, e.g. 0,0 to 16,16 for a 16x16 icon, so
             // no pixels are removed; the result is a CroppedBitmap that wraps the converted
             // source.
-            var cropped_source = new CroppedBitmap(source, new Int32Rect(0, 0, source.PixelWidth, source.PixelHeight));
-            return cropped_source;
+            return new CroppedBitmap(source, new Int32Rect(0, 0, source.PixelWidth, source.PixelHeight));
         }
     }
 

@@ -517,8 +517,7 @@ namespace PeldeNor.wpfUI.Controls
                     }
 
                     // SortedDictionary<int, KeyFrameVisual> m_KeyFramesVisualDict : KeyFrameVisual.KeyFrameViewModel.KeyFrameIndex<int>
-                    KeyFrameVisual keyFrameVisual = m_KeyFramesVisualDict.ElementAt(iKeyFrameIndex).Value;
-                    return keyFrameVisual;
+                    return m_KeyFramesVisualDict.ElementAt(iKeyFrameIndex).Value;
                 }
 
                 iStartVisualKey += iKeyFramesVisualCount;
