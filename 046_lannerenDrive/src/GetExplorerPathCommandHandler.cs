@@ -23,8 +23,7 @@ namespace lanneren.Drive
       // Here the lookup itself runs on the thread pool, unlike in the other lookup handlers.
       return Task.Run(() =>
       {
-        var result = _driveItemsManager.GetExplorerPath(command.ProjectGuid, command.VirtualPath);
-        return result;
+        return _driveItemsManager.GetExplorerPath(command.ProjectGuid, command.VirtualPath);
       });
     }
   }
