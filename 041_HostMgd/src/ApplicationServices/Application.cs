@@ -537,11 +537,10 @@ namespace HostMgd.ApplicationServices
 			}
 			// WPF coordinates are device-independent doubles. They are truncated toward zero to
 			// ints, so fractional positions lose their fraction.
-			int num = (int)restoreBounds.X;
-			int num2 = (int)restoreBounds.Y;
-			int num3 = (int)restoreBounds.Width;
-			int num4 = (int)restoreBounds.Height;
-			int height = num4; int width = num3; int top = num2; int left = num;
+			int left = (int)restoreBounds.X;
+			int top = (int)restoreBounds.Y;
+			int width = (int)restoreBounds.Width;
+			int height = (int)restoreBounds.Height;
 			configurationSection.WriteProperty("Bounds", left.ToString() + " " + top.ToString() + " " + width.ToString() + " " + height.ToString());
 		}
 
