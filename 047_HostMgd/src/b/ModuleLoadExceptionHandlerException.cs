@@ -47,8 +47,7 @@ namespace b
         public override string ToString()
         {
             object[] args = new object[4];
-            Type type = base.GetType();
-            args[0] = type;
+            args[0] = base.GetType();
             String localMessage;
             if (base.Message != null)
             {
@@ -59,10 +58,8 @@ namespace b
                 localMessage = "";
             }
             args[1] = localMessage;
-            string str2 = (base.InnerException == null) ? "" : base.InnerException.ToString();
-            args[2] = str2;
-            string str3 = (this.NestedException == null) ? "" : this.NestedException.ToString();
-            args[3] = str3;
+            args[2] = (base.InnerException == null) ? "" : base.InnerException.ToString();
+            args[3] = (this.NestedException == null) ? "" : this.NestedException.ToString();
             return string.Format(formatString, args);
         }
 
