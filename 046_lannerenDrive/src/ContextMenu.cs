@@ -155,13 +155,13 @@ namespace lanneren.Drive
 				e.Cancel = true;
 				Timer fadeOutTimer = new Timer
 				{
-					Interval = 5
+					Interval = Animation._interval
 				};
 				fadeOutTimer.Tick += (ss, ee) =>
 				{
 					if (Opacity > 0)
 					{
-						Opacity -= 0.08;
+						Opacity -= Animation._opacityDelta;
 						Location = new Point(Location.X, Location.Y + 2);
 					}
 					else
@@ -1166,13 +1166,13 @@ namespace lanneren.Drive
 			// exactly there.
 			_animator = new Timer
 			{
-				Interval = 5
+				Interval = Animation._interval
 			};
 			_animator.Tick += (ss, ee) =>
 			{
 				if (Opacity < 1)
 				{
-					Opacity += 0.08;
+					Opacity += Animation._opacityDelta;
 					switch (TaskBarHelper.GetTaskBarDock())
 					{
 						case TaskBarDock.Left:
@@ -1273,7 +1273,7 @@ namespace lanneren.Drive
 			DisposeNotificationsTimer();
 			_animator = new Timer
 			{
-				Interval = 5
+				Interval = Animation._interval
 			};
 			_animator.Tick += (ss, ee) =>
 			{
@@ -1281,7 +1281,7 @@ namespace lanneren.Drive
 				// the taskbar.
 				if (Opacity > 0)
 				{
-					Opacity -= 0.08;
+					Opacity -= Animation._opacityDelta;
 					switch (TaskBarHelper.GetTaskBarDock())
 					{
 						case TaskBarDock.Left:

@@ -579,12 +579,12 @@ namespace lanneren.Drive
                     break;
             }
 
-            _animator = new System.Windows.Forms.Timer { Interval = 5 };
+            _animator = new System.Windows.Forms.Timer { Interval = Animation._interval };
             _animator.Tick += (ss, ee) =>
             {
                 if (Opacity < 1)
                 {
-                    Opacity += 0.08;
+                    Opacity += Animation._opacityDelta;
 
                     switch (TaskBarHelper.GetTaskBarDock())
                     {

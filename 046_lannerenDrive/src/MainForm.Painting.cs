@@ -28,7 +28,7 @@ namespace lanneren.Drive
             // stack animations. The field is cleared only after the window hides, which lets the
             // next call start a new fade.
             if (_isBlockFadeOut || _animator != null) return;
-            _animator = new Timer { Interval = 5 };
+            _animator = new Timer { Interval = Animation._interval };
             _animator.Tick += (ss, ee) =>
             {
                 if (Opacity > 0)
@@ -36,7 +36,7 @@ namespace lanneren.Drive
                     // Starting fully opaque, about 13 ticks of 0.08 reach zero, since Form clamps
                     // Opacity to the 0..1 range. At 2 px a tick, the window slides about 26 px
                     // toward the taskbar edge.
-                    Opacity -= 0.08;
+                    Opacity -= Animation._opacityDelta;
                     // The dock side is read on every tick, so the slide direction follows the
                     // taskbar even mid-fade.
                     switch (TaskBarHelper.GetTaskBarDock())

@@ -169,12 +169,12 @@ namespace lanneren.Drive
 
             // Each tick adds 0.08 opacity and moves 2 px. From 0, opacity reaches 1 after about 13
             // ticks and about 26 px, and the final snap covers the rest of the 28.
-            _animator = new System.Windows.Forms.Timer() { Interval = 5 };
+            _animator = new System.Windows.Forms.Timer() { Interval = Animation._interval };
             _animator.Tick += (ss, ee) =>
             {
                 if (Opacity < 1)
                 {
-                    Opacity = Opacity + 0.08;
+                    Opacity = Opacity + Animation._opacityDelta;
                     if (_leftSide)
                         Location = new Point(Location.X - 2, Location.Y);
                     else
@@ -305,12 +305,12 @@ namespace lanneren.Drive
 
             // Mirror of the fade-in: each tick removes 0.08 opacity and moves 2 px back toward the
             // menu, then the form closes.
-            _animator = new System.Windows.Forms.Timer() { Interval = 5 };
+            _animator = new System.Windows.Forms.Timer() { Interval = Animation._interval };
             _animator.Tick += (ss, ee) =>
             {
                 if (Opacity > 0)
                 {
-                    Opacity = Opacity - 0.08;
+                    Opacity = Opacity - Animation._opacityDelta;
                     if (_leftSide)
                         Location = new Point(Location.X + 2, Location.Y);
                     else
