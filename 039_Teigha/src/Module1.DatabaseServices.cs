@@ -36,7 +36,7 @@ internal partial class Module1
     {
       // Allocates a normal GCHandle with no target yet and stores it in the native slot; the
       // matching Set call fills the target and the Release call must free it, or the handle leaks.
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -121,7 +121,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static HostAppServicesHandleRef* AllocateHostAppServicesHandle(HostAppServicesHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -174,7 +174,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayerStateManagerHandleRef* AllocateLayerStateManagerHandle(LayerStateManagerHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -219,7 +219,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static EventHandlerHandleRef* AllocateEventHandlerHandle(EventHandlerHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -258,7 +258,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static PlotStyleTableEventHandleRef* AllocatePlotStyleTableChangedHandle(PlotStyleTableEventHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -297,7 +297,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutCopiedHandleRef* AllocateLayoutCopiedHandle(LayoutCopiedHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -336,7 +336,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutRenamedHandleRef* AllocateLayoutRenamedHandle(LayoutRenamedHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -375,7 +375,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutEventHandleRef* AllocateLayoutEventHandle(LayoutEventHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -406,7 +406,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutManagerHandleRef* AllocateLayoutManagerHandle(LayoutManagerHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -465,7 +465,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LightTraitsHandleRef* AllocateLightTraitsHandle(LightTraitsHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -678,7 +678,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static StreamBufHandleRef* AllocateStreamBufHandle(StreamBufHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }
@@ -721,7 +721,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static SubEntityTraitsHandleRef* AllocateSubEntityTraitsHandle(SubEntityTraitsHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) handle = (long) intPtr.ToPointer();
       return handle;
     }

@@ -45,7 +45,7 @@ internal partial class Module1 {
         // The high byte decides how the low byte is read. Only when the high byte equals 2 is the
         // low byte returned as the alpha; any other high byte yields 255. For example, 0x02000080
         // gives 128 and 0x01000080 gives 255.
-        return (byte)((byte)(num >> 24) != 2 ? byte.MaxValue : (byte)num);
+        return (byte)(num >> 24) != 2 ? byte.MaxValue : (byte)num;
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ internal partial class Module1 {
     internal static unsafe auy* AllocateManagedSubentityHandle(auy* self) {
         // The handle is allocated with no target and filled in later by the matching Set call. A
         // normal handle keeps its target reachable until it is freed.
-        IntPtr num = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr num = (IntPtr)GCHandle.Alloc(null);
         *(long*)self = (long)num;
         return self;
     }
@@ -130,7 +130,7 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static unsafe avc* AllocateManagedTransformHandle(avc* self) {
-        IntPtr num = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr num = (IntPtr)GCHandle.Alloc(null);
         *(long*)self = (long)num;
         return self;
     }
@@ -174,7 +174,7 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static unsafe avg* AllocateManagedPaperHandle(avg* self) {
-        IntPtr num = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr num = (IntPtr)GCHandle.Alloc(null);
         *(long*)self = (long)num;
         return self;
     }
@@ -581,7 +581,7 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static unsafe avy* AllocateModuleErrorHandle(avy* self) {
-        IntPtr num = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr num = (IntPtr)GCHandle.Alloc(null);
         *(long*)self = (long)num;
         return self;
     }

@@ -323,7 +323,7 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe MethodInfoRoot* AllocNullMethodHandle(MethodInfoRoot* root) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return root;
 	}
 
@@ -362,7 +362,7 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe TypeRoot* AllocNullTypeHandle(TypeRoot* root) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return root;
 	}
 
@@ -401,7 +401,7 @@ internal partial class Module1 {
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
 	internal static unsafe AssemblyRoot* AllocNullAssemblyHandle(AssemblyRoot* root) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return root;
 	}
 
@@ -591,7 +591,7 @@ internal partial class Module1 {
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
 	internal static unsafe HashtableRoot* AllocNullHashtableHandle(HashtableRoot* root) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return root;
 	}
 
@@ -910,7 +910,7 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe AuditInfoRoot* AllocNullAuditHandle(AuditInfoRoot* root) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return root;
 	}
 
@@ -973,7 +973,7 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe DatabaseEventRoot* AllocNullDatabaseEventHandle(DatabaseEventRoot* root) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return root;
 	}
 
