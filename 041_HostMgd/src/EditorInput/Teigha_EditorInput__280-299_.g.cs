@@ -424,7 +424,7 @@ namespace HostMgd.EditorInput {
     }
 
     public class Camera : Teigha.DatabaseServices.Entity {
-        internal Camera() : base((System.IntPtr)System.IntPtr.Zero, true) { }
+        internal Camera() : base(System.IntPtr.Zero, true) { }
 
         #region 公共成员
 
