@@ -789,7 +789,7 @@ internal partial class Module1
       // The manager is removed as a database reactor before its registration is dropped, so no
       // reactor callback reaches a manager that is no longer registered.
       sly(database, (OdDbDatabaseReactor*) manager);
-      TransactionManager.RemoveTransactionManager((OdDbDatabase*) database);
+      TransactionManager.RemoveTransactionManager(database);
     }
 
     internal unsafe static void DestroyListHead(std.ListHead* head) => ofq(head);
