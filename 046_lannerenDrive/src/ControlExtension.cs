@@ -22,7 +22,7 @@ namespace lanneren.Drive
     public static void InvokeIfRequired(this Control control, Action action)
     {
       if (control.InvokeRequired)
-        control.Invoke((Delegate) action);
+        control.Invoke(action);
       else
         action();
     }
@@ -105,19 +105,19 @@ namespace lanneren.Drive
       // image is set here and no tick sets one either, though the timer still runs. Frame _01 is
       // shown at once, so the first tick moves on to _02.
       if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
-        c.ReplaceImage((Image) Resources.spinner24_01);
+        c.ReplaceImage(Resources.spinner24_01);
       else if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
-        c.ReplaceImage((Image) Resources.spinner30_01);
+        c.ReplaceImage(Resources.spinner30_01);
       else if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
-        c.ReplaceImage((Image) Resources.spinner36_01);
+        c.ReplaceImage(Resources.spinner36_01);
       else if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
-        c.ReplaceImage((Image) Resources.spinner42_01);
+        c.ReplaceImage(Resources.spinner42_01);
       // This is the Windows Forms timer, so Tick runs on the thread that created it. RunSpinner
       // therefore has to be called on the interface thread, and the tick handler can call
       // ReplaceImage without Invoke. At the default 21 ms, a 24-frame set turns once in about 24 ×
       // 21 = 504 ms and a 36-frame set in 36 × 21 = 756 ms. It is slower when the timer cannot
       // keep the interval.
-      Timer t = new Timer() { Interval = interval, Tag = (object) 0 };
+      Timer t = new Timer() { Interval = interval, Tag = 0 };
       t.Tick += (EventHandler) ((s, e) =>
       {
         // The frame counter lives boxed in the timer's own Tag, starting at 0 from the
@@ -138,7 +138,7 @@ namespace lanneren.Drive
         }
         else if ((((double) DisplayHelper.ScaleFactor <= 1.25 || (double) DisplayHelper.ScaleFactor >= 1.51 ? 0 : 1) | ((double) DisplayHelper.ScaleFactor <= 1.5 || (double) DisplayHelper.ScaleFactor >= 1.76 ? 0 : 1)) != 0 && timerTag > 35)
           timerTag = 0;
-        t.Tag = (object) timerTag;
+        t.Tag = timerTag;
         // Counter value n shows resource frame n + 1, so case 0 shows _01 and case 35 shows _36.
         // Within each case the band tests run in the same order as in RunSpinner, and the first
         // match wins. A scale outside every band leaves the current image in place.
@@ -149,528 +149,528 @@ namespace lanneren.Drive
           case 0:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_01);
+              c.ReplaceImage(Resources.spinner24_01);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_01);
+              c.ReplaceImage(Resources.spinner30_01);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_01);
+              c.ReplaceImage(Resources.spinner36_01);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_01);
+              c.ReplaceImage(Resources.spinner42_01);
               break;
             }
             break;
           case 1:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_02);
+              c.ReplaceImage(Resources.spinner24_02);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_02);
+              c.ReplaceImage(Resources.spinner30_02);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_02);
+              c.ReplaceImage(Resources.spinner36_02);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_02);
+              c.ReplaceImage(Resources.spinner42_02);
               break;
             }
             break;
           case 2:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_03);
+              c.ReplaceImage(Resources.spinner24_03);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_03);
+              c.ReplaceImage(Resources.spinner30_03);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_03);
+              c.ReplaceImage(Resources.spinner36_03);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_03);
+              c.ReplaceImage(Resources.spinner42_03);
               break;
             }
             break;
           case 3:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_04);
+              c.ReplaceImage(Resources.spinner24_04);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_04);
+              c.ReplaceImage(Resources.spinner30_04);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_04);
+              c.ReplaceImage(Resources.spinner36_04);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_04);
+              c.ReplaceImage(Resources.spinner42_04);
               break;
             }
             break;
           case 4:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_05);
+              c.ReplaceImage(Resources.spinner24_05);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_05);
+              c.ReplaceImage(Resources.spinner30_05);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_05);
+              c.ReplaceImage(Resources.spinner36_05);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_05);
+              c.ReplaceImage(Resources.spinner42_05);
               break;
             }
             break;
           case 5:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_06);
+              c.ReplaceImage(Resources.spinner24_06);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_06);
+              c.ReplaceImage(Resources.spinner30_06);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_06);
+              c.ReplaceImage(Resources.spinner36_06);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_06);
+              c.ReplaceImage(Resources.spinner42_06);
               break;
             }
             break;
           case 6:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_07);
+              c.ReplaceImage(Resources.spinner24_07);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_07);
+              c.ReplaceImage(Resources.spinner30_07);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_07);
+              c.ReplaceImage(Resources.spinner36_07);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_07);
+              c.ReplaceImage(Resources.spinner42_07);
               break;
             }
             break;
           case 7:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_08);
+              c.ReplaceImage(Resources.spinner24_08);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_08);
+              c.ReplaceImage(Resources.spinner30_08);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_08);
+              c.ReplaceImage(Resources.spinner36_08);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_08);
+              c.ReplaceImage(Resources.spinner42_08);
               break;
             }
             break;
           case 8:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_09);
+              c.ReplaceImage(Resources.spinner24_09);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_09);
+              c.ReplaceImage(Resources.spinner30_09);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_09);
+              c.ReplaceImage(Resources.spinner36_09);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_09);
+              c.ReplaceImage(Resources.spinner42_09);
               break;
             }
             break;
           case 9:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_10);
+              c.ReplaceImage(Resources.spinner24_10);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_10);
+              c.ReplaceImage(Resources.spinner30_10);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_10);
+              c.ReplaceImage(Resources.spinner36_10);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_10);
+              c.ReplaceImage(Resources.spinner42_10);
               break;
             }
             break;
           case 10:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_11);
+              c.ReplaceImage(Resources.spinner24_11);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_11);
+              c.ReplaceImage(Resources.spinner30_11);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_11);
+              c.ReplaceImage(Resources.spinner36_11);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_11);
+              c.ReplaceImage(Resources.spinner42_11);
               break;
             }
             break;
           case 11:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_12);
+              c.ReplaceImage(Resources.spinner24_12);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_12);
+              c.ReplaceImage(Resources.spinner30_12);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_12);
+              c.ReplaceImage(Resources.spinner36_12);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_12);
+              c.ReplaceImage(Resources.spinner42_12);
               break;
             }
             break;
           case 12:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_13);
+              c.ReplaceImage(Resources.spinner24_13);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_13);
+              c.ReplaceImage(Resources.spinner30_13);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_13);
+              c.ReplaceImage(Resources.spinner36_13);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_13);
+              c.ReplaceImage(Resources.spinner42_13);
               break;
             }
             break;
           case 13:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_14);
+              c.ReplaceImage(Resources.spinner24_14);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_14);
+              c.ReplaceImage(Resources.spinner30_14);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_14);
+              c.ReplaceImage(Resources.spinner36_14);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_14);
+              c.ReplaceImage(Resources.spinner42_14);
               break;
             }
             break;
           case 14:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_15);
+              c.ReplaceImage(Resources.spinner24_15);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_15);
+              c.ReplaceImage(Resources.spinner30_15);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_15);
+              c.ReplaceImage(Resources.spinner36_15);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_15);
+              c.ReplaceImage(Resources.spinner42_15);
               break;
             }
             break;
           case 15:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_16);
+              c.ReplaceImage(Resources.spinner24_16);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_16);
+              c.ReplaceImage(Resources.spinner30_16);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_16);
+              c.ReplaceImage(Resources.spinner36_16);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_16);
+              c.ReplaceImage(Resources.spinner42_16);
               break;
             }
             break;
           case 16:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_17);
+              c.ReplaceImage(Resources.spinner24_17);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_17);
+              c.ReplaceImage(Resources.spinner30_17);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_17);
+              c.ReplaceImage(Resources.spinner36_17);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_17);
+              c.ReplaceImage(Resources.spinner42_17);
               break;
             }
             break;
           case 17:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_18);
+              c.ReplaceImage(Resources.spinner24_18);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_18);
+              c.ReplaceImage(Resources.spinner30_18);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_18);
+              c.ReplaceImage(Resources.spinner36_18);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_18);
+              c.ReplaceImage(Resources.spinner42_18);
               break;
             }
             break;
           case 18:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_19);
+              c.ReplaceImage(Resources.spinner24_19);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_19);
+              c.ReplaceImage(Resources.spinner30_19);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_19);
+              c.ReplaceImage(Resources.spinner36_19);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_19);
+              c.ReplaceImage(Resources.spinner42_19);
               break;
             }
             break;
           case 19:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_20);
+              c.ReplaceImage(Resources.spinner24_20);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_20);
+              c.ReplaceImage(Resources.spinner30_20);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_20);
+              c.ReplaceImage(Resources.spinner36_20);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_20);
+              c.ReplaceImage(Resources.spinner42_20);
               break;
             }
             break;
           case 20:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_21);
+              c.ReplaceImage(Resources.spinner24_21);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_21);
+              c.ReplaceImage(Resources.spinner30_21);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_21);
+              c.ReplaceImage(Resources.spinner36_21);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_21);
+              c.ReplaceImage(Resources.spinner42_21);
               break;
             }
             break;
           case 21:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_22);
+              c.ReplaceImage(Resources.spinner24_22);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_22);
+              c.ReplaceImage(Resources.spinner30_22);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_22);
+              c.ReplaceImage(Resources.spinner36_22);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_22);
+              c.ReplaceImage(Resources.spinner42_22);
               break;
             }
             break;
           case 22:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_23);
+              c.ReplaceImage(Resources.spinner24_23);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_23);
+              c.ReplaceImage(Resources.spinner30_23);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_23);
+              c.ReplaceImage(Resources.spinner36_23);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_23);
+              c.ReplaceImage(Resources.spinner42_23);
               break;
             }
             break;
           case 23:
             if ((double) DisplayHelper.ScaleFactor > 0.0 && (double) DisplayHelper.ScaleFactor < 1.1)
             {
-              c.ReplaceImage((Image) Resources.spinner24_24);
+              c.ReplaceImage(Resources.spinner24_24);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.0 && (double) DisplayHelper.ScaleFactor < 1.26)
             {
-              c.ReplaceImage((Image) Resources.spinner30_24);
+              c.ReplaceImage(Resources.spinner30_24);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_24);
+              c.ReplaceImage(Resources.spinner36_24);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_24);
+              c.ReplaceImage(Resources.spinner42_24);
               break;
             }
             break;
@@ -679,144 +679,144 @@ namespace lanneren.Drive
           case 24:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_25);
+              c.ReplaceImage(Resources.spinner36_25);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_25);
+              c.ReplaceImage(Resources.spinner42_25);
               break;
             }
             break;
           case 25:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_26);
+              c.ReplaceImage(Resources.spinner36_26);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_26);
+              c.ReplaceImage(Resources.spinner42_26);
               break;
             }
             break;
           case 26:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_27);
+              c.ReplaceImage(Resources.spinner36_27);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_27);
+              c.ReplaceImage(Resources.spinner42_27);
               break;
             }
             break;
           case 27:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_28);
+              c.ReplaceImage(Resources.spinner36_28);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_28);
+              c.ReplaceImage(Resources.spinner42_28);
               break;
             }
             break;
           case 28:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_29);
+              c.ReplaceImage(Resources.spinner36_29);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_29);
+              c.ReplaceImage(Resources.spinner42_29);
               break;
             }
             break;
           case 29:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_30);
+              c.ReplaceImage(Resources.spinner36_30);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_30);
+              c.ReplaceImage(Resources.spinner42_30);
               break;
             }
             break;
           case 30:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_31);
+              c.ReplaceImage(Resources.spinner36_31);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_31);
+              c.ReplaceImage(Resources.spinner42_31);
               break;
             }
             break;
           case 31:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_32);
+              c.ReplaceImage(Resources.spinner36_32);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_32);
+              c.ReplaceImage(Resources.spinner42_32);
               break;
             }
             break;
           case 32:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_33);
+              c.ReplaceImage(Resources.spinner36_33);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_33);
+              c.ReplaceImage(Resources.spinner42_33);
               break;
             }
             break;
           case 33:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_34);
+              c.ReplaceImage(Resources.spinner36_34);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_34);
+              c.ReplaceImage(Resources.spinner42_34);
               break;
             }
             break;
           case 34:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_35);
+              c.ReplaceImage(Resources.spinner36_35);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_35);
+              c.ReplaceImage(Resources.spinner42_35);
               break;
             }
             break;
           case 35:
             if ((double) DisplayHelper.ScaleFactor > 1.25 && (double) DisplayHelper.ScaleFactor < 1.51)
             {
-              c.ReplaceImage((Image) Resources.spinner36_36);
+              c.ReplaceImage(Resources.spinner36_36);
               break;
             }
             if ((double) DisplayHelper.ScaleFactor > 1.5 && (double) DisplayHelper.ScaleFactor < 1.76)
             {
-              c.ReplaceImage((Image) Resources.spinner42_36);
+              c.ReplaceImage(Resources.spinner42_36);
               break;
             }
             break;
@@ -829,7 +829,7 @@ namespace lanneren.Drive
       // finds it only there. A second RunSpinner on the same control overwrites this Tag. The
       // earlier timer keeps running but StopSpinner can no longer reach it, so a control has at
       // most one stoppable spinner at a time.
-      c.Tag = (object) t;
+      c.Tag = t;
       // Stops the timer when the control is disposed, so no later tick swaps images on a disposed
       // control. Each RunSpinner call adds another handler. After the first one has run, the rest
       // find Tag cleared and return.
@@ -848,7 +848,7 @@ namespace lanneren.Drive
       // Tag is cleared before the timer is stopped. A second call, such as the Disposed handler
       // after an explicit stop, then sees no timer and returns. The last frame stays on the
       // control; nothing here removes or disposes its image.
-      c.Tag = (object) null;
+      c.Tag = null;
       timer.Stop();
       timer.Dispose();
     }
