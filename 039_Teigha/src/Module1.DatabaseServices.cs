@@ -99,7 +99,7 @@ internal partial class Module1
       // and the earlier object becomes unreachable from it.
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -156,7 +156,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -201,7 +201,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -240,7 +240,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -279,7 +279,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -318,7 +318,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -357,7 +357,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -388,7 +388,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -443,7 +443,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -542,7 +542,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -558,7 +558,7 @@ internal partial class Module1
     {
       nkt(fragment);
       if (((int) flags & 1) != 0)
-        @delete((void*) fragment, 280UL);
+        @delete(fragment, 280UL);
       return fragment;
     }
 
@@ -658,7 +658,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -699,7 +699,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 
@@ -904,7 +904,7 @@ internal partial class Module1
     {
       IntPtr intPtr1 = new IntPtr(*(long*) handle);
       GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = (object) t;
+      gcHandle1.Target = t;
       return handle;
     }
 

@@ -141,9 +141,9 @@ internal partial class Module1 {
     internal static unsafe void* DeleteXrefSubentPath(OdDbXrefFullSubentPath* self, uint flags) {
         pmj(self);
         if ((flags & 1u) != 0u) {
-            delete((void*)(self), 32ul);
+            delete(self, 32ul);
         }
-        return (void*)(self);
+        return self;
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.LayoutPaperPE GetManagedPaperPE(avg* self) {
@@ -245,9 +245,9 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     internal unsafe static ValueType GetInitStateValue() {
         // If no handle has been stored, null is returned instead of an empty GCHandle.
-        if ((void*)iwd != default(void*)) {
-            IntPtr ptr = new IntPtr((void*)iwd);
-            return (ValueType)GCHandle.FromIntPtr(ptr);
+        if (iwd != default(void*)) {
+            IntPtr ptr = new IntPtr(iwd);
+            return GCHandle.FromIntPtr(ptr);
         }
         return null;
     }
@@ -277,7 +277,7 @@ internal partial class Module1 {
         // The first entry creates the lock object and restarts the nesting count. After that, iwe
         // counts nested entries.
         if (HasInitState() == false) {
-            SetInitStateValue((object)new object());
+            SetInitStateValue(new object());
             iwe = 0;
         }
         iwe++;
@@ -411,7 +411,7 @@ internal partial class Module1 {
         bool flag;
         // Startup counts as pending when puo holds and iwn is unset, or when pup holds, iwt is
         // unset and the native startup state is still 0.
-        if ((puo() && iwn == false) || (pup() && iwt == false && (int)__scrt_current_native_startup_state == 0)) {
+        if ((puo() && iwn == false) || (pup() && iwt == false && __scrt_current_native_startup_state == 0)) {
             flag = true;
         }
         else {
@@ -481,7 +481,7 @@ internal partial class Module1 {
     internal static void OnProcessExit(object sender, EventArgs e) {
         // Nothing runs unless iwp is nonzero. The Exchange lets only the first caller through
         // until ResetExitGuard sets iwg back to 0.
-        if ((int)iwp != 0) {
+        if (iwp != 0) {
             if (Interlocked.Exchange(ref iwg, 1) == 0) {
                 // The decrement happens before the app-exit callback, and pvj runs only when this
                 // call drops iwo to 0.

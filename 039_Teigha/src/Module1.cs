@@ -167,7 +167,7 @@ internal partial class Module1 {
 		if (s_pMgdEngine != null) {
 			MgdEngineHolder* engine = s_pMgdEngine;
 			DestroyMgdEngine((MgdEngineBase*)engine);
-			@delete((void*)engine, 32ul);
+			@delete(engine, 32ul);
 		}
 		s_pMgdEngine = null;
 	}
@@ -251,7 +251,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe ExtensionAppRoot* SetExtensionAppHandle(ExtensionAppRoot* root, IExtensionApplication t) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)t));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		return root;
 	}
 
@@ -295,7 +295,7 @@ internal partial class Module1 {
 		// The slot must already hold a live handle, for example one from
 		// AllocNullMethodInfoHandle.
 		GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)root);
-		handle.Target = (object)t;
+		handle.Target = t;
 		return root;
 	}
 
@@ -316,7 +316,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe MethodInfoRoot* AllocMethodInfoHandle(MethodInfoRoot* root, MethodInfo t) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)t));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		return root;
 	}
 
@@ -355,7 +355,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe TypeRoot* AllocTypeHandle(TypeRoot* root, Type t) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)t));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		return root;
 	}
 
@@ -394,7 +394,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe AssemblyRoot* AllocAssemblyHandle(AssemblyRoot* root, Assembly t) {
-		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc((object)t));
+		*(IntPtr*)root = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		return root;
 	}
 
@@ -428,12 +428,12 @@ internal partial class Module1 {
 		// the destructor runs. Bit 4 selects the sized @delete path.
 		if ((flags & 1u) != 0u) {
 			if ((flags & 4u) == 0u) {
-				odrxFree((void*)plane);
+				odrxFree(plane);
 			} else {
-				@delete((void*)plane, 8ul);
+				@delete(plane, 8ul);
 			}
 		}
-		return (void*)plane;
+		return plane;
 	}
 
 	internal static unsafe void* DeleteLine3d(OdGeLine3d* line, uint flags) {
@@ -441,12 +441,12 @@ internal partial class Module1 {
 		// Same flag rules as DeletePlane: bit 1 releases memory, and bit 4 picks the sized path.
 		if ((flags & 1u) != 0u) {
 			if ((flags & 4u) == 0u) {
-				odrxFree((void*)line);
+				odrxFree(line);
 			} else {
-				@delete((void*)line, 8ul);
+				@delete(line, 8ul);
 			}
 		}
-		return (void*)line;
+		return line;
 	}
 
 	internal static unsafe void* DeleteSurface(OdGeSurface* surface, uint flags) {
@@ -454,12 +454,12 @@ internal partial class Module1 {
 		// Same flag rules as DeletePlane: bit 1 releases memory, and bit 4 picks the sized path.
 		if ((flags & 1u) != 0u) {
 			if ((flags & 4u) == 0u) {
-				odrxFree((void*)surface);
+				odrxFree(surface);
 			} else {
-				@delete((void*)surface, 8ul);
+				@delete(surface, 8ul);
 			}
 		}
-		return (void*)surface;
+		return surface;
 	}
 
 	[SecurityCritical]
@@ -895,7 +895,7 @@ internal partial class Module1 {
 	internal static unsafe AuditInfoRoot* SetAuditInfoHandle(AuditInfoRoot* root, AuditInfo t) {
 		// The slot must already hold a live handle; this only replaces what it points to.
 		GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)root);
-		handle.Target = (object)t;
+		handle.Target = t;
 		return root;
 	}
 
@@ -919,9 +919,9 @@ internal partial class Module1 {
 		// flags additionally frees the record itself, after its buffer.
 		FreeRecordBuffer((byte*)*(void**)record - 16);
 		if ((flags & 1u) != 0u) {
-			@delete((void*)record, 8ul);
+			@delete(record, 8ul);
 		}
-		return (void*)record;
+		return record;
 	}
 
 	internal static unsafe NativeBlock* CopyKyArray(NativeBlock* array, NativeBlock* otherArray) {
@@ -958,7 +958,7 @@ internal partial class Module1 {
 	internal static unsafe DatabaseEventRoot* SetDatabaseEventHandle(DatabaseEventRoot* root, CMgdDatabaseEventImpl t) {
 		// The slot must already hold a live handle; this only replaces what it points to.
 		GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)root);
-		handle.Target = (object)t;
+		handle.Target = t;
 		return root;
 	}
 

@@ -37,7 +37,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     unsafe internal static OdDbEvalVariant* CreateEvalVariant(ResultBuffer variant)
     {
-      return (OdDbEvalVariant*)variant.GetImpObj();
+      return variant.GetImpObj();
     }
   }
 }

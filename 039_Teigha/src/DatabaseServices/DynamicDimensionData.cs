@@ -40,7 +40,7 @@ namespace Teigha.DatabaseServices
 
     public void CopyTo(DynamicDimensionData[] arr, int index)
     {
-      ((ICollection)this).CopyTo((System.Array)arr, index);
+      ((ICollection)this).CopyTo(arr, index);
     }
 
     public IEnumerator GetEnumerator()

@@ -22,7 +22,7 @@ namespace Teigha.DbConstraints
         /// The cast chooses the base constructor that takes a System.Exception inner exception. A
         /// null inner exception is passed through as null.
         /// </summary>
-        public Exception(ErrorStatus es, string message, Exception innerException) : base(message, (System.Exception)innerException) { m_es = es; }
+        public Exception(ErrorStatus es, string message, Exception innerException) : base(message, innerException) { m_es = es; }
 
         /// <summary>
         /// Creates an exception from serialized data.

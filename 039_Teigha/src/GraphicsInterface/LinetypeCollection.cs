@@ -141,7 +141,7 @@ namespace Teigha.GraphicsInterface
     {
       get
       {
-        return (object)this[index];
+        return this[index];
       }
       set
       {

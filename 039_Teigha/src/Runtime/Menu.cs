@@ -70,7 +70,7 @@ namespace Teigha.Runtime
     {
       // The list enumerator is boxed; modifying the list while enumerating throws on the next
       // MoveNext.
-      return (IEnumerator<IMenuItem>)m_items.GetEnumerator();
+      return m_items.GetEnumerator();
     }
 
     public virtual int IndexOf(MenuItem value)
