@@ -680,24 +680,24 @@ namespace HostMgd.ApplicationServices
 		{
 			// Reading Handle forces the HWND of each window to be created before the owner is set.
 			IntPtr handle = owner.Handle;
-			IntPtr handle2 = ((System.Windows.Forms.Control)formToShow).Handle;
+			IntPtr handle2 = formToShow.Handle;
 			// Index -8 is GWLP_HWNDPARENT, so this sets the Win32 owner of the form without making
 			// it a child window. The handle is cast to int, which truncates it to 32 bits.
 			SetWindowLongPtrW((HWND__*)handle2.ToPointer(), -8, (int)(nint)handle.ToPointer());
 			formToShow.Load += OnFormLoad_Persistence;
 			formToShow.Closed += OnFormClosed_Persistence;
-			((System.Windows.Forms.Control)formToShow).Show();
+			formToShow.Show();
 		}
 
 		public unsafe static void ShowModelessDialog(System.Windows.Forms.Form formToShow)
 		{
 			Windows.Window mainWindow = MainWindow;
 			IntPtr handle = mainWindow.Handle;
-			IntPtr handle2 = ((System.Windows.Forms.Control)formToShow).Handle;
+			IntPtr handle2 = formToShow.Handle;
 			SetWindowLongPtrW((HWND__*)handle2.ToPointer(), -8, (int)(nint)handle.ToPointer());
 			formToShow.Load += OnFormLoad_Persistence;
 			formToShow.Closed += OnFormClosed_Persistence;
-			((System.Windows.Forms.Control)formToShow).Show();
+			formToShow.Show();
 		}
 
 		public static bool? ShowModalWindow(Window owner, Window formToShow, ValueType persistSizeAndPosition)
@@ -869,7 +869,7 @@ namespace HostMgd.ApplicationServices
 			IntPtr ownerHande;
 			if (owner == IntPtr.Zero)
 			{
-				ownerHande = (IntPtr)MainWindow.Handle;
+				ownerHande = MainWindow.Handle;
 			}
 			else
 			{

@@ -200,7 +200,7 @@ namespace HostMgd.EditorInput
 			get { return (double)DefaultValueWorker; }
 			// Stored boxed as a double. The getter's unboxing cast throws if any other type was
 			// put into DefaultValueWorker.
-			set { DefaultValueWorker = (object)value; }
+			set { DefaultValueWorker = value; }
 		}
 
 		// Methods
@@ -253,7 +253,7 @@ namespace HostMgd.EditorInput
         public double DefaultValue
 		{
 			get { return (double)DefaultValueWorker; }
-			set { DefaultValueWorker = (object)value; }
+			set { DefaultValueWorker = value; }
 		}
 	}
 
@@ -280,7 +280,7 @@ namespace HostMgd.EditorInput
             // Point3d is a value type, so the getter returns an unboxed copy. Changing it does not
             // alter the stored default.
             get { return (Point3d)DefaultValueWorker; }
-            set { DefaultValueWorker = (object)value; }
+            set { DefaultValueWorker = value; }
         }
 	}
 
@@ -300,7 +300,7 @@ namespace HostMgd.EditorInput
 		public String DefaultValue
 		{
 			get { return (String)DefaultValueWorker; }
-			set { DefaultValueWorker = (object)value; }
+			set { DefaultValueWorker = value; }
 		}
 	}
 

@@ -50,7 +50,7 @@ namespace HostMgd.Native
 					finally
 					{
 						if (!created)
-							NativeMethods.delete((void*)p, 32ul);
+							NativeMethods.delete(p, 32ul);
 					}
 					m_propReacrot = reactor;
 				}

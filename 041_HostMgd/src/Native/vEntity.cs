@@ -90,7 +90,7 @@ namespace HostMgd.Native
         {
             // The cast is an explicit conversion to the generic interface, which the list
             // enumerator already implements.
-            return (IEnumerator<Point2d>)vertices.GetEnumerator();
+            return vertices.GetEnumerator();
         }
 
         internal virtual IEnumerator IEnumerableGetEnumerator()

@@ -109,7 +109,7 @@ namespace HostMgd.PlottingServices
         {
             // Reinterprets the wrapped unmanaged pointer as CPrintInfo; this is valid only while
             // the RXObject is alive.
-            IntPtr unmanaged = (IntPtr) ((RXObject)this).UnmanagedObject;
+            IntPtr unmanaged = this.UnmanagedObject;
             return (CPrintInfo*)unmanaged.ToPointer();
         }
     }

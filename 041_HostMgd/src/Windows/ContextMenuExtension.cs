@@ -37,11 +37,11 @@ public class ContextMenuExtension : Menu, IDisposable
 	{
 		add
 		{
-			m_pPopupEvent = (EventHandler)Delegate.Combine((Delegate)m_pPopupEvent, (Delegate)value);
+			m_pPopupEvent = (EventHandler)Delegate.Combine(m_pPopupEvent, value);
 		}
 		remove
 		{
-			m_pPopupEvent = (EventHandler)Delegate.Remove((Delegate)m_pPopupEvent, (Delegate)value);
+			m_pPopupEvent = (EventHandler)Delegate.Remove(m_pPopupEvent, value);
 		}
 	}
 

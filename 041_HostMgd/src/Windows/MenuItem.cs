@@ -104,11 +104,11 @@ public class MenuItem : Menu, IMenuItem
 		{
 			// Combining with null yields the handler itself, so the first subscription needs no
 			// special case.
-			m_pClickEvent = (EventHandler)Delegate.Combine((Delegate)m_pClickEvent, (Delegate)value);
+			m_pClickEvent = (EventHandler)Delegate.Combine(m_pClickEvent, value);
 		}
 		remove
 		{
-			m_pClickEvent = (EventHandler)Delegate.Remove((Delegate)m_pClickEvent, (Delegate)value);
+			m_pClickEvent = (EventHandler)Delegate.Remove(m_pClickEvent, value);
 		}
 	}
 

@@ -401,7 +401,7 @@ namespace HostMgd.Windows
             {
                 // An out-of-range index returns null instead of throwing. Each call creates a new
                 // Palette, so two reads are never the same reference.
-                return (index < 0 || index >= this.Count) ? (Palette)null : new Palette(this, index);
+                return (index < 0 || index >= this.Count) ? null : new Palette(this, index);
             }
         }
 
