@@ -80,7 +80,7 @@ namespace PeldeNor.AnimationCore
 
             // Only ObjectProperties is checked for null here, yet colour is read from
             // SystemProperties.
-            if (null == ((McPropertySource)objEntity.DbEntity).ObjectProperties)
+            if (null == objEntity.DbEntity.ObjectProperties)
             {
                 return null;
             }
@@ -88,9 +88,9 @@ namespace PeldeNor.AnimationCore
             // Colour is looked up in SystemProperties. Every other name is looked up in
             // ObjectProperties.
             if(AnimationUtils.PropSysName_Color == ObjectPropertyID.PropertySystemName)
-                return ((McPropertySource)objEntity.DbEntity).SystemProperties.GetProperty(ObjectPropertyID.PropertySystemName);
+                return objEntity.DbEntity.SystemProperties.GetProperty(ObjectPropertyID.PropertySystemName);
             else
-                return ((McPropertySource)objEntity.DbEntity).ObjectProperties.GetProperty(ObjectPropertyID.PropertySystemName);
+                return objEntity.DbEntity.ObjectProperties.GetProperty(ObjectPropertyID.PropertySystemName);
         }
 
         /// <summary>

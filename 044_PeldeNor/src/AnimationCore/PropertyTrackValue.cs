@@ -519,7 +519,7 @@ namespace PeldeNor.AnimationCore
    public override object GetValue()
     {
      // Boxes the bool. Callers get a new boxed copy and cannot change the stored value through it.
-     return m_bValue as Object;
+     return m_bValue;
     }
    //-----------------------------------------------------------------------------------------
    public override PropertyTrackValue  Clone()
@@ -534,7 +534,7 @@ namespace PeldeNor.AnimationCore
      stream.SeekStart();
      PropertyTrackValue_Bool propValue;
      if(CreateInstance(stream, out propValue) == hresult.s_Ok)
-      return propValue as PropertyTrackValue;
+      return propValue;
 
      return null;
     }
@@ -679,7 +679,7 @@ namespace PeldeNor.AnimationCore
      stream.SeekStart();
      PropertyTrackValue_Double propValue;
      if(CreateInstance(stream, out propValue) == hresult.s_Ok)
-      return propValue as PropertyTrackValue;
+      return propValue;
 
      return null;
     }
@@ -821,7 +821,7 @@ namespace PeldeNor.AnimationCore
      stream.SeekStart();
      PropertyTrackValue_Color propValue;
      if(CreateInstance(stream, out propValue) == hresult.s_Ok)
-      return propValue as PropertyTrackValue;
+      return propValue;
 
      return null;
     }
@@ -968,7 +968,7 @@ namespace PeldeNor.AnimationCore
      stream.SeekStart();
      PropertyTrackValue_CameraPos propValue;
      if(CreateInstance(stream, out propValue) == hresult.s_Ok)
-      return propValue as PropertyTrackValue;
+      return propValue;
 
      return null;
     }
@@ -1145,7 +1145,7 @@ namespace PeldeNor.AnimationCore
      stream.SeekStart();
      PropertyTrackValue_TimeSpan propValue;
      if(CreateInstance(stream, out propValue) == hresult.s_Ok)
-      return propValue as PropertyTrackValue;
+      return propValue;
 
      return null;
     }

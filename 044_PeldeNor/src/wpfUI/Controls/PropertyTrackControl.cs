@@ -899,7 +899,7 @@ namespace PeldeNor.wpfUI.Controls
                             // The visual is created with its key frame index. Each new visual is
                             // added as both a logical and a visual child, so it joins the tree and
                             // resource lookup.
-                            keyFrameVisual = new KeyFrameVisual((PropertyTrackControl)this, iKeyFrameIndex);
+                            keyFrameVisual = new KeyFrameVisual(this, iKeyFrameIndex);
 
                             this.AddLogicalChild(keyFrameVisual);
                             this.AddVisualChild(keyFrameVisual);
@@ -969,7 +969,7 @@ namespace PeldeNor.wpfUI.Controls
                         }
                         if (propChangingRectVisual == null)
                         {
-                            propChangingRectVisual = new PropChangingRectVisual((PropertyTrackControl)this, iStartKeyFrameIndex);
+                            propChangingRectVisual = new PropChangingRectVisual(this, iStartKeyFrameIndex);
 
                             this.AddLogicalChild(propChangingRectVisual);
                             this.AddVisualChild(propChangingRectVisual);

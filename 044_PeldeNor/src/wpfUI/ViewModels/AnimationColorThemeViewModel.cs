@@ -754,7 +754,7 @@ namespace PeldeNor.wpfUI.ViewModels
 			// Every brush in the block below is a mix between background and text. The ratio is
 			// how far to move toward the text colour: 0 keeps the background, 1 gives the text
 			// colour.
-			SolidColorBrush srcBrush = Background_MainArea_Brush as SolidColorBrush;
+			SolidColorBrush srcBrush = Background_MainArea_Brush;
 			SolidColorBrush dstBrush = Text_Brush as SolidColorBrush;
 			if (srcBrush != null && dstBrush != null)
 			{
@@ -843,7 +843,7 @@ namespace PeldeNor.wpfUI.ViewModels
 				}
 				// The tooltip inverts the panel: its text uses the background colour and its fill
 				// sits near the text colour, 0.6 on light and 0.95 on dark.
-				ToolTipForeground_Brush = Background_MainArea_Brush as SolidColorBrush;
+				ToolTipForeground_Brush = Background_MainArea_Brush;
 				if (bLight)
 				{
 					ToolTipBackground_Brush = CalculateBrush(srcBrush, dstBrush, 0.6);

@@ -20,7 +20,7 @@ namespace PeldeNor.wpfUI.Views
 			if (!(e.OriginalSource is DependencyObject originalSource)) { return; }
 			TreeViewItem item = originalSource.FindVisualParent<TreeViewItem>();
 			if (item == null) { return; }
-			TreeView tree = ((DependencyObject)item).FindVisualParent<TreeView>();
+			TreeView tree = item.FindVisualParent<TreeView>();
 			if (tree == null) { return; }
 			if (item != sender) { return; }
 			var curItem = item.DataContext as wpfUI.ViewModels.AnimationTreeNodeViewModel;
