@@ -45,8 +45,7 @@ namespace Teigha.DatabaseServices
 
     internal unsafe OdDbLayoutManager* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbLayoutManager*) ptr.ToPointer();
+      return (OdDbLayoutManager*) UnmanagedObject.ToPointer();
     }
 
     /// <summary>

@@ -22,8 +22,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     internal unsafe OdDbLight* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbLight*)ptr.ToPointer();
+      return (OdDbLight*)UnmanagedObject.ToPointer();
     }
     #endregion
   }

@@ -19,8 +19,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     internal unsafe OdDbGraph* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbGraph*) ptr.ToPointer();
+      return (OdDbGraph*) UnmanagedObject.ToPointer();
     }
     internal ObjectIdGraph(IntPtr unmanagedObjPtr, [MarshalAs(UnmanagedType.U1)]bool autoDelete) : base (unmanagedObjPtr, autoDelete)
     {

@@ -14,8 +14,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     internal unsafe OdDbPlaneSurface* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbPlaneSurface*) ptr.ToPointer();
+      return (OdDbPlaneSurface*) UnmanagedObject.ToPointer();
     }
 
     internal PlaneSurface( IntPtr unmanagedPointer, [MarshalAs( UnmanagedType.U1 )]bool autoDelete ) : base( unmanagedPointer, autoDelete )

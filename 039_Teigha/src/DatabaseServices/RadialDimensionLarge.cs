@@ -17,8 +17,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     internal unsafe OdDbRadialDimensionLarge* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbRadialDimensionLarge*) ptr.ToPointer();
+      return (OdDbRadialDimensionLarge*) UnmanagedObject.ToPointer();
     }
 
     protected internal RadialDimensionLarge(IntPtr unmanagedObjPtr, [MarshalAs(UnmanagedType.U1)]bool autoDelete) : base (unmanagedObjPtr, autoDelete)

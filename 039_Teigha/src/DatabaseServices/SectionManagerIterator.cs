@@ -17,8 +17,7 @@ namespace Teigha.DatabaseServices
   {
     internal unsafe OdDbSectionManagerIterator* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbSectionManagerIterator*) ptr.ToPointer();
+      return (OdDbSectionManagerIterator*) UnmanagedObject.ToPointer();
     }
 
     /// <summary>

@@ -17,8 +17,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     internal unsafe OdDbSweptSurface* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdDbSweptSurface*) ptr.ToPointer();
+      return (OdDbSweptSurface*) UnmanagedObject.ToPointer();
     }
 
     protected internal SweptSurface( IntPtr unmanagedPointer, [MarshalAs( UnmanagedType.U1 )]bool autoDelete ) : base( unmanagedPointer, autoDelete )

@@ -16,8 +16,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeEllipticalCone* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeEllipticalCone*)ptr.ToPointer();
+            return (NativeEllipticalCone*)UnmanagedObject.ToPointer();
         }
 
         private EllipticalCone( IntPtr unmanagedPointer ) : base( unmanagedPointer )

@@ -16,8 +16,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeEllipticalCylinder* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeEllipticalCylinder*)ptr.ToPointer();
+            return (NativeEllipticalCylinder*)UnmanagedObject.ToPointer();
         }
 
         private EllipticalCylinder( IntPtr unmanagedPointer ) : base( unmanagedPointer )

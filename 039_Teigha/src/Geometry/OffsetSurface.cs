@@ -17,8 +17,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord16* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord16*)ptr.ToPointer();
+            return (NativeRecord16*)UnmanagedObject.ToPointer();
         }
 
         /// <summary>

@@ -16,8 +16,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord23* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord23*)ptr.ToPointer();
+            return (NativeRecord23*)UnmanagedObject.ToPointer();
         }
 
         /// <summary>

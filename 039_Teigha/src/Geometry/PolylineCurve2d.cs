@@ -17,8 +17,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord24* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord24*)ptr.ToPointer();
+            return (NativeRecord24*)UnmanagedObject.ToPointer();
         }
 
         /// <summary>

@@ -15,8 +15,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord26* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord26*)ptr.ToPointer();
+            return (NativeRecord26*)UnmanagedObject.ToPointer();
         }
         // substitute for analsis
         public static unsafe Position2d Create( NativeObjectBase* unmanagedPointer )

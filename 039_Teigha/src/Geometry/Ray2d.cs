@@ -17,8 +17,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord28* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord28*)ptr.ToPointer();
+            return (NativeRecord28*)UnmanagedObject.ToPointer();
         }
 
         /// <summary>

@@ -17,8 +17,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord29* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord29*)ptr.ToPointer();
+            return (NativeRecord29*)UnmanagedObject.ToPointer();
         }
         /// <summary>
         /// Internal constructor; callers outside the assembly go through Create.

@@ -16,8 +16,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord30* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord30*)ptr.ToPointer();
+            return (NativeRecord30*)UnmanagedObject.ToPointer();
         }
 
         private Sphere( IntPtr unmanagedPointer ) : base( unmanagedPointer )

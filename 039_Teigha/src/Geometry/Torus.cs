@@ -17,8 +17,7 @@ namespace Teigha.Geometry
         // unique member - both pointer to tored and pointer to entity class
         internal unsafe NativeRecord36* GetImpStoragePtr()
         {
-            var ptr = UnmanagedObject;
-            return (NativeRecord36*)ptr.ToPointer();
+            return (NativeRecord36*)UnmanagedObject.ToPointer();
         }
 
         private Torus( IntPtr unmanagedPointer ) : base( unmanagedPointer )

@@ -25,8 +25,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiContext* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return( OdGiContext* )ptr.ToPointer();
+      return( OdGiContext* )this.UnmanagedObject.ToPointer();
     }
 
     public virtual Teigha.DatabaseServices.LineWeight ByBlockLineWeight

@@ -37,8 +37,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiDisplayStyle* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdGiDisplayStyle*)ptr.ToPointer();
+      return (OdGiDisplayStyle*)this.UnmanagedObject.ToPointer();
     }
 
     /// <summary>

@@ -21,8 +21,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiEdgeStyle* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdGiEdgeStyle*)ptr.ToPointer();
+      return (OdGiEdgeStyle*)this.UnmanagedObject.ToPointer();
     }
 
     /// <summary>

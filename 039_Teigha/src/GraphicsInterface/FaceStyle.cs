@@ -28,8 +28,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiFaceStyle* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdGiFaceStyle*)ptr.ToPointer();
+      return (OdGiFaceStyle*)this.UnmanagedObject.ToPointer();
     }
 
     object ICloneable.Clone()

@@ -26,8 +26,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiLightAttenuation* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (OdGiLightAttenuation*) ptr.ToPointer();
+      return (OdGiLightAttenuation*) UnmanagedObject.ToPointer();
     }
 
     /// <summary>

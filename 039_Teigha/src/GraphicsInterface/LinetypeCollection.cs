@@ -42,8 +42,7 @@ namespace Teigha.GraphicsInterface
     #region internal
     internal unsafe NativeCounter* GetImpObj()
     {
-      var ptr = UnmanagedObject;
-      return (NativeCounter*) ptr.ToPointer();
+      return (NativeCounter*) UnmanagedObject.ToPointer();
     }
     internal LinetypeCollection(IntPtr unamanagedPointer, [MarshalAs( UnmanagedType.U1 ), In] bool autoDelete) : base(unamanagedPointer, autoDelete)
     {

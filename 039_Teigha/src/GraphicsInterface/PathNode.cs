@@ -12,8 +12,7 @@ namespace Teigha.GraphicsInterface
   {
     internal unsafe OdGiPathNode* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdGiPathNode*)ptr.ToPointer();
+      return (OdGiPathNode*)this.UnmanagedObject.ToPointer();
     }
 
     protected internal PathNode( System.IntPtr unmanagedPointer, bool autoDelete )

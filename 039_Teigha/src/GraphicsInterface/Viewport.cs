@@ -102,8 +102,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiViewport* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return( OdGiViewport* )ptr.ToPointer();
+      return( OdGiViewport* )this.UnmanagedObject.ToPointer();
     }
   }
 

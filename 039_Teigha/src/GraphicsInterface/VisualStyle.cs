@@ -33,8 +33,7 @@ namespace Teigha.GraphicsInterface
 
     internal unsafe OdGiVisualStyle* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdGiVisualStyle*)ptr.ToPointer();
+      return (OdGiVisualStyle*)this.UnmanagedObject.ToPointer();
     }
   }
 }

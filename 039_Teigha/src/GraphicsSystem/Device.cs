@@ -84,8 +84,7 @@ namespace Teigha.GraphicsSystem
     /// </summary>
     protected internal unsafe OdGsDevice* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return ( OdGsDevice* )ptr.ToPointer();
+      return ( OdGsDevice* )this.UnmanagedObject.ToPointer();
     }
 
     protected internal Device( IntPtr unmanagedPointer, bool autoDelete )

@@ -153,8 +153,7 @@ namespace Teigha.GraphicsSystem
 
     internal unsafe OdGsModule* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdGsModule*)ptr.ToPointer();
+      return (OdGsModule*)this.UnmanagedObject.ToPointer();
     }
 
     /// <summary>

@@ -11,8 +11,7 @@ namespace Teigha.Runtime
   {
     internal unsafe OdRxDictionaryIterator* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdRxDictionaryIterator*)ptr.ToPointer();
+      return (OdRxDictionaryIterator*)this.UnmanagedObject.ToPointer();
     }
 
     /// <summary>

@@ -175,8 +175,7 @@ namespace Teigha.Runtime
     /// </summary>
     internal unsafe OdRxDynamicLinker* GetImpObj()
     {
-      IntPtr ptr = this.UnmanagedObject;
-      return (OdRxDynamicLinker*)ptr.ToPointer();
+      return (OdRxDynamicLinker*)this.UnmanagedObject.ToPointer();
     }
 
     internal DynamicLinker( IntPtr unmanagedPointer, bool autoDelete )
