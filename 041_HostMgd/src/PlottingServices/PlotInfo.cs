@@ -109,8 +109,7 @@ namespace HostMgd.PlottingServices
         {
             // Reinterprets the wrapped unmanaged pointer as CPrintInfo; this is valid only while
             // the RXObject is alive.
-            IntPtr unmanaged = this.UnmanagedObject;
-            return (CPrintInfo*)unmanaged.ToPointer();
+            return (CPrintInfo*)this.UnmanagedObject.ToPointer();
         }
     }
 }

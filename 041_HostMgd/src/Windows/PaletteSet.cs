@@ -26,8 +26,7 @@ namespace HostMgd.Windows
         /// </summary>
         unsafe internal hostMgUiPaletteSet* GetImpObj()
         {
-            IntPtr obj = this.UnmanagedObject;
-            return (hostMgUiPaletteSet*)obj.ToPointer();
+            return (hostMgUiPaletteSet*)this.UnmanagedObject.ToPointer();
         }
 
         public bool Anchored
