@@ -30,8 +30,7 @@ namespace HostMgd.Windows
         /// </summary>
         internal unsafe hostMgUiPaletteSetAvalonia* GetImpObj()
         {
-            IntPtr ptr = this.UnmanagedObject;
-            return (hostMgUiPaletteSetAvalonia*)ptr.ToPointer();
+            return (hostMgUiPaletteSetAvalonia*)this.UnmanagedObject.ToPointer();
         }
 
         public bool Anchored { get { return false; } }

@@ -19,8 +19,7 @@ namespace HostMgd.Windows
         {
             // The same native handle is read here as a CWnd, while PaletteSetAvalonia reads it as
             // its own native type.
-            IntPtr ptr = this.UnmanagedObject;
-            return (CWnd*)ptr.ToPointer();
+            return (CWnd*)this.UnmanagedObject.ToPointer();
         }
 
         public virtual unsafe System.Drawing.Size Size
