@@ -228,9 +228,7 @@ namespace HostMgd
           Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
           // A fresh zeroed MSG is built on every read, and the setter discards its value, so a
           // value that is set is never read back.
-          System.Windows.Interop.MSG message;
-          message = new System.Windows.Interop.MSG();
-          return message;
+          return new System.Windows.Interop.MSG();
         }
         set
         {
