@@ -22,19 +22,19 @@ namespace HostMgd
     {
       public TabbedDialogExtension(object control, TabbedDialogAction onOK)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       public TabbedDialogExtension(object control, TabbedDialogAction onOK, TabbedDialogAction onCancel, TabbedDialogAction onHelp, TabbedDialogAction onApply)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       public TabbedDialogExtension(object control, TabbedDialogAction onOK, TabbedDialogAction onCancel, TabbedDialogAction onHelp)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       public TabbedDialogExtension(object control, TabbedDialogAction onOK, TabbedDialogAction onCancel)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
 
       /// <summary>
@@ -59,11 +59,11 @@ namespace HostMgd
       /// </summary>
       public static void SetDirty(object control, [MarshalAs(UnmanagedType.U1)] bool dirty)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       public static void SetDirty(System.Windows.Forms.Control control, [MarshalAs(UnmanagedType.U1)] bool dirty)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
 
 
@@ -73,7 +73,7 @@ namespace HostMgd
         {
           // The logged name is the accessor's name, so this getter is reported as "get_Control"
           // rather than "Control".
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -81,7 +81,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -89,7 +89,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -97,7 +97,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -105,7 +105,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -115,7 +115,7 @@ namespace HostMgd
     {
       public void AddTab(string name, TabbedDialogExtension extension)
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -149,7 +149,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           // Always null, so callers must handle a missing check-out set.
           return null;
         }
@@ -160,7 +160,7 @@ namespace HostMgd
       /// </summary>
       public void Veto()
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -174,7 +174,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           // Database and FileName are both always null here.
           return null;
         }
@@ -184,7 +184,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -209,7 +209,7 @@ namespace HostMgd
         [return: MarshalAs(UnmanagedType.U1)]
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           // Always false, and the setter stores nothing, so setting Handled never changes what is
           // read.
           return false;
@@ -217,7 +217,7 @@ namespace HostMgd
         [param: MarshalAs(UnmanagedType.U1)]
         set
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
       }
 
@@ -225,14 +225,14 @@ namespace HostMgd
       { 
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           // A fresh zeroed MSG is built on every read, and the setter discards its value, so a
           // value that is set is never read back.
           return new System.Windows.Interop.MSG();
         }
         set
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
       }
     }
@@ -246,7 +246,7 @@ namespace HostMgd
       {
         get
         {
-          Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+          Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
           return null;
         }
       }
@@ -301,22 +301,22 @@ namespace HostMgd
     {
       public void ArrangeIcons()
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     
       public void Cascade()
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       
       public void TileHorizontally()
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       
       public void TileVertically()
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
 
       public virtual System.Collections.IEnumerator GetEnumerator()

@@ -72,13 +72,13 @@ namespace HostMgd.ApplicationServices
 			{
 				// Unsupported members log through Logger.Report and return false, null or None, so
 				// callers get a neutral value instead of an exception.
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -406,18 +406,18 @@ namespace HostMgd.ApplicationServices
 
 		public static void DoDragDrop(DependencyObject dragSource, object data, DragDropEffects allowedEffects, Windows.DropTarget target)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static string EvaluateDiesel(string dieselCmd)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
 		public static WhoHasInfo GetWhoHasInfo(string pathname)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
@@ -615,19 +615,19 @@ namespace HostMgd.ApplicationServices
 
 		public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form formToShow, [MarshalAs(UnmanagedType.U1)] bool persistSizeAndPosition)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return System.Windows.Forms.DialogResult.None;
 		}
 
 		public static System.Windows.Forms.DialogResult ShowModalDialog(IntPtr owner, System.Windows.Forms.Form formToShow, [MarshalAs(UnmanagedType.U1)] bool persistSizeAndPosition)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return System.Windows.Forms.DialogResult.None;
 		}
 
 		public static System.Windows.Forms.DialogResult ShowModalDialog(IntPtr owner, System.Windows.Forms.Form formToShow)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return System.Windows.Forms.DialogResult.None;
 		}
 
@@ -663,17 +663,17 @@ namespace HostMgd.ApplicationServices
 
 		public static void ShowModelessDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form formToShow, [MarshalAs(UnmanagedType.U1)] bool persistSizeAndPosition)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static void ShowModelessDialog(IntPtr owner, System.Windows.Forms.Form formToShow, [MarshalAs(UnmanagedType.U1)] bool persistSizeAndPosition)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static void ShowModelessDialog(IntPtr owner, System.Windows.Forms.Form formToShow)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public unsafe static void ShowModelessDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form formToShow)
@@ -918,50 +918,50 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public static Teigha.DatabaseServices.ResultBuffer Invoke(Teigha.DatabaseServices.ResultBuffer args)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
 		public static void InvokeContextHelp(IntPtr window, int contextId, string helpPrefix, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static void InvokeContextHelp(IntPtr window, int contextId, string helpPrefix)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static void InvokeContextHelp(IntPtr window, int contextId)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool InvokeHelpForExternal(string functionName)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsConnectEnabled()
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsFileLocked(string pathname)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
@@ -970,7 +970,7 @@ namespace HostMgd.ApplicationServices
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -980,13 +980,13 @@ namespace HostMgd.ApplicationServices
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -995,7 +995,7 @@ namespace HostMgd.ApplicationServices
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -1003,14 +1003,14 @@ namespace HostMgd.ApplicationServices
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool LoadMainMenu(string filename)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool LoadPartialMenu(string filename)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
@@ -1018,7 +1018,7 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -1027,7 +1027,7 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -1036,7 +1036,7 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -1045,61 +1045,61 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public static void PostSearchQuery(string searchString)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static object Preferences
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public static void ReloadAllMenus()
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool SetCurrentWorkspace(string workspacename)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
 		public static void ShowConnectHomepage()
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public static HostMgd.Windows.StatusBar StatusBar
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public static object TryGetSystemVariable(string name)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool UnloadPartialMenu(string filename)
 		{
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 
@@ -1122,7 +1122,7 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -1131,7 +1131,7 @@ namespace HostMgd.ApplicationServices
 		{
 			get
 			{
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}

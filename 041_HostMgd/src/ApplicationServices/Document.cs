@@ -85,7 +85,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public void DowngradeDocOpen([MarshalAs(UnmanagedType.U1)] bool bPromptForSave)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public void UpgradeDocOpen()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
         #endregion
 
@@ -657,11 +657,11 @@ namespace HostMgd.ApplicationServices
         {
             add
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -677,7 +677,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public System.Drawing.Bitmap CapturePreviewImage(uint width, uint height)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
@@ -686,7 +686,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public static Document FromAcadDocument(object acadDocument)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
@@ -695,7 +695,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public void PopDbmod()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public void PushDbmod()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public Teigha.DatabaseServices.Database TryGetDatabase()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
@@ -722,7 +722,7 @@ namespace HostMgd.ApplicationServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }

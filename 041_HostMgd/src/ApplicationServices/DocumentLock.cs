@@ -50,7 +50,7 @@ namespace HostMgd.ApplicationServices
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -58,7 +58,7 @@ namespace HostMgd.ApplicationServices
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
         }
@@ -67,7 +67,7 @@ namespace HostMgd.ApplicationServices
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -75,7 +75,7 @@ namespace HostMgd.ApplicationServices
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }

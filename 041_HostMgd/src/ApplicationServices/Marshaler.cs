@@ -17,13 +17,13 @@ namespace HostMgd.ApplicationServices
         /// </summary>
         public static SelectionSet AdsNameToSelectionSet(IntPtr pointerToAdsName)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
         public static void SelectionSetToAdsName(SelectionSet selectionSet, IntPtr pointerToAdsName)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
     }
 }

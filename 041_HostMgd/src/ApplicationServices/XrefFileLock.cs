@@ -33,7 +33,7 @@ namespace HostMgd.ApplicationServices
     {
       // Like every member of this class, this only reports the call as unsupported and returns
       // null, so callers must handle a null collection.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
 
@@ -44,7 +44,7 @@ namespace HostMgd.ApplicationServices
     public void ConsistencyCheck()
     {
       // Reports the call as unsupported and performs no consistency check.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
 #pragma warning restore CS1574 // XML comment has cref attribute that could not be resolved
@@ -60,7 +60,7 @@ namespace HostMgd.ApplicationServices
     {
       // Always returns 0, which the remarks also give for a block that is not an Xref definition,
       // so callers cannot tell the two cases apart.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return 0;
     }
 
@@ -74,7 +74,7 @@ namespace HostMgd.ApplicationServices
     {
       // Returns null rather than a lock, so any use of the result, including disposing it, needs a
       // null check first.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
 
@@ -85,7 +85,7 @@ namespace HostMgd.ApplicationServices
     public void ReleaseFile()
     {
       // Reports the call as unsupported; no file lock is released.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ namespace HostMgd.ApplicationServices
     public void ReleaseFile([MarshalAs(UnmanagedType.U1)] bool skipSaveback, [MarshalAs(UnmanagedType.U1)] bool reload)
     {
       // Both flags are ignored; the call is only reported as unsupported.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ namespace HostMgd.ApplicationServices
     public void ReloadFile(int xldCtlType)
     {
       // The load control type is ignored and nothing is reloaded.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -120,7 +120,7 @@ namespace HostMgd.ApplicationServices
     public static void ReloadFile(ObjectIdCollection blocks, int xldCtlType)
     {
       // Neither the block ids nor the load control type are read; the call is only reported.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -131,7 +131,7 @@ namespace HostMgd.ApplicationServices
     public static void ReloadFile(ObjectIdCollection blocks)
     {
       // The block ids are not read; the call is only reported.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ namespace HostMgd.ApplicationServices
     public void ReloadFile()
     {
       // Reports the call as unsupported; nothing is reloaded.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -152,7 +152,7 @@ namespace HostMgd.ApplicationServices
     {
       // This runs when the wrapper is disposed and only reports the call, so no unmanaged resource
       // is freed here.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ namespace HostMgd.ApplicationServices
       get
       {
         // Returns null, not an empty collection.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -184,7 +184,7 @@ namespace HostMgd.ApplicationServices
       get
       {
         // Always 0, whatever type was passed to the constructor.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -198,7 +198,7 @@ namespace HostMgd.ApplicationServices
     public static ObjectIdCollection ConsistencyCheckLocal(ObjectId selectedBlockId)
     {
       // Returns null like ConsistencyCheck, so both entry points need the same null handling.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
   }

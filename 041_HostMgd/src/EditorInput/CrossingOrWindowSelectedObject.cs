@@ -46,7 +46,7 @@ namespace HostMgd.EditorInput
     public new string? ToString(IFormatProvider? provider)
     {
       // Reports the call, then returns an empty string rather than null.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return "";
     }
 
@@ -58,7 +58,7 @@ namespace HostMgd.EditorInput
     public sealed override string? ToString()
     {
       // Reports the call, then returns an empty string.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return "";
     }
   }

@@ -118,7 +118,7 @@ namespace HostMgd.EditorInput
 		/// <summary>Window, crossing and fence selection need the drawing's display: nothing is selected.</summary>
 		private PromptSelectionResult SelectPoints(Point3dCollection points, SelectionFilter filter, hostVisualSelection.Mode mode)
 		{
-			Logger.Report(3, mode.ToString(), 255);
+			Logger.Report(Logger.Error, mode.ToString(), Logger.MsgNotImplemented);
 			return new PromptSelectionResult(PromptStatus.Error, null);
 		}
 

@@ -348,7 +348,7 @@ namespace HostMgd.EditorInput
 		/// </summary>
 		public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2, SelectionFilter filter, bool forceSubEntitySelection)
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
@@ -435,7 +435,7 @@ namespace HostMgd.EditorInput
 		{
 			get
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -460,11 +460,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -472,11 +472,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -550,11 +550,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -625,11 +625,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -637,11 +637,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -649,11 +649,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -661,11 +661,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -673,11 +673,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -685,11 +685,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -697,11 +697,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -709,11 +709,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -721,11 +721,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -733,11 +733,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -745,11 +745,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -757,11 +757,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -769,11 +769,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -781,11 +781,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -793,11 +793,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -805,11 +805,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -878,11 +878,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -890,11 +890,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -902,11 +902,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -914,11 +914,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -926,11 +926,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -938,11 +938,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -950,11 +950,11 @@ namespace HostMgd.EditorInput
 		{
 			add
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 			remove
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -1376,7 +1376,7 @@ namespace HostMgd.EditorInput
 
 		public int InitCommandVersion(int nVersion)
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return 0;
 		}
 
@@ -1384,7 +1384,7 @@ namespace HostMgd.EditorInput
 		{
 			get
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -1393,26 +1393,26 @@ namespace HostMgd.EditorInput
 		{
 			get
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
 
 		public Point3d Snap(string snapMode, Point3d input)
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return new Point3d();
 		}
 
 		public int TurnForcedPickOff()
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return 0;
 		}
 
 		public int TurnForcedPickOn()
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return 0;
 		}
 
@@ -1420,14 +1420,14 @@ namespace HostMgd.EditorInput
 		{
 			get
 			{
-				Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
 
 		public Teigha.DatabaseServices.ObjectId ViewportIdFromNumber(int viewportNumber)
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return new ObjectId();
 		}
 

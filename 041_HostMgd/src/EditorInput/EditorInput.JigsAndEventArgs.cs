@@ -69,7 +69,7 @@ namespace HostMgd.EditorInput {
 
         protected internal virtual void ViewportDraw(Teigha.GraphicsInterface.ViewportDraw draw)
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
         }
 
         #endregion
@@ -438,7 +438,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(double);
             }
         }
@@ -452,7 +452,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(bool);
             }
         }
@@ -461,7 +461,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(double);
             }
         }
@@ -478,7 +478,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(double);
             }
         }
@@ -492,7 +492,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(bool);
             }
         }
@@ -506,7 +506,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(bool);
             }
         }
@@ -520,7 +520,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(double);
             }
         }
@@ -534,7 +534,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(Teigha.Geometry.Point3d);
             }
         }
@@ -548,7 +548,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(Teigha.Geometry.Point3d);
             }
         }
@@ -562,7 +562,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(Teigha.DatabaseServices.ObjectId);
             }
         }
@@ -576,7 +576,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(double);
             }
         }
@@ -617,7 +617,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(int);
             }
         }
@@ -630,13 +630,13 @@ namespace HostMgd.EditorInput {
         /// <returns>System_Collections_IEnumerator</returns>
         public sealed override System.Collections.IEnumerator GetEnumerator()
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             return default(System.Collections.IEnumerator);
         }
 
         public sealed override Teigha.DatabaseServices.ObjectId[] GetObjectIds()
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             return default(Teigha.DatabaseServices.ObjectId[]);
         }
 
@@ -651,7 +651,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(HostMgd.EditorInput.SelectedObject);
             }
         }
@@ -700,12 +700,12 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(Teigha.GraphicsInterface.Drawable);
             }
             set
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             }
         }
 
@@ -720,7 +720,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(Teigha.DatabaseServices.ObjectId);
             }
         }
@@ -736,7 +736,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(bool);
             }
         }
@@ -747,24 +747,24 @@ namespace HostMgd.EditorInput {
 
         protected override int SubSetAttributes(Teigha.GraphicsInterface.DrawableTraits traits)
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             return default(int);
         }
 
         protected override void SubViewportDraw(Teigha.GraphicsInterface.ViewportDraw vd)
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
         }
 
         protected override int SubViewportDrawLogicalFlags(Teigha.GraphicsInterface.ViewportDraw vd)
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             return default(int);
         }
 
         protected override bool SubWorldDraw(Teigha.GraphicsInterface.WorldDraw wd)
         {
-            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             return default(bool);
         }
 
@@ -813,7 +813,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(System.IntPtr);
             }
         }
@@ -829,12 +829,12 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(bool);
             }
             set
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             }
         }
 
@@ -849,7 +849,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(System.IntPtr);
             }
         }
@@ -865,7 +865,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(int);
             }
         }
@@ -881,7 +881,7 @@ namespace HostMgd.EditorInput {
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(HostMgd.Internal.API.Logger.TraceLevel.Trace, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 return default(System.IntPtr);
             }
         }

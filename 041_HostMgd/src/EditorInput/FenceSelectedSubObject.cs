@@ -65,7 +65,7 @@ namespace HostMgd.EditorInput
     public new string? ToString(IFormatProvider? provider)
     {
       // Always null, after reporting the call.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
 
@@ -77,7 +77,7 @@ namespace HostMgd.EditorInput
     public sealed override string? ToString()
     {
       // Always null, after reporting the call.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
   }

@@ -222,7 +222,7 @@ namespace HostMgd.EditorInput
     {
       // Always 0, which keeps the rule that equal objects share a hash code but puts every
       // instance in one hash bucket.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return 0;
     }
 
@@ -240,7 +240,7 @@ namespace HostMgd.EditorInput
     {
       // Always false and not the negation of ==, so a != b is false even when a == b is false; use
       // !(a == b) to test inequality.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return false;
     }
 
@@ -254,7 +254,7 @@ namespace HostMgd.EditorInput
     {
       // Returns null, so string interpolation or concatenation of a descriptor gives an empty
       // string.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
 
@@ -266,7 +266,7 @@ namespace HostMgd.EditorInput
     public override string? ToString()
     {
       // Returns null; callers formatting a descriptor get no text.
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return null;
     }
   }

@@ -20,7 +20,7 @@ namespace HostMgd.EditorInput
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 {
                     return null;
                 }
@@ -31,7 +31,7 @@ namespace HostMgd.EditorInput
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 {
                     return IntPtr.Zero;
                 }
@@ -46,7 +46,7 @@ namespace HostMgd.EditorInput
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 {
                     return false;
                 }
@@ -54,7 +54,7 @@ namespace HostMgd.EditorInput
 
             set
             {
-                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
             }
         }
 
@@ -65,7 +65,7 @@ namespace HostMgd.EditorInput
         {
             get
             {
-                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                HostMgd.Internal.API.Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, HostMgd.Internal.API.Logger.MsgNotImplemented);
                 {
                     return null;
                 }

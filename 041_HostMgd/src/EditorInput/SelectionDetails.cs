@@ -136,7 +136,7 @@ namespace HostMgd.EditorInput
             get
             {
                 // No native marker pointer exists; this logs the call and returns a zero pointer.
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return IntPtr.Zero;
             }
         }
@@ -227,7 +227,7 @@ namespace HostMgd.EditorInput
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return IntPtr.Zero;
             }
         }

@@ -18,19 +18,19 @@ public class Manager
 	/// </summary>
 	public Model CreateAutoCADModel()
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
 	public View CreateAutoCADView(Drawable drawable)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
 	public View CreateAutoCADViewport(ViewportTableRecord vp)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
@@ -41,40 +41,40 @@ public class Manager
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return new Size();
 		}
 	}
 
 	public Model GetGsModel([MarshalAs(UnmanagedType.U4)] TransientDrawingMode mode, int subDrawingMode, int viewportNumber)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
 	public void SetViewFromViewport(View view, int viewportNumber)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 	}
 
 	public void SetViewportFromView(int viewportNumber, View view, [MarshalAs(UnmanagedType.U1)] bool syncRequired)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 	}
 
 	public void SetViewportFromView(int viewportNumber, View view, [MarshalAs(UnmanagedType.U1)] bool regenRequired, [MarshalAs(UnmanagedType.U1)] bool rescaleRequired, [MarshalAs(UnmanagedType.U1)] bool syncRequired)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 	}
 
 	public void SetViewportFromView(int viewportNumber, View view)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 	}
 
 	public View GetGsView(int viewportNumber, [MarshalAs(UnmanagedType.U1)] bool createIfNone)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
@@ -83,25 +83,25 @@ public class Manager
 	/// </summary>
 	public event ConfigWasModifiedEventHandler ConfigWasModified
 	{
-		add { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
-		remove { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
+		add { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
+		remove { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
 	}
 
 	public event Teigha.GraphicsSystem.GsToBeUnloadedEventHandler GsToBeUnloaded
 	{
-		add { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
-		remove { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
+		add { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
+		remove { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
 	}
 
 	public event ViewToBeDestroyedEventHandler ViewToBeDestroyed
 	{
-		add { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
-		remove { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
+		add { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
+		remove { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
 	}
 
 	public event ViewWasCreatedEventHandler ViewWasCreated
 	{
-		add { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
-		remove { Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255); }
+		add { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
+		remove { Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented); }
 	}
 }

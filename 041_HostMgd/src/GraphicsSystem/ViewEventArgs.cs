@@ -22,7 +22,7 @@ public sealed class ViewEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 	}

@@ -26,7 +26,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return PlotCancelStatus.Continue;
                 }

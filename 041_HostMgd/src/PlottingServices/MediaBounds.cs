@@ -30,21 +30,21 @@ namespace HostMgd.PlottingServices
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsEqualTo(MediaBounds a)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsEqualTo(MediaBounds a, Tolerance tolerance)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool Equals(object obj)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             MediaBounds other = obj as MediaBounds;
             if (ReferenceEquals(other, null))
                 return false;
@@ -60,19 +60,19 @@ namespace HostMgd.PlottingServices
         /// </summary>
         public override int GetHashCode()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return 0;
         }
 
         public string ToString(IFormatProvider provider)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return "";
         }
 
         public override string ToString()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return "";
         }
 
@@ -82,7 +82,7 @@ namespace HostMgd.PlottingServices
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool operator ==(MediaBounds a, MediaBounds b)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             if (ReferenceEquals(a, b))
                 return true;
             if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
@@ -93,7 +93,7 @@ namespace HostMgd.PlottingServices
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool operator !=(MediaBounds a, MediaBounds b)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return !(a == b);
         }
 
@@ -101,13 +101,13 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_LowerLeftPrintableArea;
             }
             // The value is dropped; the getter keeps returning the point given to the constructor.
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -115,12 +115,12 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_PageSize;
             }
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -128,12 +128,12 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_UpperRightPrintableArea;
             }
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
     }

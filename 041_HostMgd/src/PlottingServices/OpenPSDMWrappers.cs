@@ -15,47 +15,47 @@ namespace HostMgd.PlottingServices {
 			// GetCurrentMethod().Name gives the name of the running member, so the report names
 			// the called method without a hand-typed string. The pattern is copied into every
 			// member below, so each report names the member that was called.
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void EndSheet() {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogAbortRetryIgnoreError(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogError(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogInformation(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogMessage(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogSevereError(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogTerminalError(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void LogWarning(string message) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void StartJob() {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void StartSheet() {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace HostMgd.PlottingServices {
 			get {
 				// Inside a property getter the reported name is the accessor's name, such as
 				// "get_ErrorHasHappenedInJob", not the bare property name.
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -77,7 +77,7 @@ namespace HostMgd.PlottingServices {
 		public bool ErrorHasHappenedInSheet {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -85,7 +85,7 @@ namespace HostMgd.PlottingServices {
 		public bool WarningHasHappenedInJob {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -93,7 +93,7 @@ namespace HostMgd.PlottingServices {
 		public bool WarningHasHappenedInSheet {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -127,7 +127,7 @@ namespace HostMgd.Publishing {
 
 		public PlottingServices.DsdData DsdData {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -135,14 +135,14 @@ namespace HostMgd.Publishing {
 		public bool JobWillPublishInBackground {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
 
 		public PlottingServices.PlotLogger PlotLogger {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -152,7 +152,7 @@ namespace HostMgd.Publishing {
 		/// NullReferenceException.
 		/// </summary>
 		public System.Collections.IDictionaryEnumerator ReadPrivateSection(string sectionName) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
@@ -160,7 +160,7 @@ namespace HostMgd.Publishing {
 		/// The data is dropped. A later ReadPrivateSection for the same section still returns null.
 		/// </summary>
 		public void WritePrivateSection(string sectionName, System.Collections.IDictionaryEnumerator data) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 	}
 
@@ -185,46 +185,46 @@ namespace HostMgd.Publishing {
 
 		public String Name {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			// Setters discard the value. A read right after a write still gives null.
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Ns {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String NsUrl {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Value {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 	}
@@ -248,11 +248,11 @@ namespace HostMgd.Publishing {
 		#region Public Methods
 
 		public void Add(EPlotAttribute value) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void Clear() {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		/// <summary>
@@ -260,12 +260,12 @@ namespace HostMgd.Publishing {
 		/// out of range raises no exception here.
 		/// </summary>
 		public void CopyTo(Array array, Int32 index) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public int Count {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return 0;
 			}
 		}
@@ -275,14 +275,14 @@ namespace HostMgd.Publishing {
 		/// running zero times, so callers should test Count first.
 		/// </summary>
 		public System.Collections.IEnumerator GetEnumerator() {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 
 		public bool IsSynchronized {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -293,19 +293,19 @@ namespace HostMgd.Publishing {
 		/// </summary>
 		public object SyncRoot {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public EPlotAttribute this[int index] {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 		#endregion
@@ -325,11 +325,11 @@ namespace HostMgd.Publishing {
 		/// adds anything, and Attributes stays null.
 		/// </summary>
 		public void AddEplotAttribute(EPlotAttribute att) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void AddEPlotAttribute(string ns, string nsUrl, string attName, string attValue) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		/// <summary>
@@ -337,19 +337,19 @@ namespace HostMgd.Publishing {
 		/// </summary>
 		public EPlotAttributeCollection Attributes {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public String Category {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
@@ -357,54 +357,54 @@ namespace HostMgd.Publishing {
 		/// The name and value are not stored. Name and Value still return null afterwards.
 		/// </summary>
 		public EPlotProperty(String name, String val) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public EPlotProperty() {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public String Name {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Type {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Units {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Value {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 	}
@@ -426,34 +426,34 @@ namespace HostMgd.Publishing {
 
 		public String Mime {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Path {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 
 		public String Role {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 
 			set {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			}
 		}
 	}
@@ -472,16 +472,16 @@ namespace HostMgd.Publishing {
 		}
 
 		public void AddGlobalPropertyRange(EPlotProperty[] properties) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void AddGlobalResourceRange(EPlotResource[] resources) {
-			Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public String DwfFileName {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -492,14 +492,14 @@ namespace HostMgd.Publishing {
 		/// </summary>
 		public String DwfPassword {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public PlottingServices.PlotLogger PlotLogger {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -520,21 +520,21 @@ namespace HostMgd.Publishing {
 
 		public PlottingServices.DsdEntry DsdEntry {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public PlottingServices.PlotLogger PlotLogger {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public String UniqueId {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -555,14 +555,14 @@ namespace HostMgd.Publishing {
 
 		public String DwfFileName {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
 
 		public String DwfPassword {
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return null;
 			}
 		}
@@ -570,7 +570,7 @@ namespace HostMgd.Publishing {
 		public bool IsMultiSheetDwf {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get {
-				Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+				Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 				return false;
 			}
 		}
@@ -579,7 +579,7 @@ namespace HostMgd.Publishing {
     {
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -600,21 +600,21 @@ namespace HostMgd.Publishing {
 
     public void Add(Dwf3dNavigationTreeNode node)
     {
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public int Count
     {
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public void Remove(Dwf3dNavigationTreeNode node)
     {
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -625,7 +625,7 @@ namespace HostMgd.Publishing {
     {
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -657,7 +657,7 @@ namespace HostMgd.Publishing {
     {
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -666,12 +666,12 @@ namespace HostMgd.Publishing {
     {
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
       set
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -680,7 +680,7 @@ namespace HostMgd.Publishing {
     /// </summary>
     public int[] GetKeys()
     {
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       return null;
     }
 
@@ -689,13 +689,13 @@ namespace HostMgd.Publishing {
       [return: MarshalAs(UnmanagedType.U1)]
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
       [param: MarshalAs(UnmanagedType.U1)]
       set
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -704,13 +704,13 @@ namespace HostMgd.Publishing {
       [return: MarshalAs(UnmanagedType.U1)]
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
       [param: MarshalAs(UnmanagedType.U1)]
       set
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -719,7 +719,7 @@ namespace HostMgd.Publishing {
     /// </summary>
     public void SetKeys(int[] keys)
     {
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
   }
   #endregion
@@ -736,17 +736,17 @@ namespace HostMgd.Publishing {
     }
 
     public void AddPagePropertyRange(EPlotProperty[] properties) {
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void AddPageResourceRange(EPlotResource[] resources) {
-      Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public bool AreLinesHidden {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
@@ -754,7 +754,7 @@ namespace HostMgd.Publishing {
     public bool ArePlottingLineWeights {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
@@ -762,28 +762,28 @@ namespace HostMgd.Publishing {
     public bool AreScalingLineWeights {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
 
     public String CanonicalMediaName {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
 
     public String Configuration {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
 
     public Teigha.DatabaseServices.Database Database {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -794,28 +794,28 @@ namespace HostMgd.Publishing {
     /// </summary>
     public double DisplayMaxX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double DisplayMaxY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double DisplayMinX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double DisplayMinY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -826,7 +826,7 @@ namespace HostMgd.Publishing {
     /// </summary>
     public double DrawingScale {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -835,40 +835,40 @@ namespace HostMgd.Publishing {
     {
       get
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
       // The value is dropped. The getter still returns null after a set.
       set
       {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
     public double EffectivePlotOffsetX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public int EffectivePlotOffsetXDevice {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double EffectivePlotOffsetY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public int EffectivePlotOffsetYDevice {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -876,7 +876,7 @@ namespace HostMgd.Publishing {
     public bool IsModelLayout {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
@@ -887,7 +887,7 @@ namespace HostMgd.Publishing {
     public bool IsPlotJobCancelled {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
@@ -895,126 +895,126 @@ namespace HostMgd.Publishing {
     public bool IsScaleSpecified {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
 
     public double LayoutBoundsMaxX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutBoundsMaxY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutBoundsMinX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutBoundsMinY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutMarginMaxX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutMarginMaxY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutMarginMinX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double LayoutMarginMinY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double MaxBoundsX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double MaxBoundsY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double OriginX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double OriginY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PaperScale {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotBoundsMaxX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotBoundsMaxY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotBoundsMinX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotBoundsMinY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -1025,7 +1025,7 @@ namespace HostMgd.Publishing {
     /// </summary>
     public Teigha.DatabaseServices.ObjectId PlotLayoutId {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         // A new ObjectId() is returned rather than null because ObjectId is a struct.
         return new Teigha.DatabaseServices.ObjectId();
       }
@@ -1033,14 +1033,14 @@ namespace HostMgd.Publishing {
 
     public PlottingServices.PlotLogger PlotLogger {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
 
     public Teigha.DatabaseServices.PlotPaperUnit PlotPaperUnit {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         // A fixed member is returned because an enum has no empty value. Callers cannot use it to
         // detect missing data.
         return Teigha.DatabaseServices.PlotPaperUnit.Inches;
@@ -1049,7 +1049,7 @@ namespace HostMgd.Publishing {
 
     public Teigha.DatabaseServices.PlotRotation PlotRotation {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         // Reports no rotation, so callers skip any rotation handling.
         return Teigha.DatabaseServices.PlotRotation.Degrees000;
       }
@@ -1057,21 +1057,21 @@ namespace HostMgd.Publishing {
 
     public String PlotToFileName {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
 
     public String PlotToFilePath {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
 
     public Teigha.DatabaseServices.PlotType PlotType {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         // A fixed default plot type that does not describe an actual job.
         return Teigha.DatabaseServices.PlotType.AcDbDisplay;
       }
@@ -1079,42 +1079,42 @@ namespace HostMgd.Publishing {
 
     public double PlotWindowMaxX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotWindowMaxY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotWindowMinX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PlotWindowMinY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PrintableBoundsX {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
 
     public double PrintableBoundsY {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -1122,7 +1122,7 @@ namespace HostMgd.Publishing {
     public bool PublishingTo3DDwf {
       [return: MarshalAs(UnmanagedType.U1)]
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return false;
       }
     }
@@ -1132,7 +1132,7 @@ namespace HostMgd.Publishing {
     /// </summary>
     public double StepsPerInch {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return 0;
       }
     }
@@ -1142,14 +1142,14 @@ namespace HostMgd.Publishing {
     /// </summary>
     public String UniqueLayoutId {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
 
     public String ViewPlotted {
       get {
-        Logger.Report(3, System.Reflection.MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, System.Reflection.MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }

@@ -37,7 +37,7 @@ namespace HostMgd.PlottingServices
 
         public string GetLocalMediaName(string canonicalMediaName)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return "";
         }
 
@@ -46,25 +46,25 @@ namespace HostMgd.PlottingServices
         /// </summary>
         public MediaBounds GetMediaBounds(string canonicalMediaName)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
         public void RefreshMediaNameList()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public void SaveToPC3(string name)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public StringCollection CanonicalMediaNames
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -73,7 +73,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -82,7 +82,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -91,7 +91,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_deviceName;
             }
         }
@@ -103,7 +103,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_deviceName;
             }
         }
@@ -112,7 +112,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -122,7 +122,7 @@ namespace HostMgd.PlottingServices
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
         }
@@ -131,7 +131,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -143,7 +143,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return HostMgd.PlottingServices.PlotToFileCapability.NoPlotToFile;
             }
         }
@@ -152,7 +152,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -161,7 +161,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -170,7 +170,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return "";
             }
         }
@@ -179,7 +179,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return 0;
             }
         }
@@ -188,7 +188,7 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return 0;
             }
         }

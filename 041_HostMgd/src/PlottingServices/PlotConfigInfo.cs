@@ -153,7 +153,7 @@ namespace HostMgd.PlottingServices
 		public void CopyTo(PlotConfigInfo[] array, int index)
 		{
               
-          Logger.Report(DataType.TYPE, MethodInfo.GetCurrentMethod().Name, 255);
+          Logger.Report(DataType.TYPE, MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 
 		public void CopyTo(Array a, int index)

@@ -88,14 +88,14 @@ namespace HostMgd.PlottingServices
 
         public static void RefreshList(RefreshCode refreshCode)
         {
-            Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public static string StdConfigNames
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return null;
                 }

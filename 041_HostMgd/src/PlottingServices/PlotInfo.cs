@@ -98,7 +98,7 @@ namespace HostMgd.PlottingServices
             get
             {
                // Logged as unsupported; returns 0.
-               Logger.Report(DataType.TYPE, MethodInfo.GetCurrentMethod().Name, 255);
+               Logger.Report(DataType.TYPE, MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return 0;
                 }

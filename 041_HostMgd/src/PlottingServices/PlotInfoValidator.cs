@@ -21,7 +21,7 @@ namespace HostMgd.PlottingServices
 
         public int IsCustomPossible(PlotInfo info)
         {
-            Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             {
                 return 0;
             }
@@ -32,21 +32,21 @@ namespace HostMgd.PlottingServices
         /// </summary>
         public void Validate(PlotInfo info)
         {
-            Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+            Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public int DimensionalWeight
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return 0;
                 }
             }
             set
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -54,14 +54,14 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return 0;
                 }
             }
             set
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -69,14 +69,14 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return 0;
                 }
             }
             set
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -89,7 +89,7 @@ namespace HostMgd.PlottingServices
             }
             set
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -97,14 +97,14 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return 0;
                 }
             }
             set
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -138,14 +138,14 @@ namespace HostMgd.PlottingServices
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 {
                     return 0;
                 }
             }
             set
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, 255);
+                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
     }

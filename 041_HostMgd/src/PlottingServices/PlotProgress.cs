@@ -113,12 +113,12 @@ namespace HostMgd.PlottingServices
     {
       get
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return SheetCancelStatus.Continue;
       }
       set
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 

@@ -58,7 +58,7 @@ namespace HostMgd.PlottingServices
         /// </summary>
         protected override sealed void DeleteUnmanagedObject()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public PreviewEndPlotStatus Status

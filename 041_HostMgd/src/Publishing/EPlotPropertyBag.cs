@@ -22,12 +22,12 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -35,12 +35,12 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -48,12 +48,12 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -64,7 +64,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -73,13 +73,13 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             // Assigned collections are discarded; the getter still returns null afterwards.
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
     }

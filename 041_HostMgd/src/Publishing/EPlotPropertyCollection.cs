@@ -20,24 +20,24 @@ namespace HostMgd.Publishing
 
         public void Add(EPlotProperty value)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public void Clear()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public void CopyTo(Array array, int index)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public int Count
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return 0;
             }
         }
@@ -48,7 +48,7 @@ namespace HostMgd.Publishing
         /// </summary>
         public IEnumerator GetEnumerator()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
@@ -57,7 +57,7 @@ namespace HostMgd.Publishing
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
         }
@@ -69,7 +69,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -78,12 +78,12 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
     }

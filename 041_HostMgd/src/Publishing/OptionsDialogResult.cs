@@ -24,7 +24,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_dsdData;
             }
         }
@@ -33,7 +33,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_plotConfig;
             }
         }
@@ -45,7 +45,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return this.m_status;
             }
         }

@@ -21,28 +21,28 @@ namespace HostMgd.Publishing
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Add3DDwfProperty(string category, string name, string value)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool AddNodeToMap(ObjectId entityId, ObjectIdCollection objIds, int nodeId)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool AddPropertiesIds(EPlotPropertyBag properties, DwfNode node)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool AddPropertyBag(EPlotPropertyBag properties)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
@@ -51,7 +51,7 @@ namespace HostMgd.Publishing
         /// </summary>
         public void Cancel()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return default(ObjectId);
             }
         }
@@ -70,31 +70,31 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
 
         public void Flush()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public DwfNode GetCurrentEntityNode(ObjectIdCollection objIds)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
         public ObjectIdCollection getEntityBlockRefPath()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
         public int GetEntityNode(ObjectId entityId, ObjectIdCollection objIds)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return 0;
         }
 
@@ -103,7 +103,7 @@ namespace HostMgd.Publishing
         /// </summary>
         public int[] GetGraphicIDs()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
@@ -112,13 +112,13 @@ namespace HostMgd.Publishing
         /// </summary>
         public int GetNextAvailableNode()
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return 0;
         }
 
         public DwfNode GetNode(int nodeId)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return null;
         }
 
@@ -127,7 +127,7 @@ namespace HostMgd.Publishing
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
         }
@@ -136,7 +136,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -144,14 +144,14 @@ namespace HostMgd.Publishing
         [return: MarshalAs(UnmanagedType.U1)]
         public bool SetCurrentNode(int nodeId, ObjectIdCollection objIds)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool SetNodeName(int nodeId, string nodeName)
         {
-            Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
@@ -159,7 +159,7 @@ namespace HostMgd.Publishing
         {
             get
             {
-                Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }

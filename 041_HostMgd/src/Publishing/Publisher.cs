@@ -26,11 +26,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -38,11 +38,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -50,11 +50,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -62,11 +62,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -74,11 +74,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -86,11 +86,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -98,11 +98,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -110,11 +110,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -122,11 +122,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -134,11 +134,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -146,11 +146,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -158,11 +158,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -170,11 +170,11 @@ namespace HostMgd.Publishing
     {
       add
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
       remove
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -185,7 +185,7 @@ namespace HostMgd.Publishing
     {
       get
       {
-        Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -195,67 +195,67 @@ namespace HostMgd.Publishing
     /// </summary>
     public void FireAboutToBeginBackgroundPublishing(AboutToBeginBackgroundPublishingEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireAboutToBeginPublishing(AboutToBeginPublishingEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireAboutToEndPublishing(PublishEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireAboutToMoveFile(PublishEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireBeginAggregation(BeginAggregationEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireBeginEntity(PublishEntityEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireBeginPublishingSheet(BeginPublishingSheetEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireBeginSheet(PublishSheetEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireCancelledOrFailedPublishing(PublishEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireEndEntity(PublishEntityEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireEndPublish(PublishEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireEndSheet(PublishSheetEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void FireInitPublishOptionsDialog(PublishUIEventArgs e)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -263,18 +263,18 @@ namespace HostMgd.Publishing
     /// </summary>
     public int PublishDsd(string dsdFile, PlotProgressDialog plotProgressDialog)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       return 0;
     }
 
     public void PublishExecute(DsdData dsdData, PlotConfig plotConfig)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     public void PublishSelectedLayouts([MarshalAs(UnmanagedType.U1)]bool bOverride)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
 
     /// <summary>
@@ -282,7 +282,7 @@ namespace HostMgd.Publishing
     /// </summary>
     public OptionsDialogResult ShowDwfOptionsDialog(DsdData dsdData, PlotConfig plotConfig, string optionsDialogTitle)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
       return null;
     }
 
@@ -291,7 +291,7 @@ namespace HostMgd.Publishing
     /// </summary>
     public void ShowPublishDialog(DsdData dsdData, PlotConfig plotConfig, StringCollection namePageSetups, StringCollection namePageSetupPaths, string optionsDialogTitle, string optionsButtonText)
     {
-      Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
     }
   }
 }

@@ -23,7 +23,7 @@ public sealed class CommandClassAttribute : Attribute
 		get
 		{
 			// Records the use and always returns null.
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return null;
 		}
 	}

@@ -71,25 +71,25 @@ public sealed partial class Converter
 	/// </summary>
 	public static string RawAngleToString(double value, [MarshalAs(UnmanagedType.U4)] AngularUnitFormat units, int precision)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
 	public static string RawAngleToString(double value)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return null;
 	}
 
 	public static double StringToRawAngle(string value, [MarshalAs(UnmanagedType.U4)] AngularUnitFormat units)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return 0.0;
 	}
 
     public static double StringToRawAngle(string value)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return 0.0;
 	}
 }

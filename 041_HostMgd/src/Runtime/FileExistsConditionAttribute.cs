@@ -27,7 +27,7 @@ public sealed class FileExistsConditionAttribute : Attribute, ICondition
 	{
 		// Records the use and always returns false, so any condition built on this attribute never
 		// holds.
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return false;
 	}
 }

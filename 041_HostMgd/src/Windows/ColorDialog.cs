@@ -81,7 +81,7 @@ namespace HostMgd.Windows
         /// </summary>
         public bool? ShowModal()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 

@@ -28,13 +28,13 @@ namespace HostMgd.Windows
       get
       {
         // Always returns 0, and the setter keeps nothing, so a value written is not read back.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return 0;
       }
       set
       {
         // The assigned value is discarded after the call is reported.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -47,7 +47,7 @@ namespace HostMgd.Windows
     {
       // The default DialogResult is None, so the result is neither OK nor Cancel and callers must
       // not treat it as either.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return default;
     }
 
@@ -61,7 +61,7 @@ namespace HostMgd.Windows
     public bool? ShowModal()
     {
       // Always false, which reads the same as a cancelled dialog.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return false;
     }
   }

@@ -49,7 +49,7 @@ namespace HostMgd.Windows
         /// </summary>
         public DialogResult ShowDialog()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return DialogResult.Cancel;
         }
 
@@ -58,7 +58,7 @@ namespace HostMgd.Windows
         /// </summary>
         public bool? ShowModal()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
     }

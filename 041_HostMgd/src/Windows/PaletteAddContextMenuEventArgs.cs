@@ -18,7 +18,7 @@ public sealed class PaletteAddContextMenuEventArgs : EventArgs
 	public PaletteAddContextMenuEventArgs(List<MenuItem> menuItems, List<int> removeMenuItems, int hitFlag, int rightClickTab)
 	{
 		// Records that this constructor was used.
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 
 		m_HitFlag = hitFlag;
 		m_MenuItems = menuItems;
@@ -30,7 +30,7 @@ public sealed class PaletteAddContextMenuEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return m_HitFlag;
 		}
 	}
@@ -39,7 +39,7 @@ public sealed class PaletteAddContextMenuEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return m_MenuItems;
 		}
 	}
@@ -48,7 +48,7 @@ public sealed class PaletteAddContextMenuEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return m_RemoveMenuItems;
 		}
 	}
@@ -57,7 +57,7 @@ public sealed class PaletteAddContextMenuEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return m_RightClickTab;
 		}
 	}

@@ -23,7 +23,7 @@ public sealed class PalettePersistEventArgs : EventArgs
 		{
 			// Records the use, then returns the section passed to the constructor, which may be
 			// null.
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return m_ConfigurationSection;
 		}
 	}

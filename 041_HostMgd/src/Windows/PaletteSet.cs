@@ -33,7 +33,7 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                  return false;
             }
         }
@@ -42,12 +42,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
         
@@ -66,12 +66,12 @@ namespace HostMgd.Windows
         {
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
 
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return 0;
             }
         }
@@ -79,13 +79,13 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
 
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -104,12 +104,12 @@ namespace HostMgd.Windows
         {
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
 
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return PaletteSetTitleBarLocation.Left;
             }
         }
@@ -151,13 +151,13 @@ namespace HostMgd.Windows
 
         public bool EnableTransparency(bool value)
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             return false;
         }
 
         public void RecalculateDockSiteLayout()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -175,11 +175,11 @@ namespace HostMgd.Windows
         {
             add 
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove 
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }                      
         }
 
@@ -231,11 +231,11 @@ namespace HostMgd.Windows
         {
             add 
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove 
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }                      
         }
 
@@ -280,11 +280,11 @@ namespace HostMgd.Windows
         {
             add 
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove 
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }                      
         }
 
@@ -422,7 +422,7 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -431,7 +431,7 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
         }
@@ -442,7 +442,7 @@ namespace HostMgd.Windows
         /// </summary>
         public void CopyTo(Palette[] array, int index)
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
         #endregion
 
@@ -475,14 +475,14 @@ namespace HostMgd.Windows
         #endregion
         public void InitializeFloatingPosition(System.Windows.Rect value)
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public System.Windows.Size PaletteSize
         {
             get
             { 
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 // Returns an empty Size (0 by 0), not the real palette size.
                 return new Size();
             }

@@ -13,7 +13,7 @@ public sealed class PaletteSetSizeEventArgs : EventArgs
 	/// <param name="dy">New Device Independent height</param>
 	public PaletteSetSizeEventArgs(int cx, int cy, double dx, double dy)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 	}
 
 	/// <summary>Class to hold and initialize the values on size event</summary>
@@ -37,7 +37,7 @@ public sealed class PaletteSetSizeEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return 0.0;
 		}
 	}

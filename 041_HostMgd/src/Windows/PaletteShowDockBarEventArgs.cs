@@ -21,7 +21,7 @@ public sealed class PaletteShowDockBarEventArgs : EventArgs
 		get
 		{
 			// Records the use and always returns false.
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 	}

@@ -30,14 +30,14 @@ namespace HostMgd.Windows
       get
       {
         // Always false, even after the setter has been called with true.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return false;
       }
       [param: MarshalAs(UnmanagedType.U1)]
       set
       {
         // The value is discarded, so the option never reaches a dialog.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -56,13 +56,13 @@ namespace HostMgd.Windows
       {
         // Returns null, not ByBlock, ByLayer or a style name, so callers must handle null before
         // comparing names.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return null;
       }
       set
       {
         // The assigned style name is discarded.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       }
     }
 
@@ -74,7 +74,7 @@ namespace HostMgd.Windows
     public DialogResult ShowDialog()
     {
       // Returns DialogResult.None, the enum default, so no choice is reported.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return default;
     }
 
@@ -88,7 +88,7 @@ namespace HostMgd.Windows
     public bool? ShowModal()
     {
       // Always false, which matches a cancelled dialog.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return false;
     }
   }

@@ -93,7 +93,7 @@ namespace HostMgd.Windows
       {
         // Always null, because the dialog is never shown, so check ShowDialog or ShowModal before
         // using the path.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -109,7 +109,7 @@ namespace HostMgd.Windows
     public DialogResult ShowDialog()
     {
       // Returns DialogResult.None, so a caller checking for OK never proceeds to read Filename.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return default;
     }
 
@@ -124,7 +124,7 @@ namespace HostMgd.Windows
     public bool? ShowModal()
     {
       // Always false, which callers see as a cancelled save.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
       return false;
     }
 
@@ -148,7 +148,7 @@ namespace HostMgd.Windows
     {
       // Title, default name, extension list, dialog name and flags are all ignored; construction
       // only reports the call.
-      Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+      Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
     }
   }
 }

@@ -23,12 +23,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -37,12 +37,12 @@ namespace HostMgd.Windows
 
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
 
         }
@@ -51,12 +51,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return IconType.None;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -64,12 +64,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -77,12 +77,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -90,12 +90,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -103,11 +103,11 @@ namespace HostMgd.Windows
         {
             add
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -116,7 +116,7 @@ namespace HostMgd.Windows
         /// </summary>
         protected sealed override void DeleteUnmanagedObject()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
      }
 
@@ -131,7 +131,7 @@ namespace HostMgd.Windows
             bool bCreatedUnmanaged = false;
             try
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 bCreatedUnmanaged = true;
             }
             finally
@@ -152,7 +152,7 @@ namespace HostMgd.Windows
             bool flag2 = false;
             try
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 flag2 = true;
             }
             finally
@@ -171,12 +171,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -184,25 +184,25 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
         public Point PointToClient(Point p)
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             // Returns the point unchanged because no screen mapping is available.
             return p;
         }
 
         public Point PointToScreen(Point p)
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             // Returns the point unchanged because no screen mapping is available.
             return p;
         }
@@ -211,12 +211,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return null;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -224,12 +224,12 @@ namespace HostMgd.Windows
         {
             get
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
                 return false;
             }
             set
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -238,18 +238,18 @@ namespace HostMgd.Windows
         /// </summary>
         protected override void DeleteUnmanagedObject()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
 
         public event System.EventHandler Deleted
         {
             add
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
 
@@ -257,11 +257,11 @@ namespace HostMgd.Windows
         {
             add
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
             remove
             {
-                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+                Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
             }
         }
     }
@@ -277,14 +277,14 @@ namespace HostMgd.Windows
 
         public void CloseBubbleWindows()
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
         /// <summary>
         /// The bubble is not shown or stored, and it stays owned by the caller.
         /// </summary>
         public void ShowBubbleWindow(TrayItemBubbleWindow bubble)
         {
-            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, 255);
+            Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
         }
     }
 }

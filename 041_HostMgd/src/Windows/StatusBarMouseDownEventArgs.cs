@@ -18,7 +18,7 @@ public sealed class StatusBarMouseDownEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return new MouseButtons();
 		}
 	}
@@ -27,7 +27,7 @@ public sealed class StatusBarMouseDownEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return false;
 		}
 	}
@@ -36,7 +36,7 @@ public sealed class StatusBarMouseDownEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return 0;
 		}
 	}
@@ -45,7 +45,7 @@ public sealed class StatusBarMouseDownEventArgs : EventArgs
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return 0;
 		}
 	}

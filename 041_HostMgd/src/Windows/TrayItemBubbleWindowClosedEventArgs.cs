@@ -16,7 +16,7 @@ public sealed class TrayItemBubbleWindowClosedEventArgs : EventArgs
 		{
 			// Records the use and always reports NoIcons as the reason, whatever closed the
 			// window.
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return TrayItemBubbleWindowCloseReason.NoIcons;
 		}
 	}

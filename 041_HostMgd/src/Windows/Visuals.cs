@@ -26,7 +26,7 @@ namespace HostMgd.Windows
       get
       {
         // Always null, so callers that assign the icon to a form must check for null.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -43,7 +43,7 @@ namespace HostMgd.Windows
       get
       {
         // Always null; no pick bitmap is provided.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return null;
       }
     }
@@ -60,7 +60,7 @@ namespace HostMgd.Windows
       get
       {
         // Always null, like PickBitmap.
-        Logger.Report(3, MethodBase.GetCurrentMethod()!.Name, 255);
+        Logger.Report(Logger.Error, MethodBase.GetCurrentMethod()!.Name, Logger.MsgNotImplemented);
         return null;
       }
     }

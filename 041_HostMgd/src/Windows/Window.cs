@@ -85,12 +85,12 @@ public partial class Window : DisposableWrapper, IWin32Window
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return new System.Windows.Point();
 		}
 		set
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 	}
 
@@ -98,18 +98,18 @@ public partial class Window : DisposableWrapper, IWin32Window
 	{
 		get
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 			return new System.Windows.Size();
 		}
 		set
 		{
-			Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+			Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		}
 	}
 
 	public static System.Windows.Vector GetDeviceIndependentScale(IntPtr hWnd)
 	{
-		Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+		Logger.Report(Logger.Error, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
 		return new System.Windows.Vector();
 	}
 

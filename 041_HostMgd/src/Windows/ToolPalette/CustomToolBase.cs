@@ -28,7 +28,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual void BeginEdit()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual void BeginMultipleEdit(Object tools, Object stockToolIds)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -45,37 +45,37 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public Tool CreateCommandTool(Package palette, String toolName, ImageInfo bitmapName, string macro)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
         
         public Tool CreateFlyoutTool(Package palette, Package shapePackage, String toolNameOverride)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public Palette CreatePalette(Catalog catalogName, String paletteName)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public Package CreateShapeCatalog(String shapeName)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public Catalog CreateStockTool(String catalogName) 
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public Tool CreateTool(Package palette, String toolNameOverride, ImageInfo toolImageOverride)
         { 
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
@@ -84,7 +84,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual object CreateTool()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
         
@@ -95,12 +95,12 @@ namespace HostMgd.Windows.ToolPalette
         {
             get 
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return new Guid();
             }
             set
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);  
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);  
             } 
         }
 
@@ -109,7 +109,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual unsafe void DoModal(string* propertyValue, ObjectIdCollection activeShapes)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);            
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);            
         }
 
         /// <summary>
@@ -117,23 +117,23 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual uint Customize(int contextFlag, uint menuHandle, uint idCommandFirst, uint idCommandLast, Guid paletteId)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return 0;
         }
 
         public virtual void DragEnter(System.Windows.Forms.IDataObject data, uint keyState, POINTL point, uint effect)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void DragLeave()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void DragOver(uint keyState, POINTL pt, uint effect)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -142,13 +142,13 @@ namespace HostMgd.Windows.ToolPalette
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool DropCallback(Entity entity)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return false;
         }
 
         public virtual void Dropped(string url)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -156,12 +156,12 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual void Edit(object property, int parentWindow, [MarshalAs(UnmanagedType.U1)]bool success)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void Edit(object property, IntPtr parentWindow, [MarshalAs(UnmanagedType.U1)]bool success)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public void EditPropertyInWindow(object property, int parentWindow, [MarshalAs(UnmanagedType.U1)]bool success)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);  
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);  
         }
         
         /// <summary>
@@ -177,7 +177,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual void Editable(int dispatchId, int editable)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace HostMgd.Windows.ToolPalette
         {
             get 
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
             }
         }
@@ -197,7 +197,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public  virtual void EndEdit([MarshalAs(UnmanagedType.U1)]bool bEditCancelled)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -205,12 +205,12 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual void EndMultipleEdit(Object tools, Object stockToolIds, [MarshalAs(UnmanagedType.U1)]bool editCancelled)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void Execute(int flag, uint window, uint point, uint keyState)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace HostMgd.Windows.ToolPalette
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool ExecuteCallback()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return false;
         }
 
@@ -230,81 +230,81 @@ namespace HostMgd.Windows.ToolPalette
         {
             get
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return new Guid();
             }
             set
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             }
         }
                 
         public virtual string GetCommandString(uint idCommand)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public virtual uint GetContextMenu(int contextFlag, uint menu, uint idCommandFirst, uint idCommandLast)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return 0;
         }
 
         public virtual Object GetDropTarget()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public virtual string GetMenuHelp(uint idCmd)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public virtual void GetPropertyWeight(Object id, int pPropertyWeight)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void GetPropTextColor(Object id, uint textColor)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual Object GetStockTool()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public virtual Object GetToolProperties()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }        
 
         public virtual string GetUnspecifiedString(Object id)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;
         }
 
         public virtual void InvokeCommand(uint idCommand, uint window)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual uint InvokeMenuCommand(uint idCmd, System.Guid paletteId, uint windowHandle)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return 0;
         }
 
         public virtual void IsFullView(Object id, [MarshalAs(UnmanagedType.U1)]bool visible, uint integralHeight)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -312,44 +312,44 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual int IsUnspecifiedAllowed(Object id, [MarshalAs(UnmanagedType.U1)]bool returnValue)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return 0;
         }
 
         public virtual int IsValueUnspecified(Object id, [MarshalAs(UnmanagedType.U1)]bool returnValue)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return 0;
         }       
 
         public virtual void Load(Object xmlElement)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void MapPropertyToPage(int dispatchId, Guid clsid)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void MultipleEdit(Object tools, Object stockToolIds, int parentWindow, [MarshalAs(UnmanagedType.U1)]bool success)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void New()
         { 
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void Refreshed(string url)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void Save(Object xmlElement)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -357,32 +357,32 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual void SetEditorWindow(int editorWindow, Object propertyInspector)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name);
         }
 
         public virtual void SetEditorWindow(IntPtr editorWindow, Object propertyInspector)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name);
         }
          
         public virtual void SetFlyoutTools(Object flyoutToolIds)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void SetToolProperties(Object toolProperties)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }  
 
         public virtual void SetUnspecified(Object id, [MarshalAs(UnmanagedType.U1)]bool isUnspecified)
         { 
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void ShowProperty(int dispatchId, int show)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace HostMgd.Windows.ToolPalette
         {
             get 
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return new Guid();
             }
         }
@@ -401,7 +401,7 @@ namespace HostMgd.Windows.ToolPalette
         {
             get 
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
             }
         }
@@ -410,14 +410,14 @@ namespace HostMgd.Windows.ToolPalette
         {
             get 
             {
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
             }
         }
 
         public virtual void ValidateEditChanges()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>
@@ -425,47 +425,47 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public virtual unsafe void GetCustomPropertyCtrl(Object id, uint lcid, string* programId)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual unsafe void GetData(Object* staticProperties, Object* dynamicProperties)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual unsafe void GetDisplayName(int dispatchId, string* propertyName)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual unsafe void GetDisplayString(int dispatchId, string* value)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual unsafe void GetDragDropContextInfo(Object pIUnknown, string* toolName, uint flag)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual unsafe void GetPredefinedValue(int dispatchId, uint cookie, Object* value)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual unsafe void GetPropertyIcon(Object id, Object* icon)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void Drop(System.Windows.Forms.IDataObject data, uint keyState, POINTL pt, uint effect)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public virtual void GetPredefinedStrings(int dispatchId, tagCALPOLESTR value, tagCADWORD cookie)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         /// <summary>

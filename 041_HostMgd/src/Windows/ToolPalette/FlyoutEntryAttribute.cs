@@ -23,7 +23,7 @@ namespace HostMgd.Windows.ToolPalette
 			get 
 			{
                 // Each read of the property writes a log entry.
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
 			}
 		}

@@ -27,7 +27,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
 			}
 		}
@@ -36,7 +36,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
 			}
 		}
@@ -45,7 +45,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
             }
 		}
@@ -54,7 +54,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
 			}
 		}
@@ -65,7 +65,7 @@ namespace HostMgd.Windows.ToolPalette
             [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return false;
 			}
 		}
@@ -78,7 +78,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
 			}
 		}
@@ -87,7 +87,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
 			}
 		}
@@ -96,7 +96,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
             }
 		}
@@ -105,7 +105,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
             }
 		}
@@ -114,7 +114,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return 0;
             }
 		}

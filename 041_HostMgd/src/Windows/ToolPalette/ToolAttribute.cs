@@ -28,7 +28,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
 			}
 		}
@@ -40,7 +40,7 @@ namespace HostMgd.Windows.ToolPalette
 		{
 			get 
 			{
-                API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+                API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
                 return null;
 			}
 		}

@@ -15,7 +15,7 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public static ToolReactorManager Instance()
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
             return null;        
         }
 
@@ -24,17 +24,17 @@ namespace HostMgd.Windows.ToolPalette
         /// </summary>
         public void invokeToolContextMenu(Guid itemId, int nIndex)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);
         }
 
         public void invokeToolDrag(Guid itemId, uint dwKeyState, Point3d point)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);    
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);    
         }
 
         public void invokeToolPick(Guid itemId, uint dwKeyState)
         {
-            API.Logger.Report(3, MethodBase.GetCurrentMethod().Name, 255);        
+            API.Logger.Report(API.Logger.Error, MethodBase.GetCurrentMethod().Name, API.Logger.MsgNotImplemented);        
         }
     }
 }
