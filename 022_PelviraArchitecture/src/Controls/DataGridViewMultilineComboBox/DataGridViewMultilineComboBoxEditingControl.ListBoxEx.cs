@@ -12,13 +12,10 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
         /// </summary>
         private class ListBoxEx : ListBox
         {
-            // Token: 0x04000234 RID: 564
             private const int ListBoxItemPadding = 3;
 
-            // Token: 0x04000237 RID: 567
             private Brush _evenItemBackgroundBrush;
 
-            // Token: 0x04000238 RID: 568
             private int _hotTrackedIndex = -1;
 
             /// <summary>
@@ -33,7 +30,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 CreateControl();
             }
 
-            // Token: 0x0600019E RID: 414 RVA: 0x0000F092 File Offset: 0x0000D292
             private int HotTrackedIndex
             {
                 get { return _hotTrackedIndex; }
@@ -60,7 +56,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 }
             }
 
-            // Token: 0x060001A0 RID: 416 RVA: 0x0000F158 File Offset: 0x0000D358
             private static Brush GetListBoxEvenItemBackgroundBrush()
             {
                 int num = Convert.ToInt32(SystemColors.Window.R);
@@ -82,21 +77,18 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 return new SolidBrush(Color.FromArgb(num, num2, num3));
             }
 
-            // Token: 0x060001A1 RID: 417
             protected override void OnMouseMove(MouseEventArgs e)
             {
                 HotTrackedIndex = IndexFromPoint(e.Location);
                 base.OnMouseMove(e);
             }
 
-            // Token: 0x060001A2 RID: 418
             protected override void OnMouseLeave(EventArgs e)
             {
                 HotTrackedIndex = -1;
                 base.OnMouseLeave(e);
             }
 
-            // Token: 0x0600004A RID: 74 RVA: 0x00002DB0 File Offset: 0x00000FB0
             protected override void OnGotFocus(EventArgs e)
             {
                 // The selected row is drawn in Highlight when focused and in ControlDark
@@ -109,7 +101,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 base.OnGotFocus(e);
             }
 
-            // Token: 0x0600004B RID: 75 RVA: 0x00002DC8 File Offset: 0x00000FC8
             protected override void OnLostFocus(EventArgs e)
             {
                 // The selected row changes colour with focus, as in OnGotFocus.
@@ -121,7 +112,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 base.OnLostFocus(e);
             }
 
-            // Token: 0x060001A3 RID: 419 RVA: 0x0000F230 File Offset: 0x0000D430
             protected override void OnDrawItem(DrawItemEventArgs e)
             {
                 if (e.Index >= 0 && e.Index < Items.Count)
@@ -167,7 +157,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 }
             }
 
-            // Token: 0x060001A4 RID: 420 RVA: 0x0000F3D0 File Offset: 0x0000D5D0
             protected override void OnMeasureItem(MeasureItemEventArgs e)
             {
                 if (e.Index >= 0 && e.Index < Items.Count)
@@ -199,7 +188,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 }
             }
 
-            // Token: 0x060001A5 RID: 421 RVA: 0x0000F484 File Offset: 0x0000D684
             public int CalculateHeightForWidth(int width, int maxHeight, out bool notEnoughRoomForItems)
             {
                 int num = 0;

@@ -11,67 +11,46 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
     /// <summary>
     /// Редактор ячеек для элемента управления McDataGridView, представляющий комбинацию окон списка и текста. 
     /// </summary>
-    // Token: 0x0200000B RID: 11
     internal partial class DataGridViewMultilineComboBoxEditingControl : Control, IDataGridViewEditingControl
     {
-        // Token: 0x040000EA RID: 234
         public const int ButtonWidth = 16;
 
-        // Token: 0x040000ED RID: 237
         public const int TextAreaPadding = 3;
 
-        // Token: 0x040000EE RID: 238
         private DataGridView _dataGridView;
 
-        // Token: 0x040000EF RID: 239
         private ComboBoxStyle _style = ComboBoxStyle.DropDown;
 
-        // Token: 0x040000F0 RID: 240
         private int _rowIndex;
 
-        // Token: 0x040000F1 RID: 241
         private object _value;
 
-        // Token: 0x040000F2 RID: 242
         private int _iGarniture;
 
-        // Token: 0x040000F3 RID: 243
         private bool _buttonPressed;
 
-        // Token: 0x040000F4 RID: 244
         private bool _mouseOverButton;
 
-        // Token: 0x040000F5 RID: 245
         private bool _preventFromChangeValueNotification;
 
-        // Token: 0x040000F6 RID: 246
         private bool _preventPopupStripFromShow;
 
-        // Token: 0x040000F7 RID: 247
         private bool _preventTextBoxFromRedraw;
 
-        // Token: 0x040000F8 RID: 248
         private Rectangle _previousButtonBounds;
 
-        // Token: 0x040000F9 RID: 249
         private bool _valueChanged;
 
-        // Token: 0x040000FA RID: 250
         private ToolStripDropDown _popupStrip;
 
-        // Token: 0x040000FB RID: 251
         private ToolStripControlHost _listControlHost;
 
-        // Token: 0x040000EB RID: 235
         private IContainer components;
 
-        // Token: 0x040000EC RID: 236
         private TextBox _textBox;
 
-        // Token: 0x040000FC RID: 252
         private ListBoxEx _listBox;
 
-        // Token: 0x17000020 RID: 32
         // (get) Token: 0x0600005E RID: 94 RVA: 0x00003F11 File Offset: 0x00002111
         // (set) Token: 0x0600005F RID: 95 RVA: 0x00003F19 File Offset: 0x00002119
         public bool DropDownListVisible
@@ -89,7 +68,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x17000021 RID: 33
         // (get) Token: 0x06000060 RID: 96 RVA: 0x00003F22 File Offset: 0x00002122
         // (set) Token: 0x06000061 RID: 97 RVA: 0x00003F2A File Offset: 0x0000212A
         public object ListDataSource
@@ -104,7 +82,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x17000022 RID: 34
         // (get) Token: 0x06000062 RID: 98 RVA: 0x00003F3E File Offset: 0x0000213E
         // (set) Token: 0x06000063 RID: 99 RVA: 0x00003F46 File Offset: 0x00002146
         public string ListItemDisplayMember
@@ -119,7 +96,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x17000023 RID: 35
         // (get) Token: 0x06000064 RID: 100 RVA: 0x00003F5A File Offset: 0x0000215A
         // (set) Token: 0x06000065 RID: 101 RVA: 0x00003F62 File Offset: 0x00002162
         public string ListItemValueMember
@@ -132,7 +108,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x17000024 RID: 36
         // (get) Token: 0x06000066 RID: 102 RVA: 0x00003F76 File Offset: 0x00002176
         // (set) Token: 0x06000067 RID: 103 RVA: 0x00003F7E File Offset: 0x0000217E
         public ComboBoxStyle Style
@@ -153,7 +128,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x17000025 RID: 37
         // (get) Token: 0x06000068 RID: 104 RVA: 0x00003FA3 File Offset: 0x000021A3
         // (set) Token: 0x06000069 RID: 105 RVA: 0x00003FAB File Offset: 0x000021AB
         public object Value
@@ -171,14 +145,12 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x06000035 RID: 53 RVA: 0x00002411 File Offset: 0x00000611
         public DataGridViewMultilineComboBoxEditingControl()
         {
             DoubleBuffered = true;
             InitializeComponent();
         }
 
-        // Token: 0x06000036 RID: 54 RVA: 0x00002420 File Offset: 0x00000620
         public static void DrawComboButton(Graphics graphics, Rectangle bounds, ComboButtonState state)
         {
             // Themed drawing is used when visual styles are available, and the classic 3D look
@@ -192,7 +164,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             DrawUnstyledComboButton(graphics, bounds, state);
         }
 
-        // Token: 0x06000037 RID: 55 RVA: 0x00002438 File Offset: 0x00000638
         public static string FormatValue(object value, object dataSource, string displayMemberName,
                                          string valueMemberName)
         {
@@ -254,7 +225,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             return Pelvira.Util.ObjectToString(value);
         }
 
-        // Token: 0x06000038 RID: 56 RVA: 0x000024B0 File Offset: 0x000006B0
         public static object ParseFormattedValue(string formattedValue, object dataSource, string displayMemberName,
                                                  string valueMemberName)
         {
@@ -314,7 +284,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             return formattedValue;
         }
 
-        // Token: 0x06000039 RID: 57 RVA: 0x000025AC File Offset: 0x000007AC
         public static void DrawUnstyledComboButton(Graphics graphics, Rectangle bounds, ComboButtonState state)
         {
             // The Normal state draws no face or border, only the triangle.
@@ -350,7 +319,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             DrawComboButtonTriangle(graphics, bounds, state);
         }
 
-        // Token: 0x0600003A RID: 58 RVA: 0x000026B4 File Offset: 0x000008B4
         public static void DrawStyledComboButton(Graphics graphics, Rectangle bounds, ComboButtonState state)
         {
             // Without visual styles this draws nothing. In the Normal state only the triangle is
@@ -373,7 +341,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x0600003B RID: 59 RVA: 0x000026EC File Offset: 0x000008EC
         public static void DrawComboButtonTriangle(Graphics graphics, Rectangle bounds, ComboButtonState state)
         {
             // The centre is rounded up for odd sizes. Example: bounds 16x21 at (0, 0) give a
@@ -390,7 +357,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             graphics.FillPolygon(SystemBrushes.ControlText, points);
         }
 
-        // Token: 0x0600003C RID: 60 RVA: 0x00002794 File Offset: 0x00000994
         protected override void OnGotFocus(EventArgs e)
         {
             base.OnGotFocus(e);
@@ -402,7 +368,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // Token: 0x0600003D RID: 61 RVA: 0x000027B8 File Offset: 0x000009B8
         protected override void OnMouseDown(MouseEventArgs e)
         {
             // A press on the button toggles the list. It opens when closed, closes when open, and
@@ -430,7 +395,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             base.OnMouseDown(e);
         }
 
-        // Token: 0x0600003E RID: 62 RVA: 0x0000281C File Offset: 0x00000A1C
         protected override void OnMouseLeave(EventArgs e)
         {
             if (_mouseOverButton)
@@ -443,7 +407,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             base.OnMouseLeave(e);
         }
 
-        // Token: 0x0600003F RID: 63 RVA: 0x00002844 File Offset: 0x00000A44
         protected override void OnMouseMove(MouseEventArgs e)
         {
             Rectangle buttonRect = GetButtonRect();
@@ -469,7 +432,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             base.OnMouseMove(e);
         }
 
-        // Token: 0x06000040 RID: 64 RVA: 0x000028A4 File Offset: 0x00000AA4
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
@@ -495,7 +457,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             _preventTextBoxFromRedraw = false;
         }
 
-        // Token: 0x06000041 RID: 65 RVA: 0x00002970 File Offset: 0x00000B70
         protected override void OnSizeChanged(EventArgs e)
         {
             // _previousButtonBounds holds the editor's previous bounds. When the editor widens,
@@ -522,13 +483,11 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             base.OnSizeChanged(e);
         }
 
-        // Token: 0x06000042 RID: 66 RVA: 0x00002821 File Offset: 0x00000A21
         private Rectangle GetButtonRect()
         {
             return GetButtonRectInBounds(Bounds);
         }
 
-        // Token: 0x06000043 RID: 67 RVA: 0x00002A35 File Offset: 0x00000C35
         private Rectangle GetButtonRectInBounds(Rectangle bounds)
         {
             // The width comes from the passed bounds and the position from the current Bounds.
@@ -536,7 +495,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             return new Rectangle(Bounds.X + bounds.Width - ButtonWidth, Bounds.Y, ButtonWidth, bounds.Height);
         }
 
-        // Token: 0x06000044 RID: 68 RVA: 0x00002A5D File Offset: 0x00000C5D
         private void InitializeTextBox()
         {
             // Text set from code must not mark the cell dirty, so the flag mutes
@@ -546,7 +504,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             _preventFromChangeValueNotification = false;
         }
 
-        // Token: 0x06000045 RID: 69 RVA: 0x00002A88 File Offset: 0x00000C88
         private void ShowDropDownList()
         {
             // Only one popup exists at a time. OnPopupStrip_Closed clears this reference, so a
@@ -628,7 +585,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             _popupStrip.Show(this, 0, Bounds.Height);
         }
         
-        // Token: 0x06000046 RID: 70 RVA: 0x00002C50 File Offset: 0x00000E50
         private void OnPopupStrip_Closing(object sender, ToolStripDropDownClosingEventArgs e)
         {
             bool flag = e.CloseReason == ToolStripDropDownCloseReason.AppClicked;
@@ -640,7 +596,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             Invalidate(GetButtonRect());
         }
 
-        // Token: 0x06000047 RID: 71 RVA: 0x00002C86 File Offset: 0x00000E86
          private void OnPopupStrip_Closed(object sender, ToolStripDropDownClosedEventArgs e)
          {
              // Clearing both lets ShowDropDownList build a new strip next time.
@@ -648,7 +603,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              _popupStrip = null;
          }
  
-         // Token: 0x06000048 RID: 72 RVA: 0x00002C96 File Offset: 0x00000E96
          private void OnPopupStrip_Opened(object sender, EventArgs e)
          {
              // Focus moves into the list so that Enter, Space and Escape reach OnListBox_KeyDown.
@@ -658,7 +612,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // Token: 0x06000049 RID: 73 RVA: 0x00002CB0 File Offset: 0x00000EB0
          private void OnListBox_KeyDown(object sender, KeyEventArgs e)
          {
              ListBox listBox = sender as ListBox;
@@ -700,7 +653,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              e.SuppressKeyPress = false;
          }
  
-         // Token: 0x0600004A RID: 74 RVA: 0x00002D70 File Offset: 0x00000F70
          private void OnListBox_MouseClick(object sender, MouseEventArgs e)
          {
              ListBox listBox = sender as ListBox;
@@ -734,7 +686,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // Token: 0x0600004B RID: 75 RVA: 0x00002E2C File Offset: 0x0000102C
          private void ListBox_MouseWheel(object sender, MouseEventArgs e)
          {
              // An open context menu would stay over a list that scrolled under it, so wheel
@@ -745,7 +696,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // Token: 0x0600004C RID: 76 RVA: 0x00002E4C File Offset: 0x0000104C
          private void ListBox_LostFocus(object sender, EventArgs e)
          {
              // When focus leaves while the pointer is over the button, OnMouseDown handles the
@@ -761,7 +711,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // Token: 0x0600004D RID: 77 RVA: 0x00002E70 File Offset: 0x00001070
          private void OnTextBox_TextChanged(object sender, EventArgs e)
          {
              // Only text typed by the user marks the cell dirty.
@@ -830,7 +779,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // Token: 0x17000026 RID: 38
          // (get) Token: 0x0600004E RID: 78 RVA: 0x00002E93 File Offset: 0x00001093
          // (set) Token: 0x0600004F RID: 79 RVA: 0x00002E9B File Offset: 0x0000109B
          public DataGridView EditingControlDataGridView
@@ -839,7 +787,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              set { _dataGridView = value; }
          }
  
-         // Token: 0x17000027 RID: 39
          // (get) Token: 0x06000050 RID: 80 RVA: 0x00002EA4 File Offset: 0x000010A4
          // (set) Token: 0x06000051 RID: 81 RVA: 0x00002EB4 File Offset: 0x000010B4
          public object EditingControlFormattedValue
@@ -867,7 +814,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // Token: 0x17000028 RID: 40
          // (get) Token: 0x06000052 RID: 82 RVA: 0x00002F29 File Offset: 0x00001129
          // (set) Token: 0x06000053 RID: 83 RVA: 0x00002F31 File Offset: 0x00001131
          public int EditingControlRowIndex
@@ -876,7 +822,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              set { _rowIndex = value; }
          }
  
-         // Token: 0x17000029 RID: 41
          // (get) Token: 0x06000054 RID: 84 RVA: 0x00002F3C File Offset: 0x0000113C
          // (set) Token: 0x06000055 RID: 85 RVA: 0x00002F44 File Offset: 0x00001144
          public bool EditingControlValueChanged
@@ -885,21 +830,18 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              set { _valueChanged = value; }
          }
  
-         // Token: 0x1700002A RID: 42
          // (get) Token: 0x06000056 RID: 86 RVA: 0x00002F4D File Offset: 0x0000114D
          public Cursor EditingPanelCursor
          {
              get { return Cursor; }
          }
  
-         // Token: 0x1700002B RID: 43
          // (get) Token: 0x06000057 RID: 87 RVA: 0x0000020B File Offset: 0x0000040B
          public bool RepositionEditingControlOnValueChange
          {
              get { return false; }
          }
  
-         // Token: 0x06000058 RID: 88 RVA: 0x00002F58 File Offset: 0x00001158
          public void ApplyCellStyleToEditingControl(DataGridViewCellStyle dataGridViewCellStyle)
          {
              BackColor = dataGridViewCellStyle.BackColor;
@@ -913,7 +855,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              _textBox.WordWrap = (dataGridViewCellStyle.WrapMode == DataGridViewTriState.True);
          }
  
-         // Token: 0x06000059 RID: 89 RVA: 0x00002FC0 File Offset: 0x000011C0
           public bool EditingControlWantsInputKey(Keys keyData, bool dataGridViewWantsInputKey)
           {
               // Decides which keys the editor keeps for caret movement instead of letting the grid
@@ -977,13 +918,11 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
               }
           }
  
-         // Token: 0x0600005A RID: 90 RVA: 0x00003278 File Offset: 0x00001478
          public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts context)
          {
              return EditingControlFormattedValue;
          }
  
-         // Token: 0x0600005B RID: 91 RVA: 0x00003288 File Offset: 0x00001488
          public void PrepareEditingControlForEdit(bool selectAll)
          {
              // Clearing undo stops Ctrl+Z from restoring text from before this edit.
@@ -1055,16 +994,12 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              base.PerformLayout();
          }
 
-         // Token: 0x02000030 RID: 48
          public enum ComboButtonState
          {
-             // Token: 0x0400022F RID: 559
              Normal,
 
-             // Token: 0x04000230 RID: 560
              Hot,
 
-             // Token: 0x04000231 RID: 561
              Pressed
          }
          
