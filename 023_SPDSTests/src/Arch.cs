@@ -89,7 +89,7 @@ namespace SPDSTests
                         // The ids are taken before the command runs and passed to handleCheckFull,
                         // so the check sees the drawing as it was before this row.
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
                         
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Угол"]);
                         // ToString follows the current culture and can give "12,5". The comma is
@@ -98,16 +98,16 @@ namespace SPDSTests
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                         // The rotation option and its point come first, then the insertion point.
                         // The input is consumed in this order.
-                        ssss = ssss + " opt=" + "У" + " pt=" + pStr + " ";
+                        message = message + " opt=" + "У" + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                          pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr;
+                        message = message + " pt=" + pStr;
                         // An empty opt= sends an empty answer to the prompt that comes after the
                         // insertion point.
-                        ssss += " opt=";
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spcolumnadd", ssss);
+                        message += " opt=";
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spcolumnadd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -134,7 +134,7 @@ namespace SPDSTests
                     if (param.Value["Построения"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
 
                         // Every entry here is read as a point. Unlike the wall and room tests, no
                         // entry is passed on as an option.
@@ -143,24 +143,24 @@ namespace SPDSTests
                         {
                             Point3d point3d = Test.getPositionFromPoint(str);
                             string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                            ssss = ssss + " pt=" + pStr + " ";
+                            message = message + " pt=" + pStr + " ";
                         }
                         
                         // An empty answer follows the points. The guide choice comes after it.
-                        ssss = ssss + " opt=";
+                        message = message + " opt=";
                         // Only "Да" and "Нет" add a Y or N answer. Any other value leaves just the
                         // empty answer.
                         if (param.Value["Напрявляющая"] == "Да")
                         {
-                            ssss = ssss + " opt=" + "Y";
+                            message = message + " opt=" + "Y";
                         }
                         else if (param.Value["Напрявляющая"] == "Нет")
                         {
-                            ssss = ssss + " opt=" + "N";
+                            message = message + " opt=" + "N";
                         }
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spstairadd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spstairadd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -189,28 +189,28 @@ namespace SPDSTests
                     if (param.Value["Точка вставки"].Length != 0 && param.Value["Точка отсчета"].Length != 0 && param.Value["Основа"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
 
                         string wall = param.Value["Основа"];
                         // The opt=П answer comes before the host object is given. The object id
                         // from the table is passed as it stands.
-                        ssss = " opt=П ";
-                        ssss = ssss + " obj=" + wall;
+                        message = " opt=П ";
+                        message = message + " obj=" + wall;
 
                         // opt=Т goes before the two points. The reference point goes first and the
                         // insertion point second, so swapping those two columns changes the
                         // result.
-                        ssss = ssss + " opt=Т ";
+                        message = message + " opt=Т ";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка отсчета"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr + " ";
+                        message = message + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr + " ";
+                        message = message + " pt=" + pStr + " ";
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spdooradd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spdooradd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -237,18 +237,18 @@ namespace SPDSTests
                     if (param.Value["Точка вставки"].Length != 0 && param.Value["Угол"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
 
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Угол"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " opt=" + "У" + " pt=" + pStr + " ";
+                        message = message + " opt=" + "У" + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr;
+                        message = message + " pt=" + pStr;
                         
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spobjectadd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spobjectadd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -274,7 +274,7 @@ namespace SPDSTests
                     if (param.Value["Построение"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
 
                         string[] arr2 = param.Value["Построение"].Split(';');
                         for (int i = 0; i < arr2.Length; i++)
@@ -287,13 +287,13 @@ namespace SPDSTests
                             {
                                 Point3d point3d = Test.getPositionFromPoint(arr2[i]);
                                 string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                                ssss = ssss + " pt=" + pStr;
+                                message = message + " pt=" + pStr;
                             }
                             else
-                                ssss = ssss + " opt=" + arr2[i];
+                                message = message + " opt=" + arr2[i];
                         }
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("sppolywalladd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("sppolywalladd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -319,7 +319,7 @@ namespace SPDSTests
                     if (param.Value["Построение"].Length != 0 && param.Value["Тип"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
 
                         string type = param.Value["Тип"];
                         // The codes 0, 1, 2, 3 and 5 each send their construction option first.
@@ -328,19 +328,19 @@ namespace SPDSTests
                         switch (type)
                         {
                             case ("1"):
-                                ssss = ssss + "opt=" + "поЛная";
+                                message = message + "opt=" + "поЛная";
                                 break;
                             case ("2"):
-                                ssss = ssss + "opt=" + "пРямоугольник";
+                                message = message + "opt=" + "пРямоугольник";
                                 break;
                             case ("3"):
-                                ssss = ssss + "opt=" + "Контур";
+                                message = message + "opt=" + "Контур";
                                 break;
                             case ("0"):
-                                ssss = ssss + "opt=" + "Чистая";
+                                message = message + "opt=" + "Чистая";
                                 break;
                             case ("5"):
-                                ssss = ssss + "opt=" + "Полилиния";
+                                message = message + "opt=" + "Полилиния";
                                 break;
                         }
                     
@@ -354,17 +354,17 @@ namespace SPDSTests
                             {
                                 Point3d point3d = Test.getPositionFromPoint(arr[i]);
                                 string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                                ssss = ssss + " pt=" + pStr;
+                                message = message + " pt=" + pStr;
                             }
                             else
-                                ssss = ssss + " opt=" + arr[i];
+                                message = message + " opt=" + arr[i];
 
                         }
                         // An empty answer is sent after the construction entries.
-                        ssss += " opt=";
+                        message += " opt=";
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("sproom", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("sproom", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны тип и объекты"); }
@@ -390,7 +390,7 @@ namespace SPDSTests
                     if (param.Value["Построение"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string ssss = "";
+                        string message = "";
                         
                         string[] arr = param.Value["Построение"].Split(';');
                         for (int i = 0; i < arr.Length; i++)
@@ -404,21 +404,21 @@ namespace SPDSTests
                                 {
                                     Point3d point3d = Test.getPositionFromPoint(arr[i]);
                                     string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                                    ssss = ssss + " pt=" + pStr;
+                                    message = message + " pt=" + pStr;
                                 }
                                 else
-                                    ssss = ssss + " opt=" + arr[i];
+                                    message = message + " opt=" + arr[i];
                             }
                             else
-                                ssss = ssss + " opt=" + arr[i];
+                                message = message + " opt=" + arr[i];
                         }
                         // Two empty answers follow the construction, one for each of the two
                         // prompts that come after the last entry.
-                        ssss = ssss + " opt=";
-                        ssss = ssss + " opt=";
+                        message = message + " opt=";
+                        message = message + " opt=";
                         
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwalladd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwalladd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -445,15 +445,15 @@ namespace SPDSTests
                     {
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
-                        string ssss = "";
+                        string message = "";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка разбиения"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                         // The object and the point are joined by a comma here, not by a space as
                         // in the other tests. The object comes first.
-                        ssss = "obj=" + wall + ",pt=" + pStr;
+                        message = "obj=" + wall + ",pt=" + pStr;
                         
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwallbreak", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwallbreak", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указан объект или координата"); }
@@ -482,12 +482,12 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
 
-                        string ssss = "";
-                        ssss = ssss + " obj=" + wall;
-                        ssss += " opt=" + "N";
+                        string message = "";
+                        message = message + " obj=" + wall;
+                        message += " opt=" + "N";
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwallconv", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwallconv", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указан объект"); }
@@ -518,10 +518,10 @@ namespace SPDSTests
                         string wall1 = param.Value["Объект1"];
                         string wall2 = param.Value["Объект2"];
 
-                        string ssss = "obj=" + wall1 + " obj=" + wall2;
+                        string message = "obj=" + wall1 + " obj=" + wall2;
                         
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwallcorner", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwallcorner", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -550,10 +550,10 @@ namespace SPDSTests
                         string wall1 = param.Value["Объект1"];
                         string wall2 = param.Value["Объект2"];
 
-                        string ssss = "obj=" + wall1 + " obj=" + wall2;
+                        string message = "obj=" + wall1 + " obj=" + wall2;
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwalljoin", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwalljoin", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -582,21 +582,21 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
 
-                        string ssss = "";
-                        ssss = " opt=" + "П ";
-                        ssss = ssss + " obj=" + wall;
+                        string message = "";
+                        message = " opt=" + "П ";
+                        message = message + " obj=" + wall;
 
-                        ssss = ssss + " opt=" + "Т ";
+                        message = message + " opt=" + "Т ";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка отсчета"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr + " ";
+                        message = message + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr + " ";
+                        message = message + " pt=" + pStr + " ";
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwallmodadd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwallmodadd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -625,18 +625,18 @@ namespace SPDSTests
                         string wall = param.Value["Основа"];
                         string[] objs = param.Value["Объекты преобразования"].Split(';');
 
-                        string ssss = "";
+                        string message = "";
                         // The host object opens the set, and each object from "Объекты
                         // преобразования" follows it after a comma. For example, host H and
                         // objects "A;B" give objset=H,A,B.
-                        ssss = ssss + "objset=" + wall;
+                        message = message + "objset=" + wall;
                         for (int i = 0; i < objs.Length; i++)
                         {
-                            ssss = ssss + "," + objs[i];
+                            message = message + "," + objs[i];
                         }
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwallmodconv", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwallmodconv", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты и основа"); }
@@ -665,22 +665,22 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
 
-                        string ssss = "";
-                        ssss = " opt=" + "П ";
-                        ssss = ssss + " obj=" + wall;
+                        string message = "";
+                        message = " opt=" + "П ";
+                        message = message + " obj=" + wall;
 
-                        ssss = ssss + " opt=" + "Т ";
+                        message = message + " opt=" + "Т ";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка отсчета"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr + " ";
+                        message = message + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        ssss = ssss + " pt=" + pStr + " ";
+                        message = message + " pt=" + pStr + " ";
 
 
-                        McContext.ShowNotification(ssss);
-                        McContext.TestExecuteCommand("spwindowadd", ssss);
+                        McContext.ShowNotification(message);
+                        McContext.TestExecuteCommand("spwindowadd", message);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
