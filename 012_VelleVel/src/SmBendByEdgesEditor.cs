@@ -48,59 +48,59 @@ internal class SmBendByEdgesEditor : IEditor
 		list.Add(EnumElement.Create(m_feature, () => m_feature.BendLocationType).SetLocalName(VelleVel.Resources.Strings.param_typeBendLocation).SetIdCommand(SmCommandId.param_typeBendLocation)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
-		VariableElement item = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarDistanceLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Distance), 1031, VelleVel.Resources.Strings.param_distanceSideL);
+		VariableElement distanceLeftElement = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarDistanceLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Distance), 1031, VelleVel.Resources.Strings.param_distanceSideL);
 		// The negative limit lets the side distance go the other way from the edge.
-		item.MinValue = -50000000.0;
+		distanceLeftElement.MinValue = -50000000.0;
 		// The left distance is shown for LeftInside and RightInside locations only.
-		item.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.LeftInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside);
-		list.Add(item);
-		VariableElement item2 = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarDistanceRight, Util.GetNameOf<double>(() => m_feature.RightSide.Distance), 1032, VelleVel.Resources.Strings.param_distanceSideR);
-		item2.MinValue = -50000000.0;
+		distanceLeftElement.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.LeftInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside);
+		list.Add(distanceLeftElement);
+		VariableElement distanceRightElement = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarDistanceRight, Util.GetNameOf<double>(() => m_feature.RightSide.Distance), 1032, VelleVel.Resources.Strings.param_distanceSideR);
+		distanceRightElement.MinValue = -50000000.0;
 		// This rule does not use withoutCurvesAndClosures and covers LeftInside and RightOutside;
 		// change it together with the left distance rule.
-		item2.DoCheckVisibility = () => m_feature.BendLocationType == SheetSolidBendLocationType.LeftInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside;
-		list.Add(item2);
-		VariableElement item3 = new VariableElement(m_feature, () => m_feature.m_idVarBendWidth, Util.GetNameOf<double>(() => m_feature.BendWidth), 1095, VelleVel.Resources.Strings.param_bendWidth);
+		distanceRightElement.DoCheckVisibility = () => m_feature.BendLocationType == SheetSolidBendLocationType.LeftInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside;
+		list.Add(distanceRightElement);
+		VariableElement bendWidthElement = new VariableElement(m_feature, () => m_feature.m_idVarBendWidth, Util.GetNameOf<double>(() => m_feature.BendWidth), 1095, VelleVel.Resources.Strings.param_bendWidth);
 		// Width is shown for Middle, RightInside and RightOutside locations.
-		item3.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.Middle || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside);
-		list.Add(item3);
+		bendWidthElement.DoCheckVisibility = () => withoutCurvesAndClosures() && (m_feature.BendLocationType == SheetSolidBendLocationType.Middle || m_feature.BendLocationType == SheetSolidBendLocationType.RightInside || m_feature.BendLocationType == SheetSolidBendLocationType.RightOutside);
+		list.Add(bendWidthElement);
 		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(VelleVel.Resources.Strings.param_invertDirection).SetIdCommand(SmCommandId.param_direction)
 			.Build());
-		// The prefix picks the localized item names for the length type values.
+		// The prefix picks the localized distanceLeftElement names for the length type values.
 		list.Add(EnumElement.Create(m_feature, () => m_feature.LengthType).SetLocalName(VelleVel.Resources.Strings.param_lengthType).SetPrefix("enum_lengthType_")
 			.SetIdCommand(SmCommandId.param_lengthType)
 			.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend)
 			.Build());
-		VariableElement item4 = new VariableElement(m_feature, () => m_feature.m_idVarLength, Util.GetNameOf<double>(() => m_feature.Length), 1057, VelleVel.Resources.Strings.param_Length);
-		item4.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend);
-		list.Add(item4);
+		VariableElement lengthElement = new VariableElement(m_feature, () => m_feature.m_idVarLength, Util.GetNameOf<double>(() => m_feature.Length), 1057, VelleVel.Resources.Strings.param_Length);
+		lengthElement.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend);
+		list.Add(lengthElement);
 		list.Add(EnumElement.Create(m_feature.Radius, () => m_feature.Radius.RadiusType).SetLocalName(VelleVel.Resources.Strings.param_radiusType).SetIdCommand(SmCommandId.param_radiusType)
 			.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius)
 			.Build());
-		VariableElement item5 = new VariableElement(m_feature, m_feature.Radius, () => m_feature.m_idVarRadius, Util.GetNameOf<double>(() => m_feature.Radius.Length), 1068, VelleVel.Resources.Strings.param_Radius);
+		VariableElement radiusElement = new VariableElement(m_feature, m_feature.Radius, () => m_feature.m_idVarRadius, Util.GetNameOf<double>(() => m_feature.Radius.Length), 1068, VelleVel.Resources.Strings.param_Radius);
 		// The lowest allowed radius is read from the current metal thickness each time, so a
 		// thickness change moves the limit.
-		item5.DoGetDynamicMinimalValue = () => m_feature.Radius.GetRagiusMin(m_feature.ThicknessMetal);
-		item5.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
-		list.Add(item5);
+		radiusElement.DoGetDynamicMinimalValue = () => m_feature.Radius.GetRagiusMin(m_feature.ThicknessMetal);
+		radiusElement.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
+		list.Add(radiusElement);
 		list.Add(EnumElement.Create(m_feature.Angle, () => m_feature.Angle.AngleType).SetLocalName(VelleVel.Resources.Strings.param_angleType).SetIdCommand(SmCommandId.param_angleType)
 			.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius)
 			.Build());
-		VariableElement item6 = new VariableElement(m_feature, m_feature.Angle, () => m_feature.m_idVarAngle, Util.GetNameOf<double>(() => m_feature.Angle.Degree), 1004, VelleVel.Resources.Strings.param_Angle);
-		item6.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
+		VariableElement angleElement = new VariableElement(m_feature, m_feature.Angle, () => m_feature.m_idVarAngle, Util.GetNameOf<double>(() => m_feature.Angle.Degree), 1004, VelleVel.Resources.Strings.param_Angle);
+		angleElement.SetCategory(VelleVel.Resources.Strings.category_angleAndRadius);
 		// Bend angle goes up to 360 degrees; the tolerance equals 1e-6 radians in degrees.
-		item6.MaxValue = 360.0;
-		item6.Tolerance = 5.729577951308232E-05;
-		list.Add(item6);
+		angleElement.MaxValue = 360.0;
+		angleElement.Tolerance = 5.729577951308232E-05;
+		list.Add(angleElement);
 		list.Add(EnumElement.Create(m_feature, () => m_feature.DisplacementType).SetLocalName(VelleVel.Resources.Strings.param_displacementType).SetIdCommand(SmCommandId.param_displacementType)
 			.SetCategory(VelleVel.Resources.Strings.category_locationBend)
 			.SetVisibility(() => !m_feature.CurveContaints)
 			.Build());
-		VariableElement item7 = new VariableElement(m_feature, () => m_feature.m_idVarDisplacement, Util.GetNameOf<double>(() => m_feature.Displacement), 1027, VelleVel.Resources.Strings.param_Displacement);
-		item7.SetCategory(VelleVel.Resources.Strings.category_locationBend);
+		VariableElement displacementElement = new VariableElement(m_feature, () => m_feature.m_idVarDisplacement, Util.GetNameOf<double>(() => m_feature.Displacement), 1027, VelleVel.Resources.Strings.param_Displacement);
+		displacementElement.SetCategory(VelleVel.Resources.Strings.category_locationBend);
 		// Displacement is entered only for Outside or Inside types and only for straight edges.
-		item7.DoCheckVisibility = () => !m_feature.CurveContaints && (m_feature.DisplacementType == SheetSolidDisplacementEdgeType.Outside || m_feature.DisplacementType == SheetSolidDisplacementEdgeType.Inside);
-		list.Add(item7);
+		displacementElement.DoCheckVisibility = () => !m_feature.CurveContaints && (m_feature.DisplacementType == SheetSolidDisplacementEdgeType.Outside || m_feature.DisplacementType == SheetSolidDisplacementEdgeType.Inside);
+		list.Add(displacementElement);
 		list.Add(NumberElement.Create(m_feature, () => m_feature.Coefficient).SetLocalName(VelleVel.Resources.Strings.param_Coefficient).SetTolerance(0.0001)
 			.SetMaxValue(1.0)
 			.SetIdCommand(SmCommandId.param_Coefficient)
@@ -108,36 +108,36 @@ internal class SmBendByEdgesEditor : IEditor
 		// Corner closing fields for begin, middle and end are added in that order and hidden when
 		// the edges include curves.
 		ClosingCornerElenementFactory closingCornerElenementFactory = new ClosingCornerElenementFactory(m_feature);
-		foreach (IUiElementInfo item8 in closingCornerElenementFactory.CreateBegin(() => !m_feature.CurveContaints))
+		foreach (IUiElementInfo beginElement in closingCornerElenementFactory.CreateBegin(() => !m_feature.CurveContaints))
 		{
-			list.Add(item8);
+			list.Add(beginElement);
 		}
-		foreach (IUiElementInfo item9 in closingCornerElenementFactory.CreateMiddle(() => !m_feature.CurveContaints))
+		foreach (IUiElementInfo middleElement in closingCornerElenementFactory.CreateMiddle(() => !m_feature.CurveContaints))
 		{
-			list.Add(item9);
+			list.Add(middleElement);
 		}
-		foreach (IUiElementInfo item10 in closingCornerElenementFactory.CreateEnd(() => !m_feature.CurveContaints))
+		foreach (IUiElementInfo endElement in closingCornerElenementFactory.CreateEnd(() => !m_feature.CurveContaints))
 		{
-			list.Add(item10);
+			list.Add(endElement);
 		}
 		list.Add(BoolElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.BendExtension).SetLocalName(VelleVel.Resources.Strings.param_bendExtensionLeft).SetIdCommand(SmCommandId.param_bendExtensionLeft)
 			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
-		VariableElement item11 = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarBendSlopeLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.BendSlope), 1082, VelleVel.Resources.Strings.param_bendSlopeLeft);
+		VariableElement bendSlopeLeftElement = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarBendSlopeLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.BendSlope), 1082, VelleVel.Resources.Strings.param_bendSlopeLeft);
 		// The side slopes are kept within ±90 degrees and are used only when the bend extension is
 		// off.
-		item11.MinValue = -90.0;
-		item11.MaxValue = 90.0;
-		item11.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
-		item11.DoCheckVisibility = () => !m_feature.LeftSide.BendExtension;
-		list.Add(item11);
-		VariableElement item12 = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarSlopeLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Slope), 1084, VelleVel.Resources.Strings.param_slopeLeft);
-		item12.MinValue = -90.0;
-		item12.MaxValue = 90.0;
-		item12.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
-		item12.DoCheckVisibility = () => !m_feature.LeftSide.BendExtension;
-		list.Add(item12);
+		bendSlopeLeftElement.MinValue = -90.0;
+		bendSlopeLeftElement.MaxValue = 90.0;
+		bendSlopeLeftElement.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		bendSlopeLeftElement.DoCheckVisibility = () => !m_feature.LeftSide.BendExtension;
+		list.Add(bendSlopeLeftElement);
+		VariableElement slopeLeftElement = new VariableElement(m_feature, m_feature.LeftSide, () => m_feature.m_idVarSlopeLeft, Util.GetNameOf<double>(() => m_feature.LeftSide.Slope), 1084, VelleVel.Resources.Strings.param_slopeLeft);
+		slopeLeftElement.MinValue = -90.0;
+		slopeLeftElement.MaxValue = 90.0;
+		slopeLeftElement.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		slopeLeftElement.DoCheckVisibility = () => !m_feature.LeftSide.BendExtension;
+		list.Add(slopeLeftElement);
 		// Widening replaces the slopes when the extension is on, so the two groups are never
 		// visible together.
 		list.Add(NumberElement.Create(m_feature.LeftSide, () => m_feature.LeftSide.Widening).SetLocalName(VelleVel.Resources.Strings.param_wideningLeft).SetTolerance(Service.dTol3d)
@@ -150,18 +150,18 @@ internal class SmBendByEdgesEditor : IEditor
 			.SetCategory(VelleVel.Resources.Strings.category_lateralFace)
 			.SetVisibility(() => withoutCurvesAndClosures())
 			.Build());
-		VariableElement item13 = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarBendSlopeRight, Util.GetNameOf<double>(() => m_feature.RightSide.BendSlope), 1083, VelleVel.Resources.Strings.param_bendSlopeRight);
-		item13.MinValue = -90.0;
-		item13.MaxValue = 90.0;
-		item13.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
-		item13.DoCheckVisibility = () => !m_feature.RightSide.BendExtension;
-		list.Add(item13);
-		VariableElement item14 = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarSlopeRight, Util.GetNameOf<double>(() => m_feature.RightSide.Slope), 1085, VelleVel.Resources.Strings.param_slopeRight);
-		item14.MinValue = -90.0;
-		item14.MaxValue = 90.0;
-		item14.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
-		item14.DoCheckVisibility = () => !m_feature.RightSide.BendExtension;
-		list.Add(item14);
+		VariableElement bendSlopeRightElement = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarBendSlopeRight, Util.GetNameOf<double>(() => m_feature.RightSide.BendSlope), 1083, VelleVel.Resources.Strings.param_bendSlopeRight);
+		bendSlopeRightElement.MinValue = -90.0;
+		bendSlopeRightElement.MaxValue = 90.0;
+		bendSlopeRightElement.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		bendSlopeRightElement.DoCheckVisibility = () => !m_feature.RightSide.BendExtension;
+		list.Add(bendSlopeRightElement);
+		VariableElement slopeRightElement = new VariableElement(m_feature, m_feature.RightSide, () => m_feature.m_idVarSlopeRight, Util.GetNameOf<double>(() => m_feature.RightSide.Slope), 1085, VelleVel.Resources.Strings.param_slopeRight);
+		slopeRightElement.MinValue = -90.0;
+		slopeRightElement.MaxValue = 90.0;
+		slopeRightElement.SetCategory(VelleVel.Resources.Strings.category_lateralFace);
+		slopeRightElement.DoCheckVisibility = () => !m_feature.RightSide.BendExtension;
+		list.Add(slopeRightElement);
 		list.Add(NumberElement.Create(m_feature.RightSide, () => m_feature.RightSide.Widening).SetLocalName(VelleVel.Resources.Strings.param_wideningRight).SetTolerance(Service.dTol3d)
 			.SetMinValue(-50000000.0, null)
 			.SetIdCommand(SmCommandId.param_wideningRight)
