@@ -31,23 +31,23 @@ internal class SmBeadEditor(SmBead feature, CLIDispatcher cLIDispatcher, IColorG
 			.SetIdCommand(SmCommandId.param_bottomWidth)
 			.SetVisibility(() => m_feature.BeadType == SheetSolidBeadType.Rect)
 			.Build());
-		VariableElement item = new VariableElement(m_feature, () => m_feature.m_idVarRadiusBase, Util.GetNameOf<double>(() => m_feature.BaseFilletRadius), 1009, VelleVel.Resources.Strings.param_baseFilletRadius);
+		VariableElement baseFilletRadiusElement = new VariableElement(m_feature, () => m_feature.m_idVarRadiusBase, Util.GetNameOf<double>(() => m_feature.BaseFilletRadius), 1009, VelleVel.Resources.Strings.param_baseFilletRadius);
 		// This tolerance equals 1e-6 in radians expressed in degrees: 1e-6 × 180/π ≈ 5.7296e-5.
-		item.Tolerance = 5.729577951308232E-05;
-		list.Add(item);
-		VariableElement item2 = new VariableElement(m_feature, () => m_feature.m_idVarRadiusBottom, Util.GetNameOf<double>(() => m_feature.BottomFilletRadius), 1012, VelleVel.Resources.Strings.param_bottomFilletRadius);
-		item2.Tolerance = 5.729577951308232E-05;
-		list.Add(item2);
-		VariableElement item3 = new VariableElement(m_feature, () => m_feature.m_idVarAngle, Util.GetNameOf<double>(() => m_feature.Angle), 1004, VelleVel.Resources.Strings.param_Angle);
+		baseFilletRadiusElement.Tolerance = 5.729577951308232E-05;
+		list.Add(baseFilletRadiusElement);
+		VariableElement bottomFilletRadiusElement = new VariableElement(m_feature, () => m_feature.m_idVarRadiusBottom, Util.GetNameOf<double>(() => m_feature.BottomFilletRadius), 1012, VelleVel.Resources.Strings.param_bottomFilletRadius);
+		bottomFilletRadiusElement.Tolerance = 5.729577951308232E-05;
+		list.Add(bottomFilletRadiusElement);
+		VariableElement angleElement = new VariableElement(m_feature, () => m_feature.m_idVarAngle, Util.GetNameOf<double>(() => m_feature.Angle), 1004, VelleVel.Resources.Strings.param_Angle);
 		// The angle is capped at 90 degrees and is shown only for rectangular and cone beads.
-		item3.MaxValue = 90.0;
-		item3.Tolerance = 5.729577951308232E-05;
-		item3.DoCheckVisibility = () => m_feature.BeadType == SheetSolidBeadType.Rect || m_feature.BeadType == SheetSolidBeadType.Cone;
-		list.Add(item3);
-		VariableElement item4 = new VariableElement(m_feature, () => m_feature.m_idVarGap, Util.GetNameOf<double>(() => m_feature.Gap), 1098, VelleVel.Resources.Strings.param_gap);
+		angleElement.MaxValue = 90.0;
+		angleElement.Tolerance = 5.729577951308232E-05;
+		angleElement.DoCheckVisibility = () => m_feature.BeadType == SheetSolidBeadType.Rect || m_feature.BeadType == SheetSolidBeadType.Cone;
+		list.Add(angleElement);
+		VariableElement gapElement = new VariableElement(m_feature, () => m_feature.m_idVarGap, Util.GetNameOf<double>(() => m_feature.Gap), 1098, VelleVel.Resources.Strings.param_gap);
 		// The gap is used only when the bead ends are open.
-		item4.DoCheckVisibility = () => m_feature.EndType == SheetSolidBeadEndType.Open;
-		list.Add(item4);
+		gapElement.DoCheckVisibility = () => m_feature.EndType == SheetSolidBeadEndType.Open;
+		list.Add(gapElement);
 		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReverse).SetLocalName(VelleVel.Resources.Strings.param_reverse).SetIdCommand(SmCommandId.param_reverse)
 			.Build());
 		list.Add(EnumElement.Create(m_feature, () => m_feature.BeadType).SetLocalName(VelleVel.Resources.Strings.param_beadType).SetIdCommand(SmCommandId.param_beadType)
