@@ -27,12 +27,12 @@ namespace VelleVel
 			string text = (object)culture == (object)CultureInfo.InvariantCulture ? value.ToString().Replace(',', '.') : value.ToString();
 			try
 			{
-				double num = double.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, culture);
+				double parsed = double.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, culture);
 				if (parameter is int)
 				{
-					num = Math.Round(num, (int)parameter);
+					parsed = Math.Round(parsed, (int)parameter);
 				}
-				return num;
+				return parsed;
 			}
 			catch
 			{

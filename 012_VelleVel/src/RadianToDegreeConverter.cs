@@ -22,10 +22,10 @@ namespace VelleVel
 		{
 			// Relies on the inner converter passing the value through unchanged, so the bound
 			// value must already be a boxed double.
-			double num = Util.R2A((double)m_doubleConverter.Convert(value, targetType, parameter, culture));
+			double degrees = Util.R2A((double)m_doubleConverter.Convert(value, targetType, parameter, culture));
 			if (parameter is int)
-				num = Math.Round(num, (int)parameter);
-			return num;
+				degrees = Math.Round(degrees, (int)parameter);
+			return degrees;
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

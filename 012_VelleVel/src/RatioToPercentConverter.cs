@@ -20,20 +20,20 @@ namespace VelleVel
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// The bound value must already be a boxed double; the inner Convert does no parsing.
-			double num = (double)m_doubleConverter.Convert(value, targetType, parameter, culture);
-			num *= 100.0;
+			double percent = (double)m_doubleConverter.Convert(value, targetType, parameter, culture);
+			percent *= 100.0;
 			if (parameter is int)
-				num = Math.Round(num, (int)parameter);
-			return num;
+				percent = Math.Round(percent, (int)parameter);
+			return percent;
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// ObjectToDoubleConverter rounds the typed percentage to the int parameter's digits,
 			// before dividing by 100.
-			double num = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
-			num /= 100.0;
-			return num;
+			double ratio = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
+			ratio /= 100.0;
+			return ratio;
 		}
 	}
 }
