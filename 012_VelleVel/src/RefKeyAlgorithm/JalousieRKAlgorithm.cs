@@ -386,10 +386,10 @@ namespace VelleVel.RefKeyAlgorithm
 
                     DoAddRefKey = OnAddRefKey;
                     RefKeyFEV k1 = null, k2 = null, k3 = null;
-                    for (int num = 0; num < m_steps.Count; num++)
+                    for (int stepIndex = 0; stepIndex < m_steps.Count; stepIndex++)
                     {
-                        Step step = m_steps[num];
-                        if (num == 0)
+                        Step step = m_steps[stepIndex];
+                        if (stepIndex == 0)
                         {
                             // The first step creates fresh keys; each later step derives its keys
                             // from the previous step's, so keys along the walk form a chain back
@@ -421,7 +421,7 @@ namespace VelleVel.RefKeyAlgorithm
 
                         // Only the last step keys its opposite curves and vertices, because in
                         // earlier steps those are the next step's own curves and vertices.
-                        if (num != m_steps.Count - 1)
+                        if (stepIndex != m_steps.Count - 1)
                             continue;
 
                         SetKeyOnItems(step.m_oppositeCurves.Select(o => (MbTopologyItem)o.m_curve).ToList(), k1);
@@ -717,9 +717,9 @@ namespace VelleVel.RefKeyAlgorithm
             RefKeyFEV refKeyREV = new RefKeyFEV();
             refKeyREV.InitByElemID(topology, Convert.ToInt32(elemIndex));
 
-            foreach (uint num in data)
-                if (num > 0)
-                    refKeyREV.AppendData(num);
+            foreach (uint dataItem in data)
+                if (dataItem > 0)
+                    refKeyREV.AppendData(dataItem);
             return refKeyREV;
         }
 
