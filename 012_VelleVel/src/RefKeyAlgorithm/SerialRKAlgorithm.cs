@@ -95,7 +95,7 @@ namespace VelleVel.RefKeyAlgorithm
 
             // Counts only faces that receive a new key, in m_faces order. For example, three
             // unkeyed faces get data 0, 1 and 2 under the main face's key.
-            uint num = 0;
+            uint unkeyedFaceIndex = 0;
             foreach (MbFace face1 in m_faces)
             {
                 if (!SmUtils.GetRefKeyFEV(face1).IsNull)
@@ -104,7 +104,7 @@ namespace VelleVel.RefKeyAlgorithm
                 using var ftrRkFace = new RefKeyFEV();
                 ftrRkFace.InitByFeatureID(FaceTopology);
                 ftrRkFace.AppendReuse(rkMainFace, RefKeyFEV.CurrentFeatureID);
-                ftrRkFace.AppendData(num++);
+                ftrRkFace.AppendData(unkeyedFaceIndex++);
                 ftrRkFace.SetToNativeFEV(SmUtils.ToNativePtr(face1.MPtr));
             }
 
