@@ -2101,11 +2101,11 @@ namespace VelleVel
 
                 CircArc3d arcFix = new CircArc3d(arc.Center, normal, commonRadius);
 
-                int num = 0;
+                int intersectionCount = 0;
                 Point3d a2 = new Point3d();
                 Point3d a3 = new Point3d();
 
-                if (arcFix.IntersectWith(arcMiddle, ref num, ref a2, ref a3))
+                if (arcFix.IntersectWith(arcMiddle, ref intersectionCount, ref a2, ref a3))
                 {
                     List<double> angles = new List<double>() { ComputArcAngle(arc, arc.Center, a2, startPoint), ComputArcAngle(arc, arc.Center, a3, startPoint) };
                     bool isCross = false;
@@ -2161,10 +2161,10 @@ namespace VelleVel
             {
                 LineSeg3d seg = new LineSeg3d(center, point);
 
-                int num = 0;
+                int intersectionCount = 0;
                 Point3d a1 = new Point3d();
                 Point3d a2 = new Point3d();
-                if (arc.IntersectWith(seg, ref num, ref a1, ref a2))
+                if (arc.IntersectWith(seg, ref intersectionCount, ref a1, ref a2))
                 {
                     return a1;
                 }
@@ -2182,9 +2182,9 @@ namespace VelleVel
                 LineSeg3d value = new LineSeg3d(center, crossPoint);
 
                 Point3d point1 = new Point3d();
-                int num = 0;
+                int intersectionCount = 0;
                 Point3d point2 = new Point3d();
-                if (!arc.IntersectWith(value, ref num, ref point1, ref point2))
+                if (!arc.IntersectWith(value, ref intersectionCount, ref point1, ref point2))
                 {
                     return -1;
                 }
