@@ -340,11 +340,11 @@ namespace VelleVel
             {
                 foreach (var obj in McObjectManager.SelectionSet.CurrentSelection)
                 {
-                    var obj2 = obj.GetObjectOfType<DbGeometry>();
-                    if (obj2 != null)
+                    var dbGeometry = obj.GetObjectOfType<DbGeometry>();
+                    if (dbGeometry != null)
                     {
                         var resf = false;
-                        var cur3d = obj2.Geometry.AsCurve();
+                        var cur3d = dbGeometry.Geometry.AsCurve();
                         // Round trip: the curve is converted to a modeler curve and back. The test
                         // fails if either conversion gives null or the result is not the same
                         // geometry.
