@@ -1934,14 +1934,14 @@ namespace VelleVel
 
                         Line3d line3d1 = new Line3d(line1.MidPoint, m_baseSideNormal);
                         Line3d line3d2 = new Line3d(line2.MidPoint, sideNormal);
-                        Point3dOnCurve result1 = new Point3dOnCurve();
-                        Point3dOnCurve result2 = new Point3dOnCurve();
-                        line3d1.GetClosestPointTo(line3d2, ref result1, ref result2, Pelvira.Mc3D.Service.Tol3d);
+                        Point3dOnCurve pointOnBase = new Point3dOnCurve();
+                        Point3dOnCurve pointOnOther = new Point3dOnCurve();
+                        line3d1.GetClosestPointTo(line3d2, ref pointOnBase, ref pointOnOther, Pelvira.Mc3D.Service.Tol3d);
 
                         // If either closest-point parameter is positive, the angle is replaced by
                         // 2π − angle. Example: π/2 becomes 3π/2, which the slope getters then
                         // ignore.
-                        if (result1.Parameter > 0 || result2.Parameter > 0)
+                        if (pointOnBase.Parameter > 0 || pointOnOther.Parameter > 0)
                             retVal = Math.PI - retVal + Math.PI;
 
                         return retVal;
