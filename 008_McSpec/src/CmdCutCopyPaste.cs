@@ -45,10 +45,10 @@ namespace McSpec
             if (item.CreatingParent == null)
                 return false;
 
-            SpecRecNodeViewModel? item1 = item as SpecRecNodeViewModel;
+            SpecRecNodeViewModel? recordNode = item as SpecRecNodeViewModel;
             // Records with a leader shared with other records are refused, as they cannot be moved
             // alone.
-            if (item1 != null && item1.HaveLeaderWithOtherRecords)
+            if (recordNode != null && recordNode.HaveLeaderWithOtherRecords)
                 return false;
 
             return true;
@@ -145,8 +145,8 @@ namespace McSpec
             if (item as SpecWiringAdditionalPartitionsFolder_ViewModel != null)
                 return false;
 
-            SpecRecNodeViewModel? item1 = item as SpecRecNodeViewModel;
-            if(item1 != null && item1.HaveLeaderWithOtherRecords)
+            SpecRecNodeViewModel? recordNode = item as SpecRecNodeViewModel;
+            if(recordNode != null && recordNode.HaveLeaderWithOtherRecords)
                 return false;
 
             return true;
