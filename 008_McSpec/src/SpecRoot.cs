@@ -140,10 +140,10 @@ namespace McSpec
 			System.Text.StringBuilder bldr = new System.Text.StringBuilder();
 			if (folderFilter != null)
 			{
-				bool b = true;
+				bool isFirstField = true;
 				foreach (SpecStandartFields field in folderFilter.Keys)
 				{
-					if (!b)
+					if (!isFirstField)
 						bldr.Append(" ");
 					bldr.Append(field.ToString());
 					bldr.Append(":");
@@ -167,8 +167,8 @@ namespace McSpec
 								bSep = false;
 						}
 					}
-					if (b)
-						b = false;
+					if (isFirstField)
+						isFirstField = false;
 				}
 			}
 			return bldr.ToString();
@@ -887,33 +887,33 @@ namespace McSpec
 					// fields are ignored.
 					if (SpecStandartFields.eDenomination == m_SpecField)
 					{
-						string str = string.Empty;
-						if (m_Object != null) str = m_Object.ToString();
-						specObj.Set_Denomination(str, true, true);
+						string denomination = string.Empty;
+						if (m_Object != null) denomination = m_Object.ToString();
+						specObj.Set_Denomination(denomination, true, true);
 					}
 					else if (SpecStandartFields.eDesignation == m_SpecField)
 					{
-						string str = string.Empty;
-						if (m_Object != null) str = m_Object.ToString();
-						specObj.Set_Designation(str, true, true);
+						string designation = string.Empty;
+						if (m_Object != null) designation = m_Object.ToString();
+						specObj.Set_Designation(designation, true, true);
 					}
 					else if (SpecStandartFields.eCount == m_SpecField)
 					{
-						int val = 0;
-						if (m_Object is int) val = (int)m_Object;
-						specObj.Set_Count(val, true);
+						int count = 0;
+						if (m_Object is int) count = (int)m_Object;
+						specObj.Set_Count(count, true);
 					}
 					else if (SpecStandartFields.eWeight == m_SpecField)
 					{
-						double val = 0.0;
-						if (m_Object is double) val = (double)m_Object;
-						specObj.Set_Weight(val, true);
+						double weight = 0.0;
+						if (m_Object is double) weight = (double)m_Object;
+						specObj.Set_Weight(weight, true);
 					}
 					else if (SpecStandartFields.eFormat == m_SpecField)
 					{
-						string str = string.Empty;
-						if (m_Object is string) str = (string)m_Object;
-						specObj.Set_Format(str, true, true);
+						string format = string.Empty;
+						if (m_Object is string) format = (string)m_Object;
+						specObj.Set_Format(format, true, true);
 					}
 				}
 			}
