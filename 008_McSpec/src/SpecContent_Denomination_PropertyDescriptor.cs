@@ -21,9 +21,9 @@ namespace McSpec
             string standardSize = string.Empty;
             string standard = string.Empty;
 
-            object val = base.GetValue(component);
+            object denomination = base.GetValue(component);
             // If the name cannot be split, an empty string is shown.
-            if (val != null && McSpecHelper.Parse_Denomination(val.ToString(), out specific, out standardSize, out standard))
+            if (denomination != null && McSpecHelper.Parse_Denomination(denomination.ToString(), out specific, out standardSize, out standard))
             {
                 return specific;
             }
@@ -40,13 +40,13 @@ namespace McSpec
             if (value != null)
                 specific = value.ToString();
 
-            object val = base.GetValue(component);
-            if (val != null)
+            object oldDenomination = base.GetValue(component);
+            if (oldDenomination != null)
             {
                 string old_Specific = null;
                 string old_StandardrSize = null;
                 string old_Standard = null;
-                if (McSpecHelper.Parse_Denomination(val.ToString(), out old_Specific, out old_StandardrSize, out old_Standard))
+                if (McSpecHelper.Parse_Denomination(oldDenomination.ToString(), out old_Specific, out old_StandardrSize, out old_Standard))
                 {
                     if (string.IsNullOrEmpty(old_StandardrSize) == false)
                     {

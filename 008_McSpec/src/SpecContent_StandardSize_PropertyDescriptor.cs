@@ -24,8 +24,8 @@ namespace McSpec
             string standardSize = string.Empty;
             string standard = string.Empty;
 
-            object val = base.GetValue(component);
-            if (val != null && McSpecHelper.Parse_Denomination(val.ToString(), out specific, out standardSize, out standard))
+            object denomination = base.GetValue(component);
+            if (denomination != null && McSpecHelper.Parse_Denomination(denomination.ToString(), out specific, out standardSize, out standard))
             {
                 return standardSize;
             }
@@ -50,15 +50,15 @@ namespace McSpec
             string strStandartSize = standardSize.ToString();
             string strDenomination = string.Empty;
 
-            object val = base.GetValue(component);
-            if (val != null)
+            object oldDenomination = base.GetValue(component);
+            if (oldDenomination != null)
             {
                 string specific = null;
                 string oldStandardSize = null;
                 string standard = null;
                 // Rebuilds the name with the new size, e.g. "Bolt $M8$ GOST" with "M10" becomes
                 // "Bolt $M10$ GOST".
-                if (McSpecHelper.Parse_Denomination(val.ToString(), out specific, out oldStandardSize, out standard))
+                if (McSpecHelper.Parse_Denomination(oldDenomination.ToString(), out specific, out oldStandardSize, out standard))
                 {
                     if (string.IsNullOrEmpty(specific) == false)
                         strDenomination = specific;

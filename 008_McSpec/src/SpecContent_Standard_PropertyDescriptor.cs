@@ -21,8 +21,8 @@ namespace McSpec
             string standardSize = string.Empty;
             string standard = string.Empty;
 
-            object val = base.GetValue(component);
-            if (val != null && McSpecHelper.Parse_Denomination(val.ToString(), out specific, out standardSize, out standard))
+            object denomination = base.GetValue(component);
+            if (denomination != null && McSpecHelper.Parse_Denomination(denomination.ToString(), out specific, out standardSize, out standard))
             {
                 return standard;
             }
@@ -37,13 +37,13 @@ namespace McSpec
 
             string strDenomination = string.Empty;
 
-            object val = base.GetValue(component);
-            if (val != null)
+            object oldDenomination = base.GetValue(component);
+            if (oldDenomination != null)
             {
                 string oldSpecific = null;
                 string oldStandadrSize = null;
                 string oldstandard = null;
-                if (McSpecHelper.Parse_Denomination(val.ToString(), out oldSpecific, out oldStandadrSize, out oldstandard))
+                if (McSpecHelper.Parse_Denomination(oldDenomination.ToString(), out oldSpecific, out oldStandadrSize, out oldstandard))
                 {
                     if (string.IsNullOrEmpty(oldSpecific) == false)
                         strDenomination = oldSpecific;
