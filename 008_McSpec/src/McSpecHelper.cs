@@ -39,32 +39,32 @@ namespace McSpec
             Format = string.Empty;
             if (fmt != null)
             {
-                object val = null;
+                object propertyValue = null;
                 McProperty prop = ((McPropertySource)fmt.DbEntity).ObjectProperties.GetProperty("Designation");
                 if (prop != null)
                 {
-                    val = prop.GetValue();
-                    if (val != null)
+                    propertyValue = prop.GetValue();
+                    if (propertyValue != null)
                     {
-                        Designation = val.ToString();
+                        Designation = propertyValue.ToString();
                     }
                 }
                 prop = ((McPropertySource)fmt.DbEntity).ObjectProperties.GetProperty("DrawingName");
                 if (prop != null)
                 {
-                    val = prop.GetValue();
-                    if (val != null)
+                    propertyValue = prop.GetValue();
+                    if (propertyValue != null)
                     {
-                        Denomination = val.ToString();
+                        Denomination = propertyValue.ToString();
                     }
                 }
                 prop = ((McPropertySource)fmt.DbEntity).ObjectProperties.GetProperty("Format");
                 if (prop != null)
                 {
-                    val = prop.GetValue();
-                    if (val != null)
+                    propertyValue = prop.GetValue();
+                    if (propertyValue != null)
                     {
-                        Format = val.ToString();
+                        Format = propertyValue.ToString();
                     }
                 }
 
