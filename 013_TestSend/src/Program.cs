@@ -8,9 +8,9 @@ namespace TestSend
     {
         static void Main(string[] args)
         {
-            foreach(string x in args)
+            foreach(string command in args)
             {
-                Test.Send(x);
+                Test.Send(command);
                 // One-second pause after each send, even the last one.
                 Thread.Sleep(1000);
             }
