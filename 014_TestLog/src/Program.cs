@@ -23,9 +23,9 @@ namespace TestLog
             if (Test.IsDebug())
             {
                 Console.WriteLine(">>Args");
-                foreach (String ar in args)
+                foreach (String argument in args)
                 {
-                    Console.WriteLine(ar);
+                    Console.WriteLine(argument);
                 }
             }
 
@@ -38,21 +38,21 @@ namespace TestLog
                 Windows.SetRegistryValue("logName", logName);
             }
 
-            foreach (String prog in args)
+            foreach (String option in args)
             {
                 String[] arg = new String[2];
 
                 // Only the first '=' splits name from value, so "append=a=b" keeps "a=b" as the
                 // value; without '=', the value is empty.
-                if (prog.IndexOf('=') == -1)
+                if (option.IndexOf('=') == -1)
                 {
-                    arg[0] = prog;
+                    arg[0] = option;
                     arg[1] = "";
                 }
                 else
                 {
-                    arg[0] = prog.Substring(0, prog.IndexOf('='));
-                    arg[1] = prog.Substring(prog.IndexOf('=') + 1);
+                    arg[0] = option.Substring(0, option.IndexOf('='));
+                    arg[1] = option.Substring(option.IndexOf('=') + 1);
                 }
 
                 // Names match case-insensitively, and several separate ifs mean one argument can
