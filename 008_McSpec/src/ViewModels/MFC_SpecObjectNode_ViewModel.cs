@@ -265,8 +265,8 @@ namespace McSpec.ViewModels
 			McSpecification pSpec = pSpecObj.getSpecification();
 			if (pSpec == null) return;
 
-			Object val18 = pSpec.GetRecordData(recIDInParent, (int)SpecStandartFields.SpecFieldSortOrder);
-			if (val18 is int) sortOrder = (int)val18;
+			Object sortOrderValue = pSpec.GetRecordData(recIDInParent, (int)SpecStandartFields.SpecFieldSortOrder);
+			if (sortOrderValue is int) sortOrder = (int)sortOrderValue;
 
 			if (sortOrder != m_iSortOrder)
 			{
