@@ -2128,16 +2128,16 @@ namespace VelleVel
                 // the new pair is stored in both directions.
                 if (m_dicRelationship.ContainsKey(shifer1))
                 {
-                    var val = m_dicRelationship[shifer1];
-                    CleanSideData((int)val.X, (int)val.Y);
+                    var oldPartner = m_dicRelationship[shifer1];
+                    CleanSideData((int)oldPartner.X, (int)oldPartner.Y);
                     CleanSideData(index1, iSide1);
                     m_dicRelationship.Remove(shifer1);
                 }
 
                 if (m_dicRelationship.ContainsKey(shifer2))
                 {
-                    var val = m_dicRelationship[shifer2];
-                    CleanSideData((int)val.X, (int)val.Y);
+                    var oldPartner = m_dicRelationship[shifer2];
+                    CleanSideData((int)oldPartner.X, (int)oldPartner.Y);
                     CleanSideData(index2, iSide2);
                     m_dicRelationship.Remove(shifer2);
                 }
