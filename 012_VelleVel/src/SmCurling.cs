@@ -608,24 +608,24 @@ namespace VelleVel
             // result edges against them, so lines from an earlier build must not remain.
             m_curData.m_buffBendSegments = new List<MbLineSegment3D>();
 
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType result = MbResultType.cmNonFatalWarn;
             switch (m_curlingType)
             {
                 case SheetSolidCurlingType.Straight:
                     // Straight is a 180° curl at MinRadius; it ignores m_radius.
-                    val = CreateBendSolid(currentSolid, out createdSolid, MinRadius, 180);
+                    result = CreateBendSolid(currentSolid, out createdSolid, MinRadius, 180);
                     break;
                 case SheetSolidCurlingType.Radius:
-                    val = CreateBendSolid(currentSolid, out createdSolid, m_radius.Length, 180);
+                    result = CreateBendSolid(currentSolid, out createdSolid, m_radius.Length, 180);
                     break;
                 case SheetSolidCurlingType.Shelf:
-                    val = CreateTwoBendSolid(currentSolid, out createdSolid, false);
+                    result = CreateTwoBendSolid(currentSolid, out createdSolid, false);
                     break;
                 case SheetSolidCurlingType.DoubleShelf:
-                    val = CreateTwoBendSolid(currentSolid, out createdSolid, true);
+                    result = CreateTwoBendSolid(currentSolid, out createdSolid, true);
                     break;
                 case SheetSolidCurlingType.OpenLoop:
-                    val = CreateOpenLoopSolid(currentSolid, out createdSolid);
+                    result = CreateOpenLoopSolid(currentSolid, out createdSolid);
                     break;
                 case SheetSolidCurlingType.ClosedLoop:
                     {
@@ -646,7 +646,7 @@ namespace VelleVel
                             var edges = GetActualEdges();
                             if (edges == null || currentSolid == null || edges.Count == 0)
                             {
-                                return val;
+                                return result;
                             }
                             var thickness = edges.First().Key.GetThicknessMetal();
                             // Worked example for L < R: with R = 5, t = 1 and L = 3, a1 =
@@ -661,28 +661,28 @@ namespace VelleVel
                         }
                         // CreateBendSolid takes the angle in degrees, so the radian result is
                         // converted here.
-                        val = CreateBendSolid(currentSolid, out createdSolid, m_radius.Length, radAngle * 180 / Math.PI);
+                        result = CreateBendSolid(currentSolid, out createdSolid, m_radius.Length, radAngle * 180 / Math.PI);
                         break;
                     }
                 case SheetSolidCurlingType.Centered:
-                    val = CreateCenteredSolid(currentSolid, out createdSolid);
+                    result = CreateCenteredSolid(currentSolid, out createdSolid);
                     break;
                 // An unhandled type passes the body through unchanged and reports success.
                 default:
                     createdSolid = currentSolid;
-                    val = MbResultType.rt_Success;
+                    result = MbResultType.rt_Success;
                     break;
             }
 
 
-            accErrorStatus(val);
+            accErrorStatus(result);
             // Bend data is built only for a successful result. Otherwise BendsData stays null and
             // CreateBends returns without touching m_bends.
-            if (val == MbResultType.rt_Success)
+            if (result == MbResultType.rt_Success)
             {
                 BendsData = CreateBendsData(currentSolid, createdSolid);
             }
-            return val;
+            return result;
         }
         private SmEdgeBendsData CreateBendsData(MbSolid currentSolid, MbSolid createdSolid)
         {
@@ -1593,11 +1593,11 @@ namespace VelleVel
         private MbResultType CreateCenteredSolid(MbSolid currentSolid, out MbSolid createdSolid)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType result = MbResultType.cmNonFatalWarn;
             var edges = GetActualEdges();
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
-                return val;
+                return result;
             }
             m_curData.Thickess = edges.First().Key.GetThicknessMetal();
             MbSolid currentObj = new(currentSolid.MPtr);
@@ -1624,28 +1624,28 @@ namespace VelleVel
                 }
 
                 MbSolid newPlate = null;
-                val = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.rt_Success)
+                result = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Key);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
-                val = CreateBegBend(newPlate, out createdSolid, Math.PI / 4, m_radius.Length);// радиус будет применеться на первом сгибе
-                if (val != MbResultType.rt_Success)
+                result = CreateBegBend(newPlate, out createdSolid, Math.PI / 4, m_radius.Length);// радиус будет применеться на первом сгибе
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 currentSolid = createdSolid;
-                val = CreateEndCenteredBend(currentSolid, out createdSolid);
-                if (val != MbResultType.rt_Success)
+                result = CreateEndCenteredBend(currentSolid, out createdSolid);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
 
                 MbSolid cutter = null;
-                val = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.rt_Success)
+                result = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 // As in CreateBendSolid, a curl that meets the body beyond its joining face
                 // rejects the whole feature.
@@ -1656,16 +1656,16 @@ namespace VelleVel
                 }
                 MbSolid buffObj = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
+                result = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
                 currentObj = buffObj;
 
-                if (val != MbResultType.rt_Success)
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
             }
             createdSolid = currentObj;
-            return val;
+            return result;
         }
         /// <summary>
         /// Создает объект бесконеый отгиб
@@ -1675,12 +1675,12 @@ namespace VelleVel
         private MbResultType CreateOpenLoopSolid(MbSolid currentSolid, out MbSolid createdSolid)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType result = MbResultType.cmNonFatalWarn;
             var edges = GetActualEdges();
 
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
-                return val;
+                return result;
             }
             m_curData.Thickess = edges.First().Key.GetThicknessMetal();
             MbSolid currentObj = new(currentSolid.MPtr);
@@ -1704,24 +1704,24 @@ namespace VelleVel
                 }
 
                 MbSolid newPlate = null;
-                val = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Value);
-                if (val != MbResultType.rt_Success)
+                result = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Value);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
 
-                val = CreateBegBend(newPlate, out createdSolid, m_sweepingAngle.CalculatedAngleInRadians, m_radius.Length);
+                result = CreateBegBend(newPlate, out createdSolid, m_sweepingAngle.CalculatedAngleInRadians, m_radius.Length);
 
-                if (val != MbResultType.rt_Success)
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
 
                 MbSolid cutter = null;
-                val = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.rt_Success)
+                result = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 if (SolidsIntersect(currentObj, cutter))
                 {
@@ -1730,15 +1730,15 @@ namespace VelleVel
                 }
                 MbSolid buffObj = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
-                if (val != MbResultType.rt_Success)
+                result = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 currentObj = buffObj;
             }
             createdSolid = currentObj;
-            return val;
+            return result;
 
         }
         /// <summary>
@@ -1775,11 +1775,11 @@ namespace VelleVel
         private MbResultType CreateTwoBendSolid(MbSolid currentSolid, out MbSolid createdSolid, bool inside)
         {
             createdSolid = null;
-            MbResultType val = MbResultType.cmNonFatalWarn;
+            MbResultType result = MbResultType.cmNonFatalWarn;
             var edges = GetActualEdges();
             if (edges == null || currentSolid == null || edges.Count == 0)
             {
-                return val;
+                return result;
             }
             m_curData.Thickess = edges.First().Key.GetThicknessMetal();
             MbSolid currentObj = new(currentSolid.MPtr);
@@ -1807,28 +1807,28 @@ namespace VelleVel
 
 
                 MbSolid newPlate = null;
-                val = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.rt_Success)
+                result = CreatePlate(out newPlate, contourArray, ind, curEdgesPair.Key);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
-                val = CreateBegBend(newPlate, out createdSolid, Math.PI, m_radius.Length);
-                if (val != MbResultType.rt_Success)
+                result = CreateBegBend(newPlate, out createdSolid, Math.PI, m_radius.Length);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 currentSolid = createdSolid;
-                val = CreateEndBend(currentSolid, out createdSolid, inside, Math.PI);
-                if (val != MbResultType.rt_Success)
+                result = CreateEndBend(currentSolid, out createdSolid, inside, Math.PI);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
 
                 MbSolid cutter = null;
-                val = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
-                if (val != MbResultType.rt_Success)
+                result = CropSolid(createdSolid, out cutter, cropContourArray, ind, curEdgesPair.Key);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 // DoubleShelf also rejects a piece whose own shell self-intersects.
                 if (CurlingType == SheetSolidCurlingType.DoubleShelf && Pelvira.Mc3D.Service.CheckShellSelfInt_c3d(cutter.MPtr.ToNativePtr(), 2))
@@ -1844,15 +1844,15 @@ namespace VelleVel
 
                 MbSolid buffObj = null;
                 var param = new MbBooleanOperationParams(OperationType.bo_Union, true, new MbSNameMaker());
-                val = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
-                if (val != MbResultType.rt_Success)
+                result = ActionSolid.BooleanResult(currentObj, BelneNor.MbeCopyMode.Store, cutter, BelneNor.MbeCopyMode.Store, param, ref buffObj);
+                if (result != MbResultType.rt_Success)
                 {
-                    return val;
+                    return result;
                 }
                 currentObj = buffObj;
             }
             createdSolid = currentObj;
-            return val;
+            return result;
         }
 
         public override bool OnGetReactorsToThis(List<McObjectId> idsFrom)
