@@ -328,14 +328,14 @@ namespace McSpec
                 var partFilder = targetPart.Filter;
                 if (partFilder != null)
                 {
-                    foreach (var val in partFilder.Keys)
+                    foreach (var field in partFilder.Keys)
                     {
-                        var list = partFilder[val];
+                        var list = partFilder[field];
                         if(list != null)
                         {
                             if(list.Count > 0)
                             {
-                                targetFilter[val] = list[0];
+                                targetFilter[field] = list[0];
                             }
                         }
                     }
