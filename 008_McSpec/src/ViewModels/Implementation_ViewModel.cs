@@ -67,17 +67,17 @@ namespace McSpec.ViewModels
             get
             {
                 int iPartID = -1;
-                object res_ = GetRecordData((int)SpecStandartFields.e0_RecType);
-                if (res_ is int)
+                object recordType = GetRecordData((int)SpecStandartFields.e0_RecType);
+                if (recordType is int)
                 {
-                    iPartID = (int)res_;
+                    iPartID = (int)recordType;
                 }
-                else if (res_ is string)
+                else if (recordType is string)
                 {
-                    string val = res_ as string;
-                    if (val != null && m_spec != null)
+                    string partitionName = recordType as string;
+                    if (partitionName != null && m_spec != null)
                     {
-                        iPartID = m_spec.GetPartitionIdByName(val);
+                        iPartID = m_spec.GetPartitionIdByName(partitionName);
                     }
                 }
 
@@ -115,10 +115,10 @@ namespace McSpec.ViewModels
             get
             {
                 string result = string.Empty;
-                object res_ = GetRecordData((int)SpecStandartFields.e4_Designator);
-                if (res_ != null)
+                object designation = GetRecordData((int)SpecStandartFields.e4_Designator);
+                if (designation != null)
                 {
-                    result = res_.ToString();
+                    result = designation.ToString();
                 }
                 return result;
             }
@@ -137,10 +137,10 @@ namespace McSpec.ViewModels
             get
             {
                 string result = string.Empty;
-                object res_ = GetRecordData((int)SpecStandartFields.e5_Denomination);
-                if (res_ != null)
+                object denomination = GetRecordData((int)SpecStandartFields.e5_Denomination);
+                if (denomination != null)
                 {
-                    result = res_.ToString();
+                    result = denomination.ToString();
                 }
                 return result;
             }
@@ -159,10 +159,10 @@ namespace McSpec.ViewModels
             get
             {
                 int result = 0;
-                object res_ = GetRecordData((int)SpecStandartFields.e6_Count);
-                if (res_ is Int32)
+                object count = GetRecordData((int)SpecStandartFields.e6_Count);
+                if (count is Int32)
                 {
-                    result = (int)res_;
+                    result = (int)count;
                 }
                 return result;
             }
