@@ -329,12 +329,12 @@ namespace VelleVel.Extensions
             MbCartPoint middlePoint2 = new MbCartPoint();
             curve1.GetMiddlePoint(middlePoint2);
 
-            var temp1 = middlePoint1.DistanceToPoint(middlePoint2);
+            var middlePointsDistance = middlePoint1.DistanceToPoint(middlePoint2);
             // For two semicircles of radius r, both the distance between midpoints and the chord
             // equal 2r; for example, r = 5 gives 10 and 10.
-            var temp2 = endPoint1.DistanceToPoint(startPoint1);
+            var chordLength = endPoint1.DistanceToPoint(startPoint1);
 
-            if (Util.FNE(temp1, temp2))
+            if (Util.FNE(middlePointsDistance, chordLength))
                 return false;
 
             return true;
