@@ -549,31 +549,31 @@ namespace VelleVel
 
         private IEnumerable<MbSMBendNames_RPArray> GroupBendNames(SmRuledBendsData BendsData)
         {
-            List<MbSMBendNames_RPArray> array = new List<MbSMBendNames_RPArray>();
+            List<MbSMBendNames_RPArray> bendGroups = new List<MbSMBendNames_RPArray>();
             //сгибы не в группе.
-            foreach (var v in BendsData.m_resultBends
+            foreach (var bend in BendsData.m_resultBends
                     .Where(x => x.groupNumber == uint.MaxValue))
             {
-                array.Add(new MbSMBendNames_RPArray(new List<MbSMBendNames>() { v }));
+                bendGroups.Add(new MbSMBendNames_RPArray(new List<MbSMBendNames>() { bend }));
             }
 
             //сгибы в группах
             Dictionary<uint, MbSMBendNames_RPArray> groups
                 = new Dictionary<uint, MbSMBendNames_RPArray>();
-            foreach (var v in BendsData.m_resultBends
+            foreach (var bend in BendsData.m_resultBends
                     .Where(x => x.groupNumber != uint.MaxValue))
             {
-                if (!groups.ContainsKey(v.groupNumber))
-                    groups.Add(v.groupNumber, new MbSMBendNames_RPArray());
+                if (!groups.ContainsKey(bend.groupNumber))
+                    groups.Add(bend.groupNumber, new MbSMBendNames_RPArray());
 
-                groups[v.groupNumber].Add(v);
+                groups[bend.groupNumber].Add(bend);
 
             }
 
 
-            array.AddRange(groups.Values);
+            bendGroups.AddRange(groups.Values);
 
-            return array;
+            return bendGroups;
         }
 
         #region Read
