@@ -347,25 +347,25 @@ namespace VelleVel
             //Скрыт или удален, а эти операции производятся в режиме истории(в редактировании), то делаем объект нулевыглядящим
             if (m_IsSeparateBody && !m_idSeparateBody.IsNull)
             {
-                var obj = m_idSeparateBody.GetObjectOfType<Pelvira.DatabaseServices.McDbEntity>();
-                if (obj != null)
+                var separateBody = m_idSeparateBody.GetObjectOfType<Pelvira.DatabaseServices.McDbEntity>();
+                if (separateBody != null)
                 {
                     // During an edit the body is only hidden, so Unsuppress can show it again.
                     // Outside an edit, its placement is saved before Erase and the id is cleared.
                     // The next build then creates a new body at that placement.
                     if (DbEntity.IsInEdit)
                     {
-                        obj.Visibility = 0;
-                        obj.Update();
+                        separateBody.Visibility = 0;
+                        separateBody.Update();
                     }
                     else
                     {
                         // TryModify comes before the fields change, so the changes are recorded.
                         TryModify();
                         m_idSeparateBody = Pelvira.McObjectId.Null; //проходя ниже будет создано заново
-                        m_tfmForSepBody = obj.GetEcsTransform();
+                        m_tfmForSepBody = separateBody.GetEcsTransform();
                         m_bTfmForSepBody_isValid = true;
-                        obj.Erase();
+                        separateBody.Erase();
                     }
                 }
             }
@@ -386,11 +386,11 @@ namespace VelleVel
             // body, and the build recreates it.
             if (DbEntity.IsInEdit && m_IsSeparateBody)
             {
-                var obj = m_idSeparateBody.GetObjectOfType<Pelvira.DatabaseServices.McDbEntity>();
-                if (obj != null)
+                var separateBody = m_idSeparateBody.GetObjectOfType<Pelvira.DatabaseServices.McDbEntity>();
+                if (separateBody != null)
                 {
-                    obj.Visibility = 1;
-                    obj.Update();
+                    separateBody.Visibility = 1;
+                    separateBody.Update();
                 }
             }
             return true;
