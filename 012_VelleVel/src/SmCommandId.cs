@@ -348,15 +348,15 @@ namespace VelleVel
       }
 
       // These are constant (static) fields, so the object passed to GetValue is not used.
-      var obj = fieldInfo.GetValue(typeof(SmCommandId));
+      var fieldValue = fieldInfo.GetValue(typeof(SmCommandId));
 
       // Convert.ToInt32 succeeds for every int constant here, so this check fires only for an id
       // equal to 0, which no constant has.
-      int id = System.Convert.ToInt32(obj);
+      int id = System.Convert.ToInt32(fieldValue);
 
       if (id == 0)
       {
-        Logger.LogError("Не удалось конвертировать объект {0} в id", obj);
+        Logger.LogError("Не удалось конвертировать объект {0} в id", fieldValue);
         return -1;
       }
 
