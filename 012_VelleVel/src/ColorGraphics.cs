@@ -74,10 +74,10 @@ namespace VelleVel
             {
                 EntityGeometry entityGeometry = null;
 
-                var obj = item.GetObjectOfType<PlanarSketch>();
-                if (obj != null)
+                var sketch = item.GetObjectOfType<PlanarSketch>();
+                if (sketch != null)
                 {
-                    foreach (var pline in obj.GetGeometry())
+                    foreach (var pline in sketch.GetGeometry())
                     {
                         yield return pline;
                     }
