@@ -643,7 +643,7 @@ namespace VelleVel
 
       for (int i = 0; i < m_sequenceEdges.IDs.Count(); i++)
       {
-        var array = new BelneNor.MbSMBendNames_RPArray();
+        var bendNames = new BelneNor.MbSMBendNames_RPArray();
         for (uint j = 0; j < contour.segmentsCount; j++)
         {
           // The first segment has no preceding segment, so both face ids keep uint.MaxValue. For j
@@ -659,9 +659,9 @@ namespace VelleVel
           double angle = CalculateBendAngle(j, contour);
 
           var bendData = new BelneNor.MbSMBendNames(m_coefficient, m_bendRadius, angle, innerId, outernerId);
-          array.Add(bendData);
+          bendNames.Add(bendData);
         }
-        arraysRPArray.Add(array);
+        arraysRPArray.Add(bendNames);
       }
       return arraysRPArray;
     }
