@@ -1000,9 +1000,9 @@ namespace McSpec
                                     {
                                         //проверяем что м0_curID содержится в списке
 										bool bFound = false;
-										foreach(var it in  m_sliList)
+										foreach(var leaderInfo in  m_sliList)
                                         {
-                                            if(it.idLeader == m_curID)
+                                            if(leaderInfo.idLeader == m_curID)
                                             {
                                                 bFound = true;
                                                 break;
