@@ -274,10 +274,10 @@ namespace McSpec
                                                         spec_source.RemoveObjectLink(linkId);
                                                     }
 
-                                                    var ee = leader_info.items.First();
+                                                    var firstItem = leader_info.items.First();
 
-                                                    ee.iRecordId = newRecID;
-                                                    ee.iPosition = 0;
+                                                    firstItem.iRecordId = newRecID;
+                                                    firstItem.iPosition = 0;
 
                                                     mcSpecLeader.SetSpecObjectID((McObjectId)specDest.GetSpecObjectID());
 
