@@ -50,12 +50,12 @@ namespace McSpec.ViewModels
                 {
                     foreach (SpecRecord rec in recs)
                     {
-                        object ro = rec.GetFieldCont((int)SpecStandartFields.e11_PerfIndex);
+                        object perfIndexValue = rec.GetFieldCont((int)SpecStandartFields.e11_PerfIndex);
                         // Records whose variant field is not an Int32 are left out of the lists
                         // and of autocomplete.
-                        if (ro is Int32)
+                        if (perfIndexValue is Int32)
                         {
-                            Int32 i = (Int32)ro;
+                            Int32 i = (Int32)perfIndexValue;
                             if (i < 0)
                             {
 								ConstContent.Add(new Implementation_ViewModel(m_spec, rec.GetUID(), m_addCmd));
@@ -67,10 +67,10 @@ namespace McSpec.ViewModels
 
                             // Autocomplete is built from every record, including other variants',
                             // and duplicates are kept.
-                            object resdesig_ = rec.GetFieldCont((int)SpecStandartFields.e4_Designator);
-                            if (resdesig_ != null)
+                            object designation = rec.GetFieldCont((int)SpecStandartFields.e4_Designator);
+                            if (designation != null)
                             {
-                                m_DesignationList.Add(new AutoCompleteItem_ViewModel(resdesig_.ToString()));
+                                m_DesignationList.Add(new AutoCompleteItem_ViewModel(designation.ToString()));
                             }
 
                             object denomination_ = rec.GetFieldCont((int)SpecStandartFields.e5_Denomination);
