@@ -156,9 +156,9 @@ namespace McSpec.ViewModels
 		{
 			if (m_cmds != null) {
 				foreach (var cmd in m_cmds) {
-					var abc = cmd as CommandItem;
-					if (abc != null) {
-						abc.RaiseCanExecuteChanged();
+					var commandItem = cmd as CommandItem;
+					if (commandItem != null) {
+						commandItem.RaiseCanExecuteChanged();
 					}
 				}
 			}

@@ -211,8 +211,8 @@ namespace McSpec.ViewModels
 							}
 
 							SpecRecNodeViewModel existingVM = null;
-							foreach (var abc in m_children) {
-								var vm = abc as SpecBaseNodeViewModel;
+							foreach (var child in m_children) {
+								var vm = child as SpecBaseNodeViewModel;
 								if (vm != null) {
 									var vmRec = vm as SpecRecNodeViewModel;
 									if (vmRec != null) {
