@@ -401,8 +401,8 @@ namespace VelleVel
             {
                 return hresult.E_FAIL;
             }
-            var txt = new FEVContainerGroup();
-            if (txt.read(stream).IsFailure())
+            var edges = new FEVContainerGroup();
+            if (edges.read(stream).IsFailure())
             {
                 return hresult.E_FAIL;
             }
@@ -431,7 +431,7 @@ namespace VelleVel
             if (McObjectManager.CurrentCommandMode == McObjectManager.CommandMode.Normal)
             {
                 if (m_gap != _gap || m_isProlong != _isProlong || m_isOverlapSide != _isOverlapSide
-                    || m_cornerType != cornerType || m_bendsType != bendsType || !m_edges.SetIsEquals(txt.IDs))
+                    || m_cornerType != cornerType || m_bendsType != bendsType || !m_edges.SetIsEquals(edges.IDs))
                 {
                     GeomChanged = true;
                 }
@@ -445,8 +445,8 @@ namespace VelleVel
             m_dependenceOnList = dependenceOnList.ToList();
             // The new container replaces the old one in the collection before the field is
             // swapped, so the collection never points at a container that is no longer used.
-            ReplaceGeometryContainerInCollection(m_edges, txt);
-            m_edges = txt;
+            ReplaceGeometryContainerInCollection(m_edges, edges);
+            m_edges = edges;
 
             return EndRead();
         }
@@ -654,8 +654,8 @@ namespace VelleVel
                 return hresult.E_FAIL;
             }
 
-            FEVContainer txt = new FEVContainer();
-            if (txt.read(stream).IsFailure())
+            FEVContainer edge = new FEVContainer();
+            if (edge.read(stream).IsFailure())
             {
                 return hresult.E_FAIL;
             }
@@ -686,7 +686,7 @@ namespace VelleVel
             m_bendsType = bendsType;
             // Unlike the major 4 path, the major 3 path does not set GeomChanged or swap
             // containers; the single edge is placed into the existing group.
-            m_edges.SetParts(new List<McObjectId>() { txt.ID }, ID);
+            m_edges.SetParts(new List<McObjectId>() { edge.ID }, ID);
 
             return EndRead();
         }
