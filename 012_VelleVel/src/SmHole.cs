@@ -257,9 +257,9 @@ namespace VelleVel
 
                 // Minor 2 wrote an extra id; it is read only to keep the stream aligned and then
                 // discarded.
-                var iddd = new McObjectId();
+                var discardedId = new McObjectId();
 
-                if (verMinor == 2 && !stream.GetId(ref iddd))
+                if (verMinor == 2 && !stream.GetId(ref discardedId))
                     return hresult.e_Fail;
 
                 if (!stream.ReadVersionBlockEnd())
