@@ -229,16 +229,16 @@ namespace VelleVel
                 // a BooleanFeature.
                 if (UnitedSolids)
                 {
-                    McObject bf = McObjectManager.GetObject(m_unitedBooleanFeatureId);
+                    McObject unitedFeatureObject = McObjectManager.GetObject(m_unitedBooleanFeatureId);
 
-                    if (bf == null)
+                    if (unitedFeatureObject == null)
                     {
                         return false;
                     }
 
-                    if (bf.IsKindOf(BooleanFeature.TypeID))
+                    if (unitedFeatureObject.IsKindOf(BooleanFeature.TypeID))
                     {
-                        BooleanFeature feature = bf.Cast<BooleanFeature>();
+                        BooleanFeature feature = unitedFeatureObject.Cast<BooleanFeature>();
 
                         return feature.GetDependent().Count > 0;
                     }
