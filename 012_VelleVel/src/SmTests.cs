@@ -167,10 +167,10 @@ namespace VelleVel
                     var solid = obj.GetObjectOfType<Mc3dSolid>();
                     if (solid != null)
                     {
-                        // Walks faces, edges and vertices of the modeler body. mi counts those
+                        // Walks faces, edges and vertices of the modeler body. mismatchCount counts those
                         // whose mapped geometry type lacks the expected bits for their kind.
                         var ms = new MbSolid(solid._Get3dModelFromModeler().RefItemFromNativePtr());
-                        int mi = 0;
+                        int mismatchCount = 0;
                         ICollection<MbFace> faces = new List<MbFace>();
                         ms.GetFaces(faces);
                         foreach (var face in faces)
@@ -179,7 +179,7 @@ namespace VelleVel
                             McObjectId msolid = McObjectId.FromRefKey(solid.ID, key);
                             var geo = Service.GetGeometryForNativeFEV(face.MPtr.ToNativePtr());
                             if ((geo.GeometryType & ( EntityGeomType.Edge | EntityGeomType.kCurveEntities)) == 0)
-                                mi++;
+                                mismatchCount++;
 
                         }
 
@@ -189,7 +189,7 @@ namespace VelleVel
                         {
                             var geo = Service.GetGeometryForNativeFEV(edge.MPtr.ToNativePtr());
                             if ((geo.GeometryType & ( EntityGeomType.Edge | EntityGeomType.kCurveEntities)) == 0)
-                                mi++;
+                                mismatchCount++;
                         }
 
                         ICollection<MbVertex> verteces = new List<MbVertex>();
@@ -198,7 +198,7 @@ namespace VelleVel
                         {
                             var geo = Service.GetGeometryForNativeFEV(vert.MPtr.ToNativePtr());
                             if ((geo.GeometryType & ( EntityGeomType.POINT| EntityGeomType.POINT)) == 0)
-                                mi++;
+                                mismatchCount++;
                         }
 
                         break;
@@ -294,9 +294,9 @@ namespace VelleVel
                     if (solid != null)
                     {
                         var ms = new MbSolid(solid._Get3dModelFromModeler().RefItemFromNativePtr());
-                        int mi1 = 0;
-                        int mi2 = 0;
-                        int mi3 = 0;
+                        int faceCount = 0;
+                        int edgeCount = 0;
+                        int vertexCount = 0;
                         SolidBody sb = solid.GetSolidBody();
                         if (sb != null)
                         {
@@ -315,19 +315,19 @@ namespace VelleVel
                                     {
                                         var face = new BelneNor.MbFace(nmip);
                                         var type = face.IsA();
-                                        mi1++;
+                                        faceCount++;
                                     }
                                     else if (mid.IsEdge)
                                     {
                                         var edge = new BelneNor.MbCurveEdge(nmip);
                                         var type = edge.IsA();
-                                        mi2++;
+                                        edgeCount++;
                                     }
                                     else if (mid.IsVertex)
                                     {
                                         var ver = new BelneNor.MbVertex(nmip);
                                         var type = ver.IsA();
-                                        mi3++;
+                                        vertexCount++;
                                     }
                                 }
                             }
