@@ -1341,24 +1341,24 @@ namespace VelleVel.RefKeyAlgorithm
                     var datas = m_begSideElements[i];
 
                     var nextData = i + 1 >= m_begSideElements.Count ? null : m_begSideElements[i + 1];
-                    var some = datas.GetTopologyDatas( m_begCurveKey, 0, nextData );
-                    result.AddRange( some );
+                    var sideDatas = datas.GetTopologyDatas( m_begCurveKey, 0, nextData );
+                    result.AddRange( sideDatas );
                 }
 
                 for ( int i = 0; i < m_endSideElements.Count; i++ )
                 {
                     var datas = m_endSideElements[i];
                     var nextData = i + 1 >= m_endSideElements.Count ? null : m_endSideElements[i + 1];
-                    var some = datas.GetTopologyDatas( m_endCurveKey, 1, nextData );
-                    result.AddRange( some );
+                    var sideDatas = datas.GetTopologyDatas( m_endCurveKey, 1, nextData );
+                    result.AddRange( sideDatas );
                 }
 
                 var baseKey = new RefKeyFEV(  );
                 baseKey.InitByFeatureID( RefKeyFEV.Topology.Face, RefKeyFEV.CurrentFeatureID );
                 baseKey.AppendReuse( m_faceKey, RefKeyFEV.CurrentFeatureID );
                 // The finish face takes a key reused from the side face of the bend edge.
-                var fid = new TopologyData( m_finishFace, baseKey, 0 );
-                result.Add( fid );
+                var finishFaceData = new TopologyData( m_finishFace, baseKey, 0 );
+                result.Add( finishFaceData );
 
                 if ( !isAlone )
                 {
