@@ -1392,16 +1392,16 @@ namespace VelleVel.RefKeyAlgorithm
                 // Opposite edges not yet handled on both sides mark where the bend chain goes on.
                 // Their counts must match, and the first pair becomes the next top/bottom curves
                 // for the caller's loop.
-                List<MbCurveEdge> x = m_oppositeEdges.Where(n => processedCurves.Find(m => m.EqualsPtr(n)) == null).ToList();
-                List<MbCurveEdge> y = frame.m_oppositeEdges.Where(n => processedCurves.Find(m => m.EqualsPtr(n)) == null).ToList();
+                List<MbCurveEdge> unprocessedEdges = m_oppositeEdges.Where(n => processedCurves.Find(m => m.EqualsPtr(n)) == null).ToList();
+                List<MbCurveEdge> unprocessedFrameEdges = frame.m_oppositeEdges.Where(n => processedCurves.Find(m => m.EqualsPtr(n)) == null).ToList();
 
-                if (x.Count != y.Count)
+                if (unprocessedEdges.Count != unprocessedFrameEdges.Count)
                     return false;
 
-                if (x.Count > 0)
+                if (unprocessedEdges.Count > 0)
                 {
-                    topCurve = x[0];
-                    bottomCurve = y[0];
+                    topCurve = unprocessedEdges[0];
+                    bottomCurve = unprocessedFrameEdges[0];
                 }
 
                 return true;
