@@ -415,9 +415,9 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                firstElementInResult = adjunctCollection.LastOrDefault();
                lastElementInAdjunct = resultCollection.FirstOrDefault();
 
-               foreach (var obj in adjunctCollection.Reverse())
+               foreach (var cell in adjunctCollection.Reverse())
                {
-                  resultCollection.Insert(0, obj);
+                  resultCollection.Insert(0, cell);
                }
             }
             else
@@ -425,9 +425,9 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                firstElementInResult = resultCollection.LastOrDefault();
                lastElementInAdjunct = adjunctCollection.FirstOrDefault();
 
-               foreach (var obj in adjunctCollection)
+               foreach (var cell in adjunctCollection)
                {
-                  resultCollection.Add(obj);
+                  resultCollection.Add(cell);
                }
             }
 
