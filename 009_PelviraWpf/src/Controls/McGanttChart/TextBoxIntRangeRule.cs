@@ -33,7 +33,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
 
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
-            int num = 0;
+            int enteredValue = 0;
 
             try
             {
@@ -43,7 +43,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                 {
                     // A null value makes the cast and Length throw, and the exception's message
                     // becomes the error text, as does a failed parse.
-                    num = Int32.Parse((string)value);
+                    enteredValue = Int32.Parse((string)value);
                 }
             }
             catch (Exception e)
@@ -52,7 +52,7 @@ namespace Pelvira.Wpf.Controls.McGanttChart
             }
 
             // If value is outside min & max, fail
-            if ((num < Min) || (num > Max))
+            if ((enteredValue < Min) || (enteredValue > Max))
             {
                 // An out-of-range value fails with no message.
                 return new ValidationResult(false, null);
