@@ -622,17 +622,17 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
 
 			if (regStorage.ContainsKey(PARAMETER_HORIZ_AXIS_NAME))
 			{
-				object obj = regStorage[PARAMETER_HORIZ_AXIS_NAME];
+				object storedName = regStorage[PARAMETER_HORIZ_AXIS_NAME];
 				// Axis names are applied only when the stored value is a string. Applying them
 				// goes through the setters, so the local names of the parameters are rebuilt.
-				if (obj != null && obj is string)
-					HorizAxisName = (string)obj;
+				if (storedName != null && storedName is string)
+					HorizAxisName = (string)storedName;
 			}
 			if (regStorage.ContainsKey(PARAMETER_VERT_AXIS_NAME))
 			{
-				object obj = regStorage[PARAMETER_VERT_AXIS_NAME];
-				if (obj != null && obj is string)
-					VertAxisName = (string)obj;
+				object storedName = regStorage[PARAMETER_VERT_AXIS_NAME];
+				if (storedName != null && storedName is string)
+					VertAxisName = (string)storedName;
 			}
 		}
 
