@@ -92,15 +92,15 @@ namespace Pelvira.Wpf.Menus {
             if (string.IsNullOrEmpty(name))
                 return null;
 
-            foreach (var obj in this.Items) {
+            foreach (var entry in this.Items) {
                 MenuItemViewModel item = null;
                 ICommand cmd = null;
-                if (obj is ICommand)
-                    cmd = ((ICommand)obj);
+                if (entry is ICommand)
+                    cmd = ((ICommand)entry);
                 // If an entry is both a command and a view model, the view model's Command is
                 // used.
-                if (obj is MenuItemViewModel) {
-                    item = (MenuItemViewModel)obj;
+                if (entry is MenuItemViewModel) {
+                    item = (MenuItemViewModel)entry;
                     cmd = item.Command;
                 }
                 if (cmd != null) {
