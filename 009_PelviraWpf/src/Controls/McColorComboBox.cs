@@ -461,8 +461,8 @@ namespace Pelvira.Wpf.Controls
             }
             if (itemIndex < 0)
             {
-                McColorComboBoxPaletteItem tmp = new(this.Color);
-                itemIndex = _workingPalette.IndexOf(tmp);
+                McColorComboBoxPaletteItem currentColorItem = new(this.Color);
+                itemIndex = _workingPalette.IndexOf(currentColorItem);
             }
             if (itemIndex >= 0)
             {
@@ -531,10 +531,10 @@ namespace Pelvira.Wpf.Controls
                         colors.Add(item);
                     }
                 }
-                var tmp = new McColorComboBoxPaletteItem(UserColor, Talveria.Properties.Resources.Color_Custom, true);
-                if (!colors.Contains(tmp))
+                var userColorItem = new McColorComboBoxPaletteItem(UserColor, Talveria.Properties.Resources.Color_Custom, true);
+                if (!colors.Contains(userColorItem))
                 {
-                    _workingPalette.Add(tmp);
+                    _workingPalette.Add(userColorItem);
                 }
             }
             if (_colorSelector is not null)
