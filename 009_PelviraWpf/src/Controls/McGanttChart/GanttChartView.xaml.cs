@@ -1054,11 +1054,11 @@ namespace Pelvira.Wpf.Controls.McGanttChart
                 return null;
             }
 
-            IMcVirtualCanvasChild temp;
+            IMcVirtualCanvasChild cachedChild;
 
-            if (_dependenceCache.TryGetValue(dependence, out temp))
+            if (_dependenceCache.TryGetValue(dependence, out cachedChild))
             {
-                return temp as DependenceViewModel;
+                return cachedChild as DependenceViewModel;
             }
 
             return null;
