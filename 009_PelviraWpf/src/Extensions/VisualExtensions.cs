@@ -121,14 +121,14 @@ namespace Pelvira.Wpf.Extensions
                 absRoot = pSource.RootVisual;
             else
             {
-                DependencyObject tmp = element;
+                DependencyObject ancestor = element;
                 for (;;)
                 {
-                    DependencyObject tmpParent = VisualTreeHelper.GetParent(tmp);
-                    if (tmpParent == null) break;
-                    tmp = tmpParent;
+                    DependencyObject nextAncestor = VisualTreeHelper.GetParent(ancestor);
+                    if (nextAncestor == null) break;
+                    ancestor = nextAncestor;
                 }
-                absRoot = tmp as Visual;
+                absRoot = ancestor as Visual;
             }
 
             return absRoot != null ? element.GetLocationInVisual(absRoot) : new Point();
