@@ -1506,8 +1506,8 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         if (iDollar >= 0)
         {
           int iDollar2 = blockName.IndexOf('$', iDollar + 1);
-          int num;
-          if (iDollar2 >= 0 && Int32.TryParse(blockName.Substring(iDollar + 1, iDollar2 - iDollar - 1), out num))
+          int prefixNumber;
+          if (iDollar2 >= 0 && Int32.TryParse(blockName.Substring(iDollar + 1, iDollar2 - iDollar - 1), out prefixNumber))
           {
             blockName = blockName.Substring(iDollar2 + 1);
           }
