@@ -15,10 +15,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
         {
             if (value is double position)
             {
-                string str = null;
-                if (PeldeNorManager.ConvertSecondsToString(position, ref str).IsSuccess())
+                string positionText = null;
+                if (PeldeNorManager.ConvertSecondsToString(position, ref positionText).IsSuccess())
                 {
-                    return str;
+                    return positionText;
                 }
             }
 
