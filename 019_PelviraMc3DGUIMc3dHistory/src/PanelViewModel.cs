@@ -427,10 +427,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
 
             if (item is ObjectTreeItemViewModel)
             {
-                var text = item.Name;
+                var itemName = item.Name;
                 // Matches a case-insensitive ordinal substring. An item with an empty name never
                 // matches.
-                if (!string.IsNullOrEmpty(text) && text.IndexOf(textToFind, StringComparison.OrdinalIgnoreCase) >= 0)
+                if (!string.IsNullOrEmpty(itemName) && itemName.IndexOf(textToFind, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     item.IsSelected = true;
                     bShouldExpandParent = true;
