@@ -181,10 +181,10 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
             else
             {
                 // сам путь является каркасом, дугой, эллипсом или эскизом
-                McObject o = ObjectId.GetObject();
-                if (o is PlanarSketch)
+                McObject pathObject = ObjectId.GetObject();
+                if (pathObject is PlanarSketch)
                 {
-                    var sketch = (PlanarSketch)o;
+                    var sketch = (PlanarSketch)pathObject;
                     PathIsPlanarSketch = true;
                     // Sketch state is copied here so sketch paths show suppression and fixing like
                     // sketch items.
@@ -195,9 +195,9 @@ namespace Pelvira.Mc3D.GUI.Mc3dHistory
                     SketchIsInEditMode = sketch.IsInEditMode;
                     pathName = sketch.Name;
                 }
-                else if (o != null)
+                else if (pathObject != null)
                 {
-                    pathName = McObjectManager.GetClassName(o.ClassID);
+                    pathName = McObjectManager.GetClassName(pathObject.ClassID);
                 }
             }
             if (pathName != null)
