@@ -397,12 +397,12 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
 						// The density is looked up in the public parameters first and then in the
 						// protected ones. A negative density is clamped to 0 so that the mass is
 						// never negative.
-						ExValue val = materialEntObj.Public.GetOrDefault("ro");
-						if (val.IsUndefined)
-							val = materialEntObj.Protected.GetOrDefault("ro");
-						if (!val.IsUndefined)
+						ExValue densityValue = materialEntObj.Public.GetOrDefault("ro");
+						if (densityValue.IsUndefined)
+							densityValue = materialEntObj.Protected.GetOrDefault("ro");
+						if (!densityValue.IsUndefined)
 						{
-							ro = val.AsNumber;
+							ro = densityValue.AsNumber;
 							if (Util.FLT(ro, 0.0))
 								ro = 0.0;
 						}
@@ -530,14 +530,14 @@ namespace Pelvira.Wpf.Controls.GCS_MeasureDialog
 					// power that matches the parameter's dimension: 2 for area, 3 for section
 					// moduli, and 4 for moments of inertia. This list must stay in step with the
 					// GCS_UnitsDegree passed to each parameter in the constructor.
-					Pelvira.Text.RTF.Node res = Pelvira.Text.RTF.Node.ForceParse(Pelvira.Units.UnitUtils.GetUnitString(Pelvira.Units.MeasureCategory.Linear, uName));
+					Pelvira.Text.RTF.Node unitNode = Pelvira.Text.RTF.Node.ForceParse(Pelvira.Units.UnitUtils.GetUnitString(Pelvira.Units.MeasureCategory.Linear, uName));
 					if (PARAMETER_F_VALUE == metrItem.SystemName)
-						res.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 2}"));
+						unitNode.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 2}"));
 					else if (PARAMETER_Wv_VALUE == metrItem.SystemName || PARAMETER_Wh_VALUE == metrItem.SystemName || PARAMETER_Wp_VALUE == metrItem.SystemName)
-						res.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 3}"));
+						unitNode.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 3}"));
 					else//PARAMETER_Jh_VALUE, PARAMETER_Jv_VALUE, PARAMETER_Jhv_VALUE, PARAMETER_Jp_VALUE
-						res.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 4}"));
-					sUnits = res.ToString();
+						unitNode.Append(Pelvira.Text.RTF.Node.Parse(@"{\rtf1\super 4}"));
+					sUnits = unitNode.ToString();
 				}
 				else
 				{
