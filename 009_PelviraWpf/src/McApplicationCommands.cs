@@ -143,15 +143,15 @@ namespace Pelvira.Wpf
                 if (string.IsNullOrEmpty(text))
                 {
                     var builder = new McStringBuilder();
-                    var s = tb.Text;
-                    var len = s.Length;
+                    var boxText = tb.Text;
+                    var len = boxText.Length;
                     var caret = tb.CaretIndex;
 
                     // Walks left from the character before the caret, prepending each character so
                     // the order is kept.
                     for (var i = caret - 1; i >= 0; i--)
                     {
-                        var ch = s[i];
+                        var ch = boxText[i];
                         if (!char.IsLetterOrDigit(ch))
                             break;
 
@@ -160,7 +160,7 @@ namespace Pelvira.Wpf
 
                     for (int i = caret; i < len; i++)
                     {
-                        var ch = s[i];
+                        var ch = boxText[i];
                         if (!char.IsLetterOrDigit(ch))
                             break;
 
