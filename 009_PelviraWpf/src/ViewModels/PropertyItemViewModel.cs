@@ -237,31 +237,31 @@ namespace Pelvira.Wpf.ViewModels {
                 return false;
 
             #region KeyValuePair
-            Type t = source.GetType();
+            Type sourceType = source.GetType();
             // The pair is recognised by type name, so any generic KeyValuePair qualifies, but its
             // key must be a string. Name is already assigned if a later step returns false. Any
             // reflection failure also returns false.
-            if(t.Name == "KeyValuePair`2") {
+            if(sourceType.Name == "KeyValuePair`2") {
                 try {
                     // Анализ типа "KeyValuePair<string, ...>"
 
                     // Получаем имя
-                    PropertyInfo p = t.GetProperty("Key");
-                    if(p == null)
+                    PropertyInfo pairProperty = sourceType.GetProperty("Key");
+                    if(pairProperty == null)
                         return false;
 
-                    string name = p.GetValue(source, null) as string;
+                    string name = pairProperty.GetValue(source, null) as string;
                     if(name == null)
                         return false;
 
                     Name = name;
 
                     // Получаем значение
-                    p = t.GetProperty("Value");
-                    if(p == null)
+                    pairProperty = sourceType.GetProperty("Value");
+                    if(pairProperty == null)
                         return false;
 
-                    object value = p.GetValue(source, null);
+                    object value = pairProperty.GetValue(source, null);
 
                     // Loading a value is not an edit, so the owning list is not notified.
                     PreventParentNotify = true;
@@ -272,7 +272,7 @@ namespace Pelvira.Wpf.ViewModels {
 
                     // This is the value's runtime type if there is one, otherwise the declared
                     // type of Value.
-                    ValueType = value != null ? value.GetType() : p.PropertyType;
+                    ValueType = value != null ? value.GetType() : pairProperty.PropertyType;
                 }
                 catch {
                     return false;
