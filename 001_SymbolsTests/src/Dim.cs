@@ -310,11 +310,11 @@ namespace SymbolsTests
                             else
                             {
                                 // Outside type "3" each entry must be "objectId,point". An entry
-                                // with no comma makes array[1] throw, and the catch below records
+                                // with no comma makes objectAndPoint[1] throw, and the catch below records
                                 // that row as failed before the loop moves on.
-                                var array = ssRegions[i].Split(',');
-                                var objId = array[0];
-                                var pointFromattr = getPositionFromPoint(array[1]);
+                                var objectAndPoint = ssRegions[i].Split(',');
+                                var objId = objectAndPoint[0];
+                                var pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                                 var pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                                 paramString += "obj=" + objId + ",pt=" + pointString + " ";
                             }
@@ -379,9 +379,9 @@ namespace SymbolsTests
                             }
                             else
                             {
-                                var array = ssRegions[i].Split(',');
-                                var objId = array[0];
-                                var pointFromattr = getPositionFromPoint(array[1]);
+                                var objectAndPoint = ssRegions[i].Split(',');
+                                var objId = objectAndPoint[0];
+                                var pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                                 var pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                                 paramString += "obj=" + objId + ",pt=" + pointString + " ";
                             }
@@ -426,9 +426,9 @@ namespace SymbolsTests
                         for (int i = 0; i < ssRegions.Length; i++)
                         {
                             {
-                                var array = ssRegions[i].Split(',');
-                                var objId = array[0];
-                                var pointFromattr = getPositionFromPoint(array[1]);
+                                var objectAndPoint = ssRegions[i].Split(',');
+                                var objId = objectAndPoint[0];
+                                var pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                                 var pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                                 paramString += "obj=" + objId + ",pt=" + pointString + " ";
                             }
@@ -471,9 +471,9 @@ namespace SymbolsTests
                         Point3d pointFromattr;
                         string pointString = "";
                         // Anything after the second comma-separated field is ignored.
-                        var array = p.Value["Объекты размера"].Split(',');
-                        var objId = array[0];
-                        pointFromattr = getPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        var objId = objectAndPoint[0];
+                        pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                         paramString += "obj=" + objId + ",pt=" + pointString + " ";
                         pointFromattr = getPositionFromPoint(p.Value["Положение знака"]);
@@ -517,9 +517,9 @@ namespace SymbolsTests
                         string pointString = "";
                         for (int i = 0; i < ssRegions.Length; i++)
                         {
-                            var array = ssRegions[i].Split(',');
-                            var objId = array[0];
-                            pointFromattr = getPositionFromPoint(array[1]);
+                            var objectAndPoint = ssRegions[i].Split(',');
+                            var objId = objectAndPoint[0];
+                            pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                             pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                             // Only the id half of each entry goes into the objset list.
                             paramString += objId + ",";
@@ -630,9 +630,9 @@ namespace SymbolsTests
                         string paramString = "";
                         Point3d pointFromattr;
                         string pointString = "";
-                        var array = p.Value["Объекты размера"].Split(',');
-                        var objId = array[0];
-                        pointFromattr = getPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        var objId = objectAndPoint[0];
+                        pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                         paramString += "obj=" + objId + ",pt=" + pointString + " ";
                         pointFromattr = getPositionFromPoint(p.Value["Положение линии"]);
@@ -674,9 +674,9 @@ namespace SymbolsTests
                         string paramString = "";
                         Point3d pointFromattr;
                         string pointString = "";
-                        var array = p.Value["Объекты размера"].Split(',');
-                        var objId = array[0];
-                        pointFromattr = getPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        var objId = objectAndPoint[0];
+                        pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                         // The object goes by id alone, with no pt= after it.
                         paramString += "obj=" + objId + " ";
                         pointFromattr = getPositionFromPoint(p.Value["Положение центра"]);
@@ -909,9 +909,9 @@ namespace SymbolsTests
                         string paramString = "";
                         Point3d pointFromattr;
                         string pointString = "";
-                        var array = p.Value["Объекты размера"].Split(',');
-                        var objId = array[0];
-                        pointFromattr = getPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        var objId = objectAndPoint[0];
+                        pointFromattr = getPositionFromPoint(objectAndPoint[1]);
                         pointString = pointFromattr.X.ToString().Replace(',', '.') + "," + pointFromattr.Y.ToString().Replace(',', '.') + "," + pointFromattr.Z.ToString().Replace(',', '.');
                         paramString += "obj=" + objId + ",pt=" + pointString + " ";
                         pointFromattr = getPositionFromPoint(p.Value["Положение знака"]);
@@ -1023,11 +1023,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "С" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1037,11 +1037,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "С" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         // Рамка is acted on only for the exact value "1". Any other value leaves
@@ -1115,11 +1115,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1129,11 +1129,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1198,11 +1198,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1212,11 +1212,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1277,11 +1277,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1291,11 +1291,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1356,11 +1356,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1370,11 +1370,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1435,11 +1435,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1449,11 +1449,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1513,11 +1513,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1527,11 +1527,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1592,11 +1592,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -1606,11 +1606,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -1860,10 +1860,10 @@ namespace SymbolsTests
                             }
                             else
                             {
-                                var array = ssRegions[i].Split(',');
+                                var objectAndPoint = ssRegions[i].Split(',');
                                 // Only the point half of each "objectId,point" entry is clicked,
                                 // and the id is not used in the replay.
-                                pointFromattr = getWorldPositionFromPoint(array[1]);
+                                pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                                 SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                                 SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                             }
@@ -1915,8 +1915,8 @@ namespace SymbolsTests
                             }
                             else
                             {
-                                var array = ssRegions[i].Split(',');
-                                pointFromattr = getWorldPositionFromPoint(array[1]);
+                                var objectAndPoint = ssRegions[i].Split(',');
+                                pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                                 SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                                 SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                             }
@@ -1960,8 +1960,8 @@ namespace SymbolsTests
                         System.Drawing.Point pointFromattr;
                         for (int i = 0; i < ssRegions.Length; i++)
                         {
-                            var array = ssRegions[i].Split(',');
-                            pointFromattr = getWorldPositionFromPoint(array[1]);
+                            var objectAndPoint = ssRegions[i].Split(',');
+                            pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                             SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                             SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         }
@@ -2001,8 +2001,8 @@ namespace SymbolsTests
                         List<McObjectId> Ids = GetIds();
                         SendCash.Clear();
                         System.Drawing.Point pointFromattr;
-                        var array = p.Value["Объекты размера"].Split(',');
-                        pointFromattr = getWorldPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         pointFromattr = getWorldPositionFromPoint(p.Value["Положение знака"]);
@@ -2044,8 +2044,8 @@ namespace SymbolsTests
                         System.Drawing.Point pointFromattr;
                         for (int i = 0; i < ssRegions.Length; i++)
                         {
-                            var array = ssRegions[i].Split(',');
-                            pointFromattr = getWorldPositionFromPoint(array[1]);
+                            var objectAndPoint = ssRegions[i].Split(',');
+                            pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                             SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                             SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         }
@@ -2147,8 +2147,8 @@ namespace SymbolsTests
                         List<McObjectId> Ids = GetIds();
                         SendCash.Clear();
                         System.Drawing.Point pointFromattr;
-                        var array = p.Value["Объекты размера"].Split(',');
-                        pointFromattr = getWorldPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         pointFromattr = getWorldPositionFromPoint(p.Value["Положение линии"]);
@@ -2190,8 +2190,8 @@ namespace SymbolsTests
                         List<McObjectId> Ids = GetIds();
                         SendCash.Clear();
                         System.Drawing.Point pointFromattr;
-                        var array = p.Value["Объекты размера"].Split(',');
-                        pointFromattr = getWorldPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         pointFromattr = getWorldPositionFromPoint(p.Value["Положение центра"]);
@@ -2408,8 +2408,8 @@ namespace SymbolsTests
                         List<McObjectId> Ids = GetIds();
                         SendCash.Clear();
                         System.Drawing.Point pointFromattr;
-                        var array = p.Value["Объекты размера"].Split(',');
-                        pointFromattr = getWorldPositionFromPoint(array[1]);
+                        var objectAndPoint = p.Value["Объекты размера"].Split(',');
+                        pointFromattr = getWorldPositionFromPoint(objectAndPoint[1]);
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString());
                         SendCash.Add(sStr + pointFromattr.X.ToString() + "," + pointFromattr.Y.ToString() + LEFT);
                         pointFromattr = getWorldPositionFromPoint(p.Value["Положение знака"]);
@@ -2514,11 +2514,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "С" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -2528,11 +2528,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "С" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -2596,11 +2596,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -2610,11 +2610,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -2675,11 +2675,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -2689,11 +2689,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -2754,11 +2754,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -2768,11 +2768,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -2833,11 +2833,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -2847,11 +2847,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -2912,11 +2912,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -2926,11 +2926,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -2990,11 +2990,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -3004,11 +3004,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
@@ -3068,11 +3068,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/1/st" + text);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var num = p.Value["Посфикс"];
-                        if (num.Length != 0)
+                        var suffix = p.Value["Посфикс"];
+                        if (suffix.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + num);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/5/st" + suffix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         var prefix = p.Value["Префикс"];
@@ -3082,11 +3082,11 @@ namespace SymbolsTests
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/0/st" + prefix);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
-                        var text2 = p.Value["Подразмерный текст"];
-                        if (text2.Length != 0)
+                        var underText = p.Value["Подразмерный текст"];
+                        if (underText.Length != 0)
                         {
                             SendCash.Add(cStr + "P" + ENT);
-                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + text2);
+                            SendCash.Add(wStr + "Редактировать размер/#32770/0/go>/RichEdit20W/3/st" + underText);
                             SendCash.Add(wStr + "Редактировать размер/#32770/0/go>ОК/Button/0/bc0");
                         }
                         if (p.Value["Рамка"] == "1")
