@@ -384,18 +384,18 @@ namespace SymbolsTests
                         string pt = p.Value["Точка вставки"];
                         opt += " PT=" + pt;
 
-                        string num = p.Value["Угол"];
+                        string angle = p.Value["Угол"];
                         // A value starting with "0x" is taken as a reference to a point object
                         // rather than a number, and is passed as a second PT= through
                         // getStringPositionFromPoint. Anything else, including an empty string,
                         // goes as NUM=.
-                        if (num.Length > 1 && num[0] == '0' && num[1] == 'x')
+                        if (angle.Length > 1 && angle[0] == '0' && angle[1] == 'x')
                         {
-                            opt += " PT=" + getStringPositionFromPoint(num);
+                            opt += " PT=" + getStringPositionFromPoint(angle);
                         }
                         else
                         {
-                            opt += " NUM=" + num;
+                            opt += " NUM=" + angle;
                         }
 
                         opt += " OPT=";
@@ -442,27 +442,27 @@ namespace SymbolsTests
                         string pt = p.Value["Точка вставки"];
                         opt += " PT=" + pt;
 
-                        string num0 = p.Value["Базовый угол"];
+                        string baseAngle = p.Value["Базовый угол"];
                         // Same "0x" rule as for the angle: the base angle can be given as a point
                         // object or as a number, and each value becomes its own PT= or NUM= entry
                         // in the order the command asks for it.
-                        if (num0.Length > 1 && num0[0] == '0' && num0[1] == 'x')
+                        if (baseAngle.Length > 1 && baseAngle[0] == '0' && baseAngle[1] == 'x')
                         {
-                            opt += " PT=" + getStringPositionFromPoint(num0);
+                            opt += " PT=" + getStringPositionFromPoint(baseAngle);
                         }
                         else
                         {
-                            opt += " NUM=" + num0;
+                            opt += " NUM=" + baseAngle;
                         }
 
-                        string num1 = p.Value["Угол"];
-                        if (num1.Length > 1 && num1[0] == '0' && num1[1] == 'x')
+                        string angle = p.Value["Угол"];
+                        if (angle.Length > 1 && angle[0] == '0' && angle[1] == 'x')
                         {
-                            opt += " PT=" + getStringPositionFromPoint(num1);
+                            opt += " PT=" + getStringPositionFromPoint(angle);
                         }
                         else
                         {
-                            opt += " NUM=" + num1;
+                            opt += " NUM=" + angle;
                         }
 
                         opt += " OPT=";
@@ -728,23 +728,23 @@ namespace SymbolsTests
                         CeckList.Clear();
 
                         string pt;
-                        string num;
+                        string angle;
 
                         pt = p.Value["Точка вставки"];
                         CeckList.Add($"{cStr + pt + ENT}");
 
-                        num = p.Value["Угол"];
+                        angle = p.Value["Угол"];
                         // A comma in the angle means it was given as a point, so ESC is sent to
                         // close the command. A plain number gets no ESC, so the command is
                         // expected to finish on its own after the angle.
-                        if (num.Contains(","))
+                        if (angle.Contains(","))
                         {
-                            CeckList.Add($"{cStr + num + ENT}");
+                            CeckList.Add($"{cStr + angle + ENT}");
                             CeckList.Add("c {ESC}");
                         }
                         else
                         {
-                            CeckList.Add($"{cStr + num + ENT}");
+                            CeckList.Add($"{cStr + angle + ENT}");
                         }
 
                         TestTool.Test.ExecuteCommand("mcconsthb", "", CeckList);
@@ -785,19 +785,19 @@ namespace SymbolsTests
                         CeckList.Clear();
 
                         string pt; // Точка вставки
-                        string num0; // Базовый угол
-                        string num; // Угол
+                        string baseAngle; // Базовый угол
+                        string angle; // Угол
 
                         pt = p.Value["Точка вставки"];
                         CeckList.Add($"{cStr + pt + ENT}");
 
-                        num0 = p.Value["Базовый угол"];
+                        baseAngle = p.Value["Базовый угол"];
                         // Base angle and angle are typed as they are, with no "0x" handling; a
                         // point or a number is entered exactly as written in the row.
-                        CeckList.Add($"{cStr + num0 + ENT}");
+                        CeckList.Add($"{cStr + baseAngle + ENT}");
 
-                        num = p.Value["Угол"];
-                        CeckList.Add($"{cStr + num + ENT}");
+                        angle = p.Value["Угол"];
+                        CeckList.Add($"{cStr + angle + ENT}");
 
                         CeckList.Add("c {ESC}");
 
