@@ -945,14 +945,14 @@ namespace SymbolsTests
 								// DataList is shared by all rows, so it is cleared for each row.
 								// Otherwise input from earlier rows would be replayed.
 								bat.Clear();
-								bool flag = false;
+								bool byClosedContour = false;
 								if (dataRow.Value["По замкнутому контуру"] == "0")
 								{
-									flag = false;
+									byClosedContour = false;
 								}
 								if (dataRow.Value["По замкнутому контуру"] == "1")
 								{
-									flag = true;
+									byClosedContour = true;
 								}
 								int type = Int32.Parse(dataRow.Value["Тип"]);
 								Point3d point3d = Test.getPositionFromPoint(dataRow.Value["Точка соединения"]);
@@ -986,9 +986,9 @@ namespace SymbolsTests
 									bat.Add(cStr + point3dstr + ENT);
 									bat.Add("c  ");
 								}
-								// The contour button is pressed only when the flag is set. It
+								// The contour button is pressed only when byClosedContour is set. It
 								// relies on the dialog opening with this option off.
-								if (flag == true)
+								if (byClosedContour == true)
 								{
 									bat.Add("w Неразъемные соединения/#32770/0/go>/Static/2/go>/ToolbarWindow32/0/tc2");
 								}
@@ -1029,20 +1029,20 @@ namespace SymbolsTests
 					if (dataRow.Value["Траектория"].Length != 0)
 					{
 						int type = 0;
-						bool flag = false;
+						bool showSeamLine = false;
 						List<McObjectId> before = Test.GetIds();
 						bat.Clear();
 						if (dataRow.Value["Отображение линии сварки"] == "1")
 						{
-							flag = true;
+							showSeamLine = true;
 						}
 						if (dataRow.Value["Отображение линии сварки"] == "0")
 						{
-							flag = false;
+							showSeamLine = false;
 						}
 						// Pressing the tc3 button turns the seam line display off, which relies on
 						// the dialog opening with display on.
-						if (flag == false)
+						if (showSeamLine == false)
 						{
 							bat.Add("w Сварные швы/#32770/0/go>/ToolbarWindow32/1/tc3");
 						}
