@@ -487,7 +487,7 @@ namespace SymbolsTests
                         // is not a number throws here and fails the row.
                         if (par.Value["Лист"].Length != 0)
                             sheet = Convert.ToString(int.Parse(par.Value["Лист"]));
-                        string text = par.Value["Буква"];
+                        string letter = par.Value["Буква"];
                         string index = par.Value["Индекс"];
                         bool isSection = false;
                         // The rule here differs from the scripted test. Only "0" gives false; any
@@ -509,7 +509,7 @@ namespace SymbolsTests
                         // When Лист is empty, Sheet is not assigned and keeps its default. The
                         // symbol below copies that default.
                         if (sheet.Length != 0) section.Sheet = int.Parse(sheet);
-                        section.Word = text;
+                        section.Word = letter;
                         section.Index = index;
                         section.IsSection = isSection;
                         section.Zone = zone;
@@ -591,7 +591,7 @@ namespace SymbolsTests
                         // is kept as a double, without truncation.
                         double d = Math.Atan2(dir.Y - point.Y, dir.X - point.X);
 
-                        string text = par.Value["Буква"];
+                        string letter = par.Value["Буква"];
                         string index = par.Value["Индекс"];
                         string sheet = "";
                         if (par.Value["Лист"].Length != 0)
@@ -611,7 +611,7 @@ namespace SymbolsTests
                         view.Origin = point;
                         if (sheet.Length != 0)
                             view.Sheet = int.Parse(sheet);
-                        view.Word = text;
+                        view.Word = letter;
                         view.Zone = zone;
 
                         // The view is added whether or not a designation point is given. The
@@ -685,7 +685,7 @@ namespace SymbolsTests
                         double x = xyR.X;
                         double y = xyR.Y;
 
-                        string text = par.Value["Буква"];
+                        string letter = par.Value["Буква"];
                         string index = par.Value["Индекс"];
                         string sheet = "";
                         if (par.Value["Лист"].Length != 0)
@@ -710,7 +710,7 @@ namespace SymbolsTests
                         note.Index = index;
                         if (sheet.Length != 0)
                             note.Sheet = int.Parse(sheet);
-                        note.Word = text;
+                        note.Word = letter;
                         note.Zone = zone;
 
                         // The parametric object always gets the same direction (100,50,0), the
@@ -794,7 +794,7 @@ namespace SymbolsTests
                         string sheet = "";
                         if (par.Value["Лист"].Length != 0)
                             sheet = Convert.ToString(int.Parse(par.Value["Лист"]));
-                        string text = par.Value["Буква"];
+                        string letter = par.Value["Буква"];
                         string index = par.Value["Индекс"];
                         bool isSection = false;
                         if (par.Value["Разрез/Сечение"] == "0") isSection = false;
@@ -833,7 +833,7 @@ namespace SymbolsTests
 
                         // Dialog fields are addressed by window title, class and control number.
                         // Edit 1, 2, 5 and 6 receive letter, index, zone and sheet.
-                        ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/1/st" + text);
+                        ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/1/st" + letter);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/2/st" + index);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/5/st" + zone);
                         // An empty Лист types an empty string into Edit 6.
@@ -923,7 +923,7 @@ namespace SymbolsTests
 
                     if (par.Value["Точка вставки"].Length != 0 && par.Value["Направление"].Length != 0)
                     {
-                        string text = par.Value["Буква"];
+                        string letter = par.Value["Буква"];
                         string index = par.Value["Индекс"];
                         string sheet = "";
                         if (par.Value["Лист"].Length != 0)
@@ -949,7 +949,7 @@ namespace SymbolsTests
                         ls.Add(sStr + strXY);
                         ls.Add(sStr + strXY + _LEFT);
 
-                        ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/1/st" + text);
+                        ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/1/st" + letter);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/2/st" + index);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/5/st" + zone);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/6/st" + sheet.ToString());
@@ -1029,7 +1029,7 @@ namespace SymbolsTests
                         Point3d position;
                         string strXYZ;
 
-                        string text = par.Value["Буква"];
+                        string letter = par.Value["Буква"];
                         string index = par.Value["Индекс"];
                         string sheet = "";
                         if (par.Value["Лист"].Length != 0)
@@ -1079,7 +1079,7 @@ namespace SymbolsTests
                             ls.Add("w Виды, разрезы, сечения/#32770/0/go>/ToolbarWindow32/1/tc1");
                         }
 
-                        ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/1/st" + text);
+                        ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/1/st" + letter);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/2/st" + index);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/5/st" + zone);
                         ls.Add("w Виды, разрезы, сечения/#32770/0/go>/Edit/6/st" + sheet.ToString());
