@@ -770,14 +770,14 @@ namespace SystemVariable
                     string x = "";
                     if (!String.IsNullOrEmpty(value) )   
                     {
-                        string value2 = value;
+                        string displayValue = value;
                         // A single punctuation character is quoted so that it stays visible, for
                         // example a comma becomes ','.
-                        if (value2.Length == 1 && !Char.IsDigit(value2[0]) && !Char.IsLetter(value2[0]))
+                        if (displayValue.Length == 1 && !Char.IsDigit(displayValue[0]) && !Char.IsLetter(displayValue[0]))
                         {
-                            value2 = "'" + value2 + "'";
+                            displayValue = "'" + displayValue + "'";
                         }
-                        x += value2;
+                        x += displayValue;
                     }
                     string[] alt_descr = SysVarDataDescr.GetVariableAlternativeAvailableValueDescr(this.baseVariable.Name, i);
                     if (alt_descr != null && alt_descr.Length > 0)
@@ -940,12 +940,12 @@ namespace SystemVariable
 
                     if (value != "")
                     {
-                        var value2 = value;
-                        if (value2.Length == 1 && !Char.IsDigit(value2[0]) && !Char.IsLetter(value2[0]))
+                        var displayValue = value;
+                        if (displayValue.Length == 1 && !Char.IsDigit(displayValue[0]) && !Char.IsLetter(displayValue[0]))
                         {
-                            value2 = "'" + value2 + "'";
+                            displayValue = "'" + displayValue + "'";
                         }
-                        x += value2;
+                        x += displayValue;
                     }
 
                     if (alt_values != null && alt_values.Length > 0)
