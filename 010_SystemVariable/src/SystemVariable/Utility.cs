@@ -554,14 +554,14 @@ namespace SystemVariable
                                  sysvar.GetAvailableValues() != null)
                             {
                                 strres = new string[sysvar.GetAvailableValues().Length];
-                                int num = 0;
+                                int index = 0;
                                 foreach (var ignore in sysvar.GetAvailableValues())
                                 {
                                     // The cast assumes the allowed values of a real or angle
                                     // variable are boxed doubles. Any other boxed type throws
                                     // InvalidCastException.
-                                    strres.SetValue(DoubleToString((double)sysvar.GetAvailableValues()[num]), num);
-                                    num++;
+                                    strres.SetValue(DoubleToString((double)sysvar.GetAvailableValues()[index]), index);
+                                    index++;
                                 }
                             }
                             break;
@@ -664,11 +664,11 @@ namespace SystemVariable
                     else if (sysvar.GetAvailableValues() != null)
                     {
                         strres = new string[sysvar.GetAvailableValues().Length];
-                        int num = 0;
+                        int index = 0;
                         foreach (var ignore in sysvar.GetAvailableValues())
                         {
-                            strres.SetValue(sysvar.GetAvailableValues()[num].ToString(), num);
-                            num++;
+                            strres.SetValue(sysvar.GetAvailableValues()[index].ToString(), index);
+                            index++;
                         }
                     }
                 }
@@ -1211,7 +1211,7 @@ namespace SystemVariable
         /// </summary>
         public static string[] GetColorValues(Data sysvar)
         {
-            int num = 8;
+            int capacity = 8;
 
             bool isByLayer_allowed = sysvar.CheckTypeFlag(Variable.TypeFlagsInfo.ByLayer);
             bool isByBlock_allowed = sysvar.CheckTypeFlag(Variable.TypeFlagsInfo.ByBlock);
@@ -1222,7 +1222,7 @@ namespace SystemVariable
             bool isNone2_allowed = sysvar.CheckTypeFlag(Variable.TypeFlagsInfo.NoneColor2);
             bool isIndexOnly = sysvar.CheckTypeFlag(Variable.TypeFlagsInfo.IndexOnly);
 
-            List<string> colors = new List<string>(num);
+            List<string> colors = new List<string>(capacity);
             if (isByLayer_allowed)
                 colors.Add("256");
             if (isByBlock_allowed)
@@ -2390,13 +2390,13 @@ namespace SystemVariable
         {
             string strres;
 
-            int num;
-            if (!int.TryParse(value, out num)) return value;
+            int bits;
+            if (!int.TryParse(value, out bits)) return value;
             string[] opt = GetZeroSuppressionDescriptions(sysvar);
-            strres = opt[(num & 3)];
+            strres = opt[(bits & 3)];
             strres += " | ";
-            strres += opt[((num >> 2) & 3) + 4];
-            strres = num.ToString() + ": " + strres;
+            strres += opt[((bits >> 2) & 3) + 4];
+            strres = bits.ToString() + ": " + strres;
             return strres;
         }
 
@@ -2708,17 +2708,17 @@ namespace SystemVariable
                             // first so that surrounding spaces are consumed with the comma. Extra
                             // parts beyond what is needed are ignored.
                             string[] delimiters_pt = { "(", " , ", ", ", ",", ")" };
-                            string[] str0 = value.Split(delimiters_pt, StringSplitOptions.RemoveEmptyEntries);
+                            string[] coords2d = value.Split(delimiters_pt, StringSplitOptions.RemoveEmptyEntries);
                             double x1, x2;
-                            if (str0.Length >= 2 && DoubleTryParse(str0[0], out x1) && DoubleTryParse(str0[1], out x2))
+                            if (coords2d.Length >= 2 && DoubleTryParse(coords2d[0], out x1) && DoubleTryParse(coords2d[1], out x2))
                                 strout = new Point2d(x1, x2);
                             break;
 
                         case (int)Variable.PrimaryTypeInfo.Point3d: // 5009
                             string[] delimiters_pt3 = { "(", " , ", ", ", ",", ")" };
-                            string[] str3 = value.Split(delimiters_pt3, StringSplitOptions.RemoveEmptyEntries);
+                            string[] coords3d = value.Split(delimiters_pt3, StringSplitOptions.RemoveEmptyEntries);
                             double x3, x4, x5;
-                            if (str3.Length >= 3 && DoubleTryParse(str3[0], out x3) && DoubleTryParse(str3[1], out x4) && DoubleTryParse(str3[2], out x5))
+                            if (coords3d.Length >= 3 && DoubleTryParse(coords3d[0], out x3) && DoubleTryParse(coords3d[1], out x4) && DoubleTryParse(coords3d[2], out x5))
                                 strout = new Point3d(x3, x4, x5);
                             break;
 
