@@ -65,21 +65,21 @@ public class Variables : IEnumerable
   {
     get
     {
-      int num = 0;
+      int i = 0;
       Variable[] array = vars;
       if (0 < array.Length)
       {
         do
         {
-          if (array[num].Name == index)
+          if (array[i].Name == index)
           {
-            return vars[num];
+            return vars[i];
           }
 
-          num++;
+          i++;
           array = vars;
         }
-        while (num < array.Length);
+        while (i < array.Length);
       }
 
       // An unknown name throws instead of returning null.
@@ -87,24 +87,24 @@ public class Variables : IEnumerable
     }
     set
     {
-      int num = 0;
+      int i = 0;
       Variable[] array = vars;
       if (0 < array.Length)
       {
         do
         {
-          if (array[num].Name == index)
+          if (array[i].Name == index)
           {
             // The set only replaces an existing slot and never adds a variable; the replacement
             // does not get the forwarding event handlers.
-            vars[num] = value;
+            vars[i] = value;
             return;
           }
 
-          num++;
+          i++;
           array = vars;
         }
-        while (num < array.Length);
+        while (i < array.Length);
       }
 
       throw new IndexOutOfRangeException("Unknown name of system variable");
@@ -142,19 +142,19 @@ public class Variables : IEnumerable
   {
     int variablesCount = SysVarResourceMngr.GetVariablesCount();
     vars = new Variable[variablesCount];
-    int num = 0;
+    int i = 0;
     if (0 < variablesCount)
     {
       do
       {
         // Indexes run from 0 up to count minus 1, matching how GetVariableName is numbered.
-        Variable variable = new Variable(SysVarResourceMngr.GetVariableName(num));
+        Variable variable = new Variable(SysVarResourceMngr.GetVariableName(i));
         variable.Changing += Variable_Changing;
         variable.Changed += Variable_Changed;
-        vars[num] = variable;
-        num++;
+        vars[i] = variable;
+        i++;
       }
-      while (num < variablesCount);
+      while (i < variablesCount);
     }
   }
 
@@ -163,23 +163,23 @@ public class Variables : IEnumerable
   /// </summary>
   public string[] GetAllNames()
   {
-    int num = 0;
+    int i = 0;
     Variable[] array = vars;
-    int num2;
-    num2 = array.Length;
-    string[] array2 = new string[num2];
-    if (0 < num2)
+    int count;
+    count = array.Length;
+    string[] names = new string[count];
+    if (0 < count)
     {
       do
       {
-        array2[num] = array[num].Name;
-        num++;
+        names[i] = array[i].Name;
+        i++;
         array = vars;
       }
-      while (num < array.Length);
+      while (i < array.Length);
     }
 
-    return array2;
+    return names;
   }
 
   public void Reset(Variable.StorageType filter)
