@@ -75,61 +75,61 @@ internal partial class SysVarNative
         {
             case (int)Variable.PrimaryTypeInfo.kRtInt8:
                 {
-                    if (!sbyte.TryParse(value, out var result10))
+                    if (!sbyte.TryParse(value, out var int8Value))
                     {
-                        result10 = 0;
+                        int8Value = 0;
                     }
 
-                    return result10;
+                    return int8Value;
                 }
             case (int)Variable.PrimaryTypeInfo.kRtBool:
                 // 0/1 and capitalised True/False are normalised first; other text goes to
                 // bool.TryParse, which ignores case.
                 if (value == "0" || value == "False") value = "false";
                 else if (value == "1" || value == "True") value = "true";
-                if (!bool.TryParse(value, out var result8))
+                if (!bool.TryParse(value, out var boolValue))
                 {
-                    result8 = false;
+                    boolValue = false;
                 }
 
-                return result8;
+                return boolValue;
             case (int)Variable.PrimaryTypeInfo.kRtInt32:
                 {
-                    int result3;
+                    int int32Value;
                     // A 0x or 0X prefix is read as hex, e.g. "0x1F" gives 31; otherwise the
                     // current culture is used for parsing.
                     if (value.IndexOf("0x") == 0 || value.IndexOf("0X") == 0)
                     {
-                        if (!int.TryParse(value.Substring(2), NumberStyles.HexNumber, CultureInfo.CreateSpecificCulture("en-US"), out result3))
+                        if (!int.TryParse(value.Substring(2), NumberStyles.HexNumber, CultureInfo.CreateSpecificCulture("en-US"), out int32Value))
                         {
-                            result3 = 0;
+                            int32Value = 0;
                         }
                     }
-                    else if (!int.TryParse(value, out result3))
+                    else if (!int.TryParse(value, out int32Value))
                     {
-                        result3 = 0;
+                        int32Value = 0;
                     }
-                    return result3;
+                    return int32Value;
                 }
             case (int)Variable.PrimaryTypeInfo.kRtInt16:
-                if (!short.TryParse(value, out var result4))
+                if (!short.TryParse(value, out var int16Value))
                 {
-                    result4 = 0;
+                    int16Value = 0;
                 }
 
-                return result4;
+                return int16Value;
             case (int)Variable.PrimaryTypeInfo.kRtAngle:
             case (int)Variable.PrimaryTypeInfo.kRtDouble:
             case (int)Variable.PrimaryTypeInfo.kRtOrient:
                 {
                     // en-US parsing fixes the decimal point as '.', so "1.5" is read the same way
                     // under any UI culture.
-                    if (!double.TryParse(value, NumberStyles.Float, CultureInfo.CreateSpecificCulture("en-US"), out var result2))
+                    if (!double.TryParse(value, NumberStyles.Float, CultureInfo.CreateSpecificCulture("en-US"), out var doubleValue))
                     {
-                        result2 = 0.0;
+                        doubleValue = 0.0;
                     }
 
-                    return result2;
+                    return doubleValue;
                 }
             default:
                 // Strings and all other types are returned as the raw text.
