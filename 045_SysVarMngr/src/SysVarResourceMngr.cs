@@ -328,16 +328,16 @@ namespace SysVarMngr
             Object[] retVal = new Object[0];
             if (values != null && values != "" && values.Contains(";"))
             {
-                string[] array = values.Split(new string[] { "; " }, StringSplitOptions.RemoveEmptyEntries);
-                if (array != null)
+                string[] valueStrings = values.Split(new string[] { "; " }, StringSplitOptions.RemoveEmptyEntries);
+                if (valueStrings != null)
                 {
-                    int count = array.Length;
+                    int count = valueStrings.Length;
                     if (count > 0)
                     {
                         int validnum = 0;
                         for (int i = 0; i < count; i++)
                         {
-                            string s = array[i];
+                            string s = valueStrings[i];
                             if (s != null && s != "")
                             {
                                 Object valobj = SysVarResourceMngr.GetValueObjectByValueString(name, s);

@@ -375,15 +375,15 @@ public class Variable
       primaryType = (short)sysVarData.TypeId;
       isReadOnly = sysVarData.ReadOnly;
       range = null;
-      int num;
+      int valueMax;
       int valueMin = sysVarData.ValueMin;
-      num = sysVarData.ValueMax;
+      valueMax = sysVarData.ValueMax;
       // A min of int.MaxValue or a max of int.MinValue means "no bound"; if either sentinel is
       // present, Range stays null.
-      if (valueMin != int.MaxValue && num != int.MinValue)
+      if (valueMin != int.MaxValue && valueMax != int.MinValue)
       {
         // For example, ValueMin 0 and ValueMax 255 give a range of 0 to 255.
-        range = new RangeInfo(valueMin, num);
+        range = new RangeInfo(valueMin, valueMax);
       }
 
       secondaryType = (SecondaryTypeInfo)sysVarData.SecType;
