@@ -75,13 +75,13 @@ namespace TestTool
                             Test.getListBefore();
                             string[] objArray = row.Value[objectStr].Split(';');  // выделяем объекты участвующие в операции
                             McObjectManager.SelectionSet.ClearSelection();
-                            foreach (string obj in objArray) // заполняем набор выделения
+                            foreach (string handle in objArray) // заполняем набор выделения
                             {
-                                if (obj.Length != 0)
+                                if (handle.Length != 0)
                                 {
                                     // Empty pieces are skipped, so a trailing semicolon in the
                                     // cell does no harm.
-                                    McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(obj)));
+                                    McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                                 }
                             }
                             // Explode acts on the current selection, so the selection must be
@@ -165,12 +165,12 @@ namespace TestTool
                                 // the last element is never used on its own.
                                 if (param.ToUpper().IndexOf("ARR=")== 0)
                                 {
-                                    string[] array = param.Substring(4).Split(';');
+                                    string[] elements = param.Substring(4).Split(';');
                                     // x holds the index of the template, and i runs over every
                                     // element before it.
-                                    for(int x = array.Length-1, i = 0; i < x; i++)
+                                    for(int x = elements.Length-1, i = 0; i < x; i++)
                                     {
-                                        workParam += parseParam(array[x].Replace("#ARR", array[i]));
+                                        workParam += parseParam(elements[x].Replace("#ARR", elements[i]));
                                     }
                                 }
                                 else
@@ -492,13 +492,13 @@ namespace TestTool
                                 string[] arrayProp = row.Value["Образец параметров"].Split(';'); // записываем образцы параметров
                                 foreach (string propMas in arrayProp) // проверяем соответствие объекта образцу
                                 {
-                                    string[] array = propMas.Split('#');
-                                    if (array[0] != "")
+                                    string[] nameAndValue = propMas.Split('#');
+                                    if (nameAndValue[0] != "")
                                     {
                                         // Values are compared as strings, so 1 and 1.0 differ.
-                                        string value = prop.GetProperty(array[0]).GetValue().ToString();
-                                        McContext.ShowNotification(value + " = " + array[1]);
-                                        if (value != array[1])
+                                        string value = prop.GetProperty(nameAndValue[0]).GetValue().ToString();
+                                        McContext.ShowNotification(value + " = " + nameAndValue[1]);
+                                        if (value != nameAndValue[1])
                                         {
                                             result = false;
                                             // Stops at the first mismatch for this object, and the
@@ -585,11 +585,11 @@ namespace TestTool
                         // The selection is cleared first so objects from an earlier row are not
                         // included in this command.
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
                             // Empty pieces are not skipped here, so a trailing semicolon in the
                             // object cell passes an empty handle on.
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
 
 
@@ -663,9 +663,9 @@ namespace TestTool
                         string x = start.X.ToString().Replace(',', '.') + "," + start.Y.ToString().Replace(',', '.') + "," + start.Z.ToString().Replace(',', '.');
                         string dist = row.Value["Расстояние"];
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         // выполняем команду по заполненному набору выделения
                         McContext.TestExecuteCommand("offset", "");
@@ -739,9 +739,9 @@ namespace TestTool
                         Point3d end = Test.getPositionFromPoint(row.Value["Точка2"]);
                         newObj = end.X.ToString().Replace(',', '.') + "," + end.Y.ToString().Replace(',', '.') + "," + end.Z.ToString().Replace(',', '.');
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         // выполняем команду по заполненному набору выделения
                         McContext.TestExecuteCommand("mirror", "");
@@ -830,9 +830,9 @@ namespace TestTool
                         }
 
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         McContext.ShowNotification(x + " --  " + ang);
                         // выполняем команду по заполненному набору выделения
@@ -907,9 +907,9 @@ namespace TestTool
                         Point3d end = Test.getPositionFromPoint(row.Value["Точка вставки"]);
                         string x = end.X.ToString().Replace(',', '.') + "," + end.Y.ToString().Replace(',', '.') + "," + end.Z.ToString().Replace(',', '.');
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         // Move takes the base point, then the destination; the final answer ends
                         // the command.
@@ -986,9 +986,9 @@ namespace TestTool
                         Point3d end = Test.getPositionFromPoint(row.Value["Точка вставки"]);
                         string x = end.X.ToString().Replace(',', '.') + "," + end.Y.ToString().Replace(',', '.') + "," + end.Z.ToString().Replace(',', '.');
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         // The copy command used here repeats placement until the final answer ends
                         // it.
@@ -1060,9 +1060,9 @@ namespace TestTool
                         Point3d end = Test.getPositionFromPoint(row.Value["Точка вставки"]);
                         string x = end.X.ToString().Replace(',', '.') + "," + end.Y.ToString().Replace(',', '.') + "," + end.Z.ToString().Replace(',', '.');
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         // Copying with a base point lets the paste line up that base point with
                         // the insertion point.
@@ -1135,9 +1135,9 @@ namespace TestTool
                         Point3d end = Test.getPositionFromPoint(row.Value["Точка вставки"]);
                         string x = end.X.ToString().Replace(',', '.') + "," + end.Y.ToString().Replace(',', '.') + "," + end.Z.ToString().Replace(',', '.');
                         McObjectManager.SelectionSet.ClearSelection();
-                        foreach (string array in objArray) // заполняем набор выделения
+                        foreach (string handle in objArray) // заполняем набор выделения
                         {
-                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(array)));
+                            McObjectManager.SelectionSet.AddToSelection(McObjectId.FromHandle(Test.strHandleToLong(handle)));
                         }
                         // The clipboard copy has no base point prompt, so the base point column is
                         // read but not used here.
@@ -1354,10 +1354,10 @@ namespace TestTool
         /// Adds the geometry of every listed handle to list and returns it; testList is reused as
         /// scratch storage and cleared for each handle.
         /// </summary>
-        private List<EntityGeometry> setList(string[] array, List<EntityGeometry> testList, List<EntityGeometry> list)
+        private List<EntityGeometry> setList(string[] handles, List<EntityGeometry> testList, List<EntityGeometry> list)
         {
             
-            foreach (string item in array)
+            foreach (string item in handles)
             {
                 // Empty pieces, such as the one after a trailing semicolon, are skipped.
                 if (item.Length != 0)
@@ -1382,9 +1382,9 @@ namespace TestTool
                     {
                         testList = id.GetObjectOfType<McEntity>().GeometryCache;
                     }
-                    foreach (var item2 in testList)
+                    foreach (var geometry in testList)
                     {
-                        list.Add(item2);
+                        list.Add(geometry);
                     }
                 }
             }
@@ -1761,9 +1761,9 @@ namespace TestTool
             {
                 McEntity entity = item.GetObjectOfType<McEntity>();
                 List<EntityGeometry> geom = entity.GeometryCache;
-                foreach (EntityGeometry item2 in geom)
+                foreach (EntityGeometry geometry in geom)
                 {
-                    list.Add(item2);
+                    list.Add(geometry);
                 }
             }
             return list;
