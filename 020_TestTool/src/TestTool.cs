@@ -478,49 +478,49 @@ namespace TestTool
                         var shift1 = CommonTests.getMinPoint(g1);
                         var shift2 = CommonTests.getMinPoint(g2);
 
-                        var trueflag = true;
+                        var allMatched = true;
                         foreach (EntityGeometry eg1 in g1)
                         {
-                            var flag = false;
+                            var matchFound = false;
                             foreach (EntityGeometry eg2 in g2)
                             {
                                 // Any two point geometries count as a match without comparing
                                 // coordinates.
                                 if (eg1.GeometryType == EntityGeometry.McGeometryType.kPointGeom && eg2.GeometryType == EntityGeometry.McGeometryType.kPointGeom)
                                 {
-                                    flag = true;
+                                    matchFound = true;
                                 }
                                 if (eg1.GeometryType == EntityGeometry.McGeometryType.kCircularArcGeom && eg2.GeometryType == EntityGeometry.McGeometryType.kCircularArcGeom && CommonTests.CompareCircArc(eg1.CircArc, shift1, eg2.CircArc, shift2))
                                 {
-                                    flag = true;
+                                    matchFound = true;
                                 }
                                 if (eg1.GeometryType == EntityGeometry.McGeometryType.kLineSegGeom && eg2.GeometryType == EntityGeometry.McGeometryType.kLineSegGeom && CommonTests.CompareLine(eg1.LineSeg, shift1, eg2.LineSeg, shift2))
                                 {
-                                    flag = true;
+                                    matchFound = true;
                                 }
                                 if (eg1.GeometryType == EntityGeometry.McGeometryType.kEllipticalArcGeom && eg2.GeometryType == EntityGeometry.McGeometryType.kEllipticalArcGeom && CommonTests.CompareEllipArc(eg1.EllipArc, shift1, eg2.EllipArc, shift2))
                                 {
-                                    flag = true;
+                                    matchFound = true;
                                 }
                                 if (eg1.GeometryType == EntityGeometry.McGeometryType.kPolylineGeom && eg2.GeometryType == EntityGeometry.McGeometryType.kPolylineGeom && CommonTests.ComparePolyLine(eg1.Polyline, shift1, eg2.Polyline, shift2))
                                 {
-                                    flag = true;
+                                    matchFound = true;
                                 }
                                 if (eg1.GeometryType == EntityGeometry.McGeometryType.kTextGeom && eg2.GeometryType == EntityGeometry.McGeometryType.kTextGeom && CommonTests.CompareTextGeom(eg1.Text, shift1, eg2.Text, shift2))
                                 {
-                                    flag = true;
+                                    matchFound = true;
                                 }
                             }
                             // One unmatched element from g1 is enough to mark the pair unequal.
                             // Matching is one-directional and does not consume elements, so
                             // several g1 elements may match the same g2 element.
-                            if (!flag)
+                            if (!matchFound)
                             {
-                                trueflag = flag;
+                                allMatched = matchFound;
                             }
                         }
 
-                        if (trueflag)
+                        if (allMatched)
                         {
                             McContext.ShowNotification("Объекты равны");
                         }
@@ -671,21 +671,21 @@ namespace TestTool
             int countobject = 1;
             string columname = "Объект";
 
-            string text = inputJig.GetText("Количество созданных объектов (1)");
-            if(text != "")
+            string answer = inputJig.GetText("Количество созданных объектов (1)");
+            if(answer != "")
             {
                 try 
                 { 
                     // A count that does not parse leaves the default of 1 in place.
-                    countobject = Int32.Parse(text);
+                    countobject = Int32.Parse(answer);
                 }
                 catch (Exception) { }    
             }
 
-            text = inputJig.GetText("Колонка записи созданных объектов (Объект)");
-            if (text != "")
+            answer = inputJig.GetText("Колонка записи созданных объектов (Объект)");
+            if (answer != "")
             {
-                columname = text;
+                columname = answer;
             }
 
             // Objects created since listBefore was captured are collected here. The test passes
