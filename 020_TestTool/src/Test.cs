@@ -169,16 +169,16 @@ namespace TestTool
                     McTable.Row row = mcTable.Rows[0];
                     for(int i=0; i<row.Cells.Count; i++)
                     {
-                        bool flag = false;
+                        bool keyFound = false;
                         foreach(string key in param.Key)
                         {
                             if(row.Cells[i].Value == key)
                             {
-                                flag = true;
+                                keyFound = true;
                             }
                         }
 
-                        if(flag)
+                        if(keyFound)
                         {
                             // If a key appears in more than one header cell, the last matching
                             // column wins.
