@@ -92,10 +92,10 @@ namespace SPDSTests
                         List<McObjectId> idsBefore = GetIds();
                         commandLine.Clear();
 
-                        string obj = "";
+                        string paramString = "";
                         string objString = param.Value["Объекты"];
                         Point3d position = getPositionFromPoint(param.Value["Объекты"]);
-                        obj = "obj=" + objString;
+                        paramString = "obj=" + objString;
 
                         string marker1 = param.Value["Маркер1"];
                         string marker2 = param.Value["Маркер2"];
@@ -114,12 +114,12 @@ namespace SPDSTests
                             commandLine.Add(wStr + "Дополнительные маркеры/#32770/0/go>Отмена/Button/0/bc0");
                         }
 
-                        McContext.ShowNotification(obj);
+                        McContext.ShowNotification(paramString);
                         for (int i = 0; i < commandLine.Count; i++)
                         {
                             McContext.ShowNotification(commandLine[i]);
                         }
-                        Test.ExecuteCommand("spaddmarker", obj, commandLine);
+                        Test.ExecuteCommand("spaddmarker", paramString, commandLine);
                         testSet.handleCheckFull("Объекты", param, idsBefore);
                     }
                     else
@@ -376,9 +376,9 @@ namespace SPDSTests
                     if ((param.Value["Построения"].Length > 0) && param.Value["Основа"].Length > 0)// сработает при вводе хотя бы одного числа
                     {
                         List<McObjectId> idsBefore = GetIds();
-                        string obj = "";
+                        string paramString = "";
                         string objString = param.Value["Основа"];
-                        obj = "obj=" + objString;
+                        paramString = "obj=" + objString;
 
                         string pt = "";
                         Point3d position;
@@ -389,16 +389,16 @@ namespace SPDSTests
                             position = getPositionFromPoint(option);
                             str = position.X.ToString().Replace(',', '.') + "," + position.Y.ToString().Replace(',', '.') + "," + position.Z.ToString().Replace(',', '.');
                             pt = " pt=" + str;
-                            obj += pt;
+                            paramString += pt;
                         }
                         else
                         {
                             pt = " num=" + option;
-                            obj += pt;
+                            paramString += pt;
                         }
-                        obj += " opt=";
-                        McContext.ShowNotification(obj);
-                        McContext.TestExecuteCommand("spclineorient", obj);
+                        paramString += " opt=";
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spclineorient", paramString);
                         testSet.handleCheckFull("Объекты", param, idsBefore);
                     }
                     else
@@ -430,18 +430,18 @@ namespace SPDSTests
                     {
                         List<McObjectId> idsBefore = GetIds();
 
-                        string obj = "objset=";
+                        string paramString = "objset=";
                         string[] splitObj = param.Value["Объекты"].Split(';');
 
                         for (int i = 0; i < splitObj.Length; i++)
                         {
-                            obj += splitObj[i];
+                            paramString += splitObj[i];
                             if (i != splitObj.Length - 1)
-                                obj += ",";
+                                paramString += ",";
                         }
 
-                        McContext.ShowNotification(obj);
-                        McContext.TestExecuteCommand("spseparatemarkers", obj);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spseparatemarkers", paramString);
                     }
                     else
                         McContext.ShowNotification("Не указаны объекты");
@@ -472,9 +472,9 @@ namespace SPDSTests
                     {
                         List<McObjectId> idsBefore = GetIds();
 
-                        string obj = "";
+                        string paramString = "";
                         string objString = param.Value["Основа"];
-                        obj = "obj=" + objString;
+                        paramString = "obj=" + objString;
 
                         string option = param.Value["Построения"];
                         string[] split = option.Split(';');
@@ -484,17 +484,17 @@ namespace SPDSTests
                             {
                                 Point3d point = getPositionFromPoint(split[i]);
                                 string pos = point.X.ToString().Replace(',', '.') + "," + point.Y.ToString().Replace(',', '.') + "," + point.Z.ToString().Replace(',', '.');
-                                obj += " pt=" + pos;
+                                paramString += " pt=" + pos;
                             }
                             else
                             {
                                 string num = split[i];
-                                obj += " num=" + num;
+                                paramString += " num=" + num;
                             }
                         }
-                        obj += " opt=";
-                        McContext.ShowNotification(obj);
-                        McContext.TestExecuteCommand("spsimilarcline", obj);
+                        paramString += " opt=";
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spsimilarcline", paramString);
                         testSet.handleCheckFull("Объекты", param, idsBefore);
                     }
                     else
