@@ -138,8 +138,8 @@ namespace SPDSTests
 
                         // Every entry here is read as a point. Unlike the wall and room tests, no
                         // entry is passed on as an option.
-                        string[] arr = param.Value["Построения"].Split(';');
-                        foreach (string str in arr)
+                        string[] steps = param.Value["Построения"].Split(';');
+                        foreach (string str in steps)
                         {
                             Point3d point3d = Test.getPositionFromPoint(str);
                             string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
@@ -276,21 +276,21 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string message = "";
 
-                        string[] arr2 = param.Value["Построение"].Split(';');
-                        for (int i = 0; i < arr2.Length; i++)
+                        string[] steps = param.Value["Построение"].Split(';');
+                        for (int i = 0; i < steps.Length; i++)
                         {
                             // An entry that contains "0x" is resolved to a point. Any other entry
                             // goes to the command as an option, unchanged. The order of the
                             // entries is kept, so options and points reach the prompts in the
                             // order they appear in the table.
-                            if (arr2[i].Contains("0x"))
+                            if (steps[i].Contains("0x"))
                             {
-                                Point3d point3d = Test.getPositionFromPoint(arr2[i]);
+                                Point3d point3d = Test.getPositionFromPoint(steps[i]);
                                 string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                                 message = message + " pt=" + pStr;
                             }
                             else
-                                message = message + " opt=" + arr2[i];
+                                message = message + " opt=" + steps[i];
                         }
                         McContext.ShowNotification(message);
                         McContext.TestExecuteCommand("sppolywalladd", message);
@@ -344,20 +344,20 @@ namespace SPDSTests
                                 break;
                         }
                     
-                        string[] arr = param.Value["Построение"].Split(';');
-                        for (int i = 0; i < arr.Length; i++)
+                        string[] steps = param.Value["Построение"].Split(';');
+                        for (int i = 0; i < steps.Length; i++)
                         {
                             // Only an entry that begins with "0x" is read as a point. Anything
                             // else, including entries of one character, is sent as an option. This
                             // check is stricter than the Contains test used for polygonal walls.
-                            if (arr[i].Length > 1 && arr[i][0] == '0' && arr[i][1] == 'x')
+                            if (steps[i].Length > 1 && steps[i][0] == '0' && steps[i][1] == 'x')
                             {
-                                Point3d point3d = Test.getPositionFromPoint(arr[i]);
+                                Point3d point3d = Test.getPositionFromPoint(steps[i]);
                                 string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                                 message = message + " pt=" + pStr;
                             }
                             else
-                                message = message + " opt=" + arr[i];
+                                message = message + " opt=" + steps[i];
 
                         }
                         // An empty answer is sent after the construction entries.
@@ -392,25 +392,25 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string message = "";
                         
-                        string[] arr = param.Value["Построение"].Split(';');
-                        for (int i = 0; i < arr.Length; i++)
+                        string[] steps = param.Value["Построение"].Split(';');
+                        for (int i = 0; i < steps.Length; i++)
                         {
                             // Entries of one character, or an empty entry produced by ';;' or a
                             // trailing ';', cannot be point references and are sent as options. An
                             // empty entry therefore becomes an empty answer.
-                            if (arr[i].Length > 1)
+                            if (steps[i].Length > 1)
                             {
-                                if (arr[i][0] == '0' && arr[i][1] == 'x')
+                                if (steps[i][0] == '0' && steps[i][1] == 'x')
                                 {
-                                    Point3d point3d = Test.getPositionFromPoint(arr[i]);
+                                    Point3d point3d = Test.getPositionFromPoint(steps[i]);
                                     string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                                     message = message + " pt=" + pStr;
                                 }
                                 else
-                                    message = message + " opt=" + arr[i];
+                                    message = message + " opt=" + steps[i];
                             }
                             else
-                                message = message + " opt=" + arr[i];
+                                message = message + " opt=" + steps[i];
                         }
                         // Two empty answers follow the construction, one for each of the two
                         // prompts that come after the last entry.
