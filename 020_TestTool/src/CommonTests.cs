@@ -1519,8 +1519,8 @@ namespace TestTool
                     if (hatch1.Contours[i].Points.Count == hatch2.Contours[i].Points.Count)
                     {
                         McContext.ShowNotification("if2");
-                        bool temp = false;
-                        bool temp1 = false;
+                        bool anyMatched = false;
+                        bool anyMismatched = false;
                         for (int j=0;j<hatch1.Contours[i].Points.Count; j++)
                         {
                             McContext.ShowNotification("for2");
@@ -1529,23 +1529,23 @@ namespace TestTool
                             McContext.ShowNotification(newPoint1.ToString() +"=="+newPoint2.ToString());
                             if (ComparePoint(newPoint1, newPoint2))
                             {
-                                temp=true;
+                                anyMatched=true;
                             }
                             else
                             {
-                                temp1=true;
+                                anyMismatched=true;
                             }
                         }
                         // A contour passes only when every point matched; any mismatch, in points
                         // or in point count, ends the comparison with false.
-                        if (temp&&!temp1)
+                        if (anyMatched&&!anyMismatched)
                         {
                             McContext.ShowNotification("true");
                             result=true;
                         }
-                        if (!temp||temp)
+                        if (!anyMatched||anyMatched)
                         {
-                            if (temp1)
+                            if (anyMismatched)
                             {
                                 McContext.ShowNotification("false");
                                 return false;
@@ -1580,29 +1580,29 @@ namespace TestTool
             // before the control points are compared one by one in order.
             if (nurb1.NumControlPoints == nurb2.NumControlPoints && nurb1.IsClosed() == nurb2.IsClosed() && ComparePoint(startPoint1, startPoint2) && ComparePoint(endPoint1, endPoint2))
             {
-                bool temp = false;
-                bool temp1 = false;
+                bool anyMatched = false;
+                bool anyMismatched = false;
                 for (int i = 0; i < nurb1.NumControlPoints; i++)
                 {
                     Point3d newPoint = new Point3d(nurb1[i].X - point1.X, nurb1[i].Y - point1.Y, 0);
                     Point3d newPoint2 = new Point3d(nurb2[i].X - point2.X, nurb2[i].Y - point2.Y, 0);
                     if (ComparePoint(newPoint, newPoint2))
                     {
-                        temp = true;
+                        anyMatched = true;
                     }
                     else
                     {
-                        temp1 = true;
+                        anyMismatched = true;
                     }
                 }
                 // Any single control point mismatch makes the result false.
-                if (temp && !temp1)
+                if (anyMatched && !anyMismatched)
                 {
                     result = true;
                 }
-                if (!temp || temp)
+                if (!anyMatched || anyMatched)
                 {
-                    if (temp1)
+                    if (anyMismatched)
                     {
                         result = false;
                     }
