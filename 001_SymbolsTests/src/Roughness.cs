@@ -73,7 +73,7 @@ namespace SymbolsTests
                     // command and no check.
                     if (p.Value["Точка вставки"].Length != 0)
                     {
-                        string list = "";
+                        string paramString = "";
 
                         // The ids are captured before the command runs, so handleCheck1 can tell
                         // which objects this row created.
@@ -84,22 +84,22 @@ namespace SymbolsTests
                         {
                             // Each PT= item supplies one picked point in the order the command
                             // prompts for them. The dialog is then confirmed with OK.
-                            list = list + " PT=" + leaders[0];
-                            list = list + " PT=" + p.Value["Точка вставки"];
-                            list = list + " PT=" + p.Value["Положение знака(точка)"];
+                            paramString = paramString + " PT=" + leaders[0];
+                            paramString = paramString + " PT=" + p.Value["Точка вставки"];
+                            paramString = paramString + " PT=" + p.Value["Положение знака(точка)"];
                         }
                         else
                         {
-                            list = list + " PT=" + p.Value["Точка вставки"];
+                            paramString = paramString + " PT=" + p.Value["Точка вставки"];
                             // OPT= is passed with an empty value after the single insertion point.
-                            list = list + " OPT=";
+                            paramString = paramString + " OPT=";
                         }
-                        list = list + " WM=DLG,WM_COMMAND,IDOK";
+                        paramString = paramString + " WM=DLG,WM_COMMAND,IDOK";
 
-                        McContext.ShowNotification("mcsurf " + list);
+                        McContext.ShowNotification("mcsurf " + paramString);
 
                         // Выполнение кода
-                        McContext.TestExecuteCommand("mcsurf", list);
+                        McContext.TestExecuteCommand("mcsurf", paramString);
 
                         // обработка результатов
                         testSet.handleCheck1("Объекты", p, idList);
@@ -134,7 +134,7 @@ namespace SymbolsTests
                 try
                 {
                     testSet.showRow();
-                    string list = "";
+                    string paramString = "";
                     // The ids are taken before the command runs, so later results can be compared
                     // against this state.
                     var idList = Test.GetIds();
@@ -148,31 +148,31 @@ namespace SymbolsTests
                         {
                             // When Выноски is not empty, its first point is picked first, then the
                             // insertion point.
-                            list = list + " PT=" + leaders[0];
-                            list = list + " PT=" + p.Value["Точка вставки"];
+                            paramString = paramString + " PT=" + leaders[0];
+                            paramString = paramString + " PT=" + p.Value["Точка вставки"];
                             if (p.Value["Положение знака(точка)"] != "")
                             {
-                                list = list + " PT=" + p.Value["Положение знака(точка)"];
+                                paramString = paramString + " PT=" + p.Value["Положение знака(точка)"];
                             }
                             else
                             {
                                 // NUM= with an empty value answers the sign-position prompt when
                                 // no position point is given.
-                                list = list + " NUM=";
+                                paramString = paramString + " NUM=";
                             }
                         }
                         else
                         {
-                            list = list + " PT=" + p.Value["Точка вставки"];
-                            list = list + " OPT=";
+                            paramString = paramString + " PT=" + p.Value["Точка вставки"];
+                            paramString = paramString + " OPT=";
                         }
 
-                        list = list + " WM=DLG,WM_COMMAND,IDOK";
+                        paramString = paramString + " WM=DLG,WM_COMMAND,IDOK";
 
-                        McContext.ShowNotification("mcsurf " + list);
+                        McContext.ShowNotification("mcsurf " + paramString);
 
                         // Выполнение кода
-                        McContext.TestExecuteCommand("mcsurf", list);
+                        McContext.TestExecuteCommand("mcsurf", paramString);
 
                         // обработка результатов
                         testSet.handleCheck1("Объекты", p, idList);
