@@ -242,8 +242,8 @@ namespace SymbolsTests
                                 current = Convert.ToInt32(current) + 1;
                                 // ToString("X") gives uppercase hex without a prefix, so "0x" is
                                 // prepended here. For example, 8001 becomes "0x1F41".
-                                string item = "0x" + current.ToString("X");
-                                str += "WM=DLG/" + item + ",WM_SETTEXT,0,\"" + values[j] + "\" "; // не чек!!
+                                string fieldId = "0x" + current.ToString("X");
+                                str += "WM=DLG/" + fieldId + ",WM_SETTEXT,0,\"" + values[j] + "\" "; // не чек!!
                             }
                         }
                         #endregion
@@ -383,9 +383,9 @@ namespace SymbolsTests
                             {
                                 // The id is formatted before current is incremented. Swapping
                                 // these two lines would shift every text one field up.
-                                string item = "0x" + current.ToString("X");
+                                string fieldId = "0x" + current.ToString("X");
                                 current = Convert.ToInt32(current) + 1;
-                                str += "WM=DLG/" + item + ",WM_SETTEXT,0,\"" + values[j] + "\" ";
+                                str += "WM=DLG/" + fieldId + ",WM_SETTEXT,0,\"" + values[j] + "\" ";
                             }
                         }
                         #endregion
@@ -522,10 +522,10 @@ namespace SymbolsTests
                             int current = 5577;
                             for (int j = 0; j < values.Length; j++)
                             {
-                                string item = "0x" + current.ToString("X");
+                                string fieldId = "0x" + current.ToString("X");
                                 current = Convert.ToInt32(current) + 1;
 
-                                str += "WM=DLG/" + item + ",WM_SETTEXT,0,\"" + values[j] + "\" ";
+                                str += "WM=DLG/" + fieldId + ",WM_SETTEXT,0,\"" + values[j] + "\" ";
                             }
                         }
                         #endregion
@@ -757,10 +757,10 @@ namespace SymbolsTests
                         int current = 36100;
                         for (int j = 0; j < 5; j++) //заполнение полей текста пустым ""
                         {
-                            string item = "0x" + current.ToString("X");
+                            string fieldId = "0x" + current.ToString("X");
                             current = Convert.ToInt32(current) + 1;
 
-                            str += "WM=DLG/" + item + ",WM_SETTEXT,0,\"\" ";
+                            str += "WM=DLG/" + fieldId + ",WM_SETTEXT,0,\"\" ";
                         }
                         string[] values = p.Value["Тексты"].Split(';'); // заполнение полей текста текстом из экселя
                         if (values.Length == 0)
@@ -775,10 +775,10 @@ namespace SymbolsTests
                             current = 36100;
                             for (int j = 0; j < values.Length; j++)
                             {
-                                string item = "0x" + current.ToString("X");
+                                string fieldId = "0x" + current.ToString("X");
                                 current = Convert.ToInt32(current) + 1;
 
-                                str += "WM=DLG/" + item + ",WM_SETTEXT,0,\"" + values[j] + "\" ";
+                                str += "WM=DLG/" + fieldId + ",WM_SETTEXT,0,\"" + values[j] + "\" ";
                             }
                         }
                         str += "WM=DLG,WM_COMMAND,IDOK";
