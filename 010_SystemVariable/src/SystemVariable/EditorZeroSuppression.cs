@@ -235,15 +235,15 @@ namespace SystemVariable
         {
             long lngRet = 0;
             bool isNegative = false;
-            string[] str = Utility.GetZeroSuppressionDescriptions(_sysvar);
-            string[] val = Utility.GetZeroSuppressionValues(_sysvar);
+            string[] descriptions = Utility.GetZeroSuppressionDescriptions(_sysvar);
+            string[] values = Utility.GetZeroSuppressionValues(_sysvar);
             if (_arrItems != null)
                 for (int i = 0; i < _arrItems.Length; i++)
-                    for (int j = 0; j < str.Length; j++)
-                        if (_arrItems[i].Text == str[j])
+                    for (int j = 0; j < descriptions.Length; j++)
+                        if (_arrItems[i].Text == descriptions[j])
                         {
                             long curValue;
-                            if (j >= val.Length || !long.TryParse(val[j], out curValue))
+                            if (j >= values.Length || !long.TryParse(values[j], out curValue))
                                 break;
                             if (curValue < 0)
                             {
