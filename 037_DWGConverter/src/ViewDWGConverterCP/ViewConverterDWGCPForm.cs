@@ -716,10 +716,10 @@ private void buttonClose_Click(object sender, EventArgs e)
 /// </summary>
 private void createListComboSelectOption()
 { 
-	string[] str=getSelectItemsString(dataGridViewOut);
+	string[] selectedRows=getSelectItemsString(dataGridViewOut);
 			comboBoxOptionSelect.Items.Clear();
   
-	if(str.Length==1)
+	if(selectedRows.Length==1)
 		{
 		// The current row's index picks its candidate list from m_listConvertingString. The list
 		// is filled only when exactly one row is selected; otherwise the combo stays empty.
