@@ -64,41 +64,41 @@ namespace DWGConverter
             ConverterCP cpConverter = null;
             // An unmatched or cancelled choice leaves cpConverter null, which executeConverting
             // reports as a cancel.
-            string str = getMainMenuKey().StringResult;
+            string menuKey = getMainMenuKey().StringResult;
 
-            if (str == Resources.STR_MTEXT)
+            if (menuKey == Resources.STR_MTEXT)
             {
                 cpConverter = new MTextConverter();
             }
-            else if (str == Resources.STR_TEXT)
+            else if (menuKey == Resources.STR_TEXT)
             {
                 cpConverter = new DBTextConverter();
             }
-            else if (str == Resources.STR_LAYER)
+            else if (menuKey == Resources.STR_LAYER)
             {
                 cpConverter = new LayerTableConverter();
             }
-            else if (str == Resources.STR_DIMSTYLE)
+            else if (menuKey == Resources.STR_DIMSTYLE)
             {
                 cpConverter = new DimstyleTableConverter();
             }
-            else if (str == Resources.STR_LAYOUT)
+            else if (menuKey == Resources.STR_LAYOUT)
             {
                 cpConverter = new LayoutDictionaryConverter();
             }
-            else if (str == Resources.STR_LINE_TYPE)
+            else if (menuKey == Resources.STR_LINE_TYPE)
             {
                 cpConverter = new LinetypeTableConverter();
             }
-            else if (str == Resources.STR_SELECT_TEXT)
+            else if (menuKey == Resources.STR_SELECT_TEXT)
             {
                 cpConverter = new SelectTextConverter();
             }
-            else if (str == Resources.STR_BLOCKS)
+            else if (menuKey == Resources.STR_BLOCKS)
             {
                 cpConverter = new BlockTableConverter();
             }
-            else if (str == Resources.STR_TEXT_STYLE)
+            else if (menuKey == Resources.STR_TEXT_STYLE)
             {
                 cpConverter = new TextStyleConverter();
             }
@@ -124,12 +124,12 @@ namespace DWGConverter
         }
 
         // Предлагает выбор из списка
-        private PromptResult getKey(string msg, string[] arr)
+        private PromptResult getKey(string msg, string[] keys)
         {
             PromptKeywordOptions options = new PromptKeywordOptions(msg);
             // Pressing Enter alone is not accepted as an answer.
             options.AllowNone = false;
-            foreach (string key in arr)
+            foreach (string key in keys)
             {
                 options.Keywords.Add(key);
             }
