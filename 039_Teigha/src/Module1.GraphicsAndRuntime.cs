@@ -12,15 +12,15 @@ internal partial class Module1 {
             jnw();
         }
 
-        ulong num = _Count * 48U;
+        ulong byteSize = _Count * 48U;
         void* result;
         // Sizes of 4096 bytes or more go through jnu, smaller ones through @new. For example, 100
         // elements need 4800 bytes and take jnu, and 50 need 2400 and take @new. A count of zero
         // allocates nothing and returns null.
-        if (num >= 4096U) {
-            result = jnu(num);
-        } else if (num != 0U) {
-            result = @new(num);
+        if (byteSize >= 4096U) {
+            result = jnu(byteSize);
+        } else if (byteSize != 0U) {
+            result = @new(byteSize);
         } else {
             result = null;
         }
@@ -41,11 +41,11 @@ internal partial class Module1 {
     }
 
     internal static unsafe byte GetTransparencyAlpha(OdCmTransparency* a) {
-        uint num = (uint)(*(int*)a);
+        uint rawValue = (uint)(*(int*)a);
         // The high byte decides how the low byte is read. Only when the high byte equals 2 is the
         // low byte returned as the alpha; any other high byte yields 255. For example, 0x02000080
         // gives 128 and 0x01000080 gives 255.
-        return (byte)(num >> 24) != 2 ? byte.MaxValue : (byte)num;
+        return (byte)(rawValue >> 24) != 2 ? byte.MaxValue : (byte)rawValue;
     }
 
     /// <summary>
@@ -53,18 +53,18 @@ internal partial class Module1 {
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsFullyTransparent(OdCmTransparency* a) {
-        uint num = (uint)(*(int*)a);
+        uint rawValue = (uint)(*(int*)a);
         // This is true only for high byte 2 with alpha 0, as in 0x02000000. A low byte of 0 under
         // any other high byte does not count.
-        return (byte)(num >> 24) == 2 && (byte)num == 0;
+        return (byte)(rawValue >> 24) == 2 && (byte)rawValue == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsFullyOpaque(OdCmTransparency* a) {
-        uint num = (uint)(*(int*)a);
+        uint rawValue = (uint)(*(int*)a);
         // This is true only for 0x020000FF. Other high bytes return false here even though
         // GetTransparencyAlpha reports 255 for them.
-        return (byte)(num >> 24) == 2 && (byte)num == byte.MaxValue;
+        return (byte)(rawValue >> 24) == 2 && (byte)rawValue == byte.MaxValue;
     }
 
     internal static unsafe void FreeVectorBlock(NativeRecord68* a) {
@@ -74,13 +74,13 @@ internal partial class Module1 {
         ljh(*(long*)a - 16);
     }
 
-    internal static unsafe void* DeleteCurve2d(OdGeCurve2d* a, uint A_0) {
-        // The entity is always torn down first. Bit 1 of A_0 then also releases its memory, and
-        // bit 4 chooses delete with size 8 over odrxFree. With A_0 == 0 only the teardown runs and
+    internal static unsafe void* DeleteCurve2d(OdGeCurve2d* a, uint flags) {
+        // The entity is always torn down first. Bit 1 of flags then also releases its memory, and
+        // bit 4 chooses delete with size 8 over odrxFree. With flags == 0 only the teardown runs and
         // the caller keeps the memory. The returned address is dangling once bit 1 was set.
         qhh((OdGeEntity2d*)a);
-        if ((A_0 & 1U) != 0U) {
-            if ((A_0 & 4U) == 0U) {
+        if ((flags & 1U) != 0U) {
+            if ((flags & 4U) == 0U) {
                 odrxFree(a);
             } else {
                 delete(a, 8UL);
@@ -92,17 +92,17 @@ internal partial class Module1 {
 
     internal static unsafe NativeObjectBase* CreateNativeWrapper(oe* ptr) {
         // The block is obtained before construction, so if ljv throws the finally block returns
-        // the 32 bytes. flag is set only after ljv returns, so on success the block belongs to the
+        // the 32 bytes. constructed is set only after ljv returns, so on success the block belongs to the
         // result and is kept. If @new yields null, ljv is skipped and null is returned.
-        of* ptr2 = (of*)@new(32UL);
-        bool flag = false;
+        of* block = (of*)@new(32UL);
+        bool constructed = false;
         of* result;
         try {
-            result = ptr2 != null ? ljv(ptr2, ptr) : null;
-            flag = true;
+            result = block != null ? ljv(block, ptr) : null;
+            constructed = true;
         } finally {
-            if (!flag) {
-                delete(ptr2, 32UL);
+            if (!constructed) {
+                delete(block, 32UL);
             }
         }
 
@@ -113,11 +113,11 @@ internal partial class Module1 {
         lkc(*(long*)a - 16);
     }
 
-    internal static unsafe void* DeleteCurve3d(OdGeCurve3d* a, uint A_0) {
+    internal static unsafe void* DeleteCurve3d(OdGeCurve3d* a, uint flags) {
         // The flags work as in DeleteCurve2d, with the 3d teardown.
         qfw((OdGeEntity3d*)a);
-        if ((A_0 & 1U) != 0U) {
-            if ((A_0 & 4U) == 0U) {
+        if ((flags & 1U) != 0U) {
+            if ((flags & 4U) == 0U) {
                 odrxFree(a);
             } else {
                 delete(a, 8UL);
@@ -129,15 +129,15 @@ internal partial class Module1 {
 
     internal static unsafe NativeObjectBase* CreateSecondaryWrapper(fz* ptr) {
         // This uses the same guard as CreateNativeWrapper, with lku as the constructor.
-        ga* ptr2 = (ga*)@new(32UL);
-        bool flag = false;
+        ga* block = (ga*)@new(32UL);
+        bool constructed = false;
         ga* result;
         try {
-            result = ptr2 != null ? lku(ptr2, ptr) : null;
-            flag = true;
+            result = block != null ? lku(block, ptr) : null;
+            constructed = true;
         } finally {
-            if (!flag) {
-                delete(ptr2, 32UL);
+            if (!constructed) {
+                delete(block, 32UL);
             }
         }
 
@@ -150,16 +150,16 @@ internal partial class Module1 {
         // cast throw InvalidCastException, and a target never set returns null. Once the slot has
         // been zeroed by the free method, converting the zero IntPtr throws
         // InvalidOperationException instead of reaching a freed handle.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.GraphicsInterface.Context)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe afj* SetGraphicsContext(afj* a, Teigha.GraphicsInterface.Context t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         // This replaces the target of the existing handle without allocating a new one.
         // AllocContextHandle must have filled the slot first; a zero slot makes the conversion
         // throw.
@@ -178,8 +178,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeContextHandle(afj* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         // Freeing drops the handle's hold on its target so the target can be collected. Zeroing
         // the slot makes a second free or a later get throw rather than act on a recycled handle.
         gchandle.Free();
@@ -192,8 +192,8 @@ internal partial class Module1 {
         // This is a normal handle with no target, which reserves the slot for the Set method to
         // fill. Whatever target is assigned stays alive until the matching Free runs, so each
         // Alloc needs exactly one Free.
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -221,8 +221,8 @@ internal partial class Module1 {
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.CMgdDatabaseEventImpl GetDatabaseEventImpl(aep* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.DatabaseServices.CMgdDatabaseEventImpl)gchandle.Target;
     }
 
@@ -239,11 +239,11 @@ internal partial class Module1 {
         qhh((OdGeEntity2d*)a);
     }
 
-    internal static unsafe void* DeleteEntity3d(OdGeEntity3d* a, uint A_0) {
+    internal static unsafe void* DeleteEntity3d(OdGeEntity3d* a, uint flags) {
         // The flags work as in DeleteCurve2d: bit 1 frees, and bit 4 picks delete over odrxFree.
         qfw(a);
-        if ((A_0 & 1U) != 0U) {
-            if ((A_0 & 4U) == 0U) {
+        if ((flags & 1U) != 0U) {
+            if ((flags & 4U) == 0U) {
                 odrxFree(a);
             } else {
                 delete(a, 8UL);
@@ -257,11 +257,11 @@ internal partial class Module1 {
         qfw((OdGeEntity3d*)a);
     }
 
-    internal static unsafe void* DeleteCurveBoundary(OdGeCurveBoundary* a, uint A_0) {
+    internal static unsafe void* DeleteCurveBoundary(OdGeCurveBoundary* a, uint flags) {
         sst(a);
         // Bit 1 frees the object as a 48-byte block. This path never calls odrxFree, unlike the
         // geometry entities.
-        if ((A_0 & 1U) != 0U) {
+        if ((flags & 1U) != 0U) {
             delete(a, 48UL);
         }
 
@@ -284,14 +284,14 @@ internal partial class Module1 {
             jnw();
         }
 
-        ulong num = _Count * 40U;
+        ulong byteSize = _Count * 40U;
         void* result;
         // For example, 100 nodes need 4000 bytes and go through @new, while 103 need 4120 and go
         // through jnu. Zero returns null.
-        if (num >= 4096U) {
-            result = jnu(num);
-        } else if (num != 0U) {
-            result = @new(num);
+        if (byteSize >= 4096U) {
+            result = jnu(byteSize);
+        } else if (byteSize != 0U) {
+            result = @new(byteSize);
         } else {
             result = null;
         }
@@ -317,10 +317,10 @@ internal partial class Module1 {
         luy(*(long*)a - 16);
     }
 
-    internal static unsafe void* DeleteBlockWithFlags(NativeRecord72* a, uint A_0) {
-        // The offset release runs whatever A_0 holds; bit 1 then also deletes the 8-byte holder a.
+    internal static unsafe void* DeleteBlockWithFlags(NativeRecord72* a, uint flags) {
+        // The offset release runs whatever flags holds; bit 1 then also deletes the 8-byte holder a.
         lvp(*(long*)a - 16);
-        if ((A_0 & 1U) != 0U) {
+        if ((flags & 1U) != 0U) {
             delete(a, 8UL);
         }
 
@@ -354,8 +354,8 @@ internal partial class Module1 {
     [SecurityCritical]
     internal static unsafe void FreeCounterHandle(DbObjectEventExtenderHandleRef* a) {
         // The slot is freed and zeroed for the same reasons as in FreeContextHandle.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -364,8 +364,8 @@ internal partial class Module1 {
     [SecuritySafeCritical]
     internal static unsafe DbObjectEventExtenderHandleRef* AllocCounterHandle(DbObjectEventExtenderHandleRef* a) {
         // As in AllocContextHandle, the handle starts with no target and needs one matching Free.
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -394,8 +394,8 @@ internal partial class Module1 {
     [SecuritySafeCritical]
     internal static unsafe Teigha.GraphicsSystem.Device GetDevice(aip* a) {
         // The slot rules are those of GetGraphicsContext; the target must be a Device.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.GraphicsSystem.Device)gchandle.Target;
     }
 
@@ -414,8 +414,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeDeviceHandle(aip* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -423,8 +423,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe aip* AllocDeviceHandle(aip* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -450,8 +450,8 @@ internal partial class Module1 {
     [SecuritySafeCritical]
     internal static unsafe Teigha.GraphicsInterface.Drawable GetDrawable(aiw* a) {
         // The slot rules are those of GetGraphicsContext; the target must be a Drawable.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.GraphicsInterface.Drawable)gchandle.Target;
     }
 
@@ -459,8 +459,8 @@ internal partial class Module1 {
     [SecurityCritical]
     internal static unsafe aiw* SetDrawable(aiw* a, Teigha.GraphicsInterface.Drawable t) {
         // As in SetGraphicsContext, the slot must already hold a handle.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -476,8 +476,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeDrawableHandle(aiw* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -485,23 +485,23 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe aiw* AllocDrawableHandle(aiw* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.GraphicsInterface.DrawableOverrule GetOverrule(aja* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.GraphicsInterface.DrawableOverrule)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe aja* SetOverrule(aja* a, Teigha.GraphicsInterface.DrawableOverrule t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -525,8 +525,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeOverruleHandle(aja* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -534,16 +534,16 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe aja* AllocOverruleHandle(aja* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe ajf* SetDrawableTraits(ajf* a, Teigha.GraphicsInterface.DrawableTraits t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -559,8 +559,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeTraitsHandle(ajf* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -568,8 +568,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe ajf* AllocTraitsHandle(ajf* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -584,16 +584,16 @@ internal partial class Module1 {
     [SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.DwgFiler GetDwgFiler(ajj* a) {
         // The slot rules are those of GetGraphicsContext; the target must be a DwgFiler.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.DatabaseServices.DwgFiler)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe ajj* SetDwgFiler(ajj* a, Teigha.DatabaseServices.DwgFiler t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -605,8 +605,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeDwgFilerHandle(ajj* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -614,8 +614,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe ajj* AllocDwgFilerHandle(ajj* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -626,16 +626,16 @@ internal partial class Module1 {
     [SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.DxfFiler GetDxfFiler(ajm* a) {
         // The slot rules are those of GetGraphicsContext; the target must be a DxfFiler.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.DatabaseServices.DxfFiler)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe ajm* SetDxfFiler(ajm* a, Teigha.DatabaseServices.DxfFiler t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -647,8 +647,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeDxfFilerHandle(ajm* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -656,8 +656,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe ajm* AllocDxfFilerHandle(ajm* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -671,16 +671,16 @@ internal partial class Module1 {
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.Runtime.DynamicLinker GetDynamicLinker(ajr* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.Runtime.DynamicLinker)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe ajr* SetDynamicLinker(ajr* a, Teigha.Runtime.DynamicLinker t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -688,8 +688,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeLinkerHandle(ajr* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -697,23 +697,23 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe ajr* AllocLinkerHandle(ajr* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.Runtime.Module GetRuntimeModule(aju* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.Runtime.Module)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe aju* SetRuntimeModule(aju* a, Teigha.Runtime.Module t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -729,8 +729,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeModuleHandle(aju* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -738,8 +738,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe aju* AllocModuleHandle(aju* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
@@ -751,11 +751,11 @@ internal partial class Module1 {
         qfw((OdGeEntity3d*)a);
     }
 
-    internal static unsafe void* DeleteExternalBoundedSurface(OdGeExternalBoundedSurface* a, uint A_0) {
+    internal static unsafe void* DeleteExternalBoundedSurface(OdGeExternalBoundedSurface* a, uint flags) {
         // The flags work as in DeleteCurve2d.
         qfw((OdGeEntity3d*)a);
-        if ((A_0 & 1U) != 0U) {
-            if ((A_0 & 4U) == 0U) {
+        if ((flags & 1U) != 0U) {
+            if ((flags & 4U) == 0U) {
                 odrxFree(a);
             } else {
                 delete(a, 8UL);
@@ -769,11 +769,11 @@ internal partial class Module1 {
         qhh((OdGeEntity2d*)a);
     }
 
-    internal static unsafe void* DeleteNurbCurve2d(OdGeNurbCurve2d* a, uint A_0) {
+    internal static unsafe void* DeleteNurbCurve2d(OdGeNurbCurve2d* a, uint flags) {
         // The flags work as in DeleteCurve2d.
         qhh((OdGeEntity2d*)a);
-        if ((A_0 & 1U) != 0U) {
-            if ((A_0 & 4U) == 0U) {
+        if ((flags & 1U) != 0U) {
+            if ((flags & 4U) == 0U) {
                 odrxFree(a);
             } else {
                 delete(a, 8UL);
@@ -789,32 +789,32 @@ internal partial class Module1 {
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.FieldEvaluatorLoader GetFieldEvaluatorLoader(aki* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.DatabaseServices.FieldEvaluatorLoader)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe aki* SetFieldEvaluatorLoader(aki* a, Teigha.DatabaseServices.FieldEvaluatorLoader t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.FieldEvaluator GetFieldEvaluator(akl* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.DatabaseServices.FieldEvaluator)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe akl* SetFieldEvaluator(akl* a, Teigha.DatabaseServices.FieldEvaluator t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
@@ -842,8 +842,8 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeFieldLoaderHandle(aki* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -851,16 +851,16 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe aki* AllocFieldLoaderHandle(aki* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe void FreeFieldEvaluatorHandle(akl* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Free();
         *(long*)a = 0L;
     }
@@ -868,16 +868,16 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
     internal static unsafe akl* AllocFieldEvaluatorHandle(akl* a) {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)a = (long)intPtr.ToPointer();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)a = (long)handlePtr.ToPointer();
         return a;
     }
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.Runtime.DisposableWrapper GetDisposableWrapper(SpecialNameHandleRef* a) {
         // The slot rules are those of GetGraphicsContext; the target must be a DisposableWrapper.
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.Runtime.DisposableWrapper)gchandle.Target;
     }
 
@@ -887,35 +887,35 @@ internal partial class Module1 {
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.GripData GetGripData(aka* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.DatabaseServices.GripData)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe aka* SetGripData(aka* a, Teigha.DatabaseServices.GripData t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
 
     internal static unsafe IntPtr CreateWrapperHandle(ajv* ptr) {
         // This uses the same guard. A null allocation comes back as IntPtr.Zero.
-        ajw* ptr2 = (ajw*)@new(32UL);
-        bool flag = false;
-        ajw* ptr3;
+        ajw* block = (ajw*)@new(32UL);
+        bool constructed = false;
+        ajw* wrapper;
         try {
-            ptr3 = ptr2 != null ? mwm(ptr2, ptr) : null;
-            flag = true;
+            wrapper = block != null ? mwm(block, ptr) : null;
+            constructed = true;
         } finally {
-            if (!flag) {
-                delete(ptr2, 32UL);
+            if (!constructed) {
+                delete(block, 32UL);
             }
         }
 
-        return new IntPtr(ptr3);
+        return new IntPtr(wrapper);
     }
 
     internal static unsafe void FreeBitsetBlock(NativeRecord67* a) {
@@ -928,16 +928,16 @@ internal partial class Module1 {
 
     [SecuritySafeCritical]
     internal static unsafe Teigha.GraphicsSystem.GsModule GetGsModule(NativeHandleRef* a) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         return (Teigha.GraphicsSystem.GsModule)gchandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
     internal static unsafe NativeHandleRef* SetGsModule(NativeHandleRef* a, Teigha.GraphicsSystem.GsModule t) {
-        IntPtr intPtr = new IntPtr(*(long*)a);
-        GCHandle gchandle = (GCHandle)intPtr;
+        IntPtr handlePtr = new IntPtr(*(long*)a);
+        GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = t;
         return a;
     }
