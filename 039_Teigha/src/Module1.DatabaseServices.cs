@@ -24,9 +24,9 @@ internal partial class Module1
       // The handle slot holds a GCHandle stored as a 64-bit integer; it is turned back into a
       // GCHandle and freed, then the slot is zeroed so a later release sees an empty slot rather
       // than a freed handle.
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -36,8 +36,8 @@ internal partial class Module1
     {
       // Allocates a normal GCHandle with no target yet and stores it in the native slot; the
       // matching Set call fills the target and the Release call must free it, or the handle leaks.
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
@@ -84,8 +84,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static HostApplicationServices GetHostAppServices(HostAppServicesHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (HostApplicationServices) gcHandle.Target;
     }
 
@@ -97,9 +97,9 @@ internal partial class Module1
     {
       // Replaces the target of the existing GCHandle in place, so the slot keeps the same value
       // and the earlier object becomes unreachable from it.
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -107,9 +107,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseHostAppServicesHandle(HostAppServicesHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -121,8 +121,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static HostAppServicesHandleRef* AllocateHostAppServicesHandle(HostAppServicesHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
@@ -143,8 +143,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static LayerStateManager GetLayerStateManager(LayerStateManagerHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LayerStateManager) gcHandle.Target;
     }
 
@@ -154,9 +154,9 @@ internal partial class Module1
       LayerStateManagerHandleRef* handle,
       LayerStateManager t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -164,9 +164,9 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void ReleaseLayerStateManagerHandle(LayerStateManagerHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -174,8 +174,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayerStateManagerHandleRef* AllocateLayerStateManagerHandle(LayerStateManagerHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
@@ -188,8 +188,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static EventHandler GetEventHandler(EventHandlerHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (EventHandler) gcHandle.Target;
     }
 
@@ -199,9 +199,9 @@ internal partial class Module1
       EventHandlerHandleRef* handle,
       EventHandler t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -209,9 +209,9 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void ReleaseEventHandlerHandle(EventHandlerHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -219,16 +219,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static EventHandlerHandleRef* AllocateEventHandlerHandle(EventHandlerHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
     [SecuritySafeCritical]
     internal unsafe static PlotStyleTableChangedEventHandler GetPlotStyleTableChangedHandler(PlotStyleTableEventHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (PlotStyleTableChangedEventHandler) gcHandle.Target;
     }
 
@@ -238,9 +238,9 @@ internal partial class Module1
       PlotStyleTableEventHandleRef* handle,
       PlotStyleTableChangedEventHandler t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -248,9 +248,9 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void ReleasePlotStyleTableChangedHandle(PlotStyleTableEventHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -258,16 +258,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static PlotStyleTableEventHandleRef* AllocatePlotStyleTableChangedHandle(PlotStyleTableEventHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
     [SecuritySafeCritical]
     internal unsafe static LayoutCopiedEventHandler GetLayoutCopiedHandler(LayoutCopiedHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LayoutCopiedEventHandler) gcHandle.Target;
     }
 
@@ -277,9 +277,9 @@ internal partial class Module1
       LayoutCopiedHandleRef* handle,
       LayoutCopiedEventHandler t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -287,9 +287,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseLayoutCopiedHandle(LayoutCopiedHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -297,16 +297,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutCopiedHandleRef* AllocateLayoutCopiedHandle(LayoutCopiedHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
     [SecuritySafeCritical]
     internal unsafe static LayoutRenamedEventHandler GetLayoutRenamedHandler(LayoutRenamedHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LayoutRenamedEventHandler) gcHandle.Target;
     }
 
@@ -316,9 +316,9 @@ internal partial class Module1
       LayoutRenamedHandleRef* handle,
       LayoutRenamedEventHandler t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -326,9 +326,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseLayoutRenamedHandle(LayoutRenamedHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -336,16 +336,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutRenamedHandleRef* AllocateLayoutRenamedHandle(LayoutRenamedHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
     [SecuritySafeCritical]
     internal unsafe static LayoutEventHandler GetLayoutEventHandler(LayoutEventHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LayoutEventHandler) gcHandle.Target;
     }
 
@@ -355,9 +355,9 @@ internal partial class Module1
       LayoutEventHandleRef* handle,
       LayoutEventHandler t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -365,9 +365,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseLayoutEventHandle(LayoutEventHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -375,8 +375,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutEventHandleRef* AllocateLayoutEventHandle(LayoutEventHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
@@ -386,9 +386,9 @@ internal partial class Module1
       LayoutManagerHandleRef* handle,
       LayoutManager t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -396,9 +396,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseLayoutManagerHandle(LayoutManagerHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -406,32 +406,32 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LayoutManagerHandleRef* AllocateLayoutManagerHandle(LayoutManagerHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
     [SecuritySafeCritical]
     internal unsafe static LayoutManager GetLayoutManager(LayoutManagerHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LayoutManager) gcHandle.Target;
     }
 
     [SecuritySafeCritical]
     internal unsafe static LayoutManager GetActiveLayoutManager(LayoutManagerHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LayoutManager) gcHandle.Target;
     }
 
     [SecuritySafeCritical]
     internal unsafe static LightTraits GetLightTraits(LightTraitsHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (LightTraits) gcHandle.Target;
     }
 
@@ -441,9 +441,9 @@ internal partial class Module1
       LightTraitsHandleRef* handle,
       LightTraits t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -455,9 +455,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseLightTraitsHandle(LightTraitsHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -465,8 +465,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static LightTraitsHandleRef* AllocateLightTraitsHandle(LightTraitsHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
@@ -510,12 +510,12 @@ internal partial class Module1
     {
       // The millisecond count is cast to int, so a value above int.MaxValue would wrap; within one
       // day it is at most 86399999, which fits.
-      int num1 = (int) uaw((OdTimeStamp*) input);
-      int num2 = num1 / 3600000;
+      int milliseconds = (int) uaw((OdTimeStamp*) input);
+      int hours = milliseconds / 3600000;
       // The engine date holds milliseconds since midnight; this splits it into hours, minutes,
       // seconds and milliseconds, with the day count as the TimeSpan days. Example: 3723456 ms
       // gives 1 h, 2 min, 3 s, 456 ms.
-      return new TimeSpan((int) uav((OdTimeStamp*) input), num2, (num1 - num2 * 3600000) / 60000, (num1 - num1 / 60000 * 60000) / 1000, num1 - num1 / 1000 * 1000);
+      return new TimeSpan((int) uav((OdTimeStamp*) input), hours, (milliseconds - hours * 3600000) / 60000, (milliseconds - milliseconds / 60000 * 60000) / 1000, milliseconds - milliseconds / 1000 * 1000);
     }
 
     /// <summary>
@@ -531,8 +531,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static DBObjectEventExtender GetDbObjectEventExtender(DbObjectEventExtenderHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (DBObjectEventExtender) gcHandle.Target;
     }
 
@@ -540,9 +540,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static DbObjectEventExtenderHandleRef* SetDbObjectEventExtender(DbObjectEventExtenderHandleRef* handle, DBObjectEventExtender t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -586,10 +586,10 @@ internal partial class Module1
     {
       // The target receives a new, independent GCHandle to the same object, so the source and the
       // copy must each be freed on their own.
-      IntPtr intPtr1 = new IntPtr(*(long*) source);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      IntPtr intPtr2 = (IntPtr) GCHandle.Alloc(gcHandle1.Target);
-      *(long*) target = (long) intPtr2.ToPointer();
+      IntPtr sourcePtr = new IntPtr(*(long*) source);
+      GCHandle sourceHandle = (GCHandle) sourcePtr;
+      IntPtr copyPtr = (IntPtr) GCHandle.Alloc(sourceHandle.Target);
+      *(long*) target = (long) copyPtr.ToPointer();
       return target;
     }
 
@@ -645,8 +645,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static StreamBuf GetStreamBuf(StreamBufHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (StreamBuf) gcHandle.Target;
     }
 
@@ -656,9 +656,9 @@ internal partial class Module1
       StreamBufHandleRef* handle,
       StreamBuf t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -668,9 +668,9 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void ReleaseStreamBufHandle(StreamBufHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -678,16 +678,16 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static StreamBufHandleRef* AllocateStreamBufHandle(StreamBufHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
     [SecuritySafeCritical]
     internal unsafe static SubEntityTraits GetSubEntityTraits(SubEntityTraitsHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (SubEntityTraits) gcHandle.Target;
     }
 
@@ -697,9 +697,9 @@ internal partial class Module1
       SubEntityTraitsHandleRef* handle,
       SubEntityTraits t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -711,9 +711,9 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void ReleaseSubEntityTraitsHandle(SubEntityTraitsHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 
@@ -721,8 +721,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static SubEntityTraitsHandleRef* AllocateSubEntityTraitsHandle(SubEntityTraitsHandleRef* handle)
     {
-      IntPtr intPtr = (IntPtr) GCHandle.Alloc(null);
-      *(long*) handle = (long) intPtr.ToPointer();
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
+      *(long*) handle = (long) handlePtr.ToPointer();
       return handle;
     }
 
@@ -811,14 +811,14 @@ internal partial class Module1
       // 64 bits; larger counts go to jnw before the multiply can overflow.
       if (count > 2305843009213693951UL)
         jnw();
-      ulong num = count * 8UL;
+      ulong byteSize = count * 8UL;
       void* voidPtr;
       // Requests of 4096 bytes or more take the jnu path and smaller ones use plain new; a zero
       // count returns a null pointer without allocating.
-      if (num >= 4096UL)
-        voidPtr = jnu(num);
+      if (byteSize >= 4096UL)
+        voidPtr = jnu(byteSize);
       else
-        voidPtr = num != 0UL ? @new(num) : (void*) 0L;
+        voidPtr = byteSize != 0UL ? @new(byteSize) : (void*) 0L;
       return (std.NodePointer*) voidPtr;
     }
 
@@ -830,14 +830,14 @@ internal partial class Module1
       // multiply below cannot overflow.
       if (count > 768614336404564650UL)
         jnw();
-      ulong num = count * 24UL;
+      ulong byteSize = count * 24UL;
       void* voidPtr;
       // Same size split as the pointer array: 4096 bytes or more through jnu, smaller through new,
       // and zero yields null.
-      if (num >= 4096UL)
-        voidPtr = jnu(num);
+      if (byteSize >= 4096UL)
+        voidPtr = jnu(byteSize);
       else
-        voidPtr = num != 0UL ? @new(num) : (void*) 0L;
+        voidPtr = byteSize != 0UL ? @new(byteSize) : (void*) 0L;
       return (std.ListNode*) voidPtr;
     }
 
@@ -891,8 +891,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static SelectionReactor GetSelectionReactor(SelectionReactorHandleRef* handle)
     {
-      IntPtr intPtr = new IntPtr(*(long*) handle);
-      GCHandle gcHandle = (GCHandle) intPtr;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
       return (SelectionReactor) gcHandle.Target;
     }
 
@@ -902,9 +902,9 @@ internal partial class Module1
       SelectionReactorHandleRef* handle,
       SelectionReactor t)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Target = t;
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Target = t;
       return handle;
     }
 
@@ -912,9 +912,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ReleaseSelectionReactorHandle(SelectionReactorHandleRef* handle)
     {
-      IntPtr intPtr1 = new IntPtr(*(long*) handle);
-      GCHandle gcHandle1 = (GCHandle) intPtr1;
-      gcHandle1.Free();
+      IntPtr handlePtr = new IntPtr(*(long*) handle);
+      GCHandle gcHandle = (GCHandle) handlePtr;
+      gcHandle.Free();
       *(long*) handle = 0L;
     }
 }
