@@ -37,16 +37,16 @@ internal partial class Module1 {
     internal static unsafe Teigha.DatabaseServices.SubentityOverrule GetManagedSubentityOverrule(auy* self) {
         // The first 8 bytes of self hold a GCHandle stored as a long. A zeroed slot makes
         // FromIntPtr throw, and a target of another type makes the cast throw.
-        IntPtr num = new IntPtr(*(long*)self);
-        return (Teigha.DatabaseServices.SubentityOverrule)GCHandle.FromIntPtr(num).Target;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        return (Teigha.DatabaseServices.SubentityOverrule)GCHandle.FromIntPtr(handlePtr).Target;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe auy* SetManagedSubentityOverrule(auy* self, Teigha.DatabaseServices.SubentityOverrule t) {
         // GCHandle is a struct, but setting Target on this copy updates the shared handle-table
         // entry, so the slot itself is not rewritten.
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle handle = GCHandle.FromIntPtr(num);
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = GCHandle.FromIntPtr(handlePtr);
         handle.Target = t;
         return self;
     }
@@ -67,8 +67,8 @@ internal partial class Module1 {
     internal static unsafe void FreeManagedSubentityHandle(auy* self) {
         // After freeing, the slot is zeroed so a later Get or Set throws instead of using a
         // released handle.
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle.FromIntPtr(num).Free();
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle.FromIntPtr(handlePtr).Free();
         *(long*)self = 0L;
     }
     [System.Security.SecuritySafeCritical]
@@ -76,8 +76,8 @@ internal partial class Module1 {
     internal static unsafe auy* AllocateManagedSubentityHandle(auy* self) {
         // The handle is allocated with no target and filled in later by the matching Set call. A
         // normal handle keeps its target reachable until it is freed.
-        IntPtr num = (IntPtr)GCHandle.Alloc(null);
-        *(long*)self = (long)num;
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)self = (long)handlePtr;
         return self;
     }
     internal static unsafe OdResult TransformEntity(Teigha.DatabaseServices.MgTransformOverrule* self, OdDbEntity* pSubject, OdGeMatrix3d* xform) {
@@ -97,14 +97,14 @@ internal partial class Module1 {
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.TransformOverrule GetManagedTransformOverrule(avc* self) {
-        IntPtr num = new IntPtr(*(long*)self);
-        return (Teigha.DatabaseServices.TransformOverrule)GCHandle.FromIntPtr(num).Target;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        return (Teigha.DatabaseServices.TransformOverrule)GCHandle.FromIntPtr(handlePtr).Target;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe avc* SetManagedTransformOverrule(avc* self, Teigha.DatabaseServices.TransformOverrule t) {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle handle = GCHandle.FromIntPtr(num);
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = GCHandle.FromIntPtr(handlePtr);
         handle.Target = t;
         return self;
     }
@@ -123,15 +123,15 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe void FreeManagedTransformHandle(avc* self) {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle.FromIntPtr(num).Free();
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle.FromIntPtr(handlePtr).Free();
         *(long*)self = 0L;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static unsafe avc* AllocateManagedTransformHandle(avc* self) {
-        IntPtr num = (IntPtr)GCHandle.Alloc(null);
-        *(long*)self = (long)num;
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)self = (long)handlePtr;
         return self;
     }
     /// <summary>
@@ -147,14 +147,14 @@ internal partial class Module1 {
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe Teigha.DatabaseServices.LayoutPaperPE GetManagedPaperPE(avg* self) {
-        IntPtr num = new IntPtr(*(long*)self);
-        return (Teigha.DatabaseServices.LayoutPaperPE)GCHandle.FromIntPtr(num).Target;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        return (Teigha.DatabaseServices.LayoutPaperPE)GCHandle.FromIntPtr(handlePtr).Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe avg* SetManagedPaperPE(avg* self, Teigha.DatabaseServices.LayoutPaperPE t) {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle handle = GCHandle.FromIntPtr(num);
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = GCHandle.FromIntPtr(handlePtr);
         handle.Target = t;
         return self;
     }
@@ -167,15 +167,15 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe void FreeManagedPaperHandle(avg* self) {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle.FromIntPtr(num).Free();
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle.FromIntPtr(handlePtr).Free();
         *(long*)self = 0L;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static unsafe avg* AllocateManagedPaperHandle(avg* self) {
-        IntPtr num = (IntPtr)GCHandle.Alloc(null);
-        *(long*)self = (long)num;
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)self = (long)handlePtr;
         return self;
     }
     internal static unsafe void DeleteObjectBlock(NativeRecord71* self) {
@@ -262,14 +262,14 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static bool HasInitState() {
-        bool flag;
+        bool hasState;
         if (ptv() != null) {
-            flag = true;
+            hasState = true;
         }
         else {
-            flag = false;
+            hasState = false;
         }
-        return flag;
+        return hasState;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
@@ -306,28 +306,28 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static bool TryLockInitState() {
-        bool flag;
+        bool locked;
         if (HasInitState() == true) {
             LockInitState();
-            flag = true;
+            locked = true;
         }
         else {
-            flag = false;
+            locked = false;
         }
-        return flag;
+        return locked;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static bool TryUnlockInitState() {
-        bool flag;
+        bool unlocked;
         if (HasInitState() == true) {
             UnlockInitState();
-            flag = true;
+            unlocked = true;
         }
         else {
-            flag = false;
+            unlocked = false;
         }
-        return flag;
+        return unlocked;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
@@ -408,16 +408,16 @@ internal partial class Module1 {
     }
     [System.Security.SecuritySafeCritical]
     internal static bool IsNativeStartupPending() {
-        bool flag;
+        bool pending;
         // Startup counts as pending when puo holds and iwn is unset, or when pup holds, iwt is
         // unset and the native startup state is still 0.
         if ((puo() && iwn == false) || (pup() && iwt == false && __scrt_current_native_startup_state == 0)) {
-            flag = true;
+            pending = true;
         }
         else {
-            flag = false;
+            pending = false;
         }
-        return flag;
+        return pending;
     }
     internal static bool GetStartupFlag() {
         return iwl;
@@ -485,9 +485,9 @@ internal partial class Module1 {
             if (Interlocked.Exchange(ref iwg, 1) == 0) {
                 // The decrement happens before the app-exit callback, and pvj runs only when this
                 // call drops iwo to 0.
-                bool flag = Interlocked.Decrement(ref iwo) == 0;
+                bool countReachedZero = Interlocked.Decrement(ref iwo) == 0;
                 RunAppExitCallback();
-                if (flag) {
+                if (countReachedZero) {
                     pvj();
                 }
             }
@@ -500,9 +500,9 @@ internal partial class Module1 {
         try {
             // This undoes the count taken in LoadNativeModule. Any failure during the undo is
             // wrapped together with the exception that started it.
-            bool flag = Interlocked.Decrement(ref iwo) == 0;
+            bool countReachedZero = Interlocked.Decrement(ref iwo) == 0;
             RunAppExitCallback();
-            if (flag) {
+            if (countReachedZero) {
                 pvj();
             }
         }
@@ -560,29 +560,29 @@ internal partial class Module1 {
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe string GetModuleErrorMessage(avy* self) {
-        IntPtr num = new IntPtr(*(long*)self);
-        return (string)GCHandle.FromIntPtr(num).Target;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        return (string)GCHandle.FromIntPtr(handlePtr).Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe avy* SetModuleErrorMessage(avy* self, string t) {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle handle = GCHandle.FromIntPtr(num);
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = GCHandle.FromIntPtr(handlePtr);
         handle.Target = t;
         return self;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe void FreeModuleErrorHandle(avy* self) {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle.FromIntPtr(num).Free();
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle.FromIntPtr(handlePtr).Free();
         *(long*)self = 0L;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static unsafe avy* AllocateModuleErrorHandle(avy* self) {
-        IntPtr num = (IntPtr)GCHandle.Alloc(null);
-        *(long*)self = (long)num;
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+        *(long*)self = (long)handlePtr;
         return self;
     }
     [System.Diagnostics.DebuggerStepThrough]
