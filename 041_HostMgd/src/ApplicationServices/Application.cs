@@ -468,41 +468,41 @@ namespace HostMgd.ApplicationServices
 				m_userConfigMan = UserConfigurationManager.Create();
 			}
 			IConfigurationSection configurationSection = m_userConfigMan.OpenDialogSection(sender);
-			string text = (string)configurationSection.ReadProperty("ViewMode", null);
-			string text2 = (string)configurationSection.ReadProperty("Bounds", null);
+			string viewMode = (string)configurationSection.ReadProperty("ViewMode", null);
+			string bounds = (string)configurationSection.ReadProperty("Bounds", null);
 			// Both values must be present; a stored state without bounds, or bounds without a
 			// state, leaves the form at its default placement.
-			if (!(text != null) || !(text2 != null))
+			if (!(viewMode != null) || !(bounds != null))
 			{
 				return;
 			}
 			// Expects "left top width height" as written on close, for example "100 50 640 480".
 			// Fewer than four parts throws IndexOutOfRange, and any part that fails to parse
 			// becomes 0.
-			string[] array = text2.Split(new char[1] { ' ' });
-			int result = 0;
-			int.TryParse(array[0], out result);
-			int result2 = 0;
-			int.TryParse(array[1], out result2);
-			int result3 = 0;
-			int.TryParse(array[2], out result3);
-			int result4 = 0;
-			int.TryParse(array[3], out result4);
-			int result5 = 0;
-			int.TryParse(text, out result5);
+			string[] boundsParts = bounds.Split(new char[1] { ' ' });
+			int savedLeft = 0;
+			int.TryParse(boundsParts[0], out savedLeft);
+			int savedTop = 0;
+			int.TryParse(boundsParts[1], out savedTop);
+			int savedWidth = 0;
+			int.TryParse(boundsParts[2], out savedWidth);
+			int savedHeight = 0;
+			int.TryParse(boundsParts[3], out savedHeight);
+			int savedState = 0;
+			int.TryParse(viewMode, out savedState);
 			// A form with a fixed border only gets its position back, so a saved size cannot
 			// override a size set at design time.
 			if (((System.Windows.Forms.Form)sender).FormBorderStyle != System.Windows.Forms.FormBorderStyle.Sizable && ((System.Windows.Forms.Form)sender).FormBorderStyle != System.Windows.Forms.FormBorderStyle.SizableToolWindow)
 			{
-				System.Drawing.Point location = new System.Drawing.Point(result, result2);
+				System.Drawing.Point location = new System.Drawing.Point(savedLeft, savedTop);
 				((System.Windows.Forms.Form)sender).Location = location;
 			}
 			else
 			{
-				Rectangle rectangle = new Rectangle(result, result2, result3, result4);
+				Rectangle rectangle = new Rectangle(savedLeft, savedTop, savedWidth, savedHeight);
 				((System.Windows.Forms.Control)sender).Bounds = rectangle;
 			}
-			((System.Windows.Forms.Form)sender).WindowState = (System.Windows.Forms.FormWindowState)result5;
+			((System.Windows.Forms.Form)sender).WindowState = (System.Windows.Forms.FormWindowState)savedState;
 		}
 
 		private static void OnWpfFormClosed_Persistence(object sender, CancelEventArgs e)
@@ -555,32 +555,32 @@ namespace HostMgd.ApplicationServices
 				m_userConfigMan = UserConfigurationManager.Create();
 			}
 			IConfigurationSection configurationSection = m_userConfigMan.OpenDialogSection(sender);
-			string text = (string)configurationSection.ReadProperty("ViewMode", null);
-			string text2 = (string)configurationSection.ReadProperty("Bounds", null);
-			if (!(text != null) || !(text2 != null))
+			string viewMode = (string)configurationSection.ReadProperty("ViewMode", null);
+			string bounds = (string)configurationSection.ReadProperty("Bounds", null);
+			if (!(viewMode != null) || !(bounds != null))
 			{
 				return;
 			}
-			string[] array = text2.Split(new char[1] { ' ' });
-			int result = 0;
-			int.TryParse(array[0], out result);
-			int result2 = 0;
-			int.TryParse(array[1], out result2);
-			int result3 = 0;
-			int.TryParse(array[2], out result3);
-			int result4 = 0;
-			int.TryParse(array[3], out result4);
-			int result5 = 0;
-			int.TryParse(text, out result5);
+			string[] boundsParts = bounds.Split(new char[1] { ' ' });
+			int savedLeft = 0;
+			int.TryParse(boundsParts[0], out savedLeft);
+			int savedTop = 0;
+			int.TryParse(boundsParts[1], out savedTop);
+			int savedWidth = 0;
+			int.TryParse(boundsParts[2], out savedWidth);
+			int savedHeight = 0;
+			int.TryParse(boundsParts[3], out savedHeight);
+			int savedState = 0;
+			int.TryParse(viewMode, out savedState);
 			// Size is restored only for a resizable window, which matches what the close handler
 			// writes.
 			if (((Window)sender).ResizeMode == ResizeMode.CanResizeWithGrip || ((Window)sender).ResizeMode == ResizeMode.CanResize)
 			{
-				((FrameworkElement)sender).Width = result3;
-				((FrameworkElement)sender).Height = result4;
+				((FrameworkElement)sender).Width = savedWidth;
+				((FrameworkElement)sender).Height = savedHeight;
 			}
-			((Window)sender).Left = result;
-			((Window)sender).Top = result2;
+			((Window)sender).Left = savedLeft;
+			((Window)sender).Top = savedTop;
 			// Clamps the restored position onto the virtual screen so a window saved on a monitor
 			// that is now gone does not open off-screen.
 			double virtualScreenLeft = SystemParameters.VirtualScreenLeft;
@@ -610,7 +610,7 @@ namespace HostMgd.ApplicationServices
 			{
 				((Window)sender).Top = virtualScreenHeight - (((FrameworkElement)sender).Height + 1.0);
 			}
-			((Window)sender).WindowState = (WindowState)result5;
+			((Window)sender).WindowState = (WindowState)savedState;
 		}
 
 		public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form formToShow, [MarshalAs(UnmanagedType.U1)] bool persistSizeAndPosition)
