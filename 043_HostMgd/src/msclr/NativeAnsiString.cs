@@ -22,9 +22,9 @@ namespace msclr
       /// <summary>
       /// Both branches release the same buffer. Calling Dispose twice would release it twice.
       /// </summary>
-      protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+      protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
       {
-        if (A_0)
+        if (disposing)
         {
           Module1.ReleaseBlock(_ptr);
           GC.KeepAlive(this);

@@ -25,9 +25,9 @@ namespace msclr
       /// <summary>
       /// Both branches call FreeBuffer, so the buffer is freed on either path.
       /// </summary>
-      protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+      protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
       {
-        if (A_0)
+        if (disposing)
           FreeBuffer();
         else
         {
