@@ -799,48 +799,48 @@ namespace NativeModuleLoading
     /// </summary>
     public override string ToString()
     {
-      string str;
-      string str1;
+      string innerText;
+      string nestedText;
       if (this.InnerException != null)
       {
-        str = this.InnerException.ToString();
+        innerText = this.InnerException.ToString();
       }
       else
       {
-        str = string.Empty;
+        innerText = string.Empty;
       }
       if (this.NestedException != null)
       {
-        str1 = this.NestedException.ToString();
+        nestedText = this.NestedException.ToString();
       }
       else
       {
-        str1 = string.Empty;
+        nestedText = string.Empty;
       }
       // Slots 1 to 3 are filled below. Slot 0 is the runtime type, so subclasses show their own
       // name.
-      object[] type = new object[] { base.GetType(), null, null, null };
+      object[] formatArgs = new object[] { base.GetType(), null, null, null };
       string message = this.Message;
       if (message == null)
       {
         message = string.Empty;
       }
-      type[1] = message;
-      message = str;
+      formatArgs[1] = message;
+      message = innerText;
       if (message == null)
       {
         message = string.Empty;
       }
-      type[2] = message;
-      message = str1;
+      formatArgs[2] = message;
+      message = nestedText;
       if (message == null)
       {
         message = string.Empty;
       }
-      type[3] = message;
+      formatArgs[3] = message;
       // This literal must match formatString. Placeholder 0 is the type, 1 the message, 2 the
       // primary exception text, and 3 the nested exception text.
-      return string.Format("\n{0}: {1}\n--- Start of primary exception ---\n{2}\n--- End of primary exception ---\n\n--- Start of nested exception ---\n{3}\n--- End of nested exception ---\n", type);
+      return string.Format("\n{0}: {1}\n--- Start of primary exception ---\n{2}\n--- End of primary exception ---\n\n--- Start of nested exception ---\n{3}\n--- End of nested exception ---\n", formatArgs);
     }
 
     [SecurityCritical]
@@ -862,17 +862,17 @@ namespace NativeModuleLoading
     [SecuritySafeCritical]
     internal void AddHandler(EventHandler handler)
     {
-      bool flag = false;
+      bool lockTaken = false;
       // The outer and inner constrained-region markers bracket the lock so that the finally always
       // runs the Monitor.Exit.
       RuntimeHelpers.PrepareConstrainedRegions();
       try
       {
         RuntimeHelpers.PrepareConstrainedRegions();
-        // The lock is taken inside the try with the ref flag overload. That way the finally only
+        // The lock is taken inside the try with the ref lockTaken overload. That way the finally only
         // releases the lock when it was really acquired, even if an exception is thrown between
         // the enter and the push.
-        Monitor.Enter(ModuleUninitializer.InternalSyncObject, ref flag);
+        Monitor.Enter(ModuleUninitializer.InternalSyncObject, ref lockTaken);
         // The handler is prepared now, while the add is happening, so that running it at unload or
         // exit does not need JIT work in a constrained state.
         RuntimeHelpers.PrepareDelegate(handler);
@@ -882,7 +882,7 @@ namespace NativeModuleLoading
       }
       finally
       {
-        if (flag)
+        if (lockTaken)
         {
           Monitor.Exit(ModuleUninitializer.InternalSyncObject);
         }
@@ -917,14 +917,14 @@ namespace NativeModuleLoading
     [SecurityCritical]
     private void SingletonDomainUnload(object source, EventArgs arguments)
     {
-      bool flag = false;
+      bool lockTaken = false;
       RuntimeHelpers.PrepareConstrainedRegions();
       try
       {
         RuntimeHelpers.PrepareConstrainedRegions();
         // The lock is held for the whole walk. Handlers are called under it, so a handler that
         // calls AddHandler from another thread would block until shutdown handling finishes.
-        Monitor.Enter(ModuleUninitializer.InternalSyncObject, ref flag);
+        Monitor.Enter(ModuleUninitializer.InternalSyncObject, ref lockTaken);
         IEnumerator enumerator = base.GetEnumerator();
         try
         {
@@ -949,7 +949,7 @@ namespace NativeModuleLoading
       }
       finally
       {
-        if (flag)
+        if (lockTaken)
         {
           Monitor.Exit(ModuleUninitializer.InternalSyncObject);
         }
