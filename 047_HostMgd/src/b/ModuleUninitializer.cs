@@ -20,12 +20,12 @@ namespace b
         [SecuritySafeCritical]
         internal void AddHandler(EventHandler handler)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(_lock, ref flag);
+                Monitor.Enter(_lock, ref lockTaken);
                 // Prepares the handler ahead of time so that it can run during unload without
                 // further JIT work.
                 RuntimeHelpers.PrepareDelegate(handler);
@@ -33,7 +33,7 @@ namespace b
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(_lock);
                 }
@@ -53,14 +53,14 @@ namespace b
         [PrePrepareMethod, SecurityCritical]
         private void SingletonDomainUnload(object source, EventArgs arguments)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
                 // A handler must not call AddHandler. The push would change the stack while it is
                 // being enumerated, and the enumerator would then throw.
-                Monitor.Enter(_lock, ref flag);
+                Monitor.Enter(_lock, ref lockTaken);
                 // Stack enumeration is last-in-first-out, so handlers run in reverse order of
                 // registration.
                 IEnumerator enumerator = base.GetEnumerator();
@@ -72,7 +72,7 @@ namespace b
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(_lock);
                 }
