@@ -1153,11 +1153,11 @@ namespace PeldeNor.AnimationApp
         
         public static int AlphanumCompare(string strX, string strY)
         {
-            int num = 0;
+            int comparison = 0;
             // A null string sorts before any non-null string, and two nulls are equal.
             if (strX == null && strY == null)
             {
-                return num;
+                return comparison;
             }
             if (strX != null)
             {
@@ -1205,7 +1205,7 @@ namespace PeldeNor.AnimationApp
                 } while (char.IsDigit(charY) == char.IsDigit(strYChars[0]));
                 string strSub1 = new string(strXChars);
                 string strSub2 = new string(strYChars);
-                num = 0;
+                comparison = 0;
                 bool bStrComp = true;
                 // Digit runs compare as numbers. A run too long for an int makes int.Parse throw,
                 // and then the runs are compared as strings.
@@ -1215,7 +1215,7 @@ namespace PeldeNor.AnimationApp
                     {
                         int iSub1 = int.Parse(strSub1);
                         int iSub2 = int.Parse(strSub2);
-                        num = iSub1.CompareTo(iSub2);
+                        comparison = iSub1.CompareTo(iSub2);
                         bStrComp = false;
                     }
                     catch
@@ -1226,11 +1226,11 @@ namespace PeldeNor.AnimationApp
                 {
                     // string.CompareTo is culture-sensitive, so the order of non-digit runs
                     // follows the current culture.
-                    num = strSub1.CompareTo(strSub2);
+                    comparison = strSub1.CompareTo(strSub2);
                 }
-                if (num != 0)
+                if (comparison != 0)
                 {
-                    return num;
+                    return comparison;
                 }
             }
             // All paired runs were equal, so the longer string sorts after the shorter one. "007"
