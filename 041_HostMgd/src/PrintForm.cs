@@ -26,16 +26,16 @@ namespace HostMgd
         {
             // If InitializeComponent throws, the finally disposes the partly built form instead of
             // leaving its controls for the finalizer.
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.InitializeComponent();
                 this.m_IsSheetCancelled = false;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }

@@ -20,15 +20,15 @@ namespace HostMgd.PlottingServices
         {
             // The flag records that construction finished; if the assignment throws, the finally
             // disposes the base so a half-built wrapper is not left to the finalizer.
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.m_deviceName = deviceName;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }

@@ -17,7 +17,7 @@ namespace HostMgd.PlottingServices
     /// </summary>
     public PlotProgressDialog([MarshalAs(UnmanagedType.U1)]bool isPreview, int sheetCount, [MarshalAs(UnmanagedType.U1)]bool showCancelSheetButton)
     {
-      bool flag = false;
+      bool constructed = false;
       try
       {
         this.m_isPreview = isPreview;
@@ -29,12 +29,12 @@ namespace HostMgd.PlottingServices
           this.m_sheetCount = 1;
         this.m_sheetPrint = 1;
         this.m_form.CancelSheetShow = showCancelSheetButton;
-        flag = true;
+        constructed = true;
       }
       finally
       {
         // A failure after the form exists disposes it, as the base constructor does.
-        if (!flag)
+        if (!constructed)
           this.Dispose(true);
       }
     }
@@ -158,11 +158,11 @@ namespace HostMgd.PlottingServices
     public void OnEndSheet()
     {
       this.m_form.SheetProgressPos = this.m_form.LowerSheetProgressRange;
-      int num = m_sheetPrint + 1;
-      m_sheetPrint = num;
+      int nextSheet = m_sheetPrint + 1;
+      m_sheetPrint = nextSheet;
       // OnEndPlot runs only once the count is passed; an extra OnEndSheet after that runs it
       // again.
-      if (num <= this.m_sheetCount)
+      if (nextSheet <= this.m_sheetCount)
         return;
       OnEndPlot();
     }

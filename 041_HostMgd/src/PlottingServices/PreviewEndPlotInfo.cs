@@ -17,15 +17,15 @@ namespace HostMgd.PlottingServices
         {
             // The flag is set only after every assignment succeeds, so the finally block disposes
             // only when construction throws.
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.m_Status = PreviewEndPlotStatus.Normal;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     this.Dispose(true);
                 }
@@ -38,15 +38,15 @@ namespace HostMgd.PlottingServices
         /// </summary>
         internal PreviewEndPlotInfo(PreviewEndPlotStatus status)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.m_Status = status;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     this.Dispose(true);
                 }
