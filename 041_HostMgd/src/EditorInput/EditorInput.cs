@@ -550,14 +550,14 @@ namespace HostMgd.EditorInput
           // that still pair by position.
           string[] globalKeywordsList = globalKeywords.Split(gDelim);
 
-          IEnumerator enumerator2 = decomp4Keywords.GetEnumerator();
-          IEnumerator enumerator3 = globalKeywordsList.GetEnumerator();
-          while(enumerator2.MoveNext())
+          IEnumerator localEnumerator = decomp4Keywords.GetEnumerator();
+          IEnumerator globalEnumerator = globalKeywordsList.GetEnumerator();
+          while(localEnumerator.MoveNext())
           {
-            loKeyword = (string)enumerator2.Current;
-            if(enumerator3.MoveNext())
+            loKeyword = (string)localEnumerator.Current;
+            if(globalEnumerator.MoveNext())
             {
-              gS = (string)enumerator3.Current;
+              gS = (string)globalEnumerator.Current;
               // Pairs the i-th local keyword with the i-th global name; local keywords without a
               // global name serve as their own global names.
               kCollection.Add(gS, loKeyword, loKeyword, true, true);

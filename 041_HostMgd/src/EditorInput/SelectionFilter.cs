@@ -51,14 +51,14 @@ public class SelectionFilter
 	{
 		// Array.IndexOf compares with Equals, so an entry with the same type code and value counts
 		// as a duplicate.
-		bool flag = Array.IndexOf(m_filter, type) < 0;
-		if (flag)
+		bool isNew = Array.IndexOf(m_filter, type) < 0;
+		if (isNew)
 		{
-			int num = m_filter.GetLength(0) + 1;
-			Array.Resize(ref m_filter, num);
-			m_filter[num - 1] = type;
+			int newLength = m_filter.GetLength(0) + 1;
+			Array.Resize(ref m_filter, newLength);
+			m_filter[newLength - 1] = type;
 		}
-		return flag;
+		return isNew;
 	}
 
 	internal bool hasType(Teigha.DatabaseServices.TypedValue type)
