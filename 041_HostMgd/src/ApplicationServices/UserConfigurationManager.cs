@@ -125,34 +125,34 @@ namespace HostMgd.ApplicationServices
     [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]
     public IConfigurationSection OpenDialogSection(object dialog)
     {
-      string text = dialog.GetType().FullName;
+      string sectionName = dialog.GetType().FullName;
       // The inherit argument is false, so an attribute on a base dialog class is ignored here.
       object[] customAttributes = dialog.GetType().GetCustomAttributes(typeof(ConfigurationSectionNameAttribute), false);
 
       if (customAttributes.Length > 0)
       {
-        text = ((ConfigurationSectionNameAttribute)customAttributes[0]).Name;
+        sectionName = ((ConfigurationSectionNameAttribute)customAttributes[0]).Name;
       }
       else if (dialog is Form)
       {
         Form form = (Form)dialog;
-        text = text + '.' + form.Text;
+        sectionName = sectionName + '.' + form.Text;
       }
       else
       {
         // Mono has no WPF: there a dialog that isn't a Form keeps the type's name.
-        try { text = WindowTitle(dialog, text); }
+        try { sectionName = WindowTitle(dialog, sectionName); }
         catch (System.IO.FileNotFoundException) { }
       }
       // Every dialog section sits under the "Dialogs\" prefix and is opened writable.
-      return new ConfigurationSectionOnRegistry("Dialogs\\" + text, false);
+      return new ConfigurationSectionOnRegistry("Dialogs\\" + sectionName, false);
     }
 
     /// <summary>A WPF window's section name; apart, so that a WinForms dialog never loads WPF (Mono has none).</summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    private static string WindowTitle(object dialog, string text)
+    private static string WindowTitle(object dialog, string sectionName)
     {
-      return dialog is Window window ? text + '.' + window.Title : text;
+      return dialog is Window window ? sectionName + '.' + window.Title : sectionName;
     }
 
     [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]

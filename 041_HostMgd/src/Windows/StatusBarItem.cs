@@ -149,15 +149,15 @@ namespace HostMgd.Windows
         /// </summary>
         public void DisplayContextMenu(ContextMenuStrip menu, Point p)
         {
-            bool flag2 = false;
+            bool succeeded = false;
             try
             {
                 Logger.Report(Top.AcadApp, MethodBase.GetCurrentMethod().Name, Logger.MsgNotImplemented);
-                flag2 = true;
+                succeeded = true;
             }
             finally
             {
-                if (!flag2)
+                if (!succeeded)
                 {
                     if(menu != null)
                         menu.Dispose();
