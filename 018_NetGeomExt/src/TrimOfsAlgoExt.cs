@@ -813,13 +813,13 @@ namespace NetGeomExt
             // yields no curves.
             if (parser.Count == 0) return intPoints;
 
-            var number = parser.Count - 1;
-            for (int i = 0; i < number; i++)
+            var lastIndex = parser.Count - 1;
+            for (int i = 0; i < lastIndex; i++)
 			{
-				var val = parser[i];
-				var val2 = parser[i + 1];
+				var helper = parser[i];
+				var nextHelper = parser[i + 1];
 
-				var result = val.SolveIntersection(val2);
+				var result = helper.SolveIntersection(nextHelper);
 				intPoints.AddRange(result);
 			}
 
@@ -828,7 +828,7 @@ namespace NetGeomExt
 			// instead gets the raw start and end points of the outer offsets.
 			if (isClosed)
 			{
-				var result = parser[number].SolveIntersection(parser[0]);
+				var result = parser[lastIndex].SolveIntersection(parser[0]);
 				intPoints.AddRange(result);
 
 				intPoints.Add(intPoints[0]);
@@ -836,7 +836,7 @@ namespace NetGeomExt
 			else
 			{
 				intPoints.Insert(0, parser[0].GetStartVertex());
-				intPoints.Add(parser[number].GetEndVertex());
+				intPoints.Add(parser[lastIndex].GetEndVertex());
              }
 
             return intPoints;
