@@ -2493,12 +2493,12 @@ namespace NCStartScreen
             {
                 if (tabNum != "")
                 {
-                    int num;
-                    if (int.TryParse(tabNum, out num))
+                    int tabNumber;
+                    if (int.TryParse(tabNum, out tabNumber))
                     {
-                        if (num >= TabNumberFiles && num <= TabNumberWhatsnew)
+                        if (tabNumber >= TabNumberFiles && tabNumber <= TabNumberWhatsnew)
                         {
-                            showTab(num, true);
+                            showTab(tabNumber, true);
                         }
                     }
                     ret = true;
@@ -2983,12 +2983,12 @@ namespace NCStartScreen
         {
             string page = "";
             msg = msg.Substring(Properties.Resources.HTML_EventPart_LocalPage_Suffix.Length);
-            int num = -1;
-            int.TryParse(msg.Substring(0, 2), out num);
+            int pageIndex = -1;
+            int.TryParse(msg.Substring(0, 2), out pageIndex);
             msg = msg.Substring(2);
-            if (num >= 0 && num < listExtLocalPagePath.Count)
+            if (pageIndex >= 0 && pageIndex < listExtLocalPagePath.Count)
             {
-                page = listExtLocalPagePath[num];
+                page = listExtLocalPagePath[pageIndex];
                 page = Utilities.CombinePaths(page, msg);
                 if (File.Exists(page))
                 {

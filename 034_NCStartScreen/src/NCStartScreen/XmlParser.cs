@@ -301,9 +301,9 @@ namespace NCStartScreen
             return getStringFromNode("//doc/MainAppParams/PagesPath/HTMLsPath", "");
         }
 
-        public string GetAppPagesDirPath(int num)
+        public string GetAppPagesDirPath(int pathNumber)
         {
-            return getStringFromNode("//doc/MainAppParams/PagesPath/HTMLsPath" + num.ToString(), "");
+            return getStringFromNode("//doc/MainAppParams/PagesPath/HTMLsPath" + pathNumber.ToString(), "");
         }
 
         public string GetMainAppFullName()
