@@ -72,8 +72,8 @@ namespace Teigha.GraphicsInterface
     /// </summary>
     void ICollection.CopyTo(Array array, int index)
     {
-      int num = Count;
-      for (int i = 0; i < num; ++i)
+      int count = Count;
+      for (int i = 0; i < count; ++i)
       {
         array.SetValue(this[i], index);
         index ++;

@@ -159,9 +159,9 @@ namespace Teigha.GraphicsInterface
       // New capacity is twice the old one, or the hint when that is larger. An empty array with
       // hint 1 grows to 1.
       int mod = imp.Length << 1;
-      Polyline[] array = new Polyline[(mod > hint) ? mod : hint];
-      Array.Copy(imp, 0, array, 0, m_count);
-      m_imp = array;
+      Polyline[] grown = new Polyline[(mod > hint) ? mod : hint];
+      Array.Copy(imp, 0, grown, 0, m_count);
+      m_imp = grown;
     }
   }
 
