@@ -187,7 +187,7 @@ namespace lanneren.Drive
         }
       }
 
-      var result1 = false;
+      var isExcluded = false;
 
       lock (_locker)
       {
@@ -197,12 +197,12 @@ namespace lanneren.Drive
           int portRangeEnd = p.portEnd;
 
           // Both ends of a range are inclusive.
-          result1 = portRangeStart <= port && port <= portRangeEnd;
-          if (result1) break;
+          isExcluded = portRangeStart <= port && port <= portRangeEnd;
+          if (isExcluded) break;
         }
       }
 
-      return result1;
+      return isExcluded;
     }
   }
 
