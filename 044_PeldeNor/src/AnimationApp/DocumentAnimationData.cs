@@ -988,12 +988,12 @@ namespace PeldeNor.AnimationApp
 					return hresult.e_Fail;
 
 				//пробуем создать объект AnimationData
-				AnimationData obj = null;
+				AnimationData animationData = null;
 				// An UnexpectedData result means this entry has a layout the reader does not know.
 				// The entry is kept as a ProxyAnimationData holding its raw stream, so it is
 				// written back unchanged on the next save. Any other failure aborts the whole
 				// read.
-				hresult hrAnimDataCreate = AnimationData.CreateInstance(objStream, out obj);
+				hresult hrAnimDataCreate = AnimationData.CreateInstance(objStream, out animationData);
 
 				//если создать не получилось из-за ошибочных данных, гарантируем, что не выйдем из чтения данных на этом
 				//объекте
@@ -1014,17 +1014,17 @@ namespace PeldeNor.AnimationApp
 				//По логическим правилам (многие из которые описаны в комментариях к кода),
 				//конфликт невозможен при чтении объекта AnimationDataSet, когда создан не прокси,
 				//потому что файлы новой версии записывать данные умеет.
-				if (m_AnimationsDataWrappersDict.ContainsKey(obj.Handle))
+				if (m_AnimationsDataWrappersDict.ContainsKey(animationData.Handle))
 				{
 					//сгенерировать уникальный handle
 					Logger.LogError("Collision while reading animation data from stream: animations dictionary already contains handle \"{0}\"",
-						obj.Handle);
-					obj.SetHandle(GenerateUniqueAnimationHandle());
+						animationData.Handle);
+					animationData.SetHandle(GenerateUniqueAnimationHandle());
 				}
 
 				//в AnimationData - записана соответствующая имя (оно может измениться при создании)
 				//добавить объект
-				m_AnimationsDataWrappersDict.Add(obj.Handle, obj);
+				m_AnimationsDataWrappersDict.Add(animationData.Handle, animationData);
 			}			
 
 			//проверить окончание информации о версии
@@ -1181,8 +1181,8 @@ namespace PeldeNor.AnimationApp
 					return hresult.e_Fail;
 
 				//пробуем создать объект AnimationData
-				AnimationData obj = null;
-				hresult hrAnimDataCreate = AnimationData.CreateInstance(objStream, out obj);
+				AnimationData animationData = null;
+				hresult hrAnimDataCreate = AnimationData.CreateInstance(objStream, out animationData);
 
 				//если создать не получилось из-за ошибочных данных, гарантируем, что не выйдем из чтения данных на этом
 				//объекте
@@ -1203,17 +1203,17 @@ namespace PeldeNor.AnimationApp
 				//По логическим правилам (многие из которые описаны в комментариях к кода),
 				//конфликт невозможен при чтении объекта AnimationDataSet, когда создан не прокси,
 				//потому что файлы новой версии записывать данные умеет.
-				if (m_AnimationsDataWrappersDict.ContainsKey(obj.Handle))
+				if (m_AnimationsDataWrappersDict.ContainsKey(animationData.Handle))
 				{
 					//сгенерировать уникальный handle
 					Logger.LogError("Collision while reading animation data from stream: animations dictionary already contains handle \"{0}\"",
-						obj.Handle);
-					obj.SetHandle(GenerateUniqueAnimationHandle());
+						animationData.Handle);
+					animationData.SetHandle(GenerateUniqueAnimationHandle());
 				}
 
 				//в AnimationData - записана соответствующая имя (оно может измениться при создании)
 				//добавить объект
-				m_AnimationsDataWrappersDict.Add(obj.Handle, obj);
+				m_AnimationsDataWrappersDict.Add(animationData.Handle, animationData);
 			}
 			//
 
