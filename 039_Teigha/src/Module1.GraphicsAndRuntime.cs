@@ -204,18 +204,18 @@ internal partial class Module1 {
     internal static unsafe void OnDatabaseConstructed(Teigha.DatabaseServices.CUnMgdDatabaseEventImpl* a, OdDbDatabase* pDb) {
         // The event fires only while a handler is attached.
         if (Teigha.DatabaseServices.CMgdDatabaseEventImpl.m_pDatabaseConstructedEvent != null) {
-            IntPtr obj = new IntPtr(pDb);
+            IntPtr databasePtr = new IntPtr(pDb);
             // Each call wraps pDb in a new managed Database, so two events for the same native
             // database do not share an instance.
-            Teigha.DatabaseServices.CMgdDatabaseEventImpl.m_pDatabaseConstructedEvent(new Teigha.DatabaseServices.Database(obj, false), new EventArgs());
+            Teigha.DatabaseServices.CMgdDatabaseEventImpl.m_pDatabaseConstructedEvent(new Teigha.DatabaseServices.Database(databasePtr, false), new EventArgs());
         }
     }
 
     internal static unsafe void OnXrefAttachAborted(Teigha.DatabaseServices.CUnMgdDatabaseEventImpl* a, OdDbDatabase* pFromDb) {
         // This behaves as OnDatabaseConstructed, but the database passed is pFromDb.
         if (Teigha.DatabaseServices.CMgdDatabaseEventImpl.m_pXrefAttachAbortedEvent != null) {
-            IntPtr obj = new IntPtr(pFromDb);
-            Teigha.DatabaseServices.CMgdDatabaseEventImpl.m_pXrefAttachAbortedEvent(new Teigha.DatabaseServices.Database(obj, false), new EventArgs());
+            IntPtr databasePtr = new IntPtr(pFromDb);
+            Teigha.DatabaseServices.CMgdDatabaseEventImpl.m_pXrefAttachAbortedEvent(new Teigha.DatabaseServices.Database(databasePtr, false), new EventArgs());
         }
     }
 
