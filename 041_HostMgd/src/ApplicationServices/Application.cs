@@ -679,11 +679,11 @@ namespace HostMgd.ApplicationServices
 		public unsafe static void ShowModelessDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form formToShow)
 		{
 			// Reading Handle forces the HWND of each window to be created before the owner is set.
-			IntPtr handle = owner.Handle;
-			IntPtr handle2 = formToShow.Handle;
+			IntPtr ownerHandle = owner.Handle;
+			IntPtr formHandle = formToShow.Handle;
 			// Index -8 is GWLP_HWNDPARENT, so this sets the Win32 owner of the form without making
 			// it a child window. The handle is cast to int, which truncates it to 32 bits.
-			SetWindowLongPtrW((HWND__*)handle2.ToPointer(), -8, (int)(nint)handle.ToPointer());
+			SetWindowLongPtrW((HWND__*)formHandle.ToPointer(), -8, (int)(nint)ownerHandle.ToPointer());
 			formToShow.Load += OnFormLoad_Persistence;
 			formToShow.Closed += OnFormClosed_Persistence;
 			formToShow.Show();
@@ -692,9 +692,9 @@ namespace HostMgd.ApplicationServices
 		public unsafe static void ShowModelessDialog(System.Windows.Forms.Form formToShow)
 		{
 			Windows.Window mainWindow = MainWindow;
-			IntPtr handle = mainWindow.Handle;
-			IntPtr handle2 = formToShow.Handle;
-			SetWindowLongPtrW((HWND__*)handle2.ToPointer(), -8, (int)(nint)handle.ToPointer());
+			IntPtr ownerHandle = mainWindow.Handle;
+			IntPtr formHandle = formToShow.Handle;
+			SetWindowLongPtrW((HWND__*)formHandle.ToPointer(), -8, (int)(nint)ownerHandle.ToPointer());
 			formToShow.Load += OnFormLoad_Persistence;
 			formToShow.Closed += OnFormClosed_Persistence;
 			formToShow.Show();
