@@ -274,20 +274,20 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static void EnterInitScope() {
-        // The first entry creates the lock object and restarts the nesting count. After that, iwe
+        // The first entry creates the lock object and restarts the nesting count. After that, initScopeDepth
         // counts nested entries.
         if (HasInitState() == false) {
             SetInitStateValue(new object());
-            iwe = 0;
+            initScopeDepth = 0;
         }
-        iwe++;
+        initScopeDepth++;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static void ExitInitScope() {
-        iwe--;
-        // ptw is reached only when the last matching ExitInitScope brings iwe back to 0.
-        if (iwe == 0) {
+        initScopeDepth--;
+        // ptw is reached only when the last matching ExitInitScope brings initScopeDepth back to 0.
+        if (initScopeDepth == 0) {
             ptw();
         }
     }
@@ -426,7 +426,7 @@ internal partial class Module1 {
         iwp = 0;
     }
     internal static void ResetExitGuard() {
-        iwg = 0;
+        exitHandled = 0;
     }
     internal static void ClearUnloadRequested() {
         iwr = false;
@@ -480,12 +480,12 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     internal static void OnProcessExit(object sender, EventArgs e) {
         // Nothing runs unless iwp is nonzero. The Exchange lets only the first caller through
-        // until ResetExitGuard sets iwg back to 0.
+        // until ResetExitGuard sets exitHandled back to 0.
         if (iwp != 0) {
-            if (Interlocked.Exchange(ref iwg, 1) == 0) {
+            if (Interlocked.Exchange(ref exitHandled, 1) == 0) {
                 // The decrement happens before the app-exit callback, and pvj runs only when this
-                // call drops iwo to 0.
-                bool countReachedZero = Interlocked.Decrement(ref iwo) == 0;
+                // call drops moduleLoadCount to 0.
+                bool countReachedZero = Interlocked.Decrement(ref moduleLoadCount) == 0;
                 RunAppExitCallback();
                 if (countReachedZero) {
                     pvj();
@@ -500,7 +500,7 @@ internal partial class Module1 {
         try {
             // This undoes the count taken in LoadNativeModule. Any failure during the undo is
             // wrapped together with the exception that started it.
-            bool countReachedZero = Interlocked.Decrement(ref iwo) == 0;
+            bool countReachedZero = Interlocked.Decrement(ref moduleLoadCount) == 0;
             RunAppExitCallback();
             if (countReachedZero) {
                 pvj();
@@ -533,12 +533,12 @@ internal partial class Module1 {
             // with this text.
             SetModuleErrorMessage((avy*)self, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
-            // The increment sits in the finally of an empty try, so iwo and counted are set
+            // The increment sits in the finally of an empty try, so moduleLoadCount and counted are set
             // together. The catch blocks undo the count only when counted is true.
             try {
             }
             finally {
-                Interlocked.Increment(ref iwo);
+                Interlocked.Increment(ref moduleLoadCount);
                 counted = true;
             }
             pvg(self);

@@ -10,7 +10,7 @@ internal static partial class RxSystemServices { }
 internal unsafe partial class Module1
 {
   static void* iwd;
-  static int iwe, iwg, iwo, iwp, iwi, iwk, iws, iwu, __scrt_current_native_startup_state;
+  static int initScopeDepth, exitHandled, moduleLoadCount, iwp, iwi, iwk, iws, iwu, __scrt_current_native_startup_state;
   static bool iwl, iwn, iwq, iwr, iwt;
   static uint iwc, __exit_list_size_app_domain, __scrt_native_dllmain_reason;
   static delegate*<void>* iwb, iwf, __onexitbegin_app_domain, __onexitend_app_domain;
