@@ -423,17 +423,17 @@ namespace HostMgd.DCL
                     }
                     // Guards against running FillBackgroundStruct more than once. It runs only for
                     // the first image tile, however many image tiles the dialog has.
-                    bool b = true;
+                    bool backgroundPending = true;
                     foreach (ITile tile in content.EnumTiles)
                     {
                         // Every tile gets the default action and expression first. The accept and
                         // cancel handlers set just below replace the default on those two keys, so
                         // this order must stay.
                         tile.ActionTile(OnTile, Expr);
-                        if (b && tile is IImageTile)
+                        if (backgroundPending && tile is IImageTile)
                         {
                             ConvertLib.FillBackgroundStruct();
-                            b = false;
+                            backgroundPending = false;
                         }
                     }
                     // The accept key ends with OK and the cancel key ends with Cancel. Both go

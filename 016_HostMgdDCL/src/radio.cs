@@ -19,8 +19,8 @@ namespace HostMgd.DCL
 
         public static string Generate()
         {
-            int s = current++;
-            return s.ToString();
+            int groupNumber = current++;
+            return groupNumber.ToString();
         }
     }
 
