@@ -807,17 +807,17 @@ namespace lanrovo
             StyleMLineCom.CurrentSample = this.lbCurSample.Text;
             StyleMLineCom.BazaStyleMLine = this.lbCurSample.Text;
             StyleMLineCom.MLNewStyleMLine = StyleMLineCom.CurrentSample;
-            int num = 0;
+            int styleIndex = 0;
             // The description is found by name in the dictionary-order list and read from the same
             // index of the description list.
             foreach (object current in StyleMLineCom.arrlstListStyle)
             {
                 if (Operators.CompareString(Conversions.ToString(current), this.lbCurSample.Text, false) == 0)
                 {
-                    this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[num]);
+                    this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[styleIndex]);
                     break;
                 }
-                checked { ++num; }
+                checked { ++styleIndex; }
             }
             this.ManagementAccessButtons();
             this.labStyleMLine.Focus();
@@ -901,26 +901,26 @@ namespace lanrovo
                 return;
             // The load dialog sets CurrentSample. That style is selected here by exact,
             // case-sensitive comparison, and its description is shown.
-            int num1 = checked(this.lbListStyles.Items.Count - 1);
-            int num2 = 0;
-            while (num2 <= num1)
+            int lastItemIndex = checked(this.lbListStyles.Items.Count - 1);
+            int itemIndex = 0;
+            while (itemIndex <= lastItemIndex)
             {
-                if (Operators.ConditionalCompareObjectEqual(this.lbListStyles.Items[num2], StyleMLineCom.CurrentSample, false))
+                if (Operators.ConditionalCompareObjectEqual(this.lbListStyles.Items[itemIndex], StyleMLineCom.CurrentSample, false))
                 {
-                    this.lbListStyles.SelectedIndex = num2;
+                    this.lbListStyles.SelectedIndex = itemIndex;
                     break;
                 }
-                checked { ++num2; }
+                checked { ++itemIndex; }
             }
-            int num3 = 0;
+            int styleIndex = 0;
             foreach (object current in StyleMLineCom.arrlstListStyle)
             {
                 if (Operators.CompareString(Conversions.ToString(current), StyleMLineCom.CurrentSample, false) == 0)
                 {
-                    this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[num3]);
+                    this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[styleIndex]);
                     break;
                 }
-                checked { ++num3; }
+                checked { ++styleIndex; }
             }
             this.lbCurSample.Text = StyleMLineCom.CurrentSample;
             StyleMLineCom.BazaStyleMLine = StyleMLineCom.CurrentSample;
@@ -1113,7 +1113,7 @@ namespace lanrovo
                     // transaction is still committed below.
                     if (Operators.CompareString(this.lbCurSample.Text, "", false) != 0 & Operators.CompareString(this.lbCurSample.Text, " ", false) != 0)
                     {
-                        bool flag = true;
+                        bool canDelete = true;
                         string str = " ";
                         // STANDARD may not be deleted, whether it is matched under its literal
                         // name or under the localised name from resources. The current style
@@ -1122,12 +1122,12 @@ namespace lanrovo
                         if (Operators.CompareString(Strings.UCase(this.lbCurSample.Text), "STANDARD", false) == 0 | Operators.CompareString(Strings.UCase(this.lbCurSample.Text), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.STANDARD, false) == 0)
                         {
                             str = " ";
-                            flag = false;
+                            canDelete = false;
                         }
                         else if (Operators.CompareString(Strings.UCase(Conversions.ToString(Application.GetSystemVariable("CMLSTYLE"))), Strings.UCase(this.lbCurSample.Text), false) == 0)
                         {
                             str = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Current_Style;
-                            flag = false;
+                            canDelete = false;
                         }
                         else
                         {
@@ -1148,10 +1148,10 @@ namespace lanrovo
                             if (objectIdCollection.Count == 0)
                             {
                                 str = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Style_To_Use;
-                                flag = false;
+                                canDelete = false;
                             }
                         }
-                        if (!flag)
+                        if (!canDelete)
                         {
                             int num = (int)MessageBox.Show(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_1 + "\r" + global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_2 + "\r" + string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_3, str, StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
@@ -1234,11 +1234,11 @@ namespace lanrovo
                     // them alphabetically. List box indexes then no longer follow dictionary
                     // order.
                     this.lbListStyles.Sorted = true;
-                    int num2 = checked(this.lbListStyles.Items.Count - 1);
-                    int num3 = 0;
-                    while (num3 <= num2)
+                    int lastItemIndex = checked(this.lbListStyles.Items.Count - 1);
+                    int itemIndex = 0;
+                    while (itemIndex <= lastItemIndex)
                     {
-                        int index = num3;
+                        int index = itemIndex;
                         // Case-insensitive comparison, so "Wall" selects an item stored as "WALL".
                         // If no item matches, the previous selection and sample label stay as they
                         // are.
@@ -1248,12 +1248,12 @@ namespace lanrovo
                         }, (string[])null, (Type[])null, new bool[1] { true }));
                         if (Operators.ConditionalCompareObjectEqual(objectValue, Strings.UCase(newNameStyleMLine), false))
                         {
-                            this.lbListStyles.SelectedIndex = num3;
+                            this.lbListStyles.SelectedIndex = itemIndex;
                             this.lbCurSample.Text = newNameStyleMLine;
                             StyleMLineCom.CurrentSample = this.lbCurSample.Text;
                             StyleMLineCom.MLNewStyleMLine = StyleMLineCom.CurrentSample;
                             StyleMLineCom.BazaStyleMLine = this.lbCurSample.Text;
-                            int num4 = 0;
+                            int styleIndex = 0;
                             foreach (object current in StyleMLineCom.arrlstListStyle)
                             {
                                 // The description lookup here is case-sensitive, unlike the
@@ -1261,13 +1261,13 @@ namespace lanrovo
                                 // old description.
                                 if (Operators.CompareString(Conversions.ToString(current), newNameStyleMLine, false) == 0)
                                 {
-                                    this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[num4]);
+                                    this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[styleIndex]);
                                     break;
                                 }
-                                checked { ++num4; }
+                                checked { ++styleIndex; }
                             }
                         }
-                        checked { ++num3; }
+                        checked { ++itemIndex; }
                     }
                     // The current-style label is always re-read from CMLSTYLE rather than from the
                     // selection.
@@ -1360,7 +1360,7 @@ namespace lanrovo
         /// </summary>
         private bool CheckApplyMLStyles(string nameMLStyle)
         {
-            bool flag = true;
+            bool styleInUse = true;
             using (Transaction transaction = this.curDb.TransactionManager.StartTransaction())
             {
                 DBDictionary dbDictionary = (DBDictionary)transaction.GetObject(this.curDb.MLStyleDictionaryId, OpenMode.ForRead);
@@ -1376,7 +1376,7 @@ namespace lanrovo
                     objectIdCollection.Add(objectId);
                     this.curDb.Purge(objectIdCollection);
                     if (objectIdCollection.Count > 0)
-                        flag = false;
+                        styleInUse = false;
                 }
                 catch (Teigha.Runtime.Exception ex)
                 {
@@ -1386,12 +1386,12 @@ namespace lanrovo
                     ProjectData.ClearProjectError();
                 }
             }
-            return flag;
+            return styleInUse;
         }
 
         private bool CheckApplyMLStylesComNum(string nameMLStyle)
         {
-            bool flag = true;
+            bool styleInUse = true;
             StyleMLineCom.commonNumberMLStyleBD = 1;
             using (Transaction transaction = this.curDb.TransactionManager.StartTransaction())
             {
@@ -1410,7 +1410,7 @@ namespace lanrovo
                     // A non-empty collection after Purge means the style is unreferenced, so the
                     // result is false. True means the style is in use.
                     if (objectIdCollection1.Count > 0)
-                        flag = false;
+                        styleInUse = false;
                     // This value is overwritten below. After the method returns it holds the
                     // number of entries in the style dictionary, not the purge result.
                     StyleMLineCom.commonNumberMLStyleBD = objectIdCollection1.Count;
@@ -1443,7 +1443,7 @@ namespace lanrovo
                     ProjectData.ClearProjectError();
                 }
             }
-            return flag;
+            return styleInUse;
         }
 
         /// <summary>
