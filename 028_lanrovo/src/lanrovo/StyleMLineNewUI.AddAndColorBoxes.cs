@@ -60,11 +60,11 @@ namespace lanrovo
                             dataGridViewRow.Cells.AddRange(dataGridViewTextBoxCell, dataGridViewTextBoxCell2, dataGridViewTextBoxCell3, dataGridViewTextBoxCell4);
                             DataGridView1.Rows.Add(dataGridViewRow);
                             DataGridView1.ClearSelection();
-                            int num = DataGridView1.Rows.Count - 1;
+                            int lastRowIndex = DataGridView1.Rows.Count - 1;
                             // Finds the row just added by matching offset, colour name and
                             // linetype. If an equal row already exists, the first match wins, so
                             // an earlier duplicate is selected instead of the new one.
-                            for (int i = 0; i <= num; i++)
+                            for (int i = 0; i <= lastRowIndex; i++)
                             {
                                 // Offsets are compared as float, so 0 and 0.000 match; colour and
                                 // linetype names are compared upper-cased, so a case difference
@@ -327,8 +327,8 @@ namespace lanrovo
                         checked
                         {
                             DataGridView1.ClearSelection();
-                            int num = DataGridView1.Rows.Count - 1;
-                            for (int i = 0; i <= num; i++)
+                            int lastRowIndex = DataGridView1.Rows.Count - 1;
+                            for (int i = 0; i <= lastRowIndex; i++)
                             {
                                 // Re-finds the edited row by offset text, the new colour name and
                                 // linetype so selection follows it; tbRemoval must hold that row's

@@ -504,21 +504,21 @@ namespace lanrovo
             oldTypeLine = Conversions.ToString(DataGridView1.Rows[y].Cells[2].Value);
             // The offset is shown with three decimals. For example, 1.5 appears as 1.500.
             tbRemoval.Text = Strings.Format(Conversions.ToSingle(DataGridView1.Rows[y].Cells[0].Value), "#0.000");
-            short num;
+            short lineColorAci;
             // The color cell holds either an ACI number or a color name. Names are translated to
             // their ACI index first.
             if (Information.IsNumeric(RuntimeHelpers.GetObjectValue(DataGridView1.Rows[y].Cells[1].Value)))
             {
-                num = Conversions.ToShort(DataGridView1.Rows[y].Cells[1].Value);
+                lineColorAci = Conversions.ToShort(DataGridView1.Rows[y].Cells[1].Value);
             }
             else
             {
-                num = Conversions.ToShort(TranslationStrNameColorACI(Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value)));
+                lineColorAci = Conversions.ToShort(TranslationStrNameColorACI(Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value)));
             }
 
             // The row's color is kept as an ACI color, so only indexed colors come out of the
             // grid.
-            StyleMLineCom.MLColorLineACI = Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, num);
+            StyleMLineCom.MLColorLineACI = Teigha.Colors.Color.FromColorIndex(ColorMethod.ByAci, lineColorAci);
             StyleMLineCom.MLTypeLine = Conversions.ToString(DataGridView1.Rows[y].Cells[2].Value);
             // The color box shows the raw cell text. btMove_Click passes the same cell through
             // TranslationValuesVariables instead.

@@ -53,8 +53,8 @@ namespace lanrovo
                             }
 
                             DataGridView1.ClearSelection();
-                            int num = checked(DataGridView1.Rows.Count - 1);
-                            for (int i = 0; i <= num; i = checked(i + 1))
+                            int lastRowIndex = checked(DataGridView1.Rows.Count - 1);
+                            for (int i = 0; i <= lastRowIndex; i = checked(i + 1))
                             {
                                 // Find the row whose offset, color and linetype match the edit
                                 // boxes and the chosen linetype, ignoring case. A non-numeric
@@ -295,11 +295,11 @@ namespace lanrovo
                         do
                         {
                             flgRemoved = false;
-                            int num = checked(mlineStyle.Elements.Count - 1);
-                            for (int i = 0; i <= num; i = checked(i + 1))
+                            int lastElementIndex = checked(mlineStyle.Elements.Count - 1);
+                            for (int i = 0; i <= lastElementIndex; i = checked(i + 1))
                             {
-                                var num2 = checked(styleMLineNewUI.DataGridView1.RowCount - 1);
-                                for (int j = 0; j <= num2; j = checked(j + 1))
+                                var lastRowIndex = checked(styleMLineNewUI.DataGridView1.RowCount - 1);
+                                for (int j = 0; j <= lastRowIndex; j = checked(j + 1))
                                 {
                                     var mlineStyleElement = mlineStyle.Elements[i];
                                     var cellValue = styleMLineNewUI.DataGridView1.Rows[j].Cells[3].Value;
@@ -332,11 +332,11 @@ namespace lanrovo
                         // append a fresh element built from the row. Each row therefore ends up as
                         // exactly one element in grid order, with the color and linetype taken
                         // from the grid.
-                        var num3 = checked(styleMLineNewUI.DataGridView1.RowCount - 1);
-                        for (int i = 0; i <= num3; i = checked(i + 1))
+                        var lastGridRowIndex = checked(styleMLineNewUI.DataGridView1.RowCount - 1);
+                        for (int i = 0; i <= lastGridRowIndex; i = checked(i + 1))
                         {
-                            var num2 = checked(mlineStyle.Elements.Count - 1);
-                            for (int j = 0; j <= num2; j = checked(j + 1))
+                            var lastElementIndex = checked(mlineStyle.Elements.Count - 1);
+                            for (int j = 0; j <= lastElementIndex; j = checked(j + 1))
                             {
                                 var mlineStyleElement = mlineStyle.Elements[j];
                                 var cellValue = styleMLineNewUI.DataGridView1.Rows[i].Cells[3].Value;
@@ -351,7 +351,7 @@ namespace lanrovo
                                 }
                             }
 
-                            var num4 = Conversions.ToSingle(styleMLineNewUI.DataGridView1.Rows[i].Cells[0].Value);
+                            var elementOffset = Conversions.ToSingle(styleMLineNewUI.DataGridView1.Rows[i].Cells[0].Value);
                             short colorIndex;
                             // The color cell holds either an ACI number as text or a color name; a
                             // name is turned into its index first.
@@ -378,7 +378,7 @@ namespace lanrovo
                             }
 
                             var linetypeId = objectId;
-                            mlineStyle.Elements.Add(new Teigha.DatabaseServices.MlineStyleElement(num4, byLayer, linetypeId), false);
+                            mlineStyle.Elements.Add(new Teigha.DatabaseServices.MlineStyleElement(elementOffset, byLayer, linetypeId), false);
                         }
 
                         // The factor is pi/180, so the angle goes from degrees to radians, rounded
@@ -445,9 +445,9 @@ namespace lanrovo
                 if (!Versioned.IsNumeric(oldValue))
                 {
                     var index = 0;
-                    var num = checked(StyleMLineCom.arrlstACIColorFill.Count - 1);
+                    var lastFillColorIndex = checked(StyleMLineCom.arrlstACIColorFill.Count - 1);
                     index = 0;
-                    while (index <= num)
+                    while (index <= lastFillColorIndex)
                     {
                         // The list and the combo are read at the same index. This relies on both
                         // holding the same colors in the same order, and on the combo having at
@@ -470,9 +470,9 @@ namespace lanrovo
             else if (!Versioned.IsNumeric(oldValue))
             {
                 var index = 0;
-                var num = checked(StyleMLineCom.arrlstACIColorLine.Count - 1);
+                var lastLineColorIndex = checked(StyleMLineCom.arrlstACIColorLine.Count - 1);
                 index = 0;
-                while (index <= num)
+                while (index <= lastLineColorIndex)
                 {
                     if (Operators.CompareString(Strings.UCase(Conversions.ToString(cbColorLine.Items[index])), Strings.UCase(oldValue), false) == 0)
                     {

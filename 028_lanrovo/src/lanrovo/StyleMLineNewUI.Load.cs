@@ -16,8 +16,8 @@ namespace lanrovo
 		{
             ObjectId objectId = default;
     		int i;
-    		bool flag = false;
-    		bool flag2 = false;
+    		bool addDefaultElements = false;
+    		bool baseStyleFound = false;
 
 			StyleMLineCom.nameStyleMLineNewUI = My.StyleMLine.Resources.StyleMLine_Resources.nameStyleMLineNewUI_Name;
 			labDescr.Text = My.StyleMLine.Resources.StyleMLine_Resources.labDescr_Text;
@@ -78,8 +78,8 @@ namespace lanrovo
                     {
                         nameColorIndexUCase = Conversions.ToString((int)shortMLColorFill);
                         found = false;
-                        int num = StyleMLineCom.arrlstNameColorFill.Count - 1;
-                        for (i = 0; i <= num; i++)
+                        int lastFillColorIndex = StyleMLineCom.arrlstNameColorFill.Count - 1;
+                        for (i = 0; i <= lastFillColorIndex; i++)
                         {
                             string nameColorFillUCase = Strings.UCase(Conversions.ToString(StyleMLineCom.arrlstNameColorFill[i]));
                             if (nameColorFillUCase == Strings.UCase(nameColorIndexUCase) | nameColorFillUCase == Strings.UCase(TranslationColorACIStringName(nameColorIndexUCase)) | nameColorFillUCase == Strings.UCase(clStyleMLine.TranslationValuesVariables(TranslationColorACIStringName(nameColorIndexUCase))))
@@ -96,14 +96,14 @@ namespace lanrovo
                             StyleMLineCom.arrlstColorFill.Add(mlineStyle.FillColor.ColorValue);
                         }
                     }
-                    int num2 = mlineStyle.Elements.Count - 1;
-                    for (i = 0; i <= num2; i++)
+                    int lastElementIndex = mlineStyle.Elements.Count - 1;
+                    for (i = 0; i <= lastElementIndex; i++)
                     {
                         arrlstPrimeLineColorIndex.Add(mlineStyle.Elements[i].Color.ColorValue);
                         arrlstNameColorLineUCase.Add(Strings.UCase(clStyleMLine.RestorationValuesVariables(mlineStyle.Elements[i].Color.ColorNameForDisplay)));
                     }
-                    int num3 = arrlstNameColorLineUCase.Count - 1;
-                    for (i = 0; i <= num3; i++)
+                    int lastLineColorIndex = arrlstNameColorLineUCase.Count - 1;
+                    for (i = 0; i <= lastLineColorIndex; i++)
                     {
                         nameColorIndexUCase = Conversions.ToString(arrlstNameColorLineUCase[i]);
                         found = false;
@@ -202,13 +202,13 @@ namespace lanrovo
 						MlineStyle mlineStyle2 = (MlineStyle)transaction2.GetObject((ObjectId)dictionaryEntry.Value, OpenMode.ForRead);
 						if (Operators.CompareString(Strings.UCase(mlineStyle2.Name), Strings.UCase(StyleMLineCom.BazaStyleMLine), TextCompare: false) == 0)
 						{
-							flag2 = true;
+							baseStyleFound = true;
 							break;
 						}
 					}
-					if (!flag2)
+					if (!baseStyleFound)
 					{
-						flag = true;
+						addDefaultElements = true;
 						MessageBox.Show(My.StyleMLine.Resources.StyleMLine_Resources.In_tekschem_document_lacks_style_multiline_Warning + StyleMLineCom.BazaStyleMLine, My.StyleMLine.Resources.StyleMLine_Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 					else
@@ -239,8 +239,8 @@ namespace lanrovo
 								stringNameColorFill = Conversions.ToString(StyleMLineCom.arrlstNameColorFill[0]);
 							}
 							StyleMLineCom.MLDisplayButt = mlineStyle3.ShowMiters;
-							int num4 = mlineStyle3.Elements.Count - 1;
-							for (i = 0; i <= num4; i++)
+							int lastStyleElementIndex = mlineStyle3.Elements.Count - 1;
+							for (i = 0; i <= lastStyleElementIndex; i++)
 							{
 								LinetypeTableRecord linetypeTableRecord = transaction2.GetObject(mlineStyle3.Elements[i].LinetypeId, OpenMode.ForRead) as LinetypeTableRecord;
 								DataGridViewTextBoxCell dataGridViewCellColor2 = new DataGridViewTextBoxCell();
@@ -255,11 +255,11 @@ namespace lanrovo
 								dataGridViewRow.Cells.AddRange(dataGridViewCellColor2, dataGridViewCellACIColor, dataGridViewCellTypeLine, dataGridViewCellLinetypeId);
 								DataGridView1.Rows.Add(dataGridViewRow);
 							}
-							flag = false;
+							addDefaultElements = false;
 						}
 						else
 						{
-							flag = true;
+							addDefaultElements = true;
 							MessageBox.Show(My.StyleMLine.Resources.StyleMLine_Resources.The_name_of_the_processed_multiline_style_does_not_match_the_SAMPLE_1 + mlineStyle3.Name + "\r" + My.StyleMLine.Resources.StyleMLine_Resources.The_name_of_the_processed_multiline_style_does_not_match_the_SAMPLE_2 + StyleMLineCom.BazaStyleMLine, My.StyleMLine.Resources.StyleMLine_Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Information);
 						}
 					}
@@ -372,7 +372,7 @@ namespace lanrovo
 					strTabElements = "";
 					StyleMLineCom.MLRemoval = 0.5f;
 					tbRemoval.Text = Strings.Format(StyleMLineCom.MLRemoval, "#0.000");
-					if (flag)
+					if (addDefaultElements)
 					{
 						LinetypeTable linetypeTable = (LinetypeTable)transaction2.GetObject(curDb.LinetypeTableId, OpenMode.ForRead, false);
 						try
@@ -420,8 +420,8 @@ namespace lanrovo
 					DataGridView1.Rows[0].Cells[2].Selected = true;
 					y = DataGridView1.CurrentCellAddress.Y;
 					x = DataGridView1.CurrentCellAddress.X;
-					short num5 = (Versioned.IsNumeric(DataGridView1.Rows[y].Cells[1].Value) ? Conversions.ToShort(DataGridView1.Rows[y].Cells[1].Value) : Conversions.ToShort(TranslationStrNameColorACI(Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value))));
-					StyleMLineCom.MLColorLineACI = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, num5);
+					short lineColorAci = (Versioned.IsNumeric(DataGridView1.Rows[y].Cells[1].Value) ? Conversions.ToShort(DataGridView1.Rows[y].Cells[1].Value) : Conversions.ToShort(TranslationStrNameColorACI(Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value))));
+					StyleMLineCom.MLColorLineACI = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, lineColorAci);
 					StyleMLineCom.MLTypeLine = Conversions.ToString(DataGridView1.Rows[y].Cells[2].Value);
 					cbColorLine.Text = Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value);
 					TimerRenewal.Start();
