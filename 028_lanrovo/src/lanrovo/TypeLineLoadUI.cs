@@ -228,16 +228,16 @@ namespace lanrovo
 			{
 				// Each setter moves the Click handler from the old button to the new one, so
 				// reassigning the control never leaves two subscriptions.
-				EventHandler obj = btFileTypeLineLoad_Click;
+				EventHandler clickHandler = btFileTypeLineLoad_Click;
 				if (_btFileTypeLineLoad != null)
 				{
-					_btFileTypeLineLoad.Click -= obj;
+					_btFileTypeLineLoad.Click -= clickHandler;
 				}
 
 				_btFileTypeLineLoad = value;
 				if (_btFileTypeLineLoad != null)
 				{
-					_btFileTypeLineLoad.Click += obj;
+					_btFileTypeLineLoad.Click += clickHandler;
 				}
 			}
 		}
@@ -253,16 +253,16 @@ namespace lanrovo
 			{
 				// Selection is tracked through content clicks only. Moving with the keyboard does
 				// not enable OK.
-				DataGridViewCellEventHandler obj = DataGridView1_CellContentClick;
+				DataGridViewCellEventHandler clickHandler = DataGridView1_CellContentClick;
 				if (_DataGridView1 != null)
 				{
-					_DataGridView1.CellContentClick -= obj;
+					_DataGridView1.CellContentClick -= clickHandler;
 				}
 
 				_DataGridView1 = value;
 				if (_DataGridView1 != null)
 				{
-					_DataGridView1.CellContentClick += obj;
+					_DataGridView1.CellContentClick += clickHandler;
 				}
 			}
 		}
@@ -302,16 +302,16 @@ namespace lanrovo
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler obj = btRepealTypeLineLoad_Click;
+				EventHandler clickHandler = btRepealTypeLineLoad_Click;
 				if (_btRepealTypeLineLoad != null)
 				{
-					_btRepealTypeLineLoad.Click -= obj;
+					_btRepealTypeLineLoad.Click -= clickHandler;
 				}
 
 				_btRepealTypeLineLoad = value;
 				if (_btRepealTypeLineLoad != null)
 				{
-					_btRepealTypeLineLoad.Click += obj;
+					_btRepealTypeLineLoad.Click += clickHandler;
 				}
 			}
 		}
@@ -338,16 +338,16 @@ namespace lanrovo
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler obj = btOKTypeLineLoad_Click;
+				EventHandler clickHandler = btOKTypeLineLoad_Click;
 				if (_btOKTypeLineLoad != null)
 				{
-					_btOKTypeLineLoad.Click -= obj;
+					_btOKTypeLineLoad.Click -= clickHandler;
 				}
 
 				_btOKTypeLineLoad = value;
 				if (_btOKTypeLineLoad != null)
 				{
-					_btOKTypeLineLoad.Click += obj;
+					_btOKTypeLineLoad.Click += clickHandler;
 				}
 			}
 		}
