@@ -246,7 +246,7 @@ namespace lanrovo
                     StyleMLineCom.MLDescr = " ";
                 }
 
-                string text;
+                string actionText;
                 Teigha.DatabaseServices.MlineStyle mlineStyle;
                 using (var transaction = styleMLineNewUI.curDb.TransactionManager.StartTransaction())
                 {
@@ -262,7 +262,7 @@ namespace lanrovo
                         if (!styleMLineNewUI.clStyleMLine.IsDbDictionaryExist(dictionary, StyleMLineCom.MLNewStyleMLine))
                         {
                             dictionary.SetAt(StyleMLineCom.MLNewStyleMLine, mlineStyle);
-                            text = StyleMLine_Resources.Created;
+                            actionText = StyleMLine_Resources.Created;
                         }
                         else
                         {
@@ -281,7 +281,7 @@ namespace lanrovo
                                 }
                             }
 
-                            text = StyleMLine_Resources.Edited_by;
+                            actionText = StyleMLine_Resources.Edited_by;
                         }
 
                         mlineStyle.Description = StyleMLineCom.MLDescr;
@@ -398,7 +398,7 @@ namespace lanrovo
                         dictionary.DowngradeOpen();
                         // Only a style created in this call is registered with the transaction. An
                         // edited style already belongs to the database.
-                        if (Operators.CompareString(text, StyleMLine_Resources.Created, false) == 0)
+                        if (Operators.CompareString(actionText, StyleMLine_Resources.Created, false) == 0)
                         {
                             transaction.AddNewlyCreatedDBObject(mlineStyle, true);
                         }

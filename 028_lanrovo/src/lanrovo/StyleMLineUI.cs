@@ -1114,19 +1114,19 @@ namespace lanrovo
                     if (Operators.CompareString(this.lbCurSample.Text, "", false) != 0 & Operators.CompareString(this.lbCurSample.Text, " ", false) != 0)
                     {
                         bool canDelete = true;
-                        string str = " ";
+                        string refusalReason = " ";
                         // STANDARD may not be deleted, whether it is matched under its literal
                         // name or under the localised name from resources. The current style
-                        // (CMLSTYLE) and styles still in use are refused too; str holds the reason
+                        // (CMLSTYLE) and styles still in use are refused too; refusalReason holds the reason
                         // shown in the message.
                         if (Operators.CompareString(Strings.UCase(this.lbCurSample.Text), "STANDARD", false) == 0 | Operators.CompareString(Strings.UCase(this.lbCurSample.Text), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.STANDARD, false) == 0)
                         {
-                            str = " ";
+                            refusalReason = " ";
                             canDelete = false;
                         }
                         else if (Operators.CompareString(Strings.UCase(Conversions.ToString(Application.GetSystemVariable("CMLSTYLE"))), Strings.UCase(this.lbCurSample.Text), false) == 0)
                         {
-                            str = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Current_Style;
+                            refusalReason = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Current_Style;
                             canDelete = false;
                         }
                         else
@@ -1147,13 +1147,13 @@ namespace lanrovo
                             this.curDb.Purge(objectIdCollection);
                             if (objectIdCollection.Count == 0)
                             {
-                                str = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Style_To_Use;
+                                refusalReason = global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Style_To_Use;
                                 canDelete = false;
                             }
                         }
                         if (!canDelete)
                         {
-                            int num = (int)MessageBox.Show(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_1 + "\r" + global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_2 + "\r" + string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_3, str, StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            int num = (int)MessageBox.Show(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_1 + "\r" + global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_2 + "\r" + string.Format(global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.btMove_Click_Can_Not_be_Removed_3, refusalReason, StyleMLineCom.CurrentSample), global::lanrovo.My.StyleMLine.Resources.StyleMLine_Resources.Notice, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                         else
                         {
