@@ -58,23 +58,23 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 
             private static Brush GetListBoxEvenItemBackgroundBrush()
             {
-                int num = Convert.ToInt32(SystemColors.Window.R);
-                int num2 = Convert.ToInt32(SystemColors.Window.G);
-                int num3 = Convert.ToInt32(SystemColors.Window.B);
-                int num4 = Math.Max(Math.Max(num, num2), num3);
-                int num5 = 24;
+                int red = Convert.ToInt32(SystemColors.Window.R);
+                int green = Convert.ToInt32(SystemColors.Window.G);
+                int blue = Convert.ToInt32(SystemColors.Window.B);
+                int brightest = Math.Max(Math.Max(red, green), blue);
+                int maxShift = 24;
                 // Alternate rows are shifted by up to 24 per channel: lighter on a dark window
                 // colour where all channels are under 32, darker otherwise. Channels further below
                 // the brightest one shift less. Example: a white window gives 231, 231, 231, and
                 // black gives 24, 24, 24.
-                int num6 = (num < 32 && num2 < 32 && num3 < 32) ? 1 : -1;
-                num += (int) Math.Round((1.0 - ((double) (num4 - num) / 255.0))
-                                        * (double) num5) * num6;
-                num2 += (int) Math.Round((1.0 - ((double) (num4 - num2) / 255.0))
-                                         * (double) num5) * num6;
-                num3 += (int) Math.Round((1.0 - ((double) (num4 - num3) / 255.0))
-                                         * (double) num5) * num6;
-                return new SolidBrush(Color.FromArgb(num, num2, num3));
+                int shiftSign = (red < 32 && green < 32 && blue < 32) ? 1 : -1;
+                red += (int) Math.Round((1.0 - ((double) (brightest - red) / 255.0))
+                                        * (double) maxShift) * shiftSign;
+                green += (int) Math.Round((1.0 - ((double) (brightest - green) / 255.0))
+                                         * (double) maxShift) * shiftSign;
+                blue += (int) Math.Round((1.0 - ((double) (brightest - blue) / 255.0))
+                                         * (double) maxShift) * shiftSign;
+                return new SolidBrush(Color.FromArgb(red, green, blue));
             }
 
             protected override void OnMouseMove(MouseEventArgs e)
@@ -117,7 +117,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 if (e.Index >= 0 && e.Index < Items.Count)
                 {
                     // Rows 0, 2, 4 and so on get the shaded background.
-                    bool flag = e.Index % 2 == 0;
+                    bool isEvenRow = e.Index % 2 == 0;
                     Brush brush = SystemBrushes.WindowText;
                     if ((e.State & DrawItemState.Selected) != DrawItemState.None)
                     {
@@ -132,7 +132,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 
                         brush = SystemBrushes.HighlightText;
                     }
-                    else if (flag)
+                    else if (isEvenRow)
                     {
                         e.Graphics.FillRectangle(_evenItemBackgroundBrush, e.Bounds);
                     }
@@ -145,8 +145,8 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                     {
                         // The hot row gets a translucent highlight over whatever background was
                         // drawn.
-                        SolidBrush brush2 = new SolidBrush(Color.FromArgb(48, SystemColors.Highlight));
-                        e.Graphics.FillRectangle(brush2, e.Bounds);
+                        SolidBrush hotTrackBrush = new SolidBrush(Color.FromArgb(48, SystemColors.Highlight));
+                        e.Graphics.FillRectangle(hotTrackBrush, e.Bounds);
                     }
 
                     Rectangle paintTextRect = e.Bounds;
@@ -161,23 +161,23 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             {
                 if (e.Index >= 0 && e.Index < Items.Count)
                 {
-                    int num = e.ItemWidth;
+                    int wrapWidth = e.ItemWidth;
                     // With no width given, text wraps at the client width when the scroll bar is
                     // always shown, and at the outer width otherwise.
-                    if (num <= 0)
+                    if (wrapWidth <= 0)
                     {
                         if (ScrollAlwaysVisible)
                         {
-                            num = ClientRectangle.Width;
+                            wrapWidth = ClientRectangle.Width;
                         }
                         else
                         {
-                            num = Bounds.Width;
+                            wrapWidth = Bounds.Width;
                         }
                     }
 
                     string itemText = GetItemText(Items[e.Index]);
-                    Size size = Size.Ceiling(e.Graphics.MeasureString(itemText, Font, num, StringFormat.GenericDefault));
+                    Size size = Size.Ceiling(e.Graphics.MeasureString(itemText, Font, wrapWidth, StringFormat.GenericDefault));
                     e.ItemWidth = size.Width;
                     e.ItemHeight = size.Height + 6;
                     // A list box item cannot be taller than 255 pixels, so longer text is clipped.
@@ -190,7 +190,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 
             public int CalculateHeightForWidth(int width, int maxHeight, out bool notEnoughRoomForItems)
             {
-                int num = 0;
+                int totalHeight = 0;
                 int count = Items.Count;
                 if (count > 0)
                 {
@@ -200,11 +200,11 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                         MeasureItemEventArgs meae = new MeasureItemEventArgs(graphics, i);
                         meae.ItemWidth = width;
                         OnMeasureItem(meae);
-                        num += meae.ItemHeight;
+                        totalHeight += meae.ItemHeight;
                         // Measuring stops once the sum reaches maxHeight, and reaching it exactly
                         // also counts as not fitting. Example: five 20-pixel items with maxHeight
                         // 100 return 100 with the flag set. No items give 0.
-                        if (num >= maxHeight)
+                        if (totalHeight >= maxHeight)
                         {
                             notEnoughRoomForItems = true;
                             return maxHeight;
@@ -213,7 +213,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 }
 
                 notEnoughRoomForItems = false;
-                return num;
+                return totalHeight;
             }
         }
     }

@@ -202,19 +202,19 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             // search and falls back to the value's own text.
             try
             {
-                foreach (object obj in list)
+                foreach (object listItem in list)
                 {
-                    Type type = obj.GetType();
-                    object obj2 = type.GetProperty(valueMemberName).GetValue(obj, null);
-                    if (obj2.Equals(value))
+                    Type type = listItem.GetType();
+                    object memberValue = type.GetProperty(valueMemberName).GetValue(listItem, null);
+                    if (memberValue.Equals(value))
                     {
                         if (!string.IsNullOrEmpty(displayMemberName))
                         {
-                            return type.GetProperty(displayMemberName).GetValue(obj, null).ToString();
+                            return type.GetProperty(displayMemberName).GetValue(listItem, null).ToString();
                         }
 
                         // Without a display member the matched value member is shown.
-                        return Pelvira.Util.ObjectToString(obj2);
+                        return Pelvira.Util.ObjectToString(memberValue);
                     }
                 }
             }
@@ -476,9 +476,9 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             // The text box is inset 3 pixels from the left and 2 from the top, and leaves room for
             // the 16-pixel button plus padding. Example: a 200x40 editor gives a 178x36 text box
             // at (3, 2).
-            int num = TextAreaPadding;
-            Size size = new Size(ButtonWidth + 2 * num, 2 * (num - 1));
-            _textBox.Location = new Point(num, num - 1);
+            int textPadding = TextAreaPadding;
+            Size size = new Size(ButtonWidth + 2 * textPadding, 2 * (textPadding - 1));
+            _textBox.Location = new Point(textPadding, textPadding - 1);
             _textBox.Size = Size.Subtract(Size, size);
             base.OnSizeChanged(e);
         }
@@ -511,17 +511,17 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             if (_popupStrip != null) return;
             if (_listBox.Items.Count > 0)
             {
-                int num = 0;
+                int matchIndex = 0;
                 // Empty text selects the first item. Otherwise FindString picks the first item
                 // whose text starts with the cell text, ignoring case, and a miss also falls back
                 // to the first item.
                 if (_textBox.Text != string.Empty)
                 {
-                    num = _listBox.FindString(_textBox.Text);
+                    matchIndex = _listBox.FindString(_textBox.Text);
                 }
-                if (num != -1)
+                if (matchIndex != -1)
                 {
-                    _listBox.SelectedIndex = num;
+                    _listBox.SelectedIndex = matchIndex;
                 }
                 else
                 {
@@ -542,11 +542,11 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 ? multilineComboBoxColumn.DropDownListMaximumHeight
                 : multilineComboBoxColumn.DropDownListHeight;
             ListBoxEx listBox = _listBox;
-            bool flag = false;
+            bool notEnoughRoomForItems = false;
             // The height is capped at maxHeight. When the items do not fit, the scroll bar is
             // forced on.
-            int num2 = listBox.CalculateHeightForWidth(width, maxHeight, out flag);
-            listBox.ScrollAlwaysVisible = flag;
+            int listHeight = listBox.CalculateHeightForWidth(width, maxHeight, out notEnoughRoomForItems);
+            listBox.ScrollAlwaysVisible = notEnoughRoomForItems;
             // Deleting saved entries through the context menu is offered only in the column with
             // index 1.
             if (EditingControlDataGridView.CurrentCell.ColumnIndex == 1)
@@ -569,7 +569,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                 MinimumSize = new Size(multilineComboBoxColumn.DropDownListMinimumWidth, 0),
                 MaximumSize = new Size(0, int.MaxValue),
                 Padding = new Padding(1, 0, 1, 0),
-                Size = new Size(width + 2, num2 + 2)
+                Size = new Size(width + 2, listHeight + 2)
             };
             _popupStrip.Opened += OnPopupStrip_Opened;
             _popupStrip.Closing += OnPopupStrip_Closing;
@@ -578,7 +578,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             {
                 AutoSize = false,
                 Padding = Padding.Empty,
-                Size = new Size(width, num2)
+                Size = new Size(width, listHeight)
             };
             _popupStrip.Items.Add(_listControlHost);
             // The strip opens just below the editor, aligned with its left edge.
@@ -587,10 +587,10 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
         
         private void OnPopupStrip_Closing(object sender, ToolStripDropDownClosingEventArgs e)
         {
-            bool flag = e.CloseReason == ToolStripDropDownCloseReason.AppClicked;
+            bool closedByClick = e.CloseReason == ToolStripDropDownCloseReason.AppClicked;
             // When a click elsewhere closes the list while the pointer is over the button,
             // OnMouseDown sees this flag and does not reopen the list for that same click.
-            _preventPopupStripFromShow = (_mouseOverButton && flag);
+            _preventPopupStripFromShow = (_mouseOverButton && closedByClick);
             _buttonPressed = false;
             _preventTextBoxFromRedraw = true;
             Invalidate(GetButtonRect());
@@ -615,7 +615,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
          private void OnListBox_KeyDown(object sender, KeyEventArgs e)
          {
              ListBox listBox = sender as ListBox;
-             bool flag = false;
+             bool endEdit = false;
              if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Space)
              {
                  // With a value member the cell value is the member's value, otherwise the whole
@@ -631,16 +631,16 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
  
                  // This assignment is not muted, so it marks the cell dirty.
                  _textBox.Text = Text = listBox.GetItemText(listBox.SelectedItem);
-                 flag = true;
+                 endEdit = true;
              }
              else if (e.KeyCode == Keys.Escape)
              {
                  // Escape keeps the previous value but still closes the list and ends the edit.
-                 flag = true;
+                 endEdit = true;
              }
  
              // Either key closes the popup first and then commits the edit through the grid.
-             if (flag)
+             if (endEdit)
              {
                  if (_popupStrip != null)
                  {
@@ -663,7 +663,7 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                  int index = listBox.IndexFromPoint(e.Location);
                  if (index >= 0 && index < listBox.Items.Count)
                  {
-                     object obj = listBox.Items[index];
+                     object clickedItem = listBox.Items[index];
                      if (!string.IsNullOrEmpty(ListItemValueMember))
                      {
                          // SelectedValue is read here because the click has already selected the
@@ -672,10 +672,10 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                      }
                      else
                      {
-                         _value = obj;
+                         _value = clickedItem;
                      }
  
-                     _textBox.Text = Text = listBox.GetItemText(obj);
+                     _textBox.Text = Text = listBox.GetItemText(clickedItem);
                      if (_popupStrip != null)
                      {
                          _popupStrip.Close();
@@ -869,29 +869,29 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
                   // RightToLeft set to Inherit, only the selection is checked.
                   case Keys.Left:
                       {
-                          bool flag = false;
+                          bool caretCanMove = false;
                           if (_textBox.RightToLeft == RightToLeft.Yes)
                           {
-                              flag = (_textBox.SelectionStart < _textBox.TextLength);
+                              caretCanMove = (_textBox.SelectionStart < _textBox.TextLength);
                           }
                           else if (_textBox.RightToLeft == RightToLeft.No)
                           {
-                              flag = (_textBox.SelectionStart > 0);
+                              caretCanMove = (_textBox.SelectionStart > 0);
                           }
-                          return flag || _textBox.SelectionLength > 0;
+                          return caretCanMove || _textBox.SelectionLength > 0;
                       }
                   case Keys.Right:
                       {
-                          bool flag2 = false;
+                          bool caretCanMove = false;
                           if (_textBox.RightToLeft == RightToLeft.Yes)
                           {
-                              flag2 = (_textBox.SelectionStart > 0);
+                              caretCanMove = (_textBox.SelectionStart > 0);
                           }
                           else if (_textBox.RightToLeft == RightToLeft.No)
                           {
-                              flag2 = (_textBox.SelectionStart < _textBox.TextLength);
+                              caretCanMove = (_textBox.SelectionStart < _textBox.TextLength);
                           }
-                          return flag2 || _textBox.SelectionLength > 0;
+                          return caretCanMove || _textBox.SelectionLength > 0;
                       }
                   // Up stays in the editor when the caret or selection end is at or past the first
                   // line break, that is, off the first line. Example: in "ab", CRLF, "cd", a caret
