@@ -248,10 +248,10 @@ namespace Pelvira.Architecture.ViewModels
 
 		public ICommand ShowMaterialLibraryCommand { get; private set; }
 
-		private void AddLayer(object obj)
+		private void AddLayer(object parameter)
 		{
 			MaterialLayer materialLayer;
-			int num;
+			int insertIndex;
 			// The first layer gets its own hatch with weight 15. When nothing is selected the new
 			// layer is added at the end; otherwise the selected layer is cloned and inserted below
 			// it with priority plus one.
@@ -262,41 +262,41 @@ namespace Pelvira.Architecture.ViewModels
 				EntityGeometry hatchGeometry = new EntityGeometry(new Hatch());
 				hatchGeometry.Weight = 15;
 				materialLayer.Hatch = hatchGeometry;
-				num = 0;
+				insertIndex = 0;
 			}
 			else if (SelectedLayerIndex == -1)
 			{
 				materialLayer = new MaterialLayer(_defaultLayerWidth);
 				materialLayer.Priority = 1;
-				num = _materialLayers.Count;
+				insertIndex = _materialLayers.Count;
 			}
 			else
 			{
-				MaterialLayer materialLayer2 = _materialLayers[SelectedLayerIndex].MaterialLayer;
-				materialLayer = (MaterialLayer)materialLayer2.Clone();
-				materialLayer.Priority = materialLayer2.Priority + 1;
-				num = SelectedLayerIndex + 1;
+				MaterialLayer selectedLayer = _materialLayers[SelectedLayerIndex].MaterialLayer;
+				materialLayer = (MaterialLayer)selectedLayer.Clone();
+				materialLayer.Priority = selectedLayer.Priority + 1;
+				insertIndex = SelectedLayerIndex + 1;
 			}
 			// Inserting into MaterialLayers also inserts into Materials at the same index through
 			// the CollectionChanged handler.
-			MaterialLayers.Insert(num, new MaterialLayerViewModel(this, materialLayer));
-			SelectedLayerIndex = num;
+			MaterialLayers.Insert(insertIndex, new MaterialLayerViewModel(this, materialLayer));
+			SelectedLayerIndex = insertIndex;
 		}
 
-		private bool CanExecuteSelectedLayerCommands(object obj)
+		private bool CanExecuteSelectedLayerCommands(object parameter)
 		{
 			return _materialLayers.Count > 0 && SelectedLayerIndex != -1;
 		}
 
-		private void EditLayerHatch(object obj)
+		private void EditLayerHatch(object parameter)
 		{
 			if (SelectedLayerIndex < 0 || MaterialLayers.Count <= SelectedLayerIndex)
 			{
 				return;
 			}
-			if (obj is UIElement)
+			if (parameter is UIElement)
 			{
-				Window window = ((UIElement)obj).FindVisualParent<Window>();
+				Window window = ((UIElement)parameter).FindVisualParent<Window>();
 				if (window == null)
 				{
 					return;
@@ -391,12 +391,12 @@ namespace Pelvira.Architecture.ViewModels
 			}
 		}
 
-		private void MoveLayerDown(object obj)
+		private void MoveLayerDown(object parameter)
 		{
 			MoveSelectedLayer(1);
 		}
 
-		private void MoveLayerUp(object obj)
+		private void MoveLayerUp(object parameter)
 		{
 			MoveSelectedLayer(-1);
 		}
@@ -407,12 +407,12 @@ namespace Pelvira.Architecture.ViewModels
 			{
 				return;
 			}
-			int num = SelectedLayerIndex + moveDist;
-			if (0 <= num && num < MaterialLayers.Count)
+			int newIndex = SelectedLayerIndex + moveDist;
+			if (0 <= newIndex && newIndex < MaterialLayers.Count)
 			{
 				// Move raises a single Move event, which the handler repeats on Materials as a
 				// remove and an insert.
-				MaterialLayers.Move(SelectedLayerIndex, num);
+				MaterialLayers.Move(SelectedLayerIndex, newIndex);
 			}
 		}
 
@@ -437,7 +437,7 @@ namespace Pelvira.Architecture.ViewModels
 			NativeMethods.McSaveObjectAsTemplate(mcDbEntity.Entity, name);
 		}
 
-		private void RemoveLayer(object obj)
+		private void RemoveLayer(object parameter)
 		{
 			if (SelectedLayerIndex < 0 || SelectedLayerIndex >= MaterialLayers.Count)
 			{
@@ -457,11 +457,11 @@ namespace Pelvira.Architecture.ViewModels
 			}
 		}
 
-		private void ShowMaterialLibrary(object obj)
+		private void ShowMaterialLibrary(object parameter)
 		{
-			if (obj is UIElement)
+			if (parameter is UIElement)
 			{
-				Window window = ((UIElement)obj).FindVisualParent<Window>();
+				Window window = ((UIElement)parameter).FindVisualParent<Window>();
 				if (window == null)
 				{
 					return;
@@ -540,10 +540,10 @@ namespace Pelvira.Architecture.ViewModels
 			}
 			if (e.Action == NotifyCollectionChangedAction.Add)
 			{
-				int num = e.NewStartingIndex;
+				int insertIndex = e.NewStartingIndex;
 				foreach (MaterialLayerViewModel matLayerVm in e.NewItems)
 				{
-					materials.Insert(num++, matLayerVm.MaterialLayer);
+					materials.Insert(insertIndex++, matLayerVm.MaterialLayer);
 				}
 				return;
 			}
@@ -553,9 +553,9 @@ namespace Pelvira.Architecture.ViewModels
 				// shift down after each removal; the items are then inserted again from the new
 				// index.
 				int oldStartingIndex = e.OldStartingIndex;
-				foreach (object obj in e.OldItems)
+				foreach (object oldItem in e.OldItems)
 				{
-					MaterialLayerViewModel materialLayerViewModel = (MaterialLayerViewModel)obj;
+					MaterialLayerViewModel materialLayerViewModel = (MaterialLayerViewModel)oldItem;
 					materials.RemoveAt(oldStartingIndex);
 				}
 				oldStartingIndex = e.NewStartingIndex;
@@ -570,9 +570,9 @@ namespace Pelvira.Architecture.ViewModels
 				return;
 			}
 			int oldStartingIndex2 = e.OldStartingIndex;
-			foreach (object obj2 in e.OldItems)
+			foreach (object oldItem in e.OldItems)
 			{
-				MaterialLayerViewModel materialLayerViewModel2 = (MaterialLayerViewModel)obj2;
+				MaterialLayerViewModel materialLayerViewModel2 = (MaterialLayerViewModel)oldItem;
 				materials.RemoveAt(oldStartingIndex2);
 			}
 		}

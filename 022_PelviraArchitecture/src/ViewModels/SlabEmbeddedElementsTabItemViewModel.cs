@@ -78,9 +78,9 @@ namespace Pelvira.Architecture.ViewModels
 
 		public IEnumerable<string> AvailableNames => GetAvailableNames(EmbeddedElements);
 
-		private void AddEmbeddedElement(object obj)
+		private void AddEmbeddedElement(object parameter)
 		{
-			var dialogWindow = GetDialogWindow(obj);
+			var dialogWindow = GetDialogWindow(parameter);
 			if (dialogWindow == null)
 				return;
 
@@ -101,7 +101,7 @@ namespace Pelvira.Architecture.ViewModels
 			}
 		}
 
-		private void RemoveEmbeddedElement(object obj)
+		private void RemoveEmbeddedElement(object parameter)
 		{
 			if (SelectedEmbeddedElement != null)
 			{
@@ -136,11 +136,11 @@ namespace Pelvira.Architecture.ViewModels
 			return objId;
 		}
 
-		private void SelectEmbeddedElement(object obj)
+		private void SelectEmbeddedElement(object parameter)
 		{
 			if (SelectedEmbeddedElement != null)
 			{
-				var objId = GetObjectForReselectionOfEmbeddedElement(obj);
+				var objId = GetObjectForReselectionOfEmbeddedElement(parameter);
 				if (objId.IsNull)
 					return;
 
@@ -156,19 +156,19 @@ namespace Pelvira.Architecture.ViewModels
 			}
 		}
 
-		private bool CanRemoveEmbeddedElement(object obj)
+		private bool CanRemoveEmbeddedElement(object parameter)
 		{
 			return SelectedEmbeddedElement != null;
 		}
 
-		private bool CanSelectEmbeddedElement(object obj)
+		private bool CanSelectEmbeddedElement(object parameter)
 		{
 			return SelectedEmbeddedElement != null;
 		}
 
-		private Window GetDialogWindow(object obj)
+		private Window GetDialogWindow(object parameter)
 		{
-			if (!(obj is UIElement uiElement))
+			if (!(parameter is UIElement uiElement))
 				return null;
 
 			return uiElement.FindVisualParent<Window>();
