@@ -120,15 +120,15 @@ namespace Action3D
 
             var solid = idSolid.GetObjectOfType<Mc3dSolid>();
             double actual0 = 0.0;
-            var array = solid.GetThreadsInPart(true, true, true).Values.First();
+            var threads = solid.GetThreadsInPart(true, true, true).Values.First();
             // Only the point's position is used here, as the reference coordinate.
             Point3d VectorMinLength = new Point3d(McObjectId.FromHandle(hEndPoint).GetObjectOfType<DbPoint>().Position.ToArray());
             if (axis == "Z")
             {
-                for (int i = 0; i < array.Length - 1; i++)
+                for (int i = 0; i < threads.Length - 1; i++)
                 {
-                    actual0 = array[i].Translation.Z;
-                    if (array[i].Translation.Z == array[i + 1].Translation.Z)
+                    actual0 = threads[i].Translation.Z;
+                    if (threads[i].Translation.Z == threads[i + 1].Translation.Z)
                     {
                         zCheck = true;
                     }
@@ -144,10 +144,10 @@ namespace Action3D
             }
             else if (axis == "X")
             {
-                for (int i = 0; i < array.Length - 1; i++)
+                for (int i = 0; i < threads.Length - 1; i++)
                 {
-                    actual0 = array[i].Translation.X;
-                    if (array[i].Translation.X == array[i + 1].Translation.X)
+                    actual0 = threads[i].Translation.X;
+                    if (threads[i].Translation.X == threads[i + 1].Translation.X)
                     {
                         zCheck = true;
                     }
@@ -174,12 +174,12 @@ namespace Action3D
         public bool test_a3dm_Thread_3Dhole()
         {
             bool res = true;
-            bool b;
+            bool threadsOk;
             long hSol = 1393;
             long hP1 = 1655;
             long hP2 = 1654;
-            b = CheckTreads(hSol, hP1, hP2, "Z");
-            res &= b;
+            threadsOk = CheckTreads(hSol, hP1, hP2, "Z");
+            res &= threadsOk;
 
             Common.SetTestResult(res);
             return res;
@@ -192,18 +192,18 @@ namespace Action3D
             | CommandFlags.NoTileMode)]
         public bool test_a3dm_Thread_Independent()
         {
-            TestItem_Thread[] list = null;
-            list = new TestItem_Thread[]{
+            TestItem_Thread[] testItems = null;
+            testItems = new TestItem_Thread[]{
                     new TestItem_Thread(1670,  1904, 1903 , "Z"),
                     new TestItem_Thread(1885,  1935, 1936 , "Z"),
 
                 };
             bool res = true;
-            bool b = false;
-            foreach (var item in list)
+            bool threadsOk = false;
+            foreach (var item in testItems)
             {
-                b = CheckTreads(item.mhEnt, item.mhPoint_start, item.mhPoint_end, item.s_axis);
-                res &= b;
+                threadsOk = CheckTreads(item.mhEnt, item.mhPoint_start, item.mhPoint_end, item.s_axis);
+                res &= threadsOk;
             }
 
             Common.SetTestResult(res);
@@ -225,18 +225,18 @@ namespace Action3D
                 McContext.PushTestingMode(true);
                 MDb.McDocumentsManager.ActiveSheet.ActiveView.Regenerate(true);
  
-                TestItem_Thread[] list = null;
-                list = new TestItem_Thread[]{
+                TestItem_Thread[] testItems = null;
+                testItems = new TestItem_Thread[]{
                         new TestItem_Thread(1945,  1953, 1951 , "X"),
                         new TestItem_Thread(3552,  1953, 1951 , "X"),
                         new TestItem_Thread(3558,  1953, 1951 , "X"),
                     };
                 bool res = true;
-                bool b = false;
-                foreach (var item in list)
+                bool threadsOk = false;
+                foreach (var item in testItems)
                 {
-                    b = CheckTreads(item.mhEnt, item.mhPoint_start, item.mhPoint_end, item.s_axis);
-                    res &= b;
+                    threadsOk = CheckTreads(item.mhEnt, item.mhPoint_start, item.mhPoint_end, item.s_axis);
+                    res &= threadsOk;
                 }
 
                 Common.SetTestResult(res);
@@ -258,19 +258,19 @@ namespace Action3D
         public bool test_a3dm_Thread_InArray()
         {
 
-            TestItem_Thread[] list = null;
-            list = new TestItem_Thread[]{
+            TestItem_Thread[] testItems = null;
+            testItems = new TestItem_Thread[]{
                     new TestItem_Thread(2218,  2591, 2592 , "Z"),
                     new TestItem_Thread(2733,  2748, 2749 , "Z"),
                 };
             bool res = true;
-            bool b = false;
-            foreach (var item in list)
+            bool threadsOk = false;
+            foreach (var item in testItems)
             {
                 // The array check takes a single marker point: the item's start handle. The end
                 // handle is not used.
-                b = CheckTreadsInArray(item.mhEnt, item.mhPoint_start, item.s_axis);
-                res &= b;
+                threadsOk = CheckTreadsInArray(item.mhEnt, item.mhPoint_start, item.s_axis);
+                res &= threadsOk;
             }
 
             Common.SetTestResult(res);
@@ -286,19 +286,19 @@ namespace Action3D
         public bool test_a3dm_Thread_ArrayOfArrays()
         {
 
-            TestItem_Thread[] list = null;
-            list = new TestItem_Thread[]{
+            TestItem_Thread[] testItems = null;
+            testItems = new TestItem_Thread[]{
                     new TestItem_Thread(3326,  3341, 3339 , "Z"),
                     new TestItem_Thread(3342,  3341, 3339 , "Z"),
                     new TestItem_Thread(3158,  3173, 3174 , "Z"),
                     new TestItem_Thread(3256,  3173, 3174 , "Z"),
                 };
             bool res = true;
-            bool b = false;
-            foreach (var item in list)
+            bool threadsOk = false;
+            foreach (var item in testItems)
             {
-                b = CheckTreadsInArray(item.mhEnt, item.mhPoint_start, item.s_axis);
-                res &= b;
+                threadsOk = CheckTreadsInArray(item.mhEnt, item.mhPoint_start, item.s_axis);
+                res &= threadsOk;
             }
 
             Common.SetTestResult(res);
