@@ -579,39 +579,39 @@ namespace Action3D
         [CommandMethod("test_3dprimitives", CommandFlags.Modal)]
         public bool test_a3dm_3dPrimitives()
         {
-            bool f = true;
+            bool allPassed = true;
 
-            f = test_a3dm_3dBox() & f;
-            f = test_a3dm_3dbox_center() & f;
-            f = test_a3dm_3DTORUS_2pt() & f;
-            f = test_a3dm_3DTORUS_3pt() & f;
-            f = test_a3dm_3DPOLYSOLID_closed_arc() & f;
-            f = test_a3dm_3DPOLYSOLID_line() & f;
-            f = test_a3dm_3dCylinder_escribed() & f;
-            f = test_a3dm_3dCone_escribed() & f;
-            f = test_a3dm_3DSPHERE_escribed() & f;
-            f = test_a3dm_3DTORUS_escribed() & f;
+            allPassed = test_a3dm_3dBox() & allPassed;
+            allPassed = test_a3dm_3dbox_center() & allPassed;
+            allPassed = test_a3dm_3DTORUS_2pt() & allPassed;
+            allPassed = test_a3dm_3DTORUS_3pt() & allPassed;
+            allPassed = test_a3dm_3DPOLYSOLID_closed_arc() & allPassed;
+            allPassed = test_a3dm_3DPOLYSOLID_line() & allPassed;
+            allPassed = test_a3dm_3dCylinder_escribed() & allPassed;
+            allPassed = test_a3dm_3dCone_escribed() & allPassed;
+            allPassed = test_a3dm_3DSPHERE_escribed() & allPassed;
+            allPassed = test_a3dm_3DTORUS_escribed() & allPassed;
 
             
-            f = test_a3dm_3dcylinder_2pt() & f;
-            f = test_a3dm_3dcylinder_3pt() & f;
-            f = test_a3dm_3dcone_2pt() & f;
-            f = test_a3dm_3dcone_3pt() & f;
-            f = test_a3dm_3DSPHERE_2pt() & f;
-            f = test_a3dm_3DSPHERE_3pt() & f;
+            allPassed = test_a3dm_3dcylinder_2pt() & allPassed;
+            allPassed = test_a3dm_3dcylinder_3pt() & allPassed;
+            allPassed = test_a3dm_3dcone_2pt() & allPassed;
+            allPassed = test_a3dm_3dcone_3pt() & allPassed;
+            allPassed = test_a3dm_3DSPHERE_2pt() & allPassed;
+            allPassed = test_a3dm_3DSPHERE_3pt() & allPassed;
  
-            f = test_a3dm_3dPyramid() & f;
-            f = test_a3dm_3dPyramid_radius_upperBase() & f;
-            f = test_a3dm_3dPyramid_cont_point() & f;
-            f = test_a3dm_3dWedge() & f;
-            f = test_a3dm_3dWedge_cube_and_centre() & f;
-            f = test_a3dm_3dCylinder_ellip() & f;
-            f = test_a3dm_3dCone_ellip() & f;
+            allPassed = test_a3dm_3dPyramid() & allPassed;
+            allPassed = test_a3dm_3dPyramid_radius_upperBase() & allPassed;
+            allPassed = test_a3dm_3dPyramid_cont_point() & allPassed;
+            allPassed = test_a3dm_3dWedge() & allPassed;
+            allPassed = test_a3dm_3dWedge_cube_and_centre() & allPassed;
+            allPassed = test_a3dm_3dCylinder_ellip() & allPassed;
+            allPassed = test_a3dm_3dCone_ellip() & allPassed;
 
             // This call reports the aggregate result after each sub-test has already reported its
             // own.
-            Common.SetTestResult(f);
-            return f;
+            Common.SetTestResult(allPassed);
+            return allPassed;
         }
         #endregion
 
