@@ -604,10 +604,10 @@ namespace Action3D
             Vector3d tangEllip;
             List<Vector3d> arrEllip;
             double paramEllip = 0;
-            // These out values are reused by every block. num is overwritten on each IntersectWith
+            // These out values are reused by every block. intersectionCount is overwritten on each IntersectWith
             // call.
             Point3d intPoint1 = new(), intPoint2 = new();
-            int num = 0;
+            int intersectionCount = 0;
 
             long hObj1 = 1704L;
             long hObj2 = 1706L;
@@ -627,10 +627,10 @@ namespace Action3D
             McObjectManager.RaiseCurrentSession();
             EllipArc3d ellip = GetCurveByHandle(hObj1) as EllipArc3d;
             LineEnt3d line = GetCurveByHandle(hObj2) as LineEnt3d;
-            ellip.IntersectWith(line, ref num, ref intPoint1, ref intPoint2, tol);
+            ellip.IntersectWith(line, ref intersectionCount, ref intPoint1, ref intPoint2, tol);
             // A tangent line touches the curve exactly once. Two intersections, or none, count as
             // a failure.
-            if (num == 1)
+            if (intersectionCount == 1)
             {
                 paramEllip = ellip.ParamOf(intPoint1, tol);
                 // EvalPoint with derivative order 1 returns the first derivative in arrEllip[0],
@@ -669,8 +669,8 @@ namespace Action3D
             McObjectManager.RaiseCurrentSession();
             EllipArc3d ellip2 = GetCurveByHandle(hObj3) as EllipArc3d;
             LineEnt3d line2 = GetCurveByHandle(hObj4) as LineEnt3d;
-            ellip2.IntersectWith(line2, ref num, ref intPoint1, ref intPoint2, tol);
-            if (num == 1)
+            ellip2.IntersectWith(line2, ref intersectionCount, ref intPoint1, ref intPoint2, tol);
+            if (intersectionCount == 1)
             {
                 paramEllip = ellip2.ParamOf(intPoint1, tol);
                 ellip2.EvalPoint(paramEllip, 1, out arrEllip);
@@ -708,10 +708,10 @@ namespace Action3D
             McObjectManager.RaiseCurrentSession();
             CircArc3d ac1 = GetCurveByHandle(hObj5) as CircArc3d;
             LineEnt3d line3 = GetCurveByHandle(hObj6) as LineEnt3d;
-            ac1.IntersectWith(line3, ref num, ref intPoint1, ref intPoint2, tol);
+            ac1.IntersectWith(line3, ref intersectionCount, ref intPoint1, ref intPoint2, tol);
             // This block accepts any positive count of intersections. The other blocks require
             // exactly one.
-            if (num > 0)
+            if (intersectionCount > 0)
             {
                 // When two points are reported, only the first is checked for tangency.
                 paramEllip = ac1.ParamOf(intPoint1, tol);
@@ -749,8 +749,8 @@ namespace Action3D
             McObjectManager.RaiseCurrentSession();
             CircArc3d ac2 = GetCurveByHandle(hObj7) as CircArc3d;
             LineEnt3d line4 = GetCurveByHandle(hObj8) as LineEnt3d;
-            ac2.IntersectWith(line4, ref num, ref intPoint1, ref intPoint2, tol);
-            if (num == 1)
+            ac2.IntersectWith(line4, ref intersectionCount, ref intPoint1, ref intPoint2, tol);
+            if (intersectionCount == 1)
             {
                 paramEllip = ac2.ParamOf(intPoint1, tol);
                 ac2.EvalPoint(paramEllip, 1, out arrEllip);
