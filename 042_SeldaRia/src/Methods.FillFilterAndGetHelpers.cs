@@ -905,14 +905,14 @@ namespace SeldaRia
                     MbFaceShell faceShell1 = modelItemLeft.Solid.shell;
                     MbFaceShell faceShell2 = modelItemRight.Solid.shell;
 
-                    List<MbShellsDistanceData> result2 = new List<MbShellsDistanceData> { };
+                    List<MbShellsDistanceData> shellDistances = new List<MbShellsDistanceData> { };
                     // The zero is passed as the distance limit argument. Among all reported shell
                     // pairs, the smallest distance is kept.
-                    if (faceShell1.DistanceToShell(faceShell2, 0d, true, tolerance, result2))
+                    if (faceShell1.DistanceToShell(faceShell2, 0d, true, tolerance, shellDistances))
                     {
-                        for (int k = 0; k < result2.Count; k++)
+                        for (int k = 0; k < shellDistances.Count; k++)
                         {
-                            double dist = result2[k].GetMinDistanse();
+                            double dist = shellDistances[k].GetMinDistanse();
                             // A candidate replaces the current minimum only if it is smaller by
                             // more than the tolerance. Near-equal distances keep the first one
                             // found.
@@ -983,10 +983,10 @@ namespace SeldaRia
             // "A.B.C" gives "B.C". A name without a dot returns null. A null name throws here.
             if (attributeName.Length > 1)
             {
-                int num = attributeName.IndexOf('.');
-                if (num > -1)
+                int dotIndex = attributeName.IndexOf('.');
+                if (dotIndex > -1)
                 {
-                    result = attributeName.Substring(num + 1);
+                    result = attributeName.Substring(dotIndex + 1);
                 }
             }
             return result;

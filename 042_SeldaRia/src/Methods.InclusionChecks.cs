@@ -242,16 +242,16 @@ namespace SeldaRia
             progressReporter.SetRange(5, 100, leftItems.Count * rightItems.Count);
 
             Dictionary<string, Dictionary<bool, List<string>>> validPairsOutputDict = new Dictionary<string, Dictionary<bool, List<string>>>();
-            foreach (ModelItem item in leftItems)
+            foreach (ModelItem leftItem in leftItems)
             {
-                foreach (ModelItem item2 in rightItems)
+                foreach (ModelItem rightItem in rightItems)
                 {
                     ProgressBarDoStep(progressReporter, callback);
                     // Only pairs listed in validPairIds are evaluated. The key is left id followed
                     // by right id, in that order only.
-                    if (item.ObjectId != item2.ObjectId && validPairIds.Contains(item.ObjectId + item2.ObjectId))
+                    if (leftItem.ObjectId != rightItem.ObjectId && validPairIds.Contains(leftItem.ObjectId + rightItem.ObjectId))
                     {
-                        var inc = CheckIsItemFullyIncludeInItem(item, item2, tolerance);
+                        var inc = CheckIsItemFullyIncludeInItem(leftItem, rightItem, tolerance);
                         if (inc != null)
                         {
                             // When outputResult is set, results of the other polarity are dropped.
@@ -260,8 +260,8 @@ namespace SeldaRia
                             {
                                 continue;
                             }
-                            string leftItemObjId = item.ObjectId;
-                            string rightItemObjId = item2.ObjectId;
+                            string leftItemObjId = leftItem.ObjectId;
+                            string rightItemObjId = rightItem.ObjectId;
                             var result = inc.Value;
                             // Right ids are grouped per left item and per result, so each left
                             // item yields at most one true entry and one false entry.
@@ -285,12 +285,12 @@ namespace SeldaRia
             }
 
             JsReportCheck check = new JsReportCheck(sysName, name, type);
-            foreach (var item in validPairsOutputDict)
+            foreach (var leftItem in validPairsOutputDict)
             {
-                foreach (var output in item.Value.Keys)
+                foreach (var output in leftItem.Value.Keys)
                 {
                     // isInvert flips which result is shown as positive.
-                    check.Entries.Add(new JsReportCheckEntry(output.ToString(), new List<string>() { item.Key }, item.Value[output]) {IsOutputPositive = isInvert ? !output : output  });
+                    check.Entries.Add(new JsReportCheckEntry(output.ToString(), new List<string>() { leftItem.Key }, leftItem.Value[output]) {IsOutputPositive = isInvert ? !output : output  });
                 }
             }
 
