@@ -1514,29 +1514,29 @@ namespace SeldaRia
                 return;
             }
 
-            string str = null;
+            string json = null;
 
             if (ignoreProps != null && ignoreProps.Any())
             {
                 // The listed properties are left out so that the nested collections are written as
                 // separate block items. This keeps any single item below the block limit.
-                str = JsonConvert.SerializeObject(obj, new JsonSerializerSettings
+                json = JsonConvert.SerializeObject(obj, new JsonSerializerSettings
                 {
                     ContractResolver = new JsonIgnorePropertiesContractResolver(ignoreProps)
                 });
             }
             else
             {
-                str = JsonConvert.SerializeObject(obj);
+                json = JsonConvert.SerializeObject(obj);
             }
 
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(json))
             {
                 return;
             }
 
             var list = new List<string>();
-            list.Add(str);
+            list.Add(json);
             // Serializing a one-element list yields ["<escaped json>"]. Removing the first and
             // last characters leaves just the quoted, escaped string literal.
             var sb = new StringBuilder(JsonConvert.SerializeObject(list));
