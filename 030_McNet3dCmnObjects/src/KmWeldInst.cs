@@ -1501,7 +1501,7 @@ namespace McNet3dCmnObjects
          // Decodes the id built in GetContourGrip. For example, id 32 gives weld index 2 (the
          // third entry in dictionary order) and end 2 (the arc end point). The lookup relies on
          // mWelds enumerating in the same order as when the grips were made.
-         int num = grip.Id / 10 - 1;
+         int weldIndex = grip.Id / 10 - 1;
          int endInd = grip.Id % 10;
 
          PairId fId = null;
@@ -1510,7 +1510,7 @@ namespace McNet3dCmnObjects
          int id = 0;
          foreach (var item in obj.m_weldData.mWelds)
          {
-            if (id == num)
+            if (id == weldIndex)
             {
                fId = item.Key;
                changedWeld = item.Value;
@@ -1668,7 +1668,7 @@ namespace McNet3dCmnObjects
          if (obj.TryModify())
          {
             // Same decoding as the contour grips. Id 21 means weld index 1, start end.
-            int num = grip.Id / 10 - 1;
+            int weldIndex = grip.Id / 10 - 1;
             int endInd = grip.Id % 10;
 
             PairId fId = null;
@@ -1677,7 +1677,7 @@ namespace McNet3dCmnObjects
             int idx = 0;
             foreach (var value in obj.m_weldData.mWelds)
             {
-               if (idx == num)
+               if (idx == weldIndex)
                {
                   fId = value.Key;
                   changedWeld = value.Value;
@@ -3445,11 +3445,11 @@ namespace McNet3dCmnObjects
 
       private void DeleteWeldSegments()
       {
-         foreach (var val2 in m_SelectedWelds)
+         foreach (var selectedWeld in m_SelectedWelds)
          {
             foreach (var val in m_weldData.mWelds)
             {
-               if (val.Value.Equal(val2))
+               if (val.Value.Equal(selectedWeld))
                {
                   m_weldData.mWelds.Remove(val.Key);
                   break;
@@ -3467,11 +3467,11 @@ namespace McNet3dCmnObjects
          WeldData temp = new WeldData();
 
          // Selected segments move into a new object that copies all other properties.
-         foreach (var val2 in m_SelectedWelds)
+         foreach (var selectedWeld in m_SelectedWelds)
          {
             foreach (var val in m_weldData.mWelds)
             {
-               if (val.Value.Equal(val2))
+               if (val.Value.Equal(selectedWeld))
                {
                   m_weldData.mWelds.Remove(val.Key);
                   temp.mWelds.Add(val.Key, val.Value);
@@ -4444,7 +4444,7 @@ namespace McNet3dCmnObjects
             if (weldPropT != null)
                retProps.Add(weldPropT);
 
-            var val = prop.GetValue();
+            var propValue = prop.GetValue();
 
             //если проперти измененно, то сохраняем его состояние
             try
@@ -4452,9 +4452,9 @@ namespace McNet3dCmnObjects
                var isFind = false;
                if (m_CondWeldProps != null)
                {
-                  foreach (var val2 in m_CondWeldProps)
+                  foreach (var storedProp in m_CondWeldProps)
                   {
-                     if (val2.PropName == prop.Name)
+                     if (storedProp.PropName == prop.Name)
                      {
                         isFind = true;
                         break;
@@ -4468,7 +4468,7 @@ namespace McNet3dCmnObjects
 
                   CondWeldProperty temp = new CondWeldProperty();
                   temp.PropName = prop.Name;
-                  temp.SetValue(val);
+                  temp.SetValue(propValue);
                   m_CondWeldProps.Add(temp);
                }
             }
