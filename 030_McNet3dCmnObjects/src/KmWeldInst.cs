@@ -873,8 +873,8 @@ namespace McNet3dCmnObjects
             rightWeldsKeys.Add(tempData.mWelds.First().Key);
          }
 
-         foreach (var val in singleWeldsKeys)
-            copyData.mWelds.Remove(val);
+         foreach (var pairId in singleWeldsKeys)
+            copyData.mWelds.Remove(pairId);
 
          // rightWeldsKeys grows while it is walked. Each step appends the weld that starts where
          // the current one ends, reversing a weld that is joined end to end.
@@ -882,22 +882,22 @@ namespace McNet3dCmnObjects
          {
             copyData.mWelds.Remove(rightWeldsKeys[ic]);
 
-            foreach (var val in copyData.mWelds)
+            foreach (var weldEntry in copyData.mWelds)
             {
-               if (val.Value.WeldGeom.StartPoint.IsEqualTo(tempData.mWelds[rightWeldsKeys[ic]].WeldGeom.EndPoint, WeldUtil.Tol))
+               if (weldEntry.Value.WeldGeom.StartPoint.IsEqualTo(tempData.mWelds[rightWeldsKeys[ic]].WeldGeom.EndPoint, WeldUtil.Tol))
                {
-                  rightWeldsKeys.Add(val.Key);
+                  rightWeldsKeys.Add(weldEntry.Key);
                   break;
                }
-               else if (tempData.mWelds[rightWeldsKeys[ic]].WeldGeom.EndPoint.IsEqualTo(val.Value.WeldGeom.EndPoint, WeldUtil.Tol))
+               else if (tempData.mWelds[rightWeldsKeys[ic]].WeldGeom.EndPoint.IsEqualTo(weldEntry.Value.WeldGeom.EndPoint, WeldUtil.Tol))
                {
-                  Pelvira.Geometry.CircArc3d tempCont = new CircArc3d(MoveContour(tempData.mWelds[val.Key]));
-                  copyData.mWelds[val.Key].WeldGeom.ReverseParam();
-                  tempData.mWelds[val.Key].WeldGeom.ReverseParam();
-                  tempData.mWelds[val.Key].Contour = new CircArc3d(tempCont);
-                  copyData.mWelds[val.Key].Contour = new CircArc3d(tempCont);
+                  Pelvira.Geometry.CircArc3d tempCont = new CircArc3d(MoveContour(tempData.mWelds[weldEntry.Key]));
+                  copyData.mWelds[weldEntry.Key].WeldGeom.ReverseParam();
+                  tempData.mWelds[weldEntry.Key].WeldGeom.ReverseParam();
+                  tempData.mWelds[weldEntry.Key].Contour = new CircArc3d(tempCont);
+                  copyData.mWelds[weldEntry.Key].Contour = new CircArc3d(tempCont);
 
-                  rightWeldsKeys.Add(val.Key);
+                  rightWeldsKeys.Add(weldEntry.Key);
                   break;
                }
             }
@@ -2110,15 +2110,15 @@ namespace McNet3dCmnObjects
             if (m_Is3d)
             {
                TryModify();
-               foreach (var val in m_weldData.mWelds)
+               foreach (var weldEntry in m_weldData.mWelds)
                {
-                  if (val.Key.id1.ParentId == ent.ID || val.Key.id2.ParentId == ent.ID)
+                  if (weldEntry.Key.id1.ParentId == ent.ID || weldEntry.Key.id2.ParentId == ent.ID)
                   {
-                     var surfEnt1 = val.Value.SurfEnt1;
-                     var surfEnt2 = val.Value.SurfEnt2;
+                     var surfEnt1 = weldEntry.Value.SurfEnt1;
+                     var surfEnt2 = weldEntry.Value.SurfEnt2;
 
-                     var spar1 = Mc3D.Service.GetFEVGeometry(val.Key.id1);
-                     var spar2 = Mc3D.Service.GetFEVGeometry(val.Key.id2);
+                     var spar1 = Mc3D.Service.GetFEVGeometry(weldEntry.Key.id1);
+                     var spar2 = Mc3D.Service.GetFEVGeometry(weldEntry.Key.id2);
 
                      //если хоть одна из плоскостей изменилась
                      if (!surfEnt1.Equals(spar1) || !surfEnt2.Equals(spar2))
@@ -2127,7 +2127,7 @@ namespace McNet3dCmnObjects
                         if (m_pairIds == null)
                            m_pairIds = new HashSet<PairId>();
 
-                        m_pairIds.Add(val.Key);
+                        m_pairIds.Add(weldEntry.Key);
                      }
                   }
                }
@@ -2309,16 +2309,16 @@ namespace McNet3dCmnObjects
          if (SortAndReverseWelds(m_weldData, out rightWeldsKeys, out singleWeldsKeys))
          {
             WeldData tempData = new WeldData(1);
-            foreach (var val in rightWeldsKeys)
-               tempData.mWelds.Add(val, m_weldData.mWelds[val]);
+            foreach (var pairId in rightWeldsKeys)
+               tempData.mWelds.Add(pairId, m_weldData.mWelds[pairId]);
 
-            foreach (var val in singleWeldsKeys)
-               tempData.mWelds.Add(val, m_weldData.mWelds[val]);
+            foreach (var pairId in singleWeldsKeys)
+               tempData.mWelds.Add(pairId, m_weldData.mWelds[pairId]);
 
-            foreach (var val in tempData.mWelds)
+            foreach (var weldEntry in tempData.mWelds)
             {
-               if (!val.Key.Equals(val.Value.ParentsId))
-                  val.Value.ParentsId = new PairId(val.Key);
+               if (!weldEntry.Key.Equals(weldEntry.Value.ParentsId))
+                  weldEntry.Value.ParentsId = new PairId(weldEntry.Key);
             }
 
             if (tempData.mWelds.Count != 0)
@@ -2336,14 +2336,14 @@ namespace McNet3dCmnObjects
          List<Curve3d> weldsConts = new List<Curve3d>();
          SolidBody returnSolidBody = new SolidBody();
 
-         foreach (var val in m_weldData.mWelds.Values)
+         foreach (var weld in m_weldData.mWelds.Values)
          {
-            if (val.WeldGeom != null)
-               weldsCurves.Add(val.WeldGeom);
+            if (weld.WeldGeom != null)
+               weldsCurves.Add(weld.WeldGeom);
          }
 
-         foreach (var val in m_weldData.mWelds)
-            weldsConts.Add(val.Value.Contour);
+         foreach (var weldEntry in m_weldData.mWelds)
+            weldsConts.Add(weldEntry.Value.Contour);
 
          for (int ic = 0; ic < weldsCurves.Count; ic++)
          {
@@ -2401,16 +2401,16 @@ namespace McNet3dCmnObjects
       private SolidBody BuildInterruptedWelds()
       {
          List<Curve3d> weldsCurves = new List<Curve3d>();
-         foreach (var val in m_weldData.mWelds.Values)
+         foreach (var weld in m_weldData.mWelds.Values)
          {
-            if (val.WeldGeom != null)
-               weldsCurves.Add(val.WeldGeom);
+            if (weld.WeldGeom != null)
+               weldsCurves.Add(weld.WeldGeom);
          }
 
          List<Curve3d> weldsConts = new List<Curve3d>();
 
-         foreach (var val in m_weldData.mWelds)
-            weldsConts.Add(val.Value.Contour);
+         foreach (var weldEntry in m_weldData.mWelds)
+            weldsConts.Add(weldEntry.Value.Contour);
 
          // Unset or non-positive values are replaced with the 1/20 default before splitting.
          if (m_InterWeldLength <= 0 || m_WeldPitch <= 0)
@@ -3270,12 +3270,12 @@ namespace McNet3dCmnObjects
 
          // Picks the weld nearest the pick ray along the view direction.
          var tempDist = double.MaxValue;
-         foreach (var val in m_weldData.mWelds.Values)
+         foreach (var weld in m_weldData.mWelds.Values)
          {
-            var tempVal = val.WeldGeom.DistanceTo(line, WeldUtil.Tol);
+            var tempVal = weld.WeldGeom.DistanceTo(line, WeldUtil.Tol);
             if (Util.FLT(tempVal, tempDist, WeldUtil.dTol))
             {
-               m_ChooseWeld = new Weld(val);
+               m_ChooseWeld = new Weld(weld);
                tempDist = tempVal;
             }
          }
@@ -3287,9 +3287,9 @@ namespace McNet3dCmnObjects
 
          var noClickWelds = true;
 
-         foreach (var val in m_SelectedWelds)
+         foreach (var selectedWeld in m_SelectedWelds)
          {
-            if (m_ChooseWeld.Equal(val))
+            if (m_ChooseWeld.Equal(selectedWeld))
             {
                if (m_Is3d)
                   DrawTGWelds(new List<Weld> { m_ChooseWeld }, Color.IndianRed);
@@ -3319,12 +3319,12 @@ namespace McNet3dCmnObjects
          var line = new Line3d(args.Point, lookDir);
 
          var tempDist = double.MaxValue;
-         foreach (var val in m_weldData.mWelds.Values)
+         foreach (var weld in m_weldData.mWelds.Values)
          {
-            var tempVal = val.WeldGeom.DistanceTo(line, WeldUtil.Tol);
+            var tempVal = weld.WeldGeom.DistanceTo(line, WeldUtil.Tol);
             if (Util.FLT(tempVal, tempDist, WeldUtil.dTol))
             {
-               m_ChooseWeld = new Weld(val);
+               m_ChooseWeld = new Weld(weld);
                tempDist = tempVal;
             }
          }
@@ -3333,9 +3333,9 @@ namespace McNet3dCmnObjects
             return;
 
          var noClickWelds = true;
-         foreach (var val in m_SelectedWelds)
+         foreach (var selectedWeld in m_SelectedWelds)
          {
-            if (m_ChooseWeld.Equal(val))
+            if (m_ChooseWeld.Equal(selectedWeld))
             {
                if (m_Is3d)
                   DrawTGWelds(new List<Weld> { m_ChooseWeld }, Color.IndianRed);
@@ -3363,21 +3363,21 @@ namespace McNet3dCmnObjects
          var line = new Line3d(args.Point, lookDir);
 
          var tempDist = double.MaxValue;
-         foreach (var val in data.mWelds.Values)
+         foreach (var weld in data.mWelds.Values)
          {
-            var tempVal = val.WeldGeom.DistanceTo(line, WeldUtil.Tol);
+            var tempVal = weld.WeldGeom.DistanceTo(line, WeldUtil.Tol);
             if (Util.FLT(tempVal, tempDist, WeldUtil.dTol))
             {
-               m_ChooseWeld = new Weld(val);
+               m_ChooseWeld = new Weld(weld);
                tempDist = tempVal;
             }
          }
 
          var noClickWelds = true;
 
-         foreach (var val in m_SelectedWelds)
+         foreach (var selectedWeld in m_SelectedWelds)
          {
-            if (m_ChooseWeld.Equal(val))
+            if (m_ChooseWeld.Equal(selectedWeld))
             {
                DrawTGWelds(new List<Weld> { m_ChooseWeld }, Color.LightGreen);
                noClickWelds = false;
@@ -3428,12 +3428,12 @@ namespace McNet3dCmnObjects
       private void AddSelectionWeld()
       {
          var noAddKey = false;
-         foreach (var val in m_SelectedWelds)
+         foreach (var selectedWeld in m_SelectedWelds)
          {
             // A second pick on the same weld removes it from the selection.
-            if (val.Equal(m_ChooseWeld))
+            if (selectedWeld.Equal(m_ChooseWeld))
             {
-               m_SelectedWelds.Remove(val);
+               m_SelectedWelds.Remove(selectedWeld);
                noAddKey = true;
                break;
             }
@@ -3447,11 +3447,11 @@ namespace McNet3dCmnObjects
       {
          foreach (var selectedWeld in m_SelectedWelds)
          {
-            foreach (var val in m_weldData.mWelds)
+            foreach (var weldEntry in m_weldData.mWelds)
             {
-               if (val.Value.Equal(selectedWeld))
+               if (weldEntry.Value.Equal(selectedWeld))
                {
-                  m_weldData.mWelds.Remove(val.Key);
+                  m_weldData.mWelds.Remove(weldEntry.Key);
                   break;
                }
             }
@@ -3469,12 +3469,12 @@ namespace McNet3dCmnObjects
          // Selected segments move into a new object that copies all other properties.
          foreach (var selectedWeld in m_SelectedWelds)
          {
-            foreach (var val in m_weldData.mWelds)
+            foreach (var weldEntry in m_weldData.mWelds)
             {
-               if (val.Value.Equal(selectedWeld))
+               if (weldEntry.Value.Equal(selectedWeld))
                {
-                  m_weldData.mWelds.Remove(val.Key);
-                  temp.mWelds.Add(val.Key, val.Value);
+                  m_weldData.mWelds.Remove(weldEntry.Key);
+                  temp.mWelds.Add(weldEntry.Key, weldEntry.Value);
                   break;
                }
             }
@@ -3651,13 +3651,13 @@ namespace McNet3dCmnObjects
 
          // Keeps the welds whose pairs were not changed. Only the changed pairs are recomputed by
          // the selection service.
-         foreach (var val in m_weldData.mWelds)
+         foreach (var weldEntry in m_weldData.mWelds)
          {
             var result = true;
 
             foreach (var id in m_pairIds)
             {
-               if (val.Key.Equal(id.id1, id.id2))
+               if (weldEntry.Key.Equal(id.id1, id.id2))
                {
                   result = false;
                   break;
@@ -3665,7 +3665,7 @@ namespace McNet3dCmnObjects
             }
 
             if (result)
-               weldsList.mWelds.Add(val.Key, val.Value);
+               weldsList.mWelds.Add(weldEntry.Key, weldEntry.Value);
          }
 
          WeldData newWeld = new WeldData(m_weldData.mWelds, 1);
@@ -3678,12 +3678,12 @@ namespace McNet3dCmnObjects
 
          if (newWeld.mWelds.Count > 0)
          {
-            foreach (var val in newWeld.mWelds)
+            foreach (var weldEntry in newWeld.mWelds)
             {
                // Rebuilt welds are added unless an equal weld is already kept. If nothing is left,
                // the old data stays.
-               if (!weldsList.mWelds.ContainsValue(val.Value))
-                  weldsList.mWelds.Add(val.Key, val.Value);
+               if (!weldsList.mWelds.ContainsValue(weldEntry.Value))
+                  weldsList.mWelds.Add(weldEntry.Key, weldEntry.Value);
             }
          }
 
@@ -3923,8 +3923,8 @@ namespace McNet3dCmnObjects
       {
          var tempSumm = 0d;
 
-         foreach (var val in m_weldData.mWelds.Values)
-            tempSumm += val.WeldGeom.LengthOfCurve;
+         foreach (var weld in m_weldData.mWelds.Values)
+            tempSumm += weld.WeldGeom.LengthOfCurve;
 
          // For an interrupted weld, the reported length is the welded fraction of the path. For
          // example, a path of 400 with pitch 40 and piece 20 gives 400 / 40 * 20 = 200. A pitch of
@@ -4216,10 +4216,10 @@ namespace McNet3dCmnObjects
 
             case "WeldLeg":
                List<string> legs = new List<string>();
-               foreach (var val in WeldDbHandler.GetWeldTable().
+               foreach (var legValue in WeldDbHandler.GetWeldTable().
                         GetWeldLegsBySymbol(m_currentSymbol))
                {
-                  string leg = val.ToString();
+                  string leg = legValue.ToString();
                   legs.Add(leg);
                }
                string legString = m_WeldLeg.ToString();
