@@ -908,7 +908,7 @@ namespace McNet3dCmnObjects
 				{
 					double step = intrvl.Length / prCount;
 					secs.Clear();
-					NurbCurve3d result1;
+					NurbCurve3d seam;
 					for (int i = 0; i <= prCount; i++)
 					{
 						Point3d pnt1 = curv1.EvalPoint(intrvl.Lower + step * i);
@@ -917,8 +917,8 @@ namespace McNet3dCmnObjects
 						secs.Add(pnt3);
 					}
 
-					result1 = new NurbCurve3d(secs);
-					result.Add(result1);
+					seam = new NurbCurve3d(secs);
+					result.Add(seam);
 				}
 			}
 			return (result.Count > 0);
@@ -1235,7 +1235,7 @@ namespace McNet3dCmnObjects
 					}
 					double step = intrvl.Length / mul;
 					List<Point3d> secs = new List<Point3d>();
-					NurbCurve3d result1; EntityGeometry surf1; Vector3d startToClosestSurf1;
+					NurbCurve3d seam; EntityGeometry surf1; Vector3d startToClosestSurf1;
 					Vector3d endToClosestSurf1; Vector3d startToEnd1; double termCoff; double dotProduct;
 					for (int i = 0; i <= mul; i++)
 					{
@@ -1247,12 +1247,12 @@ namespace McNet3dCmnObjects
 						secs.Add(pnt3);
 					}
 
-					result1 = new NurbCurve3d(secs);
+					seam = new NurbCurve3d(secs);
 					surf1 = surf.surfaseEnt;
 
-					startToClosestSurf1 = result1.StartPoint - surf1.GetClosestPointTo(result1.StartPoint, false);                        //using for removal selves welds
-					endToClosestSurf1 = result1.EndPoint - surf1.GetClosestPointTo(result1.EndPoint, false);
-					startToEnd1 = result1.StartPoint - result1.EndPoint;
+					startToClosestSurf1 = seam.StartPoint - surf1.GetClosestPointTo(seam.StartPoint, false);                        //using for removal selves welds
+					endToClosestSurf1 = seam.EndPoint - surf1.GetClosestPointTo(seam.EndPoint, false);
+					startToEnd1 = seam.StartPoint - seam.EndPoint;
 
 					termCoff = endToClosestSurf1.GetNormal().DotProduct(startToEnd1.GetNormal());
 					dotProduct = startToClosestSurf1.GetNormal().DotProduct(startToEnd1.GetNormal());
@@ -1262,7 +1262,7 @@ namespace McNet3dCmnObjects
 					// itself.
 					if (Math.Abs(termCoff) < 0.9 || Math.Abs(dotProduct) < 0.9)     //self welds can be only perpendicular or same direction as the curve
 					{
-						result.Add(result1.Clone() as NurbCurve3d);
+						result.Add(seam.Clone() as NurbCurve3d);
 					}
 				}
 			}
@@ -1286,11 +1286,11 @@ namespace McNet3dCmnObjects
 			EntityGeometry tt = null;
 			if (curvCount <= 0) // if surfaces are on one plane -->  curves can be overlapped
 			{
-				foreach (var item1 in surf1.curveEnts)
+				foreach (var curve1 in surf1.curveEnts)
 				{
-					foreach (var item2 in surf2.curveEnts)
+					foreach (var curve2 in surf2.curveEnts)
 					{
-						var ov = item1.CurvesOverlappingStatus(item2, mTol, ref tt);
+						var ov = curve1.CurvesOverlappingStatus(curve2, mTol, ref tt);
 						if (ov == EntityGeometry.GeomOverlappingStatus.Overlapped)
 						{
 							Curve3d overlap = tt.AsCurve();
