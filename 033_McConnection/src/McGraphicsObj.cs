@@ -95,11 +95,11 @@ namespace McConnection
                     m_listGraphics = new List<EntityGeometry>();
                 else
                     m_listGraphics.Clear();
-                int num = 0;
-                if (!info.GetValue("GCount", out num))
+                int graphicsCount = 0;
+                if (!info.GetValue("GCount", out graphicsCount))
                     return hresult.e_Fail;
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < graphicsCount; i++)
                 {
                     EntityGeometry eg=new EntityGeometry ();
                     // If an item is missing, the method fails but keeps the items already read.

@@ -824,13 +824,13 @@ namespace McConnection
                         //update attachangle property
                         var objTraceAlign = objTrace.ParamStart.ID.GetObject() as McTraceObj2;
                         var placer = new McTraceCustomPlacer(objTrace);
-                        double value1 = -1.0, value2 = -1.0;
+                        double attachDistance = -1.0, attachAngle = -1.0;
                         // Works out the distance along the host trace and the angle to store for
                         // the new binding. Both start at -1, which stays the "not fixed" marker if
                         // nothing is computed.
-                        placer.CalcSpecialAttachParametersToTrace(objTraceAlign, objTrace.ParamStart, true, ref value1, ref value2);
-                        objTrace.AttachDistanceStart = value1;
-                        objTrace.AttachAngleStart = value2;
+                        placer.CalcSpecialAttachParametersToTrace(objTraceAlign, objTrace.ParamStart, true, ref attachDistance, ref attachAngle);
+                        objTrace.AttachDistanceStart = attachDistance;
+                        objTrace.AttachAngleStart = attachAngle;
                         placer.Dispose();
                     }
                 }
@@ -845,10 +845,10 @@ namespace McConnection
                         //update attachangle property
                         var objTraceAlign = objTrace.ParamEnd.ID.GetObject() as McTraceObj2;
                         var placer = new McTraceCustomPlacer(objTrace);
-                        double value1 = -1.0, value2 = -1.0;
-                        placer.CalcSpecialAttachParametersToTrace(objTraceAlign, objTrace.ParamEnd, true, ref value1, ref value2);
-                        objTrace.AttachDistanceEnd = value1;
-                        objTrace.AttachAngleEnd = value2;
+                        double attachDistance = -1.0, attachAngle = -1.0;
+                        placer.CalcSpecialAttachParametersToTrace(objTraceAlign, objTrace.ParamEnd, true, ref attachDistance, ref attachAngle);
+                        objTrace.AttachDistanceEnd = attachDistance;
+                        objTrace.AttachAngleEnd = attachAngle;
                         placer.Dispose();
                     }
                 }
