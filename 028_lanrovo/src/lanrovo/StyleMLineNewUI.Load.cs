@@ -146,7 +146,7 @@ namespace lanrovo
             stringNameColorFill = Conversions.ToString(cbColorFill.Items[0]);
             StyleMLineCom.MLFillOn = false;
 
-            Font font2 = new Font("Arial", 8f, FontStyle.Regular);
+            Font gridFont = new Font("Arial", 8f, FontStyle.Regular);
             DataGridViewTextBoxColumn dataGridViewColumnRemoval = new DataGridViewTextBoxColumn();
             dataGridViewColumnRemoval.HeaderText = My.StyleMLine.Resources.StyleMLine_Resources.StyleMLineNewUI_Removal;
             dataGridViewColumnRemoval.Name = "Removal";
@@ -173,7 +173,7 @@ namespace lanrovo
             dataGridViewColumnPointerLinetype.Visible = false;
             DataGridView1.Columns.Add(dataGridViewColumnPointerLinetype);
 
-            DataGridView1.DefaultCellStyle.Font = font2;
+            DataGridView1.DefaultCellStyle.Font = gridFont;
             DataGridView1.GridColor = Color.White;
             DataGridView1.RowHeadersVisible = false;
             DataGridView1.AllowUserToAddRows = false;
@@ -199,8 +199,8 @@ namespace lanrovo
 					foreach (DictionaryEntry item in dBDictionary2)
 					{
 						DictionaryEntry dictionaryEntry = item;
-						MlineStyle mlineStyle2 = (MlineStyle)transaction2.GetObject((ObjectId)dictionaryEntry.Value, OpenMode.ForRead);
-						if (Operators.CompareString(Strings.UCase(mlineStyle2.Name), Strings.UCase(StyleMLineCom.BazaStyleMLine), TextCompare: false) == 0)
+						MlineStyle dictionaryStyle = (MlineStyle)transaction2.GetObject((ObjectId)dictionaryEntry.Value, OpenMode.ForRead);
+						if (Operators.CompareString(Strings.UCase(dictionaryStyle.Name), Strings.UCase(StyleMLineCom.BazaStyleMLine), TextCompare: false) == 0)
 						{
 							baseStyleFound = true;
 							break;
@@ -213,46 +213,46 @@ namespace lanrovo
 					}
 					else
 					{
-						object styleEntry2 = dBDictionary2[StyleMLineCom.BazaStyleMLine];
-						ObjectId styleId2 = styleEntry2 == null ? default : (ObjectId)styleEntry2;
-						MlineStyle mlineStyle3 = (MlineStyle)styleId2.GetObject(OpenMode.ForRead);
-						if (Operators.CompareString(Strings.UCase(mlineStyle3.Name), Strings.UCase(StyleMLineCom.BazaStyleMLine), TextCompare: false) == 0)
+						object baseStyleEntry = dBDictionary2[StyleMLineCom.BazaStyleMLine];
+						ObjectId baseStyleId = baseStyleEntry == null ? default : (ObjectId)baseStyleEntry;
+						MlineStyle baseStyle = (MlineStyle)baseStyleId.GetObject(OpenMode.ForRead);
+						if (Operators.CompareString(Strings.UCase(baseStyle.Name), Strings.UCase(StyleMLineCom.BazaStyleMLine), TextCompare: false) == 0)
 						{
-							StyleMLineCom.MLDescr = mlineStyle3.Description;
-							StyleMLineCom.MLBeginPiece = mlineStyle3.StartSquareCap;
-							StyleMLineCom.MLEndingPiece = mlineStyle3.EndSquareCap;
-							StyleMLineCom.MLBeginOutwardArc = mlineStyle3.StartRoundCap;
-							StyleMLineCom.MLEndingOutwardArc = mlineStyle3.EndRoundCap;
-							StyleMLineCom.MLBeginInnerAtcs = mlineStyle3.StartInnerArcs;
-							StyleMLineCom.MLEndingInnerAtcs = mlineStyle3.EndInnerArcs;
-							StyleMLineCom.MLBeginAngle = (float)(mlineStyle3.StartAngle / 0.0174532925199433);
-							StyleMLineCom.MLEndingAngle = (float)(mlineStyle3.EndAngle / 0.0174532925199433);
-							StyleMLineCom.MLColorFill = mlineStyle3.FillColor.ColorValue;
-							StyleMLineCom.MLColorFillACI = mlineStyle3.FillColor;
-							StyleMLineCom.MLFillOn = mlineStyle3.Filled;
+							StyleMLineCom.MLDescr = baseStyle.Description;
+							StyleMLineCom.MLBeginPiece = baseStyle.StartSquareCap;
+							StyleMLineCom.MLEndingPiece = baseStyle.EndSquareCap;
+							StyleMLineCom.MLBeginOutwardArc = baseStyle.StartRoundCap;
+							StyleMLineCom.MLEndingOutwardArc = baseStyle.EndRoundCap;
+							StyleMLineCom.MLBeginInnerAtcs = baseStyle.StartInnerArcs;
+							StyleMLineCom.MLEndingInnerAtcs = baseStyle.EndInnerArcs;
+							StyleMLineCom.MLBeginAngle = (float)(baseStyle.StartAngle / 0.0174532925199433);
+							StyleMLineCom.MLEndingAngle = (float)(baseStyle.EndAngle / 0.0174532925199433);
+							StyleMLineCom.MLColorFill = baseStyle.FillColor.ColorValue;
+							StyleMLineCom.MLColorFillACI = baseStyle.FillColor;
+							StyleMLineCom.MLFillOn = baseStyle.Filled;
 							if (StyleMLineCom.MLFillOn)
 							{
-								stringNameColorFill = clStyleMLine.TranslationValuesVariables(mlineStyle3.FillColor.ColorNameForDisplay);
+								stringNameColorFill = clStyleMLine.TranslationValuesVariables(baseStyle.FillColor.ColorNameForDisplay);
 							}
 							else
 							{
 								stringNameColorFill = Conversions.ToString(StyleMLineCom.arrlstNameColorFill[0]);
 							}
-							StyleMLineCom.MLDisplayButt = mlineStyle3.ShowMiters;
-							int lastStyleElementIndex = mlineStyle3.Elements.Count - 1;
+							StyleMLineCom.MLDisplayButt = baseStyle.ShowMiters;
+							int lastStyleElementIndex = baseStyle.Elements.Count - 1;
 							for (i = 0; i <= lastStyleElementIndex; i++)
 							{
-								LinetypeTableRecord linetypeTableRecord = transaction2.GetObject(mlineStyle3.Elements[i].LinetypeId, OpenMode.ForRead) as LinetypeTableRecord;
-								DataGridViewTextBoxCell dataGridViewCellColor2 = new DataGridViewTextBoxCell();
+								LinetypeTableRecord linetypeTableRecord = transaction2.GetObject(baseStyle.Elements[i].LinetypeId, OpenMode.ForRead) as LinetypeTableRecord;
+								DataGridViewTextBoxCell dataGridViewCellOffset = new DataGridViewTextBoxCell();
 								DataGridViewTextBoxCell dataGridViewCellACIColor = new DataGridViewTextBoxCell();
 								DataGridViewTextBoxCell dataGridViewCellTypeLine = new DataGridViewTextBoxCell();
 								DataGridViewTextBoxCell dataGridViewCellLinetypeId = new DataGridViewTextBoxCell();
 								DataGridViewRow dataGridViewRow = new DataGridViewRow();
-								dataGridViewCellColor2.Value = Math.Round((double)mlineStyle3.Elements[i].Offset, 3);
-								dataGridViewCellACIColor.Value = clStyleMLine.TranslationValuesVariables(mlineStyle3.Elements[i].Color.ColorNameForDisplay);
+								dataGridViewCellOffset.Value = Math.Round((double)baseStyle.Elements[i].Offset, 3);
+								dataGridViewCellACIColor.Value = clStyleMLine.TranslationValuesVariables(baseStyle.Elements[i].Color.ColorNameForDisplay);
 								dataGridViewCellTypeLine.Value = clStyleMLine.TranslationValuesVariables(linetypeTableRecord.Name);
-								dataGridViewCellLinetypeId.Value = mlineStyle3.Elements[i].LinetypeId;
-								dataGridViewRow.Cells.AddRange(dataGridViewCellColor2, dataGridViewCellACIColor, dataGridViewCellTypeLine, dataGridViewCellLinetypeId);
+								dataGridViewCellLinetypeId.Value = baseStyle.Elements[i].LinetypeId;
+								dataGridViewRow.Cells.AddRange(dataGridViewCellOffset, dataGridViewCellACIColor, dataGridViewCellTypeLine, dataGridViewCellLinetypeId);
 								DataGridView1.Rows.Add(dataGridViewRow);
 							}
 							addDefaultElements = false;
@@ -260,7 +260,7 @@ namespace lanrovo
 						else
 						{
 							addDefaultElements = true;
-							MessageBox.Show(My.StyleMLine.Resources.StyleMLine_Resources.The_name_of_the_processed_multiline_style_does_not_match_the_SAMPLE_1 + mlineStyle3.Name + "\r" + My.StyleMLine.Resources.StyleMLine_Resources.The_name_of_the_processed_multiline_style_does_not_match_the_SAMPLE_2 + StyleMLineCom.BazaStyleMLine, My.StyleMLine.Resources.StyleMLine_Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Information);
+							MessageBox.Show(My.StyleMLine.Resources.StyleMLine_Resources.The_name_of_the_processed_multiline_style_does_not_match_the_SAMPLE_1 + baseStyle.Name + "\r" + My.StyleMLine.Resources.StyleMLine_Resources.The_name_of_the_processed_multiline_style_does_not_match_the_SAMPLE_2 + StyleMLineCom.BazaStyleMLine, My.StyleMLine.Resources.StyleMLine_Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Information);
 						}
 					}
 					tbDescr.Text = StyleMLineCom.MLDescr;
@@ -390,29 +390,29 @@ namespace lanrovo
 							}
 						}
 						transaction2.GetObject(objectId, OpenMode.ForRead);
-						DataGridViewTextBoxCell dataGridViewCellOffset8 = new DataGridViewTextBoxCell();
-						DataGridViewTextBoxCell dataGridViewCellColorIndex = new DataGridViewTextBoxCell();
-						DataGridViewTextBoxCell dataGridViewCellElementType10 = new DataGridViewTextBoxCell();
-						DataGridViewTextBoxCell dataGridViewCell29 = new DataGridViewTextBoxCell();
-						DataGridViewRow dataGridViewRow2 = new DataGridViewRow();
-						dataGridViewCellOffset8.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
-						dataGridViewCellColorIndex.Value = clStyleMLine.TranslationValuesVariables(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256).ColorNameForDisplay);
-						dataGridViewCellElementType10.Value = My.StyleMLine.Resources.StyleMLine_Resources.The_Layer;
-						dataGridViewCell29.Value = objectId;
-						dataGridViewRow2.Cells.AddRange(dataGridViewCellOffset8, dataGridViewCellColorIndex, dataGridViewCellElementType10, dataGridViewCell29);
-						DataGridView1.Rows.Add(dataGridViewRow2);
+						DataGridViewTextBoxCell firstOffsetCell = new DataGridViewTextBoxCell();
+						DataGridViewTextBoxCell firstColorCell = new DataGridViewTextBoxCell();
+						DataGridViewTextBoxCell firstLinetypeCell = new DataGridViewTextBoxCell();
+						DataGridViewTextBoxCell firstLinetypeIdCell = new DataGridViewTextBoxCell();
+						DataGridViewRow firstDefaultRow = new DataGridViewRow();
+						firstOffsetCell.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
+						firstColorCell.Value = clStyleMLine.TranslationValuesVariables(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256).ColorNameForDisplay);
+						firstLinetypeCell.Value = My.StyleMLine.Resources.StyleMLine_Resources.The_Layer;
+						firstLinetypeIdCell.Value = objectId;
+						firstDefaultRow.Cells.AddRange(firstOffsetCell, firstColorCell, firstLinetypeCell, firstLinetypeIdCell);
+						DataGridView1.Rows.Add(firstDefaultRow);
 						transaction2.GetObject(objectId, OpenMode.ForRead);
-						DataGridViewTextBoxCell dataGridViewCell30 = new DataGridViewTextBoxCell();
-						DataGridViewTextBoxCell dataGridViewCell31 = new DataGridViewTextBoxCell();
-						DataGridViewTextBoxCell dataGridViewCell32 = new DataGridViewTextBoxCell();
-						DataGridViewTextBoxCell dataGridViewCell33 = new DataGridViewTextBoxCell();
-						DataGridViewRow dataGridViewRow3 = new DataGridViewRow();
-						dataGridViewCell30.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
-						dataGridViewCell31.Value = clStyleMLine.TranslationValuesVariables(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256).ColorNameForDisplay);
-						dataGridViewCell32.Value = My.StyleMLine.Resources.StyleMLine_Resources.The_Layer;
-						dataGridViewCell33.Value = objectId;
-						dataGridViewRow3.Cells.AddRange(dataGridViewCell30, dataGridViewCell31, dataGridViewCell32, dataGridViewCell33);
-						DataGridView1.Rows.Add(dataGridViewRow3);
+						DataGridViewTextBoxCell secondOffsetCell = new DataGridViewTextBoxCell();
+						DataGridViewTextBoxCell secondColorCell = new DataGridViewTextBoxCell();
+						DataGridViewTextBoxCell secondLinetypeCell = new DataGridViewTextBoxCell();
+						DataGridViewTextBoxCell secondLinetypeIdCell = new DataGridViewTextBoxCell();
+						DataGridViewRow secondDefaultRow = new DataGridViewRow();
+						secondOffsetCell.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
+						secondColorCell.Value = clStyleMLine.TranslationValuesVariables(Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 256).ColorNameForDisplay);
+						secondLinetypeCell.Value = My.StyleMLine.Resources.StyleMLine_Resources.The_Layer;
+						secondLinetypeIdCell.Value = objectId;
+						secondDefaultRow.Cells.AddRange(secondOffsetCell, secondColorCell, secondLinetypeCell, secondLinetypeIdCell);
+						DataGridView1.Rows.Add(secondDefaultRow);
 					}
 					DataGridView1.CurrentCell = DataGridView1.Rows[0].Cells[0];
 					DataGridView1.Rows[0].Cells[0].Selected = true;
@@ -426,9 +426,9 @@ namespace lanrovo
 					cbColorLine.Text = Conversions.ToString(DataGridView1.Rows[y].Cells[1].Value);
 					TimerRenewal.Start();
 				}
-				catch (Teigha.Runtime.Exception ex6)
+				catch (Teigha.Runtime.Exception ex)
 				{
-					MessageBox.Show(My.StyleMLine.Resources.StyleMLine_Resources.StyleMLineNewUI_Load_Handling_Exceptions + StyleMLineCom.nameStyleMLineNewUI + ">\r" + ex6.ToString(), My.StyleMLine.Resources.StyleMLine_Resources.Handling_Exceptions, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show(My.StyleMLine.Resources.StyleMLine_Resources.StyleMLineNewUI_Load_Handling_Exceptions + StyleMLineCom.nameStyleMLineNewUI + ">\r" + ex.ToString(), My.StyleMLine.Resources.StyleMLine_Resources.Handling_Exceptions, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					StyleMLineCom.flgKindOperationStyle = "";
 					Close();
 				}
