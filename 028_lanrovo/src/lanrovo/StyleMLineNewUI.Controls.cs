@@ -38,11 +38,11 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
             // Each handler is built once and then used for both -= and +=. Delegates over the same
             // method and target compare equal, so removal finds what an earlier call to this
             // setter added.
-            EventHandler handler = DataGridView1_Click;
-            EventHandler handler2 = DataGridView1_DoubleClick;
-            DataGridViewRowsAddedEventHandler handler3 = DataGridView1_RowsAdded;
-            DataGridViewCellEventHandler handler4 = DataGridView1_CellValueChanged;
-            EventHandler handler5 = DataGridView1_CurrentCellChanged;
+            EventHandler clickHandler = DataGridView1_Click;
+            EventHandler doubleClickHandler = DataGridView1_DoubleClick;
+            DataGridViewRowsAddedEventHandler rowsAddedHandler = DataGridView1_RowsAdded;
+            DataGridViewCellEventHandler cellValueChangedHandler = DataGridView1_CellValueChanged;
+            EventHandler currentCellChangedHandler = DataGridView1_CurrentCellChanged;
             // Take the current grid before replacing it; after the assignment at the swap step
             // there is no other way to reach it for unsubscribing.
             global::System.Windows.Forms.DataGridView dataGridView = _DataGridView1;
@@ -52,11 +52,11 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
                     {
                 // Detach first so an old grid that is still alive no longer calls into this form.
                 // Without it, a discarded grid could still change the element list.
-                dataGridView.Click -= handler;
-                dataGridView.DoubleClick -= handler2;
-                dataGridView.RowsAdded -= handler3;
-                dataGridView.CellValueChanged -= handler4;
-                dataGridView.CurrentCellChanged -= handler5;
+                dataGridView.Click -= clickHandler;
+                dataGridView.DoubleClick -= doubleClickHandler;
+                dataGridView.RowsAdded -= rowsAddedHandler;
+                dataGridView.CellValueChanged -= cellValueChangedHandler;
+                dataGridView.CurrentCellChanged -= currentCellChangedHandler;
             }
 
             // The swap happens between detach and attach. Assigning the same grid again detaches
@@ -69,11 +69,11 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
             {
                 // RowsAdded and CellValueChanged also fire for rows and cells the code fills in,
                 // not only for user edits, so these handlers run during programmatic loading too.
-                dataGridView.Click += handler;
-                dataGridView.DoubleClick += handler2;
-                dataGridView.RowsAdded += handler3;
-                dataGridView.CellValueChanged += handler4;
-                dataGridView.CurrentCellChanged += handler5;
+                dataGridView.Click += clickHandler;
+                dataGridView.DoubleClick += doubleClickHandler;
+                dataGridView.RowsAdded += rowsAddedHandler;
+                dataGridView.CellValueChanged += cellValueChangedHandler;
+                dataGridView.CurrentCellChanged += currentCellChangedHandler;
             }
         }
     }
@@ -303,21 +303,21 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
         {
             // DrawItem runs only when DrawMode is not Normal. Changing the draw mode stops this
             // handler from being called, though it remains subscribed.
-            DrawItemEventHandler handler = cbColorLine_DrawItem;
-            EventHandler handler2 = cbColorLine_SelectedIndexChanged;
+            DrawItemEventHandler drawItemHandler = cbColorLine_DrawItem;
+            EventHandler selectedIndexChangedHandler = cbColorLine_SelectedIndexChanged;
             global::System.Windows.Forms.ComboBox cbox = _cbColorLine;
             if (cbox is not null)
             {
-                cbox.DrawItem -= handler;
-                cbox.SelectedIndexChanged -= handler2;
+                cbox.DrawItem -= drawItemHandler;
+                cbox.SelectedIndexChanged -= selectedIndexChangedHandler;
             }
 
             _cbColorLine = value;
             cbox = _cbColorLine;
             if (cbox is not null)
             {
-                cbox.DrawItem += handler;
-                cbox.SelectedIndexChanged += handler2;
+                cbox.DrawItem += drawItemHandler;
+                cbox.SelectedIndexChanged += selectedIndexChangedHandler;
             }
         }
     }
@@ -394,26 +394,26 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler handler = tbRemoval_GotFocus;
+            EventHandler gotFocusHandler = tbRemoval_GotFocus;
             // KeyPress sees each typed character before it is inserted and can reject it. Pasted
             // text bypasses KeyPress and reaches only TextChanged.
-            KeyPressEventHandler handler2 = tbRemoval_KeyPress;
-            EventHandler handler3 = tbRemoval_TextChanged;
+            KeyPressEventHandler keyPressHandler = tbRemoval_KeyPress;
+            EventHandler textChangedHandler = tbRemoval_TextChanged;
             global::System.Windows.Forms.TextBox textBox = _tbRemoval;
             if (textBox is not null)
             {
-                textBox.GotFocus -= handler;
-                textBox.KeyPress -= handler2;
-                textBox.TextChanged -= handler3;
+                textBox.GotFocus -= gotFocusHandler;
+                textBox.KeyPress -= keyPressHandler;
+                textBox.TextChanged -= textChangedHandler;
             }
 
             _tbRemoval = value;
             textBox = _tbRemoval;
             if (textBox is not null)
             {
-                textBox.GotFocus += handler;
-                textBox.KeyPress += handler2;
-                textBox.TextChanged += handler3;
+                textBox.GotFocus += gotFocusHandler;
+                textBox.KeyPress += keyPressHandler;
+                textBox.TextChanged += textChangedHandler;
             }
         }
     }
@@ -828,21 +828,21 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         set
         {
-            DrawItemEventHandler handler = cbColorFill_DrawItem;
-            EventHandler handler2 = cbColorFill_SelectedIndexChanged;
+            DrawItemEventHandler drawItemHandler = cbColorFill_DrawItem;
+            EventHandler selectedIndexChangedHandler = cbColorFill_SelectedIndexChanged;
             global::System.Windows.Forms.ComboBox cbox = _cbColorFill;
             if (cbox is not null)
             {
-                cbox.DrawItem -= handler;
-                cbox.SelectedIndexChanged -= handler2;
+                cbox.DrawItem -= drawItemHandler;
+                cbox.SelectedIndexChanged -= selectedIndexChangedHandler;
             }
 
             _cbColorFill = value;
             cbox = _cbColorFill;
             if (cbox is not null)
             {
-                cbox.DrawItem += handler;
-                cbox.SelectedIndexChanged += handler2;
+                cbox.DrawItem += drawItemHandler;
+                cbox.SelectedIndexChanged += selectedIndexChangedHandler;
             }
         }
     }
@@ -865,24 +865,24 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler handler = tbDescr_GotFocus;
-            KeyPressEventHandler handler2 = tbDescr_KeyPress;
-            EventHandler handler3 = tbDescr_LostFocus;
+            EventHandler gotFocusHandler = tbDescr_GotFocus;
+            KeyPressEventHandler keyPressHandler = tbDescr_KeyPress;
+            EventHandler lostFocusHandler = tbDescr_LostFocus;
             global::System.Windows.Forms.TextBox textBox = _tbDescr;
             if (textBox is not null)
             {
-                textBox.GotFocus -= handler;
-                textBox.KeyPress -= handler2;
-                textBox.LostFocus -= handler3;
+                textBox.GotFocus -= gotFocusHandler;
+                textBox.KeyPress -= keyPressHandler;
+                textBox.LostFocus -= lostFocusHandler;
             }
 
             _tbDescr = value;
             textBox = _tbDescr;
             if (textBox is not null)
             {
-                textBox.GotFocus += handler;
-                textBox.KeyPress += handler2;
-                textBox.LostFocus += handler3;
+                textBox.GotFocus += gotFocusHandler;
+                textBox.KeyPress += keyPressHandler;
+                textBox.LostFocus += lostFocusHandler;
             }
         }
     }
@@ -965,29 +965,29 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler handler = tbBeginAngle_GotFocus;
+            EventHandler gotFocusHandler = tbBeginAngle_GotFocus;
             // LostFocus and TextChanged both react to the text. TextChanged fires on each edit,
             // including programmatic ones, while LostFocus fires only when the box is left.
-            EventHandler handler2 = tbBeginAngle_LostFocus;
-            KeyPressEventHandler handler3 = tbBeginAngle_KeyPress;
-            EventHandler handler4 = tbBeginAngle_TextChanged;
+            EventHandler lostFocusHandler = tbBeginAngle_LostFocus;
+            KeyPressEventHandler keyPressHandler = tbBeginAngle_KeyPress;
+            EventHandler textChangedHandler = tbBeginAngle_TextChanged;
             global::System.Windows.Forms.TextBox textBox = _tbBeginAngle;
             if (textBox is not null)
             {
-                textBox.GotFocus -= handler;
-                textBox.LostFocus -= handler2;
-                textBox.KeyPress -= handler3;
-                textBox.TextChanged -= handler4;
+                textBox.GotFocus -= gotFocusHandler;
+                textBox.LostFocus -= lostFocusHandler;
+                textBox.KeyPress -= keyPressHandler;
+                textBox.TextChanged -= textChangedHandler;
             }
 
             _tbBeginAngle = value;
             textBox = _tbBeginAngle;
             if (textBox is not null)
             {
-                textBox.GotFocus += handler;
-                textBox.LostFocus += handler2;
-                textBox.KeyPress += handler3;
-                textBox.TextChanged += handler4;
+                textBox.GotFocus += gotFocusHandler;
+                textBox.LostFocus += lostFocusHandler;
+                textBox.KeyPress += keyPressHandler;
+                textBox.TextChanged += textChangedHandler;
             }
         }
     }
@@ -1009,27 +1009,27 @@ internal partial class StyleMLineNewUI : global::System.Windows.Forms.Form
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler handler = tbEndingAngle_GotFocus;
-            EventHandler handler2 = tbEndingAngle_LostFocus;
-            KeyPressEventHandler handler3 = tbEndingAngle_KeyPress;
-            EventHandler handler4 = tbEndingAngle_TextChanged;
+            EventHandler gotFocusHandler = tbEndingAngle_GotFocus;
+            EventHandler lostFocusHandler = tbEndingAngle_LostFocus;
+            KeyPressEventHandler keyPressHandler = tbEndingAngle_KeyPress;
+            EventHandler textChangedHandler = tbEndingAngle_TextChanged;
             global::System.Windows.Forms.TextBox textBox = _tbEndingAngle;
             if (textBox is not null)
             {
-                textBox.GotFocus -= handler;
-                textBox.LostFocus -= handler2;
-                textBox.KeyPress -= handler3;
-                textBox.TextChanged -= handler4;
+                textBox.GotFocus -= gotFocusHandler;
+                textBox.LostFocus -= lostFocusHandler;
+                textBox.KeyPress -= keyPressHandler;
+                textBox.TextChanged -= textChangedHandler;
             }
 
             _tbEndingAngle = value;
             textBox = _tbEndingAngle;
             if (textBox is not null)
             {
-                textBox.GotFocus += handler;
-                textBox.LostFocus += handler2;
-                textBox.KeyPress += handler3;
-                textBox.TextChanged += handler4;
+                textBox.GotFocus += gotFocusHandler;
+                textBox.LostFocus += lostFocusHandler;
+                textBox.KeyPress += keyPressHandler;
+                textBox.TextChanged += textChangedHandler;
             }
         }
     }
