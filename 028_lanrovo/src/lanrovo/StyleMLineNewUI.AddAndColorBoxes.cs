@@ -46,18 +46,18 @@ namespace lanrovo
                             // Marks that the grid is being refilled by code, so sort handling
                             // elsewhere can tell this apart from a user sort.
                             flgDataGridViewSort = true;
-                            DataGridViewTextBoxCell dataGridViewTextBoxCell = new DataGridViewTextBoxCell();
-                            DataGridViewTextBoxCell dataGridViewTextBoxCell2 = new DataGridViewTextBoxCell();
-                            DataGridViewTextBoxCell dataGridViewTextBoxCell3 = new DataGridViewTextBoxCell();
-                            DataGridViewTextBoxCell dataGridViewTextBoxCell4 = new DataGridViewTextBoxCell();
+                            DataGridViewTextBoxCell offsetCell = new DataGridViewTextBoxCell();
+                            DataGridViewTextBoxCell colorCell = new DataGridViewTextBoxCell();
+                            DataGridViewTextBoxCell linetypeCell = new DataGridViewTextBoxCell();
+                            DataGridViewTextBoxCell linetypeIdCell = new DataGridViewTextBoxCell();
                             DataGridViewRow dataGridViewRow = new DataGridViewRow();
-                            dataGridViewTextBoxCell.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
-                            dataGridViewTextBoxCell2.Value = Resources.The_Layer;
-                            dataGridViewTextBoxCell3.Value = clStyleMLine.TranslationValuesVariables(StyleMLineCom.MLTypeLine);
+                            offsetCell.Value = Math.Round(Conversions.ToDouble(tbRemoval.Text), 3);
+                            colorCell.Value = Resources.The_Layer;
+                            linetypeCell.Value = clStyleMLine.TranslationValuesVariables(StyleMLineCom.MLTypeLine);
                             // The fourth, hidden-style cell keeps the linetype ObjectId so the
                             // element can later be written without looking the name up again.
-                            dataGridViewTextBoxCell4.Value = linetypeObjectId;
-                            dataGridViewRow.Cells.AddRange(dataGridViewTextBoxCell, dataGridViewTextBoxCell2, dataGridViewTextBoxCell3, dataGridViewTextBoxCell4);
+                            linetypeIdCell.Value = linetypeObjectId;
+                            dataGridViewRow.Cells.AddRange(offsetCell, colorCell, linetypeCell, linetypeIdCell);
                             DataGridView1.Rows.Add(dataGridViewRow);
                             DataGridView1.ClearSelection();
                             int lastRowIndex = DataGridView1.Rows.Count - 1;
