@@ -260,23 +260,23 @@ namespace lanrovo
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                KeyPressEventHandler preeventHandler = new KeyPressEventHandler(this.tbNameMLStyleNew_KeyPress);
-                EventHandler eventHandler1 = new EventHandler(this.tbNameMLStyleNew_LostFocus);
-                EventHandler eventHandler2 = new EventHandler(this.tbNameMLStyleNew_TextChanged);
-                TextBox tbNameMlStyleNew = this._tbNameMLStyleNew;
-                if (tbNameMlStyleNew != null)
+                KeyPressEventHandler keyPressHandler = new KeyPressEventHandler(this.tbNameMLStyleNew_KeyPress);
+                EventHandler lostFocusHandler = new EventHandler(this.tbNameMLStyleNew_LostFocus);
+                EventHandler textChangedHandler = new EventHandler(this.tbNameMLStyleNew_TextChanged);
+                TextBox oldTextBox = this._tbNameMLStyleNew;
+                if (oldTextBox != null)
                 {
-                    tbNameMlStyleNew.KeyPress -= preeventHandler;
-                    tbNameMlStyleNew.LostFocus -= eventHandler1;
-                    tbNameMlStyleNew.TextChanged -= eventHandler2;
+                    oldTextBox.KeyPress -= keyPressHandler;
+                    oldTextBox.LostFocus -= lostFocusHandler;
+                    oldTextBox.TextChanged -= textChangedHandler;
                 }
                 this._tbNameMLStyleNew = value;
-                TextBox tbNameMlStyleNew1 = this._tbNameMLStyleNew;
-                if (tbNameMlStyleNew1 == null)
+                TextBox newTextBox = this._tbNameMLStyleNew;
+                if (newTextBox == null)
                     return;
-                tbNameMlStyleNew1.KeyPress += preeventHandler;
-                tbNameMlStyleNew1.LostFocus += eventHandler1;
-                tbNameMlStyleNew1.TextChanged += eventHandler2;
+                newTextBox.KeyPress += keyPressHandler;
+                newTextBox.LostFocus += lostFocusHandler;
+                newTextBox.TextChanged += textChangedHandler;
             }
         }
 
@@ -368,14 +368,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btRepeal_Click);
-                Button btRepeal = this._btRepeal;
-                if (btRepeal != null)
-                    btRepeal.Click -= eventHandler;
+                Button oldButton = this._btRepeal;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btRepeal = value;
-                Button btRepeal1 = this._btRepeal;
-                if (btRepeal1 == null)
+                Button newButton = this._btRepeal;
+                if (newButton == null)
                     return;
-                btRepeal1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -389,14 +389,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btOK_Click);
-                Button btOk = this._btOK;
-                if (btOk != null)
-                    btOk.Click -= eventHandler;
+                Button oldButton = this._btOK;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btOK = value;
-                Button btOk1 = this._btOK;
-                if (btOk1 == null)
+                Button newButton = this._btOK;
+                if (newButton == null)
                     return;
-                btOk1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -436,14 +436,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btRemain_Click);
-                Button btRemain = this._btRemain;
-                if (btRemain != null)
-                    btRemain.Click -= eventHandler;
+                Button oldButton = this._btRemain;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btRemain = value;
-                Button btRemain1 = this._btRemain;
-                if (btRemain1 == null)
+                Button newButton = this._btRemain;
+                if (newButton == null)
                     return;
-                btRemain1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -457,14 +457,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btMove_Click);
-                Button btMove = this._btMove;
-                if (btMove != null)
-                    btMove.Click -= eventHandler;
+                Button oldButton = this._btMove;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btMove = value;
-                Button btMove1 = this._btMove;
-                if (btMove1 == null)
+                Button newButton = this._btMove;
+                if (newButton == null)
                     return;
-                btMove1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -478,14 +478,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.lbListStyles_Click);
-                ListBox lbListStyles = this._lbListStyles;
-                if (lbListStyles != null)
-                    lbListStyles.Click -= eventHandler;
+                ListBox oldListBox = this._lbListStyles;
+                if (oldListBox != null)
+                    oldListBox.Click -= eventHandler;
                 this._lbListStyles = value;
-                ListBox lbListStyles1 = this._lbListStyles;
-                if (lbListStyles1 == null)
+                ListBox newListBox = this._lbListStyles;
+                if (newListBox == null)
                     return;
-                lbListStyles1.Click += eventHandler;
+                newListBox.Click += eventHandler;
             }
         }
 
@@ -499,14 +499,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btChange_Click);
-                Button btChange = this._btChange;
-                if (btChange != null)
-                    btChange.Click -= eventHandler;
+                Button oldButton = this._btChange;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btChange = value;
-                Button btChange1 = this._btChange;
-                if (btChange1 == null)
+                Button newButton = this._btChange;
+                if (newButton == null)
                     return;
-                btChange1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -520,14 +520,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btLoad_Click);
-                Button btLoad = this._btLoad;
-                if (btLoad != null)
-                    btLoad.Click -= eventHandler;
+                Button oldButton = this._btLoad;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btLoad = value;
-                Button btLoad1 = this._btLoad;
-                if (btLoad1 == null)
+                Button newButton = this._btLoad;
+                if (newButton == null)
                     return;
-                btLoad1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -541,14 +541,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btRename_Click);
-                Button btRename = this._btRename;
-                if (btRename != null)
-                    btRename.Click -= eventHandler;
+                Button oldButton = this._btRename;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btRename = value;
-                Button btRename1 = this._btRename;
-                if (btRename1 == null)
+                Button newButton = this._btRename;
+                if (newButton == null)
                     return;
-                btRename1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -588,14 +588,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btCreate_Click);
-                Button btCreate = this._btCreate;
-                if (btCreate != null)
-                    btCreate.Click -= eventHandler;
+                Button oldButton = this._btCreate;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btCreate = value;
-                Button btCreate1 = this._btCreate;
-                if (btCreate1 == null)
+                Button newButton = this._btCreate;
+                if (newButton == null)
                     return;
-                btCreate1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -609,14 +609,14 @@ namespace lanrovo
             set
             {
                 EventHandler eventHandler = new EventHandler(this.btInstall_Click);
-                Button btInstall = this._btInstall;
-                if (btInstall != null)
-                    btInstall.Click -= eventHandler;
+                Button oldButton = this._btInstall;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 this._btInstall = value;
-                Button btInstall1 = this._btInstall;
-                if (btInstall1 == null)
+                Button newButton = this._btInstall;
+                if (newButton == null)
                     return;
-                btInstall1.Click += eventHandler;
+                newButton.Click += eventHandler;
             }
         }
 
@@ -1398,23 +1398,23 @@ namespace lanrovo
                 DBDictionary dbDictionary = (DBDictionary)transaction.GetObject(this.curDb.MLStyleDictionaryId, OpenMode.ForRead);
                 try
                 {
-                    ObjectIdCollection objectIdCollection1 = new ObjectIdCollection();
+                    ObjectIdCollection purgeCandidates = new ObjectIdCollection();
                     object o = dbDictionary[Strings.UCase(StyleMLineCom.CurrentSample)];
                     ObjectId objectId;
                     if (o == null)
                         objectId = new ObjectId();
                     else
                         objectId = (ObjectId)o;
-                    objectIdCollection1.Add(objectId);
-                    this.curDb.Purge(objectIdCollection1);
+                    purgeCandidates.Add(objectId);
+                    this.curDb.Purge(purgeCandidates);
                     // A non-empty collection after Purge means the style is unreferenced, so the
                     // result is false. True means the style is in use.
-                    if (objectIdCollection1.Count > 0)
+                    if (purgeCandidates.Count > 0)
                         styleInUse = false;
                     // This value is overwritten below. After the method returns it holds the
                     // number of entries in the style dictionary, not the purge result.
-                    StyleMLineCom.commonNumberMLStyleBD = objectIdCollection1.Count;
-                    ObjectIdCollection objectIdCollection2 = new ObjectIdCollection();
+                    StyleMLineCom.commonNumberMLStyleBD = purgeCandidates.Count;
+                    ObjectIdCollection allStyleIds = new ObjectIdCollection();
                     using (DbDictionaryEnumerator dictionaryEnumerator = dbDictionary.GetEnumerator())
                     {
                         while (dictionaryEnumerator.MoveNext())
@@ -1427,13 +1427,13 @@ namespace lanrovo
                                 styleId = new ObjectId();
                             else
                                 styleId = (ObjectId)styleEntry;
-                            objectIdCollection2.Add(styleId);
+                            allStyleIds.Add(styleId);
                         }
                     }
                     // Every dictionary entry adds one id, so this count equals the number of
                     // multiline styles in the drawing. For example, a drawing with STANDARD and
                     // two other styles gives 3.
-                    StyleMLineCom.commonNumberMLStyleBD = objectIdCollection2.Count;
+                    StyleMLineCom.commonNumberMLStyleBD = allStyleIds.Count;
                 }
                 catch (Teigha.Runtime.Exception ex)
                 {
