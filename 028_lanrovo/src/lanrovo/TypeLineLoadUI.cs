@@ -502,39 +502,39 @@ namespace lanrovo
 			DataGridView1.Columns.Clear();
 
 			//------------------- 1 колонка -----------------
-			DataGridViewTextBoxColumn columns;
-			columns = new DataGridViewTextBoxColumn();
-			columns.HeaderText = My.StyleMLine.Resources.StyleMLine_Resources.FillDataGridView_Name;
-			columns.Name = "Name";
-			columns.ReadOnly = true;
-			columns.Width = 120;
-			DataGridView1.Columns.Add(columns);
+			DataGridViewTextBoxColumn nameColumn;
+			nameColumn = new DataGridViewTextBoxColumn();
+			nameColumn.HeaderText = My.StyleMLine.Resources.StyleMLine_Resources.FillDataGridView_Name;
+			nameColumn.Name = "Name";
+			nameColumn.ReadOnly = true;
+			nameColumn.Width = 120;
+			DataGridView1.Columns.Add(nameColumn);
 
 			//-----------------2 колонка------------------
-			DataGridViewTextBoxColumn columns1;
-			columns1 = new DataGridViewTextBoxColumn();
-			columns1.HeaderText = My.StyleMLine.Resources.StyleMLine_Resources.FillDataGridView_Clarification;
-			columns1.Name = "Clarification";
-			columns1.ReadOnly = true;
-			columns1.Width = 360;
-			DataGridView1.Columns.Add(columns1);
+			DataGridViewTextBoxColumn clarificationColumn;
+			clarificationColumn = new DataGridViewTextBoxColumn();
+			clarificationColumn.HeaderText = My.StyleMLine.Resources.StyleMLine_Resources.FillDataGridView_Clarification;
+			clarificationColumn.Name = "Clarification";
+			clarificationColumn.ReadOnly = true;
+			clarificationColumn.Width = 360;
+			DataGridView1.Columns.Add(clarificationColumn);
 
 			//-------------------3 колонка-------------------
-			DataGridViewTextBoxColumn columns2;
-			columns2 = new DataGridViewTextBoxColumn();
+			DataGridViewTextBoxColumn reserveColumn;
+			reserveColumn = new DataGridViewTextBoxColumn();
 			// The third column has no content. ReadFileLine adds only two cells per row.
-			columns2.HeaderText = " ";
-			columns2.Name = "Reserve";
-			columns2.ReadOnly = true;
-			columns2.Width = 160;
-			DataGridView1.Columns.Add(columns2);
+			reserveColumn.HeaderText = " ";
+			reserveColumn.Name = "Reserve";
+			reserveColumn.ReadOnly = true;
+			reserveColumn.Width = 160;
+			DataGridView1.Columns.Add(reserveColumn);
 
 			if (File.Exists(fileName))
 			{
 				try
 				{
-					DataGridViewCell cells;
-					DataGridViewCell cells1;                    
+					DataGridViewCell nameCell;
+					DataGridViewCell descriptionCell;                    
 					string strName;
 
 					using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
@@ -560,12 +560,12 @@ namespace lanrovo
 								// the description are kept.
 								strArchivLineTypes = comma > 0 ? Strings.Mid(strText, comma + 1) : "";
 
-								cells = new DataGridViewTextBoxCell();
-								cells1 = new DataGridViewTextBoxCell();
+								nameCell = new DataGridViewTextBoxCell();
+								descriptionCell = new DataGridViewTextBoxCell();
 								DataGridViewRow row = new DataGridViewRow();
-								cells.Value = strName;
-								cells1.Value = strArchivLineTypes;
-								row.Cells.AddRange(new DataGridViewCell[] { cells, cells1 });
+								nameCell.Value = strName;
+								descriptionCell.Value = strArchivLineTypes;
+								row.Cells.AddRange(new DataGridViewCell[] { nameCell, descriptionCell });
 								DataGridView1.Rows.Add(row);
 
 								j = checked(j + 1L);

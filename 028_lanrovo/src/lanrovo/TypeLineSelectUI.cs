@@ -112,17 +112,17 @@ namespace lanrovo
             {
                 foreach (object NameLineTypeArrayValue in arrNameLineType)
                 {
-                    DataGridViewCell cell1 = new DataGridViewTextBoxCell();
-                    DataGridViewCell cell2 = new DataGridViewTextBoxCell();
+                    DataGridViewCell nameCell = new DataGridViewTextBoxCell();
+                    DataGridViewCell commentCell = new DataGridViewTextBoxCell();
                     DataGridViewRow row = new DataGridViewRow();
 
-                    cell1.Value = Conversions.ToString(NameLineTypeArrayValue);
+                    nameCell.Value = Conversions.ToString(NameLineTypeArrayValue);
                     // Relies on both lists having equal length. If reading a record's Comments
                     // throws after its Name was added, the lists fall out of step.
-                    cell2.Value = arrCommentLineType[i];
+                    commentCell.Value = arrCommentLineType[i];
                     // Only two cells are added to each row. The third, "Reserve", column stays
                     // blank.
-                    row.Cells.AddRange(new DataGridViewCell[] { cell1, cell2 });
+                    row.Cells.AddRange(new DataGridViewCell[] { nameCell, commentCell });
                     DataGridView1.Rows.Add(row);
                     i += 1;
                 }
@@ -190,13 +190,13 @@ namespace lanrovo
                 // lists again after Load.
                 if ((Operators.CompareString(StyleMLineCom.strLoadLineType, "", false) != 0))
                 {
-                    DataGridViewCell cell1 = new DataGridViewTextBoxCell();
-                    DataGridViewCell cell2 = new DataGridViewTextBoxCell();
+                    DataGridViewCell nameCell = new DataGridViewTextBoxCell();
+                    DataGridViewCell commentCell = new DataGridViewTextBoxCell();
                     DataGridViewRow row = new DataGridViewRow();
 
-                    cell1.Value = StyleMLineCom.strLoadLineType;
-                    cell2.Value = StyleMLineCom.strCommentLoadLineType;
-                    row.Cells.AddRange(new DataGridViewCell[] { cell1, cell2 });
+                    nameCell.Value = StyleMLineCom.strLoadLineType;
+                    commentCell.Value = StyleMLineCom.strCommentLoadLineType;
+                    row.Cells.AddRange(new DataGridViewCell[] { nameCell, commentCell });
                     DataGridView1.Rows.Add(row);
 
 
