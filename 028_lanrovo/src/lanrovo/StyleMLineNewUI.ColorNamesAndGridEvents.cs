@@ -277,12 +277,12 @@ namespace lanrovo
                 // is compared as Single, and the lookup is skipped when tbRemoval.Text is not
                 // numeric.
                 object condA = Conversions.ToSingle(tbRemoval.Text) == Conversions.ToSingle(DataGridView1.Rows[i].Cells[0].Value);
-                string a = Strings.UCase(cbColorLine.Text);
+                string colorText = Strings.UCase(cbColorLine.Text);
                 object colorValue = Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[1].Value));
-                object condB = Operators.AndObject(condA, Operators.CompareObjectEqual(a, colorValue, false));
-                string a2 = Strings.UCase(StyleMLineCom.MLTypeLine);
+                object condB = Operators.AndObject(condA, Operators.CompareObjectEqual(colorText, colorValue, false));
+                string typeLineText = Strings.UCase(StyleMLineCom.MLTypeLine);
                 object typeValue = Strings.UCase(Conversions.ToString(DataGridView1.Rows[i].Cells[2].Value));
-                if (Conversions.ToBoolean(Operators.AndObject(condB, Operators.CompareObjectEqual(a2, typeValue, false))))
+                if (Conversions.ToBoolean(Operators.AndObject(condB, Operators.CompareObjectEqual(typeLineText, typeValue, false))))
                 {
                     // Only the first matching row is selected; duplicates further down are left
                     // unselected.
