@@ -51,13 +51,13 @@ namespace lanrovo {
             try
             {
                 var mlStyleDict = (Teigha.DatabaseServices.DBDictionary)tr.GetObject(curDb.MLStyleDictionaryId, Teigha.DatabaseServices.OpenMode.ForRead);
-                DbDictionaryEnumerator loopTo = default;
+                DbDictionaryEnumerator styleEnumerator = default;
                 try
                 {
-                    loopTo = mlStyleDict.GetEnumerator();
-                    while (loopTo.MoveNext())
+                    styleEnumerator = mlStyleDict.GetEnumerator();
+                    while (styleEnumerator.MoveNext())
                     {
-                        DictionaryEntry entry = (DictionaryEntry)loopTo.Current;
+                        DictionaryEntry entry = (DictionaryEntry)styleEnumerator.Current;
                         // Name match ignores case. The entry is then looked up again by key below,
                         // so the key and the style name are assumed to agree.
                         if (Operators.CompareString(Strings.UCase(((Teigha.DatabaseServices.MlineStyle)tr.GetObject((Teigha.DatabaseServices.ObjectId)entry.Value, Teigha.DatabaseServices.OpenMode.ForRead)).Name), Strings.UCase(nameMLStyle), false) == 0)
@@ -69,8 +69,8 @@ namespace lanrovo {
                 }
                 finally
                 {
-                    if (loopTo is object)
-                        loopTo.Dispose();
+                    if (styleEnumerator is object)
+                        styleEnumerator.Dispose();
                 }
                 if (styleMLFound)
                 {
@@ -108,8 +108,8 @@ namespace lanrovo {
                         workMLDisplayButt = styleML.ShowMiters;
                         {
                             var withBlock = styleML;
-                            var loopTo1 = checked(withBlock.Elements.Count - 1);
-                            for (i = 0; i <= loopTo1; i++)
+                            var lastElementIndex = checked(withBlock.Elements.Count - 1);
+                            for (i = 0; i <= lastElementIndex; i++)
                             {
                                 arrlstWorkElmRemoval.Add(withBlock.Elements[i].Offset);
                                 arrlstWorkElmColorLine.Add(withBlock.Elements[i].Color.ColorIndex);
@@ -292,8 +292,8 @@ namespace lanrovo {
                                         outputStreamWriter.WriteLine(71);
                                         outputStreamWriter.WriteLine(" " + Conversions.ToString(arrlstWorkElmRemoval.Count));
                                         {
-                                            int loopTo = checked(arrlstWorkElmRemoval.Count - 1);
-                                            for (int j = 0; j <= loopTo; j++)
+                                            int lastRemovalIndex = checked(arrlstWorkElmRemoval.Count - 1);
+                                            for (int j = 0; j <= lastRemovalIndex; j++)
                                             {
                                                 outputStreamWriter.WriteLine(49);
                                                 // Rounds the boxed offset, which may be double or
@@ -345,8 +345,8 @@ namespace lanrovo {
                         outputStreamWriter.WriteLine(71);
                         outputStreamWriter.WriteLine(" " + Conversions.ToString(arrlstWorkElmRemoval.Count));
                         {
-                            int loopTo1 = checked(arrlstWorkElmRemoval.Count - 1);
-                            for (int j = 0; j <= loopTo1; j++)
+                            int lastRemovalIndex = checked(arrlstWorkElmRemoval.Count - 1);
+                            for (int j = 0; j <= lastRemovalIndex; j++)
                             {
                                 outputStreamWriter.WriteLine(49);
                                 outputStreamWriter.WriteLine(" " + Strings.Format(NewLateBinding.LateGet(null, typeof(Math), "Round", new object[] { arrlstWorkElmRemoval[j], 14 }, null, null, null), "#0.00000000000000"));
@@ -671,8 +671,8 @@ namespace lanrovo {
                                 Teigha.Colors.Color curColor;
                                 Teigha.DatabaseServices.ObjectId linTypeRecId;
                                 var linTypeTabRecord = (Teigha.DatabaseServices.LinetypeTable)tr.GetObject(curDb.LinetypeTableId, Teigha.DatabaseServices.OpenMode.ForRead);
-                                int loopTo = checked(arrlstWorkElmRemoval.Count - 1);
-                                for (i = 0; i <= loopTo; i++)
+                                int lastRemovalIndex = checked(arrlstWorkElmRemoval.Count - 1);
+                                for (i = 0; i <= lastRemovalIndex; i++)
                                 {
                                     curoffset = Conversions.ToSingle(arrlstWorkElmRemoval[i]);
                                     curColor = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, Conversions.ToShort(arrlstWorkElmColorLine[i]));
