@@ -164,26 +164,26 @@ namespace McConnection
                                             // none. Zero-length directions are skipped so that a
                                             // degenerate direction never matches.
                                             EntityGeometry g = c2.Param.GetGeometry();
-                                            Vector3d v1 = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Parallel_Forward);
-                                            Vector3d v2 = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Parallel_Backward);
+                                            Vector3d parallelForward = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Parallel_Forward);
+                                            Vector3d parallelBackward = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Parallel_Backward);
 
-                                            Vector3d v3 = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Perpendicular_Forward);
-                                            Vector3d v4 = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Perpendicular_Backward);
+                                            Vector3d perpendicularForward = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Perpendicular_Forward);
+                                            Vector3d perpendicularBackward = Main.GetGeomParamDirection(g, c2.ucsOrigin, Main.GeomDirectionModes.Perpendicular_Backward);
                                             // The checks run in a fixed order, so when two
                                             // directions match, the first one in this chain wins.
-                                            if (!v1.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(v1))
+                                            if (!parallelForward.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(parallelForward))
                                             {
                                                 c2.Param.Data = 1;
                                             }
-                                            else if (!v2.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(v2))
+                                            else if (!parallelBackward.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(parallelBackward))
                                             {
                                                 c2.Param.Data = 2;
                                             }
-                                            else if (!v3.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(v3))
+                                            else if (!perpendicularForward.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(perpendicularForward))
                                             {
                                                 c2.Param.Data = 3;
                                             }
-                                            else if (!v4.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(v4))
+                                            else if (!perpendicularBackward.IsZeroLength(Main.tol) && c2.ucsX.IsCodirectionalTo(perpendicularBackward))
                                             {
                                                 c2.Param.Data = 4;
                                             }
@@ -309,17 +309,17 @@ namespace McConnection
                             {
                                 if (listObjects[i] is McEquipmentObj2 dynObj2)
                                 {
-                                    if (dictChange.TryGetValue(((McObject)dynObj2).ID, out List<object> v1))
+                                    if (dictChange.TryGetValue(((McObject)dynObj2).ID, out List<object> savedPlacement))
                                     {
                                         // Exactly four values are stored in the order InsertPoint,
                                         // ucsOrigin, ucsX, ucsY. The casts below depend on this
                                         // order.
-                                        if (v1.Count == 4)
+                                        if (savedPlacement.Count == 4)
                                         {
-                                            dynObj2.InsertPoint = (Point3d)v1[0];
-                                            dynObj2.ucsOrigin = (Point3d)v1[1];
-                                            dynObj2.ucsX = (Vector3d)v1[2];
-                                            dynObj2.ucsY = (Vector3d)v1[3];
+                                            dynObj2.InsertPoint = (Point3d)savedPlacement[0];
+                                            dynObj2.ucsOrigin = (Point3d)savedPlacement[1];
+                                            dynObj2.ucsX = (Vector3d)savedPlacement[2];
+                                            dynObj2.ucsY = (Vector3d)savedPlacement[3];
 
                                             ((McDbObject)dynObj2.DbEntity).Update();
                                         }
