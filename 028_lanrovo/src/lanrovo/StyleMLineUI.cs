@@ -810,9 +810,9 @@ namespace lanrovo
             int styleIndex = 0;
             // The description is found by name in the dictionary-order list and read from the same
             // index of the description list.
-            foreach (object current in StyleMLineCom.arrlstListStyle)
+            foreach (object styleName in StyleMLineCom.arrlstListStyle)
             {
-                if (Operators.CompareString(Conversions.ToString(current), this.lbCurSample.Text, false) == 0)
+                if (Operators.CompareString(Conversions.ToString(styleName), this.lbCurSample.Text, false) == 0)
                 {
                     this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[styleIndex]);
                     break;
@@ -913,9 +913,9 @@ namespace lanrovo
                 checked { ++itemIndex; }
             }
             int styleIndex = 0;
-            foreach (object current in StyleMLineCom.arrlstListStyle)
+            foreach (object styleName in StyleMLineCom.arrlstListStyle)
             {
-                if (Operators.CompareString(Conversions.ToString(current), StyleMLineCom.CurrentSample, false) == 0)
+                if (Operators.CompareString(Conversions.ToString(styleName), StyleMLineCom.CurrentSample, false) == 0)
                 {
                     this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[styleIndex]);
                     break;
@@ -1065,9 +1065,9 @@ namespace lanrovo
                         StyleMLineCom.CurrentSample = this.tbNameMLStyleNew.Text;
                         StyleMLineCom.MLNewStyleMLine = StyleMLineCom.CurrentSample;
                         this.i = 0;
-                        foreach (object current in StyleMLineCom.arrlstListStyle)
+                        foreach (object styleName in StyleMLineCom.arrlstListStyle)
                         {
-                            if (Operators.CompareString(Conversions.ToString(current), this.nameMLStyleOld, false) == 0)
+                            if (Operators.CompareString(Conversions.ToString(styleName), this.nameMLStyleOld, false) == 0)
                             {
                                 StyleMLineCom.arrlstListStyle[this.i] = this.tbNameMLStyleNew.Text;
                                 break;
@@ -1254,12 +1254,12 @@ namespace lanrovo
                             StyleMLineCom.MLNewStyleMLine = StyleMLineCom.CurrentSample;
                             StyleMLineCom.BazaStyleMLine = this.lbCurSample.Text;
                             int styleIndex = 0;
-                            foreach (object current in StyleMLineCom.arrlstListStyle)
+                            foreach (object styleName in StyleMLineCom.arrlstListStyle)
                             {
                                 // The description lookup here is case-sensitive, unlike the
                                 // selection above, so a name that differs only in case leaves the
                                 // old description.
-                                if (Operators.CompareString(Conversions.ToString(current), newNameStyleMLine, false) == 0)
+                                if (Operators.CompareString(Conversions.ToString(styleName), newNameStyleMLine, false) == 0)
                                 {
                                     this.labDescription.Text = Conversions.ToString(StyleMLineCom.arrlstDescrMLineStl[styleIndex]);
                                     break;
