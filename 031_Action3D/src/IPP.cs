@@ -772,15 +772,15 @@ namespace Action3D
                     // addresses the same solid as "obj=0x91d".
                     IPP.hSolid = 2333;
 
-                    string str = cmdsShort[i];
+                    string modeScript = cmdsShort[i];
                     // Only the fifth and last mode ends with 1603 and the dialog-closing messages.
                     // The first four end with 1602 and leave the placement session open, so each
                     // mode's picks are applied on top of the previous one.
                     if ((i+1)==5)
-                        str = str + " cmdid=1603 wm=DLG,WM_COMMAND,32901 wm=DLG,WM_COMMAND,IDOK wm=DLG,WM_COMMAND,IDCANCEL";
+                        modeScript = modeScript + " cmdid=1603 wm=DLG,WM_COMMAND,32901 wm=DLG,WM_COMMAND,IDOK wm=DLG,WM_COMMAND,IDCANCEL";
                     else
-                        str = str + " cmdid=1602";
-                    McContext.TestExecuteCommand("stdselected", "opt=" + sPipeLinerUID.ToString("X") + " cmdid=1601" +  str);
+                        modeScript = modeScript + " cmdid=1602";
+                    McContext.TestExecuteCommand("stdselected", "opt=" + sPipeLinerUID.ToString("X") + " cmdid=1601" +  modeScript);
 
                     McObjectManager.UpdateAll();
                 }
