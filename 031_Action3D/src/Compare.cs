@@ -20,8 +20,8 @@ namespace Action3D
         [CommandMethod("3DCOMPARE_VOLUME",CommandFlags.Session | CommandFlags.UsePickSet)]
         public bool test_3DCOMPARE_VOLUME()
         {
-            List<McObjectId> list = McObjectManager.SelectionSet.CurrentSelection;
-            int result = McObjectManager.SelectionSet.SetSelection(list);
+            List<McObjectId> selectedIds = McObjectManager.SelectionSet.CurrentSelection;
+            int result = McObjectManager.SelectionSet.SetSelection(selectedIds);
             // -1 marks "no reference yet"; the first qualifying solid's rounded volume becomes the
             // reference for the rest.
             double vol_prev = -1;
@@ -31,7 +31,7 @@ namespace Action3D
             // records a pass.
             if (result != 0)
             {
-                foreach (McObjectId item in list)
+                foreach (McObjectId item in selectedIds)
                 {
                     if (item.IdentifiesObjectOfType<HistoryItem>())
                     {
@@ -77,15 +77,15 @@ namespace Action3D
         [CommandMethod("3DCOMPARE_BOUND", CommandFlags.Session | CommandFlags.UsePickSet)]
         public bool test_3DCOMPARE_BOUND()
         {
-            List<McObjectId> list = McObjectManager.SelectionSet.CurrentSelection;
-            int result = McObjectManager.SelectionSet.SetSelection(list);
+            List<McObjectId> selectedIds = McObjectManager.SelectionSet.CurrentSelection;
+            int result = McObjectManager.SelectionSet.SetSelection(selectedIds);
             double vol_prev = -1;
             double lx=-1, ly=-1, lz=-1;
             bool bFail = false;
 
             if (result != 0)
             {
-                foreach (McObjectId item in list)
+                foreach (McObjectId item in selectedIds)
                 {
                     if (item.IdentifiesObjectOfType<McDbEntity>() && item.IdentifiesObjectOfType<HistoryItem>())
                     {
@@ -129,8 +129,8 @@ namespace Action3D
         [CommandMethod("3DCOMPARE_STATUS", CommandFlags.Session | CommandFlags.UsePickSet)]
         public bool test_3DCOMPARE_STATUS()
         {
-            List<McObjectId> list = McObjectManager.SelectionSet.CurrentSelection;
-            int result = McObjectManager.SelectionSet.SetSelection(list);
+            List<McObjectId> selectedIds = McObjectManager.SelectionSet.CurrentSelection;
+            int result = McObjectManager.SelectionSet.SetSelection(selectedIds);
             bool bFail = false;
             // Operation statuses are read from the active sheet's 3D history; without it, nothing
             // is checked and the command passes.
@@ -139,7 +139,7 @@ namespace Action3D
             if (history!=null && result != 0)
             {
 
-                foreach (McObjectId item in list)
+                foreach (McObjectId item in selectedIds)
                 {
                     if (item.IdentifiesObjectOfType<HistoryItem>())
                     {
