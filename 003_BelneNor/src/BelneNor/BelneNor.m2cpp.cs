@@ -75,9 +75,9 @@ namespace BelneNor
         /// so ownership is honoured however the wrapper ends.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -160,9 +160,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -236,9 +236,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -313,9 +313,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -389,9 +389,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -465,9 +465,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -616,9 +616,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -740,9 +740,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -816,9 +816,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -877,9 +877,9 @@ namespace BelneNor
             m_pointerOwner = isPointerOwner;
         }
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }

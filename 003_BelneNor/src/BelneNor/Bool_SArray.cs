@@ -136,7 +136,7 @@ namespace BelneNor {
       #endregion
       #region IDisposable Member
       [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]
-      protected void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0) {
+      protected void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing) {
       }
       public void Dispose() {
         Dispose(true);
@@ -285,8 +285,8 @@ namespace BelneNor {
     /// the same call.
     /// </summary>
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0) {
-      if (A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing) {
+      if (disposing) {
         Destroy();
       } else {
         DestroyNativeObject();

@@ -48,9 +48,9 @@ namespace BelneNor
 		/// Explicit dispose and finalization both delete the native object the same way.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				TryDeleteNObj();
 			}

@@ -325,8 +325,8 @@ namespace BelneNor
     
 
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           p_dispose();
       }
       else {
@@ -424,7 +424,7 @@ namespace BelneNor
         object System.Collections.IEnumerator.Current { get { return Current; } }
 
         [HandleProcessCorruptedStateExceptions]
-        protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+        protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
         }
 
         public void Dispose() {
@@ -737,8 +737,8 @@ namespace BelneNor
     /// from Dispose or from the finalizer.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           p_dispose();
       }
       else {
@@ -829,7 +829,7 @@ namespace BelneNor
         object System.Collections.IEnumerator.Current { get { return Current; } }
 
         [HandleProcessCorruptedStateExceptions]
-        protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+        protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
         }
 
         public void Dispose() {
@@ -891,8 +891,8 @@ namespace BelneNor
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -940,8 +940,8 @@ namespace BelneNor
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1003,8 +1003,8 @@ namespace BelneNor
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1063,8 +1063,8 @@ namespace BelneNor
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1123,8 +1123,8 @@ namespace BelneNor
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1147,8 +1147,8 @@ namespace BelneNor
     public unsafe MbCoonsPatchSurface(/* const MbRefItem * const & */ global::MbRefItem* ptr) : base(ptr) {}
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1252,8 +1252,8 @@ namespace BelneNor
     public unsafe MbPrimitive(/* const MbRefItem * const & */ global::MbRefItem* ptr) : base(ptr) {}
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1271,8 +1271,8 @@ namespace BelneNor
     public unsafe MbGrid(/* const MbRefItem * const & */ global::MbRefItem* ptr) : base(ptr) {}
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);
@@ -1424,8 +1424,8 @@ namespace BelneNor
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if (A_0) {
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+      if (disposing) {
           base.Dispose(true);
       } else {
           base.Dispose(false);

@@ -52,21 +52,21 @@ namespace BelneNor
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				try
 				{
 				}
 				finally
 				{
-					base.Dispose(A_0: true);
+					base.Dispose(disposing: true);
 				}
 			}
 			else
 			{
-				base.Dispose(A_0: false);
+				base.Dispose(disposing: false);
 			}
 		}
 	}

@@ -267,7 +267,7 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
         	}
         } 
         [HandleProcessCorruptedStateExceptions]
-        protected void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
             // Disposing and finalizer paths both destroy the native object; the flag is ignored.
             DestroyNativeObject();
@@ -341,7 +341,7 @@ public sealed partial class MbFunction_RPArray : System.Collections.Generic.IEnu
             	/// The enumerator owns nothing native, so disposal is empty.
             	/// </summary>
             	[HandleProcessCorruptedStateExceptions]
-            protected void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+            protected void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
             {
             }
             public void Dispose()

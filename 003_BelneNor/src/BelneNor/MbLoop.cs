@@ -14,9 +14,9 @@ namespace BelneNor
         /// The base disposal runs in finally so an abort cannot cut it short.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { }
                 finally

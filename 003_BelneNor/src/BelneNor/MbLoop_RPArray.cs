@@ -268,7 +268,7 @@ namespace BelneNor
         	}
         } 
         [HandleProcessCorruptedStateExceptions]
-        protected void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
             // Both disposal paths destroy the native object; the flag is ignored.
             DestroyNativeObject();
@@ -342,7 +342,7 @@ namespace BelneNor
             	/// The enumerator owns nothing native, so disposal is empty.
             	/// </summary>
             	[HandleProcessCorruptedStateExceptions]
-            protected void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+            protected void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
             {
             }
             public void Dispose()

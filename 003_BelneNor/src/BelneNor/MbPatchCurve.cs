@@ -24,9 +24,9 @@ namespace BelneNor
         /// does the base disposal only.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { }
                 finally

@@ -292,7 +292,7 @@ namespace BelneNor {
 			}
 		}
 
-		protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 		}
 

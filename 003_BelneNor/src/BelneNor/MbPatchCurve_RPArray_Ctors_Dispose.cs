@@ -10,9 +10,9 @@ namespace BelneNor
 	         /// the array the same way.
 	         /// </summary>
 	         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-	         protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	         protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	         {
-	             if (A_0)
+	             if (disposing)
 	             {
 	                 MbPatchCurve_RPArrayNDestruct();
 	             }

@@ -9,9 +9,9 @@ namespace BelneNor
 	         /// Both branches run the same native destruction for disposal and finalization.
 	         /// </summary>
 	         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-	         protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	         protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	         {
-	             if (A_0)
+	             if (disposing)
 	             {
 	                 MbPolygon_RPArrayNDestruct();
 	             }

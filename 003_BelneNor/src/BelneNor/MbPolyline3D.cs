@@ -12,9 +12,9 @@ namespace BelneNor {
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(
-            [MarshalAs(UnmanagedType.U1)] bool A_0
+            [MarshalAs(UnmanagedType.U1)] bool disposing
             ) {
-            if (A_0) {
+            if (disposing) {
                 base.Dispose(true);
             } else {
                 base.Dispose(false);

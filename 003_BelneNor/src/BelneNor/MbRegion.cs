@@ -20,9 +20,9 @@ namespace BelneNor {
      /// Forwards the disposing flag unchanged to the base class.
      /// </summary>
      [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		 protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		 protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		 {
-            if (A_0)
+            if (disposing)
 			{
             	base.Dispose(true);
 			}

@@ -37,9 +37,9 @@ namespace BelneNor
 		/// Both explicit dispose and finalization route through TryDeleteNObj.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				TryDeleteNObj();
 			}

@@ -41,9 +41,9 @@ namespace BelneNor
             System.IntPtr newPtr = new System.IntPtr(ptr); base.ReplaceNPtr(newPtr, isPointerOwner, needDeleteExistingObj);
         }
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 // The empty try with the work in finally makes the base disposal run to completion
                 // even if a thread abort arrives, so native cleanup is not cut off halfway.

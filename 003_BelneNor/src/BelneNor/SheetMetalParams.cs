@@ -205,9 +205,9 @@ namespace BelneNor
         /// native object the same way.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -453,9 +453,9 @@ namespace BelneNor
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -566,9 +566,9 @@ namespace BelneNor
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -873,9 +873,9 @@ namespace BelneNor
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -1059,9 +1059,9 @@ namespace BelneNor
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -1170,9 +1170,9 @@ namespace BelneNor
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }
@@ -1291,9 +1291,9 @@ namespace BelneNor
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.TryDeleteNObj();
             }

@@ -103,7 +103,7 @@ namespace BelneNor
             m_autodelete = isPointerOwner;
         }
 
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
             TryDeleteNObj();
         }

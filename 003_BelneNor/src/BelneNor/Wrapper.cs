@@ -53,9 +53,9 @@ namespace BelneNor {
 		/// finalizer. This override adds no cleanup of its own.
 		/// </summary>
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -98,9 +98,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -138,9 +138,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -167,9 +167,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -214,9 +214,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -256,9 +256,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -298,9 +298,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -339,9 +339,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -380,9 +380,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -421,9 +421,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -469,9 +469,9 @@ namespace BelneNor {
 		unsafe private void __dummy__ () {  }
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -502,9 +502,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -539,9 +539,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -571,9 +571,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -600,9 +600,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -648,9 +648,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -681,9 +681,9 @@ namespace BelneNor {
 			base.ReplaceNPtr(new IntPtr(ptr), isPointerOwner, needDeleteExistingObj);
 		}
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);

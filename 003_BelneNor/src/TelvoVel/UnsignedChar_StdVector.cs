@@ -225,9 +225,9 @@ namespace TelvoVel
 		/// Both branches end in the same release, so the flag changes nothing here.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.DisposeNativeVector();
 				return;
@@ -321,7 +321,7 @@ namespace TelvoVel
 			/// Nothing is owned here, so there is nothing to release.
 			/// </summary>
 			[HandleProcessCorruptedStateExceptions]
-			protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+			protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 			{
 			}
 
