@@ -8,12 +8,12 @@ namespace BelneNor
     /// </summary>
     public partial class MbLineSegment3D : MbCurve3D
     {
-        public MbLineSegment3D(MbRefItemPtr A_0) : 
-                base( A_0 )
+        public MbLineSegment3D(MbRefItemPtr ptr) : 
+                base( ptr )
         { 
         }
-        public unsafe MbLineSegment3D(global::MbRefItem* A_0) : 
-                base( A_0 )
+        public unsafe MbLineSegment3D(global::MbRefItem* ptr) : 
+                base( ptr )
         { 
         }
         /// <summary>

@@ -11,12 +11,12 @@ namespace BelneNor
         /// <summary>
         /// Both constructors pass the native reference to MbRefItem, which manages its lifetime.
         /// </summary>
-        public unsafe MbPatchCurve(MbRefItemPtr A_0) : 
-                base( A_0 )
+        public unsafe MbPatchCurve(MbRefItemPtr ptr) : 
+                base( ptr )
         { 
         }
-        public unsafe MbPatchCurve(global::MbRefItem* A_0) : 
-                base( A_0 )
+        public unsafe MbPatchCurve(global::MbRefItem* ptr) : 
+                base( ptr )
         { 
         }
         /// <summary>

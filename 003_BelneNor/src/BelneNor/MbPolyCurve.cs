@@ -42,12 +42,12 @@ namespace BelneNor
 	/// </summary>
 	public class MbSmoothSurface : BelneNor.MbSurface
 	{
-		public MbSmoothSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbSmoothSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbSmoothSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbSmoothSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbSmoothSurface
@@ -109,12 +109,12 @@ namespace BelneNor
 	/// </summary>
 	public partial class MbConeSurface : BelneNor.MbElementarySurface
 	{
-		public MbConeSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbConeSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbConeSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbConeSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbConeSurface
@@ -136,12 +136,12 @@ namespace BelneNor
 
 	public class MbCornerSurface : BelneNor.MbSurface
 	{
-		public MbCornerSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbCornerSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbCornerSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbCornerSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbCornerSurface
@@ -160,12 +160,12 @@ namespace BelneNor
 
 	public class MbCoverSurface : BelneNor.MbSurface
 	{
-		public MbCoverSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbCoverSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbCoverSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbCoverSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbCoverSurface
@@ -184,24 +184,24 @@ namespace BelneNor
 
 	public class MbCurveBoundedSurface : BelneNor.MbSurface
 	{
-		public MbCurveBoundedSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbCurveBoundedSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbCurveBoundedSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbCurveBoundedSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbCurveBoundedSurface
 
 	public class MbCylinderSurface : BelneNor.MbElementarySurface
 	{
-		public MbCylinderSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbCylinderSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbCylinderSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbCylinderSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbCylinderSurface
@@ -211,12 +211,12 @@ namespace BelneNor
 	/// </summary>
 	public class MbLoftedSurface : BelneNor.MbSurface
 	{
-		public MbLoftedSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbLoftedSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbLoftedSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbLoftedSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbLoftedSurface
@@ -238,12 +238,12 @@ namespace BelneNor
 	/// </summary>
 	public class MbSweptSurface : BelneNor.MbSurface
 	{
-		public MbSweptSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbSweptSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbSweptSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbSweptSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbSweptSurface
@@ -301,24 +301,24 @@ namespace BelneNor
 
 	public class MbGregorySurface : BelneNor.MbSurface
 	{
-		public MbGregorySurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbGregorySurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbGregorySurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbGregorySurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbGregorySurface
 
 	public class MbGridSurface : BelneNor.MbSurface
 	{
-		public MbGridSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbGridSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbGridSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbGridSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbGridSurface
@@ -356,24 +356,24 @@ namespace BelneNor
 
 	public class MbJoinSurface : BelneNor.MbSurface
 	{
-		public MbJoinSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbJoinSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbJoinSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbJoinSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbJoinSurface
 
 	public class MbMeshSurface : BelneNor.MbSurface
 	{
-		public MbMeshSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbMeshSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbMeshSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbMeshSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbMeshSurface
@@ -407,12 +407,12 @@ namespace BelneNor
 
 	public class MbOffsetSurface : BelneNor.MbSurface
 	{
-		public MbOffsetSurface(BelneNor.MbRefItemPtr A_0)
-			: base(A_0)
+		public MbOffsetSurface(BelneNor.MbRefItemPtr ptr)
+			: base(ptr)
 		{
 		}
-		unsafe public MbOffsetSurface(global::MbRefItem* A_0)
-			: base(A_0)
+		unsafe public MbOffsetSurface(global::MbRefItem* ptr)
+			: base(ptr)
 		{
 		}
 	}; // MbOffsetSurface

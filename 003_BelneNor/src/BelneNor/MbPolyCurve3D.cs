@@ -6,14 +6,14 @@ namespace BelneNor
 		/// <summary>
 		/// Both constructors pass the native pointer unchanged to MbCurve3D.
 		/// </summary>
-		public MbPolyCurve3D( MbRefItemPtr A_0)
+		public MbPolyCurve3D( MbRefItemPtr ptr)
 			:
-			base(A_0)
+			base(ptr)
 		{
 		}
-		 public unsafe MbPolyCurve3D( global::MbRefItem* A_0)
+		 public unsafe MbPolyCurve3D( global::MbRefItem* ptr)
 			:
-			base(A_0)
+			base(ptr)
 		{
 		}
 		

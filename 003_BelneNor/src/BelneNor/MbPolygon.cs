@@ -4,11 +4,11 @@ namespace BelneNor {
 		/// <summary>
 		/// Both constructors hand the native pointer straight to the MbRefItem base.
 		/// </summary>
-		public unsafe MbPolygon(MbRefItemPtr A_0) : base((global::MbRefItem*)A_0)
+		public unsafe MbPolygon(MbRefItemPtr ptr) : base((global::MbRefItem*)ptr)
 		{
 		}
 
-		public unsafe MbPolygon( global::MbRefItem* A_0) : base(A_0)
+		public unsafe MbPolygon( global::MbRefItem* ptr) : base(ptr)
 		{
 		}
 

@@ -4,14 +4,14 @@ namespace BelneNor {
 		/// <summary>
 		/// Both constructors pass the native pointer unchanged to MbPlaneItem.
 		/// </summary>
-		public MbRegion( MbRefItemPtr A_0)
+		public MbRegion( MbRefItemPtr ptr)
 			:
-			base(A_0)
+			base(ptr)
 		{
 		}
-		 public unsafe MbRegion( global::MbRefItem* A_0)
+		 public unsafe MbRegion( global::MbRefItem* ptr)
 			:
-			base(A_0)
+			base(ptr)
 		{
 		}
 		
