@@ -8,7 +8,7 @@ namespace vc.cppcli.attributes.m
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     internal class CppInlineNamespaceAttribute : Attribute
     {
-        public CppInlineNamespaceAttribute(string A_0)
+        public CppInlineNamespaceAttribute(string name)
         {
         }
     }
