@@ -134,6 +134,6 @@ namespace vc.cppcli.attributes.kl {
 		/// <summary>
 		/// The argument is ignored; only the attribute's presence is used.
 		/// </summary>
-		public CppInlineNamespaceAttribute(string /*ignored*/ A_0) {}
+		public CppInlineNamespaceAttribute(string /*ignored*/ name) {}
 	}
 }

@@ -723,6 +723,6 @@ namespace vc.cppcli.attributes.np {
 		/// The argument is accepted and discarded; only the attribute's presence on the assembly
 		/// matters.
 		/// </summary>
-		public CppInlineNamespaceAttribute(string /*ignored*/ A_0) {}
+		public CppInlineNamespaceAttribute(string /*ignored*/ name) {}
 	}
 }
