@@ -24,7 +24,7 @@ namespace BelneNor
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public unsafe bool IsSame(MtGeomArgument A_0)
+		public unsafe bool IsSame(MtGeomArgument other)
 		{
 			if (IsEmptyWrapper)
 			{
@@ -32,7 +32,7 @@ namespace BelneNor
 			}
 			// A null or empty argument is rejected by NPtrNotNull before the native comparison
 			// runs.
-			bool result = Module1.MtGeomArgument_IsSame((global::MtGeomArgument*)MPtr.ToPointer(), Module1.NPtrNotNull(A_0));
+			bool result = Module1.MtGeomArgument_IsSame((global::MtGeomArgument*)MPtr.ToPointer(), Module1.NPtrNotNull(other));
 			// Keeps this wrapper reachable until the native call returns, so finalization cannot
 			// free the pointer mid-call.
 			GC.KeepAlive(this);
@@ -40,13 +40,13 @@ namespace BelneNor
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public unsafe bool IsSameItemReference(MtGeomArgument A_0)
+		public unsafe bool IsSameItemReference(MtGeomArgument other)
 		{
 			if (IsEmptyWrapper)
 			{
 				throw new ObjectDisposedException("");
 			}
-			bool result = Module1.MtGeomArgument_IsSameItemReference((global::MtGeomArgument*)MPtr.ToPointer(), Module1.NPtrNotNull(A_0));
+			bool result = Module1.MtGeomArgument_IsSameItemReference((global::MtGeomArgument*)MPtr.ToPointer(), Module1.NPtrNotNull(other));
 			GC.KeepAlive(this);
 			return result;
 		}
