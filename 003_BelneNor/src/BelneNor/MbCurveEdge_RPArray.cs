@@ -215,7 +215,7 @@ namespace BelneNor {
 			}}
 		object System.Collections.IEnumerator.Current { get { return this.Current; } }
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 		}
 		public void Dispose() 
@@ -226,7 +226,7 @@ namespace BelneNor {
 		}
 		#region Lifetime control
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
  			// Dispose only calls xhg; this class defines no finalizer of its own here.
  			xhg();

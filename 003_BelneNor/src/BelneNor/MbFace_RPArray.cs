@@ -201,7 +201,7 @@ namespace BelneNor {
 			}}
 		object System.Collections.IEnumerator.Current { get { return this.Current; } }
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 		}
 		public void Dispose() 
@@ -212,7 +212,7 @@ namespace BelneNor {
 		}
 		#region Lifetime control
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
  			// Dispose only calls xhk and suppresses finalization.
  			xhk();

@@ -20,7 +20,7 @@ namespace BelneNor {
 		}
 		public bool IsEmptyWrapper { [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] get { unsafe { return m_ptr == null; } } }
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+		protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			// Every disposal of a derived wrapper goes through TryDeleteNObj.
 			TryDeleteNObj();
 		}
@@ -89,7 +89,7 @@ namespace BelneNor {
 					return _ret_val_; }
 			}
 			[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 				ReleaseCurrent();
 			}
 			public void Dispose() {

@@ -59,7 +59,7 @@ namespace BelneNor {
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public unsafe bool FillZero(SizeT fillCount, SizeT startIndex) { bool _ret_val_; SizeT _1_reference_to_temp = startIndex;SizeT _2_reference_to_temp = fillCount;	_ret_val_ = Module1.kbs(m_na, (_2_reference_to_temp.Value), (_1_reference_to_temp.Value));	System.GC.KeepAlive(this); return _ret_val_; }
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+		protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			ycr();
 		}
 		public void Dispose() {
@@ -119,7 +119,7 @@ namespace BelneNor {
 				}
 			}
 			[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-			protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+			protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			}
 			public void Dispose() {
 				Dispose(true );

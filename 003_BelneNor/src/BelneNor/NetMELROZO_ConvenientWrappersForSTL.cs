@@ -132,7 +132,7 @@ namespace BelneNor {
 		}
 		public unsafe void Resize(SizeT newSize) { SizeT _1_reference_to_temp = newSize;		Module1.nrz(m_nv, (_1_reference_to_temp.Value));	global::System.GC.KeepAlive(this); }
 		[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			ReleaseNative();
 		}
 		public void Dispose() {
@@ -236,7 +236,7 @@ namespace BelneNor {
 				}
 			}
 			[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			}
 			public void Dispose() {
 				Dispose(true );
@@ -385,7 +385,7 @@ namespace BelneNor {
 		public unsafe void Resize(SizeT newSize, MbCartPoint3D value) { global::MbCartPoint3D* _1_NObject_Ptr = value.NPtr;SizeT _2_reference_to_temp = newSize;	Module1.nut(m_nv, (_2_reference_to_temp.Value), _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
 		public unsafe void Resize(SizeT newSize) { SizeT _1_reference_to_temp = newSize;		Module1.nut(m_nv, (_1_reference_to_temp.Value));	global::System.GC.KeepAlive(this); }
 		[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			ReleaseNative();
 		}
 		public void Dispose() {
@@ -479,7 +479,7 @@ namespace BelneNor {
 				}
 			}
 			[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			}
 			public void Dispose() {
 				Dispose(true );
@@ -617,7 +617,7 @@ namespace BelneNor {
 		public unsafe void Resize(SizeT newSize, MbFloatPoint3D value) { global::MbFloatPoint3D* _1_NObject_Ptr = value.NPtr;SizeT _2_reference_to_temp = newSize;	Module1.nun(m_nv, (_2_reference_to_temp.Value), _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
 		public unsafe void Resize(SizeT newSize) { SizeT _1_reference_to_temp = newSize;		Module1.nun(m_nv, (_1_reference_to_temp.Value));	global::System.GC.KeepAlive(this); }
 		[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			ReleaseNative();
 		}
 		public void Dispose() {
@@ -707,7 +707,7 @@ namespace BelneNor {
 				}
 			}
 			[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) {
+			protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			}
 			public void Dispose() {
 				Dispose(true );

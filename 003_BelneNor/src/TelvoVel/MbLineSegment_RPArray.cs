@@ -233,7 +233,7 @@ using TelvoVel;
 		}}
 	object System.Collections.IEnumerator.Current { get { return this.Current; } }
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 		}
 		public void Dispose() 
@@ -244,7 +244,7 @@ using TelvoVel;
 		}
 		#region Lifetime control
 		[HandleProcessCorruptedStateExceptions]
-		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose([In, MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 				// Dispose only calls xho and suppresses finalization.
 				xho();
