@@ -525,21 +525,21 @@ namespace Pelvira.Units
                     // a sign plus three digits with a leading 0. Exponents of 100 or more fail
                     // this check and return false.
                     outValue = val.ToString("e9", g_Culture);
-                    List<string> list = outValue.Split("e".ToCharArray()).ToList();
-                    if (list.Count != 2)
+                    List<string> mantissaAndExponent = outValue.Split("e".ToCharArray()).ToList();
+                    if (mantissaAndExponent.Count != 2)
                         return false;
 
-                    double mantis = MeasureItemDB.ToDoubleEx(list[0]);
-                    if (list[1].Length != 4 || list[1][1] != '0')
+                    double mantis = MeasureItemDB.ToDoubleEx(mantissaAndExponent[0]);
+                    if (mantissaAndExponent[1].Length != 4 || mantissaAndExponent[1][1] != '0')
                         return false;
 
-                    string sgn = list[1][0].ToString(g_Culture);
+                    string sgn = mantissaAndExponent[1][0].ToString(g_Culture);
                     if (sgn != "+" && sgn != "-")
                         return false;
 
                     // The leading zero is dropped, so the output exponent has two digits, as in
                     // E+03.
-                    string exp = list[1].Substring(2);
+                    string exp = mantissaAndExponent[1].Substring(2);
                     switch (dimzin)
                     {
                         case LinearSuppressZero.SuppLead:
@@ -557,7 +557,7 @@ namespace Pelvira.Units
                             if (precision < 9)
                                 outValue = String.Format(g_Culture, "{0:F" + precision.ToString(g_Culture) + "}", mantis);
                             else
-                                outValue = list[0];
+                                outValue = mantissaAndExponent[0];
                             break;
                     }
                     outValue = outValue + "E";
@@ -597,17 +597,17 @@ namespace Pelvira.Units
 
                     // Inches are compared as trimmed text, so 0.000 becomes 0 and can be
                     // suppressed.
-                    string s2 = MeasureItemDB.McCutTrailingZeroes(whInchVal, precision);
+                    string inchText = MeasureItemDB.McCutTrailingZeroes(whInchVal, precision);
                     bool bSuppInches = (dimzin == LinearSuppressZero.SuppFeetSuppInch || dimzin == LinearSuppressZero.InclFeetSuppInch
                        || dimzin == LinearSuppressZero.SuppLead       || dimzin == LinearSuppressZero.SuppTrail
-                       || dimzin == LinearSuppressZero.SuppLeadAndTrail) && s2.ToString() == "0";
+                       || dimzin == LinearSuppressZero.SuppLeadAndTrail) && inchText.ToString() == "0";
                     if (!bSuppInches)
                     {
                         // A hyphen separates inches only when feet were printed, as in 5'-3.5".
                         if (outValue.Length > 0)
                             outValue = outValue + "-";
 
-                        outValue = outValue + s2.ToString();
+                        outValue = outValue + inchText.ToString();
                         bInchesWerePrinted = true;
                     }
 
@@ -645,7 +645,7 @@ namespace Pelvira.Units
                         MeasureItemDB.ToPowerOfTwo(precision, whInchVal, out t_int, out t_num, out t_den);
 
                         outValue = "";
-                        string s1 = "";
+                        string partText = "";
 
                         bool bWFeetWasPrinted = false, bWInchesWasPrinted = false;
 
@@ -655,8 +655,8 @@ namespace Pelvira.Units
                         {
                             // The 0f custom format prints the feet rounded to a whole number
                             // followed by the letter f.
-                            s1 = whFeetVal.ToString("0f", g_Culture);
-                            outValue = outValue + s1.ToString();
+                            partText = whFeetVal.ToString("0f", g_Culture);
+                            outValue = outValue + partText.ToString();
                             bWFeetWasPrinted = true;
                         }
 
@@ -668,8 +668,8 @@ namespace Pelvira.Units
                             if (outValue.Length > 0)
                                 outValue = outValue + "-";
 
-                            s1 = t_int.ToString(g_Culture);
-                            outValue = outValue + s1.ToString();
+                            partText = t_int.ToString(g_Culture);
+                            outValue = outValue + partText.ToString();
                             bWInchesWasPrinted = true;
                         }
 
@@ -684,8 +684,8 @@ namespace Pelvira.Units
                                 else
                                     outValue = outValue + "-";
                             }
-                            s1 = t_num.ToString(g_Culture) + "/" + t_den.ToString(g_Culture);
-                            outValue = outValue + s1;
+                            partText = t_num.ToString(g_Culture) + "/" + t_den.ToString(g_Culture);
+                            outValue = outValue + partText;
 
                             bWInchesWasPrinted = true;
                         }
@@ -750,19 +750,19 @@ namespace Pelvira.Units
             {
                 case LinearMode.Scientific:
                     outValue = val.ToString("e9", g_Culture);
-                    string[] list = outValue.Split("e".ToCharArray());
-                    if (list.Count() != 2)
+                    string[] mantissaAndExponent = outValue.Split("e".ToCharArray());
+                    if (mantissaAndExponent.Count() != 2)
                         return false;
 
-                    double mantis = MeasureItemDB.ToDoubleEx(list[0]);
-                    if (list[1].Length != 4 || list[1][1] != '0')
+                    double mantis = MeasureItemDB.ToDoubleEx(mantissaAndExponent[0]);
+                    if (mantissaAndExponent[1].Length != 4 || mantissaAndExponent[1][1] != '0')
                         return false;
 
-                    string sgn = list[1][0].ToString(g_Culture);
+                    string sgn = mantissaAndExponent[1][0].ToString(g_Culture);
                     if (sgn != "+" && sgn != "-")
                         return false;
 
-                    string exp = list[1].Substring(2);
+                    string exp = mantissaAndExponent[1].Substring(2);
                     switch (dimzin)
                     {
                         case LinearSuppressZero.SuppLead:
@@ -777,7 +777,7 @@ namespace Pelvira.Units
                         default:
                             // Unlike the linear case, the mantissa keeps all 9 decimals here
                             // regardless of precision.
-                            outValue = list[0];
+                            outValue = mantissaAndExponent[0];
                             break;
                     }
                     outValue = outValue + "E";
@@ -861,19 +861,19 @@ namespace Pelvira.Units
             {
                 case LinearMode.Scientific:
                     outValue = val.ToString("e9", g_Culture);
-                    string[] list = outValue.Split("e".ToCharArray());
-                    if (list.Count() != 2)
+                    string[] mantissaAndExponent = outValue.Split("e".ToCharArray());
+                    if (mantissaAndExponent.Count() != 2)
                         return false;
 
-                    double mantis = MeasureItemDB.ToDoubleEx(list[0]);
-                    if (list[1].Length != 4 || list[1][1] != '0')
+                    double mantis = MeasureItemDB.ToDoubleEx(mantissaAndExponent[0]);
+                    if (mantissaAndExponent[1].Length != 4 || mantissaAndExponent[1][1] != '0')
                         return false;
 
-                    string sgn = list[1][0].ToString(g_Culture);
+                    string sgn = mantissaAndExponent[1][0].ToString(g_Culture);
                     if (sgn != "+" && sgn != "-")
                         return false;
 
-                    string exp = list[1].Substring(2);
+                    string exp = mantissaAndExponent[1].Substring(2);
                     switch (dimzin)
                     {
                         case LinearSuppressZero.SuppLead:
@@ -887,7 +887,7 @@ namespace Pelvira.Units
                             break;
                         default:
                             // As for areas, the mantissa keeps the full e9 text.
-                            outValue = list[0];
+                            outValue = mantissaAndExponent[0];
                             break;
                     }
                     outValue = outValue + "E";
