@@ -137,7 +137,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyLumps(global::Block40Record31* src_items_n, global::System.Collections.Generic.ICollection<global::BelneNor.MbLump> dest_items)
     {
-        ulong num = ((ulong)0);
+        ulong index = ((ulong)0);
         // The count is checked before the first pass because the do-while body would otherwise
         // index element 0 of an empty array.
         if ((ulong)0 < global::Module1.ohp(src_items_n))
@@ -146,13 +146,13 @@ internal partial class Module1
             {
                 // The slot holds a pointer to the element. It is read as a 64-bit value, which
                 // assumes a 64-bit process.
-                global::MbLump** item = global::Module1.oho(src_items_n, num);
+                global::MbLump** item = global::Module1.oho(src_items_n, index);
                 dest_items.Add((global::BelneNor.MbLump)global::BelneNor.ActualTypeObjFactory.wku(*(long*)item));
                 // The count is read again on every pass, so the loop bound follows the native
                 // array's current size rather than a value cached at the start.
-                num += 1;
+                index += 1;
             }
-            while (num < global::Module1.ohp(src_items_n));
+            while (index < global::Module1.ohp(src_items_n));
         }
     }
 
@@ -557,18 +557,18 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyItems(global::Block40Record27* src_items_n, global::System.Collections.Generic.ICollection<global::BelneNor.MbItem> dest_items)
     {
-        ulong num = ((ulong)0);
+        ulong index = ((ulong)0);
         if ((ulong)0 < global::Module1.orv(src_items_n))
         {
             do
             {
-                global::MbItem** item = global::Module1.orw(src_items_n, num);
+                global::MbItem** item = global::Module1.orw(src_items_n, index);
                 // The cast throws InvalidCastException if the factory returns a type that is not
                 // an MbItem.
                 dest_items.Add((global::BelneNor.MbItem)global::BelneNor.ActualTypeObjFactory.wke(*(long*)item));
-                num += 1;
+                index += 1;
             }
-            while (num < global::Module1.orv(src_items_n));
+            while (index < global::Module1.orv(src_items_n));
         }
     }
 
@@ -608,7 +608,7 @@ internal partial class Module1
         // The flag is set only after the copy constructor returns. If orx throws, the flag stays
         // false, and the finally block frees the raw memory so it is not leaked. The exception
         // still propagates.
-        bool flag = false;
+        bool constructed = false;
         global::MtGeomConstraint* result;
         try
         {
@@ -616,17 +616,17 @@ internal partial class Module1
             {
                 // orx's return value, not memory, becomes the wrapped pointer.
                 result = global::Module1.orx(memory, nativeObj);
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 // Size 40 must match the allocation above.
                 global::Module1.delete(memory, 40);
@@ -655,16 +655,16 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyAttributes(global::Native.LayoutRecord28* src_items_n, global::System.Collections.Generic.ICollection<global::BelneNor.MbAttribute> dest_items)
     {
-        ulong num = ((ulong)0);
+        ulong index = ((ulong)0);
         if ((ulong)0 < global::Module1.oti(src_items_n))
         {
             do
             {
-                global::MbAttribute** item = global::Module1.oth(src_items_n, num);
+                global::MbAttribute** item = global::Module1.oth(src_items_n, index);
                 dest_items.Add((global::BelneNor.MbAttribute)global::BelneNor.ActualTypeObjFactory.wkb(*(long*)item));
-                num += 1;
+                index += 1;
             }
-            while (num < global::Module1.oti(src_items_n));
+            while (index < global::Module1.oti(src_items_n));
         }
     }
 
@@ -941,7 +941,7 @@ internal partial class Module1
     internal static unsafe global::BelneNor.MbVector CloneMbVector(global::MbVector* nativeObj)
     {
         global::MbVector* memory = (global::MbVector*)global::Module1.ozp(((ulong)16));
-        bool flag = false;
+        bool constructed = false;
         global::MbVector* result;
         try
         {
@@ -950,17 +950,17 @@ internal partial class Module1
                 result = global::Module1.ozo(memory, nativeObj);
                 // Set only after ozo returns, so the finally block releases the memory only when
                 // the copy constructor threw.
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 // Runs the deleter on the raw block while the exception unwinds. No destructor
                 // runs for the object, because it was never fully built.
@@ -1283,24 +1283,24 @@ internal partial class Module1
     internal static unsafe global::BelneNor.MbRect1D CloneMbRect1D(global::MbRect1D* nativeObj)
     {
         global::MbRect1D* memory = (global::MbRect1D*)global::Module1.@new(((ulong)16));
-        bool flag = false;
+        bool constructed = false;
         global::MbRect1D* result;
         try
         {
             if (memory != null)
             {
                 result = global::Module1.poc(memory, nativeObj);
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 // Size 16 must match the new call above.
                 global::Module1.delete(memory, 16);
