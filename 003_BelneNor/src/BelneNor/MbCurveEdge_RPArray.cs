@@ -58,12 +58,12 @@ namespace BelneNor {
 			{
 				if (global::Module1.myb(*(long*)global::Module1.mew(this.m_na, index))==0)
 				{
-					MbCurveEdge em1 = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, index));
-					global::MbCurveEdge** ptr1 = global::Module1.mew(this.m_na, index);
-					IntPtr ptr2 = new IntPtr(*ptr1);
+					MbCurveEdge wrapper = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, index));
+					global::MbCurveEdge** slot = global::Module1.mew(this.m_na, index);
+					IntPtr key = new IntPtr(*slot);
 					// Add ignores keys already present, so an element that already has a wrapper
 					// keeps the first one.
-					this.m_holdWrappers.Add(ptr2, em1);
+					this.m_holdWrappers.Add(key, wrapper);
 				}
 			}
 			System.GC.KeepAlive(this);
@@ -72,30 +72,30 @@ namespace BelneNor {
 		internal System.Collections.IEnumerator __GetEnumerator() { return this.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return this.__GetEnumerator(); }
 	public unsafe ushort Delta   { get   {
-			ushort num1 = global::Module1.nbj(this.m_na);
+			ushort delta = global::Module1.nbj(this.m_na);
 			System.GC.KeepAlive(this);
-			return num1;
+			return delta;
 			} set {
 			global::Module1.nbj(this.m_na, value);
 			System.GC.KeepAlive(this);
 			return;
 			}}
 	public unsafe BelneNor.SizeT Upper   { get   {
-			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nbk(this.m_na);
+			BelneNor.SizeT upper = (BelneNor.SizeT) global::Module1.nbk(this.m_na);
 			System.GC.KeepAlive(this);
-			return st1;
+			return upper;
 			}}
 	public unsafe bool Empty   {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get   {
-			bool flag1 = global::Module1.nbh(this.m_na);
+			bool empty = global::Module1.nbh(this.m_na);
 			System.GC.KeepAlive(this);
-			return flag1;
+			return empty;
 			}}
 	public unsafe BelneNor.SizeT Size   { get   {
-			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.met(this.m_na);
+			BelneNor.SizeT size = (BelneNor.SizeT) global::Module1.met(this.m_na);
 			System.GC.KeepAlive(this);
-			return st1;
+			return size;
 			}}
 	public unsafe BelneNor.SizeT Reserve   { set   {
 			BelneNor.SizeT st1;
@@ -105,34 +105,34 @@ namespace BelneNor {
 			return;
 			}}
 	public unsafe BelneNor.SizeT Capacity   { get   {
-			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nbf(this.m_na);
+			BelneNor.SizeT capacity = (BelneNor.SizeT) global::Module1.nbf(this.m_na);
 			System.GC.KeepAlive(this);
-			return st1;
+			return capacity;
 			}}	public unsafe MbCurveEdge this[BelneNor.SizeT i] {get   {
-			MbCurveEdge em1;
-			IntPtr ptr2;
-			ulong num1;
-			global::MbCurveEdge** ptr3;
+			MbCurveEdge wrapper;
+			IntPtr key;
+			ulong index;
+			global::MbCurveEdge** slot;
 			BelneNor.SizeT st1;
 			BelneNor.SizeT st2;
 			st2 = i;
-			ptr3 = global::Module1.mew(this.m_na, (ulong) st2.Value);
-			ptr2 = new IntPtr(*ptr3);
-			if (this.m_holdWrappers.ContainsKey(ptr2))
+			slot = global::Module1.mew(this.m_na, (ulong) st2.Value);
+			key = new IntPtr(*slot);
+			if (this.m_holdWrappers.ContainsKey(key))
 			{
-				em1 = this.m_holdWrappers[ptr2];
+				wrapper = this.m_holdWrappers[key];
 			}
 			else
 			{
 				st1 = i;
-				num1 = (ulong) st1.Value;
-				em1 = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, num1));
+				index = (ulong) st1.Value;
+				wrapper = (MbCurveEdge) ActualTypeObjFactory.wkd(*(long*)global::Module1.mew(this.m_na, index));
 				// A new wrapper is created only on a cache miss and then stored, so later reads of
 				// this element reuse it.
-				this.m_holdWrappers.Add(ptr2, em1);
+				this.m_holdWrappers.Add(key, wrapper);
 			}
 			System.GC.KeepAlive(this);
-			return em1;
+			return wrapper;
 			}}
 		public void PushBack([In] MbCurveEdge obj) { this.Add(obj); }
 	public unsafe void DetachAll()
@@ -149,13 +149,13 @@ namespace BelneNor {
 	}
 	public unsafe void RemoveInd([In] BelneNor.SizeT index)
 	{
-		IntPtr ptr1;
+		IntPtr key;
 		BelneNor.SizeT st1;
 		st1 = index;
 		// The address returned by the native remove is used as the key, so only that element's
 		// wrapper leaves the cache.
-		ptr1 = new IntPtr(global::Module1.nhz(this.m_na, (ulong) st1.Value));
-		this.m_holdWrappers.Detach(ptr1);
+		key = new IntPtr(global::Module1.nhz(this.m_na, (ulong) st1.Value));
+		this.m_holdWrappers.Detach(key);
 		System.GC.KeepAlive(this);
 		return;
 	}
@@ -184,20 +184,20 @@ namespace BelneNor {
 		{
 			BelneNor.SizeT st1;
 			BelneNor.SizeT st2;
-			ulong num1;
-			int num2;
+			ulong index;
+			int atEnd;
 			st1 = this.m_col.Size;
-			num1 = this.m_index;
+			index = this.m_index;
 			// Stops once the index reaches Size; an empty array returns false on the first call.
-			num2 = num1 < st1.Value ? 0 : 1;
-			if ((byte) num2 != 0)
+			atEnd = index < st1.Value ? 0 : 1;
+			if ((byte) atEnd != 0)
 				return false;
 			// The first MoveNext after Reset keeps index 0 so Current starts at element 0; each
 			// later call advances by one. With Size 3 the calls give 0, 1, 2, then false.
 			if (this.m_resetState)
 				this.m_resetState = false;
 			else
-				this.m_index=num1 + 1;
+				this.m_index=index + 1;
 			// Size is read again, so the bound follows the array if it changed during enumeration.
 			st2 = this.m_col.Size;
 			return (byte) (this.m_index  < st2.Value ? 1 : 0) != 0;

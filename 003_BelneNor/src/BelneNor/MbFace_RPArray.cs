@@ -50,12 +50,12 @@ namespace BelneNor {
 			{
 				if (global::Module1.myb(*(long*)global::Module1.nhx(this.m_na, index))==0)
 				{
-					MbFace em1 = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, index));
-					global::MbFace** ptr1 = global::Module1.nhx(this.m_na, index);
-					IntPtr ptr2 = new IntPtr(*ptr1);
+					MbFace wrapper = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, index));
+					global::MbFace** slot = global::Module1.nhx(this.m_na, index);
+					IntPtr key = new IntPtr(*slot);
 					// Existing keys are left alone, so an element already wrapped keeps its
 					// wrapper.
-					this.m_holdWrappers.Add(ptr2, em1);
+					this.m_holdWrappers.Add(key, wrapper);
 				}
 			}
 			System.GC.KeepAlive(this);
@@ -64,30 +64,30 @@ namespace BelneNor {
 		internal System.Collections.IEnumerator __GetEnumerator() { return this.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return this.__GetEnumerator(); }
 	public unsafe ushort Delta   { get   {
-			ushort num1 = global::Module1.nbx(this.m_na);
+			ushort delta = global::Module1.nbx(this.m_na);
 			System.GC.KeepAlive(this);
-			return num1;
+			return delta;
 			} set {
 			global::Module1.nbx(this.m_na, value);
 			System.GC.KeepAlive(this);
 			return;
 			}}
 	public unsafe BelneNor.SizeT Upper   { get   {
-			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nby(this.m_na);
+			BelneNor.SizeT upper = (BelneNor.SizeT) global::Module1.nby(this.m_na);
 			System.GC.KeepAlive(this);
-			return st1;
+			return upper;
 			}}
 	public unsafe bool Empty   {
 			[return: MarshalAs(UnmanagedType.U1)]
 			get   {
-			bool flag1 = global::Module1.nbw(this.m_na);
+			bool empty = global::Module1.nbw(this.m_na);
 			System.GC.KeepAlive(this);
-			return flag1;
+			return empty;
 			}}
 	public unsafe BelneNor.SizeT Size   { get   {
-			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nhs(this.m_na);
+			BelneNor.SizeT size = (BelneNor.SizeT) global::Module1.nhs(this.m_na);
 			System.GC.KeepAlive(this);
-			return st1;
+			return size;
 			}}
 	public unsafe BelneNor.SizeT Reserve   { set   {
 			BelneNor.SizeT st1;
@@ -97,32 +97,32 @@ namespace BelneNor {
 			return;
 			}}
 	public unsafe BelneNor.SizeT Capacity   { get   {
-			BelneNor.SizeT st1 = (BelneNor.SizeT) global::Module1.nbu(this.m_na);
+			BelneNor.SizeT capacity = (BelneNor.SizeT) global::Module1.nbu(this.m_na);
 			System.GC.KeepAlive(this);
-			return st1;
+			return capacity;
 			}}	public unsafe MbFace this[BelneNor.SizeT i] {get   {
-			MbFace em1;
-			IntPtr ptr2;
-			ulong num1;
-			global::MbFace** ptr3;
+			MbFace wrapper;
+			IntPtr key;
+			ulong index;
+			global::MbFace** slot;
 			BelneNor.SizeT st1;
 			BelneNor.SizeT st2;
 			st2 = i;
-			ptr3 = global::Module1.nhx(this.m_na, (ulong) st2.Value);
-			ptr2 = new IntPtr(*ptr3);
-			if (this.m_holdWrappers.ContainsKey(ptr2))
+			slot = global::Module1.nhx(this.m_na, (ulong) st2.Value);
+			key = new IntPtr(*slot);
+			if (this.m_holdWrappers.ContainsKey(key))
 			{
-				em1 = this.m_holdWrappers[ptr2];
+				wrapper = this.m_holdWrappers[key];
 			}
 			else
 			{
 				st1 = i;
-				num1 = (ulong) st1.Value;
-				em1 = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, num1));
-				this.m_holdWrappers.Add(ptr2, em1);
+				index = (ulong) st1.Value;
+				wrapper = (MbFace) ActualTypeObjFactory.wjw(*(long*)global::Module1.nhx(this.m_na, index));
+				this.m_holdWrappers.Add(key, wrapper);
 			}
 			System.GC.KeepAlive(this);
-			return em1;
+			return wrapper;
 			}}
 		public void PushBack([In] MbFace obj) { this.Add(obj); }
 	public unsafe void DetachAll()
@@ -139,13 +139,13 @@ namespace BelneNor {
 	}
 	public unsafe void RemoveInd([In] BelneNor.SizeT index)
 	{
-		IntPtr ptr1;
+		IntPtr key;
 		BelneNor.SizeT st1;
 		st1 = index;
 		// The native remove returns the removed element's address, which is the key to drop from
 		// the cache.
-		ptr1 = new IntPtr(global::Module1.nhv(this.m_na, (ulong) st1.Value));
-		this.m_holdWrappers.Detach(ptr1);
+		key = new IntPtr(global::Module1.nhv(this.m_na, (ulong) st1.Value));
+		this.m_holdWrappers.Detach(key);
 		System.GC.KeepAlive(this);
 		return;
 	}
@@ -173,19 +173,19 @@ namespace BelneNor {
 		{
 			BelneNor.SizeT st1;
 			BelneNor.SizeT st2;
-			ulong num1;
-			int num2;
+			ulong index;
+			int atEnd;
 			st1 = this.m_col.Size;
-			num1 = this.m_index;
-			num2 = num1 < st1.Value ? 0 : 1;
-			if ((byte) num2 != 0)
+			index = this.m_index;
+			atEnd = index < st1.Value ? 0 : 1;
+			if ((byte) atEnd != 0)
 				return false;
 			// Reset leaves the index at 0 with the flag set, so the first MoveNext yields element
 			// 0 instead of skipping it.
 			if (this.m_resetState)
 				this.m_resetState = false;
 			else
-				this.m_index=num1 + 1;
+				this.m_index=index + 1;
 			// Size is re-read after the step, so the result tracks the array's current length.
 			st2 = this.m_col.Size;
 			return (byte) (this.m_index  < st2.Value ? 1 : 0) != 0;

@@ -82,12 +82,12 @@ using TelvoVel;
 			// the element address itself.
 			if (global::Module1.myb(*(System.Int64*)global::Module1.ney(this.m_na, index) + 24)==0)
 				{
-					MbLineSegment em1 = (MbLineSegment) ActualTypeObjFactory.wka(*(System.Int64*)global::Module1.ney(this.m_na, index));
-					global::MbLineSegment* * ptr1 = global::Module1.ney(this.m_na, index);
-					IntPtr ptr2 = new IntPtr(*ptr1);
+					MbLineSegment wrapper = (MbLineSegment) ActualTypeObjFactory.wka(*(System.Int64*)global::Module1.ney(this.m_na, index));
+					global::MbLineSegment* * slot = global::Module1.ney(this.m_na, index);
+					IntPtr key = new IntPtr(*slot);
 					// Existing keys are not overwritten, so a cached wrapper for this address
 					// survives Update.
-					this.m_holdWrappers.Add(ptr2, em1);
+					this.m_holdWrappers.Add(key, wrapper);
 				}
 			}
 		System.GC.KeepAlive(this);
@@ -96,30 +96,30 @@ using TelvoVel;
 		internal System.Collections.IEnumerator __GetEnumerator() { return this.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return this.__GetEnumerator(); }
 	public unsafe ushort Delta   { get   {
-		ushort num1 = global::Module1.mzy(this.m_na);
+		ushort delta = global::Module1.mzy(this.m_na);
 		System.GC.KeepAlive(this);
-		return num1;
+		return delta;
 		} set {
 		 global::Module1.mzy(this.m_na, value);
 		System.GC.KeepAlive(this);
 		return;
 		}}
 	public unsafe SizeT Upper   { get   {
-		SizeT st1 = (SizeT) global::Module1.mzz(this.m_na);
+		SizeT upper = (SizeT) global::Module1.mzz(this.m_na);
 		System.GC.KeepAlive(this);
-		return st1;
+		return upper;
 		}}
 	public unsafe bool Empty   {
 		[return: MarshalAs(UnmanagedType.U1)]
 		get   {
-		bool flag1 = global::Module1.mzw(this.m_na);
+		bool empty = global::Module1.mzw(this.m_na);
 		System.GC.KeepAlive(this);
-		return flag1;
+		return empty;
 		}}
 	public unsafe SizeT Size   { get   {
-		SizeT st1 = (SizeT) global::Module1.mzv(this.m_na);
+		SizeT size = (SizeT) global::Module1.mzv(this.m_na);
 		System.GC.KeepAlive(this);
-		return st1;
+		return size;
 		}}
 	public unsafe SizeT Reserve   { set   {
 		SizeT st1;
@@ -129,32 +129,32 @@ using TelvoVel;
 		return ;
 		}}
 	public unsafe SizeT Capacity   { get   {
-		SizeT st1 = (SizeT) global::Module1.mzt(this.m_na);
+		SizeT capacity = (SizeT) global::Module1.mzt(this.m_na);
 		System.GC.KeepAlive(this);
-		return st1;
+		return capacity;
 		}}	public unsafe MbLineSegment this[SizeT i] {get   {
-		MbLineSegment em1;
-		IntPtr ptr2;
-		ulong num1;
-		global::MbLineSegment** ptr3;
+		MbLineSegment wrapper;
+		IntPtr key;
+		ulong index;
+		global::MbLineSegment** slot;
 		SizeT st1;
 		SizeT st2;
 		st2 = i;
-		ptr3 = global::Module1.ney(this.m_na, (ulong) st2.Value);
-		ptr2 = new IntPtr(*ptr3);
-		if (this.m_holdWrappers.ContainsKey(ptr2))
+		slot = global::Module1.ney(this.m_na, (ulong) st2.Value);
+		key = new IntPtr(*slot);
+		if (this.m_holdWrappers.ContainsKey(key))
 			{
-			em1 = this.m_holdWrappers[ptr2];
+			wrapper = this.m_holdWrappers[key];
 			}
 		else 
 			{
 			st1 = i;
-			num1 = (ulong) st1.Value;
-			em1 = (MbLineSegment) ActualTypeObjFactory.wka(*(System.Int64*)global::Module1.ney(this.m_na, num1));
-			this.m_holdWrappers.Add(ptr2, em1);
+			index = (ulong) st1.Value;
+			wrapper = (MbLineSegment) ActualTypeObjFactory.wka(*(System.Int64*)global::Module1.ney(this.m_na, index));
+			this.m_holdWrappers.Add(key, wrapper);
 			}
 		System.GC.KeepAlive(this);
-		return em1;
+		return wrapper;
 		}}
 	public void PushBack([In] MbLineSegment obj) { this.Add(obj); }
 		public unsafe void DetachAll()
@@ -169,13 +169,13 @@ using TelvoVel;
 		}
 		public unsafe void RemoveInd([In] SizeT index)
 		{
-		IntPtr ptr1;
+		IntPtr key;
 		SizeT st1;
 		st1 = index;
 		// The address returned by the native remove keys the wrapper to drop; wrappers for other
 		// elements stay.
-		ptr1 = new IntPtr(global::Module1.nhj(this.m_na, (ulong) st1.Value));
-		this.m_holdWrappers.Detach(ptr1);
+		key = new IntPtr(global::Module1.nhj(this.m_na, (ulong) st1.Value));
+		this.m_holdWrappers.Detach(key);
 		System.GC.KeepAlive(this);
 		return;
 		}
@@ -202,12 +202,12 @@ using TelvoVel;
 			{
 			 SizeT st1;
 			SizeT st2;
-			ulong num1;
-			int num2;
+			ulong index;
+			int atEnd;
 			st1= this.m_col.Size;
-			 num1= this.m_index;
-			num2 = num1 < st1.Value ? 0 : 1;
-			if ((byte) num2 != 0)
+			 index= this.m_index;
+			atEnd = index < st1.Value ? 0 : 1;
+			if ((byte) atEnd != 0)
 				{return false;}
 				// The first call after Reset stays at index 0; later calls advance. With Size 2:
 				// 0, 1, then false.
@@ -216,7 +216,7 @@ using TelvoVel;
 					this.m_resetState = false;
 				}
 			else {
-					this.m_index=num1 + 1; ;
+					this.m_index=index + 1; ;
 				}
 			 // Size is re-read so the bound follows any change made during enumeration.
 			 st2 =this.m_col.Size;
