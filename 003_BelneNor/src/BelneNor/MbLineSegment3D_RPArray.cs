@@ -98,16 +98,16 @@ namespace BelneNor
 
 		private unsafe void DeleteItems()
 		{
-			ulong num = 0uL;
+			ulong index = 0uL;
 			// Nothing runs for an empty array, and the bound is read anew on each pass.
 			if (0uL < Module1.oen(m_na))
 			{
 				do
 				{
-					Module1.oli(Module1.olh(m_na, num));
-					num++;
+					Module1.oli(Module1.olh(m_na, index));
+					index++;
 				}
-				while (num < Module1.oen(m_na));
+				while (index < Module1.oen(m_na));
 			}
 			// Holds this wrapper alive until the native calls are done.
 			GC.KeepAlive(this);
@@ -133,22 +133,22 @@ namespace BelneNor
 		internal unsafe void Update([MarshalAs(UnmanagedType.U1)] bool needWrapElems)
 		{
 			AdjustHoldWrappers();
-			ulong num = 0uL;
+			ulong index = 0uL;
 			if (0uL < Module1.oen(m_na))
 			{
 				do
 				{
 					// Elements for which this check is nonzero are skipped here and wrapped lazily
 					// by the indexer instead.
-					if (0 == Module1.odh(*(long*)Module1.olh(m_na, num) + 24))
+					if (0 == Module1.odh(*(long*)Module1.olh(m_na, index) + 24))
 					{
-						MbLineSegment3D obj = (MbLineSegment3D)ActualTypeObjFactory.xpi(*(long*)Module1.olh(m_na, num));
+						MbLineSegment3D lineSegment = (MbLineSegment3D)ActualTypeObjFactory.xpi(*(long*)Module1.olh(m_na, index));
 						MbLineSegment3DWrapperMap holdWrappers = m_holdWrappers;
-						holdWrappers.Add(new IntPtr(*(long*)Module1.olh(m_na, num)), obj);
+						holdWrappers.Add(new IntPtr(*(long*)Module1.olh(m_na, index)), lineSegment);
 					}
-					num++;
+					index++;
 				}
-				while (num < Module1.oen(m_na));
+				while (index < Module1.oen(m_na));
 			}
 			GC.KeepAlive(this);
 		}

@@ -27,15 +27,15 @@ namespace BelneNor
         /// </summary>
         private void DeleteItems()
         {
-            ulong num = 0uL;
-            if (num < Module1.myn(m_na))
+            ulong index = 0uL;
+            if (index < Module1.myn(m_na))
             {
                 do
                 {
-                    Module1.ngo(Module1.nfq(m_na, num));
-                    ++num;
+                    Module1.ngo(Module1.nfq(m_na, index));
+                    ++index;
                 }
-                while (num < Module1.myn(m_na));
+                while (index < Module1.myn(m_na));
             }
             // Keeps this wrapper reachable until the native calls finish, so a finalizer cannot
             // free m_na while they run.
@@ -66,23 +66,23 @@ namespace BelneNor
         internal unsafe void Update([MarshalAs(UnmanagedType.U1)] bool needWrapElems)
         {
             AdjustHoldWrappers();
-            ulong num = 0uL;
-            if (num < Module1.myn(m_na))
+            ulong index = 0uL;
+            if (index < Module1.myn(m_na))
             {
                 do
                 {
-                    global::MbRegion** item = Module1.nfq(m_na, num);
+                    global::MbRegion** item = Module1.nfq(m_na, index);
                     if (0 == Module1.myb(*(long*)item + 24L))
                     {
-                        MbRegion mbRegion = (MbRegion)ActualTypeObjFactory.wkn(*(long*)Module1.nfq(m_na, num));
+                        MbRegion mbRegion = (MbRegion)ActualTypeObjFactory.wkn(*(long*)Module1.nfq(m_na, index));
                         // Add skips keys already present, so an address that is already cached
                         // keeps its first wrapper.
-                        m_holdWrappers.Add(new IntPtr(*(long*)Module1.nfq(m_na, num)), mbRegion);
+                        m_holdWrappers.Add(new IntPtr(*(long*)Module1.nfq(m_na, index)), mbRegion);
                     }
 
-                    ++num;
+                    ++index;
                 }
-                while (num < Module1.myn(m_na));
+                while (index < Module1.myn(m_na));
             }
 
             GC.KeepAlive(this);
@@ -153,8 +153,8 @@ namespace BelneNor
         {
             set
             {
-                ulong num = value.Value;
-                Module1.myk(m_na, num);
+                ulong capacity = value.Value;
+                Module1.myk(m_na, capacity);
                 GC.KeepAlive(this);
             }
         }
@@ -178,7 +178,7 @@ namespace BelneNor
             get
             {
                 MbRegion mbRegion;
-                ulong num;
+                ulong index;
                 SizeT indexer = i;
                 // The key is the element pointer stored in slot i, not the slot's own address, so
                 // a moved element keeps its wrapper.
@@ -190,8 +190,8 @@ namespace BelneNor
                 else
                 {
                     indexer = i;
-                    num = indexer.Value;
-                    mbRegion = (MbRegion)ActualTypeObjFactory.wkn(*(long*)Module1.nfq(m_na, num));
+                    index = indexer.Value;
+                    mbRegion = (MbRegion)ActualTypeObjFactory.wkn(*(long*)Module1.nfq(m_na, index));
                     m_holdWrappers.Add(key, mbRegion);
                 }
 

@@ -27,15 +27,15 @@ namespace BelneNor
         /// </summary>
         private void DeleteItems()
         {
-            ulong num = 0uL;
-            if (num < Module1.nbc(m_na))
+            ulong index = 0uL;
+            if (index < Module1.nbc(m_na))
             {
                 do
                 {
-                    Module1.ngp(Module1.nee(m_na, num));
-                    ++num;
+                    Module1.ngp(Module1.nee(m_na, index));
+                    ++index;
                 }
-                while (num < Module1.nbc(m_na));
+                while (index < Module1.nbc(m_na));
             }
 
             // Keeps this object alive until the native calls return, so finalization cannot
@@ -67,22 +67,22 @@ namespace BelneNor
         internal unsafe void Update([MarshalAs(UnmanagedType.U1)] bool needWrapElems)
         {
             AdjustHoldWrappers();
-            ulong num = 0uL;
-            if (num < Module1.nbc(m_na))
+            ulong index = 0uL;
+            if (index < Module1.nbc(m_na))
             {
                 do
                 {
-                    global::MbSolid** item = Module1.nee(m_na, num);
+                    global::MbSolid** item = Module1.nee(m_na, index);
                     if (0 == Module1.myb(*(long*)item + 24L))
                     {
-                        MbSolid mbSolid = (MbSolid)ActualTypeObjFactory.wjy(*(long*)Module1.nee(m_na, num));
+                        MbSolid mbSolid = (MbSolid)ActualTypeObjFactory.wjy(*(long*)Module1.nee(m_na, index));
                         // Addresses that are already cached keep their existing wrapper.
-                        m_holdWrappers.Add(new IntPtr(*(long*)Module1.nee(m_na, num)), mbSolid);
+                        m_holdWrappers.Add(new IntPtr(*(long*)Module1.nee(m_na, index)), mbSolid);
                     }
 
-                    ++num;
+                    ++index;
                 }
-                while (num < Module1.nbc(m_na));
+                while (index < Module1.nbc(m_na));
             }
 
             GC.KeepAlive(this);
@@ -153,8 +153,8 @@ namespace BelneNor
         {
             set
             {
-                ulong num = value.Value;
-                Module1.naz(m_na, num);
+                ulong capacity = value.Value;
+                Module1.naz(m_na, capacity);
                 GC.KeepAlive(this);
             }
         }
@@ -178,7 +178,7 @@ namespace BelneNor
             get
             {
                 MbSolid mbSolid;
-                ulong num;
+                ulong index;
                 SizeT indexer = i;
                 // The key is the pointer stored in the slot, so a wrapper follows its element even
                 // if its index changes.
@@ -190,8 +190,8 @@ namespace BelneNor
                 else
                 {
                     indexer = i;
-                    num = indexer.Value;
-                    mbSolid = (MbSolid)ActualTypeObjFactory.wjy(*(long*)Module1.nee(m_na, num));
+                    index = indexer.Value;
+                    mbSolid = (MbSolid)ActualTypeObjFactory.wjy(*(long*)Module1.nee(m_na, index));
                     m_holdWrappers.Add(key, mbSolid);
                 }
 

@@ -27,15 +27,15 @@ namespace BelneNor
         /// </summary>
         private void DeleteItems()
         {
-            ulong num = 0uL;
-            if (num < Module1.myg(m_na))
+            ulong index = 0uL;
+            if (index < Module1.myg(m_na))
             {
                 do
                 {
-                    Module1.ngq(Module1.ncn(m_na, num));
-                    ++num;
+                    Module1.ngq(Module1.ncn(m_na, index));
+                    ++index;
                 }
-                while (num < Module1.myg(m_na));
+                while (index < Module1.myg(m_na));
             }
 
             // Prevents finalization of this wrapper while native calls on m_na are still running.
@@ -66,22 +66,22 @@ namespace BelneNor
         internal unsafe void Update([MarshalAs(UnmanagedType.U1)] bool needWrapElems)
         {
             AdjustHoldWrappers();
-            ulong num = 0uL;
-            if (num < Module1.myg(m_na))
+            ulong index = 0uL;
+            if (index < Module1.myg(m_na))
             {
                 do
                 {
-                    global::MbSpaceItem** item = Module1.ncn(m_na, num);
+                    global::MbSpaceItem** item = Module1.ncn(m_na, index);
                     if (0 == Module1.myb(*(long*)item + 24L))
                     {
-                        MbSpaceItem mbSpaceItem = (MbSpaceItem)ActualTypeObjFactory.wkc(*(long*)Module1.ncn(m_na, num));
+                        MbSpaceItem mbSpaceItem = (MbSpaceItem)ActualTypeObjFactory.wkc(*(long*)Module1.ncn(m_na, index));
                         // An address already in the map keeps its original wrapper.
-                        m_holdWrappers.Add(new IntPtr(*(long*)Module1.ncn(m_na, num)), mbSpaceItem);
+                        m_holdWrappers.Add(new IntPtr(*(long*)Module1.ncn(m_na, index)), mbSpaceItem);
                     }
 
-                    ++num;
+                    ++index;
                 }
-                while (num < Module1.myg(m_na));
+                while (index < Module1.myg(m_na));
             }
 
             GC.KeepAlive(this);
@@ -152,8 +152,8 @@ namespace BelneNor
         {
             set
             {
-                ulong num = value.Value;
-                Module1.myd(m_na, num);
+                ulong capacity = value.Value;
+                Module1.myd(m_na, capacity);
                 GC.KeepAlive(this);
             }
         }
@@ -177,7 +177,7 @@ namespace BelneNor
             get
             {
                 MbSpaceItem mbSpaceItem;
-                ulong num;
+                ulong index;
                 SizeT indexer = i;
                 // The key is the stored element pointer, not the slot index, so a moved element
                 // still maps to its wrapper.
@@ -189,8 +189,8 @@ namespace BelneNor
                 else
                 {
                     indexer = i;
-                    num = indexer.Value;
-                    mbSpaceItem = (MbSpaceItem)ActualTypeObjFactory.wkc(*(long*)Module1.ncn(m_na, num));
+                    index = indexer.Value;
+                    mbSpaceItem = (MbSpaceItem)ActualTypeObjFactory.wkc(*(long*)Module1.ncn(m_na, index));
                     m_holdWrappers.Add(key, mbSpaceItem);
                 }
 
