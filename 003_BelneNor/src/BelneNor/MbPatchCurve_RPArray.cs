@@ -65,18 +65,18 @@ namespace BelneNor {
 		{
 			do
 			{
-				global::MbPatchCurve** ref2;
+				global::MbPatchCurve** slot;
 				global::MbPatchCurve** ptr = Module1.nen(m_na, n);
 				// Only elements for which Module1.myb returns zero get a wrapper made here; the
 				// others are left as they are.
 				if (0L == Module1.myb(*(long*)ptr))
 				{
-					MbPatchCurve ptr2 = (MbPatchCurve)ActualTypeObjFactory.wkk(*(long*)Module1.nen(m_na, n));
-					ref2 = Module1.nen(m_na, n);
-					IntPtr ptr3 = new IntPtr(*(long*)ref2); ;
+					MbPatchCurve wrapper = (MbPatchCurve)ActualTypeObjFactory.wkk(*(long*)Module1.nen(m_na, n));
+					slot = Module1.nen(m_na, n);
+					IntPtr key = new IntPtr(*(long*)slot); ;
                     // Add ignores a key that is already present, so an existing wrapper is kept
                     // and the new one is dropped.
-                    m_holdWrappers.Add(ptr3, ptr2);
+                    m_holdWrappers.Add(key, wrapper);
 				}
 				n++;
 			} while (n < Module1.mzc(m_na));

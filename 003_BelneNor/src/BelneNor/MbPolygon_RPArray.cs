@@ -61,15 +61,15 @@ namespace BelneNor {
 		{
 			do
 			{
-				global::MbPolygon** ref2;
+				global::MbPolygon** slot;
 				global::MbPolygon** ptr = Module1.nfh(m_na, n);
 				// Only elements for which Module1.myb returns zero get a wrapper made here.
 				if (0L == Module1.myb(*(long*)ptr))
 				{
-					MbPolygon ptr2 = (MbPolygon)ActualTypeObjFactory.wkl(*(long*)Module1.nfh(m_na, n));
-					ref2 = Module1.nfh(m_na, n);
-					IntPtr ptr3 = new IntPtr(*(long*)ref2); ;
-                    m_holdWrappers.Add(ptr3, ptr2);
+					MbPolygon wrapper = (MbPolygon)ActualTypeObjFactory.wkl(*(long*)Module1.nfh(m_na, n));
+					slot = Module1.nfh(m_na, n);
+					IntPtr key = new IntPtr(*(long*)slot); ;
+                    m_holdWrappers.Add(key, wrapper);
 				}
 				n++;
 			} while (n < Module1.myu(m_na));

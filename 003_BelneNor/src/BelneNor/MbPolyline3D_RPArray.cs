@@ -61,16 +61,16 @@ namespace BelneNor {
 		{
 			do
 			{
-				global::MbPolyline3D** ref2;
+				global::MbPolyline3D** slot;
 				global::MbPolyline3D** ptr = Module1.ngy(m_na, n);
 				// Unlike the other arrays, myb gets the element address plus 24 bytes rather than
 				// the address itself.
 				if (0L == Module1.myb(*(long*)ptr + 24L))
 				{
-					MbPolyline3D ptr2 = (MbPolyline3D)ActualTypeObjFactory.wkm(*(long*)Module1.ngy(m_na, n));
-					ref2 = Module1.ngy(m_na, n);
-					IntPtr ptr3 = new IntPtr(*(long*)ref2); ;
-                    m_holdWrappers.Add(ptr3, ptr2);
+					MbPolyline3D wrapper = (MbPolyline3D)ActualTypeObjFactory.wkm(*(long*)Module1.ngy(m_na, n));
+					slot = Module1.ngy(m_na, n);
+					IntPtr key = new IntPtr(*(long*)slot); ;
+                    m_holdWrappers.Add(key, wrapper);
 				}
 				n++;
 			} while (n < Module1.ngz(m_na));
