@@ -177,8 +177,8 @@ namespace BelneNor {
 		{
 			MbPatchCurve wrapper;
 			SizeT local_index = i;
-			global::MbPatchCurve** ref1 = Module1.nen(m_na, local_index.Value);
-			IntPtr intPtr = new IntPtr(*(long*)ref1);
+			global::MbPatchCurve** slot = Module1.nen(m_na, local_index.Value);
+			IntPtr intPtr = new IntPtr(*(long*)slot);
 			if (m_holdWrappers.ContainsKey(intPtr))
 			{
 				wrapper = m_holdWrappers[intPtr];
@@ -186,8 +186,8 @@ namespace BelneNor {
 			else
 			{
 				SizeT local_index2 = i;
-				ulong invalid = local_index2.Value;
-				wrapper = (MbPatchCurve)ActualTypeObjFactory.wkk(*(long*)Module1.nen(m_na, invalid));
+				ulong index = local_index2.Value;
+				wrapper = (MbPatchCurve)ActualTypeObjFactory.wkk(*(long*)Module1.nen(m_na, index));
 				m_holdWrappers.Add(intPtr, wrapper);
 			}
 			GC.KeepAlive(this);

@@ -169,8 +169,8 @@ namespace BelneNor {
 		{
 			MbPolygon wrapper;
 			SizeT local_index = i;
-			global::MbPolygon** ref1 = Module1.nfh(m_na, local_index.Value);
-			IntPtr intPtr = new IntPtr(*(long*)ref1);
+			global::MbPolygon** slot = Module1.nfh(m_na, local_index.Value);
+			IntPtr intPtr = new IntPtr(*(long*)slot);
 			if (m_holdWrappers.ContainsKey(intPtr))
 			{
 				wrapper = m_holdWrappers[intPtr];
@@ -178,8 +178,8 @@ namespace BelneNor {
 			else
 			{
 				SizeT local_index2 = i;
-				ulong invalid = local_index2.Value;
-				wrapper = (MbPolygon)ActualTypeObjFactory.wkl(*(long*)Module1.nfh(m_na, invalid));
+				ulong index = local_index2.Value;
+				wrapper = (MbPolygon)ActualTypeObjFactory.wkl(*(long*)Module1.nfh(m_na, index));
 				m_holdWrappers.Add(intPtr, wrapper);
 			}
 			GC.KeepAlive(this);

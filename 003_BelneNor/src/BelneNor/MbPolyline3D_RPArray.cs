@@ -170,8 +170,8 @@ namespace BelneNor {
 		{
 			MbPolyline3D wrapper;
 			SizeT local_index = i;
-			global::MbPolyline3D** ref1 = Module1.ngy(m_na, local_index.Value);
-			IntPtr intPtr = new IntPtr(*(long*)ref1);
+			global::MbPolyline3D** slot = Module1.ngy(m_na, local_index.Value);
+			IntPtr intPtr = new IntPtr(*(long*)slot);
 			if (m_holdWrappers.ContainsKey(intPtr))
 			{
 				wrapper = m_holdWrappers[intPtr];
@@ -179,8 +179,8 @@ namespace BelneNor {
 			else
 			{
 				SizeT local_index2 = i;
-				ulong invalid = local_index2.Value;
-				wrapper = (MbPolyline3D)ActualTypeObjFactory.wkm(*(long*)Module1.ngy(m_na, invalid));
+				ulong index = local_index2.Value;
+				wrapper = (MbPolyline3D)ActualTypeObjFactory.wkm(*(long*)Module1.ngy(m_na, index));
 				m_holdWrappers.Add(intPtr, wrapper);
 			}
 			GC.KeepAlive(this);
