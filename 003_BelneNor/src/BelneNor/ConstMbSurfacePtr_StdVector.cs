@@ -207,8 +207,8 @@ namespace BelneNor
             {
                 // With Size 3 the first call stays on index 0, and later calls yield 1 and 2; the
                 // call after that returns false.
-                ulong num = m_index;
-                if (num >= m_v.Size)
+                ulong index = m_index;
+                if (index >= m_v.Size)
                 {
                     return false;
                 }
@@ -219,7 +219,7 @@ namespace BelneNor
                 }
                 else
                 {
-                    m_index = num + 1;
+                    m_index = index + 1;
                 }
 
                 return (byte)((m_index < m_v.Size) ? 1u : 0u) != 0;

@@ -19,10 +19,10 @@ namespace BelneNor
 		public unsafe MbCurve3DSPtr_StdVector()
 		{
 			NativeBlock97* ptr;
-			NativeBlock97* ptr2 = (NativeBlock97*)Module1.@new(24uL);
-			if (ptr2 != null)
+			NativeBlock97* memory = (NativeBlock97*)Module1.@new(24uL);
+			if (memory != null)
 			{
-				ptr = Module1.nxb(ptr2);
+				ptr = Module1.nxb(memory);
 			}
 			else
 			{

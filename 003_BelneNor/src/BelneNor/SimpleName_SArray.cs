@@ -39,16 +39,16 @@ namespace BelneNor
             {
                 SizeT size = m_a.Size;
                 ulong index = m_index;
-                int num;
+                int atEnd;
                 if (index < size.Value)
                 {
-                    num = 0;
+                    atEnd = 0;
                 }
                 else
                 {
-                    num = 1;
+                    atEnd = 1;
                 }
-                if (num != 0)
+                if (atEnd != 0)
                 {
                     return false;
                 }

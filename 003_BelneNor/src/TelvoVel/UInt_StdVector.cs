@@ -28,11 +28,11 @@ namespace TelvoVel
 			[return: MarshalAs(UnmanagedType.U1)]
 			public bool MoveNext()
 			{
-				ulong num = vector.Size.Value;
+				ulong size = vector.Size.Value;
 				ulong index = m_index;
 				// Once the index reaches Size the enumerator stays exhausted. An empty vector
 				// returns false on the first call.
-				if (index >= num)
+				if (index >= size)
 				{
 					return false;
 				}
