@@ -202,10 +202,10 @@ namespace BelneNor
             global::MbFunctionFactory* nPtr = RootNPtr;
             // All three arrays go to native code by reference. A null array throws
             // NullReferenceException here, before the native call.
-            var nPtr2 = values.Double_SArrayNRef();
-            var nPtr3 = firsts.Double_SArrayNRef();
-            var nPtr4 = @params.Double_SArrayNRef();
-            MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, nPtr2, nPtr3, nPtr4, closed));
+            var valuesPtr = values.Double_SArrayNRef();
+            var firstsPtr = firsts.Double_SArrayNRef();
+            var paramsPtr = @params.Double_SArrayNRef();
+            MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, valuesPtr, firstsPtr, paramsPtr, closed));
             GC.KeepAlive((object)this);
             return result;
         }
@@ -215,9 +215,9 @@ namespace BelneNor
         public unsafe MbFunction CreateCubicFunction(Double_SArray values, Double_SArray @params, [MarshalAs(UnmanagedType.U1)] bool closed)
         {
             global::MbFunctionFactory* nPtr = RootNPtr;
-            var nPtr2 = values.Double_SArrayNRef();
-            var nPtr3 = @params.Double_SArrayNRef();
-            MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, nPtr2, nPtr3, closed));
+            var valuesPtr = values.Double_SArrayNRef();
+            var paramsPtr = @params.Double_SArrayNRef();
+            MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, valuesPtr, paramsPtr, closed));
             GC.KeepAlive((object)this);
             return result;
         }
@@ -227,8 +227,8 @@ namespace BelneNor
         public unsafe MbFunction CreateCubicFunction(Double_SArray values, [MarshalAs(UnmanagedType.U1)] bool closed)
         {
             global::MbFunctionFactory* nPtr = RootNPtr;
-            var nPtr2 = values.Double_SArrayNRef();
-            MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, nPtr2, closed));
+            var valuesPtr = values.Double_SArrayNRef();
+            MbFunction result = (MbFunction)ActualTypeObjFactory.xpf(Module1.nne(nPtr, valuesPtr, closed));
             GC.KeepAlive((object)this);
             return result;
         }

@@ -244,15 +244,15 @@ namespace BelneNor
 		{
 			// props must wrap a live native object, because its pointer is passed through
 			// unchecked.
-			MbProperties_wrapper* nPtr_0 = props.NPtr;
-			MbName_wrapper.GetProperties(RootNPtr, nPtr_0);
+			MbProperties_wrapper* propsPtr = props.NPtr;
+			MbName_wrapper.GetProperties(RootNPtr, propsPtr);
 			GC.KeepAlive(this);
 		}
 
 		public void SetProperties(MbProperties props)
 		{
-			MbProperties_wrapper* nPtr_0 = props.NPtr;
-			MbName_wrapper.SetProperties(RootNPtr, nPtr_0);
+			MbProperties_wrapper* propsPtr = props.NPtr;
+			MbName_wrapper.SetProperties(RootNPtr, propsPtr);
 			GC.KeepAlive(this);
 		}
 
@@ -285,8 +285,8 @@ namespace BelneNor
 		/// </summary>
 		public void Assign(MbName other)
 		{
-			MbName_wrapper* nPtr_0 = other.RootNPtr;
-			MbName_wrapper.Assign(RootNPtr, nPtr_0);
+			MbName_wrapper* otherPtr = other.RootNPtr;
+			MbName_wrapper.Assign(RootNPtr, otherPtr);
 			GC.KeepAlive(this);
 		}
 

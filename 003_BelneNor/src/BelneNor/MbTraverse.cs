@@ -174,9 +174,9 @@ namespace BelneNor
         {
             global::MbTraverse* nPtr = RootNPtr;
             // Null arguments throw NullReferenceException before the native call.
-            global::MbVector3D* nPtr2 = offset.NPtr;
-            global::MbVector3D* nPtr3 = normal.NPtr;
-            Module1.nnq(nPtr, nPtr2, nPtr3);
+            global::MbVector3D* offsetPtr = offset.NPtr;
+            global::MbVector3D* normalPtr = normal.NPtr;
+            Module1.nnq(nPtr, offsetPtr, normalPtr);
             GC.KeepAlive((object)this);
         }
 

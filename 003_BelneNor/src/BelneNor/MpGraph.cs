@@ -239,8 +239,8 @@ namespace BelneNor
         {
             global::MpGraph* nPtr = RootNPtr;
             // A null loop throws NullReferenceException before the native call.
-            global::MpLoop* nPtr2 = newLoop.NPtr;
-            Module1.nlm(nPtr, nPtr2);
+            global::MpLoop* newLoopPtr = newLoop.NPtr;
+            Module1.nlm(nPtr, newLoopPtr);
             GC.KeepAlive((object)this);
         }
 
@@ -253,8 +253,8 @@ namespace BelneNor
             global::MpGraph* nPtr = RootNPtr;
             // Same rule as AddLoop: the loop is passed by pointer, and null fails before the
             // native call.
-            global::MpLoop* nPtr2 = newLoop.NPtr;
-            Module1.nll(nPtr, nPtr2);
+            global::MpLoop* newLoopPtr = newLoop.NPtr;
+            Module1.nll(nPtr, newLoopPtr);
             GC.KeepAlive((object)this);
         }
 
@@ -273,8 +273,8 @@ namespace BelneNor
         {
             global::MpGraph* nPtr = RootNPtr;
             // The matrix is borrowed. A null argument fails before the native call.
-            global::MbMatrix* nPtr2 = ((MbMatrix)matr).NPtr;
-            Module1.nju(nPtr, nPtr2);
+            global::MbMatrix* matrPtr = ((MbMatrix)matr).NPtr;
+            Module1.nju(nPtr, matrPtr);
             GC.KeepAlive((object)this);
         }
 
@@ -286,8 +286,8 @@ namespace BelneNor
         {
             global::MpGraph* nPtr = RootNPtr;
             // The vector is borrowed. A null argument fails before the native call.
-            global::MbVector* nPtr2 = ((MbVector)to).NPtr;
-            Module1.njt(nPtr, nPtr2);
+            global::MbVector* toPtr = ((MbVector)to).NPtr;
+            Module1.njt(nPtr, toPtr);
             GC.KeepAlive((object)this);
         }
 
@@ -301,9 +301,9 @@ namespace BelneNor
             global::MpGraph* nPtr = RootNPtr;
             // The point and direction are borrowed. Either being null fails before the native
             // call.
-            global::MbCartPoint* nPtr2 = pnt.NPtr;
-            global::MbDirection* nPtr3 = angle.NPtr;
-            Module1.njs(nPtr, nPtr2, nPtr3);
+            global::MbCartPoint* pntPtr = pnt.NPtr;
+            global::MbDirection* anglePtr = angle.NPtr;
+            Module1.njs(nPtr, pntPtr, anglePtr);
             GC.KeepAlive((object)this);
         }
     }

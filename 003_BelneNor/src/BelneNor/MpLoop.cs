@@ -145,8 +145,8 @@ namespace BelneNor
             global::MpLoop* nPtr = RootNPtr;
             // The cast is a no-op on a typed parameter. A null edge throws NullReferenceException
             // before the native call.
-            global::MpEdge* nPtr2 = ((MpEdge)edge).NPtr;
-            Module1.nly(nPtr, nPtr2);
+            global::MpEdge* edgePtr = ((MpEdge)edge).NPtr;
+            Module1.nly(nPtr, edgePtr);
             GC.KeepAlive((object)this);
         }
 
@@ -223,8 +223,8 @@ namespace BelneNor
             global::MpLoop* nPtr = RootNPtr;
             // The matrix is borrowed. A null argument throws NullReferenceException before the
             // native call.
-            global::MbMatrix* nPtr2 = ((MbMatrix)matr).NPtr;
-            Module1.nkf(nPtr, nPtr2);
+            global::MbMatrix* matrPtr = ((MbMatrix)matr).NPtr;
+            Module1.nkf(nPtr, matrPtr);
             GC.KeepAlive((object)this);
         }
 
@@ -233,8 +233,8 @@ namespace BelneNor
         {
             global::MpLoop* nPtr = RootNPtr;
             // The vector is borrowed. A null argument fails here, before the native call.
-            global::MbVector* nPtr2 = ((MbVector)to).NPtr;
-            Module1.nke(nPtr, nPtr2);
+            global::MbVector* toPtr = ((MbVector)to).NPtr;
+            Module1.nke(nPtr, toPtr);
             GC.KeepAlive((object)this);
         }
 
@@ -245,9 +245,9 @@ namespace BelneNor
             global::MpLoop* nPtr = RootNPtr;
             // Both point and direction are borrowed. Either being null throws before the native
             // call.
-            global::MbCartPoint* nPtr2 = pnt.NPtr;
-            global::MbDirection* nPtr3 = angle.NPtr;
-            Module1.nkd(nPtr, nPtr2, nPtr3);
+            global::MbCartPoint* pntPtr = pnt.NPtr;
+            global::MbDirection* anglePtr = angle.NPtr;
+            Module1.nkd(nPtr, pntPtr, anglePtr);
             GC.KeepAlive((object)this);
         }
     }
