@@ -77,14 +77,14 @@ namespace BelneNor
 			set { global::Module1.nxw(value); }
 		}
 		[return: MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-		public static bool CheckMultithreadedMode(BelneNor.MbeMultithreadedMode arg_1)
+		public static bool CheckMultithreadedMode(BelneNor.MbeMultithreadedMode mode)
 		{
 			bool __retval;
-			global::MbeMultithreadedMode __cs_arg_1;
+			global::MbeMultithreadedMode nativeMode;
 			// The managed and native enums are cast by numeric value, so their members must keep
 			// matching values.
-			__cs_arg_1 = (global::MbeMultithreadedMode)arg_1;
-			__retval = global::Module1.omn(__cs_arg_1);
+			nativeMode = (global::MbeMultithreadedMode)mode;
+			__retval = global::Module1.omn(nativeMode);
 			return __retval;
 		}
 		public static MbeMultithreadedMode MultithreadedMode

@@ -41,11 +41,11 @@ namespace BelneNor
         unsafe public double XComponent { get { return *(double*)RootNPtr; } set { *(double*)RootNPtr = value; } }
 
         /// Поворот (накладывает поворот)
-        unsafe public void Rotate(MbDirection arg_1)
+        unsafe public void Rotate(MbDirection angle)
         {
-            // Only this wrapper is kept alive here, not arg_1, so the caller must keep the
+            // Only this wrapper is kept alive here, not angle, so the caller must keep the
             // argument reachable until the call returns.
-            Module1.qhx(RootNPtr, arg_1.RootNPtr);
+            Module1.qhx(RootNPtr, angle.RootNPtr);
             GC.KeepAlive(this);
         }
 
@@ -56,11 +56,11 @@ namespace BelneNor
         }
 
         /// Преобразования (накладывает преобразования)
-        unsafe public void Transform(MbMatrix arg_1)
+        unsafe public void Transform(MbMatrix matr)
         {
             // Uses the matrix's NPtr; the matrix is not kept alive by this method, so the caller
             // must hold a reference to it.
-            Module1.qhw(RootNPtr, arg_1.NPtr);
+            Module1.qhw(RootNPtr, matr.NPtr);
             GC.KeepAlive(this);
         }
 
@@ -99,39 +99,39 @@ namespace BelneNor
 
         /// ==
         [return: MarshalAs(UnmanagedType.U1)]
-        static unsafe public bool operator == (MbDirection arg_0, MbDirection arg_1)
+        static unsafe public bool operator == (MbDirection left, MbDirection right)
         {
             // A null operand is compared by reference; otherwise native code decides.
-            if (ReferenceEquals(arg_0, null) || ReferenceEquals(arg_1, null))
-                return ReferenceEquals(arg_0, arg_1);
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+                return ReferenceEquals(left, right);
             return
                 Module1.qhr(
-                    arg_0.RootNPtr
-                    , arg_1.RootNPtr
+                    left.RootNPtr
+                    , right.RootNPtr
                 );
         }
 
         /// Равно
         [return: MarshalAs(UnmanagedType.U1)]
-        unsafe public bool Equal(MbDirection arg_1)
+        unsafe public bool Equal(MbDirection other)
         {
             bool sharpResult = default;
             // Delegates to the native equality test; IsSame takes an explicit tolerance instead.
-            sharpResult = Module1.qhq(RootNPtr, arg_1.RootNPtr);
+            sharpResult = Module1.qhq(RootNPtr, other.RootNPtr);
             GC.KeepAlive(this);
             return sharpResult;
         }
 
         /// !=
         [return: MarshalAs(UnmanagedType.U1)]
-        static unsafe public bool operator != (MbDirection arg_0, MbDirection arg_1)
+        static unsafe public bool operator != (MbDirection left, MbDirection right)
         {
-            if (ReferenceEquals(arg_0, null) || ReferenceEquals(arg_1, null))
-                return !ReferenceEquals(arg_0, arg_1);
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+                return !ReferenceEquals(left, right);
             return
                 Module1.qhp(
-                    arg_0.RootNPtr
-                    , arg_1.RootNPtr
+                    left.RootNPtr
+                    , right.RootNPtr
                 );
         }
 
@@ -143,26 +143,26 @@ namespace BelneNor
         }
 
         /// Скалярное произведение
-        static unsafe public double operator * (MbDirection arg_0, MbDirection arg_1)
+        static unsafe public double operator * (MbDirection left, MbDirection right)
         {
             // Native scalar product of the two directions; for unit directions 90 degrees apart it
             // gives 0.
             return
                 Module1.qhl(
-                    arg_0.RootNPtr
-                    , arg_1.RootNPtr
+                    left.RootNPtr
+                    , right.RootNPtr
                 );
         }
 
         /// Векторное произведение
-        static unsafe public double operator | (MbDirection arg_0, MbDirection arg_1)
+        static unsafe public double operator | (MbDirection left, MbDirection right)
         {
             // The | operator returns the native cross product as a single double; for unit x and y
             // directions it gives 1.
             return
                 Module1.qhk(
-                    arg_0.RootNPtr
-                    , arg_1.RootNPtr
+                    left.RootNPtr
+                    , right.RootNPtr
                 );
         }
 
@@ -191,12 +191,12 @@ namespace BelneNor
         }
 
         /// взаимное положение двух направлений В плоскости XY
-        unsafe public int Relative(MbDirection arg_1)
+        unsafe public int Relative(MbDirection other)
         {
             // The result is the native code for how the two directions in the plane relate; its
             // meaning is defined by the native side.
             int sharpResult = default;
-            sharpResult = Module1.qhh(RootNPtr, arg_1.RootNPtr);
+            sharpResult = Module1.qhh(RootNPtr, other.RootNPtr);
             GC.KeepAlive(this);
             return sharpResult;
         }

@@ -59,11 +59,11 @@ namespace BelneNor
 // extended component
 		public enum ExtraNameIndex { Copy = 0, Extra, Total }
 
-		public void SetName(MbName arg_1, [MarshalAs(UnmanagedType.U1)] bool setFlags)
+		public void SetName(MbName name, [MarshalAs(UnmanagedType.U1)] bool setFlags)
 		{
-			// A null arg_1 throws NullReferenceException here, before any native call is made.
-			MbName_wrapper* nPtr_0 = arg_1.RootNPtr;
-			MbName_wrapper.SetName(RootNPtr, nPtr_0, setFlags);
+			// A null name throws NullReferenceException here, before any native call is made.
+			MbName_wrapper* namePtr = name.RootNPtr;
+			MbName_wrapper.SetName(RootNPtr, namePtr, setFlags);
 			GC.KeepAlive(this);
 		}
 
@@ -209,34 +209,34 @@ namespace BelneNor
 		/// comparison is done entirely by native code.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static bool operator ==(MbName arg_0, MbName arg_1)
+		public static bool operator ==(MbName left, MbName right)
 		{
-			if (ReferenceEquals(arg_0, null) || ReferenceEquals(arg_1, null))
-				return ReferenceEquals(arg_0, arg_1);
-			MbName_wrapper* nPtr_0 = arg_1.RootNPtr;
-			return MbName_wrapper.op_EqualityEquality(arg_0.RootNPtr, nPtr_0);
+			if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+				return ReferenceEquals(left, right);
+			MbName_wrapper* rightPtr = right.RootNPtr;
+			return MbName_wrapper.op_EqualityEquality(left.RootNPtr, rightPtr);
 		}
 
 
 		/// <summary> Меньше? </summary>
         [System.Runtime.CompilerServices.SpecialName]
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static bool op_LessThan(MbName arg_0, MbName arg_1)
+		public static bool op_LessThan(MbName left, MbName right)
 		{
 			// Published with SpecialName so that languages honouring the op_LessThan name can use
 			// it as the < operator.
-			MbName_wrapper* nPtr_0 = arg_1.RootNPtr;
-			return MbName_wrapper.op_LessThan(arg_0.RootNPtr, nPtr_0);
+			MbName_wrapper* rightPtr = right.RootNPtr;
+			return MbName_wrapper.op_LessThan(left.RootNPtr, rightPtr);
 		}
 
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static bool operator !=(MbName arg_0, MbName n)
+		public static bool operator !=(MbName left, MbName n)
 		{
-			if (ReferenceEquals(arg_0, null) || ReferenceEquals(n, null))
-				return !ReferenceEquals(arg_0, n);
+			if (ReferenceEquals(left, null) || ReferenceEquals(n, null))
+				return !ReferenceEquals(left, n);
 			MbName_wrapper* nPtr_0 = n.RootNPtr;
-			return MbName_wrapper.op_InequalityEquality(arg_0.RootNPtr, nPtr_0);
+			return MbName_wrapper.op_InequalityEquality(left.RootNPtr, nPtr_0);
 		}
 
 
