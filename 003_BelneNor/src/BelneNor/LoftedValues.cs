@@ -42,25 +42,25 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void Transform(MbMatrix3D matr)
 		{
-			global::MbMatrix3D* _arg0 = matr.NPtr;
+			global::MbMatrix3D* matrPtr = matr.NPtr;
 			Module1.mpt(
-			(global::LoftedValues*)RootNPtr, _arg0);
+			(global::LoftedValues*)RootNPtr, matrPtr);
 			GC.KeepAlive(this);
 			
 		}
 		public unsafe void Move(MbVector3D to)
 		{
-			global::MbVector3D* _arg0 = to.NPtr;
+			global::MbVector3D* toPtr = to.NPtr;
 			Module1.mps(
-			(global::LoftedValues*)RootNPtr, _arg0);
+			(global::LoftedValues*)RootNPtr, toPtr);
 			GC.KeepAlive(this);
 			
 		}
 		public unsafe void Rotate(MbAxis3D axis, double ang)
 		{
-			global::MbAxis3D* _arg0 = axis.NPtr;
+			global::MbAxis3D* axisPtr = axis.NPtr;
 			Module1.mpr(
-			(global::LoftedValues*)RootNPtr, _arg0, ang);
+			(global::LoftedValues*)RootNPtr, axisPtr, ang);
 			GC.KeepAlive(this);
 			
 		}

@@ -339,18 +339,18 @@ namespace BelneNor
 		/// </summary>
 		unsafe public static void HermitDerivative(BelneNor.MbCartPoint pPrev, BelneNor.MbCartPoint point, BelneNor.MbCartPoint pNext, double paramDeltaPrev, double paramDeltaNext, BelneNor.MbVector derivative)
 		{
-			global::MbCartPoint* __arg_0;
-			global::MbCartPoint* __arg_1;
-			global::MbCartPoint* __arg_2;
-			global::MbVector* __arg_4;
+			global::MbCartPoint* pPrevPtr;
+			global::MbCartPoint* pointPtr;
+			global::MbCartPoint* pNextPtr;
+			global::MbVector* derivativePtr;
 			// Arguments are unwrapped by position; the argument order in the native call below
 			// must match the parameter order.
-			__arg_0 = pPrev.NPtr;
-			__arg_4 = derivative.NPtr;
-			__arg_2 = pNext.NPtr;
-			__arg_1 = point.NPtr;
+			pPrevPtr = pPrev.NPtr;
+			derivativePtr = derivative.NPtr;
+			pNextPtr = pNext.NPtr;
+			pointPtr = point.NPtr;
 			// paramDeltaPrev and paramDeltaNext are passed unchanged as plain doubles.
-			global::Module1.HermitDerivative(__arg_0, __arg_1, __arg_2, paramDeltaPrev, paramDeltaNext, __arg_4);
+			global::Module1.HermitDerivative(pPrevPtr, pointPtr, pNextPtr, paramDeltaPrev, paramDeltaNext, derivativePtr);
 		}
 	}; // MbHermit
 

@@ -120,25 +120,25 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void Transform(MbMatrix3D matr, MbRegTransform iReg)
 		{
-			global::MbMatrix3D* _arg0 = matr.NPtr;
+			global::MbMatrix3D* matrPtr = matr.NPtr;
 			Module1.mqt(
-			RootNPtr, _arg0, iReg.NPtr);
+			RootNPtr, matrPtr, iReg.NPtr);
 			GC.KeepAlive(this);
 			
 		}
 		public unsafe void Move(MbVector3D to, MbRegTransform iReg)
 		{
-			global::MbVector3D* _arg0 = to.NPtr;
+			global::MbVector3D* toPtr = to.NPtr;
 			Module1.mqs(
-			RootNPtr, _arg0, iReg.NPtr);
+			RootNPtr, toPtr, iReg.NPtr);
 			GC.KeepAlive(this);
 			
 		}
 		public unsafe void Rotate(MbAxis3D axis, double angle, MbRegTransform iReg)
 		{
-			global::MbAxis3D* _arg0 = axis.NPtr;
+			global::MbAxis3D* axisPtr = axis.NPtr;
 			Module1.mqr(
-			RootNPtr, _arg0, angle, iReg.NPtr);
+			RootNPtr, axisPtr, angle, iReg.NPtr);
 			GC.KeepAlive(this);
 			
 		}
@@ -159,9 +159,9 @@ namespace BelneNor
 			// Only this object is kept alive after the call; other must stay referenced by the
 			// caller until it returns.
 			bool retval;
-			global::MbSweptData* _arg0 = other.RootNPtr;
+			global::MbSweptData* otherPtr = other.RootNPtr;
 			retval = Module1.mai(
-			RootNPtr, _arg0, accuracy);
+			RootNPtr, otherPtr, accuracy);
 			GC.KeepAlive(this);
 			
 			return retval;
@@ -178,9 +178,9 @@ namespace BelneNor
 		public unsafe bool IsSimilar(MbSweptData other)
 		{
 			bool retval;
-			global::MbSweptData* _arg0 = other.RootNPtr;
+			global::MbSweptData* otherPtr = other.RootNPtr;
 			retval = Module1.mah(
-			RootNPtr, _arg0);
+			RootNPtr, otherPtr);
 			GC.KeepAlive(this);
 			
 			return retval;
@@ -196,11 +196,11 @@ namespace BelneNor
 		public unsafe bool SetEqual(MbSweptData init)
 		{
 			bool retval;
-			global::MbSweptData* _arg0 = init.RootNPtr;
+			global::MbSweptData* initPtr = init.RootNPtr;
 			// Copies the state of init into this object; the returned flag reports whether the
 			// copy succeeded.
 			retval = Module1.mag(
-			RootNPtr, _arg0);
+			RootNPtr, initPtr);
 			GC.KeepAlive(this);
 			
 			return retval;

@@ -65,11 +65,11 @@ namespace BelneNor
 		/// </summary>
 		public unsafe MbeItemLocation PointRelative(MbCartPoint3D p)
 		{
-			global::MbCartPoint3D* _arg0 = p.NPtr;
+			global::MbCartPoint3D* pPtr = p.NPtr;
 			// p must not be null; the native location enum is cast to the managed MbeItemLocation,
 			// so their values must match.
 			global::MbeItemLocation retval =  Module1.mpo(
-			RootNPtr, _arg0);
+			RootNPtr, pPtr);
 			GC.KeepAlive(this);
 			
 			return (BelneNor.MbeItemLocation)retval;

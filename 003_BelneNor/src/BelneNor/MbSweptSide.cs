@@ -52,9 +52,9 @@ namespace BelneNor
 		{
 			bool retval;
 			// other must not be null, since its RootNPtr is read before the native call.
-			global::MbSweptSide* _arg0 = other.RootNPtr;
+			global::MbSweptSide* otherPtr = other.RootNPtr;
 			retval = Module1.mab(
-			RootNPtr, _arg0, accuracy);
+			RootNPtr, otherPtr, accuracy);
 			GC.KeepAlive(this);
 			
 			return retval;

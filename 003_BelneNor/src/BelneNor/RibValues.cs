@@ -56,9 +56,9 @@ namespace BelneNor
 		{
 			// other's pointer is cast to RibValues without a check, so other must wrap a native
 			// RibValues.
-			global::RibValues* _arg0 = (global::RibValues*)other.RootNPtr;
+			global::RibValues* otherPtr = (global::RibValues*)other.RootNPtr;
 			Module1.lzf(
-			(global::RibValues*)RootNPtr, _arg0);
+			(global::RibValues*)RootNPtr, otherPtr);
 			GC.KeepAlive(this);
 			
 		}
@@ -106,9 +106,9 @@ namespace BelneNor
 		{
 			// Both pointers are cast to SheetRibValues without checking; both objects must wrap
 			// that native type.
-			global::SheetRibValues* _arg0 = (global::SheetRibValues*)other.RootNPtr;
+			global::SheetRibValues* otherPtr = (global::SheetRibValues*)other.RootNPtr;
 			Module1.lzd(
-			(global::SheetRibValues*)RootNPtr, _arg0);
+			(global::SheetRibValues*)RootNPtr, otherPtr);
 			GC.KeepAlive(this);
 			
 		}
@@ -121,9 +121,9 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void Transform(MbMatrix3D matr)
 		{
-			global::MbMatrix3D* _arg0 = matr.NPtr;
+			global::MbMatrix3D* matrPtr = matr.NPtr;
 			Module1.mpp(
-			(global::SheetRibValues*)RootNPtr, _arg0);
+			(global::SheetRibValues*)RootNPtr, matrPtr);
 			GC.KeepAlive(this);
 			
 		}

@@ -46,9 +46,9 @@ namespace BelneNor
 		public unsafe void Init(SweptValues other)
 		{
 			// Unlike the other methods, no KeepAlive follows this native call.
-			global::SweptValues* _arg0 = other.RootNPtr;
+			global::SweptValues* otherPtr = other.RootNPtr;
 			Module1.lzx(
-			RootNPtr, _arg0);
+			RootNPtr, otherPtr);
 			
 		}
 
@@ -145,9 +145,9 @@ namespace BelneNor
 		{
 			set
 			{
-				global::MbMergingFlags* _arg0 = value.NPtr;
+				global::MbMergingFlags* valuePtr = value.NPtr;
 				Module1.mqe(
-				RootNPtr, _arg0);
+				RootNPtr, valuePtr);
 				GC.KeepAlive(this);
 				
 			}
@@ -192,25 +192,25 @@ namespace BelneNor
 
 		public unsafe void Transform(MbMatrix3D matr, MbRegTransform iReg)
 		{
-			global::MbMatrix3D* _arg0 = matr.NPtr;
+			global::MbMatrix3D* matrPtr = matr.NPtr;
 			Module1.mqd(
-			(global::SweptValuesAndSides*)RootNPtr, _arg0, iReg.NPtr);
+			(global::SweptValuesAndSides*)RootNPtr, matrPtr, iReg.NPtr);
 			GC.KeepAlive(this);
 			
 		}
 		public unsafe void Move(MbVector3D to, MbRegTransform iReg)
 		{
-			global::MbVector3D* _arg0 = to.NPtr;
+			global::MbVector3D* toPtr = to.NPtr;
 			Module1.mqc(
-			(global::SweptValuesAndSides*)RootNPtr, _arg0, iReg.NPtr);
+			(global::SweptValuesAndSides*)RootNPtr, toPtr, iReg.NPtr);
 			GC.KeepAlive(this);
 			
 		}
 		public unsafe void Rotate(MbAxis3D axis, double angle, MbRegTransform iReg)
 		{
-			global::MbAxis3D* _arg0 = axis.NPtr;
+			global::MbAxis3D* axisPtr = axis.NPtr;
 			Module1.mqb(
-			(global::SweptValuesAndSides*)RootNPtr, _arg0, angle, iReg.NPtr);
+			(global::SweptValuesAndSides*)RootNPtr, axisPtr, angle, iReg.NPtr);
 			GC.KeepAlive(this);
 			
 		}
