@@ -543,8 +543,8 @@ namespace BelneNor
 		public unsafe void Add( MbShellsIntersectionData obj )
 		{
 			Module1.nlq( m_na, obj.NPtr );
-			var valueTmp0 = new IntPtr( obj.NPtr );
-			m_holdWrappers.Add( valueTmp0, obj );
+			var key = new IntPtr( obj.NPtr );
+			m_holdWrappers.Add( key, obj );
 			GC.KeepAlive( this );
 		}
 		
@@ -563,8 +563,8 @@ namespace BelneNor
 		public unsafe bool Insert( SizeT index, MbShellsIntersectionData obj )
 		{
 			bool tmpRet;
-			var valueTmp0 = new IntPtr( obj.NPtr );
-			m_holdWrappers.Add( valueTmp0, obj );
+			var key = new IntPtr( obj.NPtr );
+			m_holdWrappers.Add( key, obj );
 			var valueTmp1 = index;
 			tmpRet = Module1.nlr( m_na, valueTmp1.Value, obj.NPtr );
 			GC.KeepAlive( this );
@@ -587,10 +587,10 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void RemoveInd( SizeT index )
 		{
-			IntPtr keyTmp529;
+			IntPtr key;
 			var valueTmp0 = index;
-			keyTmp529 = new IntPtr( Module1.nlv( m_na, valueTmp0.Value ) );
-			m_holdWrappers.Detach( keyTmp529 );
+			key = new IntPtr( Module1.nlv( m_na, valueTmp0.Value ) );
+			m_holdWrappers.Detach( key );
 			GC.KeepAlive( this );
 		}
 
