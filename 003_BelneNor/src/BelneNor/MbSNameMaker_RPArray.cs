@@ -20,7 +20,7 @@ namespace BelneNor
         /// </summary>
         private unsafe void DeleteItems()
         {
-            UInt64 val2 = (UInt64)0;
+            UInt64 index = (UInt64)0;
 
             // The count is checked before the do-while, because the body would otherwise run once
             // on an empty array.
@@ -28,10 +28,10 @@ namespace BelneNor
             {
                 do
                 {
-                    Module1.ngk(Module1.ndy(this.m_na, val2));
-                    val2++;
+                    Module1.ngk(Module1.ndy(this.m_na, index));
+                    index++;
                 }
-                while (val2 < Module1.nap(this.m_na));
+                while (index < Module1.nap(this.m_na));
             }
 
             GC.KeepAlive(this);
@@ -77,26 +77,26 @@ namespace BelneNor
         internal unsafe void Update(bool needWrapElems)
         {
             this.AdjustHoldWrappers();
-            UInt64 val4 = (UInt64)0;
+            UInt64 index = (UInt64)0;
 
             if ((UInt64)0 < Module1.nap(this.m_na))
             {
                 do
                 {
-                    global::MbSNameMaker** val2 = Module1.ndy(this.m_na, val4);
+                    global::MbSNameMaker** slot = Module1.ndy(this.m_na, index);
 
-                    if (0 == Module1.myb((*(Int64*)val2)))
+                    if (0 == Module1.myb((*(Int64*)slot)))
                     {
                         // The factory picks the managed type that matches the native object; the
                         // result is cached under its pointer.
-                        MbSNameMaker val3 = (MbSNameMaker)(ActualTypeObjFactory.wjq((*(Int64*)Module1.ndy(this.m_na, val4))));
-                        global::MbSNameMaker** val0 = Module1.ndy(this.m_na, val4);
-                        m_holdWrappers.Add(new IntPtr(*(Int64*)val0), val3);
+                        MbSNameMaker wrapper = (MbSNameMaker)(ActualTypeObjFactory.wjq((*(Int64*)Module1.ndy(this.m_na, index))));
+                        global::MbSNameMaker** val0 = Module1.ndy(this.m_na, index);
+                        m_holdWrappers.Add(new IntPtr(*(Int64*)val0), wrapper);
                     }
 
-                    val4++;
+                    index++;
                 }
-                while (val4 < Module1.nap(this.m_na));
+                while (index < Module1.nap(this.m_na));
             }
 
             GC.KeepAlive(this);
@@ -136,7 +136,7 @@ namespace BelneNor
         /// <summary>
         /// Write-only; the value is passed to the native reserve call.
         /// </summary>
-        public SizeT Reserve { set { SizeT val1 = (SizeT)(value); Module1.nam(this.m_na, val1.Value); GC.KeepAlive(this); } }
+        public SizeT Reserve { set { SizeT capacity = (SizeT)(value); Module1.nam(this.m_na, capacity.Value); GC.KeepAlive(this); } }
 
         public SizeT Capacity { get {				SizeT r = (SizeT)Module1.nal(this.m_na);			GC.KeepAlive(this);			return r; 
         } }
@@ -145,22 +145,22 @@ namespace BelneNor
             get {
                 MbSNameMaker r;
                 SizeT val4 = i;
-                global::MbSNameMaker** val0 = Module1.ndy(this.m_na, i.Value);
-                IntPtr val1 = new IntPtr(*(Int64*)val0);
+                global::MbSNameMaker** slot = Module1.ndy(this.m_na, i.Value);
+                IntPtr key = new IntPtr(*(Int64*)slot);
 
                 // A cached wrapper keeps identity stable, so two reads of one index return the
                 // same managed object.
-                if (m_holdWrappers.ContainsKey(val1))
+                if (m_holdWrappers.ContainsKey(key))
                 {
-                    r = m_holdWrappers[val1];
+                    r = m_holdWrappers[key];
                 }
                 else
                 {
-                    UInt64 val3 = (UInt64)val4.Value;
+                    UInt64 index = (UInt64)val4.Value;
                     // A cache miss builds a wrapper through the factory and stores it, so later
                     // reads reuse it.
-                    r = (MbSNameMaker)(ActualTypeObjFactory.wjq((*(Int64*)Module1.ndy(this.m_na, val3))));
-                    m_holdWrappers.Add(val1, r);
+                    r = (MbSNameMaker)(ActualTypeObjFactory.wjq((*(Int64*)Module1.ndy(this.m_na, index))));
+                    m_holdWrappers.Add(key, r);
                 }
 
 
@@ -192,10 +192,10 @@ namespace BelneNor
         /// </summary>
         public void RemoveInd(SizeT index)
         {
-            IntPtr val1;
+            IntPtr key;
             SizeT val2 = index;
-            val1 = new IntPtr(Module1.nha(this.m_na, val2.Value));
-            m_holdWrappers.Detach(val1);
+            key = new IntPtr(Module1.nha(this.m_na, val2.Value));
+            m_holdWrappers.Detach(key);
             GC.KeepAlive(this);
         }
 
@@ -243,11 +243,11 @@ namespace BelneNor
             /// </summary>
             public bool MoveNext()
             {
-                UInt64 val5;
-                SizeT val1 = m_a.Size;
-                val5 = this.m_index;
+                UInt64 index;
+                SizeT size = m_a.Size;
+                index = this.m_index;
 
-				if (val5 < val1.Value) 
+				if (index < size.Value) 
 				{
 					if (this.m_resetState) 
 					{
@@ -255,7 +255,7 @@ namespace BelneNor
 					}
 					else 
 					{
-						m_index = val5 + 1;
+						m_index = index + 1;
 					}
 					
 					// Size is read again after advancing, so the check sees any change made to the
