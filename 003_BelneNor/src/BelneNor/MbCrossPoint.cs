@@ -26,15 +26,15 @@ namespace BelneNor
 		/// </summary>
 		public unsafe void Init(MbCartPoint pnt, MbPointOnCurve_MbCurve pOn1, MbPointOnCurve_MbCurve pOn2)
 		{
-			PointHandle* val2;
-			PointHandle* val3;
+			PointHandle* pOn2Ptr;
+			PointHandle* pOn1Ptr;
 			IntPtr val1 = this.MPtr;
 			void* val0 = val1.ToPointer();
-			global::MbCartPoint* val4 = Module1.GetCartPointPointer(pnt);
-			val3 = Module1.ToNativePointOnCurve(pOn1);
-			val2 = Module1.ToNativePointOnCurve(pOn2);
+			global::MbCartPoint* pntPtr = Module1.GetCartPointPointer(pnt);
+			pOn1Ptr = Module1.ToNativePointOnCurve(pOn1);
+			pOn2Ptr = Module1.ToNativePointOnCurve(pOn2);
 			
-			Module1.puw((global::MbCrossPoint*)val0, val4, val3, val2);
+			Module1.puw((global::MbCrossPoint*)val0, pntPtr, pOn1Ptr, pOn2Ptr);
 			GC.KeepAlive(this);
 		}
 
@@ -47,14 +47,14 @@ namespace BelneNor
 		protected override unsafe void DestroyNativeObject()
 		{
 			IntPtr val1 = MPtr;
-			global::MbCrossPoint* val0 = (global::MbCrossPoint*)val1.ToPointer();
+			global::MbCrossPoint* nPtr = (global::MbCrossPoint*)val1.ToPointer();
 
 			// A null pointer is skipped; otherwise the native cleanup runs before the delete call,
 			// which takes a size of 56.
-			if (val0 != null)
+			if (nPtr != null)
 			{
-				Module1.mcd(val0);
-				Module1.delete(val0, 56);
+				Module1.mcd(nPtr);
+				Module1.delete(nPtr, 56);
 			}
 
 			GC.KeepAlive(this);
