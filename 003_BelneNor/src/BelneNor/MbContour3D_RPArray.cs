@@ -59,8 +59,8 @@ namespace BelneNor
                 if (0 == Module1.myb(*(long *)p + 24L))
                 {
                     MbContour3D o = (MbContour3D)ActualTypeObjFactory.wjx(*(long *)Module1.nds(m_na, i));
-                    global::MbContour3D **p1 = Module1.nds(m_na, i);
-                    m_holdWrappers.Add(new IntPtr(*p1), o);
+                    global::MbContour3D **slot = Module1.nds(m_na, i);
+                    m_holdWrappers.Add(new IntPtr(*slot), o);
                 }
             }
             GC.KeepAlive((object)this);

@@ -61,8 +61,8 @@ namespace BelneNor
                 if (0 == Module1.myb(*(long *)p + 24L))
                 {
                     MbContour o = (MbContour)ActualTypeObjFactory.wjr(*(long *)Module1.niq(m_na, i));
-                    global::MbContour **p1 = Module1.niq(m_na, i);
-                    IntPtr key = new IntPtr(*p1);
+                    global::MbContour **slot = Module1.niq(m_na, i);
+                    IntPtr key = new IntPtr(*slot);
                     // Add ignores a key already present, so an existing wrapper is kept rather
                     // than replaced.
                     m_holdWrappers.Add(key, o);

@@ -59,8 +59,8 @@ namespace BelneNor
                 if (0 == Module1.myb(*(long *)p + 24L))
                 {
                     MbCurve o = (MbCurve)ActualTypeObjFactory.wjo(*(long *)Module1.nin(m_na, i));
-                    global::MbCurve **p1 = Module1.nin(m_na, i);
-                    m_holdWrappers.Add(new IntPtr(*p1), o);
+                    global::MbCurve **slot = Module1.nin(m_na, i);
+                    m_holdWrappers.Add(new IntPtr(*slot), o);
                 }
             }
             GC.KeepAlive((object)this);
