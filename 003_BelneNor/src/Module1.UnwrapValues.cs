@@ -74,9 +74,9 @@ internal partial class Module1
     {
       do
       {
-        @MbCurve* * src0 = nin ( src_items_n, i ); 
+        @MbCurve* * slot = nin ( src_items_n, i ); 
         // Each element is dereferenced and passed to the factory without a null check here.
-        dest_items . Add ( (BelneNor.MbCurve) BelneNor.ActualTypeObjFactory . wjo ( (IntPtr) (*src0) ) ) ;
+        dest_items . Add ( (BelneNor.MbCurve) BelneNor.ActualTypeObjFactory . wjo ( (IntPtr) (*slot) ) ) ;
         i = i + 1 ;
       } while ( i < mgw ( src_items_n ) );
     }
@@ -91,8 +91,8 @@ internal partial class Module1
     {
       do
       {
-        @MbSpaceItem* * src0 = ncn ( src_items_n, i ); 
-        dest_items . Add ( (BelneNor.MbSpaceItem) BelneNor.ActualTypeObjFactory . wkc ( (IntPtr) (*src0) ) ) ;
+        @MbSpaceItem* * slot = ncn ( src_items_n, i ); 
+        dest_items . Add ( (BelneNor.MbSpaceItem) BelneNor.ActualTypeObjFactory . wkc ( (IntPtr) (*slot) ) ) ;
         i = i + 1 ;
       } while ( i < mye ( src_items_n ) );
     }
@@ -531,8 +531,8 @@ internal partial class Module1
     {
       do
       {
-        @MbCurve3D* * src0 = nii ( src_items_n, i ); 
-        dest_items . Add ( (BelneNor.MbCurve3D) BelneNor.ActualTypeObjFactory . wjv ( (IntPtr) (*src0) ) ) ;
+        @MbCurve3D* * slot = nii ( src_items_n, i ); 
+        dest_items . Add ( (BelneNor.MbCurve3D) BelneNor.ActualTypeObjFactory . wjv ( (IntPtr) (*slot) ) ) ;
         i = i + 1 ;
       } while ( i < nid ( src_items_n ) );
     }
@@ -734,8 +734,8 @@ internal partial class Module1
     {
       do
       {
-        @MbOrientedEdge* * src0 = obw ( src_items_n, i ); 
-        dest_items . Add ( (BelneNor.MbOrientedEdge) BelneNor.ActualTypeObjFactory . wkr ( (IntPtr) (*src0) ) ) ;
+        @MbOrientedEdge* * slot = obw ( src_items_n, i ); 
+        dest_items . Add ( (BelneNor.MbOrientedEdge) BelneNor.ActualTypeObjFactory . wkr ( (IntPtr) (*slot) ) ) ;
         i = i + 1 ;
       } while ( i < obx ( src_items_n ) );
     }
@@ -750,8 +750,8 @@ internal partial class Module1
     {
       do
       {
-        @MbCurveEdge* * src0 = oby ( src_items_n, i ); 
-        dest_items . Add ( (BelneNor.MbCurveEdge) BelneNor.ActualTypeObjFactory . wks ( (IntPtr) (*src0) ) ) ;
+        @MbCurveEdge* * slot = oby ( src_items_n, i ); 
+        dest_items . Add ( (BelneNor.MbCurveEdge) BelneNor.ActualTypeObjFactory . wks ( (IntPtr) (*slot) ) ) ;
         i = i + 1 ;
       } while ( i < obz ( src_items_n ) );
     }
