@@ -320,7 +320,7 @@ partial class Module1
     /// Placement form: it returns the caller's storage unchanged and allocates nothing. The size
     /// argument is ignored.
     /// </summary>
-    internal unsafe static void* PlacementNew(ulong __unnamed000, void* _Where, global::df.__clr_placement_new_t __unnamed002)
+    internal unsafe static void* PlacementNew(ulong size, void* _Where, global::df.__clr_placement_new_t __unnamed002)
     {
         return _Where;
     }
@@ -1003,7 +1003,7 @@ partial class Module1
     /// <summary>
     /// Placement form for the it tag: it returns _Where and allocates nothing.
     /// </summary>
-    internal unsafe static void* PlacementNew(ulong __unnamed000, void* _Where, global::it.__clr_placement_new_t __unnamed002)
+    internal unsafe static void* PlacementNew(ulong size, void* _Where, global::it.__clr_placement_new_t __unnamed002)
     {
         return _Where;
     }
@@ -1012,7 +1012,7 @@ partial class Module1
     {
     }
     
-    internal unsafe static void* PlacementNew(ulong __unnamed000, void* _Where, global::gx.__clr_placement_new_t __unnamed002)
+    internal unsafe static void* PlacementNew(ulong size, void* _Where, global::gx.__clr_placement_new_t __unnamed002)
     {
         return _Where;
     }
