@@ -98,9 +98,9 @@ namespace BelneNor {
 			return size;
 			}}
 	public unsafe BelneNor.SizeT Reserve   { set   {
-			BelneNor.SizeT st1;
-			st1 = value;
-			global::Module1.nbg(this.m_na, st1.Value);
+			BelneNor.SizeT capacity;
+			capacity = value;
+			global::Module1.nbg(this.m_na, capacity.Value);
 			System.GC.KeepAlive(this);
 			return;
 			}}
@@ -182,14 +182,14 @@ namespace BelneNor {
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool MoveNext()
 		{
-			BelneNor.SizeT st1;
+			BelneNor.SizeT size;
 			BelneNor.SizeT st2;
 			ulong index;
 			int atEnd;
-			st1 = this.m_col.Size;
+			size = this.m_col.Size;
 			index = this.m_index;
 			// Stops once the index reaches Size; an empty array returns false on the first call.
-			atEnd = index < st1.Value ? 0 : 1;
+			atEnd = index < size.Value ? 0 : 1;
 			if ((byte) atEnd != 0)
 				return false;
 			// The first MoveNext after Reset keeps index 0 so Current starts at element 0; each

@@ -90,9 +90,9 @@ namespace BelneNor {
 			return size;
 			}}
 	public unsafe BelneNor.SizeT Reserve   { set   {
-			BelneNor.SizeT st1;
-			st1 = value;
-			global::Module1.nbv(this.m_na, st1.Value);
+			BelneNor.SizeT capacity;
+			capacity = value;
+			global::Module1.nbv(this.m_na, capacity.Value);
 			System.GC.KeepAlive(this);
 			return;
 			}}
@@ -171,13 +171,13 @@ namespace BelneNor {
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool MoveNext()
 		{
-			BelneNor.SizeT st1;
+			BelneNor.SizeT size;
 			BelneNor.SizeT st2;
 			ulong index;
 			int atEnd;
-			st1 = this.m_col.Size;
+			size = this.m_col.Size;
 			index = this.m_index;
-			atEnd = index < st1.Value ? 0 : 1;
+			atEnd = index < size.Value ? 0 : 1;
 			if ((byte) atEnd != 0)
 				return false;
 			// Reset leaves the index at 0 with the flag set, so the first MoveNext yields element

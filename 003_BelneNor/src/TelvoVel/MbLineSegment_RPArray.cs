@@ -122,9 +122,9 @@ using TelvoVel;
 		return size;
 		}}
 	public unsafe SizeT Reserve   { set   {
-		SizeT st1;
-		st1 = value;
-		global::Module1.mzu(this.m_na, st1.Value);
+		SizeT capacity;
+		capacity = value;
+		global::Module1.mzu(this.m_na, capacity.Value);
 		System.GC.KeepAlive(this);
 		return ;
 		}}
@@ -200,13 +200,13 @@ using TelvoVel;
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool MoveNext()
 			{
-			 SizeT st1;
+			 SizeT size;
 			SizeT st2;
 			ulong index;
 			int atEnd;
-			st1= this.m_col.Size;
+			size= this.m_col.Size;
 			 index= this.m_index;
-			atEnd = index < st1.Value ? 0 : 1;
+			atEnd = index < size.Value ? 0 : 1;
 			if ((byte) atEnd != 0)
 				{return false;}
 				// The first call after Reset stays at index 0; later calls advance. With Size 2:
