@@ -21,20 +21,20 @@ namespace BelneNor
         /// </summary>
         public unsafe ConstMbSurfacePtr_StdVector()
         {
-            Native.LayoutRecord72* intPtr;
+            Native.LayoutRecord72* vector;
             Native.LayoutRecord72* ptr = (Native.LayoutRecord72*)Module1.@new(24uL);
             if (ptr != null)
             {
-                intPtr = Module1.njg(ptr);
+                vector = Module1.njg(ptr);
             }
             else
             {
                 // If the allocation returns null, m_nv stays null and later calls receive a null
                 // pointer.
-                intPtr = null;
+                vector = null;
             }
 
-            this.m_nv = intPtr;
+            this.m_nv = vector;
             m_pointerOwner = true;
             GC.KeepAlive(this);
         }
