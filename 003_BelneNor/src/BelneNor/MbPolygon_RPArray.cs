@@ -170,17 +170,17 @@ namespace BelneNor {
 			MbPolygon wrapper;
 			SizeT local_index = i;
 			global::MbPolygon** slot = Module1.nfh(m_na, local_index.Value);
-			IntPtr intPtr = new IntPtr(*(long*)slot);
-			if (m_holdWrappers.ContainsKey(intPtr))
+			IntPtr key = new IntPtr(*(long*)slot);
+			if (m_holdWrappers.ContainsKey(key))
 			{
-				wrapper = m_holdWrappers[intPtr];
+				wrapper = m_holdWrappers[key];
 			}
 			else
 			{
 				SizeT local_index2 = i;
 				ulong index = local_index2.Value;
 				wrapper = (MbPolygon)ActualTypeObjFactory.wkl(*(long*)Module1.nfh(m_na, index));
-				m_holdWrappers.Add(intPtr, wrapper);
+				m_holdWrappers.Add(key, wrapper);
 			}
 			GC.KeepAlive(this);
 			return wrapper;
