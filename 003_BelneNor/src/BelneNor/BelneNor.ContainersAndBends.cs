@@ -922,17 +922,17 @@ namespace BelneNor
 
 		public unsafe void PushBack( MbCartPoint3D v )
 		{
-			global::MbCartPoint3D* argTmp0;
-			argTmp0 = v.NPtr;
-			Module1.nrn( m_na, argTmp0 );
+			global::MbCartPoint3D* vPtr;
+			vPtr = v.NPtr;
+			Module1.nrn( m_na, vPtr );
 			GC.KeepAlive( this );
 		}
 		
 		public unsafe void Add( MbCartPoint3D v )
 		{
-			global::MbCartPoint3D* argTmp0;
-			argTmp0 = v.NPtr;
-			Module1.nrn( m_na, argTmp0 );
+			global::MbCartPoint3D* vPtr;
+			vPtr = v.NPtr;
+			Module1.nrn( m_na, vPtr );
 			GC.KeepAlive( this );
 		}
 
@@ -969,10 +969,10 @@ namespace BelneNor
 		public unsafe void InsertInd( SizeT index, MbCartPoint3D v )
 		{
 			var valueTmp0 = v;
-			global::MbCartPoint3D* argTmp1;
-			argTmp1 = valueTmp0.NPtr;
+			global::MbCartPoint3D* vPtr;
+			vPtr = valueTmp0.NPtr;
 			var valueTmp1 = index;
-			Module1.npx( m_na, valueTmp1.Value, argTmp1 );
+			Module1.npx( m_na, valueTmp1.Value, vPtr );
 			GC.KeepAlive( this );
 		}
 
