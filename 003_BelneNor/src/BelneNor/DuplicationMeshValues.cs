@@ -247,12 +247,12 @@ namespace BelneNor
         // each read yields a new object the caller should dispose.
         global::MbCartPoint3D* __ret = (global::MbCartPoint3D*) Module1.mub(24);
         bool __deleteStubs = false;
-        global::MbCartPoint3D* _m__mc_4;
+        global::MbCartPoint3D* centerPtr;
         try
         {
           if (__ret != null)
           {
-            _m__mc_4 = Module1.nqa(RootNPtr, __ret);
+            centerPtr = Module1.nqa(RootNPtr, __ret);
             // __deleteStubs is set on both branches, so the finally block frees the buffer only
             // when nqa throws.
             __deleteStubs = true;
@@ -260,7 +260,7 @@ namespace BelneNor
           else
           {
             // If allocation failed, the returned point wraps a null pointer.
-            _m__mc_4 = null;
+            centerPtr = null;
             __deleteStubs = true;
           }
         }
@@ -271,9 +271,9 @@ namespace BelneNor
             Module1.___CxxCallUnwindDelDtor(&Module1.mht, __ret);
           }
         }
-        MbCartPoint3D __mc_4 = new MbCartPoint3D(_m__mc_4, true);
+        MbCartPoint3D center = new MbCartPoint3D(centerPtr, true);
         GC.KeepAlive(this);
-        return __mc_4;
+        return center;
       }
       set
       {
