@@ -19,14 +19,14 @@ namespace BelneNor {
 		/// returns null, m_nv stays null and no construction is attempted.
 		/// </summary>
 		public unsafe MbSolidSPtr_StdVector() {
-			global::Native.LayoutRecord101* _0_tmp_ptr;
-			global::Native.LayoutRecord101* _0_tmp_new_ptr__ = (global::Native.LayoutRecord101*) global::Module1.@new(24);
-			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord101*)global::Module1.nsc(_0_tmp_new_ptr__));
+			global::Native.LayoutRecord101* vector;
+			global::Native.LayoutRecord101* memory = (global::Native.LayoutRecord101*) global::Module1.@new(24);
+			if (memory != null) {
+				vector = ((global::Native.LayoutRecord101*)global::Module1.nsc(memory));
 			} else {
-				_0_tmp_ptr = ((global::Native.LayoutRecord101*) 0L);
+				vector = ((global::Native.LayoutRecord101*) 0L);
 			}
-			m_nv = _0_tmp_ptr ;
+			m_nv = vector ;
 			m_pointerOwner = true;
 			
 			// Keeps this wrapper reachable until the native construction above has finished.
@@ -257,14 +257,14 @@ namespace BelneNor {
 		/// </summary>
 		public unsafe MbCartPoint3D_StdVector(global::System.Collections.Generic.ICollection<MbCartPoint3D> c) {
 			global::System.Collections.Generic.IEnumerator<MbCartPoint3D> _0_enumerat_temp;
-			global::Native.LayoutRecord31* _0_tmp_ptr;
-			global::Native.LayoutRecord31* _0_tmp_new_ptr__ = (global::Native.LayoutRecord31*) global::Module1.@new(24);
-			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord31*)global::Module1.lnz(_0_tmp_new_ptr__));
+			global::Native.LayoutRecord31* vector;
+			global::Native.LayoutRecord31* memory = (global::Native.LayoutRecord31*) global::Module1.@new(24);
+			if (memory != null) {
+				vector = ((global::Native.LayoutRecord31*)global::Module1.lnz(memory));
 			} else {
-				_0_tmp_ptr = ((global::Native.LayoutRecord31*) 0L);
+				vector = ((global::Native.LayoutRecord31*) 0L);
 			}
-			m_nv = _0_tmp_ptr ;
+			m_nv = vector ;
 			m_pointerOwner = true;
 			
 			// Reserves c.Count slots before pushing, so the pushes below do not grow the storage
@@ -282,14 +282,14 @@ namespace BelneNor {
 			global::System.GC.KeepAlive(this );
 		}
 		public unsafe MbCartPoint3D_StdVector() {
-			global::Native.LayoutRecord31* _0_tmp_ptr;
-			global::Native.LayoutRecord31* _0_tmp_new_ptr__ = (global::Native.LayoutRecord31*) global::Module1.@new(24);
-			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord31*)global::Module1.lnz(_0_tmp_new_ptr__));
+			global::Native.LayoutRecord31* vector;
+			global::Native.LayoutRecord31* memory = (global::Native.LayoutRecord31*) global::Module1.@new(24);
+			if (memory != null) {
+				vector = ((global::Native.LayoutRecord31*)global::Module1.lnz(memory));
 			} else {
-				_0_tmp_ptr = ((global::Native.LayoutRecord31*) 0L);
+				vector = ((global::Native.LayoutRecord31*) 0L);
 			}
-			m_nv = _0_tmp_ptr ;
+			m_nv = vector ;
 			m_pointerOwner = true;
 			
 			global::System.GC.KeepAlive(this );
@@ -499,14 +499,14 @@ namespace BelneNor {
 		/// </summary>
 		public unsafe MbFloatPoint3D_StdVector(global::System.Collections.Generic.ICollection<MbFloatPoint3D> c) {
 			global::System.Collections.Generic.IEnumerator<MbFloatPoint3D> _0_enumerat_temp;
-			global::Native.LayoutRecord48* _0_tmp_ptr;
-			global::Native.LayoutRecord48* _0_tmp_new_ptr__ = (global::Native.LayoutRecord48*) global::Module1.@new(24);
-			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord48*)global::Module1.lny(_0_tmp_new_ptr__));
+			global::Native.LayoutRecord48* vector;
+			global::Native.LayoutRecord48* memory = (global::Native.LayoutRecord48*) global::Module1.@new(24);
+			if (memory != null) {
+				vector = ((global::Native.LayoutRecord48*)global::Module1.lny(memory));
 			} else {
-				_0_tmp_ptr = ((global::Native.LayoutRecord48*) 0L);
+				vector = ((global::Native.LayoutRecord48*) 0L);
 			}
-			m_nv = _0_tmp_ptr ;
+			m_nv = vector ;
 			m_pointerOwner = true;
 			
 			Module1.nvj(m_nv, (ulong)c.Count);
@@ -521,14 +521,14 @@ namespace BelneNor {
 			global::System.GC.KeepAlive(this );
 		}
 		public unsafe MbFloatPoint3D_StdVector() {
-			global::Native.LayoutRecord48* _0_tmp_ptr;
-			global::Native.LayoutRecord48* _0_tmp_new_ptr__ = (global::Native.LayoutRecord48*) global::Module1.@new(24);
-			if (_0_tmp_new_ptr__ != null) {
-				_0_tmp_ptr = ((global::Native.LayoutRecord48*)global::Module1.lny(_0_tmp_new_ptr__));
+			global::Native.LayoutRecord48* vector;
+			global::Native.LayoutRecord48* memory = (global::Native.LayoutRecord48*) global::Module1.@new(24);
+			if (memory != null) {
+				vector = ((global::Native.LayoutRecord48*)global::Module1.lny(memory));
 			} else {
-				_0_tmp_ptr = ((global::Native.LayoutRecord48*) 0L);
+				vector = ((global::Native.LayoutRecord48*) 0L);
 			}
-			m_nv = _0_tmp_ptr ;
+			m_nv = vector ;
 			m_pointerOwner = true;
 			
 			global::System.GC.KeepAlive(this );
