@@ -95,17 +95,17 @@ namespace TelvoVel
         /// </summary>
         public unsafe Float_StdVector()
         {
-            LayoutRecord114* newVal = (LayoutRecord114*)Module1.@new(24uL);
-            LayoutRecord114* newVal2 = default(LayoutRecord114*);
-            if (newVal != null)
+            LayoutRecord114* memory = (LayoutRecord114*)Module1.@new(24uL);
+            LayoutRecord114* vector = default(LayoutRecord114*);
+            if (memory != null)
             {
-                newVal2 = Module1.vyl(newVal);
+                vector = Module1.vyl(memory);
             }
             else
             {
-                newVal2 = (LayoutRecord114*)0;
+                vector = (LayoutRecord114*)0;
             }
-            m_nv = newVal2;
+            m_nv = vector;
             m_pointerOwner = true;
             GC.KeepAlive(this);
         }
