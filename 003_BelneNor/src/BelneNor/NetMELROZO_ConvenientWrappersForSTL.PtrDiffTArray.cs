@@ -86,12 +86,12 @@ namespace BelneNor {
 			
 			[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 			public bool MoveNext() {
-				ulong _0_index;
-				SizeT _1_sizeOfContainer;
+				ulong index;
+				SizeT size;
 				
-				_1_sizeOfContainer = m_a.Size;
-				_0_index = m_index;
-				if (!(_0_index < (_1_sizeOfContainer.Value))) {
+				size = m_a.Size;
+				index = m_index;
+				if (!(index < (size.Value))) {
 					return false;
 				}
 				
@@ -100,11 +100,11 @@ namespace BelneNor {
 				if (m_resetState) {
 					m_resetState = false;
 				} else {
-					m_index = (_0_index + 1uL);
+					m_index = (index + 1uL);
 				}
 				// Size is re-read because advancing may have reached it.
-				_1_sizeOfContainer = m_a.Size;
-				return (m_index < (_1_sizeOfContainer.Value));
+				size = m_a.Size;
+				return (m_index < (size.Value));
 			}
 			
 			public void Reset() {

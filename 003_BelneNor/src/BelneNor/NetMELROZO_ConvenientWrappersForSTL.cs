@@ -47,11 +47,11 @@ namespace BelneNor {
 		/// </summary>
 		private unsafe void ReleaseNative() {
 			if (m_pointerOwner) {
-				global::Native.LayoutRecord101* _0_ptrToNtv;
-				_0_ptrToNtv = m_nv;
-				if (_0_ptrToNtv != null) {
-					Module1.nsu(_0_ptrToNtv);
-					Module1.delete(_0_ptrToNtv, 24);
+				global::Native.LayoutRecord101* nativePtr;
+				nativePtr = m_nv;
+				if (nativePtr != null) {
+					Module1.nsu(nativePtr);
+					Module1.delete(nativePtr, 24);
 				}
 				m_nv = null;
 				m_pointerOwner = false;
@@ -171,15 +171,15 @@ namespace BelneNor {
 			
 			[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 			public bool MoveNext() {
-				ulong _0_index;
-				SizeT _1_sizeOfContainer;
+				ulong index;
+				SizeT size;
 				
 				// Size is read before advancing so that a finished enumerator never moves its
 				// index past the end.
-				_1_sizeOfContainer = m_v.Size;
-				_0_index = m_index;
+				size = m_v.Size;
+				index = m_index;
 				// With an empty vector this returns false at once, even straight after Reset.
-				if (!(_0_index < (_1_sizeOfContainer.Value))) {
+				if (!(index < (size.Value))) {
 					return false;
 				}
 				
@@ -188,12 +188,12 @@ namespace BelneNor {
 				if (m_resetState) {
 					m_resetState = false;
 				} else {
-					m_index = (_0_index + 1uL);
+					m_index = (index + 1uL);
 				}
 				// Size is read again because the index may now equal it. At the last element the
 				// increment makes index equal size, so the call returns false.
-				_1_sizeOfContainer = m_v.Size;
-				return (m_index < (_1_sizeOfContainer.Value));
+				size = m_v.Size;
+				return (m_index < (size.Value));
 			}
 			
 			/// <summary>
@@ -201,12 +201,12 @@ namespace BelneNor {
 			/// or equal to Size, so an empty vector always throws.
 			/// </summary>
 			public void MoveTo(SizeT index) {
-				SizeT _1_sizeOfContainer;
+				SizeT size;
 				SizeT _0_index;
 				
-				_1_sizeOfContainer = m_v.Size;
+				size = m_v.Size;
 				_0_index = index;
-				if (_0_index.Value >= _1_sizeOfContainer.Value) { throw new global::System.IndexOutOfRangeException(); } 
+				if (_0_index.Value >= size.Value) { throw new global::System.IndexOutOfRangeException(); } 
 				
 				_0_index = index;
 				m_index = (_0_index.Value);
@@ -256,7 +256,7 @@ namespace BelneNor {
 		/// pointer and pushed in enumeration order.
 		/// </summary>
 		public unsafe MbCartPoint3D_StdVector(global::System.Collections.Generic.ICollection<MbCartPoint3D> c) {
-			global::System.Collections.Generic.IEnumerator<MbCartPoint3D> _0_enumerat_temp;
+			global::System.Collections.Generic.IEnumerator<MbCartPoint3D> enumerator;
 			global::Native.LayoutRecord31* vector;
 			global::Native.LayoutRecord31* memory = (global::Native.LayoutRecord31*) global::Module1.@new(24);
 			if (memory != null) {
@@ -270,13 +270,13 @@ namespace BelneNor {
 			// Reserves c.Count slots before pushing, so the pushes below do not grow the storage
 			// one step at a time.
 			Module1.nvq(m_nv, (ulong)c.Count);
-			_0_enumerat_temp = c.GetEnumerator();
+			enumerator = c.GetEnumerator();
 			// An empty c leaves the vector empty but constructed.
-			if (_0_enumerat_temp.MoveNext()) {
+			if (enumerator.MoveNext()) {
 				do {
-					global::MbCartPoint3D* n = _0_enumerat_temp.Current.NPtr;
+					global::MbCartPoint3D* n = enumerator.Current.NPtr;
 					Module1.lpi(m_nv, n);
-				} while ((_0_enumerat_temp.MoveNext()));
+				} while ((enumerator.MoveNext()));
 			}
 			
 			global::System.GC.KeepAlive(this );
@@ -309,11 +309,11 @@ namespace BelneNor {
 		/// </summary>
 		private unsafe void ReleaseNative() {
 			if (m_pointerOwner) {
-				global::Native.LayoutRecord31* _0_ptrToNtv;
-				_0_ptrToNtv = m_nv;
-				if (_0_ptrToNtv != null) {
-					Module1.lpj(_0_ptrToNtv);
-					Module1.delete(_0_ptrToNtv, 24);
+				global::Native.LayoutRecord31* nativePtr;
+				nativePtr = m_nv;
+				if (nativePtr != null) {
+					Module1.lpj(nativePtr);
+					Module1.delete(nativePtr, 24);
 				}
 				m_nv = null;
 				m_pointerOwner = false;
@@ -373,8 +373,8 @@ namespace BelneNor {
 		/// <summary>
 		/// Appends the point that v wraps, passed to the native side by its pointer.
 		/// </summary>
-		public unsafe void PushBack(MbCartPoint3D v) { global::MbCartPoint3D* _1_NObject_Ptr = v.NPtr; Module1.lpi(m_nv, _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
-		public unsafe void Add(MbCartPoint3D v) { global::MbCartPoint3D* _1_NObject_Ptr = v.NPtr; Module1.lpi(m_nv, _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
+		public unsafe void PushBack(MbCartPoint3D v) { global::MbCartPoint3D* vPtr = v.NPtr; Module1.lpi(m_nv, vPtr);	global::System.GC.KeepAlive(this); }
+		public unsafe void Add(MbCartPoint3D v) { global::MbCartPoint3D* vPtr = v.NPtr; Module1.lpi(m_nv, vPtr);	global::System.GC.KeepAlive(this); }
 		public unsafe void PopBack() {
 			Module1.nus(m_nv);
 			global::System.GC.KeepAlive(this);
@@ -382,7 +382,7 @@ namespace BelneNor {
 		/// <summary>
 		/// Grows or shrinks the vector to newSize; any new slots are filled from value.
 		/// </summary>
-		public unsafe void Resize(SizeT newSize, MbCartPoint3D value) { global::MbCartPoint3D* _1_NObject_Ptr = value.NPtr;SizeT _2_reference_to_temp = newSize;	Module1.nut(m_nv, (_2_reference_to_temp.Value), _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
+		public unsafe void Resize(SizeT newSize, MbCartPoint3D value) { global::MbCartPoint3D* valuePtr = value.NPtr;SizeT _2_reference_to_temp = newSize;	Module1.nut(m_nv, (_2_reference_to_temp.Value), valuePtr);	global::System.GC.KeepAlive(this); }
 		public unsafe void Resize(SizeT newSize) { SizeT _1_reference_to_temp = newSize;		Module1.nut(m_nv, (_1_reference_to_temp.Value));	global::System.GC.KeepAlive(this); }
 		[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
@@ -420,12 +420,12 @@ namespace BelneNor {
 			
 			[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 			public bool MoveNext() {
-				ulong _0_index;
-				SizeT _1_sizeOfContainer;
+				ulong index;
+				SizeT size;
 				
-				_1_sizeOfContainer = m_v.Size;
-				_0_index = m_index;
-				if (!(_0_index < (_1_sizeOfContainer.Value))) {
+				size = m_v.Size;
+				index = m_index;
+				if (!(index < (size.Value))) {
 					return false;
 				}
 				
@@ -433,10 +433,10 @@ namespace BelneNor {
 				if (m_resetState) {
 					m_resetState = false;
 				} else {
-					m_index = (_0_index + 1uL);
+					m_index = (index + 1uL);
 				}
-				_1_sizeOfContainer = m_v.Size;
-				return (m_index < (_1_sizeOfContainer.Value));
+				size = m_v.Size;
+				return (m_index < (size.Value));
 			}
 			
 			/// <summary>
@@ -444,12 +444,12 @@ namespace BelneNor {
 			/// index + 1.
 			/// </summary>
 			public void MoveTo(SizeT index) {
-				SizeT _1_sizeOfContainer;
+				SizeT size;
 				SizeT _0_index;
 				
-				_1_sizeOfContainer = m_v.Size;
+				size = m_v.Size;
 				_0_index = index;
-				if (_0_index.Value >= _1_sizeOfContainer.Value) { throw new global::System.IndexOutOfRangeException(); } 
+				if (_0_index.Value >= size.Value) { throw new global::System.IndexOutOfRangeException(); } 
 				
 				_0_index = index;
 				m_index = (_0_index.Value);
@@ -498,7 +498,7 @@ namespace BelneNor {
 		/// Reserves c.Count slots, then pushes each point of c in enumeration order.
 		/// </summary>
 		public unsafe MbFloatPoint3D_StdVector(global::System.Collections.Generic.ICollection<MbFloatPoint3D> c) {
-			global::System.Collections.Generic.IEnumerator<MbFloatPoint3D> _0_enumerat_temp;
+			global::System.Collections.Generic.IEnumerator<MbFloatPoint3D> enumerator;
 			global::Native.LayoutRecord48* vector;
 			global::Native.LayoutRecord48* memory = (global::Native.LayoutRecord48*) global::Module1.@new(24);
 			if (memory != null) {
@@ -510,12 +510,12 @@ namespace BelneNor {
 			m_pointerOwner = true;
 			
 			Module1.nvj(m_nv, (ulong)c.Count);
-			_0_enumerat_temp = c.GetEnumerator();
-			if (_0_enumerat_temp.MoveNext()) {
+			enumerator = c.GetEnumerator();
+			if (enumerator.MoveNext()) {
 				do {
-					global::MbFloatPoint3D* n = _0_enumerat_temp.Current.NPtr;
+					global::MbFloatPoint3D* n = enumerator.Current.NPtr;
 					Module1.lnw(m_nv, n);
-				} while ((_0_enumerat_temp.MoveNext()));
+				} while ((enumerator.MoveNext()));
 			}
 			
 			global::System.GC.KeepAlive(this );
@@ -547,11 +547,11 @@ namespace BelneNor {
 		/// </summary>
 		private unsafe void ReleaseNative() {
 			if (m_pointerOwner) {
-				global::Native.LayoutRecord48* _0_ptrToNtv;
-				_0_ptrToNtv = m_nv;
-				if (_0_ptrToNtv != null) {
-					Module1.lnx(_0_ptrToNtv);
-					Module1.delete(_0_ptrToNtv, 24);
+				global::Native.LayoutRecord48* nativePtr;
+				nativePtr = m_nv;
+				if (nativePtr != null) {
+					Module1.lnx(nativePtr);
+					Module1.delete(nativePtr, 24);
 				}
 				m_nv = null;
 				m_pointerOwner = false;
@@ -608,13 +608,13 @@ namespace BelneNor {
 			Module1.nvd(m_nv);
 			global::System.GC.KeepAlive(this);
 		}
-		public unsafe void PushBack(MbFloatPoint3D v) { global::MbFloatPoint3D* _1_NObject_Ptr = v.NPtr; Module1.lnw(m_nv, _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
-		public unsafe void Add(MbFloatPoint3D v) { global::MbFloatPoint3D* _1_NObject_Ptr = v.NPtr; Module1.lnw(m_nv, _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
+		public unsafe void PushBack(MbFloatPoint3D v) { global::MbFloatPoint3D* vPtr = v.NPtr; Module1.lnw(m_nv, vPtr);	global::System.GC.KeepAlive(this); }
+		public unsafe void Add(MbFloatPoint3D v) { global::MbFloatPoint3D* vPtr = v.NPtr; Module1.lnw(m_nv, vPtr);	global::System.GC.KeepAlive(this); }
 		public unsafe void PopBack() {
 			Module1.nul(m_nv);
 			global::System.GC.KeepAlive(this);
 		}
-		public unsafe void Resize(SizeT newSize, MbFloatPoint3D value) { global::MbFloatPoint3D* _1_NObject_Ptr = value.NPtr;SizeT _2_reference_to_temp = newSize;	Module1.nun(m_nv, (_2_reference_to_temp.Value), _1_NObject_Ptr);	global::System.GC.KeepAlive(this); }
+		public unsafe void Resize(SizeT newSize, MbFloatPoint3D value) { global::MbFloatPoint3D* valuePtr = value.NPtr;SizeT _2_reference_to_temp = newSize;	Module1.nun(m_nv, (_2_reference_to_temp.Value), valuePtr);	global::System.GC.KeepAlive(this); }
 		public unsafe void Resize(SizeT newSize) { SizeT _1_reference_to_temp = newSize;		Module1.nun(m_nv, (_1_reference_to_temp.Value));	global::System.GC.KeepAlive(this); }
 		[global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 		protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
@@ -650,12 +650,12 @@ namespace BelneNor {
 			
 			[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 			public bool MoveNext() {
-				ulong _0_index;
-				SizeT _1_sizeOfContainer;
+				ulong index;
+				SizeT size;
 				
-				_1_sizeOfContainer = m_v.Size;
-				_0_index = m_index;
-				if (!(_0_index < (_1_sizeOfContainer.Value))) {
+				size = m_v.Size;
+				index = m_index;
+				if (!(index < (size.Value))) {
 					return false;
 				}
 				
@@ -663,22 +663,22 @@ namespace BelneNor {
 				if (m_resetState) {
 					m_resetState = false;
 				} else {
-					m_index = (_0_index + 1uL);
+					m_index = (index + 1uL);
 				}
-				_1_sizeOfContainer = m_v.Size;
-				return (m_index < (_1_sizeOfContainer.Value));
+				size = m_v.Size;
+				return (m_index < (size.Value));
 			}
 			
 			/// <summary>
 			/// Index must be below Size; equal or greater throws IndexOutOfRangeException.
 			/// </summary>
 			public void MoveTo(SizeT index) {
-				SizeT _1_sizeOfContainer;
+				SizeT size;
 				SizeT _0_index;
 				
-				_1_sizeOfContainer = m_v.Size;
+				size = m_v.Size;
 				_0_index = index;
-				if (_0_index.Value >= _1_sizeOfContainer.Value) { throw new global::System.IndexOutOfRangeException(); } 
+				if (_0_index.Value >= size.Value) { throw new global::System.IndexOutOfRangeException(); } 
 				
 				_0_index = index;
 				m_index = (_0_index.Value);
