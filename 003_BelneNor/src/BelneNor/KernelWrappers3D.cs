@@ -169,8 +169,8 @@ namespace BelneNor
 
   public unsafe void PushBack(MbMatrix3D /* const MbMatrix3D & */ v) {
       // Parameters[0]
-      /* const MbMatrix3D & */ global::MbMatrix3D* _tmpMutArg = v.NPtr;
-    Module1.Matrix3DArray_PushBack(m_na, /* const MbMatrix3D & */ _tmpMutArg);
+      /* const MbMatrix3D & */ global::MbMatrix3D* vPtr = v.NPtr;
+    Module1.Matrix3DArray_PushBack(m_na, /* const MbMatrix3D & */ vPtr);
     GC.KeepAlive(this);
   }
 
@@ -247,13 +247,13 @@ namespace BelneNor
       /// </summary>
   public unsafe void InsertInd(SizeT index , MbMatrix3D /* const MbMatrix3D & */ v) {
       // Parameters[0]
-      /* const MbMatrix3D & */ global::MbMatrix3D* _tmpMutArg = v.NPtr;
+      /* const MbMatrix3D & */ global::MbMatrix3D* vPtr = v.NPtr;
 
       // Parameters[1]
       SizeT _tmpValue = index;
       // The element pointer is taken before the index, and both are passed straight to the native
       // insert.
-      Module1.Matrix3DArray_InsertInd(m_na, _tmpValue.Value, /* const MbMatrix3D & */ _tmpMutArg);
+      Module1.Matrix3DArray_InsertInd(m_na, _tmpValue.Value, /* const MbMatrix3D & */ vPtr);
       GC.KeepAlive(this);
   }
 
@@ -459,8 +459,8 @@ namespace BelneNor
       // An empty collection skips the loop and leaves an empty vector.
       if (e.MoveNext())
         do {
-          /* const value_type & */ global::MbMatrix3D* _tmpMutArg = e.Current.NPtr;
-          Module1.Matrix3DVector_PushBack(m_nv, /* const value_type & */ _tmpMutArg);
+          /* const value_type & */ global::MbMatrix3D* matrixPtr = e.Current.NPtr;
+          Module1.Matrix3DVector_PushBack(m_nv, /* const value_type & */ matrixPtr);
         } while (e.MoveNext());
       GC.KeepAlive(this);
     }
@@ -667,8 +667,8 @@ namespace BelneNor
 
   public unsafe void PushBack(MbMatrix3D /* const MbMatrix3D & */ v) {
       // Parameters[0]
-      /* const MbMatrix3D & */ global::MbMatrix3D* _tmpMutArg = v.NPtr;
-    Module1.Matrix3DVector_PushBack(m_nv, /* const MbMatrix3D & */ _tmpMutArg);
+      /* const MbMatrix3D & */ global::MbMatrix3D* vPtr = v.NPtr;
+    Module1.Matrix3DVector_PushBack(m_nv, /* const MbMatrix3D & */ vPtr);
     GC.KeepAlive(this);
   }
 
@@ -713,13 +713,13 @@ namespace BelneNor
       /// </summary>
       public unsafe void Resize(SizeT newSize , MbMatrix3D /* const MbMatrix3D & */ value) {
       // Parameters[1]
-      /* const MbMatrix3D & */ global::MbMatrix3D* _tmpMutArg = value.NPtr;
+      /* const MbMatrix3D & */ global::MbMatrix3D* valuePtr = value.NPtr;
 
       // Parameters[0]
       SizeT _tmpValue = newSize;
       // The element pointer is obtained before the size is read. The native call adds copies of
       // value when the vector grows and trims from the end when it shrinks.
-      Module1.Matrix3DVector_Resize(m_nv, _tmpValue.Value, /* const MbMatrix3D & */ _tmpMutArg);
+      Module1.Matrix3DVector_Resize(m_nv, _tmpValue.Value, /* const MbMatrix3D & */ valuePtr);
       GC.KeepAlive(this);
   }
 
@@ -1303,12 +1303,12 @@ namespace BelneNor
       public unsafe /* MbBool */ bool Contains(MbFloatPoint3D /* const MbFloatPoint3D & */ p , double eps) {
 
       // Parameters[0]
-      /* const MbFloatPoint3D & */ global::MbFloatPoint3D* _tmpMutArg = p.NPtr;
+      /* const MbFloatPoint3D & */ global::MbFloatPoint3D* pointPtr = p.NPtr;
 
       // Parameters[1]
       double _tmpValue = eps;
       // eps is passed as the tolerance for the containment test.
-      bool _tmpRes = Module1.MbCube_ContainsFloatPoint((/* const MbCube * const this */ global::MbCube*) MPtr.ToPointer(), /* const MbFloatPoint3D & */ _tmpMutArg, _tmpValue);
+      bool _tmpRes = Module1.MbCube_ContainsFloatPoint((/* const MbCube * const this */ global::MbCube*) MPtr.ToPointer(), /* const MbFloatPoint3D & */ pointPtr, _tmpValue);
           GC.KeepAlive(this);
           return _tmpRes;
 
@@ -1319,9 +1319,9 @@ namespace BelneNor
       public unsafe /* MbBool */ bool Contains(MbFloatPoint3D /* const MbFloatPoint3D & */ p) {
 
       // Parameters[0]
-      /* const MbFloatPoint3D & */ global::MbFloatPoint3D* _tmpMutArg = p.NPtr;
+      /* const MbFloatPoint3D & */ global::MbFloatPoint3D* pointPtr = p.NPtr;
       // This overload passes no tolerance, so the native default tolerance applies.
-      bool _tmpRes = Module1.MbCube_ContainsFloatPoint((/* MbCube * */ global::MbCube*) MPtr.ToPointer(), /* const MbFloatPoint3D & */ _tmpMutArg);
+      bool _tmpRes = Module1.MbCube_ContainsFloatPoint((/* MbCube * */ global::MbCube*) MPtr.ToPointer(), /* const MbFloatPoint3D & */ pointPtr);
           GC.KeepAlive(this);
           return _tmpRes;
 
@@ -1332,12 +1332,12 @@ namespace BelneNor
       public unsafe /* MbBool */ bool Contains(MbCartPoint3D /* const MbCartPoint3D & */ p , double eps) {
 
       // Parameters[0]
-      /* const MbCartPoint3D & */ global::MbCartPoint3D* _tmpMutArg = p.NPtr;
+      /* const MbCartPoint3D & */ global::MbCartPoint3D* pointPtr = p.NPtr;
 
       // Parameters[1]
       double _tmpValue = eps;
       // eps is passed as the tolerance for the containment test.
-      bool _tmpRes = Module1.MbCube_ContainsCartPoint((/* const MbCube * const this */ global::MbCube*) MPtr.ToPointer(), /* const MbCartPoint3D & */ _tmpMutArg, _tmpValue);
+      bool _tmpRes = Module1.MbCube_ContainsCartPoint((/* const MbCube * const this */ global::MbCube*) MPtr.ToPointer(), /* const MbCartPoint3D & */ pointPtr, _tmpValue);
           GC.KeepAlive(this);
           return _tmpRes;
 
@@ -1348,9 +1348,9 @@ namespace BelneNor
       public unsafe /* MbBool */ bool Contains(MbCartPoint3D /* const MbCartPoint3D & */ p) {
 
       // Parameters[0]
-      /* const MbCartPoint3D & */ global::MbCartPoint3D* _tmpMutArg = p.NPtr;
+      /* const MbCartPoint3D & */ global::MbCartPoint3D* pointPtr = p.NPtr;
       // This overload passes no tolerance, so the native default tolerance applies.
-      bool _tmpRes = Module1.MbCube_ContainsCartPoint((/* MbCube * */ global::MbCube*) MPtr.ToPointer(), /* const MbCartPoint3D & */ _tmpMutArg);
+      bool _tmpRes = Module1.MbCube_ContainsCartPoint((/* MbCube * */ global::MbCube*) MPtr.ToPointer(), /* const MbCartPoint3D & */ pointPtr);
           GC.KeepAlive(this);
           return _tmpRes;
 
