@@ -26,8 +26,8 @@ internal partial class Module1
 		// A zeroed slot cannot be converted back to a GCHandle; the conversion throws
 		// InvalidOperationException, so calling Set, Get or Free after Free fails instead of
 		// reaching a released handle.
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -40,8 +40,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeNotebookHandle(NotebookHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -70,8 +70,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe McTTRichEditControlCallback GetRichEditCallback(RichEditCallbackHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (McTTRichEditControlCallback)gchandle.Target;
 	}
 
@@ -79,8 +79,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe RichEditCallbackHandle* SetRichEditCallback(RichEditCallbackHandle* handle, McTTRichEditControlCallback value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -89,8 +89,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeRichEditCallback(RichEditCallbackHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -108,8 +108,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe INetTTRichEditControl GetNetRichEditControl(NetRichEditControlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (INetTTRichEditControl)gchandle.Target;
 	}
 
@@ -120,8 +120,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe INetTTRichEditControl PeekNetRichEditControl(NetRichEditControlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (INetTTRichEditControl)gchandle.Target;
 	}
 
@@ -129,8 +129,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe NetRichEditControlHandle* SetNetRichEditControl(NetRichEditControlHandle* handle, INetTTRichEditControl value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -139,8 +139,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeNetRichEditControl(NetRichEditControlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -158,8 +158,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe MFC_SpecDialogWrapper GetSpecDialogWrapper(SpecDialogWrapperHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (MFC_SpecDialogWrapper)gchandle.Target;
 	}
 
@@ -167,8 +167,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe SpecDialogWrapperHandle* SetSpecDialogWrapper(SpecDialogWrapperHandle* handle, MFC_SpecDialogWrapper value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -177,8 +177,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeSpecDialogWrapper(SpecDialogWrapperHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -196,16 +196,16 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe ISpecObjectsTreeNetControl_NetPart GetSpecTreeNetPart(SpecTreeNetPartHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (ISpecObjectsTreeNetControl_NetPart)gchandle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe ISpecObjectsTreeNetControl_NetPart PeekSpecTreeNetPart(SpecTreeNetPartHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (ISpecObjectsTreeNetControl_NetPart)gchandle.Target;
 	}
 
@@ -213,8 +213,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe SpecTreeNetPartHandle* SetSpecTreeNetPart(SpecTreeNetPartHandle* handle, ISpecObjectsTreeNetControl_NetPart value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -223,8 +223,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeSpecTreeNetPart(SpecTreeNetPartHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -242,16 +242,16 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe IMgdCalculator GetMgdCalculator(MgdCalculatorHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (IMgdCalculator)gchandle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe IMgdCalculator PeekMgdCalculator(MgdCalculatorHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (IMgdCalculator)gchandle.Target;
 	}
 
@@ -259,8 +259,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe MgdCalculatorHandle* SetMgdCalculator(MgdCalculatorHandle* handle, IMgdCalculator value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -269,8 +269,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeMgdCalculator(MgdCalculatorHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -290,16 +290,16 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe IMgdDialog GetMgdDialog(MgdDialogHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (IMgdDialog)gchandle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe IMgdDialog PeekMgdDialog(MgdDialogHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (IMgdDialog)gchandle.Target;
 	}
 
@@ -307,8 +307,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe MgdDialogHandle* SetMgdDialog(MgdDialogHandle* handle, IMgdDialog value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -317,8 +317,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeMgdDialog(MgdDialogHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -336,8 +336,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe XmlElement GetXmlElement2(XmlElementHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (XmlElement)gchandle.Target;
 	}
 
@@ -345,8 +345,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe XmlElementHandle* SetXmlElement(XmlElementHandle* handle, XmlElement value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -355,8 +355,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeXmlElement(XmlElementHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -374,8 +374,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe McNetDBElementFilterCtrl GetElementFilterCtrl(ElementFilterCtrlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (McNetDBElementFilterCtrl)gchandle.Target;
 	}
 
@@ -383,8 +383,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe ElementFilterCtrlHandle* SetElementFilterCtrl(ElementFilterCtrlHandle* handle, McNetDBElementFilterCtrl value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -393,8 +393,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeElementFilterCtrl(ElementFilterCtrlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -412,8 +412,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe INetDbCtl GetNetDbCtl2(NetDbCtlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (INetDbCtl)gchandle.Target;
 	}
 
@@ -421,8 +421,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe NetDbCtlHandle* SetNetDbCtl(NetDbCtlHandle* handle, INetDbCtl value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -431,8 +431,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeNetDbCtl(NetDbCtlHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -450,16 +450,16 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe XmlDocument GetXmlDocument(XmlDocumentHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (XmlDocument)gchandle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe XmlDocument PeekXmlDocument(XmlDocumentHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (XmlDocument)gchandle.Target;
 	}
 
@@ -467,8 +467,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe XmlDocumentHandle* SetXmlDocument(XmlDocumentHandle* handle, XmlDocument value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -477,8 +477,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeXmlDocument(XmlDocumentHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -496,8 +496,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe XmlNodeList GetXmlNodeList(XmlNodeListHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (XmlNodeList)gchandle.Target;
 	}
 
@@ -505,8 +505,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe XmlNodeListHandle* SetXmlNodeList(XmlNodeListHandle* handle, XmlNodeList value)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Target = value;
 		return handle;
 	}
@@ -515,8 +515,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeXmlNodeList(XmlNodeListHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		gchandle.Free();
 		*(long*)handle = 0L;
 	}
@@ -534,8 +534,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe IWindowsFormsEditorService GetEditorService(EditorServiceHandle* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		GCHandle gchandle = (GCHandle)new IntPtr((long)num);
+		ulong handleValue = (ulong)(*(long*)handle);
+		GCHandle gchandle = (GCHandle)new IntPtr((long)handleValue);
 		return (IWindowsFormsEditorService)gchandle.Target;
 	}
 
@@ -555,13 +555,13 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe IXMLDOMElement* ThrowIfNullElement(XmlElementPtr* pointer)
 	{
-		ulong num = (ulong)(*(long*)pointer);
-		if (num == 0ul)
+		ulong interfacePointer = (ulong)(*(long*)pointer);
+		if (interfacePointer == 0ul)
 		{
 			_com_issue_error(-2147467261);
-			num = 0L;
+			interfacePointer = 0L;
 		}
-		return (IXMLDOMElement*)num;
+		return (IXMLDOMElement*)interfacePointer;
 	}
 
 	/// <summary>
@@ -584,24 +584,24 @@ internal partial class Module1
 
 	internal static unsafe IXMLDOMNamedNodeMap* ThrowIfNullNamedNodeMap(XmlNamedNodeMapPtr* pointer)
 	{
-		ulong num = (ulong)(*(long*)pointer);
-		if (num == 0ul)
+		ulong interfacePointer = (ulong)(*(long*)pointer);
+		if (interfacePointer == 0ul)
 		{
 			_com_issue_error(-2147467261);
-			num = 0L;
+			interfacePointer = 0L;
 		}
-		return (IXMLDOMNamedNodeMap*)num;
+		return (IXMLDOMNamedNodeMap*)interfacePointer;
 	}
 
 	internal static unsafe IXMLDOMNode* ThrowIfNullNode(XmlNodePtr* pointer)
 	{
-		ulong num = (ulong)(*(long*)pointer);
-		if (num == 0ul)
+		ulong interfacePointer = (ulong)(*(long*)pointer);
+		if (interfacePointer == 0ul)
 		{
 			_com_issue_error(-2147467261);
-			num = 0L;
+			interfacePointer = 0L;
 		}
-		return (IXMLDOMNode*)num;
+		return (IXMLDOMNode*)interfacePointer;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -683,10 +683,10 @@ internal partial class Module1
 		// Converting from a separate source always runs, even to the same type.
 		if (variant != source || varType != (ushort)(*(short*)variant))
 		{
-			int num = VariantChangeType((tagVARIANT*)variant, (tagVARIANT*)source, 0, varType);
-			if (num < 0)
+			int hr = VariantChangeType((tagVARIANT*)variant, (tagVARIANT*)source, 0, varType);
+			if (hr < 0)
 			{
-				_com_issue_error(num);
+				_com_issue_error(hr);
 			}
 		}
 	}
@@ -726,10 +726,10 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ReleaseBstr(_bstr_t* bstr)
 	{
-		ulong num = (ulong)(*(long*)bstr);
-		if (num != 0ul)
+		ulong dataPointer = (ulong)(*(long*)bstr);
+		if (dataPointer != 0ul)
 		{
-			ReleaseBstrDataPointer(num);
+			ReleaseBstrDataPointer(dataPointer);
 			*(long*)bstr = 0L;
 		}
 	}
@@ -739,10 +739,10 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ReleaseBstrPointer(_bstr_t* bstr)
 	{
-		ulong num = (ulong)(*(long*)bstr);
-		if (num != 0ul)
+		ulong dataPointer = (ulong)(*(long*)bstr);
+		if (dataPointer != 0ul)
 		{
-			ReleaseBstrDataPointer(num);
+			ReleaseBstrDataPointer(dataPointer);
 			*(long*)bstr = 0L;
 		}
 	}
@@ -805,24 +805,24 @@ internal partial class Module1
 	internal static unsafe int CreateIMcRtfFilter(IMcObject** ppObj)
 	{
 		CMcRtfFilter* ptr = (CMcRtfFilter*)NativeAlloc(144uL);
-		bool flag = false;
+		bool completed = false;
 		CMcRtfFilter* value;
 		try
 		{
 			if (ptr != null)
 			{
 				value = ConstructRtfFilter(ptr);
-				flag = true;
+				completed = true;
 			}
 			else
 			{
 				value = null;
-				flag = true;
+				completed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!completed)
 			{
 				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&NativeFree), ptr);
 			}
@@ -840,24 +840,24 @@ internal partial class Module1
 	internal static unsafe int CreateIMcRtfWriter(IMcObject** ppObj)
 	{
 		CMcRtfWriter* ptr = (CMcRtfWriter*)NativeAlloc(88uL);
-		bool flag = false;
+		bool completed = false;
 		CMcRtfWriter* value;
 		try
 		{
 			if (ptr != null)
 			{
 				value = ConstructRtfWriter(ptr);
-				flag = true;
+				completed = true;
 			}
 			else
 			{
 				value = null;
-				flag = true;
+				completed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!completed)
 			{
 				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&NativeFree), ptr);
 			}
@@ -873,24 +873,24 @@ internal partial class Module1
 	internal static unsafe int CreateIMcRtfUtils(IMcObject** ppObj)
 	{
 		CMcRtfUtils* ptr = (CMcRtfUtils*)NativeAlloc(48uL);
-		bool flag = false;
+		bool completed = false;
 		CMcRtfUtils* value;
 		try
 		{
 			if (ptr != null)
 			{
 				value = ConstructRtfUtils(ptr);
-				flag = true;
+				completed = true;
 			}
 			else
 			{
 				value = null;
-				flag = true;
+				completed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!completed)
 			{
 				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&NativeFree), ptr);
 			}
