@@ -10,13 +10,13 @@ internal unsafe static partial class Module1
     /// sized delete with this type's byte count (72); otherwise eak frees it. The same pointer is
     /// returned either way.
     /// </summary>
-    internal static void* dmv(mcsArrow* a,  uint A_0)
+    internal static void* dmv(mcsArrow* a,  uint flags)
     {
         gbn(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eak((void*)a);
             }
@@ -34,13 +34,13 @@ internal unsafe static partial class Module1
     /// Same destroy-then-free pattern as dmv: bit 0 frees, bit 2 chooses the sized delete (80
     /// bytes) over eaj.
     /// </summary>
-    internal static void* dmw(mcsDimArrow* a,  uint A_0)
+    internal static void* dmw(mcsDimArrow* a,  uint flags)
     {
         gbm(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eaj((void*)a);
             }
@@ -57,13 +57,13 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Same destroy-then-free pattern; the sized delete uses 8 bytes, otherwise eai frees.
     /// </summary>
-    internal static void* dmx(mcsCone* a,  uint A_0)
+    internal static void* dmx(mcsCone* a,  uint flags)
     {
         gbl(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eai((void*)a);
             }
@@ -77,13 +77,13 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dmy(mcsCylinder* a,  uint A_0)
+    internal static void* dmy(mcsCylinder* a,  uint flags)
     {
         gbk(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eah((void*)a);
             }
@@ -100,13 +100,13 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Same pattern; the sized delete uses 192 bytes, otherwise eag frees.
     /// </summary>
-    internal static void* dmz(mcsHatch* a,  uint A_0)
+    internal static void* dmz(mcsHatch* a,  uint flags)
     {
         gbj(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eag((void*)a);
             }
@@ -120,13 +120,13 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dna(mcsRepeatedShape* a,  uint A_0)
+    internal static void* dna(mcsRepeatedShape* a,  uint flags)
     {
         dnh(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eaf((void*)a);
             }
@@ -140,13 +140,13 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dnb(mcsSphere* a,  uint A_0)
+    internal static void* dnb(mcsSphere* a,  uint flags)
     {
         gbi(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eae((void*)a);
             }
@@ -163,13 +163,13 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Same pattern; the sized delete uses 200 bytes, otherwise ead frees.
     /// </summary>
-    internal static void* dnc(mcsText* a,  uint A_0)
+    internal static void* dnc(mcsText* a,  uint flags)
     {
         gbh(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 ead((void*)a);
             }
@@ -183,13 +183,13 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dnd(mcsTorus* a,  uint A_0)
+    internal static void* dnd(mcsTorus* a,  uint flags)
     {
         gbg(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eac((void*)a);
             }
@@ -203,13 +203,13 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dne(mcsTriangle* a,  uint A_0)
+    internal static void* dne(mcsTriangle* a,  uint flags)
     {
         eab(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 eaa((void*)a);
             }
@@ -226,13 +226,13 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Same pattern; the sized delete uses 88 bytes, otherwise dzz frees.
     /// </summary>
-    internal static void* dnf(mcsMesh* a,  uint A_0)
+    internal static void* dnf(mcsMesh* a,  uint flags)
     {
         gbf(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 dzz((void*)a);
             }
@@ -249,11 +249,11 @@ internal unsafe static partial class Module1
     /// <summary>
     /// There is no bit-2 branch here: bit 0 alone triggers the sized delete of 168 bytes.
     /// </summary>
-    internal static void* dng(mcsObjGeomRef* a,  uint A_0)
+    internal static void* dng(mcsObjGeomRef* a,  uint flags)
     {
         gbe(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete((void*)a, 168ul);
         }
@@ -265,12 +265,12 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Same pattern; the sized delete uses 251 bytes, otherwise dzi frees.
     /// </summary>
-    internal static void* dnj(mcsBoundBlock* a,  uint A_0)
+    internal static void* dnj(mcsBoundBlock* a,  uint flags)
     {
         gai(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 dzi((void*)a);
             }
@@ -287,10 +287,10 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Only bit 0 matters here; when set, the 32-byte sized delete follows fyv.
     /// </summary>
-    internal static void* dnl(McGeKnotVector* a,  uint A_0)
+    internal static void* dnl(McGeKnotVector* a,  uint flags)
     {
         fyv(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete((void*)a, 32ul);
         }
@@ -299,12 +299,12 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dnm(mcsPline3dVertex* a,  uint A_0)
+    internal static void* dnm(mcsPline3dVertex* a,  uint flags)
     {
         fxd(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 fxp((void*)a);
             }
@@ -546,12 +546,12 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Same destroy-then-free pattern; the sized delete uses 24 bytes, otherwise dsy frees.
     /// </summary>
-    internal static void* dsx(mcsWorkIDArray* a,  uint A_0)
+    internal static void* dsx(mcsWorkIDArray* a,  uint flags)
     {
         dto(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 dsy((void*)a);
             }
@@ -565,10 +565,10 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dtf(McJsSelect* a,  uint A_0)
+    internal static void* dtf(McJsSelect* a,  uint flags)
     {
         dnw(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete((void*)a, 112ul);
         }
@@ -640,10 +640,10 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* duo(McBimProperty* a,  uint A_0)
+    internal static void* duo(McBimProperty* a,  uint flags)
     {
         dun(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete(a, 56ul);
         }
@@ -662,10 +662,10 @@ internal unsafe static partial class Module1
     internal static IMcAllocable* duu(IMcAllocable* a, IMcAllocable* A_0) { return a; }
 
 
-    internal static void* dvb(McBimMesh* a,  uint A_0)
+    internal static void* dvb(McBimMesh* a,  uint flags)
     {
         dva(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete(a, 208ul);
         }
@@ -706,10 +706,10 @@ internal unsafe static partial class Module1
     /// <summary>
     /// Runs fmv on the variant, then frees 36 bytes only when bit 0 is set.
     /// </summary>
-    internal static void* dvq(MCSVariant* a,  uint A_0)
+    internal static void* dvq(MCSVariant* a,  uint flags)
     {
         fmv(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete((void*)a, 36ul);
         }
@@ -730,10 +730,10 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dwa(McArchMaterial* a,  uint A_0)
+    internal static void* dwa(McArchMaterial* a,  uint flags)
     {
         dvz(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete(a, 24ul);
         }
@@ -888,13 +888,13 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* dzu(McsEntityGeometry* a,  uint A_0)
+    internal static void* dzu(McsEntityGeometry* a,  uint flags)
     {
         gbs(a);
 
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
-            if ((A_0 & 4) == 0)
+            if ((flags & 4) == 0)
             {
                 dzt((void*)a);
             }
@@ -1044,10 +1044,10 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static void* ebu(CHoledArea* a,  uint A_0)
+    internal static void* ebu(CHoledArea* a,  uint flags)
     {
         ear(a);
-        if ((A_0 & 0x1) != 0u)
+        if ((flags & 0x1) != 0u)
         {
             delete((void*)a, 48ul);
         }
