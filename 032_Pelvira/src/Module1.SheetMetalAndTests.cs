@@ -214,7 +214,7 @@ internal partial class Module1
 internal partial class Module1
 {
     internal static unsafe void InitContainerBase(std._Container_base0* a) { }
-    internal static unsafe void MoveContainerBase(std._Container_base0* a, std._Container_base0* A_0) { }
+    internal static unsafe void MoveContainerBase(std._Container_base0* a, std._Container_base0* source) { }
     internal static unsafe void SetContainerAllocator(std._Container_base0* a, std._Fake_allocator* A_0) { }
     /// <summary>
     /// Only the first 8 bytes are copied.
@@ -223,7 +223,7 @@ internal partial class Module1
     internal static unsafe std._Fake_proxy_ptr_impl* ConstructFakeProxyPtr(std._Fake_proxy_ptr_impl* a, std._Fake_allocator* A_0, std._Container_base0* A_1) { return a; }
     internal static unsafe void DestroyFakeProxyPtr(std._Fake_proxy_ptr_impl* a) { }
     [SpecialName]
-    internal static unsafe std.NativeOpaqueValue* CopyAsb(std.NativeOpaqueValue* a, std.NativeOpaqueValue* A_0) { return a; }
+    internal static unsafe std.NativeOpaqueValue* CopyAsb(std.NativeOpaqueValue* a, std.NativeOpaqueValue* source) { return a; }
     /// <summary>
     /// The destination is initialised first because VariantCopy clears whatever the destination
     /// holds before copying. Raw memory would otherwise be treated as a live variant. A failing
@@ -352,7 +352,7 @@ internal partial class Module1
 internal partial class Module1
 {
     [SpecialName]
-    internal static unsafe McTNoteUnitArray* CopyNoteUnitArray(McTNoteUnitArray* a, McTNoteUnitArray* A_0) { aezc((NativeBlock65*)a, (NativeBlock65*)A_0); return a; }
+    internal static unsafe McTNoteUnitArray* CopyNoteUnitArray(McTNoteUnitArray* a, McTNoteUnitArray* source) { aezc((NativeBlock65*)a, (NativeBlock65*)source); return a; }
     internal static unsafe void DestroyNoteUnitArray(McTNoteUnitArray* a) { aezd((NativeBlock65*)a); }
 }
 
@@ -371,20 +371,20 @@ internal partial class Module1
 
 internal partial class Module1
 {
-    internal static unsafe mcsPolylineArray* AssignPolylineArray2(mcsPolylineArray* a, mcsPolylineArray* A_0) { achz((NativeBlock1102*)a, (NativeBlock1102*)A_0); return a; }
+    internal static unsafe mcsPolylineArray* AssignPolylineArray2(mcsPolylineArray* a, mcsPolylineArray* source) { achz((NativeBlock1102*)a, (NativeBlock1102*)source); return a; }
 }
 
 internal partial class Module1
 {
     [SpecialName]
-    internal static unsafe PTWallComponentArray* AssignWallComponentArray(PTWallComponentArray* a, PTWallComponentArray* A_0) { aezt((NativeBlock76*)a, (NativeBlock76*)A_0); return a; }
+    internal static unsafe PTWallComponentArray* AssignWallComponentArray(PTWallComponentArray* a, PTWallComponentArray* source) { aezt((NativeBlock76*)a, (NativeBlock76*)source); return a; }
     internal static unsafe void DestroyWallComponentArray(PTWallComponentArray* a) { aezu((NativeBlock76*)a); }
 }
 
 internal partial class Module1
 {
-    internal static unsafe CHoledAreaArray* AssignHoledAreaArray(CHoledAreaArray* a, CHoledAreaArray* A_0) { aeyv((ud*)a, (ud*)A_0); return a; }
-    internal static unsafe mcsPolylineArray* AssignPolylineArrayAlt(mcsPolylineArray* a, mcsPolylineArray* A_0) { aemk((NativeBlock1102*)a, (NativeBlock1102*)A_0); return a; }
+    internal static unsafe CHoledAreaArray* AssignHoledAreaArray(CHoledAreaArray* a, CHoledAreaArray* source) { aeyv((ud*)a, (ud*)source); return a; }
+    internal static unsafe mcsPolylineArray* AssignPolylineArrayAlt(mcsPolylineArray* a, mcsPolylineArray* source) { aemk((NativeBlock1102*)a, (NativeBlock1102*)source); return a; }
 }
 
 internal partial class Module1
@@ -432,22 +432,22 @@ internal partial class Module1
 internal partial class Module1
 {
     /// <summary>
-    /// Bit 1 of A_0 asks for the memory to be released after ackr runs. Bit 4 then selects delete
+    /// Bit 1 of flags asks for the memory to be released after ackr runs. Bit 4 then selects delete
     /// with 24 bytes instead of afae. Without bit 1, only ackr runs and the block stays allocated.
     /// </summary>
-    internal static unsafe void* DeletePolylineArray(mcsPolylineArray* a, uint A_0) { ackr((NativeBlock1102*)a); if ((A_0 & 1) != 0) { if ((A_0 & 4) == 0) afae(a); else delete(a, 24); } return a; }
+    internal static unsafe void* DeletePolylineArray(mcsPolylineArray* a, uint flags) { ackr((NativeBlock1102*)a); if ((flags & 1) != 0) { if ((flags & 4) == 0) afae(a); else delete(a, 24); } return a; }
 }
 
 internal partial class Module1
 {
     /// <summary>
-    /// Bit 1 of A_0 releases the 120-byte block after zxc; otherwise only zxc runs.
+    /// Bit 1 of flags releases the 120-byte block after zxc; otherwise only zxc runs.
     /// </summary>
-    internal static unsafe void* DeleteWallMaterial(PT_WallMaterial* a, uint A_0) { zxc(a); if ((A_0 & 1) != 0) { delete(a, 120); } return a; }
+    internal static unsafe void* DeleteWallMaterial(PT_WallMaterial* a, uint flags) { zxc(a); if ((flags & 1) != 0) { delete(a, 120); } return a; }
     /// <summary>
-    /// Bit 1 of A_0 releases the 224-byte block after zxd; otherwise only zxd runs.
+    /// Bit 1 of flags releases the 224-byte block after zxd; otherwise only zxd runs.
     /// </summary>
-    internal static unsafe void* DeleteWallComponent(PTWallComponent* a, uint A_0) { zxd(a); if ((A_0 & 1) != 0) { delete(a, 224); } return a; }
+    internal static unsafe void* DeleteWallComponent(PTWallComponent* a, uint flags) { zxd(a); if ((flags & 1) != 0) { delete(a, 224); } return a; }
 }
 
 internal partial class Module1
@@ -539,7 +539,7 @@ internal partial class Module1
 internal partial class Module1
 {
     [SpecialName]
-    internal static unsafe McTesting.TestException* AssignTestException(McTesting.TestException* a, McTesting.TestException* A_0) { aaeu((McTesting.TestID*)a, (McTesting.TestID*)A_0); return a; }
+    internal static unsafe McTesting.TestException* AssignTestException(McTesting.TestException* a, McTesting.TestException* source) { aaeu((McTesting.TestID*)a, (McTesting.TestID*)source); return a; }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsTestIdNotEqual(McTesting.TestID* a, McTesting.TestID* arg) { return !aafi(a, arg); }
     /// <summary>

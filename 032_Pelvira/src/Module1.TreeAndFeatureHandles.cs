@@ -255,12 +255,12 @@ internal partial class Module1
         DestructNativeSlot101((NativeSlot101*)a);
     }
 
-    internal unsafe static void* DeleteStdPartCalculator(McStdPartCalculator* a, uint A_0)
+    internal unsafe static void* DeleteStdPartCalculator(McStdPartCalculator* a, uint flags)
     {
         // The destructor always runs. The memory is released only when bit 0 of the flag is set,
         // so a destroy-in-place call leaves the storage to its owner.
         DestructNativeSlot101((NativeSlot101*)a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             // The size passed here must match the native object's allocation size.
             delete(a, 8UL);
@@ -335,10 +335,10 @@ internal partial class Module1
         OptionBit2Flag3 = ((int)(_eds_GetArrOptions() >> 2) & 1) != 0;
     }
 
-    internal unsafe static void* DeleteConstraintInfo(Mcs2dConstraintInfo* a, uint A_0)
+    internal unsafe static void* DeleteConstraintInfo(Mcs2dConstraintInfo* a, uint flags)
     {
         DestructConstraintInfo(a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             delete(a, 664UL);
         }
@@ -511,10 +511,10 @@ internal partial class Module1
         return obj;
     }
 
-    internal unsafe static void* DeleteNativeBlock051(NativeBlock051* a, uint A_0)
+    internal unsafe static void* DeleteNativeBlock051(NativeBlock051* a, uint flags)
     {
         DestructNativeBlock051(a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             delete(a, 8UL);
         }
@@ -522,10 +522,10 @@ internal partial class Module1
         return a;
     }
 
-    internal unsafe static void* DeleteObjectStorage2(ObjectStorageHandle2* a, uint A_0)
+    internal unsafe static void* DeleteObjectStorage2(ObjectStorageHandle2* a, uint flags)
     {
         DestructObjectStorage2(a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             delete(a, 8UL);
         }
@@ -841,14 +841,14 @@ internal partial class Module1
         return a;
     }
 
-    internal unsafe static void* DeleteGripMode(McGripData.GripMode* a, uint A_0)
+    internal unsafe static void* DeleteGripMode(McGripData.GripMode* a, uint flags)
     {
         DestructGripMode(a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             // With bit 0 set, bit 2 chooses how the memory is released: clear means the storage
             // release routine, set means a sized delete of 56 bytes.
-            if ((A_0 & 4U) == 0U)
+            if ((flags & 4U) == 0U)
             {
                 ReleaseGripModeStorage(a);
             }
@@ -976,10 +976,10 @@ internal partial class Module1
         return v;
     }
 
-    internal unsafe static void* DeleteNativeSlot84(NativeSlot84* a, uint A_0)
+    internal unsafe static void* DeleteNativeSlot84(NativeSlot84* a, uint flags)
     {
         DestructNativeSlot84(a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             delete(a, 8UL);
         }
@@ -1041,14 +1041,14 @@ internal partial class Module1
     {
     }
 
-    internal unsafe static void* DeleteNativeBlock46(NativeBlock46* a, uint A_0)
+    internal unsafe static void* DeleteNativeBlock46(NativeBlock46* a, uint flags)
     {
         DestructNativeBlock46(a);
         // As with the grip mode, bit 0 requests release of the memory and bit 2 selects a sized
         // delete of 24 bytes instead of the storage release routine.
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
-            if ((A_0 & 4U) == 0U)
+            if ((flags & 4U) == 0U)
             {
                 ReleaseNativeBlock46Storage(a);
             }

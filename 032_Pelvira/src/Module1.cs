@@ -29,20 +29,20 @@ using System.Collections.Generic;
 internal unsafe partial class Module1
 {
     /// <summary>
-    /// The low bit of A_0 asks for the memory to be released after cleanup; bit 4 then picks sized
+    /// The low bit of flags asks for the memory to be released after cleanup; bit 4 then picks sized
     /// delete (32 bytes) over acar. With bit 1 clear, only the cleanup runs, so storage the caller
     /// owns is left in place. The pointer is returned in every case.
     /// </summary>
-    internal static unsafe void *DestroyGeomEntArray(mcsGeomEntArray *a, uint A_0)
+    internal static unsafe void *DestroyGeomEntArray(mcsGeomEntArray *a, uint flags)
     {
         {
             {
                 // Cleanup must run before the memory is released, because it reads the object it
                 // tears down.
                 acdh(a);
-                if ((A_0 & 1) != 0)
+                if ((flags & 1) != 0)
                 {
-                    if ((A_0 & 4) == 0) acar(unchecked((void *)a));
+                    if ((flags & 4) == 0) acar(unchecked((void *)a));
                     else delete(unchecked((void *)a), 32ul);
                 }
             }
@@ -405,95 +405,95 @@ internal unsafe partial class Module1
         return a;
     }
     /// <summary>
-    /// Cleanup always runs; the 8-byte block is freed only when bit 1 of A_0 is set. The other
+    /// Cleanup always runs; the 8-byte block is freed only when bit 1 of flags is set. The other
     /// DisposeNative helpers below follow the same rule.
     /// </summary>
-    internal static unsafe void *DisposeNativeRecord(NativeBlock046 *a, uint A_0)
+    internal static unsafe void *DisposeNativeRecord(NativeBlock046 *a, uint flags)
     {
         {
             {
                 acde(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeSegment(NativeBlock053 *a, uint A_0)
+    internal static unsafe void *DisposeNativeSegment(NativeBlock053 *a, uint flags)
     {
         {
             {
                 accr(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeBuffer(NativeSlot04 *a, uint A_0)
+    internal static unsafe void *DisposeNativeBuffer(NativeSlot04 *a, uint flags)
     {
         {
             {
                 abtr(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeCell(NativeBlock031 *a, uint A_0)
+    internal static unsafe void *DisposeNativeCell(NativeBlock031 *a, uint flags)
     {
         {
             {
                 abnl(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeNode(NativeBlock134 *a, uint A_0)
+    internal static unsafe void *DisposeNativeNode(NativeBlock134 *a, uint flags)
     {
         {
             {
                 abza(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeItem(NativeBlock091 *a, uint A_0)
+    internal static unsafe void *DisposeNativeItem(NativeBlock091 *a, uint flags)
     {
         {
             {
                 abze(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeEntry(NativeBlock1112 *a, uint A_0)
+    internal static unsafe void *DisposeNativeEntry(NativeBlock1112 *a, uint flags)
     {
         {
             {
                 abyx(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeToken(NativeSlot95 *a, uint A_0)
+    internal static unsafe void *DisposeNativeToken(NativeSlot95 *a, uint flags)
     {
         {
             {
                 abod(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeNativeSlot(NativeBlock056 *a, uint A_0)
+    internal static unsafe void *DisposeNativeSlot(NativeBlock056 *a, uint flags)
     {
         {
             {
                 acax(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
@@ -506,26 +506,26 @@ internal unsafe partial class Module1
     {
         return GetMessageW(lpMsg, hWnd, wMsgFilterMin, wMsgFilterMax);
     }
-    internal static unsafe void *DisposeNativeValue(NativeBlock114 *a, uint A_0)
+    internal static unsafe void *DisposeNativeValue(NativeBlock114 *a, uint flags)
     {
         {
             {
                 abzf(a);
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 8ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 8ul); }
             }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeBoundBlock(mcsBoundBlock *a, uint A_0)
+    internal static unsafe void *DisposeBoundBlock(mcsBoundBlock *a, uint flags)
     {
         {
             {
                 // Same release rule as the geometry array: cleanup first, then either acal or
                 // sized delete of 251 bytes when bit 4 is set, and only when bit 1 is set.
                 acco(a);
-                if ((A_0 & 1) != 0)
+                if ((flags & 1) != 0)
                 {
-                    if ((A_0 & 4) == 0) acal(unchecked((void *)a));
+                    if ((flags & 4) == 0) acal(unchecked((void *)a));
                     else delete(unchecked((void *)a), 251ul);
                 }
             }
@@ -567,16 +567,16 @@ internal unsafe partial class Module1
     {
         return SendMessageW(hWnd, Msg, wParam, lParam);
     }
-    internal static unsafe void *DestroyEntityGeometry(McsEntityGeometry *a, uint A_0)
+    internal static unsafe void *DestroyEntityGeometry(McsEntityGeometry *a, uint flags)
     {
         {
             {
-                // Cleanup runs first; memory is released only when bit 1 of A_0 is set, through
+                // Cleanup runs first; memory is released only when bit 1 of flags is set, through
                 // acdf or a 64-byte sized delete when bit 4 is set.
                 acea(a);
-                if ((A_0 & 1) != 0)
+                if ((flags & 1) != 0)
                 {
-                    if ((A_0 & 4) == 0) acdf(unchecked((void *)a));
+                    if ((flags & 4) == 0) acdf(unchecked((void *)a));
                     else delete(unchecked((void *)a), 64ul);
                 }
             }
@@ -594,14 +594,14 @@ internal unsafe partial class Module1
         // The native result is turned into a bool marshalled as one byte for native callers.
         return IsEqualGUID(guidOne, guidOther) != 0;
     }
-    internal static unsafe void *DisposeStringValue(RDocValue *a, uint A_0)
+    internal static unsafe void *DisposeStringValue(RDocValue *a, uint flags)
     {
         {
             {
                 // The record is cleaned up as a McsStringW, so its string must sit at the start of
-                // RDocValue. It is freed as 16 bytes only when bit 1 of A_0 is set.
+                // RDocValue. It is freed as 16 bytes only when bit 1 of flags is set.
                 acdu(unchecked((McsStringW *)a));
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 16ul); }
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 16ul); }
             }
         }
         return unchecked((void *)a);
@@ -657,13 +657,13 @@ internal unsafe partial class Module1
         }
         return a;
     }
-    internal static unsafe void *DisposeStopWatch(McsStopWatch *a, uint A_0)
+    internal static unsafe void *DisposeStopWatch(McsStopWatch *a, uint flags)
     {
         {
             {
                 ackf(a);
-                // Cleanup first, then a 200-byte delete only when bit 1 of A_0 is set.
-                if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 200ul); }
+                // Cleanup first, then a 200-byte delete only when bit 1 of flags is set.
+                if ((flags & 1) != 0) { delete(unchecked((void *)a), 200ul); }
             }
         }
         return unchecked((void *)a);
@@ -766,41 +766,41 @@ internal unsafe partial class Module1
     internal static long PassThroughLong(long v) {
         return (long)v;
     }
-    internal static unsafe void *DisposeCustomDesign(McCustomDesign *a, uint A_0)
+    internal static unsafe void *DisposeCustomDesign(McCustomDesign *a, uint flags)
     {
         {
             tud(a);
-            if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 112ul); }
+            if ((flags & 1) != 0) { delete(unchecked((void *)a), 112ul); }
         }
         return unchecked((void *)a);
     }
     /// <summary>
-    /// The same string cleanup as ClearArchMaterial, followed by a 24-byte delete when bit 1 of A_0
+    /// The same string cleanup as ClearArchMaterial, followed by a 24-byte delete when bit 1 of flags
     /// is set.
     /// </summary>
-    internal static unsafe void *DisposeArchMaterial(McArchMaterial *a, uint A_0)
+    internal static unsafe void *DisposeArchMaterial(McArchMaterial *a, uint flags)
     {
         {
             acdu(unchecked((McsStringW *)a));
-            if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 24ul); }
+            if ((flags & 1) != 0) { delete(unchecked((void *)a), 24ul); }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeIfcNode(McIfcNode *a, uint A_0)
+    internal static unsafe void *DisposeIfcNode(McIfcNode *a, uint flags)
     {
         {
             twe(a);
             // The same rule with a 240-byte block: twe always runs, and delete only runs when bit
-            // 1 of A_0 is set.
-            if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 240ul); }
+            // 1 of flags is set.
+            if ((flags & 1) != 0) { delete(unchecked((void *)a), 240ul); }
         }
         return unchecked((void *)a);
     }
-    internal static unsafe void *DisposeVariant(MCSVariant *a, uint A_0)
+    internal static unsafe void *DisposeVariant(MCSVariant *a, uint flags)
     {
         {
             acdp(a);
-            if ((A_0 & 1) != 0) { delete(unchecked((void *)a), 36ul); }
+            if ((flags & 1) != 0) { delete(unchecked((void *)a), 36ul); }
         }
         return unchecked((void *)a);
     }
