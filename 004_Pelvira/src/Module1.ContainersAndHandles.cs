@@ -216,15 +216,15 @@ internal partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe mcsGeomEntArray* dxr(mcsGeomEntArray* a, mcsGeomEntArray* A_0)
+    internal static unsafe mcsGeomEntArray* dxr(mcsGeomEntArray* a, mcsGeomEntArray* source)
     {
-        dxq(((gm*)(a)), ((gm*)(A_0)));
+        dxq(((gm*)(a)), ((gm*)(source)));
         return a;
     }
 
-    internal static unsafe mcsGeomEntArray* hpk(mcsGeomEntArray* a, mcsGeomEntArray* A_0)
+    internal static unsafe mcsGeomEntArray* hpk(mcsGeomEntArray* a, mcsGeomEntArray* source)
     {
-        dpw(((gm*)(a)), ((gm*)(A_0)));
+        dpw(((gm*)(a)), ((gm*)(source)));
         return a;
     }
 

@@ -331,16 +331,16 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static mcsPolylineArray* dns(mcsPolylineArray* a,  mcsPolylineArray* A_0)
+    internal static mcsPolylineArray* dns(mcsPolylineArray* a,  mcsPolylineArray* source)
     {
-        dqf((gl*)a, (gl*)A_0);
+        dqf((gl*)a, (gl*)source);
         return a;
     }
 
 
-    internal static mcsGeomEntArray* dnu(mcsGeomEntArray* a, mcsGeomEntArray* A_0)
+    internal static mcsGeomEntArray* dnu(mcsGeomEntArray* a, mcsGeomEntArray* source)
     {
-        dpw((gm*)a, (gm*)A_0);
+        dpw((gm*)a, (gm*)source);
         return a;
     }
 
@@ -612,9 +612,9 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static mcsWorkIDArray* dtz(mcsWorkIDArray* a,  mcsWorkIDArray* A_0)
+    internal static mcsWorkIDArray* dtz(mcsWorkIDArray* a,  mcsWorkIDArray* source)
     {
-        dty((gr*)a, (gr*)A_0);
+        dty((gr*)a, (gr*)source);
         return a;
     }
 
@@ -924,9 +924,9 @@ internal unsafe static partial class Module1
     {
     }
 
-    internal static mcsPolylineArray* hqf(mcsPolylineArray* a, mcsPolylineArray* A_0)
+    internal static mcsPolylineArray* hqf(mcsPolylineArray* a, mcsPolylineArray* source)
     {
-        dqa((gl*)a, (gl*)A_0);
+        dqa((gl*)a, (gl*)source);
         return a;
     }
 
@@ -1037,9 +1037,9 @@ internal unsafe static partial class Module1
     }
 
 
-    internal static mcsPolylineArray* dnn(mcsPolylineArray* a, mcsPolylineArray* A_0)
+    internal static mcsPolylineArray* dnn(mcsPolylineArray* a, mcsPolylineArray* source)
     {
-        dqa((gl*)a, (gl*)A_0);
+        dqa((gl*)a, (gl*)source);
         return a;
     }
 
