@@ -323,9 +323,9 @@ namespace Pelvira.Geometry
                 get
                 {
                     // This gives the total vertex count. For 3 rows and 4 columns it is 12.
-                    int num = owner.NumRows * owner.NumCols;
+                    int vertexCount = owner.NumRows * owner.NumCols;
                     GC.KeepAlive(this);
-                    return num;
+                    return vertexCount;
                 }
             }
 
@@ -333,15 +333,15 @@ namespace Pelvira.Geometry
             {
                 get
                 {
-                    int num = owner.NumCols * owner.NumRows;
+                    int vertexCount = owner.NumCols * owner.NumRows;
                     // With no vertices the result is null, not an empty list. Vertices are listed
                     // row by row, so the index is row * NumCols + col.
-                    if (num == 0)
+                    if (vertexCount == 0)
                     {
                         GC.KeepAlive(this);
                         return null;
                     }
-                    List<Vertex> list = new List<Vertex>(num);
+                    List<Vertex> list = new List<Vertex>(vertexCount);
                     int rowCount = owner.NumRows;
                     int colCount = owner.NumCols;
                     for (int row = 0; row < rowCount; row++)
@@ -450,9 +450,9 @@ namespace Pelvira.Geometry
             {
                 get
                 {
-                    int num = *Module1.fob((mcsMesh*)owner.m_pUmObj, isColumn, baseNumber, number);
+                    int lineType = *Module1.fob((mcsMesh*)owner.m_pUmObj, isColumn, baseNumber, number);
                     GC.KeepAlive(this);
-                    return num;
+                    return lineType;
                 }
                 set
                 {
@@ -465,9 +465,9 @@ namespace Pelvira.Geometry
             {
                 get
                 {
-                    int num = *Module1.foa((mcsMesh*)owner.m_pUmObj, isColumn, baseNumber, number);
+                    int gsMarker = *Module1.foa((mcsMesh*)owner.m_pUmObj, isColumn, baseNumber, number);
                     GC.KeepAlive(this);
-                    return num;
+                    return gsMarker;
                 }
                 set
                 {
@@ -731,24 +731,24 @@ namespace Pelvira.Geometry
 			{
 				get
 				{
-					int num;
-					int num2;
+					int total;
+					int edgesPerRow;
 					if (isColumnArray)
 					{
 						// Column edges run between rows: NumCols * (NumRows - 1). For 4 columns
 						// and 3 rows that is 4 * 2 = 8.
-						int num3 = owner.NumRows - 1;
-						num = owner.NumCols * num3;
+						int edgesPerColumn = owner.NumRows - 1;
+						total = owner.NumCols * edgesPerColumn;
 					}
 					else
 					{
-						num2 = owner.NumCols - 1;
-						num = owner.NumRows * num2;
+						edgesPerRow = owner.NumCols - 1;
+						total = owner.NumRows * edgesPerRow;
 					}
 					GC.KeepAlive(this);
 					// A 0-row or 0-column mesh can make the product negative (for example 3 * -1),
 					// so the result is clamped to 0.
-					return (num >= 0) ? num : 0;
+					return (total >= 0) ? total : 0;
 				}
 			}
 
@@ -875,11 +875,11 @@ namespace Pelvira.Geometry
                     // The total is horizontal plus vertical edges: rows*(cols-1) + cols*(rows-1).
                     // For 3 rows and 4 columns that is 9 + 8 = 17.
                     int num = owner.NumCols - 1;
-                    int num2 = owner.NumRows * num;
+                    int rowEdges = owner.NumRows * num;
                     num = owner.NumRows - 1;
-                    int num3 = (owner.NumCols * num) + num2;
+                    int total = (owner.NumCols * num) + rowEdges;
                     GC.KeepAlive(this);
-                    return (num3 >= 0) ? num3 : 0;
+                    return (total >= 0) ? total : 0;
                 }
             }
 
@@ -1039,9 +1039,9 @@ namespace Pelvira.Geometry
             {
                 get
                 {
-                    int num = *Module1.fns((mcsMesh*)owner.m_pUmObj, row, col);
+                    int gsMarker = *Module1.fns((mcsMesh*)owner.m_pUmObj, row, col);
                     GC.KeepAlive(this);
-                    return num;
+                    return gsMarker;
                 }
                 set
                 {
@@ -1506,7 +1506,7 @@ namespace Pelvira.Geometry
         public unsafe Mesh(int nRows, int nCols)
             : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 // The native object is placement-constructed into an 88-byte block. If the
@@ -1515,14 +1515,14 @@ namespace Pelvira.Geometry
                 mcsMesh* memory = (mcsMesh*)Module1.dxl(88uL);
                 m_pUmObj = (memory != null) ? Module1.fol(memory, nRows, nCols) : null;
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                // Reaching here with flag still false means construction threw. Disposing the base
+                // Reaching here with constructed still false means construction threw. Disposing the base
                 // releases whatever was already attached before the exception leaves the
                 // constructor.
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1532,7 +1532,7 @@ namespace Pelvira.Geometry
         public unsafe Mesh(Mesh extObj)
             : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 if ((object)extObj == null)
@@ -1544,11 +1544,11 @@ namespace Pelvira.Geometry
                 // a copy of an empty mesh rather than an exception.
                 m_pUmObj = (memory != null) ? Module1.fol(memory, (mcsMesh*)extObj.m_pUmObj) : null;
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1558,17 +1558,17 @@ namespace Pelvira.Geometry
         public unsafe Mesh()
             : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 mcsMesh* memory = (mcsMesh*)Module1.dxl(88uL);
                 m_pUmObj = (memory != null) ? Module1.fol(memory) : null;
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1578,19 +1578,19 @@ namespace Pelvira.Geometry
         internal unsafe Mesh(ICollection<Point3d> vertices, ICollection<Vector3d> normals, ICollection<int> indices)
             : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 mcsMesh* memory = (mcsMesh*)Module1.dxl(88uL);
                 m_pUmObj = (memory != null) ? Module1.fol(memory) : null;
                 // InitAsShell's boolean result is ignored here. A shell that fails to initialise
-                // still leaves a constructed, empty mesh, and flag is set to true regardless.
+                // still leaves a constructed, empty mesh, and constructed is set to true regardless.
                 InitAsShell(vertices, normals, indices);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1604,7 +1604,7 @@ namespace Pelvira.Geometry
         internal unsafe Mesh(mcsMesh* extObj, GeEntityDelFlag atDel)
             : base(atDel)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 if (extObj == null)
@@ -1614,11 +1614,11 @@ namespace Pelvira.Geometry
                     throw new NullReferenceException("Исключение в конструкторе объекта типа " + GetType().ToString());
                 }
                 m_pUmObj = extObj;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1628,7 +1628,7 @@ namespace Pelvira.Geometry
         internal unsafe Mesh(mcsMesh* extObj)
             : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 mcsMesh* memory = (mcsMesh*)Module1.dxl(88uL);
@@ -1642,11 +1642,11 @@ namespace Pelvira.Geometry
                     Module1.fom(native, extObj);
                 }
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1656,7 +1656,7 @@ namespace Pelvira.Geometry
         internal unsafe Mesh(ref mcsMesh extObj)
             : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 mcsMesh* memory = (mcsMesh*)Module1.dxl(88uL);
@@ -1667,11 +1667,11 @@ namespace Pelvira.Geometry
                     m_pUmObj = (memory != null) ? Module1.fol(memory, source) : null;
                 }
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -1723,13 +1723,13 @@ namespace Pelvira.Geometry
 		{
 			// Edges are hidden only when the shell was built, so a failed build is never touched
 			// by HideShellInternalEdges.
-			bool flag = InitAsShell(vertices, normals, indices);
-			if (flag)
+			bool built = InitAsShell(vertices, normals, indices);
+			if (built)
 			{
 				HideShellInternalEdges(edgesHideMethod);
 			}
 			GC.KeepAlive(this);
-			return flag;
+			return built;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
