@@ -614,7 +614,7 @@ internal partial class Module1
         // input as plain ints.
         if (GetVariantType(data) == MCSVariant.Type.Int)
         {
-            var num = GetVariantInt(data);
+            var intValue = GetVariantInt(data);
             if (prop.GetStandardValueType() != McDynamicProperty.StandardValueTypeEnum.None)
             {
                 // Only the first standard value is checked to decide whether the list holds enum
@@ -626,14 +626,14 @@ internal partial class Module1
                     // The int is an index into the standard value list. The enumerator steps
                     // forward that many times past the first value, so 0 picks the first value and
                     // 2 picks the third. A negative index also picks the first value.
-                    var num2 = num;
-                    if (num > 0)
+                    var stepsLeft = intValue;
+                    if (intValue > 0)
                     {
                         do
                         {
-                            num2--;
+                            stepsLeft--;
                             enum0.MoveNext();
-                        } while (num2 > 0);
+                        } while (stepsLeft > 0);
                     }
 
                     prop.SetValue(enum0.Current);
@@ -647,12 +647,12 @@ internal partial class Module1
             // accepts int. Any other converter is bypassed, and the raw int is set.
             if (tC is not null && typeof(McTypeConverter).IsAssignableFrom(tC.GetType()) && tC.CanConvertFrom(typeof(int)))
             {
-                prop.SetValue(tC.ConvertFrom(num));
+                prop.SetValue(tC.ConvertFrom(intValue));
                 result = 0;
                 return result;
             }
 
-            prop.SetValue(num);
+            prop.SetValue(intValue);
         }
         else
         {
@@ -817,18 +817,18 @@ internal partial class Module1
 
     internal unsafe static List<int> ReadIntList(NativeBlock1022* arr)
     {
-        var num0 = GetIntArrayLength(arr);
+        var length = GetIntArrayLength(arr);
         // Capacity is preset to the native length. A zero length yields an empty list.
-        var list = new List<int>(num0);
+        var list = new List<int>(length);
         var i = 0;
-        if (0 < num0)
+        if (0 < length)
         {
             do
             {
                 var pIndex0 = GetIntArrayItem(arr, i);
                 list.Add(*pIndex0);
                 i++;
-            } while (i < num0);
+            } while (i < length);
         }
 
         return list;
@@ -900,9 +900,9 @@ internal partial class Module1
 
     internal unsafe static int EditElementTemplate(CMcDBObjectContainer* a, IDBElement* pElement, NativeBlock26* all, NativeBlock26* changed, HWND__* hwnd)
     {
-        var list = new List<Document>();
-        var list2 = new List<Document>();
-        var num0 = 0;
+        var documents = new List<Document>();
+        var changedDocuments = new List<Document>();
+        var index = 0;
         // The document count is read again on every pass. An empty input list gives the template
         // editor no documents.
         if (0 < GetDocumentCount(all))
@@ -911,9 +911,9 @@ internal partial class Module1
             {
                 // Each native document in the input list is wrapped so that the editor sees all
                 // documents.
-                list.Add(new Document(GetDocumentPointer(GetDocumentAt(all, num0)), true));
-                num0++;
-            } while (num0 < GetDocumentCount(all));
+                documents.Add(new Document(GetDocumentPointer(GetDocumentAt(all, index)), true));
+                index++;
+            } while (index < GetDocumentCount(all));
         }
 
         var mcDataBaseObjectManagerBase = GetObjectManager(a);
@@ -921,9 +921,9 @@ internal partial class Module1
         var element = new Element(pElement, true);
         // The editor fills the second list with the documents it changed. Only those are passed
         // back to native code through the changed list.
-        var hresult = mcDataBaseObjectManagerBase.EditTemplate(element, list, list2, windowWrapper);
+        var hresult = mcDataBaseObjectManagerBase.EditTemplate(element, documents, changedDocuments, windowWrapper);
 
-        var enumerator = list2.GetEnumerator();
+        var enumerator = changedDocuments.GetEnumerator();
         // Changed documents are appended to the native list in the order the editor reported them.
         // Nothing is appended if the editor reported no changes.
         if (enumerator.MoveNext())
