@@ -815,16 +815,16 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsTlsInitialized()
 	{
-		int num;
+		int initialized;
 		if(GetTlsObject() == null)
 		{
-			num = 0;
+			initialized = 0;
 		}
 		else
 		{
-			num = 1;
+			initialized = 1;
 		}
-		return (num != 0);
+		return (initialized != 0);
 	}
 	[System.Security.SecurityCritical()]
 	[DebuggerStepThrough()]
@@ -985,18 +985,18 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsStartupInProgress()
 	{
-		int num;
+		int inProgress;
 		// Startup is still in progress if either the default domain is not yet initialized, or
 		// native startup has not finished and its state is still 0.
 		if ((IsDefaultDomainStartup() && !defaultDomainInitialized) || (IsNativeStartup() && !nativeInitialized && (int) __scrt_current_native_startup_state == 0))
 		{
-			num = 1;
+			inProgress = 1;
 		}
 		else
 		{
-			num = 0;
+			inProgress = 0;
 		}
-		return(num != 0);
+		return(inProgress != 0);
 	}
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool GetTdhFlag()
