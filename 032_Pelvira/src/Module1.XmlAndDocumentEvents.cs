@@ -805,24 +805,24 @@ internal partial class Module1
 	internal static unsafe int CreateIMcRtfFilter(IMcObject** ppObj)
 	{
 		CMcRtfFilter* ptr = (CMcRtfFilter*)NativeAlloc(144uL);
-		bool completed = false;
+		bool constructed = false;
 		CMcRtfFilter* value;
 		try
 		{
 			if (ptr != null)
 			{
 				value = ConstructRtfFilter(ptr);
-				completed = true;
+				constructed = true;
 			}
 			else
 			{
 				value = null;
-				completed = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!completed)
+			if (!constructed)
 			{
 				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&NativeFree), ptr);
 			}
@@ -840,24 +840,24 @@ internal partial class Module1
 	internal static unsafe int CreateIMcRtfWriter(IMcObject** ppObj)
 	{
 		CMcRtfWriter* ptr = (CMcRtfWriter*)NativeAlloc(88uL);
-		bool completed = false;
+		bool constructed = false;
 		CMcRtfWriter* value;
 		try
 		{
 			if (ptr != null)
 			{
 				value = ConstructRtfWriter(ptr);
-				completed = true;
+				constructed = true;
 			}
 			else
 			{
 				value = null;
-				completed = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!completed)
+			if (!constructed)
 			{
 				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&NativeFree), ptr);
 			}
@@ -873,24 +873,24 @@ internal partial class Module1
 	internal static unsafe int CreateIMcRtfUtils(IMcObject** ppObj)
 	{
 		CMcRtfUtils* ptr = (CMcRtfUtils*)NativeAlloc(48uL);
-		bool completed = false;
+		bool constructed = false;
 		CMcRtfUtils* value;
 		try
 		{
 			if (ptr != null)
 			{
 				value = ConstructRtfUtils(ptr);
-				completed = true;
+				constructed = true;
 			}
 			else
 			{
 				value = null;
-				completed = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!completed)
+			if (!constructed)
 			{
 				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&NativeFree), ptr);
 			}
