@@ -75,11 +75,11 @@ namespace Pelvira.Objects
 		{
 			unsafe
 			{
-				McStdPartCalculator* num = m_pCalc;
-				if (num != null)
+				McStdPartCalculator* calculator = m_pCalc;
+				if (calculator != null)
 				{
-					Module1.acqe((NativeSlot101*)num);
-					Module1.delete(num, 8uL);
+					Module1.acqe((NativeSlot101*)calculator);
+					Module1.delete(calculator, 8uL);
 					m_pCalc = null;
 				}
 				// Keeps this object alive until the native release has finished.
@@ -113,17 +113,17 @@ namespace Pelvira.Objects
 			if (m_pClass == null)
 			{
 				ScriptObjectHandle handle = new ScriptObjectHandle((IUnknown*)(void*)GetIntPtr());
-				bool flag = false;
+				bool pointerTaken = false;
 				try
 				{
 					obj = handle;
 					m_pClass = (IMcScriptObject*)(void*)handle.ScriptObjectPointer;
-					flag = true;
+					pointerTaken = true;
 				}
 				finally
 				{
 					// Disposes the handle only if the pointer could not be taken from it.
-					if (!flag)
+					if (!pointerTaken)
 					{
 						((System.IDisposable)obj)?.Dispose();
 					}
@@ -280,26 +280,26 @@ namespace Pelvira.Objects
 			{
 				// Allocates 80 bytes for the native property object and constructs it in place.
 				McEntExtProps* p = (McEntExtProps*)Module1.acjg(80uL);
-				bool flag = false;
+				bool constructed = false;
 				McEntExtProps* p2;
 				try
 				{
 					if (p != null)
 					{
 						p2 = Module1.xdb(p, pEntPropsFrom, 1);
-						flag = true;
+						constructed = true;
 					}
 					else
 					{
 						p2 = null;
-						flag = true;
+						constructed = true;
 					}
 				}
 				finally
 				{
 					// Frees the raw allocation only if construction threw, so no half-built object
 					// leaks.
-					if (!flag)
+					if (!constructed)
 					{
 						Module1.acku(p);
 					}
@@ -842,16 +842,16 @@ namespace Pelvira.Mc3D
 			if (m_pClass == null)
 			{
 				HistoryItemHandle handle = new HistoryItemHandle((IUnknown*)(void*)GetIntPtr());
-				bool flag = false;
+				bool pointerTaken = false;
 				try
 				{
 					obj = handle;
 					m_pClass = (IMc3dHistoryItem*)(void*)handle.HistoryItemPointer;
-					flag = true;
+					pointerTaken = true;
 				}
 				finally
 				{
-					if (!flag)
+					if (!pointerTaken)
 					{
 						((System.IDisposable)obj)?.Dispose();
 					}
@@ -1010,10 +1010,10 @@ namespace Pelvira.Mc3D
 			/// </summary>
 			internal unsafe void setFromNativeInfo(Mc3dHistItemErroInfo* nativeInfo)
 			{
-				int num = Module1.aejb(nativeInfo);
-				Records = new global::System.Collections.Generic.List<InfoRecord>(num);
+				int recordCount = Module1.aejb(nativeInfo);
+				Records = new global::System.Collections.Generic.List<InfoRecord>(recordCount);
 				int index = 0;
-				if (0 < num)
+				if (0 < recordCount)
 				{
 					do
 					{
@@ -1021,7 +1021,7 @@ namespace Pelvira.Mc3D
 						Records.Add(item);
 						index++;
 					}
-					while (index < num);
+					while (index < recordCount);
 				}
 				// Keeps this object alive until the native reads are done.
 				GC.KeepAlive(this);
@@ -1091,19 +1091,19 @@ namespace Pelvira.Mc3D
 					{
 						return ErrorSeverity.Ok;
 					}
-					bool flag = false;
-					for (int num = 0; num < records.Count; num++)
+					bool hasWarning = false;
+					for (int index = 0; index < records.Count; index++)
 					{
-						if (records[num].Severity == ErrorSeverity.Error)
+						if (records[index].Severity == ErrorSeverity.Error)
 						{
 							return ErrorSeverity.Error;
 						}
-						if (records[num].Severity == ErrorSeverity.Warning)
+						if (records[index].Severity == ErrorSeverity.Warning)
 						{
-							flag = true;
+							hasWarning = true;
 						}
 					}
-					if (flag)
+					if (hasWarning)
 					{
 						return ErrorSeverity.Warning;
 					}
@@ -1160,16 +1160,16 @@ namespace Pelvira.Mc3D
 			if (m_pClass == null)
 			{
 				CoordSysHandle handle = new CoordSysHandle((IUnknown*)(void*)GetIntPtr());
-				bool flag = false;
+				bool pointerTaken = false;
 				try
 				{
 					obj = handle;
 					m_pClass = (IMc3dCoordSysObject*)(void*)handle.CoordSysPointer;
-					flag = true;
+					pointerTaken = true;
 				}
 				finally
 				{
-					if (!flag)
+					if (!pointerTaken)
 					{
 						((System.IDisposable)obj)?.Dispose();
 					}
@@ -1266,16 +1266,16 @@ namespace Pelvira.Mc3D
 			if (m_pClass == null)
 			{
 				WorkPointHandle handle = new WorkPointHandle((IUnknown*)(void*)GetIntPtr());
-				bool flag = false;
+				bool pointerTaken = false;
 				try
 				{
 					obj = handle;
 					m_pClass = (IMc3dWorkPoint*)(void*)handle.WorkPointPointer;
-					flag = true;
+					pointerTaken = true;
 				}
 				finally
 				{
-					if (!flag)
+					if (!pointerTaken)
 					{
 						((System.IDisposable)obj)?.Dispose();
 					}
