@@ -98,35 +98,35 @@ namespace Pelvira
           // The native object takes 48 bytes, and the same size is passed when freeing. If the
           // native initializer throws, the block is freed and the exception is rethrown, so
           // nothing leaks.
-          McSubentId* ptr0 = (McSubentId*)Module1.@new(48);
+          McSubentId* memory = (McSubentId*)Module1.@new(48);
           try {
             // When the allocation returns null, the id stays null and no exception is raised, so
             // the IsNull and compare calls later receive a null pointer.
-            if(ptr0!=null) m_pSeId = Module1.isd(ptr0,subentId.m_pSeId);
+            if(memory!=null) m_pSeId = Module1.isd(memory,subentId.m_pSeId);
             else m_pSeId = null;
           } catch {
-            Module1.delete(ptr0,48);
+            Module1.delete(memory,48);
             throw;
           }
         } else {
-          McSubentId* ptr1 = (McSubentId*)Module1.@new(48);
+          McSubentId* memory = (McSubentId*)Module1.@new(48);
           try {
-            if(ptr1!=null) m_pSeId = Module1.isd(ptr1);
+            if(memory!=null) m_pSeId = Module1.isd(memory);
             else m_pSeId = null;
           } catch {
-            Module1.delete(ptr1,48);
+            Module1.delete(memory,48);
             throw;
           }
         }
         System.GC.KeepAlive(this);
       }
       public SubentId() {
-        McSubentId* ptr2 = (McSubentId*)Module1.@new(48);
+        McSubentId* memory = (McSubentId*)Module1.@new(48);
         try {
-          if(ptr2!=null) m_pSeId = Module1.isd(ptr2);
+          if(memory!=null) m_pSeId = Module1.isd(memory);
           else m_pSeId = null;
         } catch {
-          Module1.delete(ptr2,48);
+          Module1.delete(memory,48);
           throw;
         }
         System.GC.KeepAlive(this);
@@ -135,12 +135,12 @@ namespace Pelvira
       /// Methods with 'mcs' prefix return pointers to objects get from MC native structures
       /// </summary>
       internal SubentId(McSubentId* mcSeId) {
-        McSubentId* ptr3 = (McSubentId*)Module1.@new(48);
+        McSubentId* memory = (McSubentId*)Module1.@new(48);
         try {
-          if(ptr3!=null) m_pSeId = Module1.isd(ptr3,mcSeId);
+          if(memory!=null) m_pSeId = Module1.isd(memory,mcSeId);
           else m_pSeId = null;
         } catch {
-          Module1.delete(ptr3,48);
+          Module1.delete(memory,48);
           throw;
         }
         System.GC.KeepAlive(this);
@@ -194,44 +194,44 @@ namespace Pelvira
         if(complexId!=null) {
           // Complex ids take 136 bytes. This allocation size must match the size passed to delete
           // in ReleaseNativeId.
-          mcsComplexWorkID* ptr4 = (mcsComplexWorkID*)Module1.@new(136);
+          mcsComplexWorkID* memory = (mcsComplexWorkID*)Module1.@new(136);
           try {
-            if(ptr4!=null) m_pComplexId = Module1.ilb(ptr4,complexId.m_pComplexId);
+            if(memory!=null) m_pComplexId = Module1.ilb(memory,complexId.m_pComplexId);
             else m_pComplexId = null;
           } catch {
-            Module1.delete(ptr4,136);
+            Module1.delete(memory,136);
             throw;
           }
         } else {
-          mcsComplexWorkID* ptr5 = (mcsComplexWorkID*)Module1.@new(136);
+          mcsComplexWorkID* memory = (mcsComplexWorkID*)Module1.@new(136);
           try {
-            if(ptr5!=null) m_pComplexId = Module1.ilb(ptr5);
+            if(memory!=null) m_pComplexId = Module1.ilb(memory);
             else m_pComplexId = null;
           } catch {
-            Module1.delete(ptr5,136);
+            Module1.delete(memory,136);
             throw;
           }
         }
         System.GC.KeepAlive(this);
       }
       public McObjectComplexId() {
-        mcsComplexWorkID* ptr6 = (mcsComplexWorkID*)Module1.@new(136);
+        mcsComplexWorkID* memory = (mcsComplexWorkID*)Module1.@new(136);
         try {
-          if(ptr6!=null) m_pComplexId = Module1.ilb(ptr6);
+          if(memory!=null) m_pComplexId = Module1.ilb(memory);
           else m_pComplexId = null;
         } catch {
-          Module1.delete(ptr6,136);
+          Module1.delete(memory,136);
           throw;
         }
         System.GC.KeepAlive(this);
       }
       public McObjectComplexId(mcsComplexWorkID* Id) {
-        mcsComplexWorkID* ptr7 = (mcsComplexWorkID*)Module1.@new(136);
+        mcsComplexWorkID* memory = (mcsComplexWorkID*)Module1.@new(136);
         try {
-          if(ptr7!=null) m_pComplexId = Module1.ilb(ptr7,Id);
+          if(memory!=null) m_pComplexId = Module1.ilb(memory,Id);
           else m_pComplexId = null;
         } catch {
-          Module1.delete(ptr7,136);
+          Module1.delete(memory,136);
           throw;
         }
         System.GC.KeepAlive(this);
