@@ -20,35 +20,35 @@ namespace Pelvira.Geometry
         /// </summary>
         public unsafe TextGeom() : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 mcsText* textPtr;
-                mcsText* local1 = (mcsText*) Marshal.AllocHGlobal(200);
-                bool flag2 = false;
+                mcsText* block = (mcsText*) Marshal.AllocHGlobal(200);
+                bool blockConstructed = false;
                 try
                 {
-                    textPtr = (local1 != null) ? local1->Construct() : null;
-                    flag2 = true;
+                    textPtr = (block != null) ? block->Construct() : null;
+                    blockConstructed = true;
                 }
                 finally
                 {
                     // Frees the raw block only when construction threw, so memory is not leaked
                     // before ownership passes to m_pUmObj.
-                    if (!flag2)
+                    if (!blockConstructed)
                     {
-                        Marshal.FreeHGlobal((IntPtr) local1);
+                        Marshal.FreeHGlobal((IntPtr) block);
                     }
                 }
                 this.m_pUmObj = textPtr;
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
                 // If any step failed, the base class is disposed so a half-built wrapper releases
                 // what it took.
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -61,7 +61,7 @@ namespace Pelvira.Geometry
         /// </summary>
         internal unsafe TextGeom(mcsText* inTxt, GeEntityDelFlag needDelete) : base(needDelete)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 if (inTxt == null)
@@ -69,11 +69,11 @@ namespace Pelvira.Geometry
                     throw new _l("Исключение в конструкторе объекта типа " + base.GetType().ToString());
                 }
                 this.m_pUmObj = inTxt;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -86,22 +86,22 @@ namespace Pelvira.Geometry
         /// </summary>
         internal unsafe TextGeom(mcsText* inTxt) : base(GeEntityDelFlag.kOwnIt)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 mcsText* textPtr;
-                mcsText* local1 = (mcsText*) Marshal.AllocHGlobal(200);
-                bool flag2 = false;
+                mcsText* block = (mcsText*) Marshal.AllocHGlobal(200);
+                bool blockConstructed = false;
                 try
                 {
-                    textPtr = (local1 != null) ? local1->Construct() : null;
-                    flag2 = true;
+                    textPtr = (block != null) ? block->Construct() : null;
+                    blockConstructed = true;
                 }
                 finally
                 {
-                    if (!flag2)
+                    if (!blockConstructed)
                     {
-                        Marshal.FreeHGlobal((IntPtr) local1);
+                        Marshal.FreeHGlobal((IntPtr) block);
                     }
                 }
                 this.m_pUmObj = textPtr;
@@ -110,11 +110,11 @@ namespace Pelvira.Geometry
                     textPtr->Copy(inTxt);
                 }
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -238,9 +238,9 @@ namespace Pelvira.Geometry
             {
                 // The native getter returns a pointer, and the value is read before KeepAlive ends
                 // the wrapper's guaranteed lifetime.
-                double num = *((mcsText*) this.m_pUmObj)->Width();
+                double width = *((mcsText*) this.m_pUmObj)->Width();
                 GC.KeepAlive(this);
-                return num;
+                return width;
             }
             set
             {
@@ -253,9 +253,9 @@ namespace Pelvira.Geometry
         {
             get
             {
-                double num = *((mcsText*) this.m_pUmObj)->Height();
+                double height = *((mcsText*) this.m_pUmObj)->Height();
                 GC.KeepAlive(this);
-                return num;
+                return height;
             }
             set
             {
@@ -268,9 +268,9 @@ namespace Pelvira.Geometry
         {
             get
             {
-                double num = *((mcsText*) this.m_pUmObj)->Oblique();
+                double oblique = *((mcsText*) this.m_pUmObj)->Oblique();
                 GC.KeepAlive(this);
-                return num;
+                return oblique;
             }
             set
             {
@@ -283,9 +283,9 @@ namespace Pelvira.Geometry
         {
             get
             {
-                double num = *((mcsText*) this.m_pUmObj)->Scale();
+                double scale = *((mcsText*) this.m_pUmObj)->Scale();
                 GC.KeepAlive(this);
-                return num;
+                return scale;
             }
             set
             {
@@ -299,9 +299,9 @@ namespace Pelvira.Geometry
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = ((mcsText*) this.m_pUmObj)->IsWordWrap();
+                bool wordWrap = ((mcsText*) this.m_pUmObj)->IsWordWrap();
                 GC.KeepAlive(this);
-                return flag;
+                return wordWrap;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -349,9 +349,9 @@ namespace Pelvira.Geometry
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = ((mcsText*) this.m_pUmObj)->GetMaskBackground();
+                bool maskBackground = ((mcsText*) this.m_pUmObj)->GetMaskBackground();
                 GC.KeepAlive(this);
-                return flag;
+                return maskBackground;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -396,9 +396,9 @@ namespace Pelvira.Geometry
                 GC.KeepAlive(this);
                 return false;
             }
-            bool flag = ((mcsText*) this.m_pUmObj)->IsEqualTo(((TextGeom) cw).op_Implicit(), tol.op_Implicit());
+            bool equal = ((mcsText*) this.m_pUmObj)->IsEqualTo(((TextGeom) cw).op_Implicit(), tol.op_Implicit());
             GC.KeepAlive(this);
-            return flag;
+            return equal;
         }
     }
 }
