@@ -129,28 +129,28 @@ public static class BimCvt
     /// </summary>
     public static uint convert(System.Drawing.Color color)
     {
-      int num2 = (int) color.G << 8;
-      uint num3 = (uint) ((int) color.B << 16 | num2) | (uint) color.R;
+      int greenBits = (int) color.G << 8;
+      uint rgb = (uint) ((int) color.B << 16 | greenBits) | (uint) color.R;
       // Only pure black can map to a special code, and only when its alpha is one of the five
       // listed values; every other colour, black with another alpha included, returns just its RGB
       // bytes.
-      if (num3 == 0U)
+      if (rgb == 0U)
       {
         // Shifting alpha into the top byte of an int turns it negative, so 255 compares as
         // -16777216 and 254 as -33554432.
-        int num1 = (int) color.A << 24;
-        if (num1 == -16777216)
+        int alphaBits = (int) color.A << 24;
+        if (alphaBits == -16777216)
           return 4278190080U;
-        if (num1 == -33554432)
+        if (alphaBits == -33554432)
           return 4261412864U;
-        if (num1 == -50331648)
+        if (alphaBits == -50331648)
           return 4244635648U;
-        if (num1 == -67108864)
+        if (alphaBits == -67108864)
           return 4227858432U;
-        if (num1 == -100663296)
+        if (alphaBits == -100663296)
           return 4194304000U;
       }
-      return num3;
+      return rgb;
     }
 
     
@@ -160,10 +160,10 @@ public static class BimCvt
     /// </summary>
     public static unsafe List<string> convert(StringArray *arr)
     {
-      int num = arr->Count();
-      List<string> list1 = new List<string>(num);
+      int count = arr->Count();
+      List<string> list1 = new List<string>(count);
       int index1 = 0;
-      while (index1 < num)
+      while (index1 < count)
       {
         List<string> list2 = list1;
         string text = BimCvt.convert(arr->At(index1)->c_str());
