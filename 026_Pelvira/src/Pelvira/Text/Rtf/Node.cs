@@ -807,7 +807,7 @@ namespace Pelvira.Text.RTF
 				// position 2 falls in "ab".
 				if (iCurrentPos >= p && iCurrentPos <= p + fgm[k].Text.Length)
 				{
-					int num = -1;
+					int fragmentIndex = -1;
 					Node cur;
 					Fragment fr;
 
@@ -822,17 +822,17 @@ namespace Pelvira.Text.RTF
 							fr = cur;
 							cur = cur.Parent;
 						}
-						num = cur.Fragments.IndexOf(fr);
-						cur.InsertFragment(num + 1, Node.Parse(sRtf, 0, true, false));
+						fragmentIndex = cur.Fragments.IndexOf(fr);
+						cur.InsertFragment(fragmentIndex + 1, Node.Parse(sRtf, 0, true, false));
 						return;
 					}
 
-					num = fgm[k].Parent.Fragments.IndexOf(fgm[k]);
+					fragmentIndex = fgm[k].Parent.Fragments.IndexOf(fgm[k]);
 					Node last = fgm[k].Parent.Parent;
 					Node app = fgm[k].Parent;
 					while (last != null)
 					{
-						num = last.Fragments.IndexOf(app);
+						fragmentIndex = last.Fragments.IndexOf(app);
 						last = last.Parent;
 						app = app.Parent;
 					}
@@ -843,7 +843,7 @@ namespace Pelvira.Text.RTF
 					{
 						if (iCurrentPos > p)
 						{
-							int q = num + 1;
+							int q = fragmentIndex + 1;
 							// After the last fragment there is nothing to step past: the append below
 							// takes the new group.
 							Tag t = q < app.Fragments.Count ? app.Fragments[q] as Tag : null;
@@ -852,7 +852,7 @@ namespace Pelvira.Text.RTF
 								if (t.Name == @"nosupersub" || t.Name == @"sub" || t.Name == @"super")
 								{
 									q++;
-									if (num + 2 < app.Fragments.Count && app.Fragments[num + 2] is Plain && (app.Fragments[num + 2] as Plain).Text == " ")
+									if (fragmentIndex + 2 < app.Fragments.Count && app.Fragments[fragmentIndex + 2] is Plain && (app.Fragments[fragmentIndex + 2] as Plain).Text == " ")
 										q++;
 								}
 							}
@@ -865,10 +865,10 @@ namespace Pelvira.Text.RTF
 						}
 						else
 						{
-							int q = num - 1;
-							if (num - 2 >= 0)
+							int q = fragmentIndex - 1;
+							if (fragmentIndex - 2 >= 0)
 							{
-								Tag t = app.Fragments[num - 2] as Tag;
+								Tag t = app.Fragments[fragmentIndex - 2] as Tag;
 								if (t != null)
 								{
 									if (t.Name == @"nosupersub" || t.Name == @"sub" || t.Name == @"super")
@@ -901,10 +901,10 @@ namespace Pelvira.Text.RTF
 					fS.Text = first;
 					sS.Text = second;
 					
-					num = fgm[k].Parent.Fragments.IndexOf(fgm[k]);
-					fgm[k].Parent.InsertFragment(num, fS);
-					fgm[k].Parent.InsertFragment(num + 1, Node.Parse(sRtf, 0, true, false));
-					fgm[k].Parent.InsertFragment(num + 2, sS);
+					fragmentIndex = fgm[k].Parent.Fragments.IndexOf(fgm[k]);
+					fgm[k].Parent.InsertFragment(fragmentIndex, fS);
+					fgm[k].Parent.InsertFragment(fragmentIndex + 1, Node.Parse(sRtf, 0, true, false));
+					fgm[k].Parent.InsertFragment(fragmentIndex + 2, sS);
 					// The original fragment, shifted by the inserts, is then removed.
 					fgm[k].Parent.RemoveFragment(fgm[k]);
 
