@@ -74,10 +74,10 @@ namespace Pelvira.CustomObjectBase
       public bool Draw3dImage(McCxImage Image3d)
       {
          // Both colors use the same fixed ARGB value passed by this overload.
-         var flag = this.Draw3dImage(Image3d, Module1.ColorFromArgbUInt(4227858432u), Module1.ColorFromArgbUInt(4227858432u));
+         var drawn = this.Draw3dImage(Image3d, Module1.ColorFromArgbUInt(4227858432u), Module1.ColorFromArgbUInt(4227858432u));
          // Keeps this object alive until the native drawing call returns.
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
 
       /// <summary>
@@ -95,9 +95,9 @@ namespace Pelvira.CustomObjectBase
          var startPoint = start.op_Implicit();
          var endPoint = end.op_Implicit();
          // Width 0, marker -1 and a null last argument are the defaults for this overload.
-         var flag = Module1.GeometryBuilderDrawLeader(impObj, startPoint, endPoint, tp, size, 0.0, -1, null);
+         var drawn = Module1.GeometryBuilderDrawLeader(impObj, startPoint, endPoint, tp, size, 0.0, -1, null);
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
 
       /// <summary>
@@ -116,9 +116,9 @@ namespace Pelvira.CustomObjectBase
          var startPoint = start.op_Implicit();
          var endPoint = end.op_Implicit();
          // Same as the four-argument form but with an explicit line width; the marker stays -1.
-         var flag = Module1.GeometryBuilderDrawLeader(impObj, startPoint, endPoint, tp, size, width, -1, null);
+         var drawn = Module1.GeometryBuilderDrawLeader(impObj, startPoint, endPoint, tp, size, width, -1, null);
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
 
       /// <summary>
@@ -138,9 +138,9 @@ namespace Pelvira.CustomObjectBase
          var startPoint = start.op_Implicit();
          var endPoint = end.op_Implicit();
          // Only the last argument stays null; the marker comes from the caller.
-         var flag = Module1.GeometryBuilderDrawLeader(impObj, startPoint, endPoint, tp, size, width, iStartGSMarker, null);
+         var drawn = Module1.GeometryBuilderDrawLeader(impObj, startPoint, endPoint, tp, size, width, iStartGSMarker, null);
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
 
       /// <summary>
@@ -158,9 +158,9 @@ namespace Pelvira.CustomObjectBase
          var unmanagedObject = start.op_Implicit();
          var unmanagedObject2 = direction.op_Implicit();
          // The direction need not be unit length; width 0 and marker -1 are the defaults.
-         var flag = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, 0.0, -1);
+         var drawn = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, 0.0, -1);
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
 
       /// <summary>
@@ -179,9 +179,9 @@ namespace Pelvira.CustomObjectBase
          var unmanagedObject = start.op_Implicit();
          var unmanagedObject2 = direction.op_Implicit();
          // Explicit width, default marker -1.
-         var flag = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, width, -1);
+         var drawn = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, width, -1);
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
 
       /// <summary>
@@ -201,9 +201,9 @@ namespace Pelvira.CustomObjectBase
          var unmanagedObject = start.op_Implicit();
          var unmanagedObject2 = direction.op_Implicit();
          // All arguments come from the caller.
-         var flag = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, width, iStartGSMarker);
+         var drawn = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, width, iStartGSMarker);
          GC.KeepAlive(this);
-         return flag;
+         return drawn;
       }
    }
 }
