@@ -21,24 +21,24 @@ namespace Pelvira.ApplicationServices
             // If initialising the raw block throws, flag stays false and the finally frees the 64
             // bytes before the exception propagates. A null allocation leaves m_pUmObj null.
             mcsEmfParams* @new = (mcsEmfParams*)Module1.@new(64uL);
-            bool flag = false;
+            bool constructed = false;
             mcsEmfParams* ptr;
             try
             {
                 if (@new != null)
                 {
                     ptr = Module1.tic(@new);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     ptr = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     Module1.delete(@new, 64uL);
                 }
@@ -52,23 +52,23 @@ namespace Pelvira.ApplicationServices
         {
             mcsEmfParams* result = null;
             mcsEmfParams* @new = (mcsEmfParams*)Module1.@new(64uL);
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 if (@new != null)
                 {
                     result = Module1.tic(@new);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     result = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     Module1.delete(@new, 64uL);
                 }

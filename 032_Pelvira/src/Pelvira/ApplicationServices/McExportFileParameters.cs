@@ -16,24 +16,24 @@ namespace Pelvira.ApplicationServices
             // Same guard as the other parameter wrappers. A throw during initialisation frees the
             // 40-byte block, and a null allocation leaves m_pUmObj null.
             McExportFileParams* @new = (McExportFileParams*)Module1.@new(40uL);
-            bool flag = false;
+            bool constructed = false;
             McExportFileParams* ptr;
             try
             {
                 if (@new != null)
                 {
                     ptr = Module1.tie(@new);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     ptr = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     Module1.delete(@new, 40uL);
                 }
@@ -45,23 +45,23 @@ namespace Pelvira.ApplicationServices
         {
             McExportFileParams* result = null;
             McExportFileParams* @new = (McExportFileParams*)Module1.@new(40uL);
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 if (@new != null)
                 {
                     result = Module1.tie(@new);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     result = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     Module1.delete(@new, 40uL);
                 }

@@ -43,24 +43,24 @@ namespace Pelvira.ApplicationServices
             // The 24-byte adapter block is freed with ably if initialising it throws. A null
             // allocation leaves m_pSheetAdapters null.
             NativeBlock37* new2 = (NativeBlock37*)Module1.ablz(24uL);
-            bool flag = false;
+            bool constructed = false;
             NativeBlock37* ptr;
             try
             {
                 if (new2 != null)
                 {
                     ptr = Module1.abxq(new2);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     ptr = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     Module1.ably(new2);
                 }
