@@ -51,15 +51,15 @@ namespace Pelvira.ApplicationServices
             if (m_pClass == null)
             {
                 NativeViewHandle handle = new NativeViewHandle((IUnknown*)(void*)GetIntPtr());
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     m_pClass = handle.p;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         ((IDisposable)handle).Dispose();
                     }

@@ -20,15 +20,15 @@ namespace Pelvira.ApplicationServices
             if (m_pClass == null)
             {
                 handle = new RecentValuesHandle((IUnknown*)(void*)GetIntPtr());
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     m_pClass = handle.p;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         ((IDisposable)handle).Dispose();
                     }

@@ -47,15 +47,15 @@ namespace Pelvira.Architecture
                 // base.GetIntPtr is called explicitly, but it is the same inherited method.
                 ptr = (IntPtr)base.GetIntPtr();
                 handle = new PtBaseWallHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     this.m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

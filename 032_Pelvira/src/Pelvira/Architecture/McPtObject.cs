@@ -27,16 +27,16 @@ namespace Pelvira.Architecture
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new PtObjectHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // Only the pointer is kept; the handle is disposed on every path.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

@@ -55,15 +55,15 @@ namespace Pelvira.Architecture
             {
                 IntPtr intPtr = (IntPtr)base.GetIntPtr();
                 RoomHandle handle = new RoomHandle((IUnknown*)((void*)intPtr));
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     this.m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

@@ -51,17 +51,17 @@ namespace Pelvira.Symbols
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new GradientHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // Only the pointer is kept; the handle itself is disposed right after.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
                     // The handle is disposed here only when the copy failed.
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

@@ -38,16 +38,16 @@ namespace Pelvira.Symbols
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new HoleFillHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // The pointer is kept after the handle is disposed.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

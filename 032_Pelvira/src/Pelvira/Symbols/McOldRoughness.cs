@@ -45,16 +45,16 @@ namespace Pelvira.Symbols
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new EntitySurfHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // Only the pointer is kept; the handle is disposed on every path below.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

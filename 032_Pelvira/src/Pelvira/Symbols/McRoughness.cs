@@ -33,16 +33,16 @@ namespace Pelvira.Symbols
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new EntityRoughnessHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // The pointer is copied out before the handle is disposed below.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

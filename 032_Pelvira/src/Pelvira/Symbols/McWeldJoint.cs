@@ -70,17 +70,17 @@ namespace Pelvira.Symbols
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new WeldJointHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // Only the raw pointer outlives the handle.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
                     // This branch runs only when the copy above threw.
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

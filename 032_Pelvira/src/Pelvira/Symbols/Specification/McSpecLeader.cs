@@ -28,16 +28,16 @@ namespace Pelvira.Symbols.Specification
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new SpecLeaderHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // The pointer is copied out before the handle is released.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

@@ -26,16 +26,16 @@ namespace Pelvira.Symbols.Specification
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new SpecNativeHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // Only the raw pointer is kept; the handle is disposed right after.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }

@@ -31,16 +31,16 @@ namespace Pelvira.Symbols.Specification
             {
                 ptr = (IntPtr)GetIntPtr();
                 handle = new SpecObjectHandle((IUnknown*)(void*)ptr);
-                bool flag = false;
+                bool pointerTaken = false;
                 try
                 {
                     // Only the pointer is kept; the handle is disposed on every path.
                     m_pClass = handle.Pointer;
-                    flag = true;
+                    pointerTaken = true;
                 }
                 finally
                 {
-                    if (!flag)
+                    if (!pointerTaken)
                     {
                         handle.Dispose();
                     }
