@@ -194,12 +194,12 @@ namespace Pelvira.DatabaseServices
 			String forAssignName = null;
 			// Maps the flag to a mode: false gives Silent (0), true gives ShowInfoNotice (1);
 			// AskForReuseExisting is never produced here.
-			int num;
+			int modeValue;
 			if (!ShowNotifications)
-				num = 0;
+				modeValue = 0;
 			else
-				num = 1;
-			BlockNameRepairMode mode = (BlockNameRepairMode)num;
+				modeValue = 1;
+			BlockNameRepairMode mode = (BlockNameRepairMode)modeValue;
 			int result = this.RepairBlockName(DesiredName, SubstSymbol, hObjInBlock, mode, out forAssignName);
 
 			// A negative result is a failure code and yields null; zero and positive results
@@ -224,8 +224,8 @@ namespace Pelvira.DatabaseServices
 				{
 					// Stops at the first failure; objects already added stay in the document, so a
 					// false result can mean a partial add.
-					bool flag = this.AddObject(objs[index]);
-					if (!flag)
+					bool added = this.AddObject(objs[index]);
+					if (!added)
 						return false;
 				}
 				return true;
