@@ -66,10 +66,10 @@ namespace Pelvira.DatabaseServices
             {
                 // The result is the negation of the native call, so true means that call returned
                 // false for these arguments.
-                bool flag = !Module1.McSPDSLikeScale(0L, (MCS_STANDARD)32768);
+                bool scalingMode = !Module1.McSPDSLikeScale(0L, (MCS_STANDARD)32768);
                 // Keeps this wrapper reachable until the native call above has returned.
                 GC.KeepAlive(this);
-                return flag;
+                return scalingMode;
             }
         }
     }
