@@ -969,10 +969,10 @@ List = Exclusive
             ExclusiveValues = false;
             // Values exist if the control type provides them or the property has at least one
             // standard string value.
-            byte num = (byte)(Module1.IsControlHasValues((MCS_CTRL)prop.m_ctrlType) || 
+            byte hasValues = (byte)(Module1.IsControlHasValues((MCS_CTRL)prop.m_ctrlType) || 
                 prop.GetStandardStringValues().Count > 0 ? 1 : 0);
-            HasValues = (uint)num > 0U;
-            if (num > (byte)0)
+            HasValues = (uint)hasValues > 0U;
+            if (hasValues > (byte)0)
                 ExclusiveValues = Module1.IsControlHasExclusiveValues((MCS_CTRL)prop.m_ctrlType);
             // Checked lists always get an exclusive dropdown, whatever the checks above found.
             if (prop.m_ctrlType == (int)MCS_CTRL.mcsCheckedList)
