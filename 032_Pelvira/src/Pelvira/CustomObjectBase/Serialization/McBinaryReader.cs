@@ -16,9 +16,9 @@ namespace Pelvira.CustomObjectBase.Serialization
 
       public uint Read7BitEncodedUInt()
       {
-         int num;
+         int shift;
          uint result = 0U;
-         num = 0;
+         shift = 0;
          byte current;
          do
          {
@@ -26,8 +26,8 @@ namespace Pelvira.CustomObjectBase.Serialization
             current = this.ReadByte();
             // Each byte adds 7 bits at the next position. For example, 0xAC, 0x02 gives 44 + (2 <<
             // 7) = 300.
-            result = result | (uint)((current & 127) << num);
-            num = num + 7;
+            result = result | (uint)((current & 127) << shift);
+            shift = shift + 7;
          }
          while ((current & 128) != 0);
 
