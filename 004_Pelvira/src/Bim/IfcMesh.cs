@@ -36,18 +36,18 @@ namespace Pelvira.Bim
             // real value replaces both; min greater than max means no index has been recorded yet.
             this._MinTriangleIndex = 0x7fffffff;
             this._MaxTriangleIndex = -2147483648;
-            int num = 0;
+            int axis = 0;
             // Position and normal bounds start at opposite infinity-like extremes per axis for the
             // same reason: any real coordinate narrows them.
             do
             {
-                this._MinPosCoordinates[num] = 1.7976931348623157E+308;
-                this._MaxPosCoordinates[num] = -1.7976931348623157E+308;
-                this._MinNormalCoordinates[num] = 1.7976931348623157E+308;
-                this._MaxNormalCoordinates[num] = -1.7976931348623157E+308;
-                num = num + 1;
+                this._MinPosCoordinates[axis] = 1.7976931348623157E+308;
+                this._MaxPosCoordinates[axis] = -1.7976931348623157E+308;
+                this._MinNormalCoordinates[axis] = 1.7976931348623157E+308;
+                this._MaxNormalCoordinates[axis] = -1.7976931348623157E+308;
+                axis = axis + 1;
             }
-            while (num < 3);
+            while (axis < 3);
         }
 
         public double[] PositionCoordinates
