@@ -24,7 +24,7 @@ internal partial class ComPointerHolder : IDisposable
 		Dispose(false);
 	}
 
-	protected virtual void Dispose(bool A_0)
+	protected virtual void Dispose(bool disposing)
 	{
 		// Both the explicit and the finalizer paths release the pointer. Dispose suppresses
 		// finalization, so a holder that was disposed explicitly does not release again from the

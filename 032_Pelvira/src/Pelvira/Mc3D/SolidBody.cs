@@ -51,9 +51,9 @@ namespace Pelvira.Mc3D
     /// The true path calls Destroy and the false path calls ReleaseNative; Destroy only calls
     /// ReleaseNative, so both paths end the same way.
     /// </summary>
-    protected virtual void Dispose(bool A_0)
+    protected virtual void Dispose(bool disposing)
     {
-      if (A_0)
+      if (disposing)
         Destroy();
       else
         ReleaseNative();
