@@ -36,9 +36,9 @@ namespace Pelvira
 			#endregion native implementation operators
 
 			#region public operators
-			public static bool operator !=(Interval obj, Interval obj2)
+			public static bool operator !=(Interval left, Interval right)
 			{
-				return !(obj == obj2);
+				return !(left == right);
 			}
 			#endregion public operators
 
@@ -541,18 +541,18 @@ namespace Pelvira
 			#endregion
 			#region public operators
 			[return: MarshalAs(UnmanagedType.U1)]
-			public static unsafe bool operator ==(GeomKnotVector obj, GeomKnotVector obj2)
+			public static unsafe bool operator ==(GeomKnotVector left, GeomKnotVector right)
 			{
 				// The same reference, including both null, is equal without a native call. Only
 				// one side null is unequal.
-				if (Object.ReferenceEquals(obj, obj2))
+				if (Object.ReferenceEquals(left, right))
 				{
 					return true;
 				}
-				if ((object)obj != null && (object)obj2 != null)
+				if ((object)left != null && (object)right != null)
 				{
 					// Content is compared by native code, which may use the vectors' own epsilon.
-					return Module1.iks(obj.m_pUmObj, obj2.m_pUmObj);
+					return Module1.iks(left.m_pUmObj, right.m_pUmObj);
 				}
 				else
 				{
@@ -560,9 +560,9 @@ namespace Pelvira
 				}
 			}
 			[return: MarshalAs(UnmanagedType.U1)]
-			public static bool operator !=(GeomKnotVector obj, GeomKnotVector obj2)
+			public static bool operator !=(GeomKnotVector left, GeomKnotVector right)
 			{
-				return !(obj == obj2);
+				return !(left == right);
 			}
 			/// <summary>
 			/// Sealed so every subclass shares this content equality. Non-vectors and null are
@@ -723,9 +723,9 @@ namespace Pelvira
 			}
 			#endregion native implementation operators
 			#region public operators
-			public static bool operator !=(GeEntity3d obj, GeEntity3d obj2)
+			public static bool operator !=(GeEntity3d left, GeEntity3d right)
 			{
-				return !(obj == obj2);
+				return !(left == right);
 			}
 			[return: MarshalAs(UnmanagedType.U1)]
 			public override bool Equals(Object obj)

@@ -226,23 +226,23 @@ namespace Pelvira.Geometry
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        static public unsafe bool operator ==(BoundBlock obj, BoundBlock obj2)
+        static public unsafe bool operator ==(BoundBlock left, BoundBlock right)
         {
             // The same reference or two nulls compare equal without a native call.
-            if (ReferenceEquals(obj, obj2))
+            if (ReferenceEquals(left, right))
             {
                 return true;
             }
 
-            if ((object)obj != null && (object)obj2 != null)
+            if ((object)left != null && (object)right != null)
             {
-                return (Module1.ihi(obj.m_pboundBlock, obj2.m_pboundBlock));
+                return (Module1.ihi(left.m_pboundBlock, right.m_pboundBlock));
             }
 
             // Exactly one null operand gives false.
             return false;
         }
-        static public bool operator !=(BoundBlock obj, BoundBlock obj2) => (obj == obj2) ? false : true;
+        static public bool operator !=(BoundBlock left, BoundBlock right) => (left == right) ? false : true;
 
         [return: MarshalAs(UnmanagedType.U1)]
         public override unsafe bool Equals(object obj)

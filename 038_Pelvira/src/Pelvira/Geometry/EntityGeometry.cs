@@ -275,13 +275,13 @@ namespace Pelvira.Geometry
 		/// Операция сравнения
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		public unsafe static bool operator ==(EntityGeometry obj, EntityGeometry obj2)
+		public unsafe static bool operator ==(EntityGeometry left, EntityGeometry right)
 		{
-			if (object.ReferenceEquals(obj, obj2))
+			if (object.ReferenceEquals(left, right))
 				return true;
 
-			if ((object)obj != null && (object)obj2 != null)
-				return Module1.hzn(obj.m_pUmObj, obj2.m_pUmObj);
+			if ((object)left != null && (object)right != null)
+				return Module1.hzn(left.m_pUmObj, right.m_pUmObj);
 
 			return false;
 		}
@@ -289,9 +289,9 @@ namespace Pelvira.Geometry
 		/// Операция сравнения
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static bool operator !=(EntityGeometry obj, EntityGeometry obj2)
+		public static bool operator !=(EntityGeometry left, EntityGeometry right)
 		{
-			return !(obj == obj2);
+			return !(left == right);
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public sealed override unsafe bool Equals(object obj)

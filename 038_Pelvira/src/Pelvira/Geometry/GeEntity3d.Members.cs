@@ -10,11 +10,11 @@ namespace Pelvira.Geometry
     public partial class GeEntity3d
     {
         /// <summary>Two wrappers are equal when they wrap the same native object.</summary>
-        public static unsafe bool operator ==(GeEntity3d obj, GeEntity3d obj2)
+        public static unsafe bool operator ==(GeEntity3d left, GeEntity3d right)
         {
-            if (ReferenceEquals(obj, obj2)) return true;
-            if (obj is null || obj2 is null) return false;
-            return obj.m_pUmObj == obj2.m_pUmObj;
+            if (ReferenceEquals(left, right)) return true;
+            if (left is null || right is null) return false;
+            return left.m_pUmObj == right.m_pUmObj;
         }
 
         public override int GetHashCode() => base.GetHashCode();
@@ -52,11 +52,11 @@ namespace Pelvira.Geometry
 
     public partial class Interval
     {
-        public static unsafe bool operator ==(Interval obj, Interval obj2)
+        public static unsafe bool operator ==(Interval left, Interval right)
         {
-            if (ReferenceEquals(obj, obj2)) return true;
-            if (obj is null || obj2 is null) return false;
-            return obj.m_pUmObj == obj2.m_pUmObj;
+            if (ReferenceEquals(left, right)) return true;
+            if (left is null || right is null) return false;
+            return left.m_pUmObj == right.m_pUmObj;
         }
 
         public override bool Equals(object obj) => obj is Interval i && this == i;
