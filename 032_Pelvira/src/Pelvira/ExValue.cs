@@ -164,27 +164,27 @@ namespace Pelvira
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
-      public static bool operator ==(ExValue obj, ExValue obj2)
+      public static bool operator ==(ExValue left, ExValue right)
       {
          // Also covers both operands being null.
-         if (ReferenceEquals(obj, obj2))
+         if (ReferenceEquals(left, right))
          {
             return true;
          }
 
          // Exactly one null operand gives false.
-         if ((object)obj != null && (object)obj2 != null)
+         if ((object)left != null && (object)right != null)
          {
-            return Module1.ExValuesEqual(obj.GetImpl(), obj2.GetImpl());
+            return Module1.ExValuesEqual(left.GetImpl(), right.GetImpl());
          }
 
          return false;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
-      public static bool operator !=(ExValue obj, ExValue obj2)
+      public static bool operator !=(ExValue left, ExValue right)
       {
-         return !(obj == obj2);
+         return !(left == right);
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
