@@ -104,15 +104,15 @@ namespace Pelvira.Parser {
     /// <summary>
     /// Операции сравнения
     /// </summary>
-    public unsafe static bool operator ==(ExValue obj, ExValue obj2) {
+    public unsafe static bool operator ==(ExValue left, ExValue right) {
       // Covers two nulls as equal before the null checks below.
-      if (object.ReferenceEquals(obj, obj2))
+      if (object.ReferenceEquals(left, right))
         return true;
 
       // A null and a non-null wrapper compare unequal without reaching native code.
-      if (!((object)obj == null) && !((object)obj2 == null)) {
-        exValue* second = obj2.GetImpl();
-        return NativeMethods.ExValuesEqual(obj.GetImpl(), second);
+      if (!((object)left == null) && !((object)right == null)) {
+        exValue* second = right.GetImpl();
+        return NativeMethods.ExValuesEqual(left.GetImpl(), second);
       }
       return false;
     }
@@ -120,8 +120,8 @@ namespace Pelvira.Parser {
     /// <summary>
     /// Операции сравнения
     /// </summary>
-    public static bool operator !=(ExValue obj, ExValue obj2) {
-      return !(obj == obj2);
+    public static bool operator !=(ExValue left, ExValue right) {
+      return !(left == right);
     }
 
     /// <summary>
