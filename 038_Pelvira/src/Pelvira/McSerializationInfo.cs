@@ -1209,12 +1209,12 @@ namespace Pelvira
 				// SerializationException for a name it does not hold.
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
+					object stored = m_info.GetValue(strKey, typeof(object));
 					// An exact type test: a stored int is not returned as a long or a double, and
 					// no conversion is done.
-					if(null != obj && obj.GetType() == typeof(bool))
+					if(null != stored && stored.GetType() == typeof(bool))
 					{
-						value = (bool)obj;
+						value = (bool)stored;
 						return true;
 					}
 				}
@@ -1235,10 +1235,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(char))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(char))
 					{
-						value = (char)obj;
+						value = (char)stored;
 						return true;
 					}
 				}
@@ -1259,10 +1259,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(sbyte))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(sbyte))
 					{
-						value = (sbyte)obj;
+						value = (sbyte)stored;
 						return true;
 					}
 				}
@@ -1283,10 +1283,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(byte))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(byte))
 					{
-						value = (byte)obj;
+						value = (byte)stored;
 						return true;
 					}
 				}
@@ -1307,10 +1307,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(short))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(short))
 					{
-						value = (short)obj;
+						value = (short)stored;
 						return true;
 					}
 				}
@@ -1331,10 +1331,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(ushort))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(ushort))
 					{
-						value = (ushort)obj;
+						value = (ushort)stored;
 						return true;
 					}
 				}
@@ -1355,10 +1355,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(int))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(int))
 					{
-						value = (int)obj;
+						value = (int)stored;
 						return true;
 					}
 				}
@@ -1379,10 +1379,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(uint))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(uint))
 					{
-						value = (uint)obj;
+						value = (uint)stored;
 						return true;
 					}
 				}
@@ -1403,10 +1403,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(long))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(long))
 					{
-						value = (long)obj;
+						value = (long)stored;
 						return true;
 					}
 				}
@@ -1427,10 +1427,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(ulong))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(ulong))
 					{
-						value = (ulong)obj;
+						value = (ulong)stored;
 						return true;
 					}
 				}
@@ -1451,10 +1451,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(float))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(float))
 					{
-						value = (float)obj;
+						value = (float)stored;
 						return true;
 					}
 				}
@@ -1475,10 +1475,10 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(double))
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(double))
 					{
-						value = (double)obj;
+						value = (double)stored;
 						return true;
 					}
 				}
@@ -1494,7 +1494,7 @@ namespace Pelvira
 			out decimal value				// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1502,10 +1502,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(decimal))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(decimal))
 					{
-						value = (decimal)obj;
+						value = (decimal)stored;
 						return true;
 					}
 				}
@@ -1523,7 +1523,7 @@ namespace Pelvira
 			out DateTime value				// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1531,10 +1531,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(DateTime))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(DateTime))
 					{
-						value = (DateTime)obj;
+						value = (DateTime)stored;
 						return true;
 					}
 				}
@@ -1551,7 +1551,7 @@ namespace Pelvira
 			out McObjectId value			// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1559,10 +1559,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(McObjectId))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(McObjectId))
 					{
-						value = (McObjectId)obj;
+						value = (McObjectId)stored;
 						return true;
 					}
 				}
@@ -1579,7 +1579,7 @@ namespace Pelvira
 			out Guid value					// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1587,10 +1587,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(Guid))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(Guid))
 					{
-						value = (Guid)obj;
+						value = (Guid)stored;
 						return true;
 					}
 				}
@@ -1607,7 +1607,7 @@ namespace Pelvira
 			out Color value					// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1615,10 +1615,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(Color))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(Color))
 					{
-						value = (Color)obj;
+						value = (Color)stored;
 						return true;
 					}
 				}
@@ -1635,7 +1635,7 @@ namespace Pelvira
 			out Point3d value				// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1643,10 +1643,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(Point3d))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(Point3d))
 					{
-						value = (Point3d)obj;
+						value = (Point3d)stored;
 						return true;
 					}
 				}
@@ -1663,7 +1663,7 @@ namespace Pelvira
 			out Vector3d value				// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1671,10 +1671,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(Vector3d))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(Vector3d))
 					{
-						value = (Vector3d)obj;
+						value = (Vector3d)stored;
 						return true;
 					}
 				}
@@ -1691,7 +1691,7 @@ namespace Pelvira
 			out Matrix3d value				// out
 		)
 		{
-			object obj;
+			object stored;
 			string strKey;
 
 			if(!string.IsNullOrEmpty(name))
@@ -1699,10 +1699,10 @@ namespace Pelvira
 				strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					obj = m_info.GetValue(strKey, typeof(object));
-					if(null != obj && obj.GetType() == typeof(Matrix3d))
+					stored = m_info.GetValue(strKey, typeof(object));
+					if(null != stored && stored.GetType() == typeof(Matrix3d))
 					{
-						value = (Matrix3d)obj;
+						value = (Matrix3d)stored;
 						return true;
 					}
 				}
@@ -1724,11 +1724,11 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
+					object stored = m_info.GetValue(strKey, typeof(object));
 					// A stored null is a successful read.
-					if(null == obj)
+					if(null == stored)
 					{
-						value = obj;
+						value = stored;
 						return true;
 					}
 					Type type1 = typeof(object);
@@ -1736,14 +1736,14 @@ namespace Pelvira
 					// type is returned.
 					if(typeof(object) == type1)
 					{
-						value = obj;
+						value = stored;
 						return true;
 					}
 
 					Type type = typeof(object);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj;
+						value = stored;
 						return true;
 					}
 				}
@@ -1764,11 +1764,11 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
+					object stored = m_info.GetValue(strKey, typeof(object));
 					// For string and array reads, a stored null counts as success and yields null.
-					if(null == obj)
+					if(null == stored)
 					{
-						value = obj as string;
+						value = stored as string;
 						return true;
 					}
 					// In this overload the requested type is never object, so this branch never
@@ -1776,15 +1776,15 @@ namespace Pelvira
 					Type type1 = typeof(string);
 					if(typeof(object) == type1)
 					{
-						value = obj as string;
+						value = stored as string;
 						return true;
 					}
 
 					Type type = typeof(string);
 					// Only an exact string is accepted. A stored char[] or a number is rejected.
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as string;
+						value = stored as string;
 						return true;
 					}
 				}
@@ -1805,25 +1805,25 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as bool[];
+						value = stored as bool[];
 						return true;
 					}
 					Type type1 = typeof(bool[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as bool[];
+						value = stored as bool[];
 						return true;
 					}
 
 					Type type = typeof(bool[]);
 					// The array type must match exactly. For example, a stored int[] is not
 					// returned as a uint[].
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as bool[];
+						value = stored as bool[];
 						return true;
 					}
 				}
@@ -1844,23 +1844,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as char[];
+						value = stored as char[];
 						return true;
 					}
 					Type type1 = typeof(char[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as char[];
+						value = stored as char[];
 						return true;
 					}
 
 					Type type = typeof(char[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as char[];
+						value = stored as char[];
 						return true;
 					}
 				}
@@ -1881,23 +1881,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as sbyte[];
+						value = stored as sbyte[];
 						return true;
 					}
 					Type type1 = typeof(sbyte[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as sbyte[];
+						value = stored as sbyte[];
 						return true;
 					}
 
 					Type type = typeof(sbyte[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as sbyte[];
+						value = stored as sbyte[];
 						return true;
 					}
 				}
@@ -1918,23 +1918,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as byte[];
+						value = stored as byte[];
 						return true;
 					}
 					Type type1 = typeof(byte[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as byte[];
+						value = stored as byte[];
 						return true;
 					}
 
 					Type type = typeof(byte[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as byte[];
+						value = stored as byte[];
 						return true;
 					}
 				}
@@ -1955,23 +1955,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as short[];
+						value = stored as short[];
 						return true;
 					}
 					Type type1 = typeof(short[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as short[];
+						value = stored as short[];
 						return true;
 					}
 
 					Type type = typeof(short[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as short[];
+						value = stored as short[];
 						return true;
 					}
 				}
@@ -1992,23 +1992,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as ushort[];
+						value = stored as ushort[];
 						return true;
 					}
 					Type type1 = typeof(ushort[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as ushort[];
+						value = stored as ushort[];
 						return true;
 					}
 
 					Type type = typeof(ushort[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as ushort[];
+						value = stored as ushort[];
 						return true;
 					}
 				}
@@ -2029,23 +2029,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as int[];
+						value = stored as int[];
 						return true;
 					}
 					Type type1 = typeof(int[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as int[];
+						value = stored as int[];
 						return true;
 					}
 
 					Type type = typeof(int[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as int[];
+						value = stored as int[];
 						return true;
 					}
 				}
@@ -2066,23 +2066,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as uint[];
+						value = stored as uint[];
 						return true;
 					}
 					Type type1 = typeof(uint[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as uint[];
+						value = stored as uint[];
 						return true;
 					}
 
 					Type type = typeof(uint[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as uint[];
+						value = stored as uint[];
 						return true;
 					}
 				}
@@ -2103,23 +2103,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as long[];
+						value = stored as long[];
 						return true;
 					}
 					Type type1 = typeof(long[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as long[];
+						value = stored as long[];
 						return true;
 					}
 
 					Type type = typeof(long[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as long[];
+						value = stored as long[];
 						return true;
 					}
 				}
@@ -2140,23 +2140,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as ulong[];
+						value = stored as ulong[];
 						return true;
 					}
 					Type type1 = typeof(ulong[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as ulong[];
+						value = stored as ulong[];
 						return true;
 					}
 
 					Type type = typeof(ulong[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as ulong[];
+						value = stored as ulong[];
 						return true;
 					}
 				}
@@ -2177,23 +2177,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as float[];
+						value = stored as float[];
 						return true;
 					}
 					Type type1 = typeof(float[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as float[];
+						value = stored as float[];
 						return true;
 					}
 
 					Type type = typeof(float[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as float[];
+						value = stored as float[];
 						return true;
 					}
 				}
@@ -2214,23 +2214,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as double[];
+						value = stored as double[];
 						return true;
 					}
 					Type type1 = typeof(double[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as double[];
+						value = stored as double[];
 						return true;
 					}
 
 					Type type = typeof(double[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as double[];
+						value = stored as double[];
 						return true;
 					}
 				}
@@ -2251,23 +2251,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as decimal[];
+						value = stored as decimal[];
 						return true;
 					}
 					Type type1 = typeof(decimal[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as decimal[];
+						value = stored as decimal[];
 						return true;
 					}
 
 					Type type = typeof(decimal[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as decimal[];
+						value = stored as decimal[];
 						return true;
 					}
 				}
@@ -2288,23 +2288,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as string[];
+						value = stored as string[];
 						return true;
 					}
 					Type type1 = typeof(string[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as string[];
+						value = stored as string[];
 						return true;
 					}
 
 					Type type = typeof(string[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as string[];
+						value = stored as string[];
 						return true;
 					}
 				}
@@ -2325,23 +2325,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as DateTime[];
+						value = stored as DateTime[];
 						return true;
 					}
 					Type type1 = typeof(DateTime[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as DateTime[];
+						value = stored as DateTime[];
 						return true;
 					}
 
 					Type type = typeof(DateTime[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as DateTime[];
+						value = stored as DateTime[];
 						return true;
 					}
 				}
@@ -2362,23 +2362,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as McObjectId[];
+						value = stored as McObjectId[];
 						return true;
 					}
 					Type type1 = typeof(McObjectId[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as McObjectId[];
+						value = stored as McObjectId[];
 						return true;
 					}
 
 					Type type = typeof(McObjectId[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as McObjectId[];
+						value = stored as McObjectId[];
 						return true;
 					}
 				}
@@ -2399,23 +2399,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as Guid[];
+						value = stored as Guid[];
 						return true;
 					}
 					Type type1 = typeof(Guid[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as Guid[];
+						value = stored as Guid[];
 						return true;
 					}
 
 					Type type = typeof(Guid[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as Guid[];
+						value = stored as Guid[];
 						return true;
 					}
 				}
@@ -2436,23 +2436,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as Color[];
+						value = stored as Color[];
 						return true;
 					}
 					Type type1 = typeof(Color[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as Color[];
+						value = stored as Color[];
 						return true;
 					}
 
 					Type type = typeof(Color[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as Color[];
+						value = stored as Color[];
 						return true;
 					}
 				}
@@ -2473,23 +2473,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as Point3d[];
+						value = stored as Point3d[];
 						return true;
 					}
 					Type type1 = typeof(Point3d[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as Point3d[];
+						value = stored as Point3d[];
 						return true;
 					}
 
 					Type type = typeof(Point3d[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as Point3d[];
+						value = stored as Point3d[];
 						return true;
 					}
 				}
@@ -2510,23 +2510,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as Vector3d[];
+						value = stored as Vector3d[];
 						return true;
 					}
 					Type type1 = typeof(Vector3d[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as Vector3d[];
+						value = stored as Vector3d[];
 						return true;
 					}
 
 					Type type = typeof(Vector3d[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as Vector3d[];
+						value = stored as Vector3d[];
 						return true;
 					}
 				}
@@ -2547,23 +2547,23 @@ namespace Pelvira
 				string strKey = _MakeFullName(name);
 				if(m_mapKeys.ContainsKey(strKey))
 				{
-					object obj = m_info.GetValue(strKey, typeof(object));
-					if(null == obj)
+					object stored = m_info.GetValue(strKey, typeof(object));
+					if(null == stored)
 					{
-						value = obj as Matrix3d[];
+						value = stored as Matrix3d[];
 						return true;
 					}
 					Type type1 = typeof(Matrix3d[]);
 					if(typeof(object) == type1)
 					{
-						value = obj as Matrix3d[];
+						value = stored as Matrix3d[];
 						return true;
 					}
 
 					Type type = typeof(Matrix3d[]);
-					if(obj.GetType() == type)
+					if(stored.GetType() == type)
 					{
-						value = obj as Matrix3d[];
+						value = stored as Matrix3d[];
 						return true;
 					}
 				}
