@@ -575,9 +575,9 @@ namespace Pelvira
 				{
 					return false;
 				}
-				Type t0 = typeof(GeomKnotVector);
-				Type t1 = obj.GetType();
-				if (!(t0.IsAssignableFrom(t1)))
+				Type expectedType = typeof(GeomKnotVector);
+				Type objType = obj.GetType();
+				if (!(expectedType.IsAssignableFrom(objType)))
 				{
 					return false;
 				}
@@ -732,16 +732,16 @@ namespace Pelvira
 			{
 				if (null != obj)
 				{
-					Type t0 = typeof(GeEntity3d);
-					Type t1 = obj.GetType();
-					if (t0.IsAssignableFrom(t1))
+					Type expectedType = typeof(GeEntity3d);
+					Type objType = obj.GetType();
+					if (expectedType.IsAssignableFrom(objType))
 					{
-						GeEntity3d vectorObj = obj as GeEntity3d;
-						if (null == vectorObj)
+						GeEntity3d other = obj as GeEntity3d;
+						if (null == other)
 							return false;
 						// Relies on the == operator for GeEntity3d to decide equality; != is
 						// defined as its negation.
-						return ((this) == vectorObj);
+						return ((this) == other);
 					}
 				}
 				return false;
