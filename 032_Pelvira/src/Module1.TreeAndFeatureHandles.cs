@@ -190,10 +190,10 @@ internal partial class Module1
         ResizeLongArray(arr, pValues.Count, -1L);
 
         var curr = 0;
-        var enum0 = pValues.GetEnumerator();
-        while (enum0.MoveNext())
+        var valueEnumerator = pValues.GetEnumerator();
+        while (valueEnumerator.MoveNext())
         {
-            var item = enum0.Current;
+            var item = valueEnumerator.Current;
             var currIndex = curr;
             curr++;
             *GetLongArraySlot(arr, currIndex) = item;
@@ -211,10 +211,10 @@ internal partial class Module1
         ResizeLongArray(arr, pValues.Count, -1L);
 
         var curr = 0;
-        var enum0 = pValues.GetEnumerator();
-        while (enum0.MoveNext())
+        var valueEnumerator = pValues.GetEnumerator();
+        while (valueEnumerator.MoveNext())
         {
-            var item = enum0.Current;
+            var item = valueEnumerator.Current;
             var currIndex = curr;
             curr++;
             *GetLongArraySlot(arr, currIndex) = item;
@@ -619,9 +619,9 @@ internal partial class Module1
             {
                 // Only the first standard value is checked to decide whether the list holds enum
                 // values. An empty list is not guarded against here.
-                var enum0 = prop.GetStandardValues().GetEnumerator();
-                enum0.MoveNext();
-                if (typeof(Enum).IsAssignableFrom(enum0.Current.GetType()))
+                var valueEnumerator = prop.GetStandardValues().GetEnumerator();
+                valueEnumerator.MoveNext();
+                if (typeof(Enum).IsAssignableFrom(valueEnumerator.Current.GetType()))
                 {
                     // The int is an index into the standard value list. The enumerator steps
                     // forward that many times past the first value, so 0 picks the first value and
@@ -632,11 +632,11 @@ internal partial class Module1
                         do
                         {
                             stepsLeft--;
-                            enum0.MoveNext();
+                            valueEnumerator.MoveNext();
                         } while (stepsLeft > 0);
                     }
 
-                    prop.SetValue(enum0.Current);
+                    prop.SetValue(valueEnumerator.Current);
                     result = 0;
                     return result;
                 }
@@ -961,10 +961,10 @@ internal partial class Module1
         ResizeIntArray(arr, pValues.Count, -1L);
 
         var curr = 0;
-        var enum0 = pValues.GetEnumerator();
-        while (enum0.MoveNext())
+        var valueEnumerator = pValues.GetEnumerator();
+        while (valueEnumerator.MoveNext())
         {
-            var item = enum0.Current;
+            var item = valueEnumerator.Current;
             var currIndex = curr;
             curr++;
             *GetIntArraySlot(arr, currIndex) = item;
