@@ -214,9 +214,9 @@ namespace Pelvira.CustomObjectBase.Serialization
       Object[] data = FormatterServices.GetObjectData(obj, members);
       for (int i = 0; i < members.Length; i++)
       {
-        var data1 = data[i];
+        var value = data[i];
         string name = members[i].Name;
-        info.AddValue(name, data1);
+        info.AddValue(name, value);
       }
     }
     /// <summary>
