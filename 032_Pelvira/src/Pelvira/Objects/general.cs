@@ -279,19 +279,19 @@ namespace Pelvira.Objects
 			if (m__pExtProps == null)
 			{
 				// Allocates 80 bytes for the native property object and constructs it in place.
-				McEntExtProps* p = (McEntExtProps*)Module1.acjg(80uL);
+				McEntExtProps* memory = (McEntExtProps*)Module1.acjg(80uL);
 				bool constructed = false;
-				McEntExtProps* p2;
+				McEntExtProps* extProps;
 				try
 				{
-					if (p != null)
+					if (memory != null)
 					{
-						p2 = Module1.xdb(p, pEntPropsFrom, 1);
+						extProps = Module1.xdb(memory, pEntPropsFrom, 1);
 						constructed = true;
 					}
 					else
 					{
-						p2 = null;
+						extProps = null;
 						constructed = true;
 					}
 				}
@@ -301,11 +301,11 @@ namespace Pelvira.Objects
 					// leaks.
 					if (!constructed)
 					{
-						Module1.acku(p);
+						Module1.acku(memory);
 					}
 				}
 				// A failed allocation still yields a wrapper, around a null pointer.
-				m__pExtProps = new McPropertySource((IMcPropertySource*)(void*)p2);
+				m__pExtProps = new McPropertySource((IMcPropertySource*)(void*)extProps);
 				GC.KeepAlive(this);
 			}
 		}
