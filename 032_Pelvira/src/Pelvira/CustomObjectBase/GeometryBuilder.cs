@@ -155,10 +155,10 @@ namespace Pelvira.CustomObjectBase
       public unsafe bool DrawArrow(Point3d start, Vector3d direction, Arrows tp, double size)
       {
          var impObj = this.GetImpObj();
-         var unmanagedObject = start.op_Implicit();
-         var unmanagedObject2 = direction.op_Implicit();
+         var startPoint = start.op_Implicit();
+         var nativeDirection = direction.op_Implicit();
          // The direction need not be unit length; width 0 and marker -1 are the defaults.
-         var drawn = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, 0.0, -1);
+         var drawn = Module1.GeometryBuilderDrawArrow(impObj, startPoint, nativeDirection, tp, size, 0.0, -1);
          GC.KeepAlive(this);
          return drawn;
       }
@@ -176,10 +176,10 @@ namespace Pelvira.CustomObjectBase
       public unsafe bool DrawArrow(Point3d start, Vector3d direction, Arrows tp, double size, double width)
       {
          var impObj = this.GetImpObj();
-         var unmanagedObject = start.op_Implicit();
-         var unmanagedObject2 = direction.op_Implicit();
+         var startPoint = start.op_Implicit();
+         var nativeDirection = direction.op_Implicit();
          // Explicit width, default marker -1.
-         var drawn = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, width, -1);
+         var drawn = Module1.GeometryBuilderDrawArrow(impObj, startPoint, nativeDirection, tp, size, width, -1);
          GC.KeepAlive(this);
          return drawn;
       }
@@ -198,10 +198,10 @@ namespace Pelvira.CustomObjectBase
       public unsafe bool DrawArrow(Point3d start, Vector3d direction, Arrows tp, double size, double width, int iStartGSMarker)
       {
          var impObj = this.GetImpObj();
-         var unmanagedObject = start.op_Implicit();
-         var unmanagedObject2 = direction.op_Implicit();
+         var startPoint = start.op_Implicit();
+         var nativeDirection = direction.op_Implicit();
          // All arguments come from the caller.
-         var drawn = Module1.GeometryBuilderDrawArrow(impObj, unmanagedObject, unmanagedObject2, tp, size, width, iStartGSMarker);
+         var drawn = Module1.GeometryBuilderDrawArrow(impObj, startPoint, nativeDirection, tp, size, width, iStartGSMarker);
          GC.KeepAlive(this);
          return drawn;
       }
