@@ -89,10 +89,10 @@ namespace Pelvira.Geometry
             info.AddValue("MajRad", dblmajRad);
             double dblminRad = this.MinorRadius;
             info.AddValue("MinRad", dblminRad);
-            double dblang1 = this.StartAng;
-            info.AddValue("Angl1", dblang1);
-            double dblangl2 = this.EndAng;
-            info.AddValue("Angl2", dblangl2);
+            double startAngle = this.StartAng;
+            info.AddValue("Angl1", startAngle);
+            double endAngle = this.EndAng;
+            info.AddValue("Angl2", endAngle);
         }
 	}
 }
