@@ -166,9 +166,9 @@ namespace Pelvira
 		{
 			if (obj == null)
 				return false;
-			Type t1 = typeof(McObject);
-			Type t2 = obj.GetType();
-			if (t1.IsAssignableFrom(t2))
+			Type expectedType = typeof(McObject);
+			Type objType = obj.GetType();
+			if (expectedType.IsAssignableFrom(objType))
 				return m_pPtr == ((McObject)obj).m_pPtr;
 			return false;
 		}
