@@ -26,8 +26,8 @@ namespace Pelvira.Geometry
 				bool isNull = extPnt == null;
 				if (isNull)
 				{
-					string text = base.GetType().ToString();
-					throw new NullReferenceException("Р\u0098СЃРєР»СЋС‡РµРЅРёРµ РІ РєРѕРЅСЃС‚СЂСѓРєС‚РѕСЂРµ РѕР±СЉРµРєС‚Р° С‚РёРїР° " + text);
+					string typeName = base.GetType().ToString();
+					throw new NullReferenceException("Р\u0098СЃРєР»СЋС‡РµРЅРёРµ РІ РєРѕРЅСЃС‚СЂСѓРєС‚РѕСЂРµ РѕР±СЉРµРєС‚Р° С‚РёРїР° " + typeName);
 				}
 				this.m_pUmObj = extPnt;
 				initialized = true;

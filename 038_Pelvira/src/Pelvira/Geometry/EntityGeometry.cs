@@ -43,8 +43,8 @@ namespace Pelvira.Geometry
 			m_bAutoDelete = atDel;
 			if (extPnt == null)
 			{
-				string str = this.GetType().ToString();
-				throw new NullReferenceException("Р\u0098СЃРєР»СЋС‡РµРЅРёРµ РІ РєРѕРЅСЃС‚СЂСѓРєС‚РѕСЂРµ РѕР±СЉРµРєС‚Р° С‚РёРїР° " + str);
+				string typeName = this.GetType().ToString();
+				throw new NullReferenceException("Р\u0098СЃРєР»СЋС‡РµРЅРёРµ РІ РєРѕРЅСЃС‚СЂСѓРєС‚РѕСЂРµ РѕР±СЉРµРєС‚Р° С‚РёРїР° " + typeName);
 			}
 			m_pUmObj = extPnt;
 		}

@@ -19,8 +19,8 @@ namespace Pelvira.Geometry
 			{
 				if (pExt == null)
 				{
-					string str = this.GetType().ToString();
-					throw new NullReferenceException("Исключение в конструкторе объекта типа " + str);
+					string typeName = this.GetType().ToString();
+					throw new NullReferenceException("Исключение в конструкторе объекта типа " + typeName);
 				}
 				m_pUmObj = pExt;
 				res = true;

@@ -43,8 +43,8 @@ namespace Pelvira.Geometry
 				bool isNull = pExt == null;
 				if (isNull)
 				{
-					string text = base.GetType().ToString();
-					throw new NullReferenceException("Исключение в конструкторе объекта типа " + text);
+					string typeName = base.GetType().ToString();
+					throw new NullReferenceException("Исключение в конструкторе объекта типа " + typeName);
 				}
 				this.m_pUmObj = pExt;
 				initialized = true;

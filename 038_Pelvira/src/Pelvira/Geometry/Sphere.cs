@@ -20,8 +20,8 @@ namespace Pelvira.Geometry
 			{
 				if (inSph == null)
 				{
-					string str = this.GetType().ToString();
-					throw new NullReferenceException("Р\u0098СЃРєР»СЋС‡РµРЅРёРµ РІ РєРѕРЅСЃС‚СЂСѓРєС‚РѕСЂРµ РѕР±СЉРµРєС‚Р° С‚РёРїР° " + str);
+					string typeName = this.GetType().ToString();
+					throw new NullReferenceException("Р\u0098СЃРєР»СЋС‡РµРЅРёРµ РІ РєРѕРЅСЃС‚СЂСѓРєС‚РѕСЂРµ РѕР±СЉРµРєС‚Р° С‚РёРїР° " + typeName);
 				}
 				m_pUmObj = inSph;
 				res = true;
