@@ -26,15 +26,15 @@ namespace Pelvira.Geometry
         {
             // KeepAlive after each native call keeps the wrapper from being finalized, and the
             // block freed, while native code still uses the pointer.
-            int temp = Module1.iiv(this.m_pboundBlock, stream.m_pS);
+            int hr = Module1.iiv(this.m_pboundBlock, stream.m_pS);
             GC.KeepAlive(this);
-            return (hresult)temp;
+            return (hresult)hr;
         }
         public unsafe hresult read(McStream stream)
         {
-            int temp = Module1.iiu(this.m_pboundBlock, stream.m_pS);
+            int hr = Module1.iiu(this.m_pboundBlock, stream.m_pS);
             GC.KeepAlive(this);
-            return (hresult)temp;
+            return (hresult)hr;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

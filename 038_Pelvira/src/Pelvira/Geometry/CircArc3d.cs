@@ -46,17 +46,17 @@ namespace Pelvira.Geometry
 		virtual public unsafe hresult write(McStream stream)
 		{
 			// The native bool becomes hresult 1 on success and 0 on failure.
-			bool temp = Module1.saveCircArc2MS(stream.m_pS, (McGeCircArc3d*)m_pUmObj);
+			bool saved = Module1.saveCircArc2MS(stream.m_pS, (McGeCircArc3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(saved ? 1 : 0);
         }
 
 		virtual public unsafe hresult read(McStream stream)
 		{
 			// The arc is loaded into the existing native object in place.
-			bool temp = Module1.loadCircArcFromMS(stream.m_pS, (McGeCircArc3d*)m_pUmObj);
+			bool loaded = Module1.loadCircArcFromMS(stream.m_pS, (McGeCircArc3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(loaded ? 1 : 0);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

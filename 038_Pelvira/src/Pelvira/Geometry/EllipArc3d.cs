@@ -46,17 +46,17 @@ namespace Pelvira.Geometry
 		virtual public unsafe hresult write(McStream stream)
 		{
 			// The native result maps to hresult 1 for success and 0 for failure.
-			bool temp = Module1.saveEllipArc2MS(stream.m_pS, (McGeEllipArc3d*)m_pUmObj);
+			bool saved = Module1.saveEllipArc2MS(stream.m_pS, (McGeEllipArc3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(saved ? 1 : 0);
         }
 
 		virtual public unsafe hresult read(McStream stream)
 		{
 			// The elliptic arc is read into the existing native object in place.
-			bool temp = Module1.loadEllipArcFromMS(stream.m_pS, (McGeEllipArc3d*)m_pUmObj);
+			bool loaded = Module1.loadEllipArcFromMS(stream.m_pS, (McGeEllipArc3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(loaded ? 1 : 0);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

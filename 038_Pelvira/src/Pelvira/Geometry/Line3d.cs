@@ -53,18 +53,18 @@ namespace Pelvira.Geometry
         virtual public unsafe hresult write(McStream stream)
         {
             // The native bool result maps to hresult 1 for success and 0 for failure.
-            bool temp = Module1.saveLine2MS(stream.m_pS, (McGeLine3d*)m_pUmObj);
+            bool saved = Module1.saveLine2MS(stream.m_pS, (McGeLine3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(saved ? 1 : 0);
         }
 
         virtual public unsafe hresult read(McStream stream)
         {
             // The line is loaded into the existing native object in place; the result maps to 1 or
             // 0 as in write.
-            bool temp = Module1.loadLineFromMS(stream.m_pS, (McGeLine3d*)m_pUmObj);
+            bool loaded = Module1.loadLineFromMS(stream.m_pS, (McGeLine3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(loaded ? 1 : 0);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

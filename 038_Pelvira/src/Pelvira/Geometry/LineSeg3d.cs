@@ -47,18 +47,18 @@ namespace Pelvira.Geometry
         virtual public unsafe hresult write(McStream stream)
         {
             // A true native result maps to hresult 1 and false to 0.
-            bool temp = Module1.saveLineSeg2MS(stream.m_pS, (McGeLineSeg3d*)m_pUmObj);
+            bool saved = Module1.saveLineSeg2MS(stream.m_pS, (McGeLineSeg3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(saved ? 1 : 0);
         }
 
         virtual public unsafe hresult read(McStream stream)
         {
             // The segment is read into the existing native object in place; the result maps to 1
             // or 0.
-            bool temp = Module1.loadLineSegFromMS(stream.m_pS, (McGeLineSeg3d*)m_pUmObj);
+            bool loaded = Module1.loadLineSegFromMS(stream.m_pS, (McGeLineSeg3d*)m_pUmObj);
             GC.KeepAlive(this);
-            return (hresult)(temp ? 1 : 0);
+            return (hresult)(loaded ? 1 : 0);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
