@@ -69,12 +69,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe TypeHandle* SetHandleTargetType(TypeHandle* handle, TypeHandle* source)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
         Type type = vcv(source);
 
-        ptr = new IntPtr(*((long*)((handle))));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)((handle))));
+        var gch = (GCHandle)handleValue;
         gch.Target = type;
         return (handle);
     }
@@ -316,10 +316,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.GanttChart.McNetCalendarPanelCallBack GetCalendarPanelCallBack(alf* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         return (Pelvira.GanttChart.McNetCalendarPanelCallBack)gch.Target;
     }
 
@@ -331,9 +331,9 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe alf* SetCalendarPanelCallBack(alf* slot, Pelvira.GanttChart.McNetCalendarPanelCallBack t)
     {
-        IntPtr ptr;
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        IntPtr handleValue;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Target = t;
         return (slot);
     }
@@ -346,10 +346,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe void FreeCalendarPanelCallBack(alf* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Free();
         *((long*)((slot))) = (long)(0);
     }
@@ -364,8 +364,8 @@ internal partial class Module1
     {
         // A strong handle keeps whatever target is later set from being collected while native
         // code holds the slot.
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *((long*)((slot))) = (long)ptr;
+        IntPtr handleValue = (IntPtr)GCHandle.Alloc(null);
+        *((long*)((slot))) = (long)handleValue;
         return (slot);
     }
 
@@ -375,10 +375,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.GanttChart.McNetGanttChartCallBack GetGanttChartCallBack(alg* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.GanttChart.McNetGanttChartCallBack)gch.Target;
     }
@@ -387,10 +387,10 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe alg* SetGanttChartCallBack(alg* slot, Pelvira.GanttChart.McNetGanttChartCallBack t)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Target = t;
         return (slot);
     }
@@ -399,10 +399,10 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe void FreeGanttChartCallBack(alg* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Free();
         *((long*)((slot))) = (long)(0);
     }
@@ -411,8 +411,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe alg* AllocGanttChartCallBack(alg* slot)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *((long*)((slot))) = (long)ptr;
+        IntPtr handleValue = (IntPtr)GCHandle.Alloc(null);
+        *((long*)((slot))) = (long)handleValue;
         return (slot);
     }
 
@@ -422,10 +422,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.GanttChart.IWpfNetBaseCtrl GetWpfNetBaseCtrl(alh* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.GanttChart.IWpfNetBaseCtrl)gch.Target;
     }
@@ -436,10 +436,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.GanttChart.IWpfNetBaseCtrl GetWpfNetBaseCtrlCopy(alh* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.GanttChart.IWpfNetBaseCtrl)gch.Target;
     }
@@ -448,10 +448,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe alh* SetWpfNetBaseCtrl(alh* slot, Pelvira.GanttChart.IWpfNetBaseCtrl t)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Target = t;
         return (slot);
     }
@@ -460,10 +460,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe void FreeWpfNetBaseCtrl(alh* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Free();
         *((long*)((slot))) = (long)(0);
     }
@@ -472,8 +472,8 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe alh* AllocWpfNetBaseCtrl(alh* slot)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *((long*)((slot))) = (long)ptr;
+        IntPtr handleValue = (IntPtr)GCHandle.Alloc(null);
+        *((long*)((slot))) = (long)handleValue;
         return (slot);
     }
 
@@ -1083,10 +1083,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.McNetNotebookTableService GetNotebookTableService(aly* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.McNetNotebookTableService)gch.Target;
     }
@@ -1094,10 +1094,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.McNetNotebookTableService GetNotebookTableServiceCopy(aly* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.McNetNotebookTableService)gch.Target;
     }
@@ -1106,9 +1106,9 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe aly* SetNotebookTableService(aly* slot, Pelvira.DataServices.McNetNotebookTableService t)
     {
-        IntPtr ptr;
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        IntPtr handleValue;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Target = t;
         return (slot);
     }
@@ -1117,10 +1117,10 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe void FreeNotebookTableService(aly* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Free();
         *((long*)((slot))) = (long)(0);
     }
@@ -1129,8 +1129,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe aly* AllocNotebookTableService(aly* slot)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *((long*)((slot))) = (long)ptr;
+        IntPtr handleValue = (IntPtr)GCHandle.Alloc(null);
+        *((long*)((slot))) = (long)handleValue;
         return (slot);
     }
 
@@ -1141,10 +1141,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.INetNotebookTableControl GetNotebookTableControl(alz* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.INetNotebookTableControl)gch.Target;
     }
@@ -1152,10 +1152,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.INetNotebookTableControl GetNotebookTableControlCopy(alz* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.INetNotebookTableControl)gch.Target;
     }
@@ -1164,10 +1164,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe alz* SetNotebookTableControl(alz* slot, Pelvira.DataServices.INetNotebookTableControl t)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Target = t;
         return (slot);
     }
@@ -1176,10 +1176,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe void FreeNotebookTableControl(alz* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Free();
         *((long*)((slot))) = (long)(0);
     }
@@ -1188,8 +1188,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static unsafe alz* AllocNotebookTableControl(alz* slot)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *((long*)((slot))) = (long)ptr;
+        IntPtr handleValue = (IntPtr)GCHandle.Alloc(null);
+        *((long*)((slot))) = (long)handleValue;
         return (slot);
     }
 
@@ -1199,10 +1199,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.McNetNotebookService GetNotebookService(ama* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.McNetNotebookService)gch.Target;
     }
@@ -1210,10 +1210,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.McNetNotebookService GetNotebookServiceCopy(ama* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.McNetNotebookService)gch.Target;
     }
@@ -1222,9 +1222,9 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe ama* SetNotebookService(ama* slot, Pelvira.DataServices.McNetNotebookService t)
     {
-        IntPtr ptr;
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        IntPtr handleValue;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Target = t;
         return (slot);
     }
@@ -1233,10 +1233,10 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal static unsafe void FreeNotebookService(ama* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
         gch.Free();
         *((long*)((slot))) = (long)(0);
     }
@@ -1245,8 +1245,8 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe ama* AllocNotebookService(ama* slot)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *((long*)((slot))) = (long)ptr;
+        IntPtr handleValue = (IntPtr)GCHandle.Alloc(null);
+        *((long*)((slot))) = (long)handleValue;
         return (slot);
     }
 
@@ -1256,9 +1256,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.INetNotebook GetNetNotebook(amb* slot)
     {
-        IntPtr ptr;
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        IntPtr handleValue;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.INetNotebook)gch.Target;
     }
@@ -1266,10 +1266,10 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical()]
     internal static unsafe Pelvira.DataServices.INetNotebook GetNetNotebookCopy(amb* slot)
     {
-        IntPtr ptr;
+        IntPtr handleValue;
 
-        ptr = new IntPtr(*((long*)(slot)));
-        var gch = (GCHandle)ptr;
+        handleValue = new IntPtr(*((long*)(slot)));
+        var gch = (GCHandle)handleValue;
 
         return (Pelvira.DataServices.INetNotebook)gch.Target;
     }
