@@ -58,8 +58,8 @@ internal partial class Module1
 		GCHandle gchandle = GCHandle.Alloc(null);
 		// The slot is always read and written as 8 bytes, so every handle struct passed to these
 		// helpers must be at least that large.
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -100,8 +100,8 @@ internal partial class Module1
 	internal static unsafe RichEditCallbackHandle* AllocRichEditCallback(RichEditCallbackHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -150,8 +150,8 @@ internal partial class Module1
 	internal static unsafe NetRichEditControlHandle* AllocNetRichEditControl(NetRichEditControlHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -188,8 +188,8 @@ internal partial class Module1
 	internal static unsafe SpecDialogWrapperHandle* AllocSpecDialogWrapper(SpecDialogWrapperHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -234,8 +234,8 @@ internal partial class Module1
 	internal static unsafe SpecTreeNetPartHandle* AllocSpecTreeNetPart(SpecTreeNetPartHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -282,8 +282,8 @@ internal partial class Module1
 	internal static unsafe MgdCalculatorHandle* AllocMgdCalculator(MgdCalculatorHandle* handle, IMgdCalculator value)
 	{
 		GCHandle gchandle = GCHandle.Alloc(value);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -328,8 +328,8 @@ internal partial class Module1
 	internal static unsafe MgdDialogHandle* AllocMgdDialog(MgdDialogHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -366,8 +366,8 @@ internal partial class Module1
 	internal static unsafe XmlElementHandle* AllocXmlElement(XmlElementHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -404,8 +404,8 @@ internal partial class Module1
 	internal static unsafe ElementFilterCtrlHandle* AllocElementFilterCtrl(ElementFilterCtrlHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -442,8 +442,8 @@ internal partial class Module1
 	internal static unsafe NetDbCtlHandle* AllocNetDbCtl(NetDbCtlHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -488,8 +488,8 @@ internal partial class Module1
 	internal static unsafe XmlDocumentHandle* AllocXmlDocument(XmlDocumentHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
@@ -526,8 +526,8 @@ internal partial class Module1
 	internal static unsafe XmlNodeListHandle* AllocXmlNodeList(XmlNodeListHandle* handle)
 	{
 		GCHandle gchandle = GCHandle.Alloc(null);
-		IntPtr intPtr = (IntPtr)gchandle;
-		*(long*)handle = (long)intPtr.ToPointer();
+		IntPtr handleValue = (IntPtr)gchandle;
+		*(long*)handle = (long)handleValue.ToPointer();
 		return handle;
 	}
 
