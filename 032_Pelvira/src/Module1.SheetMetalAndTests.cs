@@ -405,20 +405,20 @@ internal partial class Module1
 internal partial class Module1
 {
     [SecuritySafeCritical]
-    internal static unsafe Pelvira.Symbols.INetRichEdit GetNetRichEditFromHandle(bkm* a) { IntPtr ptr = new IntPtr(*(long*)a);
-        GCHandle handle = (GCHandle)ptr; return (Pelvira.Symbols.INetRichEdit)handle.Target; }
+    internal static unsafe Pelvira.Symbols.INetRichEdit GetNetRichEditFromHandle(bkm* a) { IntPtr handleValue = new IntPtr(*(long*)a);
+        GCHandle handle = (GCHandle)handleValue; return (Pelvira.Symbols.INetRichEdit)handle.Target; }
     [SecuritySafeCritical]
-    internal static unsafe Pelvira.Symbols.INetRichEdit GetNetRichEditFromHandleAlt(bkm* a) { IntPtr ptr = new IntPtr(*(long*)a);
-        GCHandle handle = (GCHandle)ptr; return (Pelvira.Symbols.INetRichEdit)handle.Target; }
+    internal static unsafe Pelvira.Symbols.INetRichEdit GetNetRichEditFromHandleAlt(bkm* a) { IntPtr handleValue = new IntPtr(*(long*)a);
+        GCHandle handle = (GCHandle)handleValue; return (Pelvira.Symbols.INetRichEdit)handle.Target; }
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe bkm* SetNetRichEditHandle(bkm* a, Pelvira.Symbols.INetRichEdit t) { IntPtr ptr = new IntPtr(*(long*)a); GCHandle handle = (GCHandle)ptr; handle.Target = t; return a; }
+    internal static unsafe bkm* SetNetRichEditHandle(bkm* a, Pelvira.Symbols.INetRichEdit t) { IntPtr handleValue = new IntPtr(*(long*)a); GCHandle handle = (GCHandle)handleValue; handle.Target = t; return a; }
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeGcHandle(bkm* a) { IntPtr ptr = new IntPtr(*(long*)a); GCHandle handle = (GCHandle)ptr; handle.Free(); *(long*)a = 0; }
+    internal static unsafe void FreeGcHandle(bkm* a) { IntPtr handleValue = new IntPtr(*(long*)a); GCHandle handle = (GCHandle)handleValue; handle.Free(); *(long*)a = 0; }
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe bkm* AllocGcHandle(bkm* a) { IntPtr ptr = GCHandle.ToIntPtr(GCHandle.Alloc(null)); *(long*)a = (long)ptr; return a; }
+    internal static unsafe bkm* AllocGcHandle(bkm* a) { IntPtr handleValue = GCHandle.ToIntPtr(GCHandle.Alloc(null)); *(long*)a = (long)handleValue; return a; }
 }
 
 internal partial class Module1
@@ -568,6 +568,6 @@ internal partial class Module1
 {
     internal static unsafe NativeBlock1242* ReleaseBna(NativeBlock1242* a) { afbr((NativeBlock82*)a); return a; }
     [SecuritySafeCritical]
-    internal static unsafe Pelvira.Test.InAppTestRunner GetInAppTestRunner(bnb* a) { IntPtr ptr = new IntPtr(*(long*)a);
-        GCHandle handle = (GCHandle)ptr; return (Pelvira.Test.InAppTestRunner)handle.Target; }
+    internal static unsafe Pelvira.Test.InAppTestRunner GetInAppTestRunner(bnb* a) { IntPtr handleValue = new IntPtr(*(long*)a);
+        GCHandle handle = (GCHandle)handleValue; return (Pelvira.Test.InAppTestRunner)handle.Target; }
 }
