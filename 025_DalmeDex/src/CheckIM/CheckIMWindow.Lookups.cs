@@ -198,7 +198,7 @@ public partial class CheckIMWindow : UserControl
                 {
                     if (ptrs3DModels != null && ptrs3DModels.Any())
                     {
-                        List<MbSolid> list = new List<MbSolid>();
+                        List<MbSolid> solids = new List<MbSolid>();
                         foreach (System.IntPtr intPtr in ptrs3DModels)
                         {
                             if (intPtr != System.IntPtr.Zero)
@@ -206,18 +206,18 @@ public partial class CheckIMWindow : UserControl
                                 MbSolid solid = new MbSolid(new MbRefItemPtr((MbRefItem*)(void*)intPtr));
                                 if (solid != null)
                                 {
-                                    list.Add(solid);
+                                    solids.Add(solid);
                                 }
                             }
                         }
 
-                        if (list.Count == 1)
+                        if (solids.Count == 1)
                         {
-                            mbSolid = list.First();
+                            mbSolid = solids.First();
                         }
-                        else if (list.Any())
+                        else if (solids.Any())
                         {
-                            ActionSolid.UnionSolid(list, new MbSNameMaker(), ref mbSolid);
+                            ActionSolid.UnionSolid(solids, new MbSNameMaker(), ref mbSolid);
                         }
                     }
                 }
@@ -264,10 +264,10 @@ public partial class CheckIMWindow : UserControl
             Curve3d curve3d = dbGeometry.Geometry.AsCurve();
             if (curve3d != null)
             {
-                nint num = curve3d.To3dModelerCurve();
-                if (num != System.IntPtr.Zero)
+                nint modelerCurve = curve3d.To3dModelerCurve();
+                if (modelerCurve != System.IntPtr.Zero)
                 {
-                    MbCurve3D mbCurve3D = new MbCurve3D((MbRefItem*)(void*)num);
+                    MbCurve3D mbCurve3D = new MbCurve3D((MbRefItem*)(void*)modelerCurve);
                     if (mbCurve3D != null)
                     {
                         MbWireFrame mbWireFrame = new MbWireFrame(mbCurve3D);
@@ -284,10 +284,10 @@ public partial class CheckIMWindow : UserControl
             Polyline3d polyline3d = new Polyline3d(curve3d);
             if (polyline3d != null)
             {
-                string text = polyline3d.SerializeToString();
-                if (!string.IsNullOrWhiteSpace(text))
+                string polyline3dString = polyline3d.SerializeToString();
+                if (!string.IsNullOrWhiteSpace(polyline3dString))
                 {
-                    polyline3dStrings.Add(text);
+                    polyline3dStrings.Add(polyline3dString);
                 }
             }
         }
@@ -302,10 +302,10 @@ public partial class CheckIMWindow : UserControl
         string result = null;
         if (propertyName.Length > 1)
         {
-            int num = propertyName.IndexOf('.');
-            if (num > -1)
+            int dotIndex = propertyName.IndexOf('.');
+            if (dotIndex > -1)
             {
-                result = propertyName.Substring(num + 1);
+                result = propertyName.Substring(dotIndex + 1);
             }
         }
 
@@ -323,15 +323,15 @@ public partial class CheckIMWindow : UserControl
                 ControlTemplate template = dataGridCell.Template;
                 // A cell may hold either of these two named combo boxes, and the filter-condition
                 // one is tried first.
-                object obj = template.FindName("comboBoxFilterCondition", dataGridCell);
-                if (!(obj is ComboBox))
+                object namedElement = template.FindName("comboBoxFilterCondition", dataGridCell);
+                if (!(namedElement is ComboBox))
                 {
-                    obj = template.FindName("comboBoxTypeName", dataGridCell);
+                    namedElement = template.FindName("comboBoxTypeName", dataGridCell);
                 }
 
-                if (obj is ComboBox)
+                if (namedElement is ComboBox)
                 {
-                    comboBox = (ComboBox)obj;
+                    comboBox = (ComboBox)namedElement;
                 }
             }
         }
@@ -387,10 +387,10 @@ public partial class CheckIMWindow : UserControl
     /// </summary>
     private List<string> GetReportsJsonBlocks(int maxBlockSymbolsCount)
     {
-        List<string> list = new List<string>();
+        List<string> jsonBlocks = new List<string>();
         if (ActiveDocRep != null && ActiveDocRep.CheckIMReportsDict != null && ActiveDocRep.CheckIMReportsDict.Any())
         {
-            List<StringBuilder> list2 = new List<StringBuilder>
+            List<StringBuilder> builders = new List<StringBuilder>
             {
                 new StringBuilder("[")
             };
@@ -399,30 +399,30 @@ public partial class CheckIMWindow : UserControl
                 CreateBlockPart(value, new List<string>
                 {
                     "Checks"
-                }, maxBlockSymbolsCount, list2, list);
+                }, maxBlockSymbolsCount, builders, jsonBlocks);
                 if (value.Checks.Any())
                 {
                     CreateBlockPart(value.Check, new List<string>
                     {
                         "Entries"
-                    }, maxBlockSymbolsCount, list2, list);
+                    }, maxBlockSymbolsCount, builders, jsonBlocks);
                     foreach (JsReportCheckEntry entry in value.Check.Entries)
                     {
-                        CreateBlockPart(entry, new List<string>(), maxBlockSymbolsCount, list2, list);
+                        CreateBlockPart(entry, new List<string>(), maxBlockSymbolsCount, builders, jsonBlocks);
                     }
                 }
             }
 
             // The last block is closed and kept only if it holds more than the bare "[]". With no
             // reports at all, the method returns an empty list.
-            list2.Last().Append("]");
-            if (list2.Last().Length > 2)
+            builders.Last().Append("]");
+            if (builders.Last().Length > 2)
             {
-                list.Add(list2.Last().ToString());
+                jsonBlocks.Add(builders.Last().ToString());
             }
         }
 
-        return list;
+        return jsonBlocks;
     }
 
     /// <summary>
@@ -437,36 +437,36 @@ public partial class CheckIMWindow : UserControl
         sortedRules = new List<JsRuleQuery>();
         errorRules = new List<JsRuleQuery>();
         errorInfo = string.Empty;
-        List<JsRuleQuery> list = new List<JsRuleQuery>();
+        List<JsRuleQuery> nonFolderRules = new List<JsRuleQuery>();
         if (ActiveDocRep != null)
         {
-            Dictionary<string, bool> dictionary = new Dictionary<string, bool>();
+            Dictionary<string, bool> placedByGuid = new Dictionary<string, bool>();
             foreach (JsRuleQuery rule in rules)
             {
                 if (!rule.IsFolder)
                 {
-                    list.Add(rule);
+                    nonFolderRules.Add(rule);
                     if (rule.IsEnabled)
                     {
-                        dictionary.Add(rule.Guid, value: false);
+                        placedByGuid.Add(rule.Guid, value: false);
                     }
                 }
             }
 
-            bool flag = false;
+            bool errorFound = false;
             // A pass that places nothing while unplaced rules remain means the rules refer to each
             // other in a loop. A pass in which every rule is placed ends the loop. If no rule is
             // enabled the dictionary is empty, so the first pass places nothing and reports a
             // cyclic dependency.
             while (true)
             {
-                int num = 0;
-                int num2 = 0;
-                foreach (KeyValuePair<string, bool> item in dictionary.ToList())
+                int placedCount = 0;
+                int placedThisPass = 0;
+                foreach (KeyValuePair<string, bool> item in placedByGuid.ToList())
                 {
                     if (item.Value)
                     {
-                        num++;
+                        placedCount++;
                         continue;
                     }
 
@@ -475,46 +475,46 @@ public partial class CheckIMWindow : UserControl
                     // the generic error, not a cyclic-dependency error.
                     if (key == null || !ActiveDocRep.CheckIMRulesDict.ContainsKey(key))
                     {
-                        flag = true;
+                        errorFound = true;
                         break;
                     }
 
                     JsRuleQuery jsRuleQuery = ActiveDocRep.CheckIMRulesDict[key];
-                    bool flag2 = true;
+                    bool inputsPlaced = true;
                     // Index 0 checks the left input and index 1 the right one. A
                     // single-object-list rule has no right input, so only the left one is checked.
                     for (int i = 0; i < 2; i++)
                     {
-                        if (!flag2)
+                        if (!inputsPlaced)
                         {
                             break;
                         }
 
-                        bool flag3 = i == 0;
-                        if (!flag3 && jsRuleQuery.IsSingleObjectList == true)
+                        bool isLeft = i == 0;
+                        if (!isLeft && jsRuleQuery.IsSingleObjectList == true)
                         {
                             break;
                         }
 
-                        string text = (flag3 ? jsRuleQuery.InputSetCheckGuidLeft : jsRuleQuery.InputSetCheckGuidRight);
-                        if (text == null)
+                        string inputGuid = (isLeft ? jsRuleQuery.InputSetCheckGuidLeft : jsRuleQuery.InputSetCheckGuidRight);
+                        if (inputGuid == null)
                         {
                             continue;
                         }
 
                         // "Parent" means the input is the enclosing rule. A rule that has no
                         // parent cannot be resolved, so it counts as an error.
-                        if (text == "Parent")
+                        if (inputGuid == "Parent")
                         {
-                            text = null;
+                            inputGuid = null;
                             if (jsRuleQuery.Parent != null)
                             {
-                                text = jsRuleQuery.Parent.Guid;
+                                inputGuid = jsRuleQuery.Parent.Guid;
                             }
 
-                            if (text == null)
+                            if (inputGuid == null)
                             {
-                                flag = true;
+                                errorFound = true;
                                 break;
                             }
                         }
@@ -523,20 +523,20 @@ public partial class CheckIMWindow : UserControl
                         // folder or unknown rule. That is treated as an error, not as a wait. An
                         // input that is known but not yet placed only delays this rule to a later
                         // pass.
-                        if (dictionary.ContainsKey(text))
+                        if (placedByGuid.ContainsKey(inputGuid))
                         {
-                            if (!dictionary[text])
+                            if (!placedByGuid[inputGuid])
                             {
-                                flag2 = false;
+                                inputsPlaced = false;
                             }
                             continue;
                         }
 
-                        flag = true;
+                        errorFound = true;
                         break;
                     }
 
-                    if (flag)
+                    if (errorFound)
                     {
                         break;
                     }
@@ -545,36 +545,36 @@ public partial class CheckIMWindow : UserControl
                     // dictionary is enumerated in insertion order. For example, with A→B→C
                     // inserted as C, B, A, the sort needs three passes, and with A, B, C it needs
                     // one.
-                    if (flag2)
+                    if (inputsPlaced)
                     {
                         // The foreach enumerates a copy, as the dictionary value changes here.
-                        dictionary[key] = true;
-                        num2 = 1;
-                        num++;
+                        placedByGuid[key] = true;
+                        placedThisPass = 1;
+                        placedCount++;
                         sortedRules.Add(jsRuleQuery);
                         key = jsRuleQuery.Guid;
                     }
                 }
 
-                if (flag || num2 == 0)
+                if (errorFound || placedThisPass == 0)
                 {
                     // Error rules are computed before deciding which message applies, so callers
                     // get the unplaced rules in both failure cases.
-                    errorRules = list.Except(sortedRules).ToList();
-                    if (flag)
+                    errorRules = nonFolderRules.Except(sortedRules).ToList();
+                    if (errorFound)
                     {
                         errorInfo = DalmeDex.Properties.Resources.IDS_ERROR;
                         return;
                     }
 
-                    if (num2 == 0)
+                    if (placedThisPass == 0)
                     {
                         errorInfo = "Cyclic dependency";
                         return;
                     }
                 }
 
-                if (num == dictionary.Count)
+                if (placedCount == placedByGuid.Count)
                 {
                     break;
                 }
@@ -590,21 +590,21 @@ public partial class CheckIMWindow : UserControl
         {
             if (((!isLeft) ? jsRQ.InputSetRight : jsRQ.InputSetLeft) == "Check")
             {
-                string text = (isLeft ? jsRQ.InputSetCheckGuidLeft : jsRQ.InputSetCheckGuidRight);
-                if (text == "Parent")
+                string inputGuid = (isLeft ? jsRQ.InputSetCheckGuidLeft : jsRQ.InputSetCheckGuidRight);
+                if (inputGuid == "Parent")
                 {
-                    text = null;
+                    inputGuid = null;
                     if (jsRQ.Parent != null)
                     {
-                        text = jsRQ.Parent.Guid;
+                        inputGuid = jsRQ.Parent.Guid;
                     }
                 }
 
-                if (text != null)
+                if (inputGuid != null)
                 {
-                    if (ActiveDocRep.CheckIMRulesDict.ContainsKey(text))
+                    if (ActiveDocRep.CheckIMRulesDict.ContainsKey(inputGuid))
                     {
-                        inputSetCheck = ActiveDocRep.CheckIMRulesDict[text];
+                        inputSetCheck = ActiveDocRep.CheckIMRulesDict[inputGuid];
                     }
                     else
                     {
@@ -678,14 +678,14 @@ public partial class CheckIMWindow : UserControl
     /// </summary>
     private bool IsNeedToUsePlugs(JsRuleQuery jsRQ)
     {
-        bool flag = jsRQ != null && jsRQ.SysName != null && m_checksWithoutNotIfcObjectModels.Contains(jsRQ.SysName);
-        if (flag)
+        bool usePlugs = jsRQ != null && jsRQ.SysName != null && m_checksWithoutNotIfcObjectModels.Contains(jsRQ.SysName);
+        if (usePlugs)
         {
             foreach (JsRuleQuery allRule in Initializer.CheckIMSharedPanelsData.GetAllRules(jsRQ.Children))
             {
                 if (allRule == null)
                 {
-                    flag = false;
+                    usePlugs = false;
                 }
                 else
                 {
@@ -696,18 +696,18 @@ public partial class CheckIMWindow : UserControl
 
                     if (allRule.SysName == null || !m_checksWithoutNotIfcObjectModels.Contains(allRule.SysName))
                     {
-                        flag = false;
+                        usePlugs = false;
                     }
                 }
 
-                if (!flag)
+                if (!usePlugs)
                 {
                     break;
                 }
             }
         }
 
-        return flag;
+        return usePlugs;
     }
 
     private bool IsNeedToAddOtherObjectsCenterLines(JsRuleQuery jsRQ)
@@ -737,13 +737,13 @@ public partial class CheckIMWindow : UserControl
     {
         if (rules != null && rules.Any() && McDynamicBimAccess.GetAccess() != null)
         {
-            HashSet<string> hashSet = new HashSet<string>();
+            HashSet<string> notCheckableTypes = new HashSet<string>();
             HashSet<string> notAvailableToCheckIfcFilePaths = new HashSet<string>();
             foreach (JsRuleQuery rule in rules)
             {
                 if (!rule.IsFolder && rule.IsEnabled && rule.NotAvailableToCheckIfcFilePaths.Any())
                 {
-                    hashSet.Add(rule.Type);
+                    notCheckableTypes.Add(rule.Type);
                     foreach (string notAvailableToCheckIfcFilePath in rule.NotAvailableToCheckIfcFilePaths)
                     {
                         notAvailableToCheckIfcFilePaths.Add(notAvailableToCheckIfcFilePath);
@@ -751,26 +751,26 @@ public partial class CheckIMWindow : UserControl
                 }
             }
 
-            if (hashSet.Any())
+            if (notCheckableTypes.Any())
             {
-                string text = DalmeDex.Properties.Resources.IDS_CHECKS_WITH_FOLLOWING_TYPES_CANNOT_BE_PERFORMED + Environment.NewLine;
-                foreach (string item in hashSet)
+                string typesText = DalmeDex.Properties.Resources.IDS_CHECKS_WITH_FOLLOWING_TYPES_CANNOT_BE_PERFORMED + Environment.NewLine;
+                foreach (string item in notCheckableTypes)
                 {
-                    text = text + "-" + item + Environment.NewLine;
+                    typesText = typesText + "-" + item + Environment.NewLine;
                 }
 
-                string text2 = DalmeDex.Properties.Resources.IDS_TO_PERFORM_CHECKS_FOLLOWING_IFC_FILES_MUST_BE_REIMPORTED + Environment.NewLine;
-                int num = 0;
-                foreach (string item2 in notAvailableToCheckIfcFilePaths)
+                string pathsText = DalmeDex.Properties.Resources.IDS_TO_PERFORM_CHECKS_FOLLOWING_IFC_FILES_MUST_BE_REIMPORTED + Environment.NewLine;
+                int pathIndex = 0;
+                foreach (string ifcFilePath in notAvailableToCheckIfcFilePaths)
                 {
                     // A line break goes between paths but not after the last one.
-                    text2 = text2 + "-" + item2;
-                    if (num != notAvailableToCheckIfcFilePaths.Count - 1)
+                    pathsText = pathsText + "-" + ifcFilePath;
+                    if (pathIndex != notAvailableToCheckIfcFilePaths.Count - 1)
                     {
-                        text2 += Environment.NewLine;
+                        pathsText += Environment.NewLine;
                     }
 
-                    num++;
+                    pathIndex++;
                 }
 
                 System.UIntPtr uIntPtr = System.UIntPtr.Zero;
@@ -781,7 +781,7 @@ public partial class CheckIMWindow : UserControl
                     // after the message is created.
                     uIntPtr = System.UIntPtr.Zero;
                 });
-                uIntPtr = Pelvira.AplicationServices.McNotificator.CreateMessage(text + Environment.NewLine + text2, Pelvira.AplicationServices.NotificationEnumMgd.WarningTTL, System.UIntPtr.Zero, (Pelvira.AplicationServices.McNotifyReactor)mcNotificatorSysLinkWindow, (Pelvira.DataServices.IMgdBaseDialog)mcNotificatorSysLinkWindow);
+                uIntPtr = Pelvira.AplicationServices.McNotificator.CreateMessage(typesText + Environment.NewLine + pathsText, Pelvira.AplicationServices.NotificationEnumMgd.WarningTTL, System.UIntPtr.Zero, (Pelvira.AplicationServices.McNotifyReactor)mcNotificatorSysLinkWindow, (Pelvira.DataServices.IMgdBaseDialog)mcNotificatorSysLinkWindow);
                 return false;
             }
         }
