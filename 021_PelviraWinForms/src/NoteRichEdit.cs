@@ -316,11 +316,11 @@ namespace Pelvira.WinForms
                     {
                         // Both the first-line position (line plus first-line indent) and the line
                         // indent must stay above 0 and not beyond WordWrapWidth after the shift.
-                        bool b1 = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value > 0;
-                        b1 &= (pd.Properties.LineIndent + value > 0);
-                        bool b2 = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value <= Document.WordWrapWidth;
-                        b2 &= (pd.Properties.LineIndent + value <= Document.WordWrapWidth);
-                        if (!b1 || !b2)
+                        bool indentAboveZero = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value > 0;
+                        indentAboveZero &= (pd.Properties.LineIndent + value > 0);
+                        bool indentWithinWrapWidth = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value <= Document.WordWrapWidth;
+                        indentWithinWrapWidth &= (pd.Properties.LineIndent + value <= Document.WordWrapWidth);
+                        if (!indentAboveZero || !indentWithinWrapWidth)
                         {
                             // Paragraphs at shallower levels are not shifted, so their
                             // out-of-range result does not block the change.
@@ -347,11 +347,11 @@ namespace Pelvira.WinForms
                 else if (Numeration == NumerationMode.None)
                 {
                     Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd = this.Caret.CurrentParagraph;
-                    bool b1 = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value > 0;
-                    b1 &= (pd.Properties.LineIndent + value > 0);
-                    bool b2 = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value <= Document.WordWrapWidth;
-                    b2 &= (pd.Properties.LineIndent + value <= Document.WordWrapWidth);
-                    if (!b1 || !b2)
+                    bool indentAboveZero = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value > 0;
+                    indentAboveZero &= (pd.Properties.LineIndent + value > 0);
+                    bool indentWithinWrapWidth = pd.Properties.LineIndent + pd.Properties.FirstLineIndent + value <= Document.WordWrapWidth;
+                    indentWithinWrapWidth &= (pd.Properties.LineIndent + value <= Document.WordWrapWidth);
+                    if (!indentAboveZero || !indentWithinWrapWidth)
                     {
                         return false;
                     }
@@ -366,11 +366,11 @@ namespace Pelvira.WinForms
             IEnumerable<Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter> pars = this.Caret.GetSelectedParagraphs();
             foreach (Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pard in pars)
             {
-                bool b1 = pard.Properties.LineIndent + pard.Properties.FirstLineIndent + value > 0;
-                b1 &= (pard.Properties.LineIndent + value > 0);
-                bool b2 = pard.Properties.LineIndent + pard.Properties.FirstLineIndent + value <= Document.WordWrapWidth;
-                b2 &= (pard.Properties.LineIndent + value <= Document.WordWrapWidth);
-                if (!b1 || !b2)
+                bool indentAboveZero = pard.Properties.LineIndent + pard.Properties.FirstLineIndent + value > 0;
+                indentAboveZero &= (pard.Properties.LineIndent + value > 0);
+                bool indentWithinWrapWidth = pard.Properties.LineIndent + pard.Properties.FirstLineIndent + value <= Document.WordWrapWidth;
+                indentWithinWrapWidth &= (pard.Properties.LineIndent + value <= Document.WordWrapWidth);
+                if (!indentAboveZero || !indentWithinWrapWidth)
                 {
                     return false;
                 }
@@ -2066,15 +2066,15 @@ namespace Pelvira.WinForms
 
         List<Pelvira.WinForms.Controls.RichEdit.PrintText> getParagraphMark(Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd)
         {
-            List<Pelvira.WinForms.Controls.RichEdit.PrintText> list = new List<Pelvira.WinForms.Controls.RichEdit.PrintText>(); ;
+            List<Pelvira.WinForms.Controls.RichEdit.PrintText> markTexts = new List<Pelvira.WinForms.Controls.RichEdit.PrintText>(); ;
             if (Document == null || Document.Elements == null || pd == null)
             {
-                return list;
+                return markTexts;
             }
 
             if (!Document.Elements.Contains(pd))
             {
-                return list;
+                return markTexts;
             }
 
             int index = Document.Elements.IndexOf(pd);
@@ -2093,20 +2093,20 @@ namespace Pelvira.WinForms
 
                 if (ParagraphMarkHelper.MarkRecognize(ptStar, ptNum, ptSpace))
                 {
-                    list.Add(ptStar);
-                    list.Add(ptNum);
+                    markTexts.Add(ptStar);
+                    markTexts.Add(ptNum);
                     // A whitespace second element means the mark has no number, so the list stops
                     // at two elements: star text, then space. Otherwise it holds star, number and
                     // trailing space.
                     if (!ptNum.IsWhiteSpace())
                     {
-                        list.Add(ptSpace);
+                        markTexts.Add(ptSpace);
                     }
-                    return list;
+                    return markTexts;
                 }
             }
 
-            return list;
+            return markTexts;
         }
 
         Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter documentHasMark(List<Pelvira.WinForms.Controls.RichEdit.PrintText> listMark)
@@ -2251,10 +2251,10 @@ namespace Pelvira.WinForms
 
             public static List<Pelvira.WinForms.Controls.RichEdit.PrintText> GetMarkAsPrintText(string sMark, Pelvira.WinForms.Controls.RichEdit.RTFDocument doc)
             {
-                List<Pelvira.WinForms.Controls.RichEdit.PrintText> list = new List<Pelvira.WinForms.Controls.RichEdit.PrintText>();
+                List<Pelvira.WinForms.Controls.RichEdit.PrintText> markTexts = new List<Pelvira.WinForms.Controls.RichEdit.PrintText>();
                 if (!MarkStringRecognize(sMark))
                 {
-                    return list;
+                    return markTexts;
                 }
 
                 int index = 0;
@@ -2269,7 +2269,7 @@ namespace Pelvira.WinForms
                     Text = sMarkType
                 };
                 ptMark.TextProperties.FontEffects |= Pelvira.WinForms.Controls.RichEdit.Effects.Superscript;
-                list.Add(ptMark);
+                markTexts.Add(ptMark);
                 if (index < sMark.Length)
                 {
                     string temp = sMark.Substring(index);
@@ -2278,15 +2278,15 @@ namespace Pelvira.WinForms
                         Text = temp
                     };
                     ptNum.TextProperties.FontEffects |= Pelvira.WinForms.Controls.RichEdit.Effects.Superscript;
-                    list.Add(ptNum);
+                    markTexts.Add(ptNum);
                 }
 
                 Pelvira.WinForms.Controls.RichEdit.PrintText pt = new Pelvira.WinForms.Controls.RichEdit.PrintText(doc)
                 {
                     Text = " "
                 };
-                list.Add(pt);
-                return list;
+                markTexts.Add(pt);
+                return markTexts;
             }
 
             static string GetMarkAsString(List<Pelvira.WinForms.Controls.RichEdit.PrintText> listMark)
