@@ -409,7 +409,7 @@ namespace Pelvira.WinForms.Controls
         else
         {
           String sTmp = String.Format(" or text()=\"{0}\"", item.Text);
-          tmp[item.Name].str += sTmp;
+          tmp[item.Name].condition += sTmp;
         }
       }
 
@@ -418,13 +418,13 @@ namespace Pelvira.WinForms.Controls
         if (unit.Value.IsMainItem)
         {
           queryMainItem += " and ";
-          queryMainItem += unit.Value.str;
+          queryMainItem += unit.Value.condition;
           queryMainItem += ")]";
         }
         else
         {
           queryExceptionItem += " and ";
-          queryExceptionItem += unit.Value.str;
+          queryExceptionItem += unit.Value.condition;
           queryExceptionItem += ")]";
         }
       }
@@ -452,11 +452,11 @@ namespace Pelvira.WinForms.Controls
     private class OptionalValueInfo
     {
       public bool MainItem;
-      public List<string> list;
+      public List<string> values;
       public OptionalValueInfo()
       {
         MainItem = false;
-        list = new List<string>();
+        values = new List<string>();
       }
     }
 
@@ -789,7 +789,7 @@ namespace Pelvira.WinForms.Controls
                 m_OptionalValues[sTmp].MainItem = string.IsNullOrEmpty(subItemName);
               }
               // Duplicates are kept here and removed when the list is built.
-              m_OptionalValues[sTmp].list.Add(xProp.InnerText);
+              m_OptionalValues[sTmp].values.Add(xProp.InnerText);
             }
           }
       }
@@ -1166,8 +1166,8 @@ namespace Pelvira.WinForms.Controls
           listView2.Groups[OptField].Tag = m_OptionalValues[OptField].MainItem;
         }
 
-        m_OptionalValues[OptField].list.Sort(new Comparison<String>(Util.CompareStrDigit));
-        HashSet<string> set = new HashSet<string>(m_OptionalValues[OptField].list);
+        m_OptionalValues[OptField].values.Sort(new Comparison<String>(Util.CompareStrDigit));
+        HashSet<string> set = new HashSet<string>(m_OptionalValues[OptField].values);
         
         foreach (String s in set)
         {
@@ -1443,21 +1443,21 @@ namespace Pelvira.WinForms.Controls
 
     private class QueryStringUnit
     {
-      public string str;
+      public string condition;
       public Boolean IsMainItem;
 
       /// <summary>
       /// Used with ListViewItem.Tag. Any Tag that is not a boxed bool throws InvalidCastException.
       /// </summary>
-      public QueryStringUnit(string _str, object type)
+      public QueryStringUnit(string _condition, object type)
       {
-        str = _str;
+        condition = _condition;
         IsMainItem = (bool)type;
       }
 
-      public QueryStringUnit(string _str, bool type)
+      public QueryStringUnit(string _condition, bool type)
       {
-        str = _str;
+        condition = _condition;
         IsMainItem = type;
       }
     }
@@ -1521,7 +1521,7 @@ namespace Pelvira.WinForms.Controls
         else
         {
           String sTmp = String.Format(" or text()=\"{0}\"", item.Text);
-          tmp[item.Name].str += sTmp;
+          tmp[item.Name].condition += sTmp;
         }
       }
 
@@ -1531,17 +1531,17 @@ namespace Pelvira.WinForms.Controls
         if (unit.Value.IsMainItem)
         {
           m_AdditionalElementFilter += " and ";
-          m_AdditionalElementFilter += unit.Value.str;
+          m_AdditionalElementFilter += unit.Value.condition;
           m_AdditionalElementFilter += ")]";
         }
         else
         {
           m_AdditionalFilter += " and subitem/";
-          m_AdditionalFilter += unit.Value.str;
+          m_AdditionalFilter += unit.Value.condition;
           m_AdditionalFilter += ")]";
 
           m_AdditionalFilter4SubItems += " and ";
-          m_AdditionalFilter4SubItems += unit.Value.str;
+          m_AdditionalFilter4SubItems += unit.Value.condition;
           m_AdditionalFilter4SubItems += ")]";
         }
       }
@@ -1661,21 +1661,21 @@ namespace Pelvira.WinForms.Controls
       // Fill props
       McXmlPropertySrc propsrc = new McXmlPropertySrc();
       propsrc.init(itemExtParent.xElement);
-      foreach (string str in propsrc.ObjectProperties.GetNames())
-        node.ObjectProperties[str] = propsrc.ObjectProperties[str];
+      foreach (string propName in propsrc.ObjectProperties.GetNames())
+        node.ObjectProperties[propName] = propsrc.ObjectProperties[propName];
 
       // Fill subitem props if subitems element selected and assign this selection to prjnode's childs
       if (itemSubItemInfo != null)
       {
         McPrjNode subItemNode = node.Create("subitem");
         propsrc.init(itemSubItemInfo.xElement);
-        foreach (string str in propsrc.ObjectProperties.GetNames())
-          subItemNode.ObjectProperties[str] = propsrc.ObjectProperties[str];
+        foreach (string propName in propsrc.ObjectProperties.GetNames())
+          subItemNode.ObjectProperties[propName] = propsrc.ObjectProperties[propName];
       }
 
       McPrjNode filterNode = node.Create("filter");
-      foreach (string str in m_FilterProperties.m_propSrc.GetNames())
-        filterNode.ObjectProperties[str] = m_FilterProperties.m_propSrc[str];
+      foreach (string propName in m_FilterProperties.m_propSrc.GetNames())
+        filterNode.ObjectProperties[propName] = m_FilterProperties.m_propSrc[propName];
 
       return true;
     }
@@ -1779,9 +1779,9 @@ namespace Pelvira.WinForms.Controls
       else if (m_ObjectsHaveSubitems)
       {
         iSel = 0;
-        foreach (ListViewItem item1 in listView1.SelectedItems)
+        foreach (ListViewItem selectedItem in listView1.SelectedItems)
         {
-          if (!isTreeRootItem(item1))
+          if (!isTreeRootItem(selectedItem))
             iSel++;
         }
       }
@@ -1803,13 +1803,13 @@ namespace Pelvira.WinForms.Controls
 
               m_PrjFilterPropertySource = GetFilterNode(node);
 
-              McPrjNode node1 = null;
+              McPrjNode subItemNode = null;
               if (subItemInfo != null)
-                node1 = (McPrjNode)subItemInfo.xTag;
+                subItemNode = (McPrjNode)subItemInfo.xTag;
               else
-                node1 = (McPrjNode)node.GetChildNode("subitem");
+                subItemNode = (McPrjNode)node.GetChildNode("subitem");
 
-              textBoxDesc.Text = getDesriptionText(node, node1);
+              textBoxDesc.Text = getDesriptionText(node, subItemNode);
             }
             else
             {
