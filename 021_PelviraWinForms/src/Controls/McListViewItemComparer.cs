@@ -6,7 +6,7 @@ namespace Pelvira.WinForms.Controls
     class OptionalValueInfo
     {
         public bool MainItem;
-        public List<string> list = new List<string>();
+        public List<string> values = new List<string>();
     }
 
     class ListViewItemComparer : IComparer

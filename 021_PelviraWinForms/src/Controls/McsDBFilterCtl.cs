@@ -159,12 +159,12 @@ namespace Pelvira.WinForms.Controls
 				toolStripLabelInfo.Text =
 					String.Format(Resources.DbFilter_K_SelectedFrom_N_Format, selectedCount, allElementsCountInTechnics);
 		}
-		private void AddFoldersAsGroupsToListOfElements(XmlNodeList list)
+		private void AddFoldersAsGroupsToListOfElements(XmlNodeList folders)
 		{
-			if (list == null)
+			if (folders == null)
 				return;
 			List<string> groupNames = new List<string>();
-			foreach (XmlNode folder in list)
+			foreach (XmlNode folder in folders)
 			{
 				XmlAttribute attr = folder.Attributes.GetNamedItem("Name") as XmlAttribute;
 				if (attr == null)
@@ -349,7 +349,7 @@ namespace Pelvira.WinForms.Controls
 					_secondFielterOptions.Add(optionName, new OptionalValueInfo());
 					_secondFielterOptions[optionName].MainItem = string.IsNullOrEmpty(subItemName);
 				}
-				_secondFielterOptions[optionName].list.Add(optionContainer.InnerText);
+				_secondFielterOptions[optionName].values.Add(optionContainer.InnerText);
 			}
 		}
 		private void UpdateMainFilter()
@@ -477,9 +477,9 @@ namespace Pelvira.WinForms.Controls
 					listView_FilterSecondary.Groups[keyName].Tag = _secondFielterOptions[keyName].MainItem;
 				}
 				//данные сортируются как числа
-				_secondFielterOptions[keyName].list.Sort(Util.CompareStrDigit);
+				_secondFielterOptions[keyName].values.Sort(Util.CompareStrDigit);
 				//дополнительный фильтр убирает одинковые строки
-				foreach (string strValue in new HashSet<string>(_secondFielterOptions[keyName].list))
+				foreach (string strValue in new HashSet<string>(_secondFielterOptions[keyName].values))
 				{
 					var newItem = listView_FilterSecondary.Items.Add(strValue);
 					newItem.Group = listView_FilterSecondary.Groups[keyName];
