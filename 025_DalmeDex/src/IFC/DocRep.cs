@@ -544,11 +544,11 @@ namespace DalmeDex.IFC {
     /// </summary>
     public void UpdateTypeNamesUnion() {
       TypeNamesUnion.Clear();
-      foreach (string str in TypeNamesIfc) {
+      foreach (string typeName in TypeNamesIfc) {
         ImageSource imgSrc = null;
         // Icons are cached by lower-cased name, so type names that differ only in case share one
         // cache entry and one icon.
-        string key = str.ToLower();
+        string key = typeName.ToLower();
         if (m_ifcTypeNameImageHelper.ContainsKey(key)) {
           imgSrc = m_ifcTypeNameImageHelper[key];
         } else {
@@ -588,15 +588,15 @@ namespace DalmeDex.IFC {
             m_ifcTypeNameImageHelper.Add(key, imgSrc);
           }
         }
-        TypeNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Ifc, str, imgSrc));
+        TypeNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Ifc, typeName, imgSrc));
       }
-      foreach (string str in TypeNamesFlat) {
+      foreach (string typeName in TypeNamesFlat) {
         ImageSource imgSrc = ImageStore.CheckIM_Flat;
-        TypeNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Flat, str, imgSrc));
+        TypeNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Flat, typeName, imgSrc));
       }
-      foreach (string str in TypeNamesOther) {
+      foreach (string typeName in TypeNamesOther) {
         ImageSource imgSrc = ImageStore.CheckIM_Other;
-        TypeNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Other, str, imgSrc));
+        TypeNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Other, typeName, imgSrc));
       }
     }
 
@@ -606,14 +606,14 @@ namespace DalmeDex.IFC {
     /// </summary>
     public void UpdatePropertyNamesUnion() {
       PropertyNamesUnion.Clear();
-      foreach (string str in PropertyNamesIfc) {
-        PropertyNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Ifc, str, ImageStore.CheckIM_IFC));
+      foreach (string propertyName in PropertyNamesIfc) {
+        PropertyNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Ifc, propertyName, ImageStore.CheckIM_IFC));
       }
-      foreach (string str in PropertyNamesFlat) {
-        PropertyNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Flat, str, ImageStore.CheckIM_Flat));
+      foreach (string propertyName in PropertyNamesFlat) {
+        PropertyNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Flat, propertyName, ImageStore.CheckIM_Flat));
       }
-      foreach (string str in PropertyNamesOther) {
-        PropertyNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Other, str, ImageStore.CheckIM_Other));
+      foreach (string propertyName in PropertyNamesOther) {
+        PropertyNamesUnion.Add(new FilteringCollectionItem(ObjectClass.Other, propertyName, ImageStore.CheckIM_Other));
       }
     }
   }

@@ -60,20 +60,20 @@ namespace DalmeDex.IFC
         /// </summary>
         List<TviRepFolder> GetAllFolderChildren(TviRepFolder tviRepFolder)
         {
-            List<TviRepFolder> list = new List<TviRepFolder>();
+            List<TviRepFolder> folders = new List<TviRepFolder>();
             if(tviRepFolder != null)
             {
-                list.Add(tviRepFolder);
+                folders.Add(tviRepFolder);
                 foreach(TviRep rep in tviRepFolder.TviReps)
                 {
                     if(rep is TviRepFolder)
                     {
-                        list.AddRange(GetAllFolderChildren(rep as TviRepFolder));
+                        folders.AddRange(GetAllFolderChildren(rep as TviRepFolder));
                     }
                 }
             }
 
-            return list;
+            return folders;
         }
 
         /// <summary>
@@ -82,19 +82,19 @@ namespace DalmeDex.IFC
         /// </summary>
         List<TviRepFolder> GetAllFolders()
         {
-            List<TviRepFolder> list = new List<TviRepFolder>();
+            List<TviRepFolder> folders = new List<TviRepFolder>();
             if(ActiveDocRep != null)
             {
                 foreach(var tviRep in ActiveDocRep.TviReps)
                 {
                     if(tviRep is TviRepFolder)
                     {
-                        list.AddRange(GetAllFolderChildren(tviRep as TviRepFolder));
+                        folders.AddRange(GetAllFolderChildren(tviRep as TviRepFolder));
                     }
                 }
             }
 
-            return list;
+            return folders;
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ namespace DalmeDex.IFC
 
         private string GetFolderText(TviRepFolder tviRepFolder)
         {
-            string text = string.Empty;
+            string folderText = string.Empty;
             if (tviRepFolder != null)
             {
                 if (tviRepFolder.Name != null)
@@ -380,11 +380,11 @@ namespace DalmeDex.IFC
                     string folderName = tviRepFolder.Name;
                     if (!string.IsNullOrEmpty(folderName))
                     {
-                        text += folderName;
+                        folderText += folderName;
                     }
                 }
             }
-            return text;
+            return folderText;
         }
 
         /// <summary>
@@ -395,15 +395,15 @@ namespace DalmeDex.IFC
         private string GetFolderFullPath(TviRepFolder tviRepFolder)
 
         {
-            string text = GetFolderText(tviRepFolder);
+            string fullPath = GetFolderText(tviRepFolder);
             TviRep parentTviRepFolder = tviRepFolder.Parent;
             while (parentTviRepFolder is TviRepFolder)
             {
-                text = string.Format(@"{0}\{1}", GetFolderText(parentTviRepFolder as TviRepFolder), text);
+                fullPath = string.Format(@"{0}\{1}", GetFolderText(parentTviRepFolder as TviRepFolder), fullPath);
 
                 parentTviRepFolder = (parentTviRepFolder as TviRepFolder).Parent;
             }
-            return text;
+            return fullPath;
         }
 
         public int GetTreeViewProgressReporterStepsCountByGroupingNodeReps(ICollection<IfcFileRep> ifcFileReps)

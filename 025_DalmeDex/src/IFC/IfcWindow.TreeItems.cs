@@ -209,10 +209,10 @@ namespace DalmeDex.IFC
             return new TviRepGroup(ActiveDocRep, propertyIndex, valueIndex);
         }
 
-        private TviRepFolder CreateFolderTreeItem(string text, int ifcFileRepIndex = -1)
+        private TviRepFolder CreateFolderTreeItem(string folderName, int ifcFileRepIndex = -1)
         {
             var treeViewItem = new TviRepFolder();
-            treeViewItem.Name = text;
+            treeViewItem.Name = folderName;
 
             // Any negative index means the folder holds no file. The default of -1 creates an
             // empty folder.
