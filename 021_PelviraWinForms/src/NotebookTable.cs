@@ -34,12 +34,12 @@ namespace Pelvira.WinForms
                 // handle null.
                 if (DataTable.Columns.Count > 0)
                 {
-                    List<int> list = new List<int>();
+                    List<int> widths = new List<int>();
                     for (int i = 0; i < DataTable.Columns.Count; i++)
                     {
-                        list.Add(DataTable.Columns[i].Width);
+                        widths.Add(DataTable.Columns[i].Width);
                     }
-                    return list;
+                    return widths;
                 }
                 else
                 {
@@ -69,12 +69,12 @@ namespace Pelvira.WinForms
             {
                 if (DataTable.Columns.Count > 0)
                 {
-                    List<string> list = new List<string>();
+                    List<string> headers = new List<string>();
                     for (int i = 0; i < DataTable.Columns.Count; i++)
                     {
-                        list.Add(DataTable.Columns[i].HeaderText);
+                        headers.Add(DataTable.Columns[i].HeaderText);
                     }
-                    return list;
+                    return headers;
                 }
                 else
                 {
@@ -362,12 +362,12 @@ namespace Pelvira.WinForms
 
         private void DataTable_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
-            var list = DataTable.SelectedCells;
+            var selectedCells = DataTable.SelectedCells;
         }
 
         private void DataTable_SelectionChanged(object sender, EventArgs e)
         {
-            var list = DataTable.SelectedCells;
+            var selectedCells = DataTable.SelectedCells;
         }
 
         private void DataTable_MouseDown(object sender, MouseEventArgs e)
@@ -395,7 +395,7 @@ namespace Pelvira.WinForms
         private object getCellContentElements(int rowIndex, int columnIndex)
         {
             // Проверка типа ячейки
-            List<Controls.RichEdit.Element> list = new List<Controls.RichEdit.Element>();
+            List<Controls.RichEdit.Element> printTexts = new List<Controls.RichEdit.Element>();
 
             // A cell that is not a rich-edit cell gives null, and GetSelectedCellsContent treats
             // null as a reason to abort.
@@ -411,9 +411,9 @@ namespace Pelvira.WinForms
             {
                 // Only PrintText elements are kept. A cell without an editor gives an empty list,
                 // not null.
-                list = tableRichEdit.Document.Elements.FindAll((Controls.RichEdit.Element el) => { return el is Controls.RichEdit.PrintText; });
+                printTexts = tableRichEdit.Document.Elements.FindAll((Controls.RichEdit.Element el) => { return el is Controls.RichEdit.PrintText; });
             }
-            return list;
+            return printTexts;
         }
         /// <summary>
         /// Получить содержимое выделенных ячеек

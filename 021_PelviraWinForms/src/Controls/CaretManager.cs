@@ -218,8 +218,8 @@ namespace Pelvira.WinForms.Controls
                         {
                             // The inserted element holds no characters, so Position values stay
                             // the same.
-                            RichEdit.PrintText text = PrintText.CreateEmptyPrintText(Parent.Document);
-                            elements.Insert(startElement, text);
+                            RichEdit.PrintText emptyPrintText = PrintText.CreateEmptyPrintText(Parent.Document);
+                            elements.Insert(startElement, emptyPrintText);
                         }
                     }
 
@@ -229,11 +229,11 @@ namespace Pelvira.WinForms.Controls
                     {
                         // This branch is exclusive with the one above (that one needs
                         // !isSuviveEffects), so at most one empty PrintText is inserted.
-                        RichEdit.PrintText text = PrintText.CreateEmptyPrintText(this.Parent.Document);
-                        text.TextProperties.FontEffects = afterEffects;
+                        RichEdit.PrintText emptyPrintText = PrintText.CreateEmptyPrintText(this.Parent.Document);
+                        emptyPrintText.TextProperties.FontEffects = afterEffects;
                         // Inserted at startElement, so the caret set below lands on it and new
                         // input takes over its effects.
-                        elements.Insert(startElement, text);
+                        elements.Insert(startElement, emptyPrintText);
                     }
                 }
 
