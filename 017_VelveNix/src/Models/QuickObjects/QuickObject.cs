@@ -19,14 +19,14 @@ namespace VelveNix.Models.QuickObjects
 
             // Properties from all sections grouped by name ignoring case; each group becomes one
             // checkbox entry.
-            var dictionary = sections
+            var propertiesByName = sections
                 .SelectMany(x => x.Properties)
                 .GroupBy(y => y.Name, StringComparer.OrdinalIgnoreCase)
                 .ToDictionary(g => g.Key, g => g.ToList(), StringComparer.OrdinalIgnoreCase);
 
             // Every property goes into one fixed "Properties" category.
             var category = new QuickObjectPropertyCategory {Name = "Properties"};
-            foreach (var keyValue in dictionary)
+            foreach (var keyValue in propertiesByName)
             {
                 var item = new QuickObjectProperty(keyValue.Value);
                 category.Properties.Add(item);

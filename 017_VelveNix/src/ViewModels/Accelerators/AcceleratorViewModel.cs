@@ -115,8 +115,8 @@ internal class AcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExtended
 
             // Only this item's key is swapped in the shared list, so sibling keys survive.
             // Example: "Ctrl+A,Ctrl+B" with _shortcut "Ctrl+B" set to "F5" becomes "Ctrl+A,F5".
-            var list = _accelerator.Shortcut.Split(new [] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-            if (list.Count == 0)
+            var shortcuts = _accelerator.Shortcut.Split(new [] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            if (shortcuts.Count == 0)
             {
                 _accelerator.Shortcut = value;
             }
@@ -125,9 +125,9 @@ internal class AcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExtended
                 // List.Remove takes only the first exact, case-sensitive match; if _shortcut
                 // differs in case from the stored entry, nothing is removed and the new key is
                 // just appended.
-                list.Remove(_shortcut);
-                list.Add(value);
-                _accelerator.Shortcut = string.Join(",", list);
+                shortcuts.Remove(_shortcut);
+                shortcuts.Add(value);
+                _accelerator.Shortcut = string.Join(",", shortcuts);
             }
 
             _shortcut = value;
@@ -213,13 +213,13 @@ internal class AcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExtended
         
         if (MessageBox.Show(string.Format(Properties.Resources.Message_ShortcutInUse, shortcut, useShortcut.Intername, Intername), Properties.Resources.MessageBox_Warning, MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
         {
-            var list = useShortcut.Shortcut.Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries).ToList();
+            var shortcuts = useShortcut.Shortcut.Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries).ToList();
             // When the holder has other keys, only this one is taken from it and its tree item is
             // removed; another holder with this key alone is deleted entirely.
-            if (list.Count > 1)
+            if (shortcuts.Count > 1)
             {
-                list.RemoveAll(x => string.Equals(x, shortcut, StringComparison.OrdinalIgnoreCase));
-                useShortcut.Shortcut = string.Join(",", list);
+                shortcuts.RemoveAll(x => string.Equals(x, shortcut, StringComparison.OrdinalIgnoreCase));
+                useShortcut.Shortcut = string.Join(",", shortcuts);
                 // The direct parent handles the removal when it is the collection view; otherwise
                 // the request goes out as a "RemoveShortcut" message.
                 if (Parent is AcceleratorCollectionViewModel acceleratorCollectionViewModel)

@@ -139,13 +139,13 @@ internal class CreateAcceleratorViewModel : TreeItemViewModel, IDataErrorInfoExt
             return;
         }
 
-        var list = useShortcut.Shortcut.Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries).ToList();
+        var shortcuts = useShortcut.Shortcut.Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries).ToList();
         // A holder with other keys keeps them and loses only this one; a holder with just this key
         // is deleted.
-        if (list.Count > 1)
+        if (shortcuts.Count > 1)
         {
-            list.RemoveAll(x => string.Equals(x, _accelerator.Shortcut, StringComparison.OrdinalIgnoreCase));
-            useShortcut.Shortcut = string.Join(",", list);
+            shortcuts.RemoveAll(x => string.Equals(x, _accelerator.Shortcut, StringComparison.OrdinalIgnoreCase));
+            useShortcut.Shortcut = string.Join(",", shortcuts);
             // The direct parent handles the item removal when it is the collection view; otherwise
             // a "RemoveShortcut" message is sent.
             if (Parent is AcceleratorCollectionViewModel acceleratorCollectionViewModel)

@@ -412,8 +412,8 @@ namespace VelveNix.ViewModels.Statusbar
                 if (dropInfo.TargetItem is StatusbarItemBaseViewModel)
                 {
                     var section = new CfgSection(UidGenerator.GenerateUid2<StatusbarItemBase>(_file.Statusbar.Items, "StatusbarItem_"));
-                    var list = new List<CfgSection> { section };
-                    var item = new StatusbarItem(list) { Intername = vm.Intername, DisplayName = vm.DisplayName };
+                    var sections = new List<CfgSection> { section };
+                    var item = new StatusbarItem(sections) { Intername = vm.Intername, DisplayName = vm.DisplayName };
 
                     // InsertIndex from the drag framework is used directly as the Items index,
                     // since the tree's rows match Items one to one.
@@ -428,9 +428,9 @@ namespace VelveNix.ViewModels.Statusbar
                 if (dropInfo.TargetItem is StatusbarItemBaseViewModel)
                 {
                     var section = new CfgSection(UidGenerator.GenerateUid2<StatusbarItemBase>(_file.Statusbar.Items, "StatusbarControl_"));
-                    var list = new List<CfgSection> { section };
+                    var sections = new List<CfgSection> { section };
                     // A control's display name is its Intername.
-                    var item = new StatusbarControl(list) { Intername = vm.Intername, DisplayName = vm.Intername, ClassName = vm.ClassName, WindowName = vm.WindowName };
+                    var item = new StatusbarControl(sections) { Intername = vm.Intername, DisplayName = vm.Intername, ClassName = vm.ClassName, WindowName = vm.WindowName };
 
                     int index = dropInfo.InsertIndex;
                     _file.Statusbar.Items.First().InsertIntoParent(index, section);

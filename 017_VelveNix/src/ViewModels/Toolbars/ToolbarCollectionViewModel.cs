@@ -321,27 +321,27 @@ namespace VelveNix.ViewModels.Toolbars
                         for (int i = flyoutVm.Start; i <= flyoutVm.End; i++)
                         {
                             var item = targetTb.Items[i];
-                            foreach (var item2 in item.Container.Sections)
+                            foreach (var section in item.Container.Sections)
                             {
-                                if (item2.Properties.ContainsKey("flyoutstart"))
+                                if (section.Properties.ContainsKey("flyoutstart"))
                                 {
-                                    item2.Properties.Remove("flyoutstart");
+                                    section.Properties.Remove("flyoutstart");
                                 }
                             }
 
                             // Needs to be set again, if the flyout start/end changes.
                             if (i == flyoutVm.Start)
                             {
-                                foreach (var item2 in item.Container.Sections)
+                                foreach (var section in item.Container.Sections)
                                 {
-                                    item2.Properties.Add("flyoutstart", "1", "f", item2);
+                                    section.Properties.Add("flyoutstart", "1", "f", section);
                                 }
                             }
                             else if (i == flyoutVm.End)
                             {
-                                foreach (var item2 in item.Container.Sections)
+                                foreach (var section in item.Container.Sections)
                                 {
-                                    item2.Properties.Add("flyoutstart", "0", "f", item2);
+                                    section.Properties.Add("flyoutstart", "0", "f", section);
                                 }
                             }
                         }
@@ -427,15 +427,15 @@ namespace VelveNix.ViewModels.Toolbars
                         Toolbar targetTb = targetVm.GetModel();
                         int dataVmIndex = targetVm.Children.IndexOf(dataItem);
                         int targetVmIndex = targetVm.Children.IndexOf(targetItem);
-                        var item1 = dataItem.GetModel();
-                        var item2 = targetItem.GetModel();
-                        int dataVmIndex2 = targetTb.Items.IndexOf(item1);
-                        int targetVmIndex2 = targetTb.Items.IndexOf(item2);
+                        var dataModel = dataItem.GetModel();
+                        var targetModel = targetItem.GetModel();
+                        int dataVmIndex2 = targetTb.Items.IndexOf(dataModel);
+                        int targetVmIndex2 = targetTb.Items.IndexOf(targetModel);
 
                         targetTb.Items.Move(dataVmIndex2, targetVmIndex2);
                         // The section order is moved together with Items, so the file order
                         // matches the list order.
-                        DragDropHelper.Move(item1, item2);
+                        DragDropHelper.Move(dataModel, targetModel);
 
                         targetVm.Children.Move(dataVmIndex, targetVmIndex);
 
@@ -444,20 +444,20 @@ namespace VelveNix.ViewModels.Toolbars
                         for (int i = targetVm.Start; i <= targetVm.End; i++)
                         {
                             var item = targetTb.Items[i];
-                            foreach (var item2a in item.Container.Sections)
+                            foreach (var section in item.Container.Sections)
                             {
-                                if (item2a.Properties.ContainsKey("flyoutstart"))
+                                if (section.Properties.ContainsKey("flyoutstart"))
                                 {
-                                    item2a.Properties.Remove("flyoutstart");
+                                    section.Properties.Remove("flyoutstart");
                                 }
                             }
 
                             // Needs to be set again, if the flyout start/end changes.
                             if (i == targetVm.Start)
                             {
-                                foreach (var item2a in item.Container.Sections)
+                                foreach (var section in item.Container.Sections)
                                 {
-                                    item2a.Properties.Add("flyoutstart", "1", "f", item2a);
+                                    section.Properties.Add("flyoutstart", "1", "f", section);
                                 }
                             }
                             else if (i == targetVm.End)
@@ -479,8 +479,8 @@ namespace VelveNix.ViewModels.Toolbars
                         int targetVmIndex = targetParentVm.Children.IndexOf(targetItem);
                         int dataVmInsertIndex = targetParentVm.InsertIndex(dataVmIndex);
                         int targetVmInsertIndex = targetParentVm.InsertIndex(targetVmIndex);
-                        var item1 = parent.Items[dataVmInsertIndex];
-                        var item2 = parent.Items[targetVmInsertIndex];
+                        var dataModel = parent.Items[dataVmInsertIndex];
+                        var targetModel = parent.Items[targetVmInsertIndex];
 
                         // A flyout is several consecutive model items. Each one is moved after the
                         // other: moving back, the counter keeps them in order at the target; moving
@@ -502,7 +502,7 @@ namespace VelveNix.ViewModels.Toolbars
                         }
                         else
                         {
-                            DragDropHelper.Move(item1, item2);
+                            DragDropHelper.Move(dataModel, targetModel);
                             parent.Items.Move(dataVmInsertIndex, targetVmInsertIndex);
                             targetParentVm.Children.Move(dataVmIndex, targetVmIndex);
                         }
