@@ -48,23 +48,23 @@ namespace Pelvira.WinForms
         /// Matches a delimiter followed by one text element such as "3." and then a space or tab,
         /// i.e. hand-typed numbering in a single run.
         /// </summary>
-        private bool ElementIsParagraphDelimiter(List<Element> list, int index)
+        private bool ElementIsParagraphDelimiter(List<Element> elements, int index)
         {
-            if (index >= list.Count) { return false; }
-            if (list[index] is ParagraphDelimiter)
+            if (index >= elements.Count) { return false; }
+            if (elements[index] is ParagraphDelimiter)
             {
                 index++;
-                if (index < list.Count && list[index] is PrintText)
+                if (index < elements.Count && elements[index] is PrintText)
                 {
                     int n;
-                    PrintText pt = list[index] as PrintText;
+                    PrintText pt = elements[index] as PrintText;
                     if (pt.Text.Length > 0
                         && pt.Text[pt.Text.Length - 1] == '.'
                         && int.TryParse(pt.Text.Substring(0, pt.Text.Length - 1), out n)
-                        && index + 1 < list.Count)
+                        && index + 1 < elements.Count)
                     {
-                        bool spaceEl = list[index + 1] is PrintText && (list[index + 1] as PrintText).Text.IsNullOrWhiteSpace();
-                        bool tabEl = list[index + 1] is TabElement;
+                        bool spaceEl = elements[index + 1] is PrintText && (elements[index + 1] as PrintText).Text.IsNullOrWhiteSpace();
+                        bool tabEl = elements[index + 1] is TabElement;
                         if (spaceEl || tabEl) { return true; }
                     }
                 }
@@ -75,23 +75,23 @@ namespace Pelvira.WinForms
         /// Matches the split form: delimiter, a number run, a separate "." run, then a space or
         /// tab. Needs at least five elements from index onward.
         /// </summary>
-        private bool ElementsAreParagraphDelimiter(List<Element> list, int index)
+        private bool ElementsAreParagraphDelimiter(List<Element> elements, int index)
         {
-            if (index >= list.Count - 4) { return false; }
-            if (list[index] is ParagraphDelimiter)
+            if (index >= elements.Count - 4) { return false; }
+            if (elements[index] is ParagraphDelimiter)
             {
                 index++;
                 int n;
-                if (list[index] is PrintText && int.TryParse((list[index] as PrintText).Text, out n))
+                if (elements[index] is PrintText && int.TryParse((elements[index] as PrintText).Text, out n))
                 {
                     index++;
-                    if (list[index] is PrintText && (list[index] as PrintText).Text == ".")
+                    if (elements[index] is PrintText && (elements[index] as PrintText).Text == ".")
                     {
                         index++;
-                        if (index < list.Count)
+                        if (index < elements.Count)
                         {
-                            bool spaceEl = list[index] is PrintText && (list[index] as PrintText).Text.IsNullOrWhiteSpace();
-                            bool tabEl = list[index] is TabElement;
+                            bool spaceEl = elements[index] is PrintText && (elements[index] as PrintText).Text.IsNullOrWhiteSpace();
+                            bool tabEl = elements[index] is TabElement;
                             if (spaceEl || tabEl) { return true; }
                         }
                     }
@@ -551,12 +551,12 @@ namespace Pelvira.WinForms
             {
                 if (el is PrintText)
                 {
-                    PrintText text = el as PrintText;
-                    if ((text.TextProperties.FontEffects & Effects.Superscript) != 0)
+                    PrintText printText = el as PrintText;
+                    if ((printText.TextProperties.FontEffects & Effects.Superscript) != 0)
                     {
                         bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Superscript;
                     }
-                    else if ((text.TextProperties.FontEffects & Effects.Subscript) != 0)
+                    else if ((printText.TextProperties.FontEffects & Effects.Subscript) != 0)
                     {
                         bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Subscript;
                     }
@@ -564,7 +564,7 @@ namespace Pelvira.WinForms
                     {
                         bufWriter.State.TextFormat.BaselineAlignment = RtfBaselineAlignment.Baseline;
                     }
-                    bufWriter.Write(text.Text);
+                    bufWriter.Write(printText.Text);
                 }
                 else if (el is ParagraphDelimiter)
                 {

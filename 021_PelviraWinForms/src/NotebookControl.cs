@@ -1513,10 +1513,10 @@ namespace Pelvira.WinForms
 
               // Every match adds one page id, in the same order as the pasted paragraphs. Result
               // paragraph N therefore comes from _pageIDSearchlist[N - 1].
-              foreach (string str in found)
+              foreach (string foundRtf in found)
               {
                 _pageIDSearchlist.Add(Pages[i].pageID);
-                richEditArea.PasteNoteAsRtfString(str, false);
+                richEditArea.PasteNoteAsRtfString(foundRtf, false);
                 richEditArea.Refresh();
               }
 

@@ -287,9 +287,9 @@ namespace Pelvira.WinForms.Controls
 
 							// The last element always qualifies, so moving down from the final row
 							// stops at the document end instead of failing.
-							bool b3 = iCurrentElemInd + 1 == Document.Elements.Count;
+							bool bConditionLastElement = iCurrentElemInd + 1 == Document.Elements.Count;
 
-							if (bConditionBelowMouse || bConditionOnBorder || bConditionBelowBelow || b3)
+							if (bConditionBelowMouse || bConditionOnBorder || bConditionBelowBelow || bConditionLastElement)
 							{
 								if (peCurrentPrintElem is ParagraphDelimiter && iCurrentElemInd + 1 < Document.Elements.Count)
 								{

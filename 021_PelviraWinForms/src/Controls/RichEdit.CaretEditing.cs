@@ -348,11 +348,11 @@ namespace Pelvira.WinForms.Controls
                         // Re-resolves the current element when the caret is not on text.
                         AcceptPosition(m_position);
                     }
-                    PrintText text = Parent.Document.Elements[CurrentElementIndex] as PrintText;
+                    PrintText currentText = Parent.Document.Elements[CurrentElementIndex] as PrintText;
                     // No text element is available, so a new one is created with the font of
                     // element 0. If the caret is on a non-breaking space, that element's
                     // properties are used.
-                    if (text == null || Parent.Document.Elements.Count <= CurrentElementIndex)
+                    if (currentText == null || Parent.Document.Elements.Count <= CurrentElementIndex)
                     {
                         var pt = new PrintText(Parent.Document)
                         {
@@ -384,22 +384,22 @@ namespace Pelvira.WinForms.Controls
                     else
                     {
                         // Gotcha 18.07.2012 - checking if text objects are different types from symbol
-                        var index = char.IsWhiteSpace(sStrToInsert[0]) ^ (text.Text.Length > 0 && char.IsWhiteSpace(text.Text[0]));
-                        if (index)
+                        var whitespaceDiffers = char.IsWhiteSpace(sStrToInsert[0]) ^ (currentText.Text.Length > 0 && char.IsWhiteSpace(currentText.Text[0]));
+                        if (whitespaceDiffers)
                         {
                             // Typing a space after a word character, or a word character after a
                             // space, splits the element there, so the new character starts its own.
-                            if (m_posInElement > 0 && char.IsWhiteSpace(sStrToInsert[0]) != char.IsWhiteSpace(text.Text[m_posInElement - 1]))
+                            if (m_posInElement > 0 && char.IsWhiteSpace(sStrToInsert[0]) != char.IsWhiteSpace(currentText.Text[m_posInElement - 1]))
                             {
                                 Split();
                             }
 
                             var pt = new PrintText(Parent.Document) { Text = sStrToInsert };
 
-                            var ppp = text.Location;
-                            pt.Location = new PointF(ppp.X + text.Size.Width, ppp.Y);
+                            var currentLocation = currentText.Location;
+                            pt.Location = new PointF(currentLocation.X + currentText.Size.Width, currentLocation.Y);
                             var tmp = pt;
-                            tmp.TextProperties.CopyFrom(text.TextProperties);
+                            tmp.TextProperties.CopyFrom(currentText.TextProperties);
 
                             // At offset 0 the new element goes before the current one; otherwise
                             // it goes after it.
@@ -413,7 +413,7 @@ namespace Pelvira.WinForms.Controls
                             }
                         }
                         else
-                            text.Text = text.Text.Substring(0, m_posInElement) + sStrToInsert + text.Text.Substring(m_posInElement);
+                            currentText.Text = currentText.Text.Substring(0, m_posInElement) + sStrToInsert + currentText.Text.Substring(m_posInElement);
                     }
                 }
                 // The caret always advances by one position, whatever the length of the inserted

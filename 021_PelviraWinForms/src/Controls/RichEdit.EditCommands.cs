@@ -452,7 +452,7 @@ namespace Pelvira.WinForms.Controls
             if (System.Windows.Forms.Clipboard.ContainsData(@"RichEditFormat"))
             {
                 var data = System.Windows.Forms.Clipboard.GetData(@"RichEditFormat") as RichEditTextFormat;
-                var str = data.Content;
+                var content = data.Content;
             }
 
             History.ExecuteAndStore(() => {

@@ -519,10 +519,10 @@ namespace Pelvira.WinForms.Controls {
                 }
 
                 if (i >= 1) {
-                    var str = i.ToString();
-                    SizeF sz = graphics.MeasureString(str, font);
+                    var tickLabel = i.ToString();
+                    SizeF sz = graphics.MeasureString(tickLabel, font);
                     p = new PointF(rect.X + i * PixelsInCent - sz.Width / 2 + offset, rect.Y);
-                    graphics.DrawString(str, font, fillBrush, p);
+                    graphics.DrawString(tickLabel, font, fillBrush, p);
                 }
 
                 // Each centimetre gets a bar at the half and dots at the quarter and three-quarter
@@ -538,12 +538,12 @@ namespace Pelvira.WinForms.Controls {
             }
 
             // The loop stops before the last whole mark, so its number is drawn here.
-            var str2 = tickCount.ToString();
-            SizeF sz2 = graphics.MeasureString(str2, font);
+            var lastTickLabel = tickCount.ToString();
+            SizeF sz2 = graphics.MeasureString(lastTickLabel, font);
 
             var fCurrWidth = tickCount * PixelsInCent;
             p = new PointF(rect.X + fCurrWidth - sz2.Width / 2 + offset, rect.Y);
-            graphics.DrawString(str2, font, fillBrush, p);
+            graphics.DrawString(lastTickLabel, font, fillBrush, p);
 
             // Marks for the final partial centimetre are drawn only where they fit inside the
             // remainder. Each larger fraction implies the smaller one fits, hence the nesting.
