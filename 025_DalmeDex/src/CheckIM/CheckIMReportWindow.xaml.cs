@@ -1298,11 +1298,11 @@ namespace DalmeDex.CheckIM
 						var transformedLocationLoopsToRemove = locationLoopToRemove.TransformBy(mtrx3dPlaneToWorld);
 						// Each merged area is drawn as a solid hatch at 0.3 transparency in the
 						// highlight color.
-						var result2 = new EntityGeometry(new McHatch(new List<Polyline3d>() { transformedLocationLoopsToRemove.External }, "SOLID", 0, 0));
-						result2.Transparency = 0.3;
-						var result3 = result2;
-						result3.Color = GetPlatformHighlightColor();
-						m_transientGraphics.Show(result3);
+						var hatchGeometry = new EntityGeometry(new McHatch(new List<Polyline3d>() { transformedLocationLoopsToRemove.External }, "SOLID", 0, 0));
+						hatchGeometry.Transparency = 0.3;
+						var highlightedHatchGeometry = hatchGeometry;
+						highlightedHatchGeometry.Color = GetPlatformHighlightColor();
+						m_transientGraphics.Show(highlightedHatchGeometry);
 					}
 				}
 			}

@@ -311,8 +311,8 @@ namespace DalmeDex.CheckIM
                         {
                             string strNameButtonSelectFromModel = "buttonSelectFromModel";
                             string strNameComplete = strNameButtonSelectFromModel + strLeftRight;
-                            object obj = parentGrid.FindName(strNameComplete);
-                            if (obj is Button buttonSelectFromModel && buttonSelectFromModel.DataContext is RuleClasses.JsRuleQuery)
+                            object namedElement = parentGrid.FindName(strNameComplete);
+                            if (namedElement is Button buttonSelectFromModel && buttonSelectFromModel.DataContext is RuleClasses.JsRuleQuery)
                             {
                                 RuleClasses.JsRuleQuery jsRQ = (RuleClasses.JsRuleQuery)buttonSelectFromModel.DataContext;
                                 ClearSelectFromModel(jsRQ, isLeft);
@@ -324,8 +324,8 @@ namespace DalmeDex.CheckIM
                         {
                             string strNameStackPanelCheck = "stackPanelCheck";
                             string strNameComplete = strNameStackPanelCheck + strLeftRight;
-                            object obj = parentGrid.FindName(strNameComplete);
-                            if (obj is StackPanel stackPanelCheck && stackPanelCheck.DataContext is RuleClasses.JsRuleQuery)
+                            object namedElement = parentGrid.FindName(strNameComplete);
+                            if (namedElement is StackPanel stackPanelCheck && stackPanelCheck.DataContext is RuleClasses.JsRuleQuery)
                             {
                                 RuleClasses.JsRuleQuery jsRQ = (RuleClasses.JsRuleQuery)stackPanelCheck.DataContext;
                                 if (isLeft)
@@ -435,10 +435,10 @@ namespace DalmeDex.CheckIM
             jsRQ.Parameters.Clear();
             foreach (RuleClasses.JsRuleQueryParameter jsParameter in jsRQT.Parameters)
             {
-                var obj = Utils.CreateObjectCopy(jsParameter);
-                if (obj is RuleClasses.JsRuleQueryParameter)
+                var parameterCopy = Utils.CreateObjectCopy(jsParameter);
+                if (parameterCopy is RuleClasses.JsRuleQueryParameter)
                 {
-                    jsRQ.Parameters.Add((RuleClasses.JsRuleQueryParameter)obj);
+                    jsRQ.Parameters.Add((RuleClasses.JsRuleQueryParameter)parameterCopy);
                 }
             }
         }
@@ -861,8 +861,8 @@ namespace DalmeDex.CheckIM
                 var curve3d = entityGeometry.AsCurve();
                 if (curve3d != null)
                 {
-                    object obj = curve3d.Clone();
-                    if (obj is Curve3d curve3DTemp)
+                    object curveClone = curve3d.Clone();
+                    if (curveClone is Curve3d curve3DTemp)
                     {
                         if (isECSExist)
                         {

@@ -107,9 +107,9 @@ namespace DalmeDex.CheckIM
                 if (curve3D == null)
                     return;
                 curves3D.Add(curve3D);
-                string text = new Polyline3d(entityGeometry.AsCurve()).SerializeToString();
-                if (!string.IsNullOrWhiteSpace(text))
-                    strings.Add(text);
+                string polyline3dString = new Polyline3d(entityGeometry.AsCurve()).SerializeToString();
+                if (!string.IsNullOrWhiteSpace(polyline3dString))
+                    strings.Add(polyline3dString);
             }
 
             if (curves3D.Any())

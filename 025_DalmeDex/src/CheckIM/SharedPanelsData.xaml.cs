@@ -366,12 +366,12 @@ namespace DalmeDex.CheckIM
                         int selStart = textBox.SelectionStart;
                         int selLength = textBox.SelectionLength;
 
-                        string text = string.Empty;
-                        text += textBox.Text.Substring(0, selStart);
-                        text += stuffedText;
-                        text += textBox.Text.Substring(selStart + selLength);
+                        string newText = string.Empty;
+                        newText += textBox.Text.Substring(0, selStart);
+                        newText += stuffedText;
+                        newText += textBox.Text.Substring(selStart + selLength);
 
-                        textBox.Text = text;
+                        textBox.Text = newText;
                         textBox.CaretIndex = selStart + 1;
                     }
 
@@ -407,7 +407,7 @@ namespace DalmeDex.CheckIM
             if (dlg.ShowDialog() == false)
                 return;
 
-            string text = string.Empty;
+            string reportsJson = string.Empty;
             // The flag is set around serialization only. It is cleared before the file is written,
             // whether or not serialization threw.
             Initializer.IsRulesOrReportsExportInProgress = true;
@@ -416,7 +416,7 @@ namespace DalmeDex.CheckIM
                 // When there are no reports the text stays empty and an empty file is written to
                 // the chosen path. When serialization fails nothing is written.
                 if (!(ActiveDocRep.CheckIMReportsDict is null))
-                    text = JsonConvert.SerializeObject(ActiveDocRep.CheckIMReportsDict.Values, Newtonsoft.Json.Formatting.Indented);
+                    reportsJson = JsonConvert.SerializeObject(ActiveDocRep.CheckIMReportsDict.Values, Newtonsoft.Json.Formatting.Indented);
             }
             catch (System.Exception ex)
             {
@@ -429,7 +429,7 @@ namespace DalmeDex.CheckIM
             try
             {
                 // Write errors go to debug output and are shown to the user.
-                File.WriteAllText(dlg.FileName, text);
+                File.WriteAllText(dlg.FileName, reportsJson);
             }
             catch (System.Exception ex)
             {
@@ -439,17 +439,17 @@ namespace DalmeDex.CheckIM
         }
         private bool LcvFilterReportCheckEntryByIsOutputPositive(object obj)
         {
-            bool flag = false;
+            bool isShown = false;
             if (ActiveDocRep != null && obj is JsReportCheckEntry)
             {
                 JsReportCheckEntry entry = (JsReportCheckEntry)obj;
                 // An entry with a null outcome is always shown, whatever the RepShowTrue and
                 // RepShowFalse settings are. Without an active DocRep every entry is hidden.
-                flag = entry.IsOutputPositive == true && ActiveDocRep.RepShowTrue ||
+                isShown = entry.IsOutputPositive == true && ActiveDocRep.RepShowTrue ||
                     entry.IsOutputPositive == false && ActiveDocRep.RepShowFalse ||
                     entry.IsOutputPositive == null;
             }
-            return flag;
+            return isShown;
         }
         public void RehighlightRuleByReport(string reportGuid)
         {
