@@ -104,13 +104,13 @@ namespace DalmeDex.IFC
       {
         return sRes;
       }
-      var obj = docReps[doc.ID];
-      if (obj == null || obj.VirtualCatalogPathsGet() == null)
+      var docRep = docReps[doc.ID];
+      if (docRep == null || docRep.VirtualCatalogPathsGet() == null)
         return sRes;
       try
       {
         // сериализуем объект
-        sRes = $"{m_folderStructureTag}\n{JsonConvert.SerializeObject(obj.VirtualCatalogPathsGet(), Formatting.Indented)}";
+        sRes = $"{m_folderStructureTag}\n{JsonConvert.SerializeObject(docRep.VirtualCatalogPathsGet(), Formatting.Indented)}";
         sRes = Utils.ConvertString(sRes, Encoding.UTF8) ?? string.Empty;
       }
       catch (Exception exc)

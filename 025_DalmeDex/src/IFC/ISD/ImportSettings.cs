@@ -26,12 +26,12 @@ namespace DalmeDex.IFC.ISD
 			// Each channel allows 0 to 3 digits, so "RGB(,,)" and "RGB(300,0,0)" still match.
 			// ParseColor catches the parse failure that follows.
 			ImportSettings.ColorRegularExpression = new Regex("RGB\\s*\\(\\s*([0-9]{0,3})\\s*,\\s*([0-9]{0,3})\\s*,\\s*([0-9]{0,3})\\s*\\)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-			string str = McContext.GetDataPath(McContext.DataPathType.IfcImportSettings);
+			string settingsFilePath = McContext.GetDataPath(McContext.DataPathType.IfcImportSettings);
 			// A missing default file only logs a warning. Lookups then rely on the user file, and
 			// after that on the built-in defaults.
-			if (!File.Exists(str))
+			if (!File.Exists(settingsFilePath))
 			{
-				McContext.DebugOutputMessage(string.Concat("File \"", str, "\" not found!"), McContext.DebugMessageTypeEnum.Warning);
+				McContext.DebugOutputMessage(string.Concat("File \"", settingsFilePath, "\" not found!"), McContext.DebugMessageTypeEnum.Warning);
 			}
 		}
 

@@ -59,9 +59,9 @@ namespace DalmeDex.IFC.ISD
             
             if (comboBox != null)
             {
-                string text = comboBox.Text;
+                string layerName = comboBox.Text;
                 ImportSettingsViewModel vm = (ImportSettingsViewModel)DataContext;
-                vm.AddLayerName(text);
+                vm.AddLayerName(layerName);
             }
         }
 
