@@ -1639,17 +1639,17 @@ namespace LorraLix.BcfWpf
         // General methods:
         private TreeViewItem GetDependencyObjectTviParent(DependencyObject depObj)
         {
-            DependencyObject obj = VisualTreeHelper.GetParent(depObj);
-            while (obj is not TreeViewItem)
+            DependencyObject parent = VisualTreeHelper.GetParent(depObj);
+            while (parent is not TreeViewItem)
             {
-                if (obj == null)
+                if (parent == null)
                 {
                     return null;
                 }
 
-                obj = VisualTreeHelper.GetParent(obj);
+                parent = VisualTreeHelper.GetParent(parent);
             }
-            return (TreeViewItem)obj;
+            return (TreeViewItem)parent;
         }
 
         private BcfElementClasses.CustomBcf GetBcfParent(BcfElementClasses.TreeElement te)
