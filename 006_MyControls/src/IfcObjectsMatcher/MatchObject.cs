@@ -29,10 +29,10 @@ namespace IfcObjectsMatcher
 			get { return new List<MatchObject<T>>(matchedObjects).AsReadOnly(); }
 		}
 
-		internal void AddMatchedObject(MatchObject<T> obj)
+		internal void AddMatchedObject(MatchObject<T> matchedObject)
 		{
-			if (matchedObjects.Contains(obj)) return;
-			matchedObjects.Add(obj);
+			if (matchedObjects.Contains(matchedObject)) return;
+			matchedObjects.Add(matchedObject);
 			MatchAdded?.Invoke(this, EventArgs.Empty);
 		}
 

@@ -6,24 +6,24 @@ namespace IfcObjectsMatcher
 	public partial class UnitAssignmentForm : Form
 	{
 		UnitsMatchAdapter<object> matchSyncNode;
-		internal UnitAssignmentForm(MatchObject<UnitsMatchAdapter<object>> obj)
+		internal UnitAssignmentForm(MatchObject<UnitsMatchAdapter<object>> matchObject)
 		{
 			InitializeComponent();
 			// Starts on the first listed unit so that OK has a selection without any user input.
 			comboBox1.SelectedIndex = 0;
-			matchSyncNode = obj.AssociatedObject;
+			matchSyncNode = matchObject.AssociatedObject;
 			// The prompt wording depends first on whether an override exists, then on whether a
 			// unit was detected.
 			if (matchSyncNode.UnitOverwrite != null)
 				label1.Text = String.Format("Вы уверены, что хотите заменить единицу измерения {0} свойства {1} объекта {2} на",
-					matchSyncNode.UnitOverwrite, obj.Name, matchSyncNode.AssociatedObject.GetType().Name);
+					matchSyncNode.UnitOverwrite, matchObject.Name, matchSyncNode.AssociatedObject.GetType().Name);
 			else {
 				if (!string.IsNullOrEmpty(matchSyncNode.Unit))
 				label1.Text = String.Format("Вы уверены, что хотите заменить автоматически определенную единицу измерения {0} свойства {1} объекта {2} на",
-					matchSyncNode.Unit, obj.Name, matchSyncNode.AssociatedObject.GetType().Name);
+					matchSyncNode.Unit, matchObject.Name, matchSyncNode.AssociatedObject.GetType().Name);
 				else
 					label1.Text = String.Format("Вы уверены, что хотите задать свойству {0} объекта {1} единицу измерения",
-					 obj.Name, matchSyncNode.AssociatedObject.GetType().Name);
+					 matchObject.Name, matchSyncNode.AssociatedObject.GetType().Name);
 			}
 		}
 
