@@ -146,10 +146,10 @@ namespace VelveNix.ViewModels.Toolbars
                 _toolbar.Items.Insert(index, button);
 
                 ToolbarViewModel toolbarVm = (ToolbarViewModel)Parent;
-                int ind1 = toolbarVm.Children.IndexOf(this);
+                int flyoutIndex = toolbarVm.Children.IndexOf(this);
                 // Items after this flyout have shifted by one, so the positions of the following
                 // flyouts in the parent toolbar are moved by +1.
-                toolbarVm.MoveFlyouts(ind1, 1);
+                toolbarVm.MoveFlyouts(flyoutIndex, 1);
 
                 Children.Add(new ToolbarButtonViewModel(button, _tools, this));
             }
@@ -191,8 +191,8 @@ namespace VelveNix.ViewModels.Toolbars
             _toolbar.Items.Insert(index, sep);
 
             ToolbarViewModel toolbarVm = (ToolbarViewModel)Parent;
-            int ind1 = toolbarVm.Children.IndexOf(this);
-            toolbarVm.MoveFlyouts(ind1, 1);
+            int flyoutIndex = toolbarVm.Children.IndexOf(this);
+            toolbarVm.MoveFlyouts(flyoutIndex, 1);
 
             Children.Add(new ToolbarSeparatorViewModel(sep, this));
         }
@@ -238,8 +238,8 @@ namespace VelveNix.ViewModels.Toolbars
                 End++;
 
                 ToolbarViewModel toolbarVm = (ToolbarViewModel)Parent;
-                int ind1 = toolbarVm.Children.IndexOf(this);
-                toolbarVm.MoveFlyouts(ind1, 1);
+                int flyoutIndex = toolbarVm.Children.IndexOf(this);
+                toolbarVm.MoveFlyouts(flyoutIndex, 1);
 
                 // The child is inserted at the same relative position as in Items, so Children
                 // stays parallel to the Start..End range.
@@ -279,8 +279,8 @@ namespace VelveNix.ViewModels.Toolbars
             End++;
 
             ToolbarViewModel toolbarVm = (ToolbarViewModel)Parent;
-            int ind1 = toolbarVm.Children.IndexOf(this);
-            toolbarVm.MoveFlyouts(ind1, 1);
+            int flyoutIndex = toolbarVm.Children.IndexOf(this);
+            toolbarVm.MoveFlyouts(flyoutIndex, 1);
 
             Children.Insert(SelectedChildIndex, new ToolbarSeparatorViewModel(separator, this));
         }
@@ -332,9 +332,9 @@ namespace VelveNix.ViewModels.Toolbars
             End--;
 
             ToolbarViewModel toolbarVm = (ToolbarViewModel)Parent;
-            int ind1 = toolbarVm.Children.IndexOf(this);
+            int flyoutIndex = toolbarVm.Children.IndexOf(this);
             // The following flyouts shift back by one, mirroring the +1 after insertions.
-            toolbarVm.MoveFlyouts(ind1, -1);
+            toolbarVm.MoveFlyouts(flyoutIndex, -1);
 
             RaisePropertyChanged(nameof(ItemName));
         }

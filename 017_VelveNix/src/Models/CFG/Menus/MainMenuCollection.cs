@@ -126,13 +126,13 @@ internal class MainMenuCollection
                     firstFile.Root.Children.Add(menuSection);
                 }
 
-                var section1 = new CfgSection(menu.Uid) { Parent = menuSection };
-                section1.Properties.Add("Name", menu.DisplayName, "s", section1);
+                var nameSection = new CfgSection(menu.Uid) { Parent = menuSection };
+                nameSection.Properties.Add("Name", menu.DisplayName, "s", nameSection);
 
-                menuSection.Children.Add(section1);
+                menuSection.Children.Add(nameSection);
 
                 // The name entry goes first in the menu's sections, ahead of the content section.
-                menu.Container.Sections.Insert(0, section1);
+                menu.Container.Sections.Insert(0, nameSection);
             }
 
             Menus.Add(menu);
@@ -196,13 +196,13 @@ internal class MainMenuCollection
                 firstFile.Root.Children.Add(menuSection);
             }
 
-            var section1 = new CfgSection(menu.Uid) { Parent = menuSection };
+            var nameSection = new CfgSection(menu.Uid) { Parent = menuSection };
 
             // The index is applied both to the first file's Menu children and to Menus, so the two
             // lists must be in the same order.
-            menuSection.Children.Insert(index, section1);
+            menuSection.Children.Insert(index, nameSection);
 
-            menu.Container.Sections.Insert(0, section1);
+            menu.Container.Sections.Insert(0, nameSection);
 
             // The content section is placed right before the target menu's section in the first
             // other file that lists the target; if no such file exists it is not attached to any

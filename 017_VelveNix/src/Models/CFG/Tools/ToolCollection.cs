@@ -63,24 +63,24 @@ namespace VelveNix.Models.CFG.Tools
         public void AddCommand(Command command,CfgSection section,int fileIndex)
         {
             var file = _files[fileIndex];
-            var section1 = file.Root.Children.FirstOrDefault(x => string.Equals(x.Name, ConfigManKey, StringComparison.OrdinalIgnoreCase));
-            if (section1 == null)
+            var configManSection = file.Root.Children.FirstOrDefault(x => string.Equals(x.Name, ConfigManKey, StringComparison.OrdinalIgnoreCase));
+            if (configManSection == null)
             {
-                section1 = new CfgSection(ConfigManKey) { Parent = file.Root };
-                file.Root.Children.Add(section1);
+                configManSection = new CfgSection(ConfigManKey) { Parent = file.Root };
+                file.Root.Children.Add(configManSection);
             }
 
-            var section2 = section1.Children.FirstOrDefault(x => string.Equals(x.Name, CommandsKey, StringComparison.OrdinalIgnoreCase));
-            if (section2 == null)
+            var commandsSection = configManSection.Children.FirstOrDefault(x => string.Equals(x.Name, CommandsKey, StringComparison.OrdinalIgnoreCase));
+            if (commandsSection == null)
             {
-                section2 = new CfgSection(CommandsKey) { Parent = section1 };
-                section1.Children.Add(section2);
+                commandsSection = new CfgSection(CommandsKey) { Parent = configManSection };
+                configManSection.Children.Add(commandsSection);
             }
 
-            section2.Children.Add(section);
+            commandsSection.Children.Add(section);
             // The child list and the Parent link are both set so that later removal through the
             // parents finds this section.
-            section.Parent = section2;
+            section.Parent = commandsSection;
             _tools.Add(command);
             // Only commands added through this method are flagged; commands read in Refresh keep
             // their default flag.
@@ -90,22 +90,22 @@ namespace VelveNix.Models.CFG.Tools
         public void AddControl(VelveNix.Models.Tools.Control control, CfgSection section,int fileIndex)
         {
             var file = _files[fileIndex];
-            var section1 = file.Root.Children.FirstOrDefault(x => string.Equals(x.Name, ConfigManKey, StringComparison.OrdinalIgnoreCase));
-            if (section1 == null)
+            var configManSection = file.Root.Children.FirstOrDefault(x => string.Equals(x.Name, ConfigManKey, StringComparison.OrdinalIgnoreCase));
+            if (configManSection == null)
             {
-                section1 = new CfgSection(ConfigManKey) { Parent = file.Root };
-                file.Root.Children.Add(section1);
+                configManSection = new CfgSection(ConfigManKey) { Parent = file.Root };
+                file.Root.Children.Add(configManSection);
             }
 
-            var section2 = section1.Children.FirstOrDefault(x => string.Equals(x.Name, ControlsKey, StringComparison.OrdinalIgnoreCase));
-            if (section2 == null)
+            var controlsSection = configManSection.Children.FirstOrDefault(x => string.Equals(x.Name, ControlsKey, StringComparison.OrdinalIgnoreCase));
+            if (controlsSection == null)
             {
-                section2 = new CfgSection(ControlsKey) { Parent = section1 };
-                section1.Children.Add(section2);
+                controlsSection = new CfgSection(ControlsKey) { Parent = configManSection };
+                configManSection.Children.Add(controlsSection);
             }
 
-            section2.Children.Add(section);
-            section.Parent = section2;
+            controlsSection.Children.Add(section);
+            section.Parent = controlsSection;
             _tools.Add(control);
         }
 
