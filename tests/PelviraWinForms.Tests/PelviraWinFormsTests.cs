@@ -163,8 +163,8 @@ namespace PelviraWinForms.Tests
             return ctl;
         }
 
-        static string[] Names(Control ctl, string list) =>
-            ((ListView)ctl.Controls.Find(list, true)[0]).Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(t => t).ToArray();
+        static string[] Names(Control ctl, string listViewName) =>
+            ((ListView)ctl.Controls.Find(listViewName, true)[0]).Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(t => t).ToArray();
 
         [Fact]
         public void DbFilterListsCheckedElementsAndFiltersByValue()
