@@ -1232,11 +1232,11 @@ namespace Pelvira.WinForms
 
                 // After the per-paragraph changes, every paragraph is refreshed so the numbers are
                 // recomputed across the document.
-                Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd1 = Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
-                while (pd1 != null)
+                Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter paragraph = Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
+                while (paragraph != null)
                 {
-                    pd1.Update();
-                    pd1 = pd1.NextParagraph;
+                    paragraph.Update();
+                    paragraph = paragraph.NextParagraph;
                 }
 
                 return;
@@ -1483,54 +1483,54 @@ namespace Pelvira.WinForms
         {
             string sRtfResult = sRtf;
 
-            Pelvira.WinForms.Controls.RichEdit.RTFDocument doc1 = new Pelvira.WinForms.Controls.RichEdit.RTFDocument(Pelvira.Text.RTF.Node.Parse(sRtf, true) ?? Pelvira.Text.RTF.Node.Parse(Pelvira.WinForms.Controls.RichEdit.plainToRtf(sRtf)));
-            if (doc1.Elements == null || doc1.Elements.Count == 0)
+            Pelvira.WinForms.Controls.RichEdit.RTFDocument parsedDoc = new Pelvira.WinForms.Controls.RichEdit.RTFDocument(Pelvira.Text.RTF.Node.Parse(sRtf, true) ?? Pelvira.Text.RTF.Node.Parse(Pelvira.WinForms.Controls.RichEdit.plainToRtf(sRtf)));
+            if (parsedDoc.Elements == null || parsedDoc.Elements.Count == 0)
                 return sRtfResult;
-            if (!(doc1.Elements[0] is Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter))
+            if (!(parsedDoc.Elements[0] is Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter))
                 return sRtfResult;
 
-            NoteRichEdit edit1 = new NoteRichEdit();
-            edit1.Rtf = sRtf;
+            NoteRichEdit scratchEdit = new NoteRichEdit();
+            scratchEdit.Rtf = sRtf;
 
-            NoteRichEdit edit2 = this;
-            if (edit2.Caret.SelectionLength != 0)
+            NoteRichEdit thisEdit = this;
+            if (thisEdit.Caret.SelectionLength != 0)
             {
-                edit2.Caret.RemoveSelection();
+                thisEdit.Caret.RemoveSelection();
             }
 
-            if (edit1 == null || edit1.Document == null || edit1.Document.Elements == null || edit1.Document.Elements.Count < 1 || !(edit1.Document.Elements[0] is Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter))
+            if (scratchEdit == null || scratchEdit.Document == null || scratchEdit.Document.Elements == null || scratchEdit.Document.Elements.Count < 1 || !(scratchEdit.Document.Elements[0] is Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter))
             {
                 return sRtfResult;
             }
 
-            Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd1 = edit1.Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
-            Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter pd2;
-            while (pd1 != null)
+            Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter incomingPar = scratchEdit.Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
+            Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter ownPar;
+            while (incomingPar != null)
             {
-                List<Pelvira.WinForms.Controls.RichEdit.PrintText> listPT1 = edit1.getParagraphMark(pd1);
-                if (listPT1 != null && listPT1.Count > 0)
+                List<Pelvira.WinForms.Controls.RichEdit.PrintText> incomingMark = scratchEdit.getParagraphMark(incomingPar);
+                if (incomingMark != null && incomingMark.Count > 0)
                 {
-                    pd2 = edit2.Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
-                    while (pd2 != null)
+                    ownPar = thisEdit.Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
+                    while (ownPar != null)
                     {
-                        List<Pelvira.WinForms.Controls.RichEdit.PrintText> listPT2 = edit2.getParagraphMark(pd2);
-                        if (listPT2 != null && listPT2.Count() > 0)
+                        List<Pelvira.WinForms.Controls.RichEdit.PrintText> ownMark = thisEdit.getParagraphMark(ownPar);
+                        if (ownMark != null && ownMark.Count() > 0)
                         {
-                            if (ParagraphMarkHelper.CompareMarks(listPT2, listPT1))
+                            if (ParagraphMarkHelper.CompareMarks(ownMark, incomingMark))
                             {
-                                edit1.DeleteMarkFromParagraph(pd1);
+                                scratchEdit.DeleteMarkFromParagraph(incomingPar);
                                 break;
                             }
                         }
-                        pd2 = pd2.NextParagraph;
+                        ownPar = ownPar.NextParagraph;
                     }
                 }
 
-                pd1 = pd1.NextParagraph;
+                incomingPar = incomingPar.NextParagraph;
             }
 
-            sRtfResult = edit1.Rtf;
-            edit1.Dispose();
+            sRtfResult = scratchEdit.Rtf;
+            scratchEdit.Dispose();
 
             return sRtfResult;
         }
