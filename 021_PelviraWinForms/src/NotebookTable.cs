@@ -431,10 +431,10 @@ namespace Pelvira.WinForms
                 {
                     if (DataTable.Rows[i].Cells[j].Selected)
                     {
-                        List<Controls.RichEdit.Element> content1 = getCellContentElements(i, j) as List<Controls.RichEdit.Element>;
-                        if (content1 != null)
+                        List<Controls.RichEdit.Element> cellElements = getCellContentElements(i, j) as List<Controls.RichEdit.Element>;
+                        if (cellElements != null)
                         {
-                            row.Add(content1);
+                            row.Add(cellElements);
                         }
                         else
                         {

@@ -933,11 +933,11 @@ namespace Pelvira.WinForms.Controls
                 subItem.StateImageIndex = -1;
 
                 // Stupid code of filling tag
-                ItemInfo iinfo1 = new ItemInfo();
-                iinfo1.xTag = resultLine.xElement;
-                iinfo1.Parent = item;
+                ItemInfo subItemInfo = new ItemInfo();
+                subItemInfo.xTag = resultLine.xElement;
+                subItemInfo.Parent = item;
 
-                subItem.Tag = iinfo1;
+                subItem.Tag = subItemInfo;
                 
                 // Check preset node state
                 if (m_PresetNode != null)

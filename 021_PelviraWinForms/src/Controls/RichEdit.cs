@@ -162,16 +162,16 @@ namespace Pelvira.WinForms.Controls {
                         if(curDel.PrevParagraph != null &&
                             curDel.PrevParagraph.Properties.NumerationDescriptorID != 0) {
 
-                            NumerationDescriptor nd2;
-                            if(Document.NumerationDescriptors.TryGetValue(curDel.PrevParagraph.Properties.NumerationDescriptorID, out nd2))
+                            NumerationDescriptor prevDescriptor;
+                            if(Document.NumerationDescriptors.TryGetValue(curDel.PrevParagraph.Properties.NumerationDescriptorID, out prevDescriptor))
                                 curDel.Properties.NumerationDescriptorID = curDel.PrevParagraph.Properties.NumerationDescriptorID;
                         }
                         else {
                             // With no numbered previous paragraph, a fresh descriptor under a
                             // unique ID starts a new list.
-                            int index2 = GenerateUniqueNumDescriptorID();
-                            this.Document.NumerationDescriptors.Add(index2, new NumerationDescriptor());
-                            curDel.Properties.NumerationDescriptorID = index2;
+                            int newDescriptorId = GenerateUniqueNumDescriptorID();
+                            this.Document.NumerationDescriptors.Add(newDescriptorId, new NumerationDescriptor());
+                            curDel.Properties.NumerationDescriptorID = newDescriptorId;
                         }
                     }
                 }
@@ -510,11 +510,11 @@ namespace Pelvira.WinForms.Controls {
             while(j >= 0) {
                 if(Document.Elements[j] is NonBreakingSpaceElement)
                     nonBreakIndex = j;
-                bool nonBreakDetecded = Document.Elements[j] is ParagraphDelimiter;
-                bool nonBreakDetecded2 = Document.Elements[j] is TabElement;
-                bool nonBreakDetecded4 = Document.Elements[j] is McEmbededBlock;
-                bool nonBreakDetecded3 = j != nonBreakIndex - 1 && Document.Elements[j] is PrintText && (Document.Elements[j] as PrintText).IsWhiteSpace();
-                if(nonBreakDetecded || nonBreakDetecded2 || nonBreakDetecded4 || nonBreakDetecded3)
+                bool isParagraphDelimiter = Document.Elements[j] is ParagraphDelimiter;
+                bool isTab = Document.Elements[j] is TabElement;
+                bool isEmbeddedBlock = Document.Elements[j] is McEmbededBlock;
+                bool isBreakingWhitespace = j != nonBreakIndex - 1 && Document.Elements[j] is PrintText && (Document.Elements[j] as PrintText).IsWhiteSpace();
+                if(isParagraphDelimiter || isTab || isEmbeddedBlock || isBreakingWhitespace)
                     break;
                 j--;
             }
@@ -527,10 +527,10 @@ namespace Pelvira.WinForms.Controls {
                     return;
                 float y = 0f;
                 float x = 0f;
-                float drawWidth2 = 0f;
+                float drawWidth = 0f;
                 int prewIndex = 0;
                 bool heightIsValid = true;
-                float height3 = 0f;
+                float lineHeight = 0f;
                 int prewDragedPos = 0;
                 bool isOldParagraph = false;
                 bool isReadyToWrap = false;
@@ -549,7 +549,7 @@ namespace Pelvira.WinForms.Controls {
                     Element el = Document.Elements[i];
                     if(el is ParagraphDelimiter) {
                         updateLocations_newLine(ref x, ref y, ref prewDragedPos, wrapBound,
-                            i, height3, ref heightIsValid, pp);
+                            i, lineHeight, ref heightIsValid, pp);
                         pp = (el as ParagraphDelimiter).Properties;
                         // Each paragraph's first line starts at FirstLineIndent plus LineIndent.
                         // Later lines start at LineIndent alone.
@@ -587,7 +587,7 @@ namespace Pelvira.WinForms.Controls {
                                 // out again.
                                 int firstIndex = getFirstIndexOfNonBreakingText(i);
                                 updateLocations_newLine(ref x, ref y, ref prewDragedPos, wrapBound,
-                                    firstIndex, height3, ref heightIsValid, pp);
+                                    firstIndex, lineHeight, ref heightIsValid, pp);
                                 if(elem.Location.X + elem.Size.Width < wrapBound) {
                                     el = Document.Elements[firstIndex];
                                     elem = Document.Elements[firstIndex] as PrintElement;
@@ -595,27 +595,27 @@ namespace Pelvira.WinForms.Controls {
                                 }
                                 else {
                                     float xOffset = calcAlignOffset(ref x, ref y, ref prewDragedPos, wrapBound,
-                                        i, height3, ref heightIsValid, pp);
+                                        i, lineHeight, ref heightIsValid, pp);
                                     for(int j = prewDragedPos; j < i; j++) {
-                                        PrintElement pe2 = Document.Elements[j] as PrintElement;
-                                        if(pe2 != null)
-                                            pe2.Location = new PointF(pe2.Location.X + xOffset, pe2.Location.Y + height3);
+                                        PrintElement lineElement = Document.Elements[j] as PrintElement;
+                                        if(lineElement != null)
+                                            lineElement.Location = new PointF(lineElement.Location.X + xOffset, lineElement.Location.Y + lineHeight);
                                     }
 
                                     elem.Location = new PointF(elem.Location.X,
                                         (Document.Elements[firstIndex] as PrintElement).Location.Y);
                                     prewDragedPos = i;
-                                    y += height3;
+                                    y += lineHeight;
                                     isNeedNewLine = true;
                                 }
                             }
                             else
                                 updateLocations_newLine(ref x, ref y, ref prewDragedPos, wrapBound,
-                                    i, height3, ref heightIsValid, pp);
+                                    i, lineHeight, ref heightIsValid, pp);
                         }
                         // Line height is the tallest element since the last line break.
                         // heightIsValid being false marks a new line, so the running value resets.
-                        height3 = Math.Max((heightIsValid ? height3 : 0),
+                        lineHeight = Math.Max((heightIsValid ? lineHeight : 0),
                             elem.Size.Height);
                         heightIsValid = true;
                         if(!isNeedNewLine) {
@@ -651,38 +651,38 @@ namespace Pelvira.WinForms.Controls {
                             isOldParagraph = true;
                         }
                         prewIndex += elem.Length;
-                        drawWidth2 = Math.Max(x, drawWidth2);
+                        drawWidth = Math.Max(x, drawWidth);
                         isOldParagraph = true;
                     }
                     isOldParagraph &= !(el is ParagraphDelimiter);
                 }
                 updateLocations_newLine(ref x, ref y, ref prewDragedPos, wrapBound,
-                    Document.Elements.Count, height3, ref heightIsValid, pp);
+                    Document.Elements.Count, lineHeight, ref heightIsValid, pp);
 
                 int height; 
-                int width2;
+                int verticalOverflow;
                 // 100 units of slack are added so the horizontal scroll can go a little past the
                 // widest line.
-                drawWidth2 += 100;
+                drawWidth += 100;
                 height = this.Height;
 
                 if(this.hScrollBar.Visible) {
                     height -= this.hScrollBar.Height;
                 }
-                width2 = (int)y - height;
+                verticalOverflow = (int)y - height;
 
                 // Scroll ranges are rewritten only when the overflow changes. Maximum includes
                 // LargeChange because a WinForms scrollbar can only reach Maximum - LargeChange +
                 // 1.
-                if(Math.Max(0, width2) != this.vScrollBar.Maximum) {
+                if(Math.Max(0, verticalOverflow) != this.vScrollBar.Maximum) {
                     this.vScrollBar.SmallChange = (int)y / 20;
                     int largeChange = (int)y / 10;
                     this.vScrollBar.LargeChange = largeChange;
-                    this.vScrollBar.Maximum = Math.Max(0, width2 + largeChange);
+                    this.vScrollBar.Maximum = Math.Max(0, verticalOverflow + largeChange);
                 }
-                this.vScrollBar.Enabled = width2 > 0;
-                if(Math.Max(0, (int)drawWidth2 - this._visibleAreaSize.Width) != this.hScrollBar.Maximum) {
-                    this.hScrollBar.Maximum = Math.Max(0, (int)drawWidth2 - this._visibleAreaSize.Width);
+                this.vScrollBar.Enabled = verticalOverflow > 0;
+                if(Math.Max(0, (int)drawWidth - this._visibleAreaSize.Width) != this.hScrollBar.Maximum) {
+                    this.hScrollBar.Maximum = Math.Max(0, (int)drawWidth - this._visibleAreaSize.Width);
                     this.hScrollBar.Enabled = this.hScrollBar.Maximum != 0;
                 }
             }
