@@ -521,9 +521,9 @@ namespace DalmeDex.CheckIM
                 // inserted.
                 if (oc.Count == 1)
                 {
-                    JsRuleQuery jsRQ_0 = oc.First();
-                    InsertRuleOrFolder(jsRQ, jsRQ_0);
-                    jsRQ_0.IsExpanded = true;
+                    JsRuleQuery rootRule = oc.First();
+                    InsertRuleOrFolder(jsRQ, rootRule);
+                    rootRule.IsExpanded = true;
                 }
             }
             jsRQ.IsSelected = true;
@@ -551,9 +551,9 @@ namespace DalmeDex.CheckIM
                 ObservableCollection<JsRuleQuery> oc = (ObservableCollection<JsRuleQuery>)treeView.ItemsSource;
                 if (oc.Count == 1)
                 {
-                    JsRuleQuery jsRQ_0 = oc.First();
-                    InsertRuleOrFolder(jsRQ, jsRQ_0);
-                    jsRQ_0.IsExpanded = true;
+                    JsRuleQuery rootRule = oc.First();
+                    InsertRuleOrFolder(jsRQ, rootRule);
+                    rootRule.IsExpanded = true;
                 }
             }
             jsRQ.IsSelected = true;

@@ -558,11 +558,11 @@ namespace DalmeDex.CheckIM
                 {
                     // For a folder, isGetNested collects the reports of every non-folder rule
                     // beneath it at any depth.
-                    var reports1 = GetReports(jsRQ, true);
-                    if (reports1.Count > 0)
+                    var nestedReports = GetReports(jsRQ, true);
+                    if (nestedReports.Count > 0)
                     {
                         Initializer.CheckIMSharedPanelsData.Reports.Clear();
-                        foreach (var r in reports1)
+                        foreach (var r in nestedReports)
                         {
                             Initializer.CheckIMSharedPanelsData.Reports.Add(r);
                         }
