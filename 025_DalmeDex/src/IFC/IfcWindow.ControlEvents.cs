@@ -1035,10 +1035,10 @@ namespace DalmeDex.IFC
             var result = new List<TviRep>();
             if (tviRep != null)
             {
-                foreach (var tviRep2 in tviRep.TviReps)
+                foreach (var childTviRep in tviRep.TviReps)
                 {
-                    result.Add(tviRep2);
-                    result.AddRange(GetAllTviRepChildren(tviRep2));
+                    result.Add(childTviRep);
+                    result.AddRange(GetAllTviRepChildren(childTviRep));
                 }
             }
             return result;

@@ -82,15 +82,15 @@ namespace DalmeDex.IFC.ISD
 			XmlDocument xmlDocument;
 			try
 			{
-				XmlDocument xmlDocument1 = new XmlDocument();
+				XmlDocument loadedDocument = new XmlDocument();
 				if (!File.Exists(filePath))
 				{
 					xmlDocument = null;
 				}
 				else
 				{
-					xmlDocument1.Load(filePath);
-					xmlDocument = xmlDocument1;
+					loadedDocument.Load(filePath);
+					xmlDocument = loadedDocument;
 				}
 			}
 			catch
