@@ -672,13 +672,13 @@ namespace DalmeDex.CheckIM
             }
         }
 
-        private bool SetListCollectionViewAsComboBoxSource(System.Collections.IList list, System.Windows.Controls.ComboBox comboBox,
+        private bool SetListCollectionViewAsComboBoxSource(System.Collections.IList items, System.Windows.Controls.ComboBox comboBox,
             string? propertyNameOriginal = null)
         {
             bool result = false;
-            if (list != null && comboBox != null)
+            if (items != null && comboBox != null)
             {
-                System.Windows.Data.ListCollectionView? listCollectionView = new System.Windows.Data.ListCollectionView(list);
+                System.Windows.Data.ListCollectionView? listCollectionView = new System.Windows.Data.ListCollectionView(items);
                 if (listCollectionView != null)
                 {
                     // The view is left with no current item, so the combo box does not start on
