@@ -493,17 +493,17 @@ namespace Pelvira.WinForms
 
                     iSelEnd = Caret.Position - Caret.PositionInElement;
                     iCurPos = Caret.CurrentElementIndex;
-                    bool b = false;
+                    bool passedSelectionStart = false;
                     // The flag arms only once the running end passes SelectionStart, so the scan
                     // runs on to the delimiter that ends the last touched paragraph.
-                    while (iCurPos < Document.Elements.Count && !(Document.Elements[iCurPos] is ParagraphDelimiter && b))
+                    while (iCurPos < Document.Elements.Count && !(Document.Elements[iCurPos] is ParagraphDelimiter && passedSelectionStart))
                     {
                         if (Document.Elements[iCurPos] is Pelvira.WinForms.Controls.RichEdit.PrintElement)
                             iSelEnd += (Document.Elements[iCurPos] as Pelvira.WinForms.Controls.RichEdit.PrintElement).Length;
                         iCurPos++;
                         if (iSelEnd > Caret.SelectionStart)
                         {
-                            b = true;
+                            passedSelectionStart = true;
                         }
                     }
 
@@ -514,15 +514,15 @@ namespace Pelvira.WinForms
                 {
                     iSelStart = Caret.Position - (Caret.CurrentElement is Pelvira.WinForms.Controls.RichEdit.PrintElement ? (Caret.CurrentElement as Pelvira.WinForms.Controls.RichEdit.PrintElement).Length - Caret.PositionInElement : 0);
                     iCurPos = Caret.CurrentElementIndex;
-                    bool b = false;
-                    while (iCurPos >= 0 && !(Document.Elements[iCurPos] is ParagraphDelimiter && b))
+                    bool passedSelectionStart = false;
+                    while (iCurPos >= 0 && !(Document.Elements[iCurPos] is ParagraphDelimiter && passedSelectionStart))
                     {
                         if (Document.Elements[iCurPos] is Pelvira.WinForms.Controls.RichEdit.PrintElement)
                             iSelStart -= (Document.Elements[iCurPos] as Pelvira.WinForms.Controls.RichEdit.PrintElement).Length;
                         iCurPos--;
                         if (iSelStart <= Caret.SelectionStart)
                         {
-                            b = true;
+                            passedSelectionStart = true;
                         }
                     }
                     // As in the other branch, the starting delimiter's length is subtracted so the
@@ -865,8 +865,8 @@ namespace Pelvira.WinForms
 
                 // A title is added only when the document already starts with a delimiter, because
                 // the new header is linked in front of it.
-                object o = Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
-                if (o == null)
+                object firstPar = Document.Elements[0] as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter;
+                if (firstPar == null)
                 {
                     return;
                 }
@@ -877,7 +877,7 @@ namespace Pelvira.WinForms
                 Document.Elements.Insert(0, newPar);
                 Document.Elements.Insert(1, emptyText);
                 this.Caret.Position = 0;
-                (o as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter).MakeMiddle(newPar, (o as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter).NextParagraph);
+                (firstPar as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter).MakeMiddle(newPar, (firstPar as Pelvira.WinForms.Controls.RichEdit.ParagraphDelimiter).NextParagraph);
             }
         }
 

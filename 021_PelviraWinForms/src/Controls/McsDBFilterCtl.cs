@@ -546,11 +546,11 @@ namespace Pelvira.WinForms.Controls
 				for (int i = 0; i < listView_FilterSecondary.CheckedItems.Count; i++)
 				{
 					ListViewItem item = listView_FilterSecondary.CheckedItems[i];
-					bool b = false;
-					if (!groups.TryGetValue(item.Name, out b))
+					bool nameMatched = false;
+					if (!groups.TryGetValue(item.Name, out nameMatched))
 						groups[item.Name] = false;
 					// Once a name is marked true, later values for that name are not tested again.
-					if (!b && !GeneralOperations.IsElementMustBeFiltered((XmlElement)(info.xTag), item.Name, item.Text))
+					if (!nameMatched && !GeneralOperations.IsElementMustBeFiltered((XmlElement)(info.xTag), item.Name, item.Text))
 						groups[item.Name] = true;
 				}
 				if (!groups.ContainsValue(false))
