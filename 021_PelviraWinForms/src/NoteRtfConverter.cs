@@ -195,46 +195,46 @@ namespace Pelvira.WinForms
                     // is handled by CheckTabOrSpace.
                     elems.RemoveRange(i, 3);
                     CheckTabOrSpace(i);
-                    ParagraphDelimiter tmp = new ParagraphDelimiter(bufRichEdit.Document);
+                    ParagraphDelimiter newDelimiter = new ParagraphDelimiter(bufRichEdit.Document);
                     // Each new delimiter is linked only to the previous new one, so the
                     // NextParagraph chain covers rebuilt paragraphs in order.
-                    tmp.MakeMiddle(prev, null);
-                    tmp.Properties.NumerationDescriptorID = actualNumID;
-                    prev = tmp;
+                    newDelimiter.MakeMiddle(prev, null);
+                    newDelimiter.Properties.NumerationDescriptorID = actualNumID;
+                    prev = newDelimiter;
                     if (LeaveLineSpacingsAsIs)
                     {
-                        tmp.Properties.LineSpacing = lineSpacing;
+                        newDelimiter.Properties.LineSpacing = lineSpacing;
                     }
-                    elems.Insert(i, tmp);
+                    elems.Insert(i, newDelimiter);
                 }
                 else if (ElementIsParagraphDelimiter(elems, i))
                 {
                     float lineSpacing = (elems[i] as ParagraphDelimiter).Properties.LineSpacing;
                     elems.RemoveRange(i, 2);
                     CheckTabOrSpace(i);
-                    ParagraphDelimiter tmp = new ParagraphDelimiter(bufRichEdit.Document);
-                    tmp.MakeMiddle(prev, null);
-                    tmp.Properties.NumerationDescriptorID = actualNumID;
-                    prev = tmp;
+                    ParagraphDelimiter newDelimiter = new ParagraphDelimiter(bufRichEdit.Document);
+                    newDelimiter.MakeMiddle(prev, null);
+                    newDelimiter.Properties.NumerationDescriptorID = actualNumID;
+                    prev = newDelimiter;
                     if (LeaveLineSpacingsAsIs)
                     {
-                        tmp.Properties.LineSpacing = lineSpacing;
+                        newDelimiter.Properties.LineSpacing = lineSpacing;
                     }
-                    elems.Insert(i, tmp);
+                    elems.Insert(i, newDelimiter);
                 }
                 else if (elems[i] is ParagraphDelimiter)
                 {
                     float lineSpacing = (elems[i] as ParagraphDelimiter).Properties.LineSpacing;
                     elems.RemoveRange(i, 1);
                     CheckTabOrSpace(i);
-                    ParagraphDelimiter tmp = new ParagraphDelimiter(bufRichEdit.Document);
-                    tmp.MakeMiddle(prev, null);
-                    prev = tmp;
+                    ParagraphDelimiter newDelimiter = new ParagraphDelimiter(bufRichEdit.Document);
+                    newDelimiter.MakeMiddle(prev, null);
+                    prev = newDelimiter;
                     if (LeaveLineSpacingsAsIs)
                     {
-                        tmp.Properties.LineSpacing = lineSpacing;
+                        newDelimiter.Properties.LineSpacing = lineSpacing;
                     }
-                    elems.Insert(i, tmp);
+                    elems.Insert(i, newDelimiter);
                 }
             }
             // Trims a trailing delimiter plus blank text, then any trailing delimiter, so no empty

@@ -391,29 +391,29 @@ namespace Pelvira.WinForms.Controls
       string queryExceptionItem = string.Empty;
       string queryExceptionComplete = string.Empty;
 
-      Dictionary<string, QueryStringUnit> tmp = new Dictionary<string, QueryStringUnit>();
+      Dictionary<string, QueryStringUnit> conditionsByName = new Dictionary<string, QueryStringUnit>();
 
       foreach (ListViewItem item in listView2.CheckedItems)
       {
         if (sKeyName == item.Name)
           continue;
 
-        if (!tmp.ContainsKey(item.Name))
+        if (!conditionsByName.ContainsKey(item.Name))
         {
           // Values of one property are OR-ed together, and different properties are AND-ed.
           // Example: checked A=x, A=y and B=z give " and prop[@name="A" and (text()="x" or
           // text()="y")]" plus a similar B clause.
-          String sTmp = String.Format("prop[@name=\"{0}\" and (text()=\"{1}\"", item.Name, item.Text);
-          tmp.Add(item.Name, new QueryStringUnit(sTmp, item.Tag));
+          String clause = String.Format("prop[@name=\"{0}\" and (text()=\"{1}\"", item.Name, item.Text);
+          conditionsByName.Add(item.Name, new QueryStringUnit(clause, item.Tag));
         }
         else
         {
-          String sTmp = String.Format(" or text()=\"{0}\"", item.Text);
-          tmp[item.Name].condition += sTmp;
+          String clause = String.Format(" or text()=\"{0}\"", item.Text);
+          conditionsByName[item.Name].condition += clause;
         }
       }
 
-      foreach (KeyValuePair<String, QueryStringUnit> unit in tmp)
+      foreach (KeyValuePair<String, QueryStringUnit> unit in conditionsByName)
       {
         if (unit.Value.IsMainItem)
         {
@@ -770,26 +770,26 @@ namespace Pelvira.WinForms.Controls
 
       foreach (XmlElement xProp in element.SelectNodes("prop"))
       {
-        string sTmp = xProp.GetAttribute("name");
+        string propName = xProp.GetAttribute("name");
 
-        if (!string.IsNullOrEmpty(subItemName) && subItemName == sTmp)
+        if (!string.IsNullOrEmpty(subItemName) && subItemName == propName)
         {
           rSubItem = new SubItem();
           rSubItem.name = xProp.InnerText;
           rSubItem.xElement = element;
         }
         else
-          if (m_AdditionalNames.ContainsKey(sTmp))
+          if (m_AdditionalNames.ContainsKey(propName))
           {
             if (FillOptionalValues)
             {
-              if (!m_OptionalValues.ContainsKey(sTmp))
+              if (!m_OptionalValues.ContainsKey(propName))
               {
-                m_OptionalValues.Add(sTmp, new OptionalValueInfo());
-                m_OptionalValues[sTmp].MainItem = string.IsNullOrEmpty(subItemName);
+                m_OptionalValues.Add(propName, new OptionalValueInfo());
+                m_OptionalValues[propName].MainItem = string.IsNullOrEmpty(subItemName);
               }
               // Duplicates are kept here and removed when the list is built.
-              m_OptionalValues[sTmp].values.Add(xProp.InnerText);
+              m_OptionalValues[propName].values.Add(xProp.InnerText);
             }
           }
       }
@@ -1507,26 +1507,26 @@ namespace Pelvira.WinForms.Controls
         m_MainListViewUpdating = false;
       }
 
-      Dictionary<string, QueryStringUnit> tmp = new Dictionary<string, QueryStringUnit>();
+      Dictionary<string, QueryStringUnit> conditionsByName = new Dictionary<string, QueryStringUnit>();
 
       foreach (ListViewItem item in listView2.CheckedItems)
       {
-        if (!tmp.ContainsKey(item.Name))
+        if (!conditionsByName.ContainsKey(item.Name))
         {
-          String sTmp = String.Format("prop[@name=\"{0}\" and (text()=\"{1}\"", item.Name, item.Text);
+          String clause = String.Format("prop[@name=\"{0}\" and (text()=\"{1}\"", item.Name, item.Text);
           // Item.Tag must be a bool here, because the object constructor of QueryStringUnit casts
           // it. FillOptionalList sets it from OptionalValueInfo.MainItem.
-          tmp.Add(item.Name, new QueryStringUnit(sTmp, item.Tag));
+          conditionsByName.Add(item.Name, new QueryStringUnit(clause, item.Tag));
         }
         else
         {
-          String sTmp = String.Format(" or text()=\"{0}\"", item.Text);
-          tmp[item.Name].condition += sTmp;
+          String clause = String.Format(" or text()=\"{0}\"", item.Text);
+          conditionsByName[item.Name].condition += clause;
         }
       }
 
       // Add main or exception expression to filter string
-      foreach (KeyValuePair<String, QueryStringUnit> unit in tmp)
+      foreach (KeyValuePair<String, QueryStringUnit> unit in conditionsByName)
       {
         if (unit.Value.IsMainItem)
         {

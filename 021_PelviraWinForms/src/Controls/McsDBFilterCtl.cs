@@ -928,9 +928,9 @@ namespace Pelvira.WinForms.Controls
 					_prjFilterPropertySource = GeneralOperations.GetFilterNode(_prjNode, _currentTechIndex, _xmlTechFilter);
 					if (_prjFilterPropertySource != null)
 					{
-						var tmp = _prjFilterPropertySource as McXmlPropertySrc;
-						if (tmp != null)
-							tmp.setReadOnly(true);
+						var xmlPropertySource = _prjFilterPropertySource as McXmlPropertySrc;
+						if (xmlPropertySource != null)
+							xmlPropertySource.setReadOnly(true);
 					}
 				}
 				else if (_prjNode.NodeType == "preset")
@@ -1283,9 +1283,9 @@ namespace Pelvira.WinForms.Controls
 						objectStr = info.Parent.Text;		// типоразмер
 
 					//данные об элементе группы крана для фильтра быстро заменены стандартным вчитыванием						
-					object tmp = parentSource.ObjectProperties["strCraneType"];
-					if (tmp != null)
-						craneType = tmp.ToString();
+					object craneTypeValue = parentSource.ObjectProperties["strCraneType"];
+					if (craneTypeValue != null)
+						craneType = craneTypeValue.ToString();
 
 					//Загружает описание для элемента: append-файл для подэлементов или док-свойства, если нет
 					webBrowser_Desc.DocumentText = GeneralOperations.ParseAndAddLinks(GeneralOperations.GetDescriptionText(parentSource, objectSource));
@@ -1314,9 +1314,9 @@ namespace Pelvira.WinForms.Controls
 					if (parentNode != null)
 					{
 						//данные об элементе группы крана для фильтра быстро заменены стандартным вчитыванием						
-						object tmp = parentNode.ObjectProperties["strCraneType"];
-						if (tmp != null)
-							craneType = tmp.ToString();
+						object craneTypeValue = parentNode.ObjectProperties["strCraneType"];
+						if (craneTypeValue != null)
+							craneType = craneTypeValue.ToString();
 
 						_prjFilterPropertySource = GeneralOperations.GetFilterNode(parentNode, _currentTechIndex, _xmlTechFilter);
 						McPrjNode objNode = null;
