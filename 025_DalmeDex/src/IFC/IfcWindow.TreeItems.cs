@@ -661,12 +661,12 @@ namespace DalmeDex.IFC
             int len = children.Count;
             if (len > 0)
             {
-                bool tmp = children[0].Visibility;
+                bool childrenVisibility = children[0].Visibility;
                 if (len > 1)
                 {
                     for (int i = 1; i < len; i++)
                     {
-                        if (children[i].Visibility != tmp)
+                        if (children[i].Visibility != childrenVisibility)
                         {
                             ifcNodeRep.CheckBoxState = null;
                             return;
@@ -677,7 +677,7 @@ namespace DalmeDex.IFC
                 // The node's own visibility and its children's shared visibility must agree.
                 // Otherwise the state is mixed (null). The exception is a node with handle 0,
                 // which has no element of its own and simply takes its children's state.
-                if (isChecked == tmp)
+                if (isChecked == childrenVisibility)
                 {
                     ifcNodeRep.CheckBoxState = isChecked;
                     return;
@@ -686,7 +686,7 @@ namespace DalmeDex.IFC
                 {
                     if (ifcNodeRep.Node.Handle == 0)
                     {
-                        ifcNodeRep.CheckBoxState = tmp;
+                        ifcNodeRep.CheckBoxState = childrenVisibility;
                         return;
                     }
                     else

@@ -329,10 +329,10 @@ namespace DalmeDex.IFC
             {
                 // The scroll viewer is looked up by its name in the tree template; if the template
                 // lacks it, scroll tracking is simply not attached.
-                object temp = treeView.Template.FindName("_tv_scrollviewer_", treeView);
-                if (temp is ScrollViewer)
+                object namedScrollViewer = treeView.Template.FindName("_tv_scrollviewer_", treeView);
+                if (namedScrollViewer is ScrollViewer)
                 {
-                    m_scrollViewer = (ScrollViewer)temp;
+                    m_scrollViewer = (ScrollViewer)namedScrollViewer;
                 }
 
                 if (m_scrollViewer != null)
