@@ -215,12 +215,12 @@ internal class ToolCollectionViewModel : ViewModelBase
     /// </summary>
     private void ClearFilter()
     {
-        var temp = SelectedItem;
+        var selectedBeforeClear = SelectedItem;
 
         SelectedItem = null;
         FilterString = string.Empty;
 
-        SelectedItem = temp;
+        SelectedItem = selectedBeforeClear;
         if (SelectedItem == null)
             SelectedIndex = 0;
     }
