@@ -1212,11 +1212,11 @@ namespace DalmeDex.CheckIM
 							locationLoops2 = locationLoops2.TransformBy(mtrx3dWorldToPlane);
 							var cutter = new McHoledAreaCutter();
 							double toleranceRef = 1.0;
-							var bb1 = locationLoops1.GetBoundBlock();
-							var bb2 = locationLoops2.GetBoundBlock();
+							var loops1Bounds = locationLoops1.GetBoundBlock();
+							var loops2Bounds = locationLoops2.GetBoundBlock();
 							// The cutter tolerance scales with the largest bounding-box side of
 							// the two loops, and never with a value below 1.0.
-							var sizes = new List<double>() { bb1.SizeByX, bb1.SizeByY, bb2.SizeByX, bb2.SizeByY };
+							var sizes = new List<double>() { loops1Bounds.SizeByX, loops1Bounds.SizeByY, loops2Bounds.SizeByX, loops2Bounds.SizeByY };
 							foreach (var size in sizes)
 							{
 								if (toleranceRef < size)
@@ -1278,8 +1278,8 @@ namespace DalmeDex.CheckIM
 						var mtrx3dWorldToPlane = Matrix3d.WorldToPlane(surfaceVerticesAsPlane1);
 						var transformedLocationLoops = locationLoops.TransformBy(mtrx3dWorldToPlane);
 						var cutter = new McHoledAreaCutter();
-						var bb1 = transformedLocationLoops.GetBoundBlock();
-						var sizes = new List<double>() { bb1.SizeByX, bb1.SizeByY };
+						var loopsBounds = transformedLocationLoops.GetBoundBlock();
+						var sizes = new List<double>() { loopsBounds.SizeByX, loopsBounds.SizeByY };
 						foreach (var size in sizes)
 						{
 							if (toleranceRef < size)
