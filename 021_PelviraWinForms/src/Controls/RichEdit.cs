@@ -845,22 +845,22 @@ namespace Pelvira.WinForms.Controls {
                                 selectionBrush, rYUpperLeft, rLineSpacingCoef);
                         }
                         else if(curElem is PrintBlock) {
-                            int printIndex2 = curPrintIndex;
-                            int rLength2 = rLength;
+                            int childPrintIndex = curPrintIndex;
+                            int childRLength = rLength;
                             PrintBlock pb = (PrintBlock)curElem;
                             // Selection inside a block is decided once, from where the block
-                            // starts. After that, rLength2 grows by each child's length so every
+                            // starts. After that, childRLength grows by each child's length so every
                             // child falls inside the range.
-                            bool hasSelection = rLength != 0 && rStartPosition <= printIndex2 && rLength + rStartPosition > printIndex2;
+                            bool hasSelection = rLength != 0 && rStartPosition <= childPrintIndex && rLength + rStartPosition > childPrintIndex;
                             for(int j = 0; j < pb.Elements.Count; j++) {
                                 if(pb.Elements[j] is PrintText) {
                                     PrintText pt = pb.Elements[j] as PrintText;
-                                    rLength2 = !hasSelection ? rLength : rLength2 + pt.Length;
+                                    childRLength = !hasSelection ? rLength : childRLength + pt.Length;
                                     if(hasSelection)
-                                        drawText(graphics, pt, printIndex2, rStartPosition, rLength2, selectionBrush, rYUpperLeft, rLineSpacingCoef);
+                                        drawText(graphics, pt, childPrintIndex, rStartPosition, childRLength, selectionBrush, rYUpperLeft, rLineSpacingCoef);
                                     else
-                                        drawText(graphics, pt, printIndex2, 0, 0, selectionBrush, rYUpperLeft, rLineSpacingCoef);
-                                    printIndex2 += pt.Length;
+                                        drawText(graphics, pt, childPrintIndex, 0, 0, selectionBrush, rYUpperLeft, rLineSpacingCoef);
+                                    childPrintIndex += pt.Length;
                                 }
                             }
                         }
