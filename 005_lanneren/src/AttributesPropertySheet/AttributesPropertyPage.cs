@@ -218,7 +218,7 @@ namespace lanneren.AttributesPropertySheet
 
                 // The server is fetched on a pool thread so the page appears at once with its
                 // loading text.
-                Task<string> task1 = Task.Factory.StartNew( () =>
+                Task<string> serverTask = Task.Factory.StartNew( () =>
                 {
                     NamedPipeClientStream ncs2 = null;
                     try
@@ -246,21 +246,21 @@ namespace lanneren.AttributesPropertySheet
                         ncs2?.Dispose();
                     }
                 } );
-                task1.ConfigureAwait( false );
+                serverTask.ConfigureAwait( false );
 
-                task1.ContinueWith( task1 =>
+                serverTask.ContinueWith( serverTask =>
                 {
-                    if( task1.IsFaulted )
+                    if( serverTask.IsFaulted )
                     {
                         this.InvokeIfRequired( () =>
                         {
-                            tbServer.Text = "Не удалось получить сервер. " + task1.Exception.Message;
+                            tbServer.Text = "Не удалось получить сервер. " + serverTask.Exception.Message;
                             tbServer.ForeColor = Color.Red;
                         } );
                         return;
                     }
 
-                    this.InvokeIfRequired( () => tbServer.Text = task1.Result );
+                    this.InvokeIfRequired( () => tbServer.Text = serverTask.Result );
                 } );
             }
 
@@ -361,7 +361,7 @@ namespace lanneren.AttributesPropertySheet
 
             // The versions tab is enabled only when this request returns exactly "0". Any other
             // reply, including null, disables it and shows icon 20.
-            Task<string> task2 = Task.Factory.StartNew( () =>
+            Task<string> privateProjectTask = Task.Factory.StartNew( () =>
             {
                 NamedPipeClientStream ncs2 = null;
                 try
@@ -387,19 +387,19 @@ namespace lanneren.AttributesPropertySheet
                     ncs2?.Dispose();
                 }
             } );
-            task2.ConfigureAwait( false );
+            privateProjectTask.ConfigureAwait( false );
 
-            task2.ContinueWith( task1 =>
+            privateProjectTask.ContinueWith( privateProjectTask =>
             {
                 bool isVersionsAllowed = false;
 
-                if( task1.IsFaulted )
+                if( privateProjectTask.IsFaulted )
                 {
                     this.InvokeIfRequired( () => MessageBox.Show( "Не удалось проверить доступность версий", "lanneren", MessageBoxButtons.OK, MessageBoxIcon.Exclamation ) );
                 }
                 else
                 {
-                    isVersionsAllowed = task1.Result == "0";
+                    isVersionsAllowed = privateProjectTask.Result == "0";
                 }
 
                 this.InvokeIfRequired( () =>
@@ -461,7 +461,7 @@ namespace lanneren.AttributesPropertySheet
                     {
                         tabPage2.Tag = true;
 
-                        Task<string> task1 = Task.Factory.StartNew( new Func<string>( () =>
+                        Task<string> versionsTask = Task.Factory.StartNew( new Func<string>( () =>
                         {
                             NamedPipeClientStream ncs = null;
                             try
@@ -488,17 +488,17 @@ namespace lanneren.AttributesPropertySheet
                             }
                         } ) );
 
-                        task1.ConfigureAwait( false );
-                        task1.ContinueWith( task1 =>
+                        versionsTask.ConfigureAwait( false );
+                        versionsTask.ContinueWith( versionsTask =>
                         {
-                            if( task1.IsFaulted )
+                            if( versionsTask.IsFaulted )
                             {
                                 this.InvokeIfRequired( () =>
                                 {
                                     // Controls[0] is still the loading label here, because it is
                                     // removed only after a successful parse.
                                     Label errorLabel = tabPage2.Controls[ 0 ] as Label;
-                                    errorLabel.Text = "Не удалось загрузить версии. " + task1.Exception.Message;
+                                    errorLabel.Text = "Не удалось загрузить версии. " + versionsTask.Exception.Message;
                                     errorLabel.ForeColor = Color.Red;
                                 } );
                                 return;
@@ -507,11 +507,11 @@ namespace lanneren.AttributesPropertySheet
                             this.InvokeIfRequired( () =>
                             {
                                 Label label = tabPage2.Controls[ 0 ] as Label;
-                                string message1 = task1.Result;
-                                XmlDocument doc1 = new XmlDocument { XmlResolver = null };
+                                string versionsXml = versionsTask.Result;
+                                XmlDocument versionsDoc = new XmlDocument { XmlResolver = null };
                                 try
                                 {
-                                    doc1.LoadXml( message1 );
+                                    versionsDoc.LoadXml( versionsXml );
                                 }
                                 catch( Exception ex )
                                 {
@@ -565,10 +565,10 @@ namespace lanneren.AttributesPropertySheet
 
                                 // allowrestoring is read from inside the permissions element. If
                                 // it is missing, restoring is not allowed.
-                                _isAllowedRestoring = Convert.ToBoolean( doc1.FirstChild.SelectSingleNode( "permissions" ).SelectSingleNode( "allowrestoring" )?.InnerText ?? "false" );
+                                _isAllowedRestoring = Convert.ToBoolean( versionsDoc.FirstChild.SelectSingleNode( "permissions" ).SelectSingleNode( "allowrestoring" )?.InnerText ?? "false" );
 
                                 dgv.SuspendLayout();
-                                foreach( XmlNode node in doc1.FirstChild.SelectSingleNode( "versions" ).ChildNodes )
+                                foreach( XmlNode node in versionsDoc.FirstChild.SelectSingleNode( "versions" ).ChildNodes )
                                 {
                                     string guid = node.SelectSingleNode( "guid" )?.InnerText;
                                     string parentGuid = node.SelectSingleNode( "parent_guid" )?.InnerText;
@@ -677,7 +677,7 @@ namespace lanneren.AttributesPropertySheet
                                     var guid = isActive ? dgv.Rows[ rowIndex2 ].Cells[ "Guid" ].Value.ToString() : dgv.Rows[ rowIndex1 ].Cells[ "Guid" ].Value.ToString();
                                     string parentGuid = dgv.Rows[ rowIndex1 ].Cells[ "ParentGuid" ].Value.ToString();
 
-                                    Task<string> task3 = Task.Factory.StartNew( () =>
+                                    Task<string> watchVersionTask = Task.Factory.StartNew( () =>
                                     {
                                         NamedPipeClientStream ncs = null;
                                         try
@@ -710,8 +710,8 @@ namespace lanneren.AttributesPropertySheet
                                         }
                                     }, _cts.Token );
 
-                                    task3.ConfigureAwait( false );
-                                    task3.ContinueWith( task3 =>
+                                    watchVersionTask.ConfigureAwait( false );
+                                    watchVersionTask.ContinueWith( watchVersionTask =>
                                     {
                                         // After the sheet closes, the continuation touches no
                                         // controls.
@@ -730,13 +730,13 @@ namespace lanneren.AttributesPropertySheet
                                             return;
                                         }
 
-                                        if( task3.IsFaulted )
+                                        if( watchVersionTask.IsFaulted )
                                         {
-                                            this.InvokeIfRequired( () => CreateErrorControl( "Ошибка при выполнении команды Просмотр. " + task3.Exception.Message ) );
+                                            this.InvokeIfRequired( () => CreateErrorControl( "Ошибка при выполнении команды Просмотр. " + watchVersionTask.Exception.Message ) );
                                             return;
                                         }
 
-                                        string result = task3.Result;
+                                        string result = watchVersionTask.Result;
 
                                         if( result == "0" )
                                         {
@@ -794,7 +794,7 @@ namespace lanneren.AttributesPropertySheet
 
                                     string guid = dgv.Rows[ rowIndex ].Cells[ "Guid" ].Value.ToString();
 
-                                    Task<string> task3 = Task.Factory.StartNew( () =>
+                                    Task<string> restoreVersionTask = Task.Factory.StartNew( () =>
                                     {
                                         NamedPipeClientStream ncs = null;
                                         try
@@ -821,8 +821,8 @@ namespace lanneren.AttributesPropertySheet
                                         }
                                     }, _cts.Token );
 
-                                    task3.ConfigureAwait( false );
-                                    task3.ContinueWith( task3 =>
+                                    restoreVersionTask.ConfigureAwait( false );
+                                    restoreVersionTask.ContinueWith( restoreVersionTask =>
                                     {
                                         // After the sheet closes, no message or reload follows.
                                         if( _cts.IsCancellationRequested )
@@ -830,7 +830,7 @@ namespace lanneren.AttributesPropertySheet
                                             return;
                                         }
 
-                                        if( task3.IsFaulted )
+                                        if( restoreVersionTask.IsFaulted )
                                         {
                                             this.InvokeIfRequired( () =>
                                             {
@@ -838,12 +838,12 @@ namespace lanneren.AttributesPropertySheet
                                                 timer.Dispose();
                                                 tabPage2.ImageIndex = 19;
                                                 dgv.Enabled = true;
-                                                CreateErrorControl( "Ошибка при выполнении команды Восстановить. " + task3.Exception.Message );
+                                                CreateErrorControl( "Ошибка при выполнении команды Восстановить. " + restoreVersionTask.Exception.Message );
                                             } );
                                             return;
                                         }
 
-                                        string result = task3.Result;
+                                        string result = restoreVersionTask.Result;
 
                                         // Known non-zero codes show a message and unknown codes
                                         // show nothing. In every case the list is reloaded
@@ -879,7 +879,7 @@ namespace lanneren.AttributesPropertySheet
 
                                         // The list is fetched again so the rows and the active
                                         // flag show the state after the restore attempt.
-                                        Task<string> task4 = Task.Factory.StartNew( () =>
+                                        Task<string> refreshedVersionsTask = Task.Factory.StartNew( () =>
                                         {
                                             NamedPipeClientStream ncs2 = null;
                                             try
@@ -906,10 +906,10 @@ namespace lanneren.AttributesPropertySheet
                                             }
                                         } );
 
-                                        task4.ConfigureAwait( false );
-                                        task4.ContinueWith( task5 =>
+                                        refreshedVersionsTask.ConfigureAwait( false );
+                                        refreshedVersionsTask.ContinueWith( refreshedVersionsTask =>
                                         {
-                                            if( task5.IsFaulted )
+                                            if( refreshedVersionsTask.IsFaulted )
                                             {
                                                 this.InvokeIfRequired( () =>
                                                 {
@@ -918,7 +918,7 @@ namespace lanneren.AttributesPropertySheet
                                                     tabPage2.ImageIndex = 19;
                                                     dgv.Enabled = true;
 
-                                                    CreateErrorControl( "Ошибка при получении версий. " + task5.Exception.Message );
+                                                    CreateErrorControl( "Ошибка при получении версий. " + refreshedVersionsTask.Exception.Message );
                                                 } );
                                                 return;
                                             }
@@ -930,11 +930,11 @@ namespace lanneren.AttributesPropertySheet
                                                 dgv.Rows.Clear();
                                             } );
 
-                                            string message1 = task5.Result;
-                                            XmlDocument doc1 = new XmlDocument { XmlResolver = null };
+                                            string refreshedVersionsXml = refreshedVersionsTask.Result;
+                                            XmlDocument refreshedVersionsDoc = new XmlDocument { XmlResolver = null };
                                             try
                                             {
-                                                doc1.LoadXml( message1 );
+                                                refreshedVersionsDoc.LoadXml( refreshedVersionsXml );
                                             }
                                             catch( Exception ex )
                                             {
@@ -952,12 +952,12 @@ namespace lanneren.AttributesPropertySheet
 
                                             // Restore permission is taken from the fresh reply and
                                             // used the next time the menu opens.
-                                            _isAllowedRestoring = Convert.ToBoolean( doc1.FirstChild.SelectSingleNode( "permissions" ).SelectSingleNode( "allowrestoring" )?.InnerText ?? "false" );
+                                            _isAllowedRestoring = Convert.ToBoolean( refreshedVersionsDoc.FirstChild.SelectSingleNode( "permissions" ).SelectSingleNode( "allowrestoring" )?.InnerText ?? "false" );
 
                                             this.InvokeIfRequired( () =>
                                             {
                                                 dgv.SuspendLayout();
-                                                foreach( XmlNode node in doc1.FirstChild.SelectSingleNode( "versions" ).ChildNodes )
+                                                foreach( XmlNode node in refreshedVersionsDoc.FirstChild.SelectSingleNode( "versions" ).ChildNodes )
                                                 {
                                                     string guid = node.SelectSingleNode( "guid" )?.InnerText;
                                                     string parentGuid = node.SelectSingleNode( "parent_guid" )?.InnerText;
@@ -1057,7 +1057,7 @@ namespace lanneren.AttributesPropertySheet
         /// </summary>
         private void GetAttributes( Control parent, int tabIndex )
         {
-            Task<string> task1 = Task.Factory.StartNew( () =>
+            Task<string> attributesTask = Task.Factory.StartNew( () =>
             {
                 NamedPipeClientStream ncs = null;
                 try
@@ -1083,11 +1083,11 @@ namespace lanneren.AttributesPropertySheet
                     ncs?.Dispose();
                 }
             } );
-            task1.ConfigureAwait( false );
+            attributesTask.ConfigureAwait( false );
 
-            task1.ContinueWith( task1 =>
+            attributesTask.ContinueWith( attributesTask =>
             {
-                if( task1.IsFaulted )
+                if( attributesTask.IsFaulted )
                 {
                     this.InvokeIfRequired( () =>
                     {
@@ -1095,19 +1095,19 @@ namespace lanneren.AttributesPropertySheet
                         // replaces the whole page with an error label.
                         if( parent.Controls[ 0 ] is Label label )
                         {
-                            label.Text = "Не удалось загрузить атрибуты. " + task1.Exception.Message;
+                            label.Text = "Не удалось загрузить атрибуты. " + attributesTask.Exception.Message;
                             label.ForeColor = Color.Red;
                         }
                         else
                         {
-                            CreateErrorControl( "Не удалось загрузить атрибуты. " + task1.Exception.Message );
+                            CreateErrorControl( "Не удалось загрузить атрибуты. " + attributesTask.Exception.Message );
                         }
                     } );
                     return;
                 }
 
                 // A null result means the request already replaced the page with an error label.
-                if( task1.Result == null )
+                if( attributesTask.Result == null )
                     return;
 
                 this.InvokeIfRequired( () =>
@@ -1143,7 +1143,7 @@ namespace lanneren.AttributesPropertySheet
 
                     parent.Disposed += ( s, e ) => { if( dgv != null && !dgv.Disposing && !dgv.IsDisposed ) dgv.Dispose(); };
 
-                    string message = task1.Result;
+                    string message = attributesTask.Result;
                     char space = '\u00A0';
                     foreach( var line in message.Split( '\n' ) )
                     {
