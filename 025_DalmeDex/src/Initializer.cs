@@ -1681,15 +1681,15 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
 
     if (bcfFileNames != null)
     {
-      McStream s = new McStream();
-      if (!s.PutVersion(1, 0))
+      McStream mcStream = new McStream();
+      if (!mcStream.PutVersion(1, 0))
         return false;
       string[] bcfFileNamesArray = bcfFileNames.ToArray();
-      if (!s.PutStringArr(bcfFileNamesArray))
+      if (!mcStream.PutStringArr(bcfFileNamesArray))
         return false;
-      if (!s.WriteVersionBlockEnd())
+      if (!mcStream.WriteVersionBlockEnd())
         return false;
-      if (!s.GetRawData(out byteArray))
+      if (!mcStream.GetRawData(out byteArray))
         return false;
     }
     if (!doc.WriteBynaryData(dataIdentifier.ToString(), byteArray))
@@ -1719,17 +1719,17 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
       if (byteArray == null)
         return false;
 
-      McStream s = McStream.FromRawData(byteArray);
-      if (s == null)
+      McStream mcStream = McStream.FromRawData(byteArray);
+      if (mcStream == null)
         return false;
 
       short valMajor = 0, valMinor = 0;
-      if (!s.ReadVersionBlockStart(out valMajor, out valMinor))
+      if (!mcStream.ReadVersionBlockStart(out valMajor, out valMinor))
         return false;
 
       // The reader does not check the version it reads. Any block that holds a string array
       // followed by a block end is accepted.
-      if (s.GetStringArr(out string[] bcfFileNamesArray))
+      if (mcStream.GetStringArr(out string[] bcfFileNamesArray))
       {
         if (bcfFileNamesArray != null)
           bcfFileNames = bcfFileNamesArray.ToList();
@@ -1739,7 +1739,7 @@ public class Initializer : IUIExtensionApplication, IBcfPanelApi
       else
         return false;
 
-      if (!s.ReadVersionBlockEnd())
+      if (!mcStream.ReadVersionBlockEnd())
         return false;
     }
     catch (System.Exception ex)
