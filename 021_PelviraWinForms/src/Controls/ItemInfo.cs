@@ -29,13 +29,13 @@ namespace Pelvira.WinForms.Controls
         {
             get
             {
-                int val = 0;
+                int expandValue = 0;
                 var el = xElement;
                 if (el != null && el.HasAttribute(saExpand))
                 {
-                    val = Convert.ToInt16(el.Attributes[saExpand].Value);
+                    expandValue = Convert.ToInt16(el.Attributes[saExpand].Value);
                 }
-                if (val == 1) return true;
+                if (expandValue == 1) return true;
                 return false;
             }
             // Writes "1" or "0"; does nothing when the tag is not an XmlElement, so the state is

@@ -183,14 +183,14 @@ namespace Pelvira.WinForms.Controls
                 return;
             McObjectId objId = new McObjectId(new System.Guid(Util.ObjectToString(strEmbedObjectId)));
 
-            using (var obj = objId.GetObject())
+            using (var embeddedObject = objId.GetObject())
             {
-                if (obj == null)
+                if (embeddedObject == null)
                     return;
 
                 // A clone is edited, so the original database object is left untouched. Only the
                 // serialized stream in the field changes.
-                using (var clonedObj = obj.Cast<Pelvira.DatabaseServices.McDbEntity>().Clone() as Pelvira.DatabaseServices.McDbEntity)
+                using (var clonedObj = embeddedObject.Cast<Pelvira.DatabaseServices.McDbEntity>().Clone() as Pelvira.DatabaseServices.McDbEntity)
                 {
                     if (clonedObj == null)
                         return;

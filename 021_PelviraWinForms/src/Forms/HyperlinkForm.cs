@@ -31,13 +31,13 @@ namespace Pelvira.WinForms.Forms
 
             if (Clipboard.ContainsText())
             {
-                string text = Clipboard.GetText();
+                string clipboardText = Clipboard.GetText();
 
                 // Only clipboard text shorter than 260 characters is used to pre-fill the address;
                 // longer text leaves the box unchanged.
-                if (text.Length < 260)
+                if (clipboardText.Length < 260)
                 {
-                    _linkAddressTextBox.Text = text;
+                    _linkAddressTextBox.Text = clipboardText;
                 }
             }
 

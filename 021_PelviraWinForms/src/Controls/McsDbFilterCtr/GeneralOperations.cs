@@ -406,9 +406,9 @@ namespace Pelvira.WinForms.Controls.McsDbFilterCtr
                     {
                         // Every occurrence of a property name in the template is replaced by its
                         // value. Null values are shown as "-".
-                        object val = srcSubItem.ObjectProperties[name] ?? "-";
+                        object propValue = srcSubItem.ObjectProperties[name] ?? "-";
 
-                        sub = sub.Replace(name, Util.ObjectToString(val));
+                        sub = sub.Replace(name, Util.ObjectToString(propValue));
                     }
                     description = description.Insert(index, sub);
                 }
