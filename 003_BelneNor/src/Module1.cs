@@ -1076,7 +1076,7 @@ internal partial class Module1
      /// </summary>
      internal static unsafe string ReadStringFromChars(Native.StringAllocator allocator, char* _from_object)
     {
-        if (((_from_object) == null))
+        if ((_from_object == null))
         {
             return null;
         }
