@@ -231,12 +231,12 @@ namespace BelneNor
 
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static bool operator !=(MbName left, MbName n)
+		public static bool operator !=(MbName left, MbName right)
 		{
-			if (ReferenceEquals(left, null) || ReferenceEquals(n, null))
-				return !ReferenceEquals(left, n);
-			MbName_wrapper* nPtr_0 = n.RootNPtr;
-			return MbName_wrapper.op_InequalityEquality(left.RootNPtr, nPtr_0);
+			if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+				return !ReferenceEquals(left, right);
+			MbName_wrapper* rightPtr = right.RootNPtr;
+			return MbName_wrapper.op_InequalityEquality(left.RootNPtr, rightPtr);
 		}
 
 
