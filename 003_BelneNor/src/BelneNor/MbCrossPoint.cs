@@ -28,13 +28,13 @@ namespace BelneNor
 		{
 			PointHandle* pOn2Ptr;
 			PointHandle* pOn1Ptr;
-			IntPtr val1 = this.MPtr;
-			void* val0 = val1.ToPointer();
+			IntPtr handle = this.MPtr;
+			void* nPtr = handle.ToPointer();
 			global::MbCartPoint* pntPtr = Module1.GetCartPointPointer(pnt);
 			pOn1Ptr = Module1.ToNativePointOnCurve(pOn1);
 			pOn2Ptr = Module1.ToNativePointOnCurve(pOn2);
 			
-			Module1.puw((global::MbCrossPoint*)val0, pntPtr, pOn1Ptr, pOn2Ptr);
+			Module1.puw((global::MbCrossPoint*)nPtr, pntPtr, pOn1Ptr, pOn2Ptr);
 			GC.KeepAlive(this);
 		}
 
@@ -42,12 +42,12 @@ namespace BelneNor
 		/// Builds a point wrapper on this object's own pointer, so the result aliases this native
 		/// memory and is not a copy.
 		/// </summary>
-		public unsafe MbCartPoint Point { get { IntPtr val0 = this.MPtr; return new MbCartPoint((global::MbCartPoint*)(val0.ToPointer()));	} }
+		public unsafe MbCartPoint Point { get { IntPtr handle = this.MPtr; return new MbCartPoint((global::MbCartPoint*)(handle.ToPointer()));	} }
 
 		protected override unsafe void DestroyNativeObject()
 		{
-			IntPtr val1 = MPtr;
-			global::MbCrossPoint* nPtr = (global::MbCrossPoint*)val1.ToPointer();
+			IntPtr handle = MPtr;
+			global::MbCrossPoint* nPtr = (global::MbCrossPoint*)handle.ToPointer();
 
 			// A null pointer is skipped; otherwise the native cleanup runs before the delete call,
 			// which takes a size of 56.
