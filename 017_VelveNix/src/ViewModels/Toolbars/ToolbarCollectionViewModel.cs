@@ -462,9 +462,9 @@ namespace VelveNix.ViewModels.Toolbars
                             }
                             else if (i == targetVm.End)
                             {
-                                foreach (var item2a in item.Container.Sections)
+                                foreach (var section in item.Container.Sections)
                                 {
-                                    item2a.Properties.Add("flyoutstart", "0", "f", item2a);
+                                    section.Properties.Add("flyoutstart", "0", "f", section);
                                 }
                             }
                         }
