@@ -1300,9 +1300,8 @@ namespace DalmeDex.CheckIM
 						// highlight color.
 						var hatchGeometry = new EntityGeometry(new McHatch(new List<Polyline3d>() { transformedLocationLoopsToRemove.External }, "SOLID", 0, 0));
 						hatchGeometry.Transparency = 0.3;
-						var highlightedHatchGeometry = hatchGeometry;
-						highlightedHatchGeometry.Color = GetPlatformHighlightColor();
-						m_transientGraphics.Show(highlightedHatchGeometry);
+						hatchGeometry.Color = GetPlatformHighlightColor();
+						m_transientGraphics.Show(hatchGeometry);
 					}
 				}
 			}
