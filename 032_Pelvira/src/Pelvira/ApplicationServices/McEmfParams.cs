@@ -18,7 +18,7 @@ namespace Pelvira.ApplicationServices
         }
         public unsafe McEmfParams()
         {
-            // If initialising the raw block throws, flag stays false and the finally frees the 64
+            // If initialising the raw block throws, constructed stays false and the finally frees the 64
             // bytes before the exception propagates. A null allocation leaves m_pUmObj null.
             mcsEmfParams* @new = (mcsEmfParams*)Module1.@new(64uL);
             bool constructed = false;
