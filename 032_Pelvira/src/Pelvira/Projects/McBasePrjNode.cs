@@ -38,7 +38,7 @@ namespace Pelvira.Projects
         }
 		
 		/// <summary>
-		/// The cast picks the overload that takes a string and passes null for it.
+		/// Calls the overload that takes a string, passing null for it.
 		/// </summary>
 		public List<McNodeGroup> GroupedBy()
 		=> GroupedBy(null);

@@ -77,7 +77,7 @@ namespace Pelvira.Projects
 
         public McNodeGroup GetGroup(string groupType)
         {
-            // The cast picks the overload that takes a string as the second argument.
+            // Calls the overload that takes a string as the second argument, passing null for it.
             return GetGroup(groupType, null);
         }
 
