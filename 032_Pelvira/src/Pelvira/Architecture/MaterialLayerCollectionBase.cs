@@ -38,7 +38,7 @@ namespace Pelvira.Architecture
         /// <returns>Перечислитель</returns>
         public virtual IEnumerator GetEnumerator2()
         {
-            // The generic enumerator already implements IEnumerator, so the cast always succeeds.
+            // The generic enumerator already implements IEnumerator, so it is returned without a cast.
             return this.GetEnumerator();
         }
 
