@@ -121,7 +121,7 @@ namespace Pelvira.Objects
 
             // Stops before anything is read if the version header cannot be read.
             if (!stream.GetVersion(out nMajor, out nMinor))
-                return (hresult)(-2147173872);
+                return hresult.e_MakeMeProxy;
 
 
             stream.GetGUID(ref m_ExtClassTypeID);
