@@ -87,7 +87,7 @@ namespace Pelvira.CustomObjectBase.Serialization
       // WrappedObject null.
       if (major != 1)
       {
-        return unchecked((Pelvira.hresult) (-2147173872));
+        return Pelvira.hresult.e_MakeMeProxy;
       }
       b = false;
       info.GetValue("isObjNull", out b);
