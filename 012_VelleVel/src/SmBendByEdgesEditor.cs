@@ -66,7 +66,7 @@ internal class SmBendByEdgesEditor : IEditor
 		list.Add(bendWidthElement);
 		list.Add(BoolElement.Create(m_feature, () => m_feature.IsReversedDirection).SetLocalName(VelleVel.Resources.Strings.param_invertDirection).SetIdCommand(SmCommandId.param_direction)
 			.Build());
-		// The prefix picks the localized distanceLeftElement names for the length type values.
+		// The prefix picks the localized item names for the length type values.
 		list.Add(EnumElement.Create(m_feature, () => m_feature.LengthType).SetLocalName(VelleVel.Resources.Strings.param_lengthType).SetPrefix("enum_lengthType_")
 			.SetIdCommand(SmCommandId.param_lengthType)
 			.SetCategory(VelleVel.Resources.Strings.category_continuationOfBend)
