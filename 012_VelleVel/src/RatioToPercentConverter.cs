@@ -31,9 +31,7 @@ namespace VelleVel
 		{
 			// ObjectToDoubleConverter rounds the typed percentage to the int parameter's digits,
 			// before dividing by 100.
-			double ratio = (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture);
-			ratio /= 100.0;
-			return ratio;
+			return (double)m_doubleConverter.ConvertBack(value, targetType, parameter, culture) / 100.0;
 		}
 	}
 }
