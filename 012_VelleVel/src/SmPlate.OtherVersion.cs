@@ -176,7 +176,7 @@ namespace VelleVel
             NeedToUniteCreateSolid = true;
 
             // A profile without a closed contour gives nothing to sweep.
-            if (sketch == null || contour3d.Size == 0)
+            if (contour3d.Size == 0)
                 return MbResultType.InconsistentSketch;
             if (contour3d[0u] == null)
                 return MbResultType.InconsistentSketch;
