@@ -325,7 +325,7 @@ namespace McSpec.ViewModels
 		{
 			if (record != null ) {
 				// Field 0 of the record is read as the section id.
-				var sectionId = record.GetFieldCont((int)SpecStandartFields.SpecFieldPartition);
+				var sectionId = record.GetFieldCont((int)SpecStandartFields.SECTION);
 				if (sectionId is int) {
 					SpecStandartPartitions eSections = (SpecStandartPartitions) ((int) sectionId);
 					if (SpecStandartPartitions.AssemblyUnits == eSections ) {
