@@ -89,7 +89,7 @@ namespace SPDSTests
                         // The ids are taken before the command runs and passed to handleCheckFull,
                         // so the check sees the drawing as it was before this row.
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
                         
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Угол"]);
                         // ToString follows the current culture and can give "12,5". The comma is
@@ -98,16 +98,16 @@ namespace SPDSTests
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                         // The rotation option and its point come first, then the insertion point.
                         // The input is consumed in this order.
-                        message = message + " opt=" + "У" + " pt=" + pStr + " ";
+                        paramString = paramString + " opt=" + "У" + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                          pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr;
+                        paramString = paramString + " pt=" + pStr;
                         // An empty opt= sends an empty answer to the prompt that comes after the
                         // insertion point.
-                        message += " opt=";
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spcolumnadd", message);
+                        paramString += " opt=";
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spcolumnadd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -134,7 +134,7 @@ namespace SPDSTests
                     if (param.Value["Построения"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
 
                         // Every entry here is read as a point. Unlike the wall and room tests, no
                         // entry is passed on as an option.
@@ -143,24 +143,24 @@ namespace SPDSTests
                         {
                             Point3d point3d = Test.getPositionFromPoint(str);
                             string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                            message = message + " pt=" + pStr + " ";
+                            paramString = paramString + " pt=" + pStr + " ";
                         }
                         
                         // An empty answer follows the points. The guide choice comes after it.
-                        message = message + " opt=";
+                        paramString = paramString + " opt=";
                         // Only "Да" and "Нет" add a Y or N answer. Any other value leaves just the
                         // empty answer.
                         if (param.Value["Напрявляющая"] == "Да")
                         {
-                            message = message + " opt=" + "Y";
+                            paramString = paramString + " opt=" + "Y";
                         }
                         else if (param.Value["Напрявляющая"] == "Нет")
                         {
-                            message = message + " opt=" + "N";
+                            paramString = paramString + " opt=" + "N";
                         }
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spstairadd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spstairadd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -189,28 +189,28 @@ namespace SPDSTests
                     if (param.Value["Точка вставки"].Length != 0 && param.Value["Точка отсчета"].Length != 0 && param.Value["Основа"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
 
                         string wall = param.Value["Основа"];
                         // The opt=П answer comes before the host object is given. The object id
                         // from the table is passed as it stands.
-                        message = " opt=П ";
-                        message = message + " obj=" + wall;
+                        paramString = " opt=П ";
+                        paramString = paramString + " obj=" + wall;
 
                         // opt=Т goes before the two points. The reference point goes first and the
                         // insertion point second, so swapping those two columns changes the
                         // result.
-                        message = message + " opt=Т ";
+                        paramString = paramString + " opt=Т ";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка отсчета"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr + " ";
+                        paramString = paramString + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr + " ";
+                        paramString = paramString + " pt=" + pStr + " ";
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spdooradd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spdooradd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -237,18 +237,18 @@ namespace SPDSTests
                     if (param.Value["Точка вставки"].Length != 0 && param.Value["Угол"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
 
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Угол"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " opt=" + "У" + " pt=" + pStr + " ";
+                        paramString = paramString + " opt=" + "У" + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr;
+                        paramString = paramString + " pt=" + pStr;
                         
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spobjectadd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spobjectadd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -274,7 +274,7 @@ namespace SPDSTests
                     if (param.Value["Построение"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
 
                         string[] steps = param.Value["Построение"].Split(';');
                         for (int i = 0; i < steps.Length; i++)
@@ -287,13 +287,13 @@ namespace SPDSTests
                             {
                                 Point3d point3d = Test.getPositionFromPoint(steps[i]);
                                 string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                                message = message + " pt=" + pStr;
+                                paramString = paramString + " pt=" + pStr;
                             }
                             else
-                                message = message + " opt=" + steps[i];
+                                paramString = paramString + " opt=" + steps[i];
                         }
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("sppolywalladd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("sppolywalladd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -319,7 +319,7 @@ namespace SPDSTests
                     if (param.Value["Построение"].Length != 0 && param.Value["Тип"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
 
                         string type = param.Value["Тип"];
                         // The codes 0, 1, 2, 3 and 5 each send their construction option first.
@@ -328,19 +328,19 @@ namespace SPDSTests
                         switch (type)
                         {
                             case ("1"):
-                                message = message + "opt=" + "поЛная";
+                                paramString = paramString + "opt=" + "поЛная";
                                 break;
                             case ("2"):
-                                message = message + "opt=" + "пРямоугольник";
+                                paramString = paramString + "opt=" + "пРямоугольник";
                                 break;
                             case ("3"):
-                                message = message + "opt=" + "Контур";
+                                paramString = paramString + "opt=" + "Контур";
                                 break;
                             case ("0"):
-                                message = message + "opt=" + "Чистая";
+                                paramString = paramString + "opt=" + "Чистая";
                                 break;
                             case ("5"):
-                                message = message + "opt=" + "Полилиния";
+                                paramString = paramString + "opt=" + "Полилиния";
                                 break;
                         }
                     
@@ -354,17 +354,17 @@ namespace SPDSTests
                             {
                                 Point3d point3d = Test.getPositionFromPoint(steps[i]);
                                 string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                                message = message + " pt=" + pStr;
+                                paramString = paramString + " pt=" + pStr;
                             }
                             else
-                                message = message + " opt=" + steps[i];
+                                paramString = paramString + " opt=" + steps[i];
 
                         }
                         // An empty answer is sent after the construction entries.
-                        message += " opt=";
+                        paramString += " opt=";
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("sproom", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("sproom", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны тип и объекты"); }
@@ -390,7 +390,7 @@ namespace SPDSTests
                     if (param.Value["Построение"].Length != 0)
                     {
                         List<McObjectId> ids = Test.GetIds();
-                        string message = "";
+                        string paramString = "";
                         
                         string[] steps = param.Value["Построение"].Split(';');
                         for (int i = 0; i < steps.Length; i++)
@@ -404,21 +404,21 @@ namespace SPDSTests
                                 {
                                     Point3d point3d = Test.getPositionFromPoint(steps[i]);
                                     string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                                    message = message + " pt=" + pStr;
+                                    paramString = paramString + " pt=" + pStr;
                                 }
                                 else
-                                    message = message + " opt=" + steps[i];
+                                    paramString = paramString + " opt=" + steps[i];
                             }
                             else
-                                message = message + " opt=" + steps[i];
+                                paramString = paramString + " opt=" + steps[i];
                         }
                         // Two empty answers follow the construction, one for each of the two
                         // prompts that come after the last entry.
-                        message = message + " opt=";
-                        message = message + " opt=";
+                        paramString = paramString + " opt=";
+                        paramString = paramString + " opt=";
                         
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwalladd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwalladd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -445,15 +445,15 @@ namespace SPDSTests
                     {
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
-                        string message = "";
+                        string paramString = "";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка разбиения"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
                         // The object and the point are joined by a comma here, not by a space as
                         // in the other tests. The object comes first.
-                        message = "obj=" + wall + ",pt=" + pStr;
+                        paramString = "obj=" + wall + ",pt=" + pStr;
                         
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwallbreak", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwallbreak", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указан объект или координата"); }
@@ -482,12 +482,12 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
 
-                        string message = "";
-                        message = message + " obj=" + wall;
-                        message += " opt=" + "N";
+                        string paramString = "";
+                        paramString = paramString + " obj=" + wall;
+                        paramString += " opt=" + "N";
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwallconv", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwallconv", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указан объект"); }
@@ -518,10 +518,10 @@ namespace SPDSTests
                         string wall1 = param.Value["Объект1"];
                         string wall2 = param.Value["Объект2"];
 
-                        string message = "obj=" + wall1 + " obj=" + wall2;
+                        string paramString = "obj=" + wall1 + " obj=" + wall2;
                         
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwallcorner", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwallcorner", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -550,10 +550,10 @@ namespace SPDSTests
                         string wall1 = param.Value["Объект1"];
                         string wall2 = param.Value["Объект2"];
 
-                        string message = "obj=" + wall1 + " obj=" + wall2;
+                        string paramString = "obj=" + wall1 + " obj=" + wall2;
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwalljoin", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwalljoin", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты"); }
@@ -582,21 +582,21 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
 
-                        string message = "";
-                        message = " opt=" + "П ";
-                        message = message + " obj=" + wall;
+                        string paramString = "";
+                        paramString = " opt=" + "П ";
+                        paramString = paramString + " obj=" + wall;
 
-                        message = message + " opt=" + "Т ";
+                        paramString = paramString + " opt=" + "Т ";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка отсчета"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr + " ";
+                        paramString = paramString + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr + " ";
+                        paramString = paramString + " pt=" + pStr + " ";
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwallmodadd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwallmodadd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
@@ -625,18 +625,18 @@ namespace SPDSTests
                         string wall = param.Value["Основа"];
                         string[] objs = param.Value["Объекты преобразования"].Split(';');
 
-                        string message = "";
+                        string paramString = "";
                         // The host object opens the set, and each object from "Объекты
                         // преобразования" follows it after a comma. For example, host H and
                         // objects "A;B" give objset=H,A,B.
-                        message = message + "objset=" + wall;
+                        paramString = paramString + "objset=" + wall;
                         for (int i = 0; i < objs.Length; i++)
                         {
-                            message = message + "," + objs[i];
+                            paramString = paramString + "," + objs[i];
                         }
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwallmodconv", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwallmodconv", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны объекты и основа"); }
@@ -665,22 +665,22 @@ namespace SPDSTests
                         List<McObjectId> ids = Test.GetIds();
                         string wall = param.Value["Основа"];
 
-                        string message = "";
-                        message = " opt=" + "П ";
-                        message = message + " obj=" + wall;
+                        string paramString = "";
+                        paramString = " opt=" + "П ";
+                        paramString = paramString + " obj=" + wall;
 
-                        message = message + " opt=" + "Т ";
+                        paramString = paramString + " opt=" + "Т ";
                         Point3d point3d = Test.getPositionFromPoint(param.Value["Точка отсчета"]);
                         string pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr + " ";
+                        paramString = paramString + " pt=" + pStr + " ";
 
                         point3d = Test.getPositionFromPoint(param.Value["Точка вставки"]);
                         pStr = point3d.X.ToString().Replace(',', '.') + "," + point3d.Y.ToString().Replace(',', '.') + "," + point3d.Z.ToString().Replace(',', '.');
-                        message = message + " pt=" + pStr + " ";
+                        paramString = paramString + " pt=" + pStr + " ";
 
 
-                        McContext.ShowNotification(message);
-                        McContext.TestExecuteCommand("spwindowadd", message);
+                        McContext.ShowNotification(paramString);
+                        McContext.TestExecuteCommand("spwindowadd", paramString);
                         testSet.handleCheckFull("Объекты", param, ids);
                     }
                     else { McContext.ShowNotification("Не указаны координаты"); }
