@@ -51,8 +51,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
 
         private ListBoxEx _listBox;
 
-        // (get) Token: 0x0600005E RID: 94 RVA: 0x00003F11 File Offset: 0x00002111
-        // (set) Token: 0x0600005F RID: 95 RVA: 0x00003F19 File Offset: 0x00002119
         public bool DropDownListVisible
         {
             get
@@ -68,8 +66,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // (get) Token: 0x06000060 RID: 96 RVA: 0x00003F22 File Offset: 0x00002122
-        // (set) Token: 0x06000061 RID: 97 RVA: 0x00003F2A File Offset: 0x0000212A
         public object ListDataSource
         {
             get { return _listBox.DataSource; }
@@ -82,8 +78,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // (get) Token: 0x06000062 RID: 98 RVA: 0x00003F3E File Offset: 0x0000213E
-        // (set) Token: 0x06000063 RID: 99 RVA: 0x00003F46 File Offset: 0x00002146
         public string ListItemDisplayMember
         {
             get { return _listBox.DisplayMember; }
@@ -96,8 +90,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // (get) Token: 0x06000064 RID: 100 RVA: 0x00003F5A File Offset: 0x0000215A
-        // (set) Token: 0x06000065 RID: 101 RVA: 0x00003F62 File Offset: 0x00002162
         public string ListItemValueMember
         {
             get { return _listBox.ValueMember; }
@@ -108,8 +100,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // (get) Token: 0x06000066 RID: 102 RVA: 0x00003F76 File Offset: 0x00002176
-        // (set) Token: 0x06000067 RID: 103 RVA: 0x00003F7E File Offset: 0x0000217E
         public ComboBoxStyle Style
         {
             get
@@ -128,8 +118,6 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             }
         }
 
-        // (get) Token: 0x06000068 RID: 104 RVA: 0x00003FA3 File Offset: 0x000021A3
-        // (set) Token: 0x06000069 RID: 105 RVA: 0x00003FAB File Offset: 0x000021AB
         public object Value
         {
             get
@@ -779,16 +767,12 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // (get) Token: 0x0600004E RID: 78 RVA: 0x00002E93 File Offset: 0x00001093
-         // (set) Token: 0x0600004F RID: 79 RVA: 0x00002E9B File Offset: 0x0000109B
          public DataGridView EditingControlDataGridView
          {
              get { return _dataGridView; }
              set { _dataGridView = value; }
          }
  
-         // (get) Token: 0x06000050 RID: 80 RVA: 0x00002EA4 File Offset: 0x000010A4
-         // (set) Token: 0x06000051 RID: 81 RVA: 0x00002EB4 File Offset: 0x000010B4
          public object EditingControlFormattedValue
          {
              get { return _textBox.Text; }
@@ -814,29 +798,23 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
              }
          }
  
-         // (get) Token: 0x06000052 RID: 82 RVA: 0x00002F29 File Offset: 0x00001129
-         // (set) Token: 0x06000053 RID: 83 RVA: 0x00002F31 File Offset: 0x00001131
          public int EditingControlRowIndex
          {
              get { return _rowIndex; }
              set { _rowIndex = value; }
          }
  
-         // (get) Token: 0x06000054 RID: 84 RVA: 0x00002F3C File Offset: 0x0000113C
-         // (set) Token: 0x06000055 RID: 85 RVA: 0x00002F44 File Offset: 0x00001144
          public bool EditingControlValueChanged
          {
              get { return _valueChanged; }
              set { _valueChanged = value; }
          }
  
-         // (get) Token: 0x06000056 RID: 86 RVA: 0x00002F4D File Offset: 0x0000114D
          public Cursor EditingPanelCursor
          {
              get { return Cursor; }
          }
  
-         // (get) Token: 0x06000057 RID: 87 RVA: 0x0000020B File Offset: 0x0000040B
          public bool RepositionEditingControlOnValueChange
          {
              get { return false; }
