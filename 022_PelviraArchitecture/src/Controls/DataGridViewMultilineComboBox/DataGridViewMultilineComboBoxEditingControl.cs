@@ -464,9 +464,8 @@ namespace Pelvira.Architecture.Controls.DataGridViewMultilineComboBox
             // The text box is inset 3 pixels from the left and 2 from the top, and leaves room for
             // the 16-pixel button plus padding. Example: a 200x40 editor gives a 178x36 text box
             // at (3, 2).
-            int textPadding = TextAreaPadding;
-            Size size = new Size(ButtonWidth + 2 * textPadding, 2 * (textPadding - 1));
-            _textBox.Location = new Point(textPadding, textPadding - 1);
+            Size size = new Size(ButtonWidth + 2 * TextAreaPadding, 2 * (TextAreaPadding - 1));
+            _textBox.Location = new Point(TextAreaPadding, TextAreaPadding - 1);
             _textBox.Size = Size.Subtract(Size, size);
             base.OnSizeChanged(e);
         }
