@@ -285,12 +285,12 @@ namespace SeldaRia
             }
 
             JsReportCheck check = new JsReportCheck(sysName, name, type);
-            foreach (var leftItem in validPairsOutputDict)
+            foreach (var leftEntry in validPairsOutputDict)
             {
-                foreach (var output in leftItem.Value.Keys)
+                foreach (var output in leftEntry.Value.Keys)
                 {
                     // isInvert flips which result is shown as positive.
-                    check.Entries.Add(new JsReportCheckEntry(output.ToString(), new List<string>() { leftItem.Key }, leftItem.Value[output]) {IsOutputPositive = isInvert ? !output : output  });
+                    check.Entries.Add(new JsReportCheckEntry(output.ToString(), new List<string>() { leftEntry.Key }, leftEntry.Value[output]) {IsOutputPositive = isInvert ? !output : output  });
                 }
             }
 
