@@ -76,8 +76,8 @@ internal partial class Module1 {
 
     internal static unsafe void* DeleteCurve2d(OdGeCurve2d* a, uint flags) {
         // The entity is always torn down first. Bit 1 of flags then also releases its memory, and
-        // bit 4 chooses delete with size 8 over odrxFree. With flags == 0 only the teardown runs and
-        // the caller keeps the memory. The returned address is dangling once bit 1 was set.
+        // bit 4 chooses delete with size 8 over odrxFree. With flags == 0 only the teardown runs
+        // and the caller keeps the memory. The returned address is dangling once bit 1 was set.
         qhh((OdGeEntity2d*)a);
         if ((flags & 1U) != 0U) {
             if ((flags & 4U) == 0U) {
@@ -92,8 +92,8 @@ internal partial class Module1 {
 
     internal static unsafe NativeObjectBase* CreateNativeWrapper(oe* ptr) {
         // The block is obtained before construction, so if ljv throws the finally block returns
-        // the 32 bytes. constructed is set only after ljv returns, so on success the block belongs to the
-        // result and is kept. If @new yields null, ljv is skipped and null is returned.
+        // the 32 bytes. constructed is set only after ljv returns, so on success the block belongs
+        // to the result and is kept. If @new yields null, ljv is skipped and null is returned.
         of* block = (of*)@new(32UL);
         bool constructed = false;
         of* result;
@@ -318,7 +318,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void* DeleteBlockWithFlags(NativeRecord72* a, uint flags) {
-        // The offset release runs whatever flags holds; bit 1 then also deletes the 8-byte holder a.
+        // The offset release runs for any flags; bit 1 then also deletes the 8-byte holder a.
         lvp(*(long*)a - 16);
         if ((flags & 1U) != 0U) {
             delete(a, 8UL);

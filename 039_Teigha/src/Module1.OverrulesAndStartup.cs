@@ -274,8 +274,8 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static void EnterInitScope() {
-        // The first entry creates the lock object and restarts the nesting count. After that, initScopeDepth
-        // counts nested entries.
+        // The first entry creates the lock object and restarts the nesting count. After that,
+        // initScopeDepth counts nested entries.
         if (HasInitState() == false) {
             SetInitStateValue(new object());
             initScopeDepth = 0;
@@ -533,8 +533,8 @@ internal partial class Module1 {
             // with this text.
             SetModuleErrorMessage((avy*)self, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
-            // The increment sits in the finally of an empty try, so moduleLoadCount and counted are set
-            // together. The catch blocks undo the count only when counted is true.
+            // The increment sits in the finally of an empty try, so moduleLoadCount and counted are
+            // set together. The catch blocks undo the count only when counted is true.
             try {
             }
             finally {
