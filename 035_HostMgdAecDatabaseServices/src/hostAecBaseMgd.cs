@@ -869,9 +869,9 @@ namespace NativeModuleLoading
       try
       {
         RuntimeHelpers.PrepareConstrainedRegions();
-        // The lock is taken inside the try with the ref lockTaken overload. That way the finally only
-        // releases the lock when it was really acquired, even if an exception is thrown between
-        // the enter and the push.
+        // The lock is taken inside the try with the ref lockTaken overload. That way the finally
+        // only releases the lock when it was really acquired, even if an exception is thrown
+        // between the enter and the push.
         Monitor.Enter(ModuleUninitializer.InternalSyncObject, ref lockTaken);
         // The handler is prepared now, while the add is happening, so that running it at unload or
         // exit does not need JIT work in a constrained state.
