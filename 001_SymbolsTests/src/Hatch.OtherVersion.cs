@@ -14,8 +14,8 @@ namespace SymbolsTests
     /// <summary>
     /// Test commands for the hatch tools. Each test reads parameter rows through Common, runs one
     /// command per row and calls testCheck once for the whole set. Tests without the EX suffix send
-    /// their input as one token string to TestExecuteCommand. The EX tests build a list of typed
-    /// input and dialog clicks for Test.ExecuteCommand.
+    /// their input as one token string and the side click, if any, as a dialog click. The EX tests
+    /// build a list of typed input and dialog clicks for Test.ExecuteCommand.
     /// </summary>
     public class Hatch
     {
@@ -154,12 +154,12 @@ namespace SymbolsTests
                         // including an empty one, adds no click.
                         if (side == "1")           // 1 по внешнему контуру
                         {
-                            dataList.Add(wStr + "/ToolbarWindow32/0/tc4");
+                            dataList.Add(wStr + "Граничные формы/#32770/0/go>/ToolbarWindow32/0/tc4");
                         }
                         outputStr += " WM=DLG,WM_COMMAND,IDOK";               // добавили ОК в конец
                         // The notification shows the exact token string passed to the command.
                         McContext.ShowNotification("spbhatch " + outputStr);
-                        McContext.TestExecuteCommand("spbhatch", outputStr);
+                        Test.ExecuteCommand("spbhatch", outputStr, dataList);
                     }
                     else
                     {
@@ -350,7 +350,7 @@ namespace SymbolsTests
 
                             outputStr += " WM=DLG,WM_COMMAND,IDOK";               // добавили ОК в конец
                             McContext.ShowNotification("sphisol " + outputStr);
-                            McContext.TestExecuteCommand("sphisol", outputStr);
+                            Test.ExecuteCommand("sphisol", outputStr, dataList);
                             // Skips the notification, which is reached only when a check fails.
                             continue;
                         }

@@ -142,18 +142,17 @@ namespace SymbolsTests
 							// reference is passed as OBJ.
 							str += " OPT=Полилиния OBJ=" + pl;
 						}
-						// cmd is filled here, but the parameter string sent below does not read
-						// it.
+						// cmd holds the dialog clicks sent with the parameter string below.
 						if (s == "1")
 						{
-							cmd.Add(wStr + "/ToolbarWindow32/0/tc4");
+							cmd.Add(wStr + "Граничные формы/#32770/0/go>/ToolbarWindow32/0/tc4");
 						}
 
 						// OK click
 						str += " WM=DLG,WM_COMMAND,IDOK";
  
                         McContext.ShowNotification("spbhatch " + str);
-						McContext.TestExecuteCommand("spbhatch", str);
+						Test.ExecuteCommand("spbhatch", str, cmd);
 					}
 					else
 					{
@@ -341,8 +340,7 @@ namespace SymbolsTests
 							{
 								str += " OPT=Полилиния OBJ=" + pl;
 							}
-							// The side switch is added to cmd, yet TestExecuteCommand receives
-							// only str.
+							// The side switch is added to cmd, which is sent with str.
 							if (s == "1")
 							{
 								cmd.Add(wStr + "Граничные формы/#32770/0/go>/ToolbarWindow32/0/tc4");
@@ -352,7 +350,7 @@ namespace SymbolsTests
 							str += " WM=DLG,WM_COMMAND,IDOK";
 
                             McContext.ShowNotification("sphisol " + str);
-							McContext.TestExecuteCommand("sphisol", str);
+							Test.ExecuteCommand("sphisol", str, cmd);
 						}
 						else
 						{
