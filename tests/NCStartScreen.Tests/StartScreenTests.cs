@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -120,18 +121,27 @@ namespace NCStartScreen.Tests
             Assert.Equal(3, new XmlParser(ini).GetAppTabLastNum());
         }
 
-        [Fact]
-        public void UpdateArchiveNotSignedLikeTheRunningProgramIsRefused()
+        // An unsigned ncss_files.zip (version 5, new.html) in an update folder; dest is where it would go.
+        static void UnsignedUpdate(out string update, out string dest)
         {
-            // The test runner is a signed program, so an unsigned ncss_files.zip must not be taken.
             string root = Path.Combine("/tmp", "ncssupd_" + Guid.NewGuid().ToString("N"));
-            string content = Path.Combine(root, "content"), update = Path.Combine(root, "update"), dest = Path.Combine(root, "dest");
+            string content = Path.Combine(root, "content");
+            update = Path.Combine(root, "update");
+            dest = Path.Combine(root, "dest");
             Directory.CreateDirectory(content);
             Directory.CreateDirectory(update);
             Directory.CreateDirectory(dest);
             File.WriteAllText(Path.Combine(content, "last.version"), "5");
             File.WriteAllText(Path.Combine(content, "new.html"), "<html></html>");
             ZipFile.CreateFromDirectory(content, Path.Combine(update, "ncss_files.zip"));
+        }
+
+        [Fact]
+        public void UpdateArchiveNotSignedLikeTheRunningProgramIsRefused()
+        {
+            // The test runner is a signed program, so an unsigned ncss_files.zip must not be taken.
+            string update, dest;
+            UnsignedUpdate(out update, out dest);
 
             var statuses = new System.Collections.Concurrent.ConcurrentQueue<AppUpdater.Status>();
             var done = new ManualResetEventSlim();
@@ -140,6 +150,20 @@ namespace NCStartScreen.Tests
             updater.StartUpdate();
             Assert.True(done.Wait(20000));
             Assert.Contains(AppUpdater.Status.SignWrong, statuses);
+            Assert.False(File.Exists(Path.Combine(dest, "new.html")));
+        }
+
+        [Fact]
+        public void UnsignedProgramTakesNoUpdateArchive()
+        {
+            // NCStartScreen.exe itself is not signed, so it has no signer to check ncss_files.zip against.
+            string update, dest;
+            UnsignedUpdate(out update, out dest);
+            string ini = Profile("<Dirs><Update>" + update + "</Update><NcSsFilesSource>" + dest + "</NcSsFilesSource></Dirs>");
+
+            Process program = Process.Start(new ProcessStartInfo("mono", "NCStartScreen.exe " + ini)
+                { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            Assert.True(program.WaitForExit(60000));
             Assert.False(File.Exists(Path.Combine(dest, "new.html")));
         }
     }

@@ -411,7 +411,7 @@ namespace NCStartScreen
 
             if (appCert == null)
             {
-                res = true;
+                res = false;
             }
             else
             {
