@@ -90,6 +90,33 @@ namespace NCStartScreen.Tests
             listener.Stop();
         }
 
+        [Theory]
+        [InlineData("https://www.vendor.ru/", false)]
+        [InlineData("https://bestvendor.org/", true)]
+        public void ListedSitesShowInTheWindowAndOtherSitesAreAskedAbout(string url, bool asks)
+        {
+            using (MainWindow window = new MainWindow(new[] { Profile("<Status><Value>2</Value></Status>") }))
+            {
+                ShowAndWait(window, t => t.Contains("plan.dwg"));
+                ChromiumWebBrowser browser = window.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<ChromiumWebBrowser>().Single();
+                // The program asks (a message box) whether to open a page it does not show itself.
+                bool asked = false;
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != window).ToList())
+                    {
+                        asked = true;
+                        f.Close();
+                    }
+                };
+                timer.Start();
+                browser.Load(url);
+                timer.Stop();
+                Assert.Equal(asks, asked);
+            }
+        }
+
         [Fact]
         public void MissingIniGetsTheProgramsMessageAndNoWindow()
         {

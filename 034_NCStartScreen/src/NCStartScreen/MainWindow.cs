@@ -1313,7 +1313,7 @@ namespace NCStartScreen
                     }
 
                     if (listWhiteHosts != null &&
-                        listWhiteHosts.Exists(item => host.Contains(item.ToLowerInvariant())))
+                        listWhiteHosts.Exists(item => checkIsHostOfItem(host, item.ToLowerInvariant())))
                     {
                         ret = false;
                     }
@@ -1491,6 +1491,18 @@ namespace NCStartScreen
         private bool checkIsPageLocal(string path)
         {
             return ((!string.IsNullOrEmpty(path)) && (listWhiteLocals != null) && listWhiteLocals.Exists(item => path.ToLowerInvariant().Contains(item.ToLowerInvariant())));
+        }
+        /// <summary>
+        /// The host is the listed name or a name under it; a listed name ending in a dot ("vendor.")
+        /// stands for that name under any top-level domain.
+        /// </summary>
+        private static bool checkIsHostOfItem(string host, string item)
+        {
+            if (item.EndsWith("."))
+            {
+                host = host.Substring(0, host.LastIndexOf('.') + 1);
+            }
+            return ("." + host).EndsWith("." + item);
         }
 
         private void manageNaviButtons(bool visible, bool back = false, bool forward = false, bool homevisible = false, bool home = false)
