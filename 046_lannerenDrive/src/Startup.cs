@@ -11,6 +11,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MediatR;
 using System;
+using System.Linq;
 
 namespace lanneren.Drive
 {
@@ -103,8 +104,12 @@ namespace lanneren.Drive
                     if (!context.Response.Headers.ContainsKey("Access-Control-Allow-Methods"))
                         context.Response.Headers.Add("Access-Control-Allow-Methods", "GET, HEAD, OPTIONS, POST");
 
-                    if (!context.Response.Headers.ContainsKey("Access-Control-Allow-Origin"))
-                        context.Response.Headers.Add("Access-Control-Allow-Origin", "*");
+                    // Only the pages of a server entered at the program's login may read the answers.
+                    var origin = context.Request.Headers["Origin"].ToString();
+                    if (!context.Response.Headers.ContainsKey("Access-Control-Allow-Origin") &&
+                        app.ApplicationServices.GetRequiredService<Service>().Servers.Any(s => Uri.TryCreate(s, UriKind.Absolute, out var uri) &&
+                            string.Equals(uri.GetLeftPart(UriPartial.Authority), origin, StringComparison.OrdinalIgnoreCase)))
+                        context.Response.Headers.Add("Access-Control-Allow-Origin", origin);
 
                     return System.Threading.Tasks.Task.FromResult(0);
                 });

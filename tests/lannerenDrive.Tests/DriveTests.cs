@@ -239,6 +239,18 @@ namespace lannerenDrive.Tests
                     var services = (IServiceProvider)program.GetProperty("ServiceProvider").GetValue(null);
                     Assert.Equal(AuthorizationResult.Success, await services.GetRequiredService<AuthorizationService>().AuthorizeAsync(server.Url, "user", "secret", false));
                     Assert.Contains("\"serverVersion\":\"" + server.ExtensionVersion + "\"", await client.GetStringAsync("api/test?server=" + Uri.EscapeDataString(server.Url)));
+                    // A browser page may read the answers only when it comes from a server entered at the login.
+                    services.GetRequiredService<Service>().AddServer(server.Url);
+                    async Task<string> AllowedOrigin(string origin)
+                    {
+                        var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, "api/test?server=" + Uri.EscapeDataString(server.Url));
+                        request.Headers.Add("Origin", origin);
+                        var response = await client.SendAsync(request);
+                        return response.Headers.TryGetValues("Access-Control-Allow-Origin", out var allowed) ? allowed.Single() : null;
+                    }
+                    var own = new Uri(server.Url).GetLeftPart(UriPartial.Authority);
+                    Assert.Null(await AllowedOrigin("http://example.org"));
+                    Assert.Equal(own, await AllowedOrigin(own));
                 }
             }
         }
