@@ -255,6 +255,46 @@ namespace lannerenDrive.Tests
             }
         }
 
+        [Fact]
+        public async Task UntrustedCertificatesFlagStillChecksServerCertificate()
+        {
+            Services();
+            // A server on this machine whose certificate is self-signed.
+            var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(Path.GetDirectoryName(typeof(DriveTests).Assembly.Location), "localhost.pfx"), "");
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "https://localhost:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/";
+            // Answers each connection until the listener stops.
+            _ = Task.Run(() =>
+            {
+                while (true)
+                    using (var ssl = new System.Net.Security.SslStream(listener.AcceptTcpClient().GetStream()))
+                    {
+                        try
+                        {
+                            ssl.AuthenticateAsServer(certificate);
+                            ssl.Read(new byte[4096], 0, 4096);
+                            var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok");
+                            ssl.Write(answer, 0, answer.Length);
+                        }
+                        catch (Exception) { }
+                    }
+            });
+            try
+            {
+                using (var client = new lanneren.Drive.CustomHttp.CustomHttpClient(url, Microsoft.Extensions.Logging.Abstractions.NullLogger.Instance, allowUntrustedCertificates: true))
+                {
+                    await Assert.ThrowsAsync<System.Net.Http.HttpRequestException>(() => client.GetStringAsync(url));
+                    client.AllowUntrustedCertificates();
+                    await Assert.ThrowsAsync<System.Net.Http.HttpRequestException>(() => client.GetStringAsync(url));
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         private class OpenedPage : lanneren.AttributesPropertySheet.AttributesPropertyPage
         {
             public OpenedPage() : base(_ => { }) { }

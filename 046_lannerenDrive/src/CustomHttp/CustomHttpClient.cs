@@ -1,6 +1,7 @@
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using System.IO;
@@ -79,7 +80,7 @@ namespace lanneren.Drive.CustomHttp
                 handler.ClientCertificateOptions = ClientCertificateOption.Manual;
                 handler.ServerCertificateCustomValidationCallback += (httpRequestMessage, cert, cetChain, policyErrors) =>
                 {
-                    return true;
+                    return policyErrors == SslPolicyErrors.None;
                 };
             }
             _httpClient = new HttpClient(handler);
@@ -98,7 +99,7 @@ namespace lanneren.Drive.CustomHttp
             handler.ClientCertificateOptions = ClientCertificateOption.Manual;
             handler.ServerCertificateCustomValidationCallback += (httpRequestMessage, cert, cetChain, policyErrors) =>
             {
-                return true;
+                return policyErrors == SslPolicyErrors.None;
             };
             _httpClient.Dispose();
             _httpClient = new HttpClient(handler);
