@@ -14,21 +14,21 @@ namespace BelneNor
         ///     Global X-axis of the rectangle coordinate system of the 3D space. Is not bound to the current interpretation.</para>
         ///   </summary>
 
-        public static readonly MbAxis3D xAxis;
+        public static readonly MbAxis3D xAxis = new MbAxis3D(Module1.Axis3D_xAxis(), false);
 
         /// <summary>
         ///     <para>
         ///     Global Y-axis of the rectangle coordinate system of the 3D space. Is not bound to the current interpretation.</para>
         ///   </summary>
 
-        public static readonly MbAxis3D yAxis;
+        public static readonly MbAxis3D yAxis = new MbAxis3D(Module1.Axis3D_yAxis(), false);
 
         /// <summary>
         ///     <para>
         ///     Global Z-axis of the rectangle coordinate system of the 3D space. Is not bound to the current interpretation.</para>
         ///   </summary>
 
-        public static readonly MbAxis3D zAxis;
+        public static readonly MbAxis3D zAxis = new MbAxis3D(Module1.Axis3D_zAxis(), false);
 
         /// <summary>
         /// With autodelete set, the wrapper frees the native axis through DestroyNativeObject when

@@ -1,0 +1,22 @@
+using System;
+using BelneNor;
+using Xunit;
+
+namespace BelneNor.Tests
+{
+    // Values the wrappers read from the kernel: each reaches the caller and is the one asked for.
+    public class KernelValueTests
+    {
+        [Fact]
+        public void GlobalAxesWrapTheKernelAxes()
+        {
+            var axes = new[] { MbAxis3D.xAxis, MbAxis3D.yAxis, MbAxis3D.zAxis };
+            foreach (var axis in axes)
+            {
+                Assert.False(axis.IsEmptyWrapper);
+                Assert.False(axis.IsPointerOwner);
+            }
+            Assert.Equal(3, new System.Collections.Generic.HashSet<IntPtr> { axes[0].MPtr, axes[1].MPtr, axes[2].MPtr }.Count);
+        }
+    }
+}
