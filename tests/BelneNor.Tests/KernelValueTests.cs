@@ -18,5 +18,15 @@ namespace BelneNor.Tests
             }
             Assert.Equal(3, new System.Collections.Generic.HashSet<IntPtr> { axes[0].MPtr, axes[1].MPtr, axes[2].MPtr }.Count);
         }
+
+        [Fact]
+        public void ConverterPropertyStringComesBack()
+        {
+            var converter = new ConvConvertorProperty3D(new IntPtr(0x1000), false);
+            converter.SetPropertyString(MbeConverterStrings.cvs_STEPAuthor, "Ivanov");
+            string author = null;
+            Assert.True(converter.GetPropertyString(MbeConverterStrings.cvs_STEPAuthor, ref author));
+            Assert.Equal("Ivanov", author);
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace BelneNor
       return bits;
     }
     public unsafe void SetIoPermission(MbeIOPermiss nPermission, bool set) => Module1.ConvertorPropertySetIoPermission(NPtr, nPermission, set);
-    public unsafe bool GetPropertyString(MbeConverterStrings nString, string propertyString) => Module1.ConvertorPropertyGetPropertyString(NPtr, nString, propertyString);
+    public unsafe bool GetPropertyString(MbeConverterStrings nString, ref string propertyString) => Module1.ConvertorPropertyGetPropertyString(NPtr, nString, ref propertyString);
     public unsafe void SetPropertyString(MbeConverterStrings nString, string propertyString) => Module1.ConvertorPropertySetPropertyString(NPtr, nString, propertyString);
     public unsafe eTextForm GetAnnotationTextRepresentation() => Module1.ConvertorPropertyGetAnnotationTextRepresentation(NPtr);
     public unsafe bool ExportComponentsSeparately() => Module1.ConvertorPropertyExportComponentsSeparately(NPtr);

@@ -70,7 +70,7 @@ namespace BelneNor
     /// Получить строковый параметр интерфейса с внешней программой.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    public abstract bool GetPropertyString(MbeConverterStrings nString, String propertyString);
+    public abstract bool GetPropertyString(MbeConverterStrings nString, ref String propertyString);
 
     /// <summary>
     /// Установить строковый параметр интерфейса с внешней программой.

@@ -235,10 +235,10 @@ namespace BelneNor
         void SetIoPermission(MbeIOPermiss nPermission, bool set);
 
         /// <summary>
-        /// The string is passed by value, so this call cannot return text through propertyString;
-        /// only the bool result comes back.
+        /// propertyString is passed by ref, so the implementation hands the fetched text back
+        /// through it.
         /// </summary>
-        bool GetPropertyString(MbeConverterStrings nString, string propertyString);
+        bool GetPropertyString(MbeConverterStrings nString, ref string propertyString);
 
         void SetPropertyString(MbeConverterStrings nString, string propertyString);
 

@@ -1,8 +1,10 @@
 // Stand-in for the native geometry kernel behind 003_BelneNor: the values the wrappers read back from
 // the kernel. The global axes MbAxis3D::xAxis, yAxis, zAxis are kept in unmanaged memory for the
-// life of the process (an origin and a unit direction each).
+// life of the process (an origin and a unit direction each); a converter's property strings are kept
+// here by converter and string kind.
 #pragma warning disable
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 internal partial class Module1
@@ -21,4 +23,20 @@ internal partial class Module1
     internal static IntPtr Axis3D_xAxis() => s_xAxis;
     internal static IntPtr Axis3D_yAxis() => s_yAxis;
     internal static IntPtr Axis3D_zAxis() => s_zAxis;
+
+    private static readonly Dictionary<(IntPtr, global::BelneNor.MbeConverterStrings), string> s_propertyStrings =
+        new Dictionary<(IntPtr, global::BelneNor.MbeConverterStrings), string>();
+
+    internal static unsafe bool ConvertorPropertyGetPropertyString(global::ConvConvertorProperty3D* a0, global::BelneNor.MbeConverterStrings a1, ref string a2)
+    {
+        string value;
+        lock (s_propertyStrings) if (!s_propertyStrings.TryGetValue(((IntPtr)a0, a1), out value)) return false;
+        a2 = value;
+        return true;
+    }
+
+    internal static unsafe void ConvertorPropertySetPropertyString(global::ConvConvertorProperty3D* a0, global::BelneNor.MbeConverterStrings a1, string a2)
+    {
+        lock (s_propertyStrings) s_propertyStrings[((IntPtr)a0, a1)] = a2;
+    }
 }

@@ -113,7 +113,6 @@ internal partial class Module1
     internal static unsafe global::System.IntPtr ConvertorPropertyGetFormatVersion(global::ConvConvertorProperty3D* a0) { return default; }
     internal static unsafe bool ConvertorPropertyGetIoPermission(global::ConvConvertorProperty3D* a0, global::BelneNor.MbeIOPermiss a1) { return default; }
     internal static unsafe global::MbPlacement3D* ConvertorPropertyGetOriginLocation(global::ConvConvertorProperty3D* a0) { return default; }
-    internal static unsafe bool ConvertorPropertyGetPropertyString(global::ConvConvertorProperty3D* a0, global::BelneNor.MbeConverterStrings a1, string a2) { return default; }
     internal static unsafe bool ConvertorPropertyIsAssembling(global::ConvConvertorProperty3D* a0) { return default; }
     internal static unsafe bool ConvertorPropertyIsFileAscii(global::ConvConvertorProperty3D* a0) { return default; }
     internal static unsafe bool ConvertorPropertyIsOutOnlySurfaces(global::ConvConvertorProperty3D* a0) { return default; }
@@ -123,7 +122,6 @@ internal partial class Module1
     internal static unsafe void ConvertorPropertyLogReport(global::ConvConvertorProperty3D* a0, int a1, global::BelneNor.eMsgType a2, global::BelneNor.eMsgDetail a3) { }
     internal static unsafe bool ConvertorPropertyReplaceLocationsToRight(global::ConvConvertorProperty3D* a0) { return default; }
     internal static unsafe void ConvertorPropertySetIoPermission(global::ConvConvertorProperty3D* a0, global::BelneNor.MbeIOPermiss a1, bool a2) { }
-    internal static unsafe void ConvertorPropertySetPropertyString(global::ConvConvertorProperty3D* a0, global::BelneNor.MbeConverterStrings a1, string a2) { }
     internal static unsafe global::MbStepData* ConvertorPropertyTesselationParameters(global::ConvConvertorProperty3D* a0) { return default; }
     internal static unsafe void ConvexHullParams3DDestructor(global::MbConvexHullParams3D* a0) { }
     internal static unsafe void ConvexHullParamsDestructor(global::MbConvexHullParams* a0) { }
