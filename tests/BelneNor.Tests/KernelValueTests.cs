@@ -20,6 +20,19 @@ namespace BelneNor.Tests
         }
 
         [Fact]
+        public unsafe void TraverseGivesItsOffsetAndItsNormal()
+        {
+            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(48);
+            try
+            {
+                var traverse = new MbTraverse((global::MbTraverse*)block, false);
+                Assert.Equal(block, traverse.GetOffset().MPtr);
+                Assert.Equal(block + 24, traverse.GetNormal().MPtr);
+            }
+            finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(block); }
+        }
+
+        [Fact]
         public void ConverterPropertyStringComesBack()
         {
             var converter = new ConvConvertorProperty3D(new IntPtr(0x1000), false);

@@ -205,7 +205,7 @@ namespace BelneNor
             // Lazily wrapped and cached, with the same non-owning rule as GetOffset.
             if (null == m_normal)
             {
-                m_normal = new MbVector3D(Module1.nnp(RootNPtr), false);
+                m_normal = new MbVector3D(Module1.TraverseNormal(RootNPtr), false);
             }
             GC.KeepAlive((object)this);
             return m_normal;

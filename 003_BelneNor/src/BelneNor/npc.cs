@@ -58,7 +58,7 @@ namespace BelneNor
         public unsafe MbVector3D GetNormal() {
             if (null == m_normal) {
                 global::MbTraverse* RootNPtr = this.RootNPtr;
-                m_normal = new MbVector3D(mkq(RootNPtr), pointerOwner: false);
+                m_normal = new MbVector3D(TraverseNormal(RootNPtr), pointerOwner: false);
             }
             GC.KeepAlive(this);
             return m_normal;

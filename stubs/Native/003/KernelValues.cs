@@ -1,7 +1,8 @@
 // Stand-in for the native geometry kernel behind 003_BelneNor: the values the wrappers read back from
 // the kernel. The global axes MbAxis3D::xAxis, yAxis, zAxis are kept in unmanaged memory for the
-// life of the process (an origin and a unit direction each); a converter's property strings are kept
-// here by converter and string kind.
+// life of the process (an origin and a unit direction each); a traverse's offset and normal vectors
+// are the two halves of its 48-byte block; a converter's property strings are kept here by converter
+// and string kind.
 #pragma warning disable
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,10 @@ internal partial class Module1
     internal static IntPtr Axis3D_xAxis() => s_xAxis;
     internal static IntPtr Axis3D_yAxis() => s_yAxis;
     internal static IntPtr Axis3D_zAxis() => s_zAxis;
+
+    // MbTraverse: nnp its offset, TraverseNormal its normal.
+    internal static unsafe IntPtr nnp(global::MbTraverse* a0) => (IntPtr)a0;
+    internal static unsafe IntPtr TraverseNormal(global::MbTraverse* a0) => (IntPtr)((byte*)a0 + 24);
 
     private static readonly Dictionary<(IntPtr, global::BelneNor.MbeConverterStrings), string> s_propertyStrings =
         new Dictionary<(IntPtr, global::BelneNor.MbeConverterStrings), string>();

@@ -1079,7 +1079,6 @@ internal partial class Module1
     internal static unsafe void* nnf(global::MbFunctionFactory* a0, double a1, double a2, double a3, double a4) { return default; }
     internal static unsafe void* nng(global::MbFunctionFactory* a0, double a1) { return default; }
     internal static unsafe global::MbResultType nnh(global::MbFunctionFactory* a0) { return default; }
-    internal static unsafe global::System.IntPtr nnp(global::MbTraverse* a0) { return default; }
     internal static unsafe void nnq(global::MbTraverse* a0, global::MbVector3D* a1, global::MbVector3D* a2) { }
     internal static unsafe void nns(global::MbTwoTraverses* a0) { }
     internal static unsafe void nnt(global::MbTwoTraverses* a0) { }
