@@ -33,6 +33,16 @@ namespace BelneNor.Tests
         }
 
         [Fact]
+        public unsafe void SweptValuesKeepFaceAndEdgeMergingApart()
+        {
+            var values = new SweptValues((global::SweptValues*)new IntPtr(0x2000), false);
+            values.mergingFaces = true;
+            values.mergeEdges = false;
+            Assert.True(values.MergeFaces());
+            Assert.False(values.MergeEdges());
+        }
+
+        [Fact]
         public void ConverterPropertyStringComesBack()
         {
             var converter = new ConvConvertorProperty3D(new IntPtr(0x1000), false);

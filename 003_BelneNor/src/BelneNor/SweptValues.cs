@@ -117,9 +117,7 @@ namespace BelneNor
 		/// </summary>
 		public unsafe bool MergeEdges()
 		{
-			// Calls the same native function as MergeFaces, so it returns the face-merging flag
-			// rather than a separate edge flag.
-			bool retval =  Module1.lzt(
+			bool retval =  Module1.SweptValuesMergeEdges(
 			RootNPtr);
 			GC.KeepAlive(this);
 			

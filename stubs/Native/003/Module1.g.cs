@@ -739,9 +739,6 @@ internal partial class Module1
     internal static unsafe void lzk(global::EvolutionValues* a0) { }
     internal static unsafe void lzl(global::EvolutionValues* a0) { }
     internal static unsafe void lzp(global::SweptValuesAndSides* a0) { }
-    internal static unsafe void lzr(global::SweptValues* a0, bool a1) { }
-    internal static unsafe void lzs(global::SweptValues* a0, bool a1) { }
-    internal static unsafe bool lzt(global::SweptValues* a0) { return default; }
     internal static unsafe void lzu(global::SweptValues* a0, bool a1) { }
     internal static unsafe bool lzv(global::SweptValues* a0) { return default; }
     internal static unsafe bool lzw(global::SweptValues* a0) { return default; }
