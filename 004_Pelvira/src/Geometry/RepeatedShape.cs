@@ -39,8 +39,9 @@ namespace Pelvira.Geometry
 		    bool kont = false;
 		    try
 		    {
-			    // Allocates a block sized for the native struct; nothing is copied into it here.
+			    // Allocates a block sized for the native struct and constructs the native object in it.
 			    m_pUmObj = (Defs.acutNewRC((ulong)sizeof(mcsRepeatedShape)));
+			    ((mcsRepeatedShape*)m_pUmObj)->Construct();
 			    GC.KeepAlive(this);
 			    kont = true;
 		    }
