@@ -65,9 +65,8 @@ namespace Pelvira.Wpf.McOneUI {
         #region Constructors
 
         /// <summary>
-        /// Only the platform instance subscribes to theme-change events; the light instance and any
-        /// other value use the fixed light palette. The dark value reaches the default branch and
-        /// so also gets the light palette.
+        /// Only the platform instance subscribes to theme-change events; the dark instance uses the
+        /// fixed dark palette, the light instance and any other value the fixed light palette.
         /// </summary>
         private McOneUIThemeViewModel(eTheme theme) {
             switch (theme) {
@@ -79,6 +78,11 @@ namespace Pelvira.Wpf.McOneUI {
                 // The brushes are filled in at construction so bindings have values before the
                 // first theme-change event.
                 this.UpdateBrushes(ThemeProvider.Current);
+                break;
+            }
+
+            case eTheme.eDark: {
+                this.SetDefaultDarkTheme();
                 break;
             }
 
@@ -594,6 +598,26 @@ namespace Pelvira.Wpf.McOneUI {
                 // "#ffffff" and "#000000" are white and black in hex RGB notation.
                 this.Background_Brush = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#ffffff"));
                 this.Text_Brush = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#000000"));
+
+                if ((null != this.Background_Brush) && (null != this.Text_Brush)) {
+                    this.Background_96_Brush = CalculateBrush(this.Background_Brush, this.Text_Brush, 0.04);
+                    this.Background_92_Brush = CalculateBrush(this.Background_Brush, this.Text_Brush, 0.08);
+                    this.Background_88_Brush = CalculateBrush(this.Background_Brush, this.Text_Brush, 0.12);
+                }
+            } catch {
+            }
+        }
+
+        /// <summary>
+        /// The light default turned round: black background and white text, with the same three
+        /// background shades.
+        /// </summary>
+        private void SetDefaultDarkTheme() {
+            try {
+                this.IsItLightTheme = false;
+
+                this.Background_Brush = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#000000"));
+                this.Text_Brush = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#ffffff"));
 
                 if ((null != this.Background_Brush) && (null != this.Text_Brush)) {
                     this.Background_96_Brush = CalculateBrush(this.Background_Brush, this.Text_Brush, 0.04);

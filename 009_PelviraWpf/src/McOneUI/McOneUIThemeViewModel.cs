@@ -131,7 +131,7 @@ namespace Pelvira.Wpf.McOneUI
         // Sets only the light default, with no event subscription, so this instance never follows
         // theme switches.
         case eTheme.eLight: SetDefaultLightTheme(); break;
-        case eTheme.eDark: SetDefaultLightTheme(); break;
+        case eTheme.eDark: SetDefaultDarkTheme(); break;
       }
     }
     #endregion
@@ -739,6 +739,25 @@ namespace Pelvira.Wpf.McOneUI
           // then blend between them with the same ratios as UpdateBrushes.
           Background_Brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ffffff"));
           Text_Brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#000000"));
+      if(null == Background_Brush || null == Text_Brush) { return; }
+          Background_96_Brush = CalculateBrush(Background_Brush, Text_Brush, 0.04);
+          Background_92_Brush = CalculateBrush(Background_Brush, Text_Brush, 0.08);
+          Background_88_Brush = CalculateBrush(Background_Brush, Text_Brush, 0.12);
+        }
+        catch { }
+      }
+
+  // SetDefaultDarkTheme
+  // --------------------------------------------------------------------------
+  private void SetDefaultDarkTheme()
+      {
+        // The light default turned round: an opaque black background and white text, blended with
+        // the same ratios.
+        try
+        {
+          IsItLightTheme = false;
+          Background_Brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#000000"));
+          Text_Brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ffffff"));
       if(null == Background_Brush || null == Text_Brush) { return; }
           Background_96_Brush = CalculateBrush(Background_Brush, Text_Brush, 0.04);
           Background_92_Brush = CalculateBrush(Background_Brush, Text_Brush, 0.08);
