@@ -403,9 +403,9 @@ namespace Pelvira.Wpf.Controls
             element.SetValue(TreeViewItem_IgnoreStandardSelectionProperty, value);
         }
 
-        public static double GetTreeViewItem_IgnoreStandardSelection(DependencyObject element)
+        public static bool GetTreeViewItem_IgnoreStandardSelection(DependencyObject element)
         {
-            return (bool)element.GetValue(TreeViewItem_IgnoreStandardSelectionProperty) ? 1.0 : 0.0;
+            return (bool)element.GetValue(TreeViewItem_IgnoreStandardSelectionProperty);
         }
         #endregion
 
