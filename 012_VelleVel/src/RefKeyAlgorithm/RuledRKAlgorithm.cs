@@ -993,7 +993,7 @@ namespace VelleVel.RefKeyAlgorithm
                         if (item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
                                 EntityGeometry.GeomOverlappingStatus.BaseOverlapped ||
                             item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
-                                EntityGeometry.GeomOverlappingStatus.NotOverlapped ||
+                                EntityGeometry.GeomOverlappingStatus.Equal ||
                             item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
                                 EntityGeometry.GeomOverlappingStatus.CurInCur)
                         {
@@ -1379,7 +1379,7 @@ namespace VelleVel.RefKeyAlgorithm
                     if (item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
                         EntityGeometry.GeomOverlappingStatus.BaseOverlapped ||
                         item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
-                        EntityGeometry.GeomOverlappingStatus.NotOverlapped ||
+                        EntityGeometry.GeomOverlappingStatus.Equal ||
                         item.m_geom.CurvesOverlappingStatus(edgeGeom, Service.Tol3d) ==
                         EntityGeometry.GeomOverlappingStatus.CurInCur)
                         return item.m_index;
