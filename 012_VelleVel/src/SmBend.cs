@@ -230,8 +230,8 @@ namespace VelleVel
             // Without a fixed face, the last bend face serves as the fixed one; with no bend faces
             // either, this is the conversion of a default id.
             MbFace item = m_fixedFace.IsEmpty ? m_bendFaces.IDs.LastOrDefault().ConvertToC3D<MbFace>() : m_fixedFace.ID.ConvertToC3D<MbFace>();
-            // A new, unset point is passed here; the stored ClickPoint is not used by this build.
-            MbCartPoint clickCartPoint = new MbCartPoint();
+            // The stored ClickPoint, projected onto that face, sets the bend direction.
+            MbCartPoint clickCartPoint = item == null ? new MbCartPoint() : VelleVel.SmReamer.GetClickPointOnFace(item, m_clickPoint.ConvertToMbCartPoint3D());
             return ActionSheet.BendSheetSolid(currentSolid, MbeCopyMode.cm_Copy, bends, item, clickCartPoint, new MbSNameMaker(), ref createdSolid);
         }
         internal override IRunnableAlgorithm GetRefKeyAlgorithm(MbSolid parentSolid, MbSolid createdSolid, SmC3dBendsData BendsData)

@@ -735,7 +735,7 @@ namespace VelleVel
         /// <summary>
         /// The result holds the surface parameters (u, v) of the nearest point, not a 3D point.
         /// </summary>
-        private static BelneNor.MbCartPoint GetClickPointOnFace(BelneNor.MbFace face, BelneNor.MbCartPoint3D clickPoint)
+        internal static BelneNor.MbCartPoint GetClickPointOnFace(BelneNor.MbFace face, BelneNor.MbCartPoint3D clickPoint)
         {
             double u = 0;
             double v = 0;
