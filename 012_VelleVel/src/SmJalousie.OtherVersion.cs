@@ -210,7 +210,7 @@ namespace VelleVel
         // the face cannot be converted, the value stays 0 and is looked up again on the next call.
         if (m__metalThickness == 0)
         {
-          var face = m_sketchContainer.GetSketch().PlanarEntityID.ConvertToC3D<MbFace>();
+          var face = m_sketchContainer.GetSketch()?.PlanarEntityID.ConvertToC3D<MbFace>();
           if (face != null)
             m__metalThickness = face.GetThicknessMetalUnderFace();
         }
@@ -590,7 +590,7 @@ namespace VelleVel
     private double CalculateHeight()
     {
       // грань для получения толщины материала стенки
-      BelneNor.MbFace centralFace = m_sketchContainer.GetSketch().PlanarEntityID.ConvertToC3D<BelneNor.MbFace>();
+      BelneNor.MbFace centralFace = m_sketchContainer.GetSketch()?.PlanarEntityID.ConvertToC3D<BelneNor.MbFace>();
       double height = 0;
       switch (m_heightType)
       {

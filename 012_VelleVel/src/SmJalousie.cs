@@ -112,8 +112,8 @@ namespace VelleVel
 
         public double GetMetalThickness()
         {
-            // Returns 0 when the sketch's planar entity does not resolve to a C3D face.
-            return m_sketchContainer.GetSketch().PlanarEntityID.ConvertToC3D<MbFace>()?.GetThicknessMetalUnderFace() ?? 0;
+            // Returns 0 when the sketch, or its planar entity as a C3D face, does not resolve.
+            return m_sketchContainer.GetSketch()?.PlanarEntityID.ConvertToC3D<MbFace>()?.GetThicknessMetalUnderFace() ?? 0;
         }
 
         public McObjectId m_idVarWidth;
@@ -449,7 +449,7 @@ namespace VelleVel
 
         private double CalculateHeight()
         {
-            var solidPlaneFace = m_sketchContainer.GetSketch().PlanarEntityID.ConvertToC3D<MbFace>();
+            var solidPlaneFace = m_sketchContainer.GetSketch()?.PlanarEntityID.ConvertToC3D<MbFace>();
             double height = 0;
 
             double thickness = GetMetalThickness();

@@ -67,6 +67,15 @@ namespace VelleVel.Tests
         }
 
         [Fact]
+        public void JalousieWithoutItsSketchFailsWithAnErrorStatus()
+        {
+            // No sketch is set, as when its sketch was deleted: the build reports no profile, it does not throw.
+            Type jalousie = typeof(SmJog).Assembly.GetType("VelleVel.SmJalousie");
+            MethodInfo buildSolid = jalousie.GetMethod("BuildSolid", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.Equal(BelneNor.MbResultType.VariableCreationError, buildSolid.Invoke(Activator.CreateInstance(jalousie), new object[4]));
+        }
+
+        [Fact]
         public void BendFacesCanBeCleared()
         {
             var bend = new SmBend();
