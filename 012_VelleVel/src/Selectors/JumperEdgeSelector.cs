@@ -54,7 +54,7 @@ namespace VelleVel.Selectors
             m_isNew = m_edgeIds.Count() == 0;
             // A feature that others depend on is locked: CheckCurve then rejects every edge, so
             // the existing pair cannot change.
-            m_lock = m_feature.GetDependent() != null;
+            m_lock = m_feature.GetDependent()?.Count > 0;
         }
 
         public override void Terminate()
