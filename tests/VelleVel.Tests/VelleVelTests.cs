@@ -76,6 +76,18 @@ namespace VelleVel.Tests
         }
 
         [Fact]
+        public void JumperRefusesAFirstPickThatIsNoSheetEdge()
+        {
+            // With no edge picked yet, an object that is no straight edge between a sheet face and a side face is refused.
+            Assembly velleVel = typeof(SmJog).Assembly;
+            object objectSelector = Activator.CreateInstance(velleVel.GetType("VelleVel.Selectors.ObjectSelector"), Pelvira.Geometry.EntityGeomType.Edge);
+            object selector = Activator.CreateInstance(velleVel.GetType("VelleVel.Selectors.JumperEdgeSelector"), BindingFlags.Instance | BindingFlags.Public, null,
+                new[] { objectSelector, new SmJog(), new List<Pelvira.McObjectId>(), Activator.CreateInstance(velleVel.GetType("VelleVel.ColorGraphics")) }, null);
+            MethodInfo checkCurve = selector.GetType().GetMethod("CheckCurve", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.False((bool)checkCurve.Invoke(selector, new object[] { new Pelvira.McObjectId(Guid.NewGuid()) }));
+        }
+
+        [Fact]
         public void BendFacesCanBeCleared()
         {
             var bend = new SmBend();

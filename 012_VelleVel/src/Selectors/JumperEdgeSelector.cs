@@ -196,11 +196,6 @@ namespace VelleVel.Selectors
             var cellFirst = m_firstObjectId.ParentId;
             var cellSecond = m_secondObjectId.ParentId;
 
-            // With nothing picked, or a single edge being replaced on its own cell, any edge
-            // passes without the geometric checks.
-            if (m_edgeIds.Count == 0 || (m_edgeIds.Count == 1 && (cellId == cellFirst || cellId == cellSecond)))
-                return true;
-
             var other = objectId.ConvertToC3D<MbCurveEdge>();
 
             if (other == null)
@@ -213,6 +208,11 @@ namespace VelleVel.Selectors
 
             if ((GeEntity3d)otherLineSeg == null)
                 return false;
+
+            // With nothing picked, or a single edge being replaced on its own cell, a straight
+            // joint edge passes without the checks against the other slot.
+            if (m_edgeIds.Count == 0 || (m_edgeIds.Count == 1 && (cellId == cellFirst || cellId == cellSecond)))
+                return true;
 
             double otherThinckess = other.GetThicknessMetal();
 
