@@ -205,24 +205,26 @@ namespace Pelvira.Geometry
 
 
         /// <summary>
-        /// The native block of obj is scaled in place before a copy is made, so the left operand
-        /// changes too. A null operand gives null.
+        /// A copy of obj is made and scaled, so the left operand stays as it is. A null operand
+        /// gives null.
         /// </summary>
         unsafe static public BoundBlock operator *(BoundBlock obj, double scale)
         {
             if ((object)obj == null) { return null; }
-            Module1.ihk(obj.m_pboundBlock, scale);
-            return new BoundBlock(obj);
+            BoundBlock ret = new BoundBlock(obj);
+            Module1.ihk(ret.m_pboundBlock, scale);
+            return ret;
         }
         /// <summary>
-        /// Like the multiply operator, this changes obj in place and then returns a new copy; a
-        /// null operand gives null.
+        /// Like the multiply operator, this scales a new copy and leaves obj as it is; a null
+        /// operand gives null.
         /// </summary>
         unsafe static public BoundBlock operator /(BoundBlock obj, double scale)
         {
             if ((object)obj == null) { return null; }
-            Module1.ihj(obj.m_pboundBlock, scale);
-            return new BoundBlock(obj);
+            BoundBlock ret = new BoundBlock(obj);
+            Module1.ihj(ret.m_pboundBlock, scale);
+            return ret;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
