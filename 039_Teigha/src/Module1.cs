@@ -685,11 +685,9 @@ internal partial class Module1 {
 
 	internal static unsafe OdRxModule* odrxCreateModuleObject(HINSTANCE__** hModule) {
 		if (s_pModule == null) {
-			// The module object is created only once. The caller's handle is cleared to show it
-			// has been handed over, and later calls return the same object without touching their
-			// handle argument.
+			// The module object is created only once, from the caller's handle, which the caller
+			// keeps; later calls return the same object.
 			s_pModule = (OdRxModule*)CreateRxModule(*hModule);
-			*hModule = null;
 		}
 		return s_pModule;
 	}
