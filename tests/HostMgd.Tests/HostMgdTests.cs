@@ -102,6 +102,18 @@ namespace HostMgd.Tests
       Assert.Equal(PromptStatus.OK, ed.Drag(new MoveJig(line)).Status);
       Assert.Equal(new Point3d(5, 6, 0), line.EndPoint);
     }
+
+    [Fact]
+    public unsafe void PointMonitorHandlersAppendTheirToolTipText()
+    {
+      string toolTip = "";
+      var args = (PointMonitorEventArgs)typeof(PointMonitorEventArgs)
+        .GetConstructors(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)[0]
+        .Invoke(new object[] { null, (IntPtr)(&toolTip) });
+      args.AppendToolTipText("Длина 5");
+      args.AppendToolTipText("\nУгол 30");
+      Assert.Equal("Длина 5\nУгол 30", toolTip);
+    }
   }
 
   public class ConverterTests

@@ -27,7 +27,7 @@ namespace HostMgd.EditorInput
 
         public unsafe void AppendToolTipText(String value)
         {
-            *(this.m_toolTipText) = value;
+            *(this.m_toolTipText) += value;
         }
 
         private void ReleaseUnmanaged() { }
