@@ -81,6 +81,27 @@ namespace PelviraWinForms.Tests
         }
 
         [Fact]
+        public void RichEditSpacesWrappedJustifiedLinesAsLeftAlignedOnes()
+        {
+            using (var edit = new RichEdit())
+            {
+                edit.CreateControl();
+                Func<string, float[]> lineTops = align =>
+                {
+                    edit.Rtf = @"{\rtf1\pard" + align + @" one two three four five six seven eight nine ten\par}";
+                    edit.Document.WordWrap = RichEdit.WordWrapMode.ByDocument;
+                    edit.Document.WordWrapWidth = 80;
+                    edit.Refresh();
+                    return edit.Document.Elements.OfType<RichEdit.PrintText>().Where(t => t.Text.Trim().Length > 0)
+                        .Select(t => t.Location.Y).Distinct().ToArray();
+                };
+                float[] left = lineTops(@"\ql");
+                Assert.True(left.Length > 2);
+                Assert.Equal(left, lineTops(@"\qj"));
+            }
+        }
+
+        [Fact]
         public void OperationHistoryUndoesAndRedoesPropertyChanges()
         {
             var history = new OperationHistory();

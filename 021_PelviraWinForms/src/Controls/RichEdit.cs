@@ -443,15 +443,10 @@ namespace Pelvira.WinForms.Controls {
                                         pe.Location = new PointF(pe.Location.X + newSpaceOffset, pe.Location.Y + height);
                                     }
                                 }
-                                // Justify does its own line advance and returns early. The caller
-                                // still applies the returned xOffset, and the caller's loop starts
-                                // from the updated prewDragedPos.
+                                // Justify places the line's elements itself and returns early;
+                                // the caller advances y. The caller's loop starts from the
+                                // updated prewDragedPos, so it does not shift them again.
                                 prewDragedPos = index;
-                                if(pp != null && pp.LineSpacingMult) {
-                                    y = y + height * pp.LineSpacing;
-                                }
-                                else
-                                    y = y + Math.Max(pp == null ? 0 : pp.LineSpacing, height);
                                 heightIsValid = false;
                                 x = pp.LineIndent;
                                 return xOffset;
