@@ -307,11 +307,13 @@ namespace Pelvira.Architecture
             };
             // Cancelling either prompt erases the entity that was already added for the preview,
             // so no half-placed zone is left behind.
-            if (jig.GetPoint(Properties.Resources.SelectFirstPoint).Result != InputResult.ResultCode.Normal)
+            var first = jig.GetPoint(Properties.Resources.SelectFirstPoint);
+            if (first.Result != InputResult.ResultCode.Normal)
             {
                 this.DbEntity.Erase();
                 return hresult.E_FAIL;
             }
+            Position = End = first.Point;
 
             // After the first click the start corner is fixed and only the end corner follows the
             // cursor.
@@ -330,6 +332,8 @@ namespace Pelvira.Architecture
                 this.DbEntity.Erase();
                 return hresult.E_FAIL;
             }
+            End = res.Point;
+            this.DbEntity.Update();
 
             return hresult.S_OK;
         }
