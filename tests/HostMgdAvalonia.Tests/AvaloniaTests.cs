@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Avalonia.Controls;
 using Avalonia.Styling;
@@ -86,6 +87,25 @@ namespace HostMgdAvalonia.Tests
             Assert.Equal("General", name);
             Assert.Equal("Properties", setName);
             Assert.True(shown);
+        }
+
+        [Fact]
+        public void RemovedStateChangedHandlerIsNoLongerCalled()
+        {
+            int calls = Ui.Run(() =>
+            {
+                var set = new PaletteSet("Properties");
+                int count = 0;
+                PaletteSetStateEventHandler handler = (s, e) => count++;
+                set.StateChanged += handler;
+                set.StateChanged += handler;
+                set.StateChanged -= handler;
+                // The host reports the set shown, as its native palette set does.
+                object native = typeof(PaletteSet).GetField("_paletteSetNative", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(set);
+                native.GetType().GetMethod("FireStateChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(native, new object[] { HostMgd.Windows.StateEventIndexAvalonia.Show });
+                return count;
+            });
+            Assert.Equal(1, calls);
         }
 
         [Fact]

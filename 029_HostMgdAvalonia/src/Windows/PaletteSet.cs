@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using Avalonia.Controls;
 
@@ -166,24 +167,49 @@ namespace HostMgdAvalonia.Windows
 
         #region Events
 
+        /// <summary>
+        /// Each handler added with the native handler made for it, so removing the handler takes
+        /// that same native handler off.
+        /// </summary>
+        private readonly List<KeyValuePair<Delegate, Delegate>> _nativeHandlers = new List<KeyValuePair<Delegate, Delegate>>();
+
+        private T AddNativeHandler<T>(Delegate value, T nativeHandler) where T : Delegate
+        {
+            _nativeHandlers.Add(new KeyValuePair<Delegate, Delegate>(value, nativeHandler));
+            return nativeHandler;
+        }
+
+        /// <summary>
+        /// Takes off the list the native handler last made for an equal handler, as the native
+        /// event removes the last equal one; null when there is none.
+        /// </summary>
+        private T RemoveNativeHandler<T>(Delegate value) where T : Delegate
+        {
+            int index = _nativeHandlers.FindLastIndex(h => Equals(h.Key, value) && h.Value is T);
+            if (index == -1)
+                return null;
+
+            T nativeHandler = (T)_nativeHandlers[index].Value;
+            _nativeHandlers.RemoveAt(index);
+            return nativeHandler;
+        }
+
         public event PaletteSetStateEventHandler StateChanged
         {
             add
             {
                 // Each add wraps the handler in a new lambda that converts the native arguments on
-                // every raise. A null handler is tolerated.
-                _paletteSetNative.StateChanged +=
+                // every raise; remove takes the lambda made for the handler. A null handler is
+                // tolerated.
+                _paletteSetNative.StateChanged += AddNativeHandler<HostMgd.Windows.PaletteSetStateEventHandlerAvalonia>(value,
                     (sender, args) => {
                         value?.Invoke(sender, new PaletteSetStateEventArgs(args.NewState));
-                    };
+                    });
             }
 
             remove
             {
-                _paletteSetNative.StateChanged -=
-                    ( sender, args ) => {
-                        value?.Invoke(sender, new PaletteSetStateEventArgs(args.NewState));
-                    };
+                _paletteSetNative.StateChanged -= RemoveNativeHandler<HostMgd.Windows.PaletteSetStateEventHandlerAvalonia>(value);
             }
         }
 
@@ -191,19 +217,17 @@ namespace HostMgdAvalonia.Windows
         {
             add
             {
-                _paletteSetNative.SizeChanged +=
+                _paletteSetNative.SizeChanged += AddNativeHandler<HostMgd.Windows.PaletteSetSizeEventHandlerAvalonia>(value,
                     (sender, args) => {
                         // The argument order matches the internal constructor: device-independent
                         // height, then pixel height, then width.
                         value?.Invoke(sender, new PaletteSetSizeEventArgs(args.DeviceIndependentHeight, args.Height, args.Width));
-                    };
+                    });
             }
 
             remove
             {
-                _paletteSetNative.SizeChanged -= ( sender, args ) => {
-                    value?.Invoke(sender, new PaletteSetSizeEventArgs(args.DeviceIndependentHeight, args.Height, args.Width));
-                };
+                _paletteSetNative.SizeChanged -= RemoveNativeHandler<HostMgd.Windows.PaletteSetSizeEventHandlerAvalonia>(value);
             }
         }
 
@@ -211,18 +235,15 @@ namespace HostMgdAvalonia.Windows
         {
             add
             {
-                _paletteSetNative.PaletteSetMoved +=
+                _paletteSetNative.PaletteSetMoved += AddNativeHandler<HostMgd.Windows.PaletteSetMoveEventHandlerAvalonia>(value,
                     (sender, args) => {
                         value?.Invoke(sender, new PaletteSetMoveEventArgs(args.X, args.Y));
-                    };
+                    });
             }
 
             remove
             {
-                _paletteSetNative.PaletteSetMoved -=
-                    (sender, args) => {
-                        value?.Invoke(sender, new PaletteSetMoveEventArgs(args.X, args.Y));
-                    };
+                _paletteSetNative.PaletteSetMoved -= RemoveNativeHandler<HostMgd.Windows.PaletteSetMoveEventHandlerAvalonia>(value);
             }
         }
 
@@ -233,20 +254,17 @@ namespace HostMgdAvalonia.Windows
         {
             add
             {
-                _paletteSetNative.PaletteSetDestroy +=
+                _paletteSetNative.PaletteSetDestroy += AddNativeHandler<HostMgd.Windows.PaletteSetDestroyEventHandlerAvalonia>(value,
                     (sender, args) => {
                         // Destroy handlers receive a plain EventArgs, and the native arguments are
                         // dropped.
                         value?.Invoke(sender, new EventArgs());
-                    };
+                    });
             }
 
             remove
             {
-                _paletteSetNative.PaletteSetDestroy -=
-                    (sender, args) => {
-                        value?.Invoke(sender, new EventArgs());
-                    };
+                _paletteSetNative.PaletteSetDestroy -= RemoveNativeHandler<HostMgd.Windows.PaletteSetDestroyEventHandlerAvalonia>(value);
             }
         }
 
@@ -258,20 +276,17 @@ namespace HostMgdAvalonia.Windows
         {
             add
             {
-                _paletteSetNative.PaletteActivated +=
+                _paletteSetNative.PaletteActivated += AddNativeHandler<HostMgd.Windows.PaletteActivatedEventHandlerAvalonia>(value,
                     ( sender, args ) => {
                         // The native activated and deactivated palettes are wrapped only when the
                         // handler reads them.
                         value?.Invoke(sender, new PaletteActivatedEventArgs(args.Activated, args.Deactivated));
-                    };
+                    });
             }
 
             remove
             {
-                _paletteSetNative.PaletteActivated -=
-                    (sender, args) => {
-                        value?.Invoke(sender, new PaletteActivatedEventArgs(args.Activated, args.Deactivated));
-                    };
+                _paletteSetNative.PaletteActivated -= RemoveNativeHandler<HostMgd.Windows.PaletteActivatedEventHandlerAvalonia>(value);
             }
         }
 
@@ -282,17 +297,15 @@ namespace HostMgdAvalonia.Windows
         {
             add
             {
-                _paletteSetNative.PressCloseButton += ( sender, args ) => {
+                _paletteSetNative.PressCloseButton += AddNativeHandler<HostMgd.Windows.PressCloseButtonEventHandlerAvalonia>(value, ( sender, args ) => {
                     // Close-button handlers also receive a plain EventArgs.
                     value?.Invoke(sender, new EventArgs());
-                };
+                });
             }
 
             remove
             {
-                _paletteSetNative.PressCloseButton -= ( sender, args ) => {
-                    value?.Invoke(sender, new EventArgs()); 
-                };
+                _paletteSetNative.PressCloseButton -= RemoveNativeHandler<HostMgd.Windows.PressCloseButtonEventHandlerAvalonia>(value);
             }
         }
 
