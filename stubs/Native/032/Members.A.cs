@@ -511,7 +511,7 @@ internal unsafe partial class Module1
 // The native module object behind McCustom3dFeature.
 internal class NativeCustom3dFeatureModule
 {
-    internal bool needAddVarsToDependsOnList(bool a0) { return default; }
+    internal unsafe bool needAddVarsToDependsOnList(global::IMcNet3dFeatureEntity* a0, bool a1) { return default; }
 }
 namespace Pelvira.Symbols
 {

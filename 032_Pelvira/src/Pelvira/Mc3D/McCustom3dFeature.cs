@@ -236,7 +236,7 @@ namespace Pelvira.Mc3D
         {
             // KeepAlive holds this object until the native call returns, so it cannot be finalized
             // in the middle of the call.
-            bool result = NativeModule.needAddVarsToDependsOnList(RigidGeomDependsOnly);
+            bool result = NativeModule.needAddVarsToDependsOnList(GetImpObj(), RigidGeomDependsOnly);
             GC.KeepAlive(this);
 
             return result;
