@@ -114,7 +114,7 @@ namespace VelleVel
             m_cLIMenu = new CLIMenu(m_CLIDispatcher, m_UIElementsBuilder);
             m_UIElementsBuilder.UpdateStateElements();
             var bCloseDialog = false;
-            using (var viewModel = m_editor.GetViewModel(m_UIElementsBuilder))
+            using (var viewModel = m_editor?.GetViewModel(m_UIElementsBuilder) ?? new SolidFeatureWindowViewModel(m_UIElementsBuilder, 0, 0, null, null, null))
             {
                 IWindow m_dialogWindow = DialogConfiguration.IsVisible ? 
                     new SolidFeatureWindow(viewModel) : new FakeWindow();
