@@ -431,9 +431,8 @@ namespace SysVarMngr
                 if (primaryTypeID != TypeNone)
                 {
                     SysVarData data = new SysVarData();
-                    // The entry is placed in the cache before its fields are filled in. The
-                    // getters called below look names up in this same cache.
-                    listSysVarData.Add(name, data);
+                    // The entry is cached only once its fields are filled in, since the getters
+                    // called below look names up in this same cache.
                     data.Name = name;
                     data.TypeId = primaryTypeID;
                     data.SecType = (int)GetVariableSecondaryTypeID(name);
@@ -444,6 +443,7 @@ namespace SysVarMngr
                     data.ValueMax = GetVariableRangeMax(name);
                     data.DefValue = GetVariableInitValue(name);
                     data.Values = GetVariableAvailableValues(name);
+                    listSysVarData.Add(name, data);
                     return data;
                 }
                 else

@@ -221,5 +221,13 @@ namespace HostMgd.Tests
       Assert.Equal((short)2, luprec.Value);
       luprec.Value = before;
     }
+
+    [Fact]
+    public void AVariableWithNoLimitsHasNoRangeAndTheHostsDefault()
+    {
+      Variable lunits = new Variable("LUNITS");
+      Assert.Null(lunits.Range);
+      Assert.Equal((short)0, lunits.InitialValue);
+    }
   }
 }
