@@ -408,8 +408,7 @@ namespace lanneren.Drive
                 var pVal = new Rectangle(bounds.X + _margin + _margin, bounds.Y + _margin + _margin,
                     bounds.Width - _margin - _margin - _margin - _margin - 1, bounds.Height - _margin - _margin - _margin - _margin - 1);
                 // Icon space is reserved at the right end of the title line. An archived project
-                // shows only the archive icon, even when it is also private. GetIconSize throws
-                // for unsupported scale factors, so such rows fail to paint here.
+                // shows only the archive icon, even when it is also private.
                 if (projectItem.IsArchived || projectItem.IsPrivate)
                     pVal.Width -= GetIconSize();
                 var descriptionText = string.IsNullOrEmpty(projectItem.DriveLetter) ?
@@ -423,15 +422,15 @@ namespace lanneren.Drive
                 if (projectItem.IsArchived)
                 {
                     var vmVal = new Rectangle(pVal.X + pVal.Width, pVal.Y, GetIconSize(), GetIconSize());
-                    // The first matching band wins, so a scale of 1.05 picks the 16-pixel image;
-                    // the bands match GetIconSize.
+                    // The first matching band wins, so a scale of 1.05 picks the 16-pixel image
+                    // and one of 1.51 or more the 28-pixel one; the bands match GetIconSize.
                     if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1)
                         g.DrawImage(Properties.Resources.archive16, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
                     else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26)
                         g.DrawImage(Properties.Resources.archive20, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
                     else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
                         g.DrawImage(Properties.Resources.archive24, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
-                    else if (DisplayHelper.ScaleFactor > 1.5 && DisplayHelper.ScaleFactor < 1.76)
+                    else if (DisplayHelper.ScaleFactor > 1.5)
                         g.DrawImage(Properties.Resources.archive28, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
                     // Returns the reserved icon width, plus one margin, to the lines below.
                     pVal.Width += GetIconSize() + _margin;
@@ -445,7 +444,7 @@ namespace lanneren.Drive
                         g.DrawImage(Properties.Resources.private20, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
                     else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
                         g.DrawImage(Properties.Resources.private24, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
-                    else if (DisplayHelper.ScaleFactor > 1.5 && DisplayHelper.ScaleFactor < 1.76)
+                    else if (DisplayHelper.ScaleFactor > 1.5)
                         g.DrawImage(Properties.Resources.private28, vmVal, new Rectangle(0, 0, vmVal.Width, vmVal.Height), GraphicsUnit.Pixel);
                     pVal.Width += GetIconSize() + _margin;
                 }
@@ -590,7 +589,7 @@ namespace lanneren.Drive
 
         /// <summary>
         /// Maps the display scale to an icon side: below 1.1 gives 16, below 1.26 gives 20, below
-        /// 1.51 gives 24, below 1.76 gives 28. Zero, negative or 1.76 and above throws.
+        /// 1.51 gives 24, 1.51 and above gives 28. Zero or negative throws.
         /// </summary>
         private int GetIconSize()
         {
@@ -600,7 +599,7 @@ namespace lanneren.Drive
                 return 20;
             else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
                 return 24;
-            else if (DisplayHelper.ScaleFactor > 1.5 && DisplayHelper.ScaleFactor < 1.76)
+            else if (DisplayHelper.ScaleFactor > 1.5)
                 return 28;
             else
                 throw new Exception("Unknown screen scale");

@@ -295,6 +295,39 @@ namespace lannerenDrive.Tests
             }
         }
 
+        private class PaintedProjects : CustomListViewForProjects
+        {
+            public void PaintRow(System.Drawing.Graphics g, int index) =>
+                OnDrawItem(new DrawListViewItemEventArgs(g, Items[index], new System.Drawing.Rectangle(0, 0, 400, 100), index, ListViewItemStates.Default));
+        }
+
+        [Fact]
+        public void ArchivedAndPrivateProjectRowsPaintAtDoubleScale()
+        {
+            Services();
+            var scale = typeof(Startup).Assembly.GetType("lanneren.Drive.DisplayHelper").GetField("_scaleFactor", BindingFlags.NonPublic | BindingFlags.Static);
+            var before = scale.GetValue(null);
+            // Display scaling at 200 %.
+            scale.SetValue(null, 2f);
+            try
+            {
+                // The main form sets the usage bar's thickness when it loads.
+                using (var list = new PaintedProjects { LineThickness = 4 })
+                using (var bitmap = new System.Drawing.Bitmap(400, 100))
+                using (var g = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    list.Add(new ProjectView(new lanneren.Drive.DataTransferObjects.ObjectDto { Guid = "a", Description = "Archive", IsArchive = true, TotalSpace = 100 }));
+                    list.Add(new ProjectView(new lanneren.Drive.DataTransferObjects.ObjectDto { Guid = "p", Description = "Private", IsPrivate = true, TotalSpace = 100 }));
+                    list.PaintRow(g, 0);
+                    list.PaintRow(g, 1);
+                }
+            }
+            finally
+            {
+                scale.SetValue(null, before);
+            }
+        }
+
         private class OpenedPage : lanneren.AttributesPropertySheet.AttributesPropertyPage
         {
             public OpenedPage() : base(_ => { }) { }
