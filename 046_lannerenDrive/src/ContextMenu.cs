@@ -455,7 +455,7 @@ namespace lanneren.Drive
 										_offlineModeFrame = 9;
 									else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 										_offlineModeFrame = 10;
-									else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+									else if (DisplayHelper.ScaleFactor > 1.50)
 										_offlineModeFrame = 10;
 								}
 								else
@@ -501,7 +501,7 @@ namespace lanneren.Drive
 											_isItemChecked[1] = _isOfflineMode || _isForcedOffline;
 										}
 									}
-									else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+									else if (DisplayHelper.ScaleFactor > 1.50)
 									{
 										if ((_isItemChecked[1] && _offlineModeFrame < 0) || (!_isItemChecked[1] && _offlineModeFrame > 10))
 										{
@@ -542,7 +542,7 @@ namespace lanneren.Drive
 										_autorunFrame = 9;
 									else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 										_autorunFrame = 10;
-									else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+									else if (DisplayHelper.ScaleFactor > 1.50)
 										_autorunFrame = 10;
 								}
 								else
@@ -583,7 +583,7 @@ namespace lanneren.Drive
 											_isItemChecked[3] = !_isItemChecked[3];
 										}
 									}
-									else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+									else if (DisplayHelper.ScaleFactor > 1.50)
 									{
 										if ((_isItemChecked[3] && _autorunFrame < 0) || (!_isItemChecked[3] && _autorunFrame > 10))
 										{
@@ -622,7 +622,7 @@ namespace lanneren.Drive
 											_notificationsFrame = 9;
 										else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 											_notificationsFrame = 10;
-										else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+										else if (DisplayHelper.ScaleFactor > 1.50)
 											_notificationsFrame = 10;
 									}
 									else
@@ -660,7 +660,7 @@ namespace lanneren.Drive
 												_isItemChecked[4] = !_isItemChecked[4];
 											}
 										}
-										else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+										else if (DisplayHelper.ScaleFactor > 1.50)
 										{
 											if ((_isItemChecked[4] && _notificationsFrame < 0) || (!_isItemChecked[4] && _notificationsFrame > 10))
 											{
@@ -712,16 +712,16 @@ namespace lanneren.Drive
 		public int GetIconSize()
 		{
 			// The bands overlap at their edges and are tested in order, so the first match wins.
-			// For example, 1.05 gives 24, 1.25 gives 30, 1.5 gives 36 and 1.75 gives 42. A factor
-			// of 0 or less, or 1.76 and above, throws, and every layout and paint path that asks
-			// for the size fails with it.
+			// For example, 1.05 gives 24, 1.25 gives 30, 1.5 gives 36 and 1.75 or more gives 42.
+			// A factor of 0 or less throws, and every layout and paint path that asks for the size
+			// fails with it.
 			if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1)
 				return 24;
 			else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26)
 				return 30;
 			else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 				return 36;
-			else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+			else if (DisplayHelper.ScaleFactor > 1.50)
 				return 42;
 			else
 				throw new Exception("Unknown screen scale");
@@ -737,7 +737,7 @@ namespace lanneren.Drive
 				return 20;
 			else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 				return 24;
-			else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+			else if (DisplayHelper.ScaleFactor > 1.50)
 				return 28;
 			else
 				throw new Exception("Unknown screen scale");
@@ -761,7 +761,7 @@ namespace lanneren.Drive
 							return _isItemFocused[item] && !_isItemDisabled[item] ? Resources.logoutFocused30 : Resources.logout30;
 						else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 							return _isItemFocused[item] && !_isItemDisabled[item] ? Resources.logoutFocused36 : Resources.logout36;
-						else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+						else if (DisplayHelper.ScaleFactor > 1.50)
 							return _isItemFocused[item] && !_isItemDisabled[item] ? Resources.logoutFocused42 : Resources.logout42;
 					}
 					else
@@ -772,7 +772,7 @@ namespace lanneren.Drive
 							return _isItemFocused[item] && !_isItemDisabled[item] ? Resources.loginFocused30 : Resources.login30;
 						else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 							return _isItemFocused[item] && !_isItemDisabled[item] ? Resources.loginFocused36 : Resources.login36;
-						else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+						else if (DisplayHelper.ScaleFactor > 1.50)
 							return _isItemFocused[item] && !_isItemDisabled[item] ? Resources.loginFocused42 : Resources.login42;
 					}
 					break;
@@ -795,7 +795,7 @@ namespace lanneren.Drive
 							return (_isItemFocused[item] || _serversForm != null) && !_isItemDisabled[item] ? Resources.forwardFocused20 : Resources.forward20;
 						else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 							return (_isItemFocused[item] || _serversForm != null) && !_isItemDisabled[item] ? Resources.forwardFocused24 : Resources.forward24;
-						else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+						else if (DisplayHelper.ScaleFactor > 1.50)
 							return (_isItemFocused[item] || _serversForm != null) && !_isItemDisabled[item] ? Resources.forwardFocused28 : Resources.forward28;
 					}
 					else
@@ -805,158 +805,158 @@ namespace lanneren.Drive
 							case 0: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_01;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_01;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_01;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_01;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_01;
 								break;
 							case 1: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_02;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_02;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_02;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_02;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_02;
 								break;
 							case 2: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_03;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_03;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_03;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_03;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_03;
 								break;
 							case 3: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_04;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_04;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_04;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_04;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_04;
 								break;
 							case 4: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_05;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_05;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_05;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_05;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_05;
 								break;
 							case 5: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_06;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_06;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_06;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_06;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_06;
 								break;
 							case 6: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_07;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_07;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_07;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_07;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_07;
 								break;
 							case 7: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_08;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_08;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_08;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_08;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_08;
 								break;
 							case 8: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_09;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_09;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_09;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_09;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_09;
 								break;
 							case 9: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_10;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_10;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_10;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_10;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_10;
 								break;
 							case 10: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_11;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_11;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_11;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_11;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_11;
 								break;
 							case 11: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_12;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_12;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_12;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_12;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_12;
 								break;
 							case 12: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_13;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_13;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_13;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_13;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_13;
 								break;
 							case 13: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_14;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_14;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_14;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_14;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_14;
 								break;
 							case 14: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_15;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_15;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_15;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_15;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_15;
 								break;
 							case 15: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_16;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_16;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_16;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_16;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_16;
 								break;
 							case 16: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_17;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_17;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_17;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_17;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_17;
 								break;
 							case 17: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_18;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_18;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_18;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_18;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_18;
 								break;
 							case 18: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_19;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_19;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_19;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_19;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_19;
 								break;
 							case 19: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_20;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_20;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_20;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_20;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_20;
 								break;
 							case 20: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_21;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_21;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_21;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_21;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_21;
 								break;
 							case 21: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_22;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_22;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_22;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_22;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_22;
 								break;
 							case 22: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_23;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_23;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_23;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_23;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_23;
 								break;
 							case 23: if (DisplayHelper.ScaleFactor > 0 && DisplayHelper.ScaleFactor < 1.1) return Resources.spinner24_24;
 								else if (DisplayHelper.ScaleFactor > 1 && DisplayHelper.ScaleFactor < 1.26) return Resources.spinner30_24;
 								else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_24;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_24;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_24;
 								break;
 							case 24: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_25;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_25;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_25;
 								break;
 							case 25: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_26;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_26;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_26;
 								break;
 							case 26: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_27;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_27;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_27;
 								break;
 							case 27: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_28;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_28;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_28;
 								break;
 							case 28: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_29;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_29;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_29;
 								break;
 							case 29: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_30;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_30;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_30;
 								break;
 							case 30: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_31;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_31;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_31;
 								break;
 							case 31: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_32;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_32;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_32;
 								break;
 							case 32: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_33;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_33;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_33;
 								break;
 							case 33: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_34;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_34;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_34;
 								break;
 							case 34: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_35;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_35;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_35;
 								break;
 							case 35: if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51) return Resources.spinner36_36;
-								else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76) return Resources.spinner42_36;
+								else if (DisplayHelper.ScaleFactor > 1.50) return Resources.spinner42_36;
 								break;
 						}
 					}
@@ -983,7 +983,7 @@ namespace lanneren.Drive
 						return _isItemFocused[item] ? Resources.crossFocused30 : Resources.cross30;
 					else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 						return _isItemFocused[item] ? Resources.crossFocused36 : Resources.cross36;
-					else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+					else if (DisplayHelper.ScaleFactor > 1.50)
 						return _isItemFocused[item] ? Resources.crossFocused42 : Resources.cross42;
 					break;
 			}
@@ -1023,7 +1023,7 @@ namespace lanneren.Drive
 				else
 					return Resources.toggleOff36;
 			}
-			else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+			else if (DisplayHelper.ScaleFactor > 1.50)
 			{
 				if (_isItemDisabled[item] && _isItemChecked[item])
 					return Resources.toggleOnForced42;
@@ -1051,7 +1051,7 @@ namespace lanneren.Drive
 							return Resources.trashFocused30;
 						else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 							return Resources.trashFocused36;
-						else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+						else if (DisplayHelper.ScaleFactor > 1.50)
 							return Resources.trashFocused42;
 					}
 					else
@@ -1062,7 +1062,7 @@ namespace lanneren.Drive
 							return Resources.trash30;
 						else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51)
 							return Resources.trash36;
-						else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+						else if (DisplayHelper.ScaleFactor > 1.50)
 							return Resources.trash42;
 					}
 					break;
@@ -1245,7 +1245,7 @@ namespace lanneren.Drive
 								if (_spinnerFrame > 23)
 									_spinnerFrame = 0;
 							}
-							else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51 || DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+							else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51 || DisplayHelper.ScaleFactor > 1.50)
 							{
 								if (_spinnerFrame > 35)
 									_spinnerFrame = 0;
@@ -1573,7 +1573,7 @@ namespace lanneren.Drive
 					case 10: return Resources.toggleOffOn36_11;
 				}
 			}
-			else if (DisplayHelper.ScaleFactor > 1.50 && DisplayHelper.ScaleFactor < 1.76)
+			else if (DisplayHelper.ScaleFactor > 1.50)
 			{
 				switch (frame)
 				{

@@ -26,8 +26,8 @@ namespace lanneren.Drive
             _logger.LogTrace(nameof(MainForm_Load));
 
             // Bands are tested in order, so a factor in both of the first two ranges, such as
-            // 1.05, takes the 24 px branch. A factor of 0 or below, or of 1.76 or above, matches
-            // no band and keeps the designer sizes and images.
+            // 1.05, takes the 24 px branch; one of 1.76 or above takes the last. A factor of 0 or
+            // below matches no band and keeps the designer sizes and images.
             if (DisplayHelper.ScaleFactor > 0f && DisplayHelper.ScaleFactor < 1.1)
             {
                 // Icon sizes follow the scale factor in steps: 24, 30, 36 and 42 px, which is 24 ×
@@ -251,7 +251,7 @@ namespace lanneren.Drive
                 pbLocalCopies.Size = imageSize;
                 pbLocalCopies.Image = Properties.Resources.trash36;
             }
-            else if (DisplayHelper.ScaleFactor > 1.5 && DisplayHelper.ScaleFactor < 1.76)
+            else if (DisplayHelper.ScaleFactor > 1.5)
             {
                 var imageSize = new UI.Size(42, 42);
 
