@@ -303,19 +303,21 @@ namespace SeldaRia
                         callback.OnCallback("[progress]" + ctpr.GetPercent());
         }
         /// <summary>Вычесть один твердотельный объект из другого.</summary>
-        /// <param name="decreasingSolid">Существующий объект уменьшаемый.</param>
+        /// <param name="decreasingSolid">Существующий объект уменьшаемый; при успехе заменяется результатом вычитания.</param>
         /// <param name="subtractedSolid">Объект вычитаемый.</param>
         /// <returns>Признак успешности выполнения.</returns>
-        static MbResultType SubtractObject(MbSolid decreasingSolid, MbSolid subtractedSolid)
+        static MbResultType SubtractObject(ref MbSolid decreasingSolid, MbSolid subtractedSolid)
         {
             // Both operands are passed in copy mode, so the input solids are not consumed by the
-            // operation.
+            // operation; the decreased solid is then replaced by the result.
             MbSolid ownSection = null;
             MbResultType resultType = ActionSolid.BooleanResult(
                 decreasingSolid, MbeCopyMode.cm_Copy,
                 subtractedSolid, MbeCopyMode.cm_Copy,
                 new MbBooleanOperationParams(OperationType.bo_Difference, true, new MbSNameMaker(null, null, null)),
                 ref ownSection);
+            if (resultType == MbResultType.rt_Success)
+                decreasingSolid = ownSection;
             return resultType;
         }
         /// <summary>Обновить правила проверки объектов в зависимости от найденых моделей и настроек проверки.</summary>
