@@ -710,7 +710,7 @@ namespace SeldaRia
                     contoursDefinedOutsideInside.RemoveAt(contoursDefinedOutsideInside.Count - 2);
                     //Если последняя группа пуста, то удаляем и ее
                     if (!contoursDefinedOutsideInside.Last().Any()) contoursDefinedOutsideInside.RemoveAt(contoursDefinedOutsideInside.Count - 1);
-                    // Stopping here prevents endless recursion on a set of mutually touching
+                    // Stopping here prevents endless recursion on a set of mutually overlapping
                     // contours that never separates.
                     return; //Удалили пустые группы - выходим
                 }
@@ -762,12 +762,12 @@ namespace SeldaRia
                         var secondContour = contours[indexSecondContour];
                         var controlData = new MbControlData();
                         contourBase.GetBasisPoints(controlData);
-                        // A contour counts as inner as soon as one of its basis points lies on
+                        // A contour counts as inner as soon as one of its basis points lies inside
                         // another contour within tolerance; otherwise it stays outer.
                         for (uint pointCount = controlData.Count(), point = 0; point < pointCount; point++)
                         {
                             var cartPoint = new MbCartPoint();
-                            if (controlData.GetPoint(point, cartPoint) && secondContour.PointLocation(cartPoint, tolerance) == MbeLocation.loc_OnCurve)
+                            if (controlData.GetPoint(point, cartPoint) && secondContour.PointLocation(cartPoint, tolerance) == MbeLocation.loc_Inside)
                             {
                                 isOutside = false;
                                 break;
