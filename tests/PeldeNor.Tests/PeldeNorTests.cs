@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Pelvira;
 using Pelvira.Animation3D;
 using Pelvira.DatabaseServices;
+using PeldeNor.AnimationCore;
 using Xunit;
 
 namespace PeldeNor.Tests
@@ -63,6 +65,20 @@ namespace PeldeNor.Tests
             Assert.Equal(5.0, pos, 3);
             Assert.Equal(hresult.s_Ok, manager.GetAnimationType(handle, out AnimationDataType type));
             Assert.Equal(2, (int)type); // eAssemblyScheme
+        }
+
+        [Fact]
+        public void OwnerStillListsAPartsOtherTrackWhenOneIsRemoved()
+        {
+            var data = new AnimationData(AnimationData.eAnimationDataType.eAnimation, 1, "Anim");
+            var visible = ObjectPropertyID.CreateInstance(20, PropertyID.ePropertyOwnerType.McEntity, "Visible");
+            var color = ObjectPropertyID.CreateInstance(20, PropertyID.ePropertyOwnerType.McEntity, "Color");
+            Assert.True(data.CreatePropertyTrack(visible, 10, "Owner", "Visible", PropertyTrackValue.CreateInstance(true), PropertyTrackValue.CreateInstance(false)));
+            Assert.True(data.CreatePropertyTrack(color, 10, "Owner", "Color", PropertyTrackValue.CreateInstance(1.0), PropertyTrackValue.CreateInstance(2.0)));
+
+            Assert.True(data.RemovePropertyTrack(visible));
+
+            Assert.Equal(new[] { color }, data.GetAllProperties(new HashSet<long> { 10 }));
         }
     }
 }

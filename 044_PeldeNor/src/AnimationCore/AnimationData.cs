@@ -726,10 +726,6 @@ namespace PeldeNor.AnimationCore
 
             long lObjHandle = objPropID.OwnerObjIDHandle;
 
-            // The part link is removed even when the property being removed is not the part's last
-            // track.
-            RemovePartHandle(lObjHandle);
-
             if (!this.m_ObjectsPropertyTracksDict.ContainsKey(lObjHandle))
                 return false;
 
@@ -740,10 +736,11 @@ namespace PeldeNor.AnimationCore
 
             if (propsDict.Remove(objPropID))
             {
-                // Removing the last track of an object also drops its display name, so no empty
-                // entries stay behind.
+                // Removing the last track of an object also drops its display name and its part
+                // link, so no empty entries stay behind.
                 if (0 == propsDict.Count)
                 {
+                    RemovePartHandle(lObjHandle);
                     this.m_ObjectsPropertyTracksDict.Remove(lObjHandle);
                     if (this.m_ObjectsDisplayNameDict.ContainsKey(lObjHandle))
                     {
