@@ -145,9 +145,6 @@ namespace PeldeNor.AnimationCore
         }
         public bool Record(TimeSpan startTime, bool bReverse, out string strDisplayError)
         {
-            // The flag is set before any check, so a failed check leaves it true and the next
-            // Start uses fixed pauses.
-            m_IsRecording = true;
             if (m_VideoConverter == null)
             {
                 strDisplayError = Strings.VideoRecordingError;
@@ -240,6 +237,9 @@ namespace PeldeNor.AnimationCore
             {
                 AnimationApp.Logger.LogError(ex);
             }
+            // The flag is set only once every check has passed, so a failed check or a cancel
+            // leaves the next plain Start without fixed pauses, screenshots or export.
+            m_IsRecording = true;
             if (bTmpImageDir_IsNotEmpty)
                 OnComplete(null);
             else
