@@ -7,25 +7,18 @@ namespace McCheckIM
     /// <summary>
     /// Enabled flags and their matching icons for the toolbar, exposed for WPF binding. Each
     /// Enabled setter raises its own notification and swaps the icon, so callers only ever set the
-    /// bool. Every flag starts false, and each icon field starts on its disabled variant to match.
+    /// bool. Every flag but Help and Report starts false, and each icon field starts on the variant
+    /// that matches its flag.
     /// </summary>
     public class ButtonState : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private bool m_buttonHelpEnabled;
+        private bool m_buttonHelpEnabled = true;
         public bool ButtonHelpEnabled
         {
             get
             {
-                // Reading this always returns true. A false value is switched on here through the
-                // setter, which swaps to the enabled icon and raises both notifications from
-                // inside the getter. A false value therefore lasts only until the next read, and a
-                // binding read is enough to trigger it.
-                if (!m_buttonHelpEnabled)
-                {
-                    ButtonHelpEnabled = true;
-                }
                 return m_buttonHelpEnabled;
             }
             set
@@ -47,10 +40,10 @@ namespace McCheckIM
         }
 
         /// <summary>
-        /// This matches the default false flag. It stays in place until the flag is first set to
-        /// true.
+        /// This matches the default true flag. It stays in place until the flag is first set to
+        /// false.
         /// </summary>
-        private ImageSource m_buttonHelpImage = ImageStore.Help_dis;
+        private ImageSource m_buttonHelpImage = ImageStore.Help;
         public ImageSource ButtonHelpImage
         {
             get
@@ -516,18 +509,11 @@ namespace McCheckIM
 
         #region CheckBase buttons
 
-        private bool m_buttonReportEnabled;
+        private bool m_buttonReportEnabled = true;
         public bool ButtonReportEnabled
         {
             get
             {
-                // This behaves like ButtonHelpEnabled: a read forces the flag to true, swapping to
-                // the enabled icon and notifying. Setting false has no lasting effect once
-                // anything reads the property.
-                if (!m_buttonReportEnabled)
-                {
-                    ButtonReportEnabled = true;
-                }
                 return m_buttonReportEnabled;
             }
             set
@@ -545,7 +531,7 @@ namespace McCheckIM
             }
         }
 
-        private ImageSource m_buttonReportImage = ImageStore.Panel_dis;
+        private ImageSource m_buttonReportImage = ImageStore.Panel;
         public ImageSource ButtonReportImage
         {
             get
