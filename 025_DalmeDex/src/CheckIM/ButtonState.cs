@@ -10,7 +10,7 @@ namespace DalmeDex.CheckIM
     /// </summary>
     public class ButtonState : INotifyPropertyChanged
     {
-        private ImageSource m_buttonHelpImage = ImageStore.Help_dis;
+        private ImageSource m_buttonHelpImage = ImageStore.Help;
         private ImageSource m_buttonFolderAddImage = ImageStore.CheckIM_FolderAdd_dis;
         /// <summary>
         /// The themed buttons start with dark disabled icons whatever the current theme. They only
@@ -26,19 +26,14 @@ namespace DalmeDex.CheckIM
         private ImageSource m_buttonReportsExportImage = ImageStore.CheckIM_ReportsExport_dark_dis;
         private ImageSource m_buttonAllowSelectedImage = ImageStore.CheckIM_AllowSelected_dis;
         private ImageSource m_buttonSelectFromModelImage = ImageStore.CheckIM_SelectFromModel_dark_dis;
-        private ImageSource m_buttonReportImage = ImageStore.Panel_dis;
+        private ImageSource m_buttonReportImage = ImageStore.Panel;
         private ImageSource m_buttonExchangeImage = ImageStore.CheckIM_Exchange_dis;
 
-        private bool m_buttonHelpEnabled = false;
+        private bool m_buttonHelpEnabled = true;
         public bool ButtonHelpEnabled
         {
             get
             {
-                // Reading this property turns it on if it is off. It therefore always returns
-                // true, and the first read raises change notifications for both the flag and its
-                // icon from inside a getter.
-                if (!m_buttonHelpEnabled)
-                    ButtonHelpEnabled = true;
                 return m_buttonHelpEnabled;
             }
             set
@@ -466,16 +461,11 @@ namespace DalmeDex.CheckIM
             }
         }
 
-        private bool m_buttonReportEnabled = false;
+        private bool m_buttonReportEnabled = true;
         public bool ButtonReportEnabled
         {
             get
             {
-                // Reading this property turns it on if it is off. It therefore always returns
-                // true, and the first read raises change notifications for both the flag and its
-                // icon from inside a getter.
-                if (!m_buttonReportEnabled)
-                    ButtonReportEnabled = true;
                 return m_buttonReportEnabled;
             }
             set
