@@ -142,8 +142,8 @@ internal class MainViewModel : General.CloseableViewModel
 
 		_openCommand = new RelayCommand(Open);
 		_addNewPartialCommand = new RelayCommand(AddNewPartial);
-		// The ribbon quick access toolbar view model is refreshed only on window load, not when
-		// the file selection changes or a partial is added.
+		// The ribbon quick access toolbar view model is refreshed on window load and when the
+		// file selection changes, not when a partial is added.
 		_openPartialCommand = new RelayCommand(OpenPartial, CanOpenPartial);
 		_unloadPartialCommand = new RelayCommand(UnloadPartialFile, CanUnloadPartialFile);
 		_importCommand = new RelayCommand(Import);
@@ -230,9 +230,8 @@ internal class MainViewModel : General.CloseableViewModel
 			}
 
 			// Setting the same index does not rebuild the slice, so after the file list changes at
-			// an unchanged index the views keep the old slice. Only menus, toolbars, popups,
-			// status bar, accelerators and tools are refreshed here; tooltips, object actions,
-			// aliases and ribbon keep the previous slice.
+			// an unchanged index the views keep the old slice. Every view is refreshed here, as on
+			// window load.
 			if (_selectedFileNameIndex != value)
 			{
 				_selectedFileNameIndex = value;
@@ -242,7 +241,15 @@ internal class MainViewModel : General.CloseableViewModel
 				PopupMenuCollection.Refresh(_currentSlice);
 				Statusbar.Refresh(_currentSlice);
 				AcceleratorCollection.Refresh(_currentSlice);
+				RolloverTooltipCollection.Refresh(_currentSlice);
+				ObjectActionCollection.Refresh(_currentSlice, _manager.AliasFile);
 				ToolCollection.Refresh(_currentSlice, _manager.AliasFile);
+				AliasCollection.Refresh(_manager.AliasFile, _currentSlice);
+				RibbonRoot.Configuration = _manager.RibbonConfiguration;
+				RibbonPanelSourceCollection.Refresh(_currentSlice, _manager.RibbonConfiguration);
+				RibbonTabSourceCollection.Refresh(_currentSlice, _manager.RibbonConfiguration);
+				RibbonTabSelectorCollection.Refresh(_currentSlice, _manager.RibbonConfiguration);
+				RibbonQuickAccessToolbar.Refresh(_currentSlice, _manager.RibbonConfiguration);
 
 				RaisePropertyChanged("SelectedFileNameIndex");
 			}
