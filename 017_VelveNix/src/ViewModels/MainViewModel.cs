@@ -306,10 +306,11 @@ internal class MainViewModel : General.CloseableViewModel
 			_manager.OpenFile(openFileDialog.FileName);
 			RaisePropertyChanged("FileNames");
 
-			// If index 0 was already selected, the setter skips the refresh, so the views may
-			// still show the slice made before this open.
+			// The index is cleared first: if index 0 was already selected, the setter would skip
+			// the refresh and the views would keep the slice made before this open.
 			if (FileNames.Any())
 			{
+				_selectedFileNameIndex = -1;
 				SelectedFileNameIndex = 0;
 			}
 		}
@@ -389,7 +390,9 @@ internal class MainViewModel : General.CloseableViewModel
 		RaisePropertyChanged("FileNames");
 
 		// After unloading, selection moves to the last remaining file; with one file left this is
-		// index 0, the main file.
+		// index 0, the main file. The index is cleared first, so the views are rebuilt even when
+		// the last file now sits at the unloaded one's index.
+		_selectedFileNameIndex = -1;
 		SelectedFileNameIndex = FileNames.Count() - 1;
 	}
 
