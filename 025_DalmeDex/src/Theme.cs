@@ -376,7 +376,6 @@ namespace DalmeDex
             // reads brush fields assigned by earlier lines: for example, GetGridLinesBrush reads
             // the background just set, and GetMouseOverBrush reads those grid lines.
             BackgroundBrush = GetBackgroundBrush();
-            SelectionBrushWithOpacityForInactiveElement = GetSelectionBrushWithOpacityForInactiveElement();
             BorderBrush = GetBorderBrush();
             BorderBrushWithOpacityForInactiveElement = GetBorderBrushWithOpacityForInactiveElement();    
             GridLinesBrush = GetGridLinesBrush();
@@ -385,6 +384,7 @@ namespace DalmeDex
             MouseOverBorderBrush = GetMouseOverBorderBrush();
             SelectionBrush = GetSelectionBrush();
             InactiveSelectionBrush = GetInactiveSelectionBrush();
+            SelectionBrushWithOpacityForInactiveElement = GetSelectionBrushWithOpacityForInactiveElement();
             TextBrush = GetTextBrush();
             TextBrushWithOpacityForInactiveElement = GetTextBrushWithOpacityForInactiveElement();
             TextBrushInverted = GetTextBrushInverted();
