@@ -22,11 +22,11 @@ namespace BcfWpf
 	public class BcfButtonState : INotifyPropertyChanged
 	{
 		/// <summary>
-		/// Every button starts disabled with its disabled icon, and each enabled setter swaps the
-		/// icon in step.
+		/// Every button but help starts disabled with its disabled icon, and each enabled setter
+		/// swaps the icon in step.
 		/// </summary>
-		private bool m_buttonHelpEnabled;
-		private ImageSource m_buttonHelpImage = LorraLix.ImageStore.Help_dis;
+		private bool m_buttonHelpEnabled = true;
+		private ImageSource m_buttonHelpImage = LorraLix.ImageStore.Help;
 
 		private bool m_buttonImportBcfEnabled;
 		private ImageSource m_buttonImportBcfImage = LorraLix.ImageStore.OpenFile_dis;
@@ -54,16 +54,8 @@ namespace BcfWpf
 		// HELP BUTTON
 		public bool ButtonHelpEnabled
 		{
-			// Reading this property switches help on if it is off, so help is always shown as
-			// enabled to any binding.
 			get
 			{
-				if (!m_buttonHelpEnabled)
-				{
-					// Goes through the setter, not the field, so the change and the icon swap are
-					// both notified.
-					ButtonHelpEnabled = true;
-				}
 				return m_buttonHelpEnabled;
 			}
 			set
