@@ -1245,7 +1245,7 @@ namespace lanneren.Drive
 								if (_spinnerFrame > 23)
 									_spinnerFrame = 0;
 							}
-							else if (DisplayHelper.ScaleFactor > 1.25 && DisplayHelper.ScaleFactor < 1.51 || DisplayHelper.ScaleFactor > 1.50)
+							else if (DisplayHelper.ScaleFactor > 1.25)
 							{
 								if (_spinnerFrame > 35)
 									_spinnerFrame = 0;
