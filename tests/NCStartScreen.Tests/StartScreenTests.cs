@@ -148,6 +148,16 @@ namespace NCStartScreen.Tests
             Assert.Equal(3, new XmlParser(ini).GetAppTabLastNum());
         }
 
+        [Fact]
+        public void PinningAFileKeepsTheFilesPinnedInTheIni()
+        {
+            string ini = Profile("");
+            File.WriteAllText(ini, File.ReadAllText(ini).Replace("</doc>", "<PinnedFiles><File><Name>/a.dwg</Name></File></PinnedFiles></doc>"));
+            new XmlParser(ini).SetRecentFilePinnedStatus("/b.dwg", true, true);
+            XmlParser xml = new XmlParser(ini);
+            Assert.True(xml.getRecentFilePinnedStatus("/a.dwg") && xml.getRecentFilePinnedStatus("/b.dwg"));
+        }
+
         // An unsigned ncss_files.zip (version 5, new.html) in an update folder; dest is where it would go.
         static void UnsignedUpdate(out string update, out string dest)
         {

@@ -668,6 +668,14 @@ namespace NCStartScreen
             XmlNodeList pinnedfiles = getNodes("//doc/PinnedFiles/File");
             if (pinnedfiles != null)
             {
+                // A list read from a lower layer is first copied into ssvar, so the change below
+                // is made to, and saved with, the whole list.
+                if (pinnedfiles.Count > 0 && pinnedfiles[0].OwnerDocument != SsVarXmlDoc)
+                {
+                    XmlNode pinnedNode = SsVarXmlDoc.SelectSingleNode("//doc/PinnedFiles") ?? addNode("//doc/PinnedFiles");
+                    foreach (XmlNode fNode in pinnedfiles) pinnedNode.AppendChild(SsVarXmlDoc.ImportNode(fNode, true));
+                    pinnedfiles = getNodes("//doc/PinnedFiles/File");
+                }
                 foreach (XmlNode fNode in pinnedfiles)
                 {
                     string pinnedpath = getStringFromNode(fNode.SelectSingleNode("Name"));
@@ -683,9 +691,7 @@ namespace NCStartScreen
                     }
                 }
 
-                // The new entry always goes into ssvar. If the list was read from a lower layer,
-                // later reads will then see only the ssvar entries, because getNodes stops at the
-                // first layer that has any.
+                // The new entry always goes into ssvar, beside the entries copied there above.
                 if (val)
                 {
                     //add flag
