@@ -730,12 +730,12 @@ namespace SeldaRia.C3DNetWrapper
                             double inPl_v1_y = vectInFCenter.y;
                             double inPl_v1_z = vectInFCenter.z;
 
-                            // The in and out components are both taken from the same normal, so
-                            // the opposite-sign test below never passes. The whole sampled block
-                            // is then skipped and the data stays empty.
-                            double outPl_v2_x = vectInFCenter.x;
-                            double outPl_v2_y = vectInFCenter.y;
-                            double outPl_v2_z = vectInFCenter.z;
+                            // The out components come from the out face's normal; only planar out
+                            // faces are sampled below, whose normal is the same at every point.
+                            MbVector3D vectOutFCenter = outFace.GetNormal((MbParamPoint)(new MbPointOnSurface(u, v)), inSurfaceNormalType);
+                            double outPl_v2_x = vectOutFCenter.x;
+                            double outPl_v2_y = vectOutFCenter.y;
+                            double outPl_v2_z = vectOutFCenter.z;
 
                             // DirX is treated as degrees and converted to radians before the
                             // cosine.
@@ -904,9 +904,9 @@ namespace SeldaRia.C3DNetWrapper
                                     surface2VerticesDistancesData.Add(surface2VerticesDistancesDataRow);
                                     surface1VerticesDistancesData.Add(surface1VerticesDistancesDataRow);
 
-                                    // The row was just filled with two values, so this branch
-                                    // never adds to facesVerticesDistancesData.
-                                    if (!surface1VerticesDistancesDataRow.Any())
+                                    // Both faces' sample lists are put into the result once, at
+                                    // the first sample found.
+                                    if (!facesVerticesDistancesData.Any())
                                     {
                                         facesVerticesDistancesData.Add(surface2VerticesDistancesData);
                                         facesVerticesDistancesData.Add(surface1VerticesDistancesData);
