@@ -171,9 +171,14 @@ namespace VelveNix.ViewModels.Statusbar
             // other entries.
             var section = new CfgSection(UidGenerator.GenerateUid2<StatusbarItemBase>(_file.Statusbar.Items, "sep"));
             var separator = new StatusbarSeparator(new List<CfgSection> { section });
-            // The section is registered through the last existing entry, so this throws when Items
-            // is empty. Registering before adding keeps the file's sections ahead of the Add
-            // event.
+            // The section is registered through the last existing entry; with no entry yet it goes
+            // under the Statusbar section of the file the add dialogs preselect. Registering
+            // before adding keeps the file's sections ahead of the Add event.
+            if (!_file.Statusbar.Items.Any())
+            {
+                _file.Statusbar.Add(separator, section, new FileSelectorViewModel(_file.FileNames).SelectedFileIndex);
+                return;
+            }
             _file.Statusbar.Items.Last().AddToParent(section);
             _file.Statusbar.Items.Add(separator);
         }
