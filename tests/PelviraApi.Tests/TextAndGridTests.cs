@@ -32,6 +32,17 @@ namespace PelviraApi.Tests
             string rtf = Filter(@"{\rtf1\ansi a \v\embo\impr <ref type=""1"" name=""N"" formula=""F"">\v0\embo0 val\v\embo </ref>\v0\embo0\impr0  after}", RtfFormat.TT);
             Assert.EndsWith(@"{\mcembed{\mcval val}}after}", rtf);
         }
+
+        [Fact]
+        public void AReusedFilterTakesTheFractionSizeOfTheNewSource()
+        {
+            var filter = new RtfFilter { Format = RtfFormat.CxEdit, Features = RtfFeatures.All };
+            filter.SetSourceText(@"{\rtf1\ansi\mcfts1 a}");
+            filter.Execute();
+            filter.SetSourceText(@"{\rtf1\ansi\mcfts2 b}");
+            filter.Execute();
+            Assert.Contains(@"\mcfts2", filter.RtfText);
+        }
     }
 
     public class RtfNodes

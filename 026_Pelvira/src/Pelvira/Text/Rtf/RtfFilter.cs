@@ -294,8 +294,7 @@ namespace Pelvira.Text.Rtf
         private void RtfReader_ParsingFinished(object sender, EventArgs e)
         {
             // An explicitly set FractionTextSize takes precedence. Otherwise the reader's value is
-            // used and also stored, so from then on HasValue is true and later Execute calls reuse
-            // it instead of reading it from the reader again.
+            // used for this run only, so each Execute reads it from its own source.
             if (FractionTextSize.HasValue)
             {
                 _rtfWriter.FractionTextSize = FractionTextSize.Value;
@@ -303,7 +302,6 @@ namespace Pelvira.Text.Rtf
             else
             {
                 _rtfWriter.FractionTextSize = _rtfReader.FractionTextSize;
-                _fractionTextSize = _rtfReader.FractionTextSize;
             }
 
             // The document is closed only after the fraction size is set, so the closing output
