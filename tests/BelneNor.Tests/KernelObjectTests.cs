@@ -49,6 +49,17 @@ namespace BelneNor.Tests
         }
 
         [Fact]
+        public unsafe void FilledResultKeepsOneOwner()
+        {
+            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(64);
+            var given = new MbBends3DLinesResult((global::MbBends3DLinesResult*)block, true);
+            var result = given;
+            ActionSheet.BuildBends3DCenterLines(new MbBends3DLinesParams((_C3D.MbBends3DLinesParams*)block, false), ref result);
+            Assert.Equal(block, result.MPtr);
+            Assert.True(given.IsPointerOwner ^ result.IsPointerOwner);
+        }
+
+        [Fact]
         public void CurvatureWithoutVectorsDisposes()
         {
             var curvature = new MbCurvature(IntPtr.Zero, false);

@@ -24,9 +24,11 @@ namespace BelneNor
                  _C3D.MbSphericalStampPartsResult* resultSolidsPtr = Module1.GetSphericalStampPartsResultPointer(resultSolids);
                  global::MbResultType __result_ = Module1.CreateSphericalStampParts(@params.NPtr, resultSolidsPtr );
                 
-                 // The wrapper is rebuilt as owner of the pointer, so disposing the new result
-                 // frees the native object that the old wrapper only referenced.
-                 resultSolids = new MbSphericalStampPartsResult(resultSolidsPtr, pointerOwner: true );
+                 // The rebuilt wrapper takes over the old wrapper's ownership, so the native
+                 // result keeps a single owner and is freed once.
+                 bool owner = resultSolids.IsPointerOwner;
+                 resultSolids.ReplaceNPtr(resultSolidsPtr, false, false);
+                 resultSolids = new MbSphericalStampPartsResult(resultSolidsPtr, pointerOwner: owner );
                  // The native result code is cast straight to the managed enum, so the two enums
                  // must keep identical member order and values.
                  return (MbResultType)__result_;
@@ -178,12 +180,14 @@ namespace BelneNor
             unsafe
             {
                 // As with the stamp parts, the kernel fills the caller's result storage, and the
-                // wrapper is then rebuilt as owner.
+                // rebuilt wrapper takes over the old wrapper's ownership.
                 global::MbBends3DLinesResult* resultPtr = Module1.GetBends3DLinesResultPointer(result);
                 bool __result_ = Module1.BuildBends3DCenterlines(
                    @params.NPtr,
                    resultPtr);
-                result = new MbBends3DLinesResult(resultPtr, pointerOwner: true );
+                bool owner = result.IsPointerOwner;
+                result.ReplaceNPtr(resultPtr, false, false);
+                result = new MbBends3DLinesResult(resultPtr, pointerOwner: owner );
                 return __result_;
             }
         }
