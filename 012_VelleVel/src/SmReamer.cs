@@ -661,10 +661,9 @@ namespace VelleVel
                     createdSolid.Transform(shiftNetMatrix, new BelneNor.MbRegTransform());
                 }
             }
-            // The unbend result is only reported through accErrorStatus. The method itself returns
-            // mrOk.
+            // The unbend result is reported through accErrorStatus and returned.
             accErrorStatus(res, "");
-            return BelneNor.MbResultType.rt_Success;
+            return res;
         }
 
         /// <summary>
