@@ -536,8 +536,7 @@ namespace VelleVel
         { }
 
         /// <summary>
-        /// Unlike CreateC3dBends, cylinders are not handled here; only ruled, conical and spherical
-        /// inner faces produce bends.
+        /// Cylindrical, ruled, conical and spherical inner faces produce bends.
         /// </summary>
         protected List<SheetMetalBend> CreateBendsBySurfaces(MbSolid solid,
                                                              double coefficient)
@@ -562,6 +561,7 @@ namespace VelleVel
                 var form = innerFace.surface.GetSurface().IsA();
                 switch (form)
                 {
+                    case MbeSpaceType.c3d_cylinder:
                     case MbeSpaceType.c3d_ruled:
                     case MbeSpaceType.c3d_cone:
                         var outerFace = ActionSheet.FindPairBendFace(innerFace);
@@ -574,9 +574,9 @@ namespace VelleVel
 
                         double angle = 0d;
 
-                        // For a ruled bend the angle is taken from the two planar sheet faces next
-                        // to its edges; with any count but two it stays 0.
-                        if (form == MbeSpaceType.c3d_ruled)
+                        // For a cylindrical or ruled bend the angle is taken from the two planar sheet
+                        // faces next to its edges; with any count but two it stays 0.
+                        if (form == MbeSpaceType.c3d_cylinder || form == MbeSpaceType.c3d_ruled)
                         {
                             var twoFacesOfEdge =
                                 innerFace.GetAllEdges()
