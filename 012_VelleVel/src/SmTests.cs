@@ -263,10 +263,10 @@ namespace VelleVel
 
                         if (!pss.Init(false, descendant, ModelingMode.ProjectOnPlane, profile))
                             break;
-                        // Choosing command 1 from the menu ends selection without taking
-                        // pss.Profile from that pass.
+                        // Cancelling, or choosing command 1 from the menu, ends selection without
+                        // taking pss.Profile from that pass.
                         resCode = pss.Select("Укажите зоны профиля", "1;1;1\nЗакончить\nFinish\n", EntityGeomType.Face | EntityGeomType.kTriangleSegment | EntityGeomType.kSurfaceEntities | EntityGeomType.kCurveEntities | EntityGeomType.Edge | EntityGeomType.kCurveEntities | EntityGeomType.Edge);
-                        if (resCode == InputResult.ResultCode.Command && pss.CommandID == 1)
+                        if (resCode == InputResult.ResultCode.Cancel || resCode == InputResult.ResultCode.Command && pss.CommandID == 1)
                         {
                             break;
                         }
