@@ -87,15 +87,15 @@ namespace VelleVel
 			}
 			set
 			{
-				// A null list is logged and ignored; an empty list would throw at First() below
-				// when the entity has no document yet.
+				// A null list is logged and ignored. An empty list skips the ParentId step but is
+				// still compared and stored.
 				if (value == null)
 				{
 					Logger.LogError("Null");
 					return;
 				}
 
-				if (DbEntity.DocumentID.IsNull)
+				if (DbEntity.DocumentID.IsNull && value.Count > 0)
 				{
 					DbEntity.ParentId = value.First().ParentId;
 				}
