@@ -466,7 +466,7 @@ namespace VelleVel
                 return false;
 
             SketchProfile sketchProfile = m_profileContainer.GetProfile();
-            if (sketchProfile.IsEmpty)
+            if (sketchProfile == null || sketchProfile.IsEmpty)
                 return false;
 
             Plane3d sketchPlane = sketchProfile.Plane;

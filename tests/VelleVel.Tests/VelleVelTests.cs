@@ -96,6 +96,15 @@ namespace VelleVel.Tests
         }
 
         [Fact]
+        public void SheetSolidWithoutAProfileGivesNoGrips()
+        {
+            bool grips = SmGlobals.GRIP_POINTS_ON_FEATURES;
+            SmGlobals.GRIP_POINTS_ON_FEATURES = true;
+            try { Assert.False(new SmSheetSolid().GetGripPoints(null)); }
+            finally { SmGlobals.GRIP_POINTS_ON_FEATURES = grips; }
+        }
+
+        [Fact]
         public void ReferenceKeyDataPacksItsFieldsAndRefusesOverflow()
         {
             // Face, bend and item numbers of a bend's topology item, as the bend-line algorithms pack them (2, 9, 5 bits).
