@@ -105,6 +105,15 @@ namespace VelleVel.Tests
         }
 
         [Fact]
+        public void RuledKeysWithoutAProfileAreQuietlyLeft()
+        {
+            // No profile: the ruled shell's key step sets no keys and does not throw.
+            Type ruled = typeof(SmJog).Assembly.GetType("VelleVel.RefKeyAlgorithm.RuledRKAlgorithm");
+            object algorithm = Activator.CreateInstance(ruled, BindingFlags.Instance | BindingFlags.Public, null, new object[] { null, null, 0.0, false }, null);
+            ruled.GetMethod("StartAlgorithm", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(algorithm, null);
+        }
+
+        [Fact]
         public void ReferenceKeyDataPacksItsFieldsAndRefusesOverflow()
         {
             // Face, bend and item numbers of a bend's topology item, as the bend-line algorithms pack them (2, 9, 5 bits).

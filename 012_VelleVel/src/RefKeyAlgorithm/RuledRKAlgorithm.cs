@@ -116,9 +116,10 @@ namespace VelleVel.RefKeyAlgorithm
 
             // Each GetAdjacentFaces call removes the faces it chains from sheetFaces, so the
             // second call chains only the faces the first one left. Continuing requires that the
-            // two chains use up every sheet face and have equal lengths. A third group, or one
-            // stray face, stops the algorithm.
-            if (sheetFaces.Count != 0 || firstFaceSeries.Count != secondFaceSeries.Count)
+            // two chains use up every sheet face and have equal lengths. A third group, one
+            // stray face, or no sheet face at all (as when the profile was missing) stops the
+            // algorithm.
+            if (sheetFaces.Count != 0 || firstFaceSeries.Count == 0 || firstFaceSeries.Count != secondFaceSeries.Count)
                 return false;
 
             MbVertex? vertex;
