@@ -721,7 +721,8 @@ namespace VelleVel
 						dx = -dispCalc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.ExternalPlane);
 						break;
 					case SheetSolidDisplacementType.FIXED_CENTER:
-						dx = -dispCalc.CalcDisplacement(MbDisplacementCalculator.MbeDisplacementType.ExternalPlane);
+						// The centre kind, by the matching enum values that CreateBuildOptions relies on.
+						dx = -dispCalc.CalcDisplacement((MbDisplacementCalculator.MbeDisplacementType)m_displacementType);
 						break;
 					default:
 						break;
