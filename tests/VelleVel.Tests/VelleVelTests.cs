@@ -114,6 +114,20 @@ namespace VelleVel.Tests
         }
 
         [Fact]
+        public void RuledStartIsNotFoundOnAOneFaceChain()
+        {
+            // A chain of one sheet face has no neighbour to take the start from: not found, no throw.
+            Type ruled = typeof(SmJog).Assembly.GetType("VelleVel.RefKeyAlgorithm.RuledRKAlgorithm");
+            object algorithm = Activator.CreateInstance(ruled, BindingFlags.Instance | BindingFlags.Public, null, new object[] { null, null, 0.0, false }, null);
+            Type face = ruled.GetNestedType("FaceData", BindingFlags.NonPublic);
+            var chain = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(face));
+            chain.Add(System.Runtime.Serialization.FormatterServices.GetUninitializedObject(face));
+            MethodInfo find = ruled.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Single(m => m.Name == "GetEndEdgeAndStartVertex" && m.GetParameters()[0].ParameterType == chain.GetType());
+            Assert.False((bool)find.Invoke(algorithm, new object[] { chain, null, null, null, null }));
+        }
+
+        [Fact]
         public void ReferenceKeyDataPacksItsFieldsAndRefusesOverflow()
         {
             // Face, bend and item numbers of a bend's topology item, as the bend-line algorithms pack them (2, 9, 5 bits).

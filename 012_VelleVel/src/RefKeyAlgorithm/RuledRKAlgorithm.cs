@@ -808,6 +808,9 @@ namespace VelleVel.RefKeyAlgorithm
             distance = -1;
             edge = null;
             vertex = null;
+            // A chain of one face has no neighbour to find the start from.
+            if (faceSeries.Count < 2)
+                return false;
             bool firstResult = GetEndEdgeAndStartVertex(faceSeries[0], faceSeries[1], out MbCurveEdge? edge1, out MbVertex? vertex1, out double param1, out double dist1);
             bool secondResult = GetEndEdgeAndStartVertex(faceSeries.Last(), faceSeries[faceSeries.Count - 2], out MbCurveEdge? edge2, out MbVertex? vertex2, out double param2, out double dist2);
 
