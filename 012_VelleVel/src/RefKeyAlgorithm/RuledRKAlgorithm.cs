@@ -872,7 +872,8 @@ namespace VelleVel.RefKeyAlgorithm
             var commonEdge = GetEdgeByIndex(commonEdgesIndexes[0]);
             var adjacentEdges = firstData.m_edgeIndexes.Select(o => GetEdgeByIndex(o)).Where(o => !o.EqualsPtr(commonEdge)).ToList();
 
-            var edge = adjacentEdges.Find(o => Math.Round(m_baseProfileData.m_plane.DistanceTo(o.GetEntityGeometry().AsCurve().MidPoint), 7) == 0);
+            // As in CheckFirst, an edge with no curve view takes its midpoint from its spline.
+            var edge = adjacentEdges.Find(o => (o.GetEntityGeometry().AsCurve()?.MidPoint ?? o.GetEntityGeometry().Nurb?.MidPoint) is Point3d midPoint && Math.Round(m_baseProfileData.m_plane.DistanceTo(midPoint), 7) == 0);
             if (edge == null)
                 return false;
 
