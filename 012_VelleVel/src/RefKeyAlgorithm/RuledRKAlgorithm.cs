@@ -720,8 +720,9 @@ namespace VelleVel.RefKeyAlgorithm
                     return false;
 
                 // The start vertex is the end of the in-plane edge that falls on the lower segment
-                // index, and endEdge is the other edge of the face that meets that vertex.
-                if (beginEdgeIndex < endEdgeIndex)
+                // index; both ends of the one edge share an index, so then the lower parameter
+                // decides. endEdge is the other edge of the face that meets that vertex.
+                if (beginEdgeIndex < endEdgeIndex || beginEdgeIndex == endEdgeIndex && beginParamVertex < endParamVertex)
                 {
                     endEdge = edges.Find(o => !o.EqualsPtr(edge) && o.ContaintVertex(edge.begVertex));
                     vertex = edge.begVertex;
