@@ -1020,12 +1020,11 @@ namespace VelleVel.RefKeyAlgorithm
                                 buffIndex = item.m_index;
                         }
                     }
-
-                    // This check runs inside the loop. The first sketch curve that records a
-                    // touching arc ends the search, and later curves are not tried.
-                    if (buffIndex != -1)
-                        return buffIndex;
                 }
+
+                // A sketch line the edge overlaps wins; otherwise the smallest touching arc.
+                if (buffIndex != -1)
+                    return buffIndex;
             }
             else if (edgeGeom.CircArc != null)
             {
