@@ -258,10 +258,10 @@ namespace TestTool
                     bool flag = false;
                     for (int j = 0; j < doc.Columns.Count; j++)
                     {
-                        if (doc.Rows[i].Cells[j].FillColor == Test.falseColor)
+                        if (doc.Rows[i].Cells[j].FillColor == Test.trueColor)
                             flag = true;
                     }
-                    if (!flag)
+                    if (flag)
                         doc.Rows.Delete(i);
                 }
             }

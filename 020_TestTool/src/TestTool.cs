@@ -317,17 +317,13 @@ namespace TestTool
                     bool delFlag = false;
                     for (int j = 0; j < t.Columns.Count; j++)
                     {
-                        // This compares against falseColor rather than trueColor, so a row is kept
-                        // only when at least one of its cells has falseColor. Every other row from
-                        // 1 up is deleted.
-                        if (t.Rows[i].Cells[j].FillColor == Test.falseColor)
+                        // A single cell with trueColor marks the whole row.
+                        if (t.Rows[i].Cells[j].FillColor == Test.trueColor)
                         {
                             delFlag = true;
                         }
                     }
-                    // A row is deleted when none of its cells carries falseColor. Unmarked rows go
-                    // too, not only trueColor rows.
-                    if (!delFlag)
+                    if (delFlag)
                     {
                         t.Rows.Delete(i);
                     }

@@ -106,11 +106,11 @@ namespace TestTool.Tests
         [Fact]
         public void DelRowsTableDeletesTheRowsOfItsColour()
         {
-            // Rows without the fail colour count as passed: T_DEL_TRUE_ROWSTABLE deletes them all.
             Host(LoadTable() + "T_DEL_FALSE_ROWSTABLE\nT_GETTESTROWS\n");
             Assert.Equal("2", Registry("TESTROWS"));
-            Host(LoadTable() + "T_DEL_TRUE_ROWSTABLE\nT_GETTESTROWS\n");
-            Assert.Equal("0", Registry("TESTROWS"));
+            // T_IS_CREATE_CHECK of row 1 finds the one object (the table) and marks the row passed.
+            Host(LoadTable("Объекты;N", "0x1;0\n0x1;1\n") + "T_COMMON_COMPARE_COUNT_F\nОбъекты\nN\n1\nT_IS_CREATE_CHECK\n1\nОбъекты\nT_DEL_TRUE_ROWSTABLE\nT_GETTESTROWS\n");
+            Assert.Equal("1", Registry("TESTROWS"));
         }
 
         [Fact]
