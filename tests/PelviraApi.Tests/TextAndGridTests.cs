@@ -56,6 +56,14 @@ namespace PelviraApi.Tests
         }
 
         [Fact]
+        public void TextInsertedIntoAnEmptyNodeIsKept()
+        {
+            Node node = Node.Parse("{}");
+            node.InsertAtTextPosition(0, "hi");
+            Assert.Equal("{hi}", node.ToString());
+        }
+
+        [Fact]
         public void ABraceAfterALineBreakStaysEscaped()
         {
             Assert.Equal(@"a\par\{b\}", new Plain("a\n{b}").ToString(true));

@@ -939,14 +939,14 @@ namespace Pelvira.Text.RTF
 					}
 				}
 
-				// Reading Count-2 assumes this node has at least two fragments; any exception
-				// aborts the merge silently and leaves the node unchanged.
-				if (clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] is Plain &&
+				// The counts are checked first, so an empty node or one of a single space takes the
+				// appended fragments as they are; a null node (a failed parse) appends nothing.
+				if (clonedFragmentsFromOwn.Count > 1 && clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] is Plain &&
 					(clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] as Plain).Text == " " &&
 					clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 2] is Tag)
 					clonedFragmentsFromOwn.RemoveAt(clonedFragmentsFromOwn.Count - 1);
 
-				if (clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] is Tag &&
+				if (clonedFragmentsFromOwn.Count > 0 && clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] is Tag &&
 					(clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] as Tag).Name == "par")
 					clonedFragmentsFromOwn.RemoveAt(clonedFragmentsFromOwn.Count - 1);
 
@@ -990,7 +990,7 @@ namespace Pelvira.Text.RTF
 						isFirst = false;
 						// A separator space is needed when text follows a control word directly,
 						// or it would merge into the word's name.
-						if (tmp is Plain && clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] is Tag)
+						if (tmp is Plain && clonedFragmentsFromOwn.Count > 0 && clonedFragmentsFromOwn[clonedFragmentsFromOwn.Count - 1] is Tag)
 							clonedFragmentsFromOwn.Add(new Plain(" "));
 					}
 
