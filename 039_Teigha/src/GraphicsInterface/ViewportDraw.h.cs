@@ -15,13 +15,12 @@ namespace Teigha.GraphicsInterface
     internal ViewportDraw(IntPtr unmanagedPointer, [System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)] bool autoDelete) : base(unmanagedPointer, autoDelete) { }
 
     /// <summary>
-    /// This calls itself with the same argument and never returns normally; overrides must not call
-    /// the base.
+    /// Asks the native viewport draw object whether the id is valid.
     /// </summary>
     [return:System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
-    public virtual bool IsValidId(IntPtr id)
+    public virtual unsafe bool IsValidId(IntPtr id)
     {
-      return IsValidId(id);
+      return NativeMethods.IsValidId(GetImpObj(), id);
     }
 
     public abstract Viewport Viewport { get; }

@@ -258,6 +258,7 @@ namespace Teigha.Geometry {
     internal static unsafe void CopyEdgeStyle(global::OdGiEdgeStyle* a0, global::OdGiEdgeStyle* a1) {  }
     internal static unsafe void CopyFaceStyle(global::OdGiFaceStyle* a0, global::OdGiFaceStyle* a1) {  }
     internal static unsafe void SetVisualStyleType(global::OdGiVisualStyle* a0, global::OdGiVisualStyle.Type a1) {  }
+    internal static unsafe bool IsValidId(global::OdGiViewportDraw* a0, global::System.IntPtr a1) { return default; }
   }
   partial class OdGiDrawablePtr {
     internal static unsafe bool worldDraw(global::OdGiDrawableOverrule* a0, global::OdGiDrawable* a1, global::OdGiWorldDraw* a2) { return default; }
