@@ -23,17 +23,13 @@ namespace HostMgd.PlottingServices
             }
         }
         /// <summary>
-        /// Ignores the stored status and always returns Continue after logging; use
-        /// PlotCancelStatus for the real value.
+        /// Returns the status given to the constructor, as PlotCancelStatus does.
         /// </summary>
         public PlotCancelStatus Status
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
-                {
-                    return PlotCancelStatus.Continue;
-                }
+                return m_status;
             }
         }
     }

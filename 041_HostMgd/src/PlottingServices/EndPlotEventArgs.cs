@@ -20,16 +20,13 @@ namespace HostMgd.PlottingServices
             }
         }
         /// <summary>
-        /// Always Continue after logging; the real value is in PlotCancelStatus.
+        /// Returns the status given to the constructor, as PlotCancelStatus does.
         /// </summary>
         public PlotCancelStatus Status
         {
             get
             {
-                Logger.Report(DataType.TYPE, System.Reflection.MethodInfo.GetCurrentMethod().Name, Logger.MsgNotImplemented);
-                {
-                    return PlotCancelStatus.Continue;
-                }
+                return m_status;
             }
         }
     }
