@@ -123,9 +123,9 @@ namespace HostCSUtils
         }
         /// <summary>
         /// Command-line counterpart of the dialog: shows every setting as a keyword and lets the
-        /// user change them one at a time.
+        /// user change them one at a time. False when the prompt is cancelled (Esc).
         /// </summary>
-        public void CmdIgnoreParams()
+        public bool CmdIgnoreParams()
         {
             PromptStringOptions pStringOpts = new PromptStringOptions("");
             pStringOpts.Message = "\n"+ HostCsUtils.Properties.Resources.OverkillCMDInputIgnore;
@@ -160,7 +160,7 @@ namespace HostCSUtils
 
             PromptStatus pStatus;
             // Each keyword entry changes the settings and shows the prompt again; the loop ends
-            // only when GetString returns OK.
+            // when GetString returns OK (Enter) or Cancel (Esc).
             do
             {
                 pStringOpts.Keywords.Default = HostCsUtils.Properties.Resources.OverkillFormColor;
@@ -176,9 +176,9 @@ namespace HostCSUtils
                 }
 
                 pStatus = pStringRes.Status;
-            } while (pStatus != PromptStatus.OK);
+            } while (pStatus != PromptStatus.OK && pStatus != PromptStatus.Cancel);
 
-            return;
+            return pStatus == PromptStatus.OK;
         }
 
         /// <summary>
@@ -203,19 +203,17 @@ namespace HostCSUtils
         /// <summary>
         /// Command-line path used instead of the dialog.
         /// </summary>
-        public void CmdSelection()
+        public bool CmdSelection()
         {
             PromptKeywordOptions pStringOpts =
                 new PromptKeywordOptions("");
 
-            CmdIgnoreParams();
-
-            return ;
+            return CmdIgnoreParams();
         }
 
         /// <summary>
         /// Builds fresh defaults, gets a selection, collects the settings, then runs the cleanup.
-        /// Nothing is erased if there is no selection or the dialog is not confirmed.
+        /// Nothing is erased if there is no selection or the dialog or settings prompt is cancelled.
         /// </summary>
         public void RunCommand(bool isCommandLine)
         {
@@ -272,7 +270,7 @@ namespace HostCSUtils
                 else
                 {
                     //Can't use Dialog from LISP, using command line
-                    CmdSelection();
+                    if (!CmdSelection()) return;
                 }
                 //finally, Erase objects!
                 OverkillLoop OlprmOverKill = new OverkillLoop();

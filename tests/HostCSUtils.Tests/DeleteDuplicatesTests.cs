@@ -102,6 +102,18 @@ namespace HostCSUtils.Tests
     }
 
     [Fact]
+    public void EscapeAtTheSettingsPromptEndsTheCommand()
+    {
+      // ALL, end of selection; Escape at the settings prompt: the Enters after it are not the command's.
+      Database db = Drawing("ALL\n\n\u001b\n\n\n", out _);
+      ObjectId[] ids = Add(db, new DBPoint(new Point3d(40, 0, 0)), new DBPoint(new Point3d(40, 0, 0)));
+
+      CommandTable.Run("-DeleteDuplicates");
+
+      Assert.Equal(new[] { false, false }, Erased(ids));
+    }
+
+    [Fact]
     public void DialogSettingsReachTheRun()
     {
       // ALL, end of selection; Enter at the erase prompt erases all duplicates.
